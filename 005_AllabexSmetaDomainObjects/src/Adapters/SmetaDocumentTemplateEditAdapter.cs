@@ -1,0 +1,31 @@
+namespace Allabex.Smeta.DomainObjects.Adapters
+{
+   using Allabex.Budget.DomainObjects.OutcomeIdentifiers;
+   using Allabex.Core.DomainObjects.Abstract.Adapters;
+
+   /// <summary>
+   /// Represents smeta document template edit adapter.
+   /// </summary>
+   public class SmetaDocumentTemplateEditAdapter : SmetaDocumentEditAdapter<DocumentTemplateEditIdentifier>
+   {
+      /// <summary>
+      /// Initializes a new instance of the <see cref="SmetaDocumentTemplateEditAdapter"/> class.
+      /// </summary>
+      /// <param name="context"> An instance of <see cref="IAdapterContext"/> object. </param>
+      /// <param name="settingsAdapter"> An instnce of <see cref="SettingsAdapter"/> object. </param>
+      /// <param name="htmlReportAdapter"> An instnce of <see cref="HtmlReportAdapter"/> object. </param>
+      /// <param name="registrationAdapter"> An instnce of <see cref="RegistrationAdapter"/> object. </param>
+      /// <param name="documentSettingsAdapter"> An instnce of <see cref="DocumentSettingsAdapter"/> object. </param>
+      /// <param name="objectsAdapter"> An instnce of <see cref="ObjectsAdapter"/> object. </param>
+      public SmetaDocumentTemplateEditAdapter(
+          IAdapterContext context,
+          Core.DomainObjects.Adapters.SettingsAdapter settingsAdapter,
+          Core.DomainObjects.DataHelpers.HtmlReportAdapter htmlReportAdapter,
+          Core.DomainObjects.Adapters.RegistrationAdapter registrationAdapter,
+          Core.DomainObjects.Adapters.DocumentSettingsAdapter documentSettingsAdapter,
+          Core.DomainObjects.Adapters.ObjectsAdapter objectsAdapter)
+          : base(context, settingsAdapter, htmlReportAdapter, registrationAdapter, documentSettingsAdapter, objectsAdapter)
+      {
+      }
+   }
+}

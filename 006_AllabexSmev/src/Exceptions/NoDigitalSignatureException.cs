@@ -1,0 +1,35 @@
+using System;
+
+namespace Allabex.Smev.Exceptions
+{
+    /// <summary>
+    /// Исключение, возникающее при отсутствии ЭЦП
+    /// </summary>
+    public class NoDigitalSignatureException : Exception
+    {
+        /// <summary>
+        /// Создает новый класс исключения
+        /// </summary>
+        public NoDigitalSignatureException() : base("")
+        {
+        }
+
+        /// <summary>
+        /// Создает новый класс, соответствующий исключению, с заданным сообщением
+        /// </summary>
+        /// <param name="message">Сообщение об ошибке</param>
+        public NoDigitalSignatureException(string message) : base(message)
+        {
+        }
+
+        /// <summary>
+        /// Сообщение об ошибке
+        /// </summary>
+        public override string Message
+        {
+            // An empty or null message falls back to the default text, so the parameterless
+            // constructor still gives a readable message.
+            get { return String.IsNullOrEmpty(base.Message) ? "Отсутствует ЭЦП." : base.Message; }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.EgrnCommons.AddressEGRN;
+
+namespace Allabex.SMEV.DomainModels.Smev3.Adapter.Rosreestr.Egrn;
+
+/// <summary>
+/// Адрес
+/// </summary>
+public interface IEgrnAddressXml
+{
+    /// <summary>
+    /// Схема xml
+    /// </summary>
+    string XSD { get; }
+}

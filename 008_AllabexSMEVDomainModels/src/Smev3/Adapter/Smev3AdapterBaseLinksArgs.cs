@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using Allabex.SMEV.Utils;
+using Allabex.SMEV.Ws;
+
+namespace Allabex.SMEV.DomainModels.Smev3.Adapter
+{
+    /// <summary>
+    /// Базовые аргументы с перечнем ссылок на сообщения
+    /// </summary>
+    public class Smev3AdapterBaseLinksArgs : Smev3AdapterBaseArgs
+    {
+        /// <summary>
+        /// Ссылки на исходящие сообщения, для которых нужно получить результат
+        /// </summary>
+        public List<string> Links { get; set; }
+    }
+}

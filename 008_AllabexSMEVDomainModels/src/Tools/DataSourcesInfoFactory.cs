@@ -1,0 +1,7 @@
+namespace Allabex.SMEV.DomainModels.Tools
+{
+    /// <summary>
+    /// Фабрика информации об источниках данный
+    /// </summary>
+    public delegate IDataSourcesInfo DataSourcesInfoFactory();
+}

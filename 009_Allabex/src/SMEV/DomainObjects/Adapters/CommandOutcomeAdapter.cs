@@ -1,0 +1,19 @@
+using Allabex.SMEV.Utils;
+
+namespace Allabex.SMEV.DomainObjects.Adapters
+{
+    /// <summary> Функционал адаптера для комманд имеющих в качестве результата сообщение. </summary>
+    /// <typeparam name="T">The type of the T.</typeparam>
+    public abstract class CommandOutcomeAdapter<T> : Core.DomainObjects.Abstract.Adapters.IAdapter
+        where T : class, new()
+    {
+        /// <summary>
+        /// Gets the instance.
+        /// </summary>
+        /// <value>
+        /// The instance.
+        /// </value>
+        /// <exception cref="SingletonException"></exception>
+        public static T Instanse => Singleton.GetInstanse<T>();
+    }
+}

@@ -1,0 +1,15 @@
+namespace Allabex.SMEV.DomainObjects.Smev3
+{
+    /// <summary>
+    /// ProdEnvTestMsg uses the production addresses, the same as ProdEnv.
+    /// </summary>
+    [Serializable]
+    public enum Smev3Mode
+    {
+        TestEnv = 1,
+
+        ProdEnvTestMsg = 2,
+
+        ProdEnv = 3
+    }
+}

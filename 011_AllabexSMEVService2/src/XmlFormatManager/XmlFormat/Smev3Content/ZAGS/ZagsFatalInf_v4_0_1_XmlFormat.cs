@@ -1,0 +1,33 @@
+using System.Threading;
+using System.Threading.Tasks;
+using System.Xml;
+using Allabex.SMEV.Service2.XmlFormatManager.XmlProcessing;
+using Allabex.SMEV.XML.Data.XML.Smev3.ZAGS.ZagsFatalInf.v4_0_1;
+using Allabex.SMEV.XML.Data.XML.Smev3.ZAGS.ZagsInf;
+using Allabex.SMEV.XML.Serialization;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ZAGS.ZagsFatalInf.v4_0_1.ZagsFatalInf_v4_0_1;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ZAGS.ZagsInf.IZagsInfResponse;
+
+namespace Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.ZAGS;
+
+public class ZagsFatalInf_v4_0_1_XmlFormat : ZagsInf_XmlFormat
+{
+    public ZagsFatalInf_v4_0_1_XmlFormat(XmlDocumentProcessing documentProcessing, IParentXmlFormat parentFormat, XmlElement element, Smev3XmlFormatDeps deps) : base(documentProcessing, parentFormat, element, deps)
+    {
+    }
+
+    /// <summary>
+    /// The info type is recorded before deserialisation, so it is set even when parsing or saving
+    /// fails afterwards.
+    /// </summary>
+    public override async Task<XmlProcessingResult> ProcessingAsync(CancellationToken cancellationToken)
+    {
+        await Smev3SetInfoTypeAsync(DomainObjects.Smev3.Smev3InfoType.FatalInfResponse_v4_0_1, cancellationToken).ConfigureAwait(false);
+
+        var response = Serializer.DeserializeFromXmlElement<FATALINFResponse>(Element);
+
+        await ZagsInfResponseSaveAsync(response, cancellationToken).ConfigureAwait(false);
+
+        return XmlProcessingResult.Successful;
+    }
+}

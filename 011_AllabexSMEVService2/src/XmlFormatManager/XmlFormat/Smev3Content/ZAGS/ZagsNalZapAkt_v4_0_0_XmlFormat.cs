@@ -1,0 +1,32 @@
+using System.Threading;
+using System.Threading.Tasks;
+using System.Xml;
+using Allabex.SMEV.Service2.XmlFormatManager.XmlProcessing;
+using Allabex.SMEV.XML.Data.XML.Smev3.ZAGS.ZagsNalZapAkt.v4_0_0;
+using Allabex.SMEV.XML.Data.XML.Smev3.ZAGS.ZagsInf;
+using Allabex.SMEV.XML.Serialization;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ZAGS.ZagsNalZapAkt.v4_0_0.ZagsNalZapAkt_v4_0_0;
+
+namespace Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.ZAGS;
+
+public class ZagsNalZapAkt_v4_0_0_XmlFormat : ZagsInf_XmlFormat
+{
+    public ZagsNalZapAkt_v4_0_0_XmlFormat(XmlDocumentProcessing documentProcessing, IParentXmlFormat parentFormat, XmlElement element, Smev3XmlFormatDeps deps) : base(documentProcessing, parentFormat, element, deps)
+    {
+    }
+
+    /// <summary>
+    /// The info type is recorded first. The deserialised response then goes through the shared save
+    /// in the base class.
+    /// </summary>
+    public override async Task<XmlProcessingResult> ProcessingAsync(CancellationToken cancellationToken)
+    {
+        await Smev3SetInfoTypeAsync(DomainObjects.Smev3.Smev3InfoType.NalZapAktResponse_v4_0_0, cancellationToken).ConfigureAwait(false);
+
+        var response = Serializer.DeserializeFromXmlElement<NALZAPAKTResponse>(Element);
+
+        await ZagsInfResponseSaveAsync(response, cancellationToken).ConfigureAwait(false);
+
+        return XmlProcessingResult.Successful;
+    }
+}

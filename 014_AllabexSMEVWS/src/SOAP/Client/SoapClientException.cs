@@ -1,0 +1,28 @@
+using System;
+using Allabex.SMEV.Utils.Serialization.Json;
+using Allabex.Core.Serialization.Json;
+using Allabex.Core.Serialization.Json.Converters;
+
+namespace Allabex.SMEV.WS.SOAP.Client;
+
+[Serializable]
+[JsonSerializable]
+public class SoapClientException : Exception
+{
+    /// <summary>
+    /// No constructor sets WebServiceUri; callers assign it after construction.
+    /// </summary>
+    public string WebServiceUri { get; set; }
+
+    public SoapClientException()
+    {
+    }
+
+    public SoapClientException(string message) : base(message)
+    {
+    }
+
+    public SoapClientException(string message, Exception innerException) : base(message, innerException)
+    {
+    }
+}

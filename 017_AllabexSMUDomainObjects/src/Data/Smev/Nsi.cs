@@ -1,0 +1,32 @@
+namespace Allabex.SMU.DomainObjects.Data.Smev
+{
+    #region using directives
+
+    using System;
+
+    using Allabex.SMU.DomainObjects.Extensions;
+    using Allabex.SMU.Utils.Extensions;
+
+    #endregion
+
+    public enum AdapterOperationResult
+    {
+        /// <summary>
+        /// Explicit values from zero; keep them when adding members.
+        /// </summary>
+        Accepted = 0,
+        Error = 1,
+        Reject = 2,
+        Result = 3
+    }
+
+    [Serializable]
+    public enum CertificateSelectType
+    {
+        /// <summary>
+        /// Numbering starts at 1, so 0 is not a defined member.
+        /// </summary>
+        AlwaysAsk = 1,
+        RememberSelect = 2
+    }
+}

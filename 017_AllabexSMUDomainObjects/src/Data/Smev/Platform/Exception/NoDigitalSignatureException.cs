@@ -1,0 +1,20 @@
+using System;
+
+namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.Exception
+{
+    public class NoDigitalSignatureException : System.Exception
+    {
+        public NoDigitalSignatureException() : base("") { }
+
+        public NoDigitalSignatureException(string message) : base(message) { }
+
+        public override string Message
+        {
+            get
+            {
+                // The default text is used only when the message is null or empty.
+                return !String.IsNullOrEmpty(base.Message) ? base.Message : "Отсутствует ЭЦП.";
+            }
+        }
+    }
+}

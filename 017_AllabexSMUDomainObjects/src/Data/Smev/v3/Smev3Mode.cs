@@ -1,0 +1,25 @@
+namespace Allabex.SMU.DomainObjects.Data.Smev.v3
+{
+	#region using directives
+
+	using System;
+
+	#endregion
+
+	/// <summary>
+	/// Numbering starts at 1, so a zero cast from stored data matches no member; LastRequestData
+	/// uses TestEnv when the value is null.
+	/// </summary>
+	[Serializable]
+	public enum Smev3Mode
+	{
+		/// <summary> Тестовый контур </summary>
+		TestEnv = 1,
+
+		/// <summary> Боевой контур, в котором можно отправлять тестовые запросы </summary>
+		ProdEnvTestMsg = 2,
+
+		/// <summary> Боевой контур </summary>
+		ProdEnv = 3
+	}
+}

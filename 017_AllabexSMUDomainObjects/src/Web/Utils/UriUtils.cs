@@ -1,0 +1,17 @@
+using System;
+
+namespace Allabex.SMU.DomainObjects.Web.Utils
+{
+    public static class UriUtils
+    {
+        public static Uri GetHostUri(Uri uri)
+        {
+            if (uri == null)
+                return null;
+
+            var uriBuilder = new UriBuilder(uri) { Path = string.Empty, Query = string.Empty, Fragment = string.Empty, Port = -1 };
+
+            return uriBuilder.Uri;
+        }
+    }
+}

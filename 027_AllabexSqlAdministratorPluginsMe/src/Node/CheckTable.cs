@@ -1,0 +1,45 @@
+using System;
+using System.Collections;
+using Allabex.Core.Plugins;
+using Allabex.SqlAdministrator.DomainControllers;
+using Allabex.SqlAdministrator.WinViews.Forms;
+
+namespace Allabex.SqlAdministrator.Plugins.Menu.Node
+{
+	/// <summary>
+	/// Плагин проверки таблиц
+	/// </summary>
+	[PluginArguments("NAVIGATOR")]
+	class CheckTable : Plugin
+	{
+		/// <summary>
+		/// One argument, the navigator controller, is required.
+		/// </summary>
+		protected override void CheckArguments(ArrayList argumentsList)
+		{
+			if (argumentsList == null)
+				throw new ArgumentNullException("argumentsList", "Не инициализированы аргументы вызова");
+
+			if (argumentsList.Count != 1)
+				throw new Exception("Неверное число аргументов вызова");
+
+		}
+
+		/// <summary>
+		/// Основная часть плагина
+		/// </summary>
+		/// <param name="argumentsList">Список аргументов</param>
+		protected override Object InternalExec(ArrayList argumentsList)
+		{
+			SqlAdminNavigatorController navigatorController = (SqlAdminNavigatorController)argumentsList[0];
+			object node = navigatorController.GetSelectedNode();
+
+			// The check covers the database of the selected node; the form does the work.
+			string baseName = navigatorController.GetNodeDB(node);
+			var backUpForm = new FormCheckTable(baseName);
+			backUpForm.ShowDialog();
+
+			return null;
+		}
+	}
+}

@@ -1,0 +1,16 @@
+namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
+{
+    using Allabex;
+    using Allabex.Core.DomainControllers.Abstract.Presenters;
+    using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
+    using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
+    using Allabex.Svod.Views.UI.Dictionary.SystemDictions;
+
+    /// <summary>
+    /// Конфигуратор справочника баз данных.
+    /// </summary>
+    public class DictionaryDatabasePresenter :
+        BaseDictionaryPresenterTemplate<IDictionaryDatabaseView, DictionaryDatabaseModel>
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using Allabex.Svod.Views.UI.Report;
+using Allabex.Svod.DomainModels.Report.ReportCalculations;
+
+namespace Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations
+{
+    /// <summary>
+    /// Only binds its view and model types to the base presenter.
+    /// </summary>
+    public class ReportCheckOutsideKSPresenter: BaseSvodSimplePresenter<IReportCheckOutsideKSView, 
+        ReportCheckOutsideKSModel>
+    {
+        public ReportCheckOutsideKSPresenter(ReportCheckOutsideKSModel model)
+			: base(model)
+        {
+		}
+    }
+}

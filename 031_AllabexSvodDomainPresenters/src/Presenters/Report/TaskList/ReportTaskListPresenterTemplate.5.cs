@@ -1,0 +1,191 @@
+using System.Collections.Generic;
+using System.Linq;
+using Allabex.Core.Addins;
+using Allabex.Core.Data;
+using Allabex.Core.DomainControllers.Abstract.Multithreading;
+using Allabex.Core.ReportGenerator;
+using Allabex.Core.Tasks;
+using Allabex.Core.Utils;
+using Allabex.Core.Views.Events;
+using Allabex.FileArchive.DomainObjects.OutcomeIdentifiers;
+using Allabex.Meta.DomainObjects;
+using Allabex.Svod.DomainModels.Report.TaskList;
+using Allabex.Svod.DomainModels.Tasks;
+using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
+using Allabex.Svod.Utils.Structures.Report.SavedForm;
+using Allabex.Svod.Views.UI.Report.TaskList;
+
+namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
+{
+	public partial class ReportTaskListPresenterTemplate<TView, TModel>
+		: BaseDictionaryPresenterTemplate<TView, TModel>
+		where TView : IReportTaskListView
+		where TModel : IReportTaskListModel
+	{
+		/// <summary>
+		/// Maps button or command codes to task names; SET_STATUSES and BUTTOM_BPMS_RUN_PLT both
+		/// map to the same send-route task.
+		/// </summary>
+		public static readonly Dictionary<string, string> BPMSTasks = 
+			new Dictionary<string, string>
+			{
+				{ "BUTTOM_BPMS_RUN_PLT", "Meta.BPMS.SendRoute" },
+				{ "SUBBUTTON_BPMS_SHOW_PLT", "Meta.BPMS.DocumentRouterShow" },
+				{ "SUBBUTTON_BPMS_HISTORY_PLT", "Meta.BPMS.DocumentRouteHistory" },
+				{ "SUBBUTTON_BPMS_CTRL_CHG_PLT", "Meta.BPMS.ChangeExecuterWithCheck" },
+				{ "SET_STATUSES", "Meta.BPMS.SendRoute" }
+			};
+
+		public ReportTaskListPresenterTemplate()
+		{
+		}
+
+		private void PrintReports(List<SavedFormOpenInfo> savedForms)
+		{
+			// Quick pre-check before any background work: with no created report (positive
+			// SavedFormLink) there is nothing to print, so the user is warned and no command
+			// starts. Null entries are skipped here.
+			if (savedForms.Where(sf => sf != null && sf.SavedFormLink > 0).ToList().Count == 0)
+			{
+				ChooseBox.Show(
+					"Печать невозможна для несозданных отчетов" + 
+					ReportTaskListModel.MSG_NOT_CREATED_SAVED_FORM,
+					"Внимание", ChooseBoxButtons.OK, 
+					ChooseIcons.Warning);
+				return;
+			}
+
+			List<SavedFormOpenInfo> printForms = null;
+			this.BeginBackgroundCommand("Печать отчетов...",
+				BghInViewContextBuilder.FromAction(() =>
+				{
+					// Access flags IsRead and IsPrint are filled on the background thread, so the
+					// filter after this call must run after it; before filling, the flags cannot
+					// be relied on.
+					this.SimpleModel.FillSavedForms(savedForms);
+					printForms = savedForms
+						.Where(sf => sf.SavedFormLink > 0 && sf.IsRead && sf.IsPrint).ToList();
+				}).OnCompleted((s2, e2) =>
+				{
+					// printForms stays null if the action did not reach the assignment, so both
+					// null and empty lead to the missing-rights warning.
+					if (printForms != null && printForms.Any())
+					{
+						OnValuesSelecting(new SelectingViewEventArgs(
+							"PRINT_REPORTS", printForms));
+					}
+					else
+					{
+						ChooseBox.Show("Нет прав на печать форм",
+							"Внимание", ChooseBoxButtons.OK,
+							ChooseIcons.Warning);
+					}
+				}).OnFailed((s3, e3) =>
+				{
+					Tasks.SaveAndShowSvodError("Ошибка при печати отчетов", e3);
+				}), null);
+		}
+
+		private void PreviewReports(List<SavedFormOpenInfo> savedForms)
+		{
+			// Unlike PrintReports, a null entry in the list throws here.
+			if (savedForms.Where(sf => sf.SavedFormLink > 0).ToList().Count == 0)
+			{
+				ChooseBox.Show(
+					"Предварительный просмотр невозможен для несозданных отчетов" +
+					ReportTaskListModel.MSG_NOT_CREATED_SAVED_FORM,
+					"Внимание", ChooseBoxButtons.OK,
+					ChooseIcons.Warning);
+				return;
+			}
+
+			List<SavedFormOpenInfo> printForms = null;
+			this.BeginBackgroundCommand("Предварительный просмотр...",
+				BghInViewContextBuilder.FromAction(() =>
+				{
+					this.SimpleModel.FillSavedForms(savedForms);
+					printForms = savedForms
+						.Where(sf => sf.SavedFormLink > 0 && sf.IsRead && sf.IsPrint).ToList();
+				}).OnCompleted((s2, e2) =>
+				{
+					if (printForms != null && printForms.Any())
+					{
+						OnValuesSelecting(new SelectingViewEventArgs(
+							"PREVIEW_REPORTS", printForms));
+					}
+					else
+					{
+						ChooseBox.Show("Нет прав на предварительный просмотр",
+							"Внимание", ChooseBoxButtons.OK,
+							ChooseIcons.Warning);
+					}
+				}).OnFailed((s3, e3) =>
+				{
+					Tasks.SaveAndShowSvodError("Ошибка в предварительном просмотре", e3);
+				}), null);
+		}
+
+		/// <summary>
+		/// No check for created reports runs before this command; the filter keeps only entries the
+		/// user may read and print, whatever their SavedFormLink.
+		/// </summary>
+		private void SendToEarc(List<SavedFormOpenInfo> savedForms)
+		{
+			List<SavedFormOpenInfo> printForms = null;
+			this.BeginBackgroundCommand("Отправка отчетов в архив...",
+				BghInViewContextBuilder.FromAction(() =>
+				{
+					this.SimpleModel.FillSavedForms(savedForms);
+					printForms = savedForms
+						.Where(sf => sf.IsRead && sf.IsPrint).ToList();
+				}).OnCompleted((s2, e2) =>
+				{
+					if (printForms != null && printForms.Any())
+					{
+						OnValuesSelecting(new SelectingViewEventArgs(
+							"SEND_TO_EARC", printForms));
+					}
+					else
+					{
+						ChooseBox.Show("Нет прав на отправку отчетов в архив",
+							"Внимание", ChooseBoxButtons.OK,
+							ChooseIcons.Warning);
+					}
+				}).OnFailed((s3, e3) =>
+				{
+					Tasks.SaveAndShowSvodError("Ошибка при отправке отчетов в архив", e3);
+				}), null);
+		}
+
+		private void TryOpenEArchiveLink(
+			SavedFormOpenInfo savedForm)
+		{
+			// Does nothing when no ecards extension is active or it gives no data source.
+			var ecards = PlatformAddinManager.GetActiveExtensions<IEcardsExtension>().FirstOrDefault();
+			if (ecards != null)
+			{
+				DataSource ds = ecards.GetDataSource();
+				if (ds != null)
+				{
+					var link = this.SimpleModel.GetSavedFormRow(savedForm)[
+						"R_SAVED_FORM_EARCHIVE_LINK"].ToString();
+					// A row without an archive link opens nothing.
+					if (link.IsDBNullOrEmpty()) { return; }
+					var linkStr = new LinkString(link);
+					// One link string can hold several cards; each is opened with its own task
+					// call, using the same data source.
+					foreach (string l in linkStr.Ecards)
+					{
+						var parameter = new Dictionary<string, object>
+						{
+							{"link", new DocumentLink(l) },
+							{"datasource", ds}
+						};
+						TaskProvider.Tasks["Meta.FileArchive.EcardOpen"].Execute(
+							parameter);
+					}
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,55 @@
+using System.Threading;
+using System.Threading.Tasks;
+using Allabex.Core.DomainModels.TaskScheduler;
+using Allabex.Core.DomainModels.Triggers;
+using Allabex.Core.DomainObjects;
+using Allabex.Svod.DomainModels.Options;
+using Allabex.Svod.DomainModels.Scheduler;
+using Allabex.Svod.Utils.Structures.Options;
+using Allabex.TaskSchedulerService.Common.Tasks;
+using Allabex.Utilities;
+
+namespace Allabex.Svod.DomainPresenters.Tasks;
+
+[TaskScheduler("LoadUniDictCSRFB",
+    "Импорт справочника \"ЦСР_ЕПБС\" с ЕПБС РФ \"Электронный бюджет\"",
+    "Импорт справочника \"ЦСР_ЕПБС\" с Единого Портала Бюджетной Системы Российской Федерации \"Электронный бюджет\"",
+    new[] { typeof(ScheduledTrigger) }, typeof(ServerJobSettings), true, null, false, false)]
+public class LoadUniDictCSRFBTask : SvodSchedulerTask<ServerJobSettings>
+{
+    private readonly OptionsLoader _optionsLoader;
+    private readonly OpenBudgetTasks _openBudgetTasks;
+
+    public LoadUniDictCSRFBTask(SvodSchedulerTaskDeps<ServerJobSettings> deps, OptionsLoader optionsLoader, OpenBudgetTasks openBudgetTasks)
+        : base(deps)
+    {
+        _optionsLoader = optionsLoader;
+        _openBudgetTasks = openBudgetTasks;
+    }
+
+    public override async Task ExecuteTaskAsync(CancellationToken cancellationToken)
+    {
+        // Option codes for the target expense items directory of the federal budget.
+        const string REFERENCE_URL = "EOD_EB_DICT_CSRFB_URL";
+        const string REFERENCE_PAGE_SIZE = "EOD_EB_DICT_CSRFB_PAGE_SIZE";
+
+        string[] optionCodes = {REFERENCE_URL, REFERENCE_PAGE_SIZE};
+        SvodOptions options = await _optionsLoader.GetOptionsAsync(DataSource, optionCodes).ConfigureAwait(false);
+        // Without a URL the job reports an error and skips the import.
+        string url = options.GetString(REFERENCE_URL, "");
+        if (string.IsNullOrEmpty(url))
+        {
+            TaskState.ResultText =
+                "Не указано значение настройки \"Электронный обмен\\Электронный Бюджет\\Перечень кодов целевых статей расходов федерального бюджета, бюджетов государственных внебюджетных фондов РФ\\Адрес сервиса для получения справочника\"";
+            TaskState.ResultType = TaskResultType.Error;
+            return;
+        }
+        // Page size defaults to 1000 when the option is not set.
+        int pageSize = options.GetValue(REFERENCE_PAGE_SIZE, 1000);
+        // "ЦСР_ЕПБС" is the target directory code; changing it would send the rows into another
+        // directory.
+        var result = await _openBudgetTasks.LoadUniDictFromEBAsync(DataSource, "ЦСР_ЕПБС", url, pageSize, cancellationToken).ConfigureAwait(false);
+        TaskState.ResultText = result.ResultText;
+        TaskState.ResultType = result.ResultType;
+    }
+}

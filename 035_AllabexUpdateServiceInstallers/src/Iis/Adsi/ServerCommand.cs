@@ -1,0 +1,17 @@
+namespace Allabex.UpdateService.Installers.Iis.Adsi
+{
+    //http://support.microsoft.com/kb/327301
+    //http://www.iis.net/ConfigReference/system.applicationHost/sites/site
+    public static class ServerCommand
+    {
+        /// <summary>
+        /// The values are bit flags, written to ServerCommand to change a site's state.
+        /// </summary>
+        public const int StartSite = 1;
+        public const int StopSite = 2;
+        public const int PauseSite = 4;
+        public const int ContinueSite = 8;
+
+        public const string ClassName = "ServerCommand";
+    }
+}

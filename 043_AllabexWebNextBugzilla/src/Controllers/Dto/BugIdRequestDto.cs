@@ -1,0 +1,8 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Allabex.WebNext.Bugzilla.Controllers.Dto;
+
+public class BugIdRequestDto
+{
+    public int bugId { get; set; }
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace Allabex.WebNext.Bugzilla.Controllers.Dto;
+
+public class GetBugzillaProductsDto
+{
+    public List<BugzillaProduct> products { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Allabex.WebNext.Bugzilla.Controllers.Dto;
+
+public class ProductIdRequestDto
+{
+    public int id { get; set; }
+}

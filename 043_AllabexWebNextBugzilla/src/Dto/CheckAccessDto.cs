@@ -1,0 +1,7 @@
+namespace Allabex.WebNext.Bugzilla.Dto
+{
+    public class CheckAccessDto
+    {
+        public bool hasAccess;
+    }
+}

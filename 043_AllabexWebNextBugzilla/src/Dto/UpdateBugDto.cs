@@ -1,0 +1,6 @@
+namespace Allabex.WebNext.Bugzilla.Dto
+{
+    public class UpdateBugDto : SubmitBugDto
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.Data;
+
+namespace Allabex.WebNext.Core
+{
+    public class AddAdminGroupLoadDto
+    {
+        public DataTable variables;
+        public DataTable descriptionRows;
+        public string defaultFormulaValue;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Allabex.WebNext.Core
+{
+    public class CommonResponseDto
+    {
+        public bool success;
+    }
+}

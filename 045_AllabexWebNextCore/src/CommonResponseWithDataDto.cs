@@ -1,0 +1,7 @@
+namespace Allabex.WebNext.Core
+{
+    public class CommonResponseWithDataDto<T> : CommonResponseDto
+    {
+        public T data;
+    }
+}

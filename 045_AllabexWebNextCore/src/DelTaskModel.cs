@@ -1,0 +1,8 @@
+namespace Allabex.WebNext.Core
+{
+    public class DelTaskModel
+    {
+        public string rid;
+    }
+
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Allabex.WebNext.Core
+{
+    public class LicenseInfoDto
+    {
+        public DateTime endDate;
+        public int usersCount;
+        public string licenseKey;
+    }
+}

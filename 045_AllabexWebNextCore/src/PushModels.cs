@@ -1,0 +1,17 @@
+using Allabex.Meta.DomainObjects;
+using Allabex.Meta.DomainObjects.OutcomeIdentifiers;
+using Allabex.WebNext.Core.Controllers.BPMS;
+using Allabex.WebNext.Core.Controllers.Notification;
+using Allabex.WebNext.Core.Dto.Responses;
+using Allabex.WebNext.Core.Utilities;
+using Microsoft.AspNetCore.SignalR;
+using Microsoft.Extensions.Caching.Memory;
+using System.Collections.Concurrent;
+
+namespace Allabex.WebNext.Core
+{
+    /// <summary>
+    /// Receives push progress updates; sender is the object raising the event.
+    /// </summary>
+    public delegate void PushProgressChangedEventHandler(object sender, PushProgressChangedEventArgs e);
+}

@@ -1,0 +1,128 @@
+using System;
+using System.Threading.Tasks;
+using Autofac;
+using Allabex.Core;
+using Allabex.Core.Collections;
+using Allabex.Core.DomainObjects.Documents;
+using Allabex.Core.DomainObjects;
+using Allabex.Core.Logging;
+using Allabex.Core.Settings;
+using Allabex.Webservice.Lib;
+using Allabex.WebNext.Autofac;
+using Microsoft.Extensions.Hosting;
+using Microsoft.AspNetCore.Hosting;
+using Serilog;
+using Allabex.Budget.Autofac;
+using Allabex.Core.Text;
+using Allabex.Procedures.Objects;
+using Allabex.WebNext.GZ.Service.RtsZmo;
+using Microsoft.Extensions.DependencyInjection;
+using Allabex.WebNext.GZ.Service;
+using Allabex.Webservice.Lib.Extender;
+using Allabex.WebNext.GZ.Models;
+using Allabex.WebNext.GZ.Service.Document;
+using Allabex.WebNext.GZ.Service.Long;
+using Allabex.WebNext.GZ.Service.PrintDocument;
+using Allabex.Core.Operations;
+using Allabex.Core.Data;
+using Allabex.WebNext.Budget;
+using Allabex.WebNext.ChatBot;
+using Allabex.WebNext.ChatBot.Extender;
+using Allabex.WebNext.GZ.HostedService;
+using Allabex.Poib.Connector;
+using Microsoft.Extensions.Configuration;
+using Allabex.GarKs.Connector.Extender;
+using Allabex.WebNext.GZ.Service.DocValidationService;
+using Microsoft.AspNetCore.Builder;
+
+namespace Allabex.WebNext.GZ
+{
+    public abstract class Program
+    {
+        public static async Task<int> Main(string[] args)
+        {
+            try
+            {
+                await BaseWebAppBuilder.CreateBuilder<TorgiWebAppBuilder>(args).Build().RunAsync();
+                return 0;
+            }
+            catch (Exception ex)
+            {
+                // Written to the console as well as to Log.Fatal.
+                System.Console.WriteLine(ex);
+                Log.Fatal(ex, "Host terminated unexpectedly");
+                // Exit code 1 for any failure, 0 for a normal shutdown.
+                return 1;
+            }
+            finally
+            {
+                // Runs on both paths, so the fatal entry is flushed before the process exits.
+                await Log.CloseAndFlushAsync();
+            }
+        }
+    }
+
+    public class TorgiWebAppBuilder : WebNextAppBuilder
+    {
+        protected override void ConfigureServices(IServiceCollection services, ConfigurationManager configuration)
+        {
+            base.ConfigureServices(services, configuration);
+
+            // AddMiddlewares checks the same flag. Keep both in step, so Poib services and
+            // middleware are enabled together.
+            if (configuration.PoibEnabled())
+                services.AddPoib(configuration);
+
+            DocValidationStartup.ConfigureServices(services, configuration);
+            services.AddHttpGarKsServiceClient(configuration);
+            services.AddHttpGarServiceClient(configuration);
+            services.AddHttpChatBotServiceClient(configuration);
+
+            var rtsZmoServiceSettingsSection = configuration.GetSection(RtsZmoServiceSettings.NAME);
+            // Without the section, options keep null Url and ClientId. RtsZmoService is still
+            // registered, and resolving it throws InvalidOperationException.
+            if (rtsZmoServiceSettingsSection.Exists())
+            {
+                services.Configure<RtsZmoServiceSettings>(rtsZmoServiceSettingsSection);
+            }
+            services.AddScoped<RtsZmoService>();
+            services.AddScoped<DocumentDataService>();
+            services.AddScoped<DocumentSchemaService>();
+            services.AddScoped<PrintGenerator>();
+            services.AddScoped<PrintSigned>();
+            services.AddScoped<RthAuthClientProvider>();
+            services.AddSingleton<LongService>();
+            services.AddSingleton<FileCleanupService>();
+            // The hosted service resolves the registered singleton rather than creating a second
+            // instance. Anything injecting FileCleanupService shares the running service's state.
+            services.AddHostedService(sp => sp.GetRequiredService<FileCleanupService>());
+        }
+
+        protected override void ConfigureContainer(HostBuilderContext context, ContainerBuilder builder)
+        {
+            base.ConfigureContainer(context, builder);
+
+            builder.RegisterModule<BudgetModule>();
+            builder.RegisterModule<WebBudgetModule>();
+        }
+
+        protected override void Configure(IApplicationBuilder app, IWebHostEnvironment env)
+        {
+            base.Configure(app, env);
+            ApplicationContext.Current.ProjectNumber = ProjectNumbers.GovServices;
+        }
+
+        protected override void AddMiddlewares(IApplicationBuilder app)
+        {
+            base.AddMiddlewares(app);
+
+            // UsePoib is applied only when app is a WebApplication. Otherwise Poib middleware is
+            // skipped even when Poib is enabled.
+            if (app is WebApplication webApplication && webApplication.Configuration.PoibEnabled())
+                app.UsePoib(new Poib.Connector.Configuration.PoibOptions
+                {
+                    Authorization = new Poib.Connector.Authentication.PoibAuthorizationData() { AuthenticationSchemes = "Poib", Policy = "API_MIXED" },
+                });
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Allabex.WebNext.SMU.Dto.Egrp
+{
+	public class DataInDto
+	{
+		public List<int> links { get; set; } = new List<int>();
+	}
+}

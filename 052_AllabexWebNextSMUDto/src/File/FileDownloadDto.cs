@@ -1,0 +1,8 @@
+namespace Allabex.WebNext.SMU.Dto.File
+{
+	public class FileDownloadDto
+	{
+		public string fileName { get; set; } = "";
+		public string path { get; set; } = "";
+	}
+}

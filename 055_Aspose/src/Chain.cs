@@ -1,0 +1,8 @@
+/// <summary>
+/// Singly linked list of long values. A null next ends the chain.
+/// </summary>
+internal sealed class Chain
+{
+    public long value;
+    public Chain next;
+}

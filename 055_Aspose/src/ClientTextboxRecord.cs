@@ -1,0 +1,34 @@
+using System.IO;
+
+internal sealed class ClientTextboxRecord : BinaryRecord
+{
+    private int data;
+
+    internal ClientTextboxRecord()
+        : base(ClientRecordType.ClientTextbox, 0)
+    {
+    }
+
+    /// <summary>
+    /// The record body is one little-endian 32-bit integer, read and written alike.
+    /// </summary>
+    protected override void ReadRecordData(System.IO.BinaryReader reader)
+    {
+        data = reader.ReadInt32();
+    }
+
+    protected override void WriteRecordData(BinaryWriter writer)
+    {
+        writer.Write(data);
+    }
+
+    internal int GetDataValue()
+    {
+        return data;
+    }
+
+    internal void SetDataValue(int value)
+    {
+        data = value;
+    }
+}

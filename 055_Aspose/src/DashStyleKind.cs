@@ -1,0 +1,7 @@
+/// <summary>
+/// CustomDash is 0, so it is the default of an unset field.
+/// </summary>
+internal enum DashStyleKind {
+	CustomDash,
+	PresetDash
+}

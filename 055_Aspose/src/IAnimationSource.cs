@@ -1,0 +1,7 @@
+/// <summary>
+/// Supplies an animation.
+/// </summary>
+internal interface IAnimationSource
+{
+	Animation GetAnimation();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Accepts a byte array.
+/// </summary>
+internal interface IByteSink
+{
+	void Write(byte[] data);
+}

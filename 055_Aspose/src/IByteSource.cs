@@ -1,0 +1,7 @@
+/// <summary>
+/// Supplies a byte array.
+/// </summary>
+internal interface IByteSource
+{
+	byte[] GetBytes();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Told which property of the sender has changed.
+/// </summary>
+internal interface IChangeListener
+{
+	void OnChanged(object sender, string propertyName);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Accepts a clip region.
+/// </summary>
+internal interface IClipTarget
+{
+	void SetClip(ClipRegion clip);
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Reads and writes a count.
+/// </summary>
+internal interface ICounter
+{
+	int GetCount();
+
+	void SetCount(int count);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Supplies a layout direction.
+/// </summary>
+internal interface IDirectionSource
+{
+	LayoutDirection GetDirection();
+}

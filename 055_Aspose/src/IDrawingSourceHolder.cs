@@ -1,0 +1,7 @@
+/// <summary>
+/// Exposes a drawing source.
+/// </summary>
+internal interface IDrawingSourceHolder
+{
+	DrawingSource GetDrawingSource();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Supplies a geometry provider.
+/// </summary>
+internal interface IGeometryHolder
+{
+	IGeometryProvider GetGeometry();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Exposes an asymmetric key.
+/// </summary>
+internal interface IKeyHolder
+{
+	IAsymmetricKey GetKey();
+}

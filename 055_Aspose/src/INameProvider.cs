@@ -1,0 +1,7 @@
+/// <summary>
+/// Supplies a name.
+/// </summary>
+internal interface INameProvider
+{
+	string GetName();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Exposes a read-only name.
+/// </summary>
+internal interface INamedItem
+{
+	string Name { get; }
+}

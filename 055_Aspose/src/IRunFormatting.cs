@@ -1,0 +1,8 @@
+/// <summary>
+/// Supplies run properties.
+/// </summary>
+internal interface IRunFormatting
+{
+	[AbstractMarker(true)]
+	RunProperties GetRunProperties();
+}

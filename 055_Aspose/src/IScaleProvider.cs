@@ -1,0 +1,7 @@
+/// <summary>
+/// Supplies a float scale factor.
+/// </summary>
+internal interface IScaleProvider
+{
+	float GetScale();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Supplies a double scale.
+/// </summary>
+internal interface IScaleSource
+{
+	double GetScale();
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// A signer that can also recover the message embedded in a signature.
+/// </summary>
+internal interface ISignerWithRecovery : ISigner
+{
+	bool HasFullMessage();
+
+	byte[] GetRecoveredMessage();
+
+	void UpdateWithRecoveredMessage(byte[] signature);
+}

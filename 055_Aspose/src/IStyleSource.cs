@@ -1,0 +1,7 @@
+/// <summary>
+/// Supplies a style definition.
+/// </summary>
+internal interface IStyleSource
+{
+	StyleDefinition GetStyle();
+}

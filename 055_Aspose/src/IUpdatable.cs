@@ -1,0 +1,7 @@
+/// <summary>
+/// Refreshes state derived from other data.
+/// </summary>
+internal interface IUpdatable
+{
+	void Update();
+}

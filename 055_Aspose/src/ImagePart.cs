@@ -1,0 +1,6 @@
+/// <summary>
+/// All image parts share this one static descriptor.
+/// </summary>
+internal sealed class ImagePart : ChartDrawingScale {
+	private static readonly PartDescriptor Descriptor;
+}

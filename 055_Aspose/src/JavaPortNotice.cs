@@ -1,0 +1,5 @@
+[PortingNote("Not porting to Java.")]
+internal sealed class JavaPortNotice {
+	public JavaPortNotice() {
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds no members to SelectorNode.
+/// </summary>
+internal abstract class SelectorComponent : SelectorNode
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// None is 0, so it is the default of an unset field.
+/// </summary>
+internal enum StyleNameMode {
+	None,
+	StyleName
+}

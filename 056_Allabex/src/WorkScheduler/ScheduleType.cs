@@ -1,0 +1,10 @@
+namespace Allabex.WorkScheduler
+{
+    public enum ScheduleType
+    {
+        None,
+        OneTime,
+        Recurring,
+        Outdated,
+    }
+}

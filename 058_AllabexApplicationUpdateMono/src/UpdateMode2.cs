@@ -1,0 +1,33 @@
+namespace Allabex.ApplicationUpdate.Mono
+{
+    /// <summary>
+    /// Режим запуска обновлятора
+    /// </summary>
+    public enum UpdateMode2
+    {
+        /// <summary>
+        /// Отображать интерфейс обновлятора
+        /// </summary>
+        Manual,
+
+        /// <summary>
+        /// При запуске приложения
+        /// </summary>
+        OnStartup,
+
+        /// <summary>
+        /// По расписанию
+        /// </summary>
+        BySchedule,
+
+        /// <summary>
+        /// Фоновое обновление
+        /// </summary>
+        Background,
+
+        /// <summary>
+        /// В автоматическом режиме сразу после запуска приложения
+        /// </summary>
+        AfterStart
+    }
+}

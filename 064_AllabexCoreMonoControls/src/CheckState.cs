@@ -1,0 +1,12 @@
+namespace Allabex.Core.MonoControls
+{
+    /// <summary>
+    /// Three-state check value; Indeterminate is neither checked nor unchecked.
+    /// </summary>
+    public enum CheckState
+    {
+        Unchecked,
+        Checked,
+        Indeterminate
+    }
+}

@@ -1,0 +1,549 @@
+using System;
+using System.Diagnostics;
+using Allabex.Core.MonoControls.Shared;
+
+namespace Allabex.Core.MonoControls.ExplorerBar
+{
+	/// <summary>
+	/// Hosts one ExplorerBarWidget and routes group add, remove and activation through FireEvent,
+	/// so each raise passes the EventManager's enable checks first.
+	/// </summary>
+	public class MonoExplorerBar : MonoControl
+	{
+		#region Events
+
+		/// <summary>
+		/// Each key is a distinct object, so handlers are matched by reference; two keys never
+		/// collide even if their names look alike.
+		/// </summary>
+		private static readonly object EVENT_ACTIVEGROUPCHANGING = new object();
+		private static readonly object EVENT_ACTIVEGROUPCHANGED = new object();
+		private static readonly object EVENT_ACTIVEITEMCHANGING = new object();
+		private static readonly object EVENT_ACTIVEITEMCHANGED = new object();
+		private static readonly object EVENT_CONTEXTMENUINITIALIZING = new object();
+		private static readonly object EVENT_GROUPADDING = new object();
+		private static readonly object EVENT_GROUPADDED = new object();
+		private static readonly object EVENT_GROUPCLICK = new object();
+		private static readonly object EVENT_GROUPCOLLAPSING = new object();
+		private static readonly object EVENT_GROUPCOLLAPSED = new object();
+		private static readonly object EVENT_GROUPDRAGGING = new object();
+		private static readonly object EVENT_GROUPDRAGOVER = new object();
+		private static readonly object EVENT_GROUPDROPPED = new object();
+		private static readonly object EVENT_GROUPENTERINGEDITMODE = new object();
+		private static readonly object EVENT_GROUPENTEREDEDITMODE = new object();
+		private static readonly object EVENT_GROUPEXITINGEDITMODE = new object();
+		private static readonly object EVENT_GROUPEXITEDEDITMODE = new object();
+		private static readonly object EVENT_GROUPEXPANDING = new object();
+		private static readonly object EVENT_GROUPEXPANDED = new object();
+		private static readonly object EVENT_GROUPREMOVING = new object();
+		private static readonly object EVENT_GROUPREMOVED = new object();
+		private static readonly object EVENT_ITEMADDING = new object();
+		private static readonly object EVENT_ITEMADDED = new object();
+		private static readonly object EVENT_ITEMCHECKSTATECHANGING = new object();
+		private static readonly object EVENT_ITEMCHECKSTATECHANGED = new object();
+		private static readonly object EVENT_ITEMCLICK = new object();
+		private static readonly object EVENT_ITEMDOUBLECLICK = new object();
+		private static readonly object EVENT_ITEMDRAGGING = new object();
+		private static readonly object EVENT_ITEMDRAGOVER = new object();
+		private static readonly object EVENT_ITEMDROPPED = new object();
+		private static readonly object EVENT_ITEMENTERINGEDITMODE = new object();
+		private static readonly object EVENT_ITEMENTEREDEDITMODE = new object();
+		private static readonly object EVENT_ITEMEXITINGEDITMODE = new object();
+		private static readonly object EVENT_ITEMEXITEDEDITMODE = new object();
+		private static readonly object EVENT_ITEMREMOVING = new object();
+		private static readonly object EVENT_ITEMREMOVED = new object();
+		private static readonly object EVENT_SELECTEDGROUPCHANGING = new object();
+		private static readonly object EVENT_SELECTEDGROUPCHANGED = new object();
+		private static readonly object EDITOR_EVENT_KEYDOWN = new object();
+		private static readonly object EDITOR_EVENT_KEYPRESS = new object();
+		private static readonly object EDITOR_EVENT_KEYUP = new object();
+		private static readonly object EVENT_NAVIGATIONCONTEXTMENUINITIALIZING = new object();
+		private static readonly object EVENT_NAVIGATIONOPTIONSDIALOGDISPLAYING = new object();
+		private static readonly object EVENT_OPENINNEWWINDOW = new object();
+		private static readonly object EVENT_NAVIGATIONPANECOLLAPSED = new object();
+		private static readonly object EVENT_NAVIGATIONPANECOLLAPSING = new object();
+		private static readonly object EVENT_NAVIGATIONPANEEXPANDED = new object();
+		private static readonly object EVENT_NAVIGATIONPANEEXPANDING = new object();
+		private static readonly object EVENT_NAVIGATIONPANEFLYOUTCLOSED = new object();
+		private static readonly object EVENT_NAVIGATIONPANEFLYOUTDISPLAYING = new object();
+		private static readonly object EVENT_NAVIGATIONPANEFLYOUTDISPLAYED = new object();
+		private static readonly object EVENT_NAVIGATIONPANEFLYOUTRESIZING = new object();
+		private static readonly object EVENT_NAVIGATIONPANEFLYOUTRESIZED = new object();
+
+		/// <summary>
+		/// Created in the constructor and added as the only child; group buttons and the caption
+		/// are pushed into it from the group events.
+		/// </summary>
+		internal readonly ExplorerBarWidget ExplorerBarWidget;
+
+		#endregion Events
+
+		private MonoExplorerBarGroup m_activeGroup;
+		private MonoExplorerBarEventManager m_eventManager;
+		private MonoExplorerBarGroupsCollection m_groups;
+
+		// why object as the key and not an enum?  Because these keys are
+		// generated by the type... and if using an enum, we'll have multiple
+		// keys for the same name.  Object's don't override equals, so we get
+		// the behavior we want...
+		private EventHandlerDictionary m_eventsOptimized;
+
+		#region Constructor
+
+		public MonoExplorerBar()
+		{
+			ExplorerBarWidget = new ExplorerBarWidget();
+			Add(ExplorerBarWidget);
+		}
+
+		#endregion Constructor
+
+		#region properties
+
+		#region Private Properties
+
+		/// <summary>
+		/// Created on first use, so a bar with no subscribers never allocates the handler table.
+		/// </summary>
+		protected EventHandlerDictionary EventsOptimized
+		{
+			get
+			{
+				if (m_eventsOptimized == null)
+				{
+					m_eventsOptimized = new EventHandlerDictionary(8);
+				}
+
+				return m_eventsOptimized;
+			}
+		}
+
+		#endregion Private Properties
+
+		#region Public Properties
+
+		#region Public Monodevelop Collection Properties
+
+		#region Groups
+
+		/// <summary>
+		/// Created lazily and hooked to SubObjectPropChangeHandler once, on creation only, so the
+		/// handler is never attached twice.
+		/// </summary>
+		public MonoExplorerBarGroupsCollection Groups
+		{
+			get
+			{
+				if (m_groups == null)
+				{
+					m_groups = new MonoExplorerBarGroupsCollection(this);
+					m_groups.SubObjectPropChanged +=
+						SubObjectPropChangeHandler;
+				}
+
+				return m_groups;
+			}
+		}
+
+		#endregion Groups
+
+		#endregion Public Monodevelop Collection Properties
+
+		#region Appearance Object Properties
+
+		private MonoAppearanceHolder m_appearanceHolder;
+
+		/// <summary>
+		/// Returns or sets a value that determines the appearance (color, image, border,
+		/// alignment, etc) of the associated object.
+		/// </summary>
+		public MonoAppearanceBase Appearance
+		{
+			get
+			{
+				if (m_appearanceHolder == null)
+				{
+					m_appearanceHolder	 = new MonoAppearanceHolder();
+					m_appearanceHolder.SubObjectPropChanged +=
+						SubObjectPropChangeHandler;
+				}
+
+				return m_appearanceHolder.Appearance;
+			}
+			set
+			{
+				// Assigns when there is no holder yet, the holder has no appearance, or the value
+				// differs; setting the same appearance again does nothing.
+				if (m_appearanceHolder == null ||
+				   !m_appearanceHolder.HasAppearance ||
+				   value != m_appearanceHolder.Appearance)
+				{
+					if (m_appearanceHolder == null)
+					{
+						m_appearanceHolder = new MonoAppearanceHolder();
+						m_appearanceHolder.SubObjectPropChanged +=
+							SubObjectPropChangeHandler;
+					}
+					m_appearanceHolder.Appearance = value;
+				}
+			}
+		}
+
+		#endregion Appearance Object Properties
+
+		/// <summary>
+		/// Setting the same group again raises nothing; a real change raises ActiveGroupChanged,
+		/// including a change to null.
+		/// </summary>
+		public MonoExplorerBarGroup ActiveGroup
+		{
+			get
+			{
+				return m_activeGroup;
+			}
+			set
+			{
+				// The field is stored before the event fires, so handlers already see the new
+				// ActiveGroup.
+				if (value != m_activeGroup)
+				{
+					m_activeGroup = value;
+
+					FireEvent(MonoExplorerBarEventIds.ActiveGroupChanged, new MonoGroupEventArgs(value));
+				}
+			}
+		}
+
+		#region EventManager
+
+		/// <summary>
+		/// Returns the explorer bar's EventManager instance.
+		/// </summary>
+		public MonoExplorerBarEventManager EventManager
+		{
+			get
+			{
+				if (m_eventManager == null)
+				{
+					m_eventManager = new MonoExplorerBarEventManager(this);
+				}
+
+				return m_eventManager;
+			}
+		}
+		#endregion EventManager
+
+		/// <summary>
+		/// Cached so the same delegate instance is used for every subscription, which lets a later
+		/// -= find and remove it.
+		/// </summary>
+		protected SubObjectPropChangeEventHandler SubObjectPropChangeHandler
+		{
+			get
+			{
+				if (m_subObjectPropChangeHandler == null)
+				{
+					m_subObjectPropChangeHandler =
+						new SubObjectPropChangeEventHandler(OnSubObjectPropChanged);
+				}
+
+				return m_subObjectPropChangeHandler;
+			}
+		}
+
+		#endregion Public Properties
+
+		#endregion properties
+
+		#region Events
+
+		/// <summary>
+		/// Is fired before a <see cref="MonoExplorerBarGroup">Group</see> is added to the
+		/// ExplorerBar's <see cref="Groups">Groups Collection</see>.
+		/// </summary>
+		public event MonoGroupAddingEventHandler GroupAdding
+		{
+			add
+			{
+				EventsOptimized.AddHandler(EVENT_GROUPADDING, value);
+			}
+
+			remove
+			{
+				EventsOptimized.RemoveHandler(EVENT_GROUPADDING, value);
+			}
+		}
+
+		/// <summary>
+		/// Is fired after a <see cref="MonoExplorerBarGroup">Group</see> has been added to the
+		/// ExplorerBar's <see cref="Groups">Groups Collection</see>.
+		/// </summary>
+		public event MonoGroupAddedEventHandler GroupAdded
+		{
+			add
+			{
+				this.EventsOptimized.AddHandler(EVENT_GROUPADDED, value);
+			}
+
+			remove
+			{
+				this.EventsOptimized.RemoveHandler(EVENT_GROUPADDED, value);
+			}
+		}
+
+		/// <summary>
+		/// Is fired before a group is removed from the ExplorerBar's Groups Collection.
+		/// </summary>
+		public event MonoGroupRemovingEventHandler GroupRemoving
+		{
+			add
+			{
+				EventsOptimized.AddHandler(EVENT_GROUPREMOVING, value);
+			}
+
+			remove
+			{
+				EventsOptimized.RemoveHandler(EVENT_GROUPREMOVING, value);
+			}
+		}
+
+		/// <summary>
+		/// Is fired after a group has been removed from the ExplorerBar's Groups Collection.
+		/// </summary>
+		public event MonoGroupRemovedEventHandler GroupRemoved
+		{
+			add
+			{
+				EventsOptimized.AddHandler(EVENT_GROUPREMOVED, value);
+			}
+
+			remove
+			{
+				EventsOptimized.RemoveHandler(EVENT_GROUPREMOVED, value);
+			}
+		}
+
+		protected SubObjectPropChangeEventHandler m_subObjectPropChangeHandler;
+
+		/// <summary>
+		/// The NavigationPaneExpanded event occurs when the ExplorerBar NavigationPane is automatically expanded.
+		/// </summary>
+		public event EventHandler NavigationPaneExpanded
+		{
+			add
+			{
+				EventsOptimized.AddHandler(EVENT_NAVIGATIONPANEEXPANDED, value);
+			}
+
+			remove
+			{
+				EventsOptimized.RemoveHandler(EVENT_NAVIGATIONPANEEXPANDED, value);
+			}
+		}
+
+		#endregion Events
+
+		#region Methods
+
+		#region Internal
+		/// <summary>
+		/// Clears only the field; no ActiveGroupChanged is raised here, and button states are left
+		/// as they are.
+		/// </summary>
+		internal void OnGroupsCollectionCleared()
+		{
+			this.m_activeGroup = null;
+		}
+
+		/// <summary>
+		/// Fires an explorer bar event
+		/// </summary>
+		/// <param name="id">Event Id</param>
+		/// <param name="e">Standard EventArgs</param>
+		internal void FireEvent(MonoExplorerBarEventIds id, EventArgs e)
+		{
+			// A bad id only trips a debug check; in release builds it falls through to the default
+			// case.
+			if (!Enum.IsDefined(typeof(MonoExplorerBarEventIds), id))
+			{
+				Debug.Fail("Invalid event id in UltraExplorerBar.FireEvent, id: " + (int)id);
+			}
+
+			// this will ensure that we only fire the enabled events
+			if (!this.EventManager.CanFireEvent(id))
+				return;
+
+			// we want to turn on a lock to prevent duplicate event firing
+			this.EventManager.IncrementInProgress(id);
+
+			// The counter goes up before any handler runs and comes down in finally, so it stays
+			// balanced even if a handler throws.
+			try
+			{
+				switch (id)
+				{
+					case MonoExplorerBarEventIds.ActiveGroupChanging:
+						// The "as" cast yields null on a mismatched args type, and each On method
+						// then throws ArgumentException.
+						OnActiveGroupChanging(e as MonoCancelableGroupEventArgs);
+						break;
+
+					case MonoExplorerBarEventIds.ActiveGroupChanged:
+						OnActiveGroupChanged(e as MonoGroupEventArgs);
+						break;
+
+					case MonoExplorerBarEventIds.GroupAdding:
+						OnGroupAdding(e as MonoCancelableGroupEventArgs);
+						break;
+
+					case MonoExplorerBarEventIds.GroupAdded:
+						OnGroupAdded(e as MonoGroupEventArgs);
+						break;
+
+					case MonoExplorerBarEventIds.GroupRemoving:
+						OnGroupRemoving(e as MonoCancelableGroupEventArgs);
+						break;
+
+					case MonoExplorerBarEventIds.GroupRemoved:
+						OnGroupRemoved(e as MonoGroupEventArgs);
+						break;
+
+					default:
+						Debug.Assert(false, "Unhandled Id passed into UltraExplorerBar.FireEvent");
+						break;
+				}
+
+
+			}
+			finally
+			{
+				// make sure we release this lock
+				EventManager.DecrementInProgress(id);
+			}
+		}
+		#endregion Internal
+
+		#region Protected
+
+		/// <summary>
+		/// Raises the GroupAdding event.
+		/// </summary>
+		/// <param name="e"><see cref="MonoCancelableGroupEventArgs"/> instance containing the event data.</param>
+		protected virtual void OnGroupAdding(MonoCancelableGroupEventArgs e)
+		{
+			if (e == null)
+				throw new ArgumentException("LE_V2_Exception_24");
+
+			MonoGroupAddingEventHandler eventHandler =
+				(MonoGroupAddingEventHandler)this.EventsOptimized[EVENT_GROUPADDING];
+
+			if (eventHandler != null)
+				eventHandler(this, e);
+		}
+
+		/// <summary>
+		/// Raises the GroupAdded event.
+		/// </summary>
+		/// <param name="e"><see cref="MonoGroupEventArgs"/> instance containing the event data.</param>
+		protected virtual void OnGroupAdded(MonoGroupEventArgs e)
+		{
+			// The group is added to the widget before any null check and before handlers run, so
+			// handlers see the group already on screen.
+			ExplorerBarWidget.AddGroup(e.Group);
+
+			if (e == null)
+				throw new ArgumentException("LE_V2_Exception_24");
+
+			MonoGroupAddedEventHandler eventHandler =
+				(MonoGroupAddedEventHandler)this.EventsOptimized[EVENT_GROUPADDED];
+
+			if (eventHandler != null)
+				eventHandler(this, e);
+		}
+
+		/// <summary>
+		/// Raises the GroupRemoving event.
+		/// </summary>
+		/// <param name="e"><see cref="MonoCancelableGroupEventArgs"/> instance containing the event data.</param>
+		protected virtual void OnGroupRemoving(MonoCancelableGroupEventArgs e)
+		{
+			if (e == null)
+				throw new ArgumentException("LE_V2_Exception_24");
+
+			MonoGroupRemovingEventHandler eventHandler =
+				(MonoGroupRemovingEventHandler)this.EventsOptimized[EVENT_GROUPREMOVING];
+
+			if (eventHandler != null)
+				eventHandler(this, e);
+		}
+
+		/// <summary>
+		/// Raises the GroupRemoved event.
+		/// </summary>
+		/// <param name="e"><see cref="MonoGroupEventArgs"/> instance containing the event data.</param>
+		protected virtual void OnGroupRemoved(MonoGroupEventArgs e)
+		{
+			// The group is taken off the widget before the GroupRemoved handlers run.
+			ExplorerBarWidget.RemoveGroup(e.Group);
+
+			if (e == null)
+				throw new ArgumentException("LE_V2_Exception_24");
+
+			MonoGroupRemovedEventHandler eventHandler =
+				(MonoGroupRemovedEventHandler)this.EventsOptimized[EVENT_GROUPREMOVED];
+
+			if (eventHandler != null)
+				eventHandler(this, e);
+		}
+
+		/// <summary>
+		/// Raises the ActiveGroupChanging event.
+		/// </summary>
+		/// <param name="e"><see cref="MonoCancelableGroupEventArgs"/> instance containing the event data.</param>
+		protected virtual void OnActiveGroupChanging(MonoCancelableGroupEventArgs e)
+		{
+			if (e == null)
+				throw new ArgumentException("LE_V2_Exception_24");
+
+			MonoActiveGroupChangingEventHandler eventHandler =
+				(MonoActiveGroupChangingEventHandler)this.EventsOptimized[EVENT_ACTIVEGROUPCHANGING];
+
+			if (eventHandler != null)
+				eventHandler(this, e);
+		}
+
+		/// <summary>
+		/// Raises the ActiveGroupChanged event.
+		/// </summary>
+		/// <param name="e"><see cref="MonoGroupEventArgs"/> instance containing the event data.</param>
+		protected virtual void OnActiveGroupChanged(MonoGroupEventArgs e)
+		{
+			if (e == null)
+				throw new ArgumentException("LE_V2_Exception_24");
+
+			// A null group leaves the previous caption in place; only a real group updates it.
+			if (e.Group != null)
+				ExplorerBarWidget.Caption = e.Group.Text;
+
+			MonoActiveGroupChangedEventHandler eventHandler =
+				(MonoActiveGroupChangedEventHandler)this.EventsOptimized[EVENT_ACTIVEGROUPCHANGED];
+
+			if (eventHandler != null)
+				eventHandler(this, e);
+		}
+		#endregion Protected
+
+		#region Private
+
+		protected void OnSubObjectPropChanged(PropChangeInfo propChangeInfo)
+		{
+			// Returns early while the control is being disposed or already disposed.
+			if (this.Disposing || this.IsDisposed)
+				return;
+		}
+
+		#endregion Private
+
+		#endregion Methods
+	}
+}

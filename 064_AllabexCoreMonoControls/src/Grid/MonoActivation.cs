@@ -1,0 +1,11 @@
+namespace Allabex.Core.MonoControls.Grid
+{
+	/// <summary>
+	/// Explicit values make AllowEdit, which is 0, the default activation.
+	/// </summary>
+	public enum MonoActivation
+	{
+		AllowEdit = 0,
+		NoEdit = 1
+	}
+}

@@ -1,0 +1,54 @@
+using System;
+
+namespace Allabex.Core.MonoControls.Grid
+{
+    /// <summary>
+    /// Values are implicit by position, so insert new styles at the end to keep existing stored
+    /// values stable.
+    /// </summary>
+    public enum MonoGridColumnStyle
+    {
+        Default,
+        Edit,
+        EditButton,
+        CheckBox,
+        TriStateCheckBox,
+        DropDown,
+        DropDownList,
+        DropDownValidate,
+        Button,
+        DropDownCalendar,
+        Date,
+        DateWithoutDropDown,
+        DateWithSpin,
+        DateTime,
+        DateTimeWithoutDropDown,
+        DateTimeWithSpin,
+        Color,
+        Currency,
+        CurrencyNonNegative,
+        CurrencyPositive,
+        Double,
+        DoubleWithSpin,
+        DoubleNonNegative,
+        DoubleNonNegativeWithSpin,
+        DoublePositive,
+        DoublePositiveWithSpin,
+        Font,
+        Image,
+        ImageWithShadow,
+        Integer,
+        IntegerWithSpin,
+        IntegerPositive,
+        IntegerPositiveWithSpin,
+        IntegerNonNegative,
+        IntegerNonNegativeWithSpin,
+        Time,
+        TimeWithSpin,
+        TimeZone,
+        URL,
+        FormattedText,
+        FormattedTextEditor,
+        TrackBar
+    }
+}

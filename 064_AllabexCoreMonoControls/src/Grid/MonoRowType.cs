@@ -1,0 +1,13 @@
+namespace Allabex.Core.MonoControls.Grid
+{
+    /// <summary>
+    /// DataRow is zero and is the default row type.
+    /// </summary>
+    public enum MonoRowType
+    {
+        DataRow,
+        GroupByRow,
+        SummaryRow,
+        FilterRow
+    }
+}

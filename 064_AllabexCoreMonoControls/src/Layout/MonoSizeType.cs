@@ -1,0 +1,12 @@
+namespace Allabex.Core.MonoControls.Layout
+{
+    /// <summary>
+    /// AutoSize is zero and is the default.
+    /// </summary>
+    public enum MonoSizeType
+    {
+        AutoSize,
+        Absolute,
+        Percent
+    }
+}

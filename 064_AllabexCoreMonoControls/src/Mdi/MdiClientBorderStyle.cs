@@ -1,0 +1,12 @@
+namespace Allabex.Core.MonoControls.Mdi
+{
+    /// <summary>
+    /// Solid is zero and is the default border.
+    /// </summary>
+    public enum MdiClientBorderStyle
+    {
+        Solid,
+        Inset,
+        None
+    }
+}

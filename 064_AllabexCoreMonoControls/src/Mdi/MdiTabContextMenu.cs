@@ -1,0 +1,11 @@
+namespace Allabex.Core.MonoControls.Mdi
+{
+    /// <summary>
+    /// Default is zero.
+    /// </summary>
+    public enum MdiTabContextMenu
+    {
+        Default,
+        Reposition
+    }
+}

@@ -1,0 +1,14 @@
+namespace Allabex.Core.MonoControls.Mdi
+{
+    /// <summary>
+    /// Default is zero; Never is last.
+    /// </summary>
+    public enum MonoTabCloseButtonVisibility
+    {
+        Default,
+        Always,
+        WhenSelected,
+        WhenSelectedOrHotTracked,
+        Never
+    }
+}

@@ -1,0 +1,12 @@
+namespace Allabex.Core.MonoControls.Misc
+{
+    /// <summary>
+    /// Default is zero.
+    /// </summary>
+    public enum MonoDesktopAlertStyle
+    {
+        Default,
+        Office2007,
+        WindowsLiveMessenger
+    }
+}

@@ -1,0 +1,117 @@
+using System;
+
+namespace Allabex.Core.MonoControls.MonoGtkStatusBar
+{
+	/// <summary>
+	/// Status bar handler signatures; KeyStateChangedEventHandler is internal and cannot be used
+	/// outside this assembly.
+	/// </summary>
+	public delegate void CancelablePanelEventHandler(object sender, CancelablePanelEventArgs e);
+	public delegate void PanelEventHandler(object sender, PanelEventArgs e);
+	internal delegate void KeyStateChangedEventHandler(object sender, KeyStateChangedEventArgs e);
+	public delegate void PanelClickEventHandler(object sender, PanelClickEventArgs e);
+
+	public enum MonoPanelSizingMode
+	{
+		Fixed,
+		Automatic,
+		Adjustable,
+		Spring
+	}
+	public enum MonoPanelStyle
+	{
+		AutoStatusText,
+		Button,
+		CharacterPosition,
+		CursorPosition,
+		ControlContainer,
+		Date,
+		KeyState,
+		Marquee,
+		MDIList,
+		Progress,
+		StateButton,
+		Text,
+		Time
+	}
+	public enum MonoResizeStyle
+	{
+		None,
+		Immediate,
+		Deferred
+	}
+	/// <summary>
+	/// Event and property ids take implicit values from zero, so their order is their numeric
+	/// identity; append rather than insert.
+	/// </summary>
+	public enum MonoStatusBarEventIds
+	{
+		MouseEnterElement,
+		MouseLeaveElement,
+		BeforeAutoSizePanel,
+		AfterAutoSizePanel,
+		BeforeDisplayCharacterPositionDialog,
+		AfterDisplayCharacterPositionDialog,
+		PanelDoubleClick,
+		ButtonClick,
+		AfterDragResize,
+		BeforeDragResize,
+		BeforeDragSizeGrip,
+		PanelClick
+	}
+	public enum MonoStatusBarPropertyIds
+	{
+		Appearance,
+		BorderStyle,
+		BorderStylePanel,
+		Text,
+		PanelAppearance,
+		ResizeStyle,
+		PanelsVisible,
+		SizeGripVisible,
+		ButtonStyle,
+		Panels,
+		Panel,
+		Width,
+		MinWidth,
+		ToolTipText,
+		Style,
+		Control,
+		Enabled,
+		Visible,
+		SizingMode,
+		ImageList,
+		DateTimeFormat,
+		ScaleImages,
+		MarqueeStyle,
+		Direction,
+		ScrollAmount,
+		Delay,
+		InterPanelSpacing,
+		ScaledImageSize,
+		ProgressBarInfo,
+		CursorPositionFormat,
+		CharacterPositionFormat,
+		Left,
+		Right,
+		Top,
+		Bottom,
+		Padding,
+		Key,
+		OnText,
+		OffText,
+		DisplayStyle,
+		KeyStateInfo,
+		ShowToolTips,
+		Index,
+		Checked,
+		KeyStateToggled,
+		Appearances,
+		ImageTransparentColor,
+		UseMnemonic,
+		WrapText,
+		FormatInfo,
+		MarqueeInfo,
+		ViewStyle
+	}
+}

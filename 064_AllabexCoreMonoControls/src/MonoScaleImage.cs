@@ -1,0 +1,12 @@
+namespace Allabex.Core.MonoControls
+{
+    public enum MonoScaleImage : int
+    {
+       /// <summary>
+       /// Never is 0, so images are not scaled unless set.
+       /// </summary>
+       Never          = 0
+       ,Always        = 1
+       ,OnlyWhenNeeded= 2
+    }
+}

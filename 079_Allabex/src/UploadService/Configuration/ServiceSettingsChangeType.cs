@@ -1,0 +1,7 @@
+namespace Allabex.UploadService.Configuration
+{
+    /// <summary>
+    /// Kind of config file event carried by ServiceSettingsChangedEventArgs.
+    /// </summary>
+    public enum ServiceSettingsChangeType { ConfigFileChanged, ConfigFileCreated, ConfigFileDeleted, ConfigFileRenamed }
+}

@@ -1,0 +1,7 @@
+namespace Allabex.WebNext.DbAdmin.Dto
+{
+    public class DbListNodeRefreshKeyDto
+    {
+        public string dbSessionKey;
+    }
+}

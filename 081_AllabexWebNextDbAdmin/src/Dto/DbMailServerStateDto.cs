@@ -1,0 +1,7 @@
+namespace Allabex.WebNext.DbAdmin.Dto
+{
+    public class DbMailServerStateDto
+    {
+        public bool isTurnOn;
+    }
+}

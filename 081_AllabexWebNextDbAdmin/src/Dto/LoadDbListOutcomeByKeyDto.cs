@@ -1,0 +1,7 @@
+namespace Allabex.WebNext.DbAdmin.Dto
+{
+    public class LoadDbListOutcomeByKeyDto
+    {
+        public string key { get; set; }
+    }
+}
