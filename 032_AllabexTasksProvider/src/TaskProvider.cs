@@ -82,12 +82,13 @@ namespace Allabex.TasksProvider
 				sb.AppendLine(string.Format(LocalizableResources.TaskProvider_CheckInvalidTaskRegistration_Попытка_повторной_регистрации_задачи_по__0___1__, isAlias ? LocalizableResources.TaskProvider_CheckInvalidTaskRegistration_псевдониму : LocalizableResources.TaskProvider_CheckInvalidTaskRegistration_ключу, keyOrAlias));
 				sb.AppendLine(string.Format(LocalizableResources.TaskProvider_CheckInvalidTaskRegistration_Задача_кандидат____0___на__1__, newTaskInfo.Key, newTaskInfo));
 				sb.AppendLine(string.Format(LocalizableResources.TaskProvider_CheckInvalidTaskRegistration_Зарегистрированная_задача____0___на__1__, oldTaskInfo.Key, oldTaskInfo));
+				throw new InvalidOperationException(sb.ToString());
 			}
 		}
 
 		/// <summary>
-		/// Registers one name. If the name is already taken, the existing entry is kept and the new
-		/// one is not added; any failure is wrapped with the name as context.
+		/// Registers one name. If the name is already taken by the same task nothing changes; taken by
+		/// another task, registration fails. Any failure is wrapped with the name as context.
 		/// </summary>
 		private static void RegisterTask(string keyOrAlias, TaskInfo taskInfo)
 		{
@@ -110,7 +111,7 @@ namespace Allabex.TasksProvider
 
 		/// <summary>
 		/// The key is registered first, then each alias, every one pointing to the same TaskInfo.
-		/// An alias that is already taken keeps its old entry.
+		/// A key or alias already taken by another task is refused with an exception.
 		/// </summary>
 		private static TaskInfo RegisterTask(TaskInfo taskInfo, bool checkMasterDatabase = false)
 		{

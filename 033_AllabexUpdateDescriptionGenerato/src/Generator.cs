@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using Newtonsoft.Json;
 
 namespace Allabex.UpdateDescriptionGenerator
@@ -75,7 +74,7 @@ namespace Allabex.UpdateDescriptionGenerator
                 foreach (var file in files)
                 {
                     fileCount++;
-                    var relativeName = file.FullName.Replace(inputDir.FullName, "").TrimStart('\\');
+                    var relativeName = file.FullName.Replace(inputDir.FullName, "").TrimStart('\\', '/');
                     // Exclusions must match the whole relative path, ignoring case; a bare name
                     // such as "a.dll" excludes only a file in the root.
                     if (excludeFiles.Any(
@@ -147,7 +146,7 @@ namespace Allabex.UpdateDescriptionGenerator
                 foreach (var file in files)
                 {
                     fileCount++;
-                    var relativeName = file.FullName.Replace(inputDir.FullName, "").TrimStart('\\');
+                    var relativeName = file.FullName.Replace(inputDir.FullName, "").TrimStart('\\', '/');
                     if (excludeFiles.Any(
                          fileName => fileName.Equals(
                             relativeName,
@@ -211,7 +210,7 @@ namespace Allabex.UpdateDescriptionGenerator
                 foreach (var file in files)
                 {
                     fileCount++;
-                    var relativeName = file.FullName.Replace(inputDir.FullName, "").TrimStart('\\');
+                    var relativeName = file.FullName.Replace(inputDir.FullName, "").TrimStart('\\', '/');
                     // Пропускаем файлы, которые необходимо исключить
                     if (excludeFiles.Any(
                          fileName =>
@@ -237,7 +236,7 @@ namespace Allabex.UpdateDescriptionGenerator
                     }
 
                     // Запись о файле есть, перемещаем информацию о файле из описания в структуру в новый объект
-                    var descriptionItemRt = new DescriptionItem(file, file.FullName.Replace(inputDir.FullName, "").TrimStart('\\'), true);
+                    var descriptionItemRt = new DescriptionItem(file, file.FullName.Replace(inputDir.FullName, "").TrimStart('\\', '/'), true);
                     items.Add(descriptionItemRt);
 
                     // Сверяем размеры файлов (реальный в структуре и из описания)
@@ -272,7 +271,7 @@ namespace Allabex.UpdateDescriptionGenerator
                 {
                     var file =
                         files.SingleOrDefault(
-                            item => item.FullName.Replace(inputDir.FullName, "").TrimStart('\\').Equals(
+                            item => item.FullName.Replace(inputDir.FullName, "").TrimStart('\\', '/').Equals(
                                         descriptionItem.RelativeName,
                                         StringComparison.CurrentCultureIgnoreCase));
                     if (file == null)

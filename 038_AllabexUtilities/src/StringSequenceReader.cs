@@ -51,9 +51,8 @@ public class StringSequenceReader : StringReader
 
     public int Read(bool eofAllowed)
     {
-        // eofAllowed is ignored here: end of input always throws.
         int code = Read();
-        if (code < 0)
+        if ((code < 0) && (!eofAllowed))
             ThrowNotAllowedEofException();
         return code;
     }

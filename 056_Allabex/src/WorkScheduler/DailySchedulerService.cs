@@ -54,7 +54,7 @@ namespace Allabex.WorkScheduler
                 if (m_scheduler[m_lastIndex] == m_scheduler[m_scheduler.Count - 1])
                 {
                     m_lastIndex = 0;
-                    return CalculateDelay(m_scheduler[m_scheduler.Count - 1], m_scheduler[0]);
+                    return CalculateDelay(m_scheduler[0], m_scheduler[m_scheduler.Count - 1]);
                 }
                 else
                 {

@@ -561,7 +561,7 @@ namespace Allabex.WorkScheduler
 
 			if (occurrence != RecurrencePatternOccurrenceOfDayInMonth.Last)
 			{
-				if ((daysOfWeek != RecurrencePatternDaysOfWeek.All) && (daysOfWeek != RecurrencePatternDaysOfWeek.Day) &&
+				if ((daysOfWeek != RecurrencePatternDaysOfWeek.All) && (daysOfWeek != RecurrencePatternDaysOfWeek.None) &&
 					(daysOfWeek != RecurrencePatternDaysOfWeek.AllWeekdays) && (daysOfWeek != RecurrencePatternDaysOfWeek.AllWeekendDays))
 				{
 					DayOfWeek dayOfWeek = GetDayOfWeekFromRecurrencePatternDaysOfWeek(daysOfWeek);
@@ -578,7 +578,7 @@ namespace Allabex.WorkScheduler
 				}
 				else
 				{
-					if ((daysOfWeek == RecurrencePatternDaysOfWeek.All) || (daysOfWeek == RecurrencePatternDaysOfWeek.Day))
+					if ((daysOfWeek == RecurrencePatternDaysOfWeek.All) || (daysOfWeek == RecurrencePatternDaysOfWeek.None))
 					{
 						int day = 1;
 
@@ -614,7 +614,7 @@ namespace Allabex.WorkScheduler
 			}
 			else
 			{
-				// Last with All gives the last calendar day; Day falls to the branch below, which
+				// Last with All gives the last calendar day; None falls to the branch below, which
 				// looks for a single weekday.
 				if (daysOfWeek == RecurrencePatternDaysOfWeek.All)
 					return new DateTime(initialDate.Year, initialDate.Month, days);
@@ -718,7 +718,7 @@ namespace Allabex.WorkScheduler
 
 			DateTime occurrence4 = startOfMonth.Date.AddDays(21);
 
-			// A fifth appearance, or a fourth that is also the final one, counts as Last.
+			// A fifth appearance counts as Last.
 			if ((occurrence4.Month == date.Month) && (occurrence4 == date.Date))
 				return RecurrencePatternOccurrenceOfDayInMonth.Fourth;
 

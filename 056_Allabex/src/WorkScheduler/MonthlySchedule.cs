@@ -198,8 +198,8 @@ namespace Allabex.WorkScheduler
                     default:
                         {
                             // Nth occurrence of a weekday: offset of its first occurrence plus 7
-                            // for each order. If this runs past the month, as it can for Fifth or
-                            // Last, the previous week is used instead.
+                            // for each order. If this runs past the month, as it can for Fifth, the
+                            // previous week is used instead; Last, one order later, may need two.
                             int intValue = (firstDayOfWeek > (int)dayOfMonth.DayKind ? (int)dayOfMonth.DayKind + 7 - firstDayOfWeek : (int)dayOfMonth.DayKind - firstDayOfWeek) + 1 + 7 * (int)dayOfMonth.DayOrder;
                             if (intValue <= DateTime.DaysInMonth(year, month))
                             {
@@ -207,7 +207,7 @@ namespace Allabex.WorkScheduler
                             }
                             else
                             {
-                                return intValue - 7;
+                                return intValue - 7 <= DateTime.DaysInMonth(year, month) ? intValue - 7 : intValue - 14;
                             }
                         }
                 }
@@ -232,11 +232,10 @@ namespace Allabex.WorkScheduler
                 currentFirstDayOfMonth =
                     now.AddDays(-(now.Day - 1)).Date.AddMonths(Period - periodModulo);
             }
-            // Adding the day number to the 1st overshoots by one day, and the whole-day difference
-            // from a now that carries a time of day takes one day back off. Example: now is the
-            // 5th at 10:00 and the target is the 20th, so the 1st plus 20 days is the 21st, 15
-            // days 14 hours away, which truncates to 15 days.
-            TimeSpan result = TimeSpan.FromDays((currentFirstDayOfMonth.AddDays(GetAppointDayOfMonth(DayOfMonth, currentFirstDayOfMonth.Month, currentFirstDayOfMonth.Year)) - now).Days);
+            // Whole days from the date of now to the run day; the day number is 1-based, so the 1st
+            // plus (day - 1). Example: now is the 5th at 10:00 and the target is the 20th, which
+            // gives 15 days, whatever the time of day of now.
+            TimeSpan result = TimeSpan.FromDays((currentFirstDayOfMonth.AddDays(GetAppointDayOfMonth(DayOfMonth, currentFirstDayOfMonth.Month, currentFirstDayOfMonth.Year) - 1) - now.Date).Days);
             return now.Add(result) <= EndDate ? result : TimeSpan.MaxValue;
         }
     }

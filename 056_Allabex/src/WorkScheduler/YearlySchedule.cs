@@ -168,6 +168,13 @@ namespace Allabex.WorkScheduler
                 j = 0;
                 year++;
             }
+            if (needNextMonth || (int)month != now.Month)
+            {
+                // The day and time found above hold for the current month only; a later month
+                // starts again from the first listed day at the daily start time.
+                requiredDayNumer = DaysOfMonth[0].NumberOfDay;
+                dailyTime = DailyFrequency.StartTime;
+            }
             if (DaysOfMonth[0].DayMode == DayModeEnum.KindOfDay)
             {
                 // Recomputed for the chosen month and year, because weekday-based days differ from

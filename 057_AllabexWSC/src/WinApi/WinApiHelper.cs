@@ -41,7 +41,7 @@ public static partial class WinApiHelper
 
         if (errorCode == ERROR_INSUFFICIENT_BUFFER)
         {
-            // This buffer is never freed.
+            // The caller frees this buffer (QueryServiceStatusEx<T>).
             lpBuffer = Marshal.AllocHGlobal((int) cbBufSize);
             var success = Advapi32.QueryServiceStatusEx(hService, SC_STATUS_PROCESS_INFO, lpBuffer, cbBufSize,
                 out cbBufSize);

@@ -104,6 +104,7 @@ public class ViteManifest : IViteManifest, IDisposable
             // with the bare file name.
             var fileName = Path.GetFileName(path);
             file = m_fileProvider.GetFileInfo(fileName);
+            path = fileName;
         }
 
         // Any earlier change callback is released before a new one may be registered, so reloading

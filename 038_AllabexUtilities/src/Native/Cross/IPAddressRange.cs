@@ -123,7 +123,7 @@ public class IPAddressRange
     {
         get
         {
-            return s_classE ?? (s_classE = FromCIDR(IPAddress.Parse("240.0.0.0"), 5));
+            return s_classE ?? (s_classE = FromCIDR(IPAddress.Parse("240.0.0.0"), 4));
         }
     }
 

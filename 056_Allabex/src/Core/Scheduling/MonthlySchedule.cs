@@ -84,7 +84,7 @@ namespace Allabex.Core.Scheduling
         /// </summary>
         int GetAppointDayOfMonth(int month, int year)
         {
-            if (m_dayOfMonth.DayMode == DayOfMonth.DayModeEnum.Numeric)
+            if (m_dayOfMonth.DayMode == DayOfMonth.DayModeEnum.NumberOfDay)
             {
                 return m_dayOfMonth.NumberOfDay;
             }
@@ -163,9 +163,9 @@ namespace Allabex.Core.Scheduling
             }
 
             DateTime dt = startDay;
-            // The appointed day is 1-based, but it is added to the 1st of the month, so the result
-            // is one day later than the appointed day number. Only whole days are kept.
-            TimeSpan result = TimeSpan.FromDays((dt.AddDays(GetAppointDayOfMonth(dt.Month, dt.Year)) - now).Days);
+            // The appointed day is 1-based, so (day - 1) is added to the 1st of the month and the
+            // whole days are counted from the date of now.
+            TimeSpan result = TimeSpan.FromDays((dt.AddDays(GetAppointDayOfMonth(dt.Month, dt.Year) - 1) - now.Date).Days);
             return (now.Add(result) <= this.EndDate) ? result : TimeSpan.MaxValue;
         }
     }

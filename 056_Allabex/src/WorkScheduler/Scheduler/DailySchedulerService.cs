@@ -120,7 +120,7 @@ namespace Allabex.WorkScheduler.Scheduler
                 if (m_scheduler[m_lastIndex] == m_scheduler[m_scheduler.Count - 1])
                 {
                     m_lastIndex = 0;
-                    return CalculateDelay(m_scheduler[m_scheduler.Count - 1], m_scheduler[0]);
+                    return CalculateDelay(m_scheduler[0], m_scheduler[m_scheduler.Count - 1]);
                 }
 
                 // The arguments go next time first, then the current time. For example, 08:00 to
