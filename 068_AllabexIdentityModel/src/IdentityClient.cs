@@ -299,7 +299,7 @@ public class IdentityClient : IIdentityClient, IDelegationTokenGenerator
                     tokenResponse.HttpStatusCode,
                     tokenResponse.Error,
                     tokenResponse.ErrorType.ToString(),
-                    tokenResponse.TryGet(OidcConstants.TokenErrorResponse.ErrorDescription),
+                    tokenResponse.TryGet(OidcConstants.TokenResponse.ErrorDescription),
                     tokenResponse.TryGet("error_hint"),
                     tokenRequest.Address,
                     tokenRequest.ClientId,
