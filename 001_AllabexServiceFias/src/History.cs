@@ -7,7 +7,7 @@ namespace Allabex.ServiceFias
     /// <summary>
     /// Получить информацию о последней загруженной версии
     /// </summary>
-    public class History
+    public partial class History
     {
         /// <summary>
         /// Получить инфо для последней версии данных в БД

@@ -71,10 +71,10 @@ namespace Allabex.ServiceFias
 
         string GetExtentions();
 
-        string GetQueryAfterUpdate();
+        List<string> GetQueryAfterUpdate();
 
         /// <summary>
-        /// Returns several queries, while the other hooks each return a single script.
+        /// Returns several queries, as GetQueryAfterUpdate does, while the other hooks each return a single script.
         /// </summary>
         List<string> GetQueryAfterInsert();
 

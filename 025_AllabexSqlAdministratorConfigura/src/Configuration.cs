@@ -4,6 +4,7 @@ using System.Drawing;
 using Allabex.Core.Configuration;
 using System.ComponentModel;
 using Allabex.Core.Data;
+using Allabex.Core.Configuration.Attributes;
 
 namespace Allabex.SqlAdministrator.Configuration
 {
@@ -19,7 +20,11 @@ namespace Allabex.SqlAdministrator.Configuration
         /// <summary>
         /// Тип сервера - SSAS.
         /// </summary>
-        SSAS = 1
+        SSAS = 1,
+        /// <summary>
+        /// Сервер работает как локальный шлюз (меню узлов учитывает этот режим).
+        /// </summary>
+        LocalGateway = 2
     }
 
     /// <summary>

@@ -27,7 +27,7 @@ namespace Allabex.SqlAdministrator.DomainControllers
            
             // Only SQL Server logins are checked for sysadmin rights. For SSAS, a working
             // connection is enough. The exception text is meant to be shown to the user.
-            if (SQLAdminSettings.Instance.ServerType == ServerType.Sql && !DBServerOperationsController.CheckSysAdmin())
+            if (SQLAdminSettings.Instance.ServerType == ServerType.SQLServer && !DBServerOperationsController.CheckSysAdmin())
                 throw new Exception("Вход разрешен только системным администраторам комплекса");
             
             return true;
@@ -36,11 +36,11 @@ namespace Allabex.SqlAdministrator.DomainControllers
         private static void CheckConnection()
         {
             // Server types other than Sql and Ssas skip the connection test entirely.
-            if (SQLAdminSettings.Instance.ServerType == ServerType.Sql)
+            if (SQLAdminSettings.Instance.ServerType == ServerType.SQLServer)
             {
                 DBServerOperationsController.TestConnection();
             }
-            else if (SQLAdminSettings.Instance.ServerType == ServerType.Ssas)
+            else if (SQLAdminSettings.Instance.ServerType == ServerType.SSAS)
             {
                 SsasOperationsController.TestConnection();
             }

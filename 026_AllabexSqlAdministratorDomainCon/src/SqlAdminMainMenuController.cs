@@ -1,11 +1,12 @@
 using System;
 using Allabex.Core.Data;
-using Allabex.Core.Data.Migrations;
 using Allabex.Core.DomainControllers.UI;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.Nodes;
 using Allabex.Core.Views;
+using Allabex.Core.Views.UI;
+using Allabex.Core.ServiceHelper;
 using Allabex.SqlAdministrator.Configuration;
 using Allabex.SqlAdministrator.DomainControllers.UI;
 using Allabex.SqlAdministrator.DomainObjects;

@@ -14,6 +14,7 @@ using Allabex.Core.Nodes;
 using Allabex.Core.ServiceHelper;
 using Allabex.Core.Utils;
 using Allabex.Core.Views;
+using Allabex.DbClient;
 using Allabex.SqlAdministrator.Configuration;
 using Allabex.SqlAdministrator.DomainControllers.UI;
 using Allabex.SqlAdministrator.DomainObjects;

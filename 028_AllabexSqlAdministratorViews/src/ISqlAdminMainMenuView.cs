@@ -1,5 +1,6 @@
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.Views;
+using Allabex.Core.Views.UI;
 
 namespace Allabex.SqlAdministrator.Views
 {

@@ -223,6 +223,7 @@ namespace Allabex.StorageService.Client
                     var data = call.ResponseStream.Current.Data.ToByteArray();
                     await fileStream.WriteAsync(data, 0, data.Length, cancellationToken).ConfigureAwait(false);
                 }
+                await fileStream.FlushAsync(cancellationToken).ConfigureAwait(false);
 
                 if (!await IsSumValidAsync(tempFilePath, fileHash, fileSize, hashFunction, cancellationToken)
                     .ConfigureAwait(false))
@@ -288,7 +289,7 @@ namespace Allabex.StorageService.Client
         /// <returns>Уникальный идентификатор файла в хранилище</returns>
         public Task<string> UploadAsync(
             string filePath,
-            FileMetaData fileMetaData,
+            FileMetaData fileMetaData = null,
             CancellationToken cancellationToken = default)
         {
             var credentials = !string.IsNullOrEmpty(m_settings.Schema) && !string.IsNullOrEmpty(m_settings.Token)
@@ -315,7 +316,7 @@ namespace Allabex.StorageService.Client
         public Task<string> UploadAsync(
             Stream stream,
             string fileName,
-            FileMetaData fileMetaData,
+            FileMetaData fileMetaData = null,
             CancellationToken cancellationToken = default)
         {
             var credentials = !string.IsNullOrEmpty(m_settings.Schema) && !string.IsNullOrEmpty(m_settings.Token)

@@ -27,4 +27,22 @@ public static class Utils
     {
         return Interlocked.Increment(ref s_lastLink) & int.MaxValue;
     }
+
+    /// <summary>
+    /// 0 for null or DBNull; otherwise the value converted to int with the invariant culture.
+    /// </summary>
+    public static int ConvertToInt(object value)
+    {
+        return IsNullOrDBNull(value) ? 0 : Convert.ToInt32(value, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>
+    /// A date or number written with the format, e.g. "F"; null or DBNull gives an empty string.
+    /// </summary>
+    public static string ConvertToString(object value, string format)
+    {
+        if (IsNullOrDBNull(value))
+            return string.Empty;
+        return value is IFormattable formattable ? formattable.ToString(format, null) : Convert.ToString(value);
+    }
 }

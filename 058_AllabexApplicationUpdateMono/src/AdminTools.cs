@@ -290,7 +290,7 @@ namespace Allabex.ApplicationUpdate.Mono
             }
             catch (Exception)
             {
-                MessageBox.Show("Не удалось зашифровать пароль.", "Шифрование пароля", MonoMessageBoxButtons.Ok, MonoMessageBoxIcon.Error);
+                MessageBox.Show("Не удалось зашифровать пароль.", "Шифрование пароля", MonoMessageBoxButtons.OK, MonoMessageBoxIcon.Error);
                 return new byte[0];
             }
 

@@ -24,7 +24,7 @@ namespace Allabex.ApplicationUpdate.Mono
                 UpdateServerConnectionParams = (ConnectionParams)updateParams.ConnectionParams.Clone();
             if (updateParams.DbConnectionParams != null)
             {
-                foreach (var item in updateParams.DbConnectionParams)
+                foreach (System.Collections.Generic.KeyValuePair<string, object> item in updateParams.DbConnectionParams)
                 {
                     DBConnectionStringBuilder.Add(item.Key, item.Value);
                 }

@@ -4,11 +4,8 @@ using System.Collections;
 using System.Data.Common;
 using System.IO;
 using System.ServiceModel;
-using Allabex.ApplicationUpdate.Mono.DataServices.WFC;
-using Allabex.Core.MonoControls.DialogResources;
 using Allabex.WCF.UpdateService.Common;
 using Allabex.ApplicationUpdate.Mono.Forms;
-using Allabex.ApplicationUpdate.Mono.Protection;
 using Allabex.ApplicationUpdate.Mono.Logger;
 
 using Allabex.WCF.Common;

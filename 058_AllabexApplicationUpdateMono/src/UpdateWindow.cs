@@ -1,6 +1,5 @@
 using Allabex.Core.MonoControls;
 using Allabex.WCF.UpdateService.Client;
-using Allabex.WCF.UpdateService.Common.Data;
 using System;
 using System.Collections.Generic;
 

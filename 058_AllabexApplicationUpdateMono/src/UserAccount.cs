@@ -1,6 +1,5 @@
 using System;
 
-using Allabex.ApplicationUpdate.Mono.Security;
 
 namespace Allabex.ApplicationUpdate.Mono
 {

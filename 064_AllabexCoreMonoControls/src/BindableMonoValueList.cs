@@ -435,7 +435,7 @@ namespace Allabex.Core.MonoControls
 				if ( 0 == this.propertyDescriptors.Count 
 					&& null != this.CurrencyManager )
 				{
-                    System.ComponentModel.PropertyDescriptorCollection coll = this.GetItemProperties(
+                    System.ComponentModel.PropertyDescriptorCollection coll = GetItemProperties(
                         this.CurrencyManager, ItemPropertyDescriptorCreator);
 
 					foreach ( System.ComponentModel.PropertyDescriptor pd in coll )
@@ -576,7 +576,7 @@ namespace Allabex.Core.MonoControls
 			Type type = null;
 			// A BindingSource is looked through to the list it wraps, so that the generic-type
 			// test below sees, for example, BindingList<string> rather than BindingSource.
-			BindingSource bindingSource = list as BindingSource;
+			System.Windows.Forms.BindingSource bindingSource = list as System.Windows.Forms.BindingSource;
 
 			if (null != bindingSource)
 			{

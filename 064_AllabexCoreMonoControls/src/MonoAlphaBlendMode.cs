@@ -19,5 +19,6 @@ namespace Allabex.Core.MonoControls
         /// Allows for an efficient way of drawing transparent effects, especiallly noticible in the tabs of the TabbedMdi.
         /// </summary>
         Optimized,
+        AlphaAndAdditive,
     }
 }

@@ -88,6 +88,8 @@ namespace Allabex.Core.MonoControls
         /// All properies.
         /// </summary>
         AllRenderAndCursor = AllRender | Cursor,
+        NoneSet = 0,
+        NotSet = 0,
     }
 
     #endregion MonoAppearancePropFlags

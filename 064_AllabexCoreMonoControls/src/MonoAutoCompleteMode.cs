@@ -28,6 +28,7 @@ namespace Allabex.Core.MonoControls
         /// <summary>
         /// Combination of Suggest plus Append.
         /// </summary>
-        SuggestAppend
+        SuggestAppend,
+        ReplaceSelection,
     }
 }

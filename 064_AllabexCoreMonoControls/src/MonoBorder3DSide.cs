@@ -14,5 +14,7 @@ namespace Allabex.Core.MonoControls
      ,Middle = 2048
      ,Right  = 4
      ,Top    = 2
+      ,None   = 0
+      ,NoBorder = None
     }
 }

@@ -8,5 +8,6 @@ namespace Allabex.Core.MonoControls
       None      = 0
      ,FixedSingle = 1
      ,Fixed3D     = 2
+      ,Double      = 3
     }
 }

@@ -17,6 +17,7 @@ using Image = System.Drawing.Image;
 using Point = Gdk.Point;
 using Size = Gdk.Size;
 using WrapMode = Pango.WrapMode;
+using WindowType = Gtk.WindowType;
 
 namespace Allabex.Core.MonoControls
 {

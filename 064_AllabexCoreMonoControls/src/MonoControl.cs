@@ -11,6 +11,8 @@ using Allabex.Core.MonoControls.Layout;
 using Allabex.Core.MonoControls.Utils;
 using Allabex.Core.MonoControls.Menu;
 using System.Drawing.Imaging;
+using DataObject = Allabex.Core.MonoControls.Shared.DataObject;
+using IDataObject = Allabex.Core.MonoControls.Shared.IDataObject;
 
 
 namespace Allabex.Core.MonoControls {

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Drawing.Text;
-using Allabex.Core.MonoControls.Elements;
 using Allabex.Core.MonoControls.Misc;
 using Allabex.Core.MonoControls.Shared;
 
@@ -636,7 +635,7 @@ namespace Allabex.Core.MonoControls
 		{
 			// The element is not read while disposing; a missing or already disposed element means
 			// there is nothing to restyle.
-			MonoUIElement element = !(Disposing || IsDisposed) ? ControlUIElement : null;
+			MonoUIElement element = !(Disposing || IsDisposed) ? ControlUIElement as MonoUIElement : null;
 			if (element == null || element.Disposed)
 			{
 				return;

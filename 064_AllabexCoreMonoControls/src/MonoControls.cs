@@ -108,14 +108,6 @@ namespace Allabex.Core.MonoControls
 
 namespace Allabex.Core.MonoControls.AppStyling
 {
-	public enum MonoNamedColorGroup
-	{
-		OfficeXp,
-		Office2003,
-		VisualStudio2005,
-		Office2007,
-		WindowsVista
-	}
 	
 	/// <summary>
 	/// Byte storage limits this enum to 256 values. Default is zero, so an uninitialised field
@@ -128,7 +120,8 @@ namespace Allabex.Core.MonoControls.AppStyling
 		ApplicationThenControl,
 		ApplicationOnly,
 		ControlOnly,
-		None
+		None,
+		StyleFirst
 	}
 	
 	/// <summary>
@@ -478,7 +471,18 @@ namespace Allabex.Core.MonoControls.Dock
 		InitializeNavigatorItemDescription, 
 		AfterNavigatorClosed, 
 		PaneDisplayed, 
-		PaneHidden
+		PaneHidden,
+		ClosingDragEnded,
+		DockingDragEnded,
+		DockingDragFloat,
+		DockingDragHit,
+		DockingDragMove,
+		PaneCloseButtonClicked,
+		PaneCloseButtonClicking,
+		PaneCustomized,
+		PaneRemoved,
+		PaneRemoving,
+		PropChanged,
 	}
 	
 	public enum DockMenuItemType 
@@ -695,7 +699,8 @@ namespace Allabex.Core.MonoControls.Dock
 		First,
 		Last,
 		Next,
-		Previous
+		Previous,
+		Parent,
 	}
 	
 	public delegate void PanesEventHandler(object sender, PanesEventArgs e);
@@ -718,7 +723,8 @@ namespace Allabex.Core.MonoControls.Dock
 		/// All is 0xFFFF, which covers only the low 16 bits. A category placed above 0x8000 would
 		/// fall outside All.
 		/// </summary>
-		All                       = 0xFFFF
+		All                       = 0xFFFF,
+		None                      = 0x0000,
 	}
 	
 	public enum UnpinnedTabHoverAction 

@@ -8,8 +8,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Drawing;
-using Core_Base.Wrapping;
-using Core_Utility;
 using Allabex.Core.MonoControls.MonoGtkEditors;
 using Allabex.Core.MonoControls.Shared;
 

@@ -513,6 +513,22 @@ namespace Allabex.Core.MonoControls
         }
 
         /// <summary>
+        /// The type of the values the editor edits.
+        /// </summary>
+        public virtual Type ExpectedType {
+            get{return this.expectedType;}
+            set{this.expectedType = value;}
+        }
+        private Type expectedType = typeof(object);
+
+        /// <summary>
+        /// Sets the value of the editor without notifying the owner.
+        /// </summary>
+        public virtual void SetEditorValueInternal(object newVal) {
+            this.editorValue = newVal;
+        }
+
+        /// <summary>
         /// Gets/Sets the value of this editor.
         /// </summary>
         public virtual object Value {

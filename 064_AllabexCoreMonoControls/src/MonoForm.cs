@@ -9,6 +9,7 @@ using Allabex.Core.MonoControls.Misc;
 using Allabex.Core.MonoControls.Utils;
 using Gtk;
 using System.Collections.Generic;
+using Icon = System.Drawing.Icon;
 
 namespace Allabex.Core.MonoControls
 {

@@ -1020,6 +1020,7 @@ namespace Allabex.Core.MonoControls {
                 return this.Selected;
             }
         }
+        ISelectableItem ISelectableItem.AlternateSelectableItem { get { return null; } }
 
         #endregion
 	}

@@ -12,7 +12,7 @@ namespace Allabex.Core.MonoControls
 
     public static class FontUtils
     {
-        public static MonoFont WinFontToMonoFont(Font winfont)
+        public static MonoFont WinFontToMonoFont(this Font winfont)
         {
             var monofont = new MonoFont { Weight = winfont.Bold ? Pango.Weight.Bold : Pango.Weight.Normal, Style = Pango.Style.Normal };
 

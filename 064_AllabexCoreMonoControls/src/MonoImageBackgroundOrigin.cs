@@ -13,6 +13,7 @@ namespace Allabex.Core.MonoControls
       ,Form      = 1
       ,Container = 2
       ,Client    = 3
+      ,Default   = 4
     
     }
 }

@@ -8,7 +8,6 @@ using Allabex.Core.MonoControls.Misc;
 using Allabex.Core.MonoControls.Misc.CommonControls;
 using Allabex.Core.MonoControls.MonoWinScrollBar;
 using Allabex.Core.MonoControls.Shared;
-using Allabex.Core.MonoControls.UiElements;
 using Allabex.Core.MonoControls.AppStyling;
 
 namespace Allabex.Core.MonoControls

@@ -8,8 +8,6 @@ using Gtk;
 using Allabex.Core.MonoControls.AppStyling;
 using Allabex.Core.MonoControls.Shared;
 using Allabex.Core.MonoControls.Utils;
-using MonoWinBase;
-using MonoWinTools.Gui.EventHandlers;
 using Color = System.Drawing.Color;
 using Image = System.Drawing.Image;
 using Rectangle = System.Drawing.Rectangle;
@@ -720,6 +718,8 @@ namespace Allabex.Core.MonoControls
             }
 
         }
+
+        object IMonoProvidesEmbeddableEditor.Editor { get { return null; } }
 
         #region ISupportInitialize
         /// <summary>

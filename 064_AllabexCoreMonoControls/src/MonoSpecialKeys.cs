@@ -16,6 +16,7 @@ namespace Allabex.Core.MonoControls
       ,AltShift  = 5
       ,AltCtrl   = 6
       ,All       = 7
+      ,None      = 0
     }
     
 }

@@ -2,6 +2,7 @@ using System;
 using System.Drawing.Design;
 using System.Collections;
 using Gtk;
+using Object = System.Object;
 
 namespace Allabex.Core.MonoControls
 {

@@ -57,7 +57,7 @@ namespace Allabex.Core.MonoControls
 
 				this.appearanceHolder.Appearance = value;
 
-				NotifyPropChange( (Enum)Shared.MonoToolTipPropertyIds.Appearance );
+				NotifyPropChange( (Enum)MonoToolTipPropertyIds.Appearance );
 
 			}
 		}
@@ -99,7 +99,7 @@ namespace Allabex.Core.MonoControls
 				{
                     this.autoPopDelay = value;
 
-					this.NotifyPropChange( (Enum)Shared.MonoToolTipPropertyIds.AutoPopDelay );
+					this.NotifyPropChange( (Enum)MonoToolTipPropertyIds.AutoPopDelay );
 				}
 			}
 		}
@@ -124,7 +124,7 @@ namespace Allabex.Core.MonoControls
 				if ( value != this.toolTipTextStyle )
 				{
                     this.toolTipTextStyle = value;
-					this.NotifyPropChange( (Enum)Shared.MonoToolTipPropertyIds.ToolTipTextStyle );
+					this.NotifyPropChange( (Enum)MonoToolTipPropertyIds.ToolTipTextStyle );
 				}
 			}
 		}
@@ -148,7 +148,7 @@ namespace Allabex.Core.MonoControls
 				if ( value != this.displayStyle )
 				{
                     this.displayStyle = value;
-					this.NotifyPropChange( (Enum)Shared.MonoToolTipPropertyIds.DisplayStyle );
+					this.NotifyPropChange( (Enum)MonoToolTipPropertyIds.DisplayStyle );
 
 				}
 			}
@@ -190,7 +190,7 @@ namespace Allabex.Core.MonoControls
 				if ( value != this.enabled )
 				{
                     this.enabled = value;
-					this.NotifyPropChange( (Enum)Shared.MonoToolTipPropertyIds.Enabled );
+					this.NotifyPropChange( (Enum)MonoToolTipPropertyIds.Enabled );
 				}
 			}
 		}
@@ -233,7 +233,7 @@ namespace Allabex.Core.MonoControls
 
 				this.toolTipTitleAppearanceHolder.Appearance = value;
 
-				this.NotifyPropChange( (Enum)Shared.MonoToolTipPropertyIds.ToolTipTitleAppearance );
+				this.NotifyPropChange( (Enum)MonoToolTipPropertyIds.ToolTipTitleAppearance );
 
 			}
 		}
@@ -267,7 +267,7 @@ namespace Allabex.Core.MonoControls
 				if ( value != this.toolTipImage )
 				{
                     this.toolTipImage = value;
-					this.NotifyPropChange( (Enum)Shared.MonoToolTipPropertyIds.ToolTipImage );
+					this.NotifyPropChange( (Enum)MonoToolTipPropertyIds.ToolTipImage );
 				}
 			}
 		}
@@ -301,7 +301,7 @@ namespace Allabex.Core.MonoControls
 
 					this.toolTipTitle = value;
 
-					this.NotifyPropChange( (Enum)Shared.MonoToolTipPropertyIds.ToolTipTitle );
+					this.NotifyPropChange( (Enum)MonoToolTipPropertyIds.ToolTipTitle );
 				}
             }
         }
@@ -327,7 +327,7 @@ namespace Allabex.Core.MonoControls
 				{
                     this.initialDelay = value;
 
-					this.NotifyPropChange( (Enum)Shared.MonoToolTipPropertyIds.InitialDelay );
+					this.NotifyPropChange( (Enum)MonoToolTipPropertyIds.InitialDelay );
 
 				}
 			}
@@ -551,7 +551,7 @@ namespace Allabex.Core.MonoControls
 			// subscription made on creation stays attached.
 			this.appearanceHolder.Reset( );
 
-			this.NotifyPropChange( (Enum)Shared.MonoToolTipPropertyIds.Appearance );
+			this.NotifyPropChange( (Enum)MonoToolTipPropertyIds.Appearance );
 
 		}
 
@@ -660,7 +660,7 @@ namespace Allabex.Core.MonoControls
 			// Reset in place like ResetAppearance, keeping the existing event subscription.
 			this.toolTipTitleAppearanceHolder.Reset( );
 
-			this.NotifyPropChange( (Enum)Shared.MonoToolTipPropertyIds.ToolTipTitleAppearance );
+			this.NotifyPropChange( (Enum)MonoToolTipPropertyIds.ToolTipTitleAppearance );
 		}
 
 		#endregion // ToolTipTitleAppearance

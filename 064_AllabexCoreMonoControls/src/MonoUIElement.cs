@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Collections;
 using System.Timers;
 using System.Diagnostics;
-using Allabex.Core.MonoControls.Win32;
 using Allabex.Core.MonoControls.Shared;
 
 namespace Allabex.Core.MonoControls

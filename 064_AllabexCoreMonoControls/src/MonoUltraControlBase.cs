@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using System.Security.Permissions;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.AppStyling;
-using Allabex.Core.MonoControls.Editors;
 using Allabex.Core.MonoControls.Shared;
 
 namespace Allabex.Core.MonoControls

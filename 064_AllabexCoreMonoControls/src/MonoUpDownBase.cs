@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Security.Permissions;
 using Allabex.Core.MonoControls;
-using Allabex.Core.MonoControls.Editors;
 
 namespace Allabex.Core.MonoControls
 {

@@ -1,3 +1,5 @@
+using Allabex.Core.MonoControls.Misc;
+
 namespace Allabex.Core.MonoControls
 {
   /// <summary>

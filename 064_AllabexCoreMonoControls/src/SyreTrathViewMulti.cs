@@ -191,7 +191,7 @@ namespace Allabex.Core.MonoControls
                     if (this.appearance == null)
                     {
                         appearance = new MonoAppearanceHolder();
-                        this.appearance.SubObjectPropChanged += new PropChangeHandler(this.SubObjectPropChangeHandler);
+                        this.appearance.SubObjectPropChanged += new SubObjectPropChangeEventHandler(this.SubObjectPropChangeHandler);
                     }
                     // The collection is reassigned on every read, so the holder always uses the
                     // current Appearances.
@@ -208,7 +208,7 @@ namespace Allabex.Core.MonoControls
                     if (this.appearance == null)
                     {
                         appearance = new MonoAppearanceHolder();
-                        this.appearance.SubObjectPropChanged += new PropChangeHandler(this.SubObjectPropChangeHandler);
+                        this.appearance.SubObjectPropChanged += new SubObjectPropChangeEventHandler(this.SubObjectPropChangeHandler);
                     }
                     // The collection is set before the appearance so the new value is resolved
                     // against the current Appearances.

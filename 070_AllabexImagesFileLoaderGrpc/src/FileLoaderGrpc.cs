@@ -6,6 +6,7 @@ using System.Threading;
 using Allabex.Images.FileLoader.Settings;
 using storageCommon = Storage.Common;
 using Storage.Common;
+using FileInfo = System.IO.FileInfo;
 using Allabex.WCF.Common;
 using Allabex.StorageService.Client;
 using Allabex.IdentityModel;

@@ -66,7 +66,7 @@ namespace Allabex.ServiceFias.API
         /// Получить тип справочника из строки. Считается, что имена колонок в сете будут 'id', 'name', 'shortName'
         /// Если значения ID нет, то вернется null на выходе
         /// </summary>
-        public static DictionaryType GetDictionaryType(DbDataReader reader,
+        public static DictionaryType GetDictionaryType(this DbDataReader reader,
             string idColumnName,
             string nameColumnName = null,
             string shortNameColumnName = null)

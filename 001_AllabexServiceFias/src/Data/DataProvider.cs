@@ -1,4 +1,3 @@
-using Allabex.ServiceFias.Data.Object;
 using System;
 using System.Data;
 using System.Data.Common;

@@ -10,7 +10,7 @@ namespace Allabex.ServiceFias.Data;
 /// Each instance holds one connection. It is opened in the constructor and closed when the instance
 /// is disposed.
 /// </summary>
-public abstract class DbClient : DisposableObject
+public abstract partial class DbClient : DisposableObject
 {
     protected abstract DbDataAdapter CreateDataAdapter();
 

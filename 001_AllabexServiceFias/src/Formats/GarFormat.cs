@@ -1,4 +1,5 @@
 using System.Text;
+using Allabex.ServiceFias.Data;
 using Allabex.ServiceFias.Tools;
 using NalogFiasService;
 

@@ -5,7 +5,7 @@ namespace Allabex.ServiceFias.Jobs
 {
     public class FiasSheduler
     {
-        public static async void Start()
+        public static async void Start(ISchedulerFactory schedulerFactory)
         {
             // Any SupportFormat other than 1 or 2 means both formats, so both databases get their
             // structure created.
@@ -32,7 +32,8 @@ namespace Allabex.ServiceFias.Jobs
                 date = timelist[0];
             }
 
-            IScheduler sheduler = await StdSchedulerFactory.GetDefaultScheduler();
+            // The factory comes from the host's container, so LoadFias gets its loader from there.
+            IScheduler sheduler = await schedulerFactory.GetScheduler();
             await sheduler.Start();
             IJobDetail job = JobBuilder.Create<LoadFias>().Build();
             // Only the hour and minute of the chosen time are used, giving that time today; the

@@ -660,9 +660,9 @@ public class DbUpdateManager : IDbUpdateManager
                 }
                 try
                 {
-                    await GetSetupSrvApiClient().LoadXpksFile(scriptFullName,
+                    await GetSetupSrvApiClient().LoadXpksFile(xFile,
                             updateTask.ConnectionSettings.DataSourceType > 0 ? 2 : 0,
-                            Utils.GetFilePath(scriptFullName), cancellationToken,
+                            scriptFullName, cancellationToken,
                             value =>
                             {
                                 updateTask.SetStatus($"Загрузка файла {xFile} {value}%");
@@ -1831,7 +1831,7 @@ public class DbUpdateManager : IDbUpdateManager
     {
         var driveList = new List<DriveItem>();
         if (updateTask.Operation == UpdateTask.TaskOperationEnum.DownloadMode ||
-            updateTask.Operation == UpdateTask.TaskOperationEnum.UnknownMode)
+            updateTask.Operation == UpdateTask.TaskOperationEnum.NoOperationMode)
             return driveList;
 
         long backupSize = 0;
@@ -2089,7 +2089,7 @@ public class DbUpdateManager : IDbUpdateManager
                 return updateTask;
             }
 
-            if (updateTask.BackupSettings.BackupMode != UpdateTask.BackupModeEnum.NoBackup)
+            if (updateTask.BackupSettings.BackupMode != UpdateTask.BackupModeEnum.NotToDo)
             {
                 if (await dbAccess
                         .IsFileExistsAsync(updateTask.ConnectionSettings, connection, updateTask.BackupSettings.BackupName, cancellationToken)
@@ -2121,7 +2121,7 @@ public class DbUpdateManager : IDbUpdateManager
                                 $"Недостаточно места на диске {titem.DriveName}.\nДоступно {sitem.Size} мб, для текущей задачи необходимо {titem.Size}.";
                             var qItem = new UserQuery(updateTask.UniqueName,
                                 message + "\nРекомендуется очистить диск и пересоздать задачу.\nВсе равно продолжить?",
-                                "Продолжить", "Отмена");
+                                "Продолжить", "Отмена", new List<KeyValuePair<string, string>>());
                             updateTask.AskQuery(qItem);
                             if (updateTask.UserQuery.UserAnswer == 1)
                             {

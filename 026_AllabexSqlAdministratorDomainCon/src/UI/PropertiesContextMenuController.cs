@@ -4,6 +4,7 @@ using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.Nodes;
 using Allabex.Core.Plugins;
 using Allabex.Core.Views;
+using Allabex.Core.Views.UI;
 using Allabex.SqlAdministrator.Configuration;
 using Allabex.SqlAdministrator.DomainObjects;
 

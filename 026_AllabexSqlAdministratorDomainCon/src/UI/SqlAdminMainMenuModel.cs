@@ -4,7 +4,6 @@ using Allabex.Core.Data;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.ServiceHelper;
-using Allabex.Core.Translate;
 using Allabex.SqlAdministrator.Configuration;
 using Allabex.SqlAdministrator.DomainObjects;
 using Allabex.SqlAdministrator.DomainObjects.DataHelpers;

@@ -8,6 +8,7 @@ using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.Nodes;
 using Allabex.Core.ServiceHelper;
 using Allabex.Core.Utils;
+using Allabex.DbClient;
 using Allabex.SqlAdministrator.Configuration;
 using Allabex.SqlAdministrator.DomainObjects;
 using Allabex.SqlAdministrator.DomainObjects.DataHelpers;

@@ -11,7 +11,6 @@ using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.Core.ListCache.Abstract;
 using Allabex.WebNext.Core.Models.Cache;
-using Allabex.Webservice.Client.DataContracts;
 
 namespace Allabex.WebNext.Core.Cache
 {

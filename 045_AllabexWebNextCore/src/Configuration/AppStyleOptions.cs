@@ -1,4 +1,3 @@
-using Allabex.Core.Configuration.Models;
 using Newtonsoft.Json;
 
 namespace Allabex.WebNext.Core.Configuration;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Allabex.Core.Notifications;
 using Allabex.WebNext.Core.Services;
-using Allabex.WebNext.Core.Services.Account;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 

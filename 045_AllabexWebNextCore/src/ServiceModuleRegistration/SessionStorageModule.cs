@@ -6,6 +6,7 @@ using Allabex.Core.Exceptions;
 using Allabex.DbClient;
 using Allabex.WebNext.Core.Cache;
 using Allabex.WebNext.Core.Models.Cache;
+using Allabex.WebNext.Core.Sessions;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Hosting;
 using System;

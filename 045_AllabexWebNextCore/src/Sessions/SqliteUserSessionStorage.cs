@@ -5,9 +5,9 @@ using System.Text;
 using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
-using CacheManager.Core;
 using Allabex.CacheManagerProvider;
 using Allabex.DbClient;
+using Allabex.DbClient.Caching;
 using Allabex.WebNext.Core.Cache;
 using Allabex.WebNext.Core.Models.Cache;
 using Microsoft.Extensions.Logging;
@@ -60,6 +60,12 @@ namespace Allabex.WebNext.Core.Sessions
 		}
 
 		public NoSqlCacheType CacheType => NoSqlCacheType.Sqlite;
+
+		public UserSession Get(string clientId) => GetAsync(clientId).GetAwaiter().GetResult();
+
+		public void PutOrUpdate(string clientId, UserSession user) => PutOrUpdateAsync(clientId, user).GetAwaiter().GetResult();
+
+		public void Remove(string clientId) => RemoveAsync(clientId).GetAwaiter().GetResult();
 
 		public async Task<UserSession> GetAsync(string clientId)
 		{

@@ -75,6 +75,7 @@ namespace Allabex.ApplicationUpdate.Mono.Configuration
         [PropertyOrder(40)]
         [DisplayName("Задачи расписания")]
         [Description("Задачи расписания.")]
+        [TypeConverter(typeof(ScheduleTasksConverter))]
         [ConfigurationProperty("Tasks", DefaultValue = null, IsRequired = false, IsKey = false)]
         public List<ScheduleTask> Tasks
         {

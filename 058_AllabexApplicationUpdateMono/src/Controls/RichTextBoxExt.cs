@@ -13,6 +13,7 @@ using Allabex.ApplicationUpdate.Mono.Forms;
 
 namespace Allabex.ApplicationUpdate.Mono.Controls
 {
+  using Core = global::Allabex.Core;
   /// <summary>
   /// Элемент управления, представляющий текстовое поле для отображения и вывода текста.
   /// </summary>

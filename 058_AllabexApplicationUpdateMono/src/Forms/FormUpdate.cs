@@ -11,6 +11,7 @@ using Allabex.WCF.Common;
 using Allabex.WCF.UpdateService.Common;
 using Allabex.Core.MonoControls.Threading;
 using System.ServiceModel;
+using UpdateMode = Allabex.ApplicationUpdate.Mono.UpdateMode2;
 
 namespace Allabex.ApplicationUpdate.Mono.Forms
 {
@@ -295,7 +296,7 @@ namespace Allabex.ApplicationUpdate.Mono.Forms
 
             // If no step recorded a result, closing the form counts as a cancel. It is reported
             // before UpdateEnd is raised.
-            if (UpdateResult.Code == UpdateResultCode.None)
+            if (UpdateResult.Code == UpdateResultCode.Unknown)
                 UpdateResult.Code = UpdateResultCode.Cancelled;
             OnUpdateEnd();
         }
@@ -477,7 +478,7 @@ namespace Allabex.ApplicationUpdate.Mono.Forms
             {
                 WriteToLog("Ошибка при открытии файла с историей изменений." + Environment.NewLine + ex);
                 MessageBox.Show("Ошибка при открытии файла с историей изменений.",
-                    "Внимание!", MonoMessageBoxButtons.Ok, MonoMessageBoxIcon.Error);
+                    "Внимание!", MonoMessageBoxButtons.OK, MonoMessageBoxIcon.Error);
             }
         }
 

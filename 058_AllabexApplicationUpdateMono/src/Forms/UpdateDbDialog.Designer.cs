@@ -2,6 +2,7 @@ using Allabex.Core.MonoControls.MonoGtkEditors;
 
 namespace Allabex.ApplicationUpdate.Mono.Forms
 {
+    using Core = global::Allabex.Core;
     partial class UpdateDbDialog
     {
         /// <summary>
@@ -69,7 +70,7 @@ namespace Allabex.ApplicationUpdate.Mono.Forms
             // label1
             // 
             this.label1.Anchor = Core.MonoControls.MonoAnchorStyles.Bottom | Core.MonoControls.MonoAnchorStyles.Left | Core.MonoControls.MonoAnchorStyles.Right;
-            this.label1.BorderStyle = Core.MonoControls.MonoBorderStyle.Fixed3D;
+            this.label1.BorderStyle = (Core.MonoControls.MonoUIElementBorderStyle)Core.MonoControls.MonoBorderStyle.Fixed3D;
             this.label1.Location = new System.Drawing.Point(-4, 129);
             this.label1.Name = "label1";
             this.label1.Size = new System.Drawing.Size(322, 2);

@@ -4,6 +4,7 @@ using Allabex.Core.MonoControls;
 
 namespace Allabex.ApplicationUpdate.Mono.Forms
 {
+    using Core = global::Allabex.Core;
     /// <summary>
     /// Диалог выбора действия - обновления базы данных и/или клиентской части.
     /// </summary>

@@ -14,6 +14,8 @@ namespace Allabex.ApplicationUpdate.Mono.Forms
         /// <summary>
         /// Обновить версию
         /// </summary>
-        UpdateClient = 2
+        UpdateClient = 2,
+
+        UpdateFiles = UpdateClient
     }
 }

@@ -3,6 +3,7 @@ using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Dialogs;
 using Allabex.Core.MonoControls.ToolBar;
 using Allabex.Core.ResourceProvider;
+using ToolKeyPressEventArgs = Allabex.Core.MonoControls.ToolBar.ToolKeyPressEventArgs;
 
 
 namespace Allabex.Core.Chips.Pdf.Mono
@@ -76,6 +77,8 @@ namespace Allabex.Core.Chips.Pdf.Mono
         {
             base.OnLoad(e);
 
+            // OnLoad runs again each time the control is shown, so the handler is attached once.
+            ultraToolbarsManager1.ToolClick -= ultraToolbarsManager1_ToolClick;
             ultraToolbarsManager1.ToolClick += new ToolClickEventHandler(ultraToolbarsManager1_ToolClick);
 
             ultraToolbarsManager1.Toolbars[0].Tools["btnOpen"].Image = ResourceProvider.ResourceProvider.LoadImage("document_out");

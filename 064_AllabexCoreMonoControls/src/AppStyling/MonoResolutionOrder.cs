@@ -3,30 +3,6 @@ namespace Allabex.Core.MonoControls.AppStyling
     /// <summary>
     /// Defines how the application styles are combined during drawing.
     /// </summary>
-    public enum MonoResolutionOrder
-    {
-        /// <summary>
-        /// The values supplied by the control are used and any missing properties are filled in from the application style.
-        /// </summary>
-        ControlThenApplication,
-        /// <summary>
-        /// The values provided by the style are used and any missing properties are filled in from the associated control.
-        /// </summary>
-        ApplicationThenControl,
-        /// <summary>
-        /// The values from the style are used and missing properties are ignored.
-        /// </summary>
-        ApplicationOnly,
-        /// <summary>
-        /// The values from the control are used and style properties are ignored.
-        /// </summary>
-        ControlOnly,
-        /// <summary>
-        /// Neither the control nor the style values are used.
-        /// </summary>
-        None,
-    }
-
     /// <summary>
     /// This structure indicates what properties should be combined during drawing and styling.
     /// </summary>

@@ -169,7 +169,7 @@ namespace Allabex.Core.MonoControls.Dock
 			// updated its own state first.
 			this.ownerPane.ItemAdded(pane);
 
-			pane.SubObjectPropChanged += new Shared.PropChangeHandler(this.SubObjectPropChangeHandler);
+			pane.SubObjectPropChanged += new Shared.SubObjectPropChangeEventHandler(this.SubObjectPropChangeHandler);
 
 			if( this.manager != null )
 			{
@@ -222,7 +222,7 @@ namespace Allabex.Core.MonoControls.Dock
 				panes = (MonoDockablePaneBase[]) All;
 				foreach( MonoDockablePaneBase pane in panes )
 				{
-					pane.SubObjectPropChanged -= new Shared.PropChangeHandler(this.SubObjectPropChangeHandler);
+					pane.SubObjectPropChanged -= new Shared.SubObjectPropChangeEventHandler(this.SubObjectPropChangeHandler);
 					this.ownerPane.ItemRemoving(pane);
 					if (this.manager != null) this.manager.PaneRemoved(pane);
 				}
@@ -257,7 +257,7 @@ namespace Allabex.Core.MonoControls.Dock
 			if( !Contains(pane) )
 				throw new ArgumentException();
 
-			pane.SubObjectPropChanged -= new Shared.PropChangeHandler(this.SubObjectPropChangeHandler);
+			pane.SubObjectPropChanged -= new Shared.SubObjectPropChangeEventHandler(this.SubObjectPropChangeHandler);
 
 			if( this.manager != null )
 			{

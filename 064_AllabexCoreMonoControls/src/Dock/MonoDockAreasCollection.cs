@@ -86,7 +86,7 @@ namespace Allabex.Core.MonoControls.Dock
 
 			InternalInsert(index, pane);
 
-			pane.SubObjectPropChanged += new Shared.PropChangeHandler(this.SubObjectPropChangeHandler);
+			pane.SubObjectPropChanged += new Shared.SubObjectPropChangeEventHandler(this.SubObjectPropChangeHandler);
 
 			if (m_manager != null)
 			{
@@ -235,7 +235,7 @@ namespace Allabex.Core.MonoControls.Dock
 				{
 					// The link is cleared so a pane reused elsewhere does not carry a stale order.
 					pane.DockedBefore = Guid.Empty;
-					pane.SubObjectPropChanged -= new Shared.PropChangeHandler(this.SubObjectPropChangeHandler);
+					pane.SubObjectPropChanged -= new Shared.SubObjectPropChangeEventHandler(this.SubObjectPropChangeHandler);
 					m_manager.PaneRemoved(pane);
 				}
 			}
@@ -259,7 +259,7 @@ namespace Allabex.Core.MonoControls.Dock
 			if( !Contains(pane) )
 				throw new ArgumentException();
 
-			pane.SubObjectPropChanged -= new Shared.PropChangeHandler(this.SubObjectPropChangeHandler);
+			pane.SubObjectPropChanged -= new Shared.SubObjectPropChangeEventHandler(this.SubObjectPropChangeHandler);
 			pane.DockedBefore = Guid.Empty;
 
 			if( m_manager != null )

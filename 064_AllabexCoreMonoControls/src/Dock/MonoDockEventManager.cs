@@ -48,15 +48,14 @@ namespace Allabex.Core.MonoControls.Dock
 			{
 				if( afterEventIndexes == null )
 				{
-					// The numbers are the enum values. These ids make up the AfterEvents group
-					// used by IsEnabled and SetEnabled.
+					// These ids make up the AfterEvents group used by IsEnabled and SetEnabled.
 					afterEventIndexes = new int[] 
 											{
-												(int)DockManagerEventIds.PropChanged, // 2
-												(int)DockManagerEventIds.PaneCloseButtonClicked, // 3
-												(int)DockManagerEventIds.PaneCloseButtonClicking, // 4
-												(int)DockManagerEventIds.DockingDragEnded, // 14
-												(int)DockManagerEventIds.ClosingDragEnded	// 16
+												(int)DockManagerEventIds.PropChanged,
+												(int)DockManagerEventIds.PaneCloseButtonClicked,
+												(int)DockManagerEventIds.PaneCloseButtonClicking,
+												(int)DockManagerEventIds.DockingDragEnded,
+												(int)DockManagerEventIds.ClosingDragEnded
 											};
 				} 
 				return afterEventIndexes;
@@ -72,12 +71,12 @@ namespace Allabex.Core.MonoControls.Dock
 					// The ids that make up the BeforeEvents group.
 					beforeEventIndexes = new int[] 
 											{
-												(int)DockManagerEventIds.PaneCustomized, // 5
-												(int)DockManagerEventIds.PaneRemoving, // 6
-												(int)DockManagerEventIds.PaneRemoved, // 7
-												(int)DockManagerEventIds.DockingDragFloat, // 12
-												(int)DockManagerEventIds.DockingDragMove, // 13
-												(int)DockManagerEventIds.DockingDragHit // 15
+												(int)DockManagerEventIds.PaneCustomized,
+												(int)DockManagerEventIds.PaneRemoving,
+												(int)DockManagerEventIds.PaneRemoved,
+												(int)DockManagerEventIds.DockingDragFloat,
+												(int)DockManagerEventIds.DockingDragMove,
+												(int)DockManagerEventIds.DockingDragHit
 											};
 				}
 				return beforeEventIndexes;

@@ -5,6 +5,7 @@ using Allabex.Core.MonoControls.Shared;
 using Allabex.Core.MonoControls.Mdi;
 using Allabex.Core.MonoControls.MonoWinTabs;
 using Allabex.Core.MonoControls.Dock;
+using IMonoTabItem = Allabex.Core.MonoControls.MonoWinTabs.IMonoTabItem;
 
 namespace Allabex.Core.MonoControls.Dock
 {

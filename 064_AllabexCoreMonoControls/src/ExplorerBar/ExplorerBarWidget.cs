@@ -440,8 +440,8 @@ namespace Allabex.Core.MonoControls.ExplorerBar
 
             private void ShowMenu()
             {
-                Menu menu = new Menu();
-                Menu miniGroupsSubmenu = new Menu();
+                Gtk.Menu menu = new Gtk.Menu();
+                Gtk.Menu miniGroupsSubmenu = new Gtk.Menu();
 
                 foreach (var g in m_owner.Groups)
                 {
@@ -766,7 +766,7 @@ namespace Allabex.Core.MonoControls.ExplorerBar
                             cr.Fill();
                         }
                     }
-                    using (Layout l = new Layout(CreatePangoContext())
+                    using (Pango.Layout l = new Pango.Layout(CreatePangoContext())
                     {
                         Wrap = WrapMode.Word,
                         FontDescription = new FontDescription(),

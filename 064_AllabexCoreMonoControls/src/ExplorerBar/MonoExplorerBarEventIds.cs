@@ -64,6 +64,8 @@ namespace Allabex.Core.MonoControls.ExplorerBar
         /// This is the last event in the <see cref="MonoExplorerBarEventIds"/> enumeration. If new members are added at a later date they must fall before this member.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        LastEventId = NavigationPaneFlyoutDisplayed
+        LastEventId = NavigationPaneFlyoutDisplayed,
+        ItemChecked,
+        NavigationPaneFlyoutResized,
     }
 }

@@ -21,6 +21,8 @@ namespace Allabex.Core.MonoControls.ExplorerBar
 			}
 		}
 
+		ISelectableItem ISelectableItem.AlternateSelectableItem { get { return null; } }
+
 		bool ISelectableItem.IsSelected
 		{
 			get

@@ -1,4 +1,3 @@
-using Allabex.Core.MonoControls.Win.GDI;
 using Allabex.Core.MonoControls.Shared;
 
 namespace Allabex.Core.MonoControls.ExplorerBar

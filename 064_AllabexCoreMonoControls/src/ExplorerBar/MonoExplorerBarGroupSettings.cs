@@ -6,7 +6,6 @@ using System.Security.Permissions;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters;
 
-using Allabex.Core.MonoControls.Handler;
 
 // define namespace
 namespace Allabex.Core.MonoControls.ExplorerBar

@@ -2,15 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Allabex.Core.MonoControls.Shared.Collections.ObjectModel;
 
 namespace Allabex.Core.MonoControls.ExplorerBar
 {
-    using Allabex.Core.MonoControls.DataTypes;
-    using Allabex.Core.MonoControls.Handler;
     using Gtk;
     using Gdk;
-    using Allabex.Core.MonoControls.Win;
     using Allabex.Core.MonoControls.Shared;
 
 

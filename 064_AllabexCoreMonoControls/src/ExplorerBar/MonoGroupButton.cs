@@ -3,13 +3,10 @@ using Gtk;
 using Gdk;
 using Pango;
 using Cairo;
-using Allabex.Core.MonoControls.Handler;
 using System.Drawing;
 
-using Allabex.Core.MonoControls.DataTypes;
 using Allabex.Core.MonoControls.Shared;
 using Allabex.Core.MonoControls.Utils;
-using Allabex.Core.MonoControls.Win;
 
 namespace Allabex.Core.MonoControls.ExplorerBar
 {

@@ -26,6 +26,7 @@ using Allabex.Core.MonoControls.Shared;
 
 using Pango;
 using HtmlRenderer;
+using WrapMode = Pango.WrapMode;
 
 namespace Allabex.Core.MonoControls.Grid
 {
@@ -583,7 +584,7 @@ namespace Allabex.Core.MonoControls.Grid
 
 				if (activeRow != null) m_activeCell = activeRow.Cells[column];
 
-				if (walrusColumn.CellRenderers[0] is MonoTextCellRenderer && column.CellActivation == ActivationTypeEnum.SingleClick)
+				if (walrusColumn.CellRenderers[0] is MonoTextCellRenderer && column.CellActivation == MonoActivation.AllowEdit)
 				{
 					// If it is a dropdown renderer then set dropdown entries
 					if (walrusColumn.CellRenderers[0] is MonoDropDownRenderer)
@@ -662,7 +663,7 @@ namespace Allabex.Core.MonoControls.Grid
 							// press. Dropdown values come from the cell's list first, then the
 							// column's list, and otherwise from the cell's current text as the
 							// only entry.
-							if (column.CellRenderers[0] is MonoTextCellRenderer && c.CellActivation == ActivationTypeEnum.SingleClick)
+							if (column.CellRenderers[0] is MonoTextCellRenderer && c.CellActivation == MonoActivation.AllowEdit)
 							{
 								// If it is a dropdown renderer then set dropdown entries
 								if (column.CellRenderers[0] is MonoDropDownRenderer)
@@ -769,7 +770,7 @@ namespace Allabex.Core.MonoControls.Grid
 		/// </summary>
 		private void GroupButtonDeleted(object sender, EventArgs e)
 		{
-			Application.Invoke((a, b) =>
+			Gtk.Application.Invoke((a, b) =>
 			{
 				int index = ((MonoGroupButton)sender).Index;
 				int lastIndex = GroupsPanel.Container.Elements.Length;
@@ -804,7 +805,7 @@ namespace Allabex.Core.MonoControls.Grid
 			// disable widget while regrouping
 			TreeView.Sensitive = false;
 
-			Application.Invoke((a, b) =>
+			Gtk.Application.Invoke((a, b) =>
 			{
 				int index = GroupsPanel.Container.IndexOf(newButton);
 				int maxIndex = GroupsPanel.Container.Elements.Length;

@@ -108,7 +108,7 @@ namespace Allabex.Core.MonoControls.Grid
 		/// ConnectBefore makes this run before the default handler, so a press anywhere on the
 		/// button selects it.
 		/// </summary>
-		[ConnectBefore]
+		[GLib.ConnectBefore]
 		private void GroupButtonPressEvent(object o, ButtonPressEventArgs args)
 		{
 			// The flag is set directly, then Selected lets the panel clear the other buttons.

@@ -235,6 +235,39 @@ namespace Allabex.Core.MonoControls.Mdi
             }
         }
 
+        /// <summary>
+        /// Takes out the page of a form that has closed by itself, without raising the form's
+        /// closing events again; the next page (or the previous one) becomes active.
+        /// </summary>
+        internal void DetachTab(MdiTabPage mdiTab)
+        {
+            if (mdiTab.Owner != this)
+                return;
+
+            bool wasActive = mdiTab.Header.Active;
+            mdiTab.Owner = null;
+            m_tabsDictionary.Remove(mdiTab);
+
+            foreach (MdiTabPage page in m_tabsDictionary)
+            {
+                if (page.Index > mdiTab.Index)
+                    page.Index -= 1;
+            }
+
+            mdiTab.Header.ButtonPressEvent -= HeaderPressEvent;
+            mdiTab.Header.CloseButtonClicked -= HandleCloseButtonClicked;
+            m_tabsContainer.Remove(mdiTab.Header.EventBox);
+            m_contentContainer.Remove(mdiTab.Container);
+
+            if (wasActive && m_tabsDictionary.Count > 0)
+                m_tabsDictionary[Math.Min(mdiTab.Index, m_tabsDictionary.Count - 1)].Active = true;
+
+            mdiTab.Index = -1;
+
+            if (HideOnEmpty)
+                HideEmpty();
+        }
+
         private void HideEmpty()
         {
             if (Pages.Length == 0)

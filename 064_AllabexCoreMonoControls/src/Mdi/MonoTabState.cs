@@ -12,6 +12,7 @@ namespace Allabex.Core.MonoControls.Mdi
         Normal = 0x0000,
         Selected = 0x0001,
         Hot = 0x0002,
-        Active = 0x0004
+        Active = 0x0004,
+        Focused = 0x0008,
     }
 }

@@ -9,6 +9,7 @@ namespace Allabex.Core.MonoControls.Mdi
 		SwapRow,
 		HighlightTab,
 		ScrollRow,
-		ScrollRowWrap
+		ScrollRowWrap,
+		Default = DefaultForStyle,
 	}
 }

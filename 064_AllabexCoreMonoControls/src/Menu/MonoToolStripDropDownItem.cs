@@ -50,7 +50,7 @@ namespace Allabex.Core.MonoControls.Menu
         {
         }
 
-        protected MonoToolStripDropDownItem(string text, System.Drawing.Image image, params MonoToolStripItem[] dropDownItems) : this(text, image, null)
+        protected MonoToolStripDropDownItem(string text, System.Drawing.Image image, params MonoToolStripItem[] dropDownItems) : this(text, image, (System.EventHandler)null)
         {
             if (dropDownItems != null)
             {

@@ -88,7 +88,7 @@ namespace Allabex.Core.MonoControls.Menu
                 OnCheckStateChanged(EventArgs.Empty);
             }
         }
-        static readonly int PropCheckState = PropertyStore.CreateKey();
+        static readonly int PropCheckState = MonoPropertyStore.CreateKey();
         static readonly object EventCheckedChanged = new object();
         public event EventHandler CheckedChanged
         {

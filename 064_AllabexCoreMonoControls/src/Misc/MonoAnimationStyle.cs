@@ -9,6 +9,8 @@ namespace Allabex.Core.MonoControls.Misc
         Default,
         Fade,
         Scroll,
-        FadeAndScroll
+        FadeAndScroll,
+        EaseOut,
+        ExpoEaseOut,
     }
 }

@@ -6,7 +6,6 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 	/// Handler signatures for the editor controls; each pairs a sender with its own event-args
 	/// type, so changing an args type breaks every subscriber.
 	/// </summary>
-	public delegate void BeforeEditorButtonDropDownEventHandler(object sender, BeforeEditorButtonDropDownEventArgs e);
 	public delegate void BeforeCheckStateChangedEventHandler(object sender, BeforeCheckStateChangedEventArgs e);
 	/// <summary>
 	/// Unlike BeforeCheckStateChangedEventHandler, this one takes plain CancelEventArgs, so

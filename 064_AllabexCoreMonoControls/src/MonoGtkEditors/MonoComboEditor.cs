@@ -13,7 +13,6 @@ using Gdk;
 using Gtk;
 using Cairo;
 using Allabex.Core.MonoControls.Utils;
-using Allabex.Core.MonoControls.Enums;
 using Point = Cairo.Point;
 using Rectangle = System.Drawing.Rectangle;
 using Size = System.Drawing.Size;

@@ -5,6 +5,7 @@ using System.Drawing;
 using Allabex.Core.MonoControls.AppStyling;
 using Allabex.Core.MonoControls.Shared;
 using System.Runtime.CompilerServices;
+using Image = System.Drawing.Image;
 
 namespace Allabex.Core.MonoControls.MonoGtkEditors
 {
@@ -303,13 +304,13 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 
 			if ((requestedProps & MonoAppearancePropFlags.ImageHAlign) != 0 && !appearance.HasPropertyBeenSet(MonoAppearancePropFlags.ImageHAlign))
 			{
-				appearance.ImageHAlign = Allabex.Core.MonoControls.AppStyling.MonoHAlign.Left;
+				appearance.ImageHAlign = Allabex.Core.MonoControls.MonoHAlign.Left;
 				requestedProps &= ~MonoAppearancePropFlags.ImageHAlign;
 			}
 
 			if ((requestedProps & MonoAppearancePropFlags.ImageVAlign) != 0 && !appearance.HasPropertyBeenSet(MonoAppearancePropFlags.ImageVAlign))
 			{
-				appearance.ImageVAlign = Allabex.Core.MonoControls.AppStyling.MonoVAlign.Middle;
+				appearance.ImageVAlign = Allabex.Core.MonoControls.MonoVAlign.Middle;
 				requestedProps &= ~MonoAppearancePropFlags.ImageVAlign;
 			}
 		}

@@ -13,9 +13,6 @@ using Cairo;
 
 using Allabex.Core.MonoControls.Shared;
 using Allabex.Core.MonoControls.Utils;
-using Allabex.Core.MonoControls.IfaceAdapters.Attributes;
-using Allabex.Core.MonoControls.IfaceAdapters.Controls;
-using Allabex.Core.MonoControls.MonoGtkControlsInterface;
 
 namespace Allabex.Core.MonoControls.MonoGtkEditors
 {

@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using System.Security.Permissions;
 using System.Security;
 using Allabex.Core.MonoControls.Mdi;
-using Allabex.Core.MonoControls.Licensing;
 using Allabex.Core.MonoControls;
 
 

@@ -252,7 +252,17 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 		BeforeDisplayContextMenu,
 		AfterDisplayContextMenu,
 		BeforePerformAction,
-		AfterPerformAction
+		AfterPerformAction,
+		AfterAppointmentCancel,
+		AfterAppointmentDataChange,
+		AfterAppointmentDelete,
+		AfterAppointmentPrint,
+		BeforeAppointmentCancel,
+		BeforeAppointmentDataChange,
+		BeforeAppointmentDelete,
+		BeforeAppointmentPrint,
+		ValuesChanged,
+		ViewChanged,
 	}
 	public enum MonthlyLayoutStyle
 	{
@@ -370,7 +380,17 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 		ValueChanged,
 		TextChanged,
 		BeforePerformAction,
-		AfterPerformAction
+		AfterPerformAction,
+		AfterCalendarCreated,
+		AfterExitEditMode,
+		BeforeExitEditMode,
+		CalendarInfoChanged,
+		DateSelected,
+		DropDown,
+		DropDownClosed,
+		DroppingClosed,
+		DroppingDown,
+		ModeChanged,
 	}
 	public enum CalendarComboValueType
 	{
@@ -449,7 +469,41 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 		/// both share one value; a count based on LastEventId does not include it as a separate id.
 		/// </summary>
 		LastEventId,
-		TaskWorkingHourViolation = 52
+		TaskWorkingHourViolation = 52,
+		ActiveDayChanged,
+		AfterArrowPaint,
+		AfterCalendarCreated,
+		AfterCalendarInfoLayoutManager,
+		AfterDateDatesScrolled,
+		AfterDisplayMonthPopup,
+		AfterDrawBackgroundImage,
+		AfterDrawBackgroundTexture,
+		AfterDrawMonthInUnfocus,
+		AfterDrawMonthInUnfocusMulti,
+		AfterMonthScroll,
+		AfterMonthScrollEffect,
+		AfterMonthViewLayoutManager,
+		AfterPerformAction,
+		AfterRenderEnd,
+		AfterScrollClick,
+		BeforeArrowPaint,
+		BeforeCalendarCreated,
+		BeforeCalendarInfoLayoutManager,
+		BeforeDateDatesScrolled,
+		BeforeDisplayMonthPopup,
+		BeforeDrawBackgroundImage,
+		BeforeDrawBackgroundTexture,
+		BeforeDrawMonthInUnfocus,
+		BeforeDrawMonthInUnfocusMulti,
+		BeforeMonthScroll,
+		BeforeMonthScrollEffect,
+		BeforeMonthViewLayoutManager,
+		BeforePerformAction,
+		BeforeRenderEnd,
+		BeforeScrollClick,
+		DateMultiSelecting,
+		ScrollAreaResized,
+		ScrollAreaResizing,
 	}
 	/// <summary>
 	/// Numbering starts at 1, so 0 is not a named look object.

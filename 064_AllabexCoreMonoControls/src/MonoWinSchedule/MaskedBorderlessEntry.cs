@@ -64,7 +64,7 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
             Pango.FontDescription font = new Pango.FontDescription();
             font.Family = "Arial"; // Устанавливаем нужный шрифт
             // Pango sizes are in 1/PangoScale units, so this gives 9 points.
-            font.Size = 9 * Pango.Scale.PangoScale; // Устанавливаем размер шрифта
+            font.Size = (int)(9 * Pango.Scale.PangoScale); // Устанавливаем размер шрифта
 
             this.ModifyFont(font);
 

@@ -5,7 +5,6 @@ using Allabex.Core.MonoControls.Shared;
 using Allabex.Core.MonoControls.Grid.Renderers;
 using Allabex.Core.MonoControls.Utils;
 using Gtk;
-using Allabex.Core.MonoControls.Events;
 
 namespace Allabex.Core.MonoControls.MonoWinSchedule
 {
@@ -331,6 +330,8 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 
 
         
+		protected override object ControlUIElement { get { return this.CalendarControlUIElement(); } }
+
 		protected internal override MonoUIElement CalendarControlUIElement()
         {
             return null;

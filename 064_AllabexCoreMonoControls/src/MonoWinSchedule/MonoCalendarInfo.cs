@@ -1,7 +1,6 @@
 using System;
 using Allabex.Core.MonoControls.Grid.Renderers;
 using Allabex.Core.MonoControls.Shared;
-using Allabex.Core.MonoControls.Events;
 
 namespace Allabex.Core.MonoControls.MonoWinSchedule
 {
@@ -419,6 +418,20 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
                 return;
 
             date = date.Add(span);
+        }
+        /// <summary>
+        /// The start and end of the logical day of the date: midnight (moved by LogicalDayOffset
+        /// when applyOffset is true) plus LogicalDayDuration, less one tick. Returns true when the
+        /// logical day differs from the calendar day.
+        /// </summary>
+        internal bool GetLogicalDayExtent(System.DateTime date, out System.DateTime startDateTime, out System.DateTime endDateTime, bool applyOffset)
+        {
+            startDateTime = date.Date;
+            if (applyOffset)
+                this.ApplyLogicalDayOffset(ref startDateTime);
+
+            endDateTime = startDateTime.Add(this.logicalDayDuration).AddTicks(-1);
+            return startDateTime != date.Date || this.logicalDayDuration != defaultLogicalDayDuration;
         }
         internal bool GetLogicalDayExtent(System.DateTime date, out System.DateTime startDateTime, out System.DateTime endDateTime)
         {

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 
 using Allabex.Core.MonoControls.Shared;
-using Allabex.Core.MonoControls.DivMonoRenderers;
 
 namespace Allabex.Core.MonoControls.MonoWinSchedule
 {

@@ -1,7 +1,6 @@
 using Allabex.Core.MonoControls.Mdi;
 using System.Security.Permissions;
 using System.Security;
-using Allabex.Core.MonoControls.Licensing;
 
 namespace Allabex.Core.MonoControls.MonoWinScrollBar
 {

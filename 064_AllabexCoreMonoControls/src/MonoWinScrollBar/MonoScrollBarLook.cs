@@ -6,7 +6,6 @@ using System.Security.Permissions;
 
 using Allabex.Core.MonoControls.Shared;
 using Allabex.Core.MonoControls.MonoWinTabs;
-using Allabex.Core.MonoControls.MonoWinEditors.UIRoleResolvers;
 using Allabex.Core.MonoControls.AppStyling;
 
 #pragma warning disable 1591

@@ -2,7 +2,6 @@ using System;
 using Allabex.Core.MonoControls.Mdi;
 using System.Security.Permissions;
 using System.Security;
-using Allabex.Core.MonoControls.Licensing;
 using Allabex.Core.MonoControls;
 
 namespace Allabex.Core.MonoControls.MonoWinTabControl

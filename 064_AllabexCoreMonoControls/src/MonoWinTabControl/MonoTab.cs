@@ -11,6 +11,7 @@ using System.Reflection;
 using Allabex.Core.MonoControls.Utils;
 using Allabex.Core.MonoControls.Shared;
 using Allabex.Core.MonoControls.Mdi;
+using IMonoTabItem = Allabex.Core.MonoControls.MonoWinTabs.IMonoTabItem;
 
 namespace Allabex.Core.MonoControls.MonoWinTabControl
 {
@@ -1013,7 +1014,7 @@ namespace Allabex.Core.MonoControls.MonoWinTabControl
             {
                 this.m_activeAppearanceHolder = new MonoAppearanceHolder();
 
-                this.m_activeAppearanceHolder.SubObjectPropChanged += new PropChangeHandler(this.SubObjectPropChangeHandler);
+                this.m_activeAppearanceHolder.SubObjectPropChanged += new SubObjectPropChangeEventHandler(this.SubObjectPropChangeHandler);
             }
 
             if (this.m_tabControl != null)
@@ -1147,7 +1148,7 @@ namespace Allabex.Core.MonoControls.MonoWinTabControl
             {
                 this.m_clientAreaAppearanceHolder = new MonoAppearanceHolder();
 
-                this.m_clientAreaAppearanceHolder.SubObjectPropChanged += new PropChangeHandler(this.SubObjectPropChangeHandler);
+                this.m_clientAreaAppearanceHolder.SubObjectPropChanged += new SubObjectPropChangeEventHandler(this.SubObjectPropChangeHandler);
             }
 
             if (this.m_tabControl != null)
@@ -1167,7 +1168,7 @@ namespace Allabex.Core.MonoControls.MonoWinTabControl
             {
                 this.m_clientAreaAppearanceHolder = new MonoAppearanceHolder();
 
-                this.m_clientAreaAppearanceHolder.SubObjectPropChanged += new PropChangeHandler(this.SubObjectPropChangeHandler);
+                this.m_clientAreaAppearanceHolder.SubObjectPropChanged += new SubObjectPropChangeEventHandler(this.SubObjectPropChangeHandler);
             }
 
             if (this.m_tabControl != null)

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Allabex.Core.MonoControls.Common;
 using Allabex.Core.MonoControls.Mdi;
 using Gtk;
 

@@ -17,6 +17,7 @@ using Allabex.Core.MonoControls.MonoWinTabs;
 using Allabex.Core.MonoControls.Shared;
 using Allabex.Core.MonoControls;
 using Gtk;
+using Object = System.Object;
 
 namespace Allabex.Core.MonoControls.MonoWinTabControl
 {

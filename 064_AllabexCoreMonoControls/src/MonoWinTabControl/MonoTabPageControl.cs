@@ -1,9 +1,7 @@
 using Cairo;
 using Gdk;
 using Gtk;
-using Allabex.Core.MonoControls.MonoWinControl;
 using Allabex.Core.MonoControls.MonoWinDock;
-using Allabex.Core.MonoControls.MonoWinEvents;
 using Allabex.Core.MonoControls.Layout;
 using Allabex.Core.MonoControls.Shared;
 using Allabex.Core.MonoControls.Utils;

@@ -240,7 +240,7 @@ namespace Allabex.Core.MonoControls.MonoWinTabControl
                 MonoTab tab = base.List[i] as MonoTab;
                 if (tab != null && (tab.CanBeModified || (tab.TabControl != null && tab.TabControl.Initializing)))
                 {
-                    tab.SubObjectPropChanged -= new EventHandler<PropChangeInfo>(SubObjectPropChangeHandler);
+                    tab.SubObjectPropChanged -= new SubObjectPropChangeEventHandler(SubObjectPropChangeHandler);
                     tab.InternalOnRemovedFromCollection(this);
                     if (!this.m_owningControl.IsDesignMode)
                     {
@@ -556,7 +556,7 @@ namespace Allabex.Core.MonoControls.MonoWinTabControl
                     for (num3 = 0; num3 < tabsInvalid.Count; num3++)
                     {
                         MonoTab onj = (MonoTab)tabsInvalid[num3];
-                        onj.SubObjectPropChanged -= new EventHandler<PropChangeInfo>(SubObjectPropChangeHandler);
+                        onj.SubObjectPropChanged -= new SubObjectPropChangeEventHandler(SubObjectPropChangeHandler);
                     }
                 }
             }

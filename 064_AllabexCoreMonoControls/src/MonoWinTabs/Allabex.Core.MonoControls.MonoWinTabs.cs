@@ -4,7 +4,6 @@ using Allabex.Core.MonoControls.Mdi;
 using System.Security.Permissions;
 using System.Security;
 using System.Runtime.InteropServices;
-using Allabex.Core.MonoControls.Licensing;
 
 namespace Allabex.Core.MonoControls.MonoWinTabs
 {

@@ -175,7 +175,7 @@ namespace Allabex.Core.MonoControls.MonoWinTree
                 {
                     // The drop target is registered on the control's child widget and accepts only
                     // "text/plain" from within the same application, as a move.
-                    Gtk.Drag.DestSet(this.Bin.Child, Gtk.DestDefaults.All, new[] { new Gtk.TargetEntry("text/plain", Gtk.TargetFlags.SameApp, 1) }, Gdk.DragAction.Move);
+                    Gtk.Drag.DestSet(this.Bin.Child, Gtk.DestDefaults.All, new[] { new Gtk.TargetEntry("text/plain", Gtk.TargetFlags.App, 1) }, Gdk.DragAction.Move);
                 }
                 else
                 {

@@ -66,6 +66,7 @@ namespace Allabex.Core.MonoControls.MonoWinTree
 
 		bool ISelectableItem.IsTabStop { get { return true; } }
 		bool ISelectableItem.IsSelected { get { return Selected; } }
+		ISelectableItem ISelectableItem.AlternateSelectableItem { get { return null; } }
 
 		internal Gtk.TreeIter Iter { get => iter; set => iter = value; }
 

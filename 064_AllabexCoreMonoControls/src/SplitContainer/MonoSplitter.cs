@@ -300,6 +300,13 @@ namespace Allabex.Core.MonoControls.SplitContainer
 			}
 		}
 
+		bool ISplitterOwner.CanStartDrag { get { return this.Enabled; } }
+		System.Drawing.Color ISplitterOwner.DragIndicatorColor { get { return System.Drawing.SystemColors.ControlDark; } }
+		double ISplitterOwner.DragIndicatorOpacity { get { return 0.5; } }
+		int ISplitterOwner.MaxExtent { get { return MaxExtentResolved; } }
+		int ISplitterOwner.MinExtent { get { return MinExtentResolved; } }
+		MonoDockStyle ISplitterOwner.SplitterDock { get { return this.Dock; } }
+
 		void ISplitterOwner.Toggle()
 		{
             Toggle();

@@ -98,9 +98,9 @@ namespace Allabex.Core.MonoControls.ToolBar
                     WidthRequest = 30
                 };
                 if (bold) m_hotkeyText.FontBold = true;
-                // Keys.ToString yields names such as "Ctrl, S". AddPlus puts a "+" after each
+                // Shortcut.ToString yields names such as "CtrlS". AddPlus puts a "+" after each
                 // modifier name in that text.
-                if (toolBase.SharedProps.Shortcut != Keys.None) m_hotkeyText.Text = AddPlus(toolBase.SharedProps.Shortcut.ToString());
+                if (toolBase.SharedProps.Shortcut != Shortcut.None) m_hotkeyText.Text = AddPlus(toolBase.SharedProps.Shortcut.ToString());
 
                 m_container.PackStart(m_image, false, false, 0);
                 m_container.PackStart(m_label, true, true, 0);

@@ -7,7 +7,6 @@ using System.Drawing;
 using Allabex.Core.MonoControls.Shared;
 using Allabex.Core.MonoControls.MonoGtkEditors;
 using Allabex.Core.MonoControls.Dialogs;
-using Allabex.Core.MonoControls.MonoGtkEditors.Editors;
 using Allabex.Core.MonoControls.Utils;
 using Gdk;
 using Image = System.Drawing.Image;

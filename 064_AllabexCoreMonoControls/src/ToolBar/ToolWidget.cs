@@ -1,7 +1,7 @@
 using System.Drawing;
 using Pango;
 using Gdk;
-using NLog;
+using Size = System.Drawing.Size;
 
 namespace Allabex.Core.MonoControls.ToolBar
 {

@@ -10,7 +10,6 @@ using Allabex.UploadService.Configuration;
 using Allabex.UploadService.Crypto;
 
 using Allabex.WCF.UploadService.Common;
-using Allabex.WCF.UploadService.Client;
 using Allabex.WCF.Common;
 using System.IO.Compression;
 

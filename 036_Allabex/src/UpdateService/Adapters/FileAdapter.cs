@@ -668,7 +668,7 @@ public class FileAdapter : IDisposable
 
     private void NormalizeToFileSystemName(ref string fileName)
     {
-        fileName = fileName.Replace('/', '\\');
+        fileName = fileName.Replace('/', Path.DirectorySeparatorChar).Replace('\\', Path.DirectorySeparatorChar);
     }
 
     private void NormalizeToZipEntryName(ref string fileName)

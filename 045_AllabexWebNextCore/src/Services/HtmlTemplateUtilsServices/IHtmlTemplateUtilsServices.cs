@@ -1,5 +1,4 @@
 using Allabex.WebNext.Core.Configuration;
-using Allabex.WebNext.Core.Models.Providers.ImageListProviders;
 
 namespace Allabex.WebNext.Core.Services.HtmlTemplateUtilsServices;
 /// <summary>

@@ -16,7 +16,7 @@ using Allabex.ApplicationUpdate.Mono.Logger;
 using System.Collections.Generic;
 using System.Drawing;
 using Allabex.Core.MonoControls;
-using Allabex.Core.MonoControls.Threading.GtkSynchronizationContext;
+using static Allabex.Core.MonoControls.Threading.GtkSynchronizationContext;
 using System.Threading;
 
 namespace Allabex.ApplicationUpdate.Mono.Components.AppUpdate

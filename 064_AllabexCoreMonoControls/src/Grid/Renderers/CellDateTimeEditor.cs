@@ -2,7 +2,6 @@ using System;
 using Gdk;
 using GLib;
 using Gtk;
-using Allabex.Core.MonoControls.UI;
 using Color = Gdk.Color;
 
 namespace Allabex.Core.MonoControls.Grid.Renderers

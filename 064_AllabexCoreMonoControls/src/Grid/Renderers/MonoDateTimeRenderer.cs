@@ -3,7 +3,6 @@ using Gdk;
 using GLib;
 using Gtk;
 using Allabex.Core.MonoControls.Grid;
-using Allabex.Core.MonoControls.UI;
 using Color = Gdk.Color;
 using Object = GLib.Object;
 

@@ -1,6 +1,7 @@
 using Gdk;
 using Gtk;
 using Allabex.Core.MonoControls.Grid.Renderers;
+using Key = Gdk.Key;
 
 namespace Allabex.Core.MonoControls.Grid.Renderers
 {

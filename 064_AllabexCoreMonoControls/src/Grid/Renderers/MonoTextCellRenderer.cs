@@ -3,6 +3,7 @@ using Gdk;
 using Gtk;
 using Allabex.Core.MonoControls.Grid;
 using Exception = System.Exception;
+using Key = Gdk.Key;
 
 namespace Allabex.Core.MonoControls.Grid.Renderers
 {

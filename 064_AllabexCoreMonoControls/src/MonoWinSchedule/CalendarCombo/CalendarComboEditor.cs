@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 
-using Allabex.Core.MonoControls.MonoWinEditors;
 
 namespace Allabex.Core.MonoControls.MonoWinSchedule.CalendarCombo
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Security;
 using Allabex.Core.MonoControls.Mdi;
-using Allabex.Core.MonoControls.Commands;
-using Allabex.Core.MonoControls.Instrumentation;
 
 namespace Allabex.Core.MonoControls.MonoWinSchedule.MonthViewMulti
 {

@@ -12,6 +12,14 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule.MonthViewMulti
 		/// The typed action and state values go to the base as Enum and long, which the typed
 		/// accessors below convert back.
 		/// </summary>
+		/// <summary>
+		/// A mapping that requires no special key.
+		/// </summary>
+		public KeyActionMapping( MonoKeys keyCode, MonthViewMultiAction actionCode, MonthViewMultiState stateDisallowed, MonthViewMultiState stateRequired, MonoSpecialKeys specialKeysDisallowed ) :
+			this( keyCode, actionCode, stateDisallowed, stateRequired, specialKeysDisallowed, MonoSpecialKeys.None )
+		{
+		}
+
 		public KeyActionMapping( MonoKeys keyCode, MonthViewMultiAction actionCode, MonthViewMultiState stateDisallowed, MonthViewMultiState stateRequired, MonoSpecialKeys specialKeysDisallowed, MonoSpecialKeys specialKeysRequired ) : 
 			base( keyCode, (Enum)actionCode, (long)stateDisallowed, (long)stateRequired, specialKeysDisallowed, specialKeysRequired )
 		{ 

@@ -58,8 +58,8 @@ namespace Allabex.Core.MonoControls.SplitContainer.Widgets
 			m_sizer.ModifyBg(Gtk.StateType.Normal, new Gdk.Color(170, 170, 170));
 			
 			// The bar keeps its 8 pixel height instead of sharing extra space.
-			this[m_sizer].Expand = false;
-			this[m_sizer].Fill = false;
+			((Gtk.Box.BoxChild)this[m_sizer]).Expand = false;
+			((Gtk.Box.BoxChild)this[m_sizer]).Fill = false;
 
 			m_sizer.ButtonPressEvent += OnSizeButtonPress;
 			m_sizer.ButtonReleaseEvent += OnSizeButtonRelease;
@@ -78,8 +78,8 @@ namespace Allabex.Core.MonoControls.SplitContainer.Widgets
 		public void Add1(Gtk.Widget widget, bool expand, bool fill)
 		{
 			m_panel1.Add(widget);
-			this[m_panel1].Expand = expand;
-			this[m_panel1].Fill = fill;
+			((Gtk.Box.BoxChild)this[m_panel1]).Expand = expand;
+			((Gtk.Box.BoxChild)this[m_panel1]).Fill = fill;
 		}
 
 		public void Remove1(Gtk.Widget widget)
@@ -90,8 +90,8 @@ namespace Allabex.Core.MonoControls.SplitContainer.Widgets
 		public void Add2(Gtk.Widget widget, bool expand, bool fill)
 		{
 			m_panel2.Add(widget);
-			this[m_panel2].Expand = expand;
-			this[m_panel2].Fill = fill;
+			((Gtk.Box.BoxChild)this[m_panel2]).Expand = expand;
+			((Gtk.Box.BoxChild)this[m_panel2]).Fill = fill;
 		}
 
 		public void Remove2(Gtk.Widget widget)

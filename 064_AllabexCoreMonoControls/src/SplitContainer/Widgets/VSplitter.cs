@@ -1,6 +1,7 @@
 using System;
 using Gdk;
 using Gtk;
+using Object = System.Object;
 
 namespace Allabex.Core.MonoControls.SplitContainer.Widgets
 {
@@ -50,8 +51,8 @@ namespace Allabex.Core.MonoControls.SplitContainer.Widgets
             m_sizer.ModifyBg(StateType.Normal, new Gdk.Color(0xaa, 0xaa, 0xaa));
 
             // Keeps the sizer at its requested 8 pixels so only the panels absorb extra space.
-            this[m_sizer].Expand = false;
-            this[m_sizer].Fill = false;
+            ((Gtk.Box.BoxChild)this[m_sizer]).Expand = false;
+            ((Gtk.Box.BoxChild)this[m_sizer]).Fill = false;
 
             m_sizer.ButtonPressEvent += OnSizeButtonPress;
             m_sizer.ButtonReleaseEvent += OnSizeButtonRelease;
@@ -63,8 +64,8 @@ namespace Allabex.Core.MonoControls.SplitContainer.Widgets
         public void Add1(Gtk.Widget widget, bool expand, bool fill)
         {
             m_panel1.Add(widget);
-            this[m_panel1].Expand = expand;
-            this[m_panel1].Fill = fill;
+            ((Gtk.Box.BoxChild)this[m_panel1]).Expand = expand;
+            ((Gtk.Box.BoxChild)this[m_panel1]).Fill = fill;
         }
 
         public void Remove1(Gtk.Widget widget)
@@ -75,8 +76,8 @@ namespace Allabex.Core.MonoControls.SplitContainer.Widgets
         public void Add2(Gtk.Widget widget, bool expand, bool fill)
         {
             m_panel2.Add(widget);
-            this[m_panel2].Expand = expand;
-            this[m_panel2].Fill = fill;
+            ((Gtk.Box.BoxChild)this[m_panel2]).Expand = expand;
+            ((Gtk.Box.BoxChild)this[m_panel2]).Fill = fill;
         }
 
         public void Remove2(Gtk.Widget widget)

@@ -1,0 +1,25 @@
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace Allabex.BugzillaService.Client;
+
+/// <summary>
+/// Registration of the bug tracker service client.
+/// </summary>
+public static class BugzillaServiceClientExtensions
+{
+    /// <summary>
+    /// Registers <see cref="HttpBugzillaServiceClient"/> for the service of the section
+    /// "BugzillaService". Without its Url nothing is registered, so the tracker is off.
+    /// </summary>
+    public static IServiceCollection AddHttpBugzillaServiceClient(this IServiceCollection services, IConfiguration configuration)
+    {
+        var url = configuration.GetSection(BugzillaServiceSettings.NAME).Get<BugzillaServiceSettings>()?.Url;
+        if (string.IsNullOrEmpty(url))
+            return services;
+
+        // Paths of the service are relative, so the base address ends with a slash.
+        services.AddHttpClient<HttpBugzillaServiceClient>(client => client.BaseAddress = new Uri(url.EndsWith('/') ? url : url + "/"));
+        return services;
+    }
+}

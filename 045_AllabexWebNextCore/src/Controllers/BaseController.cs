@@ -1,0 +1,70 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.Extensions.Logging;
+
+namespace Allabex.WebNext.Core.Controllers
+{
+    /// <summary>
+    /// Base of the web core's controllers: the user session of the request, a logger named after
+    /// the controller and the common error answers.
+    /// </summary>
+    public abstract class BaseController : Controller
+    {
+        protected BaseController(ILoggerFactory loggerFactory, IUserSessionAccessor userSessionAccessor)
+        {
+            UserSessionAccessor = userSessionAccessor;
+            Logger = loggerFactory.CreateLogger(GetType());
+        }
+
+        protected ILogger Logger { get; }
+
+        protected IUserSessionAccessor UserSessionAccessor { get; }
+
+        /// <summary>
+        /// Session of the user behind the request; null when the request has none.
+        /// </summary>
+        protected UserSession UserSession => UserSessionAccessor.UserSession;
+
+        /// <summary>
+        /// Client id of the request's sign-in.
+        /// </summary>
+        protected string ClientId => HttpContext.GetClientId();
+
+        /// <summary>
+        /// Answers a request that failed validation with 400 and the validation messages.
+        /// </summary>
+        protected ActionResult ModelStateError()
+        {
+            var messages = ModelState.Values
+                .SelectMany(v => v.Errors)
+                .Select(e => string.IsNullOrEmpty(e.ErrorMessage) ? e.Exception?.Message : e.ErrorMessage);
+
+            return BadRequest(new ErrorInfo
+            {
+                isClient = true,
+                Text = string.Join(Environment.NewLine, messages)
+            });
+        }
+
+        /// <summary>
+        /// Logs the exception with the text and builds its report: the text is shown to the user
+        /// and the exception's message added to it.
+        /// </summary>
+        protected Task<ErrorInfo> CreateAndLogError(Exception exception, string text, string recommendation)
+        {
+            Logger.LogError(exception, text);
+
+            var errorInfo = ErrorManager.CreateError(exception);
+            errorInfo.AddInfo = errorInfo.Text;
+            errorInfo.Text = text;
+            if (!string.IsNullOrEmpty(recommendation))
+            {
+                errorInfo.Recommendations = recommendation;
+            }
+
+            return Task.FromResult(errorInfo);
+        }
+    }
+}

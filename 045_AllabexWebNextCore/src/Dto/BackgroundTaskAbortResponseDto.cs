@@ -1,0 +1,9 @@
+namespace Allabex.WebNext.Core.Dto
+{
+    /// <summary>
+    /// Answer to a request to abort a background task.
+    /// </summary>
+    public class BackgroundTaskAbortResponseDto : CommonResponseDto
+    {
+    }
+}

@@ -1,0 +1,49 @@
+namespace Allabex.WebNext.Core
+{
+    /// <summary>
+    /// Texts of the web core shown to the user (Russian). Each name tells where the text is used
+    /// and what it says.
+    /// </summary>
+    internal static class LocalizableResources
+    {
+        internal static string CaptchaController_CheckCaptchaResult_Вы_ввели_неверный_код_с_картинки__повторите_процедуру_ =>
+            "Вы ввели неверный код с картинки, повторите процедуру.";
+
+        internal static string PostgresSessionStorage_CheckPostgresClientIdFormat_Ошибка_при_обновлении_колонки_clientid_postgres_базы_кэша__0_ =>
+            "Ошибка при обновлении колонки clientid postgres базы кэша {0}";
+
+        internal static string PostgresSessionStorage_CheckPostgresParameters_Ошибка_при_создании_postgres_базы_кэша__0_ =>
+            "Ошибка при создании postgres базы кэша {0}";
+
+        internal static string SessionExpiredException_DefaultMessage_Сеанс_работы_был_завершён =>
+            "Сеанс работы был завершён";
+
+        internal static string SessionExpiredException_DefaultRecommendation_Для_возобновления_повторите_вход =>
+            "Для возобновления повторите вход";
+
+        internal static string SessionStorageModule_GuardNoSqlCacheManager_Тип_nosql_кэша___0___не_допустим_ =>
+            "Тип nosql кэша \"{0}\" не допустим.";
+
+        internal static string SessionStorageModule_Load_Тип_сессионого_кэша___0___не_допустим__Разрешены_значения_sql_или_nosql_ =>
+            "Тип сессионого кэша \"{0}\" не допустим. Разрешены значения sql или nosql.";
+
+        internal static string SessionStorageModule_Load_Тип_сессионого_кэша_не_определен__Разрешены_значения_sql_или_nosql_ =>
+            "Тип сессионого кэша не определен. Разрешены значения sql или nosql.";
+
+        internal static string SignInError_Title => "Ошибка входа";
+
+        internal static string SignInError_Header => "Не удалось выполнить вход";
+
+        internal static string SignInError_UpperDesc => "При входе в систему произошла ошибка.";
+
+        internal static string SignInError_LowerDesc => "Повторите вход или обратитесь к администратору.";
+
+        internal static string SignInError_RetryButton => "Повторить вход";
+
+        internal static string UserSessionMiddleWare_Invoke_Для_продолжения_необходимо_обновить_страницу =>
+            "Для продолжения необходимо обновить страницу";
+
+        internal static string UserSessionMiddleWare_Invoke_Сеанс_работы_был_завершён =>
+            "Сеанс работы был завершён";
+    }
+}

@@ -1,0 +1,57 @@
+using System.Data;
+using System.Data.Common;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Allabex.DbClient
+{
+    /// <summary>
+    /// Helpers over <see cref="DbAccess"/> that read the database catalogue.
+    /// </summary>
+    public static class DbUtilities
+    {
+        /// <summary>
+        /// Whether a table of that name exists: the table name may carry a schema ("schema.table");
+        /// without one, PostgreSQL looks in the schemas of the search path and SQLite in the main
+        /// database.
+        /// </summary>
+        public static async Task<bool> TableExistsAsync(DbAccess dbAccess, ConnectionSettings connectionSettings, DbConnection dbConnection, string tableName, CancellationToken cancellationToken = default)
+        {
+            var schemaSeparator = tableName.IndexOf('.');
+            var schemaName = schemaSeparator > 0 ? tableName.Substring(0, schemaSeparator) : null;
+            var name = schemaSeparator > 0 ? tableName.Substring(schemaSeparator + 1) : tableName;
+            var nameParameter = dbAccess.CreateParameter("tableName", name);
+            var namePlaceholder = dbAccess.GetParameterPlaceholder(nameParameter.ParameterName);
+            string commandText;
+            DbParameter[] parameters;
+            switch (dbAccess.DataSourceType)
+            {
+                case DataSourceTypes.SQLite:
+                    commandText = $"select count(*) from {(schemaName ?? "main")}.sqlite_master where type = 'table' and name = {namePlaceholder}";
+                    parameters = new[] { nameParameter };
+                    break;
+                case DataSourceTypes.PostgreSql:
+                    if (schemaName == null)
+                    {
+                        commandText = $"select count(*) from information_schema.tables where table_name = {namePlaceholder} and table_schema = any(current_schemas(false))";
+                        parameters = new[] { nameParameter };
+                    }
+                    else
+                    {
+                        var schemaParameter = dbAccess.CreateParameter("schemaName", schemaName);
+                        commandText = $"select count(*) from information_schema.tables where table_name = {namePlaceholder} and table_schema = {dbAccess.GetParameterPlaceholder(schemaParameter.ParameterName)}";
+                        parameters = new[] { nameParameter, schemaParameter };
+                    }
+                    break;
+                default:
+                    var schemaParameterDefault = dbAccess.CreateParameter("schemaName", schemaName ?? "dbo");
+                    commandText = $"select count(*) from information_schema.tables where table_name = {namePlaceholder} and table_schema = {dbAccess.GetParameterPlaceholder(schemaParameterDefault.ParameterName)}";
+                    parameters = new[] { nameParameter, schemaParameterDefault };
+                    break;
+            }
+
+            var count = await dbAccess.ExecuteScalarAsync(connectionSettings, dbConnection, null, CommandType.Text, commandText, cancellationToken, parameters).ConfigureAwait(false);
+            return System.Convert.ToInt64(count) > 0;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace Allabex.Core
+{
+    /// <summary>
+    /// What kind of application a context belongs to.
+    /// </summary>
+    public enum ApplicationType
+    {
+        Windows,
+
+        Web,
+
+        Service
+    }
+}

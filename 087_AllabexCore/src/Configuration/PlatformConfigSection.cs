@@ -1,0 +1,256 @@
+namespace Allabex.Core.Configuration
+{
+    /// <summary>
+    /// The platform's configuration section ("SystemSettings"); applications derive their own
+    /// sections from it.
+    /// </summary>
+    public class PlatformConfigSection
+#if NETFRAMEWORK
+        : System.Configuration.ConfigurationSection
+#endif
+    {
+        /// <summary>
+        /// Name of the application as the user sees it.
+        /// </summary>
+        public string UserApplicationName { get; set; }
+
+        /// <summary>
+        /// Data source of the SQL cache ("DataSourceType=...;" followed by the connection string).
+        /// </summary>
+        public string SqlCache { get; set; }
+
+        /// <summary>
+        /// The NoSQL cache ("type:connection", for example "redis:127.0.0.1:6379").
+        /// </summary>
+        public string NoSqlCache { get; set; }
+
+        /// <summary>
+        /// Where user sessions are kept: a comma-separated list of "sql" and "nosql".
+        /// </summary>
+        public string SessionStorage { get; set; }
+
+        /// <summary>
+        /// How sessions expire ("ExpirationMode=..., ExpirationTimeout=seconds").
+        /// </summary>
+        public string SessionExpiration { get; set; }
+
+        #region Settings kept by name (SettingsSection)
+
+        private SettingsSection m_settingsSection;
+
+        /// <summary>
+        /// The named values of this section; the settings below read and write their values here,
+        /// so <see cref="GetSettingsArray"/> carries all of them.
+        /// </summary>
+        protected SettingsSection SettingsSection
+        {
+            get { return m_settingsSection ?? (m_settingsSection = new SettingsSection()); }
+        }
+
+        /// <summary>
+        /// The values of the section as flat name/value pairs: name, value, name, value, ...
+        /// </summary>
+        public string[] GetSettingsArray()
+        {
+            var result = new System.Collections.Generic.List<string>();
+            foreach (var key in SettingsSection.Keys)
+            {
+                result.Add(key);
+                result.Add(SettingsSection.Get(key, (string)null));
+            }
+            return result.ToArray();
+        }
+
+        /// <summary>
+        /// Replaces the values of the section by the name/value pairs of <paramref name="settings"/>
+        /// (as <see cref="GetSettingsArray"/> gives them).
+        /// </summary>
+        public void SetSettingsArray(string[] settings)
+        {
+            SettingsSection.Clear();
+            for (int i = 0; i + 1 < settings.Length; i += 2)
+                SettingsSection.Set(settings[i], settings[i + 1]);
+        }
+
+        /// <summary>
+        /// The <see cref="Attributes.KSAttribute"/> of the named setting of this section, or null.
+        /// </summary>
+        public Attributes.KSAttribute GetKSAttribute(string propertyName)
+        {
+            var property = GetType().GetProperty(propertyName);
+            if (property == null)
+                return null;
+            return (Attributes.KSAttribute)System.Attribute.GetCustomAttribute(property, typeof(Attributes.KSAttribute));
+        }
+
+        public virtual StylingFormat AppStyling
+        {
+            get { return (StylingFormat)System.Enum.Parse(typeof(StylingFormat), SettingsSection.Get("AppStyling", StylingFormat.NoStyling.ToString())); }
+            set { SettingsSection.Set("AppStyling", value.ToString()); }
+        }
+
+        public virtual bool UseAppStyling
+        {
+            get { return SettingsSection.Get("UseAppStyling", false); }
+            set { SettingsSection.Set("UseAppStyling", value); }
+        }
+
+#if NETFRAMEWORK
+        /// <summary>
+        /// Font of the documents and the navigator (desktop application only).
+        /// </summary>
+        public virtual System.Drawing.Font Font
+        {
+            get { return (System.Drawing.Font)new System.Drawing.FontConverter().ConvertFromInvariantString(SettingsSection.Get("Font", "Microsoft Sans Serif, 8.25pt")); }
+            set { SettingsSection.Set("Font", new System.Drawing.FontConverter().ConvertToInvariantString(value)); }
+        }
+#endif
+
+        public virtual bool UseExplorerBar
+        {
+            get { return SettingsSection.Get("UseExplorerBar", true); }
+            set { SettingsSection.Set("UseExplorerBar", value); }
+        }
+
+        public virtual bool ExplorerBarShowCaption
+        {
+            get { return SettingsSection.Get("ExplorerBarShowCaption", true); }
+            set { SettingsSection.Set("ExplorerBarShowCaption", value); }
+        }
+
+        public virtual bool UseAdvancedButtons
+        {
+            get { return SettingsSection.Get("UseAdvancedButtons", true); }
+            set { SettingsSection.Set("UseAdvancedButtons", value); }
+        }
+
+        /// <summary>
+        /// The application works with its local cache only, without a server.
+        /// </summary>
+        public virtual bool IsOffline
+        {
+            get { return SettingsSection.Get("IsOffline", false); }
+            set { SettingsSection.Set("IsOffline", value); }
+        }
+
+        public virtual bool IsCaching
+        {
+            get { return SettingsSection.Get("IsCaching", false); }
+            set { SettingsSection.Set("IsCaching", value); }
+        }
+
+        public virtual bool IsNavigatorCaching
+        {
+            get { return SettingsSection.Get("IsNavigatorCaching", false); }
+            set { SettingsSection.Set("IsNavigatorCaching", value); }
+        }
+
+        /// <summary>
+        /// Database server name.
+        /// </summary>
+        public virtual string Server
+        {
+            get { return SettingsSection.Get("Server", ""); }
+            set { SettingsSection.Set("Server", value); }
+        }
+
+        public virtual string DataBase
+        {
+            get { return SettingsSection.Get("DataBase", ""); }
+            set { SettingsSection.Set("DataBase", value); }
+        }
+
+        public virtual string UserName
+        {
+            get { return SettingsSection.Get("UserName", ""); }
+            set { SettingsSection.Set("UserName", value); }
+        }
+
+        /// <summary>
+        /// Log in with the Windows account (integrated security) instead of a server login.
+        /// </summary>
+        public virtual bool IsNTLM
+        {
+            get { return SettingsSection.Get("IsNTLM", false); }
+            set { SettingsSection.Set("IsNTLM", value); }
+        }
+
+        /// <summary>
+        /// Seconds to wait while opening a database connection.
+        /// </summary>
+        public virtual int ConnectionTimeout
+        {
+            get { return SettingsSection.Get("ConnectionTimeout", 15); }
+            set { SettingsSection.Set("ConnectionTimeout", value); }
+        }
+
+        /// <summary>
+        /// Work through the application server (<see cref="AppServer"/>) instead of connecting to the
+        /// database directly.
+        /// </summary>
+        public virtual bool UseAppServer
+        {
+            get { return SettingsSection.Get("UseAppServer", false); }
+            set { SettingsSection.Set("UseAppServer", value); }
+        }
+
+        /// <summary>
+        /// The application connects to the database itself, not through the application server.
+        /// </summary>
+        public virtual bool IsDirectWorking
+        {
+            get { return !UseAppServer; }
+        }
+
+        public virtual string AppServer
+        {
+            get { return SettingsSection.Get("AppServer", ""); }
+            set { SettingsSection.Set("AppServer", value); }
+        }
+
+        /// <summary>
+        /// Seconds to wait for an answer of the application server.
+        /// </summary>
+        public virtual int WebserviceTimeout
+        {
+            get { return SettingsSection.Get("WebserviceTimeout", 100); }
+            set { SettingsSection.Set("WebserviceTimeout", value); }
+        }
+
+        public virtual bool UseProxy
+        {
+            get { return SettingsSection.Get("UseProxy", false); }
+            set { SettingsSection.Set("UseProxy", value); }
+        }
+
+        public virtual string ProxyServer
+        {
+            get { return SettingsSection.Get("ProxyServer", ""); }
+            set { SettingsSection.Set("ProxyServer", value); }
+        }
+
+        public virtual string ProxyLogin
+        {
+            get { return SettingsSection.Get("ProxyLogin", ""); }
+            set { SettingsSection.Set("ProxyLogin", value); }
+        }
+
+        public virtual string ProxyPassword
+        {
+            get { return SettingsSection.Get("ProxyPassword", ""); }
+            set { SettingsSection.Set("ProxyPassword", value); }
+        }
+
+        /// <summary>
+        /// Client certificate for the application server.
+        /// </summary>
+        public virtual string Certificate
+        {
+            get { return SettingsSection.Get("Certificate", ""); }
+            set { SettingsSection.Set("Certificate", value); }
+        }
+
+        #endregion
+    }
+
+}

@@ -1,0 +1,101 @@
+using Allabex.DbClient;
+
+namespace Allabex.Core.Data
+{
+    /// <summary>
+    /// What a database command runs with: the connection settings of the user's database and the
+    /// command's own arguments. The settings object is shared, not copied, so a change made
+    /// through the arguments is seen by every holder of the same settings.
+    /// </summary>
+    public class CommandArguments
+    {
+        public CommandArguments(ConnectionSettings connectionSettings)
+        {
+            ConnectionSettings = connectionSettings;
+        }
+
+        /// <summary>
+        /// Arguments for a command on the data source's connection.
+        /// </summary>
+        public CommandArguments(DataSource dataSource) : this(dataSource?.ConnectionSettings)
+        {
+            DataSource = dataSource;
+        }
+
+        /// <summary>
+        /// The data source the command runs on, when the arguments were made from one.
+        /// </summary>
+        public DataSource DataSource { get; set; }
+
+        /// <summary>
+        /// Settings of the connection the command runs on.
+        /// </summary>
+        public ConnectionSettings ConnectionSettings { get; set; }
+
+        /// <summary>
+        /// Arguments of the command, in the order the command expects them.
+        /// </summary>
+        public object[] Arguments { get; set; }
+
+        /// <summary>
+        /// Runs the command without taking a licence: licensing is turned off on the connection
+        /// settings.
+        /// </summary>
+        public void DisableLicensing()
+        {
+            ConnectionSettings.DisableLicensing();
+        }
+
+        /// <summary>
+        /// How the command's result is cached; null when it is not.
+        /// </summary>
+        public CachingAttributes CachingAttributes { get; set; }
+
+        /// <summary>
+        /// Sets how the command's result is cached.
+        /// </summary>
+        public void AddCacheAttributes(CachingAttributes cachingAttributes)
+        {
+            CachingAttributes = cachingAttributes;
+        }
+
+        private readonly System.Collections.Generic.List<string> m_argumentNames = new System.Collections.Generic.List<string>();
+
+        /// <summary>
+        /// Appends an argument without a name.
+        /// </summary>
+        public void Add(object value)
+        {
+            Add(null, value);
+        }
+
+        /// <summary>
+        /// Appends a named argument; the command finds it by name or position.
+        /// </summary>
+        public void Add(string name, object value)
+        {
+            var arguments = Arguments ?? new object[0];
+            System.Array.Resize(ref arguments, arguments.Length + 1);
+            arguments[arguments.Length - 1] = value;
+            Arguments = arguments;
+            while (m_argumentNames.Count < arguments.Length - 1)
+                m_argumentNames.Add(null);
+            m_argumentNames.Add(name);
+        }
+
+        /// <summary>
+        /// The value of the argument added with the name; false when there is none.
+        /// </summary>
+        public bool TryGetArgument(string name, out object value)
+        {
+            var index = m_argumentNames.IndexOf(name);
+            value = index >= 0 && Arguments != null && index < Arguments.Length ? Arguments[index] : null;
+            return index >= 0;
+        }
+
+        public override string ToString()
+        {
+            return Arguments == null ? "()" : "(" + string.Join(", ", System.Array.ConvertAll(Arguments, a => a == null ? "null" : a.ToString())) + ")";
+        }
+    }
+}

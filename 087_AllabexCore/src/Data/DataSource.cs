@@ -1,0 +1,76 @@
+using System;
+using Allabex.DbClient;
+
+namespace Allabex.Core.Data
+{
+    /// <summary>
+    /// A database the user works with: its connection settings and what is known of it (the main
+    /// database or an alternative one, its id, complex, state and last error).
+    /// </summary>
+    [Serializable]
+    public class DataSource
+    {
+        public DataSource()
+        {
+        }
+
+        public DataSource(ConnectionSettings connectionSettings)
+        {
+            ConnectionSettings = connectionSettings;
+        }
+
+        /// <summary>
+        /// Settings of the connection to the database.
+        /// </summary>
+        public ConnectionSettings ConnectionSettings { get; set; }
+
+        /// <summary>
+        /// The same settings as <see cref="ConnectionSettings"/>.
+        /// </summary>
+        public ConnectionSettings Connection
+        {
+            get => ConnectionSettings;
+            set => ConnectionSettings = value;
+        }
+
+        /// <summary>
+        /// Kind of server of the connection; None without settings.
+        /// </summary>
+        public DataSourceTypes DataSourceType => ConnectionSettings?.DataSourceType ?? DataSourceTypes.None;
+
+        public string Name { get; set; }
+
+        public string DisplayedName { get; set; }
+
+        /// <summary>
+        /// Id of the data source in the list of data sources.
+        /// </summary>
+        public int Id { get; set; }
+
+        /// <summary>
+        /// Id of the complex the database belongs to, when it belongs to one.
+        /// </summary>
+        public int? ComplexId { get; set; }
+
+        /// <summary>
+        /// Whether this is the main database of the user's session.
+        /// </summary>
+        public bool IsMain { get; set; }
+
+        public DataSourceState State { get; set; }
+
+        /// <summary>
+        /// Text of the last error with this data source; null when none.
+        /// </summary>
+        public string Error { get; set; }
+
+        public bool HasError => !string.IsNullOrEmpty(Error);
+
+#if !NETFRAMEWORK
+        /// <summary>
+        /// How the user signs in to this data source.
+        /// </summary>
+        public Allabex.IdentityModel.Configuration.AuthenticationMethod AuthenticationMethod { get; set; }
+#endif
+    }
+}

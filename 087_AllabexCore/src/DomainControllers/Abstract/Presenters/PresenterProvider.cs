@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace Allabex.Core.DomainControllers.Abstract.Presenters
+{
+    /// <summary>
+    /// Makes the presenters of the application: a registered presenter class is made with the
+    /// entity of its model (<see cref="KnownModelTypeAttribute"/>, <see cref="KnownEntityIDAttribute"/>)
+    /// and gets a new model from the <see cref="ModelProvider"/>.
+    /// </summary>
+    public static class PresenterProvider
+    {
+        private static readonly List<Type> s_presenters = new List<Type>();
+
+        public static void RegisterPresenter<T>()
+        {
+            Register(typeof(T));
+        }
+
+        /// <summary>
+        /// Registers the presenter classes of the assembly (those with a
+        /// <see cref="KnownModelTypeAttribute"/>) and its model classes.
+        /// </summary>
+        public static void RegisterPresenters(Assembly assembly)
+        {
+            foreach (var type in assembly.GetTypes())
+            {
+                if (type.IsClass && !type.IsAbstract && Attribute.IsDefined(type, typeof(KnownModelTypeAttribute), true))
+                    Register(type);
+            }
+            ModelProvider.RegisterModels(assembly);
+        }
+
+        private static void Register(Type type)
+        {
+            lock (s_presenters)
+            {
+                if (!s_presenters.Contains(type))
+                    s_presenters.Add(type);
+            }
+        }
+
+        /// <summary>
+        /// A new presenter of the registered class <typeparamref name="T"/> with a new model.
+        /// </summary>
+        public static T ResolvePresenter<T>() where T : class
+        {
+            lock (s_presenters)
+            {
+                if (!s_presenters.Contains(typeof(T)))
+                    throw new InvalidOperationException(string.Format("Не зарегистрирован презентер {0}", typeof(T).Name));
+            }
+            var modelAttribute = (KnownModelTypeAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(KnownModelTypeAttribute), true);
+            if (modelAttribute == null)
+                return (T)Activator.CreateInstance(typeof(T), true);
+
+            var entityAttribute = (KnownEntityIDAttribute)Attribute.GetCustomAttribute(modelAttribute.ModelType, typeof(KnownEntityIDAttribute), false);
+            var presenter = (T)Activator.CreateInstance(typeof(T), entityAttribute == null ? null : entityAttribute.EntityID);
+            var modelProperty = typeof(T).GetProperty("Model");
+            if (modelProperty != null && modelProperty.CanWrite)
+                modelProperty.SetValue(presenter, ModelProvider.ResolveModel(modelAttribute.ModelType), null);
+            return presenter;
+        }
+    }
+}

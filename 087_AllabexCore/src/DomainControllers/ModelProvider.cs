@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace Allabex.Core.DomainControllers
+{
+    /// <summary>
+    /// Makes the models the presenters work with. A presenter names its model type
+    /// (<see cref="Abstract.KnownModelTypeAttribute"/>); an application may have registered a class
+    /// derived from it, which is made instead.
+    /// </summary>
+    public static class ModelProvider
+    {
+        private static readonly List<Type> s_models = new List<Type>();
+
+        /// <summary>
+        /// With several registered classes for a model type, take the first; otherwise that is an
+        /// error.
+        /// </summary>
+        public static bool ResolveFirstModel { get; set; }
+
+        /// <summary>
+        /// Registers the model classes of the assembly (those with a
+        /// <see cref="Abstract.KnownEntityIDAttribute"/>).
+        /// </summary>
+        public static void RegisterModels(Assembly assembly)
+        {
+            foreach (var type in assembly.GetTypes())
+            {
+                if (type.IsClass && !type.IsAbstract && Attribute.IsDefined(type, typeof(Abstract.KnownEntityIDAttribute), false))
+                {
+                    lock (s_models)
+                    {
+                        if (!s_models.Contains(type))
+                            s_models.Add(type);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// A new model for the model type: of a registered class derived from it, else of the type
+        /// itself.
+        /// </summary>
+        public static object ResolveModel(Type modelType)
+        {
+            var found = new List<Type>();
+            lock (s_models)
+            {
+                foreach (var type in s_models)
+                {
+                    if (modelType.IsAssignableFrom(type))
+                        found.Add(type);
+                }
+            }
+            if (found.Count > 1 && !ResolveFirstModel)
+                throw new InvalidOperationException(string.Format("Найдено несколько моделей типа {0}", modelType.Name));
+            return Activator.CreateInstance(found.Count > 0 ? found[0] : modelType, true);
+        }
+    }
+}

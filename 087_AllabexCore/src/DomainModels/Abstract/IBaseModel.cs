@@ -1,0 +1,12 @@
+using Allabex.Core.Data;
+
+namespace Allabex.Core.DomainModels.Abstract
+{
+    /// <summary>
+    /// A model: the business logic of one kind of object, working on a data source.
+    /// </summary>
+    public interface IBaseModel
+    {
+        DataSource DataSource { get; }
+    }
+}

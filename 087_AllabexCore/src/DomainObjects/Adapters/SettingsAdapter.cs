@@ -1,0 +1,86 @@
+using System.Data.Common;
+using System.Threading;
+using System.Threading.Tasks;
+using Allabex.Core.Data;
+using Allabex.Core.DomainObjects.Abstract.Adapters;
+using Allabex.Core.DomainObjects.Settings;
+
+namespace Allabex.Core.DomainObjects.Adapters
+{
+    /// <summary>
+    /// Settings of objects by object and property code, per user, read and written through the
+    /// database functions dbo.get_val, dbo.get_val_case and dbo.set_val. The user -1 means the
+    /// value common to all users.
+    /// </summary>
+    public class SettingsAdapter : BaseAdapter
+    {
+        public SettingsAdapter(IAdapterContext context) : base(context)
+        {
+        }
+
+        public async Task<string> GetValueAsync(DbConnection connection, string objCode, string propCode, int user, CancellationToken cancellationToken)
+        {
+            var result = await CallAsync(connection, "dbo.get_val", objCode, propCode, null, user, cancellationToken).ConfigureAwait(false);
+            return result as string;
+        }
+
+        /// <summary>
+        /// The value as a case number; 0 when the setting is not set.
+        /// </summary>
+        public async Task<int> GetCaseValueAsync(DbConnection connection, string objCode, string propCode, int user, CancellationToken cancellationToken)
+        {
+            var result = await CallAsync(connection, "dbo.get_val_case", objCode, propCode, null, user, cancellationToken).ConfigureAwait(false);
+            return result is int value ? value : 0;
+        }
+
+        public async Task SetValueAsync(DbConnection connection, string objCode, string propCode, string propValue, int user, CancellationToken cancellationToken)
+        {
+            await CallAsync(connection, "dbo.set_val", objCode, propCode, propValue, user, cancellationToken).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// The links chosen for the setting by the user (table dbo.sys_obj_settings_links), in
+        /// link order.
+        /// </summary>
+        public Task<ReferLinks> GetReferLinks2Async(string objCode, string propCode, int user, CancellationToken cancellationToken)
+        {
+            return GetReferLinks2Async(DataSource.ConnectionSettings, objCode, propCode, user, cancellationToken);
+        }
+
+        private async Task<ReferLinks> GetReferLinks2Async(Allabex.DbClient.ConnectionSettings settings, string objCode, string propCode, int user, CancellationToken cancellationToken)
+        {
+            var dbAccess = Context.DbAccessProvider.ResolveDbAccess(settings.DataSourceType);
+            var cObj = dbAccess.CreateParameter("cObj", objCode);
+            var cProp = dbAccess.CreateParameter("cProp", propCode);
+            var nUser = dbAccess.CreateParameter("nUser", user);
+            var text = "select link from dbo.sys_obj_settings_links where obj_code = " + dbAccess.GetParameterPlaceholder(cObj.ParameterName) +
+                       " and prop_code = " + dbAccess.GetParameterPlaceholder(cProp.ParameterName) +
+                       " and user_id = " + dbAccess.GetParameterPlaceholder(nUser.ParameterName) + " order by link";
+            var table = await dbAccess.ExecuteDataTableAsync(settings, null, System.Data.CommandType.Text, text, cancellationToken, cObj, cProp, nUser).ConfigureAwait(false);
+            return new ReferLinks(System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<System.Data.DataRow>(table.Rows), row => row[0].ToString()));
+        }
+
+        /// <summary>
+        /// The links chosen for the setting by the user, on the connection of the arguments.
+        /// </summary>
+        public async Task<ReferLinks> GetReferLinks2Async(CommandArguments arguments, string objCode, string propCode, int user = -1, CancellationToken cancellationToken = default)
+        {
+            return await GetReferLinks2Async(arguments.ConnectionSettings, objCode, propCode, user, cancellationToken).ConfigureAwait(false);
+        }
+
+        private async Task<object> CallAsync(DbConnection connection, string function, string objCode, string propCode, string propValue, int user,
+            CancellationToken cancellationToken)
+        {
+            var dbAccess = DbAccess;
+            var cObj = dbAccess.CreateParameter("cObj", objCode);
+            var cProp = dbAccess.CreateParameter("cProp", propCode);
+            var nUser = dbAccess.CreateParameter("nUser", user);
+            var parameters = propValue == null && function != "dbo.set_val"
+                ? new[] { cObj, cProp, nUser }
+                : new[] { cObj, cProp, dbAccess.CreateParameter("value", propValue), nUser };
+            var call = $"{function}({string.Join(", ", System.Linq.Enumerable.Select(parameters, p => dbAccess.GetParameterPlaceholder(p.ParameterName)))})";
+            var result = await dbAccess.ExecuteScalarFunctionAsync(DataSource.ConnectionSettings, connection, null, call, cancellationToken, parameters).ConfigureAwait(false);
+            return result is System.DBNull ? null : result;
+        }
+    }
+}

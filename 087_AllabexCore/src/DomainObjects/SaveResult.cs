@@ -1,0 +1,32 @@
+using System;
+using System.Data;
+
+namespace Allabex.Core.DomainObjects
+{
+    /// <summary>
+    /// Outcome of saving: an error id (0 when saved), a message and what the save returned.
+    /// </summary>
+    [Serializable]
+    public class SaveResult
+    {
+        public SaveResult()
+        {
+        }
+
+        /// <summary>
+        /// A result with error id 1 when hasError is set, else 0.
+        /// </summary>
+        public SaveResult(bool hasError)
+        {
+            ErrorID = hasError ? 1 : 0;
+        }
+
+        public int ErrorID { get; set; }
+
+        public string OutputMessage { get; set; }
+
+        public string StoredProcedureName { get; set; }
+
+        public DataSet OutputDataSet { get; set; }
+    }
+}

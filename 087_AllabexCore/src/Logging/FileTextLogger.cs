@@ -1,0 +1,50 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
+
+namespace Allabex.Core.Logging
+{
+    /// <summary>
+    /// Writes messages to a text file per day in <see cref="Loggers.LogDirectory"/>, named by
+    /// <see cref="Loggers.LogFilePattern"/> ("log20240315.txt"): time, level, message and the
+    /// exception if any, one message after another.
+    /// </summary>
+    public class FileTextLogger : ITextLogger
+    {
+        private static readonly object s_lock = new object();
+
+        public FileTextLogger(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; private set; }
+
+        public void Debug(string message) { Write("DEBUG", message, null); }
+        public void Info(string message) { Write("INFO", message, null); }
+        public void Warn(string message) { Write("WARN", message, null); }
+        public void Error(string message) { Write("ERROR", message, null); }
+        public void Error(string message, Exception exception) { Write("ERROR", message, exception); }
+        public void DebugFormat(string format, params object[] args) { Debug(string.Format(format, args)); }
+        public void InfoFormat(string format, params object[] args) { Info(string.Format(format, args)); }
+        public void WarnFormat(string format, params object[] args) { Warn(string.Format(format, args)); }
+        public void ErrorFormat(string format, params object[] args) { Error(string.Format(format, args)); }
+
+        private void Write(string level, string message, Exception exception)
+        {
+            var now = DateTime.Now;
+            var text = new StringBuilder();
+            text.AppendFormat(CultureInfo.InvariantCulture, "{0:yyyy-MM-dd HH:mm:ss.fff} {1} [{2}] {3}", now, level, Name, message);
+            if (exception != null)
+                text.AppendLine().Append(exception);
+            System.Diagnostics.Trace.WriteLine(text.ToString());
+            lock (s_lock)
+            {
+                Directory.CreateDirectory(Loggers.LogDirectory);
+                var path = Path.Combine(Loggers.LogDirectory, string.Format(Loggers.LogFilePattern, now));
+                File.AppendAllText(path, text.AppendLine().ToString(), Encoding.UTF8);
+            }
+        }
+    }
+}

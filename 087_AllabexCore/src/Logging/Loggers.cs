@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace Allabex.Core.Logging
+{
+    /// <summary>
+    /// The logs of the application by name; <see cref="Main"/> is the application's own log.
+    /// </summary>
+    public static class Loggers
+    {
+        private static readonly Dictionary<string, ITextLogger> s_loggers = new Dictionary<string, ITextLogger>();
+        private static string s_logDirectory;
+
+        static Loggers()
+        {
+            LogFilePattern = "log{0:yyyyMMdd}.txt";
+        }
+
+        /// <summary>
+        /// Folder of the log files: "Allabex/Logs" in the user's application data folder unless set.
+        /// </summary>
+        public static string LogDirectory
+        {
+            get
+            {
+                return s_logDirectory ?? (s_logDirectory = Path.Combine(
+                    Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Allabex"), "Logs"));
+            }
+            set { s_logDirectory = value; }
+        }
+
+        /// <summary>
+        /// Name of a day's log file, with the date as argument {0}.
+        /// </summary>
+        public static string LogFilePattern { get; set; }
+
+        /// <summary>
+        /// The application's own log.
+        /// </summary>
+        public static ITextLogger Main
+        {
+            get { return GetLogger("Main"); }
+        }
+
+        /// <summary>
+        /// The log of the given name; made on first use.
+        /// </summary>
+        public static ITextLogger GetLogger(string name)
+        {
+            lock (s_loggers)
+            {
+                ITextLogger logger;
+                if (!s_loggers.TryGetValue(name, out logger))
+                {
+                    logger = new FileTextLogger(name);
+                    s_loggers.Add(name, logger);
+                }
+                return logger;
+            }
+        }
+    }
+}

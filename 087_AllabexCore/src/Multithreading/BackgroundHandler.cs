@@ -1,0 +1,149 @@
+using System;
+using System.Threading;
+using Allabex.Core.Logging;
+using Allabex.Core.Utils;
+
+namespace Allabex.Core.Multithreading
+{
+    /// <summary>
+    /// Runs a background operation: on a pool thread when it is started from a user-interface
+    /// thread (one with a synchronization context), the completion or failure callback then being
+    /// posted back to that thread; on the calling thread otherwise. An error with no failure
+    /// callback is logged and shown to the user.
+    /// </summary>
+    public class BackgroundHandler : IBackgroundHandler
+    {
+        private readonly BackgroundHelper m_helper;
+        private readonly OnCompletedCommand m_completed;
+        private readonly OnFailedCommand m_failed;
+        private volatile bool m_busy;
+        private volatile bool m_cancel;
+
+        public BackgroundHandler(BGHandlerTypes handlerType, object owner, int id, BackgroundHelper helper, OnCompletedCommand completed, OnFailedCommand failed)
+        {
+            if (helper == null)
+                throw new ArgumentNullException("helper");
+            HandlerType = handlerType;
+            Owner = owner;
+            Id = id;
+            m_helper = helper;
+            m_completed = completed;
+            m_failed = failed;
+        }
+
+        /// <summary>
+        /// Number the owner tells its operations apart by.
+        /// </summary>
+        public int Id { get; private set; }
+
+        public BGHandlerTypes HandlerType { get; private set; }
+
+        public object Owner { get; private set; }
+
+        public object Arguments
+        {
+            get { return m_helper.Arguments; }
+        }
+
+        public object Result { get; private set; }
+
+        public Exception Error { get; private set; }
+
+        public bool IsBusy
+        {
+            get { return m_busy; }
+        }
+
+        public bool IsReady
+        {
+            get { return !m_busy; }
+        }
+
+        public bool CancellationPending
+        {
+            get { return m_cancel; }
+        }
+
+        public string Message { get; private set; }
+
+        public int Progress { get; private set; }
+
+        /// <summary>
+        /// Raised when the operation reports its progress (on the operation's thread).
+        /// </summary>
+        public event EventHandler ProgressChanged;
+
+        public void ReportProgress(int percent, string message)
+        {
+            Progress = percent;
+            Message = message;
+            var handler = ProgressChanged;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
+
+        public void CancelOperation()
+        {
+            m_cancel = true;
+        }
+
+        public void ExecuteOperation(string message)
+        {
+            if (m_busy)
+                throw new InvalidOperationException("Операция уже выполняется.");
+            m_busy = true;
+            m_cancel = false;
+            Result = null;
+            Error = null;
+            Message = message;
+            Progress = 0;
+            MTManager.OnOperationStarted(this);
+
+            var context = SynchronizationContext.Current;
+            if (context == null)
+            {
+                Finish(Run());
+                return;
+            }
+            ThreadPool.QueueUserWorkItem(state =>
+            {
+                var outcome = Run();
+                context.Post(s => Finish(outcome), null);
+            });
+        }
+
+        private CompleteState Run()
+        {
+            try
+            {
+                object result;
+                var done = m_helper.Operation(this, out result, m_helper.Arguments);
+                Result = result;
+                return done && !m_cancel ? CompleteState.Success : CompleteState.Canceled;
+            }
+            catch (Exception ex)
+            {
+                Error = ex;
+                return CompleteState.Failed;
+            }
+        }
+
+        private void Finish(CompleteState state)
+        {
+            m_busy = false;
+            MTManager.OnOperationFinished(this);
+            if (state != CompleteState.Failed)
+            {
+                if (m_completed != null)
+                    m_completed(Owner, state);
+                return;
+            }
+            if (m_failed != null)
+            {
+                m_failed(Owner, Error);
+                return;
+            }
+            ErrorHelper.ShowError(Message ?? "Ошибка выполнения операции", Error);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Allabex.Core.Multithreading
+{
+    /// <summary>
+    /// How a background operation ended.
+    /// </summary>
+    public enum CompleteState
+    {
+        None = 0,
+        Success,
+        Canceled,
+        Failed
+    }
+}

@@ -1,0 +1,72 @@
+using System;
+using System.Globalization;
+
+namespace Allabex.Core.Utils
+{
+    /// <summary>
+    /// Checks and conversions of values as they come from the database and the user interface:
+    /// null, DBNull and the empty string count as "no value".
+    /// </summary>
+    public static class Utils
+    {
+        public static bool IsNullOrEmpty(this string value)
+        {
+            return string.IsNullOrEmpty(value);
+        }
+
+        public static bool IsNullOrDBNull(this object value)
+        {
+            return value == null || value is DBNull;
+        }
+
+        /// <summary>
+        /// True for DBNull and for a value whose text is empty; false for null.
+        /// </summary>
+        public static bool IsDBNullOrEmpty(this object value)
+        {
+            return value is DBNull || (value != null && value.ToString().Length == 0);
+        }
+
+        public static bool IsNullOrDBNullOrEmpty(this object value)
+        {
+            return value == null || value is DBNull || value.ToString().Length == 0;
+        }
+
+        /// <summary>
+        /// The value as an integer; 0 for no value.
+        /// </summary>
+        public static int ConvertToInt(object value)
+        {
+            return IsNullOrDBNullOrEmpty(value) ? 0 : Convert.ToInt32(value, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The value as a decimal; 0 for no value.
+        /// </summary>
+        public static decimal ConvertToDecimal(object value)
+        {
+            return IsNullOrDBNullOrEmpty(value) ? 0m : Convert.ToDecimal(value, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The value as text; the empty string for null and DBNull.
+        /// </summary>
+        public static string ConvertToString(object value)
+        {
+            return IsNullOrDBNull(value) ? string.Empty : value.ToString();
+        }
+
+        /// <summary>
+        /// True when the value equals one of the values of the list.
+        /// </summary>
+        public static bool InList(object value, params object[] list)
+        {
+            foreach (var item in list)
+            {
+                if (Equals(value, item))
+                    return true;
+            }
+            return false;
+        }
+    }
+}

@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace Allabex.Core.Views
+{
+    /// <summary>
+    /// The views of the application by the interface they implement: a view interface is
+    /// registered with the class that implements it (made anew for each request) or with an
+    /// object that serves it.
+    /// </summary>
+    public static class ViewProvider
+    {
+        private static readonly Dictionary<Type, Type> s_viewTypes = new Dictionary<Type, Type>();
+        private static readonly Dictionary<Type, object> s_views = new Dictionary<Type, object>();
+        private static Func<object, object> s_getViewFrameInfo;
+
+        public static void RegisterView<TInterface, TView>() where TView : TInterface
+        {
+            lock (s_viewTypes)
+                s_viewTypes[typeof(TInterface)] = typeof(TView);
+        }
+
+        /// <summary>
+        /// Registers the object that serves the view interface.
+        /// </summary>
+        public static void RegisterView<TInterface>(TInterface view)
+        {
+            lock (s_viewTypes)
+                s_views[typeof(TInterface)] = view;
+        }
+
+        /// <summary>
+        /// Registers every public non-abstract class of the assembly for each of the interfaces of
+        /// this framework's views (the "I...View" and "I...ViewUI" interfaces) it implements.
+        /// </summary>
+        public static void RegisterViews(Assembly assembly)
+        {
+            foreach (var type in assembly.GetTypes())
+            {
+                if (!type.IsClass || type.IsAbstract || !type.IsPublic || type.ContainsGenericParameters)
+                    continue;
+                foreach (var contract in type.GetInterfaces())
+                {
+                    if (contract.IsGenericType || !(contract.Name.EndsWith("View") || contract.Name.EndsWith("ViewUI")))
+                        continue;
+                    lock (s_viewTypes)
+                    {
+                        if (!s_viewTypes.ContainsKey(contract))
+                            s_viewTypes.Add(contract, type);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// The view that serves the interface: the registered object, else a new object of the
+        /// registered class.
+        /// </summary>
+        public static TInterface ResolveView<TInterface>()
+        {
+            lock (s_viewTypes)
+            {
+                object view;
+                if (s_views.TryGetValue(typeof(TInterface), out view))
+                    return (TInterface)view;
+                Type type;
+                if (!s_viewTypes.TryGetValue(typeof(TInterface), out type))
+                    throw new InvalidOperationException(string.Format("Не зарегистрировано представление {0}", typeof(TInterface).Name));
+                return (TInterface)Activator.CreateInstance(type);
+            }
+        }
+
+        /// <summary>
+        /// Sets how the user interface tells how a view is framed (window, dialog, tab).
+        /// </summary>
+        public static void RegisterGetViewFrameInfo(Func<object, object> getViewFrameInfo)
+        {
+            s_getViewFrameInfo = getViewFrameInfo;
+        }
+
+        /// <summary>
+        /// How the view is framed, as the user interface tells; null when it does not.
+        /// </summary>
+        public static object GetViewFrameInfo(object view)
+        {
+            return s_getViewFrameInfo == null ? null : s_getViewFrameInfo(view);
+        }
+    }
+}

@@ -1,0 +1,195 @@
+using System.Net;
+using System.Reflection;
+using Allabex.Core.Exceptions;
+using Allabex.Core.WebNext.Controllers;
+using Allabex.Core.WebNext.Models.Cache;
+using Allabex.Core.WebNext.Models.Core;
+using Allabex.Core.WebNext.Models.Error;
+using Allabex.LoginAttemptFilter.Extensions;
+using Allabex.Vite.Extensions;
+using Autofac;
+using Autofac.Extensions.DependencyInjection;
+using Microsoft.AspNetCore.Authentication.Cookies;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Diagnostics;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc.ApplicationParts;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using Newtonsoft.Json;
+using Serilog;
+
+namespace Allabex.Core.WebNext;
+
+/// <summary>
+/// Common web application setup: configuration (appsettings, environment, command line), Serilog,
+/// the services of the web core, the Autofac container, the middleware and the conventional
+/// {controller}/{action} routing the controllers expect. Applications derive from it and add their
+/// modules in the overrides.
+/// </summary>
+public class WebAppBuilder : BaseWebAppBuilder
+{
+    /// <summary>
+    /// Environment of the running application; set when <see cref="Build"/> starts.
+    /// </summary>
+    protected IAppEnvironment AppEnvironment { get; private set; }
+
+    public override WebApplication Build()
+    {
+        // Logs whatever fails before the configured logger replaces it.
+        Log.Logger = new LoggerConfiguration().WriteTo.Console().CreateLogger();
+
+        // The application is the assembly of the concrete builder: its controllers and those of
+        // the modules it references are found there.
+        var builder = WebApplication.CreateBuilder(new WebApplicationOptions
+        {
+            Args = Args,
+            ApplicationName = GetType().Assembly.GetName().Name
+        });
+        AppEnvironment = new WebAppEnvironment(builder.Environment, GetType().Assembly);
+
+        builder.Host.UseSerilog((context, services, loggerConfiguration) =>
+        {
+            loggerConfiguration
+                .ReadFrom.Configuration(context.Configuration)
+                .ReadFrom.Services(services)
+                .Enrich.FromLogContext();
+            // Without sinks in the "Serilog" section the log goes to the console.
+            if (!context.Configuration.GetSection("Serilog:WriteTo").Exists())
+                loggerConfiguration.WriteTo.Console();
+        });
+
+        builder.Host.UseServiceProviderFactory(new AutofacServiceProviderFactory());
+        builder.Host.ConfigureContainer<ContainerBuilder>(ConfigureContainer);
+
+        ConfigureServices(builder.Services, builder.Configuration);
+
+        var app = builder.Build();
+        Configure(app, app.Environment);
+        return app;
+    }
+
+    /// <summary>
+    /// Registers the services of the web core.
+    /// </summary>
+    protected virtual void ConfigureServices(IServiceCollection services, ConfigurationManager configuration)
+    {
+        services.AddSingleton(AppEnvironment);
+        services.AddHttpContextAccessor();
+        services.AddHttpClient();
+        services.AddMemoryCache();
+
+        services.AddAuthentication(CookieAuthenticationDefaults.AuthenticationScheme)
+            .AddCookie(options =>
+            {
+                // The client calls the actions by XHR: an unauthenticated call is answered with a
+                // status, not redirected to a login page.
+                options.Events.OnRedirectToLogin = context =>
+                {
+                    context.Response.StatusCode = StatusCodes.Status401Unauthorized;
+                    return Task.CompletedTask;
+                };
+                options.Events.OnRedirectToAccessDenied = context =>
+                {
+                    context.Response.StatusCode = StatusCodes.Status403Forbidden;
+                    return Task.CompletedTask;
+                };
+            });
+        services.AddAuthorization();
+
+        services.AddControllersWithViews()
+            .AddNewtonsoftJson()
+            .ConfigureApplicationPartManager(manager => AddModuleParts(manager, GetType().Assembly));
+
+        services.AddSingleton<IUserSessionStorage, MemoryUserSessionStorage>();
+        services.AddSingleton<ISessionStorage, MemorySessionStorage>();
+        services.AddScoped<IUserSessionAccessor, UserSessionAccessor>();
+        services.AddScoped<BaseControllerDeps>();
+        services.AddScoped(typeof(AdapterControllerDeps<>));
+
+        // Basic-auth protected APIs count failed logins; the web client's views link the Vite bundles.
+        services.AddLoginAttemptManager(configuration);
+        services.AddViteService(configuration);
+    }
+
+    /// <summary>
+    /// Registers the application's Autofac modules; runs after <see cref="ConfigureServices"/>.
+    /// </summary>
+    protected virtual void ConfigureContainer(HostBuilderContext context, ContainerBuilder builder)
+    {
+    }
+
+    /// <summary>
+    /// Builds the request pipeline: request logging, the error answer, routing, authentication,
+    /// the application's own middleware (<see cref="AddMiddlewares"/>) and the controllers.
+    /// </summary>
+    protected virtual void Configure(IApplicationBuilder app, IWebHostEnvironment env)
+    {
+        app.UseSerilogRequestLogging();
+        app.UseExceptionHandler(errorApp => errorApp.Run(WriteErrorAsync));
+        app.UseStaticFiles();
+        app.UseRouting();
+        app.UseAuthentication();
+        app.UseAuthorization();
+
+        AddMiddlewares(app);
+
+        app.UseEndpoints(endpoints =>
+        {
+            endpoints.MapControllers();
+            endpoints.MapControllerRoute("default", "{controller}/{action}/{id?}");
+        });
+    }
+
+    /// <summary>
+    /// Adds the application's middleware after authentication, before the controllers.
+    /// </summary>
+    protected virtual void AddMiddlewares(IApplicationBuilder app)
+    {
+    }
+
+    /// <summary>
+    /// Serves the controllers of the application's assembly and of the module assemblies it
+    /// references, directly or through other modules: those built on ASP.NET Core MVC.
+    /// </summary>
+    private static void AddModuleParts(ApplicationPartManager manager, Assembly appAssembly)
+    {
+        var seen = new HashSet<string>(manager.ApplicationParts.Select(part => part.Name));
+        var pending = new Queue<Assembly>([appAssembly]);
+        while (pending.TryDequeue(out var assembly))
+        {
+            var references = assembly.GetReferencedAssemblies();
+            if (references.Any(reference => reference.Name == "Microsoft.AspNetCore.Mvc.Core") && seen.Add(assembly.GetName().Name))
+                manager.ApplicationParts.Add(new AssemblyPart(assembly));
+
+            foreach (var reference in references.Where(reference => !IsFrameworkAssembly(reference.Name) && seen.Add("ref:" + reference.Name)))
+                pending.Enqueue(Assembly.Load(reference));
+        }
+    }
+
+    private static bool IsFrameworkAssembly(string name)
+    {
+        return name.StartsWith("System", StringComparison.Ordinal) || name.StartsWith("Microsoft.", StringComparison.Ordinal)
+            || name is "mscorlib" or "netstandard";
+    }
+
+    /// <summary>
+    /// Answers an unhandled error with <see cref="ErrorInformation"/>: a user error (<see cref="SoftException"/>)
+    /// with 400, a refused access with 401, a bad request with its own status, anything else with 500.
+    /// </summary>
+    private static async Task WriteErrorAsync(HttpContext context)
+    {
+        var exception = context.Features.Get<IExceptionHandlerFeature>()?.Error;
+        context.Response.StatusCode = exception switch
+        {
+            SoftException => (int)HttpStatusCode.BadRequest,
+            AuthorizationException => (int)HttpStatusCode.Unauthorized,
+            BadHttpRequestException badRequest => badRequest.StatusCode,
+            _ => (int)HttpStatusCode.InternalServerError
+        };
+        context.Response.ContentType = "application/json; charset=utf-8";
+        await context.Response.WriteAsync(JsonConvert.SerializeObject(ErrorInformation.FromException(exception)));
+    }
+}

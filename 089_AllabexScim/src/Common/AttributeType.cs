@@ -1,0 +1,11 @@
+namespace Allabex.Scim.Common;
+
+/// <summary>
+/// Attribute a SCIM filter compares.
+/// </summary>
+public enum AttributeType
+{
+    Id,
+    UserName,
+    DisplayName
+}

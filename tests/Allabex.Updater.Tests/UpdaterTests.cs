@@ -1,0 +1,145 @@
+using System;
+using System.IO;
+using Allabex.ApplicationUpdate.Mono;
+using Allabex.ApplicationUpdate.Mono.Components.FilesCopier;
+using Allabex.ApplicationUpdate.Mono.Components.UpdateWorker;
+using Allabex.ApplicationUpdate.Mono.Configuration;
+using Allabex.ApplicationUpdate.Mono.DataServices;
+using Allabex.Core.MonoControls.Threading;
+using Allabex.WCF.Common;
+using System.ServiceModel;
+using System.Threading;
+using Xunit;
+
+namespace Allabex.Updater.Tests
+{
+	public class UpdaterTests
+	{
+		public UpdaterTests()
+		{
+			// No GTK main loop runs in these tests: the components' events are raised inline.
+			GtkSynchronizationContext.MainThreadSynchronizationContext = new SynchronizationContext();
+		}
+
+		[Fact]
+		public void Settings_AreCreatedSavedAndReadBack()
+		{
+			using (var dir = new TempDir())
+			{
+				string file = Path.Combine(dir.Path, "update.config");
+				UpdateSettings.Initialize(file, new UpdateSettings { Mode = UpdateMode2.OnStartup, ZipDownload = true, FileDownloadMode = TransferMode.Buffered });
+				Assert.True(File.Exists(file));
+
+				UpdateSettings.Current.Mode = UpdateMode2.Background;
+				UpdateSettings.Current.UpdateSourceType = UpdateSourceType.FileServer;
+				UpdateSettings.Current.FileServer.DirectoryPath = "/srv/updates";
+				UpdateSettings.Current.Save();
+
+				UpdateSettings.Initialize(file);
+				Assert.Equal(UpdateMode2.Background, UpdateSettings.Current.Mode);
+				Assert.True(UpdateSettings.Current.ZipDownload);
+				Assert.Equal(UpdateSourceType.FileServer, UpdateSettings.Current.UpdateSourceType);
+				Assert.Equal("/srv/updates", UpdateSettings.Current.FileServer.DirectoryPath);
+			}
+		}
+
+		private static UpdateWorker CreateWorker(string source, string version)
+		{
+			var worker = new UpdateWorker();
+			worker.AppInfo = new AppInfo(Path.Combine(source, "App.exe")) { Version = version };
+			worker.UpdateSourceType = UpdateSourceType.FileServer;
+			worker.FileServer = new DirectoryInfo(source);
+			return worker;
+		}
+
+		[Fact]
+		public void CheckUpdates_FindsTheNewerVersionsOfAFolderSource()
+		{
+			using (var dir = new TempDir())
+			{
+				dir.Write("App/1.0.0.0/App.exe", "old");
+				dir.Write("App/1.2.0.0/App.exe", "new");
+				dir.Write("App/1.2.0.0/history.txt", "fixed things");
+				dir.Write("App/1.10.0.0/App.exe", "newest");
+				using (UpdateWorker worker = CreateWorker(dir.Path, "1.1.0.0"))
+				{
+					CheckUpdatesResult result = worker.CheckUpdates();
+
+					Assert.Equal(CheckUpdatesResultCode.NewVersionRelease, result.Code);
+					Assert.Equal(new[] { "1.2.0.0", "1.10.0.0" }, result.Versions);
+					Assert.Null(result.History.Text);
+				}
+			}
+		}
+
+		[Fact]
+		public void CheckUpdates_WithoutANewerVersion_ComparesTheFilesOfTheCurrentOne()
+		{
+			using (var dir = new TempDir())
+			using (var app = new TempDir())
+			{
+				dir.Write("App/1.0.0.0/App.exe", "same");
+				dir.Write("App/1.0.0.0/lib/a.dll", "changed");
+				app.Write("App.exe", "same");
+				app.Write("lib/a.dll", "old");
+				using (UpdateWorker worker = CreateWorker(dir.Path, "1.0.0.0"))
+				{
+					worker.AppInfo = new AppInfo(Path.Combine(app.Path, "App.exe")) { Version = "1.0.0.0" };
+					CheckUpdatesResult result = worker.CheckUpdates();
+
+					Assert.Equal(CheckUpdatesResultCode.FilesChanged, result.Code);
+					Assert.Equal(Path.Combine("lib", "a.dll"), Assert.Single(result.ChangedFiles, f => f.IsFile).RelativeName);
+				}
+			}
+		}
+
+		[Fact]
+		public void FolderSource_ThatIsMissing_IsAConnectionError()
+		{
+			Assert.Throws<ConnectionException>(() => new UpdateFileService(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))));
+			Assert.Throws<NotImplementedException>(() => new UpdateDataService((UpdateSourceType)42, null));
+		}
+
+		// The copier raises each of its events unchecked, so its owner listens to all of them.
+		private static void Subscribe(FilesCopier copier)
+		{
+			copier.BeforeStarted += (sender, e) => { };
+			copier.Started += (sender, e) => { };
+			copier.BeforeFileStarted += (sender, e) => { };
+			copier.Progress += (sender, e) => { };
+			copier.Finished += (sender, e) => { };
+		}
+
+		[Fact]
+		public void FilesCopier_CopiesAVersionAndRollsBackAFailedCopy()
+		{
+			using (var src = new TempDir())
+			using (var dst = new TempDir())
+			{
+				src.Write("App.exe", "exe");
+				src.Write("lib/a.dll", "dll");
+				var copier = new FilesCopier(src.Path, dst.Path);
+				Subscribe(copier);
+
+				CopierResult copied = copier.Copy("*.*", true);
+				Assert.True(copied.Code == CopierResultCode.OK, copied.Error == null ? "" : copied.Error.ToString());
+				Assert.Equal("dll", File.ReadAllText(Path.Combine(dst.Path, "lib", "a.dll")));
+
+				// A destination file where the copy needs a folder makes the copy fail halfway.
+				using (var dst2 = new TempDir())
+				{
+					dst2.Write("lib", "in the way");
+					var failing = new FilesCopier(src.Path, dst2.Path);
+					Subscribe(failing);
+					CopierResult result = failing.Copy("*.*", true);
+					Assert.Equal(CopierResultCode.Error, result.Code);
+
+					Assert.True(File.Exists(Path.Combine(dst2.Path, "App.exe")));
+					failing.Rollback();
+					Assert.False(File.Exists(Path.Combine(dst2.Path, "App.exe")));
+					Assert.Equal("in the way", File.ReadAllText(Path.Combine(dst2.Path, "lib")));
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,128 @@
+using Allabex.Images.FileLoader.Exceptions;
+using Allabex.Images.FileLoader.Grpc;
+using Allabex.Images.FileLoader.Settings;
+using Allabex.Services.Common.SslPolicy;
+using Allabex.StorageService.Client;
+using Allabex.StorageService.Client.ClientFactory;
+using Allabex.StorageService.Client.Configuration;
+using Allabex.StorageService.Client.Exceptions;
+using Allabex.StorageService.Client.Utils;
+using Allabex.WCF.UploadService.Common;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+using StorageServiceStub;
+
+namespace Allabex.UploadService.Tests;
+
+/// <summary>
+/// 030's gRPC client and 070's file loader against the storage stand-in on 127.0.0.1.
+/// </summary>
+public sealed class StorageClientTests : IAsyncLifetime
+{
+    private readonly string dir = Directory.CreateTempSubdirectory("storage").FullName;
+    private readonly ServiceProvider services = new ServiceCollection().AddLogging().ConfigureStorageServiceClient().BuildServiceProvider();
+    private Microsoft.AspNetCore.Builder.WebApplication server;
+
+    private async Task<string> Start(string token = null)
+    {
+        var (app, address) = await StorageServer.StartAsync(Path.Combine(dir, "server"), token);
+        server = app;
+        return address;
+    }
+
+    private FileStorageClient Client(string address, string token) => new(
+        services.GetRequiredService<ILogger<FileStorageClient>>(), new LightHashCalculator(),
+        services.GetRequiredService<StorageGrpcClientFactory>(), new FileStorageClientSettingsProvider())
+    {
+        FileStorageClientSettings = new() { Address = address, Schema = "Bearer", Token = token, TempFileLocation = Path.Combine(dir, "local") }
+    };
+
+    private string LocalFile(string name, string text)
+    {
+        var path = Path.Combine(dir, name);
+        File.WriteAllText(path, text);
+        return path;
+    }
+
+    [Fact]
+    public async Task Client_uploads_finds_downloads_and_deletes()
+    {
+        var client = Client(await Start(), "t");
+        var id = await client.UploadAsync(LocalFile("a.txt", "stored text"));
+        var found = await client.FindAsync(id);
+        Assert.Equal("a.txt", found.Files[0].FileInfo.Name);
+        Assert.Equal(11, found.Files[0].FileInfo.Size);
+        var local = await client.DownloadAsync(id);
+        Assert.Equal(Path.Combine(dir, "local", "a.txt"), local);
+        Assert.Equal(Path.Combine(dir, "local", "a(1).txt"), await client.DownloadAsync(id));
+        Assert.Equal("stored text", await new StreamReader(await client.DownloadStreamAsync(id)).ReadToEndAsync());
+        Assert.True(await client.DeleteAsync(id));
+        Assert.Empty((await client.FindAsync(id)).Files);
+    }
+
+    [Fact]
+    public async Task Client_sends_the_token_and_checks_the_downloaded_hash()
+    {
+        var address = await Start("Bearer right");
+        var error = await Assert.ThrowsAsync<FileStorageClientException>(() => Client(address, "wrong").UploadAsync(LocalFile("b.txt", "x")));
+        Assert.Equal("Неверный токен.", error.Message);
+        var client = Client(address, "right");
+        var id = await client.UploadAsync(LocalFile("c.txt", "original"));
+        File.WriteAllText(Path.Combine(dir, "server", id + ".data"), "tampered");
+        error = await Assert.ThrowsAsync<FileStorageClientException>(() => client.DownloadStreamAsync(id));
+        Assert.Equal("Контрольные суммы загруженного файла не соответствуют заявленным", error.Message);
+        await Assert.ThrowsAsync<FileStorageClientException>(() => client.DownloadAsync(id));
+        Assert.Empty(Directory.GetFiles(Path.Combine(dir, "local")));
+    }
+
+    [Fact]
+    public async Task Hash_calculator_and_token_provider_rules()
+    {
+        var hash = new LightHashCalculator();
+        using var data = new MemoryStream("abc"u8.ToArray());
+        Assert.Equal("900150983cd24fb0d6963f7d28e17f72", await hash.HashAsync(data, "MD5"));
+        Assert.Equal("a9993e364706816aba3e25717850c26c9cd0d89d", await hash.HashAsync(data, "1.3.14.3.2.2"));
+        Assert.Equal("Hash function 'gost' not supported", (await Assert.ThrowsAsync<Exception>(() => hash.HashAsync(data, "gost"))).Message);
+        var settings = new FileStorageClientSettingsProvider();
+        settings.SetSettings(new() { Schema = "Bearer", Token = "t" });
+        Assert.Equal("Bearer t", new TokenProvider(settings).GetToken(default));
+        Assert.Equal("", new TokenProvider(new FileStorageClientSettingsProvider()).GetToken(default));
+    }
+
+    [Fact]
+    public async Task FileLoaderGrpc_uploads_describes_and_downloads_into_its_cache()
+    {
+        var address = await Start("Bearer t");
+        var loader = new FileLoaderGrpc(services.GetRequiredService<StorageGrpcClientFactory>(), services.GetRequiredService<FileStorageClient>(),
+            null, new ServerCertificateValidator(), services.GetRequiredService<ILoggerFactory>());
+        Assert.Throws<ImgStorageConfiguringException>(() => loader.Initialize(new ImagesSettings()));
+        loader.Initialize((ImagesSettings)new GrpcStorageImagesSettings
+        {
+            StorageAddress = address, Schema = "Bearer", AccessToken = "t", PrimaryImagesDirectoryPath = Path.Combine(dir, "cache"), FileMaxSize = 100
+        });
+        Assert.True(await loader.StorageExistsAsync());
+        var id = await loader.UploadAsync(LocalFile("scan.pdf", "pdf body"));
+        var info = await loader.GetFileInfoAsync(id, true);
+        Assert.Equal(("scan.pdf", 8L), (info.FileName, info.Size));
+        var (path, cut, downloaded) = await loader.DownloadAsync(id);
+        Assert.Equal((Path.Combine(dir, "cache", "scan.pdf"), false, true), (path, cut, downloaded));
+        Assert.True(new FileInfo(path).IsReadOnly);
+        Assert.Null(await loader.GetFileInfoAsync(Guid.NewGuid().ToString("N"), true));
+        Assert.Null(await loader.UploadFileStreamAsync(new TransferFileInfo { FileName = "big.pdf", Size = 101 }, Stream.Null, true));
+    }
+
+    public Task InitializeAsync() => Task.CompletedTask;
+
+    public async Task DisposeAsync()
+    {
+        try
+        {
+            if (server != null) await server.DisposeAsync();
+            await services.DisposeAsync();
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
+    }
+}

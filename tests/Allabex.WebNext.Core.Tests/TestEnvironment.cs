@@ -1,0 +1,109 @@
+using Allabex.Core.Configuration;
+using Allabex.DbClient;
+using Allabex.DbClient.Caching;
+using Allabex.WebNext.Core;
+using Allabex.WebNext.Core.ServiceModuleRegistration;
+using Autofac;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Logging.Abstractions;
+using Npgsql;
+using System.Security.Claims;
+
+namespace Allabex.WebNext.Core.Tests;
+
+/// <summary>
+/// The platform settings and a temporary application data folder for one test; the container is
+/// built the way the host builds it for the session storage (SessionStorageModule with the SQL
+/// cache settings, the database access and logging it needs).
+/// </summary>
+public sealed class TestEnvironment : IDisposable
+{
+    public const string SqliteCache = "DataSourceType=SQLite;Data Source=cache/cache.db3";
+
+    public string DataPath { get; } = Path.Combine(Path.GetTempPath(), "webnext_core_" + Guid.NewGuid().ToString("N"));
+
+    public TestEnvironment(string sessionStorage = "sql", string sqlCache = SqliteCache, string noSqlCache = null)
+    {
+        Directory.CreateDirectory(Path.Combine(DataPath, "cache"));
+        PathProvider.ApplicationDataPath = DataPath;
+        CustomSettings<SystemSettings, PlatformConfigSection>.Config = new PlatformConfigSection
+        {
+            SqlCache = sqlCache,
+            NoSqlCache = noSqlCache,
+            SessionStorage = sessionStorage,
+            SessionExpiration = "ExpirationMode=Default, ExpirationTimeout=3600"
+        };
+        Configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
+        {
+            ["SystemSettings:SessionStorage"] = sessionStorage,
+            ["SystemSettings:NoSqlCache"] = noSqlCache
+        }).Build();
+    }
+
+    public IConfiguration Configuration { get; }
+
+    public IContainer BuildContainer(Action<ContainerBuilder> register = null)
+    {
+        var builder = new ContainerBuilder();
+        builder.RegisterInstance<ILoggerFactory>(NullLoggerFactory.Instance);
+        builder.RegisterType<DbAccessProvider>().SingleInstance();
+        builder.Register(c => new SqlCacheSettings(c.Resolve<DbAccessProvider>(), CustomSettings.Config.SqlCache)).SingleInstance();
+        builder.RegisterModule(new SessionStorageModule(Configuration));
+        register?.Invoke(builder);
+        return builder.Build();
+    }
+
+    public void Dispose()
+    {
+        Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+        Directory.Delete(DataPath, true);
+    }
+}
+
+/// <summary>
+/// Session of the request as the web host's accessor gives it.
+/// </summary>
+public class TestUserSessionAccessor : IUserSessionAccessor
+{
+    public UserSession UserSession { get; set; }
+    public HttpContext HttpContext { get; set; }
+    public string SourceDocument { get; set; }
+
+    public static HttpContext SignedIn(string clientId) =>
+        new DefaultHttpContext { User = new ClaimsPrincipal(new ClaimsIdentity(new[] { new Claim("clientId", clientId) }, "test")) };
+}
+
+/// <summary>
+/// A scratch PostgreSQL database (PGHOST/PGUSER/PGPASSWORD, default 127.0.0.1/postgres/postgres as
+/// .ci/run sets up), dropped at the end.
+/// </summary>
+public sealed class ScratchPostgres : IAsyncDisposable
+{
+    private static string Env(string name, string fallback) => Environment.GetEnvironmentVariable(name) ?? fallback;
+    private static readonly string Server = $"Host={Env("PGHOST", "127.0.0.1")};Username={Env("PGUSER", "postgres")};Password={Env("PGPASSWORD", "postgres")}";
+    public string Name { get; } = "webnext_core_test_" + Guid.NewGuid().ToString("N");
+    public string SqlCache => $"DataSourceType=PostgreSQL;{Server};Database={Name}";
+
+    public static async Task<ScratchPostgres> CreateAsync()
+    {
+        var db = new ScratchPostgres();
+        await ExecuteAsync($"create database {db.Name}");
+        return db;
+    }
+
+    private static async Task ExecuteAsync(string sql)
+    {
+        await using var connection = new NpgsqlConnection(Server + ";Database=postgres");
+        await connection.OpenAsync();
+        await using var command = new NpgsqlCommand(sql, connection);
+        await command.ExecuteNonQueryAsync();
+    }
+
+    public async ValueTask DisposeAsync()
+    {
+        NpgsqlConnection.ClearAllPools();
+        await ExecuteAsync($"drop database if exists {Name} with (force)");
+    }
+}
