@@ -4,9 +4,6 @@ using Allabex.Core;
 using Allabex.Core.DomainControllers;
 using Allabex.Core.Plugins;
 using Allabex.Core.Utils;
-using Allabex.Core.WinViews.Forms.Start;
-using Allabex.Core.WinViews.Modules.Start;
-using Allabex.SqlAdministrator.Enums;
 using Allabex.SqlAdministrator.WinViews.Forms;
 
 namespace Allabex.SqlAdministrator

@@ -10,7 +10,7 @@ namespace Allabex.SqlAdministrator {
     using Allabex.Core.WinViews;
     using Allabex.Core.Configuration;
     using Allabex.Core.Views;
-    using Allabex.Core.Views.ViewProvider;
+    using Allabex.Core.Views.UI;
     using Allabex.ApplicationUpdate;
     using Allabex.SqlAdministrator.DomainControllers;
     using Allabex.SqlAdministrator.WinViews.Forms;

@@ -4,6 +4,7 @@ using Allabex.Core.WinViews.Utils;
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.Core.Multithreading;
 using Allabex.SqlAdministrator.DomainObjects;
+using Allabex.SqlAdministrator.DomainObjects.DataHelpers;
 using Allabex.Core.Utils;
 using Allabex.Core.Logging;
 using System.IO;

@@ -8,6 +8,7 @@ using Allabex.Core.Multithreading;
 using Allabex.Core.Utils;
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.SqlAdministrator.DomainObjects;
+using Allabex.SqlAdministrator.DomainObjects.DataHelpers;
 
 namespace Allabex.SqlAdministrator.WinViews.Forms
 {

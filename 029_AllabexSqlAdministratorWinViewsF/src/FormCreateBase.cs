@@ -11,7 +11,6 @@ using Allabex.Core.WinViews.Utils;
 using Allabex.SqlAdministrator.Configuration;
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.SqlAdministrator.DomainObjects;
-using Allabex.SqlAdministrator.DomainObjects.Enums;
 using Allabex.SqlAdministrator.Resources;
 
 

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Allabex.Core.Logging;
 using Allabex.Core.WinViews.Utils;
 using Allabex.Core.Utils;
-using Allabex.Core.Registry;
 
 using Allabex.SqlAdministrator.Configuration;
 using Allabex.SqlAdministrator.DomainControllers;

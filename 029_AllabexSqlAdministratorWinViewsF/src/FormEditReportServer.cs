@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Allabex.Core.DomainControllers.DataBaseAccess;
 using Allabex.Core.Logging;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Utils;
@@ -9,6 +8,7 @@ using Allabex.Core.WinViews.Controls;
 using Allabex.Core.WinViews.Utils;
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.SqlAdministrator.DomainObjects;
+using Allabex.SqlAdministrator.DomainObjects.DataHelpers;
 using System.Windows.Forms;
 using System.Data;
 using Infragistics.Win.UltraWinEditors;

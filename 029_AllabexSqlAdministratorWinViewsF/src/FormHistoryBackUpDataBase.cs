@@ -6,7 +6,6 @@ using Allabex.Core.Multithreading;
 using Allabex.Core.Utils;
 using Infragistics.Win.UltraWinGrid;
 using Allabex.Core.WinViews.Utils;
-using Allabex.Core.SecurityServices;
 using Allabex.Core.DomainObjects;
 using Allabex.SqlAdministrator.DomainObjects;
 using System.Windows.Forms;

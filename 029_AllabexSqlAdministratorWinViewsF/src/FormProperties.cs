@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 using Infragistics.Win.UltraWinToolbars;
 using Allabex.Core.Plugins;
 using Allabex.Core.Views;
@@ -218,7 +219,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
                         var gridColumn = ugProperties.DisplayLayout.Bands[0].Columns[ultraGridColumn.Key];
                         gridColumn.Header.Caption = columnView.Caption;
                         GridColumnType columnType = columnView.ColumnType;
-                        if (columnType == GridColumnType.Boolean)
+                        if (columnType == GridColumnType.Checkbox)
                         {
                             gridColumn.Style = ColumnStyle.CheckBox;
                         }

@@ -8,16 +8,11 @@ using Allabex.Core.DomainControllers;
 using Allabex.Core.Exceptions;
 using Allabex.Core.Logging;
 using Allabex.Core.Multithreading;
-using Allabex.Core.SqlBuilderV2.SqlObjects;
-using Allabex.Core.SqlBuilderV2.SqlObjects.BaseClasses;
 using Allabex.Core.Utils;
 using Allabex.Core.WinViews.Utils;
-using Allabex.Core.WinViews.Views;
 using Allabex.SqlAdministrator.Configuration;
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.SqlAdministrator.DomainObjects;
-using Allabex.SqlAdministrator.WinViews.Utils.DBServer;
-using Allabex.SqlAdministrator.WinViews.Views;
 using Infragistics.Win.UltraWinGrid;
 
 namespace Allabex.SqlAdministrator.WinViews.Forms
@@ -43,7 +38,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
         {
             InitializeComponent();
             m_dataBaseName = dataBaseName;
-            var customizer = Resources.Customizer;
+            var customizer = Infragistics.Win.UltraWinGrid.Resources.Customizer;
             // These strings translate the grid's filter-row UI through the shared Infragistics
             // customizer.
             customizer.SetCustomizedString("FilterClearButtonToolTip_RowSelector",

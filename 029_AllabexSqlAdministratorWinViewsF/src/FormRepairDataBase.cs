@@ -62,7 +62,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
                 new OnFailedCommand(RepairingBaseFailed));
 
             //запрет на действия
-            m_skipControls = WinViews.Utils.SetChildsEnabled(this, false, null);
+            m_skipControls = Utils.SetChildsEnabled(this, false, null);
 
             m_bgHandler.ExecuteOperation("Пожалуйста подождите, идет ремонт базы данных...");
         }
@@ -117,7 +117,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
         // завершение операции в отдельном потоке
         void RepairingBaseCompleted(object sender, CompleteState state)
         {
-            WinViews.Utils.SetChildsEnabled(this, true, m_skipControls);
+            Utils.SetChildsEnabled(this, true, m_skipControls);
 
             // The result's type picks the branch: an int means users are connected, a string is
             // the repair report.
@@ -143,7 +143,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
         // завершение операции в отдельном потоке
         void RepairingBaseFailed(object sender, Exception exception)
         {
-            WinViews.Utils.SetChildsEnabled(this, true, m_skipControls);
+            Utils.SetChildsEnabled(this, true, m_skipControls);
 
             var error = "Ошибка ремонта базы данных. ";
 

@@ -10,6 +10,7 @@ using Allabex.Core.WinViews.Utils;
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.SqlAdministrator.WinViews.Properties;
 using Infragistics.Win.UltraWinGrid;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 using Infragistics.Win.UltraWinToolbars;
 using Allabex.Core.Logging;
 using UltraButton = Infragistics.Win.Misc.UltraButton;

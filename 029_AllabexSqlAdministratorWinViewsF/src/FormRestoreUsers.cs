@@ -4,6 +4,7 @@ using Allabex.Core.Multithreading;
 using Allabex.Core.WinViews.Utils;
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.SqlAdministrator.DomainObjects;
+using Allabex.SqlAdministrator.DomainObjects.DataHelpers;
 using Allabex.Core.Logging;
 namespace Allabex.SqlAdministrator.WinViews.Forms
 {

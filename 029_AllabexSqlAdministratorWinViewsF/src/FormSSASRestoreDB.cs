@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using Allabex.Core.Multithreading;
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.SqlAdministrator.DomainObjects;
+using Allabex.SqlAdministrator.DomainObjects.DataHelpers;
 using Allabex.Core.Utils;
 using Allabex.Core.Logging;
 

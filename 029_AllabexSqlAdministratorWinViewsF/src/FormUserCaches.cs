@@ -17,13 +17,11 @@ using Allabex.Core.DomainObjects;
 using Allabex.Core;
 using Allabex.Core.Configuration;
 using Allabex.Core.Logging;
+using Allabex.Core.Utils;
 using Allabex.Core.Serialization;
 using Allabex.Core.Multithreading;
 using Allabex.Core.DomainControllers;
-using Allabex.Core.View;
 using Allabex.Core.WinViews.Controls;
-using Allabex.Core.Errors;
-using ucd = Allabex.Core.Cache.UserCachedData;
 using AllabexCoreDomainObjects = Allabex.Core.DomainObjects;
 
 using Allabex.SqlAdministrator.DomainObjects;

@@ -10,10 +10,8 @@ using Allabex.Core.Multithreading;
 using Allabex.Core.WinViews.Utils;
 using Allabex.Core.Utils;
 using Allabex.SqlAdministrator.DomainObjects;
-using Allabex.SqlAdministrator.Presentation;
 using Allabex.SqlAdministrator.Resources;
 using Allabex.SqlAdministrator.DomainControllers;
-using Allabex.SqlAdministrator.WinViews.Utils;
 
 namespace Allabex.SqlAdministrator.WinViews.Forms
 {

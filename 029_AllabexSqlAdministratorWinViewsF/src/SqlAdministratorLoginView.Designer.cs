@@ -10,11 +10,9 @@ using Allabex.Core.WinViews.UI;
 using Allabex.Core.WinViews.Utils;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.Logging;
-using Allabex.Core.WinViews.Utils.Security;
 using Allabex.Core;
 using Allabex.Core.Configuration;
 using Allabex.Core.Exceptions;
-using Allabex.Core.Localization;
 using Allabex.SqlAdministrator.Configuration;
 using Allabex.SqlAdministrator.Resources;
 

@@ -9,6 +9,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
     using Allabex.Core.Multithreading;
     using Allabex.Core.Utils;
     using Allabex.Core.WinViews.Utils;
+    using Utils = Allabex.SqlAdministrator.WinViews.Utils;
     using Allabex.SqlAdministrator.DomainControllers;
     using Allabex.SqlAdministrator.DomainObjects;
     using System.ComponentModel;

@@ -15,6 +15,33 @@ public static class Utils
         return value == null || value == DBNull.Value;
     }
 
+    public static bool IsDBNull(object value)
+    {
+        return value is DBNull;
+    }
+
+    /// <summary>
+    /// True for null, DBNull and a value whose text is empty.
+    /// </summary>
+    public static bool IsNullOrDBNullOrEmpty(object value)
+    {
+        return IsNullOrDBNull(value) || string.IsNullOrEmpty(Convert.ToString(value));
+    }
+
+    /// <summary>
+    /// True for null, an empty string and an empty collection.
+    /// </summary>
+    public static bool IsNullOrEmpty(this object value)
+    {
+        return value switch
+        {
+            null => true,
+            string text => text.Length == 0,
+            System.Collections.ICollection collection => collection.Count == 0,
+            _ => false
+        };
+    }
+
     public static string ConvertToString(object value)
     {
         return IsNullOrDBNull(value) ? string.Empty : Convert.ToString(value);
@@ -44,5 +71,19 @@ public static class Utils
         if (IsNullOrDBNull(value))
             return string.Empty;
         return value is IFormattable formattable ? formattable.ToString(format, null) : Convert.ToString(value);
+    }
+
+    /// <summary>
+    /// The value as int: an integer value as it is, anything else parsed from its text with the
+    /// invariant culture; false (and 0) for null, DBNull and text that is no integer.
+    /// </summary>
+    public static bool TryToInt(object value, out int result)
+    {
+        if (value is int number)
+        {
+            result = number;
+            return true;
+        }
+        return int.TryParse(ConvertToString(value), System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out result);
     }
 }

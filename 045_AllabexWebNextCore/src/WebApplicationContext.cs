@@ -19,6 +19,16 @@ namespace Allabex.WebNext.Core
         }
 
         /// <summary>
+        /// Product number of the web application; its licence is asked for by it.
+        /// </summary>
+        public ProjectNumbers ProjectNumber { get; set; }
+
+        /// <summary>
+        /// The application takes licences (its licensing mode is not None).
+        /// </summary>
+        public bool UseLicensing => LicensingMode != Allabex.DbClient.LicensingMode.None;
+
+        /// <summary>
         /// Configuration of the web host.
         /// </summary>
         public IConfiguration Configuration { get; set; }

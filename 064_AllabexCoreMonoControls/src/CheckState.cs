@@ -7,6 +7,7 @@ namespace Allabex.Core.MonoControls
     {
         Unchecked,
         Checked,
-        Indeterminate
+        Indeterminate,
+        Intermediate = Indeterminate
     }
 }

@@ -20,5 +20,7 @@ namespace Allabex.Core.MonoControls
         /// </summary>
         Optimized,
         AlphaAndAdditive,
+        Transparent,
+        Opaque
     }
 }

@@ -11,6 +11,7 @@ namespace Allabex.Core.MonoControls
     Default  = 0
     ,Centered = 1
     , Stretched =2
-    , Tiled   =3
+    , Tiled   =3,
+    NoStretch
     }
 }

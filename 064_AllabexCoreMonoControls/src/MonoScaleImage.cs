@@ -7,6 +7,7 @@ namespace Allabex.Core.MonoControls
        /// </summary>
        Never          = 0
        ,Always        = 1
-       ,OnlyWhenNeeded= 2
+       ,OnlyWhenNeeded= 2,
+       NoScale
     }
 }

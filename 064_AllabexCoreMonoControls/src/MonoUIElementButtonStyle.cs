@@ -31,7 +31,9 @@ namespace Allabex.Core.MonoControls
        ,ScenicRibbonButton        = 21
        ,ScenicRibbonScrollbarButton = 22
        ,Office2010Button            = 23
-       ,Office2010ScrollbarButton   = 24
+       ,Office2010ScrollbarButton   = 24,
+       XPToolbarButton,
+       Material
     }
 
 }

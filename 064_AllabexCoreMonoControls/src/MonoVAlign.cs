@@ -9,5 +9,6 @@ namespace Allabex.Core.MonoControls
       ,Top      = 1
       ,Middle   = 2
       ,Bottom   = 3
+      ,Center   = Middle
     }
 }

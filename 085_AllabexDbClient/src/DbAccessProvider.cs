@@ -24,6 +24,8 @@ namespace Allabex.DbClient
             switch (dataSourceType)
             {
                 case DataSourceTypes.PostgreSql:
+                // The IDM event pool database (069) runs on PostgreSQL here.
+                case DataSourceTypes.IDM:
                     return new NpgsqlDbAccess();
                 case DataSourceTypes.MsSql:
                     return new SqlServerDbAccess();

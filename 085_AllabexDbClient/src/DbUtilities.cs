@@ -53,5 +53,49 @@ namespace Allabex.DbClient
             var count = await dbAccess.ExecuteScalarAsync(connectionSettings, dbConnection, null, CommandType.Text, commandText, cancellationToken, parameters).ConfigureAwait(false);
             return System.Convert.ToInt64(count) > 0;
         }
+
+        /// <summary>
+        /// Whether the table exists, on the connection of the session.
+        /// </summary>
+        public static Task<bool> TableExistsAsync(DbAccess dbAccess, IDbSessionContext sessionContext, DbConnection dbConnection, string tableName, CancellationToken cancellationToken = default)
+        {
+            return TableExistsAsync(dbAccess, sessionContext.ConnectionSettings, dbConnection, tableName, cancellationToken);
+        }
+
+        /// <summary>
+        /// Splits "schema.table" into its schema and table; without a schema, schemaName is null.
+        /// </summary>
+        public static void ExtractSchemaName(string fullTableName, out string schemaName, out string tableName)
+        {
+            var separator = fullTableName?.LastIndexOf('.') ?? -1;
+            schemaName = separator > 0 ? fullTableName.Substring(0, separator) : null;
+            tableName = separator > 0 ? fullTableName.Substring(separator + 1) : fullTableName;
+        }
+
+        /// <summary>
+        /// The text as an SQL string literal: quotes doubled; null gives "null".
+        /// </summary>
+        public static string ToDbAwareString(this string value)
+        {
+            return value == null ? "null" : "'" + value.Replace("'", "''") + "'";
+        }
+
+        /// <summary>
+        /// The moment as an SQL literal of the server kind, to the millisecond; withTimeZone marks
+        /// it as a PostgreSQL timestamp with time zone.
+        /// </summary>
+        public static string ToDbAwareString(this DateTime value, DataSourceTypes dataSourceType, bool withTimeZone = false)
+        {
+            var text = value.ToString("yyyy-MM-dd HH:mm:ss.fff", System.Globalization.CultureInfo.InvariantCulture);
+            switch (dataSourceType)
+            {
+                case DataSourceTypes.PostgreSql:
+                    return "'" + text + "'::" + (withTimeZone ? "timestamptz" : "timestamp");
+                case DataSourceTypes.Oracle:
+                    return "to_timestamp('" + text + "', 'YYYY-MM-DD HH24:MI:SS.FF3')";
+                default:
+                    return "'" + text + "'";
+            }
+        }
     }
 }

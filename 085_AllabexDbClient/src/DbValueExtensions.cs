@@ -8,6 +8,14 @@ namespace Allabex.DbClient
     public static class DbValueExtensions
     {
         /// <summary>
+        /// True for null and <see cref="DBNull"/>.
+        /// </summary>
+        public static bool IsNullOrDBNull(this object value)
+        {
+            return value == null || value is DBNull;
+        }
+
+        /// <summary>
         /// True for null, <see cref="DBNull"/> and a value whose text is empty.
         /// </summary>
         public static bool IsNullOrDBNullOrEmpty(this object value)

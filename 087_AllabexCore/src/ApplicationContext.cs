@@ -15,10 +15,64 @@ namespace Allabex.Core
         /// </summary>
         public static ApplicationContext Current { get; set; }
 
+        protected ApplicationContext()
+        {
+        }
+
+#if !NETFRAMEWORK
+        /// <summary>
+        /// A context made by the container from the application's environment, database access,
+        /// locale and name.
+        /// </summary>
+        protected ApplicationContext(IAppEnvironment appEnvironment, DbAccessProvider dbAccessProvider, Localization.ILocaleManager localeManager, Microsoft.Extensions.Options.IOptions<Configuration.AppNameConfig> appNameOptions)
+        {
+            AppEnvironment = appEnvironment;
+            DbAccessProvider = dbAccessProvider;
+            LocaleManager = localeManager;
+            AppName = appNameOptions?.Value?.AppName;
+        }
+
+        /// <summary>
+        /// Access to the database servers; null for a context made without the container.
+        /// </summary>
+        public DbAccessProvider DbAccessProvider { get; }
+#endif
+
+        /// <summary>
+        /// What the application is and where it keeps its data; null when not given.
+        /// </summary>
+        public IAppEnvironment AppEnvironment { get; protected set; }
+
+        /// <summary>
+        /// The language of the application's texts; null when not given.
+        /// </summary>
+        public Localization.ILocaleManager LocaleManager { get; set; }
+
+        /// <summary>
+        /// The kind of the application: by default the one of its environment.
+        /// </summary>
+        public virtual ApplicationType ApplicationType => AppEnvironment != null ? AppEnvironment.ApplicationType : ApplicationType.Service;
+
+        /// <summary>
+        /// The application runs in the standard (limited) licensing mode.
+        /// </summary>
+        public virtual bool IsStandardMode => false;
+
+        /// <summary>
+        /// How the application's licence is checked.
+        /// </summary>
+        public virtual LicensingMode LicensingMode { get; set; }
+
         /// <summary>
         /// Identifier of the add-in (module) the application runs, e.g. "SMEV".
         /// </summary>
         public virtual string AddinId { get; set; }
+
+        /// <summary>
+        /// Name of the assembly whose file version is the application's version; empty when the
+        /// version is not read from a file.
+        /// </summary>
+        public virtual string VersionFileName { get; set; }
 
         /// <summary>
         /// Folder the application was started from.
@@ -34,6 +88,19 @@ namespace Allabex.Core
             {
                 var entry = System.Reflection.Assembly.GetEntryAssembly();
                 return entry == null ? string.Empty : entry.GetName().Version.ToString();
+            }
+        }
+
+        /// <summary>
+        /// The application was built in the Debug configuration.
+        /// </summary>
+        public virtual bool IsDebugBuild
+        {
+            get
+            {
+                var entry = System.Reflection.Assembly.GetEntryAssembly();
+                var debuggable = entry == null ? null : (System.Diagnostics.DebuggableAttribute)Attribute.GetCustomAttribute(entry, typeof(System.Diagnostics.DebuggableAttribute));
+                return debuggable != null && debuggable.IsJITTrackingEnabled;
             }
         }
 

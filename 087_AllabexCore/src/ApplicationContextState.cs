@@ -21,7 +21,7 @@ namespace Allabex.Core
         /// <summary>
         /// The kind of application the context belongs to.
         /// </summary>
-        public abstract ApplicationType ApplicationType { get; }
+        public abstract override ApplicationType ApplicationType { get; }
 
         /// <summary>
         /// Product number of the running application.
@@ -37,7 +37,7 @@ namespace Allabex.Core
         /// Name of the assembly whose file version is the application's version; empty when the
         /// version is not read from a file.
         /// </summary>
-        public string VersionFileName { get; set; }
+        public override string VersionFileName { get; set; }
 
         /// <summary>
         /// The application runs only with a licence granted to its product.

@@ -9,6 +9,8 @@ namespace Allabex.Core
 
         Web,
 
-        Service
+        Service,
+
+        SMEVService
     }
 }

@@ -36,5 +36,10 @@ namespace Allabex.Core
         /// The code runs on the server side of a web application.
         /// </summary>
         bool IsWebSide { get; }
+
+        /// <summary>
+        /// The kind of the application.
+        /// </summary>
+        ApplicationType ApplicationType { get; }
     }
 }

@@ -97,17 +97,34 @@ public class WebAppBuilder : BaseWebAppBuilder
                     return Task.CompletedTask;
                 };
             });
-        services.AddAuthorization();
+        // API_MIXED: the API policy the application's middleware names for users signed in by any
+        // of the schemes it lists.
+        services.AddAuthorization(options => options.AddPolicy("API_MIXED", policy => policy.RequireAuthenticatedUser()));
+        // Certificates of the outside services' servers, checked against the servers the clients trust.
+        services.AddSingleton<Allabex.Services.Common.SslPolicy.IServerCertificateValidator, Allabex.Services.Common.SslPolicy.ServerCertificateValidator>();
 
+        services.AddSignalR();
         services.AddControllersWithViews()
             .AddNewtonsoftJson()
             .ConfigureApplicationPartManager(manager => AddModuleParts(manager, GetType().Assembly));
 
         services.AddSingleton<IUserSessionStorage, MemoryUserSessionStorage>();
         services.AddSingleton<ISessionStorage, MemorySessionStorage>();
+        services.AddSingleton<ICacheStorage, MemoryCacheStorage>();
+        services.AddSingleton<ITextCacheStorage, MemoryTextCacheStorage>();
         services.AddScoped<IUserSessionAccessor, UserSessionAccessor>();
         services.AddScoped<BaseControllerDeps>();
+        services.AddSingleton<WebErrorHelper>();
         services.AddScoped(typeof(AdapterControllerDeps<>));
+
+        // The domain layer in the web server's process: adapters work on the database of the
+        // request's session, their calls run through an AdapterProxy, models come from a ModelProvider.
+        services.AddSingleton<Allabex.DbClient.DbAccessProvider>();
+        services.AddScoped<Allabex.Core.DomainObjects.Abstract.Adapters.IAdapterContext>(provider => new Allabex.Core.DomainObjects.Adapters.AdapterContext(
+            provider.GetRequiredService<IUserSessionAccessor>().UserSession?.DataSource, provider.GetRequiredService<Allabex.DbClient.DbAccessProvider>()));
+        services.AddTransient(typeof(Allabex.DbClient.Interfaces.IProxy<>), typeof(Allabex.Core.Data.AdapterProxy<>));
+        services.AddTransient(typeof(Allabex.Core.DomainModels.Abstract.ModelProvider<>));
+        services.AddSingleton<Allabex.Core.DomainModels.Abstract.BaseModelDeps>();
 
         // Basic-auth protected APIs count failed logins; the web client's views link the Vite bundles.
         services.AddLoginAttemptManager(configuration);
@@ -139,6 +156,7 @@ public class WebAppBuilder : BaseWebAppBuilder
         app.UseEndpoints(endpoints =>
         {
             endpoints.MapControllers();
+            endpoints.MapHub<Allabex.Core.WebNext.Models.Core.Hub.SignalRHub>("/signalr");
             endpoints.MapControllerRoute("default", "{controller}/{action}/{id?}");
         });
     }

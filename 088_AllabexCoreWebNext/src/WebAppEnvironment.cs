@@ -27,4 +27,6 @@ public class WebAppEnvironment : IAppEnvironment
     public bool IsDesktopApplication => false;
 
     public bool IsWebSide => true;
+
+    public ApplicationType ApplicationType => ApplicationType.Web;
 }

@@ -38,6 +38,11 @@ namespace Allabex.SqlAdministrator.DomainObjects
         public bool SqlAdminHasNodes { get; set; }
 
         /// <summary>
+        /// Identifier of the object on the server (the analysis-services database id).
+        /// </summary>
+        public string Code { get; set; }
+
+        /// <summary>
         /// The nodes below this node were loaded.
         /// </summary>
         public bool SqlAdminNodesLoaded { get; set; }

@@ -71,6 +71,9 @@ namespace Allabex.SqlAdministrator.DomainObjects
             {
                 var ssas = Node(SQLAdminSettings.Instance.SSAServerName, SQLAdminSettings.Instance.SSAServerName, SqlAdminNodeType.Ssas, true);
                 ssas.Items.Add(Node("Базы данных", "Базы данных", SqlAdminNodeType.SsasServerFolder, true));
+                // The server's name is known from the settings; its other properties need AMO, which is not here.
+                foreach (var property in new[] { "Version", "Name", "Product", "Collation", "DataDir", "LogDir", "BackupDir" })
+                    ssas.SqlAdminProperties[property] = property == "Name" ? SQLAdminSettings.Instance.SSAServerName : string.Empty;
                 ssas.SqlAdminNodesLoaded = true;
                 tree.Items.Add(ssas);
                 return tree;

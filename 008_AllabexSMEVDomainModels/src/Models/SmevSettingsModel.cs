@@ -3,6 +3,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Core.Data;
+using Allabex.DbClient.Interfaces;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.Settings;

@@ -1,5 +1,6 @@
 using Allabex.Core.DomainObjects;
 using Allabex.Core.Data;
+using Allabex.DbClient.Interfaces;
 using Allabex.SMEV.DomainObjects.Data;
 using Allabex.SMEV.DomainObjects.Smev3;
 using System;

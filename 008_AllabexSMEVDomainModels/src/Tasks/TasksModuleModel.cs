@@ -2,8 +2,8 @@ using System.Data;
 using System.Linq.Expressions;
 
 using Allabex.Core;
-using Allabex.Core.Base;
 using Allabex.Core.Data;
+using Allabex.DbClient.Interfaces;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.Utils;

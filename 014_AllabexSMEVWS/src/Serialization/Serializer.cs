@@ -182,7 +182,7 @@ namespace Allabex.SMEV.WS.Serialization
 
         private static Assembly GetXmlMtomWriterAssembly()
         {
-            return Assembly.Load("System.Private.ServiceModel");
+            return typeof(System.ServiceModel.Channels.Message).Assembly;
         }
 
         private static readonly Lazy<MethodInfo> XmlMtomWriterCreateMethod = new Lazy<MethodInfo>(GetMethodXmlMtomWriterCreate);

@@ -7,7 +7,6 @@ using Allabex.Core.Utils;
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.SqlAdministrator.DomainObjects;
 using Allabex.SqlAdministrator.WinViews.Forms;
-using Allabex.Core.DomainControllers.Data;
 
 namespace Allabex.SqlAdministrator.Plugins.Menu.Node
 {

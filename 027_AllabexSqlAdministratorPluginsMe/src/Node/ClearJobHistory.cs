@@ -4,13 +4,13 @@ using System.Windows.Forms;
 
 using Allabex.Core.Plugins;
 using Allabex.Core.Utils;
-using Allabex.Core.Utils.Extensions;
 using Allabex.Core.Multithreading;
 using Allabex.Core.DomainControllers.UI;
 using Allabex.Core.Logging;
 
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.SqlAdministrator.DomainObjects;
+using Allabex.SqlAdministrator.DomainObjects.DataHelpers;
 using Allabex.SqlAdministrator.WinViews.Forms;
 
 namespace Allabex.SqlAdministrator.Plugins.Menu.Node

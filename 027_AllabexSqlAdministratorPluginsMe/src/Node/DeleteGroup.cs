@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Allabex.Core.Plugins;
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.SqlAdministrator.WinViews.Forms;
-using Allabex.Core.DomainControllers.Data;
 
 namespace Allabex.SqlAdministrator.Plugins.Menu.Node
 {

@@ -4,10 +4,10 @@ using Allabex.Core;
 using Allabex.Core.Plugins;
 using Allabex.Core.Views;
 using Allabex.Core.Utils;
-using Allabex.Core.UserSession;
 using Allabex.Core.Multithreading;
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.SqlAdministrator.DomainObjects;
+using Allabex.SqlAdministrator.DomainObjects.DataHelpers;
 using Allabex.Core.Logging;
 
 namespace Allabex.SqlAdministrator.Plugins.Menu.Node

@@ -8,7 +8,6 @@ using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.SqlAdministrator.WinViews.Forms;
 using Infragistics.Win.UltraWinGrid;
 using Allabex.Core.Utils;
-using Allabex.Core.DomainControllers.Data;
 
 namespace Allabex.SqlAdministrator.Plugins.Menu.Node
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Allabex.Core.DomainControllers.Data;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.Logging;
 using Allabex.Core.Multithreading;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using Allabex.Core.Plugins;
 using Allabex.Core.Utils;
-using Allabex.Core.Utils.Extensions;
 using Allabex.Core.Multithreading;
 using Allabex.Core.DomainControllers.UI;
 

@@ -6,13 +6,10 @@ using Allabex.Core.Logging;
 using Allabex.Core.Plugins;
 using Allabex.Core.Views;
 using Allabex.Core.Utils;
-using Allabex.Core.UserSession;
 using Allabex.Core.Multithreading;
 using Allabex.SqlAdministrator.DomainControllers;
-using Allabex.SqlAdministrator.DomainObjects.Server;
 using Allabex.SqlAdministrator.WinViews.Forms;
 using Allabex.SqlAdministrator.DomainObjects;
-using Allabex.SqlAdministrator.Constants;
 
 namespace Allabex.SqlAdministrator.Plugins.Menu.Node
 {

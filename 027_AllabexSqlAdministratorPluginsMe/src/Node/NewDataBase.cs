@@ -6,7 +6,6 @@ using Allabex.Core.Plugins;
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.SqlAdministrator.DomainObjects;
 using Allabex.SqlAdministrator.WinViews.Forms;
-using Allabex.Core.DomainControllers.Data;
 
 namespace Allabex.SqlAdministrator.Plugins.Menu.Node
 {

@@ -4,7 +4,6 @@ using System.Collections;
 using Allabex.Core.Plugins;
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.SqlAdministrator.WinViews.Forms;
-using Allabex.Core.DomainControllers.Data;
 
 namespace Allabex.SqlAdministrator.Plugins.Menu.Node
 {

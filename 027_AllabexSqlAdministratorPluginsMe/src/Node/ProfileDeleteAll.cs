@@ -3,7 +3,6 @@ using Allabex.Core.Logging;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Plugins;
 using Allabex.Core.Utils;
-using Allabex.Core.Utils.Permissions;
 using Allabex.SqlAdministrator.DomainControllers;
 using System;
 using System.Collections;

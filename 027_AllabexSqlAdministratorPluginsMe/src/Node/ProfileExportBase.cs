@@ -9,7 +9,6 @@ using Allabex.Core.Logging;
 using Allabex.Core.Plugins;
 using Allabex.Core.Views;
 using Allabex.Core.Utils;
-using Allabex.Core.UserSession;
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.SqlAdministrator.WinViews.Forms;
 

@@ -7,6 +7,7 @@ using Allabex.Core.Plugins;
 using Allabex.Core.Utils;
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.SqlAdministrator.DomainObjects;
+using Allabex.SqlAdministrator.DomainObjects.DataHelpers;
 
 namespace Allabex.SqlAdministrator.Plugins.Menu.Node
 {

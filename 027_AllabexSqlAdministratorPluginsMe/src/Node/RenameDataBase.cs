@@ -3,7 +3,6 @@ using System.Collections;
 using Allabex.Core;
 using Allabex.Core.Plugins;
 using Allabex.Core.Views;
-using Allabex.Core.UserSession;
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.SqlAdministrator.WinViews.Forms;
 

@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows.Forms;
 using System.Collections;
 using Allabex.Core.Plugins;
-using Allabex.Core.Plugins.AbstractPlugins;
 using Allabex.Core.Utils;
 using Allabex.Core.WinViews.Forms;
 using Allabex.SqlAdministrator.DomainControllers;

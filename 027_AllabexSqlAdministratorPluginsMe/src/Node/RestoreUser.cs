@@ -1,8 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using Allabex.Core.Plugins;
-using Allabex.Core.Utils.Permissions;
 using Allabex.Core.WinViews;
-using Allabex.Core.WinViews.UserControls;
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.Core.Logging;
 using Allabex.SqlAdministrator.DomainObjects;

@@ -5,6 +5,7 @@ using Allabex.Core.Utils;
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.Core.Logging;
 using Allabex.SqlAdministrator.DomainObjects;
+using Allabex.SqlAdministrator.DomainObjects.DataHelpers;
 using System;
 using System.Collections;
 

@@ -5,7 +5,6 @@ using Allabex.Core.Plugins;
 
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.SqlAdministrator.WinViews.Forms;
-using Allabex.SqlAdministrator.WinViews.WinControllers;
 
 namespace Allabex.SqlAdministrator.Plugins.Menu.Service
 {

@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 using Allabex.Core.Data;
 using Allabex.Core.Data.DataSchema;
 using Allabex.Core.DomainObjects.Adapters;
-using Allabex.Core.Service;
-using Allabex.DbClient.Concrete;
 using Allabex.DbClient.DataSchema;
 using Allabex.WebNext.ListCache.Models;
 using Allabex.WebNext.ListCache.SqlFilter;

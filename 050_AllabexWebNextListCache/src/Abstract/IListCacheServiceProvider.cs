@@ -7,7 +7,6 @@ using Allabex.Core.DomainObjects.Caching;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.Core.DomainObjects.Results;
 using Allabex.Core.DomainObjects.Adapters;
-using Allabex.Core.Service;
 using Allabex.Webservice.Client.LongCommands;
 using Allabex.WebNext.ListCache.Models;
 using System;

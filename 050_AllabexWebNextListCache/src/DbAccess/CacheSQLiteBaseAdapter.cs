@@ -14,11 +14,13 @@ using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.Caching;
 using Allabex.DbClient;
 using Allabex.DbClient.DataSchema;
-using Allabex.DbClient.Framework;
 using Allabex.WebNext.ListCache.Models;
 
 namespace Allabex.WebNext.ListCache.DbAccess
 {
+    using DbAccess = Allabex.DbClient.DbAccess;
+    using DataSourceTypes = Allabex.Core.DomainObjects.Caching.CacheDataSourceTypes;
+
     public class CacheSQLiteBaseAdapter : BaseAdapter, ICacheAdapter
     {
         private const string COLUMN_ID = "__ID";
@@ -132,8 +134,8 @@ namespace Allabex.WebNext.ListCache.DbAccess
                 {
                     tr = await dbAccess.BeginTransactionAsync(Arguments.ConnectionSettings, cn, cancellationToken)
                         .ConfigureAwait(false);
-                    var mainTable = await dbAccess.ExecuteDataTableAsync(Arguments.ConnectionSettings, cn, CommandType.Text,
-                            $"select * from {MAIN_TABLE_NAME} limit 1;", 1, cancellationToken)
+                    var mainTable = await dbAccess.ExecuteDataTableAsync(Arguments.ConnectionSettings, cn, tr, CommandType.Text,
+                            $"select * from {MAIN_TABLE_NAME} limit 1;", cancellationToken)
                         .ConfigureAwait(false);
                     await dbAccess.ExecuteNonQueryAsync(Arguments.ConnectionSettings, cn, tr, CommandType.Text,
                         $"create index idx_{mergingColumn} on {MAIN_TABLE_NAME}({mergingColumn});", cancellationToken).ConfigureAwait(false);

@@ -6,12 +6,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Core.Data;
 using Allabex.Core.Data.DataSchema;
-using Allabex.Core.DomainModels.Filtering;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.Caching;
-using Allabex.Core.DomainObjects.Utilities;
-using Allabex.Core.DomainObjects.Utilities.Filtering;
 using Allabex.Core.Logging;
 using Allabex.Core.Performance;
 using Allabex.Core.Security;
@@ -86,7 +83,7 @@ namespace Allabex.WebNext.ListCache.DbAccess
 
                     // The schema is read from the new-records table only when the caller passed
                     // none. It is read on the same open connection, outside any transaction.
-                    tableSchema = tableSchema ?? await GetTableSchemaAsync(arguments, connection, transaction: null,
+                    tableSchema = tableSchema ?? await GetTableSchemaAsync(arguments, connection, tr: null,
                                                                            recordsNewTableName, cancellationToken)
                                                      .ConfigureAwait(continueOnCapturedContext: false);
 
@@ -298,7 +295,7 @@ order by data.{COLUMN_ID}
 
                     tableSchema = tableSchema
                                ?? await GetTableSchemaAsync(
-                                      arguments, connection, transaction: null,
+                                      arguments, connection, tr: null,
                                       recordsNewTableName,
                                       cancellationToken)
                                       .ConfigureAwait(continueOnCapturedContext: false);
@@ -340,7 +337,7 @@ order by data.{COLUMN_ID}
                         // Unlike the first variant, the entry points are passed into the union
                         // itself, so the union output is already restricted by them.
                         var dataCacheTableName = await GetCacheTablesUnionAsync(
-                                                            arguments, connection, transaction: null, cacheTables,
+                                                            arguments, connection, tr: null, cacheTables,
                                                             tableSchemaNocache, closeCode, closeCodeUnique,
                                                             closeCodeNoCacheOwrerride, exLinksParam, cancellationToken)
                                                        .ConfigureAwait(continueOnCapturedContext: false);

@@ -20,9 +20,9 @@ using Newtonsoft.Json;
 
 namespace Allabex.WebNext.ListCache.DbAccess
 {
-	public class ListCacheAdapter: BaseAdapter, ICacheAdapter
+	public partial class ListCacheAdapter: BaseAdapter, ICacheAdapter
 	{
-		public async Task<SchemableRelationalOutcome> GetDataAsync(
+		public async Task<SchemableRelationalOutcome> GetLinksAsync(
 			CommandArguments arguments,
 			TableSchema tableSchema,
 			TableSchema tableSchemaNocache,
@@ -156,61 +156,6 @@ where not exists (select * from {tempTableName} src_links where data.""{closeCod
 					if (conn != null) await conn.DisposeAsync();
 				}
 			}
-		}
-
-		public async Task<List<int>> GetDataAsync(
-			CommandArguments arguments,
-			CacheTables cacheTables,
-			CacheInfo cacheInfo,
-			DocumentListAdjuster dataAdjuster,
-			string[] columns,
-			CancellationToken cancellationToken) {
-
-			var dbAccess = GetDbAccess(arguments);
-
-			StringBuilder query = new StringBuilder();
-			DbConnection connection = default;
-			string _closeCode = dataAdjuster.CloseCode;
-			string _closeCodeUnique = dataAdjuster.CloseCodeUnique;
-
-			query.Append("select data.\"" + _closeCode + "\"");
-			if (columns != null) {
-				foreach (string column in columns.Where(c => !c.Equals(_closeCodeUnique)))
-					query.Append($", data.\"{ColumnNameFixer.FixColumnNameCase(column)}\"");
-			}
-			query.AppendLine($" from `{cacheTables.ClientDataTableName}` data ");
-			if (cacheInfo.GroupFilterRanges != null) {
-				connection = await dbAccess.GetOpenConnectionAsync(arguments, cancellationToken).ConfigureAwait(false);
-
-				TableSchema tableSchema = await GetTableSchemaAsync(arguments, connection, null, cacheTables.RecordsNewTableName, cancellationToken).ConfigureAwait(false);
-
-				var bounds = GetDomainsBounds(cacheInfo.GroupFilterRanges);
-				string isRelationLimit = null;
-				foreach (ValueBound bound in bounds) {
-					if (isRelationLimit != null) isRelationLimit += " or ";
-					string columnCaseFixed = ColumnNameFixer.FixColumnNameCase(bound.ColumnName);
-
-					isRelationLimit += "(\"" + columnCaseFixed + "\"" + (bound.Left != null ? $">={bound.Left}" : null)
-						+ (bound.Left != null && bound.Right != null ? " and \"" + columnCaseFixed + "\"" : null) + (bound.Right != null ? $"<={bound.Right}" : null) + ")";
-				}
-				query.AppendLine("where \"" + _closeCode + "\" in (select distinct \"" + _closeCode + "\" from \"" + cacheTables.RecordsNewTableName + "\" where " + isRelationLimit + ")");
-			}
-			var exLinks = cacheInfo.CacheExLinks?.ToArray();
-
-			if (exLinks?.Length > 0) {
-				query.AppendLine("and \"" + _closeCode + "\" not in (@exLinks)");
-			}
-
-			query.AppendLine(" group by data.\"" + _closeCode + "\"");
-			DbParameter exlinkPar = exLinks != null && exLinks.Length > 0 ? dbAccess.CreateParameter("exLinks", exLinks) : null;
-
-			DataSet rOutcome = default;
-			try {
-				rOutcome = await dbAccess.ExecuteDataSetAsync(arguments, connection, CommandType.Text, query.ToString(), 1, cancellationToken, exlinkPar).ConfigureAwait(false);
-			} finally {
-				if (connection != null) await connection.DisposeAsync();
-			}
-			return rOutcome.Tables[0].Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r.ItemArray[0])).ToList();
 		}
 	}
 }

@@ -9,7 +9,6 @@ using Allabex.Core.Data;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.Caching;
-using Allabex.Core.Service;
 using Allabex.DbClient;
 using Allabex.DbClient.Interfaces;
 using Allabex.Utilities;

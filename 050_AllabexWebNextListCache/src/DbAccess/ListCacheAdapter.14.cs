@@ -17,7 +17,7 @@ namespace Allabex.WebNext.ListCache.DbAccess;
 
 public partial class ListCacheAdapter : BaseAdapter, ICacheAdapter
 {
-    public async Task<CacheInfo> GetCacheInfoAsyncWorker(CommandArguments arguments, string server,
+    public async Task<CacheInfo> PrepareCacheAsync(CommandArguments arguments, string server,
         string database, string userName, string code, string sessionId, bool checkCacheExists, CancellationToken cancellationToken)
     {
         server = server.Trim().ToLower();

@@ -16,14 +16,11 @@ using Allabex.DbClient.DataSchema;
 using Allabex.DbClient.Interfaces;
 using Allabex.Core.Data;
 using Allabex.Core.Data.Pg;
-using Allabex.Core.Interfaces;
-using Allabex.Core.Service.Interfaces;
 using Allabex.Core.Performance;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.Caching;
 using Allabex.Core.DomainObjects.Results;
-using Allabex.WebNext.ListCache.Common;
 
 namespace Allabex.WebNext.ListCache.DbAccess
 {

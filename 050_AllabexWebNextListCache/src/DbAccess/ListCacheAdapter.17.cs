@@ -10,12 +10,8 @@ using System.Threading.Tasks;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.Caching;
-using Allabex.Core.DomainObjects.MetaData;
 using Allabex.DbClient;
 using Allabex.DbClient.DataSchema;
-using Allabex.DbClient.SqlUtils;
-using Allabex.WebNext.ListCache.SqlUtils;
-using static Allabex.WebNext.ListCache.SqlUtils.ListCacheQueries;
 
 namespace Allabex.WebNext.ListCache.DbAccess;
 
@@ -448,7 +444,7 @@ public partial class ListCacheAdapter : BaseAdapter, ICacheAdapter
                                 arguments, connection, null, cacheTables, tableSchemaNoCache, grpCc,
                                 grpCcU, cacheNoChangeMergingColumn, exLinksParam, cancellationToken).ConfigureAwait(false);
                             var filterColumnsStr = GetFilterColumns(
-                                filterColumns, columnChecked, grpCc, grpCcU, tableSchema,
+                                filterColumns?.ToArray(), columnChecked, grpCc, grpCcU, tableSchema,
                                 tableSchemaNoCache, cacheTables.OriginDataSourceType);
 
                             // The filter pass touches only rows whose filter was reset to null

@@ -3,10 +3,8 @@ using Allabex.Core.Data.Pg;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.Caching;
-using Allabex.Core.Extensions;
 using Allabex.Core.Logging;
 using Allabex.Core.Performance;
-using Allabex.Core.Service;
 using Allabex.DbClient;
 using Allabex.DbClient.DataSchema;
 using Allabex.Utilities;
@@ -226,7 +224,7 @@ create index on {records_new} (""{closeCode}"");
             var sb = new StringBuilder();
             var dbAccess = GetDbAccess(arguments);
             var pColumnsIds = dbAccess.CreateParameter("columns", ParameterDirection.Input, columns_ids, default(DbSpecificType));
-            string phColumns = dbAccess.GetParameterPlaceholder(pColumnsIds.ParameterName);
+            string phColumns = "nullif(" + dbAccess.GetParameterPlaceholder(pColumnsIds.ParameterName) + ", '')::jsonb";
             // Links are processed in blocks of 10000 ids, each in its own transaction. For
             // example, links_new_max_id = 25000 gives the blocks 1-10000, 10001-20000 and
             // 20001-30000. Blocks committed before a failure stay committed. A max id below 1 runs

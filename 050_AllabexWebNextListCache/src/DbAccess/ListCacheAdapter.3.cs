@@ -1,10 +1,8 @@
-using Allabex.Core.Caching;
 using Allabex.Core.Data;
 using Allabex.Core.Data.Pg;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.Caching;
 using Allabex.Core.Performance;
-using Allabex.Core.Service;
 using Allabex.DbClient;
 using Allabex.DbClient.DataSchema;
 using Allabex.DbClient.Interfaces;
@@ -142,7 +140,7 @@ create index on {links_cache} (""{closeCode}"");
         /// name stays null and the nocache join is commented out.
         /// </summary>
         private async Task<string> GetCacheTablesUnionAsync(
-            CommandArguments arguments,
+            IDbSessionContext arguments,
             DbConnection cn,
             DbTransaction tr,
             CacheTables cacheTables,
@@ -217,7 +215,7 @@ create index on {links_cache} (""{closeCode}"");
         /// keys present in the session links table, plus the newly fetched records.
         /// </summary>
         private async Task<string> GetCacheTablesUnionAsync(
-            CommandArguments arguments,
+            IDbSessionContext arguments,
             DbConnection cn,
             DbTransaction tr,
             string records_new,

@@ -1,13 +1,8 @@
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.Caching;
-using Allabex.Core.DomainObjects.Data;
-using Allabex.Core.DomainObjects.Errors;
-using Allabex.Core.DomainObjects.GenericBack;
 using Allabex.DbClient;
 using Allabex.DbClient.DataSchema;
-using Allabex.DbClient.SqlBuilders;
-using Allabex.DbClient.SqlBuilders.Where;
 using Allabex.Utilities;
 using Microsoft.Extensions.Logging;
 using System;
@@ -17,8 +12,6 @@ using System.Text;
 
 namespace Allabex.WebNext.ListCache.DbAccess
 {
-    using ColumnInfo = SqlBuilders.SelectBuilderParts.SelectColumns.ColumnInfo;
-
     public partial class ListCacheAdapter : BaseAdapter, ICacheAdapter
     {
 

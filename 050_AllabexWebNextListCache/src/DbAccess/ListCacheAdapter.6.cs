@@ -401,7 +401,7 @@ order by __orders nulls last, /* глобальный итог вниз*/
         /// </summary>
         private async Task FinalizeSessionAsync(CommandArguments arguments, DbConnection cn, string dbSchema, string sessionId, CancellationToken cancellationToken)
         {
-            var cacheTables = new CacheTables(DataSourceTypes.Undefined, dbSchema, null, sessionId);
+            var cacheTables = new CacheTables(DataSourceTypes.None, dbSchema, null, sessionId);
             await DropTablesAsync(arguments, cn, cacheTables.SessionTables, cancellationToken).ConfigureAwait(false);
             var sb = new StringBuilder();
             sb.Append($@"

@@ -11,16 +11,16 @@ using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.Caching;
 using Allabex.Core.DomainObjects.Results;
-using Allabex.Core.Service;
 using Allabex.DbClient;
 using Allabex.DbClient.DataSchema;
-using Allabex.DbClient.Settings;
 using Allabex.MQ.Core;
 
 using Microsoft.Extensions.Caching.Memory;
 
 namespace Allabex.WebNext.ListCache.DbAccess
 {
+using DbAccess = Allabex.DbClient.DbAccess;
+
 public partial class ListCacheAdapter : BaseAdapter, ICacheAdapter
 {
     /// <summary>

@@ -17,8 +17,6 @@ using
 using Allabex.Core.Data;
 using Allabex.Core.Performance;
 using Allabex.DbClient;
-using Allabex.DbClient.Types;
-using Allabex.DbClient.Join;
 using Allabex.DbClient.DataSchema;
 using Allabex.Utilities;
 using Allabex.DbClient.Interfaces;
@@ -31,12 +29,12 @@ namespace Allabex.WebNext.ListCache.DbAccess
   {
 
     public async Task<Tuple<TableSchema, int, int>> BuildClientDataTableAsync(
-                      CommandArguments arguments, CacheTables cacheTables, CacheInfo cacheInfo, bool initial,
-                      DataAdjusters dataAdjuster, TableSchema tableSchema, TableSchema tableSchemaNocache,
-                      string[] arrDefaultSortColumns, string[] arrSortColumns, string[] arrFilterColumns,
+                      CommandArguments arguments, TableSchema tableSchema, TableSchema tableSchemaNocache,
                       string columnChecked, string columnCheckedOrder, 
                       string columnRelKey, string columnRelUp,
-                      string filterCondition, int[] exLinks, bool? cached, int allRowsCount,
+                      Tuple<string, bool>[] arrSortColumns, Tuple<string, bool>[] arrDefaultSortColumns,
+                      string filterCondition, string[] arrFilterColumns, CacheTables cacheTables, DocumentListAdjuster dataAdjuster,
+                      bool initial, bool? cached, int allRowsCount, CacheInfo cacheInfo, int[] exLinks,
                       CancellationToken cancellationToken)
     {
       using var performance = new DebugPerformanceCounter(false, true,"#######  ListCacheAdapter. BuildClientDataTableAsync");
@@ -252,7 +250,7 @@ where t.""{joinColumn}"" = data.""{ToSrv(joinColumn)}"";
       return new Tuple<TableSchema, int, int>(outcome, allRowsCount, filteredCount);
     }
 
-    public async Task CreateGlobalCacheTable(RelationalOutcome outcome, string tableName, string[] keyColumns, bool isGlobalTable, CacheInfo cacheInfo, CancellationToken cancellationToken)
+    public async Task CreateLocalTablesAsync(RelationalOutcome outcome, string tableName, string[] keyColumns, bool isGlobalTable, CacheInfo cacheInfo, CancellationToken cancellationToken)
     {
       await using var connection = await GetDbAccess(Arguments).GetOpenConnectionAsync(Arguments, cancellationToken).ConfigureAwait(false);
 

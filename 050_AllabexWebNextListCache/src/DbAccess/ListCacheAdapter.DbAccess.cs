@@ -14,7 +14,6 @@ using Allabex.Core.DomainObjects.Caching;
 using Allabex.Core.DomainObjects.Services;
 using Allabex.DbClient;
 using Allabex.DbClient.DataSchema;
-using Allabex.DbClient.Extensions;
 using Allabex.Utilities;
 
 namespace Allabex.WebNext.ListCache.DbAccess
@@ -164,7 +163,7 @@ select {GetColumnsIds(dataAdjuster, tableGlobalDesc, tableDscName)};
 
             var dbParameterColumnIds = dbAccess.CreateParameter("columns", ParameterDirection.Input, columnIds, DbSpecificType.Text);
 
-            var paramNameColumnIds = dbAccess.GetParameterPlaceholder(dbParameterColumnIds.ParameterName);
+            var paramNameColumnIds = "nullif(" + dbAccess.GetParameterPlaceholder(dbParameterColumnIds.ParameterName) + ", '')::jsonb";
 
             sb.Clear();
             // A link row is copied only if no global link with the same close code is at least as

@@ -11,7 +11,6 @@ using Allabex.DbClient.Interfaces;
 using Allabex.IdentityModel.Configuration;
 using Allabex.Utilities;
 using Allabex.WebNext.ListCache.Models;
-using Allabex.WorkScheduler.Tasks;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Logging;
 using System;
@@ -25,6 +24,8 @@ using System.Threading.Tasks;
 
 namespace Allabex.WebNext.ListCache.DbAccess
 {
+    using DbAccess = Allabex.DbClient.DbAccess;
+
     public partial class ListCacheAdapter : BaseAdapter, ICacheAdapter
     {
         #region Константы
@@ -191,46 +192,6 @@ create table if not exists ls_sessions (
         #endregion
 
         #region Подготовка к кешированию
-
-        /// <summary>
-        /// Подготовка к кешированию
-        /// </summary>
-        public async Task<CacheInfo> PrepareCacheAsync(CommandArguments arguments,
-            string server, string database, string userName, string code, string sessionId,
-            bool checkCacheExists, CancellationToken cancellationToken)
-        {
-            var now = DateTime.UtcNow;
-
-            // Each lookup below finds or registers its row, in the order database, object, user. A
-            // null from any of them ends preparation with a null result.
-            var (id, version) = await GetDatabaseIdAsync(arguments, null,
-                server, database, Settings.CacheBackendVersion, cancellationToken);
-
-            if (id == null) return null;
-
-            var objectId = await GetObjectIdAsync(arguments, null, code, cancellationToken);
-            if (objectId == null)
-                return null;
-
-            var userId = await GetUserIdAsync(arguments, null, userName, cancellationToken);
-            if (userId == null)
-                return null;
-
-            // Takes the highest version id for this database and object. It is null when no
-            // version row exists yet, and ls_versions is not written here.
-            var versionId = await GetVersionAsync(arguments, null, id.Value, objectId.Value, cancellationToken);
-
-            // When no session id is given, the user name is used as the session key.
-            var cacheInfo = new CacheInfo(code, sessionId ?? userName, id.Value, versionId, version)
-            {
-                ObjectId = objectId.Value,
-                UserId = userId.Value,
-                BeginTime = now,
-                IsNewVersion = true
-            };
-
-            return cacheInfo;
-        }
 
         /// <summary>
         /// Returns the database id and the version stored with it. For a new row the version passed
@@ -401,7 +362,7 @@ where name = " + DbUtilities.ToDbAwareString(user);
             return r as int?;
         }
 
-        private async Task<bool> ColumnExistsAsync(CommandArguments arguments, DbConnection cn,
+        private async Task<bool> ColumnExistsAsync(IDbSessionContext arguments, DbConnection cn,
             DbTransaction tr, string tableName, string columnName, CancellationToken cancellationToken)
         {
             if (string.IsNullOrEmpty(tableName))
@@ -431,7 +392,7 @@ select column_name from information_schema.columns
                 }).ConfigureAwait(false);
         }
 
-        private async Task<TableSchema> GetTableSchemaAsync(CommandArguments arguments, DbConnection connection, DbTransaction tr,
+        private async Task<TableSchema> GetTableSchemaAsync(IDbSessionContext arguments, DbConnection connection, DbTransaction tr,
             string tableName, CancellationToken cancellationToken = default)
         {
             if (string.IsNullOrEmpty(tableName))
@@ -468,150 +429,6 @@ select column_name from information_schema.columns
             outcome.Data = new DataSet();
             outcome.AllRowsCount = 0;
             return outcome;
-        }
-
-        /// <summary>
-        /// Создание локальных таблиц
-        /// </summary>
-        /// <param name="cancellationToken">Отмена работы API</param>
-        public async Task CreateLocalTablesAsync(RelationalOutcome outcome, string tableName, string[] keyColumns,
-            bool isGlobalTable, CacheInfo cacheInfo, CancellationToken cancellationToken)
-        {
-            // The local table, the session record and the key and index changes each run as
-            // separate statements on one connection, with no transaction around them.
-            var dbAccess = GetDbAccess(Arguments);
-
-            await using var cn = await dbAccess.GetOpenConnectionAsync(Arguments, cancellationToken);
-
-            // создание таблиц кэширования
-            var tableSchema = outcome.DataSchema.ItemByIndex(0);
-            // Only the first schema in the outcome is created. Non-global tables are created
-            // unlogged.
-            await CreateTableAsync(dbAccess, cn, tableSchema, cacheInfo.CacheSchema, !isGlobalTable, cancellationToken);
-
-            // Добавление записи о сеансе
-            var script = $@"
-insert into {ListCacheSchema.TABLE_SES} (db_id, object_id, version_id, user_id, session, begin_time)
-select {cacheInfo.DatabaseId}, {cacheInfo.ObjectId}, {cacheInfo.VersionId}, {cacheInfo.UserId},
-  {DbUtilities.ToDbAwareString(cacheInfo.SessionId)}, {DbUtilities.ToDbAwareString(DateTime.UtcNow)}
-";
-
-            await dbAccess.ExecuteNonQueryAsync(Arguments, cn,
-                commandText: script,
-                cancellationToken: cancellationToken).ConfigureAwait(false);
-
-            // Adds the primary key on __id. Running it a second time on the same table fails,
-            // because the table already has a primary key.
-            await AlterTableAsync(dbAccess, cn, tableName, keyColumns, cancellationToken)
-                .ConfigureAwait(false);
-        }
-
-        /// <summary>
-        /// Записывает данные в кэш.
-        /// </summary>
-        /// <param name="outcome">Исходящий набор данных</param>
-        /// <param name="dataSourceType">Тип source - таблица/временная таблица</param>
-        /// <param name="tableName">Таблица</param>
-        /// <param name="targetTableSchema">Схема целевой таблицы кэша. Если null, то схемой будет схема результата outcome</param>
-        /// <param name="tableIndex">Индекс таблицы в исходящем наборе данных</param>
-        /// <param name="keyColumns">ключевые колонки</param>
-        /// <param name="mergingColumns">Колонки для слияния наборов</param>
-        /// <param name="addMissingRecords">Добавлять отсутствующие записи при слиянии</param>
-        /// <param name="cancellationToken">Отмена работы API</param>
-        public async Task<CacheWriteResult> WriteToCacheAsync(RelationalOutcome outcome,
-            DataSourceTypes dataSourceType, string tableName, TableSchema targetTableSchema, int tableIndex,
-            string[] keyColumns, string[] mergingColumns, bool addMissingRecords, string[] allColumns,
-            CancellationToken cancellationToken)
-        {
-            if (dataSourceType != DataSourceTypes.Table && dataSourceType != DataSourceTypes.TempTable)
-                throw new PlatformException($"Тип {dataSourceType} не используется при записи в кэш", DBErrors.INVALID_OPERATION);
-
-            var dbAccess = GetDbAccess(Arguments);
-            var result = new CacheWriteResult();
-            var ds = outcome.Data;
-            var dataTable = ds.Tables[tableIndex];
-            var tableSchema = targetTableSchema ?? outcome.DataSchema[tableIndex];
-
-            // Existing __id values must accept nulls and be writable, so that incoming rows
-            // without an id can still be written.
-            if (dataTable.Columns.Contains(COLUMN_ID))
-            {
-                dataTable.Columns[COLUMN_ID].AllowDBNull = true;
-                dataTable.Columns[COLUMN_ID].ReadOnly = false;
-            }
-            if (dataTable.Columns.Contains(PgDataAdapterMixin.STATE_KEY))
-            {
-                dataTable.Columns[PgDataAdapterMixin.STATE_KEY].AllowDBNull = true;
-            }
-
-            await using var cn = await dbAccess.GetOpenConnectionAsync(Arguments, cancellationToken); // локальный или глобальный кэш
-
-            // Создание таблицы кэша
-            if (dataSourceType == DataSourceTypes.Table &&
-                !await dbAccess.TableExistsAsync(Arguments, cn, tableName, cancellationToken))
-            {
-                await CreateTableAsync(tableSchema, null, false, cancellationToken);
-            }
-
-            // The clearing, id allocation and bulk write share this transaction, so a failure
-            // leaves the previous contents in place.
-            await using var tr = await cn.BeginTransactionAsync(cancellationToken);
-
-            // Запись данных в кэш
-            if (Settings.Strategy != ListCacheStrategies.MergeSets)
-            {
-                // Очистка временной таблицы кэша
-                if (dataSourceType == DataSourceTypes.TempTable)
-                {
-                    await dbAccess.ExecuteNonQueryAsync(Arguments, cn, tr,
-                        commandText: $"delete from {tableName}",
-                        cancellationToken: cancellationToken).ConfigureAwait(false);
-                }
-
-                // Обеспечение идентификаторов записей
-                if (!dataTable.Columns.Contains(COLUMN_ID))
-                {
-                    using var idEnum = dbAccess.GetUniqueIdEnumerator(Arguments, cn, tr,
-                        tableName, ds.Tables.Count * (ds.Tables.Count == 1 ? 1 : 100), null, "id", cancellationToken,
-                        dataTable.Rows.Count).GetEnumerator();
-
-                    // __id becomes column 0 so that the data columns line up with the schema,
-                    // where __id is also put first below.
-                    dataTable.Columns.Add(new DataColumn(COLUMN_ID, typeof(int)));
-                    dataTable.Columns[COLUMN_ID].SetOrdinal(0);
-                    foreach (DataRow row in dataTable.Rows)
-                    {
-                        // MoveNext is not checked, so the source must yield at least one id for
-                        // every row.
-                        idEnum.MoveNext();
-                        row[COLUMN_ID] = idEnum.Current;
-                    }
-
-                    var schemaColumns = tableSchema.Columns;
-                    schemaColumns[COLUMN_ID] = new ColumnSchema(new DataColumn(COLUMN_ID, typeof(int)))
-                    {
-                        ColumnOrdinal = 0
-                    };
-                    // Renumbers the schema ordinals from 0 up to the __id entry and stops there.
-                    // Columns after it keep their old ordinals.
-                    for (int c = 0; c < tableSchema.Count; ++c)
-                    {
-                        var csch = schemaColumns[c];
-                        csch.ColumnOrdinal = c;
-                        if (csch.ColumnName.ToLower() == COLUMN_ID)
-                            break;
-                    }
-                }
-            }
-
-            // The whole DataSet is written to the table, not only the table at tableIndex.
-            var rc = await ((DbDataAdapter)(await cn.CreateDataAdapterAsync(cancellationToken)))
-                .WriteToServerAsync(ds, false, cancellationToken, tr, tableName: tableName).ConfigureAwait(false);
-
-            await tr.CommitAsync(cancellationToken);
-
-            result.RowCount = rc;
-            return result;
         }
 
         /// <summary>

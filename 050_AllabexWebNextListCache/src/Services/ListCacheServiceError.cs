@@ -462,7 +462,7 @@ namespace Allabex.WebNext.ListCache.Services
                         () => m_settingsAdapter.GetValue1Async(arguments: arguments,
                             null, "NASTR_KEEP_RECORDS_MARKED", "BIT_VALUE",
                             defaultValue: 0,
-                            cacheExpiration: TimeSpan.FromMinutes(1),
+                            expirationPeriod: TimeSpan.FromMinutes(1),
                             cancellationToken: cancellationToken), cancellationToken).ConfigureAwait(false))?.Value == "1";
                 }
 

@@ -14,14 +14,10 @@ namespace Allabex.WebNext.ListCache.Services
     using Allabex.WebNext.ListCache.Abstract;
     using Allabex.WebNext.ListCache.Models;
     using Allabex.WebNext.ListCache.SqlFilter;
-    using Allabex.WebNext.ListCache.Utility;
     using Allabex.Webservice.Client;
     using Allabex.Webservice.Client.LongCommands;
     using Allabex.WorkScheduler;
-    using Allabex.WorkScheduler.Context;
     using MQ.Core;
-    using MQ.Core.ProviderFactories.Base;
-    using MQ.Serialization.Abstract.Interfaces;
     using Newtonsoft.Json;
     using System;
     using System.Collections.Generic;
@@ -36,7 +32,7 @@ namespace Allabex.WebNext.ListCache.Services
     /// <summary>
     /// Сервис кэширования
     /// </summary>
-    public class ListCacheServiceProxy<TAdapter, TIdentifier, TOutcome> : IListCacheService<
+    public partial class ListCacheServiceProxy<TAdapter, TIdentifier, TOutcome> : IListCacheService<
         TAdapter,
         TIdentifier,
         TOutcome>

@@ -11,10 +11,8 @@ using Allabex.Core.Data;
 using Allabex.Core.Data.DataSchema;
 using Allabex.Core.DomainModels.Documents;
 using Allabex.Core.Identifiers;
-using Allabex.Core.Service;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
-using Allabex.Core.DomainObjects.OutcomeFilters;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.Caching;
 using Allabex.Core.DomainObjects.Results;
@@ -183,10 +181,10 @@ namespace Allabex.WebNext.ListCache.Services
                 filterCondition,
                 filterColumns,
                 SessionData.DataAdjuster,
-                withMark: true,
+                initial: true,
                 SessionData.RowsCount,
                 exLinks: identifier.FilterData.ExLinks,
-                dbId: SessionData.DataGuid.ToString(),
+                dataBase: SessionData.DataGuid.ToString(),
                 cancellationToken).ConfigureAwait(false);
             SessionData.TableSchemaMarked = tableSchemaMarked;
             SessionData.RowsCount = rowsCount;
@@ -320,10 +318,10 @@ namespace Allabex.WebNext.ListCache.Services
                 filterCondition != null || !string.IsNullOrEmpty(SessionData.FilterCondition) ? filterCondition : SessionData.FilterCondition,
                 filterColumns,
                 SessionData.DataAdjuster,
-                withMark: false,
+                initial: false,
                 SessionData.RowsCount,
                 exLinks: SessionData.ExLinks,
-                dbId: SessionData.DataGuid.ToString(),
+                dataBase: SessionData.DataGuid.ToString(),
                 cancellationToken).ConfigureAwait(false);
             var filteredRowsCount2 = filteredRowsCount;
             if (filterCondition != null)
@@ -369,7 +367,7 @@ namespace Allabex.WebNext.ListCache.Services
                              SessionData.DataAdjuster,
                              offset: page.Item1, limit: page.Item2,
                              exLinks: SessionData.ExLinks,
-                             dbId: SessionData.DataGuid.ToString(),
+                             dataBase: SessionData.DataGuid.ToString(),
                              cancellationToken)
                          .ConfigureAwait(false);
                 return outcome.Data.Tables[0];
@@ -519,10 +517,10 @@ namespace Allabex.WebNext.ListCache.Services
                                     filterCondition: SessionData.HasFilter ? null : string.Empty,
                                     SessionData.FilterColumns,
                                     SessionData.DataAdjuster,
-                                    withMark: false,
+                                    initial: false,
                                     SessionData.RowsCount,
                                     exLinks: SessionData.ExLinks,
-                                    dbId: SessionData.DataGuid.ToString(),
+                                    dataBase: SessionData.DataGuid.ToString(),
                                     cancellationToken)
                                 .ConfigureAwait(false);
                 }
@@ -681,7 +679,7 @@ namespace Allabex.WebNext.ListCache.Services
                             SessionData.DataAdjuster,
                             offset, limit,
                             exLinks: SessionData.ExLinks,
-                            dbId: SessionData.DataGuid.ToString(),
+                            dataBase: SessionData.DataGuid.ToString(),
                             cancellationToken)
                         .ConfigureAwait(false);
         }
@@ -711,7 +709,7 @@ namespace Allabex.WebNext.ListCache.Services
                             SessionData.DataAdjuster,
                             recordIds,
                             exLinks: SessionData.ExLinks,
-                            dbId: SessionData.DataGuid.ToString(),
+                            dataBase: SessionData.DataGuid.ToString(),
                             cancellationToken)
                         .ConfigureAwait(false);
         }
@@ -733,7 +731,7 @@ namespace Allabex.WebNext.ListCache.Services
                             SessionData.DataAdjuster,
                             links,
                             exLinks: SessionData.ExLinks,
-                            dbId: SessionData.DataGuid.ToString(),
+                            dataBase: SessionData.DataGuid.ToString(),
                             cancellationToken)
                         .ConfigureAwait(false);
         }
@@ -904,9 +902,9 @@ namespace Allabex.WebNext.ListCache.Services
                             SessionData.DataAdjuster,
                             SessionData.SummariesColumns.ToArray(),
                             SessionData.ColumnChecked,
-                            onlyChecked: true,
+                            checkedOnly: true,
                             exLinks: SessionData.ExLinks,
-                            dbId: SessionData.DataGuid.ToString(),
+                            dataBase: SessionData.DataGuid.ToString(),
                             cancellationToken)
                         .ConfigureAwait(false);
         }
@@ -925,9 +923,9 @@ namespace Allabex.WebNext.ListCache.Services
                             SessionData.DataAdjuster,
                             SessionData.SummariesColumns.ToArray(),
                             SessionData.ColumnChecked,
-                            onlyChecked: false,
+                            checkedOnly: false,
                             exLinks: SessionData.ExLinks,
-                            dbId: SessionData.DataGuid.ToString(),
+                            dataBase: SessionData.DataGuid.ToString(),
                             cancellationToken)
                         .ConfigureAwait(false);
         }
@@ -955,9 +953,9 @@ namespace Allabex.WebNext.ListCache.Services
                             SessionData.DataAdjuster,
                             columns,
                             SessionData.ColumnChecked,
-                            onlyChecked: false,
+                            checkedOnly: false,
                             exLinks: SessionData.ExLinks,
-                            dbId: SessionData.DataGuid.ToString(),
+                            dataBase: SessionData.DataGuid.ToString(),
                             cancellationToken)
                         .ConfigureAwait(false);
         }
@@ -987,7 +985,7 @@ namespace Allabex.WebNext.ListCache.Services
                             sumColumns,
                             columnChecked: SessionData.ColumnChecked,
                             exLinks: SessionData.ExLinks,
-                            dbId: SessionData.DataGuid.ToString(),
+                            dataBase: SessionData.DataGuid.ToString(),
                             cancellationToken)
                         .ConfigureAwait(false);
         }

@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using Allabex.Core.WebNext.Services.Long;
+using Allabex.Reports.Core.BackgroundTasks;
 using Allabex.Reports.DomainObjects;
 
 namespace Allabex.WebNext.Reports.Providers
@@ -17,5 +18,10 @@ namespace Allabex.WebNext.Reports.Providers
             string title,
             bool polling = false,
             CancellationToken cancellationToken = default);
+
+        /// <summary>
+        /// Lists the print templates the request asks for.
+        /// </summary>
+        Task<PrintTemplatesDto> GetPrintTemplatesAsync(GetPrintTemplatesRequest request, CancellationToken cancellationToken = default);
     }
 }

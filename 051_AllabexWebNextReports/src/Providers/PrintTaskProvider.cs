@@ -1,7 +1,7 @@
 using Allabex.Core.WebNext.Models.Core;
 using Allabex.Core.WebNext.Services.Long;
-using Allabex.Core.WebNext.Services.Long.ProviderAdapters;
 using Allabex.Reports.Client;
+using Allabex.Reports.Core.BackgroundTasks;
 using Allabex.Reports.DomainObjects;
 using Allabex.Reports.DomainObjects.ReportManager;
 using Allabex.Reports.Service.BackgroundTasks;
@@ -43,6 +43,11 @@ namespace Allabex.WebNext.Reports.Providers
                 cancellationToken);
             // Only the task id is handed back. The print result is obtained later through that id.
             return new LongTaskInfo { Id = result.TaskId };
+        }
+
+        public Task<PrintTemplatesDto> GetPrintTemplatesAsync(GetPrintTemplatesRequest request, CancellationToken cancellationToken = default)
+        {
+            return PrintTasksClient.GetPrintTemplatesAsync(request, DataSource.AccessToken, cancellationToken);
         }
 
         /// <summary>

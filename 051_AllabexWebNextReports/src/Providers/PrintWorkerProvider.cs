@@ -44,7 +44,7 @@ public class PrintWorkerProvider
             cancellationToken);
 
         // Returns early on any failure, and also when the result decoded to null.
-        if (openFileResult.Status != OpenFileStatus.OK || openFileResult.PrintResult == null)
+        if (openFileResult.Status != OpenFileStatus.Success || openFileResult.PrintResult == null)
         {
             return openFileResult;
         }

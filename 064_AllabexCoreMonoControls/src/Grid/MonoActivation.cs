@@ -6,6 +6,8 @@ namespace Allabex.Core.MonoControls.Grid
 	public enum MonoActivation
 	{
 		AllowEdit = 0,
-		NoEdit = 1
+		NoEdit = 1,
+		ActivateOnly,
+		Disabled
 	}
 }

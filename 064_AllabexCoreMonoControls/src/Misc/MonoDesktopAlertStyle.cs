@@ -7,6 +7,8 @@ namespace Allabex.Core.MonoControls.Misc
     {
         Default,
         Office2007,
-        WindowsLiveMessenger
+        WindowsLiveMessenger,
+        Classic,
+        Custom
     }
 }

@@ -16,7 +16,9 @@ namespace Allabex.Core.MonoControls.MonoGtkStatusBar
 		Fixed,
 		Automatic,
 		Adjustable,
-		Spring
+		Spring,
+		AutoSize,
+		AutoFill
 	}
 	public enum MonoPanelStyle
 	{
@@ -32,7 +34,10 @@ namespace Allabex.Core.MonoControls.MonoGtkStatusBar
 		Progress,
 		StateButton,
 		Text,
-		Time
+		Time,
+		StaticText,
+		Label,
+		Control
 	}
 	public enum MonoResizeStyle
 	{

@@ -36,5 +36,7 @@ namespace Allabex.Core.MonoControls.ToolBar
 		/// Specifies that the drop down button tool has it's drop down arrow rendered within a segmented state button if the tool itself is a state button.
 		/// </summary>
 		SegmentedStateButton = 4,
+		DropDown,
+		Disabled
 	}
 }

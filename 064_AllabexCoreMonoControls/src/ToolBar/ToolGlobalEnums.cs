@@ -37,6 +37,7 @@ namespace Allabex.Core.MonoControls.ToolBar
         /// Otherwise, text is shown.
         /// </summary>
         ImageOnlyOnToolbars,
+        TextOnly
     }
 
     /// <summary> 

@@ -33,5 +33,104 @@ namespace Allabex.Core.Configuration
             s_instance = new TCustomSettings();
             return s_instance;
         }
+
+        /// <summary>
+        /// Makes a new shared settings object on the given configuration section.
+        /// </summary>
+        public static TCustomSettings Create(TConfigurationSection config)
+        {
+            Config = config;
+            return Create();
+        }
+
+        private IConfigurationProfileManager<PlatformConfigSection> m_configurationProfileManager;
+
+        /// <summary>
+        /// The settings profiles of the application.
+        /// </summary>
+        public IConfigurationProfileManager<PlatformConfigSection> ConfigurationProfileManager
+        {
+            get { return m_configurationProfileManager ?? (m_configurationProfileManager = new ConfigurationProfileManager()); }
+        }
+
+        /// <summary>
+        /// File of a settings update (values put into the application's settings at its next
+        /// start, then removed).
+        /// </summary>
+        public static string ConfigurationUpdateFile
+        {
+            get { return System.IO.Path.Combine(Utils.PathHelper.ApplicationDataPath, "ConfigurationUpdate.xml"); }
+        }
+
+        /// <summary>
+        /// Puts the values of a settings update, if there is one, into the settings; false when
+        /// there is none or it cannot be read.
+        /// </summary>
+        public bool TryMergeWithConfigurationUpdate()
+        {
+            var section = Config as PlatformConfigSection;
+            var file = ConfigurationUpdateFile;
+            if (section == null || !System.IO.File.Exists(file))
+                return false;
+            string[] update;
+            try
+            {
+                update = Serialization.Serializer.XmlDeserializeFromFile<string[]>(file);
+            }
+            catch (System.InvalidOperationException)
+            {
+                return false;
+            }
+            for (var i = 0; i + 1 < update.Length; i += 2)
+                section.Settings[update[i]] = update[i + 1];
+            System.IO.File.Delete(file);
+            return true;
+        }
+
+        private static IAppEnvironment s_appEnvironment;
+
+        /// <summary>
+        /// Environment of the application the settings belong to; null until it is set.
+        /// </summary>
+        protected static IAppEnvironment AppEnvironment => s_appEnvironment;
+
+        public static void SetAppEnvironment(IAppEnvironment appEnvironment)
+        {
+            s_appEnvironment = appEnvironment;
+        }
+
+        /// <summary>
+        /// The configuration section of these settings (the one <see cref="Config"/> holds).
+        /// </summary>
+        public TConfigurationSection ConfigurationSection => Config;
+
+        /// <summary>
+        /// Name of the section in the configuration.
+        /// </summary>
+        protected virtual string SectionName => typeof(TConfigurationSection).Name;
+
+        /// <summary>
+        /// The section read from its source: by default the one <see cref="Config"/> holds.
+        /// </summary>
+        protected virtual ConfigurationSectionProxy<TConfigurationSection> LoadSection()
+        {
+            return new ConfigurationSectionProxy<TConfigurationSection>(Config);
+        }
+
+        /// <summary>
+        /// A proxy over the given section, or over the section read from its source when none is
+        /// given.
+        /// </summary>
+        protected virtual ConfigurationSectionProxy<TConfigurationSection> CreateSectionProxyInternal(TConfigurationSection configurationSection)
+        {
+            return configurationSection != null ? new ConfigurationSectionProxy<TConfigurationSection>(configurationSection) : LoadSection();
+        }
+
+        /// <summary>
+        /// Reads the section again from its source; nothing to do for a section kept in memory.
+        /// </summary>
+        protected virtual void RefreshSectionInternal()
+        {
+        }
     }
 }

@@ -15,6 +15,11 @@ namespace Allabex.Core.Configuration
         public string UserApplicationName { get; set; }
 
         /// <summary>
+        /// The configuration the section was read from.
+        /// </summary>
+        public Microsoft.Extensions.Configuration.IConfigurationRoot ConfigurationRoot { get; set; }
+
+        /// <summary>
         /// Data source of the SQL cache ("DataSourceType=...;" followed by the connection string).
         /// </summary>
         public string SqlCache { get; set; }
@@ -42,6 +47,11 @@ namespace Allabex.Core.Configuration
         /// The named values of this section; the settings below read and write their values here,
         /// so <see cref="GetSettingsArray"/> carries all of them.
         /// </summary>
+        /// <summary>
+        /// The named values of the section, e.g. Settings["ServiceSchemaURL"].
+        /// </summary>
+        public SettingsSection Settings => SettingsSection;
+
         protected SettingsSection SettingsSection
         {
             get { return m_settingsSection ?? (m_settingsSection = new SettingsSection()); }
@@ -185,6 +195,70 @@ namespace Allabex.Core.Configuration
         }
 
         /// <summary>
+        /// Kind of the database server (<see cref="Allabex.DbClient.DataSourceTypes"/>).
+        /// </summary>
+        public virtual Allabex.DbClient.DataSourceTypes DataSourceType
+        {
+            get { return (Allabex.DbClient.DataSourceTypes)SettingsSection.Get("DataSourceType", 0); }
+            set { SettingsSection.Set("DataSourceType", (int)value); }
+        }
+
+        /// <summary>
+        /// Password of the database login.
+        /// </summary>
+        public virtual string Password
+        {
+            get { return SettingsSection.Get("Password", ""); }
+            set { SettingsSection.Set("Password", value); }
+        }
+
+        /// <summary>
+        /// Seconds to wait while opening a database connection, as the connection settings give it.
+        /// </summary>
+        public virtual int ConnectionTimeout2
+        {
+            get { return SettingsSection.Get("ConnectionTimeout2", 15); }
+            set { SettingsSection.Set("ConnectionTimeout2", value); }
+        }
+
+        /// <summary>
+        /// Seconds to wait for a database command.
+        /// </summary>
+        public virtual int CommandTimeout2
+        {
+            get { return SettingsSection.Get("CommandTimeout2", 30); }
+            set { SettingsSection.Set("CommandTimeout2", value); }
+        }
+
+        /// <summary>
+        /// Whether the platform caches data on the client side.
+        /// </summary>
+        public virtual Caching Caching
+        {
+            get { return (Caching)SettingsSection.Get("Caching", (int)Caching.Disable); }
+            set { SettingsSection.Set("Caching", (int)value); }
+        }
+
+        /// <summary>
+        /// Folder of the logs (absolute, or relative to the application's data folder).
+        /// </summary>
+        public virtual string LogsPath
+        {
+            get { return SettingsSection.Get("LogsPath", ""); }
+            set { SettingsSection.Set("LogsPath", value); }
+        }
+
+        /// <summary>
+        /// Folder the application's logs go to instead of the default one (absolute, or relative to
+        /// the application's data folder); empty for the default.
+        /// </summary>
+        public virtual string CustomLogDirectory
+        {
+            get { return SettingsSection.Get("CustomLogDirectory", ""); }
+            set { SettingsSection.Set("CustomLogDirectory", value); }
+        }
+
+        /// <summary>
         /// Work through the application server (<see cref="AppServer"/>) instead of connecting to the
         /// database directly.
         /// </summary>
@@ -242,6 +316,39 @@ namespace Allabex.Core.Configuration
         }
 
         /// <summary>
+        /// Days a signing key stays valid after its certificate's start; 0 means no limit.
+        /// </summary>
+        public virtual int SecretKeyValidity
+        {
+            get { return SettingsSection.Get("SecretKeyValidity", 0); }
+            set { SettingsSection.Set("SecretKeyValidity", value); }
+        }
+
+        /// <summary>
+        /// Days before a certificate ends from which the user is warned of it.
+        /// </summary>
+        public virtual int NumDaysWarnBeforeCertEnd
+        {
+            get { return SettingsSection.Get("NumDaysWarnBeforeCertEnd", 30); }
+            set { SettingsSection.Set("NumDaysWarnBeforeCertEnd", value); }
+        }
+
+        /// <summary>
+        /// Login of the service account the server reads system settings with.
+        /// </summary>
+        public virtual string AuthorizationAccountLogin
+        {
+            get { return SettingsSection.Get("AuthorizationAccountLogin", ""); }
+            set { SettingsSection.Set("AuthorizationAccountLogin", value); }
+        }
+
+        public virtual string AuthorizationAccountPassword
+        {
+            get { return SettingsSection.Get("AuthorizationAccountPassword", ""); }
+            set { SettingsSection.Set("AuthorizationAccountPassword", value); }
+        }
+
+        /// <summary>
         /// Client certificate for the application server.
         /// </summary>
         public virtual string Certificate
@@ -251,6 +358,15 @@ namespace Allabex.Core.Configuration
         }
 
         #endregion
+
+        /// <summary>
+        /// Large icons on the toolbars (desktop application).
+        /// </summary>
+        public virtual bool UseLargeImagesOnToolbar
+        {
+            get { return SettingsSection.Get("UseLargeImagesOnToolbar", false); }
+            set { SettingsSection.Set("UseLargeImagesOnToolbar", value); }
+        }
     }
 
 }

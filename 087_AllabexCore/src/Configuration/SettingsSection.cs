@@ -21,6 +21,15 @@ namespace Allabex.Core.Configuration
             get { return m_values.Keys; }
         }
 
+        /// <summary>
+        /// The value of the key; null when it is not set. Setting stores the value under the key.
+        /// </summary>
+        public string this[string key]
+        {
+            get { return Get(key, (string)null); }
+            set { Set(key, value); }
+        }
+
         public bool Contains(string key)
         {
             return m_values.ContainsKey(key);

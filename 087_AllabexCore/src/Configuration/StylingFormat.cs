@@ -11,6 +11,8 @@ namespace Allabex.Core.Configuration
         Universal,
         Mono,
         Gtk,
-        Linux
+        Linux,
+        Office2007Blue,
+        Office2010Blue
     }
 }

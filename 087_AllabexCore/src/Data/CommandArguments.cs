@@ -7,7 +7,7 @@ namespace Allabex.Core.Data
     /// command's own arguments. The settings object is shared, not copied, so a change made
     /// through the arguments is seen by every holder of the same settings.
     /// </summary>
-    public class CommandArguments
+    public class CommandArguments : IDbSessionContext
     {
         public CommandArguments(ConnectionSettings connectionSettings)
         {
@@ -20,6 +20,63 @@ namespace Allabex.Core.Data
         public CommandArguments(DataSource dataSource) : this(dataSource?.ConnectionSettings)
         {
             DataSource = dataSource;
+        }
+
+        /// <summary>
+        /// A copy of the arguments on the same connection settings and data source; the list of
+        /// arguments is copied, so replacing it leaves the original as it was.
+        /// </summary>
+        public CommandArguments(CommandArguments arguments) : this(arguments.ConnectionSettings)
+        {
+            DataSource = arguments.DataSource;
+            Arguments = arguments.Arguments == null ? null : (object[])arguments.Arguments.Clone();
+            CachingAttributes = arguments.CachingAttributes;
+            m_argumentNames.AddRange(arguments.m_argumentNames);
+        }
+
+        /// <summary>
+        /// The argument at the position.
+        /// </summary>
+        public object this[int index] => Arguments[index];
+
+        /// <summary>
+        /// How many arguments the command has.
+        /// </summary>
+        public int Length => Arguments?.Length ?? 0;
+
+        /// <summary>
+        /// Kind of server the command runs on.
+        /// </summary>
+        public DataSourceTypes DataSourceType => ConnectionSettings?.DataSourceType ?? DataSourceTypes.None;
+
+        /// <summary>
+        /// Client application the command runs for.
+        /// </summary>
+        public System.Guid ClientAppId => ConnectionSettings?.ClientAppId ?? System.Guid.Empty;
+
+        /// <summary>
+        /// Culture of the user the command runs for.
+        /// </summary>
+        public string CultureName => ConnectionSettings?.CultureName;
+
+        /// <summary>
+        /// Points the arguments at other connection settings; a licensing mode, when given, is set
+        /// on them.
+        /// </summary>
+        public void SetConnectionSettings(ConnectionSettings connectionSettings, LicensingMode? licensingMode = null)
+        {
+            ConnectionSettings = connectionSettings;
+            if (licensingMode.HasValue && connectionSettings != null)
+                connectionSettings.LicensingMode = licensingMode.Value;
+        }
+
+        /// <summary>
+        /// Arguments for a command on the connection, taking its licence in the given mode.
+        /// </summary>
+        public CommandArguments(ConnectionSettings connectionSettings, DataSource dataSource, LicensingMode licensingMode) : this(connectionSettings)
+        {
+            DataSource = dataSource;
+            ConnectionSettings.LicensingMode = licensingMode;
         }
 
         /// <summary>

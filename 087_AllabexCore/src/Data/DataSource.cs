@@ -14,6 +14,13 @@ namespace Allabex.Core.Data
         {
         }
 
+        /// <summary>
+        /// The data source the command arguments run on.
+        /// </summary>
+        public DataSource(CommandArguments arguments) : this(arguments?.ConnectionSettings)
+        {
+        }
+
         public DataSource(ConnectionSettings connectionSettings)
         {
             ConnectionSettings = connectionSettings;
@@ -65,6 +72,11 @@ namespace Allabex.Core.Data
         public string Error { get; set; }
 
         public bool HasError => !string.IsNullOrEmpty(Error);
+
+        /// <summary>
+        /// Token the user's calls to the services of this data source carry; null when there is none.
+        /// </summary>
+        public string AccessToken { get; set; }
 
 #if !NETFRAMEWORK
         /// <summary>

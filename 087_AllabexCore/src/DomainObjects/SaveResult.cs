@@ -7,7 +7,7 @@ namespace Allabex.Core.DomainObjects
     /// Outcome of saving: an error id (0 when saved), a message and what the save returned.
     /// </summary>
     [Serializable]
-    public class SaveResult
+    public class SaveResult : Allabex.Core.DomainObjects.Abstract.ISaveResult
     {
         public SaveResult()
         {
@@ -19,6 +19,14 @@ namespace Allabex.Core.DomainObjects
         public SaveResult(bool hasError)
         {
             ErrorID = hasError ? 1 : 0;
+        }
+
+        /// <summary>
+        /// A result with error id 1 and the message when hasError is set, else 0.
+        /// </summary>
+        public SaveResult(bool hasError, string outputMessage) : this(hasError)
+        {
+            OutputMessage = outputMessage;
         }
 
         public int ErrorID { get; set; }

@@ -18,12 +18,16 @@ namespace Allabex.Core.Logging
         }
 
         /// <summary>
-        /// Folder of the log files: "Allabex/Logs" in the user's application data folder unless set.
+        /// Folder of the log files: unless set, the platform's CustomLogDirectory (relative to the
+        /// application's data folder), else "Allabex/Logs" in the user's application data folder.
         /// </summary>
         public static string LogDirectory
         {
             get
             {
+                var custom = s_logDirectory == null ? Configuration.SystemSettings.Config.CustomLogDirectory : null;
+                if (!string.IsNullOrEmpty(custom))
+                    return Path.Combine(ApplicationContext.Current?.AppEnvironment?.AppDataPath ?? AppDomain.CurrentDomain.BaseDirectory, custom);
                 return s_logDirectory ?? (s_logDirectory = Path.Combine(
                     Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Allabex"), "Logs"));
             }

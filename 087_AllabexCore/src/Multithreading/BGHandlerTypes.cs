@@ -31,6 +31,7 @@ namespace Allabex.Core.Multithreading
         ExtendedDualMode,
         CancelableNoOwner,
         FormExecute,
-        UseyBarProgress
+        UseyBarProgress,
+        Alert
     }
 }

@@ -1,5 +1,7 @@
 using System;
+using System.ComponentModel;
 using System.Threading;
+using System.Threading.Tasks;
 using Allabex.Core.Logging;
 using Allabex.Core.Utils;
 
@@ -13,13 +15,27 @@ namespace Allabex.Core.Multithreading
     /// </summary>
     public class BackgroundHandler : IBackgroundHandler
     {
-        private readonly BackgroundHelper m_helper;
-        private readonly OnCompletedCommand m_completed;
-        private readonly OnFailedCommand m_failed;
+        private BackgroundHelper m_helper;
+        private OnCompletedCommand m_completed;
+        private OnFailedCommand m_failed;
+        private TaskCompletionSource<object> m_operation;
         private volatile bool m_busy;
         private volatile bool m_cancel;
 
         public BackgroundHandler(BGHandlerTypes handlerType, object owner, int id, BackgroundHelper helper, OnCompletedCommand completed, OnFailedCommand failed)
+        {
+            Setup(handlerType, owner, id, helper, completed, failed);
+        }
+
+        /// <summary>
+        /// A handler of a class registered for a kind of handler (<see cref="MTManager.RegisterBGHandler{T}"/>);
+        /// <see cref="MTManager"/> sets it up.
+        /// </summary>
+        protected BackgroundHandler()
+        {
+        }
+
+        internal void Setup(BGHandlerTypes handlerType, object owner, int id, BackgroundHelper helper, OnCompletedCommand completed, OnFailedCommand failed)
         {
             if (helper == null)
                 throw new ArgumentNullException("helper");
@@ -73,6 +89,11 @@ namespace Allabex.Core.Multithreading
         /// </summary>
         public event EventHandler ProgressChanged;
 
+        /// <summary>
+        /// Whether and how the user may cancel the operation.
+        /// </summary>
+        public CancelPolicy CancelPolicy { get; set; }
+
         public void ReportProgress(int percent, string message)
         {
             Progress = percent;
@@ -87,7 +108,10 @@ namespace Allabex.Core.Multithreading
             m_cancel = true;
         }
 
-        public void ExecuteOperation(string message)
+        /// <summary>
+        /// Starts the operation; the result stands for the running operation and completes when it ends.
+        /// </summary>
+        public virtual IAsyncResult ExecuteOperation(string message)
         {
             if (m_busy)
                 throw new InvalidOperationException("Операция уже выполняется.");
@@ -97,19 +121,21 @@ namespace Allabex.Core.Multithreading
             Error = null;
             Message = message;
             Progress = 0;
+            var operation = m_operation = new TaskCompletionSource<object>();
             MTManager.OnOperationStarted(this);
 
             var context = SynchronizationContext.Current;
             if (context == null)
             {
                 Finish(Run());
-                return;
+                return operation.Task;
             }
             ThreadPool.QueueUserWorkItem(state =>
             {
                 var outcome = Run();
                 context.Post(s => Finish(outcome), null);
             });
+            return operation.Task;
         }
 
         private CompleteState Run()
@@ -132,10 +158,26 @@ namespace Allabex.Core.Multithreading
         {
             m_busy = false;
             MTManager.OnOperationFinished(this);
-            if (state != CompleteState.Failed)
+            try
+            {
+                OnWorkerCompleted(new RunWorkerCompletedEventArgs(Result, state == CompleteState.Failed ? Error : null, state == CompleteState.Canceled));
+            }
+            finally
+            {
+                if (m_operation != null)
+                    m_operation.TrySetResult(Result);
+            }
+        }
+
+        /// <summary>
+        /// The operation has ended: the owner is told (completed, or failed with the error).
+        /// </summary>
+        protected virtual void OnWorkerCompleted(RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error == null)
             {
                 if (m_completed != null)
-                    m_completed(Owner, state);
+                    m_completed(Owner, e.Cancelled ? CompleteState.Canceled : CompleteState.Success);
                 return;
             }
             if (m_failed != null)
@@ -144,6 +186,23 @@ namespace Allabex.Core.Multithreading
                 return;
             }
             ErrorHelper.ShowError(Message ?? "Ошибка выполнения операции", Error);
+        }
+
+        /// <summary>
+        /// Runs the operation again (after it failed) with the same message.
+        /// </summary>
+        public void RetryOperation()
+        {
+            ExecuteOperation(Message);
+        }
+
+        public bool IsDisposed { get; private set; }
+
+        public void Dispose()
+        {
+            if (m_busy)
+                m_cancel = true;
+            IsDisposed = true;
         }
     }
 }

@@ -3,8 +3,18 @@ namespace Allabex.Core.Multithreading
     /// <summary>
     /// Runs one background operation for its owner and gives what it ended with.
     /// </summary>
-    public interface IBackgroundHandler
+    public interface IBackgroundHandler : System.IDisposable
     {
+        /// <summary>
+        /// The handler has been given up (disposed); it runs no more operations.
+        /// </summary>
+        bool IsDisposed { get; }
+
+        /// <summary>
+        /// Runs the operation again (after it failed).
+        /// </summary>
+        void RetryOperation();
+
         /// <summary>
         /// Kind of the handler, as asked for.
         /// </summary>
@@ -58,7 +68,7 @@ namespace Allabex.Core.Multithreading
         /// <summary>
         /// Starts the operation; <paramref name="message"/> tells the user what is being done.
         /// </summary>
-        void ExecuteOperation(string message);
+        System.IAsyncResult ExecuteOperation(string message);
 
         /// <summary>
         /// Asks the operation to stop.

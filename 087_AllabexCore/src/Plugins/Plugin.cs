@@ -35,9 +35,12 @@ namespace Allabex.Core.Plugins
         }
 
         /// <summary>
-        /// Throws when the arguments do not fit the plug-in.
+        /// Throws when the arguments do not fit the plug-in; a plug-in that takes no arguments
+        /// checks nothing.
         /// </summary>
-        protected abstract void CheckArguments(ArrayList argumentsList);
+        protected virtual void CheckArguments(ArrayList argumentsList)
+        {
+        }
 
         protected abstract object InternalExec(ArrayList argumentsList);
     }

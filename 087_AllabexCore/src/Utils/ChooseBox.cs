@@ -20,6 +20,14 @@ namespace Allabex.Core.Utils
             s_chooseBox = chooseBox;
         }
 
+        /// <summary>
+        /// Sets the dialog the messages are shown in (the same as <see cref="InitChooseBox"/>).
+        /// </summary>
+        public static void Init(IChooseBox chooseBox)
+        {
+            InitChooseBox(chooseBox);
+        }
+
         public static ChooseBoxDialogResult Show(string text)
         {
             return Show(text, "", ChooseBoxButtons.OK, ChooseIcons.Information);

@@ -13,6 +13,8 @@ namespace Allabex.Core.Utils
         OkCancel = 1,
         YesNo = 2,
         YesNoCancel = 3,
-        Close = 4
+        Close = 4,
+        RetryCancel = 5,
+        AbortRetryIgnore = 6
     }
 }

@@ -11,6 +11,9 @@ namespace Allabex.Core.Utils
         Cancel = 2,
         Yes = 3,
         No = 4,
-        Close = 5
+        Close = 5,
+        Abort = 6,
+        Retry = 7,
+        Ignore = 8
     }
 }

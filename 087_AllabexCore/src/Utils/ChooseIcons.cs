@@ -14,6 +14,10 @@ namespace Allabex.Core.Utils
         Exclamation = 3,
         IconExclamation = 3,
         Error = 4,
-        Stop = 4
+        Stop = 4,
+        Hand = 4,
+        Asterisk = 1,
+        Application = 5,
+        WinLogo = 6
     }
 }

@@ -17,5 +17,13 @@ namespace Allabex.Core.Utils
             : base(message, innerException)
         {
         }
+
+        /// <summary>
+        /// The message meant for the user.
+        /// </summary>
+        public string UserMessage
+        {
+            get { return Message; }
+        }
     }
 }

@@ -14,5 +14,10 @@ namespace Allabex.SqlAdministrator.DomainObjects.DataHelpers
         public string Message { get; set; }
 
         public DataTable Data { get; set; }
+
+        /// <summary>
+        /// The last error the analysis server reported, when the operation failed on the server.
+        /// </summary>
+        public string ServerLastError { get; set; }
     }
 }

@@ -34,6 +34,16 @@ namespace Infragistics.Win.UltraWinEditors
         public UIElementButtonStyle ButtonStyle { get; set; }
 
         public int Width { get; set; }
+
+        /// <summary>Raised when the button is clicked.</summary>
+        public event EditorButtonEventHandler Click;
+
+        internal void OnClick(object editor)
+        {
+            var handler = Click;
+            if (handler != null)
+                handler(editor, new EditorButtonEventArgs(this, editor));
+        }
     }
 
     public class EditorButtonsCollection : IEnumerable
@@ -62,7 +72,11 @@ namespace Infragistics.Win.UltraWinEditors
                 shown.Image = image;
                 shown.Text = string.Empty;
             }
-            shown.Click += (s, e) => m_owner.OnEditorButtonClick(button);
+            shown.Click += (s, e) =>
+            {
+                button.OnClick(m_owner);
+                m_owner.OnEditorButtonClick(button);
+            };
             m_owner.Controls.Add(shown);
         }
 

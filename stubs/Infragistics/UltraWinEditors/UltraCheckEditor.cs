@@ -27,6 +27,8 @@ namespace Infragistics.Win.UltraWinEditors
 
         public UIElementButtonStyle Style { get; set; }
 
+        public UIElementButtonStyle ButtonStyle { get; set; }
+
         public DefaultableBoolean UseAppStyling { get; set; }
 
         public bool UseOsThemes { get; set; }

@@ -65,6 +65,8 @@ namespace Infragistics.Win.UltraWinEditors
 
         public ButtonDisplayStyle SpinButtonDisplayStyle { get; set; }
 
+        public UltraWinMaskedEdit.MaskMode MaskDisplayMode { get; set; }
+
         public ButtonDisplayStyle DropDownButtonDisplayStyle { get; set; }
 
         public bool Nullable { get; set; }

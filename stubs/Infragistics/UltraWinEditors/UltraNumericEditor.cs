@@ -65,7 +65,7 @@ namespace Infragistics.Win.UltraWinEditors
 
         public ButtonDisplayStyle SpinButtonDisplayStyle { get; set; }
 
-        public bool PromptChar { get; set; }
+        public char PromptChar { get; set; }
 
         public bool Nullable { get; set; }
 

@@ -40,6 +40,24 @@ namespace Infragistics.Win.UltraWinEditors
 
         public bool AlwaysInEditMode { get; set; }
 
+        public AlphaBlendMode AlphaBlendMode { get; set; }
+
+        /// <summary>The scroll bars of a multi-line editor.</summary>
+        public ScrollBars Scrollbars
+        {
+            get { return ScrollBars; }
+            set { ScrollBars = value; }
+        }
+
+        public bool ShowOverflowIndicator { get; set; }
+
+        /// <summary>Raised when the value (the text) changes.</summary>
+        public event EventHandler ValueChanged
+        {
+            add { TextChanged += value; }
+            remove { TextChanged -= value; }
+        }
+
         public bool Nullable { get; set; }
 
         public string NullText { get; set; }

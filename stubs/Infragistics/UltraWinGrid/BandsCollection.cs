@@ -9,7 +9,7 @@ namespace Infragistics.Win.UltraWinGrid
     {
         private readonly UltraGridBand m_band;
 
-        internal BandsCollection(UltraGrid grid)
+        internal BandsCollection(UltraGridBase grid)
         {
             m_band = new UltraGridBand(grid);
         }
@@ -39,11 +39,11 @@ namespace Infragistics.Win.UltraWinGrid
 
     public class UltraGridBand
     {
-        private readonly UltraGrid m_grid;
+        private readonly UltraGridBase m_grid;
         private readonly ColumnsCollection m_columns;
         private UltraGridOverride m_override;
 
-        internal UltraGridBand(UltraGrid grid)
+        internal UltraGridBand(UltraGridBase grid)
         {
             m_grid = grid;
             m_columns = new ColumnsCollection(grid);

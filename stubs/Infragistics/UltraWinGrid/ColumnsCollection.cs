@@ -8,9 +8,9 @@ namespace Infragistics.Win.UltraWinGrid
 {
     public class ColumnsCollection : IEnumerable<UltraGridColumn>
     {
-        private readonly UltraGrid m_grid;
+        private readonly UltraGridBase m_grid;
 
-        internal ColumnsCollection(UltraGrid grid)
+        internal ColumnsCollection(UltraGridBase grid)
         {
             m_grid = grid;
         }

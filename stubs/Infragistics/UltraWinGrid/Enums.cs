@@ -43,4 +43,6 @@ namespace Infragistics.Win.UltraWinGrid
     public enum RowSelectors { Default, Yes, No }
 
     public enum SiblingRow { First, Last, Next, Previous }
+
+    public enum ShowExpansionIndicator { Default, Always, Never, CheckOnExpand, CheckOnDisplay }
 }

@@ -8,9 +8,9 @@ namespace Infragistics.Win.UltraWinGrid
 {
     public class RowsCollection : IEnumerable<UltraGridRow>
     {
-        private readonly UltraGrid m_grid;
+        private readonly UltraGridBase m_grid;
 
-        internal RowsCollection(UltraGrid grid)
+        internal RowsCollection(UltraGridBase grid)
         {
             m_grid = grid;
         }
@@ -82,16 +82,27 @@ namespace Infragistics.Win.UltraWinGrid
 
     public enum GridRowType { DataRow, GroupByRow }
 
+    /// <summary>What is selected in a grid.</summary>
+    public class Selected
+    {
+        private readonly SelectedRowsCollection m_rows;
+
+        internal Selected(UltraGridBase grid)
+        {
+            m_rows = new SelectedRowsCollection(grid);
+        }
+
+        public SelectedRowsCollection Rows { get { return m_rows; } }
+    }
+
     public class SelectedRowsCollection : IEnumerable<UltraGridRow>
     {
-        private readonly UltraGrid m_grid;
+        private readonly UltraGridBase m_grid;
 
-        internal SelectedRowsCollection(UltraGrid grid)
+        internal SelectedRowsCollection(UltraGridBase grid)
         {
             m_grid = grid;
         }
-
-        public SelectedRowsCollection Rows { get { return this; } }
 
         public int Count { get { return Selected().Count; } }
 

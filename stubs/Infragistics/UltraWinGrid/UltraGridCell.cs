@@ -8,12 +8,12 @@ namespace Infragistics.Win.UltraWinGrid
 {
     public class UltraGridCell
     {
-        private readonly UltraGrid m_grid;
+        private readonly UltraGridBase m_grid;
         private readonly UltraGridRow m_row;
         private readonly DataGridViewCell m_cell;
         private Appearance m_appearance;
 
-        internal UltraGridCell(UltraGrid grid, UltraGridRow row, DataGridViewCell cell)
+        internal UltraGridCell(UltraGridBase grid, UltraGridRow row, DataGridViewCell cell)
         {
             m_grid = grid;
             m_row = row;
@@ -73,10 +73,10 @@ namespace Infragistics.Win.UltraWinGrid
 
     public class CellsCollection : IEnumerable<UltraGridCell>
     {
-        private readonly UltraGrid m_grid;
+        private readonly UltraGridBase m_grid;
         private readonly UltraGridRow m_row;
 
-        internal CellsCollection(UltraGrid grid, UltraGridRow row)
+        internal CellsCollection(UltraGridBase grid, UltraGridRow row)
         {
             m_grid = grid;
             m_row = row;

@@ -7,14 +7,14 @@ namespace Infragistics.Win.UltraWinGrid
 {
     public class UltraGridColumn
     {
-        private readonly UltraGrid m_grid;
+        private readonly UltraGridBase m_grid;
         private DataGridViewColumn m_column;
         private readonly ColumnHeader m_header;
         private ColumnStyle m_style;
         private Activation m_cellActivation;
         private Appearance m_cellAppearance;
 
-        internal UltraGridColumn(UltraGrid grid, DataGridViewColumn column)
+        internal UltraGridColumn(UltraGridBase grid, DataGridViewColumn column)
         {
             m_grid = grid;
             m_column = column;
@@ -55,6 +55,8 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         public Type DataType { get { return m_column.ValueType; } }
+
+        public int MaxWidth { get; set; }
 
         public string Format
         {

@@ -7,7 +7,7 @@ namespace Infragistics.Win.UltraWinGrid
 {
     public class UltraGridOverride
     {
-        private readonly UltraGrid m_grid;
+        private readonly UltraGridBase m_grid;
         private DefaultableBoolean m_allowUpdate;
         private AllowAddNew m_allowAddNew;
         private DefaultableBoolean m_allowDelete;
@@ -17,7 +17,7 @@ namespace Infragistics.Win.UltraWinGrid
         private HeaderClickAction m_headerClickAction;
         private DefaultableBoolean m_allowRowFiltering;
 
-        internal UltraGridOverride(UltraGrid grid)
+        internal UltraGridOverride(UltraGridBase grid)
         {
             m_grid = grid;
         }

@@ -6,12 +6,12 @@ namespace Infragistics.Win.UltraWinGrid
 {
     public class UltraGridRow
     {
-        private readonly UltraGrid m_grid;
+        private readonly UltraGridBase m_grid;
         private readonly DataGridViewRow m_row;
         private readonly CellsCollection m_cells;
         private Appearance m_appearance;
 
-        internal UltraGridRow(UltraGrid grid, DataGridViewRow row)
+        internal UltraGridRow(UltraGridBase grid, DataGridViewRow row)
         {
             m_grid = grid;
             m_row = row;
@@ -42,14 +42,44 @@ namespace Infragistics.Win.UltraWinGrid
             get { return !m_row.Visible; }
             set
             {
-                // The DataGridView cannot hide the row with the current cell.
+                // The DataGridView cannot hide the row of the current position: the binding is
+                // suspended while the row is hidden.
+                CurrencyManager manager = null;
+                if (value && m_grid.DataSource != null && m_grid.BindingContext != null)
+                    manager = m_grid.BindingContext[m_grid.DataSource, m_grid.DataMember] as CurrencyManager;
                 if (value && m_grid.CurrentRow == m_row)
                     m_grid.CurrentCell = null;
+                if (manager != null && manager.Position == m_row.Index)
+                {
+                    // The position moves to another shown row first.
+                    foreach (DataGridViewRow other in m_grid.GridRows)
+                    {
+                        if (other != m_row && other.Visible && !other.IsNewRow)
+                        {
+                            manager.Position = other.Index;
+                            break;
+                        }
+                    }
+                }
                 m_row.Visible = !value;
             }
         }
 
         public bool IsDataRow { get { return !m_row.IsNewRow; } }
+
+        /// <summary>Whether the row shows an expansion indicator (a DataGridView row has no child rows to show).</summary>
+        public ShowExpansionIndicator ExpansionIndicator { get; set; }
+
+        /// <summary>Commits the edits of the row to its data source.</summary>
+        public bool Update()
+        {
+            if (m_grid.CurrentRow == m_row && m_grid.IsCurrentCellInEditMode)
+                m_grid.EndEdit();
+            var view = m_row.DataBoundItem as System.Data.DataRowView;
+            if (view != null)
+                view.EndEdit();
+            return true;
+        }
 
         public bool IsFilteredOut { get { return !m_row.Visible; } }
 

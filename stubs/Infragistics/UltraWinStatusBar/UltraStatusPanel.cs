@@ -24,6 +24,8 @@ namespace Infragistics.Win.UltraWinStatusBar
 
         public PanelSizingMode SizingMode { get; set; }
 
+        public int MinWidth { get; set; }
+
         public DefaultableBoolean WrapText { get; set; }
 
         public Appearance Appearance { get; set; }
@@ -109,6 +111,8 @@ namespace Infragistics.Win.UltraWinStatusBar
         public int Value { get { return m_value; } set { m_value = value; Apply(); } }
 
         public int SegmentWidth { get; set; }
+
+        public string Label { get; set; }
 
         public bool ShowLabel { get; set; }
 

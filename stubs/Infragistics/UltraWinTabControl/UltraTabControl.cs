@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Drawing;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinTabs;
 
@@ -60,9 +61,28 @@ namespace Infragistics.Win.UltraWinTabControl
 
         public bool UseOsThemes { get; set; }
 
+        /// <summary>Adds elements of its own to the tab header area; they are drawn over it.</summary>
+        public IUIElementCreationFilter CreationFilter { get; set; }
+
         public event SelectedTabChangedEventHandler SelectedTabChanged;
 
         public event SelectedTabChangingEventHandler SelectedTabChanging;
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            var filter = CreationFilter;
+            if (filter == null || TabCount == 0)
+                return;
+            var header = Rectangle.Empty;
+            for (int i = 0; i < TabCount; i++)
+                header = header.IsEmpty ? GetTabRect(i) : Rectangle.Union(header, GetTabRect(i));
+            header.Width = Width - header.X;
+            var area = new TabHeaderAreaUIElement(null, this) { Rect = header };
+            if (filter.BeforeCreateChildElements(area))
+                area.Draw(e.Graphics);
+            filter.AfterCreateChildElements(area);
+        }
 
         protected override Control.ControlCollection CreateControlsInstance()
         {

@@ -70,7 +70,7 @@ namespace Infragistics.Win.UltraWinToolbars
             {
                 if (tool.InstanceProps.IsFirstInGroup && strip.Items.Count > 0)
                     strip.Items.Add(new ToolStripSeparator());
-                strip.Items.Add(tool.CreateItem(false));
+                strip.Items.Add(tool.CreateItem(IsMainMenuBar));
             }
             strip.Visible = m_visible;
             Strip = strip;

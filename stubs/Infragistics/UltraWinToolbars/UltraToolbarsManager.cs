@@ -53,7 +53,21 @@ namespace Infragistics.Win.UltraWinToolbars
             }
         }
 
-        public ContainerControl DockWithinContainerBaseType { get; set; }
+        public Type DockWithinContainerBaseType { get; set; }
+
+        /// <summary>Whether the toolbars of the manager are shown.</summary>
+        public bool Visible
+        {
+            get { return m_visible; }
+            set
+            {
+                m_visible = value;
+                foreach (var area in m_dockAreas)
+                    area.Visible = value;
+            }
+        }
+
+        private bool m_visible = true;
 
         public ImageList ImageListSmall { get; set; }
 
@@ -65,7 +79,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public bool LockToolbars { get; set; }
 
-        public bool ShowFullMenusDelay { get; set; }
+        public int ShowFullMenusDelay { get; set; }
+
+        public int DesignerFlags { get; set; }
 
         public bool ShowQuickCustomizeButton { get; set; }
 

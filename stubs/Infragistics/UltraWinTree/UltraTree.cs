@@ -165,6 +165,8 @@ namespace Infragistics.Win.UltraWinTree
 
     public enum UltraTreeDisplayStyle { Standard, WindowsVista }
 
+    public enum ShowExpansionIndicator { Default, Always, Never, CheckOnExpand, CheckOnDisplay }
+
     public class UltraTreeOverride
     {
         private Appearance m_nodeAppearance;

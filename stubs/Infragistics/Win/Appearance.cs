@@ -59,6 +59,20 @@ namespace Infragistics.Win
 
         public TextTrimming TextTrimming { get; set; }
 
+        /// <summary>The horizontal alignment of the text by name ("Left", "Center", "Right").</summary>
+        public string TextHAlignAsString
+        {
+            get { return TextHAlign.ToString(); }
+            set { TextHAlign = (HAlign)System.Enum.Parse(typeof(HAlign), value, true); }
+        }
+
+        /// <summary>The vertical alignment of the text by name ("Top", "Middle", "Bottom").</summary>
+        public string TextVAlignAsString
+        {
+            get { return TextVAlign.ToString(); }
+            set { TextVAlign = (VAlign)System.Enum.Parse(typeof(VAlign), value, true); }
+        }
+
         public DefaultableBoolean FontBold
         {
             get { return FontData.Bold; }

@@ -31,5 +31,4 @@ namespace Infragistics.Win
 
     public enum VAlign { Default, Top, Middle, Bottom }
 
-    public enum ShowExpansionIndicator { Default, Always, Never, CheckOnExpand, CheckOnDisplay }
 }

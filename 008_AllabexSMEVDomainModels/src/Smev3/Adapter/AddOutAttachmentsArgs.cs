@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Allabex.Core.DomainObjects;
 using Allabex.SMEV.Utils;
-using Allabex.SMEV.Ws;
 
 namespace Allabex.SMEV.DomainModels.Smev3.Adapter
 {

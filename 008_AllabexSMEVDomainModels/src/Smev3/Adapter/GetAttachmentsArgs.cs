@@ -1,4 +1,3 @@
-using Allabex.SMEV.Ws;
 
 namespace Allabex.SMEV.DomainModels.Smev3.Adapter
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Allabex.SMEV.Utils;
-using Allabex.SMEV.Ws;
 
 namespace Allabex.SMEV.DomainModels.Smev3.Adapter
 {

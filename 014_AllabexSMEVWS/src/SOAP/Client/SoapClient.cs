@@ -16,10 +16,8 @@ using Allabex.SMEV.WS.WSDL;
 using Allabex.Utilities;
 using Allabex.SMEV.Utils;
 using Allabex.SMEV.Utils.Exceptions;
-using Allabex.SMEV.Utils.Log;
 using Allabex.SMEV.Utils.Web;
 using System.ServiceModel.Channels;
-using Allabex.Core.Diagnostics.Logging;
 
 namespace Allabex.SMEV.WS.SOAP.Client;
 

@@ -1,7 +1,5 @@
 using System;
-using Allabex.SMEV.Utils.Serialization.Json;
 using Allabex.Core.Serialization.Json;
-using Allabex.Core.Serialization.Json.Converters;
 
 namespace Allabex.SMEV.WS.SOAP.Client;
 

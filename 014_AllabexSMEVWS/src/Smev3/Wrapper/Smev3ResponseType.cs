@@ -14,6 +14,22 @@ namespace Allabex.SMEV.WS.Smev3.Wrapper
 
         Status = 3,
 
-        APS = 4
+        APS = 4,
+
+        /// <summary>
+        /// No type known for the message.
+        /// </summary>
+        Unknown = 0,
+
+        /// <summary>
+        /// A response with data (its primary content): the same as <see cref="Response"/>.
+        /// </summary>
+        Data = Response,
+
+        /// <summary>
+        /// A processing status of SMEV (asynchronous processing status, e.g. a fault): the same as
+        /// <see cref="APS"/>.
+        /// </summary>
+        ApsReject = APS
     }
 }

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
 using Allabex.SMEV.XML.XML;
+using static Allabex.SMEV.XML.Data.XML.Smev3.EPGU.ElkStatus.ElkStatus;
 
 namespace Allabex.SMEV.XML.Data.XML.Smev3.EPGU.ElkStatus
 {

@@ -1,9 +1,9 @@
-using Allabex.SMEV.XML.Data.XML.Smev3.PFR.BenefitsCommon.BenefitsCommon_v1_0_0;
+using static Allabex.SMEV.XML.Data.XML.Smev3.PFR.BenefitsCommon.BenefitsCommon_v1_0_0;
 using Allabex.SMEV.XML.Data.XML.Smev3.PFR.BenefitsCommon;
 using System.Xml.Serialization;
 using System.ComponentModel;
 using Allabex.SMEV.XML.XML;
-using SmevSupplementaryCommons_v1_0_1;
+using Allabex.SMEV.XML.Data.XML.Smev3.SmevSupplementaryCommons_v1_0_1;
 
 namespace Allabex.SMEV.XML.Data.XML.Smev3.PFR.PensionsForPeriod
 {

@@ -12,7 +12,7 @@ namespace Allabex.Core.Data.Client
     /// Static entry to the databases: commands run through the <see cref="DbAccess"/> of the
     /// server kind named by the connection settings.
     /// </summary>
-    public static class DataProvider
+    public static partial class DataProvider
     {
         private const string DATA_SOURCE_TYPE_KEY = "DataSourceType";
 

@@ -47,6 +47,20 @@ namespace Allabex.Core.DomainControllers.UI
         /// <summary>
         /// Builds the menu for <paramref name="subjLeaf"/>; the base has no menu of its own.
         /// </summary>
+        /// <summary>
+        /// Shows the menu of the model, with the items that pass <paramref name="filter"/>, at the
+        /// point (screen coordinates) when the view can pop up there.
+        /// </summary>
+        public void DrawMenu(int x, int y, FilterMenu<T> filter)
+        {
+            if (m_model == null)
+                return;
+            m_view.Build(m_model, filter);
+            var popup = m_view as IContextMenuPopup;
+            if (popup != null)
+                popup.Show(x, y);
+        }
+
         public virtual void GetMenu(T subjLeaf, CommandArguments arguments)
         {
         }

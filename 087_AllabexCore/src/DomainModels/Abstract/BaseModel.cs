@@ -18,6 +18,11 @@ namespace Allabex.Core.DomainModels.Abstract
         public DataSource DataSource { get; private set; }
 
         /// <summary>
+        /// What the model has loaded; null before it loads anything.
+        /// </summary>
+        public IOutcome Outcome { get; protected set; }
+
+        /// <summary>
         /// Name of what the model was resolved for (for example "EDIT"); null when not given.
         /// </summary>
         public string OutcomeName { get; private set; }

@@ -8,5 +8,10 @@ namespace Allabex.Core.DomainModels.Abstract
     public interface IBaseModel
     {
         DataSource DataSource { get; }
+
+        /// <summary>
+        /// What the model has loaded; null before it loads anything.
+        /// </summary>
+        IOutcome Outcome { get; }
     }
 }

@@ -26,6 +26,14 @@ namespace Allabex.Core.DomainModels.Abstract
         }
 
         /// <summary>
+        /// A model for the identifier of what it works on.
+        /// </summary>
+        public TModel ResolveModel(DataSource dataSource, Allabex.Core.Identifiers.IOutcomeIdentifier identifier, CancellationToken cancellationToken = default)
+        {
+            return ResolveModel(dataSource, null, identifier, cancellationToken);
+        }
+
+        /// <summary>
         /// The same as the other overload, for callers that name the token ct.
         /// </summary>
         public TModel ResolveModel(DataSource dataSource, object outcomeInfo, object identifier, CancellationToken ct)

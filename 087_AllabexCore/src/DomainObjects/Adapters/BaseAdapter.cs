@@ -37,9 +37,52 @@ namespace Allabex.Core.DomainObjects.Adapters
             return Context.DbAccessProvider.ResolveDbAccess(DataSource.DataSourceType);
         }
 
+        /// <summary>
+        /// Database access for the server kind of the session's connection.
+        /// </summary>
+        public DbAccess GetDbAccess(IDbSessionContext sessionContext)
+        {
+            return Context.DbAccessProvider.ResolveDbAccess(sessionContext.ConnectionSettings.DataSourceType);
+        }
+
         public DbAccess GetDbAccess(CommandArguments arguments)
         {
             return Context.DbAccessProvider.ResolveDbAccess(arguments.ConnectionSettings.DataSourceType);
+        }
+
+        /// <summary>
+        /// Parameter of a command for the adapter's kind of server.
+        /// </summary>
+        protected System.Data.Common.DbParameter Param(string name, object value)
+        {
+            return DbAccess.CreateParameter(name, value);
+        }
+
+        /// <summary>
+        /// Runs the command on the adapter's data source and returns its result sets.
+        /// </summary>
+        protected System.Threading.Tasks.Task<System.Data.DataSet> ExecuteDataSetAsync(System.Data.CommandType commandType, string commandText, int refCursorsCount,
+            System.Threading.CancellationToken cancellationToken, params System.Data.Common.DbParameter[] parameters)
+        {
+            return DbAccess.ExecuteDataSetAsync(DataSource.ConnectionSettings, null, commandType, commandText, refCursorsCount, cancellationToken, parameters);
+        }
+
+        /// <summary>
+        /// Runs the command on the adapter's data source and returns its first result set.
+        /// </summary>
+        protected System.Threading.Tasks.Task<System.Data.DataTable> ExecuteDataTableAsync(System.Data.CommandType commandType, string commandText, int refCursorsCount,
+            System.Threading.CancellationToken cancellationToken, params System.Data.Common.DbParameter[] parameters)
+        {
+            return DbAccess.ExecuteDataTableAsync(DataSource.ConnectionSettings, null, commandType, commandText, refCursorsCount, cancellationToken, parameters);
+        }
+
+        /// <summary>
+        /// Runs the command on the adapter's data source and returns the number of rows it changed.
+        /// </summary>
+        protected System.Threading.Tasks.Task<int> ExecuteNonQueryAsync(System.Data.CommandType commandType, string commandText,
+            System.Threading.CancellationToken cancellationToken, params System.Data.Common.DbParameter[] parameters)
+        {
+            return DbAccess.ExecuteNonQueryAsync(DataSource.ConnectionSettings, null, commandType, commandText, cancellationToken, parameters);
         }
     }
 }

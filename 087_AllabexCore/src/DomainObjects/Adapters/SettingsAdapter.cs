@@ -25,6 +25,21 @@ namespace Allabex.Core.DomainObjects.Adapters
         }
 
         /// <summary>
+        /// The setting's value for the user on the connection of the arguments (not the adapter's
+        /// data source); null when it is not set.
+        /// </summary>
+        public async Task<string> GetValueAsync(CommandArguments arguments, string objCode, string propCode, int user = -1, CancellationToken cancellationToken = default)
+        {
+            var dbAccess = GetDbAccess(arguments);
+            var cObj = dbAccess.CreateParameter("cObj", objCode);
+            var cProp = dbAccess.CreateParameter("cProp", propCode);
+            var nUser = dbAccess.CreateParameter("nUser", user);
+            var call = $"dbo.get_val({dbAccess.GetParameterPlaceholder(cObj.ParameterName)}, {dbAccess.GetParameterPlaceholder(cProp.ParameterName)}, {dbAccess.GetParameterPlaceholder(nUser.ParameterName)})";
+            var result = await dbAccess.ExecuteScalarFunctionAsync(arguments.ConnectionSettings, null, null, call, cancellationToken, cObj, cProp, nUser).ConfigureAwait(false);
+            return result is System.DBNull ? null : result as string;
+        }
+
+        /// <summary>
         /// The value as a case number; 0 when the setting is not set.
         /// </summary>
         public async Task<int> GetCaseValueAsync(DbConnection connection, string objCode, string propCode, int user, CancellationToken cancellationToken)
@@ -66,6 +81,44 @@ namespace Allabex.Core.DomainObjects.Adapters
         public async Task<ReferLinks> GetReferLinks2Async(CommandArguments arguments, string objCode, string propCode, int user = -1, CancellationToken cancellationToken = default)
         {
             return await GetReferLinks2Async(arguments.ConnectionSettings, objCode, propCode, user, cancellationToken).ConfigureAwait(false);
+        }
+
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, System.Tuple<System.DateTime, ObjProperty>> s_values =
+            new System.Collections.Concurrent.ConcurrentDictionary<string, System.Tuple<System.DateTime, ObjProperty>>();
+
+        /// <summary>
+        /// The setting of the object for the user (defaultValue; -1 when none is given, the value
+        /// common to all users), read through dbo.get_val on the connection of the arguments. With
+        /// an expiration period a value read before is reused until the period has passed.
+        /// </summary>
+        public async Task<ObjProperty> GetValue1Async(CommandArguments arguments, DbConnection connection, string objCode, string propCode,
+            int? defaultValue = null, System.TimeSpan? expirationPeriod = null, CancellationToken cancellationToken = default)
+        {
+            var settings = arguments?.ConnectionSettings ?? DataSource.ConnectionSettings;
+            var user = defaultValue ?? -1;
+            var key = $"{settings.Server}|{settings.DataBase}|{objCode}|{propCode}|{user}";
+            if (expirationPeriod.HasValue && s_values.TryGetValue(key, out var cached) && cached.Item1 > System.DateTime.UtcNow)
+                return cached.Item2;
+
+            var dbAccess = Context.DbAccessProvider.ResolveDbAccess(settings.DataSourceType);
+            var cObj = dbAccess.CreateParameter("cObj", objCode);
+            var cProp = dbAccess.CreateParameter("cProp", propCode);
+            var nUser = dbAccess.CreateParameter("nUser", user);
+            var call = $"dbo.get_val({dbAccess.GetParameterPlaceholder(cObj.ParameterName)}, {dbAccess.GetParameterPlaceholder(cProp.ParameterName)}, {dbAccess.GetParameterPlaceholder(nUser.ParameterName)})";
+            var result = await dbAccess.ExecuteScalarFunctionAsync(settings, connection, null, call, cancellationToken, cObj, cProp, nUser).ConfigureAwait(false);
+            var property = new ObjProperty { Value = result == null || result is System.DBNull ? null : System.Convert.ToString(result, System.Globalization.CultureInfo.InvariantCulture) };
+            if (expirationPeriod.HasValue)
+                s_values[key] = System.Tuple.Create(System.DateTime.UtcNow + expirationPeriod.Value, property);
+            return property;
+        }
+
+        /// <summary>
+        /// The setting on the adapter's own data source.
+        /// </summary>
+        public Task<ObjProperty> GetValue1Async(DbConnection connection, string objCode, string propCode, int? defaultValue = null,
+            CancellationToken cancellationToken = default)
+        {
+            return GetValue1Async(null, connection, objCode, propCode, defaultValue, null, cancellationToken);
         }
 
         private async Task<object> CallAsync(DbConnection connection, string function, string objCode, string propCode, string propValue, int user,

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
 {
@@ -8,5 +9,72 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
     [Serializable]
     public class DocumentListIdentifier
     {
+        public DocumentListIdentifier()
+        {
+        }
+
+        /// <summary>
+        /// The list of the object.
+        /// </summary>
+        public DocumentListIdentifier(string objectCode)
+        {
+            ObjectCode = objectCode;
+        }
+
+        /// <summary>
+        /// Code of the object whose records the list shows.
+        /// </summary>
+        public string ObjectCode { get; set; }
+
+        /// <summary>
+        /// Code of the list form of the object.
+        /// </summary>
+        public string ListCode { get; set; }
+
+        /// <summary>
+        /// Columns, filter, sort and mode of the load.
+        /// </summary>
+        public DocumentListFilterData FilterData { get; set; } = new DocumentListFilterData();
+
+        /// <summary>
+        /// Column with the key of a tree node, and the column with the key of its parent.
+        /// </summary>
+        public string RelKey { get; set; }
+
+        public string RelUp { get; set; }
+
+        /// <summary>
+        /// Column that keeps the order in which records were marked.
+        /// </summary>
+        public string ColumnCheckedOrder { get; set; }
+
+        /// <summary>
+        /// Close codes of the records to load; null loads the whole list.
+        /// </summary>
+        public List<string> Links { get; set; }
+
+        /// <summary>
+        /// The same restriction as integer links.
+        /// </summary>
+        public List<int> IntLinks { get; set; }
+
+        /// <summary>
+        /// Pairs of object and close code of the records to load.
+        /// </summary>
+        public List<string[]> Values { get; set; }
+
+        /// <summary>
+        /// Table that holds the links when they are not passed in the identifier.
+        /// </summary>
+        public string TableLinks { get; set; }
+
+        public bool UseSearchFilter { get; set; }
+
+        public bool UseOrderedLinks { get; set; }
+
+        /// <summary>
+        /// Load from the database even when the cached state is current.
+        /// </summary>
+        public bool ForceUpdate { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using Allabex.DbClient.Interfaces;
+
 namespace Allabex.Core.WebNext.Controllers.Core;
 
 /// <summary>
@@ -9,7 +11,13 @@ public abstract class BaseAdapterController<TAdapter> : BaseController
         : base(deps)
     {
         Adapter = deps.Adapter;
+        AdapterProxy = deps.AdapterProxy;
     }
 
     protected TAdapter Adapter { get; }
+
+    /// <summary>
+    /// Runs calls on the controller's adapter.
+    /// </summary>
+    protected IProxy<TAdapter> AdapterProxy { get; }
 }

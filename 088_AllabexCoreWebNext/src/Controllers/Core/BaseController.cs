@@ -21,6 +21,14 @@ public abstract class BaseController : Controller
         Logger = deps.LoggerFactory.CreateLogger(GetType());
     }
 
+    /// <summary>
+    /// A controller made with the logger factory and the session accessor alone.
+    /// </summary>
+    protected BaseController(ILoggerFactory loggerFactory, IUserSessionAccessor userSessionAccessor)
+        : this(new BaseControllerDeps(loggerFactory, userSessionAccessor))
+    {
+    }
+
     protected ILogger Logger { get; }
 
     /// <summary>
@@ -43,6 +51,44 @@ public abstract class BaseController : Controller
     protected string ClientId => UserSessionAccessor.GetClientId(HttpContext);
 
     /// <summary>
+    /// Id the client gives its call (header "RequestId"), by which it tells the answers and the
+    /// progress of its calls apart; the request's own trace id when the client sends none.
+    /// </summary>
+    protected string RequestId
+    {
+        get
+        {
+            var requestId = HttpContext?.Request.Headers["RequestId"].FirstOrDefault();
+            return string.IsNullOrEmpty(requestId) ? HttpContext?.TraceIdentifier : requestId;
+        }
+    }
+
+    /// <summary>
+    /// Answers with the value as JSON.
+    /// </summary>
+    protected ActionResult ActionResult(object value)
+    {
+        return Json(value);
+    }
+
+    /// <summary>
+    /// Answers a call the server declined to carry out: nothing done, nothing to send (204).
+    /// </summary>
+    protected ActionResult CancelResult()
+    {
+        return NoContent();
+    }
+
+    /// <summary>
+    /// Logs the error and answers with its report and status 500.
+    /// </summary>
+    protected async Task<ActionResult> CreateAndLog500Error(Exception exception)
+    {
+        var error = await CreateAndLogError(exception, exception.Message).ConfigureAwait(false);
+        return StatusCode(StatusCodes.Status500InternalServerError, error);
+    }
+
+    /// <summary>
     /// Answers an invalid request with 400 and the model state errors.
     /// </summary>
     protected ActionResult ModelStateError()
@@ -57,6 +103,25 @@ public abstract class BaseController : Controller
     {
         Logger.LogError(exception, message);
         return Task.FromResult(ErrorInformation.FromException(exception, message, recommendation));
+    }
+
+    /// <summary>
+    /// Error reports of the web client.
+    /// </summary>
+    protected WebErrorHelper WebErrorHelper { get; } = new WebErrorHelper();
+
+    /// <summary>
+    /// Progress of a long action of the request, sent to the pages of the request's client over
+    /// SignalR (method "Progress"); dropped when the client has no open connection.
+    /// </summary>
+    protected IProgress<Allabex.Core.Multithreading.ProgressInfo> SignalR_Progress
+    {
+        get
+        {
+            var clientId = ClientId;
+            return new Progress<Allabex.Core.Multithreading.ProgressInfo>(info =>
+                _ = Allabex.Core.WebNext.Models.Core.Hub.SignalRHub.GetClientProxy(clientId)?.SendCoreAsync("Progress", [info]));
+        }
     }
 
     /// <summary>

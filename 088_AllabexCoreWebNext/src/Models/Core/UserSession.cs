@@ -58,6 +58,16 @@ public class UserSession
     public DataSource DataSource { get; set; }
 
     /// <summary>
+    /// Stops an action meant for administrators: a session of a user who is not one throws
+    /// <see cref="AuthorizationException"/>.
+    /// </summary>
+    public void CheckIsAdmin()
+    {
+        if (!IsAdmin)
+            throw new AuthorizationException("Действие доступно только администратору");
+    }
+
+    /// <summary>
     /// Finds the session stored under the client id. A missing session throws
     /// <see cref="AuthorizationException"/>, or gives null when <paramref name="raiseException"/> is false.
     /// </summary>

@@ -29,6 +29,8 @@ public class UserSessionAccessor : IUserSessionAccessor
 
     public HttpContext HttpContext { get; set; }
 
+    public string SourceDocument { get; set; }
+
     public UserSession UserSession
     {
         get

@@ -5,9 +5,9 @@ using Allabex.Core.Data;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Abstract.Adapters;
 using Allabex.Core.DomainObjects.Adapters;
-using Allabex.Core.DomainObjects.Data;
 using Allabex.Core.DomainObjects.DataHelpers;
 using Allabex.SMEV.DomainObjects.Data;
+using Allabex.SMEV.DomainObjects.Adapters.Smev;
 using Allabex.SMEV.Utils.Extensions;
 
 namespace Allabex.SMEV.DomainObjects.Adapters;

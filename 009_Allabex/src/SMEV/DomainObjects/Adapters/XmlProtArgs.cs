@@ -1,5 +1,4 @@
 using Allabex.Core.Data;
-using Allabex.Security.Crypto;
 using System;
 using System.Xml.Serialization;
 using System.Collections.Generic;

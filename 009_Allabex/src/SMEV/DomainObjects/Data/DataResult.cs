@@ -4,6 +4,7 @@ using System.Runtime.Serialization;
 using Allabex.Core.Data;
 using Allabex.Core.Serialization;
 using Allabex.Core.Serialization.Json;
+using Allabex.Json.Converters.Dataset;
 using Newtonsoft.Json;
 
 namespace Allabex.SMEV.DomainObjects.Data {

@@ -1,6 +1,5 @@
 using System.Data;
 using System.Data.Common;
-using Allabex.Core.DomainObjects.Data;
 using Allabex.DbClient;
 
 namespace Allabex.SMEV.DomainObjects.Data;

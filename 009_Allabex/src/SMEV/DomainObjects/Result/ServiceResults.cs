@@ -2,7 +2,6 @@ using System;
 
 using System.Data;
 
-using Allabex.Core.Logger;
 using Allabex.Smev.Utils;
 using Allabex.Smev.DomainObjects.Exceptions;
 

@@ -7,6 +7,8 @@ namespace Allabex.SMEV.DomainObjects.Smev3
     public enum Smev3EnvType
     {
         Test = 1,
-        Prod = 2
+        Prod = 2,
+
+        Production = Prod
     }
 }

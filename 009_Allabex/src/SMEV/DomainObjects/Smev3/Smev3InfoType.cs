@@ -93,6 +93,122 @@ namespace Allabex.SMEV.DomainObjects.Smev3
 
         PensionsOnDate_v1_0_1 = 42,
 
-        ExtractSnilsByAdditionalData_v1_0_9 = 43
+        ExtractSnilsByAdditionalData_v1_0_9 = 43,
+
+        None = 44,
+
+        BrakRastInfResponse_v4_0_0 = 45,
+
+        BrakZakInfResponse_v4_0_0 = 46,
+
+        FGIS06032 = 47,
+
+        FNS_EGRIP_OGRSVEGRIP = 48,
+
+        FNS_EGRIP_OTSVEGRIP = 49,
+
+        FNS_EGRIP_ZAKSVEGRIP = 50,
+
+        FNS_EGRUL_OGRSVEGRUL = 51,
+
+        FNS_EGRUL_OTSVEGRUL = 52,
+
+        FNS_EGRUL_ZAKSVEGRUL = 53,
+
+        FNS_IDERN = 54,
+
+        FNS_INN_Group = 55,
+
+        FNS_INN_Singular = 56,
+
+        FNS_NDFL = 57,
+
+        FNS_ZPVIPEGR = 58,
+
+        FNS_Zadorg = 59,
+
+        FatalInfResponse_v4_0_1 = 60,
+
+        FnsEgripIp220522RequestResponse = 61,
+
+        FnsEgripIp231130RequestResponse = 62,
+
+        FnsEgripIp240731RequestResponse = 63,
+
+        FnsEgrul220522RequestResponse = 64,
+
+        FnsEgrul240731RequestResponse = 65,
+
+        FnsZpvipegr_4_0_1 = 66,
+
+        MSTR_USER_PROGRAM_ADM = 67,
+
+        MSTR_USER_PROGRAM_ADM_2 = 68,
+
+        MVD_USER_PCG_WORKER = 69,
+
+        NalZapAktResponse_v4_0_0 = 70,
+
+        OtherSys = 71,
+
+        ParentInfResponse_v4_0_0 = 72,
+
+        PerNameInfResponse_v4_0_0 = 73,
+
+        PfrBapForPeriod = 74,
+
+        PfrBenefitsCareForPeriod = 75,
+
+        PfrBenefitsForPeriod = 76,
+
+        PfrBenefitsOnDate = 77,
+
+        RESP_FOR_PERIOD = 78,
+
+        RESP_ON_DATE = 79,
+
+        RESP_SNILS = 80,
+
+        Request = 81,
+
+        Response = 82,
+
+        RogdInfResponse_v4_0_1 = 83,
+
+        Rr2Zpv111 = 84,
+
+        Rr2Zpv122 = 85,
+
+        SocialCommercialContracts_1_0_0 = 86,
+
+        SocialCommercialContracts_1_0_2 = 87,
+
+        SvEgripRequest_4_0_1 = 88,
+
+        SvEgripRequest_4_0_2 = 89,
+
+        SvEgripRequest_4_0_6 = 90,
+
+        SvEgrulRequest_4_0_1 = 91,
+
+        SvEgrulRequest_4_0_2 = 92,
+
+        SvEgrulRequest_4_0_6 = 93,
+
+        Test = 94,
+
+        VipIp_4_0_2 = 95,
+
+        VipIp_4_0_5 = 96,
+
+        VipIp_4_0_6 = 97,
+
+        VipUl_4_0_2 = 98,
+
+        VipUl_4_0_6 = 99,
+
+        ИДЕНТИФ = 100,
+
+        ИДЕНТИФ_ГУ = 101
     }
 }

@@ -8,6 +8,10 @@ namespace Allabex.SMEV.DomainObjects.Smev3
     {
         InputRequest = 3,
 
-        InputResponse = 4
+        InputResponse = 4,
+
+        Request = InputRequest,
+
+        Response = InputResponse
     }
 }

@@ -10,6 +10,16 @@ namespace Allabex.SMEV.DomainObjects.Smev3
 
         ProdEnvTestMsg = 2,
 
-        ProdEnv = 3
+        ProdEnv = 3,
+
+        Development = 0,
+
+        Test = TestEnv,
+
+        ProductionProxy = ProdEnvTestMsg,
+
+        Production = ProdEnv,
+
+        Prod = ProdEnv
     }
 }

@@ -19,6 +19,9 @@ namespace Allabex.SMEV.DomainObjects.Smev3
         UNKNOWN_REQUEST_DESCRIPTION,
 
         [XmlEnum("FAILURE")]
-        FAILURE
+        FAILURE,
+
+        [XmlEnum("UNKNOWN_REQUEST_DESCRIPTION")]
+        VersionNotSupported
     }
 }

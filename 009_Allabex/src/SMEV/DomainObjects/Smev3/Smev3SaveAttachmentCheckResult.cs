@@ -14,6 +14,12 @@ namespace Allabex.SMEV.DomainObjects.Smev3
 
         UnknownHashType = 3,
 
-        NoHashStoredData = 4
+        NoHashStoredData = 4,
+
+        HashMatched = Success,
+
+        HashNotMatch = HashesNoMatch,
+
+        Mismatch = HashesNoMatch
     }
 }

@@ -15,6 +15,16 @@ namespace Allabex.SMEV.DomainObjects.Smev3
 
         ProcessingCompleted = 4,
 
-        Error = 5
+        Error = 5,
+
+        NotSend = 6,
+
+        Sent = 7,
+
+        ErrorPolling = 8,
+
+        ResponseRejected = 9,
+
+        SentWithInternalError = 10
     }
 }

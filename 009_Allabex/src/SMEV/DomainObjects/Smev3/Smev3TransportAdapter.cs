@@ -779,9 +779,9 @@ namespace Allabex.SMEV.DomainObjects.Smev3
                     ApsStatusDetails = row["aps_status_details"].To<string>(),
                     ApsFaultCode = row["aps_fault_code"].To<string>(),
                     ApsFaultDescription = row["aps_fault_description"].To<string>(),
-                    LinkOutRequest = GetValueSafe(row, "link_out_request").To<int>(),
+                    LinkOutRequest = GetValueSafe(row, "link_out_request").To<int?>(),
                     OutRequestInfoTypeCode = GetValueSafe(row, "out_request_info_type_code").To<string>(),
-                    LinkOutResponse = GetValueSafe(row, "link_out_response").To<int>(),
+                    LinkOutResponse = GetValueSafe(row, "link_out_response").To<int?>(),
                     OutResponseInfoTypeCode = GetValueSafe(row, "out_response_info_type_code").To<string>(),
                     HasLinkOutColumns = row.Table.Columns.Contains("link_out_request") && row.Table.Columns.Contains("link_out_response")
                 };

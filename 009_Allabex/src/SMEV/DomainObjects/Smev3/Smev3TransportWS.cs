@@ -14,6 +14,19 @@ namespace Allabex.SMEV.DomainObjects.Smev3
     /// </summary>
     public class Smev3TransportWS : IAdapter
     {
+        /// <summary>
+        /// Command names (the methods below) and argument names that clients send.
+        /// </summary>
+        public const string OutputRequestSaveName = nameof(OutputRequestSaveAsync);
+        public const string OutputResponseSaveName = nameof(OutputResponseSaveAsync);
+        public const string SetInformationTypeName = nameof(SetInfoTypeAsync);
+        public const string OutputAttachmentsListName = nameof(GetAttachmentsAsync);
+        public const string OutputAttachmentsRemoveName = nameof(DeleteAttachmentsAsync);
+        public const string AttachmentsSaveName = nameof(AttachmentsSaveAsync);
+        public const string LinkParameterName = "link";
+        public const string InfoTypeParameterName = "infoType";
+        public const string LinkListParameterName = "linkUps";
+
         private readonly GetSmev3Transport m_getSmev3Transport;
 
         public Smev3TransportWS(GetSmev3Transport getSmev3Transport)

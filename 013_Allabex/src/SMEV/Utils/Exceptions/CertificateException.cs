@@ -30,7 +30,7 @@ public class CertificateException : Exception
     public CertificateException() { }
 
     /// <inheritdoc />
-    public CertificateException(CertificateError error, string certificateSN, X509Certificate2 certificate) :
+    public CertificateException(CertificateError error, string certificateSN, X509Certificate2 certificate = null) :
         base(GetCertificateErrorMessage(error, certificateSN, certificate))
     {
         // The other constructors leave these properties at their defaults.

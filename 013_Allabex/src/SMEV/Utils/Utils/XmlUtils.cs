@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
-using Allabex.Smev.Utils.Extensions;
 
 namespace Allabex.Smev.Utils.Utils
 {

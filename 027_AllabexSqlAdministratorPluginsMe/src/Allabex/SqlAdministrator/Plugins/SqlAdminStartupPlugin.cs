@@ -1,7 +1,6 @@
 using Allabex.Core.Plugins;
 using Allabex.Core.DomainControllers.UI;
 using Allabex.Core.WinViews;
-using Allabex.Core.WinViews.WinControllers;
 using Allabex.Core.WinViews.Utils;
 using Allabex.Core.Multithreading;
 using Allabex.Core.DomainObjects.Nodes;

@@ -2,6 +2,7 @@ using System;
 using Infragistics.Win;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.Views;
+using Allabex.Core.Views.UI;
 using Allabex.Core.WinViews.UIBuilders;
 using Allabex.SqlAdministrator.Views;
 using Infragistics.Win.UltraWinToolbars;

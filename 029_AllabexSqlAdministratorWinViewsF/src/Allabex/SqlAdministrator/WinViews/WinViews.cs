@@ -6,6 +6,14 @@ namespace Allabex.SqlAdministrator.WinViews
     public class WinViews
     {
         /// <summary>
+        /// Identifiers of the background operations of the windows.
+        /// </summary>
+        public enum MTCommands
+        {
+            Repair = 1
+        }
+
+        /// <summary>
         /// Shared by every caller for the process lifetime. Forms stay listed until CloseQueryForms
         /// runs, and adding the same form twice lists it twice.
         /// </summary>

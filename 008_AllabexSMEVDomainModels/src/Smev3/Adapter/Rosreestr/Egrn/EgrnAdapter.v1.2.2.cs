@@ -20,7 +20,7 @@ using Allabex.SMEV.XML.Extensions;
 namespace Allabex.SMEV.DomainModels.Smev3.Adapter.Rosreestr.Egrn
 {
 
-    public class EgrnAdapter_v1_2_2 : EgrnAdapter
+    public partial class EgrnAdapter_v1_2_2 : EgrnAdapter
     {
         public EgrnAdapter_v1_2_2(Smev3AdapterDeps deps, ModelProvider<ImagesModel> imagesModelProvider, ImagesTools imagesTools) : base(deps, imagesModelProvider, imagesTools)
         {

@@ -15,7 +15,7 @@ namespace Allabex.SMEV.DomainModels.Smev3.Adapter.Rosreestr.Egrn
     /// Address filling and note-type mapping for the v1_1_2 schema; the address and note classes
     /// used here come from that version's namespaces.
     /// </summary>
-    public class EgrnAdapter_v1_1_2 : EgrnAdapter
+    public partial class EgrnAdapter_v1_1_2 : EgrnAdapter
     {
         #region Дополнительные сведения
 

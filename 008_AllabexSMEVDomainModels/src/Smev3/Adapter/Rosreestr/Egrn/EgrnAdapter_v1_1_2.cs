@@ -26,7 +26,7 @@ namespace Allabex.SMEV.DomainModels.Smev3.Adapter.Rosreestr.Egrn
     /// <summary>
     /// Адаптер для ЕГРН версии 1.1.2.
     /// </summary>
-    public class EgrnAdapter_v1_1_2 : EgrnAdapter
+    public partial class EgrnAdapter_v1_1_2 : EgrnAdapter
     {
         #region Constructors
 

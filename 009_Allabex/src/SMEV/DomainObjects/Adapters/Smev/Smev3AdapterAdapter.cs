@@ -1,32 +1,15 @@
+using Allabex.Core.Data;
 using Allabex.Core.DomainObjects.Abstract.Adapters;
 using Allabex.Core.DomainObjects.Adapters;
-using Allabex.Core.DomainObjects.Constants;
 using Allabex.Core.DomainObjects.DataHelpers;
-using Allabex.Core.Phrases;
 using Allabex.SMEV.DomainObjects.Adapters.Commands;
 using Allabex.SMEV.DomainObjects.Constants;
-using Allabex.SMEV.DomainObjects.Digest.GetMessage;
-using Allabex.SMEV.DomainObjects.Models.Smev;
 using Allabex.SMEV.DomainObjects.Smev3;
-using Allabex.SMEV.DomainObjects.Smev3.Io;
-using Allabex.SMEV.DomainObjects.Utils.Extensions;
 using Allabex.SMEV.Utils.Extensions;
 using Allabex.SMEV.DomainObjects.Tools;
-using Allabex.SMEV.DomainObjects.Web.Methods.Client;
-using Allabex.SMEV.DomainObjects.Web.Methods.Web;
-using Allabex.SMEV.DomainObjects.Helpers;
 using Allabex.SMEV.DomainObjects.Data;
 using System.Security.Cryptography.X509Certificates;
-using Allabex.SMEV.DomainObjects.Smev3.Rpp;
 using Allabex.SMEV.Utils.Exceptions;
-using Allabex.SMEV.Xml.Rpp;
-using Allabex.SMEV.DomainObjects.Web;
-using Allabex.SMEV.Ws;
-using Allabex.SMEV.DomainObjects.Smev3.Ws;
-using Allabex.SMEV.DomainObjects.Smev3.Ws.Interfaces;
-using Allabex.SMEV.DomainObjects.Helpers.S3BucketHandler;
-using Allabex.SMEV.Ws.Models;
-using Allabex.SMEV.Xml.Smev.V_4_1_3;
 
 namespace Allabex.SMEV.DomainObjects.Adapters.Smev
 {

@@ -1,15 +1,10 @@
 using Allabex.Core.DomainObjects.Abstract.Adapters;
+using Allabex.Core.Data;
 using Allabex.Core.DomainObjects.Adapters;
-using Allabex.Core.DomainObjects.Adapters.Commands;
-using Allabex.Core.DomainObjects.Data;
 using Allabex.Core.DomainObjects.DataHelpers;
-using Allabex.Core.DomainObjects.Helpers;
-using Allabex.Core.DomainObjects.Models.Settings;
-using Allabex.Core.Security.Access;
 using Allabex.SMEV.DomainObjects.Adapters.Commands;
 using Allabex.SMEV.DomainObjects.Constants;
 using Allabex.SMEV.DomainObjects.Data;
-using Allabex.SMEV.DomainObjects.Helpers;
 using Allabex.SMEV.DomainObjects.Smev3;
 using Allabex.SMEV.DomainObjects.Tools;
 using Allabex.SMEV.Utils.Exceptions;

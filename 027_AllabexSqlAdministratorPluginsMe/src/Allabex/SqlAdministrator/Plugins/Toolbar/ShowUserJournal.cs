@@ -4,7 +4,6 @@ using System.Collections;
 using Allabex.Core.Plugins;
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.Core.WinViews.Forms;
-using Allabex.Core.DomainControllers.Data;
 using Allabex.Core.Utils;
 
 namespace Allabex.SqlAdministrator.Plugins.Toolbar

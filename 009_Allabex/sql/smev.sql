@@ -1,0 +1,431 @@
+-- PostgreSQL schema of the SMEV 3 message store and the settings the SMEV domain objects read.
+-- Stored procedures are functions in schema dbo whose arguments are named "v_" plus the
+-- parameter name the code passes (lower case); output parameters are OUT/INOUT arguments.
+-- Message states are the numbers of Smev3State; info types are stored as Smev3InfoType names.
+-- Run it once in an empty database: psql -d DB -f smev.sql
+
+create schema if not exists dbo;
+
+-- Some queries name the tables without the schema.
+do $$ begin execute format('alter database %I set search_path = dbo, public', current_database()); end $$;
+set search_path = dbo, public;
+
+-- Settings ---------------------------------------------------------------------------------------
+
+-- A setting value per object code, property code and user (-1: common to all users).
+create table dbo.sys_obj_settings
+(
+    obj_code  text    not null,
+    prop_code text    not null,
+    user_id   integer not null default -1,
+    value     text,
+    primary key (obj_code, prop_code, user_id)
+);
+
+-- The user's own value, else the common one. A null or negative user reads the common value.
+create function dbo.get_val(v_cobj text, v_cprop text, v_nuser integer default -1) returns text
+language sql stable as $$
+    select s.value
+    from dbo.sys_obj_settings as s
+    where s.obj_code = v_cobj and s.prop_code = v_cprop
+      and s.user_id in (-1, coalesce(v_nuser, -1))
+    order by s.user_id desc
+    limit 1;
+$$;
+
+-- The value as a case number (0 when not set).
+create function dbo.get_val_case(v_cobj text, v_cprop text, v_nuser integer default -1) returns integer
+language sql stable as $$
+    select coalesce(nullif(dbo.get_val(v_cobj, v_cprop, v_nuser), '')::integer, 0);
+$$;
+
+create function dbo.set_val(v_cobj text, v_cprop text, v_value text, v_nuser integer default -1) returns void
+language sql as $$
+    insert into dbo.sys_obj_settings (obj_code, prop_code, user_id, value)
+    values (v_cobj, v_cprop, coalesce(v_nuser, -1), v_value)
+    on conflict (obj_code, prop_code, user_id) do update set value = excluded.value;
+$$;
+
+-- Key id of the current user's signing certificate, kept as setting NASTR_SMEV/USER_KEY_ID.
+create function dbo.getuserkeyid(v_user integer) returns text
+language sql stable as $$
+    select dbo.get_val('NASTR_SMEV', 'USER_KEY_ID', v_user);
+$$;
+
+-- Lists handed to procedures under a row id (RID), deleted after the call.
+create table dbo.sys_links
+(
+    rid  uuid not null,
+    link text
+);
+
+create table dbo.sys_values
+(
+    rid   uuid not null,
+    name  text,
+    value text
+);
+
+-- Dictionary links chosen for an object setting.
+create table dbo.sys_obj_settings_links
+(
+    obj_code  text    not null,
+    prop_code text    not null,
+    dict_code text,
+    user_id   integer not null,
+    link      text    not null
+);
+
+-- Messages ---------------------------------------------------------------------------------------
+
+-- One link space for all messages, so a link names one message and its attachments.
+create sequence dbo.smev_3_link_seq;
+
+create table dbo.smev_3_out_request
+(
+    link                    integer primary key default nextval('dbo.smev_3_link_seq'),
+    info_type               text,
+    env_type                integer,
+    message_id              uuid,
+    reference_message_id    uuid,
+    transaction_code        text,
+    node_id                 text,
+    eol                     timestamptz,
+    message_primary_content text,
+    is_test_message         integer not null default 0,
+    link_data_group         integer,
+    last_state              integer not null default 1,
+    create_date             timestamptz not null default now()
+);
+
+create table dbo.smev_3_in_request
+(
+    link                    integer primary key default nextval('dbo.smev_3_link_seq'),
+    env_type                integer,
+    message_id              uuid,
+    reference_message_id    uuid,
+    transaction_code        text,
+    node_id                 text,
+    eol                     timestamptz,
+    message_primary_content text,
+    is_test_message         integer not null default 0,
+    reply_to                text,
+    ack                     boolean,
+    info_type               text,
+    last_state              integer not null default 1,
+    received_request_date   timestamptz not null default now()
+);
+
+create table dbo.smev_3_out_response
+(
+    link                    integer primary key default nextval('dbo.smev_3_link_seq'),
+    link_in_request         integer references dbo.smev_3_in_request (link),
+    response_type           integer,
+    message_id              uuid,
+    message_primary_content text,
+    rejection_code          text,
+    rejection_description   text,
+    status_code             text,
+    status_description      text,
+    status_parameter        text,
+    info_type               text,
+    last_state              integer not null default 1,
+    create_date             timestamptz not null default now()
+);
+
+create table dbo.smev_3_in_response
+(
+    link                      integer primary key default nextval('dbo.smev_3_link_seq'),
+    env_type                  integer,
+    response_type             integer,
+    message_id                uuid,
+    original_message_id       uuid,
+    original_transaction_code text,
+    reference_message_id      uuid,
+    message_primary_content   text,
+    rejection_code            text,
+    rejection_description     text,
+    status_code               integer,
+    status_description        text,
+    status_parameter          text,
+    aps_original_message_id   uuid,
+    aps_status_category       text,
+    aps_status_details        text,
+    aps_fault_code            text,
+    aps_fault_description     text,
+    link_out_request          integer references dbo.smev_3_out_request (link),
+    link_out_response         integer references dbo.smev_3_out_response (link),
+    ack                       boolean,
+    info_type                 text,
+    last_state                integer not null default 1,
+    received_response_date    timestamptz not null default now()
+);
+
+-- Every state a message went through.
+create table dbo.smev_3_state_history
+(
+    link       integer not null,
+    state      integer not null,
+    message    text,
+    note       text,
+    state_date timestamptz not null default now()
+);
+
+create table dbo.smev3_attachment
+(
+    link      serial primary key,
+    row_guid  uuid not null default gen_random_uuid(),
+    link_up   integer not null,
+    uuid      uuid,
+    name      text,
+    data      bytea not null default ''::bytea
+);
+
+create index smev3_attachment_link_up on dbo.smev3_attachment (link_up);
+
+-- Saving ----------------------------------------------------------------------------------------
+
+-- Stores a new outgoing request (link null or not above 0) or updates the given one.
+create function dbo.smev3_out_request_save(inout v_link integer, v_infotype text, v_envtype integer,
+    v_referencemessageid uuid, v_transactioncode text, v_nodeid text, v_eol timestamptz,
+    v_messageprimarycontent text, v_istestmessage integer, v_linkdatagroup integer)
+language plpgsql as $$
+begin
+    if coalesce(v_link, 0) <= 0 then
+        insert into dbo.smev_3_out_request (info_type, env_type, reference_message_id, transaction_code, node_id, eol,
+            message_primary_content, is_test_message, link_data_group)
+        values (v_infotype, v_envtype, v_referencemessageid, v_transactioncode, v_nodeid, v_eol,
+            v_messageprimarycontent, coalesce(v_istestmessage, 0), v_linkdatagroup)
+        returning link into v_link;
+    else
+        update dbo.smev_3_out_request
+        set info_type = v_infotype, env_type = v_envtype, reference_message_id = v_referencemessageid,
+            transaction_code = v_transactioncode, node_id = v_nodeid, eol = v_eol,
+            message_primary_content = v_messageprimarycontent, is_test_message = coalesce(v_istestmessage, 0),
+            link_data_group = v_linkdatagroup
+        where link = v_link;
+    end if;
+end;
+$$;
+
+-- Stores a new outgoing response to an incoming request, or updates the given one.
+create function dbo.smev3_out_response_save(inout v_link integer, v_linkinrequest integer, v_responsetype integer,
+    v_messageprimarycontent text, v_rejectioncode text, v_rejectiondescription text,
+    v_statuscode text, v_statusdescription text, v_statusparameter text)
+language plpgsql as $$
+begin
+    if coalesce(v_link, 0) <= 0 then
+        insert into dbo.smev_3_out_response (link_in_request, response_type, message_primary_content, rejection_code,
+            rejection_description, status_code, status_description, status_parameter, info_type)
+        values (v_linkinrequest, v_responsetype, v_messageprimarycontent, v_rejectioncode,
+            v_rejectiondescription, v_statuscode, v_statusdescription, v_statusparameter,
+            (select r.info_type from dbo.smev_3_in_request as r where r.link = v_linkinrequest))
+        returning link into v_link;
+    else
+        update dbo.smev_3_out_response
+        set link_in_request = v_linkinrequest, response_type = v_responsetype,
+            message_primary_content = v_messageprimarycontent, rejection_code = v_rejectioncode,
+            rejection_description = v_rejectiondescription, status_code = v_statuscode,
+            status_description = v_statusdescription, status_parameter = v_statusparameter
+        where link = v_link;
+    end if;
+end;
+$$;
+
+create function dbo.smev3_in_request_save(inout v_link integer, v_envtype integer, v_messageid uuid,
+    v_referencemessageid uuid, v_transactioncode text, v_nodeid text, v_eol timestamptz,
+    v_messageprimarycontent text, v_istestmessage integer, v_replyto text)
+language plpgsql as $$
+begin
+    insert into dbo.smev_3_in_request (env_type, message_id, reference_message_id, transaction_code, node_id, eol,
+        message_primary_content, is_test_message, reply_to)
+    values (v_envtype, v_messageid, v_referencemessageid, v_transactioncode, v_nodeid, v_eol,
+        v_messageprimarycontent, coalesce(v_istestmessage, 0), v_replyto)
+    returning link into v_link;
+end;
+$$;
+
+-- Stores an incoming response and finds the outgoing request or response it answers by the
+-- original message id (the status one for an APS status).
+create function dbo.smev3_in_response_save(inout v_link integer, v_envtype integer, v_responsetype integer,
+    v_messageid uuid, v_originalmessageid uuid, v_originaltransactioncode text, v_referencemessageid uuid,
+    v_messageprimarycontent text, v_rejectioncode text, v_rejectiondescription text,
+    v_statuscode integer, v_statusdescription text, v_statusparameter text,
+    v_apsoriginalmessageid uuid, v_apsstatuscategory text, v_apsstatusdetails text,
+    v_apsfaultcode text, v_apsfaultdescription text,
+    out v_linkoutrequest integer, out v_linkoutresponse integer)
+language plpgsql as $$
+declare
+    v_original uuid := coalesce(v_originalmessageid, v_apsoriginalmessageid);
+begin
+    select r.link into v_linkoutrequest from dbo.smev_3_out_request as r where r.message_id = v_original;
+    select r.link into v_linkoutresponse from dbo.smev_3_out_response as r where r.message_id = v_original;
+
+    insert into dbo.smev_3_in_response (env_type, response_type, message_id, original_message_id,
+        original_transaction_code, reference_message_id, message_primary_content, rejection_code,
+        rejection_description, status_code, status_description, status_parameter, aps_original_message_id,
+        aps_status_category, aps_status_details, aps_fault_code, aps_fault_description,
+        link_out_request, link_out_response)
+    values (v_envtype, v_responsetype, v_messageid, v_originalmessageid,
+        v_originaltransactioncode, v_referencemessageid, v_messageprimarycontent, v_rejectioncode,
+        v_rejectiondescription, v_statuscode, v_statusdescription, v_statusparameter, v_apsoriginalmessageid,
+        v_apsstatuscategory, v_apsstatusdetails, v_apsfaultcode, v_apsfaultdescription,
+        v_linkoutrequest, v_linkoutresponse)
+    returning link into v_link;
+end;
+$$;
+
+-- Attachments: mode 1 inserts (returning the link), 2 appends data to the given link,
+-- 3 returns the hash of the stored data.
+create function dbo.smev3_attachment_save(v_mode integer, inout v_link integer default null,
+    v_linkup integer default null, v_uuid uuid default null, v_name text default null, v_data bytea default null,
+    out hash_type text, out hash bytea)
+language plpgsql as $$
+begin
+    if v_mode = 1 then
+        insert into dbo.smev3_attachment (link_up, uuid, name, data)
+        values (v_linkup, v_uuid, v_name, coalesce(v_data, ''::bytea))
+        returning link into v_link;
+    elsif v_mode = 2 then
+        update dbo.smev3_attachment set data = data || coalesce(v_data, ''::bytea) where link = v_link;
+    elsif v_mode = 3 then
+        select 'SHA512', sha512(a.data) into hash_type, hash from dbo.smev3_attachment as a where a.link = v_link;
+    else
+        raise exception 'Unknown attachment save mode %', v_mode;
+    end if;
+end;
+$$;
+
+create function dbo.smev3_attachment_get(v_linkup integer)
+returns table (link integer, row_guid uuid, link_up integer, uuid uuid, name text, data bytea)
+language sql stable as $$
+    select a.link, a.row_guid, a.link_up, a.uuid, a.name, a.data
+    from dbo.smev3_attachment as a
+    where a.link_up = v_linkup
+    order by a.link;
+$$;
+
+-- State and marks ---------------------------------------------------------------------------------
+
+create function dbo.smev3_set_state(v_link integer, v_state integer, v_message text default null, v_note text default null)
+returns void
+language plpgsql as $$
+begin
+    update dbo.smev_3_out_request set last_state = v_state where link = v_link;
+    update dbo.smev_3_out_response set last_state = v_state where link = v_link;
+    update dbo.smev_3_in_request set last_state = v_state where link = v_link;
+    update dbo.smev_3_in_response set last_state = v_state where link = v_link;
+    insert into dbo.smev_3_state_history (link, state, message, note) values (v_link, v_state, v_message, v_note);
+end;
+$$;
+
+create function dbo.smev3_set_info_type(v_link integer, v_infotype text) returns void
+language plpgsql as $$
+begin
+    update dbo.smev_3_out_request set info_type = v_infotype where link = v_link;
+    update dbo.smev_3_out_response set info_type = v_infotype where link = v_link;
+    update dbo.smev_3_in_request set info_type = v_infotype where link = v_link;
+    update dbo.smev_3_in_response set info_type = v_infotype where link = v_link;
+end;
+$$;
+
+-- Sets the message id of an outgoing request or response; returns the id before and after.
+create function dbo.smev3_set_message_id(v_link integer, v_messageid uuid,
+    out v_messageidold uuid, out v_messageidnew uuid)
+language plpgsql as $$
+begin
+    select m.message_id into v_messageidold
+    from (select r.message_id from dbo.smev_3_out_request as r where r.link = v_link
+          union all
+          select r.message_id from dbo.smev_3_out_response as r where r.link = v_link) as m;
+    update dbo.smev_3_out_request set message_id = v_messageid where link = v_link;
+    update dbo.smev_3_out_response set message_id = v_messageid where link = v_link;
+    select m.message_id into v_messageidnew
+    from (select r.message_id from dbo.smev_3_out_request as r where r.link = v_link
+          union all
+          select r.message_id from dbo.smev_3_out_response as r where r.link = v_link) as m;
+end;
+$$;
+
+create function dbo.smev3_set_ack(v_link integer, v_ack boolean) returns void
+language plpgsql as $$
+begin
+    update dbo.smev_3_in_request set ack = v_ack where link = v_link;
+    update dbo.smev_3_in_response set ack = v_ack where link = v_link;
+end;
+$$;
+
+-- Queues ------------------------------------------------------------------------------------------
+
+-- The oldest outgoing request of the environment waiting to be sent (state NotSend = 6).
+create function dbo.smev3_get_request_to_send(v_envtype integer)
+returns table (link integer, env_type integer, message_id uuid, reference_message_id uuid, transaction_code text,
+    node_id text, eol timestamptz, message_primary_content text, is_test_message boolean)
+language sql stable as $$
+    select r.link, r.env_type, r.message_id, r.reference_message_id, r.transaction_code,
+        r.node_id, r.eol, r.message_primary_content, r.is_test_message <> 0
+    from dbo.smev_3_out_request as r
+    where r.last_state = 6 and r.env_type = v_envtype
+    order by r.link
+    limit 1;
+$$;
+
+-- The oldest outgoing response waiting to be sent (state NotSend = 6) to a request received in
+-- the environment; it goes to the request's ReplyTo.
+create function dbo.smev3_get_response_to_send(v_envtype integer)
+returns table (link integer, env_type integer, "to" text, message_id uuid, response_type integer,
+    message_primary_content text, rejection_code text, rejection_description text, status_code integer,
+    status_description text, status_parameter text)
+language sql stable as $$
+    select r.link, q.env_type, q.reply_to, r.message_id, r.response_type,
+        r.message_primary_content, r.rejection_code, r.rejection_description, nullif(r.status_code, '')::integer,
+        r.status_description, r.status_parameter
+    from dbo.smev_3_out_response as r
+    inner join dbo.smev_3_in_request as q on (q.link = r.link_in_request)
+    where r.last_state = 6 and q.env_type = v_envtype
+    order by r.link
+    limit 1;
+$$;
+
+-- The given incoming message, or the oldest one queued for processing (state ToProcessing = 2),
+-- which is marked InProcessing (3). Type 3 is a request, 4 a response.
+create function dbo.smev3_get_msg_to_processing(v_link integer default null)
+returns table (link integer, type integer, message_primary_content text, original_message_id uuid,
+    response_type integer, rejection_code text, rejection_description text, status_code integer,
+    status_description text, status_parameter text, aps_original_message_id uuid, aps_status_category text,
+    aps_status_details text, aps_fault_code text, aps_fault_description text,
+    link_out_request integer, out_request_info_type_code text, link_out_response integer, out_response_info_type_code text)
+language plpgsql as $$
+declare
+    v_pick integer := v_link;
+begin
+    if v_pick is null then
+        select m.link into v_pick
+        from (select q.link from dbo.smev_3_in_request as q where q.last_state = 2
+              union all
+              select p.link from dbo.smev_3_in_response as p where p.last_state = 2) as m
+        order by m.link
+        limit 1;
+        if v_pick is null then
+            return;
+        end if;
+        perform dbo.smev3_set_state(v_pick, 3, null, null);
+    end if;
+
+    return query
+    select q.link, 3, q.message_primary_content, null::uuid, null::integer, null::text, null::text, null::integer,
+        null::text, null::text, null::uuid, null::text, null::text, null::text, null::text,
+        null::integer, null::text, null::integer, null::text
+    from dbo.smev_3_in_request as q
+    where q.link = v_pick
+    union all
+    select p.link, 4, p.message_primary_content, p.original_message_id, p.response_type, p.rejection_code,
+        p.rejection_description, p.status_code, p.status_description, p.status_parameter,
+        p.aps_original_message_id, p.aps_status_category, p.aps_status_details, p.aps_fault_code,
+        p.aps_fault_description, p.link_out_request, orq.info_type, p.link_out_response, ors.info_type
+    from dbo.smev_3_in_response as p
+    left join dbo.smev_3_out_request as orq on (orq.link = p.link_out_request)
+    left join dbo.smev_3_out_response as ors on (ors.link = p.link_out_response)
+    where p.link = v_pick;
+end;
+$$;

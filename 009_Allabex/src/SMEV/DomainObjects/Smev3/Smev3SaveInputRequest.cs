@@ -1,0 +1,45 @@
+namespace Allabex.SMEV.DomainObjects.Smev3
+{
+    /// <summary>
+    /// An incoming request to store. Link gets the stored link.
+    /// </summary>
+    [Serializable]
+    public class Smev3SaveInputRequest
+    {
+        private int m_link = -1;
+
+        /// <summary>
+        /// Link of the message; setting it makes it the LinkUp of the attachments, so they are
+        /// stored for this message.
+        /// </summary>
+        public int Link
+        {
+            get => m_link;
+            set
+            {
+                m_link = value;
+                Attachments?.ForEach(attachment => attachment.LinkUp = value);
+            }
+        }
+
+        public Smev3EnvType EnvType { get; set; }
+
+        public Guid? MessageId { get; set; }
+
+        public Guid? ReferenceMessageId { get; set; }
+
+        public string TransactionCode { get; set; }
+
+        public string NodeId { get; set; }
+
+        public DateTime? EOL { get; set; }
+
+        public string MessagePrimaryContent { get; set; }
+
+        public bool IsTestMessage { get; set; }
+
+        public string ReplyTo { get; set; }
+
+        public List<Smev3SaveAttachment> Attachments { get; set; } = new List<Smev3SaveAttachment>();
+    }
+}

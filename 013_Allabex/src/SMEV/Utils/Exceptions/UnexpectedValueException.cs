@@ -1,0 +1,11 @@
+namespace Allabex.SMEV.Utils.Exceptions;
+
+/// <summary>
+/// A value the code does not expect at this point.
+/// </summary>
+public class UnexpectedValueException : Exception
+{
+    public UnexpectedValueException(string message) : base(message)
+    {
+    }
+}

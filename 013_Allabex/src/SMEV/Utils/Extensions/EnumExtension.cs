@@ -1,0 +1,42 @@
+namespace Allabex.SMEV.Utils.Extensions;
+
+/// <summary>
+/// Helpers for enums.
+/// </summary>
+public static class EnumExtension
+{
+    /// <summary>
+    /// The distinct values of the enum, in ascending order; members that share a value give it
+    /// once.
+    /// </summary>
+    public static List<T> GetValues<T>() where T : struct, Enum
+    {
+        return Enum.GetValues(typeof(T)).Cast<T>().Distinct().ToList();
+    }
+
+    /// <summary>
+    /// The member whose [Description] equals the text (ignoring case); false when none has it.
+    /// </summary>
+    public static bool TryGetEnumByDescription<T>(this string description, out T value) where T : struct, Enum
+    {
+        foreach (var field in typeof(T).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+        {
+            var attribute = (System.ComponentModel.DescriptionAttribute)Attribute.GetCustomAttribute(field, typeof(System.ComponentModel.DescriptionAttribute));
+            if (attribute != null && string.Equals(attribute.Description, description, StringComparison.OrdinalIgnoreCase))
+            {
+                value = (T)field.GetValue(null);
+                return true;
+            }
+        }
+        value = default;
+        return false;
+    }
+
+    /// <summary>
+    /// The member name of the value, or its number when no member has it.
+    /// </summary>
+    public static string GetName(this Enum value)
+    {
+        return Enum.GetName(value.GetType(), value) ?? value.ToString();
+    }
+}

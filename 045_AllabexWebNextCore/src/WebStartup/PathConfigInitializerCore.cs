@@ -1,0 +1,38 @@
+using System.IO;
+using Allabex.Core.Configuration;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.Configuration;
+
+namespace Allabex.WebNext.Core.WebStartup;
+
+/// <summary>
+/// Reads the platform settings of the host (the "SystemSettings" section) into the host's own
+/// section type, which then is the section of <see cref="CustomSettings{TCustomSettings,TConfigurationSection}"/>,
+/// and sets the data folder of the application (SystemSettings:AppDataPath, relative to the
+/// application's folder; "App_Data" when not set).
+/// </summary>
+public class PathConfigInitializerCore<TConfigSection> where TConfigSection : PlatformConfigSection, new()
+{
+    private readonly WebApplicationBuilder m_builder;
+
+    public PathConfigInitializerCore(WebApplicationBuilder builder)
+    {
+        m_builder = builder;
+    }
+
+    /// <summary>
+    /// Reads the settings; the command line is already part of the builder's configuration.
+    /// </summary>
+    public virtual void Init(string[] args)
+    {
+        var systemSettings = m_builder.Configuration.GetSection("SystemSettings");
+        var section = new TConfigSection();
+        systemSettings.Bind(section);
+        section.ConfigurationRoot = m_builder.Configuration;
+        CustomSettings<SystemSettings, PlatformConfigSection>.Config = section;
+
+        var appDataPath = systemSettings["AppDataPath"];
+        PathProvider.ApplicationDataPath = Path.GetFullPath(string.IsNullOrEmpty(appDataPath) ? "App_Data" : appDataPath, m_builder.Environment.ContentRootPath);
+        Directory.CreateDirectory(PathProvider.ApplicationDataPath);
+    }
+}

@@ -1,0 +1,40 @@
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.Configuration;
+
+namespace Allabex.WebNext.Core.WebStartup;
+
+/// <summary>
+/// The request pipeline of the web host: forwarded headers (with the "ServiceSettings" section),
+/// compression and caching of answers, static files, the request culture, routing, the session,
+/// the controllers with their attribute routes and the conventional {controller}/{action}/{id?}
+/// route, the Razor pages and the SignalR hub. Sign-in is added by the host (OpenIdInitializer).
+/// </summary>
+public class WebAppBuilder
+{
+    private readonly WebApplication m_app;
+    private readonly IConfiguration m_configuration;
+
+    public WebAppBuilder(WebApplication app, IConfiguration configuration)
+    {
+        m_app = app;
+        m_configuration = configuration;
+    }
+
+    public virtual void Init()
+    {
+        if (m_configuration.GetSection("ServiceSettings").Exists())
+            m_app.UseForwardedHeaders();
+
+        m_app.UseResponseCompression();
+        m_app.UseResponseCaching();
+        m_app.UseStaticFiles();
+        m_app.UseRequestLocalization();
+        m_app.UseRouting();
+        m_app.UseSession();
+
+        m_app.MapControllers();
+        m_app.MapControllerRoute("default", "{controller}/{action}/{id?}");
+        m_app.MapRazorPages();
+        m_app.MapHub<SignalRHub>("/signalr");
+    }
+}

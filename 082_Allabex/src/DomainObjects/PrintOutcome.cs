@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using Allabex.Reports.DomainObjects.ReportManager;
+
+namespace Allabex.Reports.DomainObjects
+{
+    /// <summary>
+    /// What a print needs: the object and report printed, the templates found for it (as a table to
+    /// choose from and as the chosen list) and the arguments of the print task.
+    /// </summary>
+    [Serializable]
+    public class PrintOutcome
+    {
+        public string ObjectCode { get; set; }
+
+        public string TemplateName { get; set; }
+
+        public List<Template> Templates { get; set; } = new List<Template>();
+
+        /// <summary>
+        /// Templates found for the object, one row each (LINK, CHECKED, SHABLON, ISBASE, OBJ_NAME).
+        /// </summary>
+        public DataSet DataTemplate { get; set; }
+
+        public PrintTaskArguments TaskArguments { get; set; } = new PrintTaskArguments();
+
+        public int? ReportLink { get; set; }
+
+        public string ReportXml { get; set; }
+
+        public bool UseReportXml { get; set; }
+
+        public int? SvodReportLink { get; set; }
+
+        public string NastrReportPath { get; set; }
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Data;
+using Allabex.DbClient.DataSchema;
+
+namespace Allabex.Core.Data
+{
+    /// <summary>
+    /// Result of a command as tables: the data set and, when known, the schemas of its tables.
+    /// </summary>
+    [Serializable]
+    public class RelationalOutcome : IRelationalOutcome
+    {
+        public DataSet Data { get; set; }
+
+        /// <summary>
+        /// Schemas of the tables of <see cref="Data"/>, in the same order.
+        /// </summary>
+        public TableSchemaCollection DataSchema { get; set; }
+
+        /// <summary>
+        /// The first table of the data; an empty table when there is none.
+        /// </summary>
+        public DataTable ToDataTable()
+        {
+            return Data?.Tables.Count > 0 ? Data.Tables[0] : new DataTable();
+        }
+    }
+}

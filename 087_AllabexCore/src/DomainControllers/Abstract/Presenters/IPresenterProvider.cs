@@ -1,0 +1,9 @@
+namespace Allabex.Core.DomainControllers.Abstract.Presenters
+{
+    /// <summary>
+    /// Gives the presenters the host opens; each host (desktop, web) registers its own.
+    /// </summary>
+    public interface IPresenterProvider
+    {
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Linq;
+using Allabex.DbClient.Interfaces;
+
+namespace Allabex.Core.DomainObjects.Adapters
+{
+    /// <summary>
+    /// How the records of a document list are matched: by the close code, and by the unique close
+    /// code when the list has one.
+    /// </summary>
+    [Serializable]
+    public class DocumentListAdjuster : IDataAdjuster
+    {
+        public DocumentListAdjuster(string closeCode, string closeCodeUnique)
+        {
+            CloseCode = closeCode;
+            CloseCodeUnique = closeCodeUnique;
+        }
+
+        public string CloseCode { get; set; }
+
+        public string CloseCodeUnique { get; set; }
+
+        /// <summary>
+        /// The unique close code when there is one, otherwise the close code.
+        /// </summary>
+        public string MergingCode => string.IsNullOrEmpty(CloseCodeUnique) ? CloseCode : CloseCodeUnique;
+
+        /// <summary>
+        /// The close code and, when there is one, the unique close code.
+        /// </summary>
+        public string[] KeyColumns => new[] { CloseCode, CloseCodeUnique }.Where(c => !string.IsNullOrEmpty(c)).ToArray();
+    }
+}

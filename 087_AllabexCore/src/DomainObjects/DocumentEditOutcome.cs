@@ -1,0 +1,23 @@
+using System;
+using Allabex.Core.Data.DataSchema;
+
+namespace Allabex.Core.DomainObjects
+{
+    /// <summary>
+    /// A record of an object opened for editing: the tables of the document (named by the object's
+    /// table aliases), the record's link and the id the web side keeps it under.
+    /// </summary>
+    [Serializable]
+    public class DocumentEditOutcome : SchemableRelationalOutcome
+    {
+        /// <summary>
+        /// Id the outcome is cached under; null when it is not cached.
+        /// </summary>
+        public string ID { get; set; }
+
+        /// <summary>
+        /// Link of the record.
+        /// </summary>
+        public string Link { get; set; }
+    }
+}

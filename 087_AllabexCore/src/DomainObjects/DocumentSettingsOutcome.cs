@@ -1,0 +1,42 @@
+using System;
+using Allabex.Core.Data;
+
+namespace Allabex.Core.DomainObjects
+{
+    /// <summary>
+    /// Settings of an object: its title, the tables of its document, its close codes and the database
+    /// procedures that load its records (the list, and one record for editing).
+    /// </summary>
+    [Serializable]
+    public class DocumentSettingsOutcome : IOutcome
+    {
+        public string ObjectCode { get; set; }
+
+        public string Title { get; set; }
+
+        public ObjectAliases ObjectAliases { get; set; }
+
+        /// <summary>
+        /// Column with the close code of a record, and the column that tells records with the same
+        /// code apart.
+        /// </summary>
+        public string CloseCode { get; set; }
+
+        public string CloseCodeUnique { get; set; }
+
+        /// <summary>
+        /// Procedure that returns the records of the object's list.
+        /// </summary>
+        public string ListProcedure { get; set; }
+
+        /// <summary>
+        /// Procedure that returns the tables of one record, in the order of <see cref="ObjectAliases"/>.
+        /// </summary>
+        public string EditProcedure { get; set; }
+
+        /// <summary>
+        /// When the settings were last changed in the database.
+        /// </summary>
+        public DateTime? ModifyTime { get; set; }
+    }
+}

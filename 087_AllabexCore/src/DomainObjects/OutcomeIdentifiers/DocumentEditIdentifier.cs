@@ -1,0 +1,69 @@
+using System;
+using Allabex.Core.Identifiers;
+
+namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
+{
+    /// <summary>
+    /// Names a record of an object to open for editing: the object code and the record's link (close
+    /// code; a negative link is a new record).
+    /// </summary>
+    [Serializable]
+    public class DocumentEditIdentifier : IOutcomeIdentifier
+    {
+        public DocumentEditIdentifier()
+        {
+        }
+
+        public DocumentEditIdentifier(string objectCode, string link)
+        {
+            ObjectCode = objectCode;
+            Link = link;
+        }
+
+        public string ObjectCode { get; set; }
+
+        public string Link { get; set; }
+
+        public DocumentEditFilterData FilterData { get; set; } = new DocumentEditFilterData();
+
+        /// <summary>
+        /// Key column of each table of the document, in table order; null when not known.
+        /// </summary>
+        public string[] KeyFields { get; set; }
+
+        /// <summary>
+        /// Names of the tables of the document, in the order the load returns them; null to take the
+        /// names from the object's settings.
+        /// </summary>
+        public string[] TableAliases { get; set; }
+
+        /// <summary>
+        /// Load from the database even when a cached copy is current.
+        /// </summary>
+        public bool NoCache { get; set; }
+
+        /// <summary>
+        /// The document as the client holds it, when it is sent back with the identifier.
+        /// </summary>
+        public DocumentEditOutcome DocumentEditOutcome { get; set; }
+
+        /// <summary>
+        /// The same record: same kind of identifier, object code and link.
+        /// </summary>
+        public virtual bool Equals(IOutcomeIdentifier other)
+        {
+            return other is DocumentEditIdentifier identifier && identifier.GetType() == GetType()
+                   && string.Equals(ObjectCode, identifier.ObjectCode) && string.Equals(Link, identifier.Link);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is IOutcomeIdentifier identifier && Equals(identifier);
+        }
+
+        public override int GetHashCode()
+        {
+            return (ObjectCode ?? string.Empty).GetHashCode() ^ (Link ?? string.Empty).GetHashCode();
+        }
+    }
+}

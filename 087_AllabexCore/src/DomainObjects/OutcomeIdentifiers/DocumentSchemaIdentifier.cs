@@ -1,0 +1,23 @@
+using System;
+using Allabex.Core.Identifiers;
+
+namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
+{
+    /// <summary>
+    /// Names the object whose settings or form schema are loaded.
+    /// </summary>
+    [Serializable]
+    public class DocumentSchemaIdentifier : IOutcomeIdentifier
+    {
+        public DocumentSchemaIdentifier()
+        {
+        }
+
+        public DocumentSchemaIdentifier(string objectCode)
+        {
+            ObjectCode = objectCode;
+        }
+
+        public string ObjectCode { get; set; }
+    }
+}

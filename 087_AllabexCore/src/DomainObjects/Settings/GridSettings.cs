@@ -1,0 +1,25 @@
+using System;
+
+namespace Allabex.Core.DomainObjects.Settings
+{
+    /// <summary>
+    /// The saved state of a grid: grouping and its columns.
+    /// </summary>
+    [Serializable]
+    public class GridSettings
+    {
+        /// <summary>
+        /// A setting that may be left at the grid's default.
+        /// </summary>
+        public enum DefaultableBoolean
+        {
+            Default,
+            True,
+            False
+        }
+
+        public DefaultableBoolean EnabledGroup { get; set; }
+
+        public GridSettingsBandColumn[] Columns { get; set; }
+    }
+}

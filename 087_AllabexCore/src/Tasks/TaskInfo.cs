@@ -1,0 +1,42 @@
+using System;
+using System.Reflection;
+
+namespace Allabex.Core.Tasks
+{
+    /// <summary>
+    /// A registered task: the method marked with <see cref="TaskAttribute"/> and how it is run.
+    /// </summary>
+    public class TaskInfo
+    {
+        public TaskInfo(TaskAttribute attribute, MethodInfo method)
+        {
+            Attribute = attribute;
+            Method = method;
+        }
+
+        public TaskAttribute Attribute { get; private set; }
+
+        public MethodInfo Method { get; private set; }
+
+        public string TaskName
+        {
+            get { return Attribute.ID; }
+        }
+
+        /// <summary>
+        /// Runs the task with the arguments; an instance method runs on a new object of its type.
+        /// </summary>
+        public object Execute(params object[] arguments)
+        {
+            var target = Method.IsStatic ? null : Activator.CreateInstance(Method.DeclaringType, true);
+            try
+            {
+                return Method.Invoke(target, arguments == null || arguments.Length == 0 && Method.GetParameters().Length == 0 ? null : arguments);
+            }
+            catch (TargetInvocationException ex)
+            {
+                throw ex.InnerException ?? ex;
+            }
+        }
+    }
+}

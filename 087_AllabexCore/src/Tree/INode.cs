@@ -1,0 +1,26 @@
+namespace Allabex.Core.Tree
+{
+    /// <summary>
+    /// A node of a tree: its data, its parent and its direct children.
+    /// </summary>
+    public interface INode<T>
+    {
+        T Data { get; set; }
+
+        /// <summary>The parent node; null for a top node.</summary>
+        INode<T> Parent { get; }
+
+        ITree<T> Tree { get; }
+
+        IEnumerableCollectionPair<T> DirectChildren { get; }
+
+        /// <summary>Adds a child node with <paramref name="data"/>.</summary>
+        INode<T> AddChild(T data);
+
+        /// <summary>Adds the top nodes of <paramref name="tree"/> (with their children) as children.</summary>
+        void AddChildren(ITree<T> tree);
+
+        /// <summary>Takes the node out of its tree.</summary>
+        void Remove();
+    }
+}

@@ -1,0 +1,22 @@
+namespace Allabex.Core.Tree
+{
+    /// <summary>
+    /// A tree of nodes with data of type <typeparamref name="T"/>; the tree itself is the root,
+    /// its top nodes are its direct children.
+    /// </summary>
+    public interface ITree<T>
+    {
+        IEnumerableCollectionPair<T> DirectChildren { get; }
+
+        /// <summary>Adds a top node with <paramref name="data"/>.</summary>
+        INode<T> AddChild(T data);
+
+        /// <summary>Adds the top nodes of <paramref name="tree"/> (with their children).</summary>
+        void AddChildren(ITree<T> tree);
+
+        /// <summary>All nodes, each before its children.</summary>
+        System.Collections.Generic.IEnumerable<INode<T>> AllNodes { get; }
+
+        void Clear();
+    }
+}

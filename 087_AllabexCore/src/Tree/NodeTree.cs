@@ -1,0 +1,153 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Allabex.Core.Tree
+{
+    /// <summary>
+    /// A tree of nodes kept in lists; new trees come from <see cref="Provider"/>.
+    /// </summary>
+    public class NodeTree<T> : ITree<T>
+    {
+        private readonly Children m_children;
+
+        private NodeTree()
+        {
+            m_children = new Children();
+        }
+
+        /// <summary>
+        /// Makes new trees.
+        /// </summary>
+        public static TreeProvider Provider
+        {
+            get { return new TreeProvider(); }
+        }
+
+        public IEnumerableCollectionPair<T> DirectChildren
+        {
+            get { return m_children; }
+        }
+
+        public INode<T> AddChild(T data)
+        {
+            var node = new Node(this, null, data);
+            m_children.List.Add(node);
+            return node;
+        }
+
+        public void AddChildren(ITree<T> tree)
+        {
+            foreach (var node in tree.DirectChildren.Nodes.ToList())
+                Copy(AddChild(node.Data), node);
+        }
+
+        public IEnumerable<INode<T>> AllNodes
+        {
+            get { return All(m_children.List); }
+        }
+
+        public void Clear()
+        {
+            m_children.List.Clear();
+        }
+
+        private static IEnumerable<INode<T>> All(IEnumerable<Node> nodes)
+        {
+            foreach (var node in nodes)
+            {
+                yield return node;
+                foreach (var child in All(node.ChildList.List))
+                    yield return child;
+            }
+        }
+
+        private static void Copy(INode<T> target, INode<T> source)
+        {
+            foreach (var child in source.DirectChildren.Nodes)
+                Copy(target.AddChild(child.Data), child);
+        }
+
+        /// <summary>
+        /// Makes new trees.
+        /// </summary>
+        public class TreeProvider
+        {
+            public ITree<T> NewTree()
+            {
+                return new NodeTree<T>();
+            }
+        }
+
+        private class Children : IEnumerableCollectionPair<T>
+        {
+            public readonly List<Node> List = new List<Node>();
+
+            public IEnumerable<INode<T>> Nodes
+            {
+                get { return List.Cast<INode<T>>(); }
+            }
+
+            public IEnumerable<T> Values
+            {
+                get { return List.Select(n => n.Data); }
+            }
+
+            public int Count
+            {
+                get { return List.Count; }
+            }
+        }
+
+        private class Node : INode<T>
+        {
+            public readonly Children ChildList = new Children();
+            private readonly NodeTree<T> m_tree;
+            private readonly Node m_parent;
+
+            public Node(NodeTree<T> tree, Node parent, T data)
+            {
+                m_tree = tree;
+                m_parent = parent;
+                Data = data;
+            }
+
+            public T Data { get; set; }
+
+            public INode<T> Parent
+            {
+                get { return m_parent; }
+            }
+
+            public ITree<T> Tree
+            {
+                get { return m_tree; }
+            }
+
+            public IEnumerableCollectionPair<T> DirectChildren
+            {
+                get { return ChildList; }
+            }
+
+            public INode<T> AddChild(T data)
+            {
+                var node = new Node(m_tree, this, data);
+                ChildList.List.Add(node);
+                return node;
+            }
+
+            public void AddChildren(ITree<T> tree)
+            {
+                foreach (var node in tree.DirectChildren.Nodes.ToList())
+                    Copy(AddChild(node.Data), node);
+            }
+
+            public void Remove()
+            {
+                if (m_parent != null)
+                    m_parent.ChildList.List.Remove(this);
+                else
+                    m_tree.m_children.List.Remove(this);
+            }
+        }
+    }
+}

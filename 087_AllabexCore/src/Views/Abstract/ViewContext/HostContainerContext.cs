@@ -1,0 +1,15 @@
+using Allabex.Core.Views.Abstract.HostContainer;
+
+namespace Allabex.Core.Views.Abstract.ViewContext
+{
+    /// <summary>
+    /// A view shown in a host container.
+    /// </summary>
+    public class HostContainerContext : ViewContext
+    {
+        /// <summary>
+        /// The container the view is placed in.
+        /// </summary>
+        public IHostContainer HostContainer { get; set; }
+    }
+}

@@ -1,0 +1,32 @@
+using Allabex.Core.Multithreading;
+
+namespace Allabex.Core.Views.Abstract.ViewContext
+{
+    /// <summary>
+    /// Where and how a view is shown, and how its presenter's background work is shown.
+    /// </summary>
+    public class ViewContext
+    {
+        public ViewContext()
+        {
+            ViewShowMode = ViewShowMode.Show;
+        }
+
+        public ViewShowMode ViewShowMode { get; set; }
+
+        /// <summary>
+        /// Kind of the background handler the view's operations run in.
+        /// </summary>
+        public BGHandlerTypes BGHandlerType { get; set; }
+
+        /// <summary>
+        /// Whether the user may cancel the view's operations.
+        /// </summary>
+        public CancelPolicy CancelPolicy { get; set; }
+
+        /// <summary>
+        /// The view stays covered when an operation ends (another one follows).
+        /// </summary>
+        public bool SuppressBringToForegroundMode { get; set; }
+    }
+}

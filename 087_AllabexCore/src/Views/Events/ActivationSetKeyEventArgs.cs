@@ -1,0 +1,20 @@
+using System;
+
+namespace Allabex.Core.Views.Events
+{
+    /// <summary>
+    /// The user has entered the activation key (and its signature) of a complex.
+    /// </summary>
+    public class ActivationSetKeyEventArgs : EventArgs
+    {
+        public ActivationSetKeyEventArgs(string signature, string key)
+        {
+            Signature = signature;
+            Key = key;
+        }
+
+        public string Signature { get; private set; }
+
+        public string Key { get; private set; }
+    }
+}

@@ -1,0 +1,25 @@
+using Allabex.Core.DomainObjects.Adapters;
+using Allabex.Core.WebNext.Models.Providers.DocumentProviders;
+using Autofac;
+
+namespace Allabex.Core.WebNext.AutofacModules;
+
+/// <summary>
+/// The document providers of the web core: the schema provider of each source of documents (resolved
+/// as Func&lt;string, ISchemaProvider&gt; with the source's code) and the adapters of the objects'
+/// settings, records, forms, dictionaries, service operations and users.
+/// </summary>
+public class DocumentProviderModule : Module
+{
+    protected override void Load(ContainerBuilder builder)
+    {
+        builder.RegisterType<SchemaProvider>().As<ISchemaProvider>();
+
+        builder.RegisterType<DocumentSettingsAdapter>();
+        builder.RegisterType<DocumentEditAdapter>();
+        builder.RegisterType<DocumentEditSchemaAdapter>();
+        builder.RegisterType<DictionaryAdapter>();
+        builder.RegisterType<ServiceModuleAdapter>();
+        builder.RegisterType<UsersGroupsAdapter>();
+    }
+}

@@ -1,0 +1,23 @@
+// Stands in for the GOST R 34.11-2012 (512 bit) hash of a crypto provider: SHA-512.
+using System.Security.Cryptography;
+
+namespace GostCrypto
+{
+    public sealed class Gost3411Hash512 : HashAlgorithm
+    {
+        private readonly IncrementalHash m_hash = IncrementalHash.CreateHash(HashAlgorithmName.SHA512);
+
+        public Gost3411Hash512()
+        {
+            HashSizeValue = 512;
+        }
+
+        public override void Initialize()
+        {
+        }
+
+        protected override void HashCore(byte[] array, int ibStart, int cbSize) => m_hash.AppendData(array, ibStart, cbSize);
+
+        protected override byte[] HashFinal() => m_hash.GetHashAndReset();
+    }
+}

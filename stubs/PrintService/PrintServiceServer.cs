@@ -1,0 +1,107 @@
+// Stands in for the background print task service (the HTTP service behind
+// Allabex.Reports.Client.PrintTasksClient). Settings: ConnectionStrings:Templates (PostgreSQL database with
+// the print_templates table of 051_AllabexWebNextReports/sql/print_templates.sql) and Storage (folder of the
+// upload storage the built files are put in, as "UPLOAD\<task>\<file>").
+//   POST /templates  {ObjectCode}            -> the templates of the object, by link
+//   POST /tasks      CreatePrintTaskRequest  -> builds the document (an XLSX sheet per table of the data
+//                                               printed, titled with the task title) and gives the task id
+//   GET  /tasks/{id}                         -> the task result; resultData is the PrintResultData as
+//                                               Base64 of GZip JSON, as the client hands it to PrintWorker
+// Every call must carry a bearer token, as the real service requires (401 otherwise).
+using System.Collections.Concurrent;
+using System.IO.Compression;
+using System.Text;
+using Allabex.Reports.Core.BackgroundTasks;
+using Allabex.Reports.DomainObjects.ReportManager;
+using Allabex.Reports.Service.BackgroundTasks;
+using ClosedXML.Excel;
+using Newtonsoft.Json;
+using Npgsql;
+
+namespace PrintServiceStub;
+
+public static class PrintServiceServer
+{
+    public static WebApplication Create(string[] args)
+    {
+        var builder = WebApplication.CreateBuilder(args);
+        builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
+        var app = builder.Build();
+        var tasks = new ConcurrentDictionary<Guid, PrintResultData>();
+        var storage = app.Configuration["Storage"] ?? Path.Combine(Path.GetTempPath(), "print-storage");
+
+        app.Use(async (ctx, next) =>
+        {
+            if (!ctx.Request.Headers.Authorization.ToString().StartsWith("Bearer ", StringComparison.Ordinal))
+            {
+                ctx.Response.StatusCode = 401;
+                await ctx.Response.WriteAsync("Нет токена доступа.");
+                return;
+            }
+            await next();
+        });
+
+        app.MapPost("/templates", async (HttpContext ctx) =>
+        {
+            var request = JsonConvert.DeserializeObject<GetPrintTemplatesRequest>(await new StreamReader(ctx.Request.Body).ReadToEndAsync());
+            var result = new PrintTemplatesDto();
+            await using var connection = new NpgsqlConnection(app.Configuration.GetConnectionString("Templates"));
+            await connection.OpenAsync();
+            await using var command = new NpgsqlCommand("select link, obj_name, shablon from print_templates where obj_code = @code order by link", connection);
+            command.Parameters.AddWithValue("code", request.ObjectCode ?? "");
+            await using var reader = await command.ExecuteReaderAsync();
+            while (await reader.ReadAsync())
+                result.Templates.Add(new PrintTemplateDto { Link = reader.GetInt32(0).ToString(), TemplateName = reader.GetString(1), FileName = reader.GetString(2) });
+            return Json(result);
+        });
+
+        app.MapPost("/tasks", async (HttpContext ctx) =>
+        {
+            var request = JsonConvert.DeserializeObject<CreatePrintTaskRequest>(await new StreamReader(ctx.Request.Body).ReadToEndAsync());
+            var info = request.PrintTaskInfo;
+            var data = info?.Data;
+            if (data == null || data.Count == 0 || data.All(set => set.Tables.Count == 0))
+                return Results.BadRequest("Нет данных для печати.");
+
+            var taskId = Guid.NewGuid();
+            var title = string.IsNullOrWhiteSpace(info.Title) ? request.ObjectCode : info.Title;
+            var relative = Path.Combine("UPLOAD", taskId.ToString(), title + ".xlsx");
+            var file = Path.Combine(storage, relative);
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            using (var book = new XLWorkbook())
+            {
+                foreach (var table in data.SelectMany(set => set.Tables.Cast<System.Data.DataTable>()))
+                {
+                    var sheet = book.AddWorksheet(string.IsNullOrEmpty(table.TableName) ? "Лист" + (book.Worksheets.Count + 1) : table.TableName);
+                    sheet.Cell(1, 1).Value = title;
+                    for (var c = 0; c < table.Columns.Count; c++)
+                        sheet.Cell(2, c + 1).Value = table.Columns[c].ColumnName;
+                    for (var r = 0; r < table.Rows.Count; r++)
+                        for (var c = 0; c < table.Columns.Count; c++)
+                            sheet.Cell(r + 3, c + 1).Value = XLCellValue.FromObject(table.Rows[r][c] is DBNull ? null : table.Rows[r][c]);
+                }
+                book.SaveAs(file);
+            }
+
+            tasks[taskId] = new PrintResultData { TaskId = taskId, Title = title, Status = "Completed", ResultFiles = [relative.Replace('/', '\\')] };
+            return Json(new CreatePrintTaskResponse { TaskId = taskId.ToString() });
+        });
+
+        app.MapGet("/tasks/{id:guid}", (Guid id) =>
+            tasks.TryGetValue(id, out var result)
+                ? Json(new { taskId = id, status = result.Status, resultData = Compress(JsonConvert.SerializeObject(result)) })
+                : Results.NotFound());
+
+        return app;
+    }
+
+    private static IResult Json(object value) => Results.Text(JsonConvert.SerializeObject(value), "application/json", Encoding.UTF8);
+
+    private static string Compress(string text)
+    {
+        using var output = new MemoryStream();
+        using (var gzip = new GZipStream(output, CompressionLevel.Optimal))
+            gzip.Write(Encoding.UTF8.GetBytes(text));
+        return Convert.ToBase64String(output.ToArray());
+    }
+}

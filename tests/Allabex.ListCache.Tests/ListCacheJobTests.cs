@@ -1,0 +1,108 @@
+using System.Data;
+using Allabex.WebNext.ListCache.SqlFilter;
+using Xunit;
+
+namespace Allabex.ListCache.Tests;
+
+/// <summary>
+/// The jobs of the list cache through its services, on SQLite and on PostgreSQL.
+/// </summary>
+public class ListCacheJobTests
+{
+    private static string[] Names(DataTable table) => table.Rows.Cast<DataRow>().Select(r => (string)r["name"]).ToArray();
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public async Task Fill_puts_the_whole_list_in_the_cache(bool postgres)
+    {
+        await using var backend = await CacheBackend.CreateAsync(postgres);
+        var service = await backend.LoadAsync();
+
+        Assert.Equal(5, service.SessionData.RowsCount);
+        Assert.Equal(5, service.SessionData.FilteredRowsCount);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public async Task Read_gives_the_records_of_the_links(bool postgres)
+    {
+        await using var backend = await CacheBackend.CreateAsync(postgres);
+        var service = await backend.LoadAsync();
+
+        var outcome = await service.GetDataByLinksAsync(new[] { "link", "name" }, new[] { 2, 4 }, false);
+
+        Assert.Equal(new[] { "doc 2", "doc 4" }, Names(outcome.Data.Tables[0]).OrderBy(n => n));
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public async Task Page_gives_rows_from_the_offset_in_the_sort_order(bool postgres)
+    {
+        await using var backend = await CacheBackend.CreateAsync(postgres);
+        var service = await backend.LoadAsync();
+
+        var page = await service.GetDataAsync(2, 2);
+
+        Assert.Equal(new[] { "doc 4", "doc 3" }, Names(page.Data.Tables[0]));
+    }
+
+    [Fact]
+    public async Task Invalidate_on_sqlite_drops_the_session_cache()
+    {
+        await using var backend = await CacheBackend.CreateAsync(false);
+        var service = await backend.LoadAsync();
+
+        await service.CleanAsync();
+
+        var error = await Assert.ThrowsAsync<Exception>(() => service.GetDataAsync(1, 5));
+        Assert.Equal("Нет сеансовых данных", error.Message);
+    }
+
+    /// <summary>
+    /// A record changed in the database without a new stamp is read from the shared cache until
+    /// the cache of its object is reset; resetting another object leaves the cache in use.
+    /// </summary>
+    [Theory]
+    [InlineData("docs", "changed")]
+    [InlineData("other", "doc 1")]
+    public async Task Invalidate_on_postgres_resets_the_cache_of_the_object(string resetObject, string expected)
+    {
+        await using var backend = await CacheBackend.CreateAsync(true);
+        var first = await backend.LoadAsync();
+        backend.Adapter.Rows.Rows[0]["name"] = "changed";
+        Assert.Equal("doc 1", Names((await (await backend.LoadAsync()).GetDataByLinksAsync(new[] { "name" }, new[] { 1 }, false)).Data.Tables[0]).Single());
+
+        var reset = await first.ResetCacheAsync("appsrv", "appdb", new[] { resetObject });
+
+        Assert.Equal(resetObject == "other", reset == null);
+        var reloaded = await (await backend.LoadAsync()).GetDataByLinksAsync(new[] { "name" }, new[] { 1 }, false);
+        Assert.Equal(expected, Names(reloaded.Data.Tables[0]).Single());
+    }
+
+    /// <summary>
+    /// The filter of the list is applied in the cache: only matching rows count and come back.
+    /// </summary>
+    [Fact]
+    public async Task Filter_in_the_cache_keeps_the_matching_rows()
+    {
+        await using var backend = await CacheBackend.CreateAsync(true);
+        var service = await backend.LoadAsync();
+        var filter = new DocumentsListFilterObject
+        {
+            FiltersUnion = FilterUnion.OR,
+            Filters = new[]
+            {
+                new DocumentListSqlFilter { Property = "name", Type = FilterType.EndsWith, Value = "4" },
+                new DocumentListSqlFilter { Property = "num", Type = FilterType.LessThan, Value = "102" }
+            }
+        };
+
+        var count = await service.FilterAndSortAsync(filter, new[] { Tuple.Create("num", true) });
+
+        Assert.Equal(2, count);
+        Assert.Equal(new[] { "doc 1", "doc 4" }, Names((await service.GetDataAsync(0, 10, true)).Data.Tables[0]));
+    }
+}
