@@ -1,4 +1,5 @@
 using Allabex.Utilities;
+using Allabex.SMEV.Utils;
 using System.Diagnostics;
 using System.Text;
 

@@ -195,6 +195,7 @@ namespace Allabex.SMEV.Service2
             ConfigurationSectionProxy<TConfigurationSection> configurationSectionProxy)
             where TSettings : CustomSettings<TCustomSettings, TConfigurationSection>
             where TCustomSettings : CustomSettings<TCustomSettings, TConfigurationSection>, new()
+            where TConfigurationSection : class, new()
         {
             var field = typeof(TSettings).GetField("m_configurationSectionProxy",
                 System.Reflection.BindingFlags.NonPublic
@@ -393,7 +394,8 @@ namespace Allabex.SMEV.Service2
 
             builder.RegisterModule(new EodModule(appEnvironment));
             builder.RegisterModule<SmevDomainObjectsModule>();
-            builder.RegisterModule(new SmevDomainModelsModule(false));
+            // SmevDomainModelsModule (part 008) is not in the build yet; its registrations the service needs come from this module.
+            builder.RegisterModule<SmevDomainModelsHostModule>();
             builder.RegisterModule<SmevWSModule>();
 
             builder.RegisterModule<SmevServiceModule>();

@@ -34,11 +34,10 @@ namespace Allabex.SMEV.Service2
         private static string GetApplicationDataPathWindows()
         {
             string dirPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-            var localPath = PathHelper.Combine(
-                PartCombineStrategy.Intersect,
+            var localPath = Path.Combine(
                 "Allabex",
                 "SmevService2");
-            return PathHelper.Combine(dirPath, localPath);
+            return Path.Combine(dirPath, localPath);
         }
         private static string GetApplicationDataPathLinux()
         {

@@ -135,15 +135,15 @@ namespace Allabex.SMEV.Service2
             if (string.IsNullOrEmpty(serviceName))
                 return;
 
-            // Restart through WSC with a signal interval of 60, a terminate timeout of 300, a
-            // start timeout of 360 and 5 attempts.
+            // Restart through WSC: 60 s for each status change, 300 s for the process to exit,
+            // start attempts for 6 minutes, 1 minute apart.
             string arguments = WscRunner.GetArguments(
                 serviceName: serviceName,
                 serviceAction: ServiceAction.Restart,
-                signalInterval: 60,
-                terminateTimeout: 300,
-                startTimeout: 360,
-                numberTry: 5,
+                nextStatusTimeoutSeconds: 60,
+                processExitTimeoutSeconds: 300,
+                attemptsTimeoutMinutes: 6,
+                sleepTimeoutMinutes: 1,
                 logPath: logPath);
 
             StartService(enableLog, wscFile, arguments);

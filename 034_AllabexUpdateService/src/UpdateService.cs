@@ -199,14 +199,14 @@ namespace Allabex.UpdateService
 			var result = fileAdapter.GetApplications(UpdatesDir);
 			// Each parallel step writes only to its own app, so no locking is needed. The list
 			// order is unchanged.
-			result.AsParallel().ForAll(app => app.Versions = fileAdapter.GetVersions(UpdatesDir, app.AppName, false));
+			result.AsParallel().ForAll(app => app.Versions = fileAdapter.GetVersions(UpdatesDir, app.AppName, false).Select(v => ObjectConverter.ToJSO(v)).ToList());
 			return result;
 		}
 
 		public AppInfo GetAppInfo(string appName)
 		{
 			var result = fileAdapter.GetAppInfo(UpdatesDir, appName);
-			result.Versions = fileAdapter.GetVersions(UpdatesDir, appName, false);
+			result.Versions = fileAdapter.GetVersions(UpdatesDir, appName, false).Select(v => ObjectConverter.ToJSO(v)).ToList();
 			return result;
 		}
 

@@ -42,6 +42,14 @@ public static class Utils
         };
     }
 
+    /// <summary>
+    /// True for null, DBNull or a value whose text is empty.
+    /// </summary>
+    public static bool IsDBNullOrEmpty(object value)
+    {
+        return IsNullOrDBNull(value) || Convert.ToString(value).Length == 0;
+    }
+
     public static string ConvertToString(object value)
     {
         return IsNullOrDBNull(value) ? string.Empty : Convert.ToString(value);
@@ -85,5 +93,30 @@ public static class Utils
             return true;
         }
         return int.TryParse(ConvertToString(value), System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out result);
+    }
+
+    /// <summary>
+    /// True for a number below zero, or a text that reads (invariant culture) as one; a negative
+    /// link names a record not saved yet.
+    /// </summary>
+    public static bool IsNegative(this object value)
+    {
+        return decimal.TryParse(ConvertToString(value), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out var number)
+               && number < 0;
+    }
+
+    /// <summary>
+    /// The value as a date: a date as it stands, a text read in the current culture or else the
+    /// invariant one; DateTime.MinValue for null, DBNull or a text that is no date.
+    /// </summary>
+    public static DateTime ConvertToDateTime(object value)
+    {
+        if (value is DateTime date)
+            return date;
+        var text = ConvertToString(value);
+        if (DateTime.TryParse(text, System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out date)
+            || DateTime.TryParse(text, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date))
+            return date;
+        return DateTime.MinValue;
     }
 }

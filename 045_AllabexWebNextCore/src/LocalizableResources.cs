@@ -9,6 +9,9 @@ namespace Allabex.WebNext.Core
         internal static string CaptchaController_CheckCaptchaResult_Вы_ввели_неверный_код_с_картинки__повторите_процедуру_ =>
             "Вы ввели неверный код с картинки, повторите процедуру.";
 
+        internal static string LoginManager_LoginUserSessionAsync_Не_удалось_подключиться_к_серверу_кэша =>
+            "Не удалось подключиться к серверу кэша";
+
         internal static string PostgresSessionStorage_CheckPostgresClientIdFormat_Ошибка_при_обновлении_колонки_clientid_postgres_базы_кэша__0_ =>
             "Ошибка при обновлении колонки clientid postgres базы кэша {0}";
 
@@ -45,5 +48,21 @@ namespace Allabex.WebNext.Core
 
         internal static string UserSessionMiddleWare_Invoke_Сеанс_работы_был_завершён =>
             "Сеанс работы был завершён";
+    
+
+        internal static string WebConfigureOpenIdConnectOptions_OnAuthenticationFailed_Некорректная_конфигурация_клиента =>
+            "Некорректная конфигурация клиента";
+
+        internal static string WebConfigureOpenIdConnectOptions_OnTicketReceived_Ошибка_входа__Обратитесь_к_администратору_комплекса =>
+            "Ошибка входа. Обратитесь к администратору комплекса";
+
+        internal static string OpenIdConnectController_SignIn_Не_удалось_установить_доверие_для_защищенного_канала_SSL_ =>
+            "Не удалось установить доверие для защищенного канала SSL.";
+
+        internal static string OpenIdConnectController_SignIn_Сервис_аутентификации_недоступен_ =>
+            "Сервис аутентификации недоступен.";
+
+        internal static string OpenIdConnectController_SignIn_Ошибка_получения_метаданных_сервиса_аутентификации_ =>
+            "Ошибка получения метаданных сервиса аутентификации.";
     }
 }

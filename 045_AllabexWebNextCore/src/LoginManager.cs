@@ -131,7 +131,7 @@ namespace Allabex.WebNext.Core
             // Only under Mixed or ADonly authentication is an invalid password treated as a
             // single-login configuration error; in every other case the method returns and the
             // caller rethrows the original exception.
-            if (m_authenticationOptions.AuthenticationMethod == AuthenticationMethod.Mixed || m_authenticationOptions.AuthenticationMethod == AuthenticationMethod.ADonly)
+            if (m_authenticationOptions.AuthenticationMethod.ToString() is "Mixed" or "ADonly")
             {
                 if (exception is InvalidPasswordException invalidPasswordException)
                 {
@@ -193,6 +193,41 @@ namespace Allabex.WebNext.Core
             {
                 m_logger.LogError(e, "Error trying remove user session");
             }
+        }
+
+        /// <summary>
+        /// Opens the user's session for a sign-in through the identity provider: the database
+        /// named by the access token's claims (data source type, server, database) is signed in to
+        /// as the token's user, with the token as the credential; the session is stored under a
+        /// new client id, which goes into the signed-in principal.
+        /// </summary>
+        public async Task StartSessionAndLoginAsync(Microsoft.AspNetCore.Authentication.TicketReceivedContext context,
+            System.IdentityModel.Tokens.Jwt.JwtSecurityToken accessToken)
+        {
+            var claims = new Allabex.IdentityModel.Jwt.UserClaims(accessToken.Claims);
+            var httpContext = context.HttpContext;
+            var storage = (Allabex.WebNext.Core.Cache.IUserSessionStorage)httpContext.RequestServices.GetService(typeof(Allabex.WebNext.Core.Cache.IUserSessionStorage));
+            var userSession = new UserSession
+            {
+                ClientId = Guid.NewGuid().ToString("N"),
+                Name = claims.UserName,
+                Storage = storage
+            };
+            await userSession.SetConnectionSettings(new ConnectionSettings
+            {
+                DataSourceType = (DataSourceTypes)(claims.DataSourceType ?? (int)DataSourceTypes.PostgreSql),
+                Server = claims.Server,
+                DataBase = claims.Database,
+                UserName = claims.UserName,
+                Password = accessToken.RawData,
+                UserHostAddress = httpContext.Connection.RemoteIpAddress?.ToString()
+            });
+            userSession.SetMainDataSource();
+
+            userSession.LoginConnectionResult = await LoginUserSessionAsync(userSession, httpContext.RequestAborted);
+
+            var identity = (System.Security.Claims.ClaimsIdentity)context.Principal.Identity;
+            identity.AddClaim(new System.Security.Claims.Claim(Allabex.WebNext.Core.Extensions.ClaimsPrincipalExtensions.CLIENT_ID_CLAIM, userSession.ClientId));
         }
     }
 }

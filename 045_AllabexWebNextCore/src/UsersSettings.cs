@@ -7,9 +7,6 @@ using Allabex.Core.Data;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.Results;
 using Allabex.Core.DomainObjects.Settings;
-using Allabex.Core.DomainObjects.Security;
-using Allabex.Core.DomainObjects.ServiceData;
-using Allabex.Core.DomainObjects.SourceData;
 using Allabex.Core.ListCache;
 using Allabex.DbClient;
 using Allabex.DbClient.Interfaces;
@@ -27,6 +24,21 @@ namespace Allabex.WebNext.Core
             // Uses the overload with a nullable uid and no permission check, so uid 0 is sent to
             // the service as is rather than mapped to the session user.
             return await GetObjPropValueAsync(user, settingsProxy, objCode, propCode, 0, true, cancellationToken);
+        }
+
+        /// <summary>
+        /// The setting for the session's user (the user's own value, else the common one), read on
+        /// the adapter's data source through the domain proxy and converted to T; default when it
+        /// is not set.
+        /// </summary>
+        public static async Task<T> GetValueAsync<T>(UserSession userSession, SettingsAdapter settingsAdapter, IDomainProxy domainProxy, string objCode, string propCode, CancellationToken cancellationToken = default)
+        {
+            var value = await domainProxy.ExecuteAsync(
+                () => settingsAdapter.GetValueAsync((System.Data.Common.DbConnection)null, objCode, propCode, userSession?.Id ?? -1, cancellationToken),
+                cancellationToken);
+            if (string.IsNullOrEmpty(value))
+                return default;
+            return (T)Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public static async Task<ReferLinks> GetReferLinksAsync(this UserSession userSession, IProxy<SettingsAdapter> settingsProxy, string objCode, string propCode, int uid, CancellationToken cancellationToken = default)

@@ -7,6 +7,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
+using Allabex.Core.Utils;
 using Allabex.Utilities;
 using Microsoft.AspNetCore.Http;
 

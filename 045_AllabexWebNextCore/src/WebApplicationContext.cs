@@ -19,14 +19,15 @@ namespace Allabex.WebNext.Core
         }
 
         /// <summary>
-        /// Product number of the web application; its licence is asked for by it.
-        /// </summary>
-        public ProjectNumbers ProjectNumber { get; set; }
-
-        /// <summary>
         /// The application takes licences (its licensing mode is not None).
         /// </summary>
         public bool UseLicensing => LicensingMode != Allabex.DbClient.LicensingMode.None;
+
+        /// <summary>
+        /// The application is for the system administrator only (database administration), who
+        /// reads the users' mail in the general view.
+        /// </summary>
+        public bool SysAdminOnly { get; set; }
 
         /// <summary>
         /// Configuration of the web host.

@@ -1,4 +1,4 @@
-using Allabex.WebNext.Core.Cache;
+using Allabex.Core.WebNext.Models.Cache;
 using Allabex.WebNext.EOD.Types;
 
 namespace Allabex.WebNext.EOD;

@@ -1,5 +1,10 @@
+using Allabex.Core.DomainObjects.Adapters;
+using Allabex.Core.ReportGenerator.Base;
+using Allabex.Core.WebNext.Models.Providers;
 using Allabex.Core.WebNext.Services;
 using Allabex.Core.WebNext.Services.FileServices;
+using Allabex.Reports.DomainModels;
+using Allabex.Reports.DomainObjects.Adapters;
 using Allabex.WebNext.Reports.Providers;
 using Allabex.WebNext.Reports.Services;
 using Allabex.Webservice.Client.BackgroundTasks;
@@ -28,6 +33,22 @@ public class WebReportsModule : Module
     protected override void Load(ContainerBuilder builder)
     {
         builder.RegisterType<PrintWorkerProvider>().AsSelf().InstancePerLifetimeScope();
+
+        // The report domain layer in the web server's process: the adapters of printing and of the
+        // users' reports, and the legacy generator documents are built with (made by a factory of
+        // the print settings and functions).
+        builder.RegisterType<PrintAdapter>().AsSelf().InstancePerLifetimeScope();
+        builder.RegisterType<ReportAdapter>().AsSelf().InstancePerLifetimeScope();
+        builder.RegisterType<ReportSignListAdapter>().AsSelf().InstancePerLifetimeScope();
+        builder.RegisterType<ReportManagerModel>().AsSelf();
+        builder.RegisterType<Generator>().AsSelf();
+        builder.RegisterType<BasePrintLegacyProvider>().AsSelf().InstancePerLifetimeScope();
+        builder.RegisterType<BasePrintDataProvider>().AsSelf().InstancePerLifetimeScope();
+        builder.RegisterType<PrintLegacyProvider>().AsSelf().InstancePerLifetimeScope();
+        // The business period the reports are made for, read from the user's settings; a host may
+        // have registered these already.
+        builder.RegisterType<SettingsAdapter>().AsSelf().InstancePerLifetimeScope().IfNotRegistered(typeof(SettingsAdapter));
+        builder.RegisterType<BusinessPeriodProvider>().AsSelf().InstancePerLifetimeScope().IfNotRegistered(typeof(BusinessPeriodProvider));
 
         builder.RegisterType<MksPdfService>().As<IPdfService>().SingleInstance();
         // A default only: a host's own report extension module wins.

@@ -28,6 +28,21 @@ namespace Allabex.ApplicationUpdate.Mono
         /// <summary>
         /// В автоматическом режиме сразу после запуска приложения
         /// </summary>
-        AfterStart
+        AfterStart,
+
+        /// <summary>
+        /// Обновление перед запуском приложения (то же, что OnStartup)
+        /// </summary>
+        UpdateBeforeStart = OnStartup,
+
+        /// <summary>
+        /// Фоновое обновление после входа (то же, что Background)
+        /// </summary>
+        UpdateBackground = Background,
+
+        /// <summary>
+        /// Полное обновление с окном обновлятора (то же, что Manual)
+        /// </summary>
+        FullUpdate = Manual
     }
 }

@@ -3,13 +3,8 @@ using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Binding;
 using Allabex.Core.MonoControls.MonoGtkEditors;
 using Allabex.Core.MonoControls.ToolBar;
-using Allabex.Core.MonoControls.RichTextBox;
 using Allabex.Core.MonoControls.Misc;
 using Allabex.Core.MonoViews.UI.Abstract;
-using Allabex.Core.MonoViews.UI.Controls;
-using Allabex.Core.MonoViews.UI.Controls.Drawers;
-using Allabex.Core.MonoViews.UI.Editors;
-using Allabex.Core.Structs;
 using Allabex.Core.Views.ViewStates;
 
 namespace Allabex.Budget.Mono2.Addin

@@ -11,6 +11,7 @@ using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.MonoViews;
 using Allabex.Core.Views.UI.MainForm;
+using ViewProvider = Allabex.Core.Views.Abstract.ViewProvider;
 
 namespace Allabex.Budget.Mono2.Addin
 {

@@ -708,6 +708,17 @@ namespace Allabex.Core.MonoControls
 			}
 		}
 
+		/// <summary>
+		/// A top-level form is visible while its window (or its dialog) is shown; a form nested in
+		/// a parent control or in the MDI area follows its own flag.
+		/// </summary>
+		protected override bool GetVisibleCore()
+		{
+			if (Parent == null && !IsMdiChild)
+				return base.GetVisibleCore() && ((m_window != null && m_window.Visible) || (m_dialog != null && m_dialog.Visible));
+			return base.GetVisibleCore();
+		}
+
 		protected override void SetVisibleCore(bool value)
 		{
 			// When the visibility does not change and the DialogResult is OK, only the base call

@@ -346,6 +346,12 @@ namespace Allabex.DbClient
             return ExecuteDataSetAsync(customConnectionSettings, dbConnection, transaction, commandType, commandText, refCursorsCount, default, parameters).GetAwaiter().GetResult();
         }
 
+        public DataSet ExecuteDataSet(ConnectionSettings customConnectionSettings, DbConnection dbConnection,
+            CommandType commandType, string commandText, int refCursorsCount, params DbParameter[] parameters)
+        {
+            return ExecuteDataSet(customConnectionSettings, dbConnection, null, commandType, commandText, refCursorsCount, parameters);
+        }
+
         public Task<DataSet> ExecuteDataSetAsync(ConnectionSettings customConnectionSettings, DbConnection dbConnection,
             CommandType commandType, string commandText, int refCursorsCount, CancellationToken cancellationToken = default, params DbParameter[] parameters)
         {

@@ -64,6 +64,11 @@ namespace Allabex.Core
         public virtual LicensingMode LicensingMode { get; set; }
 
         /// <summary>
+        /// Product number of the application; its licence is asked for by it.
+        /// </summary>
+        public ProjectNumbers ProjectNumber { get; set; }
+
+        /// <summary>
         /// Identifier of the add-in (module) the application runs, e.g. "SMEV".
         /// </summary>
         public virtual string AddinId { get; set; }

@@ -49,6 +49,15 @@ public class WebAppBuilder : BaseWebAppBuilder
             ApplicationName = GetType().Assembly.GetName().Name
         });
         AppEnvironment = new WebAppEnvironment(builder.Environment, GetType().Assembly);
+        // Folder the front-end application is served from (setting "webroot").
+        BaseServiceContext.WebRootPath = builder.Environment.WebRootPath;
+        // The application's context: its configuration, and whether the pages hear of long tasks
+        // over SignalR (SystemSettings:IsSignalRConnectionType, by default) or ask for them.
+        Allabex.Core.WebNext.Models.WebApplicationContext.Current = new Allabex.Core.WebNext.Models.WebApplicationContext
+        {
+            Configuration = builder.Configuration,
+            IsSignalRConnectionType = builder.Configuration.GetValue("SystemSettings:IsSignalRConnectionType", true)
+        };
 
         builder.Host.UseSerilog((context, services, loggerConfiguration) =>
         {

@@ -90,6 +90,14 @@ namespace Allabex.WCF.UpdateService.Common
         #region Folder of versions
 
         /// <summary>
+        /// The folder at a path (its Name is the last part of the path).
+        /// </summary>
+        public static DirectoryInfo GetDirectoryInfo(string path)
+        {
+            return new DirectoryInfo(path);
+        }
+
+        /// <summary>
         /// The version folders of an application (the folder names that are versions).
         /// </summary>
         public static List<string> GetAvailableUpdateVersions(string rootDir, string appName)

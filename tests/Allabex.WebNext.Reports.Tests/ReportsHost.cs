@@ -5,6 +5,7 @@ using Allabex.Core.WebNext.Models;
 using Allabex.Core.WebNext.Models.Cache;
 using Allabex.Core.WebNext.Models.Core;
 using Allabex.Core.WebNext.Models.Providers.ImageListProviders;
+using Allabex.DbClient;
 using Allabex.Reports.Client;
 using Allabex.WCF.UploadService.Common;
 using Autofac;
@@ -27,6 +28,7 @@ public class ReportsAppBuilder : WebAppBuilder
     protected override void ConfigureServices(IServiceCollection services, ConfigurationManager configuration)
     {
         base.ConfigureServices(services, configuration);
+        services.AddReports(configuration);
         // What 041's AddBackgroundTasksClient<PrintTasksClient>(configuration, "Print") registers.
         services.AddHttpClient<PrintTasksClient>(client => client.BaseAddress = new Uri(configuration["Print:Url"]!));
         services.AddSingleton<IImagesListProvider>(new FolderImagesListProvider(configuration["Storage"]!));
@@ -57,7 +59,8 @@ public class FolderImagesListProvider(string root) : IImagesListProvider
 /// </summary>
 public sealed class ReportsHost : IAsyncDisposable
 {
-    private static readonly string Server = $"Host={Env("PGHOST", "127.0.0.1")};Username={Env("PGUSER", "postgres")};Password={Env("PGPASSWORD", "postgres")}";
+    private static readonly string Host = Env("PGHOST", "127.0.0.1"), User = Env("PGUSER", "postgres"), Password = Env("PGPASSWORD", "postgres");
+    private static readonly string Server = $"Host={Host};Username={User};Password={Password}";
     private readonly string m_db = "reports_test_" + Guid.NewGuid().ToString("N");
     private WebApplication m_printService;
 
@@ -74,19 +77,22 @@ public sealed class ReportsHost : IAsyncDisposable
     {
         var host = new ReportsHost();
         await ExecuteAsync(Server + ";Database=postgres", $"create database {host.m_db}");
-        await host.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(RepoRoot, "051_AllabexWebNextReports/sql/print_templates.sql")));
+        foreach (var schema in new[] { "print_templates.sql", "reports.sql" })
+            await host.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(RepoRoot, "051_AllabexWebNextReports/sql", schema)));
         PathProvider.RepGenRoot = Path.Combine(host.Folder, "RepGen");
+        PathProvider.PhysicalPath = host.Folder;
 
         host.m_printService = PrintServiceStub.PrintServiceServer.Create(["--urls", "http://127.0.0.1:0", "--Storage", host.Storage, "--ConnectionStrings:Templates", $"{Server};Database={host.m_db}"]);
         await host.m_printService.StartAsync();
         host.PrintService = new HttpClient { BaseAddress = new Uri(host.m_printService.Urls.First()) };
         host.PrintService.DefaultRequestHeaders.Authorization = new("Bearer", "test");
 
-        host.App = BaseWebAppBuilder.CreateBuilder<ReportsAppBuilder>(["--urls", "http://127.0.0.1:0", "--Print:Url", host.m_printService.Urls.First() + "/", "--Storage", host.Storage]).Build();
+        host.App = BaseWebAppBuilder.CreateBuilder<ReportsAppBuilder>(["--urls", "http://127.0.0.1:0", "--Print:Url", host.m_printService.Urls.First() + "/", "--Storage", host.Storage, "--DX:EnableHibernation", "true", "--DX:HibernateTimeout", "00:05:00"]).Build();
         await host.App.StartAsync();
         host.Client = new HttpClient { BaseAddress = new Uri(host.App.Urls.First()) };
         var clientId = Guid.NewGuid().ToString();
-        host.Session = new UserSession { Id = 7, ClientId = clientId, Name = "ivanov", Authorized = true, DataSource = new DataSource { AccessToken = accessToken } };
+        var settings = new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql, Server = Host, DataBase = host.m_db, UserName = User, Password = Password };
+        host.Session = new UserSession { Id = 7, ClientId = clientId, Name = "ivanov", Authorized = true, ConnectionSettings = settings, DataSource = new DataSource(settings) { AccessToken = accessToken } };
         host.App.Services.GetRequiredService<IUserSessionStorage>().PutOrUpdate(clientId, host.Session);
         var scheme = CookieAuthenticationDefaults.AuthenticationScheme;
         var cookie = host.App.Services.GetRequiredService<IOptionsMonitor<CookieAuthenticationOptions>>().Get(scheme);
@@ -106,6 +112,14 @@ public sealed class ReportsHost : IAsyncDisposable
     }
 
     public Task ExecuteAsync(string sql) => ExecuteAsync($"{Server};Database={m_db}", sql);
+
+    public async Task<object> ScalarAsync(string sql)
+    {
+        await using var connection = new NpgsqlConnection($"{Server};Database={m_db}");
+        await connection.OpenAsync();
+        await using var command = new NpgsqlCommand(sql, connection);
+        return await command.ExecuteScalarAsync();
+    }
 
     private static async Task ExecuteAsync(string connectionString, string sql)
     {

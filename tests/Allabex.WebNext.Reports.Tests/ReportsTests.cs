@@ -14,6 +14,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Allabex.WebNext.Reports.Tests;
 
+[Collection("Reports")]
 public class ReportsTests
 {
     private static StringContent Json(object body) => new(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");

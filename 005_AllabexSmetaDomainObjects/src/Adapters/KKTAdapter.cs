@@ -28,7 +28,7 @@ public class KKTAdapter : BaseAdapter
 						" join dbo.FR_DRIVERS d on d.link_up = fr.link" +
 						" where fr.is_used = 1";
 		// A null or empty link returns all in-use devices.
-		if (!Utils.IsNullOrEmpty(link))
+		if (!Allabex.Utilities.Utils.IsNullOrEmpty(link))
 		{
 			// Only a parsed integer is appended to the query text; a non-numeric link adds a false
 			// condition, so the result is empty rather than all devices.

@@ -10,6 +10,7 @@ namespace Allabex.SMEV.Service2.SmevService
 	using Microsoft.Extensions.Hosting;
 	using Serilog;
 	using Utils.Extensions;
+	using WS.Smev3;
 	using WS.Smev3.Client;
 	using WS.Smev3.Wrapper;
 	using WS.SOAP;

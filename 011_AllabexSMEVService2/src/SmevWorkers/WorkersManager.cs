@@ -70,8 +70,9 @@ public static class WorkersManager
 
         foreach (var smev3Mode in EnumExtension.GetValues<Smev3Mode>())
         {
-            // Development never gets timer actions.
-            if (smev3Mode == Smev3Mode.Development)
+            // Development and ProductionProxy never get timer actions: the settings have no switch
+            // for them, and ProductionProxy uses the production addresses ProdEnv already serves.
+            if (smev3Mode == Smev3Mode.Development || smev3Mode == Smev3Mode.ProductionProxy)
                 // Разработка не поддерживается
                 continue;
 
@@ -285,7 +286,7 @@ public static class WorkersManager
     {
         List<InputMessageProcessingContext> result = new ();
 
-        InputMessageProcessingContext context = new(Loggers.LogDirectory, dbConnectionStringName)
+        InputMessageProcessingContext context = new(Loggers.LogDirectory, dbConnectionStringName, null)
         {
             LogSaveType = logSaveType,
         };

@@ -22,19 +22,30 @@ namespace Allabex.SMEV.Service2.SmevWorkers;
     /// </summary>
     public static void BeginWorker()
     {
-        // https://docs.microsoft.com/en-us/dotnet/api/system.threading.countdownevent
-        if (CountdownEvent.IsSet)
+        // The check and the change are one step under the lock, so workers starting at the same
+        // time cannot both reset the count to one.
+        lock (CountdownEvent)
         {
-            // вторая итерация
-            CountdownEvent.Reset(1);
-        }
-        else
-        {
-            CountdownEvent.AddCount(1);
+            // https://docs.microsoft.com/en-us/dotnet/api/system.threading.countdownevent
+            if (CountdownEvent.IsSet)
+            {
+                // вторая итерация
+                CountdownEvent.Reset(1);
+            }
+            else
+            {
+                CountdownEvent.AddCount(1);
+            }
         }
     }
 
-    public static void EndWorker() => CountdownEvent.Signal(1);
+    public static void EndWorker()
+    {
+        lock (CountdownEvent)
+        {
+            CountdownEvent.Signal(1);
+        }
+    }
 
     /// <summary>
     /// Returns true as soon as the count reaches zero, or false when the timeout expires first.

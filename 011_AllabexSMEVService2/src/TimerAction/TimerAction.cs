@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using System.Timers;
 using Allabex.SMEV.Service2.Threading;
 using Allabex.Utilities;
+using Allabex.SMEV.Utils;
 using Timer = System.Timers.Timer;
 
 namespace Allabex.SMEV.Service2.TimerAction

@@ -439,7 +439,7 @@ namespace Allabex.UpdateService.Adapters
 			{
 				result = versionDir
 						 .GetFiles("*.*", SearchOption.AllDirectories)
-						 .Select(file => file.FullName.Replace(versionDir.FullName, "").TrimStart('\\'))
+						 .Select(file => file.FullName.Replace(versionDir.FullName, "").TrimStart('\\', '/'))
 						 .ToList();
 			}
 			else
@@ -480,7 +480,7 @@ namespace Allabex.UpdateService.Adapters
 							.AsParallel()
 							.ForAll(file =>
 							{
-								var fileName = file.FullName.Replace(versionDir.FullName, "").TrimStart('\\');
+								var fileName = file.FullName.Replace(versionDir.FullName, "").TrimStart('\\', '/');
 								result.Add(new AppFileInfo(file, fileName, calcChecksum));
 							});
 			}
@@ -845,7 +845,7 @@ namespace Allabex.UpdateService.Adapters
 
 		private void NormalizeToFileSystemName(ref string fileName)
 		{
-			fileName = fileName.Replace('/', '\\');
+			fileName = fileName.Replace('/', Path.DirectorySeparatorChar).Replace('\\', Path.DirectorySeparatorChar);
 		}
 
 		private void NormalizeToZipEntryName(ref string fileName)

@@ -3,7 +3,6 @@ using System.Linq;
 using System.IO;
 using System.Text;
 using System.Security.Cryptography;
-using Allabex.WCF.Common;
 using Ionic.Zip;
 
 namespace Allabex.UpdateService.DOM
@@ -12,7 +11,7 @@ namespace Allabex.UpdateService.DOM
 	/// Metadata for one file of an application version, built from either a file on disk or a zip
 	/// entry.
 	/// </summary>
-	public class AppFileInfo
+	public partial class AppFileInfo
 	{
 		private string _relativeName;
 		private Version _version;

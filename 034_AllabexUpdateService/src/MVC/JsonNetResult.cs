@@ -52,6 +52,8 @@ namespace Allabex.UpdateService.MVC
 		/// <value>The data.</value>
 		public Object Data { get; set; }
 
+		public JsonRequestBehavior JsonRequestBehavior { get; set; }
+
 		///
 		/// <summary>
 		/// Gets or sets the JSON converters.

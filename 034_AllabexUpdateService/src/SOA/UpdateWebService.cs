@@ -25,7 +25,7 @@ namespace Allabex.UpdateService.SOA
 	/// </summary>
     [WebService(Namespace = "http://allabex.ru", Name = "UpdateService")]
     [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
-	[SoapDocumentService(SoapBindingUse.Literal, SoapParameterStyle.Wrapped)]
+	[SoapDocumentService(System.Web.Services.Description.SoapBindingUse.Literal, SoapParameterStyle.Wrapped)]
     public sealed class UpdateWebService : WebService
     {
 		/// <summary>
@@ -165,7 +165,7 @@ namespace Allabex.UpdateService.SOA
         {
 			try
 			{
-				return service.GetVersionNames(appName, searchJustInstalled: false);
+				return service.GetVersionNames(appName, orderByDescending: false);
 			}
 			catch (Exception ex)
 			{
@@ -220,7 +220,7 @@ namespace Allabex.UpdateService.SOA
 		{
 			try
 			{
-				return service.GetFiles(appName, version.ToString(), useSearchOptions: true)
+				return service.GetFiles(appName, version.ToString(), calcChecksum: true)
 					.Select((o) => ObjectConverter.ToDTO(o)).ToList();
 			}
 			catch (Exception ex)

@@ -4,7 +4,7 @@ using Allabex.Budget.DomainObjects.Adapters.MacroAdapters;
 using Allabex.Core.WebNext.Controllers;
 using Allabex.Core.WebNext.Models.Cache;
 using Allabex.Core.WebNext.Models.Providers.DocumentProviders;
-using Allabex.Core.WebNext.Models.Trees.TreeNavigation;
+using Allabex.Core.WebNext.Models.Trees;
 using Allabex.WebNext.Budget.Controllers.Dto;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
@@ -13,8 +13,6 @@ using Allabex.Core.DomainObjects;
 using Allabex.Core.Data;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.Core.DomainObjects.Results;
-using Allabex.Budget.DomainObjects.Domains;
-using Allabex.Budget.DomainObjects.DomainRows.VirtualRows;
 using Allabex.Budget.DomainObjects.OutcomeIdentifiers;
 using Newtonsoft.Json;
 

@@ -6,11 +6,9 @@ using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
-using Allabex.Core.Models.Security.DomainModels;
 using Allabex.Core.WebNext.Controllers.Core;
 using Allabex.Core.WebNext.Models.Core;
 using Allabex.WebNext.Budget.Controllers.Dto;
-using Allabex.WebNext.Budget.Signaller;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.Extensions.Logging;
@@ -18,11 +16,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using Allabex.Core.DomainObjects.OutcomeFilters;
 using Allabex.Core.DomainObjects.Report;
-using Allabex.Core.WebNext.Security;
-using Allabex.Reports.DomainObjects.Enums;
-using OperatingSystem = Allabex.Core.DomainObjects.Enums.OperatingSystem;
 
 namespace Allabex.WebNext.Budget.Controllers
 {

@@ -2,7 +2,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Budget.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects;
-using Allabex.Core.DomainObjects.AdapterParams;
 using Allabex.Core.WebNext.Controllers;
 using Allabex.Core.WebNext.Controllers.Core;
 using Allabex.Core.WebNext.Dto.Request;

@@ -8,6 +8,7 @@ using Allabex.Core.Data;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
+using Allabex.Core.Utils;
 using Allabex.Core.WebNext.Controllers;
 using Allabex.Core.WebNext.Controllers.Core;
 using Microsoft.AspNetCore.Mvc;

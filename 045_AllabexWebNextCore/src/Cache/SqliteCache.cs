@@ -43,7 +43,7 @@ namespace Allabex.WebNext.Core.Cache
 		/// </summary>
 		private string GetMainPathAtStartApplication()
 		{
-			return m_mainPath ??= Path.Combine(PathProvider.ApplicationDataPath, !Utils.IsNullOrDBNull(m_cacheSettings.ConnectionSettings.DataBase) ? Path.GetDirectoryName(m_cacheSettings.ConnectionSettings.DataBase) ?? string.Empty : string.Empty).Replace('\\', '/');
+			return m_mainPath ??= Path.Combine(PathProvider.ApplicationDataPath, !Allabex.Utilities.Utils.IsNullOrDBNull(m_cacheSettings.ConnectionSettings.DataBase) ? Path.GetDirectoryName(m_cacheSettings.ConnectionSettings.DataBase) ?? string.Empty : string.Empty).Replace('\\', '/');
 		}
 
 		private string GetPathToFileNameAtStartApplication()

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Text;
 using Allabex.Core;
+using Allabex.Core.Utils;
 using Allabex.Utilities;
 using Microsoft.Extensions.Options;
 

@@ -30,10 +30,16 @@ namespace Allabex.WebNext.Core.Extensions
                     {
                         options.DefaultChallengeScheme = OpenIdConnectDefaults.AuthenticationScheme;
                     }
-                })
-                .AddCookie();
+                });
 
-            if (useOpenIdConnect)
+            // A host that registered the schemes already (ServiceProviderInitializerCore) keeps
+            // its own: a scheme cannot be added twice.
+            if (!services.Any(d => d.ServiceType == typeof(CookieAuthenticationHandler)))
+            {
+                builder.AddCookie();
+            }
+
+            if (useOpenIdConnect && !services.Any(d => d.ServiceType == typeof(OpenIdConnectHandler)))
             {
                 builder.AddOpenIdConnect(OpenIdConnectDefaults.AuthenticationScheme, openIdConnectOptions);
             }

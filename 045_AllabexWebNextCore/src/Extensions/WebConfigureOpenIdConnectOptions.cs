@@ -7,7 +7,6 @@ using Allabex.Core.Exceptions;
 using Allabex.IdentityModel.Extensions;
 using Allabex.IdentityModel.Jwt;
 using Allabex.Services.Common.SslPolicy;
-using Allabex.WebNext.Core.Login;
 using Microsoft.AspNetCore.Authentication;
 using Microsoft.AspNetCore.Authentication.Cookies;
 using Microsoft.AspNetCore.Authentication.OpenIdConnect;

@@ -1,21 +1,11 @@
 using Allabex.Core.Configuration;
-using Allabex.Core.Configuration.ConfigurationWarningBoard;
 using Allabex.Core.Extensions;
 using Allabex.Core.Utils;
-using Allabex.Core.Utils.CodeValidate;
 using Allabex.DbClient;
-using Allabex.DbClient.SqlTracer;
-using Allabex.Diagnostics;
-using Allabex.Diagnostics.Performance;
 using Allabex.ErrorManager.Client;
-using Allabex.HelpAndSupport.Utils;
-using Allabex.Json.Helpers;
-using Allabex.Json.JsonConverter;
-using Allabex.Json.JsonConverter.Date;
 using Allabex.Licensing.Client;
 using Allabex.MailService.Client;
 using Allabex.Middlewares;
-using Allabex.Middlewares.Events;
 using Allabex.NewsService.Client;
 using Allabex.SafeListFilter;
 using Allabex.SafeListFilter.Configuration;
@@ -34,9 +24,7 @@ using Allabex.WebNext.Core.Models.Cache;
 using Allabex.WebNext.Core.Models.Mail;
 using Allabex.WebNext.Core.Models.WebConfig;
 using Allabex.WebNext.Core.ModelBinders.Sanitizing;
-using Allabex.WebNext.Core.Services.Archiver;
 using Allabex.WebNext.Core.Services.Authentication;
-using Allabex.WebNext.Core.Services.UploadService;
 using Allabex.WorkScheduler.Scheduler;
 using Microsoft.AspNetCore.Authentication.Cookies;
 using Microsoft.AspNetCore.Authentication.OpenIdConnect;
@@ -151,9 +139,9 @@ public class ServiceProviderInitializerCore
              opts.RequestCultureProviders.Insert(1, new CookieRequestCultureProvider());
              opts.RequestCultureProviders.Insert(2, new AcceptLanguageHeaderRequestCultureProvider());
              opts.RequestCultureProviders.Insert(3, new RouteDataRequestCultureProvider());
-
-             m_services.AddSingleton(opts);
          });
+        // The options are built after the services are sealed, so they are registered as the value of their IOptions.
+        m_services.AddSingleton(sp => sp.GetRequiredService<IOptions<RequestLocalizationOptions>>().Value);
 
         AddSignalR();
 
@@ -337,7 +325,7 @@ public class ServiceProviderInitializerCore
                         string[] parts = line.Split('/');
                         if (parts.Length == 2)
                         {
-                            options.KnownNetworks.Add(new IPNetwork(IPAddress.Parse(parts[0]), int.Parse(parts[1])));
+                            options.KnownNetworks.Add(new Microsoft.AspNetCore.HttpOverrides.IPNetwork(IPAddress.Parse(parts[0]), int.Parse(parts[1])));
                         }
                         else
                         {
@@ -383,7 +371,7 @@ public class ServiceProviderInitializerCore
 
             options.Type = Enum.TryParse<AppStyleType>(appStyleSection["Type"], out var type)
                 ? type
-                : AppStyleType.ThesisOne;
+                : AppStyleType.System;
 
             options.BaseUrl = appStyleSection["BaseUrl"];
             options.ImagesPaths = appStyleSection.GetSection("AppStyleImagesPaths")

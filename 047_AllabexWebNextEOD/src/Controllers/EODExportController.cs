@@ -18,7 +18,6 @@ using Allabex.EOD.DomainModels.Models;
 using Allabex.WebNext.EOD.Controllers.Dto;
 using Allabex.WebNext.EOD.Dto;
 using Allabex.WebNext.EOD.Models;
-using Allabex.Core.DomainObjects.EOD.Web;
 using Allabex.WebNext.EOD.Types;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
@@ -91,17 +90,15 @@ public class EODExportController : BaseController
         }
 
         var parameters = new Core.Collections.SerializableStringDictionary();
-        // REPORT_DATE is passed exactly as the client sent it, with no parsing of the date.
-        parameters.Add("REPORT_DATE", requestDto.date);
+        // REPORT_DATE is passed as the sortable text of the date the client sent.
+        parameters.Add("REPORT_DATE", requestDto.date.ToString("s"));
 
         if (requestDto.corrs != null)
         {
             foreach (var row in requestDto.corrs)
             {
-                // Each correspondent group becomes a list of pairs that all use the key "corr"; a
-                // group with three values gives three "corr" entries under that row's key.
-                parameters.Add(row.Key, row.Value.ToArray().Select(r => new KeyValuePair<string, object>("corr", r))
-                    .ToList());
+                // Each bank's accounts become one value under that bank's key, separated by ';'.
+                parameters.Add(row.Key, string.Join(";", row.Value));
             }
         }
 
@@ -145,7 +142,7 @@ public class EODExportController : BaseController
 
         // The task model is looked up by session id in the current user's session, so a session id
         // from another session resolves to nothing.
-        var model = (EodExportTaskModel)EodTaskModel.GetModelFromTaskWrapper(sessionId, UserSession);
+        var model = (EODExportTaskModel)EODTaskModel.GetModelFromTaskWrapper(sessionId, UserSession);
 
         if (model == null)
         {
@@ -153,7 +150,7 @@ public class EODExportController : BaseController
         }
 
         // This call runs synchronously, and the response is built only after it returns.
-        model.ContinueExportAfterSign(signedData, cancellationToken);
+        model.ContinueExportAfterSign(signedData).GetAwaiter().GetResult();
 
         return new EODSessionIdDto
         {
@@ -168,7 +165,7 @@ public class EODExportController : BaseController
             return ModelStateError();
         }
         
-        var exportTaskModel = (EodExportTaskModel)EodTaskModel.GetModelFromTaskWrapper(sessionId, UserSession);
+        var exportTaskModel = (EODExportTaskModel)EODTaskModel.GetModelFromTaskWrapper(sessionId, UserSession);
 
         if (exportTaskModel != null)
         {
@@ -258,13 +255,8 @@ public class EODExportController : BaseController
 
         var model = exportModelProvider.ResolveModel(DataSource, identifier, cancellationToken);
 
-        // Guid.Empty is passed as the session id; the task model itself holds the id used later
-        // for progress and cancel.
-        var exportTaskModel = new EodExportTaskModel(model, WebErrorHelper, Logger, UserSession, sessionStorage,  Guid.Empty)
-        {
-            TaskId = taskId,
-            EodId = eodId
-        };
+        // The task model makes its own session id, used later for progress and cancel.
+        var exportTaskModel = new EODExportTaskModel(Logger, sessionStorage, UserSession, eodId, taskId, model);
         
         await exportTaskModel.StartExportTaskAsync(cancellationToken);
 

@@ -16,7 +16,6 @@ using Allabex.Core.WebNext.Controllers.Core;
 using Allabex.Core.WebNext.Dto;
 using Allabex.Core.WebNext.Models;
 using Allabex.Core.WebNext.Models.Cache;
-using Allabex.EOD.Core.Service;
 using Allabex.EOD.DomainModels.Models;
 using Allabex.EOD.DomainModels.Settings;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers.EOD;
@@ -253,7 +252,7 @@ public class EODImportController : BaseController
             return ModelStateError();
         }
         
-        var importTaskModel = (EodImportTaskModel)EodTaskModel.GetModelFromTaskWrapper(sessionId, UserSession);
+        var importTaskModel = (EODImportTaskModel)EODTaskModel.GetModelFromTaskWrapper(sessionId, UserSession);
 
         if (importTaskModel != null)
         {
@@ -305,12 +304,7 @@ public class EODImportController : BaseController
             var model = importModelProvider.ResolveModel(DataSource, identifier, cancellationToken);
 
             var importTaskModel =
-                new EodImportTaskModel(model, WebErrorHelper, Logger, UserSession, sessionStorage, Guid.Empty)
-                {
-                    FileNames = requestDto.files,
-                    TaskId = requestDto.taskId,
-                    EodId = requestDto.EodID
-                };
+                new EODImportTaskModel(Logger, sessionStorage, UserSession, requestDto.EodID, requestDto.taskId, model, requestDto.files);
 
             await importTaskModel.StartImportAsync(cancellationToken);
 
@@ -401,7 +395,7 @@ public class EODImportController : BaseController
         requestDto.objectParameters ??= new SerializableStringDictionary();
         // Every import started from here is forced to the ImportAsXml parameter, whatever the
         // client sent.
-        requestDto.objectParameters["ImportAsXml"] = 1;
+        requestDto.objectParameters["ImportAsXml"] = "1";
 
         var identifier = new ImportDocumentIdentifier
         {

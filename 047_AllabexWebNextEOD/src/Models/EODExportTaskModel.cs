@@ -7,7 +7,6 @@ using Allabex.Core.WebNext.Models;
 using Allabex.Core.WebNext.Models.Cache;
 using Allabex.Core.WebNext.Models.Core.Hub;
 using Allabex.Core.WebNext.Models.Error;
-using Allabex.EOD.AutofacModules.Autofac.Utils;
 using Allabex.EOD.Core.Service.Data;
 using Allabex.EOD.DomainModels.Models;
 using Allabex.ErrorManager.Client;

@@ -1,6 +1,5 @@
 using Allabex.Core.WebNext.Models.Cache;
 using Allabex.Core.WebNext.Models.Core.Hub;
-using Allabex.EOD.AutofacModules.Autofac.Utils;
 using Allabex.WebNext.EOD.Types;
 using System;
 using Allabex.Core.WebNext.Models.Core;
@@ -26,6 +25,7 @@ namespace Allabex.WebNext.EOD.Models
         public string ClientId => UserSession.ClientId;
 
         protected EODTaskProgressStorage ProgressStorage;
+        protected readonly Allabex.Core.WebNext.Models.Error.WebErrorHelper WebErrorHelper = new();
 
         protected static void SaveModelToTaskWrapper(EODTaskModel model)
         {

@@ -16,7 +16,6 @@ using Allabex.Core.DomainObjects;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Allabex.Core.Multithreading;
-using Allabex.Core.WebNext.Models.Authentication.PermissionsTokenModels;
 
 namespace Allabex.WebNext.EOD.Models
 {
@@ -153,10 +152,8 @@ namespace Allabex.WebNext.EOD.Models
             // Resolves a separate model instance instead of using the field set by StartAsync, so
             // Abort does not affect this import.
             var model = m_importModelProvider.ResolveModel(dataSource, identifier, cancellationToken);
-            EodImportTaskModel importTaskModel = new EodImportTaskModel(model, m_webErrorHelper, m_logger, userSession, m_sessionStorage, sessionId);
-            importTaskModel.FileNames = fileNames;
-            importTaskModel.TaskId = clientTaskId;
-            importTaskModel.EodId = clientEodId;
+            // The task model makes its own session id; the pages learn it from its EODBeginImport message.
+            EODImportTaskModel importTaskModel = new EODImportTaskModel(m_logger, m_sessionStorage, userSession, clientEodId, clientTaskId, model, fileNames);
             await importTaskModel.StartImportAsync(cancellationToken);
         }
     }

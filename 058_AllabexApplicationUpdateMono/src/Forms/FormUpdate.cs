@@ -1799,6 +1799,7 @@ namespace Allabex.ApplicationUpdate.Mono.Forms
             //
             this.btnCancel.DialogResult = MonoDialogResult.Cancel;
             this.btnCancel.Click += new EventHandler(btnCancel_Click);
+            this.btnHistory.LinkClicked += new LinkLabelLinkClickedEventHandler(btnHistory_LinkClicked);
             // 
             // updateWorker
             // 

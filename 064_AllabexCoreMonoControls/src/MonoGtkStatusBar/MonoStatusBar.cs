@@ -56,6 +56,11 @@ namespace Allabex.Core.MonoControls.MonoGtkStatusBar
 			}
 		}
 
+		/// <summary>
+		/// Panels show their tool tip text when the mouse rests on them.
+		/// </summary>
+		public bool ShowToolTips { get; set; }
+
 		public override string Text
 		{
 			get { return base.Text; }

@@ -1,7 +1,6 @@
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.MonoControls.ToolBar;
 using Allabex.Core.Tree;
-using Allabex.Core.Tree.Wrappers;
 
 namespace Allabex.Core.MonoViews.Abstract
 {

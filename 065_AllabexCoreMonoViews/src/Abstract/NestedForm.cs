@@ -63,7 +63,7 @@ namespace Allabex.Core.MonoViews.Abstract
 			// skipped.
 			if (SuppressFormClosing)
 				return;
-			foreach (var child in ControlUtils.FindControls(this, (c => c is MonoForm), recurseAll: true, appearanceOrder: true))
+			foreach (var child in ControlUtils.FindControls(this, (c => c is MonoForm), searchAllChildren: true, exceptFoundChildren: false))
 			{
 				var childForm = (MonoForm)child;
 				var nestedForm = childForm as NestedForm;
@@ -115,7 +115,7 @@ namespace Allabex.Core.MonoViews.Abstract
 
 			// The list is taken before any child is detached, because each child's Parent is
 			// cleared inside the loop.
-			MonoControl[] children = ControlUtils.FindControls(this, (c => c is MonoForm), recurseAll: true, appearanceOrder: true);
+			MonoControl[] children = ControlUtils.FindControls(this, (c => c is MonoForm), searchAllChildren: true, exceptFoundChildren: false);
 			try
 			{
 				foreach (var child in children)

@@ -7,14 +7,13 @@ namespace Allabex.Core.MonoViews.DebugTools
     using Allabex.Core.Configuration;
     using Allabex.Core.Data.Client;
     using Allabex.Core.DomainObjects.Nodes;
-    using Allabex.Core.Logging.Helpers;
     using Allabex.Core.MonoControls;
     using Allabex.Core.MonoControls.Dialogs;
     using Allabex.Core.MonoControls.MonoGtkEditors;
     using Allabex.Core.MonoControls.ToolBar;
     using Allabex.Core.MonoViews.Abstract;
     using Allabex.Core.MonoViews.Utils;
-    using Allabex.Core.Multithreading.SynchronizationContexts;
+    using static Allabex.Core.Multithreading.SynchronizationContexts;
     using Allabex.Core.ResourceProvider;
     using Allabex.Core.Tree;
     using Allabex.Core.Utils;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Allabex.Core.MonoControls.ExplorerBar;
-using Allabex.Core.MonoControls.Other;
 using Allabex.Core.MonoControls.Shared;
 using Allabex.Core.MonoControls.Dock;
 using Allabex.Core.MonoControls.Mdi;

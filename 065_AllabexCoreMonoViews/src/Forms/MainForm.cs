@@ -278,8 +278,8 @@ namespace Allabex.Core.MonoViews.Forms
             StatusBarManager.UpdateOfflinePanel();
 
             //проводник
-            if (Configuration.CustomSettings<SystemSettings, PlatformConfigSection>.Config.UseExplorerBar)
-                DrawExplorerBar(Configuration.CustomSettings<SystemSettings, PlatformConfigSection>.Config.ExplorerBarShowCaption);
+            if (Core.Configuration.CustomSettings<SystemSettings, PlatformConfigSection>.Config.UseExplorerBar)
+                DrawExplorerBar(Core.Configuration.CustomSettings<SystemSettings, PlatformConfigSection>.Config.ExplorerBarShowCaption);
         }
 
         public void OnAfterStartUp()

@@ -17,8 +17,7 @@ namespace Allabex.Core.MonoViews.UI
     using Core.Data.Client;
     using Core.MonoControls;
     using Core.MonoControls.Misc;
-    using Binding;
-    using Resources;
+    using Core.MonoControls.Binding;
     using Utils;
     using Core.Utils;
     using Core.Utils.WindowsAPI;

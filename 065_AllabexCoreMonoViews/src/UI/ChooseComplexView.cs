@@ -8,6 +8,7 @@ using Allabex.Core.Views.Events;
 using Allabex.Core.Views.UI;
 using Allabex.Core.Views.UI.Abstract;
 using MonoGroupBox = Allabex.Core.MonoControls.Misc.MonoGroupBox;
+using MonoGtkEditors = Allabex.Core.MonoControls.MonoGtkEditors;
 
 namespace Allabex.Core.MonoViews.UI
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using Allabex.Core.DomainModels;
 using Allabex.Core.DomainObjects.Nodes;
-using Allabex.Core.DomainObjects.Profiles;
-using Allabex.Core.DomainObjects.Queues;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.MonoWinTree;
 using Allabex.Core.MonoViews.Utils;

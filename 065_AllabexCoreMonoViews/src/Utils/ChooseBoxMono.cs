@@ -7,7 +7,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Allabex.Core.Configuration;
-using Allabex.Core.Controls.ApplicationUpdate.Mono;
 using Allabex.Core.DomainControllers;
 using Allabex.Core.Exceptions;
 using Allabex.Core.MonoControls;

@@ -204,7 +204,7 @@ namespace Allabex.Core.MonoViews.Utils
             }
             // The environment description always appears, even when there is no message or
             // additional info.
-            sw.AppendLine( Allabex.Core.MonoViews.ApplicationContext.Current.DescribeEnvironment());
+            sw.AppendLine( Allabex.Core.ApplicationContext.Current.DescribeEnvironment());
 
 		    // The blank separator line is written only together with a non-empty message.
 		    if (!message.IsNullOrEmpty())

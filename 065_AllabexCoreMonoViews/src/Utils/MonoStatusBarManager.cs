@@ -3,7 +3,7 @@ using System.Drawing;
 using Allabex.Core.Configuration;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.MonoGtkStatusBar;
-using Allabex.Core.Multithreading.SynchronizationContexts;
+using static Allabex.Core.Multithreading.SynchronizationContexts;
 using Allabex.Core.MonoViews.Forms;
 using Allabex.Core.ResourceProvider;
 using Allabex.Core.Utils;

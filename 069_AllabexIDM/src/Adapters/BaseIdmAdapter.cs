@@ -48,7 +48,7 @@ public class BaseIdmAdapter
         var lValue = await GetValueAsync(connectionSettings, connection, objCode, "INT_VALUE", cancellationToken);
         // A missing or unparseable value yields 0, so a stored zero cannot be told apart from an
         // absent value.
-        return Utils.TryToInt(lValue, out var lIntValue) ? lIntValue : 0;
+        return Allabex.Utilities.Utils.TryToInt(lValue, out var lIntValue) ? lIntValue : 0;
     }
 
     protected Task<string> GetValueAsync(ConnectionSettings connectionSettings, System.Data.Common.DbConnection connection, string objCode, string propCode,

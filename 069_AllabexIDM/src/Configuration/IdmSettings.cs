@@ -90,5 +90,10 @@ namespace Allabex.IDM.Configuration
         /// они нужны, чтобы видить какие задачи в пуле выполняет пользователь(пользователь резервирует задачу в пуле под этим логином)
         /// </summary>
         public bool UseDebugUsers { get; set; }
+
+        /// <summary>
+        /// время суток (например, "03:00"), когда ежедневно проверяются сроки действия паролей; пусто - не проверять
+        /// </summary>
+        public string ExpiredPasswordReportTime { get; set; }
     }
 }

@@ -1,9 +1,9 @@
 using Allabex.MQ.Core.AMQP.Common;
 using Allabex.MQ.Core.AMQP.Contracts;
 using Allabex.MQ.Core.Configuration;
-using Allabex.MQ.Core.Extensions;
 using Allabex.MQ.RabbitMQ.Rmq;
 using Allabex.MQ.RabbitMQ.Tracing;
+using Allabex.MQ.RabbitMQ.Topology.Interfaces;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;

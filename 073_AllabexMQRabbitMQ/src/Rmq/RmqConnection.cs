@@ -17,7 +17,7 @@ internal sealed class RmqConnection : IMessageBrokerConnection
     private readonly SemaphoreSlim m_connectionLock;
 
     public RmqConnection(string uri, Func<IChannel, AsyncEventingBasicConsumer>? basicConsumerFactory,
-        ILogger<RmqConnection>? logger)
+        ILogger? logger)
     {
         m_basicConsumerFactory = basicConsumerFactory;
         m_logger = logger;

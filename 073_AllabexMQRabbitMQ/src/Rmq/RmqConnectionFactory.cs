@@ -1,5 +1,6 @@
 using Allabex.MQ.Core.AMQP.Contracts;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
 
 namespace Allabex.MQ.RabbitMQ.Rmq;
 
@@ -18,6 +19,6 @@ internal sealed class RmqConnectionFactory : IMessageBrokerConnectionFactory
     /// </summary>
     public IMessageBrokerConnection Create(string uri)
     {
-        return ActivatorUtilities.CreateInstance<RmqConnection>(m_serviceProvider, uri);
+        return ActivatorUtilities.CreateInstance<RmqConnection>(m_serviceProvider, uri, m_serviceProvider.GetRequiredService<ILogger<RmqConnection>>());
     }
 }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.MQ.Core.AMQP;
+using Allabex.MQ.Core.AMQP.Contracts;
 using Allabex.MQ.Core.Configuration;
 using Allabex.MQ.RabbitMQ.Exceptions;
 using Microsoft.Extensions.Logging;

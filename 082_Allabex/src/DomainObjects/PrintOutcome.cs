@@ -14,6 +14,11 @@ namespace Allabex.Reports.DomainObjects
     {
         public string ObjectCode { get; set; }
 
+        /// <summary>
+        /// Code of the document or list printed.
+        /// </summary>
+        public string Code { get; set; }
+
         public string TemplateName { get; set; }
 
         public List<Template> Templates { get; set; } = new List<Template>();
@@ -34,5 +39,23 @@ namespace Allabex.Reports.DomainObjects
         public int? SvodReportLink { get; set; }
 
         public string NastrReportPath { get; set; }
+
+        /// <summary>
+        /// Attributes of the print the user chose (as the client sends them).
+        /// </summary>
+        public string PrintAttributes { get; set; }
+
+        /// <summary>
+        /// Whether the print is built on the application server.
+        /// </summary>
+        public bool UseAppServer { get; set; }
+
+        /// <summary>
+        /// Adds a line to the protocol of the print.
+        /// </summary>
+        public void Protocol(string message)
+        {
+            TaskArguments.InputProtocol.Add(message);
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace Allabex.DbClient.Interfaces
     /// <summary>
     /// Runs calls on an adapter of TAdapter on behalf of the caller, wherever the adapter lives.
     /// </summary>
-    public interface IProxy<TAdapter>
+    public interface IProxy<TAdapter> : IExpressionProxy<TAdapter>
     {
         /// <summary>
         /// Calls the function on the adapter and returns its result.

@@ -14,6 +14,17 @@ namespace Allabex.Core.Collections
         {
         }
 
+        /// <summary>
+        /// Adds the value as text: a date as "yyyy-MM-ddTHH:mm:ss", other values in the invariant
+        /// culture; null stays null.
+        /// </summary>
+        public void Add(string key, object value)
+        {
+            base.Add(key, value is DateTime date
+                ? date.ToString("yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)
+                : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
+        }
+
 #if NETFRAMEWORK
         protected SerializableStringDictionary(SerializationInfo info, StreamingContext context) : base(info, context)
         {

@@ -33,6 +33,11 @@ namespace Allabex.Core.Data
             return action(m_factory());
         }
 
+        public Task<TResult> ExecuteAsync<TResult>(System.Linq.Expressions.Expression<Func<TAdapter, Task<TResult>>> expression, CancellationToken cancellationToken = default)
+        {
+            return expression.Compile()(m_factory());
+        }
+
         public async Task<TResult> ExecuteAsync<TResult>(string commandName, object arguments, CancellationToken cancellationToken = default)
         {
             var commandArguments = (CommandArguments)arguments;

@@ -4,9 +4,46 @@ namespace Allabex.Core.DomainObjects
     /// Keeps the <see cref="ProjectClass"/> of the running application once it was read;
     /// applications read it through their own model, which fills <see cref="m_projectClass"/>.
     /// </summary>
-    public class ProjectClassModel
+    public class ProjectClassModel : Allabex.Core.DomainModels.Abstract.BaseModel
     {
         protected static ProjectClass m_projectClass;
+
+#if !NETFRAMEWORK
+        private readonly Allabex.DbClient.DbAccessProvider m_dbAccessProvider;
+
+        public ProjectClassModel() : base(null)
+        {
+        }
+
+        public ProjectClassModel(Allabex.DbClient.DbAccessProvider dbAccessProvider) : base(null)
+        {
+            m_dbAccessProvider = dbAccessProvider;
+        }
+
+        /// <summary>
+        /// The complex the model's database belongs to, as dbo.project_class gives it.
+        /// </summary>
+        public async System.Threading.Tasks.Task<ProjectClassOutcome> GetDataAsync(System.Threading.CancellationToken cancellationToken = default)
+        {
+            var dbAccess = m_dbAccessProvider.ResolveDbAccess(DataSource.DataSourceType);
+            var table = await dbAccess.ExecuteDataTableAsync(DataSource.ConnectionSettings, null, System.Data.CommandType.Text,
+                "select complex_id, complex_name, complex_version, db_version from dbo.project_class()", cancellationToken).ConfigureAwait(false);
+            if (table.Rows.Count == 0)
+                return null;
+            var row = table.Rows[0];
+            return new ProjectClassOutcome
+            {
+                ComplexId = System.Convert.ToInt32(row["complex_id"]),
+                ComplexName = row["complex_name"] as string,
+                ComplexVersion = new System.Version(System.Convert.ToString(row["complex_version"])),
+                DbVersion = row["db_version"] as string
+            };
+        }
+#else
+        public ProjectClassModel() : base(null)
+        {
+        }
+#endif
 
         public static ProjectClass ProjectClass
         {

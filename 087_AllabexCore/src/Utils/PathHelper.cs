@@ -35,5 +35,31 @@ namespace Allabex.Core.Utils
                 return entry == null ? string.Empty : entry.GetName().Version.ToString();
             }
         }
+
+        /// <summary>
+        /// The file name as it stands when no such file exists, else the first free one numbered
+        /// by the template ("{idx}" in it is the number; without a template "_{idx}" goes before
+        /// the extension): "report.pdf" gives "report_1.pdf", "report_2.pdf" ...
+        /// </summary>
+        public static string IterateFileName(string fileName, string template)
+        {
+            if (!System.IO.File.Exists(fileName))
+                return fileName;
+
+            var folder = System.IO.Path.GetDirectoryName(fileName) ?? string.Empty;
+            var name = System.IO.Path.GetFileNameWithoutExtension(fileName);
+            var extension = System.IO.Path.GetExtension(fileName);
+            var pattern = string.IsNullOrEmpty(template) ? name + "_{idx}" + extension : System.IO.Path.GetFileName(fileName);
+            var idxToken = string.IsNullOrEmpty(template) ? "{idx}" : template;
+
+            string result;
+            var idx = 0;
+            do
+            {
+                idx++;
+                result = System.IO.Path.Combine(folder, pattern.Replace(idxToken, idx.ToString()));
+            } while (System.IO.File.Exists(result));
+            return result;
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace Allabex.Core.WebNext.AutofacModules;
 /// <summary>
 /// The document providers of the web core: the schema provider of each source of documents (resolved
 /// as Func&lt;string, ISchemaProvider&gt; with the source's code) and the adapters of the objects'
-/// settings, records, forms, dictionaries, service operations and users.
+/// settings, records, forms, lists, dictionaries, service operations and users.
 /// </summary>
 public class DocumentProviderModule : Module
 {
@@ -19,6 +19,7 @@ public class DocumentProviderModule : Module
         builder.RegisterType<DocumentEditAdapter>();
         builder.RegisterType<DocumentEditSchemaAdapter>();
         builder.RegisterType<DictionaryAdapter>();
+        builder.RegisterType<DocumentListAdapter>();
         builder.RegisterType<ServiceModuleAdapter>();
         builder.RegisterType<UsersGroupsAdapter>();
     }

@@ -30,6 +30,70 @@ public class PathProvider
     }
 
     /// <summary>
+    /// Folder of the files of document exchange: "Incomes" holds the files users upload for import
+    /// (a folder per upload), "Unload" the exported files offered for download (a folder per export).
+    /// </summary>
+    public static string EodRoot { get; set; } = Path.Combine(AppContext.BaseDirectory, "App_Data", "EOD");
+
+    /// <summary>
+    /// The folder of an upload for import, made when missing.
+    /// </summary>
+    public static string IncomesEodFolderPathPhis(string folderName)
+    {
+        var folder = Path.Combine(EodRoot, "Incomes", folderName);
+        Directory.CreateDirectory(folder);
+        return folder;
+    }
+
+    /// <summary>
+    /// Path of an uploaded file in the folder of its upload.
+    /// </summary>
+    public static string IncomesEodFilesPathPhis(string folderName, string fileName)
+    {
+        return Path.Combine(IncomesEodFolderPathPhis(folderName), fileName);
+    }
+
+    /// <summary>
+    /// Path of an exported file in the folder of its export, the folder made when missing.
+    /// </summary>
+    public static string EodUnloadFilePathPhis(string sessionId, string fileName)
+    {
+        var folder = Path.Combine(EodRoot, "Unload", sessionId);
+        Directory.CreateDirectory(folder);
+        return Path.Combine(folder, fileName);
+    }
+
+    /// <summary>
+    /// Link the user downloads an exported file by (served by the EOD controller).
+    /// </summary>
+    public static string EodDownloadUrl(string sessionId, string fileName)
+    {
+        return $"EOD/DownloadFile?sessionId={Uri.EscapeDataString(sessionId)}&fileName={Uri.EscapeDataString(fileName)}";
+    }
+
+    /// <summary>
+    /// Address the folders of the users' built reports are served under.
+    /// </summary>
+    public static string RepGenVirtualRoot { get; set; } = "/RepGen";
+
+    /// <summary>
+    /// Address of the user's folder of built reports.
+    /// </summary>
+    public static string UserRepGenVirtual(UserSession user)
+    {
+        return $"{RepGenVirtualRoot}/{user.Id}";
+    }
+
+    /// <summary>
+    /// A working folder under <see cref="PhysicalPath"/>, e.g. ("temp", "MRX") gives the folder of the
+    /// editor's hibernated documents; not made here.
+    /// </summary>
+    public static string GetSpecialTempFolder(string tempFolder, string name)
+    {
+        return Path.Combine(PhysicalPath, tempFolder, name);
+    }
+
+    /// <summary>
     /// File name of a path written with either kind of separator, so a Windows path read on Linux
     /// gives its file name too: "UPLOAD\\2024\\a.xlsx" gives "a.xlsx".
     /// </summary>

@@ -7,6 +7,33 @@ namespace Allabex.WCF.Common.Configuration
     /// </summary>
     public abstract class ConfigurationElementBase : ConfigurationElement, IConfigurationElement
     {
+        private ConfigurationPropertyCollection properties;
+
+        /// <summary>
+        /// The properties declared by attributes, then those Init adds in code.
+        /// </summary>
+        protected override ConfigurationPropertyCollection Properties
+        {
+            get
+            {
+                if (properties == null)
+                {
+                    properties = new ConfigurationPropertyCollection();
+                    foreach (ConfigurationProperty property in base.Properties)
+                        properties.Add(property);
+                    Init();
+                }
+                return properties;
+            }
+        }
+
+        /// <summary>
+        /// Declares properties in code (Properties.Add); the element's attributes declare the others.
+        /// </summary>
+        protected virtual void Init()
+        {
+        }
+
         public abstract void CopyTo(ConfigurationElementBase settings);
 
         public abstract ConfigurationElementBase Copy();

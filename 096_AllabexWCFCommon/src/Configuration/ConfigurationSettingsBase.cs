@@ -9,6 +9,33 @@ namespace Allabex.WCF.Common.Configuration
     /// </summary>
     public abstract class ConfigurationSettingsBase : ConfigurationSection
     {
+        private ConfigurationPropertyCollection properties;
+
+        /// <summary>
+        /// The properties declared by attributes, then those Init adds in code.
+        /// </summary>
+        protected override ConfigurationPropertyCollection Properties
+        {
+            get
+            {
+                if (properties == null)
+                {
+                    properties = new ConfigurationPropertyCollection();
+                    foreach (ConfigurationProperty property in base.Properties)
+                        properties.Add(property);
+                    Init();
+                }
+                return properties;
+            }
+        }
+
+        /// <summary>
+        /// Declares properties in code (Properties.Add); the section's attributes declare the others.
+        /// </summary>
+        protected virtual void Init()
+        {
+        }
+
         /// <summary>
         /// The configuration the section belongs to.
         /// </summary>

@@ -11,5 +11,10 @@ public class QueueNotFoundException : Exception
         QueueName = queueName;
     }
 
+    public QueueNotFoundException(string message, Exception innerException)
+        : base(message, innerException)
+    {
+    }
+
     public string QueueName { get; }
 }

@@ -1,7 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Core.Logging;
-using Allabex.Core.Logging.Extensions;
 
 namespace Allabex.SMEV.Service2.SmevWorkers.MaintenanceService
 {

@@ -8,8 +8,6 @@ using System.Threading.Tasks;
 using Allabex.SMEV.DomainObjects.Smev3;
 using Allabex.SMEV.WS.Smev3.Wrapper;
 using Allabex.SMEV.WS.SOAP;
-using Allabex.SMEV.XML.Smev3RpMessageCodes;
-using Allabex.Utilities.Extensions;
 
 namespace Allabex.SMEV.Service2.SmevWorkers.Smev3
 {

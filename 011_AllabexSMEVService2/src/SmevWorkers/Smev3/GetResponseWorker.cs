@@ -9,7 +9,6 @@ using Allabex.SMEV.DomainObjects.Smev3;
 using Allabex.SMEV.Utils.Extensions.Data;
 using Allabex.SMEV.WS.Smev3.Wrapper;
 using Allabex.SMEV.WS.SOAP;
-using Allabex.Utilities.Extensions;
 
 namespace Allabex.SMEV.Service2.SmevWorkers.Smev3
 {

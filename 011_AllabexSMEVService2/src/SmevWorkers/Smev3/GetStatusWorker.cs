@@ -3,7 +3,6 @@ using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.SMEV.DomainObjects.Smev3;
-using Allabex.SMEV.Service2.Settings;
 using Allabex.SMEV.Utils;
 using Allabex.SMEV.WS.SOAP.Client;
 using Allabex.SMEV.WS.Smev3.Client;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BytesRoad.Net.Ftp;
 using Allabex.Core.DomainObjects;
-using Allabex.Utilities.Extensions.Text;
 
 namespace Allabex.SMEV.Service2.SmevWorkers.Smev3
 {

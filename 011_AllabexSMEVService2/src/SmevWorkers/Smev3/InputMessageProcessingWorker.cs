@@ -1,6 +1,4 @@
 using Allabex.SMEV.DomainObjects.Smev3;
-using Allabex.SMEV.Service2.Data.Extensions;
-using Allabex.SMEV.Service2.SmevWorkers.Base;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlProcessing;
 using Allabex.SMEV.Utils.Exceptions;
 using Allabex.SMEV.WS.Smev3.Wrapper;
@@ -126,7 +124,7 @@ namespace Allabex.SMEV.Service2.SmevWorkers.Smev3
             return message.ResponseType switch
             {
                 Smev3ResponseType.Status => await ParseInputMessageStatusAsync(message, cancellationToken).ConfigureAwait(false),
-                Smev3ResponseType.ApsReject or Smev3ResponseType.Unknown => await ParseInputMessageApsRejectAsync(message, transport, cancellationToken).ConfigureAwait(false),
+                Smev3ResponseType.ApsReject or Smev3ResponseType.Reject or Smev3ResponseType.Unknown => await ParseInputMessageApsRejectAsync(message, transport, cancellationToken).ConfigureAwait(false),
                 Smev3ResponseType.Data => await ParseInputMessageProcessingAsync(message, cancellationToken).ConfigureAwait(false),
                 null => new ParseInputMessageResult() { Result = XmlProcessingResult.Fail, Note = "Отсутствует тип входящего сообщения." },
                 _ => throw new UnexpectedEnumValueException<Smev3ResponseType>(message.ResponseType.Value)

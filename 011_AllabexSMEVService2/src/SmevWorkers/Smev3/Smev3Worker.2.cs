@@ -4,12 +4,12 @@ using Allabex.SMEV.DomainModels.Models;
 using Allabex.SMEV.DomainObjects.Data;
 using Allabex.SMEV.DomainObjects.Extensions;
 using Allabex.SMEV.DomainObjects.Smev3;
-using Allabex.SMEV.Service2.SmevWorkers.LogMonitorService;
 using Allabex.SMEV.Utils;
 using Allabex.SMEV.Utils.Extensions;
 using Allabex.SMEV.Utils.Web;
 using Allabex.SMEV.WS.Smev3;
 using Allabex.SMEV.WS.Smev3.Client;
+using Allabex.SMEV.WS.Smev3.Crypto;
 using Allabex.SMEV.WS.Smev3.Wrapper;
 using Allabex.SMEV.WS.SOAP.Client;
 using Allabex.Utilities;
@@ -125,9 +125,10 @@ namespace Allabex.SMEV.Service2.SmevWorkers.Smev3
       Uri = await model.GetSmev3ServiceUri(client, Context.Mode).ConfigureAwait(false);
       // Always true here, so every request puts the WSDL service location in the endpoint address.
       UseWSDLServiceLocation = true;
-      // The certificate is looked up in the LocalMachine store, so the service account needs
-      // access to that store.
-      Certificate = await model.GetCertificateAsync(client, StoreLocation.LocalMachine).ConfigureAwait(false);
+      // The certificate is looked up in the machine's local store of the signer (LocalMachine on
+      // Windows, CurrentUser elsewhere: Unix has no LocalMachine personal store), so the service
+      // account needs access to that store.
+      Certificate = await model.GetCertificateAsync(client, Smev3SignerManager.LocalStoreLocation).ConfigureAwait(false);
     }
 
     /// <summary>

@@ -19,10 +19,6 @@ namespace Allabex.WebNext.Budget.Controllers.Dto
         /// </summary>
         public string dateEnd { get; set; }
         /// <summary>
-        /// Способ блокировки
-        /// </summary>
-        public string mode { get; set; }
-        /// <summary>
         /// Уровень изоляции
         /// </summary>
         public int levels { get; set; }

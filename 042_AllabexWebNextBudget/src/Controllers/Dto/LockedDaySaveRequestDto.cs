@@ -18,5 +18,10 @@ namespace Allabex.WebNext.Budget.Controllers.Dto
         /// Список изменений
         /// </summary>
         public List<LockedDayChange> changes { get; set; }
+
+        /// <summary>
+        /// Способ блокировки
+        /// </summary>
+        public string mode { get; set; }
     }
 }

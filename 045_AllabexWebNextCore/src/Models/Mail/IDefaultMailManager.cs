@@ -1,6 +1,5 @@
 using Allabex.Core.Data;
 using Allabex.Core.DomainObjects;
-using Allabex.Core.DomainObjects.Providers;
 using Allabex.MailService.Common;
 using Allabex.WebNext.Core.Dto;
 using Microsoft.AspNetCore.Http;

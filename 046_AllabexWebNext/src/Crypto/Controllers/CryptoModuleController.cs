@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Allabex.Core;
-using Allabex.Core.AuthN;
 using Allabex.Core.WebNext.Controllers;
 using Allabex.Core.WebNext.Controllers.Core;
 using Allabex.CryptoModule.Web;

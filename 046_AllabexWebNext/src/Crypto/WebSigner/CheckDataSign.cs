@@ -41,7 +41,7 @@ namespace Allabex.WebNext.Crypto.WebSigner
 
                 // The using block lasts until the awaited call finishes, so the service is
                 // disposed only after the result arrives.
-                using (UploadService service = new UploadService(ServiceUtils.GetServiceConnectionParams(serverCertificateValidator, checkSignUrl), INIT_BUFFER_SIZE, false))
+                using (Allabex.WCF.UploadService.Client.UploadService service = new Allabex.WCF.UploadService.Client.UploadService(ServiceUtils.GetServiceConnectionParams(serverCertificateValidator, checkSignUrl), INIT_BUFFER_SIZE, false))
                     return (Dictionary<string, string>)await service.CheckDataSignAsync(checkParams);
             }
         }

@@ -4,15 +4,10 @@ using Allabex.Core;
 using Allabex.Core.Collections;
 using Allabex.Core.Configuration;
 using Allabex.Core.Data;
-using Allabex.Core.DomainObjects.Adapters.Signature;
-using Allabex.Core.SignRelated;
 
-using Allabex.Security.SignChecker;
 using Allabex.Security.Signing;
-using Allabex.Security.Signing.Signing.Integration;
 using Allabex.Services.Common.Proxy;
 using Microsoft.Win32;
-using SignRequest = Allabex.Security.SignChecker.DataStructures.SignRequest;
 using UploadService = Allabex.WCF.UploadService.Client.UploadService;
 
 namespace Allabex.WebNext.Crypto.WebSigner

@@ -2,6 +2,7 @@ using System.Data;
 using System.Data.Common;
 using Allabex.Core.DomainObjects.Abstract.Adapters;
 using Allabex.Core.DomainObjects.Adapters;
+using Allabex.Core.DomainObjects.DataHelpers;
 
 namespace Allabex.WebNext.GZ.Models.Adapters;
 

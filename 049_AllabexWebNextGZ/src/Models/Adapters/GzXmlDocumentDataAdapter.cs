@@ -4,8 +4,6 @@ using Allabex.Core.DomainObjects.Abstract.Adapters;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.DataHelpers;
 using Allabex.DbClient;
-using Allabex.WebNext.Controllers;
-using Allabex.WebNext.Models;
 using System;
 using System.Collections.Generic;
 using System.Data;

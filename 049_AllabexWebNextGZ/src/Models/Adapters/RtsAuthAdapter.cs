@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Allabex.Core.Data;
 using Allabex.Core.DomainObjects.Abstract.Adapters;
 using Allabex.Core.DomainObjects.Adapters;
+using Allabex.Core.DomainObjects.DataHelpers;
 using Allabex.Core.DomainObjects.Results;
 using Allabex.Core.Serialization.Json;
 

@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Core.DomainObjects.Abstract.Adapters;
 using Allabex.Core.DomainObjects.Adapters;
+using Allabex.Core.DomainObjects.DataHelpers;
 
 namespace Allabex.WebNext.GZ.Models.Adapters;
 

@@ -7,7 +7,6 @@ using System.ComponentModel.Design;
 using System.Globalization;
 using System.Linq;
 using System.Text;
-using Allabex.Core.Abstract;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Misc;
 using Allabex.Core.MonoViews.Abstract.MonoHostContainer;

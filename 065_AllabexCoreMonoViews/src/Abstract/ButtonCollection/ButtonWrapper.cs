@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 
-using Allabex.Core.MonoControls.Designer;
 using Allabex.Core.MonoControls.Misc;
 
 namespace Allabex.Core.MonoViews.Abstract.ButtonCollection

@@ -58,10 +58,10 @@ namespace Allabex.Core.MonoViews.Abstract.Frames
 		/// <summary>
 		/// Применяет общие параметры фрейма из объекта.
 		/// </summary>
-		public override void ApplyFrameInfo(FrameInfo.FrameInfo frameInfo)
+		public override void ApplyFrameInfo(FrameInfo frameInfo)
 		{
 			base.ApplyFrameInfo(frameInfo);
-			FrameInfo.FrameInfo info = frameInfo;
+			FrameInfo info = frameInfo;
 
 			if (info != null)
 			{
@@ -70,7 +70,7 @@ namespace Allabex.Core.MonoViews.Abstract.Frames
 			}
 		}
 
-		public override void Init(FrameInfo.FrameInfo frameInfo)
+		public override void Init(FrameInfo frameInfo)
 		{
 			#region  Создание контейнера
 			MonoFrameHostContainer dataHostContainer = (MonoFrameHostContainer)HostContainer;

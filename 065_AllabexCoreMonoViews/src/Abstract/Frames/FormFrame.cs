@@ -20,7 +20,7 @@ namespace Allabex.Core.MonoViews.Abstract.Frames
 	public abstract class FormFrame : MonoFrame
 	{
 		private HostForm.HostForm m_hostForm;
-		protected abstract HostForm.HostForm CreateHostForm(FrameInfo.FrameInfo frameInfo);
+		protected abstract HostForm.HostForm CreateHostForm(FrameInfo frameInfo);
         
 		public virtual HostForm.HostForm HostForm
 		{
@@ -68,7 +68,7 @@ namespace Allabex.Core.MonoViews.Abstract.Frames
 		/// <summary>
 		/// Применяет общие параметры фрейма из объекта.
 		/// </summary>
-		public override void ApplyFrameInfo(FrameInfo.FrameInfo frameInfo)
+		public override void ApplyFrameInfo(FrameInfo frameInfo)
 		{
 			base.ApplyFrameInfo(frameInfo);
 			FormFrameInfo info = (FormFrameInfo)frameInfo;
@@ -103,7 +103,7 @@ namespace Allabex.Core.MonoViews.Abstract.Frames
 			}
 		}
 
-		public override void Init(FrameInfo.FrameInfo frameInfo)
+		public override void Init(FrameInfo frameInfo)
 		{
 			// FrameInfo and the host form must be set before HostContainer is read, since the
 			// container comes from the host form.

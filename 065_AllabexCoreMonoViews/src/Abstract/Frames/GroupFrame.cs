@@ -57,10 +57,10 @@ namespace Allabex.Core.MonoViews.Abstract.Frames
 		/// <summary>
 		/// Применяет общие параметры фрейма из объекта.
 		/// </summary>
-		public override void ApplyFrameInfo(FrameInfo.FrameInfo frameInfo)
+		public override void ApplyFrameInfo(FrameInfo frameInfo)
 		{
 			base.ApplyFrameInfo(frameInfo);
-			FrameInfo.FrameInfo info = frameInfo;
+			FrameInfo info = frameInfo;
 			
 			if (info != null)
 			{
@@ -72,7 +72,7 @@ namespace Allabex.Core.MonoViews.Abstract.Frames
 			}
 		}
 
-		public override void Init(FrameInfo.FrameInfo frameInfo)
+		public override void Init(FrameInfo frameInfo)
 		{
 			#region  Создание контейнера
 			var dataHostContainer = (MonoFrameHostContainer)HostContainer;
@@ -153,7 +153,7 @@ namespace Allabex.Core.MonoViews.Abstract.Frames
 			// is already set.
 			if (m_hostGroup != null && m_animatedImage == null)
 			{
-                var image = ImageUtils.Clone2(ResourceProvider.LoadImage("ajax-loader4.gif"));
+                var image = ImageUtils.Clone2(ResourceProvider.ResourceProvider.LoadImage("ajax-loader4.gif"));
 			    var g = ImageAnimator.CanAnimate(image);
                 // The Tag holds whether the image can animate; an image that cannot is never
                 // shown.

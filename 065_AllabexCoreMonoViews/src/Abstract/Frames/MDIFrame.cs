@@ -34,7 +34,7 @@ namespace Allabex.Core.MonoViews.Abstract.Frames
 		/// <summary>
 		/// Применяет общие параметры фрейма из объекта.
 		/// </summary>
-		public override void ApplyFrameInfo(FrameInfo.FrameInfo frameInfo)
+		public override void ApplyFrameInfo(FrameInfo frameInfo)
 		{
 			base.ApplyFrameInfo(frameInfo);
 			FormFrameInfo info = (FormFrameInfo)frameInfo;
@@ -53,7 +53,7 @@ namespace Allabex.Core.MonoViews.Abstract.Frames
 			base.SetCloseBox(newCloseBox);
 		}
 
-		protected override HostForm.HostForm CreateHostForm(FrameInfo.FrameInfo frameInfo)
+		protected override HostForm.HostForm CreateHostForm(FrameInfo frameInfo)
 		{
 			return new MDIChildHostForm((FormFrameInfo)frameInfo);
 		}
@@ -84,7 +84,7 @@ namespace Allabex.Core.MonoViews.Abstract.Frames
                     var tab = client.Controls.TabFromForm(HostForm);
                     if(tab != null)
                     {
-                        var image = ImageUtils.Clone2(ResourceProvider.LoadImage("ajax-loader4.gif"));
+                        var image = ImageUtils.Clone2(ResourceProvider.ResourceProvider.LoadImage("ajax-loader4.gif"));
                         var g = ImageAnimator.CanAnimate(image);
                         image.Tag = g;
                         if (g)

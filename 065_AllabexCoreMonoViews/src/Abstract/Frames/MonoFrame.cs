@@ -12,7 +12,6 @@ using Allabex.Core.Views;
 using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Abstract.Frame.FrameInfo;
 using Allabex.Core.Views.Abstract.ViewContext;
-using Allabex.Core.Views.Mediator;
 using Allabex.Core.Views.Multithreading;
 
 namespace Allabex.Core.MonoViews.Abstract.Frames

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 
 using Allabex.Core.MonoControls;
-using Allabex.Core.MonoViews.Abstract.BaseControls.RoundedGroupBox;
+using static Allabex.Core.MonoViews.Abstract.BaseControls.RoundedGroupBox;
 using Allabex.Core.ResourceProvider;
 using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Abstract.HostContainer.Style;

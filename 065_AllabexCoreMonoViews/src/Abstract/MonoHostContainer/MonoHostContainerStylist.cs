@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 using Allabex.Core.MonoControls;
-using Allabex.Core.MonoViews.Abstract.BaseControls.RoundedGroupBox;
+using static Allabex.Core.MonoViews.Abstract.BaseControls.RoundedGroupBox;
 using Allabex.Core.MonoViews.Abstract.ButtonCollection;
 using Allabex.Core.ResourceProvider;
 using Allabex.Core.Utils;

@@ -17,7 +17,6 @@ using Allabex.Core.Views;
 using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.Events;
-using Allabex.Core.Views.Events.EventHandlers;
 using Allabex.Core.Views.UI;
 using Allabex.Core.Views.UI.Abstract;
 using Allabex.Core.DomainModels;

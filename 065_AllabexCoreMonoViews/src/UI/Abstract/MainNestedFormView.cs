@@ -8,7 +8,6 @@ using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Abstract.Frame.FrameInfo;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.Controls;
-using Allabex.Core.Views.Mediator;
 using Allabex.Core.Views.UI.MainForm;
 using Allabex.Core.DomainControllers;
 using Allabex.Core.MonoControls;

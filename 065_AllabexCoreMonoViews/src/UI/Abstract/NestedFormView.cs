@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using Allabex.Core.Data;
 using Allabex.Core.DomainModels;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.MonoControls;

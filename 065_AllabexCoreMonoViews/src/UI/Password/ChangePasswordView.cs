@@ -8,6 +8,7 @@ using Allabex.Core.Utils;
 using Allabex.Core.Views.UI;
 using Allabex.Core.Views.UI.Abstract;
 using System;
+using MonoGtkEditors = Allabex.Core.MonoControls.MonoGtkEditors;
 
 namespace Allabex.Core.MonoViews.UI.Password
 {

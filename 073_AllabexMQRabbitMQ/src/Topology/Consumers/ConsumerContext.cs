@@ -69,7 +69,7 @@ public sealed class ConsumerContext<TMessage> where TMessage : class
         {
             // The reply goes to the default exchange with ReplyTo as its routing key, and carries
             // the original CorrelationId so the requester can match it.
-            var properties = new RmqMessageProperties(readOnly: true, ReplyTo)
+            var properties = new RmqMessageProperties(readOnly: true, ReplyTo) { ReplyTo = ReplyTo }
                                 .WithCorrelationId(CorrelationId);
             await m_publisher.PublishToDefaultExchangeAsync(message, properties, cancellationToken);
         }

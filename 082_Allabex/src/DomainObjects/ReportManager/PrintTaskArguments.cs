@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Allabex.Core.Collections;
+using Allabex.Reports.Core.Enums;
 
 namespace Allabex.Reports.DomainObjects.ReportManager
 {
@@ -22,5 +23,20 @@ namespace Allabex.Reports.DomainObjects.ReportManager
         public List<string> InputResultFiles { get; set; }
 
         public Protocol InputProtocol { get; set; } = new Protocol();
+
+        /// <summary>
+        /// State the loading of the print left: anything but Ok means no document is built.
+        /// </summary>
+        public GenerateStatusEnum InputGenerateStatusCode { get; set; }
+
+        /// <summary>
+        /// Error code of the loading of the print; 0 when it went well.
+        /// </summary>
+        public int InputErrorStatusCode { get; set; }
+
+        /// <summary>
+        /// Message for the user the loading of the print left.
+        /// </summary>
+        public string InputErrorText { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Allabex.Reports.DomainObjects.ReportManager
 {
@@ -8,5 +9,19 @@ namespace Allabex.Reports.DomainObjects.ReportManager
     [Serializable]
     public class ReportPrintParameters
     {
+        /// <summary>
+        /// Data, settings and template the document is built of.
+        /// </summary>
+        public PrintData PrintDataSets { get; set; } = new PrintData();
+
+        /// <summary>
+        /// Whether the stamp of the document shows the date of the print.
+        /// </summary>
+        public bool? ShowDateInStamp { get; set; }
+
+        /// <summary>
+        /// Coats of arms by name: the images the document's stamp may show.
+        /// </summary>
+        public Dictionary<string, byte[]> Gerbs { get; set; }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Allabex.Core.DomainObjects;
 using Allabex.Reports.Core.Enums;
 
 namespace Allabex.Reports.DomainObjects.ReportManager
@@ -27,5 +29,26 @@ namespace Allabex.Reports.DomainObjects.ReportManager
         /// Folder the built files are written to.
         /// </summary>
         public string OutputDir { get; set; }
+
+        /// <summary>
+        /// Name of the report variant printed; the built file is named after it when set.
+        /// </summary>
+        public string VariantName { get; set; }
+
+        /// <summary>
+        /// User the print is made for.
+        /// </summary>
+        public int UserId { get; set; }
+
+        /// <summary>
+        /// Attachments printed with the document: by name, the path of the file (after the download,
+        /// the path of its copy in the user's folder; empty when not finished, null when not found).
+        /// </summary>
+        public Dictionary<string, string> PathPrils { get; set; }
+
+        /// <summary>
+        /// Signatures of the document, for its stamp.
+        /// </summary>
+        public List<CertInfo> Certs { get; set; }
     }
 }

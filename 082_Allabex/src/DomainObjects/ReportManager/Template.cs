@@ -25,5 +25,10 @@ namespace Allabex.Reports.DomainObjects.ReportManager
         public string Title { get; set; }
 
         public bool IsBase { get; set; }
+
+        /// <summary>
+        /// Text of the template, when it is held as text (an RTF template).
+        /// </summary>
+        public string TemplateRTF { get; set; }
     }
 }

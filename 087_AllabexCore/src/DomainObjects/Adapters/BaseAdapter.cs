@@ -84,5 +84,54 @@ namespace Allabex.Core.DomainObjects.Adapters
         {
             return DbAccess.ExecuteNonQueryAsync(DataSource.ConnectionSettings, null, commandType, commandText, cancellationToken, parameters);
         }
+
+        /// <summary>
+        /// Opens a connection to the adapter's data source; the caller disposes it.
+        /// </summary>
+        protected System.Threading.Tasks.Task<System.Data.Common.DbConnection> GetOpenConnectionAsync(System.Threading.CancellationToken cancellationToken = default)
+        {
+            return DbAccess.GetOpenConnectionAsync(DataSource.ConnectionSettings, cancellationToken);
+        }
+
+        /// <summary>
+        /// Parameter of a command for the adapter's kind of server, with its direction.
+        /// </summary>
+        protected System.Data.Common.DbParameter Param(string name, System.Data.ParameterDirection direction, object value)
+        {
+            return DbAccess.CreateParameter(name, direction, value);
+        }
+
+        /// <summary>
+        /// Runs the command on the given connection (a new one when null) and returns its result sets.
+        /// </summary>
+        protected System.Threading.Tasks.Task<System.Data.DataSet> ExecuteDataSetAsync(System.Data.Common.DbConnection connection, System.Data.CommandType commandType, string commandText, int refCursorsCount,
+            System.Threading.CancellationToken cancellationToken, params System.Data.Common.DbParameter[] parameters)
+        {
+            return DbAccess.ExecuteDataSetAsync(DataSource.ConnectionSettings, connection, null, commandType, commandText, refCursorsCount, cancellationToken, parameters);
+        }
+
+        /// <summary>
+        /// Runs the command on the given connection (a new one when null) and returns the number of rows it changed.
+        /// </summary>
+        protected System.Threading.Tasks.Task<int> ExecuteNonQueryAsync(System.Data.Common.DbConnection connection, System.Data.CommandType commandType, string commandText,
+            System.Threading.CancellationToken cancellationToken, params System.Data.Common.DbParameter[] parameters)
+        {
+            return DbAccess.ExecuteNonQueryAsync(DataSource.ConnectionSettings, connection, null, commandType, commandText, cancellationToken, parameters);
+        }
+
+        protected System.Threading.Tasks.Task<int> ExecuteNonQueryAsync(System.Data.Common.DbConnection connection, System.Data.Common.DbTransaction transaction, System.Data.CommandType commandType, string commandText,
+            System.Threading.CancellationToken cancellationToken, params System.Data.Common.DbParameter[] parameters)
+        {
+            return DbAccess.ExecuteNonQueryAsync(DataSource.ConnectionSettings, connection, transaction, commandType, commandText, cancellationToken, parameters);
+        }
+
+        /// <summary>
+        /// Runs the command on the given connection and returns the first column of the first row, or null.
+        /// </summary>
+        protected System.Threading.Tasks.Task<object> ExecuteScalarAsync(System.Data.Common.DbConnection connection, System.Data.Common.DbTransaction transaction, System.Data.CommandType commandType, string commandText,
+            System.Threading.CancellationToken cancellationToken, params System.Data.Common.DbParameter[] parameters)
+        {
+            return DbAccess.ExecuteScalarAsync(DataSource.ConnectionSettings, connection, transaction, commandType, commandText, cancellationToken, parameters);
+        }
     }
 }

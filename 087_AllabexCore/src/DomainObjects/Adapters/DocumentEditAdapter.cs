@@ -10,7 +10,7 @@ namespace Allabex.Core.DomainObjects.Adapters
     /// <summary>
     /// Opens a record of an object for editing: runs the object's edit procedure for the record's
     /// link; the procedure returns the document's tables (as cursors), which are named by the table
-    /// aliases of the identifier, or else of the object's settings.
+    /// aliases of the identifier, or else of the object's settings; all their columns can be edited.
     /// </summary>
     public class DocumentEditAdapter : BaseAdapter
     {
@@ -33,6 +33,10 @@ namespace Allabex.Core.DomainObjects.Adapters
                 aliases.Length, cancellationToken, dbAccess.CreateParameter("link", identifier.Link)).ConfigureAwait(false);
             for (var i = 0; i < data.Tables.Count && i < aliases.Length; i++)
                 data.Tables[i].TableName = aliases[i];
+            // The record is opened to be edited: columns the server reports as computed stay editable.
+            foreach (DataTable table in data.Tables)
+            foreach (DataColumn column in table.Columns)
+                column.ReadOnly = false;
 
             return new DocumentEditOutcome { Data = data, Link = identifier.Link };
         }

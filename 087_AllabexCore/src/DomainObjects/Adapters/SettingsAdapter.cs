@@ -54,6 +54,24 @@ namespace Allabex.Core.DomainObjects.Adapters
         }
 
         /// <summary>
+        /// Sets the setting's value for the user on the connection of the arguments (not the
+        /// adapter's data source).
+        /// </summary>
+        public async Task SetValueAsync(CommandArguments arguments, string objCode, string propCode, string propValue, int user = -1, CancellationToken cancellationToken = default)
+        {
+            var dbAccess = GetDbAccess(arguments);
+            var parameters = new[]
+            {
+                dbAccess.CreateParameter("cObj", objCode),
+                dbAccess.CreateParameter("cProp", propCode),
+                dbAccess.CreateParameter("value", (object)propValue ?? System.DBNull.Value),
+                dbAccess.CreateParameter("nUser", user)
+            };
+            var call = $"dbo.set_val({string.Join(", ", System.Linq.Enumerable.Select(parameters, p => dbAccess.GetParameterPlaceholder(p.ParameterName)))})";
+            await dbAccess.ExecuteScalarFunctionAsync(arguments.ConnectionSettings, null, null, call, cancellationToken, parameters).ConfigureAwait(false);
+        }
+
+        /// <summary>
         /// The links chosen for the setting by the user (table dbo.sys_obj_settings_links), in
         /// link order.
         /// </summary>

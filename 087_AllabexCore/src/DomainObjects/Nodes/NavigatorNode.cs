@@ -6,45 +6,7 @@ namespace Allabex.Core.DomainObjects.Nodes
     /// A navigation item of the navigator, main menu or toolbars.
     /// </summary>
     [Serializable]
-    public class NavigatorNode : INavigationItem
+    public class NavigatorNode : NavigationItem
     {
-        public string Link { get; set; }
-
-        public string SelfLink { get; set; }
-
-        public string Name { get; set; }
-
-        public string Code { get; set; }
-
-        public string RelID { get; set; }
-
-        public string PluginName { get; set; }
-
-        public string PluginParams { get; set; }
-
-        public string Image { get; set; }
-
-        public string SelectedImage { get; set; }
-
-        public string Color { get; set; }
-
-        public bool TextBold { get; set; }
-
-        public bool IsFold { get; set; }
-
-        public bool ShowExpansionIndicator { get; set; }
-
-        public UINodeStyle NodeStyle { get; set; }
-
-        public AccessMask Mask { get; set; }
-
-        public int Access { get; set; }
-
-        public int AccessBase { get; set; }
-
-        public override string ToString()
-        {
-            return Name;
-        }
     }
 }

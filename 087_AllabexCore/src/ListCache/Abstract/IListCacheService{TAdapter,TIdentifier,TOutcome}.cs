@@ -23,5 +23,10 @@ namespace Allabex.Core.ListCache.Abstract
         /// Cached lists of the database.
         /// </summary>
         Task<ListCacheObject[]> GetObjectsAsync(string server, string database, CancellationToken cancellationToken = default);
+
+        /// <summary>
+        /// Sets the version the cache of the database is kept for; the result says whether it was set.
+        /// </summary>
+        Task<bool> TrySetVersionAsync(string server, string database, string version, CancellationToken cancellationToken);
     }
 }

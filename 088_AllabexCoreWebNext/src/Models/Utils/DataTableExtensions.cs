@@ -18,4 +18,12 @@ public static class DataTableExtensions
             .Where(row => row[columnName] == DBNull.Value ? text == null : row[columnName].ToString() == text)
             .ToArray();
     }
+
+    /// <summary>
+    /// Names of the table's columns of the type, in column order.
+    /// </summary>
+    public static List<string> GetColumnsListForType(this DataTable table, Type type)
+    {
+        return table.Columns.Cast<DataColumn>().Where(column => column.DataType == type).Select(column => column.ColumnName).ToList();
+    }
 }

@@ -1,16 +1,12 @@
 using System;
 using System.Threading.Tasks;
 using Allabex.Core.DomainModels;
-using Allabex.Core.DomainModels.FiltersV2;
 using Allabex.Core.DomainObjects;
-using Allabex.Core.DomainObjects.ProviderObjects;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.Images;
-using Allabex.Core.DomainObjects.Metadata;
 using Allabex.DbClient;
 using Allabex.Utilities;
 using Microsoft.Extensions.Logging;
-using Allabex.Images.Core.Features.Dto;
 using Microsoft.AspNetCore.Hosting;
 
 namespace Allabex.WebNext.Core.Models.Providers.ImageListProviders

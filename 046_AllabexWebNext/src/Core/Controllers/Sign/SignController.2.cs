@@ -1,8 +1,6 @@
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
-using Allabex.Core.DomainObjects.Extensions;
 using Allabex.Core.Exceptions;
-using Allabex.CryptoModule.Lib.CryptoModuleApi;
 using Allabex.Security.Signing;
 using Allabex.Services.Common.Proxy;
 using Allabex.Utilities;
@@ -11,7 +9,6 @@ using Allabex.WebNext.Core.Controllers.Dto;
 using Allabex.WebNext.Core.Controllers.Sign;
 using Allabex.WebNext.Core.Controllers.Types;
 using Allabex.WebNext.Core.Dto;
-using Allabex.WebNext.Core.Middleware.ApiServerTranslate;
 using Allabex.WebNext.Crypto.Controllers.Dto;
 using Allabex.WebNext.Crypto.WebSigner;
 using Microsoft.AspNetCore.Authorization;
@@ -24,8 +21,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Core.Configuration;
-using Allabex.WebNext.Core.Dto.Extensions;
-using Attribute = Allabex.CryptoModule.Lib.CryptoModuleApi.Attribute;
+using Attribute = Allabex.WebNext.Core.Controllers.Types.Attribute;
 
 namespace Allabex.WebNext.Core.Controllers.Sign {
 
@@ -310,7 +306,7 @@ namespace Allabex.WebNext.Core.Controllers.Sign {
 		/// Проверяет актуальность состояния сервиса
 		/// </summary>
 		private void CheckApi() {
-			if (UserSession?.Authorized != true) {
+			if (UserSession?.IsAuthorized != true) {
 				throw new AuthorizationException("Не авторизован");
 			}
 

@@ -1,16 +1,11 @@
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.DbClient;
-using Allabex.IdentityModel.UserRoles;
 using Allabex.Security.Signing;
 using Allabex.Services.Common.Proxy;
 using Allabex.Utilities;
-using Allabex.WebNext.Core.Controllers.Object;
 using Allabex.WebNext.Core.Models;
-using Allabex.WebNext.Core.Models.Sign;
-using Allabex.WebNext.Core.Utilities;
 using Allabex.WebNext.Crypto.WebSigner;
-using Allabex.WebNext.Crypto.WebSigner.Providers;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;

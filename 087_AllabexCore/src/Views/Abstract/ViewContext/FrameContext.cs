@@ -28,5 +28,13 @@ namespace Allabex.Core.Views.Abstract.ViewContext
         /// The frame the view is shown in, once it is made.
         /// </summary>
         public IFrame Frame { get; set; }
+
+        public override void Show()
+        {
+            if (Frame != null)
+                Frame.Show(ViewShowMode.Show);
+            else
+                base.Show();
+        }
     }
 }

@@ -11,5 +11,11 @@ namespace Allabex.Core.Views.Abstract.ViewContext
         /// The container the view is placed in.
         /// </summary>
         public IHostContainer HostContainer { get; set; }
+
+        public override void Show()
+        {
+            if (HostContainer != null)
+                HostContainer.Show();
+        }
     }
 }

@@ -28,5 +28,12 @@ namespace Allabex.Core.Views.Abstract.ViewContext
         /// The view stays covered when an operation ends (another one follows).
         /// </summary>
         public bool SuppressBringToForegroundMode { get; set; }
+
+        /// <summary>
+        /// Shows again (brings to the front) the view opened in this context.
+        /// </summary>
+        public virtual void Show()
+        {
+        }
     }
 }

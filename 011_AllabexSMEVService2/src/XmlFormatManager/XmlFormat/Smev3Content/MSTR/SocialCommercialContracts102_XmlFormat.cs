@@ -3,8 +3,8 @@ using System.Data;
 using System.Xml;
 using Allabex.SMEV.DomainObjects.Smev3;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlProcessing;
-using Allabex.SMEV.XML.Data.XML.Smev3.MSTR.SocialCommercialContracts.SocialCommercialContractsСommons;
-using Allabex.SMEV.XML.Data.XML.Smev3.MSTR.SocialCommercialContracts.v1_0_2.SocialCommercialContracts_v1_0_2;
+using static Allabex.SMEV.XML.Data.XML.Smev3.MSTR.SocialCommercialContracts.SocialCommercialContractsСommons;
+using static Allabex.SMEV.XML.Data.XML.Smev3.MSTR.SocialCommercialContracts.v1_0_2.SocialCommercialContracts_v1_0_2;
 using RequestData = Allabex.SMEV.XML.Data.XML.Smev3.MSTR.SocialCommercialContracts.v1_0_2.SocialCommercialContracts_v1_0_2.RequestData;
 using ResponseData = Allabex.SMEV.XML.Data.XML.Smev3.MSTR.SocialCommercialContracts.v1_0_2.SocialCommercialContracts_v1_0_2.ResponseData;
 

@@ -11,7 +11,7 @@ using Allabex.SMEV.Utils.Exceptions;
 using Allabex.SMEV.Utils.Extensions.Data;
 using Allabex.SMEV.XML.Data.Resources.SMEV_3_REF_MSG.MSTR.SocialCommercialContracts.v1_0_0;
 using Allabex.SMEV.XML.Data.Resources.SMEV_3_REF_MSG.MSTR.SocialCommercialContracts.v1_0_2;
-using Allabex.SMEV.XML.Data.XML.Smev3.MSTR.SocialCommercialContracts.SocialCommercialContractsСommons;
+using static Allabex.SMEV.XML.Data.XML.Smev3.MSTR.SocialCommercialContracts.SocialCommercialContractsСommons;
 using Allabex.SMEV.XML.Serialization;
 
 namespace Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.MSTR;

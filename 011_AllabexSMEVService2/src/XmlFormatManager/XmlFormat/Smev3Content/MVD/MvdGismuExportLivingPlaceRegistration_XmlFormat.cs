@@ -1,7 +1,7 @@
 using Allabex.IdentityModel;
 using Allabex.SMEV.DomainObjects.Smev3;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlProcessing;
-using Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU.MvdGismuExportLivingPlaceRegistration_v1_2_0;
+using static Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU.MvdGismuExportLivingPlaceRegistration_v1_2_0;
 using Allabex.SMEV.XML.Serialization;
 using System.Threading;
 using System.Threading.Tasks;

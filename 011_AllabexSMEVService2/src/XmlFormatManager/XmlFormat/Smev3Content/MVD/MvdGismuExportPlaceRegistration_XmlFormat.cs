@@ -9,10 +9,9 @@ using Allabex.SMEV.DomainObjects.Data;
 using Allabex.SMEV.DomainObjects.Smev3;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlProcessing;
 using Allabex.SMEV.Utils.Exceptions;
-using Allabex.SMEV.Utils.Types;
-using Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU.MvdGismuExportPlaceRegistration;
-using Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU.commons.MvdGismuBasicTypes_v1_2_0;
-using Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU.commons.MvdGismuRegistrationCommons_v1_2_0;
+using static Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU.MvdGismuExportPlaceRegistration;
+using static Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU.commons.MvdGismuBasicTypes_v1_2_0;
+using static Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU.commons.MvdGismuRegistrationCommons_v1_2_0;
 using Allabex.SMEV.XML.Serialization;
 
 namespace Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.MVD;

@@ -5,7 +5,7 @@ using System.Xml;
 using Allabex.SMEV.DomainObjects.Smev3;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlProcessing;
 using Allabex.SMEV.Utils.Exceptions;
-using Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU.MvdGismuExportStayingPlaceRegistration_v1_2_0;
+using static Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU.MvdGismuExportStayingPlaceRegistration_v1_2_0;
 using Allabex.SMEV.XML.Serialization;
 
 namespace Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.MVD;

@@ -1,5 +1,4 @@
 using Allabex.IdentityModel;
-using Allabex.Bravovia.KassaSmev.Common;
 using Allabex.SMEV.DomainObjects.Smev3;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlProcessing;
 using System.Threading;

@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using System.Xml;
 using Allabex.SMEV.DomainObjects.Data;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlProcessing;
-using Allabex.SMEV.XML.Data.XML.Smev3.ZAGS.ZagsInf;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ZAGS.ZagsInf;
 
 namespace Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.ZAGS;
 

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using System.Xml;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlProcessing;
 using Allabex.SMEV.XML.Data.XML.Smev3.ZAGS.ZagsPerNameInf.v4_0_0;
-using Allabex.SMEV.XML.Data.XML.Smev3.ZAGS.ZagsInf;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ZAGS.ZagsInf;
 using Allabex.SMEV.XML.Serialization;
 using static Allabex.SMEV.XML.Data.XML.Smev3.ZAGS.ZagsPerNameInf.v4_0_0.ZagsPerNameInf_v4_0_0;
 

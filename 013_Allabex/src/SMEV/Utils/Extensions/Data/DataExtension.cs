@@ -9,6 +9,14 @@ namespace Allabex.SMEV.Utils.Extensions.Data;
 public static class DataExtension
 {
     /// <summary>
+    /// The bytes as text (see <see cref="ByteArrayExtension.GetString"/>).
+    /// </summary>
+    public static string GetString(byte[] data)
+    {
+        return data.GetString();
+    }
+
+    /// <summary>
     /// Compares two strings with the ordinal rules, ignoring case; two nulls are equal.
     /// </summary>
     public static bool EqualsOIC(this string value, string other)

@@ -1,11 +1,12 @@
 using Allabex.SMEV.DomainObjects.Smev3;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlProcessing;
-using XML = Allabex.SMEV.XML.Data.XML.Smev3.FNS;
 using Allabex.SMEV.XML.Serialization;
 using System.Xml;
 
 namespace Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.FNS.EGRIP_EGRUL
 {
+    using XML = Allabex.SMEV.XML.Data.XML.Smev3.FNS;
+
     /// <summary>
     /// One format covers six EGRIP/EGRUL response kinds, and the namespace decides which type
     /// applies.

@@ -1,0 +1,17 @@
+-- Plainest PostgreSQL form of the objects the Smeta adapters call (KKTAdapter, AppUpdateAdapter, ImportEdsTemplateAdapter).
+create schema if not exists dbo;
+
+-- fiscal cash-register devices and their drivers
+create table dbo.USER_INFO (dep_link int not null);
+create table dbo.FR_EXTERNAL_DEVICE (link int primary key, serial_number varchar(64), dep_link int not null, is_used int not null default 1);
+create table dbo.FR_DRIVERS (link_up int not null references dbo.FR_EXTERNAL_DEVICE(link), version varchar(32), publisher varchar(255), location varchar(1024));
+
+-- region of the database, for application updates
+create table dbo.X_REGION (code varchar(16) not null, name varchar(255));
+create function dbo.XK_GET_REGION() returns table (code varchar, name varchar)
+language sql as $$ select code, name from dbo.X_REGION $$;
+
+-- signature templates by object code
+create table dbo.EDS_TEMPLATE (obj_code varchar(64) not null);
+create function dbo.GET_EDS_TEMPLATE(v_cobjcode varchar) returns table (has_template boolean)
+language sql as $$ select exists(select 1 from dbo.EDS_TEMPLATE where obj_code = v_cobjcode) $$;

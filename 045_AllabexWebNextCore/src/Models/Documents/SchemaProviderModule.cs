@@ -1,0 +1,22 @@
+using System;
+using Autofac;
+
+namespace Allabex.WebNext.Core.Models.Documents;
+
+/// <summary>
+/// Schema providers by source of documents: a source registers its <see cref="ISchemaProvider"/>
+/// under its code, and the factory gives it, or the "core" one when the source has none.
+/// </summary>
+public class SchemaProviderModule : Module
+{
+    protected override void Load(ContainerBuilder builder)
+    {
+        builder.Register<Func<string, ISchemaProvider>>(c =>
+        {
+            var context = c.Resolve<IComponentContext>();
+            return source => !string.IsNullOrEmpty(source) && context.TryResolveNamed<ISchemaProvider>(source, out var provider)
+                ? provider
+                : context.ResolveNamed<ISchemaProvider>("core");
+        });
+    }
+}

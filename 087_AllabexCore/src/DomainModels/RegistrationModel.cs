@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Threading;
+using System.Threading.Tasks;
+using Allabex.Core.Data;
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Core.DomainObjects;
+using Allabex.DbClient;
+
+namespace Allabex.Core.DomainModels
+{
+    /// <summary>
+    /// Registration of the users' work with a database: the sign-in (dbo.register_login, which also
+    /// keeps the time of the previous one), the signed-in user (dbo.user_info), the service accounts
+    /// of the user (dbo.user_accounts) and the sign-out (dbo.register_logout).
+    /// </summary>
+    public class RegistrationModel : BaseModel
+    {
+        private readonly DbAccessProvider m_dbAccessProvider;
+
+        public RegistrationModel(BaseModelDeps baseModelDeps, DbAccessProvider dbAccessProvider) : base(baseModelDeps)
+        {
+            m_dbAccessProvider = dbAccessProvider;
+        }
+
+        /// <summary>
+        /// Signs the user of the data source in to its database (in the given language) and returns
+        /// who the user is.
+        /// </summary>
+        public async Task<UserInfo> LoginAsync(DataSource dataSource, string locale, CancellationToken cancellationToken = default)
+        {
+            var dbAccess = m_dbAccessProvider.ResolveDbAccess(dataSource.DataSourceType);
+            var cLocale = dbAccess.CreateParameter("cLocale", locale);
+            var table = await dbAccess.ExecuteDataTableAsync(dataSource.ConnectionSettings, null, CommandType.Text,
+                "select * from dbo.register_login(" + dbAccess.GetParameterPlaceholder(cLocale.ParameterName) + ")", cancellationToken, cLocale).ConfigureAwait(false);
+            return ReadUserInfo(table);
+        }
+
+        /// <summary>
+        /// Who the user of the data source is, without registering a sign-in.
+        /// </summary>
+        public async Task<UserInfo> GetUserTypeAsync(DataSource dataSource, CancellationToken cancellationToken = default)
+        {
+            var dbAccess = m_dbAccessProvider.ResolveDbAccess(dataSource.DataSourceType);
+            var table = await dbAccess.ExecuteDataTableAsync(dataSource.ConnectionSettings, null, CommandType.Text,
+                "select * from dbo.user_info()", cancellationToken).ConfigureAwait(false);
+            return ReadUserInfo(table);
+        }
+
+        /// <summary>
+        /// The service accounts the user of the model's data source may work as.
+        /// </summary>
+        public async Task<AccountsDto> GetAccountsAsync(CancellationToken cancellationToken = default)
+        {
+            var dbAccess = m_dbAccessProvider.ResolveDbAccess(DataSource.DataSourceType);
+            var table = await dbAccess.ExecuteDataTableAsync(DataSource.ConnectionSettings, null, CommandType.Text,
+                "select name, description from dbo.user_accounts() order by name", cancellationToken).ConfigureAwait(false);
+            var accounts = new List<Account>();
+            foreach (DataRow row in table.Rows)
+                accounts.Add(new Account { Name = row["name"] as string, Description = row["description"] as string });
+            return new AccountsDto { Accounts = accounts.ToArray() };
+        }
+
+        /// <summary>
+        /// Registers the sign-out of the user from the model's database and from the alternative
+        /// ones (with licensing this frees the user's licence seats).
+        /// </summary>
+        public void Disconnect(bool useLicensing, IEnumerable<DataSource> alternativeDataSources)
+        {
+            Logout(DataSource, useLicensing);
+            if (alternativeDataSources == null)
+                return;
+            foreach (var dataSource in alternativeDataSources)
+                Logout(dataSource, useLicensing);
+        }
+
+        private void Logout(DataSource dataSource, bool useLicensing)
+        {
+            var dbAccess = m_dbAccessProvider.ResolveDbAccess(dataSource.DataSourceType);
+            var bLicensing = dbAccess.CreateParameter("bLicensing", useLicensing);
+            dbAccess.ExecuteNonQuery(dataSource.ConnectionSettings, null, null, CommandType.Text,
+                "select dbo.register_logout(" + dbAccess.GetParameterPlaceholder(bLicensing.ParameterName) + ")", bLicensing);
+        }
+
+        private static UserInfo ReadUserInfo(DataTable table)
+        {
+            if (table.Rows.Count == 0)
+                throw new InvalidOperationException("Пользователь не зарегистрирован в базе данных");
+            var row = table.Rows[0];
+            return new UserInfo
+            {
+                Id = Convert.ToInt32(row["id"]),
+                Link = Convert.ToInt32(row["link"]),
+                Name = row["name"] as string,
+                FullName = row["full_name"] as string,
+                UserType = (UserTypes)Convert.ToInt32(row["user_type"]),
+                IsSysAdmin = row["is_sys_admin"] is true,
+                IsGeneralAdmin = row["is_general_admin"] is true,
+                IsAdvanced = row["is_advanced"] is true,
+                LastEntry = row["last_entry"] is DateTime lastEntry ? lastEntry : default,
+                DbVersion = row["db_version"] as string,
+                PlatformVersion = row["platform_version"] as string
+            };
+        }
+    }
+}

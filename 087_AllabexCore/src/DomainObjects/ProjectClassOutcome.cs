@@ -1,0 +1,23 @@
+using System;
+
+namespace Allabex.Core.DomainObjects
+{
+    /// <summary>
+    /// The complex (application) a database belongs to: its id, name and version, and the
+    /// database's own version.
+    /// </summary>
+    [Serializable]
+    public class ProjectClassOutcome
+    {
+        public int ComplexId { get; set; }
+
+        public string ComplexName { get; set; }
+
+        /// <summary>
+        /// Version of the complex; list caches are kept per this version.
+        /// </summary>
+        public Version ComplexVersion { get; set; }
+
+        public string DbVersion { get; set; }
+    }
+}

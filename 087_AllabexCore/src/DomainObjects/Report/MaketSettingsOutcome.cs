@@ -1,0 +1,18 @@
+using System;
+using System.Data;
+using Allabex.Core.Data;
+
+namespace Allabex.Core.DomainObjects.Report
+{
+    /// <summary>
+    /// The layout (maket) settings of a report: its saved variants of search settings (name and
+    /// settings of each).
+    /// </summary>
+    [Serializable]
+    public class MaketSettingsOutcome : IOutcome
+    {
+        public string ReportCode { get; set; }
+
+        public DataTable Variants { get; set; }
+    }
+}

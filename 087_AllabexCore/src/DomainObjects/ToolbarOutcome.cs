@@ -1,0 +1,20 @@
+using System;
+using System.Data;
+using Allabex.Core.Data;
+
+namespace Allabex.Core.DomainObjects
+{
+    /// <summary>
+    /// The buttons of a toolbar of an object's list or form (a table of buttons).
+    /// </summary>
+    [Serializable]
+    public class ToolbarOutcome : IOutcome
+    {
+        public DataSet Data { get; set; }
+
+        /// <summary>
+        /// The toolbar has not changed since the time the caller gave, so the caller keeps its copy.
+        /// </summary>
+        public bool IsNotModified { get; set; }
+    }
+}

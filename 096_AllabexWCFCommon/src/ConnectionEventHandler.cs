@@ -1,0 +1,6 @@
+using Allabex.WCF.Services.Configuration;
+
+namespace Allabex.WCF.Common
+{
+    public delegate void ConnectionEventHandler(object sender, ConnectionEventArgs args);
+}

@@ -1,0 +1,4 @@
+namespace Allabex.WCF.Common
+{
+    public delegate void ServiceErrorEventHandler(object sender, ServiceErrorEventArgs args);
+}

@@ -1,0 +1,8 @@
+namespace Allabex.WCF.Services.Configuration
+{
+    public enum ConnectionAction
+    {
+        Connect,
+        Disconnect
+    }
+}

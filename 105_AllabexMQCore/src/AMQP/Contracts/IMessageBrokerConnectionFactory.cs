@@ -1,0 +1,9 @@
+namespace Allabex.MQ.Core.AMQP.Contracts;
+
+/// <summary>
+/// Создаёт подключения к брокеру по адресу
+/// </summary>
+public interface IMessageBrokerConnectionFactory
+{
+    IMessageBrokerConnection Create(string uri);
+}

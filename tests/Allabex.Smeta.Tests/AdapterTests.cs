@@ -1,0 +1,54 @@
+using Xunit;
+using Allabex.Smeta.DomainObjects.Adapters;
+
+namespace Allabex.Smeta.Tests;
+
+public class AdapterTests : IClassFixture<SmetaDatabase>
+{
+    private readonly SmetaDatabase m_db;
+
+    public AdapterTests(SmetaDatabase db)
+    {
+        m_db = db;
+    }
+
+    // KKTAdapter: all in-use devices; one device by a numeric link; none for a non-numeric link.
+    [Theory]
+    [InlineData(null, 2)]
+    [InlineData("2", 1)]
+    [InlineData("2 or 1=1", 0)]
+    public async Task ExternalDevicesOfUserDepartment(string link, int expected)
+    {
+        await EnsureDevicesAsync();
+        var result = await new KKTAdapter(m_db.Context).GetExternalDeviceAsync(link);
+        Assert.Equal(expected, result.Value.Tables[0].Rows.Count);
+        if (link == "2")
+            Assert.Equal("SN-2", result.Value.Tables[0].Rows[0]["serial_number"]);
+    }
+
+    [Fact]
+    public async Task RegionForUpdates()
+    {
+        await m_db.ExecuteAsync("delete from dbo.X_REGION; insert into dbo.X_REGION values ('77', 'Moscow')");
+        var result = await new AppUpdateAdapter(m_db.Context).GetRegionAsync();
+        Assert.Equal("77", result.Value.Tables[0].Rows[0]["code"]);
+    }
+
+    [Fact]
+    public async Task MissingProcedureFails()
+    {
+        await m_db.ExecuteAsync("drop function if exists dbo.XK_GET_REGION()");
+        await Assert.ThrowsAnyAsync<Npgsql.PostgresException>(() => new AppUpdateAdapter(m_db.Context).GetRegionAsync());
+        await m_db.ExecuteAsync("create function dbo.XK_GET_REGION() returns table (code varchar, name varchar) language sql as $$ select code, name from dbo.X_REGION $$");
+    }
+
+    private async Task EnsureDevicesAsync()
+    {
+        await m_db.ExecuteAsync("""
+            delete from dbo.FR_DRIVERS; delete from dbo.FR_EXTERNAL_DEVICE; delete from dbo.USER_INFO;
+            insert into dbo.USER_INFO values (10);
+            insert into dbo.FR_EXTERNAL_DEVICE values (1, 'SN-1', 10, 1), (2, 'SN-2', 10, 1), (3, 'SN-3', 10, 0), (4, 'SN-4', 20, 1);
+            insert into dbo.FR_DRIVERS values (1, '1.0', 'A', 'x'), (2, '1.1', 'A', 'y'), (3, '1.0', 'B', 'z'), (4, '2.0', 'C', 'w');
+            """);
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using Allabex.ApplicationUpdate.Mono;
+using Allabex.ApplicationUpdate.Mono.Forms;
+using Allabex.Core.MonoControls.Threading;
+using Allabex.WCF.Common;
+using System.ServiceModel;
+using Xunit;
+using MonoApplication = Allabex.Core.MonoControls.Application;
+
+namespace Allabex.Updater.Tests
+{
+	public class FormUpdateTests
+	{
+		private class Form : FormUpdate
+		{
+			public string Protocol { get { return rtbProtocol.Text; } }
+			public string NewVersion { get { return lblNewVersion.Text; } }
+			public bool CanUpdate { get { return btnUpdate.Enabled; } }
+		}
+
+		[Fact]
+		public void FormUpdate_FindsTheNewVersionOfAFolderSourceAndOffersIt()
+		{
+			MonoApplication.Init();
+			GtkSynchronizationContext.MainThreadSynchronizationContext = new GtkSynchronizationContext();
+			using (var dir = new TempDir())
+			using (var form = new Form())
+			{
+				dir.Write("source/App/1.2.0.0/App.exe", "new");
+				dir.Write("app/App.exe", "old");
+				var p = new UpdateParams
+				{
+					Mode = UpdateMode2.Manual,
+					AppInfo = new AppInfo(Path.Combine(dir.Path, "app", "App.exe")) { Version = "1.1.0.0", Alias = "App" },
+					UpdateSourceType = UpdateSourceType.FileServer,
+					DirectoryConnectionParams = new DirectoryInfo(Path.Combine(dir.Path, "source")),
+					WorkingDir = dir.Path,
+					TempDir = Path.Combine(dir.Path, "tmp"),
+					FileDownloadMode = TransferMode.Buffered,
+					AppVersionComparer = new BaseAppVersionComparer(),
+				};
+				form.SetUpdateParams(p);
+				form.BeginUpdate();
+
+				DateTime until = DateTime.Now.AddSeconds(20);
+				while (form.NewVersion == "" && DateTime.Now < until)
+					Gtk.Application.RunIteration(false);
+
+				Assert.True(form.CanUpdate, form.Protocol);
+				Assert.True("1.2.0.0" == form.NewVersion, form.Protocol);
+				Assert.Contains("Нажмите кнопку <Обновить>", form.Protocol);
+			}
+		}
+	}
+}

@@ -1,0 +1,140 @@
+using System.Data;
+using Allabex.Core.Data;
+using Allabex.Core.DomainObjects;
+using Allabex.Core.DomainObjects.Adapters;
+using Allabex.Core.DomainObjects.OutcomeIdentifiers;
+using Allabex.DbClient;
+using Allabex.WebNext.Core.BPMN;
+using Allabex.WebNext.Core.Controllers;
+using Allabex.WebNext.Core.Dto.Request;
+using Allabex.WebNext.Core.FileServiceds;
+using Allabex.WebNext.Core.List;
+using Allabex.WebNext.Core.Models.Providers.MailProviders;
+using Allabex.WebNext.Core.ServicesLong;
+using Allabex.WebNext.Core.WebStartup;
+using Autofac;
+using Microsoft.Extensions.Logging.Abstractions;
+using Xunit;
+
+namespace Allabex.WebNext.Core.Tests;
+
+/// <summary>
+/// Jobs: the container of the old-generation host (ModuleRegistrationsCore) and the list engine
+/// (list controller, list provider, 050's cache on SQLite).
+/// </summary>
+public class ModuleRegistrationsTests
+{
+    /// <summary>
+    /// The list of the database: five documents (link, num, name); in cache mode only links.
+    /// </summary>
+    private class DocsAdapter : DocumentListAdapter
+    {
+        public override Task<DocumentListOutcome> LoadOutcomeAsync(DocumentListIdentifier identifier, CancellationToken cancellationToken = default)
+        {
+            var table = new DataTable("docs");
+            table.Columns.Add("link", typeof(int));
+            if (identifier.FilterData.Mode != Allabex.Core.DomainModels.Documents.DocumentListModes.CACHE)
+            {
+                table.Columns.Add("num", typeof(int));
+                table.Columns.Add("name", typeof(string));
+            }
+            for (var i = 1; i <= 5; i++)
+                if (identifier.IntLinks?.Contains(i) != false)
+                    table.Rows.Add(table.Columns.Count == 1 ? new object[] { i } : new object[] { i, 100 + i, "doc " + i });
+            return Task.FromResult(new DocumentListOutcome { Data = new DataSet { Tables = { table } } });
+        }
+    }
+
+    /// <summary>
+    /// A list controller of the documents (the core list controllers in the build, ErrorLogList,
+    /// read the error log cache instead).
+    /// </summary>
+    private class DocsListController(ListProvider<DocumentListAdapter, DocumentListIdentifier, DocumentListOutcome> listProvider, IUserSessionAccessor accessor)
+        : ListBaseController<DocumentListAdapter, DocumentListIdentifier, DocumentListOutcome>(listProvider, NullLoggerFactory.Instance, accessor);
+
+    private sealed class Host : IDisposable
+    {
+        private readonly string m_cwd = Directory.GetCurrentDirectory();
+        public readonly TestEnvironment Environment = new();
+        public readonly IContainer Container;
+        public readonly TestUserSessionAccessor Accessor = new() { SourceDocument = "core" };
+
+        public Host()
+        {
+            Directory.SetCurrentDirectory(Environment.DataPath);
+            Directory.CreateDirectory(Path.Combine("temp", "db"));
+            var connection = new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql, Server = "appsrv", DataBase = "appdb", UserName = "tester" };
+            Accessor.UserSession = new UserSession { ClientId = "client", ConnectionSettings = connection, DataSource = new DataSource(connection) };
+            Container = Environment.BuildContainer(builder =>
+            {
+                new ModuleRegistrationsCore(Environment.Configuration, builder).Init();
+                builder.RegisterInstance<IUserSessionAccessor>(Accessor);
+                builder.RegisterType<DocsAdapter>().As<DocumentListAdapter>();
+            });
+        }
+
+        public DocsListController Controller() =>
+            new(Container.Resolve<ListProvider<DocumentListAdapter, DocumentListIdentifier, DocumentListOutcome>>(), Accessor);
+
+        public void Dispose()
+        {
+            Container.Dispose();
+            Directory.SetCurrentDirectory(m_cwd);
+            Environment.Dispose();
+        }
+    }
+
+    [Fact]
+    public async Task List_opened_through_the_controller_is_paged_from_the_cache()
+    {
+        using var host = new Host();
+        var controller = host.Controller();
+        var identifier = new DocumentListIdentifier
+        {
+            FilterData = new DocumentListFilterData { CloseCode = "link", Columns = new[] { "link", "num", "name" } }
+        };
+
+        var list = (await controller.Init(new ListInitRequestDto { identifier = identifier, sort = new[] { new DocumentListSorter { property = "num", direction = "DESC" } } }, default)).Value;
+        var page = await controller.Load(new ListLoadRequestDto { cache = list.idCache, start = 2, limit = 2 }, default);
+
+        Assert.Equal(5, list.totalCount);
+        Assert.True(page.success);
+        Assert.Equal(5, page.total);
+        Assert.Equal(new object[] { "doc 3", "doc 2" }, page.rows.Select(r => r["name"]));
+    }
+
+    [Fact]
+    public async Task Page_of_a_list_not_open_is_an_error()
+    {
+        using var host = new Host();
+
+        var page = await host.Controller().Load(new ListLoadRequestDto { cache = "gone", start = 0, limit = 10 }, default);
+
+        Assert.False(page.success);
+        Assert.Contains("[client][gone]", page.errorInfo.AddInfo);
+    }
+
+    [Fact]
+    public void Core_services_resolve_from_the_module_registrations()
+    {
+        using var host = new Host();
+        using var scope = host.Container.BeginLifetimeScope();
+
+        Assert.IsType<LongTaskRunner>(scope.Resolve<ILongTaskRunner>());
+        Assert.IsType<MailProvider>(scope.Resolve<IMailProvider>());
+        Assert.NotNull(scope.Resolve<IFileService>());
+        Assert.NotNull(scope.Resolve<BPMNImportTaskModel>());
+    }
+
+    [Theory]
+    [InlineData("a.pdf", 10, 0, null)]
+    [InlineData("a.pdf", 10, 2, "Превышено количество вложений (2)")]
+    [InlineData("a.pdf", 2000, 0, "Файл a.pdf больше допустимого размера (1000 байт)")]
+    [InlineData("a.exe", 10, 0, "Недопустимый тип файла a.exe")]
+    public async Task Mail_attachment_is_checked_against_the_limits(string fileName, int size, int number, string expected)
+    {
+        var settings = new MailSettings { MaxFilesCount = 2, MaxFileSize = 1000, AllowedExtensions = new[] { ".pdf" } };
+
+        Assert.Equal(expected, await new MailProvider(null).FileValidateAsync(settings, fileName, size, number));
+    }
+}
