@@ -46,6 +46,8 @@ namespace Allabex.WebNext.Core.ServiceModuleRegistration
         throw new SoftException(LocalizableResources.SessionStorageModule_Load_Тип_сессионого_кэша_не_определен__Разрешены_значения_sql_или_nosql_);
       }
 
+      builder.Register(c => new Allabex.DbClient.Caching.SqlCacheSettings(c.Resolve<DbAccessProvider>(), CustomSettings.Config.SqlCache)).SingleInstance();
+
       if (dataSource.DataSourceType == DataSourceTypes.PostgreSQL)
       {
         builder.RegisterType<PostgresCacheStorage>().As<ICacheStorage>().SingleInstance();

@@ -64,7 +64,7 @@ namespace Allabex.WebNext.Core.WebStartup
             m_containerBuilder.RegisterType<BusinessPeriodProvider>().AsSelf().InstancePerLifetimeScope();
             // A singleton takes its dependencies from the root scope, so a per-request service
             // injected here would be captured once and shared by all requests.
-            m_containerBuilder.RegisterType<LoginManager>().As<ILoginManager>().SingleInstance();
+            m_containerBuilder.RegisterType<LoginManager>().As<ILoginManager>().AsSelf().SingleInstance();
 
             // Типо-независимый список
             m_containerBuilder.RegisterGeneric(typeof(ListProvider<,,>)).AsSelf().InstancePerLifetimeScope();
