@@ -429,3 +429,71 @@ begin
     where p.link = v_pick;
 end;
 $$;
+
+-- Content of responses ------------------------------------------------------------------------------
+
+-- MVD place registration responses: the head (person and document) and its registration addresses.
+create table dbo.mvd_place_reg_head
+(
+    link_in_resp      integer not null,
+    reg_adr_type_code text,
+    reg_adr_type      integer,
+    not_found_reg     boolean,
+    fm                text,
+    im                text,
+    ot                text,
+    birth_date        timestamp,
+    doc_type          integer,
+    doc_ser           text,
+    doc_num           text,
+    doc_issue_date    timestamp
+);
+
+create table dbo.mvd_place_reg_adr
+(
+    link         serial primary key,
+    link_up      integer not null,
+    row_guid     uuid,
+    from_dt      timestamp,
+    to_dt        timestamp,
+    adress_guid  text,
+    full_address text,
+    parsed_kladr boolean not null default false,
+    link_person  integer,
+    link_reg     integer,
+    link_adr     integer,
+    link_country integer,
+    link_index   integer,
+    link_region  integer,
+    link_rayon   integer,
+    link_city    integer,
+    link_npunkt  integer,
+    link_street  integer,
+    house        text,
+    corp         text,
+    flat         text,
+    room         text
+);
+
+-- Saves a place registration response from the caller's temp tables tmp_place_reg_head and
+-- tmp_place_reg_adr (rows of the response v_linkinresp).
+create function dbo.MvdPlaceRegistrationResponseSave(v_linkinresp integer) returns void
+language plpgsql as $$
+begin
+    insert into dbo.mvd_place_reg_head (link_in_resp, reg_adr_type_code, reg_adr_type, not_found_reg, fm, im, ot,
+        birth_date, doc_type, doc_ser, doc_num, doc_issue_date)
+    select h.link_in_resp, h.reg_adr_type_code, h.reg_adr_type, h.not_found_reg, h.fm, h.im, h.ot,
+        h.birth_date, h.doc_type, h.doc_ser, h.doc_num, h.doc_issue_date
+    from tmp_place_reg_head as h
+    where h.link_in_resp = v_linkinresp;
+
+    insert into dbo.mvd_place_reg_adr (link_up, row_guid, from_dt, to_dt, adress_guid, full_address, parsed_kladr,
+        link_person, link_reg, link_adr, link_country, link_index, link_region, link_rayon, link_city, link_npunkt,
+        link_street, house, corp, flat, room)
+    select a.link_up, a.row_guid, a.from_dt, a.to_dt, a.adress_guid, a.full_address, coalesce(a.parsed_kladr, false),
+        a.link_person, a.link_reg, a.link_adr, a.link_country, a.link_index, a.link_region, a.link_rayon, a.link_city,
+        a.link_npunkt, a.link_street, a.house, a.corp, a.flat, a.room
+    from tmp_place_reg_adr as a
+    where a.link_up = v_linkinresp;
+end;
+$$;

@@ -131,7 +131,7 @@ namespace Allabex.WebNext.Core
             // Only under Mixed or ADonly authentication is an invalid password treated as a
             // single-login configuration error; in every other case the method returns and the
             // caller rethrows the original exception.
-            if (m_authenticationOptions.AuthenticationMethod.ToString() is "Mixed" or "ADonly")
+            if (m_authenticationOptions.AuthenticationMethod == AuthenticationMethod.Mixed || m_authenticationOptions.AuthenticationMethod == AuthenticationMethod.ADonly)
             {
                 if (exception is InvalidPasswordException invalidPasswordException)
                 {

@@ -27,6 +27,7 @@ public sealed class FormatHandlerTests : IDisposable
     [Theory]
     [InlineData("<NDFL3Response xmlns=\"urn://x-artefacts-fns-ndfl3/root/210-10/4.0.5\"/>", "FNS_NDFL")]
     [InlineData("<PensionsOnDateResponse xmlns=\"http://kvs.pfr.com/pensions-on-date/1.0.1\"/>", "RESP_ON_DATE")]
+    [InlineData("<livingPlaceRegistrationResponse xmlns=\"urn://mvd/gismu/export-living-place-registration/1.2.0\"><document><russianPassport xmlns=\"urn://mvd/gismu/registration-commons/1.2.0\"><series xmlns=\"urn://mvd/gismu/basic-types/1.2.0\">4500</series></russianPassport></document><regAddressItem fullAddress=\"Moscow\"/></livingPlaceRegistrationResponse>", "ИДЕНТИФ_ГУ")]
     public async Task InputMessageProcessing_ResponseOfAKnownRoot_GetsTheInfoTypeOfItsFormat(string content, string infoType)
     {
         var request = new Smev3SaveOutputRequest { InfoType = Smev3InfoType.FNS_INN_Singular, EnvType = Smev3EnvType.Test, MessagePrimaryContent = TestMessages.Request };

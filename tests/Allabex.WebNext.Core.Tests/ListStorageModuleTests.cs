@@ -54,5 +54,6 @@ public class ListStorageModuleTests
         var cache = container.Resolve<IListCacheServiceProvider<DocumentListAdapter, DocumentListIdentifier, DocumentListOutcome>>().GetCache(documentId);
 
         Assert.Equal(expected, cache.GetType().GetGenericTypeDefinition());
+        Assert.IsType<ListCacheServiceError<DocumentListAdapter, DocumentListIdentifier, DocumentListOutcome>>(container.Resolve<Allabex.Core.ListCache.Abstract.IListCacheService<DocumentListAdapter, DocumentListIdentifier, DocumentListOutcome>>());
     }
 }

@@ -6,6 +6,7 @@ using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.FNS.INN;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.FNS.NDFL3;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.FNS.ZADORG;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.FNS.ZPVIPEGR;
+using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.MVD;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.PFR;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.ZAGS;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Soap;
@@ -31,6 +32,8 @@ namespace Allabex.SMEV.Service2.XmlFormatManager
                 new KxfNDFL3_v4_0_5(),
                 new KxfFNSZadorg_v4_0_4(),
                 new KxfFnsZpvipegr(),
+                new KxfMvdGismuExportLivingPlaceReg(),
+                new KxfMvdGismuExportStayingPlaceReg(),
                 new KxfZagsBrakRastInf_v4_0_0(),
                 new KxfBapForPeriod_v1_0_1(),
                 new KxfBenefitsCareForPeriod_v1_0_1(),

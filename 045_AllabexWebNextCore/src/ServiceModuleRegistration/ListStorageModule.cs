@@ -47,14 +47,16 @@ namespace Allabex.WebNext.Core.ServiceModuleRegistration
 				{
 					builder.RegisterGeneric(typeof(ListCacheService<,,>))
 						.Named("core", typeof(IListCacheService<,,>))
-						.As(typeof(IListCacheService<,,>));
+						.As(typeof(IListCacheService<,,>))
+						.As(typeof(Allabex.Core.ListCache.Abstract.IListCacheService<,,>));
 					break;
 				}
 				case DbClient.DataSourceTypes.SqLite:
 				{
 					builder.RegisterGeneric(typeof(ListCacheServiceSQLite<,,>))
 						.Named("core", typeof(IListCacheService<,,>))
-						.As(typeof(IListCacheService<,,>));
+						.As(typeof(IListCacheService<,,>))
+						.As(typeof(Allabex.Core.ListCache.Abstract.IListCacheService<,,>));
 					break;
 				}
 			}
@@ -63,7 +65,8 @@ namespace Allabex.WebNext.Core.ServiceModuleRegistration
 			// IListCacheService resolves to this error implementation.
 			builder.RegisterGeneric(typeof(ListCacheServiceError<,,>))
 				.Named("error", typeof(IListCacheService<,,>))
-				.As(typeof(IListCacheService<,,>));
+				.As(typeof(IListCacheService<,,>))
+				.As(typeof(Allabex.Core.ListCache.Abstract.IListCacheService<,,>));
 
 			// The proxy is reachable only by the name "service", never as the default.
 			builder.RegisterGeneric(typeof(ListCacheServiceProxy<,,>)).Named("service", typeof(IListCacheService<,,>));

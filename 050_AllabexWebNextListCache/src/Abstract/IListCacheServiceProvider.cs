@@ -33,7 +33,7 @@ namespace Allabex.WebNext.ListCache.Abstract
     /// <summary>
     /// Системные функции для работы
     /// </summary>
-    public interface IListCacheService<TAdapter, TIdentifier, TOutcome>
+    public interface IListCacheService<TAdapter, TIdentifier, TOutcome> : Allabex.Core.ListCache.Abstract.IListCacheService<TAdapter, TIdentifier, TOutcome>
         where TAdapter : DocumentListAdapter<TIdentifier, TOutcome>
         where TIdentifier : DocumentListIdentifier
         where TOutcome : DocumentListOutcome, new()

@@ -9,6 +9,8 @@ namespace Allabex.IdentityModel.Configuration
         DBMS,
         BuiltInJwtBearer,
         SingleUserJwtBearer,
-        OpenIdConnect
+        OpenIdConnect,
+        Mixed,
+        ADonly
     }
 }

@@ -8,4 +8,8 @@ public class UnexpectedValueException : Exception
     public UnexpectedValueException(string message) : base(message)
     {
     }
+
+    public UnexpectedValueException(object value) : base($"Неожиданное значение: {value}.")
+    {
+    }
 }
