@@ -43,7 +43,7 @@ namespace Allabex.Core.MonoViews.Utils
 			if (currentConfig.HasKey("UpdateMode")) {
 				var updateMode = currentConfig.UpdateMode;
 				if(updateMode.HasValue)	
-					applicationUpdateControl.Mode = updateMode.Value;
+					applicationUpdateControl.Mode = (Allabex.ApplicationUpdate.Mono.UpdateMode2)Enum.Parse(typeof(Allabex.ApplicationUpdate.Mono.UpdateMode2), updateMode.Value.ToString());
 			}
 			if (currentConfig.HasKey("UpdateSelectVersionEnabled")) {
 				var showSelectButton = currentConfig.UpdateSelectVersionEnabled;
@@ -53,7 +53,7 @@ namespace Allabex.Core.MonoViews.Utils
 			if (currentConfig.HasKey("UpdateDataSource")) {
 				var updateDataSource = currentConfig.UpdateDataSource;
 				if(updateDataSource.HasValue)
-					applicationUpdateControl.UpdateSourceType = updateDataSource.Value;
+					applicationUpdateControl.UpdateSourceType = (Allabex.ApplicationUpdate.Mono.UpdateSourceType)updateDataSource.Value;
 			}
 			
 			if (currentConfig.HasKey("UpdateRunAsEnabled")) {
@@ -122,9 +122,9 @@ namespace Allabex.Core.MonoViews.Utils
 				currentConfig.UpdateServerTimeout = applicationUpdateControl.UpdateServer.Timeout;
 			}
 
-			currentConfig.UpdateMode = applicationUpdateControl.Mode;
+			currentConfig.UpdateMode = (UpdateMode)Enum.Parse(typeof(UpdateMode), applicationUpdateControl.Mode.ToString());
 			currentConfig.UpdateSelectVersionEnabled = applicationUpdateControl.ShowSelectVersionDialog;
-			currentConfig.UpdateDataSource = applicationUpdateControl.UpdateSourceType;
+			currentConfig.UpdateDataSource = (Int32)applicationUpdateControl.UpdateSourceType;
 			if (applicationUpdateControl.Credentials != null) {
 				currentConfig.UpdateRunAsEnabled = applicationUpdateControl.Credentials.Enabled;
 				currentConfig.UpdateRunAsUserName = applicationUpdateControl.Credentials.UserName;
@@ -138,7 +138,7 @@ namespace Allabex.Core.MonoViews.Utils
 			if (applicationUpdateControl.Schedule != null && applicationUpdateControl.Schedule.Tasks.Any()) {
 				currentConfig.UpdateScheduleTime = applicationUpdateControl.Schedule.Tasks.First().Time;
 				var dailyTask = applicationUpdateControl.Schedule.Tasks.First() as DailyTask;
-				currentConfig.UpdateScheduleDays = (UpdateScheduleDays)(dailyTask == null ? 127 : (Int32)dailyTask.Days);
+				currentConfig.UpdateScheduleDays = (dailyTask == null ? 127 : (Int32)dailyTask.Days);
 			}
 			// A missing file server is written as null rather than an empty path.
 			currentConfig.UpdateFileServerCatalog = applicationUpdateControl.FileServer == null ? null : applicationUpdateControl.FileServer.FullName;

@@ -315,6 +315,128 @@ namespace Allabex.Core.Configuration
             set { SettingsSection.Set("ProxyPassword", value); }
         }
 
+        public virtual bool UseDefaultProxy
+        {
+            get { return SettingsSection.Get("UseDefaultProxy", false); }
+            set { SettingsSection.Set("UseDefaultProxy", value); }
+        }
+
+        /// <summary>
+        /// The section holds the named setting (its value may still be empty).
+        /// </summary>
+        public bool HasKey(string key)
+        {
+            return SettingsSection.Contains(key);
+        }
+
+        /// <summary>
+        /// How the application's update runs; null when not set.
+        /// </summary>
+        public virtual Update.UpdateMode? UpdateMode
+        {
+            get { var value = SettingsSection.Get("UpdateMode", (string)null); return string.IsNullOrEmpty(value) ? (Update.UpdateMode?)null : (Update.UpdateMode)System.Enum.Parse(typeof(Update.UpdateMode), value); }
+            set { SettingsSection.Set("UpdateMode", value.HasValue ? value.Value.ToString() : null); }
+        }
+
+        /// <summary>
+        /// Source of the updates (the number of the updater's source type); null when not set.
+        /// </summary>
+        public virtual int? UpdateDataSource
+        {
+            get { return GetNullableInt("UpdateDataSource"); }
+            set { SetNullable("UpdateDataSource", value); }
+        }
+
+        /// <summary>
+        /// Folder the updates are taken from when the source is a file server.
+        /// </summary>
+        public virtual string UpdateFileServerCatalog
+        {
+            get { return SettingsSection.Get("UpdateFileServerCatalog", ""); }
+            set { SettingsSection.Set("UpdateFileServerCatalog", value); }
+        }
+
+        public virtual string UpdateServerAddress
+        {
+            get { return SettingsSection.Get("UpdateServerAddress", ""); }
+            set { SettingsSection.Set("UpdateServerAddress", value); }
+        }
+
+        /// <summary>
+        /// Seconds to wait for the update server; null when not set.
+        /// </summary>
+        public virtual int? UpdateServerTimeout
+        {
+            get { return GetNullableInt("UpdateServerTimeout"); }
+            set { SetNullable("UpdateServerTimeout", value); }
+        }
+
+        /// <summary>
+        /// The update runs under another user; null when not set.
+        /// </summary>
+        public virtual bool? UpdateRunAsEnabled
+        {
+            get { var value = SettingsSection.Get("UpdateRunAsEnabled", (string)null); return string.IsNullOrEmpty(value) ? (bool?)null : bool.Parse(value); }
+            set { SettingsSection.Set("UpdateRunAsEnabled", value.HasValue ? value.Value.ToString() : null); }
+        }
+
+        public virtual string UpdateRunAsUserName
+        {
+            get { return SettingsSection.Get("UpdateRunAsUserName", ""); }
+            set { SettingsSection.Set("UpdateRunAsUserName", value); }
+        }
+
+        public virtual string UpdateRunAsUserPassword
+        {
+            get { return SettingsSection.Get("UpdateRunAsUserPassword", ""); }
+            set { SettingsSection.Set("UpdateRunAsUserPassword", value); }
+        }
+
+        public virtual Update.UpdateScheduleType UpdateScheduleType
+        {
+            get { return (Update.UpdateScheduleType)System.Enum.Parse(typeof(Update.UpdateScheduleType), SettingsSection.Get("UpdateScheduleType", Update.UpdateScheduleType.Time.ToString())); }
+            set { SettingsSection.Set("UpdateScheduleType", value.ToString()); }
+        }
+
+        /// <summary>
+        /// Days of the update schedule (the updater's day flags, Sun = 1 ... Sat = 64); null when
+        /// not set.
+        /// </summary>
+        public virtual int? UpdateScheduleDays
+        {
+            get { return GetNullableInt("UpdateScheduleDays"); }
+            set { SetNullable("UpdateScheduleDays", value); }
+        }
+
+        /// <summary>
+        /// Time (or interval) of the update schedule; null when not set.
+        /// </summary>
+        public virtual System.TimeSpan? UpdateScheduleTime
+        {
+            get { var value = SettingsSection.Get("UpdateScheduleTime", (string)null); return string.IsNullOrEmpty(value) ? (System.TimeSpan?)null : System.TimeSpan.Parse(value, System.Globalization.CultureInfo.InvariantCulture); }
+            set { SettingsSection.Set("UpdateScheduleTime", value.HasValue ? value.Value.ToString("c", System.Globalization.CultureInfo.InvariantCulture) : null); }
+        }
+
+        /// <summary>
+        /// The user may choose the version to update to; null when not set.
+        /// </summary>
+        public virtual bool? UpdateSelectVersionEnabled
+        {
+            get { var value = SettingsSection.Get("UpdateSelectVersionEnabled", (string)null); return string.IsNullOrEmpty(value) ? (bool?)null : bool.Parse(value); }
+            set { SettingsSection.Set("UpdateSelectVersionEnabled", value.HasValue ? value.Value.ToString() : null); }
+        }
+
+        private int? GetNullableInt(string key)
+        {
+            var value = SettingsSection.Get(key, (string)null);
+            return string.IsNullOrEmpty(value) ? (int?)null : int.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        private void SetNullable(string key, int? value)
+        {
+            SettingsSection.Set(key, value.HasValue ? value.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : null);
+        }
+
         /// <summary>
         /// Days a signing key stays valid after its certificate's start; 0 means no limit.
         /// </summary>
