@@ -15,3 +15,10 @@ language sql as $$ select code, name from dbo.X_REGION $$;
 create table dbo.EDS_TEMPLATE (obj_code varchar(64) not null);
 create function dbo.GET_EDS_TEMPLATE(v_cobjcode varchar) returns table (has_template boolean)
 language sql as $$ select exists(select 1 from dbo.EDS_TEMPLATE where obj_code = v_cobjcode) $$;
+
+-- analytics of account rests on a date (AnalyticInfoFromRestAdapter)
+create table dbo.REST_ANALIT (rest_date timestamp not null, account int not null, analit_link int not null, analit_code varchar(64), get_analit_code varchar(64), analit_value varchar(255));
+create function dbo.ANALIT_INFO_FROM_REST(v_ddate timestamp, v_iaccount int, v_ianalit_link int, v_canalit_code varchar, v_cget_analit_code varchar)
+returns table (analit_code varchar, analit_value varchar)
+language sql as $$ select get_analit_code, analit_value from dbo.REST_ANALIT
+  where rest_date = v_ddate and account = v_iaccount and analit_link = v_ianalit_link and analit_code = v_canalit_code and get_analit_code = v_cget_analit_code $$;

@@ -1,5 +1,4 @@
 using Autofac;
-using Allabex.SMEV.DomainModels.AnyTaskBusinessLogics;
 using Allabex.SMEV.DomainModels.Smev3;
 using Allabex.SMEV.DomainModels.Web;
 using Allabex.SMEV.DomainModels.Images;

@@ -497,3 +497,309 @@ begin
     where a.link_up = v_linkinresp;
 end;
 $$;
+
+-- ZAGS responses (birth, marriage, divorce, death, name change, paternity, record existence): the head
+-- and one row per document of the request.
+create table dbo.zags_inf_response
+(
+    link_in_resp integer not null,
+    req_id       text,
+    data_date    timestamp,
+    doc_count    integer,
+    ags_type     integer
+);
+
+create table dbo.zags_inf_response_data
+(
+    link_in_resp integer not null,
+    doc_id       text,
+    result_code  integer
+);
+
+-- Saves a ZAGS response from the caller's temp tables tmp_zags_inf_response and
+-- tmp_zags_inf_response_data.
+create function dbo.ZagsInfResponseSave() returns void
+language plpgsql as $$
+begin
+    insert into dbo.zags_inf_response (link_in_resp, req_id, data_date, doc_count, ags_type)
+    select r.link_in_resp, r.req_id, r.data_date, r.doc_count, r.ags_type
+    from tmp_zags_inf_response as r;
+
+    insert into dbo.zags_inf_response_data (link_in_resp, doc_id, result_code)
+    select d.link_in_resp, d.doc_id, d.result_code
+    from tmp_zags_inf_response_data as d;
+end;
+$$;
+
+-- FNS EGRIP/EGRUL extract responses: the document id and the processing code of each response.
+create table dbo.fns_egrip_egrul_resp
+(
+    link_in_resp integer not null,
+    doc_id       text,
+    result_code  text
+);
+
+create function dbo.FNS_EGRIP_EGRUL_RESP_SAVE(v_linkinresp integer, v_docid text, v_resultcode text) returns void
+language plpgsql as $$
+begin
+    insert into dbo.fns_egrip_egrul_resp (link_in_resp, doc_id, result_code)
+    values (v_linkinresp, v_docid, v_resultcode);
+end;
+$$;
+
+-- FNS IDERN responses: the head and the ERN id of each document of the request.
+create table dbo.fns_idern_response
+(
+    link_in_resp integer not null,
+    resp_id      text,
+    resp_date    timestamp,
+    req_id       text
+);
+
+create table dbo.fns_idern_data
+(
+    link_in_resp integer not null,
+    doc_id       text,
+    ern_id       text
+);
+
+-- Saves an IDERN response from the caller's temp tables tmp_idern_response and tmp_idern_data.
+create function dbo.fns_idern_resp_save() returns void
+language plpgsql as $$
+begin
+    insert into dbo.fns_idern_response (link_in_resp, resp_id, resp_date, req_id)
+    select r.link_in_resp, r.resp_id, r.resp_date, r.req_id
+    from tmp_idern_response as r;
+
+    insert into dbo.fns_idern_data (link_in_resp, doc_id, ern_id)
+    select d.link_in_resp, d.doc_id, d.ern_id
+    from tmp_idern_data as d;
+end;
+$$;
+
+-- MVD ESFL passport responses: whether the answer is a rejection, and its code and text.
+create table dbo.mvd_passport_full_resp
+(
+    link_in_resp   integer not null,
+    is_rejection   boolean not null,
+    rejection_code text,
+    rejection_desc text
+);
+
+-- Saves a passport response from the caller's temp table tmp_passport_full_by_person_doc.
+create function dbo.MvdPassportFullByPersonDocResponseSave(v_linkinresp integer) returns void
+language plpgsql as $$
+begin
+    insert into dbo.mvd_passport_full_resp (link_in_resp, is_rejection, rejection_code, rejection_desc)
+    select t.link_in_resp, t.is_rejection, t.rejection_code, t.rejection_desc
+    from tmp_passport_full_by_person_doc as t
+    where t.link_in_resp = v_linkinresp;
+end;
+$$;
+
+-- Stove heating requests (the provider side): the requester, the declarant and the building address.
+create table dbo.stove_heating3_request
+(
+    link_in_req integer not null,
+    isc         text,
+    oktmo       text,
+    req_id      text,
+    fm          text,
+    im          text,
+    ot          text,
+    doc_ser     text,
+    doc_num     text,
+    adr_city    text,
+    adr_street  text,
+    adr_house   text
+);
+
+-- Saves a stove heating request from the caller's temp table tmp_stoveheating_head.
+create function dbo.stove_heating3_request_save() returns void
+language plpgsql as $$
+begin
+    insert into dbo.stove_heating3_request (link_in_req, isc, oktmo, req_id, fm, im, ot, doc_ser, doc_num, adr_city,
+        adr_street, adr_house)
+    select h.link_in_req, h.isc, h.oktmo, h.req_id, h.fm, h.im, h.ot, h.doc_ser, h.doc_num, h.adr_city_name,
+        h.adr_street_name, h.adr_house_num
+    from tmp_stoveheating_head as h;
+end;
+$$;
+
+-- MSTR social and commercial contract requests (the provider side).
+create table dbo.social_contract_request
+(
+    link_in_req              integer not null,
+    region_code              text,
+    region_code_add          text,
+    contract_number          text,
+    contract_date            timestamp,
+    premises_decision_number text,
+    premises_decision_date   timestamp
+);
+
+-- Saves a contract request from the caller's temp table tmp_social_contracts.
+create function dbo.social_contract_request_save() returns void
+language plpgsql as $$
+begin
+    insert into dbo.social_contract_request (link_in_req, region_code, region_code_add, contract_number, contract_date,
+        premises_decision_number, premises_decision_date)
+    select c.link_in_req, c.region_code, c.region_code_add, c.contract_number, c.contract_date,
+        c.premises_decision_number, c.premises_decision_date
+    from tmp_social_contracts as c;
+end;
+$$;
+
+-- Issuance documents requests (the provider side, version 2.0.1): the head of each request (portal
+-- order, declarant type and name, requested document type). The address, document and attachment
+-- rows the handler also passes (tmp_ids_adr, tmp_ids_docs, tmp_ids_attach, tmp_ids_db, tmp_ids_db_docs)
+-- are not kept in this plain form.
+create table dbo.pgu_ids_request
+(
+    link_in_req       integer not null,
+    env               text,
+    isc               text,
+    oktmo             text,
+    elk_order_num     bigint,
+    statement_date    timestamp,
+    service_code      text,
+    target_code       text,
+    decl_type         integer,
+    decl_fm           text,
+    decl_im           text,
+    decl_ot           text,
+    req_doc_type_code text,
+    req_doc_type_name text
+);
+
+-- Saves the request heads from the caller's temp table tmp_ids_head.
+create function dbo.pgu_ids_request_save() returns void
+language plpgsql as $$
+begin
+    insert into dbo.pgu_ids_request (link_in_req, env, isc, oktmo, elk_order_num, statement_date, service_code,
+        target_code, decl_type, decl_fm, decl_im, decl_ot, req_doc_type_code, req_doc_type_name)
+    select h.link_in_req, h.env, h.isc, h.oktmo, h.elk_order_num, h.statement_date, h.service_code,
+        h.target_code, h.decl_type, h.decl_fm, h.decl_im, h.decl_ot, h.req_doc_type_code, h.req_doc_type_name
+    from tmp_ids_head as h;
+end;
+$$;
+
+-- Rosreestr EGRN statement responses (1.1.2 and 1.2.2): the request number, the state of the reply
+-- and the top requisites of the extract that came with it.
+create table dbo.rr_egrn_statement_resp
+(
+    row_id                uuid    not null,
+    link_in_resp          integer not null,
+    request_number        text,
+    organ_registr_rights  text,
+    date_formation        timestamp,
+    registration_number   text,
+    response_state_code   text,
+    response_state_name   text,
+    response_state_descr  text,
+    response_state_params text
+);
+
+-- Saves the statement responses from the caller's temp table tmp_egrn_data.
+create function dbo.RR_EGRN_STATEMENT_RESP_SAVE() returns void
+language plpgsql as $$
+begin
+    insert into dbo.rr_egrn_statement_resp (row_id, link_in_resp, request_number, organ_registr_rights,
+        date_formation, registration_number, response_state_code, response_state_name, response_state_descr,
+        response_state_params)
+    select d.row_id, d.link_in_resp, d.request_number, d.organ_registr_rights,
+        d.date_formation, d.registration_number, d.response_state_code, d.response_state_name, d.response_state_descr,
+        d.response_state_params
+    from tmp_egrn_data as d;
+end;
+$$;
+
+-- EGRN extracts attached to a statement response: one object per extract, its values, rights,
+-- right holders and old numbers, linked by the loader's row ids.
+create table dbo.egrn_object
+(
+    row_id       uuid    not null,
+    link_in_resp integer not null,
+    extract_type integer not null,
+    cad_num      text,
+    cad_num_kv   text,
+    cad_num_end  text
+);
+
+create table dbo.egrn_object_app
+(
+    row_id             uuid not null,
+    row_id_up          uuid not null,
+    param_code         text not null,
+    val_varchar        text,
+    val_decimal        numeric,
+    val_datetime       timestamp,
+    val_int            integer,
+    val_dict_code      text,
+    val_dict_name      text,
+    val_dict_type_code text
+);
+
+create table dbo.egrn_object_right
+(
+    row_id          uuid not null,
+    row_id_up       uuid not null,
+    type            integer,
+    reg_date        timestamp,
+    reg_num         text,
+    right_type_code text,
+    right_type_name text,
+    share_type      integer,
+    share_value     text,
+    share_desc      text
+);
+
+create table dbo.egrn_object_right_holder
+(
+    row_id       uuid not null,
+    row_id_right uuid not null,
+    type         integer,
+    name         text
+);
+
+create table dbo.egrn_object_old_num
+(
+    row_id        uuid not null,
+    row_id_up     uuid not null,
+    num_type_code text,
+    num_type_name text,
+    num           text,
+    num_date      timestamp,
+    assigner      text
+);
+
+-- Saves one extract from the caller's temp tables tmp_egrn_object, tmp_egrn_object_app,
+-- tmp_egrn_object_right, tmp_egrn_object_right_holder and tmp_egrn_object_old_num.
+create function dbo.egrn_info_save() returns void
+language plpgsql as $$
+begin
+    insert into dbo.egrn_object (row_id, link_in_resp, extract_type, cad_num, cad_num_kv, cad_num_end)
+    select o.row_id, o.link_in_resp, o.extract_type, o.cad_num, o.cad_num_kv, o.cad_num_end
+    from tmp_egrn_object as o;
+
+    insert into dbo.egrn_object_app (row_id, row_id_up, param_code, val_varchar, val_decimal, val_datetime,
+        val_int, val_dict_code, val_dict_name, val_dict_type_code)
+    select a.row_id, a.row_id_up, a.param_code, a.val_varchar, a.val_decimal, a.val_datetime,
+        a.val_int, a.val_dict_code, a.val_dict_name, a.val_dict_type_code
+    from tmp_egrn_object_app as a;
+
+    insert into dbo.egrn_object_right (row_id, row_id_up, type, reg_date, reg_num, right_type_code,
+        right_type_name, share_type, share_value, share_desc)
+    select r.row_id, r.row_id_up, r.type, r.reg_date, r.reg_num, r.right_type_code,
+        r.right_type_name, r.share_type, r.share_value, r.share_desc
+    from tmp_egrn_object_right as r;
+
+    insert into dbo.egrn_object_right_holder (row_id, row_id_right, type, name)
+    select h.row_id, h.row_id_right, h.type, h.name
+    from tmp_egrn_object_right_holder as h;
+
+    insert into dbo.egrn_object_old_num (row_id, row_id_up, num_type_code, num_type_name, num, num_date, assigner)
+    select n.row_id, n.row_id_up, n.num_type_code, n.num_type_name, n.num, n.num_date, n.assigner
+    from tmp_egrn_object_old_num as n;
+end;
+$$;

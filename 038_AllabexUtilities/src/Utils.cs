@@ -50,7 +50,7 @@ public static class Utils
         return IsNullOrDBNull(value) || Convert.ToString(value).Length == 0;
     }
 
-    public static string ConvertToString(object value)
+    public static string ConvertToString(this object value)
     {
         return IsNullOrDBNull(value) ? string.Empty : Convert.ToString(value);
     }

@@ -5,6 +5,7 @@ using System.ServiceModel.Channels;
 using System.Net;
 using Allabex.WCF.Common;
 using Allabex.WCF.Services;
+using Allabex.WCF.Services.Configuration;
 
 namespace Allabex.WCF.UploadService
 {

@@ -12,6 +12,7 @@ using System.ServiceModel.Channels;
 using System.Web;
 using Allabex.WCF.Common;
 using Allabex.WCF.Services;
+using Allabex.WCF.Services.Configuration;
 using Allabex.WCF.Common.Configuration;
 using Allabex.WCF.UploadService.Common;
 using Allabex.WCF.UploadService.Configuration;
@@ -219,7 +220,7 @@ namespace Allabex.WCF.UploadService
             }
         }
 
-        private UploadService()
+        public UploadService()
         {
             UploadManager = new UploadServiceManager(this);
             this.ConnectionManager = new ConnectionManager(this);

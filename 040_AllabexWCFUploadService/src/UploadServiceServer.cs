@@ -4,7 +4,6 @@ using Allabex.WCF.Services;
 using Allabex.WCF.Common;
 using Allabex.WCF.Common.Configuration;
 using Allabex.WCF.Common.MultiThreading;
-using Allabex.WCF.Common.Serialization;
 using Allabex.WCF.UploadService.Common;
 using Allabex.WCF.UploadService.Configuration;
 

@@ -833,3 +833,62 @@ insert into dbo.sys_object_controls (obj_code, name, table_name, column_name, ca
     ('DOCUMENTS_DISPENSE', 'corr_amount', 'dispensed_corr', 'amount', 'Сумма', 'gc_number', 5);
 
 insert into budget.account_modes (mode, name) values (0, 'Обычный'), (1, 'Только просмотр'), (2, 'Закрыт');
+
+---------------------------------------------------------------------------------------------------
+-- Movements on accounts by documents, and the movements that control a document's one
+---------------------------------------------------------------------------------------------------
+create table budget.account_moves (
+    link         integer primary key,
+    account_link integer not null references budget.accounts (link),
+    doc_link     integer not null references budget.documents (link),
+    move_date    date not null,
+    amount       numeric(18, 2) not null
+);
+
+-- The other movements on the account v_nlink up to the date v_ddate (text yyyy-mm-dd) that control
+-- the movement of document v_ndoclink, with their documents. The object, field and grouping
+-- arguments are the caller's; this schema keeps no grouping of movements.
+create function budget.acc_state_move_ctrl(v_nlink integer, v_ndoclink integer, v_nobject integer, v_ddate text,
+    v_cfield text, v_cgrpvars text, v_cgrpvals text)
+    returns table (link integer, move_date date, amount numeric, doc_link integer, doc_number varchar, payee varchar)
+    language sql as
+$$ select m.link, m.move_date, m.amount, d.link, d.doc_number, d.payee
+   from budget.account_moves m join budget.documents d on d.link = m.doc_link
+   where m.account_link = v_nlink and m.doc_link <> v_ndoclink
+     and (coalesce(v_ddate, '') = '' or m.move_date <= cast(v_ddate as date))
+   order by m.move_date, m.link $$;
+
+-- The movements on the accounts of v_links (links joined with commas), with their documents.
+create function budget.acc_state_move(v_links text)
+    returns table (link integer, account varchar, move_date date, amount numeric, doc_link integer, doc_number varchar, payee varchar)
+    language sql as
+$$ select m.link, a.account, m.move_date, m.amount, d.link, d.doc_number, d.payee
+   from budget.account_moves m join budget.accounts a on a.link = m.account_link join budget.documents d on d.link = m.doc_link
+   where m.account_link in (select budget.split_links(v_links))
+   order by a.account, m.move_date, m.link $$;
+
+-- The accounts of v_links the movements list is built for, with their budgets.
+create function budget.acc_state_schema(v_links text)
+    returns table (link integer, account varchar, name varchar, budget varchar)
+    language sql as
+$$ select a.link, a.account, a.name, b.name from budget.accounts a join budget.budgets b on b.link = a.budget_link
+   where a.link in (select budget.split_links(v_links)) order by a.account $$;
+
+-- The general view of the balances: every account with the sum of its movements by the documents of
+-- the object v_obj_code (v_mode 1, the large-data view: by the documents of every object).
+create function budget.general_view(v_obj_code text, v_mode integer)
+    returns table (link integer, account varchar, name varchar, budget varchar, rest numeric)
+    language sql as
+$$ select a.link, a.account, a.name, b.name,
+          coalesce((select sum(m.amount) from budget.account_moves m join budget.documents d on d.link = m.doc_link
+                    where m.account_link = a.link and (v_mode = 1 or d.obj_code = v_obj_code)), 0)
+   from budget.accounts a join budget.budgets b on b.link = a.budget_link
+   order by a.account $$;
+
+-- The budgets as a dictionary (DICT_BUDGETS) for the user's choice of budgets.
+create function budget.budgets_list()
+    returns table (link integer, code varchar, name varchar) language sql as
+$$ select b.link, b.code, b.name from budget.budgets b order by b.code $$;
+
+insert into dbo.sys_objects (obj_code, title, close_code, list_proc, edit_proc) values
+    ('DICT_BUDGETS', 'Бюджеты', 'link', 'budget.budgets_list', null);

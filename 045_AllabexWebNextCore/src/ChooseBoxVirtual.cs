@@ -13,12 +13,12 @@ public class ChooseBoxVirtual : IChooseBox
     {
         var index = System.Array.IndexOf(arrayButtons, defaultButton);
         Log.Information("{Caption}: {Text} [{Button}]", caption, text, defaultButton);
-        return index;
+        return index < 0 ? index : index + 1;
     }
 
     public int Show(string text, string caption, ChooseIcons icon, string buttons, int defaultButton)
     {
-        Log.Information("{Caption}: {Text} [{Button}]", caption, text, buttons?.Split(';')[defaultButton]);
+        Log.Information("{Caption}: {Text} [{Button}]", caption, text, buttons?.Split(';')[defaultButton - 1]);
         return defaultButton;
     }
 }

@@ -9,6 +9,9 @@ namespace Allabex.WebNext.Core
         internal static string CaptchaController_CheckCaptchaResult_Вы_ввели_неверный_код_с_картинки__повторите_процедуру_ =>
             "Вы ввели неверный код с картинки, повторите процедуру.";
 
+        internal static string DefaultAuthManager_GetLogoutMessage_ =>
+            "Вы вышли из системы.";
+
         internal static string LoginManager_LoginUserSessionAsync_Не_удалось_подключиться_к_серверу_кэша =>
             "Не удалось подключиться к серверу кэша";
 
@@ -32,6 +35,9 @@ namespace Allabex.WebNext.Core
 
         internal static string SessionStorageModule_Load_Тип_сессионого_кэша_не_определен__Разрешены_значения_sql_или_nosql_ =>
             "Тип сессионого кэша не определен. Разрешены значения sql или nosql.";
+
+        internal static string ScreenshotServiceProvider_SendImage_Не_указан_адрес_сервиса_скриншотов =>
+            "Не указан адрес сервиса скриншотов";
 
         internal static string SignInError_Title => "Ошибка входа";
 

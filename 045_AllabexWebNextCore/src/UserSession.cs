@@ -12,40 +12,27 @@ namespace Allabex.WebNext.Core
 {
     /// <summary>
     /// The signed-in user of one browser client: who they are and the settings of their database
-    /// connection. Kept in the user session storage under <see cref="ClientId"/> and written back
-    /// there by <see cref="Save"/>.
+    /// connection. Kept in the user session storage under <see cref="Allabex.Core.WebNext.Models.Core.UserSession.ClientId"/>
+    /// and written back there by <see cref="Save"/>. It is the session of the web core
+    /// (Allabex.Core.WebNext) as well, so the modules written on that core see the same session:
+    /// client id, id, login, connection settings and data source are the core's.
     /// </summary>
-    public class UserSession
+    public class UserSession : Allabex.Core.WebNext.Models.Core.UserSession
     {
         /// <summary>
-        /// Id of the browser client the session belongs to.
+        /// Whether the user has signed in to the database: the core's <see cref="Allabex.Core.WebNext.Models.Core.UserSession.Authorized"/>.
         /// </summary>
-        public string ClientId { get; set; }
-
-        /// <summary>
-        /// Id of the user in the database.
-        /// </summary>
-        public int Id { get; set; }
-
-        /// <summary>
-        /// Login of the user.
-        /// </summary>
-        public string Name { get; set; }
-
-        /// <summary>
-        /// Whether the user has signed in to the database.
-        /// </summary>
-        public bool IsAuthorized { get; set; }
+        [JsonIgnore]
+        public bool IsAuthorized
+        {
+            get => Authorized;
+            set => Authorized = value;
+        }
 
         /// <summary>
         /// When the user signed in before this session.
         /// </summary>
         public DateTime UserLastEntry { get; set; }
-
-        /// <summary>
-        /// Settings of the user's database connection.
-        /// </summary>
-        public ConnectionSettings ConnectionSettings { get; set; }
 
         /// <summary>
         /// Server of the user's database.
@@ -60,21 +47,31 @@ namespace Allabex.WebNext.Core
         public string DataBase => ConnectionSettings?.DataBase;
 
         /// <summary>
+        /// Culture of the user's database connection (its language setting).
+        /// </summary>
+        [JsonIgnore]
+        public string CultureName => ConnectionSettings?.CultureName;
+
+        /// <summary>
         /// Whether the user is the general administrator of the database.
         /// </summary>
         [JsonIgnore]
         public bool IsGeneralAdmin => ConnectionSettings?.UserIsGeneralAdmin == true;
 
         /// <summary>
-        /// Data source the user works with: the main database of the session once
-        /// <see cref="SetMainDataSource"/> made it.
-        /// </summary>
-        public DataSource DataSource { get; set; }
-
-        /// <summary>
         /// Other databases the user works with in this session.
         /// </summary>
         public List<DataSource> AlternativeDataSources { get; set; } = new List<DataSource>();
+
+        /// <summary>
+        /// Name of the user at the authentication service that signed the user in.
+        /// </summary>
+        public string AuthSvcName { get; set; }
+
+        /// <summary>
+        /// How the user was authenticated (the host's authentication method at sign-in).
+        /// </summary>
+        public Allabex.IdentityModel.Configuration.AuthenticationMethod AuthenticationMethod { get; set; }
 
         /// <summary>
         /// How the user's sign-in to the database ended.
@@ -171,6 +168,30 @@ namespace Allabex.WebNext.Core
         {
             ConnectionSettings = connectionSettings;
             return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Access token the authentication service issued for the user; null when the user signed in otherwise.
+        /// </summary>
+        public string AccessToken { get; set; }
+
+        /// <summary>
+        /// Keeps the access token the authentication service issued for the user; the session is not saved.
+        /// </summary>
+        public Task SetAccessToken(string accessToken)
+        {
+            AccessToken = accessToken;
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Takes the settings of the user's database connection and makes their database the
+        /// session's main data source; the session is not saved.
+        /// </summary>
+        public async Task InitConnectionSetting(ConnectionSettings connectionSettings)
+        {
+            await SetConnectionSettings(connectionSettings);
+            SetMainDataSource();
         }
 
         /// <summary>

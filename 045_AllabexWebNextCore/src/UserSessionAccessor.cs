@@ -7,8 +7,9 @@ namespace Allabex.WebNext.Core;
 /// <summary>
 /// The user session of the current request: the session stored under the client id of the
 /// request's sign-in, read once per request; null when the request has no client id or no session.
+/// It serves the modules written on the web core (Allabex.Core.WebNext) too, with the same session.
 /// </summary>
-public class UserSessionAccessor : IUserSessionAccessor
+public class UserSessionAccessor : IUserSessionAccessor, Allabex.Core.WebNext.Models.Core.IUserSessionAccessor
 {
     private readonly IUserSessionStorage m_userSessionStorage;
     private readonly ILogger<UserSessionAccessor> m_logger;
@@ -45,5 +46,15 @@ public class UserSessionAccessor : IUserSessionAccessor
             m_loaded = true;
             m_userSession = value;
         }
+    }
+
+    /// <summary>
+    /// The session as the web core names it; a session set through it must be this host's
+    /// <see cref="Allabex.WebNext.Core.UserSession"/>.
+    /// </summary>
+    Allabex.Core.WebNext.Models.Core.UserSession Allabex.Core.WebNext.Models.Core.IUserSessionAccessor.UserSession
+    {
+        get => UserSession;
+        set => UserSession = (UserSession)value;
     }
 }

@@ -1,3 +1,5 @@
+using Allabex.Core.Data;
+using Allabex.Core.DomainModels;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.ReportGenerator.Base;
 using Allabex.Core.WebNext.Models.Providers;
@@ -7,6 +9,7 @@ using Allabex.Reports.DomainModels;
 using Allabex.Reports.DomainObjects.Adapters;
 using Allabex.WebNext.Reports.Providers;
 using Allabex.WebNext.Reports.Services;
+using Allabex.Webservice.Client;
 using Allabex.Webservice.Client.BackgroundTasks;
 using Autofac;
 
@@ -44,7 +47,20 @@ public class WebReportsModule : Module
         builder.RegisterType<Generator>().AsSelf();
         builder.RegisterType<BasePrintLegacyProvider>().AsSelf().InstancePerLifetimeScope();
         builder.RegisterType<BasePrintDataProvider>().AsSelf().InstancePerLifetimeScope();
+        builder.RegisterType<BasePrintProvider>().AsSelf().InstancePerLifetimeScope();
         builder.RegisterType<PrintLegacyProvider>().AsSelf().InstancePerLifetimeScope();
+        // Printing a document tree: the tree comes with the request or is built from the rows of a
+        // kept list (the plain document lists' adapter).
+        builder.RegisterType<PrintTreeProvider>().AsSelf().InstancePerLifetimeScope();
+        builder.RegisterType<ListTreeAdapter>().AsSelf().IfNotRegistered(typeof(ListTreeAdapter));
+        builder.RegisterType<DocumentListAdapter>().AsSelf().InstancePerLifetimeScope().IfNotRegistered(typeof(DocumentListAdapter));
+        // Printing from other databases: their list and the report's variants in each (the adapter is
+        // made for another database by the context executor), the application service of a database
+        // reached through one, and the user the database knows.
+        builder.RegisterType<PrintFromVariousDBAdapter>().AsSelf().InstancePerLifetimeScope();
+        builder.RegisterGeneric(typeof(ContextExecutor<>)).As(typeof(IContextExecutor<>));
+        builder.RegisterType<ServiceHelper>().AsSelf().IfNotRegistered(typeof(ServiceHelper));
+        builder.RegisterType<RegistrationModel>().AsSelf().IfNotRegistered(typeof(RegistrationModel));
         // The business period the reports are made for, read from the user's settings; a host may
         // have registered these already.
         builder.RegisterType<SettingsAdapter>().AsSelf().InstancePerLifetimeScope().IfNotRegistered(typeof(SettingsAdapter));

@@ -43,6 +43,41 @@ namespace Allabex.ApplicationUpdate.Mono
         /// <summary>
         /// Полное обновление с окном обновлятора (то же, что Manual)
         /// </summary>
-        FullUpdate = Manual
+        FullUpdate = Manual,
+
+        /// <summary>
+        /// Автоматическое обновление выключено (окно входа, настройки обновления)
+        /// </summary>
+        None = 5,
+
+        /// <summary>
+        /// Выключенное обновление при запуске, выбранное в расширенных настройках
+        /// </summary>
+        OnStartAdvanced = 6,
+
+        /// <summary>
+        /// Обновление сразу после запуска, выбранное в расширенных настройках
+        /// </summary>
+        AfterStartAdvanced = 7,
+
+        /// <summary>
+        /// При запуске приложения (то же, что OnStartup)
+        /// </summary>
+        OnStart = OnStartup,
+
+        /// <summary>
+        /// Обновление при запуске, от которого пользователь может отказаться (то же, что OnStartup)
+        /// </summary>
+        SafeManual = OnStartup,
+
+        /// <summary>
+        /// По расписанию (то же, что BySchedule)
+        /// </summary>
+        Schedule = BySchedule,
+
+        /// <summary>
+        /// По расписанию: ежедневно или через интервал (то же, что BySchedule)
+        /// </summary>
+        Interval = BySchedule
     }
 }

@@ -18,6 +18,16 @@ namespace Allabex.ApplicationUpdate.Mono
 		/// <summary>
 		/// Сетевая папка
 		/// </summary>
-		FileServer
+		FileServer,
+
+		/// <summary>
+		/// Веб-сервис обновлений (то же, что UpdateServer)
+		/// </summary>
+		WebService = UpdateServer,
+
+		/// <summary>
+		/// Сервис обновлений на сервере баз данных (то же, что DbServer)
+		/// </summary>
+		DBService = DbServer
 	}
 }

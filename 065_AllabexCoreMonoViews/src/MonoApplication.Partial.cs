@@ -7,12 +7,8 @@ using Allabex.Core.Identifiers;
 using Allabex.Core.Logging;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoViews.Threading;
-using Allabex.Core.MonoViews.UI.WebsLinks;
 using Allabex.Core.Multithreading;
-using Allabex.Core.Updates;
 using Allabex.Core.Utils;
-using Allabex.Core.Utils.IO;
-using Allabex.Core.Views.UI.About;
 using Allabex.Core.Views.UI;
 using Allabex.Core.Views.UI.MainForm;
 using Allabex.Core.Views.UI.Abstract;
@@ -26,13 +22,10 @@ using Allabex.ApplicationUpdate.Mono.Logger;
 using Allabex.Core.Configuration;
 using Allabex.Core.DomainControllers;
 using Allabex.Core.DomainControllers.Presenters;
-using Allabex.Core.Multithreading.JobScheduler;
 using Allabex.Core.Security;
-using Allabex.Core.Utils.Localize;
 using Allabex.Core.MonoViews.Controls;
 using Allabex.Core.MonoViews.Utils;
 using Allabex.Core.MonoViews.Configuration;
-using Allabex.Core.GtkStyling.DialogStyle;
 using Allabex.Core.MonoViews.Abstract.Frames;
 using Allabex.Core.MonoViews.Abstract.MonoHostContainer;
 using System.IO;
@@ -43,9 +36,9 @@ using Allabex.Core.Views.Abstract.Frame.FrameInfo;
 using Allabex.Core.Views.Abstract;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
-using Allabex.Core.Updates.UpdatesExecutors;
 using Allabex.WCF.Common;
-using Allabex.Webservice.Lib;
+using NLog;
+using ProjectClassModel = Allabex.Core.DomainObjects.ProjectClassModel;
 
 namespace Allabex.Core.MonoViews
 {
@@ -451,7 +444,7 @@ namespace Allabex.Core.MonoViews
             }
             switch (e.Result.Code)
             {
-                case UpdateResultCode.NewVersionInstalled:
+                case UpdateResultCode.OK:
                     // This checks the restored mode, not FullUpdate. Background checking resumes
                     // only if the user's configured mode was background.
                     if (AppUpdate.Mode == UpdateMode2.UpdateBackground)

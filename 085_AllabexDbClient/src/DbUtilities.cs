@@ -65,6 +65,15 @@ namespace Allabex.DbClient
         /// <summary>
         /// Splits "schema.table" into its schema and table; without a schema, schemaName is null.
         /// </summary>
+        /// <summary>
+        /// Name of a temporary table ("#name") on the kind of server: SQL Server keeps the "#", the
+        /// others name their temporary tables plainly.
+        /// </summary>
+        public static string GetDbTempTableName(string tableName, DataSourceTypes dataSourceType)
+        {
+            return dataSourceType == DataSourceTypes.MSSQL ? tableName : tableName.TrimStart('#');
+        }
+
         public static void ExtractSchemaName(string fullTableName, out string schemaName, out string tableName)
         {
             var separator = fullTableName?.LastIndexOf('.') ?? -1;

@@ -5,7 +5,8 @@
 create schema if not exists dbo;
 
 -- An object: its title, close codes, and the procedures that return its list and one record
--- (the record's tables as cursors, in the order of dbo.sys_object_tables).
+-- (the record's tables as cursors, in the order of dbo.sys_object_tables), and the functions that
+-- check, save and finalize a record (SaveDocumentAdapter).
 create table if not exists dbo.sys_objects (
     obj_code          varchar(100) primary key,
     title             varchar(250),
@@ -13,6 +14,9 @@ create table if not exists dbo.sys_objects (
     close_code_unique varchar(100),
     list_proc         varchar(250),
     edit_proc         varchar(250),
+    control_proc      varchar(250),
+    save_proc         varchar(250),
+    finalize_proc     varchar(250),
     modify_time       timestamp not null default now()
 );
 
@@ -24,6 +28,7 @@ create table if not exists dbo.sys_object_tables (
     key_field         varchar(100),
     close_code        varchar(100),
     close_code_unique varchar(100),
+    type              varchar(50),
     primary key (obj_code, orders)
 );
 

@@ -54,6 +54,12 @@ namespace Allabex.Core
         public virtual ApplicationType ApplicationType => AppEnvironment != null ? AppEnvironment.ApplicationType : ApplicationType.Service;
 
         /// <summary>
+        /// The desktop draws its controls with the system's visual theme (GTK always does); false gives the
+        /// classic flat look.
+        /// </summary>
+        public bool IsOSThemeActive { get; set; } = true;
+
+        /// <summary>
         /// The application runs in the standard (limited) licensing mode.
         /// </summary>
         public virtual bool IsStandardMode => false;
@@ -124,7 +130,7 @@ namespace Allabex.Core
         /// <summary>
         /// Settings of the connection to the application's main database.
         /// </summary>
-        public virtual ConnectionSettings ConnectionSettings { get; set; }
+        public virtual ConnectionSettings ConnectionSettings { get; set; } = new ConnectionSettings();
 
         /// <summary>
         /// The main database as a data source; made from <see cref="ConnectionSettings"/> unless
@@ -145,5 +151,40 @@ namespace Allabex.Core
         /// The other databases the application can reach.
         /// </summary>
         public virtual ConcurrentBag<DataSource> AlternativeDataSources { get; } = new ConcurrentBag<DataSource>();
+
+        /// <summary>
+        /// What the application is connected to (complex, database, user), once the login has
+        /// read it; null before.
+        /// </summary>
+        public virtual DomainObjects.ProjectClass ProjectClass { get; set; }
+
+        /// <summary>
+        /// The login has read <see cref="ProjectClass"/>.
+        /// </summary>
+        public bool ProjectClassBuilt
+        {
+            get { return ProjectClass != null; }
+        }
+
+        /// <summary>
+        /// Version of the application server the application works through; null without one.
+        /// </summary>
+        public virtual string ServiceVersion { get; set; }
+
+        /// <summary>
+        /// The computer, system and runtime the application runs on, one per line (for error
+        /// reports).
+        /// </summary>
+        public virtual string DescribeEnvironment()
+        {
+            var text = new System.Text.StringBuilder();
+            text.AppendLine("ОС: " + Environment.OSVersion + (Environment.Is64BitOperatingSystem ? " (64)" : " (32)"));
+            text.AppendLine("Среда: " + System.Runtime.InteropServices.RuntimeInformation.FrameworkDescription + (Environment.Is64BitProcess ? " (64)" : " (32)"));
+            text.AppendLine("Компьютер: " + Environment.MachineName);
+            text.AppendLine("Пользователь: " + Environment.UserDomainName + "\\" + Environment.UserName);
+            text.AppendLine("Версия: " + ApplicationVersion);
+            text.Append("Папка: " + StartupPath);
+            return text.ToString();
+        }
     }
 }

@@ -11,6 +11,11 @@ namespace Allabex.Core
 
         Service,
 
-        SMEVService
+        SMEVService,
+
+        /// <summary>
+        /// The forms of the new-generation web client.
+        /// </summary>
+        WebNextForms
     }
 }

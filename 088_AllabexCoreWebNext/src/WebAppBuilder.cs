@@ -125,6 +125,7 @@ public class WebAppBuilder : BaseWebAppBuilder
         services.AddScoped<BaseControllerDeps>();
         services.AddSingleton<WebErrorHelper>();
         services.AddScoped(typeof(AdapterControllerDeps<>));
+        services.AddTransient(typeof(Allabex.Core.WebNext.Models.List.ListProvider<,,>));
 
         // The domain layer in the web server's process: adapters work on the database of the
         // request's session, their calls run through an AdapterProxy, models come from a ModelProvider.
@@ -134,6 +135,12 @@ public class WebAppBuilder : BaseWebAppBuilder
         services.AddTransient(typeof(Allabex.DbClient.Interfaces.IProxy<>), typeof(Allabex.Core.Data.AdapterProxy<>));
         services.AddTransient(typeof(Allabex.Core.DomainModels.Abstract.ModelProvider<>));
         services.AddSingleton<Allabex.Core.DomainModels.Abstract.BaseModelDeps>();
+        services.AddTransient<Allabex.Core.DomainModels.GetDictionaryModel>();
+        services.AddTransient<Allabex.Core.DomainModels.Dictionary.GetDictionaryFromServiceModel>();
+
+        // The attachment storage and the screenshot service the web client's files go to.
+        services.AddScoped<Allabex.Core.WebNext.Models.Providers.ImageListProviders.IImagesListProvider, Allabex.Core.WebNext.Models.Providers.ImageListProviders.ImagesListProvider>();
+        services.AddScoped<Allabex.Core.WebNext.Models.ScreenshotServiceProvider>();
 
         // Basic-auth protected APIs count failed logins; the web client's views link the Vite bundles.
         services.AddLoginAttemptManager(configuration);
@@ -145,6 +152,34 @@ public class WebAppBuilder : BaseWebAppBuilder
     /// </summary>
     protected virtual void ConfigureContainer(HostBuilderContext context, ContainerBuilder builder)
     {
+        // The adapters and the controllers of the application and of its modules (the assemblies its
+        // controllers come from) are served as themselves, unless a module registers them otherwise:
+        // long tasks run controller actions outside a request.
+        builder.RegisterAssemblyTypes(ModuleAssemblies(GetType().Assembly).ToArray())
+            .Where(type => (typeof(Allabex.Core.DomainObjects.Abstract.Adapters.IAdapter).IsAssignableFrom(type)
+                            || typeof(Microsoft.AspNetCore.Mvc.ControllerBase).IsAssignableFrom(type))
+                           && !type.IsAbstract && !type.IsGenericTypeDefinition)
+            .AsSelf()
+            .PreserveExistingDefaults();
+    }
+
+    /// <summary>
+    /// The application's assembly and the module assemblies it references, directly or through other
+    /// modules, that are built on ASP.NET Core MVC.
+    /// </summary>
+    private static IEnumerable<Assembly> ModuleAssemblies(Assembly appAssembly)
+    {
+        var seen = new HashSet<string>();
+        var pending = new Queue<Assembly>([appAssembly]);
+        while (pending.TryDequeue(out var assembly))
+        {
+            var references = assembly.GetReferencedAssemblies();
+            if (references.Any(reference => reference.Name == "Microsoft.AspNetCore.Mvc.Core") && seen.Add(assembly.GetName().Name))
+                yield return assembly;
+
+            foreach (var reference in references.Where(reference => !IsFrameworkAssembly(reference.Name) && seen.Add("ref:" + reference.Name)))
+                pending.Enqueue(Assembly.Load(reference));
+        }
     }
 
     /// <summary>

@@ -6,6 +6,9 @@ namespace Allabex.WCF.Common
     public enum ServiceState
     {
         Off,
-        On
+        On,
+        // the names the upload service server (040) uses for the same two states
+        Stopped = Off,
+        Running = On
     }
 }

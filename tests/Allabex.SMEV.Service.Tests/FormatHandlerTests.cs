@@ -5,8 +5,9 @@ using Xunit;
 namespace Allabex.SMEV.Service.Tests;
 
 /// <summary>
-/// A stored response processed through the format dispatch: its root element picks the content
-/// format (Kxf* handler), which records the information type of the message.
+/// A stored message (a response, or a request to the provider) processed through the format
+/// dispatch: its root element picks the content format (Kxf* handler), which records the
+/// information type of the message and saves its content.
 /// </summary>
 public sealed class FormatHandlerTests : IDisposable
 {
@@ -44,5 +45,55 @@ public sealed class FormatHandlerTests : IDisposable
 
         var row = m_db.Query("select info_type, last_state from dbo.smev_3_in_response where link = @link", ("link", save.Link)).Single();
         Assert.Equal(new object?[] { infoType, (int)Smev3State.NotSend }, row);
+    }
+
+    [Theory]
+    [InlineData("<FATALINFResponse xmlns=\"urn://x-artefacts-zags-fatalinf/root/112-52/4.0.1\" ИдЗапрос=\"Q1\" ДатаСвед=\"2024-01-02\" КолДок=\"1\" ТипАГСЗапрос=\"07\"><СведОтветАГС ИдДок=\"D1\" РезОбраб=\"2\"/></FATALINFResponse>",
+        "FatalInfResponse_v4_0_1", "select r.req_id || '/' || r.ags_type || '/' || d.doc_id || '/' || d.result_code from dbo.zags_inf_response r join dbo.zags_inf_response_data d using (link_in_resp)", "Q1/7/D1/2")]
+    [InlineData("<FNSVipULResponse xmlns=\"urn://x-artefacts-fns-vipul-tosmv-ru/311-14/4.0.6\" ИдДок=\"D2\"><КодОбр>53</КодОбр></FNSVipULResponse>",
+        "FnsEgrul240731RequestResponse", "select doc_id || '/' || result_code from dbo.fns_egrip_egrul_resp", "D2/53")]
+    [InlineData("<IDERNResponse xmlns=\"urn://x-artefacts-fns-idern/root/1.0.0\" ИдОтвет=\"A1\" ДатаОтвет=\"2024-01-02\"><РезЗапрос ИдСвед=\"Q3\"><РезОбраб ИдДок=\"D3\"><СведФЛ ИдЕРН=\"E3\"/></РезОбраб><РезОбраб ИдДок=\"D4\"/></РезЗапрос></IDERNResponse>",
+        "FNS_IDERN", "select r.req_id || '/' || string_agg(d.doc_id || '=' || d.ern_id, ',') from dbo.fns_idern_response r join dbo.fns_idern_data d using (link_in_resp) group by r.req_id", "Q3/D3=E3")]
+    [InlineData("<PassportFullByPersonDocResponse xmlns=\"urn://mvd/gismu/esfl/passport-full-by-person-doc-root/1.0.0\"><Rejection><Code xmlns=\"urn://mvd/gismu/esfl/commons/1.0.0\">NO_DATA</Code><Description xmlns=\"urn://mvd/gismu/esfl/commons/1.0.0\">none</Description></Rejection></PassportFullByPersonDocResponse>",
+        "ИДЕНТИФ", "select is_rejection || '/' || rejection_code || '/' || rejection_desc from dbo.mvd_passport_full_resp", "true/NO_DATA/none")]
+    public async Task InputMessageProcessing_ResponseContent_IsSavedByItsFormat(string content, string infoType, string savedSql, string saved)
+    {
+        var link = await SaveResponseAsync(content);
+
+        Assert.Equal(0, await m_run.RunAsync("input-message-processing", "-l", link.ToString(), "-c", "SmevConnectionString"));
+
+        Assert.Equal(infoType, m_db.Scalar("select info_type from dbo.smev_3_in_response where link = @link", ("link", link)));
+        Assert.Equal(saved, m_db.Scalar(savedSql));
+    }
+
+    [Theory]
+    [InlineData("<StoveHeatingRequest xmlns=\"urn://x-artefacts-allabex-ru/stove-heating/1.0.1\" RequestID=\"R1\" OKTMO=\"45000000\" ISC=\"I1\"/>",
+        "select req_id || '/' || oktmo || '/' || isc from dbo.stove_heating3_request", "R1/45000000/I1")]
+    [InlineData("<RequestData xmlns=\"urn://x-artefacts-mstr-regional-SocialCommercialContracts/root/1.0.2\" xmlns:c=\"urn://x-artefacts-mstr-regional-SocialCommercialContracts/commons/1.0.2\"><c:RegionCode>46000000</c:RegionCode><c:ContractNumber>N1</c:ContractNumber><c:ContractDate>2020-01-02</c:ContractDate></RequestData>",
+        "select region_code || '/' || contract_number || '/' || to_char(contract_date, 'YYYY-MM-DD') from dbo.social_contract_request", "46000000/N1/2020-01-02")]
+    [InlineData("<FormDataRequest xmlns=\"urn://x-artefacts-allabex-ru/issuance-documents/2.0.1\" xmlns:t=\"urn://x-artefacts-allabex-ru/issuance-documents/types/2.0.1\" env=\"DEV\" ISC=\"I2\" OKTMO=\"46000000\"><IssuanceDocumentsRequest><OrderId>77</OrderId><StatementDate>2024-03-04</StatementDate><ServiceCode>S1</ServiceCode><TargetCode>T1</TargetCode><DeclarantFL><t:FIO FM=\"Ivanov\" IM=\"Ivan\"/></DeclarantFL><RequestDocument><t:DocumentType Code=\"C1\"/></RequestDocument></IssuanceDocumentsRequest></FormDataRequest>",
+        "select env || '/' || elk_order_num || '/' || decl_type || '/' || decl_fm || '/' || req_doc_type_code from dbo.pgu_ids_request", "DEV/77/1/Ivanov/C1")]
+    public async Task InputMessageProcessing_ProviderRequest_IsSavedByItsFormat(string content, string savedSql, string saved)
+    {
+        var save = new Smev3SaveInputRequest { EnvType = Smev3EnvType.Test, MessageId = Guid.NewGuid(), ReplyTo = "to", MessagePrimaryContent = content };
+        await m_db.Transport.InputRequestSaveAsync(save);
+
+        Assert.Equal(0, await m_run.RunAsync("input-message-processing", "-l", save.Link.ToString(), "-c", "SmevConnectionString"));
+
+        Assert.Equal(saved, m_db.Scalar(savedSql));
+    }
+
+    private async Task<int> SaveResponseAsync(string content)
+    {
+        var request = new Smev3SaveOutputRequest { InfoType = Smev3InfoType.FNS_INN_Singular, EnvType = Smev3EnvType.Test, MessagePrimaryContent = TestMessages.Request };
+        await m_db.Transport.OutputRequestSaveAsync(request, false);
+        var messageId = Guid.NewGuid();
+        await m_db.Transport.SetMessageIdAsync(request.Link, messageId);
+        var save = new Smev3SaveInputResponse
+        {
+            EnvType = Smev3EnvType.Test, ResponseType = Smev3ResponseType.Response, MessageId = Guid.NewGuid(), OriginalMessageId = messageId, MessagePrimaryContent = content
+        };
+        await m_db.Transport.InputResponseSaveAsync(save);
+        return save.Link;
     }
 }

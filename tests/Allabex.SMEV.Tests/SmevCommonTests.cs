@@ -82,4 +82,17 @@ public class SmevCommonTests : IDisposable
         Assert.Equal("secret", copy.GetInternetProxyPassword());
         Assert.NotEqual("secret", copy.Settings["InternetProxyPassword"]);
     }
+
+    [Fact]
+    public void InitSmevSettings_SectionsTakeSystemSettingsOnceAndKeepThemAfter()
+    {
+        Allabex.Core.Configuration.SystemSettings.Instance.ConfigurationSection.Settings.Set("QueryInterval", 300);
+
+        Allabex.SMEV.Common.Configuration.SettingsExtension.InitSmevSettingsFromSystemSettings(Environment.Create(false));
+        Allabex.Core.Configuration.SystemSettings.Instance.ConfigurationSection.Settings.Set("QueryInterval", 400);
+        Allabex.SMEV.Common.Configuration.SettingsExtension.InitSmevSettingsFromSystemSettings(Environment.Create(false));
+
+        Assert.Equal(300, Allabex.SMEV.Common.Configuration.SmuSettings.Config.QueryInterval);
+        Assert.Equal(300, Allabex.SMEV.Common.Configuration.SmevSettings.Config.QueryInterval);
+    }
 }

@@ -1,6 +1,7 @@
 using System.Xml;
 using System.Xml.Schema;
 using Allabex.SMEV.XML.Data.XML.Smev3.ALLABEX.StoveHeating.v1_0_1;
+using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_2_2;
 using Allabex.SMEV.XML.Serialization;
 
 namespace Allabex.SMEV.Tests;
@@ -21,5 +22,20 @@ public class SmevDataTests
         other.LoadXml($"<StoveHeatingAnswer xmlns=\"{StoveHeating_v1_0_1.NAMESPACE}\"/>");
         Assert.Throws<InvalidOperationException>(() =>
             other.DocumentElement.DeserializeFromXmlElement<StoveHeating_v1_0_1.StoveHeatingResponseType>(null, new[] { StoveHeating_v1_0_1.XSD }));
+    }
+
+    [Fact]
+    public void EgrnStatementResponse_ReadsStateParametersAndAttachments()
+    {
+        var doc = new XmlDocument();
+        doc.LoadXml($"<Response xmlns=\"{EgrnStatement_v1_2_2.NAMESPACE}\"><requestNumber>Other-1</requestNumber>" +
+                    "<State><code>3</code><name>done</name></State><StateParameter><Key>k</Key><Value>v</Value></StateParameter>" +
+                    "<Attachment><IsMTOMAttachmentContent>true</IsMTOMAttachmentContent><ResultFile><IsUnstructuredFormat>false</IsUnstructuredFormat>" +
+                    "<IsZippedPacket>true</IsZippedPacket><fileName>extract.zip</fileName></ResultFile></Attachment></Response>");
+
+        var read = doc.DocumentElement.DeserializeFromXmlElement<EgrnStatement_v1_2_2.responseType>();
+        Assert.Equal(("Other-1", "3", "k", "v"), (read.RequestNumber, read.State.Code, read.StateParameter[0].Key, read.StateParameter[0].Value));
+        Assert.Equal(EgrnStatement_v1_2_2.AttachmentTransferType.IsMTOMAttachmentContent, read.Attachment.AttachmentTransferType);
+        Assert.Equal("extract.zip", read.Attachment.ResultFile.Single().FileName);
     }
 }

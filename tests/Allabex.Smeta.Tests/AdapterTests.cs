@@ -1,5 +1,7 @@
 using Xunit;
 using Allabex.Smeta.DomainObjects.Adapters;
+using Allabex.Smeta.DomainObjects.OutcomeIdentifiers;
+using Allabex.Smeta.DomainObjects.OutcomeIdentifiers.News;
 
 namespace Allabex.Smeta.Tests;
 
@@ -40,6 +42,26 @@ public class AdapterTests : IClassFixture<SmetaDatabase>
         await m_db.ExecuteAsync("drop function if exists dbo.XK_GET_REGION()");
         await Assert.ThrowsAnyAsync<Npgsql.PostgresException>(() => new AppUpdateAdapter(m_db.Context).GetRegionAsync());
         await m_db.ExecuteAsync("create function dbo.XK_GET_REGION() returns table (code varchar, name varchar) language sql as $$ select code, name from dbo.X_REGION $$");
+    }
+
+    [Fact]
+    public async Task AnalyticsOfRestOnDate()
+    {
+        await m_db.ExecuteAsync("insert into dbo.REST_ANALIT values ('2024-01-31', 7, 5, 'KBK', 'EKR', '211'), ('2024-01-31', 8, 5, 'KBK', 'EKR', '212')");
+        var identifier = new AnalyticInfoFromRestIdentifier { Date = new DateTime(2024, 1, 31), Account = 7, AnalyticLink = 5, AnalyticCode = "KBK", GetAnalyticCode = "EKR" };
+        var outcome = await new AnalyticInfoFromRestAdapter(m_db.Context).LoadOutcomeAsync(identifier);
+        Assert.Equal("211", Assert.Single(outcome.Data.Tables[0].Rows.Cast<System.Data.DataRow>())["analit_value"]);
+    }
+
+    // Identifiers: key components decide equality; a repeated argument keeps its later value.
+    [Fact]
+    public void IdentifierKeysAndArguments()
+    {
+        Assert.True(new NewsIdentifier { UserLink = 1, ClientType = 1 }.Equals(new NewsIdentifier { UserLink = 1, ClientType = 2 }));
+        Assert.False(new NewsIdentifier { UserLink = 1 }.Equals(new NewsIdentifier { UserLink = 1, Mode = 1 }));
+        var args = new GridDocListIdentifier { Link = "9" }.ToObjectAttributeDictionary(null);
+        Assert.Equal(0, args["LINK"]);
+        Assert.Equal("9", args["PARENT_LINK"]);
     }
 
     private async Task EnsureDevicesAsync()

@@ -1,5 +1,6 @@
 using Allabex.DbClient;
 using Allabex.WebNext.Core.Cache;
+using Allabex.WebNext.Core.ServiceModuleRegistration;
 using Allabex.WebNext.Core.Sessions;
 using Autofac;
 using Microsoft.AspNetCore.Http;
@@ -43,6 +44,29 @@ public class UserSessionTests
         Assert.Null(storage.Get("client2"));
         await storage.RemoveAsync("client1");
         Assert.Null(await storage.GetAsync("client1"));
+    }
+
+    [Fact]
+    public async Task WebCoreModulesShareTheHostSessions()
+    {
+        using var env = new TestEnvironment();
+        using var container = env.BuildContainer(builder =>
+        {
+            builder.RegisterModule(new WebNextCoreModule());
+            builder.RegisterInstance<IHttpContextAccessor>(new HttpContextAccessor { HttpContext = TestUserSessionAccessor.SignedIn("client1") });
+            builder.RegisterGeneric(typeof(Microsoft.Extensions.Logging.Abstractions.NullLogger<>)).As(typeof(Microsoft.Extensions.Logging.ILogger<>));
+            builder.RegisterType<UserSessionAccessor>().As<IUserSessionAccessor>().InstancePerLifetimeScope();
+        });
+        var storage = container.Resolve<IUserSessionStorage>();
+        await storage.PutOrUpdateAsync("client1", new UserSession { ClientId = "client1", Name = "ivanov", IsAuthorized = true });
+        using var scope = container.BeginLifetimeScope();
+
+        var session = scope.Resolve<Allabex.Core.WebNext.Models.Core.IUserSessionAccessor>().UserSession;
+        scope.Resolve<Allabex.Core.WebNext.Models.Cache.ISessionStorage>().Put("client1", "eod", "state");
+
+        Assert.Equal(("ivanov", true), (session.Name, session.Authorized));
+        Assert.Equal("ivanov", (await scope.Resolve<Allabex.Core.WebNext.Models.Cache.IUserSessionStorage>().GetAsync("client1")).Name);
+        Assert.Equal("state", container.Resolve<ISessionStorage>().Get<string>("client1", "eod"));
     }
 
     [Theory]

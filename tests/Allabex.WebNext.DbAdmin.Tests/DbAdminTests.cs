@@ -10,7 +10,7 @@ using Xunit;
 public class DbAdminTests
 {
     // Session storage kept in memory for the test (the host uses Redis or SQL storage).
-    private class MemoryStorage : ISessionStorage
+    internal class MemoryStorage : ISessionStorage
     {
         public readonly ConcurrentDictionary<string, object> Items = new();
         public object Get(string c, string k) => Items.TryGetValue(c + k, out var v) ? v : null;
@@ -60,5 +60,78 @@ public class DbAdminTests
         Assert.Equal("db", node.Data.Name);
         Assert.Equal("server", node.Parent.Data.Name);
         Assert.Equal("mail", node.DirectChildren.Nodes.Single().Data.Name);
+    }
+}
+
+public class SqlFileTests
+{
+    [Fact]
+    public async Task DownloadBackupFile_SendsTheUsersBackupAndAnswers404ForAMissingOne()
+    {
+        await using var host = await DbAdminHost.StartAsync();
+        var path = new SqlAdminPathProvider().FullServerBackupDbPath(new UserSession { Id = 7 }, "crm 1.bak");
+        await File.WriteAllTextAsync(path, "backup");
+        try
+        {
+            var response = await host.Client.PostAsync("SqlFile/DownloadBackupFile", new StringContent("{\"fileName\":\"crm%201.bak\"}", System.Text.Encoding.UTF8, "application/json"));
+            Assert.Equal("backup", await response.Content.ReadAsStringAsync());
+
+            response = await host.Client.PostAsync("SqlFile/DownloadBackupFile", new StringContent("{\"fileName\":\"none.bak\"}", System.Text.Encoding.UTF8, "application/json"));
+            Assert.Equal(System.Net.HttpStatusCode.NotFound, response.StatusCode);
+        }
+        finally
+        {
+            Directory.Delete(Path.Combine(Allabex.WebNext.Core.PathProvider.TempPath, "SqlAdmin", "7"), true);
+        }
+    }
+}
+
+public class BlocksMonitorTests
+{
+    private static string Env(string name, string fallback) => Environment.GetEnvironmentVariable(name) ?? fallback;
+
+    [Fact]
+    public async Task LoadOutcome_ListsTheBlockedSessionWithItsBlocker()
+    {
+        string host = Env("PGHOST", "127.0.0.1"), user = Env("PGUSER", "postgres"), password = Env("PGPASSWORD", "postgres");
+        var server = $"Host={host};Username={user};Password={password}";
+        var name = "dbadmin_blocks_" + Guid.NewGuid().ToString("N");
+        await using (var admin = new Npgsql.NpgsqlConnection(server + ";Database=postgres"))
+        {
+            await admin.OpenAsync();
+            await new Npgsql.NpgsqlCommand($"create database {name}", admin).ExecuteNonQueryAsync();
+        }
+        try
+        {
+            await using var holder = new Npgsql.NpgsqlConnection($"{server};Database={name}");
+            await using var waiter = new Npgsql.NpgsqlConnection($"{server};Database={name}");
+            await holder.OpenAsync();
+            await waiter.OpenAsync();
+            await new Npgsql.NpgsqlCommand("create table t (id int); insert into t values (1)", holder).ExecuteNonQueryAsync();
+            await new Npgsql.NpgsqlCommand("begin; update t set id = 2", holder).ExecuteNonQueryAsync();
+            var waiterPid = waiter.ProcessID;
+            var blocked = new Npgsql.NpgsqlCommand("update t set id = 3", waiter).ExecuteNonQueryAsync();
+            while (await new Npgsql.NpgsqlCommand($"select cardinality(pg_blocking_pids({waiterPid}))", holder).ExecuteScalarAsync() is 0)
+                await Task.Delay(50);
+
+            await using (var app = await DbAdminHost.StartAsync(new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql, Server = host, DataBase = name, UserName = user, Password = password }))
+            {
+                var json = Newtonsoft.Json.Linq.JObject.Parse(await (await app.Client.PostAsync("BlocksMonitor/LoadOutcome", null)).Content.ReadAsStringAsync());
+                var rows = json["data"].ToDictionary(row => (int)row["session_id"], row => (string)row["blocking_session_id"]);
+                Assert.Equal(holder.ProcessID.ToString(), rows[waiterPid]);
+                Assert.Equal("", rows[holder.ProcessID]);
+                Assert.Contains("sql_text", json["columns"].Select(c => (string)c));
+            }
+
+            await new Npgsql.NpgsqlCommand("rollback", holder).ExecuteNonQueryAsync();
+            await blocked;
+        }
+        finally
+        {
+            Npgsql.NpgsqlConnection.ClearAllPools();
+            await using var admin = new Npgsql.NpgsqlConnection(server + ";Database=postgres");
+            await admin.OpenAsync();
+            await new Npgsql.NpgsqlCommand($"drop database if exists {name} with (force)", admin).ExecuteNonQueryAsync();
+        }
     }
 }

@@ -14,6 +14,8 @@ using Allabex.WebNext.Crypto.WebSigner;
 using Allabex.WebNext.EOD;
 using Allabex.WebNext.EOD.Modules;
 using Allabex.WebNext.FileArchive;
+using Allabex.WebNext.Bugzilla;
+using Allabex.WebNext.TaskScheduler;
 using Autofac;
 using Microsoft.AspNetCore.Authentication;
 using Microsoft.AspNetCore.Authentication.Cookies;
@@ -31,7 +33,7 @@ using Npgsql;
 namespace Allabex.WebNext.Modules.Tests;
 
 /// <summary>
-/// The web host as 041's WebNextAppBuilder joins the modules (AddEod, WebEodModule, FileArchiveModule,
+/// The web host as 041's WebNextAppBuilder joins the modules (AddEod, AddTaskScheduler, AddBugzilla, WebEodModule, FileArchiveModule,
 /// the signing service and provider), with the registrations of the old host's start (its session
 /// accessor, the signing and settings adapters).
 /// </summary>
@@ -41,6 +43,8 @@ public class TestAppBuilder : WebAppBuilder
     {
         base.ConfigureServices(services, configuration);
         services.AddEod(configuration);
+        services.AddTaskScheduler(configuration);
+        services.AddBugzilla(configuration);
         services.AddScoped<Allabex.WebNext.Core.IUserSessionAccessor, OldSessionAccessor>();
     }
 

@@ -62,6 +62,7 @@ public sealed class ReportsHost : IAsyncDisposable
     private static readonly string Host = Env("PGHOST", "127.0.0.1"), User = Env("PGUSER", "postgres"), Password = Env("PGPASSWORD", "postgres");
     private static readonly string Server = $"Host={Host};Username={User};Password={Password}";
     private readonly string m_db = "reports_test_" + Guid.NewGuid().ToString("N");
+    private readonly List<string> m_otherDbs = [];
     private WebApplication m_printService;
 
     public string Folder { get; } = Directory.CreateTempSubdirectory("reports-test-").FullName;
@@ -77,7 +78,7 @@ public sealed class ReportsHost : IAsyncDisposable
     {
         var host = new ReportsHost();
         await ExecuteAsync(Server + ";Database=postgres", $"create database {host.m_db}");
-        foreach (var schema in new[] { "print_templates.sql", "reports.sql" })
+        foreach (var schema in new[] { "print_templates.sql", "reports.sql", "various_db.sql" })
             await host.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(RepoRoot, "051_AllabexWebNextReports/sql", schema)));
         PathProvider.RepGenRoot = Path.Combine(host.Folder, "RepGen");
         PathProvider.PhysicalPath = host.Folder;
@@ -113,6 +114,23 @@ public sealed class ReportsHost : IAsyncDisposable
 
     public Task ExecuteAsync(string sql) => ExecuteAsync($"{Server};Database={m_db}", sql);
 
+    public string PgHost => Host;
+
+    /// <summary>
+    /// One more scratch database on the same server, with the given schemas of the part, and the SQL
+    /// run in it; dropped with the host.
+    /// </summary>
+    public async Task<string> CreateOtherDatabaseAsync(string sql, params string[] schemas)
+    {
+        var db = "reports_other_" + Guid.NewGuid().ToString("N");
+        await ExecuteAsync(Server + ";Database=postgres", $"create database {db}");
+        m_otherDbs.Add(db);
+        foreach (var schema in schemas)
+            await ExecuteAsync($"{Server};Database={db}", await File.ReadAllTextAsync(Path.Combine(RepoRoot, "051_AllabexWebNextReports/sql", schema)));
+        await ExecuteAsync($"{Server};Database={db}", sql);
+        return db;
+    }
+
     public async Task<object> ScalarAsync(string sql)
     {
         await using var connection = new NpgsqlConnection($"{Server};Database={m_db}");
@@ -136,7 +154,8 @@ public sealed class ReportsHost : IAsyncDisposable
         if (App != null) { await App.StopAsync(); await App.DisposeAsync(); }
         if (m_printService != null) { await m_printService.StopAsync(); await m_printService.DisposeAsync(); }
         NpgsqlConnection.ClearAllPools();
-        await ExecuteAsync(Server + ";Database=postgres", $"drop database if exists {m_db} with (force)");
+        foreach (var db in m_otherDbs.Append(m_db))
+            await ExecuteAsync(Server + ";Database=postgres", $"drop database if exists {db} with (force)");
         Directory.Delete(Folder, true);
     }
 

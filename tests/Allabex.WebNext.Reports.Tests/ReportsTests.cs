@@ -113,4 +113,62 @@ public class ReportsTests
         if (status != null)
             Assert.Equal(status, (int)JObject.Parse(await response.Content.ReadAsStringAsync())["status"]!);
     }
+
+    [Fact]
+    public async Task Tree_is_printed_with_the_chosen_nodes_and_their_parents()
+    {
+        await using var host = await ReportsHost.StartAsync();
+        await host.ExecuteAsync("insert into print_template_files values ('rep_relation.xlt', convert_to('{first}\n[data]\n{pos}:{name}\n[/data]\n', 'UTF8'))");
+        var nodes = new object[]
+        {
+            new { Link = "1", Name = "<font color=red>Договор</font>", Mark = "0" },
+            new { Link = "2", SelfLink = "1", Name = "Акт &quot;А-1&quot;", Mark = "1" },
+            new { Link = "3", Name = "Счет", Mark = "0" }
+        };
+
+        var response = await host.Client.PostAsync("PrintTree/PrintTree", Json(new { reportTemplateArgs = new { ObjCode = "DOC_RELATION" }, values = new[] { new[] { "2" } }, nodes, title = "Связи" }));
+        var file = (string)JObject.Parse(await response.Content.ReadAsStringAsync())["result"]![0]!;
+
+        Assert.Equal("Связи\n0:Договор\n1:Акт \"А-1\"\n", await File.ReadAllTextAsync(Path.Combine(PathProvider.RepGenRoot, "7", file)));
+    }
+
+    [Fact]
+    public async Task Report_variants_are_looked_up_in_the_other_databases_it_can_be_printed_from()
+    {
+        await using var host = await ReportsHost.StartAsync();
+        var other = await host.CreateOtherDatabaseAsync("""
+            insert into dbo.user_logins (login, id, link, name) values (session_user, 3, 30, 'ivanov');
+            insert into report_variants (obj_code, code, name) values ('REP', 'V1', 'Квартал'), ('REP', 'V2', 'Год'), ('REP', 'M1', 'Макет');
+            update report_variants set is_maket = true where code = 'M1';
+            """, "reports.sql", "various_db.sql");
+        await host.ExecuteAsync($"insert into various_dbs values (1, null, '{host.PgHost}', '{other}', 2023), (2, 'REP', '{host.PgHost}', 'absent_db', null), (3, 'OTHER', null, 'x', null)");
+        var saved = new[] { new { ServerName = host.PgHost, DbName = other, VarLink = 2 }, new { ServerName = host.PgHost, DbName = "absent_db", VarLink = 5 } };
+
+        var list = JObject.Parse(await (await host.Client.PostAsync("VariousDb/GetList", Json(new { identifier = new { ObjectCode = "REP" }, squeryCode = "REP", outcomeDataBases = saved }))).Content.ReadAsStringAsync());
+        var variants = JObject.Parse(await (await host.Client.PostAsync("VariousDb/GetVariants", Json(new { variousDbItem = list["data"]![0], squeryCode = "REP" }))).Content.ReadAsStringAsync());
+
+        // The variant found in the other database gets its code and name; the database that cannot
+        // be reached keeps the saved link.
+        Assert.Equal([$"1:{other}:2023:2:V2:Год", "2:absent_db::5::"], list["data"]!.Select(r => $"{r["linkDb"]}:{r["dbName"]}:{r["finYear"]}:{r["variantLink"]}:{r["variantCode"]}:{r["variantName"]}"));
+        Assert.Equal(["M1:Макет"], variants["data"]!.Select(r => $"{r["code"]}:{r["name"]}"));
+    }
+
+    [Fact]
+    public async Task Document_print_takes_the_chosen_template_and_the_data_of_the_documents()
+    {
+        await using var host = await ReportsHost.StartAsync();
+        await host.ExecuteAsync("""
+            insert into print_templates values (1, 'DOC_ORDER', 'Заказ', 'order.xlt'), (2, 'DOC_ORDER', 'Заказ (кратко)', 'order_short.xlt');
+            insert into print_template_files values ('order_short.xlt', convert_to('[data]{number}[/data]', 'UTF8'));
+            insert into print_objects values ('DOC_ORDER', 'select unnest(@links::text[]) as number, @user_id as user_id');
+            """);
+        await using var scope = host.UserScope();
+
+        var po = await scope.ServiceProvider.GetRequiredService<BasePrintProvider>().GetPrintOutcomeAsync(
+            new ShablonNameArgs { ObjCode = "DOC_ORDER" }, [["N-1", "1"], ["N-2", "2"]], null, null, host.Folder, 2);
+        var rows = po.TaskArguments.ReportData.PrintDataSets.Data.Tables[0].Rows.Cast<DataRow>();
+
+        Assert.Equal(("order_short.xlt", 7), (po.TemplateName, po.TaskArguments.ReportBaseParameters.UserId));
+        Assert.Equal(["N-1:7", "N-2:7"], rows.Select(r => $"{r["number"]}:{r["user_id"]}"));
+    }
 }

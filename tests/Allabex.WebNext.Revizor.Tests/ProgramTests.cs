@@ -19,14 +19,14 @@ public sealed class ProgramTests : IDisposable
     [DllImport("libc", SetLastError = true)]
     private static extern int kill(int pid, int sig);
 
-    private Process StartHost(int port)
+    private Process StartHost(int port, params string[] settings)
     {
         Directory.CreateDirectory(m_dataPath);
         // the program's own output folder (same configuration as this test's)
         var configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent!.Name;
         var hostDir = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../084_webnextrevizor/bin", configuration, "net10.0"));
         var info = new ProcessStartInfo("dotnet") { WorkingDirectory = hostDir, RedirectStandardOutput = true, RedirectStandardError = true };
-        foreach (var arg in new[] { "webnext_revizor.dll", $"--urls=http://127.0.0.1:{port}", "--SystemSettings:AppDataPath=" + m_dataPath })
+        foreach (var arg in new[] { "webnext_revizor.dll", $"--urls=http://127.0.0.1:{port}", "--SystemSettings:AppDataPath=" + m_dataPath }.Concat(settings))
             info.ArgumentList.Add(arg);
         var process = Process.Start(info)!;
         process.OutputDataReceived += (_, _) => { };
@@ -61,6 +61,67 @@ public sealed class ProgramTests : IDisposable
         kill(process.Id, 15);
         Assert.True(process.WaitForExit(30000));
         Assert.Equal(0, process.ExitCode);
+    }
+
+    /// <summary>
+    /// Controllers of the core (long tasks, start-up notifications, locale, user avatar: a failed read gives
+    /// no avatar) and of the modules written on the web core (EOD export progress, kept in the host's
+    /// session storage) answer a client without a session.
+    /// </summary>
+    [Theory]
+    [InlineData("EODExport/GetExportProgress?sessionId=none", null, HttpStatusCode.NoContent, "")]
+    [InlineData("startup-notification", null, HttpStatusCode.OK, "[]")]
+    [InlineData("LongTask/Polling", "{\"id\":\"t1\"}", HttpStatusCode.OK, "\"polling\":true")]
+    [InlineData("Locale/GetSystemLangSetting", null, HttpStatusCode.OK, "ru-RU")]
+    [InlineData("UserAvatar/GetUserAvatar", null, HttpStatusCode.OK, "")]
+    public async Task HostServesCoreAndModuleControllers(string url, string body, HttpStatusCode status, string content)
+    {
+        var port = FreePort();
+        using var process = StartHost(port);
+        using var client = new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{port}") };
+        HttpResponseMessage response = null;
+        for (var i = 0; i < 120 && response == null && !process.HasExited; i++)
+        {
+            try { response = body == null ? await client.GetAsync(url) : await client.PostAsync(url, new StringContent(body, System.Text.Encoding.UTF8, "application/json")); }
+            catch (HttpRequestException) { await Task.Delay(500); }
+        }
+        kill(process.Id, 15);
+        process.WaitForExit(30000);
+
+        Assert.Equal(status, response?.StatusCode);
+        Assert.Contains(content, await response.Content.ReadAsStringAsync());
+    }
+
+    [Fact]
+    public async Task SysCleanerRunsAsBackgroundServiceOfTheHost()
+    {
+        var server = $"Host={Environment.GetEnvironmentVariable("PGHOST") ?? "127.0.0.1"};Username={Environment.GetEnvironmentVariable("PGUSER") ?? "postgres"};Password={Environment.GetEnvironmentVariable("PGPASSWORD") ?? "postgres"}";
+        var name = "revizor_cleaner_" + Guid.NewGuid().ToString("N");
+        async Task<object> Sql(string database, string sql)
+        {
+            await using var connection = new Npgsql.NpgsqlConnection(server + ";Database=" + database);
+            await connection.OpenAsync();
+            await using var command = new Npgsql.NpgsqlCommand(sql, connection);
+            return await command.ExecuteScalarAsync();
+        }
+        await Sql("postgres", "create database " + name);
+        try
+        {
+            await Sql(name, "create table sys_log (id int, log_date timestamp); insert into sys_log values (1, now() - interval '40 days'), (2, now())");
+            using var process = StartHost(FreePort(), "--SysCleaner:Enabled=true", "--SysCleaner:ConnectionString=" + server + ";Database=" + name,
+                "--SysCleaner:Schedule:Interval=1", "--SysCleaner:Tables:0:Table=sys_log", "--SysCleaner:Tables:0:DateColumn=log_date", "--SysCleaner:Tables:0:KeepDays=30");
+            for (var i = 0; i < 120 && Convert.ToInt64(await Sql(name, "select count(*) from sys_log")) > 1; i++)
+                await Task.Delay(500);
+            kill(process.Id, 15);
+            process.WaitForExit(30000);
+
+            Assert.Equal(2, await Sql(name, "select id from sys_log"));
+        }
+        finally
+        {
+            Npgsql.NpgsqlConnection.ClearAllPools();
+            await Sql("postgres", $"drop database if exists {name} with (force)");
+        }
     }
 
     [Fact]

@@ -14,7 +14,7 @@ namespace Allabex.SMEV.Common.Configuration
         {
             //SmuSettings
             InitSettingsFromSystemSettings<SmuSettings, SmuConfigurationSection>(
-                SmuSettings.Instance,
+                SmuSettings.Created,
                 section =>
                 {
                     // The environment is set before Create, so it is in place while the settings
@@ -25,7 +25,7 @@ namespace Allabex.SMEV.Common.Configuration
 
             //SmevSettings
             InitSettingsFromSystemSettings<SmevSettings, SmevConfigurationSection>(
-                SmevSettings.Instance,
+                SmevSettings.Created,
                 section =>
                 {
                     SmevSettings.SetAppEnvironment(appEnvironment);

@@ -12,7 +12,7 @@ using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.INN;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.NDFL3;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.ZADORG;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.ZPVIPEGR;
-using Allabex.SMEV.DomainModels.Smev3.Adapter.Allabex;
+using Allabex.SMEV.DomainModels.Smev3.Adapter.ALLABEX;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.MSTR;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.MVD;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.PFR;

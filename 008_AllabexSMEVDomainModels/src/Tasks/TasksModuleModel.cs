@@ -331,7 +331,7 @@ public class TasksModuleModel : BaseModel
             return null;
         }
 
-        var data = await GetSmevMainDataSourceData(links[0], cancellationToken);
+        var data = await GetSmevMainDataSourceData(links[0].To<int>(), cancellationToken);
 
         // Both values come from the first row of the first table of the dictionary data.
         var complexId = data.GetCellValue(0, 0, "complexid");

@@ -21,8 +21,9 @@ namespace Allabex.SMEV.Service2.SmevService
     {
         protected override void Load(ContainerBuilder builder)
         {
-            // XmlFormatModule (every content format) is not in the build yet: its Kxf* handlers wait
-            // for their message classes; until then the dispatch knows SOAP.
+            // XmlFormatModule (every content format) is not in the build yet: the EGRN statement and
+            // SNILS handlers wait for their message classes; until then the dispatch knows SOAP and
+            // the content formats that are built.
             builder.RegisterModule<SoapXmlFormatModule>();
 
             builder.Register<SessionLoggerFactory>(c => (logStorePath, tempStorePath) => new SessionLogger(logStorePath, tempStorePath));

@@ -1,13 +1,18 @@
 using Autofac;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content;
+using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.ALLABEX.IssuanceDocuments;
+using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.ALLABEX.StoveHeating;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.FNS.EGRIP_EGRUL;
+using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.FNS.IDERN;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.FNS.INN;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.FNS.NDFL3;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.FNS.ZADORG;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.FNS.ZPVIPEGR;
+using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.MSTR;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.MVD;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.PFR;
+using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.ROSTELEKOM;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.ZAGS;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Soap;
 
@@ -26,15 +31,30 @@ namespace Allabex.SMEV.Service2.XmlFormatManager
             var xmlFormats = new List<IKnownXmlFormat>
             {
                 new KxfSoap(),
+                new KxfStoveHeating(),
+                new KxfIssuanceDocuments100(),
+                new KxfIssuanceDocuments201(),
+                new KxfSocialCommercialContracts100(),
+                new KxfSocialCommercialContracts102(),
+                new KxfExtractPropertyRegister(),
                 new KxfEgripEgrulSv(),
+                new KxfEgripEgrulVip(),
                 new KxfFNSInnGroup_v4_0_1(),
                 new KxfFNSInnSingular_v4_0_1(),
                 new KxfNDFL3_v4_0_5(),
                 new KxfFNSZadorg_v4_0_4(),
                 new KxfFnsZpvipegr(),
+                new KxfIdErn_v1_0_0(),
+                new KxfMvdGismuEsflPassportFullByPersonDoc(),
                 new KxfMvdGismuExportLivingPlaceReg(),
                 new KxfMvdGismuExportStayingPlaceReg(),
                 new KxfZagsBrakRastInf_v4_0_0(),
+                new KxfZagsBrakZakInf_v4_0_0(),
+                new KxfZagsFatalInf_v4_0_1(),
+                new KxfZagsNalZapAkt_v4_0_0(),
+                new KxfZagsParentInf_v4_0_0(),
+                new KxfZagsPerNameInf_v4_0_0(),
+                new KxfZagsRogdInf_v4_0_1(),
                 new KxfBapForPeriod_v1_0_1(),
                 new KxfBenefitsCareForPeriod_v1_0_1(),
                 new KxfBenefitsForPeriod_v1_0_1(),

@@ -1,4 +1,3 @@
-using Allabex.SMU.DomainModels;
 
 namespace Allabex.SMU.ROI.RealEstate {
     /// <summary>

@@ -72,5 +72,6 @@ namespace Allabex.SMU.Utils.DBF
         Lang202 = 1254,
         Lang203 = 1253,
         Lang204 = 1257,
+        _1251 = 1251,
     }
 }

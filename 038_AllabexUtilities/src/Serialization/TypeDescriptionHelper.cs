@@ -25,4 +25,12 @@ public static class TypeDescriptionHelper
 
         return assemblyName;
     }
+
+    /// <summary>
+    /// Атрибут типа указанного класса; null, если его нет.
+    /// </summary>
+    public static T GetAttribute<T>(Type type, bool inherit) where T : Attribute
+    {
+        return type.GetCustomAttribute<T>(inherit);
+    }
 }

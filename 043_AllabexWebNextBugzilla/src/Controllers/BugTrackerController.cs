@@ -4,6 +4,7 @@ using Allabex.Core.Data;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.WebNext.Controllers;
 using Allabex.Core.WebNext.Controllers.Core;
+using Allabex.Core.Utils;
 using Allabex.DbClient;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;

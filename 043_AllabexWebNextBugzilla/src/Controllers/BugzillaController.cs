@@ -7,7 +7,6 @@ using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.Core.WebNext.Controllers;
 using Allabex.Core.WebNext.Controllers.Core;
-using Allabex.Core.WebNext.Controllers.Core.Dto;
 using Allabex.Core.WebNext.Dto;
 using Allabex.Core.WebNext.Models;
 using Allabex.Core.WebNext.Models.Providers.ImageListProviders;

@@ -7,7 +7,7 @@ namespace Allabex.WebNext.Core.Cache;
 /// Key-value store partitioned by clientId. The same key under different clientIds refers to
 /// different entries.
 /// </summary>
-public interface ISessionStorage
+public interface ISessionStorage : Allabex.Core.WebNext.Models.Cache.ISessionStorage
 {
     /// <summary>
     /// Возвращает объект по идентификатору <see cref="clientId"/> и <see cref="key"/>.

@@ -33,6 +33,16 @@ namespace Allabex.WebNext.Core.Controllers
         protected string ClientId => HttpContext.GetClientId();
 
         /// <summary>
+        /// The main data source of the user's session.
+        /// </summary>
+        protected Allabex.Core.Data.DataSource DataSource => UserSession?.DataSource;
+
+        /// <summary>
+        /// Arguments of a command on the session's data source, with the given values as its arguments.
+        /// </summary>
+        protected Allabex.Core.Data.CommandArguments CreateCommandArguments(params object[] args) => UserSession.CreateCommandArguments(args);
+
+        /// <summary>
         /// Answers a request that failed validation with 400 and the validation messages.
         /// </summary>
         protected ActionResult ModelStateError()

@@ -4,7 +4,6 @@ using Allabex.Core;
 using Allabex.DbClient;
 using Allabex.Webservice.Client;
 using Allabex.WebNext.Core.Models.Login;
-using Allabex.Webservice.Client.Models.Messages;
 using Microsoft.Extensions.Logging;
 
 namespace Allabex.WebNext.Core.Controllers

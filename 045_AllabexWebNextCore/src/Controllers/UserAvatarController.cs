@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using Allabex.WebNext.Core.Abstractions.Security.User;
 using Allabex.WebNext.Core.UserProviders;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;

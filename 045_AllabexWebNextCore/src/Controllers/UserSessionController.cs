@@ -17,7 +17,6 @@ using Allabex.Core.DomainObjects;
 using Allabex.Utilities;
 using Newtonsoft.Json;
 using Allabex.WebNext.Core.Configuration;
-using Allabex.WebNext.Core.Services.Configuration;
 
 namespace Allabex.WebNext.Core.Controllers
 {

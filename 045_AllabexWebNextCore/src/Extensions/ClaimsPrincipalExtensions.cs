@@ -19,5 +19,19 @@ namespace Allabex.WebNext.Core.Extensions
         {
             return principal?.FindFirst(CLIENT_ID_CLAIM)?.Value;
         }
+
+        /// <summary>
+        /// Writes the client id into the sign-in (its first identity), replacing the one it carried.
+        /// </summary>
+        public static void SetClientId(this ClaimsPrincipal principal, string clientId)
+        {
+            var identity = (ClaimsIdentity)principal.Identity;
+            var old = identity.FindFirst(CLIENT_ID_CLAIM);
+            if (old != null)
+            {
+                identity.RemoveClaim(old);
+            }
+            identity.AddClaim(new Claim(CLIENT_ID_CLAIM, clientId));
+        }
     }
 }

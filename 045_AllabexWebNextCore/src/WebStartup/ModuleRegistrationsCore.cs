@@ -84,6 +84,7 @@ namespace Allabex.WebNext.Core.WebStartup
             m_containerBuilder.RegisterModule(new WebAppModule(m_configuration));
             m_containerBuilder.RegisterModule(new TelemetryModule(m_configuration));
             m_containerBuilder.RegisterModule(new SessionStorageModule(m_configuration));
+            m_containerBuilder.RegisterModule(new WebNextCoreModule());
             m_containerBuilder.RegisterModule(new ListStorageModule(m_configuration));
             m_containerBuilder.RegisterModule(new SchemaProviderModule());
             m_containerBuilder.RegisterModule(new DocumentProviderModule());

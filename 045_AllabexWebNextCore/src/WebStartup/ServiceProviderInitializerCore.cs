@@ -276,6 +276,7 @@ public class ServiceProviderInitializerCore
         m_services.Configure<SysCleanerSettings>(cleanerConfigSection);
         m_services.AddScoped<ISchedulerService, DailySchedulerService>();
         m_services.AddSingleton<ISysCleanerService, SysCleanerService>();
+        m_services.AddHostedService(sp => (SysCleanerService)sp.GetRequiredService<ISysCleanerService>());
     }
 
     protected virtual void AddIpFilter()

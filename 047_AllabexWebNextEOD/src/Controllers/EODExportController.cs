@@ -89,7 +89,7 @@ public class EODExportController : BaseController
             throw new SoftException(LocalizableResources.EODExportController_ExportByServerWithDate_Не_определены_выходные_параметры);
         }
 
-        var parameters = new Core.Collections.SerializableStringDictionary();
+        var parameters = new Allabex.Core.Collections.SerializableStringDictionary();
         // REPORT_DATE is passed as the sortable text of the date the client sent.
         parameters.Add("REPORT_DATE", requestDto.date.ToString("s"));
 
@@ -240,8 +240,8 @@ public class EODExportController : BaseController
         EodEntryPoint entryPointId,
         ExportTarget target,
         bool exportEds,
-        Core.Collections.SerializableStringDictionary parameters,
-        Core.DomainObjects.Report.ReportObjectUser reportObjectUser,
+        Allabex.Core.Collections.SerializableStringDictionary parameters,
+        Allabex.Core.DomainObjects.Report.ReportObjectUser reportObjectUser,
         CancellationToken cancellationToken)
     {
         var identifier = EODUtils.CreateExportDocumentIdentifier(

@@ -67,7 +67,7 @@ namespace Allabex.WebNext.EOD.Models
         /// </summary>
         /// <param name="exportDocumentObjects">список объектов экспорта</param>
         /// <returns>Идентификатор выгружаемого ЭРД</returns>
-        public static ExportDocumentIdentifier CreateExportDocumentIdentifier(List<ExportDocumentObject> exportDocumentObjects, Core.DomainObjects.EOD.EodEntryPoint entryPointId, Core.DomainObjects.EOD.ExportTarget target, bool exportEds, SerializableStringDictionary parameters, ReportObjectUser reportObjectUser)
+        public static ExportDocumentIdentifier CreateExportDocumentIdentifier(List<ExportDocumentObject> exportDocumentObjects, Allabex.Core.DomainObjects.EOD.EodEntryPoint entryPointId, Allabex.Core.DomainObjects.EOD.ExportTarget target, bool exportEds, SerializableStringDictionary parameters, ReportObjectUser reportObjectUser)
         {
             var identifier = new ExportDocumentIdentifier
             {

@@ -13,7 +13,7 @@ namespace Allabex.WebNext.GZ.Controllers
         {
         }
 
-        public ActionResult<Core.WebNext.Services.Long.LongTaskInfo> SaveData([FromBody] SaveDocumentRequestDto requestDto)
+        public ActionResult<Allabex.Core.WebNext.Services.Long.LongTaskInfo> SaveData([FromBody] SaveDocumentRequestDto requestDto)
         {
             // Checked first, so invalid requests never start a task.
             if (!ModelState.IsValid)

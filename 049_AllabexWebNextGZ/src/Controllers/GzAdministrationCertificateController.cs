@@ -1,6 +1,5 @@
 using Allabex.Core.Configuration;
 using Allabex.Core.Data;
-using Allabex.Core.Data.DataSchema.Attributes;
 using Allabex.Core.DomainModels;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects;
@@ -11,6 +10,7 @@ using Allabex.Core.WebNext.Controllers;
 using Allabex.Core.WebNext.Controllers.Core;
 using Allabex.Core.WebNext.Models.List;
 using Allabex.Core.WebNext.Models.Settings;
+using Allabex.DbClient.Interfaces;
 using Allabex.Security.Crypto;
 using Allabex.Security.Signing;
 using Allabex.Webservice.Client;

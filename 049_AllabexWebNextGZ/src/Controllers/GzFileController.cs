@@ -36,7 +36,7 @@ public class GzFileController : BaseController
             var folder = GzPathProvider.UserCommon(UserSession);
             var realPath = Path.Combine(folder, fileName);
             
-            if (!File.Exists(realPath))
+            if (!System.IO.File.Exists(realPath))
             {
                 var resp = WebErrorHelper.CreateError(new SoftException("Отсутствует файл в хранилище"));
                 return NotFound(resp);

@@ -1,7 +1,6 @@
 using ICSharpCode.SharpZipLib.Zip;
-using Allabex.Core.Config;
 using Allabex.Core.DomainObjects;
-using Allabex.Core.DomainObjects.Extensions;
+using Allabex.Core.WebNext.Controllers;
 using Allabex.Core.WebNext.Controllers.Core;
 using Allabex.Core.WebNext.Models.Utils;
 using Microsoft.AspNetCore.Http;
@@ -13,7 +12,6 @@ using Allabex.Core.Web;
 using Allabex.WebNext.GZ.Models.Adapters;
 using Path = System.IO.Path;
 using File = System.IO.File;
-using Allabex.Core.WebNext.Models.ArchiveTypes;
 
 namespace Allabex.WebNext.GZ.Controllers
 {
@@ -90,7 +88,7 @@ namespace Allabex.WebNext.GZ.Controllers
             
 
             var dataSet = await new TemplatesStorage(_gzXmlDocumentDataAdapter)
-                .SaveTemplateAsync(bytes, fileName, mainName, ext: null, isNewVersionDB, token);
+                .SaveTemplateAsync(bytes, fileName, mainName, lastEditDateTime: null, isNewVersionDB, token);
             
             // The first row holds the save outcome: column 1 is an error text, column 0 is
             // returned to the client in the error field on success.

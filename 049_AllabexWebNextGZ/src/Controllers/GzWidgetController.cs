@@ -1,13 +1,12 @@
 using Allabex.Core.Collections;
 using Allabex.Core.Data.DataSchema;
 using Allabex.Core.DomainObjects;
+using Allabex.Core.WebNext.Controllers;
 using Allabex.Core.WebNext.Controllers.Core;
 using Allabex.Core.WebNext.Dto.Request;
 using Allabex.WebNext.GZ.Models.Adapters;
 using Microsoft.AspNetCore.Mvc;
 using Allabex.Core.DomainObjects.Adapters.Desktop;
-using Object = Allabex.Core.Data.DataSchema.Object;
-using Allabex.Core.DomainObjects.Extensions;
 
 namespace Allabex.WebNext.GZ.Controllers;
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Allabex.Reports.Core;
 using Allabex.Reports.Core.Enums;
+using Allabex.Reports.DomainObjects.ReportManager;
 using Newtonsoft.Json;
 
 namespace Allabex.WebNext.GZ.Models

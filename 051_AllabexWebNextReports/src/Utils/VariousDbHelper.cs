@@ -12,7 +12,6 @@ using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Report;
 using Allabex.Core.WebNext.Models.Utils;
 using Allabex.DbClient;
-using Allabex.DbClient.Read;
 using Allabex.Reports.Core.DomainModels.Utils;
 using Allabex.Reports.DomainObjects;
 using Allabex.Reports.DomainObjects.Report;

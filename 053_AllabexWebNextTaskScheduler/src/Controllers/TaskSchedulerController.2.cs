@@ -8,7 +8,7 @@ using Allabex.TaskSchedulerService.Common.Tasks;
 using Allabex.Utilities;
 using Allabex.WebNext.TaskScheduler.Dto;
 using Allabex.WebNext.TaskScheduler.Models;
-using Allabex.WebNext.TaskScheduler.Models.EventsLogData;
+using static Allabex.WebNext.TaskScheduler.Models.EventsLogData;
 using Allabex.WebNext.TaskScheduler.Providers;
 using Allabex.WebNext.TaskScheduler.Dto.Requests;
 using Microsoft.AspNetCore.Http;

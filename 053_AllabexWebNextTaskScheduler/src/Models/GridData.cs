@@ -8,7 +8,6 @@ using Allabex.Core.DomainModels.Triggers;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.Exceptions;
 using Allabex.Core.Tree;
-using Allabex.Json.Serialization;
 using Allabex.TaskSchedulerService.Common.Tasks;
 using Allabex.Utilities;
 using Allabex.WebNext.TaskScheduler.Providers;

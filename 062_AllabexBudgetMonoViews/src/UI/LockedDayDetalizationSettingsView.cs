@@ -11,6 +11,7 @@ using Allabex.Core.ResourceProvider;
 using Allabex.Core.Utils;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.ViewStates;
+using RelationalOutcome = Allabex.Core.Data.RelationalOutcome;
 
 namespace Allabex.Budget.MonoViews.UI
 {

@@ -686,6 +686,7 @@ namespace Allabex.Core.MonoControls.Grid
             {
                 case MonoGridColumnStyle.Default:
                 case MonoGridColumnStyle.Edit:
+                case MonoGridColumnStyle.MaskEdit:
                     {
                         CellRenderer = new MonoTextCellRenderer(this);
                         ((MonoTextCellRenderer)CellRenderer).Edited += new EventHandler<TextEditedArgs>(this.CellEditorValueEdited);
@@ -695,6 +696,7 @@ namespace Allabex.Core.MonoControls.Grid
                 case MonoGridColumnStyle.Currency:
                 case MonoGridColumnStyle.Double:
                 case MonoGridColumnStyle.Integer:
+                case MonoGridColumnStyle.Numeric:
                     {
                         CellRenderer = new MonoNumericRenderer(this) { Xalign = 1 };
                         ((MonoNumericRenderer)CellRenderer).Edited += new EventHandler<TextEditedArgs>(this.CellEditorValueEdited);

@@ -49,6 +49,10 @@ namespace Allabex.Core.MonoControls.Grid
         URL,
         FormattedText,
         FormattedTextEditor,
-        TrackBar
+        TrackBar,
+        /// <summary>Numeric cell edited like Double.</summary>
+        Numeric,
+        /// <summary>Text cell edited through the column's MaskInput.</summary>
+        MaskEdit
     }
 }

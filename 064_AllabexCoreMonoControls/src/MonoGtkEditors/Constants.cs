@@ -156,7 +156,9 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 	{
 		Integer,
 		Double,
-		Decimal
+		Decimal,
+		/// <summary>Same as Integer (a 32-bit integer).</summary>
+		Int = Integer
 	}
 	/// <summary>
 	/// Numbering starts at 1, so the default value 0 of this enum matches no named member.

@@ -455,9 +455,11 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 			set
 			{
 				int selectedIndex = m_cachedSelectedIndex;
-				// An index at or beyond Count is ignored and raises no event. SelectionChanged is
-				// raised even when the index is unchanged, but TextChanged is not.
-				if (Items.Count > value)
+				// -1 clears the selection; an index at or beyond Count is ignored and raises no event.
+				// SelectionChanged is raised even when the index is unchanged, but TextChanged is not.
+				if (value == -1)
+					m_cachedSelectedIndex = -1;
+				else if (Items.Count > value)
 				{	
                     Text = Items[value].DisplayText;
 					string oldText = Text;

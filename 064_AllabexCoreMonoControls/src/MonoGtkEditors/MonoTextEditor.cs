@@ -16,7 +16,7 @@ using Allabex.Core.MonoControls.Utils;
 
 namespace Allabex.Core.MonoControls.MonoGtkEditors
 {
-    public class MonoTextEditor : MonoTextEditorControlBase
+    public class MonoTextEditor : MonoTextEditorControlBase, ISupportInitialize
     {
         #region Private members (Gtk Elements) ----------------------------
         private HBox m_leftButtons;
@@ -602,6 +602,19 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
                 if (m_editorButtonClick != null)
                     m_editorButtonClick(this, new MonoEditorButtonEventArgs(editorbutton));
             };
+        }
+
+        /// <summary>True between BeginInit and EndInit while the designer sets the properties.</summary>
+        internal bool IsInitializing { get; private set; }
+
+        void ISupportInitialize.BeginInit()
+        {
+            this.IsInitializing = true;
+        }
+
+        void ISupportInitialize.EndInit()
+        {
+            this.IsInitializing = false;
         }
 
         /// <summary>Frunction that calls the event</summary>

@@ -52,7 +52,9 @@ namespace Allabex.Core.MonoControls.MonoWinMaskedEdit
 		IncludeLiterals,
 		IncludePromptChars,
 		IncludeBoth,
-		IncludeLiteralsWithPadding
+		IncludeLiteralsWithPadding,
+		/// <summary>The mask is shown only while the user edits the control.</summary>
+		UserActive
 	}
 	public enum MonoMaskSelectAllBehavior
 	{

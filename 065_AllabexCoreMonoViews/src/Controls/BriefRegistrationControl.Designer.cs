@@ -41,7 +41,7 @@ namespace Allabex.Core.MonoViews.Controls
 
         private void UserName_ValueChanged(object sender, System.EventArgs e)
         {
-            Configuration.SystemSettings.Config.UserName = UserName.Text;
+            Core.Configuration.SystemSettings.Config.UserName = UserName.Text;
         }
 
         #region Component Designer generated code // Код, автоимпортированный из Windows-формы
@@ -69,7 +69,6 @@ namespace Allabex.Core.MonoViews.Controls
             this.UserName.Anchor = MonoAnchorStyles.Top | MonoAnchorStyles.Left;
             this.UserName.AutoCompleteMode = MonoAutoCompleteMode.SuggestAppend;
             this.UserName.AutoCompleteSource = MonoAutoCompleteSource.ListItems;
-            this.UserName.FormattingEnabled = true;
             this.UserName.Location = new System.Drawing.Point(115, 0);
             this.UserName.Name = "UserName";
             this.UserName.Size = new System.Drawing.Size(198, 21);

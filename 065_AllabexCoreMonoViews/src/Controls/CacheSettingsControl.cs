@@ -10,6 +10,7 @@ namespace Allabex.Core.MonoViews.Controls
 	using Allabex.Core.MonoControls.MonoGtkEditors;
 	using Allabex.Core.MonoViews.UI;
 	using Utils;
+	using Allabex.Core.Utils;
 
 	/// <summary>
 	/// Элемент формы для управления параметрами кэширования.
@@ -309,7 +310,6 @@ namespace Allabex.Core.MonoViews.Controls
 			this.cmbCacheStorageType.AutoCompleteMode = MonoAutoCompleteMode.SuggestAppend;
 			this.cmbCacheStorageType.AutoCompleteSource = MonoAutoCompleteSource.ListItems;
 			this.cmbCacheStorageType.DropDownStyle = MonoDropDownStyle.DropDown;
-			this.cmbCacheStorageType.FormattingEnabled = true;
 			this.cmbCacheStorageType.Items.AddRange(new object[] {
             "Web-сервис",
             "База данных",

@@ -140,7 +140,6 @@ namespace Allabex.Core.MonoViews.Controls
 			this.cmbDataSource.AutoCompleteMode = Allabex.Core.MonoControls.MonoAutoCompleteMode.Suggest;
 			this.cmbDataSource.AutoCompleteSource = Allabex.Core.MonoControls.MonoAutoCompleteSource.ListItems;
 			this.cmbDataSource.DropDownStyle = Allabex.Core.MonoControls.MonoDropDownStyle.DropDownList;
-			this.cmbDataSource.FormattingEnabled = true;
 			this.cmbDataSource.Location = new System.Drawing.Point(139, 112);
 			this.cmbDataSource.Name = "cmbDataSource";
 			this.cmbDataSource.Size = new System.Drawing.Size(198, 21);
@@ -163,7 +162,6 @@ namespace Allabex.Core.MonoViews.Controls
 			 | Allabex.Core.MonoControls.MonoAnchorStyles.Right)));
 			this.cmbDataBase.AutoCompleteMode = Allabex.Core.MonoControls.MonoAutoCompleteMode.Suggest;
 			this.cmbDataBase.AutoCompleteSource = Allabex.Core.MonoControls.MonoAutoCompleteSource.ListItems;
-			this.cmbDataBase.FormattingEnabled = true;
 			this.cmbDataBase.Location = new System.Drawing.Point(139, 166);
 			this.cmbDataBase.MaxDropDownItems = 10;
 			this.cmbDataBase.Name = "cmbDataBase";
@@ -177,7 +175,6 @@ namespace Allabex.Core.MonoViews.Controls
 			 | Allabex.Core.MonoControls.MonoAnchorStyles.Right)));
 			this.cmbServer.AutoCompleteMode = Allabex.Core.MonoControls.MonoAutoCompleteMode.Suggest;
 			this.cmbServer.AutoCompleteSource = Allabex.Core.MonoControls.MonoAutoCompleteSource.ListItems;
-			this.cmbServer.FormattingEnabled = true;
 			this.cmbServer.Location = new System.Drawing.Point(139, 139);
 			this.cmbServer.Name = "cmbServer";
 			this.cmbServer.Size = new System.Drawing.Size(198, 21);
@@ -189,7 +186,6 @@ namespace Allabex.Core.MonoViews.Controls
 			this.Profile.Anchor = ((Allabex.Core.MonoControls.MonoAnchorStyles)((Allabex.Core.MonoControls.MonoAnchorStyles.Top | Allabex.Core.MonoControls.MonoAnchorStyles.Left)));
 			this.Profile.AutoCompleteMode = Allabex.Core.MonoControls.MonoAutoCompleteMode.Suggest;
 			this.Profile.AutoCompleteSource = Allabex.Core.MonoControls.MonoAutoCompleteSource.ListItems;
-			this.Profile.FormattingEnabled = true;
 			this.Profile.Location = new System.Drawing.Point(115, 20);
 			this.Profile.Name = "Profile";
 			this.Profile.Size = new System.Drawing.Size(198, 21);

@@ -9,14 +9,14 @@ using Allabex.Core.Configuration.Attributes;
 using Allabex.Core.Data.Client;
 using Allabex.Core.DomainModels;
 using Allabex.Core.DomainObjects.LocalItems;
-using Allabex.Core.DomainObjects.User;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.MonoGtkEditors;
 using Allabex.Core.MonoControls.PropertyGrid;
 using Allabex.Core.Tasks;
 using Allabex.Core.Utils;
-using Allabex.Core.Utils.WindowsAPI;
 using Allabex.Core.Views.Events;
+using Allabex.Core.Configuration.Update;
+using Allabex.DbClient;
 
 namespace Allabex.Core.MonoViews.Controls
 {
@@ -683,7 +683,7 @@ namespace Allabex.Core.MonoViews.Controls
 
                 loginUpdateSettings = new LoginView.LoginUpdateSettings
                                           {
-                                              DataSource = updateSource.Type,
+                                              DataSource = (UpdateDataSource)updateSource.Type,
                                               AutoMode = m_updateSettingsControl.uceAutoUpdate.Checked,
                                               FileServer = updateSource.FileServerPath,
                                               UpdateServer =

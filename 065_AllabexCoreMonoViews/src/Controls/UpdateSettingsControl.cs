@@ -5,6 +5,7 @@ using Allabex.ApplicationUpdate.Mono.Components.AppUpdate;
 using Allabex.ApplicationUpdate.Mono.Scheduler;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Misc;
+using MonoGtkEditors = Allabex.Core.MonoControls.MonoGtkEditors;
 
 namespace Allabex.Core.MonoViews.Controls
 {
@@ -444,7 +445,6 @@ namespace Allabex.Core.MonoViews.Controls
             this.ucUpdMode.AutoCompleteMode = MonoAutoCompleteMode.SuggestAppend;
             this.ucUpdMode.AutoCompleteSource = MonoAutoCompleteSource.ListItems;
             this.ucUpdMode.DropDownStyle = MonoDropDownStyle.DropDown;
-            this.ucUpdMode.FormattingEnabled = true;
             this.ucUpdMode.Location = new System.Drawing.Point(13, 6);
             this.ucUpdMode.Name = "ucUpdMode";
             this.ucUpdMode.Size = new System.Drawing.Size(237, 21);

@@ -372,7 +372,6 @@ namespace Allabex.Core.MonoViews.Controls
             this.cmbUpdSourceType.AutoCompleteMode = Allabex.Core.MonoControls.MonoAutoCompleteMode.SuggestAppend;
             this.cmbUpdSourceType.AutoCompleteSource = Allabex.Core.MonoControls.MonoAutoCompleteSource.ListItems;
             this.cmbUpdSourceType.DropDownStyle = Allabex.Core.MonoControls.MonoDropDownStyle.DropDown;
-            this.cmbUpdSourceType.FormattingEnabled = true;
             this.cmbUpdSourceType.Items.AddRange(new object[] {
             "Web-сервис",
             "База данных",

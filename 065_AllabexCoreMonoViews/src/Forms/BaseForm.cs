@@ -5,7 +5,6 @@ using Allabex.Core.ResourceProvider;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoViews.Abstract;
 using Allabex.Core.MonoViews.Utils;
-using Allabex.Core.Utilities;
 using Allabex.Core.Views.Controls;
 
 namespace Allabex.Core.MonoViews.Forms

@@ -7,7 +7,6 @@ using Allabex.Core.MonoControls.Misc;
 using Allabex.Core.MonoViews.Controls;
 using Allabex.Core.Utils;
 using Allabex.Core.Views.Events;
-using Allabex.Core.Views.Events.EventHandlers;
 
 namespace Allabex.Core.MonoViews.Forms
 {

@@ -2,7 +2,6 @@ namespace Allabex.Core.MonoViews.Localizers
 {
     using System;
     using System.Collections.Generic;
-    using Allabex.Core.Logging.Loggers;
     using Allabex.Core.MonoControls.Shared;
 
     internal static class Localizer

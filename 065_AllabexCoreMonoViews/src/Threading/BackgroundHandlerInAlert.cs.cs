@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Misc;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Configuration;

@@ -51,7 +51,7 @@ namespace Allabex.Core.MonoViews.UI
 	/// <summary>
 	/// Окно входа в систему.
 	/// </summary>
-	public class LoginView : FormView, ILoginView
+	public partial class LoginView : FormView, ILoginView
 	{
 		/// <summary>
 		/// Состояния текущего визуального режима логина.
@@ -1011,7 +1011,7 @@ namespace Allabex.Core.MonoViews.UI
 				}
 			}
 
-			m_appUpdate.UpdateSourceType = loginUpdateSettings.DataSource;
+			m_appUpdate.UpdateSourceType = (UpdateSourceType)loginUpdateSettings.DataSource;
             switch (loginUpdateSettings.DataSource)
 			{
 				case UpdateDataSource.None:

@@ -1,9 +1,7 @@
 using System.Drawing;
 using Allabex.Core.MonoControls.ToolBar;
-using Allabex.Core.DomainObjects.Toolbar;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.MonoControls.Shared;
-using Allabex.Core.Baseclasses;
 using Allabex.Core.ResourceProvider;
 
 namespace Allabex.Core.MonoViews.UIBuilders

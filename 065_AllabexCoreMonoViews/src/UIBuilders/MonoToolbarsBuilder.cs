@@ -127,7 +127,7 @@ namespace Allabex.Core.MonoViews.UIBuilders {
                 var bar = toolek;
 
                 // The main menu bar spans the whole row and cannot float or be hidden, while
-                // ordinary toolbars can do both and show text only on hover.
+                // ordinary toolbars can do both and show images only (064 has no hover-only style).
                 if (isMainMenu) {
                     bar.IsMainMenuBar = true;
                     bar.Settings.AllowFloating = MonoDefaultableBoolean.False;
@@ -139,7 +139,7 @@ namespace Allabex.Core.MonoViews.UIBuilders {
                     bar.Settings.AllowFloating = MonoDefaultableBoolean.True;
                     bar.Settings.AllowHiding = MonoDefaultableBoolean.True;
                     bar.Settings.FillEntireRow = MonoDefaultableBoolean.False;
-                    bar.Settings.ToolDisplayStyle = ToolDisplayStyle.ImageOnlyOnHover;
+                    bar.Settings.ToolDisplayStyle = ToolDisplayStyle.ImageOnlyOnToolbars;
                 }
                 return bar;
             }

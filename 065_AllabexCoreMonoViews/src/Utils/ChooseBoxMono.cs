@@ -17,6 +17,7 @@ using Allabex.Core.ResourceProvider;
 using Allabex.Core.Utils;
 using Allabex.Core.Views.Abstract.HostContainer;
 using Allabex.Webservice.Lib;
+using Allabex.Core.DomainObjects;
 
 namespace Allabex.Core.MonoViews.Utils
 {
@@ -182,7 +183,6 @@ namespace Allabex.Core.MonoViews.Utils
                         BackColor = Color.Transparent,
                         Margin = new MonoPadding(0, 0, 10, 0),
                         AutoSize = true,
-                        FlatStyle = MonoFlatStyle.System,
                         Text = tempText
                     };
 
@@ -205,7 +205,6 @@ namespace Allabex.Core.MonoViews.Utils
                         BackColor = Color.White,
                         Margin = new MonoPadding(0, 0, 10, 0),
                         AutoSize = true,
-                        FlatStyle = MonoFlatStyle.System,
                     };
                     var linkLabel = (MonoLinkLabel)newLabel;
                     linkLabel.LinkClicked += lbl_LinkClicked;
@@ -314,15 +313,6 @@ namespace Allabex.Core.MonoViews.Utils
                     break;
                 case ChooseIcons.Application:
                     small = SystemIcons.Application;
-                    break;
-                case ChooseIcons.Asterisk:
-                    small = SystemIcons.Asterisk;
-                    break;
-                case ChooseIcons.Exclamation:
-                    small = SystemIcons.Exclamation;
-                    break;
-                case ChooseIcons.Hand:
-                    small = SystemIcons.Hand;
                     break;
                 case ChooseIcons.WinLogo:
                     small = SystemIcons.WinLogo;

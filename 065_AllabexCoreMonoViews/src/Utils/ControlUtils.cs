@@ -441,6 +441,14 @@ namespace Allabex.Core.MonoViews.Utils
             control.Focus();
         }
 
+        /// <summary>
+        /// Binds the property to the data member, at the first position.
+        /// </summary>
+        public static void BindData(this MonoControl control, string propertyName, object dataSource, string dataMember)
+        {
+            BindData(control, propertyName, dataSource, dataMember, 0);
+        }
+
         public static void BindData(
             this MonoControl control,
             string propertyName,

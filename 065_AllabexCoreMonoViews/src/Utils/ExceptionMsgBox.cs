@@ -2,6 +2,7 @@ using System;
 using Allabex.WCF.Common;
 using Allabex.Core.Exceptions;
 using Allabex.Core.Views.Abstract.HostContainer;
+using Allabex.Core.Utils;
 
 namespace Allabex.Core.MonoViews.Utils
 {

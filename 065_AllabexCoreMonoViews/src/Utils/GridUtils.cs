@@ -72,7 +72,7 @@ namespace Allabex.Core.MonoViews.Utils
 			// links that matched no row.
 			if (links == null || links.Length == 0) return null;
 			var localLinks = new List<string>(links);
-			foreach (var row in grid.Rows)
+			foreach (MonoGridRow row in grid.Rows)
 			{
 				object t = row.GetCellValue(colLink);
 				var addr = Utilities.ToGuidString(t, CustomSettings<SystemSettings, PlatformConfigSection>.Config.DataSourceType);
@@ -92,7 +92,7 @@ namespace Allabex.Core.MonoViews.Utils
 		{
 			foreach (MonoGridRow row in ultraGrid.Rows)
 			{
-				if (row.Cells.IndexOf(checkedColumn) < 0) return;	//нет столбца
+				if (!row.Cells.HasCell(checkedColumn)) return;	//нет столбца
 
 				// A cell whose text is "2", case-insensitive after trimming, is reset to DBNull.
 				if (string.Compare(row.Cells[checkedColumn].Text.Trim(), "2", true) == 0)
@@ -168,7 +168,7 @@ namespace Allabex.Core.MonoViews.Utils
 
 			// Rows lacking the column, such as rows of other bands, are skipped instead of
 			// throwing.
-			var result = grid.Rows.Where(row => row.Cells.IndexOf(columnChecked.Key) >= 0 && GetCheckedValue(row, columnChecked)).ToList();
+			var result = grid.Rows.Where(row => row.Cells.HasCell(columnChecked.Key) && GetCheckedValue(row, columnChecked)).ToList();
 
 			// Falls back to the active row only when nothing is ticked. A grid holding a single
 			// row gets that row activated first.
@@ -1063,7 +1063,7 @@ namespace Allabex.Core.MonoViews.Utils
 			// returned, or null.
 			return grid.Rows
 				.Where(urow => urow.IsDataRow)
-				.Where(urow => urow.Cells.Exists(closeCode))
+				.Where(urow => urow.Cells.HasCell(closeCode))
 				.Where(urow => slink == Utilities.ToGuidString(urow.Cells[closeCode].Value, CustomSettings<SystemSettings, PlatformConfigSection>.Config.DataSourceType))
 				.FirstOrDefault();
 		}

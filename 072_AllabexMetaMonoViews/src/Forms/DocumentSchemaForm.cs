@@ -24,6 +24,8 @@ using Allabex.Core.DomainObjects;
 using Allabex.Meta.DomainObjects;
 using Allabex.Core.Serialization;
 using Newtonsoft.Json;
+using ControlSchemasDictionary = Allabex.Meta.DomainObjects.ControlSchemasDictionary;
+using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 namespace Allabex.Meta.MonoViews.Forms
 {

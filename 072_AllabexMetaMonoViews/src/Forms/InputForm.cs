@@ -25,6 +25,7 @@ using Allabex.Meta.DomainObjects.Named;
 using Allabex.Meta.Views.Dictionaries;
 using Allabex.Core.DomainControllers.Data;
 using Allabex.Core.DomainControllers.Models.Output;
+using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 
 namespace Allabex.Meta.MonoViews.Forms

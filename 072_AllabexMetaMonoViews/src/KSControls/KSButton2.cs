@@ -4,7 +4,6 @@ using Allabex.Meta.Views.Objects;
 using Allabex.Meta.DomainObjects;
 using Allabex.Meta.Views.Controls;
 using Allabex.Core.Views.Controls;
-using Allabex.Core.MonoViews.Dialogs;
 using Allabex.Core.MonoViews.Utils;
 using Allabex.Core.Utils;
 using Allabex.Core.Views;

@@ -1,9 +1,7 @@
 using System;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Binding;
-using Allabex.Core.MonoControls.EditorSupport;
 using Allabex.Core.MonoControls.Misc;
-using Allabex.Core.MonoControls.UI;
 using Allabex.Core.Utils;
 using Allabex.Core.MonoViews.Utils;
 using DomainObjects = Allabex.Meta.DomainObjects;
@@ -171,7 +169,7 @@ namespace Allabex.Meta.MonoViews.KSControls
             var colName = KSControlMixin.GetColumnName(this);
             // The outcome is cast to RelationalOutcome without a check; any other outcome type
             // throws here, outside the try block below.
-            var dataSet = ((Core.DomainObjects.RelationalOutcome)this.OutcomeInfo.Outcome).Data;
+            var dataSet = ((Core.Data.RelationalOutcome)this.OutcomeInfo.Outcome).Data;
 
             // With no table or column name the control is left with no bindings at all, because
             // the old ones were already cleared.
@@ -441,7 +439,7 @@ namespace Allabex.Meta.MonoViews.KSControls
         {
             this.DataBindings.Clear();
 
-            var dataSet = ((Core.DomainObjects.RelationalOutcome)this.OutcomeInfo.Outcome).Data;
+            var dataSet = ((Core.Data.RelationalOutcome)this.OutcomeInfo.Outcome).Data;
             var tableName = this.GetTableName();
             var colName = this.GetColumnName();
             var keyColName = this.GetKeyColumnName();
@@ -454,7 +452,7 @@ namespace Allabex.Meta.MonoViews.KSControls
                 if (!this.IsColumnNameEmpty() && dataSet.Tables[tableName].Columns.Contains(colName))
                 {
                     var sourceDataMember = string.Format("{0}.{1}", tableName, colName);
-                    var bindingSource = new MonoControls.BindingSource { DataSource = dataSet };
+                    var bindingSource = new System.Windows.Forms.BindingSource { DataSource = dataSet };
                     var binding = this.DataBindings.Add("Text", bindingSource, sourceDataMember);
                     binding.DataSourceUpdateMode = MonoDataSourceUpdateMode.OnValidation;
 
@@ -466,7 +464,7 @@ namespace Allabex.Meta.MonoViews.KSControls
                 if (!this.IsKeyColumnNameEmpty() && dataSet.Tables[tableName].Columns.Contains(keyColName))
                 {
                     var sourceDataMember = string.Format("{0}.{1}", tableName, keyColName);
-                    var bindingSource = new MonoControls.BindingSource { DataSource = dataSet };
+                    var bindingSource = new System.Windows.Forms.BindingSource { DataSource = dataSet };
                     var binding = this.DataBindings.Add("Value", bindingSource, sourceDataMember);
                     binding.DataSourceUpdateMode = MonoDataSourceUpdateMode.OnValidation;
 

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 
-using Allabex.Core.ChipsManager;
 using Allabex.Core.Collections;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.Utils;
@@ -14,14 +13,16 @@ using Allabex.Core.Reflection;
 using Allabex.Core.MonoControls.Misc;
 using Allabex.Core.MonoControls.Shared;
 using Allabex.Core.ResourceProvider;
-using Allabex.Core.MonoControls.ChipSystem;
 using Allabex.Core.MonoControls.MonoGtkEditors;
 using Allabex.Core.MonoViews.Utils;
 using Allabex.Meta.DomainObjects;
 
-using Allabex.Meta.Utils;
 using Allabex.Meta.Views.Controls;
 using Allabex.Meta.Views.Objects;
+using SystemColors = Allabex.Core.Views.SystemColors;
+using RelationalOutcome = Allabex.Core.Data.RelationalOutcome;
+using ControlSchemasDictionary = Allabex.Meta.DomainObjects.ControlSchemasDictionary;
+using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 namespace Allabex.Meta.MonoViews.KSControls
 {

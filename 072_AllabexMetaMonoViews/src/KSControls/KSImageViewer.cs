@@ -8,6 +8,7 @@ using MonoSaveFileDialog = Allabex.Core.MonoControls.Dialogs.SaveFileDialog;
 using System.IO;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
+using ToolKeyPressEventArgs = Allabex.Core.MonoControls.ToolBar.ToolKeyPressEventArgs;
 
 namespace Allabex.Meta.MonoViews.KSControls
 {

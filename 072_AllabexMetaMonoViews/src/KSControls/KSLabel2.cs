@@ -8,10 +8,10 @@ using Allabex.Core.Utils;
 using Allabex.Core.MonoControls;
 using Allabex.Core.Views;
 using Allabex.Core.Views.Controls;
-using Allabex.Meta.Views.ApplicationObjects;
 using Allabex.Meta.Views.Controls;
 using Allabex.Meta.Views.Objects;
 using Allabex.Meta.DomainObjects;
+using Allabex.Core.Views.SystemColors;
 
 namespace Allabex.Meta.MonoViews.KSControls
 {

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using Allabex.Core.MonoViews.Controls;
 using Allabex.Core.Views.Controls;
 using Allabex.Meta.DomainObjects;
-using Allabex.Meta.Views.ApplicationObjects;
 using Allabex.Meta.Views.Controls;
 using Allabex.Meta.Views.Objects;
 

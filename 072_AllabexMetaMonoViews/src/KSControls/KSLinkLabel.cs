@@ -8,8 +8,6 @@ using Allabex.Core.Utils;
 using Allabex.Core.MonoControls;
 using Allabex.Core.Views.Controls;
 using Allabex.Meta.Views;
-using Allabex.Meta.Views.ApplicationObjects;
-using Allabex.Meta.Views.Commands;
 using Allabex.Meta.Views.Controls;
 using Allabex.Meta.Views.Objects;
 using Allabex.Meta.DomainObjects;

@@ -12,9 +12,9 @@ using Allabex.Core.MonoControls.MonoWinMaskedEdit;
 using Allabex.Core.MonoViews.Utils;
 using Allabex.Core.Views.Controls;
 using Allabex.Meta.DomainObjects;
-using Allabex.Meta.Views.AutoCalculation;
 using Allabex.Meta.Views.Controls;
 using Allabex.Meta.Views.Objects;
+using Allabex.Meta.Views.AutoCalculation;
 
 namespace Allabex.Meta.MonoViews.KSControls
 {

@@ -12,15 +12,17 @@ using Allabex.Core.MonoControls.MonoWinMaskedEdit;
 using Allabex.Core.MonoViews.Utils;
 using Allabex.Core.Views;
 using Allabex.Core.Views.Controls;
-using Allabex.Core.Models;
 using Allabex.Core.Utils;
 using Allabex.Meta.DomainObjects;
-using Allabex.Meta.Views.AutoCalculation;
 using Allabex.Meta.Views.Controls;
 using Allabex.Meta.Views.Objects;
 using Allabex.Meta.MonoViews.Utils;
 using Allabex.Core.Collections;
 using Allabex.Core.Configuration;
+using Allabex.Meta.Views.AutoCalculation;
+using SystemColors = Allabex.Core.Views.SystemColors;
+using RelationalOutcome = Allabex.Core.Data.RelationalOutcome;
+using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 using KeyboardKeys = Allabex.Core.MonoControls.MonoKeys;
 
 namespace Allabex.Meta.MonoViews.KSControls

@@ -11,6 +11,9 @@ using System;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
+using BindingSource = System.Windows.Forms.BindingSource;
+using RelationalOutcome = Allabex.Core.Data.RelationalOutcome;
+using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 namespace Allabex.Meta.MonoViews.KSControls
 {

@@ -4,7 +4,6 @@ using System.Data;
 using System.Drawing;
 using Allabex.Core.Collections;
 using Allabex.Core.Configuration;
-using Allabex.Core.Controls.Layout;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Menu;
@@ -17,6 +16,8 @@ using Allabex.Meta.DomainObjects;
 using Allabex.Meta.Views;
 using Allabex.Meta.Views.Controls;
 using Allabex.Meta.Views.Objects;
+using RelationalOutcome = Allabex.Core.Data.RelationalOutcome;
+using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 namespace Allabex.Meta.MonoViews.KSControls
 {

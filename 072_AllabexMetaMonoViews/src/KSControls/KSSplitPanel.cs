@@ -1,4 +1,3 @@
-using Allabex.Core.Controls.Layout;
 
 namespace Allabex.Meta.MonoViews.KSControls
 {

@@ -20,9 +20,10 @@ using Allabex.Core.Utils;
 using Allabex.Meta.DomainObjects;
 using Allabex.Meta.MonoViews.UI;
 using Allabex.Meta.Views;
-using Allabex.Meta.Views.AutoCalculation;
 using Allabex.Meta.Views.Controls;
 using Allabex.Meta.Views.Objects;
+using Allabex.Meta.Views.AutoCalculation;
+using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 namespace Allabex.Meta.MonoViews.KSControls
 {

@@ -22,6 +22,7 @@ using Allabex.Meta.MonoViews.KSControls;
 using Allabex.Meta.Views;
 using Allabex.Meta.Views.Events;
 using Allabex.Meta.Views.Objects;
+using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 namespace Allabex.Meta.MonoViews.UI
 {

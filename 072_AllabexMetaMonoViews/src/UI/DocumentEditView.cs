@@ -41,6 +41,7 @@ using Allabex.Meta.Views;
 using Allabex.Meta.Views.Controls;
 using Allabex.Meta.Views.Objects;
 using Allabex.Meta.Views.Outcomes;
+using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 namespace Allabex.Meta.MonoViews.UI {
 	public class DocumentEditView : BaseDocumentEditView, IDocumentEditView, IGridForm, IConvertibleToExcel, IHaveAddTitle, IActiveDataTable {

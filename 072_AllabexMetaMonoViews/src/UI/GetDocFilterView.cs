@@ -28,6 +28,7 @@ using Allabex.Meta.Views;
 using Allabex.Meta.Views.Events;
 using Allabex.Meta.Views.Objects;
 using Allabex.Meta.Views.ViewStates;
+using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 namespace  Allabex.Meta.MonoViews.UI
 {

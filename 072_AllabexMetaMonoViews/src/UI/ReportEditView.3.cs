@@ -15,6 +15,7 @@ using Allabex.Meta.DomainObjects.Report;
 using Allabex.Meta.MonoViews.KSControls;
 using Allabex.Meta.Views;
 using Allabex.Meta.Views.Objects;
+using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 namespace Allabex.Meta.MonoViews.UI
 {

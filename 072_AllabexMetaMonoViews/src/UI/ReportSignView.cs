@@ -22,6 +22,7 @@ using Allabex.Meta.Views.Events;
 using Allabex.Meta.Views.Objects;
 using Allabex.Core.MonoControls.MonoGtkEditors;
 using Allabex.Meta.DomainObjects.OutcomeIdentifiers;
+using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 namespace Allabex.Meta.MonoViews.UI
 {

@@ -23,6 +23,7 @@ using Allabex.Core.MonoViews.Controls;
 using Allabex.Core.Utils;
 using Allabex.Core;
 using Allabex.Meta.Utils;
+using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 namespace Allabex.Meta.MonoViews.UI
 {

@@ -1,6 +1,6 @@
 using Allabex.Core.Web;
 using Allabex.WebNext.Core;
-using Allabex.WebNext.Core.Controllers.Attributes;
+using Allabex.Core.WebNext.Models;
 using Allabex.WebNext.DbAdmin.Models;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;

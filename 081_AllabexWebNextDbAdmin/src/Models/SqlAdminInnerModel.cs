@@ -15,6 +15,7 @@ namespace Allabex.WebNext.DbAdmin.Models
     {
         protected readonly UserSession UserSession;
         protected readonly SqlAdminDataSourceStorage SqlAdminDataSourceStorage;
+        protected readonly SqlAdminPathProvider SqlAdminPathProvider = new SqlAdminPathProvider();
         
         private DataSource m_dataSource;
         protected string DataSourceKey;

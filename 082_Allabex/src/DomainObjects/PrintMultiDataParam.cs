@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Allabex.DbClient;
 
 namespace Allabex.Reports.DomainObjects
@@ -22,5 +23,11 @@ namespace Allabex.Reports.DomainObjects
         public int VariantLink { get; set; }
 
         public string Xml { get; set; }
+
+        /// <summary>
+        /// Settings (code: value) the report takes in this database instead of its saved ones; null
+        /// when it takes <see cref="Xml"/> as it is.
+        /// </summary>
+        public Dictionary<string, string> OvverideNastrs { get; set; }
     }
 }

@@ -36,6 +36,12 @@ namespace Allabex.Reports.DomainObjects
 
         public bool UseReportXml { get; set; }
 
+        /// <summary>
+        /// Set when the data comes from other databases (the print's MultiDataParams), so the print
+        /// does not load it from its own database as well.
+        /// </summary>
+        public bool NoGetDataFromBase { get; set; }
+
         public int? SvodReportLink { get; set; }
 
         public string NastrReportPath { get; set; }

@@ -10,6 +10,37 @@ namespace Allabex.Core.Collections
     [Serializable]
     public class SerializableStringDictionary : Dictionary<string, string>
     {
+        /// <summary>
+        /// The entries; values added through it are kept as their invariant text.
+        /// </summary>
+        public Entries Dictionary => new Entries(this);
+
+        /// <summary>
+        /// The entries of the dictionary, taking values of any type.
+        /// </summary>
+        public sealed class Entries : IEnumerable<KeyValuePair<string, string>>
+        {
+            private readonly SerializableStringDictionary m_owner;
+
+            internal Entries(SerializableStringDictionary owner)
+            {
+                m_owner = owner;
+            }
+
+            public int Count => m_owner.Count;
+
+            public void Add(string key, object value)
+            {
+                m_owner[key] = value is System.IFormattable formattable
+                    ? formattable.ToString(null, System.Globalization.CultureInfo.InvariantCulture)
+                    : value?.ToString();
+            }
+
+            public IEnumerator<KeyValuePair<string, string>> GetEnumerator() => m_owner.GetEnumerator();
+
+            System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+        }
+
         public SerializableStringDictionary()
         {
         }

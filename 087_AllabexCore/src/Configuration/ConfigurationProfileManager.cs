@@ -82,6 +82,18 @@ namespace Allabex.Core.Configuration
                 settings.SetSettingsArray(profile.GetSettingsArray());
         }
 
+        public void SaveConfigurationProfiles(string profileKey, PlatformConfigSection settings)
+        {
+            // No profile named (the compact login window has no profile field): nothing to save.
+            if (string.IsNullOrEmpty(profileKey))
+                return;
+            var profile = new PlatformConfigSection();
+            profile.SetSettingsArray(settings.GetSettingsArray());
+            Directory.CreateDirectory(ProfilesPath);
+            Serializer.XmlSerializeToFile(profile.GetSettingsArray(), GetFileName(profileKey));
+            m_profiles[profileKey] = profile;
+        }
+
         private static PlatformConfigSection Read(string file)
         {
             var profile = new PlatformConfigSection();

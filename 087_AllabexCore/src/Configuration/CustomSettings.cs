@@ -7,5 +7,8 @@ namespace Allabex.Core.Configuration
     public static class CustomSettings
     {
         public static PlatformConfigSection Config => CustomSettings<SystemSettings, PlatformConfigSection>.Config;
+
+        /// <summary>The platform settings object: CustomSettings&lt;SystemSettings, PlatformConfigSection&gt;.Instance.</summary>
+        public static SystemSettings Instance => CustomSettings<SystemSettings, PlatformConfigSection>.Instance;
     }
 }

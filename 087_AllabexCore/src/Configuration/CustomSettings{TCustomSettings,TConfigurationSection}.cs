@@ -17,6 +17,12 @@ namespace Allabex.Core.Configuration
         public static TCustomSettings Instance => s_instance ?? Create();
 
         /// <summary>
+        /// The settings when they have been created; null before (unlike <see cref="Instance"/>,
+        /// which creates them).
+        /// </summary>
+        public static TCustomSettings Created => s_instance;
+
+        /// <summary>
         /// The configuration section of the application; an empty section until one is set.
         /// </summary>
         public static TConfigurationSection Config

@@ -33,5 +33,10 @@ namespace Allabex.Core.Configuration
         /// Puts the values of the profile <paramref name="profileKey"/> into <paramref name="settings"/>.
         /// </summary>
         void ApplyProfileToMainConfiguration(string profileKey, T settings);
+
+        /// <summary>
+        /// Saves <paramref name="settings"/> as the profile <paramref name="profileKey"/>.
+        /// </summary>
+        void SaveConfigurationProfiles(string profileKey, T settings);
     }
 }

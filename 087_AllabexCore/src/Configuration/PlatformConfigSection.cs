@@ -6,7 +6,9 @@ namespace Allabex.Core.Configuration
     /// </summary>
     public class PlatformConfigSection
 #if NETFRAMEWORK
-        : System.Configuration.ConfigurationSection
+        : System.Configuration.ConfigurationSection, CollectionConfigSection
+#else
+        : CollectionConfigSection
 #endif
     {
         /// <summary>
@@ -38,6 +40,11 @@ namespace Allabex.Core.Configuration
         /// How sessions expire ("ExpirationMode=..., ExpirationTimeout=seconds").
         /// </summary>
         public string SessionExpiration { get; set; }
+
+        /// <summary>
+        /// Header of the request that carries the client's IP address (set by a proxy); empty when none.
+        /// </summary>
+        public string CustomClientIPHeader { get; set; }
 
         #region Settings kept by name (SettingsSection)
 
@@ -135,6 +142,15 @@ namespace Allabex.Core.Configuration
         }
 
         /// <summary>
+        /// A dictionary search asks for an additional filter before the list opens (desktop application).
+        /// </summary>
+        public virtual bool UseAdditionalDictionaryFilter
+        {
+            get { return SettingsSection.Get("UseAdditionalDictionaryFilter", false); }
+            set { SettingsSection.Set("UseAdditionalDictionaryFilter", value); }
+        }
+
+        /// <summary>
         /// The application works with its local cache only, without a server.
         /// </summary>
         public virtual bool IsOffline
@@ -201,6 +217,15 @@ namespace Allabex.Core.Configuration
         {
             get { return (Allabex.DbClient.DataSourceTypes)SettingsSection.Get("DataSourceType", 0); }
             set { SettingsSection.Set("DataSourceType", (int)value); }
+        }
+
+        /// <summary>
+        /// Ways of signing in the platform allows (<see cref="Allabex.Core.Configuration.AuthorizationType"/> flags).
+        /// </summary>
+        public virtual AuthorizationType AuthorizationType
+        {
+            get { return (AuthorizationType)SettingsSection.Get("AuthorizationType", 0); }
+            set { SettingsSection.Set("AuthorizationType", (int)value); }
         }
 
         /// <summary>
@@ -479,6 +504,15 @@ namespace Allabex.Core.Configuration
             set { SettingsSection.Set("Certificate", value); }
         }
 
+        /// <summary>
+        /// The crypto service the platform signs and checks with.
+        /// </summary>
+        public virtual CryptoServiceType CryptoService
+        {
+            get { return (CryptoServiceType)System.Enum.Parse(typeof(CryptoServiceType), SettingsSection.Get("CryptoService", CryptoServiceType.None.ToString())); }
+            set { SettingsSection.Set("CryptoService", value.ToString()); }
+        }
+
         #endregion
 
         /// <summary>
@@ -488,6 +522,61 @@ namespace Allabex.Core.Configuration
         {
             get { return SettingsSection.Get("UseLargeImagesOnToolbar", false); }
             set { SettingsSection.Set("UseLargeImagesOnToolbar", value); }
+        }
+
+        /// <summary>
+        /// Name of the database procedure the updater runs to update the database; empty: the
+        /// updater leaves the database alone.
+        /// </summary>
+        public virtual string UpdAdminSpName
+        {
+            get { return SettingsSection.Get("UpdAdminSpName", ""); }
+            set { SettingsSection.Set("UpdAdminSpName", value); }
+        }
+
+        /// <summary>
+        /// Where the client keeps its cache of server data.
+        /// </summary>
+        public virtual CacheStorageType CacheStorageType
+        {
+            get { return (CacheStorageType)SettingsSection.Get("CacheStorageType", (int)CacheStorageType.None); }
+            set { SettingsSection.Set("CacheStorageType", (int)value); }
+        }
+
+        /// <summary>
+        /// Address of the cache server ("net.tcp://host:port/"); empty for the default.
+        /// </summary>
+        public virtual string CacheServer
+        {
+            get { return SettingsSection.Get("CacheServer", ""); }
+            set { SettingsSection.Set("CacheServer", value); }
+        }
+
+        /// <summary>
+        /// Seconds to wait for the cache server.
+        /// </summary>
+        public virtual int CacheServiceTimeout
+        {
+            get { return SettingsSection.Get("CacheServiceTimeout", 60); }
+            set { SettingsSection.Set("CacheServiceTimeout", value); }
+        }
+
+        /// <summary>
+        /// Address of the vendor portal licences are activated on.
+        /// </summary>
+        public virtual string PortalAddress
+        {
+            get { return SettingsSection.Get("PortalAddress", ""); }
+            set { SettingsSection.Set("PortalAddress", value); }
+        }
+
+        /// <summary>
+        /// Login of the user on the vendor portal.
+        /// </summary>
+        public virtual string PortalLogin
+        {
+            get { return SettingsSection.Get("PortalLogin", ""); }
+            set { SettingsSection.Set("PortalLogin", value); }
         }
     }
 

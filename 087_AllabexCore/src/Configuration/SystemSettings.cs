@@ -63,6 +63,14 @@ namespace Allabex.Core.Configuration
         /// <summary>
         /// Writes the values of the configuration section to <see cref="ConfigurationFile"/>.
         /// </summary>
+        public void SaveConfiguration()
+        {
+            ForceSaveConfiguration();
+        }
+
+        /// <summary>
+        /// Writes the values of the configuration section to <see cref="ConfigurationFile"/>.
+        /// </summary>
         public void ForceSaveConfiguration()
         {
             if (ConfigurationFile == null)

@@ -83,6 +83,11 @@ namespace Allabex.Core.Data
         /// How the user signs in to this data source.
         /// </summary>
         public Allabex.IdentityModel.Configuration.AuthenticationMethod AuthenticationMethod { get; set; }
+
+        /// <summary>
+        /// Whether the user signs in with the service's own JWT bearer tokens.
+        /// </summary>
+        public bool UseBuiltInJwtBearer => AuthenticationMethod == Allabex.IdentityModel.Configuration.AuthenticationMethod.BuiltInJwtBearer;
 #endif
     }
 }

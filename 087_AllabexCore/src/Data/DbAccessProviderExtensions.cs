@@ -16,5 +16,13 @@ namespace Allabex.DbClient
         {
             return dbAccessProvider.ResolveDbAccess(arguments.ConnectionSettings.DataSourceType);
         }
+
+        /// <summary>
+        /// The database access of the data source's kind of server.
+        /// </summary>
+        public static DbAccess ResolveDbAccess(this DbAccessProvider dbAccessProvider, DataSource dataSource)
+        {
+            return dbAccessProvider.ResolveDbAccess(dataSource.DataSourceType);
+        }
     }
 }

@@ -15,5 +15,20 @@ namespace Allabex.Core.Data
             cancellationToken.ThrowIfCancellationRequested();
             return await call().ConfigureAwait(false);
         }
+
+        /// <summary>
+        /// The application server answered with a version other than the application's own.
+        /// </summary>
+        public static event EventHandler VersionMismatch;
+
+        /// <summary>
+        /// Tells the application that the server's version differs from its own.
+        /// </summary>
+        public static void OnVersionMismatch()
+        {
+            var handler = VersionMismatch;
+            if (handler != null)
+                handler(null, EventArgs.Empty);
+        }
     }
 }

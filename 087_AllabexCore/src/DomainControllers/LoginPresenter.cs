@@ -10,7 +10,7 @@ namespace Allabex.Core.DomainControllers
     /// Presenter of the login: shows the login view and connects through its model with what the
     /// user entered.
     /// </summary>
-    public class LoginPresenter
+    public class LoginPresenter : ILoginPresenter
     {
         public LoginPresenter(string entityID)
         {

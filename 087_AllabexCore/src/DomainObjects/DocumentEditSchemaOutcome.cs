@@ -7,8 +7,13 @@ namespace Allabex.Core.DomainObjects
     /// The form of an object's document: its controls by name.
     /// </summary>
     [Serializable]
-    public class DocumentEditSchemaOutcome : IOutcome
+    public class DocumentEditSchemaOutcome : DomainObject, IVerifiedDomainObject, IOutcome
     {
+        /// <summary>
+        /// When the form was read.
+        /// </summary>
+        public DateTime ModificationTime { get; set; }
+
         public string ObjectCode { get; set; }
 
         public ControlSchemasDictionary ControlSchemas { get; set; } = new ControlSchemasDictionary();

@@ -8,8 +8,23 @@ namespace Allabex.Core.DomainObjects
     /// procedures that load its records (the list, and one record for editing).
     /// </summary>
     [Serializable]
-    public class DocumentSettingsOutcome : IOutcome
+    public class DocumentSettingsOutcome : DomainObject, IVerifiedDomainObject, IOutcome
     {
+        /// <summary>
+        /// The settings have not changed since the time the caller has.
+        /// </summary>
+        public bool IsNotModified { get; set; }
+
+        /// <summary>
+        /// When the settings were read.
+        /// </summary>
+        public DateTime ModificationTime { get; set; }
+
+        /// <summary>
+        /// Further properties of the object by code (e.g. "USE_SEARCH_FILTER").
+        /// </summary>
+        public System.Collections.Generic.Dictionary<string, string> Properties { get; set; } = new System.Collections.Generic.Dictionary<string, string>();
+
         public string ObjectCode { get; set; }
 
         public string Title { get; set; }

@@ -38,6 +38,11 @@ namespace Allabex.Core.DomainObjects
             public string CloseCode { get; set; }
 
             public string CloseCodeUnique { get; set; }
+
+            /// <summary>
+            /// Kind of the table ("images": attached files, uploaded to the storage when saved).
+            /// </summary>
+            public string Type { get; set; }
         }
 
         public List<Alias> Aliases { get; set; } = new List<Alias>();

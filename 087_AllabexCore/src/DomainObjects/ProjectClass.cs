@@ -24,5 +24,26 @@ namespace Allabex.Core.DomainObjects
         public string UserInfo { get; set; }
 
         public string EmailAddress { get; set; }
+
+        /// <summary>
+        /// Caption of the complex: its name and version.
+        /// </summary>
+        public string Title
+        {
+            get { return string.IsNullOrEmpty(ComplexVersion) ? Name : Name + " " + ComplexVersion; }
+        }
+
+        /// <summary>
+        /// The database the application is set to work with (server, database) and, once
+        /// connected, its version; one item per line.
+        /// </summary>
+        public static string GetDbInfo(ProjectClass projectClass)
+        {
+            var config = Configuration.SystemSettings.Config;
+            var text = string.Format("Сервер БД: {0}{1}База данных: {2}", config.Server, System.Environment.NewLine, config.DataBase);
+            if (projectClass != null)
+                text += System.Environment.NewLine + "Версия БД: " + projectClass.DbVersion;
+            return text;
+        }
     }
 }

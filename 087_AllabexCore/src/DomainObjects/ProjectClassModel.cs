@@ -49,5 +49,16 @@ namespace Allabex.Core.DomainObjects
         {
             get { return m_projectClass; }
         }
+
+        /// <summary>
+        /// Background command of the database size check after login: its result is the protocol
+        /// to show, null when there is nothing to report. The desktop build reaches no database
+        /// of its own (its data access is the web host's), so there it has nothing to report.
+        /// </summary>
+        public bool CheckDbSize(Allabex.Core.Multithreading.IBackgroundHandler bghandler, out object result, params object[] arguments)
+        {
+            result = null;
+            return true;
+        }
     }
 }

@@ -19,5 +19,10 @@ namespace Allabex.Core.DomainObjects
         public Version ComplexVersion { get; set; }
 
         public string DbVersion { get; set; }
+
+        /// <summary>
+        /// Reports of the complex are printed from their settings XML.
+        /// </summary>
+        public bool UseReportXml { get; set; }
     }
 }

@@ -20,6 +20,13 @@ namespace Allabex.Core.Logging
         }
 
         public string Name { get; private set; }
+#if NETFRAMEWORK
+
+        public NLog.Logger NLogger
+        {
+            get { return NLog.LogManager.GetLogger(Name); }
+        }
+#endif
 
         public void Debug(string message) { Write("DEBUG", message, null); }
         public void Info(string message) { Write("INFO", message, null); }

@@ -16,5 +16,12 @@ namespace Allabex.Core.Logging
         void InfoFormat(string format, params object[] args);
         void WarnFormat(string format, params object[] args);
         void ErrorFormat(string format, params object[] args);
+#if NETFRAMEWORK
+
+        /// <summary>
+        /// The NLog logger of the same name (for components that log through NLog).
+        /// </summary>
+        NLog.Logger NLogger { get; }
+#endif
     }
 }

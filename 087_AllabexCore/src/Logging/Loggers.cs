@@ -63,5 +63,27 @@ namespace Allabex.Core.Logging
                 return logger;
             }
         }
+#if NETFRAMEWORK
+
+        /// <summary>
+        /// Makes the logger <paramref name="name"/> write through NLog to the file
+        /// <paramref name="fileName"/> from the level <paramref name="minLevel"/> on, keeping
+        /// <paramref name="maxArchiveFiles"/> archived files.
+        /// </summary>
+        public static ITextLogger CreateLogger(string name, string fileName, NLog.LogLevel minLevel, int maxArchiveFiles)
+        {
+            var configuration = NLog.LogManager.Configuration ?? new NLog.Config.LoggingConfiguration();
+            var target = new NLog.Targets.FileTarget(name)
+            {
+                FileName = fileName,
+                MaxArchiveFiles = maxArchiveFiles,
+                Layout = "${longdate} ${level:uppercase=true} ${message} ${exception:format=tostring}"
+            };
+            configuration.AddTarget(target);
+            configuration.AddRule(minLevel, NLog.LogLevel.Fatal, target, name);
+            NLog.LogManager.Configuration = configuration;
+            return GetLogger(name);
+        }
+#endif
     }
 }

@@ -11,6 +11,14 @@ namespace Allabex.Core.Plugins
     public static class PluginHandler
     {
         /// <summary>
+        /// The message shown for an item that does not work in the standard mode of the application.
+        /// </summary>
+        public static string GetNotSupportStandardModeMessage()
+        {
+            return "Функция недоступна в стандартном режиме работы";
+        }
+
+        /// <summary>
         /// Makes the plug-in named <paramref name="pluginName"/>.
         /// </summary>
         public static Plugin Create(string pluginName)

@@ -23,6 +23,20 @@ namespace Allabex.Core.Tasks
         /// <summary>
         /// Identifier of the task.
         /// </summary>
+        /// <summary>
+        /// A task bound to the command codes <paramref name="commands"/> as well as to its id.
+        /// </summary>
+        public TaskAttribute(string id, string[] commands)
+            : this(id, id)
+        {
+            Commands = commands;
+        }
+
+        /// <summary>
+        /// Command codes that run the task besides its id; null for none.
+        /// </summary>
+        public string[] Commands { get; private set; }
+
         public string ID { get; private set; }
 
         /// <summary>

@@ -49,8 +49,15 @@ namespace Allabex.Core.Tasks
                 var attribute = (TaskAttribute)Attribute.GetCustomAttribute(method, typeof(TaskAttribute));
                 if (attribute == null || method.IsAbstract)
                     continue;
+                var task = new TaskInfo(attribute, method);
                 lock (s_tasks)
-                    s_tasks[attribute.ID] = new TaskInfo(attribute, method);
+                {
+                    s_tasks[attribute.ID] = task;
+                    // The command codes of the task run it too.
+                    if (attribute.Commands != null)
+                        foreach (var command in attribute.Commands)
+                            s_tasks[command] = task;
+                }
             }
         }
 

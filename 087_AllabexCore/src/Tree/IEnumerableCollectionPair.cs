@@ -7,7 +7,7 @@ namespace Allabex.Core.Tree
     /// </summary>
     public interface IEnumerableCollectionPair<T>
     {
-        IEnumerable<INode<T>> Nodes { get; }
+        IReadOnlyCollection<INode<T>> Nodes { get; }
 
         IEnumerable<T> Values { get; }
 

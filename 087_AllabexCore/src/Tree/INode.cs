@@ -14,6 +14,14 @@ namespace Allabex.Core.Tree
 
         IEnumerableCollectionPair<T> DirectChildren { get; }
 
+        /// <summary>
+        /// Number of the node's direct children.
+        /// </summary>
+        int DirectChildCount { get; }
+
+        /// <summary>Number of ancestors: 0 for a top node.</summary>
+        int Depth { get; }
+
         /// <summary>Adds a child node with <paramref name="data"/>.</summary>
         INode<T> AddChild(T data);
 
@@ -22,5 +30,17 @@ namespace Allabex.Core.Tree
 
         /// <summary>Takes the node out of its tree.</summary>
         void Remove();
+
+        /// <summary>The node is a top node (it has no parent node).</summary>
+        bool IsRoot { get; }
+
+        /// <summary>The node has a parent node.</summary>
+        bool HasParent { get; }
+
+        /// <summary>The node has children.</summary>
+        bool HasChild { get; }
+
+        /// <summary>All descendants of the node, each before its children.</summary>
+        IEnumerableCollectionPair<T> AllChildren { get; }
     }
 }

@@ -17,6 +17,17 @@ namespace Allabex.Core.Tree
         /// <summary>All nodes, each before its children.</summary>
         System.Collections.Generic.IEnumerable<INode<T>> AllNodes { get; }
 
+        /// <summary>All nodes, each before its children, with their data.</summary>
+        IEnumerableCollectionPair<T> All { get; }
+
         void Clear();
+
+        /// <summary>
+        /// Every node of the tree, each before its children (the same walk as <see cref="AllNodes"/>).
+        /// </summary>
+        System.Collections.Generic.IEnumerable<INode<T>> Nodes { get; }
+
+        /// <summary>The first node (each before its children) holding <paramref name="data"/>; null if none.</summary>
+        INode<T> this[T data] { get; }
     }
 }

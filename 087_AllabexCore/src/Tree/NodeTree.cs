@@ -43,7 +43,17 @@ namespace Allabex.Core.Tree
 
         public IEnumerable<INode<T>> AllNodes
         {
-            get { return All(m_children.List); }
+            get { return Flatten(m_children.List); }
+        }
+
+        public IEnumerableCollectionPair<T> All
+        {
+            get
+            {
+                var all = new Children();
+                all.List.AddRange(Flatten(m_children.List).Cast<Node>());
+                return all;
+            }
         }
 
         public void Clear()
@@ -51,12 +61,22 @@ namespace Allabex.Core.Tree
             m_children.List.Clear();
         }
 
-        private static IEnumerable<INode<T>> All(IEnumerable<Node> nodes)
+        public IEnumerable<INode<T>> Nodes
+        {
+            get { return AllNodes; }
+        }
+
+        public INode<T> this[T data]
+        {
+            get { return AllNodes.FirstOrDefault(n => EqualityComparer<T>.Default.Equals(n.Data, data)); }
+        }
+
+        private static IEnumerable<INode<T>> Flatten(IEnumerable<Node> nodes)
         {
             foreach (var node in nodes)
             {
                 yield return node;
-                foreach (var child in All(node.ChildList.List))
+                foreach (var child in Flatten(node.ChildList.List))
                     yield return child;
             }
         }
@@ -82,9 +102,9 @@ namespace Allabex.Core.Tree
         {
             public readonly List<Node> List = new List<Node>();
 
-            public IEnumerable<INode<T>> Nodes
+            public IReadOnlyCollection<INode<T>> Nodes
             {
-                get { return List.Cast<INode<T>>(); }
+                get { return List.Cast<INode<T>>().ToList(); }
             }
 
             public IEnumerable<T> Values
@@ -128,6 +148,22 @@ namespace Allabex.Core.Tree
                 get { return ChildList; }
             }
 
+            public int DirectChildCount
+            {
+                get { return ChildList.List.Count; }
+            }
+
+            public int Depth
+            {
+                get
+                {
+                    var depth = 0;
+                    for (var parent = m_parent; parent != null; parent = parent.m_parent)
+                        depth++;
+                    return depth;
+                }
+            }
+
             public INode<T> AddChild(T data)
             {
                 var node = new Node(m_tree, this, data);
@@ -139,6 +175,31 @@ namespace Allabex.Core.Tree
             {
                 foreach (var node in tree.DirectChildren.Nodes.ToList())
                     Copy(AddChild(node.Data), node);
+            }
+
+            public bool IsRoot
+            {
+                get { return m_parent == null; }
+            }
+
+            public bool HasParent
+            {
+                get { return m_parent != null; }
+            }
+
+            public bool HasChild
+            {
+                get { return ChildList.List.Count > 0; }
+            }
+
+            public IEnumerableCollectionPair<T> AllChildren
+            {
+                get
+                {
+                    var all = new Children();
+                    all.List.AddRange(Flatten(ChildList.List).Cast<Node>());
+                    return all;
+                }
             }
 
             public void Remove()

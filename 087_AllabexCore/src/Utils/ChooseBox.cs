@@ -85,13 +85,45 @@ namespace Allabex.Core.Utils
             }
             else
             {
-                index = s_chooseBox.Show(text, caption, icon, captions, defaultIndex);
+                // The dialog numbers its buttons from 1.
+                index = s_chooseBox.Show(text, caption, icon, captions, defaultIndex + 1) - 1;
             }
 
             // A dialog closed without a button answers like its last button (Cancel, No, Close).
             if (index < 0 || index >= results.Length)
                 return results.Length > 1 ? results[results.Length - 1] : results[0];
             return results[index];
+        }
+
+        /// <summary>
+        /// Shows the message with an OK button and the icon.
+        /// </summary>
+        public static ChooseBoxDialogResult Show(string text, string caption, ChooseIcons icon)
+        {
+            return Show(text, caption, ChooseBoxButtons.OK, icon);
+        }
+
+        /// <summary>
+        /// Shows the message with the buttons named in <paramref name="buttons"/> (separated by
+        /// ';'); returns the number of the button pressed as the chooser gives it (the default
+        /// button when there is no chooser).
+        /// </summary>
+        public static int Show(string text, string caption, ChooseIcons icon, string buttons, int defaultButton)
+        {
+            if (s_chooseBox == null)
+            {
+                Loggers.Main.Info(string.Format("{0}: {1} [{2}]", caption, text, defaultButton));
+                return defaultButton;
+            }
+            return s_chooseBox.Show(text, caption, icon, buttons, defaultButton);
+        }
+
+        /// <summary>
+        /// Shows an error message.
+        /// </summary>
+        public static void ShowError(string text, string caption)
+        {
+            Show(text, caption, ChooseBoxButtons.OK, ChooseIcons.Error);
         }
     }
 }

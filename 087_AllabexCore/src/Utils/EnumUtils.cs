@@ -25,6 +25,16 @@ namespace Allabex.Core.Utils
         /// Each value of <typeparamref name="TEnum"/> with its attribute <typeparamref name="TAttribute"/>
         /// (null when it has none).
         /// </summary>
+        public static TAttribute GetEnumAttribute<TAttribute>(Enum value) where TAttribute : Attribute
+        {
+            var field = value.GetType().GetField(value.ToString());
+            return field == null ? null : field.GetCustomAttribute<TAttribute>();
+        }
+
+        /// <summary>
+        /// Each value of <typeparamref name="TEnum"/> with its attribute <typeparamref name="TAttribute"/>
+        /// (null when it has none).
+        /// </summary>
         public static IEnumerable<KeyValuePair<TEnum, TAttribute>> GetEnumAttributes<TEnum, TAttribute>() where TAttribute : Attribute
         {
             return typeof(TEnum).GetFields(BindingFlags.Public | BindingFlags.Static)

@@ -9,6 +9,14 @@ namespace Allabex.Core.Utils
     public static class ErrorHelper
     {
         /// <summary>
+        /// Writes the error message to the main log.
+        /// </summary>
+        public static void LogError(string message)
+        {
+            Loggers.Main.Error(message);
+        }
+
+        /// <summary>
         /// Writes the error to the main log, with what was being done when it happened.
         /// </summary>
         public static void LogError(string action, Exception exception)
@@ -40,6 +48,14 @@ namespace Allabex.Core.Utils
         public static void ShowAndLogError(string message, Exception exception)
         {
             ShowAndLogError(null, message, exception);
+        }
+
+        /// <summary>
+        /// Shows the error message to the user.
+        /// </summary>
+        public static void ShowError(string message)
+        {
+            ChooseBox.ShowError(message, "Ошибка");
         }
     }
 }

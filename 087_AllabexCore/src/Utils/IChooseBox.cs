@@ -6,14 +6,14 @@ namespace Allabex.Core.Utils
     public interface IChooseBox
     {
         /// <summary>
-        /// Shows the text with the buttons given one by one; returns the index of the button
-        /// pressed, -1 when the dialog was closed otherwise.
+        /// Shows the text with the buttons given one by one; returns the number of the button
+        /// pressed (the first is 1), -1 when the dialog was closed otherwise.
         /// </summary>
         int Show(string text, string caption, ChooseIcons icon, string defaultButton, params string[] arrayButtons);
 
         /// <summary>
-        /// Shows the text with the buttons given as "first;second;..."; returns the index of the
-        /// button pressed, -1 when the dialog was closed otherwise.
+        /// Shows the text with the buttons given as "first;second;..." and defaultButton numbered
+        /// from 1; returns the number of the button pressed, -1 when the dialog was closed otherwise.
         /// </summary>
         int Show(string text, string caption, ChooseIcons icon, string buttons, int defaultButton);
     }

@@ -20,7 +20,7 @@ namespace Allabex.Core.Utils
         /// A copy of <paramref name="image"/> read back from its own format, so an animated image
         /// keeps all its frames; null for null.
         /// </summary>
-        public static Image Clone2(Image image)
+        public static Image Clone2(this Image image)
         {
             if (image == null)
                 return null;

@@ -19,5 +19,68 @@ namespace Allabex.Core.Utils
                     target[column.ColumnName] = source[column];
             }
         }
+        /// <summary>
+        /// Sets the value of the row's column (null as DBNull); a value equal to the current one is not
+        /// written again, so the row stays unchanged.
+        /// </summary>
+        public static void SetCellValue(this DataRow row, string columnName, object value)
+        {
+            if (value == null)
+                value = System.DBNull.Value;
+            if (!Equals(row[columnName], value))
+                row[columnName] = value;
+        }
+
+        /// <summary>
+        /// The value of the field "N.COLUMN" (N: the one-based order of the table in the document's data) in
+        /// the row of that table as a number; 0 when the table, the row or a value is missing or not a number.
+        /// </summary>
+        public static int GetIntValue(DataSet data, int rowIndex, string field)
+        {
+            var parts = field.Split('.');
+            int tableIndex;
+            if (parts.Length != 2 || !int.TryParse(parts[0], out tableIndex) || tableIndex < 1 || tableIndex > data.Tables.Count)
+                return 0;
+            var table = data.Tables[tableIndex - 1];
+            if (rowIndex < 0 || rowIndex >= table.Rows.Count || !table.Columns.Contains(parts[1]))
+                return 0;
+            int result;
+            return int.TryParse(System.Convert.ToString(table.Rows[rowIndex][parts[1]], System.Globalization.CultureInfo.InvariantCulture), out result) ? result : 0;
+        }
+
+        /// <summary>
+        /// The value of the field ("COLUMN" of the outcome's first table, or "N.COLUMN") in the row as a
+        /// date; DateTime.MinValue when the table, the row or a value is missing or not a date.
+        /// </summary>
+        public static System.DateTime GetDateValue(Allabex.Core.Data.RelationalOutcome outcome, int rowIndex, string field)
+        {
+            var value = GetValue(outcome, rowIndex, field);
+            return value is System.DateTime date ? date
+                : System.DateTime.TryParse(System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date) ? date : System.DateTime.MinValue;
+        }
+
+        /// <summary>
+        /// The value of the field ("COLUMN" of the outcome's first table, or "N.COLUMN") in the row as
+        /// text; null when the table, the row or a value is missing.
+        /// </summary>
+        public static string GetStringValue(Allabex.Core.Data.RelationalOutcome outcome, int rowIndex, string field)
+        {
+            var value = GetValue(outcome, rowIndex, field);
+            return value == null ? null : System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        private static object GetValue(Allabex.Core.Data.RelationalOutcome outcome, int rowIndex, string field)
+        {
+            var data = outcome?.Data;
+            var parts = field.Split('.');
+            int tableIndex = 0;
+            if (data == null || (parts.Length == 2 && !int.TryParse(parts[0], out tableIndex)) || tableIndex < 0 || tableIndex >= data.Tables.Count)
+                return null;
+            var column = parts[parts.Length - 1];
+            var table = data.Tables[tableIndex];
+            if (rowIndex < 0 || rowIndex >= table.Rows.Count || !table.Columns.Contains(column) || table.Rows[rowIndex][column] is System.DBNull)
+                return null;
+            return table.Rows[rowIndex][column];
+        }
     }
 }

@@ -8,6 +8,14 @@ namespace Allabex.Core.Utils
     public static class PathHelper
     {
         /// <summary>
+        /// The characters of <paramref name="fileName"/> a file name may not hold (each once); empty when there are none.
+        /// </summary>
+        public static char[] CheckInvalidFileNameChars(string fileName)
+        {
+            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Intersect(fileName ?? string.Empty, System.IO.Path.GetInvalidFileNameChars()));
+        }
+
+        /// <summary>
         /// Folder of the application's data of the user (settings, profiles, logs):
         /// "Allabex/&lt;program&gt;" in the user's application data folder; made when first asked for.
         /// </summary>
@@ -22,6 +30,15 @@ namespace Allabex.Core.Utils
                 System.IO.Directory.CreateDirectory(path);
                 return path;
             }
+        }
+
+        /// <summary>
+        /// Makes the folder (and its parents) when it does not exist yet.
+        /// </summary>
+        public static void CreateDirectory(string path)
+        {
+            if (!System.IO.Directory.Exists(path))
+                System.IO.Directory.CreateDirectory(path);
         }
 
         /// <summary>

@@ -9,6 +9,27 @@ namespace Allabex.Core.Utils
     /// </summary>
     public static class Utils
     {
+        private static int s_lastLink;
+
+        /// <summary>
+        /// A new positive 31-bit link, unique within the process.
+        /// </summary>
+        public static int GetULink31()
+        {
+            return System.Threading.Interlocked.Increment(ref s_lastLink) & int.MaxValue;
+        }
+
+        /// <summary>
+        /// True for a number below zero, or a text that reads (invariant culture) as one; a negative
+        /// link names a record not saved yet.
+        /// </summary>
+        public static bool IsNegative(this object value)
+        {
+            decimal number;
+            return decimal.TryParse(ConvertToString(value), NumberStyles.Number, CultureInfo.InvariantCulture, out number)
+                   && number < 0;
+        }
+
         public static bool IsNullOrEmpty(this string value)
         {
             return string.IsNullOrEmpty(value);
@@ -67,6 +88,26 @@ namespace Allabex.Core.Utils
                     return true;
             }
             return false;
+        }
+
+        /// <summary>
+        /// The count with the noun in the Russian form it takes after it ("1 символ",
+        /// "3 символа", "5 символов"); for nouns that end in a consonant.
+        /// </summary>
+        public static string GetNumber(string noun, int count)
+        {
+            var lastTwo = Math.Abs(count) % 100;
+            var last = lastTwo % 10;
+            string ending;
+            if (lastTwo >= 11 && lastTwo <= 14)
+                ending = "ов";
+            else if (last == 1)
+                ending = "";
+            else if (last >= 2 && last <= 4)
+                ending = "а";
+            else
+                ending = "ов";
+            return count + " " + noun + ending;
         }
     }
 }

@@ -10,6 +10,14 @@ namespace Allabex.Core.Views
         BetweenRecords,
         CurrentTillEnd,
         Inverse,
-        StartTillCurrent
+        StartTillCurrent,
+
+        // The names the grid commands use (GridTasks); the same modes as above.
+        CheckAll = SelectAll,
+        UnCheckAll = UnSelectAll,
+        CheckInverse = Inverse,
+        CheckFromStartTillCurrent = StartTillCurrent,
+        CheckFromCurrenttTillEnd = CurrentTillEnd,
+        CheckBeetwenSelected = BetweenRecords
     }
 }

@@ -18,9 +18,12 @@ public class DocumentProviderModule : Module
         builder.RegisterType<DocumentSettingsAdapter>();
         builder.RegisterType<DocumentEditAdapter>();
         builder.RegisterType<DocumentEditSchemaAdapter>();
+        builder.RegisterType<SaveDocumentAdapter>();
         builder.RegisterType<DictionaryAdapter>();
         builder.RegisterType<DocumentListAdapter>();
         builder.RegisterType<ServiceModuleAdapter>();
         builder.RegisterType<UsersGroupsAdapter>();
+        builder.RegisterType<CertificateAdapter>();
+        builder.RegisterType<Allabex.Core.DomainModels.AdministrationCertificateModel>();
     }
 }

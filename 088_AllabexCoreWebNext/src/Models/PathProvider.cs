@@ -19,6 +19,17 @@ public class PathProvider
     public static string PhysicalPath { get; set; } = AppContext.BaseDirectory;
 
     /// <summary>
+    /// Folder the client's uploads are put in (a folder per upload, named by its id) before they are
+    /// used; made when missing.
+    /// </summary>
+    public static string GetCommonPhysicalToUploads()
+    {
+        var folder = Path.Combine(PhysicalPath, "temp", "Uploads");
+        Directory.CreateDirectory(folder);
+        return folder;
+    }
+
+    /// <summary>
     /// The user's folder of built reports, made when missing; with a file name, the path of that file
     /// in it.
     /// </summary>
@@ -100,5 +111,15 @@ public class PathProvider
     public static string GetFileNamePlatformSafe(string path)
     {
         return Path.GetFileName(path?.Replace('\\', '/'));
+    }
+
+    /// <summary>
+    /// The user's folder of uploaded and prepared files (under <see cref="PhysicalPath"/>, "temp/Uploads/&lt;user id&gt;"), made when missing.
+    /// </summary>
+    public static string GetUserPhysicalToUploads(UserSession user)
+    {
+        var folder = Path.Combine(PhysicalPath, "temp", "Uploads", user.Id.ToString());
+        Directory.CreateDirectory(folder);
+        return folder;
     }
 }

@@ -14,7 +14,7 @@ namespace Allabex.Core.WinViews.Controls
         public int Show(string text, string caption, ChooseIcons icon, string defaultButton, params string[] arrayButtons)
         {
             var index = Array.IndexOf(arrayButtons, defaultButton);
-            return ShowDialog(text, caption, icon, arrayButtons, index < 0 ? 0 : index);
+            return ShowDialog(text, caption, icon, arrayButtons, index < 0 ? 1 : index + 1);
         }
 
         public int Show(string text, string caption, ChooseIcons icon, string buttons, int defaultButton)
@@ -50,11 +50,11 @@ namespace Allabex.Core.WinViews.Controls
                     var button = new Button { Text = buttons[i], AutoSize = true, MinimumSize = new Size(80, 0) };
                     button.Click += (s, e) =>
                     {
-                        result = index;
+                        result = index + 1;
                         form.Close();
                     };
                     panel.Controls.Add(button);
-                    if (i == defaultButton)
+                    if (i + 1 == defaultButton)
                         form.AcceptButton = button;
                 }
                 layout.Controls.Add(panel, 0, 1);

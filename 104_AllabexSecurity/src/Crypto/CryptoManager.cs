@@ -26,6 +26,15 @@ public static class CryptoManager
     }
 
     /// <summary>
+    /// The hash of the text's UTF-8 bytes, as <see cref="ComputeSHA256HashBase32(byte[])"/> gives it
+    /// (a password is sent to the authorization service so, never in plain text).
+    /// </summary>
+    public static string ComputeSHA256HashBase32(string text)
+    {
+        return ComputeSHA256HashBase32(Encoding.UTF8.GetBytes(text));
+    }
+
+    /// <summary>
     /// The text protected and written as Base64; null stays null.
     /// </summary>
     public static string Protect(string value)

@@ -18,6 +18,10 @@ namespace Allabex.Budget.Autofac
             builder.RegisterType<BudgetHierarchyAdapter>();
             builder.RegisterType<BudgetAccountAdapter>();
             builder.RegisterType<DepartmentsAdapter>();
+            builder.RegisterType<AccStateMoveCtrlAdapter>();
+            builder.RegisterType<AccStateMoveAdapter2>();
+            builder.RegisterType<GeneralViewAdapter>();
+            builder.RegisterType<AccStateSchemaAdapter>();
             builder.RegisterType<DictionaryKBKAdapter>();
             builder.RegisterType<ChangeDocNumberAdapter>();
             builder.RegisterType<DocumentTemplateEditAdapter>();

@@ -274,6 +274,35 @@ public abstract class Smev3Adapter : ISmev3Adapter
         return Task.CompletedTask;
     }
 
+    /// <summary>
+    /// Saves the content of each normal response in a folder of its own as the file of the given
+    /// name and writes its HTML beside it, with the stylesheet the content names; the folder is
+    /// shown as the response.
+    /// </summary>
+    protected void ApplyXslt(DataSource dataSource, Smev3RequestInfo requestInfo, string fileName)
+    {
+        foreach (var response in requestInfo.GetNormalResponses() ?? new List<Smev3ResponseInfo>())
+        {
+            if (string.IsNullOrEmpty(response.MessagePrimaryContent)) continue;
+
+            var path = GetWorkPath(Guid.NewGuid());
+            response.MessagePrimaryContentFile = Path.Combine(path, fileName);
+            File.WriteAllText(response.MessagePrimaryContentFile, response.MessagePrimaryContent);
+            ApplyXslt(dataSource, response.MessagePrimaryContentFile, null);
+            requestInfo.ShowResponse.ResponseType = Smev3ShowResponseType.ResponsePath;
+            requestInfo.ShowResponse.ResponsePath = path;
+        }
+    }
+
+    /// <summary>
+    /// Writes the HTML of the XML file beside it, with the stylesheet given or, when null, the one
+    /// the file names.
+    /// </summary>
+    protected void ApplyXslt(DataSource dataSource, string xmlFile, string? xsl)
+    {
+        Deps.XslTransformerHelperFactory().ApplyXslt(dataSource, new ApplyXsltArgs { XmlFile = xmlFile, Xsl = xsl });
+    }
+
     #endregion
 
     /// <summary>

@@ -67,6 +67,17 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN
             bool TypeSerializableSpecified { get; }
         }
 
+
+        public interface IBasicObject
+        {
+            string ObjectTypeCode { get; set; }
+            bool ObjectTypeCodeSpecified { get; }
+            string CustomTypeDesc { get; set; }
+            bool CustomTypeDescSpecified { get; }
+            string ID { get; set; }
+            bool IDSpecified { get; }
+        }
+
         #endregion //Интерфейсы
     }
 }

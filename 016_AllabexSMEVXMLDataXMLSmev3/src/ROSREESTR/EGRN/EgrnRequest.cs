@@ -1,4 +1,3 @@
-using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_2_2.Requests;
 
 namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN
 {
@@ -7,8 +6,11 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN
     /// </summary>
     public class EgrnRequest
     {
-
-
-
+        public interface IRequest
+        {
+            bool RequestTypeSpecified { get; }
+            bool? PaperDocuments { get; set; }
+            bool PaperDocumentsSpecified { get; }
+        }
     }
 }

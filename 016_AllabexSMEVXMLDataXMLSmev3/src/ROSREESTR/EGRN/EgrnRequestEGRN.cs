@@ -52,6 +52,18 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN
             string ObjectCadastralNumber { get; set; }
             bool ObjectCadastralNumberSpecified { get; }
         }
+
+        public interface IEGRNRequest
+        {
+            string ID { get; set; }
+            bool IDSpecified { get; }
+        }
+        public interface IPeriod<TPeriodType> : IBasePeriod<TPeriodType> where TPeriodType : struct
+        {
+        }
+        public interface IAboutPersonPeriod<TPeriodType> : IBasePeriod<TPeriodType> where TPeriodType : struct
+        {
+        }
         #endregion //Интерфейсы
     }
 }

@@ -5,6 +5,13 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN
     /// </summary>
     public class EgrnStatement
     {
-
+        public interface IRequestType
+        {
+            bool RegionSpecified { get; }
+            string ExternalNumber { get; set; }
+            bool ExternalNumberSpecified { get; }
+            bool SenderTypeSpecified { get; }
+            bool ActionCodeSpecified { get; }
+        }
     }
 }

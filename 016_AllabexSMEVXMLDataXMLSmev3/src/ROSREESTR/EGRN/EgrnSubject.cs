@@ -20,5 +20,22 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN
             DateTime? IncomingDate { get; set; }
             bool IncomingDateSpecified { get; }
         }
+
+        public interface ISubject
+        {
+        }
+
+        public interface IBasicStatementSubject
+        {
+            object Subject { get; set; }
+            string DeclarantKind { get; set; }
+            bool DeclarantKindSpecified { get; }
+            string Id { get; set; }
+            bool IdSpecified { get; }
+        }
+
+        public interface IEGRNRequestDeclarant : IBasicStatementSubject
+        {
+        }
     }
 }

@@ -4,7 +4,6 @@ namespace Allabex.SMU.DomainObjects.Data.Smev
 
     using System;
 
-    using Allabex.SMU.DomainObjects.Extensions;
     using Allabex.SMU.Utils.Extensions;
 
     #endregion

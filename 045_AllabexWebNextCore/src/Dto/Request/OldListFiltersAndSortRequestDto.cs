@@ -1,6 +1,5 @@
 using Allabex.WebNext.Core.Cache;
 using Allabex.WebNext.Core.List;
-using Allabex.WebNext.Core.Log;
 using Allabex.WebNext.Core.Models;
 
 namespace Allabex.WebNext.Core.Dto.Request

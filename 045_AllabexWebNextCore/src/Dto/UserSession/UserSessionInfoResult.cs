@@ -53,6 +53,6 @@ namespace Allabex.WebNext.Core.Dto.UserSession
 		/// assigned later.
 		/// </summary>
 		[JsonProperty("accounts")]
-		public Account[] Accounts = [];
+		public Allabex.Core.DomainObjects.Account[] Accounts = [];
 	}
 }

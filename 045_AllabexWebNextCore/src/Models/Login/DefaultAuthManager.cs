@@ -19,6 +19,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using System;
+using AuthenticationOptions = Allabex.IdentityModel.Configuration.AuthenticationOptions;
 using System.Collections.Generic;
 using System.Net;
 using System.Security.Claims;

@@ -7,6 +7,7 @@ using Allabex.Core.Collections;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Abstract.Adapters;
 using Allabex.Core.DomainObjects.Adapters;
+using Allabex.Core.DomainObjects.DataHelpers;
 
 namespace Allabex.WebNext.GZ.Models.Adapters;
 

@@ -2,15 +2,12 @@ using Allabex.Core;
 using Allabex.Core.Collections;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
-using Allabex.Core.DomainObjects.OutcomeFilters;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
-using Allabex.Core.DomainObjects.OutcomeParameters;
 using Allabex.Core.Exceptions;
 using Allabex.Core.WebNext.Models;
 using Allabex.Core.WebNext.Models.Core;
 using Allabex.Core.WebNext.Models.Providers.ImageListProviders;
 using Allabex.Core.WebNext.Models.Utils;
-using Allabex.Utilities.Reports;
 using Microsoft.Extensions.Logging;
 using System.Data;
 

@@ -9,17 +9,19 @@ using Allabex.Core.WebNext.Models.Core;
 using Allabex.Core.WebNext.Models.Providers.ImageListProviders;
 using Allabex.Reports.Core;
 using Allabex.Reports.Core.Enums;
+using Allabex.Reports.DomainObjects.ReportManager;
 using Allabex.WebNext.GZ.HostedService;
 using Allabex.WebNext.GZ.Models;
 using Allabex.WebNext.GZ.Models.Adapters;
 using Allabex.WebNext.GZ.Models.Utils;
 using Microsoft.Extensions.Logging;
-using Document = Aspose.Words.Document;
 using FileMode = System.IO.FileMode;
-using HandleMergeFields = Allabex.WebNext.GZ.Models.MetaTemplate.HandleMergeFields;
+using HandleMergeFields = Allabex.WebNext.GZ.Service.PrintDocument.HandleMergeFields;
 using HttpUtility = System.Web.HttpUtility;
 
 namespace Allabex.WebNext.GZ.Service.PrintDocument;
+
+using Document = Aspose.Words.Document;
 
 /// <summary>
 /// Merges XML data into a Word template and inserts sub-templates and attached files. It is
@@ -227,7 +229,7 @@ public class PrintGenerator
                         FileCode = fieldComponents[1].ToUpper(),
                         NeedDocCode = fieldComponents.Length > 2 ? fieldComponents[2].ToUpper() : null,
                         ServicePath = new List<string>(),
-                        Ufis = new List<Core.WebNext.Dto.UploadFileInfo>(),
+                        Ufis = new List<Allabex.Core.WebNext.Dto.UploadFileInfo>(),
                         TemplateName = new List<string>(),
                         Error = new List<string>(),
                         Doc = new List<Document>()

@@ -8,6 +8,8 @@ using Aspose.Words.Saving;
 
 namespace Allabex.WebNext.GZ.Service.PrintDocument;
 
+using Document = Aspose.Words.Document;
+
 /// <summary>
 /// Moves a signed file into the user's folder, converts .dotx files to PDF, and adds certificate
 /// details. All produced files are queued for cleanup.

@@ -173,7 +173,10 @@ namespace Allabex.Core.MonoControls.Grid.Renderers
 			}
 			else
 			{
-				var entry = new Entry { Text = !Text.StartsWith("f_") ? Text : Text.Substring(2, Text.Length - 2) };
+				// A MaskEdit column edits through its MaskInput.
+				var entry = m_column != null && m_column.Style == MonoGridColumnStyle.MaskEdit
+					? new MaskedEntry { Mask = ToEntryMask(m_column.MaskInput), Text = Text }
+					: new Entry { Text = !Text.StartsWith("f_") ? Text : Text.Substring(2, Text.Length - 2) };
 				entry.SizeAllocated += EntrySizeAllocated;
 				entry.KeyPressEvent += ContainerKeyPressEvent;
 				entry.Changed += EntryChanged;
@@ -241,6 +244,27 @@ namespace Allabex.Core.MonoControls.Grid.Renderers
 		private static void EntrySizeAllocated(object sender, SizeAllocatedArgs args)
 		{
 			((Entry)sender).GrabFocus();
+		}
+
+		/// <summary>
+		/// Turns a column mask into a MaskedEntry mask: the date and time places d, m, y, h and s
+		/// take a digit ('#'), and a backslash keeps the next character as a literal.
+		/// </summary>
+		internal static string ToEntryMask(string mask)
+		{
+			var result = new System.Text.StringBuilder();
+			mask = mask ?? string.Empty;
+			for (int i = 0; i < mask.Length; i++)
+			{
+				char c = mask[i];
+				if (c == '\\' && i + 1 < mask.Length)
+					result.Append(mask[++i]);
+				else if ("dmyhs".IndexOf(c) >= 0)
+					result.Append('#');
+				else
+					result.Append(c);
+			}
+			return result.ToString();
 		}
 
 		private void OnEdited(object sender, TextEditedArgs args)

@@ -222,7 +222,7 @@ namespace Allabex.Core.MonoViews.UI.Password
         private void CheckPassw()
         {
             // The hint is rebuilt on every check, so it always reflects the current m_minLength.
-            lbMinLength.Text = "(минимум " + Utils.Utils.GetNumber("символ", m_minLength) + ")";
+            lbMinLength.Text = "(минимум " + Core.Utils.Utils.GetNumber("символ", m_minLength) + ")";
 
             // OK is enabled only when both fields are equal and at least m_minLength long. With a
             // minimum of 0, two empty fields qualify.

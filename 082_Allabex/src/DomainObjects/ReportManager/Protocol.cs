@@ -9,5 +9,12 @@ namespace Allabex.Reports.DomainObjects.ReportManager
     [Serializable]
     public class Protocol : List<string>
     {
+        /// <summary>
+        /// Adds the message with the time it was written.
+        /// </summary>
+        public void AddWithTimeStamp(string message)
+        {
+            Add($"{DateTime.Now:dd.MM.yyyy HH:mm:ss} {message}");
+        }
     }
 }

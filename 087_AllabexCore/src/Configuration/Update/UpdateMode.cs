@@ -59,6 +59,29 @@ namespace Allabex.Core.Configuration.Update
         /// <summary>
         /// Same as Manual.
         /// </summary>
-        FullUpdate = Manual
+        FullUpdate = Manual,
+
+        /// <summary>
+        /// No automatic updates (the desktop updater's UpdateMode2.None; the modes are mapped by name).
+        /// </summary>
+        None = 8,
+
+        /// <summary>
+        /// The start-up update switched off in the advanced settings (UpdateMode2.OnStartAdvanced).
+        /// </summary>
+        OnStartAdvanced = 9,
+
+        /// <summary>
+        /// Update right after the start, chosen in the advanced settings (UpdateMode2.AfterStartAdvanced).
+        /// </summary>
+        AfterStartAdvanced = 10,
+
+        OnStart = OnStartup,
+
+        SafeManual = OnStartup,
+
+        Schedule = BySchedule,
+
+        Interval = BySchedule
     }
 }

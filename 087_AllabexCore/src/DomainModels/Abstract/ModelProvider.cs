@@ -26,6 +26,14 @@ namespace Allabex.Core.DomainModels.Abstract
         }
 
         /// <summary>
+        /// A model tied to no data source; its calls name the data source they work on.
+        /// </summary>
+        public TModel ResolveModel()
+        {
+            return ResolveModel((DataSource)null);
+        }
+
+        /// <summary>
         /// A model for the identifier of what it works on.
         /// </summary>
         public TModel ResolveModel(DataSource dataSource, Allabex.Core.Identifiers.IOutcomeIdentifier identifier, CancellationToken cancellationToken = default)

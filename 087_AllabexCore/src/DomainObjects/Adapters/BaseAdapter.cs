@@ -133,5 +133,59 @@ namespace Allabex.Core.DomainObjects.Adapters
         {
             return DbAccess.ExecuteScalarAsync(DataSource.ConnectionSettings, connection, transaction, commandType, commandText, cancellationToken, parameters);
         }
+
+        /// <summary>
+        /// Runs the command on the given connection (a new one when null) and returns its first result set.
+        /// </summary>
+        protected System.Threading.Tasks.Task<System.Data.DataTable> ExecuteDataTableAsync(System.Data.Common.DbConnection connection, System.Data.CommandType commandType, string commandText, int refCursorsCount,
+            System.Threading.CancellationToken cancellationToken = default, params System.Data.Common.DbParameter[] parameters)
+        {
+            return DbAccess.ExecuteDataTableAsync(DataSource.ConnectionSettings, connection, commandType, commandText, refCursorsCount, cancellationToken, parameters);
+        }
+
+        /// <summary>
+        /// Runs the command in the transaction of the given connection and returns its result sets.
+        /// </summary>
+        protected System.Threading.Tasks.Task<System.Data.DataSet> ExecuteDataSetAsync(System.Data.Common.DbConnection connection, System.Data.Common.DbTransaction transaction, System.Data.CommandType commandType, string commandText, int refCursorsCount,
+            System.Threading.CancellationToken cancellationToken, params System.Data.Common.DbParameter[] parameters)
+        {
+            return DbAccess.ExecuteDataSetAsync(DataSource.ConnectionSettings, connection, transaction, commandType, commandText, refCursorsCount, cancellationToken, parameters);
+        }
+
+        /// <summary>
+        /// Starts a transaction on the open connection.
+        /// </summary>
+        protected async System.Threading.Tasks.Task<System.Data.Common.DbTransaction> BeginTransactionAsync(System.Data.Common.DbConnection connection, System.Threading.CancellationToken cancellationToken = default)
+        {
+            return await connection.BeginTransactionAsync(cancellationToken).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// Creates a temporary table of the columns (given as "name type") on the connection and gives
+        /// its name on the adapter's kind of server.
+        /// </summary>
+        protected async System.Threading.Tasks.Task<string> CreateTempTableAsync(string tableName, System.Data.Common.DbConnection connection, System.Data.Common.DbTransaction transaction,
+            string[] columns, System.Threading.CancellationToken cancellationToken = default)
+        {
+            var name = Allabex.DbClient.DbUtilities.GetDbTempTableName(tableName, DataSource.DataSourceType);
+            var text = DataSource.DataSourceType == Allabex.DbClient.DataSourceTypes.MSSQL
+                ? $"create table {name} ({string.Join(", ", columns)})"
+                : $"create temp table {name} ({string.Join(", ", columns)})";
+            await DbAccess.ExecuteNonQueryAsync(DataSource.ConnectionSettings, connection, transaction, System.Data.CommandType.Text, text, cancellationToken).ConfigureAwait(false);
+            return name;
+        }
+
+        /// <summary>
+        /// Inserts the rows into the table: each row gives the columns' values as SQL literals (null: NULL).
+        /// </summary>
+        protected async System.Threading.Tasks.Task InsertValuesAsync(string tableName, System.Data.Common.DbConnection connection, System.Data.Common.DbTransaction transaction,
+            string[] columns, System.Collections.Generic.List<string[]> values, System.Threading.CancellationToken cancellationToken = default, params System.Data.Common.DbParameter[] parameters)
+        {
+            foreach (var row in values)
+            {
+                var text = $"insert into {tableName} ({string.Join(", ", columns)}) values ({string.Join(", ", System.Linq.Enumerable.Select(row, value => value ?? "null"))})";
+                await DbAccess.ExecuteNonQueryAsync(DataSource.ConnectionSettings, connection, transaction, System.Data.CommandType.Text, text, cancellationToken).ConfigureAwait(false);
+            }
+        }
     }
 }

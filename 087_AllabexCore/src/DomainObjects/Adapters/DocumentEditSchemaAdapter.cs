@@ -11,7 +11,7 @@ namespace Allabex.Core.DomainObjects.Adapters
     /// Builds the form of an object's document from its control rows (dbo.sys_object_controls: name,
     /// table_name, column_name, caption, asptype, field_alias, orders).
     /// </summary>
-    public class DocumentEditSchemaAdapter : BaseAdapter
+    public class DocumentEditSchemaAdapter : BaseDocumentSchemaAdapter<DocumentEditSchemaOutcome, DocumentSchemaIdentifier>
     {
         public DocumentEditSchemaAdapter(IAdapterContext context) : base(context)
         {
@@ -20,7 +20,7 @@ namespace Allabex.Core.DomainObjects.Adapters
         /// <summary>
         /// The form of the object, its controls in order.
         /// </summary>
-        public virtual async Task<DocumentEditSchemaOutcome> LoadOutcomeAsync(DocumentSchemaIdentifier identifier, CancellationToken cancellationToken = default)
+        public override async Task<DocumentEditSchemaOutcome> LoadOutcomeAsync(DocumentSchemaIdentifier identifier, CancellationToken cancellationToken = default)
         {
             var controls = await LoadControlsAsync(identifier.ObjectCode, cancellationToken).ConfigureAwait(false);
             var schema = new DocumentEditSchemaOutcome { ObjectCode = identifier.ObjectCode };

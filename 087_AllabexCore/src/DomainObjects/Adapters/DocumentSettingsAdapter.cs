@@ -12,7 +12,7 @@ namespace Allabex.Core.DomainObjects.Adapters
     /// Reads the settings of an object from the object registry: dbo.sys_objects (title, close codes,
     /// list and edit procedures) and dbo.sys_object_tables (the tables of its document in order).
     /// </summary>
-    public class DocumentSettingsAdapter : BaseAdapter
+    public class DocumentSettingsAdapter : BaseDocumentSchemaAdapter<DocumentSettingsOutcome, DocumentSchemaIdentifier>
     {
         public DocumentSettingsAdapter(IAdapterContext context) : base(context)
         {
@@ -22,13 +22,13 @@ namespace Allabex.Core.DomainObjects.Adapters
         /// Settings of the object; an object missing from the registry gives settings with its code
         /// only (no title, no tables, no procedures).
         /// </summary>
-        public async Task<DocumentSettingsOutcome> LoadOutcomeAsync(DocumentSchemaIdentifier identifier, CancellationToken cancellationToken = default)
+        public override async Task<DocumentSettingsOutcome> LoadOutcomeAsync(DocumentSchemaIdentifier identifier, CancellationToken cancellationToken = default)
         {
             var dbAccess = DbAccess;
             var objCode = dbAccess.CreateParameter("obj_code", identifier.ObjectCode);
             var placeholder = dbAccess.GetParameterPlaceholder(objCode.ParameterName);
             var text = "select title, close_code, close_code_unique, list_proc, edit_proc, modify_time from dbo.sys_objects where obj_code = " + placeholder + ";" +
-                       " select orders, name, key_field, close_code, close_code_unique from dbo.sys_object_tables where obj_code = " + placeholder + " order by orders";
+                       " select orders, name, key_field, close_code, close_code_unique, type from dbo.sys_object_tables where obj_code = " + placeholder + " order by orders";
             var data = await dbAccess.ExecuteDataSetAsync(DataSource.ConnectionSettings, null, CommandType.Text, text, 0, cancellationToken, objCode).ConfigureAwait(false);
 
             var settings = new DocumentSettingsOutcome { ObjectCode = identifier.ObjectCode };
@@ -50,10 +50,19 @@ namespace Allabex.Core.DomainObjects.Adapters
                     Name = table["name"] as string,
                     KeyField = table["key_field"] as string,
                     CloseCode = table["close_code"] as string,
-                    CloseCodeUnique = table["close_code_unique"] as string
+                    CloseCodeUnique = table["close_code_unique"] as string,
+                    Type = table["type"] as string
                 }).ToList()
             };
             return settings;
+        }
+
+        /// <summary>
+        /// The tables of the object's document.
+        /// </summary>
+        public async Task<ObjectAliases> GetObjectAliasesAsync(System.Data.Common.DbConnection connection, DocumentSchemaIdentifier identifier, CancellationToken cancellationToken = default)
+        {
+            return (await LoadOutcomeAsync(identifier, cancellationToken).ConfigureAwait(false)).ObjectAliases;
         }
     }
 }

@@ -35,6 +35,12 @@ namespace Allabex.Core.DomainObjects.Nodes
         ONLINE = 0x2000,
         ViewAccessDeny = 0x4000,
         Execute = E,
-        OperationControl = 0x8000
+        OperationControl = 0x8000,
+        /// <summary>The item may not be executed.</summary>
+        ExecuteAccessDeny = 0x10000,
+        /// <summary>The item is not shown in the standard mode of the application.</summary>
+        ViewStandardModeDeny = 0x20000,
+        /// <summary>The item does not work in the standard mode of the application.</summary>
+        StandardModeDeny = 0x40000
     }
 }

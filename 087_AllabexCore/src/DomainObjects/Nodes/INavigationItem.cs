@@ -48,5 +48,8 @@ namespace Allabex.Core.DomainObjects.Nodes
 
         /// <summary>The rights the item has by itself (before the user's).</summary>
         int AccessBase { get; set; }
+
+        /// <summary>Key combination that runs the item, e.g. "Ctrl+S".</summary>
+        string HotKey { get; set; }
     }
 }

@@ -42,6 +42,13 @@ namespace Allabex.Core.DomainObjects.Nodes
 
         public int AccessBase { get; set; }
 
+        public string HotKey { get; set; }
+
+        /// <summary>
+        /// Mark the client put on the item (in a printed tree, its level).
+        /// </summary>
+        public string Mark { get; set; }
+
         public override string ToString()
         {
             return Name;

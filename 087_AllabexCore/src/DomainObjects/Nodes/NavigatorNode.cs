@@ -8,5 +8,10 @@ namespace Allabex.Core.DomainObjects.Nodes
     [Serializable]
     public class NavigatorNode : NavigationItem
     {
+        /// <summary>Variant of the link the node opens.</summary>
+        public string Link_Var { get; set; }
+
+        /// <summary>Code of the gate (action) the node runs.</summary>
+        public string GateCode { get; set; }
     }
 }

@@ -18,6 +18,19 @@ namespace Allabex.Core.DomainObjects.Nodes
         TextBox,
         ComboBox,
         Check,
-        CheckAndView
+        CheckAndView,
+        SimpleButton,
+        /// <summary>A button that ends its group.</summary>
+        SimpleButtonEndGroup,
+        DropDownButton,
+        VerticalSeparator,
+        SeparatorWithCaption,
+        ToggleButton,
+        /// <summary>A toggle button with a drop-down tree.</summary>
+        ToggleButtonTreeDropDown,
+        /// <summary>A button of a group of which one is pressed.</summary>
+        ButtonGroup,
+        /// <summary>A label put at the right end of the toolbar.</summary>
+        LabelToTheRight
     }
 }

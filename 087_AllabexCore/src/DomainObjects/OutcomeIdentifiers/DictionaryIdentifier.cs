@@ -26,5 +26,10 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         /// User the dictionary is opened for; 0 for the common one.
         /// </summary>
         public int User { get; set; }
+
+        /// <summary>
+        /// The dictionary's records are kept per user in the list cache (else once for all users).
+        /// </summary>
+        public bool IsUserCached { get; set; }
     }
 }

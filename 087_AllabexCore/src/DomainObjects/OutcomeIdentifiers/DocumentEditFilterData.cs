@@ -28,5 +28,15 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         /// Mode of opening (for example "copy").
         /// </summary>
         public string CMode { get; set; }
+
+        /// <summary>
+        /// Parameters passed to the object's procedures by name (e.g. "@dispense_variant").
+        /// </summary>
+        public Allabex.Core.Collections.SerializableStringDictionary ObjectParameters { get; set; }
+
+        /// <summary>
+        /// Id of the editing session the saved record belongs to.
+        /// </summary>
+        public Guid Rid { get; set; }
     }
 }

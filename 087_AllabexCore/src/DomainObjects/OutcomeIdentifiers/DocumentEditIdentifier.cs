@@ -38,6 +38,16 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         public string[] TableAliases { get; set; }
 
         /// <summary>
+        /// Close codes of the document's tables, in order.
+        /// </summary>
+        public string[] TablesCloseCodes { get; set; }
+
+        /// <summary>
+        /// Unique close codes of the document's tables, in order.
+        /// </summary>
+        public string[] TablesCloseCodesUnique { get; set; }
+
+        /// <summary>
         /// Load from the database even when a cached copy is current.
         /// </summary>
         public bool NoCache { get; set; }
@@ -46,6 +56,14 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         /// The document as the client holds it, when it is sent back with the identifier.
         /// </summary>
         public DocumentEditOutcome DocumentEditOutcome { get; set; }
+
+        /// <summary>
+        /// The outcome's arguments: the object code as ID and the link as LINK.
+        /// </summary>
+        public virtual ObjectAttributeDictionary ToObjectAttributeDictionary(EntityIdentifier id)
+        {
+            return new ObjectAttributeDictionary { { "ID", ObjectCode }, { "LINK", Link } };
+        }
 
         /// <summary>
         /// The same record: same kind of identifier, object code and link.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Allabex.Core.Identifiers;
 
 namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
 {
@@ -44,6 +45,19 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         public string RelUp { get; set; }
 
         /// <summary>
+        /// Text of a tree node, with the row's columns in braces ("{code} {name}"); empty shows the
+        /// column <see cref="ShownColumnName"/>.
+        /// </summary>
+        public string Pattern { get; set; }
+
+        /// <summary>
+        /// Column with the image of a tree leaf, and the column shown as a node's text.
+        /// </summary>
+        public string LeafImageColumnName { get; set; }
+
+        public string ShownColumnName { get; set; }
+
+        /// <summary>
         /// Column that keeps the order in which records were marked.
         /// </summary>
         public string ColumnCheckedOrder { get; set; }
@@ -76,5 +90,14 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         /// Load from the database even when the cached state is current.
         /// </summary>
         public bool ForceUpdate { get; set; }
+
+        /// <summary>
+        /// The same list: same kind of identifier, object code and list code.
+        /// </summary>
+        public virtual bool Equals(IOutcomeIdentifier other)
+        {
+            return other is DocumentListIdentifier identifier && identifier.GetType() == GetType()
+                   && string.Equals(ObjectCode, identifier.ObjectCode) && string.Equals(ListCode, identifier.ListCode);
+        }
     }
 }

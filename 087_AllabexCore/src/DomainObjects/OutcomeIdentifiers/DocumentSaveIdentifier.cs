@@ -26,5 +26,10 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         /// The save finishes the document (the last step of saving).
         /// </summary>
         public bool ToFinalize { get; set; }
+
+        /// <summary>
+        /// The tables of the saved document; read from the object's settings when not given.
+        /// </summary>
+        public ObjectAliases Aliases { get; set; }
     }
 }

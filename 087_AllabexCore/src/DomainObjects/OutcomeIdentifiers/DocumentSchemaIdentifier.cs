@@ -19,5 +19,10 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         }
 
         public string ObjectCode { get; set; }
+
+        /// <summary>
+        /// Record the form is asked for (its link); null: the form of the object.
+        /// </summary>
+        public string Link { get; set; }
     }
 }

@@ -14,5 +14,10 @@ namespace Allabex.Core.DomainObjects.Report
         public string ReportCode { get; set; }
 
         public DataTable Variants { get; set; }
+
+        /// <summary>
+        /// The user's variant of the layout: its settings and the other databases it takes data from.
+        /// </summary>
+        public ReportObjectUser ReportObjectUser { get; set; }
     }
 }

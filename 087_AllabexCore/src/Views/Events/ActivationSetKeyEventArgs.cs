@@ -13,6 +13,14 @@ namespace Allabex.Core.Views.Events
             Key = key;
         }
 
+        /// <summary>
+        /// The key is the number (ID) of the complex to activate.
+        /// </summary>
+        public ActivationSetKeyEventArgs(string signature, int key)
+            : this(signature, key.ToString(System.Globalization.CultureInfo.InvariantCulture))
+        {
+        }
+
         public string Signature { get; private set; }
 
         public string Key { get; private set; }

@@ -58,6 +58,11 @@ public class UserSession
     public DataSource DataSource { get; set; }
 
     /// <summary>
+    /// The complex the user's database belongs to; null before the sign-in read it.
+    /// </summary>
+    public Allabex.Core.DomainObjects.ProjectClassOutcome ProjectClass { get; set; }
+
+    /// <summary>
     /// Stops an action meant for administrators: a session of a user who is not one throws
     /// <see cref="AuthorizationException"/>.
     /// </summary>
@@ -65,6 +70,16 @@ public class UserSession
     {
         if (!IsAdmin)
             throw new AuthorizationException("Действие доступно только администратору");
+    }
+
+    /// <summary>
+    /// Stops an action meant for system administrators of the database: a session whose connection
+    /// user is not one throws <see cref="AuthorizationException"/>.
+    /// </summary>
+    public void CheckIsSysAdmin()
+    {
+        if (ConnectionSettings?.UserIsSysAdmin != true)
+            throw new AuthorizationException("Действие доступно только системному администратору");
     }
 
     /// <summary>

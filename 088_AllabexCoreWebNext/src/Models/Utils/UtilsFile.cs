@@ -17,4 +17,14 @@ public static class UtilsFile
         var invalid = Path.GetInvalidFileNameChars().Concat(new[] { '\\', '/', ':', '*', '?', '"', '<', '>', '|' }).ToHashSet();
         return new string(fileName.Select(c => invalid.Contains(c) ? '_' : c).ToArray());
     }
+
+    /// <summary>
+    /// Reads the stream to its end.
+    /// </summary>
+    public static async Task<byte[]> ReadAsyncFull(this Stream stream, CancellationToken cancellationToken = default)
+    {
+        using var memory = new MemoryStream();
+        await stream.CopyToAsync(memory, cancellationToken);
+        return memory.ToArray();
+    }
 }

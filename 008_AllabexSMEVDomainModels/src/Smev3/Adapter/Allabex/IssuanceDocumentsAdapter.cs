@@ -7,7 +7,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.SMEV.DomainModels.Extensions;
-using Allabex.SMEV.DomainModels.Smev3.Deps;
 using Allabex.SMEV.DomainObjects.Smev3;
 using Allabex.SMEV.Utils.Extensions;
 using Allabex.SMEV.Utils.Extensions.Data;
@@ -16,7 +15,7 @@ using Allabex.Utilities;
 using static Allabex.SMEV.XML.Data.XML.Smev3.ALLABEX.IssuanceDocuments.v2_0_1.IssuanceDocuments_v2_0_1;
 using EnvType = Allabex.SMEV.XML.Data.XML.Smev3.ALLABEX.IssuanceDocuments.v2_0_1.IssuanceDocuments_v2_0_1.EnvType;
 
-namespace Allabex.SMEV.DomainModels.Smev3.Adapter.Allabex
+namespace Allabex.SMEV.DomainModels.Smev3.Adapter.ALLABEX
 {
     /// <summary>
     /// Answers document issuance status requests and, for successful responses, repacks outgoing

@@ -9,7 +9,7 @@ using Allabex.SMEV.Utils.Exceptions;
 using Allabex.SMEV.Utils.Extensions;
 using Allabex.SMEV.Utils.Extensions.Data;
 using Allabex.SMEV.Utils.Tools;
-using Allabex.SMEV.XML.Data.XML.Smev3.EPGU.ElkStatus.ElkStatus_v1_0_2;
+using static Allabex.SMEV.XML.Data.XML.Smev3.EPGU.ElkStatus.ElkStatus_v1_0_2;
 
 namespace Allabex.SMEV.DomainModels.Smev3.Adapter.EPGU
 {

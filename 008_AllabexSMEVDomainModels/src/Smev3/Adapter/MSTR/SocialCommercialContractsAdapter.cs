@@ -4,12 +4,11 @@ using System.Data;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Allabex.SMEV.DomainModels.Smev3.Deps;
 using Allabex.SMEV.DomainObjects.Smev3;
 using Allabex.SMEV.Utils.Exceptions;
 using Allabex.SMEV.Utils.Extensions;
 using Allabex.SMEV.XML.Data.XML.Smev3.MSTR;
-using Allabex.SMEV.XML.Data.XML.Smev3.MSTR.SocialCommercialContracts.SocialCommercialContractsСommons;
+using static Allabex.SMEV.XML.Data.XML.Smev3.MSTR.SocialCommercialContracts.SocialCommercialContractsСommons;
 using Allabex.SMEV.XML.Data.XML.Smev3.MSTR.SocialCommercialContracts.v1_0_0;
 using Allabex.SMEV.XML.Data.XML.Smev3.MSTR.SocialCommercialContracts.v1_0_2;
 

@@ -1,5 +1,5 @@
 using Allabex.SMEV.DomainObjects;
-using Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU.MvdGismuExportLivingPlaceRegistration_v1_2_0;
+using static Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU.MvdGismuExportLivingPlaceRegistration_v1_2_0;
 
 namespace Allabex.SMEV.DomainModels.Smev3.Adapter.MVD;
 

@@ -1,10 +1,10 @@
 using System;
 using System.Data;
-using Allabex.SMEV.DomainModels.Smev3.Deps;
 using Allabex.SMEV.Utils.Exceptions;
 using Allabex.SMEV.Utils.Extensions;
 using static Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU.commons.MvdGismuBasicTypes_v1_2_0;
 using static Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU.commons.MvdGismuRegistrationCommons_v1_2_0;
+using DocumentInfo = Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU.commons.MvdGismuRegistrationCommons_v1_2_0.DocumentInfo;
 
 namespace Allabex.SMEV.DomainModels.Smev3.Adapter.MVD
 {

@@ -1,6 +1,5 @@
 using System.Threading;
 using System.Threading.Tasks;
-using Allabex.SMEV.DomainModels.Smev3.Deps;
 using Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU;
 using static Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU.MvdGismuExportStayingPlaceRegistration_v1_2_0;
 

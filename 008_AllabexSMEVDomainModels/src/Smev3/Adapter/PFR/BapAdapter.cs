@@ -6,13 +6,13 @@ using Allabex.SMEV.Utils.Extensions;
 using Allabex.SMEV.Utils.Extensions.Data;
 using Allabex.SMEV.XML.XML;
 using Allabex.SMEV.XML.Data.XML.Smev3.SmevSupplementaryCommons_v1_0_1;
-using Allabex.SMEV.XML.Data.XML.Smev3.PFR.BenefitsCommon.BenefitsCommon_v1_0_0;
-using Allabex.SMEV.XML.Data.XML.Smev3.PFR.BenefitsForPeriod.BenefitsForPeriod_v1_0_1;
-using Allabex.SMEV.XML.Data.XML.Smev3.PFR.BenefitsOnDate.BenefitsOnDate_v1_0_1;
-using Allabex.SMEV.XML.Data.XML.Smev3.PFR.PensionsForPeriod.PensionsForPeriod_v1_0_1;
-using Allabex.SMEV.XML.Data.XML.Smev3.PFR.PensionsOnDate.PensionsOnDate_v1_0_1;
-using Allabex.SMEV.XML.Data.XML.Smev3.PFR.BapForPeriod.BapForPeriod_v1_0_1;
-using Allabex.SMEV.XML.Data.XML.Smev3.PFR.BenefitsCareForPeriod.BenefitsCareForPeriod_v1_0_1;
+using static Allabex.SMEV.XML.Data.XML.Smev3.PFR.BenefitsCommon.BenefitsCommon_v1_0_0;
+using static Allabex.SMEV.XML.Data.XML.Smev3.PFR.BenefitsForPeriod.BenefitsForPeriod_v1_0_1;
+using static Allabex.SMEV.XML.Data.XML.Smev3.PFR.BenefitsOnDate.BenefitsOnDate_v1_0_1;
+using static Allabex.SMEV.XML.Data.XML.Smev3.PFR.PensionsForPeriod.PensionsForPeriod_v1_0_1;
+using static Allabex.SMEV.XML.Data.XML.Smev3.PFR.PensionsOnDate.PensionsOnDate_v1_0_1;
+using static Allabex.SMEV.XML.Data.XML.Smev3.PFR.BapForPeriod.BapForPeriod_v1_0_1;
+using static Allabex.SMEV.XML.Data.XML.Smev3.PFR.BenefitsCareForPeriod.BenefitsCareForPeriod_v1_0_1;
 
 public class BapAdapter : Smev3Adapter
 {

@@ -1,9 +1,8 @@
 using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_2_2.Dictionary;
-using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_2_2.Requests;
 using Allabex.SMEV.XML.Extensions;
 using Allabex.SMEV.XML.W3C;
 using Allabex.SMEV.XML.XML;
-using padi_api.EgrnRequestEGRN;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.EgrnRequestEGRN;
 using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;

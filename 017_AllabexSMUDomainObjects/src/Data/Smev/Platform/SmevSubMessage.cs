@@ -1,6 +1,5 @@
 using System;
 using Allabex.SMU.DomainObjects.Data.Smev.Platform.Abstruct;
-using Allabex.SMU.XML.WS.XSDProxy;
 using System.Xml;
 using Allabex.SMU.Utils.Utils;
 

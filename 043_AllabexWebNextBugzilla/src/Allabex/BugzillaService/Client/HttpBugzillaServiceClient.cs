@@ -71,6 +71,30 @@ public class HttpBugzillaServiceClient
         return PostAsync<int>($"api/bugs/{comment.BugId}/comments", comment, cancellationToken);
     }
 
+    /// <summary>
+    /// Report of the bugs of the employee of the identifier.
+    /// </summary>
+    public Task<RelationalOutcomeDto> GetEmployeBugs(EmployeAdapterDto request, CancellationToken cancellationToken = default)
+    {
+        return PostAsync<RelationalOutcomeDto>("api/reports/employee-bugs", request, cancellationToken);
+    }
+
+    /// <summary>
+    /// Report of the tests of the employee of the identifier.
+    /// </summary>
+    public Task<RelationalOutcomeDto> GetEmployeTests(EmployeAdapterDto request, CancellationToken cancellationToken = default)
+    {
+        return PostAsync<RelationalOutcomeDto>("api/reports/employee-tests", request, cancellationToken);
+    }
+
+    /// <summary>
+    /// List of the test reports of the employee of the identifier.
+    /// </summary>
+    public Task<RelationalOutcomeDto> GetEmployeTestsList(EmployeAdapterDto request, CancellationToken cancellationToken = default)
+    {
+        return PostAsync<RelationalOutcomeDto>("api/reports/employee-tests-list", request, cancellationToken);
+    }
+
     private async Task<T> GetAsync<T>(string path, CancellationToken cancellationToken)
     {
         using var response = await m_httpClient.GetAsync(path, cancellationToken);

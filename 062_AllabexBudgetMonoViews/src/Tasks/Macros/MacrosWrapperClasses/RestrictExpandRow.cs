@@ -1,7 +1,6 @@
 using Allabex.Core.DomainControllers.Macro;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.Utils;
-using Allabex.Core.Views.Constants;
 using Allabex.Meta.DomainObjects;
 
 using Allabex.Meta.Views.Objects;

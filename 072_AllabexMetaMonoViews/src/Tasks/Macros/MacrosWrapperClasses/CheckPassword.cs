@@ -2,7 +2,6 @@ using Allabex.Core.DomainControllers.Macro;
 using Allabex.Core.Logging;
 using Allabex.Core.MonoControls;
 using Allabex.Core.Utils;
-using Allabex.Core.Views.Interfaces;
 using Allabex.Meta.DomainObjects;
 using Allabex.Meta.MonoViews.KSControls;
 using Allabex.Meta.MonoViews.UI;

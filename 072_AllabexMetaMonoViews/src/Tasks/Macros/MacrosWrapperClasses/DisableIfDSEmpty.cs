@@ -1,7 +1,6 @@
 using Allabex.Core.Collections;
 using Allabex.Core.DomainControllers.Macro;
 using Allabex.Core.Utils;
-using Allabex.Core.Views.Interfaces;
 using Allabex.Meta.DomainObjects;
 using Allabex.Meta.Views;
 using Allabex.Meta.Views.Objects;

@@ -1,7 +1,6 @@
 using Allabex.Core.DomainControllers.Macro;
 using Allabex.Core.Security;
 using Allabex.Core.Utils;
-using Allabex.Core.Views.Interfaces;
 using Allabex.Meta.DomainControllers;
 using Allabex.Meta.MonoViews.KSControls;
 using Allabex.Meta.MonoViews.UI;

@@ -62,5 +62,24 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
                 modelProperty.SetValue(presenter, ModelProvider.ResolveModel(modelAttribute.ModelType), null);
             return presenter;
         }
+
+        private static Func<object, IPresenterExtender> s_extenderFactory;
+
+        /// <summary>
+        /// Sets how the host extends each presenter it opens.
+        /// </summary>
+        public static void RegisterPresenterExtender(Func<object, IPresenterExtender> extenderFactory)
+        {
+            s_extenderFactory = extenderFactory;
+        }
+
+        /// <summary>
+        /// The host's extender of the presenter; null when the host registered none.
+        /// </summary>
+        public static IPresenterExtender ResolvePresenterExtender(object presenter)
+        {
+            var factory = s_extenderFactory;
+            return factory == null ? null : factory(presenter);
+        }
     }
 }

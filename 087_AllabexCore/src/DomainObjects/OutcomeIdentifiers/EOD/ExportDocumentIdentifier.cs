@@ -27,5 +27,23 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers.EOD
         public List<ExportDocumentObject> ExportDocumentObjects { get; set; } = new List<ExportDocumentObject>();
 
         public SerializableStringDictionary Parameters { get; set; }
+
+        /// <summary>
+        /// The outcome's arguments; the export itself sends none.
+        /// </summary>
+        public virtual ObjectAttributeDictionary ToObjectAttributeDictionary(EntityIdentifier id)
+        {
+            return new ObjectAttributeDictionary();
+        }
+
+        /// <summary>
+        /// The same export: same kind of identifier, title, target, entry point and signature flag.
+        /// </summary>
+        public virtual bool Equals(IOutcomeIdentifier other)
+        {
+            return other is ExportDocumentIdentifier identifier && identifier.GetType() == GetType()
+                   && string.Equals(Title, identifier.Title) && Target == identifier.Target
+                   && EntryPoint == identifier.EntryPoint && ExportEds == identifier.ExportEds;
+        }
     }
 }

@@ -12,6 +12,11 @@ namespace Allabex.Core.Views.Abstract.ViewContext
         /// </summary>
         public IHostContainer HostContainer { get; set; }
 
+        public override bool IsAnimated
+        {
+            get { return HostContainer != null && HostContainer.IsAnimated; }
+        }
+
         public override void Show()
         {
             if (HostContainer != null)

@@ -30,6 +30,15 @@ namespace Allabex.Core.Views.Abstract.ViewContext
         public bool SuppressBringToForegroundMode { get; set; }
 
         /// <summary>
+        /// The view's container plays its waiting animation (an operation of the view runs); a context
+        /// with no container never does.
+        /// </summary>
+        public virtual bool IsAnimated
+        {
+            get { return false; }
+        }
+
+        /// <summary>
         /// Shows again (brings to the front) the view opened in this context.
         /// </summary>
         public virtual void Show()

@@ -1,7 +1,6 @@
 using System.Data;
 
 using Allabex.Core.Data;
-using Allabex.SMEV.DomainModels.Smev3.Interfaces;
 using Allabex.SMEV.Utils.Exceptions;
 using Allabex.SMEV.Utils.Extensions;
 using Allabex.SMEV.XML.Data.XML.Smev3.FNS.IDERN.v1_0_0;

@@ -1,6 +1,6 @@
 using System.Data;
-using Allabex.SMEV.DomainModels.Smev3.Interfaces;
 using Allabex.SMEV.Utils.Extensions;
+using Allabex.SMEV.Utils.Extensions.Data;
 using Allabex.SMEV.XML.Data.XML.Smev3.FNS.INN.v4_0_1;
 using Allabex.SMEV.XML.XML;
 using ФИОТип = Allabex.SMEV.XML.Data.XML.Smev3.FNS.INN.v4_0_1.FNSInnCommons_v4_0_0.ФИОТип;

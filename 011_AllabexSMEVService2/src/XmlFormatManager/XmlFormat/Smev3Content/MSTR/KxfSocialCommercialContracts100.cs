@@ -1,4 +1,3 @@
-using Allabex.SMEV.DomainObjects.XmlFormatManager;
 
 namespace Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.MSTR;
 

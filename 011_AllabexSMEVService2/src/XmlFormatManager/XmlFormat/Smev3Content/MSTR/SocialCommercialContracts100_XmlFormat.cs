@@ -35,9 +35,9 @@ public class SocialCommercialContracts100_XmlFormat : SocialCommercialContracts_
         // Region code, contract number and date are filled first by the base class.
         base.FillData(row, requestData);
 
-        // The cast only holds if RequestDataType deserialized this version's RequestData.
-        var localData = (RequestData)requestData;
+        // A request of a later version (a subclass's RequestData) fills its decision itself.
+        var localData = requestData as RequestData;
 
-        FillPremisesDecision(row, localData.PremisesDecision);
+        FillPremisesDecision(row, localData?.PremisesDecision);
     }
 }

@@ -34,9 +34,8 @@ public class SocialCommercialContracts102_XmlFormat : SocialCommercialContracts1
     {
         base.FillData(row, requestData);
 
-        // Cast to the 1.0.2 type, while base.FillData calls the 1.0.0 version's FillData and
-        // through it the shared fields and PremisesDecision, so the decision fields are written
-        // twice.
+        // base.FillData fills the shared fields; the 1.0.2 fields and PremisesDecision come from
+        // the 1.0.2 type.
         var localData = (global::Allabex.SMEV.XML.Data.XML.Smev3.MSTR.SocialCommercialContracts.v1_0_2.SocialCommercialContracts_v1_0_2.RequestData)requestData;
 
         // Only version 1.0.2 fills region_code_add; in 1.0.0 it stays null.

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using System.Xml;
 using Allabex.SMEV.DomainObjects.Data;
 using Allabex.SMEV.DomainObjects.Smev3;
-using Allabex.SMEV.DomainObjects.Smev3.Templates;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlProcessing;
 using Allabex.SMEV.Utils.Exceptions;
 using Allabex.SMEV.Utils.Extensions.Data;

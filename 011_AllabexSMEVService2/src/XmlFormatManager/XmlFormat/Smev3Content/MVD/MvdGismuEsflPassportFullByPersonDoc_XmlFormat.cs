@@ -1,10 +1,9 @@
 using Allabex.IdentityModel;
-using Allabex.Bravovia.KassaSmev.Common;
 using Allabex.SMEV.DomainObjects.Data;
 using Allabex.SMEV.DomainObjects.Smev3;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlProcessing;
-using Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU_ESFL.commons.EsflCommonTypes_v1_0_0;
-using Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU_ESFL.MvdGismuEsflPassportFullByPersonDoc_v1_0_0;
+using static Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU_ESFL.commons.EsflCommonTypes_v1_0_0;
+using static Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU_ESFL.MvdGismuEsflPassportFullByPersonDoc_v1_0_0;
 using Allabex.SMEV.XML.Extensions;
 using Allabex.SMEV.XML.Serialization;
 using System;

@@ -1,12 +1,11 @@
 using Allabex.Core.Collections;
 using Allabex.IdentityModel;
-using Allabex.Bravovia.KassaSmev.Common;
 using Allabex.SMEV.DomainObjects.Data;
 using Allabex.SMEV.DomainObjects.Smev3;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlProcessing;
 using Allabex.SMEV.XML.Data.XML.Smev3.PFR.ExtractSnilsByAdditionalData_v1_0_9;
-using Allabex.SMEV.XML.Data.XML.Smev3.PFR.ExtractSnilsByAdditionalData_v1_0_9.EcpSmevSupplementaryCommons_v1_0_9;
-using Allabex.SMEV.XML.Data.XML.Smev3.PFR.ExtractSnilsByAdditionalData_v1_0_9.ExtractSnilsByAdditionalData_v1_0_9;
+using Allabex.SMEV.XML.Data.XML.Smev3.PFR.EcpSmevSupplementaryCommons_v1_0_9;
+using static Allabex.SMEV.XML.Data.XML.Smev3.PFR.ExtractSnilsByAdditionalData_v1_0_9.ExtractSnilsByAdditionalData_v1_0_9;
 using Allabex.SMEV.XML.Serialization;
 using System;
 using System.Collections.Generic;

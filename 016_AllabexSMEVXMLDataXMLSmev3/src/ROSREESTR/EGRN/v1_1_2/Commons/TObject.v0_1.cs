@@ -1,6 +1,5 @@
 using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.Dictionary;
 using Allabex.SMEV.XML.Extensions;
-using Allabex.SMEV.XML.Helpers;
 using Allabex.SMEV.XML.XML;
 using System;
 using System.CodeDom.Compiler;

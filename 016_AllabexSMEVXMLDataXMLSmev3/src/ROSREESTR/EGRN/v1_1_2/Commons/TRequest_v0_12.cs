@@ -6,7 +6,7 @@ using System.ComponentModel;
 using System.Xml.Serialization;
 using Allabex.SMEV.XML.XML;
 using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.Dictionary;
-using EgrnRequest;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.EgrnRequest;
 
 namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons
 {

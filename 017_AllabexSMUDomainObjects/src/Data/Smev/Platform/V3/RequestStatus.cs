@@ -67,7 +67,7 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3
 					// come out merged.
 					foreach (string key in StatusParameter.AllKeys)
 					{
-						XmlElement xmlElementStatusParameter = XmlUtils.AddChildElement(xmlDocument.DocumentElement, "StatusParameter", Namespaces.Smev3NameSpace(Version));
+						XmlElement xmlElementStatusParameter = XmlUtils.AddChildElement(xmlDocument.DocumentElement, string.Empty, "StatusParameter", Namespaces.Smev3NameSpace(Version));
 						XmlUtils.AddChildElement(xmlElementStatusParameter, string.Empty, "Key", Namespaces.Smev3NameSpace(Version), key);
 						XmlUtils.AddChildElement(xmlElementStatusParameter, string.Empty, "Value", Namespaces.Smev3NameSpace(Version), StatusParameter[key]);
 					}

@@ -3,6 +3,7 @@ using Allabex.SMEV.DomainObjects.Smev3;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlProcessing;
 using Allabex.SMEV.Utils.Extensions.Data;
 using Allabex.SMEV.XML.Data.Resources.SMEV_3_REF_MSG.ALLABEX.IssuanceDocuments.v1_0_0;
+using Allabex.SMEV.XML.Data.XML.Smev3.ALLABEX.IssuanceDocuments.v1_0_0;
 using static Allabex.SMEV.XML.Data.XML.Smev3.ALLABEX.IssuanceDocuments.v1_0_0.IssuanceDocuments_v1_0_0;
 using Allabex.SMEV.XML.WS;
 

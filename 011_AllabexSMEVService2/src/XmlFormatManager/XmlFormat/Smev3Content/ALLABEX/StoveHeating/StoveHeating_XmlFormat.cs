@@ -3,17 +3,16 @@ using System.Diagnostics.CodeAnalysis;
 using System.Threading;
 using System.Xml;
 using Allabex.SMEV.DomainObjects.Data;
-using Allabex.SMEV.DomainObjects.EntityFramework;
 using Allabex.SMEV.DomainObjects.Smev3;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlProcessing;
-using Allabex.SMEV.Service2.XmlFormatManager.XmlReferences;
 using Allabex.SMEV.Utils.Extensions.Data;
 using Allabex.SMEV.XML.Data.Resources.SMEV_3_REF_MSG.ALLABEX.StoveHeating.v1_0_0;
 using Allabex.SMEV.XML.Data.Resources.SMEV_3_REF_MSG.ALLABEX.StoveHeating.v1_0_1;
 using Allabex.SMEV.XML.Data.XML.Smev3.ALLABEX.StoveHeating;
+using Allabex.SMEV.XML.Data.XML.Smev3.ALLABEX.StoveHeating.v1_0_0;
+using Allabex.SMEV.XML.Data.XML.Smev3.ALLABEX.StoveHeating.v1_0_1;
 using static Allabex.SMEV.XML.Data.XML.Smev3.ALLABEX.StoveHeating.v1_0_0.StoveHeating_v1_0_0;
 using static Allabex.SMEV.XML.Data.XML.Smev3.ALLABEX.StoveHeating.v1_0_1.StoveHeating_v1_0_1;
-using Allabex.SMEV.XML.RefMessage;
 using Allabex.SMEV.XML.Serialization;
 using Allabex.SMEV.XML.XML;
 using ConnectionSettings = Allabex.DbClient.ConnectionSettings;
@@ -227,10 +226,10 @@ public class StoveHeating_XmlFormat : Smev3XmlFormat
     {
         var refs = new[]
         {
-            new RefMsg(StoveHeatingVersion.v1_0_0, "00000000-0000-0000-0000-000000000000", StoveHeating_v1_0_0_RefMsg.Response0),
-            new RefMsg(StoveHeatingVersion.v1_0_0, "00000000-0000-0000-0000-000000000001", StoveHeating_v1_0_0_RefMsg.Response1),
-            new RefMsg(StoveHeatingVersion.v1_0_1, "00000000-0000-0000-0000-000000000000", StoveHeating_v1_0_1_RefMsg.Response0),
-            new RefMsg(StoveHeatingVersion.v1_0_1, "00000000-0000-0000-0000-000000000001", StoveHeating_v1_0_1_RefMsg.Response1),
+            new RefMsg(StoveHeatingVersion.V_1_0_0, "00000000-0000-0000-0000-000000000000", StoveHeating_v1_0_0_RefMsg.Response0),
+            new RefMsg(StoveHeatingVersion.V_1_0_0, "00000000-0000-0000-0000-000000000001", StoveHeating_v1_0_0_RefMsg.Response1),
+            new RefMsg(StoveHeatingVersion.V_1_0_1, "00000000-0000-0000-0000-000000000000", StoveHeating_v1_0_1_RefMsg.Response0),
+            new RefMsg(StoveHeatingVersion.V_1_0_1, "00000000-0000-0000-0000-000000000001", StoveHeating_v1_0_1_RefMsg.Response1),
         };
 
         // A null RequestID never matches, because Equals is called on the stored ID, not on the

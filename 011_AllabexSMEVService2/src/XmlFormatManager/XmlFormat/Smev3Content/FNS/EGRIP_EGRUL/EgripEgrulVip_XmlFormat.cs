@@ -11,6 +11,8 @@ using System.Xml;
 
 namespace Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.FNS.EGRIP_EGRUL
 {
+    using XML = Allabex.SMEV.XML.Data.XML;
+
     /// <summary>
     /// Handles FNS VipIP and VipUL extract replies. The namespace of the reply element selects both
     /// the recorded info type and the class used to deserialize it.

@@ -1,12 +1,13 @@
 using Allabex.SMEV.DomainObjects.Data;
 using Allabex.SMEV.DomainObjects.Smev3;
 using Allabex.SMEV.Service2.XmlFormatManager.XmlProcessing;
-using XML = Allabex.SMEV.XML.Data.XML.Smev3.FNS.IDERN.v1_0_0.IdErn_v1_0_0;
 using Allabex.SMEV.XML.Serialization;
 using System.Data;
 
 namespace Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.FNS.IDERN
 {
+    using XML = Allabex.SMEV.XML.Data.XML.Smev3.FNS.IDERN.v1_0_0.IdErn_v1_0_0;
+
     /// <summary>
     /// Saves an IDERN response as one header row plus one data row for each usable result item.
     /// </summary>

@@ -40,7 +40,7 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3.Basic
 
             // Headers are appended in list order, one root per header.
             foreach (var xml in AttachmentHeaders.Select(attachmentHeader => attachmentHeader.GetXml()))
-                Utils.Utils.XmlUtils.AddChildElement(xmlDocument.DocumentElement, xml.DocumentElement);
+                Allabex.SMU.Utils.Utils.XmlUtils.AddChildElement(xmlDocument.DocumentElement, xml.DocumentElement);
 
             return xmlDocument;
         }

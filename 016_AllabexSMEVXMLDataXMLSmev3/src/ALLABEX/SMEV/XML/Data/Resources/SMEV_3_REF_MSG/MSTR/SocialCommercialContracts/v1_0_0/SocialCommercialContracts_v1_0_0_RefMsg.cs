@@ -1,5 +1,3 @@
-using Allabex.SMEV.XML.Data.Resources.Bases;
-
 namespace Allabex.SMEV.XML.Data.Resources.SMEV_3_REF_MSG.MSTR.SocialCommercialContracts.v1_0_0;
 
 /// <summary>

@@ -1,0 +1,115 @@
+namespace Allabex.SMEV.XML.Data.XML.Smev3.ZAGS.ZagsParentInf.v4_0_0 {
+    using System.Xml.Serialization;
+
+
+    /// <summary>
+    /// Ответ ЗАГС (установление отцовства): корень ответа и сведения по каждому документу запроса. Сведения о
+    /// самих записях актов в ответе не разбираются.
+    /// </summary>
+    public class ZagsParentInf_v4_0_0 {
+        public const string NAMESPACE = "urn://x-artefacts-zags-parentinf/root/112-56/4.0.0";
+
+        public ZagsParentInf_v4_0_0() {
+        }
+
+        public static readonly string XSD = AssemblyResources.GetResourceUri("Resources/XSD/Smev3/ZAGS/ZagsParentInf/v4_0_0/zags-parentinf-ru-root.xsd");
+
+        /// <remarks/>
+        [System.SerializableAttribute()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.8.4084.0")]
+        [System.ComponentModel.DesignerCategoryAttribute("code")]
+        [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true, Namespace = "urn://x-artefacts-zags-parentinf/root/112-56/4.0.0")]
+        [System.Xml.Serialization.XmlRootAttribute(Namespace = "urn://x-artefacts-zags-parentinf/root/112-56/4.0.0", IsNullable = false)]
+        public class PARENTINFResponse : ZagsInf.ZagsInfResponse<ZagsParentInf_v4_0_0.СведОтветАГС, ZagsParentInf_v4_0_0.ТипАГСЗапрос> {
+
+            /// <remarks/>
+            [System.Xml.Serialization.XmlElementAttribute("СведОтветАГС")]
+            public override System.Collections.Generic.List<ZagsParentInf_v4_0_0.СведОтветАГС> СведОтветАГС {
+                get; set;
+            }
+
+            /// <remarks/>
+            [System.Xml.Serialization.XmlAttributeAttribute("ИдЗапрос")]
+            public override string ИдЗапрос {
+                get;
+                set;
+            }
+
+            /// <remarks/>
+            [System.Xml.Serialization.XmlAttributeAttribute("КолДок", DataType="integer")]
+            public override string КолДок {
+                get;
+                set;
+            }
+
+            /// <remarks/>
+            [System.Xml.Serialization.XmlAttributeAttribute("ДатаСвед", DataType="date")]
+            public override System.DateTime ДатаСвед {
+                get;
+                set;
+            }
+
+            /// <remarks/>
+            [System.Xml.Serialization.XmlAttributeAttribute("ТипАГСЗапрос")]
+            public override ZagsParentInf_v4_0_0.ТипАГСЗапрос ТипАГСЗапрос {
+                get;
+                set;
+            }
+        }
+
+        /// <remarks/>
+        [System.SerializableAttribute()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.8.4084.0")]
+        [System.ComponentModel.DesignerCategoryAttribute("code")]
+        [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true, Namespace = "urn://x-artefacts-zags-parentinf/root/112-56/4.0.0")]
+        public class СведОтветАГС : ZagsInf.СведОтветАГСБазовый<ZagsParentInf_v4_0_0.РезОбраб> {
+
+            /// <remarks/>
+            [System.Xml.Serialization.XmlAttributeAttribute("ИдДок")]
+            public override string ИдДок {
+                get;
+                set;
+            }
+
+            /// <remarks/>
+            [System.Xml.Serialization.XmlAttributeAttribute("РезОбраб")]
+            public override ZagsParentInf_v4_0_0.РезОбраб РезОбраб {
+                get;
+                set;
+            }
+        }
+
+        /// <remarks/>
+        [System.SerializableAttribute()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.8.4084.0")]
+        [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true, Namespace = "urn://x-artefacts-zags-parentinf/root/112-56/4.0.0")]
+        public enum РезОбраб {
+
+            /// <remarks/>
+            [System.Xml.Serialization.XmlEnumAttribute("1")]
+            CODE_01,
+
+            /// <remarks/>
+            [System.Xml.Serialization.XmlEnumAttribute("2")]
+            CODE_02,
+
+            /// <remarks/>
+            [System.Xml.Serialization.XmlEnumAttribute("3")]
+            CODE_03,
+
+            /// <remarks/>
+            [System.Xml.Serialization.XmlEnumAttribute("4")]
+            CODE_04,
+        }
+
+        /// <remarks/>
+        [System.SerializableAttribute()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.8.4084.0")]
+        [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true, Namespace = "urn://x-artefacts-zags-parentinf/root/112-56/4.0.0")]
+        public enum ТипАГСЗапрос {
+            /// <remarks/>
+            [System.Xml.Serialization.XmlEnumAttribute("05")]
+            CODE_05,
+        }
+    }
+}

@@ -1,0 +1,123 @@
+-- Database objects of the procurement module's web back end (PostgreSQL), in their plainest working
+-- form: print templates (TemplatesStorage through GzXmlDocumentDataAdapter) and desktop widgets
+-- (WidgetAdapter). Needs 087_AllabexCore/sql/objects.sql first.
+create schema if not exists dbo;
+
+-- Lists and named values handed to procedures under a row id (RID), deleted after the call.
+create table if not exists dbo.sys_links (rid uuid not null, link text);
+create table if not exists dbo.sys_values (rid uuid not null, name text, value text);
+
+-- Print templates: a Word file under its name.
+create table if not exists dbo.wt_templates (
+    link       serial primary key,
+    name       varchar(250) not null unique,
+    sname      varchar(250),
+    obj_code   varchar(100),
+    bin        bytea not null,
+    hash       bytea,
+    edit_time  timestamp not null default now()
+);
+
+-- The template of the name (its file).
+create or replace function wt_get_template_by_name(v_sname text) returns table (bin bytea)
+language sql stable as $$
+    select t.bin from dbo.wt_templates t where t.name = v_sname or t.sname = v_sname order by t.name = v_sname desc limit 1;
+$$;
+
+-- Stores a template under its file name (replacing one of the same name); the answer is the
+-- message and the error text (null when stored).
+create or replace function wt_template_upload(v_name text default null, v_sname text default null, v_bin bytea default null,
+    v_lasteditdatetime text default null, v_hash bytea default null, v_checkexistsdictrecord boolean default false)
+returns table (message text, error text)
+language plpgsql as $$
+begin
+    if v_bin is null then
+        return query select null::text, 'Файл шаблона пуст'::text;
+        return;
+    end if;
+    insert into dbo.wt_templates (name, sname, bin, hash) values (v_name, v_sname, v_bin, v_hash)
+    on conflict (name) do update set sname = excluded.sname, bin = excluded.bin, hash = excluded.hash, edit_time = now();
+    return query select ('Шаблон ' || v_name || ' загружен')::text, null::text;
+end
+$$;
+
+-- The template of the first link of the list (sys_links under v_rid), or else of the object.
+create or replace function wt_template_download(v_rid uuid default null, v_cobjcode text default null)
+returns table ("templateBin" bytea, "templateName" text)
+language sql stable as $$
+    select t.bin, t.name::text from dbo.wt_templates t
+    where t.link in (select l.link::integer from dbo.sys_links l where l.rid = v_rid)
+       or (v_cobjcode is not null and t.obj_code = v_cobjcode)
+    order by t.link limit 1;
+$$;
+
+-- Widgets of the desktop: a node of the desktop catalogue holds widgets of a class.
+create table if not exists dbo.web_widgets (
+    link        serial primary key,
+    parent_node varchar(100) not null,
+    cls         varchar(100) not null,
+    name        varchar(250) not null
+);
+
+-- Values a report widget shows: by date.
+create table if not exists dbo.web_widget_data (
+    widget_link integer not null references dbo.web_widgets (link),
+    child_code  varchar(100),
+    date        date not null,
+    value       numeric
+);
+
+create or replace function dbo.web_widget_get_widget_list_by_node(v_cparentnode text, v_cclsfilter text)
+returns table (link integer, name text)
+language sql stable as $$
+    select w.link, w.name::text from dbo.web_widgets w where w.parent_node = v_cparentnode and w.cls = v_cclsfilter order by w.link;
+$$;
+
+-- The data of a report widget between the dates handed under v_prid (@dateBegin, @dateEnd).
+create or replace function dbo.web_widget_get_data(v_nlink integer, v_cobjcode text, v_cchildcode text, v_prid uuid)
+returns table (date date, value numeric)
+language sql stable as $$
+    select d.date, d.value from dbo.web_widget_data d
+    where d.widget_link = v_nlink and (v_cchildcode is null or d.child_code = v_cchildcode)
+      and d.date >= coalesce((select v.value::timestamp::date from dbo.sys_values v where v.rid = v_prid and v.name = '@dateBegin'), '-infinity'::date)
+      and d.date <= coalesce((select v.value::timestamp::date from dbo.sys_values v where v.rid = v_prid and v.name = '@dateEnd'), 'infinity'::date)
+    order by d.date;
+$$;
+
+-- Settings of objects read through dbo.get_val (SettingsAdapter): the user's own value, else the
+-- common one (user -1).
+create table if not exists dbo.sys_obj_settings (
+    obj_code  varchar(100) not null,
+    prop_code varchar(100) not null,
+    user_id   integer not null default -1,
+    value     text,
+    primary key (obj_code, prop_code, user_id)
+);
+
+create or replace function dbo.get_val(v_cobj text, v_cprop text, v_nuser integer default -1) returns text
+language sql stable as $$
+    select s.value from dbo.sys_obj_settings s
+    where s.obj_code = v_cobj and s.prop_code = v_cprop and s.user_id in (-1, coalesce(v_nuser, -1))
+    order by s.user_id desc limit 1;
+$$;
+
+-- Users' certificates (CertificateAdapter): the certificate (Base64 DER) of a user and its state.
+create table if not exists dbo.user_certificates (
+    link      serial primary key,
+    user_name varchar(250) not null,
+    cert_key  text,
+    state     varchar(20) not null default 'new'
+);
+
+-- An operation (Approve, UnBlock) on the certificate of the link; the answer is the message.
+create or replace function dbo.certificate_operation(v_link text, v_mode text) returns text
+language plpgsql as $$
+declare v_user text;
+begin
+    update dbo.user_certificates c set state = case v_mode when 'Approve' then 'approved' else 'active' end
+    where c.link = v_link::integer returning c.user_name into v_user;
+    if v_user is null then
+        return 'Сертификат ' || v_link || ' не найден';
+    end if;
+    return v_user || case v_mode when 'Approve' then ' - сертификат подтвержден' else ' - сертификат разблокирован' end;
+end $$;

@@ -1,0 +1,46 @@
+using System.IO;
+using Allabex.WebNext.Core;
+
+namespace Allabex.WebNext.DbAdmin.Models
+{
+    /// <summary>
+    /// Folders of the SQL administrator on the web server's disk, one set per user under
+    /// "SqlAdmin/&lt;user id&gt;" of the web application's temp folder: backups copied from the database
+    /// server, error log archives and software objects archives. Folders are made when missing.
+    /// </summary>
+    public class SqlAdminPathProvider
+    {
+        private static string UserFolder(UserSession user, string name)
+        {
+            var folder = Path.Combine(PathProvider.TempPath, "SqlAdmin", user.Id.ToString(), name);
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        /// <summary>
+        /// Path of a backup file kept on the web server.
+        /// </summary>
+        public string FullServerBackupDbPath(UserSession user, string fileName)
+        {
+            return Path.Combine(UserFolder(user, "Backup"), fileName);
+        }
+
+        /// <summary>
+        /// Path of the zip archive of the error logs gathered in the folder of that name (the folder
+        /// path or its bare name give the same archive).
+        /// </summary>
+        public string ErrorLogArchiveFilePath(UserSession user, string archiveName)
+        {
+            return Path.Combine(UserFolder(user, "ErrorLog"), Path.GetFileName(archiveName) + ".zip");
+        }
+
+        /// <summary>
+        /// Path of the zip archive of a database's software objects, by the archive name without
+        /// extension.
+        /// </summary>
+        public string SoftwareObjectsArchiveFilePathPhis(UserSession user, string archiveName)
+        {
+            return Path.Combine(UserFolder(user, "SoftwareObjects"), archiveName + ".zip");
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using Allabex.Core.Identifiers;
+using Allabex.Core.Views.Abstract.ViewContext;
+
+namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
+{
+    /// <summary>
+    /// Makes simple presenters with their parent, identifier and view context, each with the
+    /// extender its host registered.
+    /// </summary>
+    public static class DomainProvider
+    {
+        private static Func<SimplePresenter, ISimplePresenterExtender> s_extenderFactory;
+
+        public static void RegisterSimplePresenterExtender(Func<SimplePresenter, ISimplePresenterExtender> extenderFactory)
+        {
+            s_extenderFactory = extenderFactory;
+        }
+
+        public static T ResolvePresenter<T>(object parent, IOutcomeIdentifier identifier = null, ViewContext viewContext = null)
+            where T : SimplePresenter, new()
+        {
+            var presenter = new T
+            {
+                Parent = parent,
+                Identifier = identifier,
+                ViewContext = viewContext ?? new ViewContext()
+            };
+            var factory = s_extenderFactory;
+            if (factory != null)
+                presenter.Extender = factory(presenter);
+            return presenter;
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using Allabex.Core.DomainObjects;
+using Allabex.Core.Tasks;
+
+namespace Allabex.Core.DomainControllers.Macro
+{
+    /// <summary>
+    /// Runs macro sequences: each step calls the task named by its function with the sequence, after the
+    /// function's parameters are put among the sequence's arguments; the task ends its step with
+    /// <see cref="InvokeStepComplete(MacroSequence, object[])"/>, which runs the next step.
+    /// </summary>
+    public static class MacroFunctionsManager2
+    {
+        /// <summary>
+        /// A call of the function (task) with the parameters; a value is kept as it is (ObjectValue) and as
+        /// text (Value).
+        /// </summary>
+        public static FunctionsFunction PrepareFunction(string name, Dictionary<string, object> parameters)
+        {
+            var result = new List<FunctionsFunctionParam>();
+            if (parameters != null)
+            {
+                foreach (var parameter in parameters)
+                {
+                    result.Add(new FunctionsFunctionParam
+                    {
+                        Name = parameter.Key,
+                        Type = parameter.Value == null ? null : parameter.Value.GetType().Name,
+                        Value = parameter.Value == null ? null : Convert.ToString(parameter.Value, System.Globalization.CultureInfo.InvariantCulture),
+                        ObjectValue = parameter.Value
+                    });
+                }
+            }
+            return new FunctionsFunction { Name = name, Param = result.ToArray() };
+        }
+
+        /// <summary>
+        /// Runs the next step of the sequence; with no step left, the sequence is completed and its
+        /// OnCompleteTaskName task (if any) is run with it.
+        /// </summary>
+        public static void ExecuteNextStep(object sender, MacroSequence macro)
+        {
+            var function = macro.NextStep();
+            macro.CurrentFunction = function;
+            if (function == null)
+            {
+                macro.IsCompleted = true;
+                if (!string.IsNullOrEmpty(macro.OnCompleteTaskName))
+                    TaskProvider.Execute(macro.OnCompleteTaskName, macro);
+                return;
+            }
+
+            if (function.Param != null)
+            {
+                foreach (var parameter in function.Param)
+                {
+                    if (parameter != null && !string.IsNullOrEmpty(parameter.Name))
+                        macro.Arguments[parameter.Name] = parameter.ObjectValue ?? parameter.Value;
+                }
+            }
+
+            TaskProvider.Execute(function.Name, macro);
+        }
+
+        /// <summary>
+        /// The current step of the sequence is done: its OnCompleteStepTaskName task (if any) runs, then the
+        /// next step.
+        /// </summary>
+        public static void InvokeStepComplete(MacroSequence macro, params object[] results)
+        {
+            if (macro == null || macro.IsCompleted)
+                return;
+            if (!string.IsNullOrEmpty(macro.OnCompleteStepTaskName))
+                TaskProvider.Execute(macro.OnCompleteStepTaskName, macro);
+            ExecuteNextStep(null, macro);
+        }
+    }
+}

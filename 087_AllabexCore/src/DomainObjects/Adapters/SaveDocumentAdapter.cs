@@ -1,0 +1,96 @@
+using System;
+using System.Data;
+using System.Data.Common;
+using System.Threading;
+using System.Threading.Tasks;
+using Allabex.Core.DomainObjects.Abstract.Adapters;
+using Allabex.Core.DomainObjects.OutcomeIdentifiers;
+using Newtonsoft.Json;
+
+namespace Allabex.Core.DomainObjects.Adapters
+{
+    /// <summary>
+    /// Checks, saves and finalizes an edited document through the functions the object registry names
+    /// (dbo.sys_objects: control_proc, save_proc, finalize_proc). The record goes to them as its link
+    /// and its tables as JSON ({"table": [{"column": value, ...}, ...], ...}).
+    /// </summary>
+    public class SaveDocumentAdapter : BaseAdapter
+    {
+        public SaveDocumentAdapter(IAdapterContext context) : base(context)
+        {
+        }
+
+        /// <summary>
+        /// Checks the document: the control function answers null when it passes, else the message;
+        /// a message starting with "!" is a warning that lets the save go on. An object without a
+        /// control function passes.
+        /// </summary>
+        public async Task<HtmlResult> ControlDocumentAsync(DocumentSaveIdentifier identifier, CancellationToken cancellationToken = default)
+        {
+            var function = await GetFunctionAsync(identifier.ObjectCode, "control_proc", cancellationToken).ConfigureAwait(false);
+            if (string.IsNullOrEmpty(function))
+                return new HtmlResult { Link = identifier.Link };
+
+            var message = await CallAsync(function, identifier, cancellationToken).ConfigureAwait(false) as string;
+            if (string.IsNullOrEmpty(message))
+                return new HtmlResult { Link = identifier.Link };
+            return message.StartsWith("!", StringComparison.Ordinal)
+                ? new HtmlResult(message.Substring(1)) { Result = HtmlResultTypes.Warning, Link = identifier.Link }
+                : new HtmlResult(message) { Result = HtmlResultTypes.Error, Link = identifier.Link };
+        }
+
+        /// <summary>
+        /// Saves the document through the save function, which answers the link of the saved record.
+        /// </summary>
+        public async Task<HtmlResult> SaveDocumentAsync(DocumentSaveIdentifier identifier, CancellationToken cancellationToken = default)
+        {
+            var function = await GetFunctionAsync(identifier.ObjectCode, "save_proc", cancellationToken).ConfigureAwait(false);
+            if (string.IsNullOrEmpty(function))
+                throw new Allabex.Core.Exceptions.SoftException($"Объект {identifier.ObjectCode} не сохраняется");
+
+            var link = await CallAsync(function, identifier, cancellationToken).ConfigureAwait(false);
+            return new HtmlResult { Result = HtmlResultTypes.Ok, Link = Convert.ToString(link, System.Globalization.CultureInfo.InvariantCulture) };
+        }
+
+        /// <summary>
+        /// Finishes the saving of the editing session rid: calls the object's finalize function with
+        /// the session id, when the object has one.
+        /// </summary>
+        public async Task FinalizeSavingAsync(DbConnection connection, string objectCode, Guid rid, CancellationToken cancellationToken = default)
+        {
+            var function = await GetFunctionAsync(objectCode, "finalize_proc", cancellationToken).ConfigureAwait(false);
+            if (string.IsNullOrEmpty(function))
+                return;
+
+            var dbAccess = DbAccess;
+            var ridParameter = dbAccess.CreateParameter("rid", rid.ToString());
+            await dbAccess.ExecuteScalarFunctionAsync(DataSource.ConnectionSettings, connection, null,
+                $"{function}({dbAccess.GetParameterPlaceholder(ridParameter.ParameterName)})", cancellationToken, ridParameter).ConfigureAwait(false);
+        }
+
+        private async Task<object> CallAsync(string function, DocumentSaveIdentifier identifier, CancellationToken cancellationToken)
+        {
+            var dbAccess = DbAccess;
+            var link = dbAccess.CreateParameter("link", identifier.Link);
+            var data = dbAccess.CreateParameter("data", JsonConvert.SerializeObject(identifier.DocumentEditOutcome?.Data));
+            var result = await dbAccess.ExecuteScalarFunctionAsync(DataSource.ConnectionSettings, null, null,
+                $"{function}({dbAccess.GetParameterPlaceholder(link.ParameterName)}, {dbAccess.GetParameterPlaceholder(data.ParameterName)})",
+                cancellationToken, link, data).ConfigureAwait(false);
+            return result is DBNull ? null : result;
+        }
+
+        /// <summary>
+        /// The function of the object in the given column of the registry (the column name is one of
+        /// this class's own, never the caller's).
+        /// </summary>
+        private async Task<string> GetFunctionAsync(string objectCode, string column, CancellationToken cancellationToken)
+        {
+            var dbAccess = DbAccess;
+            var objCode = dbAccess.CreateParameter("obj_code", objectCode);
+            var value = await dbAccess.ExecuteScalarAsync(DataSource.ConnectionSettings, null, null, CommandType.Text,
+                $"select {column} from dbo.sys_objects where obj_code = {dbAccess.GetParameterPlaceholder(objCode.ParameterName)}",
+                cancellationToken, objCode).ConfigureAwait(false);
+            return value as string;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Allabex.Core.DomainObjects.LocalItems
+{
+    public class LocalUsers : LocalItems<LocalUser>
+    {
+    }
+}

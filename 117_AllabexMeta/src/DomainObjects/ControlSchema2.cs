@@ -1,0 +1,139 @@
+using System;
+using System.Drawing;
+using Allabex.Core.Collections;
+using Functions = Allabex.Core.DomainObjects.Functions;
+using ToolbarOutcome = Allabex.Core.DomainObjects.ToolbarOutcome;
+using ControlMethodType = Allabex.Core.DomainObjects.ControlMethodType;
+
+namespace Allabex.Meta.DomainObjects
+{
+    /// <summary>
+    /// Schema of one control of a document form (or of one column of a grid): what it shows (table and
+    /// column of the document's data), how (its kind and attributes), where (position, parent, tab order)
+    /// and which server methods serve it (dictionary, lost focus).
+    /// </summary>
+    [Serializable]
+    public class ControlSchema2
+    {
+        public ControlSchema2()
+        {
+            Attributes = new SerializableDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            LabelAttributes = new SerializableDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            ComboValues = new SerializableDictionary<string, string>();
+            ControlSchemas = new ControlSchemasDictionary();
+        }
+
+        /// <summary>Code of the control within its document form (unique).</summary>
+        public string ObjectCode { get; set; }
+
+        /// <summary>Code of the control whose value is checked in place of this one.</summary>
+        public string ObjectCodeForValidation { get; set; }
+
+        /// <summary>Code of the container control (group box, tab page, panel) the control sits in.</summary>
+        public string ParentCode { get; set; }
+
+        public string Name { get; set; }
+
+        public string Title { get; set; }
+
+        public string Text { get; set; }
+
+        public string Tooltip { get; set; }
+
+        public ControlType Type { get; set; }
+
+        /// <summary>Table of the document's data the control is bound to.</summary>
+        public string TableName { get; set; }
+
+        /// <summary>Order of the table within the document's data (the "N.COLUMN" notation of macros).</summary>
+        public int TableOrder { get; set; }
+
+        public string ColumnName { get; set; }
+
+        /// <summary>Key column of a dictionary reference (the column holding the link).</summary>
+        public string KeyColumnName { get; set; }
+
+        public bool ColumnNameEmpty
+        {
+            get { return string.IsNullOrEmpty(ColumnName); }
+        }
+
+        public bool KeyColumnNameEmpty
+        {
+            get { return string.IsNullOrEmpty(KeyColumnName); }
+        }
+
+        /// <summary>Code of the dictionary the control refers to.</summary>
+        public string DictionaryCode { get; set; }
+
+        /// <summary>Row of the table the control is bound to.</summary>
+        public int DefaultBindingPosition { get; set; }
+
+        public int TabOrder { get; set; }
+
+        public int TabIndex { get; set; }
+
+        public Point Location { get; set; }
+
+        public Size Size { get; set; }
+
+        public string InputMask { get; set; }
+
+        public bool IsAutoCompleteType { get; set; }
+
+        /// <summary>Close code of the dictionary an auto-complete field searches.</summary>
+        public string AutoCompleteCloseCode { get; set; }
+
+        /// <summary>Columns of the dictionary the auto-complete list shows (comma-separated).</summary>
+        public string AutoCompleteVisibleFields { get; set; }
+
+        /// <summary>Columns copied from a row of the dictionary (comma-separated).</summary>
+        public string CopyFields { get; set; }
+
+        /// <summary>
+        /// Code of the dictionary the control's dictionary method opens: the value of the "cDict" parameter
+        /// of its first function; null when there is none.
+        /// </summary>
+        public string GetDictCodeFromCDM()
+        {
+            if (ControlDictionaryMethod == null || ControlDictionaryMethod.Items == null || ControlDictionaryMethod.Items.Length == 0)
+                return null;
+            var parameters = ControlDictionaryMethod.Items[0].Param;
+            if (parameters == null)
+                return null;
+            foreach (var parameter in parameters)
+            {
+                if (string.Equals(parameter.Name, "cDict", StringComparison.OrdinalIgnoreCase))
+                    return parameter.Value;
+            }
+            return null;
+        }
+
+        /// <summary>Server method that serves the control's dictionary.</summary>
+        public Functions ControlDictionaryMethod { get; set; }
+
+        public ControlMethodType ControlDictionaryMethodType { get; set; }
+
+        /// <summary>Server method that serves the dictionary of the control's label.</summary>
+        public Functions ControlLabelDictionaryMethod { get; set; }
+
+        /// <summary>Server method called when the control loses focus.</summary>
+        public Functions ControlLostFocusMethod { get; set; }
+
+        public SerializableDictionary<string, string> Attributes { get; set; }
+
+        public SerializableDictionary<string, string> LabelAttributes { get; set; }
+
+        /// <summary>Values of a combo box: key to shown text.</summary>
+        public SerializableDictionary<string, string> ComboValues { get; set; }
+
+        /// <summary>Schemas of the columns of a grid control, by column name.</summary>
+        public ControlSchemasDictionary ControlSchemas { get; set; }
+
+        /// <summary>Toolbar of a grid control.</summary>
+        public ToolbarOutcome ToolbarOutcome { get; set; }
+
+        /// <summary>Schema of the document the control belongs to.</summary>
+        public DocumentSchemaOutcome2 DocumentSchema { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using Allabex.Meta.DomainObjects;
+
+namespace Allabex.Meta.Views
+{
+    /// <summary>
+    /// The generic edit form of a document, built from its schema.
+    /// </summary>
+    public interface IDocumentEditView : IBaseDocumentEditView
+    {
+        /// <summary>Code of the grid showing the table with the order (alias) in the document's data.</summary>
+        string GetGridCodeByAlias(int tableOrder);
+
+        ControlSchema2 GetControlSchemaByCode(string objectCode);
+    }
+}

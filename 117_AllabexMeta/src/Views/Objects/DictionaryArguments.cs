@@ -1,0 +1,69 @@
+using System;
+using Allabex.Meta.DomainObjects;
+
+namespace Allabex.Meta.Views.Objects
+{
+    /// <summary>
+    /// A control's call for its dictionary: the control's schema, its text, the row it sits in and how the
+    /// choice is made (with or without the selection form).
+    /// </summary>
+    [Serializable]
+    public class DictionaryArguments : EventArgs
+    {
+        public DictionaryArguments()
+        {
+            ControlStateInfo = new ControlStateInfo();
+        }
+
+        public ControlSchema2 ControlSchema { get; set; }
+
+        public ControlStateInfo ControlStateInfo { get; set; }
+
+        public string ControlText { get; set; }
+
+        public string Name { get; set; }
+
+        public string ObjectCode { get; set; }
+
+        public string ColumnName { get; set; }
+
+        public int ColumnIndex { get; set; }
+
+        public int RowIndex { get; set; }
+
+        public int VisibleRowIndex { get; set; }
+
+        public int ParentVisibleRowIndex { get; set; }
+
+        public int RowsCount { get; set; }
+
+        public bool ShowSelectForm { get; set; }
+
+        /// <summary>The control's value is cleared (empty text on a toggle).</summary>
+        public bool ClearFlag { get; set; }
+
+        public bool NeedValidate { get; set; }
+
+        public string DictionaryName { get; set; }
+
+        public System.Collections.Generic.Dictionary<string, string> VisibleFields { get; set; }
+
+        public string CloseCode { get; set; }
+
+        public bool UseCloseCode { get; set; }
+
+        public string Link { get; set; }
+
+        public string Param { get; set; }
+
+        public object Value { get; set; }
+
+        public bool DoNotAnimate { get; set; }
+
+        /// <summary>Only the data of the dictionary is wanted (to fill an auto-complete list), no choice.</summary>
+        public bool GetDataOnly2 { get; set; }
+
+        /// <summary>The form opened from the call was closed without changes.</summary>
+        public bool ChildFormClosedUnchanged { get; set; }
+    }
+}

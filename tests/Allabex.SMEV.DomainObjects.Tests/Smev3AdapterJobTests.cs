@@ -1,0 +1,215 @@
+using Allabex.Core.Data;
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Core.DomainModels.Documents;
+using Allabex.DbClient;
+using Allabex.EOD.Core.Models.Files;
+using Allabex.SMEV.DomainModels.Smev3;
+using Allabex.SMEV.DomainModels.Smev3.Adapter;
+using Allabex.SMEV.DomainModels.Smev3.Adapter.ALLABEX;
+using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.EGRIP;
+using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.INN;
+using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.ZPVIPEGR;
+using Allabex.SMEV.DomainModels.Smev3.Adapter.MVD;
+using Allabex.SMEV.DomainModels.Smev3.Adapter.PFR;
+using Allabex.SMEV.DomainModels.Smev3.Adapter.ROSTELEKOM;
+using Allabex.SMEV.DomainModels.Tools;
+using Allabex.SMEV.DomainObjects.Data;
+using Allabex.SMEV.DomainObjects.Smev3;
+using Microsoft.Extensions.Logging.Abstractions;
+using Xunit;
+
+namespace Allabex.SMEV.DomainObjects.Tests;
+
+/// <summary>
+/// The SMEV 3 adapters of 008: a request built from the object's edit data (PostgreSQL), checked
+/// against its XSD and stored as an outgoing request queued for sending.
+/// </summary>
+public sealed class Smev3AdapterJobTests : IDisposable
+{
+    private readonly SmevDb _db = new();
+    private readonly Smev3AdapterDeps _deps;
+
+    public Smev3AdapterJobTests()
+    {
+        _db.Run(_db.Settings.DataBase, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "objects.sql")));
+        var factory = new KsDbClientFactory(new DbAccessProvider());
+        GetSmev3Transport getTransport = settings => new Smev3Transport(settings, new Smev3TransportAdapter(factory));
+        var editModels = new ModelProvider<DocumentEditModel>(() => new DocumentEditModel(new BaseModelDeps(), new DbAccessProvider()));
+        _deps = new Smev3AdapterDeps(new Smev3TransportProxy(new AdapterProxy<Smev3TransportWS>(() => new Smev3TransportWS(getTransport))),
+            null, null, null, null, null, (dataSource, objCode) => new GetEditOutcome(dataSource, objCode, editModels), () => new EodFileXml(), null,
+            () => new XmlVerify(new XmlValidator(NullLoggerFactory.Instance, () => new EodFileXml())));
+    }
+
+    public void Dispose() => _db.Dispose();
+
+    /// <summary>
+    /// Registers the object with an edit function that opens one cursor per select (v_link is the record).
+    /// </summary>
+    private void EditObject(string objCode, params string[] selects)
+    {
+        var cursors = string.Concat(selects.Select((select, i) => $"open c{i} for {select}; return next c{i};"));
+        var declare = string.Concat(selects.Select((_, i) => $"c{i} refcursor;"));
+        _db.Run(_db.Settings.DataBase, $"create function dbo.{objCode}_edit(v_link text) returns setof refcursor language plpgsql as $$ declare {declare} begin {cursors} end $$;" +
+            $"insert into dbo.sys_objects (obj_code, edit_proc) values ('{objCode}', 'dbo.{objCode}_edit');" +
+            string.Concat(selects.Select((_, i) => $"insert into dbo.sys_object_tables (obj_code, orders, name) values ('{objCode}', {i + 1}, 't{i}');")));
+    }
+
+    /// <summary>
+    /// Sends the object's record: a new outgoing request, which the adapter fills.
+    /// </summary>
+    private async Task<Smev3OutData> SendAsync(ISmev3Adapter adapter, string objCode)
+    {
+        var link = _db.Run(_db.Settings.DataBase, "insert into dbo.smev_3_out_request (env_type) values (0) returning link")!.ToString()!;
+        var result = await adapter.SendRequestAsync(new SendRequestArgs { DataSource = new DataSource(_db.Settings), ObjCode = objCode, Links = new() { link } }, default);
+        return Assert.Single(result.OutDatas);
+    }
+
+    private object? OutRequest(string column) => _db.Run(_db.Settings.DataBase, $"select {column} from dbo.smev_3_out_request") is var value && value is DBNull ? null : value;
+
+    private const string InnOrganisation = "select 'ООО Ромашка' as ulname, '1027700132195' as ulogrn, '{0}' as ulinn";
+    private const string InnPerson = "select 'Иванов' as fm, 'Иван' as im, null as ot, '21' as doctypecode, '45 10' as docser, '123456' as docnum, null as docissuer," +
+        " null as docissuercode, null as docdate, timestamp '1980-01-02' as birthdate, null as birthplace, 'r1' as reqid";
+
+    private const string MvdPerson = "select 2 as reg_adr_type, 'Петров' as fm, 'Пётр' as im, null as ot, timestamp '1990-05-06' as birth_date," +
+        " {0} as doc_type, '4510' as doc_ser, '123456' as doc_num, timestamp '2010-01-01' as doc_issue_date";
+
+    [Fact]
+    public async Task InnGroup_RequestOfOrganisationAndPersonsIsStoredForSending()
+    {
+        EditObject("msu_inn_gr", string.Format(InnOrganisation, "7702070139"), InnPerson);
+
+        var outData = await SendAsync(new InnGroupAdapter(_deps), "msu_inn_gr");
+
+        Assert.False(outData.HasErrors, string.Join("; ", outData.Errors));
+        var content = (string)OutRequest("message_primary_content")!;
+        Assert.Contains("7702070139", content);
+        Assert.Contains("Иванов", content);
+        Assert.Equal((int)Smev3State.NotSend, OutRequest("last_state"));
+    }
+
+    /// <summary>
+    /// (The request itself waits on 016's XSD of the MVD registration messages.)
+    /// </summary>
+    [Fact]
+    public async Task MvdStayingPlace_UnknownDocumentTypeGoesToProtocol()
+    {
+        EditObject("mvd_staying", string.Format(MvdPerson, 9));
+
+        var outData = await SendAsync(new MvdGismuExportStayingPlaceRegistrationAdapter(_deps), "mvd_staying");
+
+        Assert.Contains(outData.Errors, error => error.Contains('9'));
+        Assert.Null(OutRequest("message_primary_content"));
+        Assert.Equal(1, OutRequest("last_state"));
+    }
+
+    [Theory]
+    [InlineData(2, "BenefitsOnDateRequest")]
+    [InlineData(5, "BapForPeriodRequest")]
+    [InlineData(7, null)]
+    public async Task Bap_RequestOfQueryTypeIsStored_UnknownTypeGoesToProtocol(int queryType, string? root)
+    {
+        EditObject("pfr_bap", $"select {queryType} as query_type, timestamp '2024-01-01' as date, timestamp '2024-01-01' as date_begin, 3 as duration," +
+            " 'Сидоров' as fm, 'Семён' as im, '' as ot, '112-233-445 95' as ssn, null as birthdate, 1 as sex_n");
+
+        var outData = await SendAsync(new BapAdapter(_deps), "pfr_bap");
+
+        if (root == null)
+        {
+            Assert.Contains(outData.Errors, error => error.Contains("\"7\""));
+            return;
+        }
+
+        Assert.False(outData.HasErrors, string.Join("; ", outData.Errors));
+        Assert.Contains(root, (string)OutRequest("message_primary_content")!);
+    }
+
+    [Fact]
+    public async Task VipIP_RequestByOgrnipIsStored()
+    {
+        EditObject("fns_egrip_req", "select '304500116000157' as ogrnip, null as inn, 'd-1' as case_num");
+
+        var outData = await SendAsync(new VipIPAdapter(_deps), "fns_egrip_req");
+
+        Assert.False(outData.HasErrors, string.Join("; ", outData.Errors));
+        Assert.Contains("ОГРНИП>304500116000157<", (string)OutRequest("message_primary_content")!);
+    }
+
+    [Theory]
+    [InlineData("FNS_ZPVIPEGRIP_REQ", "'304500116000157'", "null", "ОГРНИПВып>304500116000157<")]
+    [InlineData("FNS_ZPVIPEGRUL_REQ", "null", "'7702070139'", "ИННЮЛВып>7702070139<")]
+    public async Task Zpvipegr_RegistryFollowsObjectCodeAndSubjectItsOgrnOrInn(string objCode, string ogrn, string inn, string expected)
+    {
+        EditObject(objCode, $"select 'ООО Ромашка' as ulname, '7702070139' as ulinn, '1027700132195' as ulogrn, {ogrn} as ogrn, {inn} as inn");
+
+        var outData = await SendAsync(new FnsZpvipegrAdapter(_deps), objCode);
+
+        Assert.False(outData.HasErrors, string.Join("; ", outData.Errors));
+        var content = (string)OutRequest("message_primary_content")!;
+        Assert.Contains(expected, content);
+        Assert.Contains(objCode.Contains("EGRIP") ? "Реестр=\"2\"" : "Реестр=\"1\"", content);
+    }
+
+    /// <summary>
+    /// Sends the object's record: a new outgoing response to a new incoming request, which the
+    /// adapter fills; the select names the incoming request {0}.
+    /// </summary>
+    private async Task<Smev3OutRespData> SendResponseAsync(ISmev3Adapter adapter, string objCode, string select)
+    {
+        var inRequest = _db.Run(_db.Settings.DataBase, "insert into dbo.smev_3_in_request (env_type) values (0) returning link");
+        var link = _db.Run(_db.Settings.DataBase, $"insert into dbo.smev_3_out_response (link_in_request) values ({inRequest}) returning link")!.ToString()!;
+        EditObject(objCode, string.Format(select, inRequest));
+        var result = await adapter.SendResponseAsync(new SendResponseArgs { DataSource = new DataSource(_db.Settings), ObjCode = objCode, Links = new() { link } }, default);
+        return Assert.Single(result.OutDatas);
+    }
+
+    [Fact]
+    public async Task ExtractPropertyRegister_ResponseToIncomingRequestIsStoredForSending()
+    {
+        var outData = await SendResponseAsync(new ExtractPropertyRegisterAdapter(_deps), "extract_prop_reg_resp",
+            "select {0} as link_in_request, 764553722 as order_id, '3' as org_code, null as tech_code, 'Исполнено' as comment");
+
+        Assert.False(outData.HasErrors, string.Join("; ", outData.Errors));
+        var content = (string)_db.Run(_db.Settings.DataBase, "select message_primary_content from dbo.smev_3_out_response")!;
+        Assert.Contains("orgCode>3<", content);
+        Assert.Contains("764553722", content);
+        Assert.Equal((int)Smev3State.NotSend, _db.Run(_db.Settings.DataBase, "select last_state from dbo.smev_3_out_response"));
+    }
+
+    [Theory]
+    [InlineData("v1_0_0", "stove-heating/1.0.0")]
+    [InlineData("v1_0_1", "stove-heating/1.0.1")]
+    [InlineData("v9", null)]
+    public async Task StoveHeating_ResponseInVersionOfRequest_UnknownVersionGoesToProtocol(string version, string? ns)
+    {
+        var outData = await SendResponseAsync(new StoveHeatingAdapter(_deps), "stove_heating_3_resp",
+            $"select {{0}} as link_in_request, '{version}' as version, 'r-1' as req_id, '45000000' as oktmo, 'isc' as isc, 12.5 as area," +
+            " '77' as adr_region_code, 'г' as adr_region_type, 'Москва' as adr_region_name, null as adr_district_type, null as adr_district_name," +
+            " null as adr_city_type, null as adr_city_name, null as adr_npunkt_type, null as adr_npunkt_name, 'ул' as adr_street_type," +
+            " 'Тверская' as adr_street_name, '1' as adr_house_num, null as adr_building_num, null as adr_apartment_num");
+
+        var content = _db.Run(_db.Settings.DataBase, "select message_primary_content from dbo.smev_3_out_response") as string;
+        if (ns == null)
+        {
+            Assert.Contains(outData.Errors, error => error.Contains("v9"));
+            Assert.Null(content);
+            return;
+        }
+
+        Assert.False(outData.HasErrors, string.Join("; ", outData.Errors));
+        Assert.Contains(ns, content);
+        Assert.Contains("Тверская", content);
+        Assert.Contains("12.5", content);
+    }
+
+    private const string Issuance = "select {{0}} as link_in_request, {0} as epgu_env_type, '45000000' as oktmo, 'isc' as isc, 7001 as order_id," +
+        " 3 as status_code, 'Готово' as comment, false as cancel_allowed, false as send_message_allowed";
+
+    [Fact]
+    public async Task IssuanceDocuments_WithoutPortalEnvironmentGoesToProtocol()
+    {
+        var outData = await SendResponseAsync(new IssuanceDocumentsAdapter(_deps), "issuance_docs_3_resp", string.Format(Issuance, "null"));
+
+        Assert.Contains("Не указана среда ЕПГУ.", outData.Errors);
+        Assert.Null(_db.Run(_db.Settings.DataBase, "select message_primary_content from dbo.smev_3_out_response") as string);
+    }
+}

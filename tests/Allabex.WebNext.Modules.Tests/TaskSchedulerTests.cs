@@ -1,0 +1,64 @@
+using Allabex.TaskSchedulerService.Common.Responses;
+using Allabex.TaskSchedulerService.Common.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace Allabex.WebNext.Modules.Tests;
+
+public class TaskSchedulerTests : IAsyncLifetime
+{
+    private readonly string m_tree = Path.GetTempFileName();
+    private WebApplication m_service;
+    private TestDatabase m_db;
+    private TestHost m_host;
+
+    public async Task InitializeAsync()
+    {
+        var category = new CategoryNodeData("Ночные", [], false, []) { Link = 10 };
+        var task = new TaskNodeData("EXPORT", "Выгрузка", "Выгрузка за день", [], []) { Link = 11, ParentLink = 10, AllowPerformTask = true, TaskSettings = new DataSourceTaskSettings() };
+        File.WriteAllText(m_tree, JsonConvert.SerializeObject(new TaskSchedulerTreeOutcome { Nodes = [category, task] },
+            new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.All }));
+        m_service = TaskSchedulerServiceStub.TaskSchedulerServer.Create(["--urls", "http://127.0.0.1:0", "--Tree", m_tree]);
+        await m_service.StartAsync();
+        // The session's data source carries the access token of a task run by hand.
+        m_db = await TestDatabase.CreateAsync();
+        m_host = await TestHost.StartAsync(m_db, "--TaskScheduler:Url=" + m_service.Urls.First());
+    }
+
+    public async Task DisposeAsync()
+    {
+        await m_host.DisposeAsync();
+        await m_service.DisposeAsync();
+        await m_db.DisposeAsync();
+        File.Delete(m_tree);
+    }
+
+    [Fact]
+    public async Task Signed_in_user_loads_categories_and_tasks_and_runs_a_task()
+    {
+        Assert.Equal("true", await m_host.PostAsync("TaskScheduler/Authenticate", """{"Login":"admin","Password":"admin"}"""));
+        var categories = JObject.Parse(await m_host.PostAsync("TaskScheduler/LoadCategories", "{}"));
+        var loaded = JObject.Parse(await m_host.PostAsync("TaskScheduler/LoadCategory", """{"CategoryLink":10}"""));
+        var tasks = JArray.Parse(await m_host.PostAsync("TaskScheduler/GetCategoryTasks", """{"CategoryLink":10}"""));
+        var run = JObject.Parse(await m_host.PostAsync("TaskScheduler/ManualTaskRun", """{"TaskLink":11}"""));
+        var log = JArray.Parse(await m_host.PostAsync("TaskScheduler/GetEventLog", """{"TaskLink":11}"""));
+
+        Assert.Equal(("Ночные", 10), ((string)categories["categories"]![0]!["text"], (int)categories["categories"]![0]!["link"]));
+        Assert.Equal("Ночные", (string)loaded["name"]);
+        Assert.Equal(("EXPORT", "Выгрузка", true), ((string)tasks[0]["taskId"], (string)tasks[0]["name"], (bool)tasks[0]["allowPerformTask"]));
+        Assert.Equal("Выгрузка: выполнено", (string)run["result"]);
+        Assert.Equal(["Задача запущена", "Задача завершена"], log.Select(e => (string)e["action"]));
+    }
+
+    [Fact]
+    public async Task A_refused_sign_in_answers_with_the_services_code_and_the_stored_login_keeps_being_refused()
+    {
+        var refused = await m_host.Client.PostAsync("TaskScheduler/Authenticate", new StringContent("""{"Login":"admin","Password":"x"}""", System.Text.Encoding.UTF8, "application/json"));
+        var later = await m_host.Client.PostAsync("TaskScheduler/LoadCategories", new StringContent("{}", System.Text.Encoding.UTF8, "application/json"));
+
+        Assert.Equal(401, (int)refused.StatusCode);
+        Assert.Contains("Неверный логин или пароль", await refused.Content.ReadAsStringAsync());
+        Assert.Equal(401, (int)later.StatusCode);
+    }
+}
