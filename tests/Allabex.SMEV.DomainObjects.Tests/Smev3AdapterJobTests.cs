@@ -9,6 +9,7 @@ using Allabex.SMEV.DomainModels.Smev3.Adapter.ALLABEX;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.EGRIP;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.INN;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.ZPVIPEGR;
+using Allabex.SMEV.DomainModels.Smev3.Adapter.MSTR;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.MVD;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.PFR;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.ROSTELEKOM;
@@ -211,5 +212,14 @@ public sealed class Smev3AdapterJobTests : IDisposable
 
         Assert.Contains("Не указана среда ЕПГУ.", outData.Errors);
         Assert.Null(_db.Run(_db.Settings.DataBase, "select message_primary_content from dbo.smev_3_out_response") as string);
+    }
+
+    [Fact]
+    public async Task SocialContracts_RequestOfAnotherInfoTypeGoesToProtocol()
+    {
+        var outData = await SendResponseAsync(new SocialCommercialContractsAdapter(_deps), "social_contract_resp",
+            "select {0} as link_in_request, 'stoveheating_v1_0_0' as in_req_info_type_code, 0 as rejection_type");
+
+        Assert.Contains(outData.Errors, error => error.Contains("StoveHeating_v1_0_0"));
     }
 }

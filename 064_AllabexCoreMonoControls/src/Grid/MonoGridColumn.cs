@@ -687,6 +687,7 @@ namespace Allabex.Core.MonoControls.Grid
                 case MonoGridColumnStyle.Default:
                 case MonoGridColumnStyle.Edit:
                 case MonoGridColumnStyle.MaskEdit:
+                case MonoGridColumnStyle.MaskedEdit:
                     {
                         CellRenderer = new MonoTextCellRenderer(this);
                         ((MonoTextCellRenderer)CellRenderer).Edited += new EventHandler<TextEditedArgs>(this.CellEditorValueEdited);
@@ -710,6 +711,7 @@ namespace Allabex.Core.MonoControls.Grid
                     break;
                 case MonoGridColumnStyle.DropDown:
                 case MonoGridColumnStyle.DropDownList:
+                case MonoGridColumnStyle.ComboBox:
                     {
                         CellRenderer = new MonoDropDownRenderer(this);
                         ((MonoDropDownRenderer)CellRenderer).Changed += new ComboSelectionChangedHandler(CellEditorValueEdited);
@@ -717,6 +719,7 @@ namespace Allabex.Core.MonoControls.Grid
                     break;
                 case MonoGridColumnStyle.Image:
                 case MonoGridColumnStyle.ImageWithShadow:
+                case MonoGridColumnStyle.ImageAlwaysMiddle:
                     {
                         CellRenderer = new CellRendererPixbuf();
                     }

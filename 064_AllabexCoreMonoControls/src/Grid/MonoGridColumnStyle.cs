@@ -53,6 +53,12 @@ namespace Allabex.Core.MonoControls.Grid
         /// <summary>Numeric cell edited like Double.</summary>
         Numeric,
         /// <summary>Text cell edited through the column's MaskInput.</summary>
-        MaskEdit
+        MaskEdit,
+        /// <summary>Image cell, centred vertically in its row.</summary>
+        ImageAlwaysMiddle,
+        /// <summary>Cell edited through a drop-down list, like DropDownList.</summary>
+        ComboBox,
+        /// <summary>Same as MaskEdit.</summary>
+        MaskedEdit
     }
 }

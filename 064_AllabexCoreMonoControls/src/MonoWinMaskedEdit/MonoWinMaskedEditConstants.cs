@@ -54,7 +54,9 @@ namespace Allabex.Core.MonoControls.MonoWinMaskedEdit
 		IncludeBoth,
 		IncludeLiteralsWithPadding,
 		/// <summary>The mask is shown only while the user edits the control.</summary>
-		UserActive
+		UserActive,
+		/// <summary>Literals are kept in the text, prompt characters are left out.</summary>
+		KeepLiterals
 	}
 	public enum MonoMaskSelectAllBehavior
 	{

@@ -173,8 +173,8 @@ namespace Allabex.Core.MonoControls.Grid.Renderers
 			}
 			else
 			{
-				// A MaskEdit column edits through its MaskInput.
-				var entry = m_column != null && m_column.Style == MonoGridColumnStyle.MaskEdit
+				// A MaskEdit/MaskedEdit column edits through its MaskInput.
+				var entry = m_column != null && (m_column.Style == MonoGridColumnStyle.MaskEdit || m_column.Style == MonoGridColumnStyle.MaskedEdit)
 					? new MaskedEntry { Mask = ToEntryMask(m_column.MaskInput), Text = Text }
 					: new Entry { Text = !Text.StartsWith("f_") ? Text : Text.Substring(2, Text.Length - 2) };
 				entry.SizeAllocated += EntrySizeAllocated;

@@ -33,6 +33,14 @@ public static class EnumExtension
     }
 
     /// <summary>
+    /// The member named by the text (or given by its number), ignoring case; throws when none is.
+    /// </summary>
+    public static T ToEnum<T>(this string value) where T : struct, Enum
+    {
+        return Enum.Parse<T>(value, true);
+    }
+
+    /// <summary>
     /// The member name of the value, or its number when no member has it.
     /// </summary>
     public static string GetName(this Enum value)
