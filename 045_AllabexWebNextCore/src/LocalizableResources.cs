@@ -6,8 +6,20 @@ namespace Allabex.WebNext.Core
     /// </summary>
     internal static class LocalizableResources
     {
+        internal static string AdminCP_ValidateNotificationsFilePath_Путь_не_может_быть_пустым_ =>
+            "Путь не может быть пустым.";
+
+        internal static string AdminCP_ValidateNotificationsFilePath_Некорректный_путь =>
+            "Некорректный путь";
+
         internal static string CaptchaController_CheckCaptchaResult_Вы_ввели_неверный_код_с_картинки__повторите_процедуру_ =>
             "Вы ввели неверный код с картинки, повторите процедуру.";
+
+        internal static string DbmsAuthManager_SignInAsync_Неверное_имя_пользователя_или_пароль =>
+            "Неверное имя пользователя или пароль.";
+
+        internal static string UserSettingsController_CheckPermission_Ошибка_доступа =>
+            "Ошибка доступа: настройки другого пользователя может менять только администратор.";
 
         internal static string DefaultAuthManager_GetLogoutMessage_ =>
             "Вы вышли из системы.";

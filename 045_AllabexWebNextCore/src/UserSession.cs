@@ -84,11 +84,6 @@ namespace Allabex.WebNext.Core
         public Account[] Accounts { get; set; }
 
         /// <summary>
-        /// The complex the user's database belongs to; null before the sign-in read it.
-        /// </summary>
-        public ProjectClassOutcome ProjectClass { get; set; }
-
-        /// <summary>
         /// Licence state of the complex; set at sign-in when licensing is used.
         /// </summary>
         public ActivationOutcome RegistrationInfo { get; set; }
@@ -148,7 +143,7 @@ namespace Allabex.WebNext.Core
         }
 
         /// <summary>
-        /// Takes the complex the user's database belongs to.
+        /// Takes the complex the user's database belongs to (the core's <see cref="Allabex.Core.WebNext.Models.Core.UserSession.ProjectClass"/>).
         /// </summary>
         public void SetProjectClass(ProjectClassOutcome projectClass)
         {
@@ -169,6 +164,11 @@ namespace Allabex.WebNext.Core
             ConnectionSettings = connectionSettings;
             return Task.CompletedTask;
         }
+
+        /// <summary>
+        /// Version of the web client the user works in; null when the client did not tell it.
+        /// </summary>
+        public string WBVersion { get; set; }
 
         /// <summary>
         /// Access token the authentication service issued for the user; null when the user signed in otherwise.

@@ -88,3 +88,24 @@ language sql stable as $$
     left join dbo.bpms_routes as r on r.code = q.route
     left join dbo.sys_licence_sub_keys as k on k.sub_key = r.sub_key;
 $$;
+
+-- Exchange formats (format ids) of the objects' documents, each in force from date_from to date_to
+-- (null: with no end).
+create table if not exists dbo.eod_formats
+(
+    obj_code  text not null,
+    format_id text not null,
+    title     text,
+    date_from date not null,
+    date_to   date,
+    primary key (obj_code, format_id, date_from)
+);
+
+-- PDF copies of the exchanged documents.
+create table if not exists dbo.eod_document_pdfs
+(
+    obj_code text  not null,
+    link     text  not null,
+    pdf      bytea not null,
+    primary key (obj_code, link)
+);

@@ -121,3 +121,53 @@ begin
     end if;
     return v_user || case v_mode when 'Approve' then ' - сертификат подтвержден' else ' - сертификат разблокирован' end;
 end $$;
+
+-- A setting's value as a case number (SettingsAdapter.GetCaseValueAsync): the value of dbo.get_val as an
+-- integer, null when it is not set or not a number.
+create or replace function dbo.get_val_case(v_cobj text, v_cprop text, v_nuser integer default -1) returns integer
+language sql stable as $$
+    select case when v ~ '^-?\d+$' then v::integer end from (select dbo.get_val(v_cobj, v_cprop, v_nuser) as v) s;
+$$;
+
+-- The user's correspondent (account and correspondent of the organisation) read by UserInfoAdapter.
+create table if not exists dbo.user_corr_info (
+    user_id  integer primary key,
+    account  text,
+    caccount text,
+    ccorr    text,
+    corr_n   text
+);
+
+create or replace function dbo.user_info(v_nuser integer) returns table (account text, caccount text, ccorr text, corr_n text)
+language sql stable as $$
+    select u.account, u.caccount, u.ccorr, u.corr_n from dbo.user_corr_info u where u.user_id = v_nuser;
+$$;
+
+-- Auto-fill (ADF) rules of document forms (AdfModeAdapter): a value of the trigger field (trigger_key
+-- "any" for every value) fills a dependent field with a value, optionally locking it.
+create table if not exists dbo.adf_rules (
+    obj_code             varchar(100) not null,
+    corr                 integer not null default 0,
+    trigger_field_data   text not null,
+    trigger_field_key    text,
+    trigger_key          text,
+    trigger_value        text,
+    depend_field_key     text,
+    depend_field_data    text,
+    fill_key             text,
+    fill_value           text,
+    depend_field_lock    boolean not null default false,
+    fill_non_empty_field boolean not null default false
+);
+
+create or replace function gzw_get_adf_config(v_cobjcode text, v_ncorr integer) returns setof dbo.adf_rules
+language sql stable as $$
+    select * from dbo.adf_rules r where r.obj_code = v_cobjcode and r.corr in (0, v_ncorr)
+    order by r.trigger_field_data, r.trigger_key, r.trigger_value, r.depend_field_data;
+$$;
+
+-- The stamp of the rules: a hash of their rows, so it changes whenever they change.
+create or replace function gzw_get_adf_config_stamp(v_cobjcode text, v_ncorr integer) returns text
+language sql stable as $$
+    select md5(coalesce(string_agg(r::text, '|' order by r::text), '')) from gzw_get_adf_config(v_cobjcode, v_ncorr) r;
+$$;

@@ -28,6 +28,7 @@ using Microsoft.Extensions.Configuration;
 using Allabex.GarKs.Connector.Extender;
 using Allabex.WebNext.GZ.Service.DocValidationService;
 using Microsoft.AspNetCore.Builder;
+using Allabex.Core.Addins.Egrul;
 
 namespace Allabex.WebNext.GZ
 {
@@ -71,6 +72,7 @@ namespace Allabex.WebNext.GZ
             services.AddHttpGarKsServiceClient(configuration);
             services.AddHttpGarServiceClient(configuration);
             services.AddHttpChatBotServiceClient(configuration);
+            services.AddEgrul();
 
             var rtsZmoServiceSettingsSection = configuration.GetSection(RtsZmoServiceSettings.NAME);
             // Without the section, options keep null Url and ClientId. RtsZmoService is still
@@ -85,6 +87,7 @@ namespace Allabex.WebNext.GZ
             services.AddScoped<PrintGenerator>();
             services.AddScoped<PrintSigned>();
             services.AddScoped<RthAuthClientProvider>();
+            services.AddTransient<Allabex.WebNext.GZ.Models.UserInfo.UserCorrInfoModel>();
             services.AddSingleton<LongService>();
             services.AddSingleton<FileCleanupService>();
             // The hosted service resolves the registered singleton rather than creating a second

@@ -1,4 +1,6 @@
 using System.IO;
+using Allabex.Reports.Client;
+using Allabex.Webservice.Lib.Extensions;
 using Allabex.WebNext.Reports.Configuration;
 using Allabex.WebNext.Reports.Utils;
 using Microsoft.Extensions.Configuration;
@@ -12,9 +14,15 @@ namespace Allabex.WebNext.Reports
     /// </summary>
     public static class ReportStartup
     {
+        /// <summary>
+        /// The module's services and, when the "Print" section gives its address, the client of the
+        /// print task service, which the module made without a flag (<see cref="WebReportsModule()"/>)
+        /// then prints through.
+        /// </summary>
         public static void ConfigureServices(IServiceCollection services, IConfiguration configuration)
         {
             services.AddReports(configuration);
+            services.AddBackgroundTasksClient<PrintTasksClient>(configuration, "Print");
         }
 
         /// <summary>

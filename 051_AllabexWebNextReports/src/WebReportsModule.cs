@@ -11,20 +11,22 @@ using Allabex.WebNext.Reports.Providers;
 using Allabex.WebNext.Reports.Services;
 using Allabex.Webservice.Client;
 using Allabex.Webservice.Client.BackgroundTasks;
+using Allabex.Reports.Client;
 using Autofac;
+using Autofac.Core;
 
 namespace Allabex.WebNext.Reports;
 
 /// <summary>
 /// Registers the providers and services of the reporting module. With the background tasks (print)
-/// service enabled, printing is handed to that service.
+/// service enabled, printing is handed to that service; made without a flag, it is enabled when the
+/// host registered the service's client (<see cref="ReportStartup.ConfigureServices"/>).
 /// </summary>
 public class WebReportsModule : Module
 {
-    private readonly bool m_isBackgroundTasksServiceEnabled;
+    private readonly bool? m_isBackgroundTasksServiceEnabled;
 
     public WebReportsModule()
-        : this(false)
     {
     }
 
@@ -49,6 +51,12 @@ public class WebReportsModule : Module
         builder.RegisterType<BasePrintDataProvider>().AsSelf().InstancePerLifetimeScope();
         builder.RegisterType<BasePrintProvider>().AsSelf().InstancePerLifetimeScope();
         builder.RegisterType<PrintLegacyProvider>().AsSelf().InstancePerLifetimeScope();
+        // Printing a report the user set up, handed to the print provider as a long task.
+        builder.RegisterType<PrintReportProvider>().AsSelf().InstancePerLifetimeScope();
+        // Printing a list (a kept list, rows of an edited document or rows given), the same way.
+        builder.RegisterType<PrintListProvider>().AsSelf().InstancePerLifetimeScope();
+        // Printing documents (with their data and templates) and sending them to the file archive.
+        builder.RegisterType<PrintDocProvider>().AsSelf().InstancePerLifetimeScope();
         // Printing a document tree: the tree comes with the request or is built from the rows of a
         // kept list (the plain document lists' adapter).
         builder.RegisterType<PrintTreeProvider>().AsSelf().InstancePerLifetimeScope();
@@ -70,10 +78,16 @@ public class WebReportsModule : Module
         // A default only: a host's own report extension module wins.
         builder.RegisterType<DefaultExtendModuleReportService>().As<IExtendModuleReportService>().SingleInstance().PreserveExistingDefaults();
 
-        if (m_isBackgroundTasksServiceEnabled)
+        if (m_isBackgroundTasksServiceEnabled == true)
         {
             builder.RegisterType<BackgroundTasksManager>().AsSelf().SingleInstance().IfNotRegistered(typeof(BackgroundTasksManager));
             builder.RegisterType<PrintTaskProvider>().As<IPrintProvider>().InstancePerLifetimeScope();
+        }
+        else if (m_isBackgroundTasksServiceEnabled == null)
+        {
+            var printClient = new TypedService(typeof(PrintTasksClient));
+            builder.RegisterType<BackgroundTasksManager>().AsSelf().SingleInstance().IfNotRegistered(typeof(BackgroundTasksManager)).OnlyIf(registry => registry.IsRegistered(printClient));
+            builder.RegisterType<PrintTaskProvider>().As<IPrintProvider>().InstancePerLifetimeScope().OnlyIf(registry => registry.IsRegistered(printClient));
         }
     }
 }

@@ -21,7 +21,7 @@ namespace Allabex.Budget.Mono2.Addin
       base.RegisterStartUpModels();
       // Swaps the base project class model for the budget one. It runs after the base class's
       // registrations.
-      Core.DomainModels.SimpleModelProvider.RegisterModel(typeof(Core.DomainModels.ProjectClassModel), typeof(Budget.DomainControllers.Models.BudgetProjectClassModel));
+      Core.DomainModels.SimpleModelProvider.RegisterModel(typeof(Core.DomainObjects.ProjectClassModel), typeof(Budget.DomainControllers.Models.BudgetProjectClassModel));
     }
 
     protected override void InitResources()
@@ -311,7 +311,7 @@ namespace Allabex.Budget.Mono2.Addin
               localDbServers.AddItem(new Core.DomainObjects.LocalItems.LocalDbServer
               {
                 Name = dbservers[i],
-                DataSourceType = Core.Configuration.DataSourceTypes.MsSql
+                DataSourceType = (int)DbClient.DataSourceTypes.MsSql
               });
             }
             localDbServers.Save();
@@ -503,7 +503,7 @@ namespace Allabex.Budget.Mono2.Addin
 		{
 			base.RegisterDataAccesses();
 			// The Oracle data access is registered on top of the base registrations.
-			Core.Data.Client.DataProvider.RegisterDataAccess<Core.Data.Client.OracleSystemAccess>(Core.Configuration.DataSourceTypes.Oracle, true);
+			Core.Data.Client.DataProvider.RegisterDataAccess<Core.Data.Client.OracleSystemAccess>(DbClient.DataSourceTypes.Oracle, true);
 		}
 
 		/// <summary>

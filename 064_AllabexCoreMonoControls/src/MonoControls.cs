@@ -514,7 +514,9 @@ namespace Allabex.Core.MonoControls.Dock
 		DockedLeft, 
 		DockedRight, 
 		DockedBottom, 
-		DockedTop
+		DockedTop,
+		/// <summary>The same as <see cref="Floating"/>: a floating window.</summary>
+		FloatingWindow = Floating
 	}
 	
 	public enum DockedSide 

@@ -33,7 +33,9 @@ namespace Allabex.Core.MonoControls
        ,Office2010Button            = 23
        ,Office2010ScrollbarButton   = 24,
        XPToolbarButton,
-       Material
+       Material,
+       Standard,
+       ComboBox
     }
 
 }

@@ -236,6 +236,8 @@ namespace Allabex.Core.MonoViews
             ViewProvider.RegisterView<IChooseComplexView, ChooseComplexView>();
             ViewProvider.RegisterView<IChangePasswordView, UI.Password.ChangePasswordView>();
             ViewProvider.RegisterView<IActivationView, ActivationView>();
+            // the error log the main menu opens (MainMenuTasks.ShowLog)
+            PresenterProvider.RegisterPresenter<ErrorLogPresenter>();
             base.RegisterStartUpPresenters();
         }
 

@@ -134,6 +134,7 @@ public class WebAppBuilder : BaseWebAppBuilder
             provider.GetRequiredService<IUserSessionAccessor>().UserSession?.DataSource, provider.GetRequiredService<Allabex.DbClient.DbAccessProvider>()));
         services.AddTransient(typeof(Allabex.DbClient.Interfaces.IProxy<>), typeof(Allabex.Core.Data.AdapterProxy<>));
         services.AddTransient(typeof(Allabex.Core.DomainModels.Abstract.ModelProvider<>));
+        services.AddTransient(typeof(Allabex.Core.DomainModels.Abstract.AdapterModelDeps<,,>));
         services.AddSingleton<Allabex.Core.DomainModels.Abstract.BaseModelDeps>();
         services.AddTransient<Allabex.Core.DomainModels.GetDictionaryModel>();
         services.AddTransient<Allabex.Core.DomainModels.Dictionary.GetDictionaryFromServiceModel>();

@@ -1,3 +1,4 @@
+using Allabex.Archiver.Engines.SharpZipLib;
 using Allabex.Core;
 using Allabex.EOD.Core.Models.Files;
 using Autofac;
@@ -5,7 +6,8 @@ using Autofac;
 namespace Allabex.EOD.Autofac;
 
 /// <summary>
-/// Registrations of the electronic-document core: its document files, made new on each resolve.
+/// Registrations of the electronic-document core: its document files, made new on each resolve,
+/// and the archiver the exchange packs its files with.
 /// </summary>
 public class EodModule : Module
 {
@@ -26,5 +28,6 @@ public class EodModule : Module
             builder.RegisterInstance(m_appEnvironment).As<IAppEnvironment>().IfNotRegistered(typeof(IAppEnvironment));
 
         builder.RegisterType<EodFileXml>().AsSelf();
+        builder.RegisterType<SharpZipLibArchiver>().AsSelf().SingleInstance().IfNotRegistered(typeof(SharpZipLibArchiver));
     }
 }

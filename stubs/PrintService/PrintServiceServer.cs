@@ -4,7 +4,11 @@
 // upload storage the built files are put in, as "UPLOAD\<task>\<file>").
 //   POST /templates  {ObjectCode}            -> the templates of the object, by link
 //   POST /tasks      CreatePrintTaskRequest  -> builds the document (an XLSX sheet per table of the data
-//                                               printed, titled with the task title) and gives the task id
+//                                               printed, titled with the task title) and gives the task id;
+//                                               a document's data comes loaded with the print; a
+//                                               report sent with no data gets the rows of its object's
+//                                               query (print_objects of 051's sql/reports.sql) for the
+//                                               user, the business period and the documents printed
 //   GET  /tasks/{id}                         -> the task result; resultData is the PrintResultData as
 //                                               Base64 of GZip JSON, as the client hands it to PrintWorker
 // Every call must carry a bearer token, as the real service requires (401 otherwise).
@@ -60,6 +64,11 @@ public static class PrintServiceServer
             var request = JsonConvert.DeserializeObject<CreatePrintTaskRequest>(await new StreamReader(ctx.Request.Body).ReadToEndAsync());
             var info = request.PrintTaskInfo;
             var data = info?.Data;
+            // A document's data comes loaded with the print (the data sets of the print's parameters).
+            if ((data == null || data.Count == 0) && info?.ReportPrintParameters?.PrintDataSets?.Data is { Tables.Count: > 0 } loaded)
+                data = [loaded];
+            if (info != null && (data == null || data.Count == 0))
+                data = await LoadDataAsync(app.Configuration.GetConnectionString("Templates"), request.ObjectCode, info);
             if (data == null || data.Count == 0 || data.All(set => set.Tables.Count == 0))
                 return Results.BadRequest("Нет данных для печати.");
 
@@ -93,6 +102,32 @@ public static class PrintServiceServer
                 : Results.NotFound());
 
         return app;
+    }
+
+    /// <summary>
+    /// The rows of the data query of the object (none when it has no query), with the parameters
+    /// @user_id, @begin_date, @end_date (the business period) and @links (the documents printed).
+    /// </summary>
+    private static async Task<List<System.Data.DataSet>> LoadDataAsync(string connectionString, string objectCode, PrintTaskInfo info)
+    {
+        await using var connection = new NpgsqlConnection(connectionString);
+        await connection.OpenAsync();
+        await using var query = new NpgsqlCommand("select data_query from print_objects where obj_code = @code", connection);
+        query.Parameters.AddWithValue("code", objectCode ?? "");
+        if (await query.ExecuteScalarAsync() is not string text)
+            return null;
+
+        await using var command = new NpgsqlCommand(text, connection);
+        command.Parameters.AddWithValue("user_id", info.ReportBaseParameters?.UserId ?? 0);
+        command.Parameters.Add(new NpgsqlParameter("begin_date", NpgsqlTypes.NpgsqlDbType.Date) { Value = (object)info.BusinessPeriod?.BeginDate ?? DBNull.Value });
+        command.Parameters.Add(new NpgsqlParameter("end_date", NpgsqlTypes.NpgsqlDbType.Date) { Value = (object)info.BusinessPeriod?.EndDate ?? DBNull.Value });
+        command.Parameters.AddWithValue("links", (info.PrintDocInfo?.DocLinks ?? []).ToArray());
+        var table = new System.Data.DataTable(objectCode);
+        await using (var reader = await command.ExecuteReaderAsync())
+            table.Load(reader);
+        var set = new System.Data.DataSet();
+        set.Tables.Add(table);
+        return [set];
     }
 
     private static IResult Json(object value) => Results.Text(JsonConvert.SerializeObject(value), "application/json", Encoding.UTF8);

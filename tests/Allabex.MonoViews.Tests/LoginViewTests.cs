@@ -12,6 +12,7 @@ using Allabex.Core.Utils;
 using Allabex.ApplicationUpdate.Mono.Components.AppUpdate;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Misc;
+using Allabex.Core.MonoControls.MonoGtkEditors;
 using Allabex.Core.MonoViews.Utils;
 using Allabex.Core.Personalization;
 using Allabex.Core.MonoViews.UI;
@@ -72,6 +73,37 @@ namespace Allabex.MonoViews.Tests
             }
             finally
             {
+                ApplicationContext.Current = previous;
+            }
+        }
+
+        // Offline start: the login window opens with its settings, the registration fields on the settings'
+        // first page and the offline box ticked.
+        [Fact]
+        public void OfflineStartShowsTheSettingsWithTheRegistrationFields()
+        {
+            Application.Init();
+            var previous = ApplicationContext.Current;
+            var config = CustomSettings<SystemSettings, PlatformConfigSection>.Config;
+            try
+            {
+                ApplicationContext.Current = SmartApplication.Create<LoginProbe>().ApplicationContext;
+                CustomSettings<SystemSettings, PlatformConfigSection>.Config = new PlatformConfigSection { UserName = "ivanov", IsOffline = true };
+                var view = new LoginView();
+                view.Show();
+                while (Application.EventsPending())
+                    Application.RunIteration();
+                var settings = (MonoControl)Field(view, "loginSettingsControl");
+                var brief = (MonoControl)Field(view, "briefRegistrationControl");
+
+                Assert.True(settings.Visible);
+                Assert.Same(Field(settings, "registrationPanel"), brief.Parent);
+                Assert.True(((MonoCheckEditor)Field(settings, "IsOffline")).Checked);
+                view.Close();
+            }
+            finally
+            {
+                CustomSettings<SystemSettings, PlatformConfigSection>.Config = config;
                 ApplicationContext.Current = previous;
             }
         }

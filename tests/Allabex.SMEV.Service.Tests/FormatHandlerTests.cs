@@ -56,6 +56,7 @@ public sealed class FormatHandlerTests : IDisposable
         "FNS_IDERN", "select r.req_id || '/' || string_agg(d.doc_id || '=' || d.ern_id, ',') from dbo.fns_idern_response r join dbo.fns_idern_data d using (link_in_resp) group by r.req_id", "Q3/D3=E3")]
     [InlineData("<PassportFullByPersonDocResponse xmlns=\"urn://mvd/gismu/esfl/passport-full-by-person-doc-root/1.0.0\"><Rejection><Code xmlns=\"urn://mvd/gismu/esfl/commons/1.0.0\">NO_DATA</Code><Description xmlns=\"urn://mvd/gismu/esfl/commons/1.0.0\">none</Description></Rejection></PassportFullByPersonDocResponse>",
         "ИДЕНТИФ", "select is_rejection || '/' || rejection_code || '/' || rejection_desc from dbo.mvd_passport_full_resp", "true/NO_DATA/none")]
+    [InlineData(EgrnResponse, "Rr2Zpv122", "select request_number || '/' || response_state_code || '/' || (xpath('/StateParameters/Parameter[@key=\"k\"]/text()', response_state_params::xml))[1] from dbo.rr_egrn_statement_resp", "N-5/3/v")]
     public async Task InputMessageProcessing_ResponseContent_IsSavedByItsFormat(string content, string infoType, string savedSql, string saved)
     {
         var link = await SaveResponseAsync(content);
@@ -83,7 +84,38 @@ public sealed class FormatHandlerTests : IDisposable
         Assert.Equal(saved, m_db.Scalar(savedSql));
     }
 
-    private async Task<int> SaveResponseAsync(string content)
+    private const string EgrnResponse = "<Response xmlns=\"urn://x-artefacts-rosreestr-gov-ru/virtual-services/egrn-statement/1.2.2\"><requestNumber>N-5</requestNumber><State><code>3</code></State><StateParameter><Key>k</Key><Value>v</Value></StateParameter></Response>";
+
+    // A made-up building extract, zipped as the response attachment, with one right and its holder.
+    private const string EgrnExtract = "<extract_about_property_build><details_statement><group_top_requisites><registration_number>R-1</registration_number></group_top_requisites></details_statement>" +
+        "<build_record><record_info><registration_date>2020-01-02T00:00:00</registration_date></record_info><object><common_data><cad_number>77:01:0001001:10</cad_number></common_data></object>" +
+        "<params><area>120.5</area><floors>3</floors><purpose><code>204001000000</code><value>Living</value></purpose></params></build_record>" +
+        "<right_records><right_record><right_data><right_number>N-1</right_number><shares><share><numerator>1</numerator><denominator>4</denominator></share></shares></right_data>" +
+        "<right_holders><right_holder><individual><surname>Ivanov</surname><name>Ivan</name></individual></right_holder></right_holders></right_record></right_records><status>actual</status></extract_about_property_build>";
+
+    // The second extract has no cadastral number: its loading fails and is skipped, the first is saved.
+    [Fact]
+    public async Task InputMessageProcessing_EgrnResponse_SavesEachExtractOfItsAttachmentThatLoads()
+    {
+        using var zip = new MemoryStream();
+        using (var archive = new System.IO.Compression.ZipArchive(zip, System.IO.Compression.ZipArchiveMode.Create, true))
+            foreach (var (name, xml) in new[] { ("extract.xml", EgrnExtract), ("broken.xml", "<extract_base_params_build><status>x</status></extract_base_params_build>") })
+            {
+                using var entry = new StreamWriter(archive.CreateEntry(name).Open());
+                entry.Write(xml);
+            }
+        var link = await SaveResponseAsync(EgrnResponse, new Smev3SaveAttachment { Uuid = Guid.NewGuid(), FileName = "extract.zip", FileData = zip.ToArray() });
+
+        Assert.Equal(0, await m_run.RunAsync("input-message-processing", "-l", link.ToString(), "-c", "SmevConnectionString"));
+
+        Assert.Equal("R-1", m_db.Scalar("select registration_number from dbo.rr_egrn_statement_resp"));
+        Assert.Equal(new object?[] { 1, "77:01:0001001", "10" }, m_db.Query("select extract_type, cad_num_kv, cad_num_end from dbo.egrn_object").Single());
+        Assert.Equal("area_value=120.5,build_purpose_type=Living,floors=3,reg_date=2020-01-02,status=actual",
+            m_db.Scalar("select string_agg(param_code || '=' || coalesce(val_varchar, val_dict_name, to_char(val_datetime, 'YYYY-MM-DD'), trim_scale(val_decimal)::text), ',' order by param_code) from dbo.egrn_object_app where param_code <> 'cad_num' and param_code <> 'area_unit'"));
+        Assert.Equal("N-1/4/1/4/Ivanov Ivan", m_db.Scalar("select r.reg_num || '/' || r.share_type || '/' || r.share_value || '/' || h.name from dbo.egrn_object_right r join dbo.egrn_object_right_holder h on h.row_id_right = r.row_id"));
+    }
+
+    private async Task<int> SaveResponseAsync(string content, params Smev3SaveAttachment[] attachments)
     {
         var request = new Smev3SaveOutputRequest { InfoType = Smev3InfoType.FNS_INN_Singular, EnvType = Smev3EnvType.Test, MessagePrimaryContent = TestMessages.Request };
         await m_db.Transport.OutputRequestSaveAsync(request, false);
@@ -91,7 +123,7 @@ public sealed class FormatHandlerTests : IDisposable
         await m_db.Transport.SetMessageIdAsync(request.Link, messageId);
         var save = new Smev3SaveInputResponse
         {
-            EnvType = Smev3EnvType.Test, ResponseType = Smev3ResponseType.Response, MessageId = Guid.NewGuid(), OriginalMessageId = messageId, MessagePrimaryContent = content
+            EnvType = Smev3EnvType.Test, ResponseType = Smev3ResponseType.Response, MessageId = Guid.NewGuid(), OriginalMessageId = messageId, MessagePrimaryContent = content, Attachments = attachments.ToList()
         };
         await m_db.Transport.InputResponseSaveAsync(save);
         return save.Link;

@@ -171,7 +171,7 @@ public class GzJobsTests
     /// <summary>
     /// Stores a Word template whose paragraphs hold the text with merge fields written «name».
     /// </summary>
-    private static async Task SaveTemplateAsync(TorgiHost host, string name, params string[] paragraphs)
+    internal static async Task SaveTemplateAsync(TorgiHost host, string name, params string[] paragraphs)
     {
         using var stream = new MemoryStream();
         using (var document = WordprocessingDocument.Create(stream, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))

@@ -28,13 +28,13 @@ public sealed class TorgiHost : IAsyncDisposable
     public UserSession Session { get; private set; }
     public TestDatabase Database => m_database;
 
-    public static async Task<TorgiHost> StartAsync(string seed = null)
+    public static async Task<TorgiHost> StartAsync(string seed = null, params string[] args)
     {
         var host = new TorgiHost { m_database = await TestDatabase.CreateAsync("087_AllabexCore/sql/objects.sql", "049_AllabexWebNextGZ/sql/gz.sql") };
         if (seed != null)
             await host.m_database.ScalarAsync(seed);
 
-        host.App = BaseWebAppBuilder.CreateBuilder<TorgiWebAppBuilder>(["--urls", "http://127.0.0.1:0"]).Build();
+        host.App = BaseWebAppBuilder.CreateBuilder<TorgiWebAppBuilder>(["--urls", "http://127.0.0.1:0", .. args]).Build();
         await host.App.StartAsync();
         host.Client = new HttpClient { BaseAddress = new Uri(host.App.Urls.First()) };
 

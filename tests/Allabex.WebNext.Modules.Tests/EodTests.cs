@@ -152,4 +152,41 @@ public class EodTests : IAsyncLifetime
             await source.StopAsync();
         }
     }
+
+    [Fact]
+    public async Task Export_files_are_downloaded_one_by_one_or_packed_in_a_zip()
+    {
+        var folder = Directory.CreateDirectory(Path.Combine(m_root, "Unload", "s1")).FullName;
+        File.WriteAllText(Path.Combine(folder, "101.xml"), "<pay/>");
+
+        var file = await m_host.Client.GetStringAsync("EOD/DownloadFile?sessionId=s1&fileName=101.xml");
+        var outside = await m_host.Client.GetAsync("EOD/DownloadFile?sessionId=..&fileName=eod.sql");
+        using var zip = new System.IO.Compression.ZipArchive(new MemoryStream(await m_host.Client.GetByteArrayAsync("EOD/DownloadArchive?sessionId=s1")));
+        var noExport = await m_host.Client.GetAsync("EOD/DownloadArchive?sessionId=s2");
+
+        Assert.Equal("<pay/>", file);
+        Assert.Equal((HttpStatusCode.NotFound, HttpStatusCode.NotFound), (outside.StatusCode, noExport.StatusCode));
+        Assert.Equal("101.xml", zip.Entries.Single().FullName);
+        Assert.False(File.Exists(folder + ".zip"));
+    }
+
+    [Fact]
+    public async Task Formats_in_force_on_the_business_date_and_pdf_copies_are_served_and_a_storage_must_be_set_up()
+    {
+        await m_db.ExecuteAsync("""
+            insert into dbo.sys_obj_settings values ('BUSINESS_PERIOD', 'CURRENT_DATE', 7, '2024-03-01');
+            insert into dbo.eod_formats values ('PAY', 'F1', 'old', '2020-01-01', '2023-12-31'), ('PAY', 'F2', 'new', '2024-01-01', null);
+            insert into dbo.eod_document_pdfs values ('PAY', '101', '\x255044462d');
+            """);
+
+        var formats = JArray.Parse(await m_host.Client.GetStringAsync("EOD/GetFormatIds?objCode=PAY"));
+        var pdf = await m_host.Client.GetAsync("EOD/GetPdf?objCode=PAY&link=101");
+        var noPdf = await m_host.Client.GetAsync("EOD/GetPdf?objCode=PAY&link=102");
+        var noStorage = JObject.Parse(await (await m_host.Client.GetAsync("EOD/LoadFile?fileName=a.pdf")).Content.ReadAsStringAsync());
+
+        Assert.Equal("F2", (string)formats.Single()["formatId"]);
+        Assert.Equal(("%PDF-", "application/pdf"), (await pdf.Content.ReadAsStringAsync(), pdf.Content.Headers.ContentType?.MediaType));
+        Assert.Equal(HttpStatusCode.NotFound, noPdf.StatusCode);
+        Assert.Equal("Не инициализирован загрузчик файлов", (string)noStorage["exceptionMessage"]);
+    }
 }

@@ -8,7 +8,10 @@ using Allabex.DbClient;
 using Allabex.DbClient.Configuration;
 using Allabex.Services.Common.SslPolicy;
 using Allabex.WebNext.Crypto.WebSigner;
+using Allabex.Core.WebNext.Models.Providers.ImageListProviders;
+using Allabex.WCF.UploadService.Common;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 
 namespace Allabex.WebNext.Modules.Tests;
@@ -151,5 +154,47 @@ public class SignTests : IAsyncLifetime
         Assert.Equal(1, (int)saved["result"]);
         Assert.Contains("Подписано документов: 1 из 2", (string)saved["htmlBody"]);
         Assert.Equal(1L, await m_db.ScalarAsync("select count(*) from dbo.sign_signatures"));
+    }
+
+    [Fact]
+    public async Task Plain_document_with_images_is_signed_with_the_hash_of_its_attached_file()
+    {
+        var storage = Directory.CreateTempSubdirectory("images").FullName;
+        Directory.CreateDirectory(Path.Combine(storage, "scans"));
+        File.WriteAllText(Path.Combine(storage, "scans", "103.pdf"), "%PDF-103");
+        TestAppBuilder.Services = services => services.AddSingleton<IImagesListProvider>(new FolderImagesListProvider(storage));
+        try
+        {
+            await using var host = await TestHost.StartAsync(m_db);
+            var prepared = JObject.Parse(await host.PostAsync("SignPlainDocWithImages/PrepareDataForShowAndHash", """{"objCode":"PAY","data":{"data":[{"Link":"102"},{"Link":"103"}]}}"""));
+            var items = (JArray)prepared["data"]!["data"]!;
+            items.Add(new JObject { ["Link"] = "104", ["IsOD"] = true, ["Data"] = "scans/104.pdf" });
+            var hashed = JArray.Parse(await host.PostAsync("SignPlainDocWithImages/DownloadHash", $$"""{"hashAlgOid":"2.16.840.1.101.3.4.2.1","data":{{Item(items)}}}"""));
+            hashed[1]!["signature"] = Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes("stand-in signature")));
+            var saved = JObject.Parse(await host.PostAsync("SignPlainDocWithImages/SaveSignaturesToDb", $$"""{"objCode":"PAY","data":{{Item(new JArray(hashed[1]!))}}}"""));
+
+            Assert.Equal(("SignSimple", true), ((string)prepared["module"], (bool)items[1]!["isOD"]));
+            Assert.Equal((Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes("%PDF-103"))), "103.pdf"), ((string)hashed[1]!["data"], (string)hashed[1]!["file"]));
+            Assert.Equal("Нет данных для подписи", (string)hashed[2]!["error"]);
+            Assert.Equal(0, (int)saved["result"]);
+            Assert.Equal(1L, await m_db.ScalarAsync("select count(*) from dbo.sign_signatures where link = '103'"));
+        }
+        finally
+        {
+            TestAppBuilder.Services = null;
+            Directory.Delete(storage, true);
+        }
+    }
+}
+
+/// <summary>
+/// The attachments storage as a folder: relative paths are files under it.
+/// </summary>
+public class FolderImagesListProvider(string root) : IImagesListProvider
+{
+    public Task<Tuple<Stream, TransferFileInfo>> DownloadFileAsync(string relFilePath, bool isCalcCheckSum = false, bool supressError = false, CancellationToken cancellationToken = default)
+    {
+        var file = Path.Combine(root, relFilePath);
+        return Task.FromResult(Tuple.Create<Stream, TransferFileInfo>(File.OpenRead(file), new TransferFileInfo { FileName = Path.GetFileName(file) }));
     }
 }

@@ -39,6 +39,9 @@ namespace Allabex.WebNext.Modules.Tests;
 /// </summary>
 public class TestAppBuilder : WebAppBuilder
 {
+    /// <summary>Services a test puts in place of the host's (e.g. the attachments storage); null: none.</summary>
+    public static Action<IServiceCollection> Services { get; set; }
+
     protected override void ConfigureServices(IServiceCollection services, ConfigurationManager configuration)
     {
         base.ConfigureServices(services, configuration);
@@ -46,6 +49,7 @@ public class TestAppBuilder : WebAppBuilder
         services.AddTaskScheduler(configuration);
         services.AddBugzilla(configuration);
         services.AddScoped<Allabex.WebNext.Core.IUserSessionAccessor, OldSessionAccessor>();
+        Services?.Invoke(services);
     }
 
     protected override void ConfigureContainer(HostBuilderContext context, ContainerBuilder builder)

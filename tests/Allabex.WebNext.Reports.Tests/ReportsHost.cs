@@ -21,23 +21,23 @@ using Npgsql;
 namespace Allabex.WebNext.Reports.Tests;
 
 /// <summary>
-/// The web host as 041's WebNextAppBuilder joins the reports module, with the print task service enabled.
+/// The web host as 084's Program joins the reports module (ReportStartup, then the module made
+/// without a flag), with the print task service's address given ("Print:Url").
 /// </summary>
 public class ReportsAppBuilder : WebAppBuilder
 {
     protected override void ConfigureServices(IServiceCollection services, ConfigurationManager configuration)
     {
         base.ConfigureServices(services, configuration);
-        services.AddReports(configuration);
-        // What 041's AddBackgroundTasksClient<PrintTasksClient>(configuration, "Print") registers.
-        services.AddHttpClient<PrintTasksClient>(client => client.BaseAddress = new Uri(configuration["Print:Url"]!));
+        ReportStartup.ConfigureServices(services, configuration);
+        ReportStartup.InitHibernation(configuration);
         services.AddSingleton<IImagesListProvider>(new FolderImagesListProvider(configuration["Storage"]!));
     }
 
     protected override void ConfigureContainer(HostBuilderContext context, ContainerBuilder builder)
     {
         base.ConfigureContainer(context, builder);
-        builder.RegisterModule(new WebReportsModule(true));
+        builder.RegisterModule<WebReportsModule>();
     }
 }
 
@@ -93,7 +93,7 @@ public sealed class ReportsHost : IAsyncDisposable
         host.Client = new HttpClient { BaseAddress = new Uri(host.App.Urls.First()) };
         var clientId = Guid.NewGuid().ToString();
         var settings = new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql, Server = Host, DataBase = host.m_db, UserName = User, Password = Password };
-        host.Session = new UserSession { Id = 7, ClientId = clientId, Name = "ivanov", Authorized = true, ConnectionSettings = settings, DataSource = new DataSource(settings) { AccessToken = accessToken } };
+        host.Session = new UserSession { Id = 7, ClientId = clientId, Name = "ivanov", Authorized = true, ProjectClass = new(), ConnectionSettings = settings, DataSource = new DataSource(settings) { AccessToken = accessToken } };
         host.App.Services.GetRequiredService<IUserSessionStorage>().PutOrUpdate(clientId, host.Session);
         var scheme = CookieAuthenticationDefaults.AuthenticationScheme;
         var cookie = host.App.Services.GetRequiredService<IOptionsMonitor<CookieAuthenticationOptions>>().Get(scheme);

@@ -124,6 +124,89 @@ public sealed class ProgramTests : IDisposable
         }
     }
 
+    /// <summary>
+    /// Runs the host on a new database with the schema of the sign-in and the user settings (045/sql) and a
+    /// role that signs in with the password "secret"; gives the act a client (with the host's cookies) and
+    /// the role's name.
+    /// </summary>
+    private async Task WithAppDatabase(string seedSql, Func<HttpClient, string, Task> act)
+    {
+        var host = Environment.GetEnvironmentVariable("PGHOST") ?? "127.0.0.1";
+        var server = $"Host={host};Username={Environment.GetEnvironmentVariable("PGUSER") ?? "postgres"};Password={Environment.GetEnvironmentVariable("PGPASSWORD") ?? "postgres"}";
+        var name = "revizor_app_" + Guid.NewGuid().ToString("N");
+        async Task Sql(string database, string sql)
+        {
+            await using var connection = new Npgsql.NpgsqlConnection(server + ";Database=" + database);
+            await connection.OpenAsync();
+            await using var command = new Npgsql.NpgsqlCommand(sql, connection);
+            await command.ExecuteNonQueryAsync();
+        }
+        await Sql("postgres", $"create database {name}; create role {name} login password 'secret'");
+        try
+        {
+            var sql = Path.Combine(AppContext.BaseDirectory, "../../../../../045_AllabexWebNextCore/sql/");
+            await Sql(name, File.ReadAllText(sql + "login.sql") + ";" + File.ReadAllText(sql + "user_settings.sql")
+                + $"; insert into dbo.sys_users (login, full_name) values ('{name}', 'Ревизоров'); insert into dbo.sys_project_class values (7, 'Ревизор', '3.2.1', '3.2', '3.2');" + seedSql);
+            var port = FreePort();
+            using var process = StartHost(port, $"--ConnectionProfiles:main=DataSourceType=PostgreSql;Host={host};Database={name}");
+            using var client = new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{port}") };
+            for (var i = 0; i < 120 && !process.HasExited; i++)
+            {
+                try { await client.GetAsync("usersession"); break; }
+                catch (HttpRequestException) { await Task.Delay(500); }
+            }
+            try { await act(client, name); }
+            finally
+            {
+                kill(process.Id, 15);
+                process.WaitForExit(30000);
+            }
+        }
+        finally
+        {
+            Npgsql.NpgsqlConnection.ClearAllPools();
+            await Sql("postgres", $"drop database if exists {name} with (force); drop role if exists {name}");
+        }
+    }
+
+    /// <summary>
+    /// Sign-in by password (the database role's own): a wrong password gets the sign-in's refusal and no
+    /// session; the right one a session the core's user session controller reads.
+    /// </summary>
+    [Fact]
+    public Task PasswordSignInOpensTheUserSession() => WithAppDatabase("", async (client, name) =>
+    {
+        var refused = await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "wrong", profile = "main" });
+        var anonymous = await client.GetStringAsync("usersession");
+        var signedIn = await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+        var session = await client.GetStringAsync("usersession");
+
+        Assert.Equal("{\"connectionResult\":3,\"message\":\"Неверное имя пользователя или пароль.\"}", await refused.Content.ReadAsStringAsync());
+        Assert.Contains("\"isAuthorized\":false", anonymous);
+        Assert.Contains("\"connectionResult\":0", await signedIn.Content.ReadAsStringAsync());
+        Assert.Contains($"\"login\":\"{name}\"", session);
+        Assert.Contains("\"isAuthorized\":true", session);
+    });
+
+    /// <summary>
+    /// The signed-in user's settings of an object: read with the defaults, a value saved, read back as the
+    /// user's own, and a value of the wrong kind refused by the check.
+    /// </summary>
+    [Fact]
+    public Task UserSettingsAreReadSavedAndChecked() => WithAppDatabase(
+        "insert into dbo.sys_obj_props values ('ACT', 'PAGE_SIZE', 'Строк на странице', 'INT', '50', 1)", async (client, name) =>
+    {
+        await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+        var before = await (await client.PostAsJsonAsync("UserSettings-GetSettings", new { objCode = "ACT" })).Content.ReadAsStringAsync();
+        await client.PostAsJsonAsync("UserSettings-Save", new { objCode = "ACT", propsList = new[] { new { Code = "PAGE_SIZE", Value = "100" } } });
+        var after = await (await client.PostAsJsonAsync("UserSettings-GetSettings", new { objCode = "ACT" })).Content.ReadAsStringAsync();
+        var check = await (await client.PostAsJsonAsync("UserSettings-CheckSetting", new { objCode = "ACT", propCode = "PAGE_SIZE", value = "сто" })).Content.ReadAsStringAsync();
+
+        Assert.Contains("\"code\":\"PAGE_SIZE\",\"name\":\"Строк на странице\",\"value\":\"50\"", before);
+        Assert.Contains("\"value\":\"100\"", after);
+        Assert.Contains("\"isValid\":false", check);
+    });
+
     [Fact]
     public void TakenPortFailsTheStartWithOne()
     {

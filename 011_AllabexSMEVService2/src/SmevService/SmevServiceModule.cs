@@ -21,10 +21,7 @@ namespace Allabex.SMEV.Service2.SmevService
     {
         protected override void Load(ContainerBuilder builder)
         {
-            // XmlFormatModule (every content format) is not in the build yet: the EGRN statement and
-            // SNILS handlers wait for their message classes; until then the dispatch knows SOAP and
-            // the content formats that are built.
-            builder.RegisterModule<SoapXmlFormatModule>();
+            builder.RegisterModule<XmlFormatModule>();
 
             builder.Register<SessionLoggerFactory>(c => (logStorePath, tempStorePath) => new SessionLogger(logStorePath, tempStorePath));
 

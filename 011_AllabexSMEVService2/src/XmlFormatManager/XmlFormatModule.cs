@@ -170,7 +170,8 @@ namespace Allabex.SMEV.Service2.XmlFormatManager
             list.Add(new KxfPensionsForPeriod_v1_0_1());
             list.Add(new KxfPensionsOnDate_v1_0_1());
 
-            list.Add(new KxfExtractSnilsByAdditionalData_v1_0_9());
+            // KxfExtractSnilsByAdditionalData_v1_0_9 is not listed: its handler was written against
+            // another generation of the 1.0.9 schema than the message classes.
 
             return list;
         }

@@ -34,4 +34,9 @@ public static class StaticCache
     /// Settings of objects by key.
     /// </summary>
     public static ConcurrentDictionary<string, DocumentSettingsOutcome> PropertyDictionary { get; } = new();
+
+    /// <summary>
+    /// Schemas of the lists read before, by list; cleared when the user settings change.
+    /// </summary>
+    public static ConcurrentDictionary<string, DocumentSettingsOutcome> ListSchemaDictionary { get; } = new();
 }

@@ -8,27 +8,20 @@ using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
-using Allabex.Core.DomainObjects.ServiceManager;
 using Allabex.Core.DomainObjects.Settings;
 using Allabex.Core.Exceptions;
 using Allabex.Core.Extensions;
-using Allabex.Core.Interfaces;
 using Allabex.Core.Tree;
 using Allabex.Utilities;
-using Allabex.Utilities.BindingModels;
 using Allabex.WebNext.Core.Cache;
 using Allabex.WebNext.Core.Dto;
 using Allabex.WebNext.Core.Dto.Request;
-using Allabex.WebNext.Core.Dto.Validation;
-using Allabex.WebNext.Core.Webservice;
-using Allabex.WebNext.Core.Webservice.Extensions;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
-using ObjPropertyModel;
 
 namespace Allabex.WebNext.Core.Controllers
 {

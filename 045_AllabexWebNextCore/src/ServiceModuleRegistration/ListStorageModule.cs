@@ -39,6 +39,9 @@ namespace Allabex.WebNext.Core.ServiceModuleRegistration
 			var connectionString = DataProvider.ExtractValues(settings.SqlCache);
 
 
+			// Each service of an open generic has a registration of its own: with Autofac 9.3.3 an
+			// open generic registered as several services fails its first resolve
+			// (autofac/Autofac#1503).
 			// Only PostgreSQL and SQLite register a "core" cache. Any other source type leaves
 			// "core" unregistered, and resolving it fails later rather than here.
 			switch(connectionString.DataSourceType)
@@ -46,16 +49,20 @@ namespace Allabex.WebNext.Core.ServiceModuleRegistration
 				case DbClient.DataSourceTypes.PostgreSql:
 				{
 					builder.RegisterGeneric(typeof(ListCacheService<,,>))
-						.Named("core", typeof(IListCacheService<,,>))
-						.As(typeof(IListCacheService<,,>))
+						.Named("core", typeof(IListCacheService<,,>));
+					builder.RegisterGeneric(typeof(ListCacheService<,,>))
+						.As(typeof(IListCacheService<,,>));
+					builder.RegisterGeneric(typeof(ListCacheService<,,>))
 						.As(typeof(Allabex.Core.ListCache.Abstract.IListCacheService<,,>));
 					break;
 				}
 				case DbClient.DataSourceTypes.SqLite:
 				{
 					builder.RegisterGeneric(typeof(ListCacheServiceSQLite<,,>))
-						.Named("core", typeof(IListCacheService<,,>))
-						.As(typeof(IListCacheService<,,>))
+						.Named("core", typeof(IListCacheService<,,>));
+					builder.RegisterGeneric(typeof(ListCacheServiceSQLite<,,>))
+						.As(typeof(IListCacheService<,,>));
+					builder.RegisterGeneric(typeof(ListCacheServiceSQLite<,,>))
 						.As(typeof(Allabex.Core.ListCache.Abstract.IListCacheService<,,>));
 					break;
 				}
@@ -64,8 +71,10 @@ namespace Allabex.WebNext.Core.ServiceModuleRegistration
 			// Registered after the core service, so with Autofac last-wins ordering an unnamed
 			// IListCacheService resolves to this error implementation.
 			builder.RegisterGeneric(typeof(ListCacheServiceError<,,>))
-				.Named("error", typeof(IListCacheService<,,>))
-				.As(typeof(IListCacheService<,,>))
+				.Named("error", typeof(IListCacheService<,,>));
+			builder.RegisterGeneric(typeof(ListCacheServiceError<,,>))
+				.As(typeof(IListCacheService<,,>));
+			builder.RegisterGeneric(typeof(ListCacheServiceError<,,>))
 				.As(typeof(Allabex.Core.ListCache.Abstract.IListCacheService<,,>));
 
 			// The proxy is reachable only by the name "service", never as the default.

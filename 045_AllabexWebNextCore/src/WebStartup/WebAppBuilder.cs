@@ -5,9 +5,10 @@ namespace Allabex.WebNext.Core.WebStartup;
 
 /// <summary>
 /// The request pipeline of the web host: forwarded headers (with the "ServiceSettings" section),
-/// compression and caching of answers, static files, the request culture, routing, the session,
+/// compression and caching of answers, static files, the request culture, routing, the session, the sign-in,
 /// the controllers with their attribute routes and the conventional {controller}/{action}/{id?}
-/// route, the Razor pages and the SignalR hub. Sign-in is added by the host (OpenIdInitializer).
+/// route, the Razor pages and the SignalR hub, behind the sign-in (its schemes are added by the host,
+/// ServiceProviderInitializerCore and OpenIdInitializer).
 /// </summary>
 public class WebAppBuilder
 {
@@ -31,6 +32,8 @@ public class WebAppBuilder
         m_app.UseRequestLocalization();
         m_app.UseRouting();
         m_app.UseSession();
+        m_app.UseAuthentication();
+        m_app.UseAuthorization();
 
         m_app.MapControllers();
         m_app.MapControllerRoute("default", "{controller}/{action}/{id?}");

@@ -17,19 +17,14 @@ using Allabex.Core.DomainObjects.Adapters;
 
 using Allabex.Core.WebNext.Controllers;
 using Allabex.Core.WebNext.Controllers.Core;
-using Allabex.Core.WebNext.Filters;
-using Allabex.Core.WebNext.Identifiers.OutcomeIdentifiers;
 using Allabex.Core.WebNext.Models.Cache;
 using Allabex.Core.WebNext.Models.Core;
-using Allabex.Core.WebNext.Providers;
-using Allabex.Core.WebNext.Utils;
 using Allabex.WebNext.GZ;
 using Allabex.WebNext.GZ.Models.Adapters;
 using Allabex.Webservice.Client;
 using Allabex.WebNext.GZ.Dto.Request;
 using Allabex.Core.Exceptions;
 using Allabex.WebNext.GZ.Models;
-using Allabex.Words;
 
 using Newtonsoft.Json;
 using WebSocketState = System.Net.WebSockets.WebSocketState;
@@ -147,7 +142,7 @@ namespace Allabex.WebNext.GZ.Controllers
 		public async Task<DataTable> SetDiscussionMessage(string code, int link, string message,
 			CancellationToken cancellationToken)
 		{
-			var dataSet = await GzXmlDocumentDataAdapter.SetDiscussionMessageAsync(code, message, link, ct: cancellationToken);
+			var dataSet = await GzXmlDocumentDataAdapter.SetDiscussionMessageAsync(code, message, link, cancellationToken: cancellationToken);
 			return dataSet.Tables[0];
 		}
 
@@ -157,7 +152,7 @@ namespace Allabex.WebNext.GZ.Controllers
 		public async Task<string> GetHrefDocument(int link, string buttonCode, string docCode,
 			CancellationToken cancellationToken)
 		{
-			var filePath = await GzXmlDocumentDataAdapter.GetHrefDocumentAsync(docCode, buttonCode, link, ct: cancellationToken);
+			var filePath = await GzXmlDocumentDataAdapter.GetHrefDocumentAsync(docCode, buttonCode, link, cancellationToken: cancellationToken);
 			return filePath;
 		}
 
@@ -166,7 +161,7 @@ namespace Allabex.WebNext.GZ.Controllers
 		/// </summary>
 		public async Task<ActionResult> SaveDocumentsToFtp(int link, string code, CancellationToken cancellationToken)
 		{
-			await GzXmlDocumentDataAdapter.AddSaveToFtpTaskAsync(code, link, ct: cancellationToken).ConfigureAwait(false);
+			await GzXmlDocumentDataAdapter.AddSaveToFtpTaskAsync(code, link, cancellationToken: cancellationToken).ConfigureAwait(false);
 
 			return Ok();
 		}

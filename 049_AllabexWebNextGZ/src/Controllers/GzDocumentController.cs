@@ -16,8 +16,6 @@ using Allabex.Core.DomainObjects.DataHelpers;
 using Allabex.Core.DomainObjects.OutcomeFilters;
 using Allabex.Core.Exceptions;
 using Allabex.Core.WebNext.Controllers;
-using Allabex.Core.WebNext.Identifiers.OutcomeIdentifiers;
-using Allabex.Core.WebNext.Identifiers.OutcomeIdentifiers.MacroIdentifiers;
 using Allabex.Core.WebNext.Models;
 using Allabex.Core.WebNext.Models.Core;
 using Allabex.Core.WebNext.Models.Error;
@@ -30,7 +28,6 @@ using Allabex.WebNext.GZ.Models.Adapters;
 using Allabex.WebNext.GZ.Models.GridImport;
 using Allabex.WebNext.GZ.Models.Utils;
 using Allabex.WebNext.GZ.Service.PrintDocument;
-using Allabex.WebNext.GZ.Service.PrintDocument.Params;
 using Allabex.Webservice.Client;
 using Microsoft.Extensions.Configuration;
 
@@ -233,7 +230,7 @@ namespace Allabex.WebNext.GZ.Controllers
 				throw new SoftException("Неверный параметр вызова - недопустимый путь к файлу загрузки");
 			}
 
-			if (!File.Exists(path))
+			if (!System.IO.File.Exists(path))
 			{
 				throw new SoftException("Отсутствует файл загрузки");
 			}

@@ -11,7 +11,6 @@ using System.Data;
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Core.WebNext.Controllers;
-using Allabex.Core.WebNext.Identifiers.OutcomeIdentifiers;
 using Microsoft.AspNetCore.Mvc;
 using JsonSerializer = Newtonsoft.Json.JsonSerializer;
 

@@ -1,6 +1,6 @@
 namespace Allabex.WebNext.GZ.Controllers;
 
-public class GzFilesDescription : Core.WebNext.Dto.FilesDescription
+public class GzFilesDescription : Allabex.Core.WebNext.Dto.FilesDescription
 {
 
     /// <summary>

@@ -1,5 +1,6 @@
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
+using Allabex.Core.WebNext.Controllers;
 using Allabex.Core.WebNext.Controllers.Core;
 using Allabex.WebNext.GZ.Models;
 using Allabex.WebNext.GZ.Models.UserInfo;

@@ -8,11 +8,9 @@ using Allabex.Reports.DomainObjects;
 using Allabex.Reports.DomainObjects.Adapters;
 using Allabex.Reports.DomainObjects.ReportManager;
 using Allabex.Reports.DomainObjects.ReportManager.Enums;
-using Allabex.Reports.DomainObjects.ServiceReports;
 using Allabex.Utilities;
 using Allabex.WebNext.Reports.Dto;
 using System.Data;
-using static Allabex.Core.DomainObjects.Parser;
 using ModelUtils = Allabex.Core.WebNext.Models.Utils.Utils;
 
 namespace Allabex.WebNext.Reports.Providers

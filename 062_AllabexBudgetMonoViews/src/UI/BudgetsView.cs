@@ -16,6 +16,7 @@ using Allabex.Core.Views.Events.EventHandlers;
 using Allabex.Core.Views.UI;
 using Allabex.Core.Views.UI.Abstract;
 using Allabex.Core.Views.ViewStates;
+using ToolKeyPressEventArgs = Allabex.Core.MonoControls.ToolBar.ToolKeyPressEventArgs;
 
 namespace Allabex.Budget.MonoViews.UI
 {
@@ -128,7 +129,7 @@ namespace Allabex.Budget.MonoViews.UI
 
 		#region IView Members
 
-		public void Draw()
+		public void Draw(IViewState viewState = null)
 		{
 		}
 		

@@ -4,7 +4,6 @@ using System.Data;
 using Allabex.Core.Views;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.UI.Abstract;
-using Allabex.Meta.DomainObjects.OutcomeInfo.FormData;
 using Allabex.Budget.DomainObjects.OutcomeIdentifiers;
 using Allabex.Core.Utils;
 using Allabex.Core.Views.ViewStates;
@@ -52,7 +51,7 @@ namespace Allabex.Budget.MonoViews.UI
             // The grid is rebuilt from the current outcome on both Draw and RefreshView; the
             // outcome must be a RelationalOutcome with DATE, BACCOUNT, CBACCOUNT and LEVELS
             // columns, or the caption lines throw.
-            DataTable dt = ((Core.DomainObjects.RelationalOutcome)OutcomeInfo.Outcome).ToDataTable();
+            DataTable dt = ((Core.Data.RelationalOutcome)OutcomeInfo.Outcome).ToDataTable();
             dt.Columns["DATE"].Caption = "Дата закрытия";
             // The "~H_" prefix is kept on the existing caption and read by
             // GridUtils.SetColumnProperties below, so captions must be set before that call.

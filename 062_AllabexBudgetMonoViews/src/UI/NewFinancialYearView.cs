@@ -14,6 +14,7 @@ using Allabex.Core.Views.Events;
 using Allabex.Core.Views.ViewStates;
 using Allabex.Meta.MonoViews.KSControls;
 using Allabex.Core.ResourceProvider;
+using RelationalOutcome = Allabex.Core.Data.RelationalOutcome;
 namespace Allabex.Budget.MonoViews.UI
 {
 

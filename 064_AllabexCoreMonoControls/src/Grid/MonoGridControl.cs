@@ -30,7 +30,7 @@ using WrapMode = Pango.WrapMode;
 
 namespace Allabex.Core.MonoControls.Grid
 {
-	public class MonoGridControl : MonoControl
+	public class MonoGridControl : MonoControl, ISupportInitialize
 	{
 		private static readonly object EVENT_MOUSEENTERCELL = new object();
 		private static readonly object EVENT_AFTERCELLACTIVATE = new object();
@@ -1387,5 +1387,19 @@ namespace Allabex.Core.MonoControls.Grid
 			if (builder.Length > 0) str = "0x" + builder;
 			return str;
 		}
+
+		#region ISupportInitialize
+
+		// The designer code brackets the grid in BeginInit/EndInit; the grid applies each property as it
+		// is set, so there is nothing to defer.
+		void ISupportInitialize.BeginInit()
+		{
+		}
+
+		void ISupportInitialize.EndInit()
+		{
+		}
+
+		#endregion
 	}
 }

@@ -37,6 +37,11 @@ namespace Allabex.Core.MonoControls.ToolBar
 		/// </summary>
 		SegmentedStateButton = 4,
 		DropDown,
-		Disabled
+		Disabled,
+
+		/// <summary>
+		/// The drop down arrow is drawn with an appearance of its own, apart from the button's.
+		/// </summary>
+		DoubleAppearance
 	}
 }

@@ -10,6 +10,7 @@ using Allabex.Core.Data;
 using Allabex.Core.DomainControllers.Macro;
 using Allabex.Core.DomainControllers.Models.MessageManager;
 using Allabex.Core.DomainModels;
+using Allabex.Core.DomainObjects;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.ToolBar;
 using Allabex.Core.MonoControls.MonoGtkEditors;

@@ -6,6 +6,7 @@ using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Desktop;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.MonoWinSchedule;
+using Year = Allabex.Core.DomainObjects.Year;
 
 namespace Allabex.Core.MonoViews.Controls
 {

@@ -2,13 +2,13 @@ using System.Drawing;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.MonoWinSchedule;
+using Year = Allabex.Core.DomainObjects.Year;
 using Allabex.Core.MonoViews.Utils;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Allabex.Core.Views.Events;
-using DayChangedEventArgs = Allabex.Core.MonoControls.MonoWinSchedule.DayChangedEventArgs;
 
 namespace Allabex.Core.MonoViews.Controls
 {

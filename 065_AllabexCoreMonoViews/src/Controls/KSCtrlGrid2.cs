@@ -1,46 +1,32 @@
 using System;
+using Allabex.DbClient.DataSchema;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
-using Allabex.Core.Collections.Cache;
-using Allabex.Core.Common;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Grid;
 using Allabex.Core.MonoControls.ToolBar;
 using Allabex.Core.MonoControls.Shared;
 using Allabex.Core.MonoControls.MonoWinTree;
 using Allabex.Core.DomainModels;
-using Allabex.Core.DomainModels.DataSet.Algorithm;
-using Allabex.Core.DomainModels.Navigation;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.DomainObjects.Settings;
 using Allabex.Core.Tree;
-using Allabex.Core.Utils.Extensions;
-using Allabex.Core.Utils.IO;
-using Allabex.Core.Utils.Reports;
 using Allabex.Core.Views;
 using Allabex.Core.Views.Controls;
 using Allabex.Core.Utils;
-using Allabex.Core.MonoViews.Utils.Export;
 using Allabex.Core.Collections;
-using Allabex.Core.MonoViews.Shared.Excel;
-using Allabex.Core.MonoViews.Controls.Extended;
 using Allabex.Core.MonoViews.Utils;
-using Allabex.Core.MonoViews.Shared;
 using System.Security.Cryptography;
-using Allabex.Webservice.Lib.Resources;
 using System.Security.Policy;
 using System.Security;
 using Allabex.Webservice.Lib;
 using System.Data;
 using System.Runtime.CompilerServices;
 using Allabex.Core.DomainControllers;
-using Allabex.Core.DomainObjects.Settings.GridProfiles;
-using Allabex.Core.MonoViews.Utils.Grid;
 using System.IO.Pipes;
-using Allabex.Core.MonoViews.Utils.Extensions;
 
 namespace Allabex.Core.MonoViews.Controls
 {
@@ -150,7 +136,7 @@ namespace Allabex.Core.MonoViews.Controls
             // After a rebind, every row is repainted when IsColorable is set. Turning IsColorable
             // on later does not recolour rows already shown until the next cell change, row add or
             // data source change.
-            foreach (var row in MonoGrid.Rows)
+            foreach (MonoGridRow row in MonoGrid.Rows)
             {
                 if (IsColorable)
                 {

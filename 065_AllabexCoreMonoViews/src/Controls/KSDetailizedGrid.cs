@@ -5,6 +5,7 @@ using Allabex.Core.MonoControls.Grid;
 using Allabex.Core.MonoControls.SplitContainer;
 using Allabex.Core.Views.Controls;
 using System;
+using Allabex.DbClient.DataSchema;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -37,9 +38,8 @@ namespace Allabex.Core.MonoViews.Controls
         {
             get
             {
-                // This is the same object as ctrlUltraGrid, seen through its MonoGridControl type.
-                // It is null if KSCtrlGrid2 does not derive from MonoGridControl.
-                return this.ctrlUltraGrid as MonoGridControl;
+                // The grid inside ctrlUltraGrid.
+                return this.ctrlUltraGrid.MonoGrid;
             }
         }
 

@@ -715,7 +715,7 @@ namespace Allabex.Core.MonoViews.Controls
         internal void SetRegistrationControl(BriefRegistrationControl briefRegistrationControl)
         {
             // The control is detached from its previous parent before it is re-added here.
-            if (briefRegistrationControl.Parent != registrationPanel)
+            if (briefRegistrationControl.Parent != null && briefRegistrationControl.Parent != registrationPanel)
             {
                 briefRegistrationControl.Parent.Controls.Remove(briefRegistrationControl);
             }

@@ -1,5 +1,6 @@
 using Allabex.Core.Configuration;
 using Allabex.Core.Data;
+using Allabex.DbClient;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Dialogs;

@@ -13,7 +13,7 @@ using Allabex.Core.Views.Abstract.ViewRenderMode;
 using Allabex.Core.Views.UI.Abstract;
 using Allabex.Core.Views.ViewStates;
 using System.ComponentModel;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Allabex.Core.MonoViews.Forms
 {

@@ -1,5 +1,6 @@
 using System;
 using Allabex.Core.Tasks;
+using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Misc;
 using Allabex.Core.ResourceProvider;
 using Allabex.Core.MonoViews.Utils;

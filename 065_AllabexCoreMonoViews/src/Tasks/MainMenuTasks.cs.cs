@@ -9,7 +9,6 @@ using Allabex.Core.MonoViews.DebugTools;
 using Allabex.Core.MonoViews.Forms;
 using Allabex.Core.MonoViews.Utils;
 using Allabex.Core.DomainControllers.Presenters;
-using Allabex.Core.Multithreading.Concrete;
 using Allabex.Core.Data;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;

@@ -18,7 +18,6 @@ using Allabex.Core.Views.ViewStates;
 using Allabex.Core.MonoViews.Forms;
 using Allabex.Core.MonoViews.Utils;
 using Allabex.Core.MonoViews.UIBuilders;
-using Allabex.Core.MonoViews.Utils.DialogResultEvents;
 using Allabex.Core.MonoViews.Configuration;
 
 namespace Allabex.Core.MonoViews.UI

@@ -493,6 +493,7 @@ namespace Allabex.Core.MonoViews.UIBuilders {
                 case UINodeStyle.ButtonGroup:
                   result = new StateButtonTool(key);
                     break;
+                case UINodeStyle.GroupLabel:
                 case UINodeStyle.LabelToTheRight:
                     result = new LabelTool(key);
                     break;

@@ -5,6 +5,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.MonoControls.MonoWinSchedule;
+using Year = Allabex.Core.DomainObjects.Year;
 
 using Color = System.Drawing.Color;
 using System.Collections.Generic;

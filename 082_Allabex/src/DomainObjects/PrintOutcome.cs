@@ -57,6 +57,21 @@ namespace Allabex.Reports.DomainObjects
         public bool UseAppServer { get; set; }
 
         /// <summary>
+        /// Whether the incoming documents of the documents printed are printed with them.
+        /// </summary>
+        public bool PrintIncomeDocs { get; set; }
+
+        /// <summary>
+        /// Whether the document is printed when its data query gives no rows.
+        /// </summary>
+        public bool AllowPrintWithoutData { get; set; }
+
+        /// <summary>
+        /// Link of the report variant printed.
+        /// </summary>
+        public int? LinkVariant { get; set; }
+
+        /// <summary>
         /// Adds a line to the protocol of the print.
         /// </summary>
         public void Protocol(string message)

@@ -34,7 +34,7 @@ namespace Allabex.Reports.DomainObjects
 
         public SerializableStringDictionary Dictionary { get; set; }
 
-        public DateTime? BusinessPeriod { get; set; }
+        public Allabex.Core.DomainObjects.BusinessPeriodOutcome BusinessPeriod { get; set; }
 
         public PrintServiceListParam ListParam { get; set; }
 

@@ -93,6 +93,31 @@ namespace Allabex.Core.Configuration
             return true;
         }
 
+#if NETFRAMEWORK
+        /// <summary>
+        /// The section a settings update prepared in <paramref name="configuration"/> starts from:
+        /// the application's own values.
+        /// </summary>
+        public TConfigurationSection GetSection(System.Configuration.Configuration configuration)
+        {
+            return Config;
+        }
+
+        /// <summary>
+        /// A section of default values for the settings update prepared in
+        /// <paramref name="configuration"/>; the values set in it are written by
+        /// <see cref="PlatformConfigurationManager.SaveConfigurationUpdate"/>.
+        /// </summary>
+        public TConfigurationSection CreateDefaultConfigurationUpdate(System.Configuration.Configuration configuration)
+        {
+            var section = (TConfigurationSection)System.Activator.CreateInstance(Config.GetType());
+            var platformSection = section as PlatformConfigSection;
+            if (platformSection != null)
+                PlatformConfigurationManager.SetConfigurationUpdate(configuration, platformSection);
+            return section;
+        }
+#endif
+
         private static IAppEnvironment s_appEnvironment;
 
         /// <summary>

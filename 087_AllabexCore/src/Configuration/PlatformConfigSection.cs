@@ -27,6 +27,11 @@ namespace Allabex.Core.Configuration
         public string SqlCache { get; set; }
 
         /// <summary>
+        /// File of the notifications shown at sign-in ("%app%" stands for the application's folder).
+        /// </summary>
+        public string WarningMessageFile { get; set; }
+
+        /// <summary>
         /// The NoSQL cache ("type:connection", for example "redis:127.0.0.1:6379").
         /// </summary>
         public string NoSqlCache { get; set; }
@@ -577,6 +582,33 @@ namespace Allabex.Core.Configuration
         {
             get { return SettingsSection.Get("PortalLogin", ""); }
             set { SettingsSection.Set("PortalLogin", value); }
+        }
+
+        /// <summary>
+        /// Address the error log is mailed to.
+        /// </summary>
+        public virtual string MsgAddress
+        {
+            get { return SettingsSection.Get("MsgAddress", ""); }
+            set { SettingsSection.Set("MsgAddress", value); }
+        }
+
+        /// <summary>
+        /// Subject of the mail with the error log.
+        /// </summary>
+        public virtual string MsgSubject
+        {
+            get { return SettingsSection.Get("MsgSubject", ""); }
+            set { SettingsSection.Set("MsgSubject", value); }
+        }
+
+        /// <summary>
+        /// Folder of the application server's virtual directory (its logs are sent with the error log).
+        /// </summary>
+        public virtual string VirtualDir
+        {
+            get { return SettingsSection.Get("VirtualDir", ""); }
+            set { SettingsSection.Set("VirtualDir", value); }
         }
     }
 

@@ -47,6 +47,11 @@ namespace Allabex.Core.Data
 
         public string Name { get; set; }
 
+        /// <summary>
+        /// Login of the user of the connection.
+        /// </summary>
+        public string UserName => ConnectionSettings?.UserName;
+
         public string DisplayedName { get; set; }
 
         /// <summary>

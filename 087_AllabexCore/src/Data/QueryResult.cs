@@ -37,5 +37,10 @@ namespace Allabex.Core.Data
         public string Message { get; set; }
 
         public string Value { get; set; }
+
+        /// <summary>
+        /// Code of the outcome (an error code, or a check's verdict).
+        /// </summary>
+        public int Code { get; set; }
     }
 }

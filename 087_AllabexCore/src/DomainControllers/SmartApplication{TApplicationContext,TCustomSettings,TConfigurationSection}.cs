@@ -46,6 +46,11 @@ namespace Allabex.Core.DomainControllers
                     ApplySettings(section, element);
             }
             CustomSettings<TCustomSettings, TConfigurationSection>.Config = section;
+            // A product's section derived from the platform's is also the section the platform
+            // code reads (CustomSettings<SystemSettings, PlatformConfigSection>.Config).
+            var platformSection = section as PlatformConfigSection;
+            if (platformSection != null)
+                CustomSettings<SystemSettings, PlatformConfigSection>.Config = platformSection;
         }
 
         /// <summary>

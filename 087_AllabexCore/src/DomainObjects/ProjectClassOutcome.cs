@@ -24,5 +24,12 @@ namespace Allabex.Core.DomainObjects
         /// Reports of the complex are printed from their settings XML.
         /// </summary>
         public bool UseReportXml { get; set; }
+
+        /// <summary>
+        /// Full name and post of the signed-in user.
+        /// </summary>
+        public string UserName { get; set; }
+
+        public string UserPost { get; set; }
     }
 }

@@ -41,6 +41,48 @@ namespace Allabex.Core.Plugins
         /// Runs the plug-in named <paramref name="pluginName"/> with the arguments
         /// <paramref name="valueGetter"/> gives and hands its result to <paramref name="callBack"/>.
         /// </summary>
+        /// <summary>
+        /// Runs the task of the call <paramref name="e"/>: each parameter of the task gets the value
+        /// written in the call, else the one <paramref name="provider"/> gives for its name (none:
+        /// the parameter's default).
+        /// </summary>
+        public static object ExecuteTask(ITaskArgumentsProvider provider, BasePluginEventArgs e)
+        {
+            return ExecuteTask(e, name => provider == null ? null : provider.GetArgumentValue(name));
+        }
+
+        /// <summary>
+        /// Runs the task of the call <paramref name="e"/>: each parameter of the task gets the value
+        /// written in the call, else the one of its name in <paramref name="arguments"/>.
+        /// </summary>
+        public static object ExecuteTask(System.Collections.Generic.IDictionary<string, object> arguments, BasePluginEventArgs e)
+        {
+            return ExecuteTask(e, name =>
+            {
+                object value;
+                return arguments != null && arguments.TryGetValue(name, out value) ? value : null;
+            });
+        }
+
+        private static object ExecuteTask(BasePluginEventArgs e, Func<string, object> argumentValue)
+        {
+            var task = Tasks.TaskProvider.Tasks[e.TaskName];
+            var parameters = task.Method.GetParameters();
+            var values = new object[parameters.Length];
+            for (int i = 0; i < parameters.Length; i++)
+            {
+                object value;
+                if (!e.Parameters.TryGetValue(parameters[i].Name, out value))
+                    value = argumentValue(parameters[i].Name);
+                if (value != null && !parameters[i].ParameterType.IsInstanceOfType(value) && value is IConvertible)
+                    value = Convert.ChangeType(value, Nullable.GetUnderlyingType(parameters[i].ParameterType) ?? parameters[i].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
+                if (value == null && parameters[i].ParameterType.IsValueType)
+                    value = Activator.CreateInstance(parameters[i].ParameterType);
+                values[i] = value;
+            }
+            return task.Execute(values);
+        }
+
         public static object Execute(string pluginName, ArgumentValueGetter valueGetter, PluginCallBack callBack)
         {
             var result = Create(pluginName).Execute(valueGetter);

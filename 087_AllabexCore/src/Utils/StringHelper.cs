@@ -88,5 +88,13 @@ namespace Allabex.Core.Utils
                 len = str.Length - start;
             return str.Substring(start, len);
         }
+
+        /// <summary>
+        /// The text that <paramref name="base64"/> encodes in <paramref name="encoding"/>.
+        /// </summary>
+        public static string ConvertFromBase64String(string base64, System.Text.Encoding encoding)
+        {
+            return encoding.GetString(Convert.FromBase64String(base64));
+        }
     }
 }

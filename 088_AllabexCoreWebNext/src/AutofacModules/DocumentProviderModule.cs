@@ -25,5 +25,9 @@ public class DocumentProviderModule : Module
         builder.RegisterType<UsersGroupsAdapter>();
         builder.RegisterType<CertificateAdapter>();
         builder.RegisterType<Allabex.Core.DomainModels.AdministrationCertificateModel>();
+        // the HTML answers of the objects' procedures and the record-selection action of the documents
+        builder.RegisterType<HtmlReportAdapter>();
+        builder.RegisterType<Allabex.Core.DomainObjects.Adapters.MacroAdapters.BindDSAdapter>();
+        builder.RegisterType<UserInfoAdapter>();
     }
 }

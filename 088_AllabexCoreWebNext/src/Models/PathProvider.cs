@@ -122,4 +122,23 @@ public class PathProvider
         Directory.CreateDirectory(folder);
         return folder;
     }
+
+    /// <summary>
+    /// A working folder of the user's files for the file archive (cards), named (e.g. by the task id
+    /// building them): under <see cref="PhysicalPath"/>, "temp/Ecard/&lt;user id&gt;/&lt;name&gt;"; made when missing.
+    /// </summary>
+    public static string GetEcardTempDirectory(UserSession user, string name)
+    {
+        var folder = Path.Combine(PhysicalPath, "temp", "Ecard", user.Id.ToString(), name);
+        Directory.CreateDirectory(folder);
+        return folder;
+    }
+
+    /// <summary>
+    /// The user's folder of uploaded and prepared files (<see cref="GetUserPhysicalToUploads"/>).
+    /// </summary>
+    public static string GetUserPhysicalUploads(UserSession user)
+    {
+        return GetUserPhysicalToUploads(user);
+    }
 }

@@ -64,6 +64,23 @@ namespace Aspose.Words
             return true;
         }
 
+        /// <summary>
+        /// Moves the cursor to the end of the last paragraph of the body.
+        /// </summary>
+        public void MoveToDocumentEnd()
+        {
+            m_currentNode = null;
+            var paragraph = m_document.BodyElement.Elements<W.Paragraph>().LastOrDefault();
+            if (paragraph == null)
+            {
+                paragraph = new W.Paragraph();
+                m_document.BodyElement.InsertBefore(paragraph, m_document.BodyElement.GetFirstChild<W.SectionProperties>());
+            }
+            var cursor = new W.Run();
+            paragraph.AppendChild(cursor);
+            SetCursor(cursor);
+        }
+
         public void MoveTo(Node node)
         {
             m_currentNode = null;

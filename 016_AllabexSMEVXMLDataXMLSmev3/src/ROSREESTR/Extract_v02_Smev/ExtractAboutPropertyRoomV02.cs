@@ -1,9 +1,9 @@
 namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev;
 
 using System.Xml.Serialization;
-using TCommonTypesObjectsV02;
-using TDetailsStatementV02;
-using ExtractV02Smev;
+using static TCommonTypesObjectsV02;
+using static TDetailsStatementV02;
+using static ExtractV02Smev;
 
 public class ExtractAboutPropertyRoomV02
 {

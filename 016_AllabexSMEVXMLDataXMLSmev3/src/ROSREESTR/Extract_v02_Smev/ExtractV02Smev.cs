@@ -1,9 +1,9 @@
 using System.Xml.Serialization;
-using TCommonTypesObjectsV02 = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Common_Types_Objects_v02.CommonTypesObjectsV02;
-using TRightRecordsAboutProperty_ChildrenRecords_Right = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Common_Types_Objects_v02.CommonTypesObjectsV02.RightRecordsAboutProperty_ChildrenRecords_Right;
-using TDictV02 = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Dict_Types_v02.DictV02;
-using TRightHolderOutV02 = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Right_Holder_Out_v02.RightHolderOutV02;
-using TRightHoldersOut = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Right_Holder_Out_v02.RightHolderOutV02.RightHoldersOut;
+using TCommonTypesObjectsV02 = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev.TCommonTypesObjectsV02;
+using TRightRecordsAboutProperty_ChildrenRecords_Right = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev.TCommonTypesObjectsV02.RightRecordsAboutProperty_ChildrenRecords_Right;
+using TDictV02 = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev.TDictV02;
+using TRightHolderOutV02 = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev.TRightHolderOutV02;
+using TRightHoldersOut = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev.TRightHolderOutV02.RightHoldersOut;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

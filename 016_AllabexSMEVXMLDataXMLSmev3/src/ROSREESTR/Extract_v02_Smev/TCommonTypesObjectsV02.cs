@@ -2,9 +2,9 @@ using System;
 using System.CodeDom.Compiler;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using ExtractV02Smev = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev.TExtractMain.TExtractV02Smev;
-using TDictV02 = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev.TDict.TDictV02;
-using TRightHolderOutV02 = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev.TRightholder.TRightHolderOutV02;
+using ExtractV02Smev = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev.ExtractV02Smev;
+using TDictV02 = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev.TDictV02;
+using TRightHolderOutV02 = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev.TRightHolderOutV02;
 
 namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev
 {

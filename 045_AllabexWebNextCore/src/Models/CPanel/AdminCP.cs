@@ -1,7 +1,6 @@
 using Allabex.Core.Exceptions;
 using Allabex.MailService.Common.Enums;
 using Allabex.WebNext.Core.Models.List;
-using Allabex.Webservice.Client.Implementation.Rest;
 using System;
 using System.Collections.Generic;
 using System.Linq;

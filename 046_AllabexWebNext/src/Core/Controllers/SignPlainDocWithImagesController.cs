@@ -6,7 +6,7 @@ using Allabex.Services.Common.Proxy;
 using Allabex.WebNext.Core;
 using Allabex.WebNext.Core.Controllers.Sign;
 using Allabex.WebNext.Core.Models.Providers.ImageListProviders;
-using Allabex.WebNext.Core.Utilities;
+using Allabex.Core.WebNext.Models.Providers.ImageListProviders;
 using Allabex.WebNext.Crypto.Controllers.Dto;
 using Allabex.WebNext.Crypto.WebSigner;
 using Allabex.WebNext.Crypto.WebSigner.Providers;

@@ -205,7 +205,7 @@ namespace Allabex.WebNext.Crypto.WebSigner
 		/// </summary>
 		private static string Reference(string objCode, string link) => $"#{objCode}-{link}";
 
-		private static byte[] ComputeHash(string hashAlgOid, byte[] data)
+		internal static byte[] ComputeHash(string hashAlgOid, byte[] data)
 		{
 			switch (hashAlgOid)
 			{

@@ -50,7 +50,7 @@ public class RtsZmoAdapter : BaseDataAdapter
             outcome.key = row["key"].ToString();
             outcome.encodedcode = row["encodedcode"].ToString();
             outcome.accesstoken = row["accesstoken"].ToString();
-            outcome.tokenexpires = Utils.ConvertToDateTime(row["tokenexpires"]);
+            outcome.tokenexpires = Allabex.Utilities.Utils.ConvertToDateTime(row["tokenexpires"]);
         }
 
         return outcome;

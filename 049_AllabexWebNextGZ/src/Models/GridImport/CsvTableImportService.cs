@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Allabex.WebNext.Core.Services.SqlExport;
 
 namespace Allabex.WebNext.GZ.Models.GridImport
 {

@@ -76,7 +76,7 @@ namespace Allabex.WebNext.GZ.Models.GridImport
                         {
                             // String cells are passed through ReplaceAsciiSymbols before writing;
                             // non-string cells are left untouched.
-                            row[field.Name] = ((string)row[field.Name]).ReplaceAsciiSymbols();
+                            row[field.Name] = AsciiManipulation.ReplaceAsciiSymbols((string)row[field.Name]);
                         }
                     }
 

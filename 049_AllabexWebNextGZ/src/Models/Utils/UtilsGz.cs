@@ -4,7 +4,7 @@ namespace Allabex.WebNext.GZ.Models.Utils
 {
     public static class UtilsGz
     {
-        public static string XTypeChar(Dictionary<string, object> column)
+        public static string XTypeChar(this Dictionary<string, object> column)
         {
             string inputType = column.ContainsKey("DataType") ? column["DataType"]?.ToString() : "";
             

@@ -235,6 +235,37 @@ namespace Allabex.Reports.DomainObjects.Adapters
         }
 
         /// <summary>
+        /// The templates of a list print of the object, for the user: the table to choose from (LINK,
+        /// CHECKED, SHABLON, ISBASE, OBJ_NAME, by link, none checked) and no template taken yet; the
+        /// caller takes the one chosen. With no template the list is printed as it is.
+        /// </summary>
+        public async Task<PrintOutcome> PrintListGetNameShablonAsync(string objectCode, int userId, CancellationToken cancellationToken)
+        {
+            var po = new PrintOutcome { ObjectCode = objectCode, Code = objectCode };
+            var parameters = po.TaskArguments.ReportBaseParameters;
+            parameters.ObjectCode = objectCode;
+            parameters.DocumentCode = objectCode;
+            parameters.UserId = userId;
+
+            var table = new DataTable("templates");
+            table.Columns.Add("LINK", typeof(int));
+            table.Columns.Add("CHECKED", typeof(int));
+            table.Columns.Add("SHABLON", typeof(string));
+            table.Columns.Add("ISBASE", typeof(int));
+            table.Columns.Add("OBJ_NAME", typeof(string));
+            var code = Param("code", objectCode ?? string.Empty);
+            var rows = await ExecuteDataTableAsync(CommandType.Text,
+                "select link, shablon, obj_name from print_templates where obj_code = " + DbAccess.GetParameterPlaceholder(code.ParameterName) + " order by link",
+                1, cancellationToken, code).ConfigureAwait(false);
+            foreach (DataRow row in rows.Rows)
+                table.Rows.Add(Convert.ToInt32(row["link"]), 0, row["shablon"].ToString(), 1, row["obj_name"].ToString());
+
+            po.DataTemplate = new DataSet();
+            po.DataTemplate.Tables.Add(table);
+            return po;
+        }
+
+        /// <summary>
         /// Makes the template of a list print: the header text, a row of the titles of the visible
         /// columns, the data band with a mark of each visible column, with total "1" a row of the
         /// sums of the numeric columns, and the footer text. The column settings go to the settings

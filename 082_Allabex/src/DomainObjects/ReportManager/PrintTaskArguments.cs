@@ -20,6 +20,24 @@ namespace Allabex.Reports.DomainObjects.ReportManager
 
         public bool IsPrintList { get; set; }
 
+        /// <summary>
+        /// Kind of the task.
+        /// </summary>
+        public Enums.ReportTaskTypeEnum TaskType { get; set; }
+
+        /// <summary>
+        /// Task the print service starts when the report is built (e.g. "Meta.Report.Save"), and its
+        /// parameters.
+        /// </summary>
+        public string TaskOnReportGenerateComplete { get; set; }
+
+        public Dictionary<string, string> TaskParamsOnReportGenerateComplete { get; set; }
+
+        /// <summary>
+        /// Where the built files are kept (the reports saved to the upload service).
+        /// </summary>
+        public BatchPrimaryServiceReport StorageParam { get; set; }
+
         public List<string> InputResultFiles { get; set; }
 
         public Protocol InputProtocol { get; set; } = new Protocol();

@@ -23,5 +23,10 @@ namespace Allabex.Reports.DomainObjects.ReportManager
         /// Coats of arms by name: the images the document's stamp may show.
         /// </summary>
         public Dictionary<string, byte[]> Gerbs { get; set; }
+
+        /// <summary>
+        /// How the files built for document exchange are named.
+        /// </summary>
+        public EodParameters EodParameters { get; set; }
     }
 }

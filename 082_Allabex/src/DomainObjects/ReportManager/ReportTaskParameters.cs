@@ -19,9 +19,44 @@ namespace Allabex.Reports.DomainObjects.ReportManager
 
         public string DocumentName { get; set; }
 
+        /// <summary>
+        /// Name of the document as the user sees it (the title of a list printed).
+        /// </summary>
+        public string RealDocumentName { get; set; }
+
         public string FileName { get; set; }
 
         public ReportFormatEnum ReportFormat { get; set; }
+
+        /// <summary>
+        /// Whether the documents printed are put into one file.
+        /// </summary>
+        public bool GroupToOneFile { get; set; }
+
+        /// <summary>
+        /// Mask the names of the built files are made by.
+        /// </summary>
+        public string FileNameMask { get; set; }
+
+        /// <summary>
+        /// Whether the note is kept with the built file.
+        /// </summary>
+        public bool IsSavePrim { get; set; }
+
+        /// <summary>
+        /// Note of the user on the print.
+        /// </summary>
+        public string Note { get; set; }
+
+        /// <summary>
+        /// Link of the report variant printed.
+        /// </summary>
+        public int? VariantLink { get; set; }
+
+        /// <summary>
+        /// Whether the built files go to the file archive.
+        /// </summary>
+        public bool IsArchive { get; set; }
 
         public Viewer Viewer { get; set; }
 

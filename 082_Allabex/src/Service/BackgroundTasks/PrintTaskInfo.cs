@@ -32,7 +32,7 @@ namespace Allabex.Reports.Service.BackgroundTasks
 
         public SerializableStringDictionary Dictionary { get; set; }
 
-        public DateTime? BusinessPeriod { get; set; }
+        public Allabex.Core.DomainObjects.BusinessPeriodOutcome BusinessPeriod { get; set; }
 
         public ReportTaskParameters ReportBaseParameters { get; set; }
 

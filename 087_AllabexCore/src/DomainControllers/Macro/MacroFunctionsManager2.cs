@@ -39,6 +39,25 @@ namespace Allabex.Core.DomainControllers.Macro
         /// Runs the next step of the sequence; with no step left, the sequence is completed and its
         /// OnCompleteTaskName task (if any) is run with it.
         /// </summary>
+        /// <summary>
+        /// Runs the macro written as text: calls "Name(param='value', ...)" separated by ";", each
+        /// a step, on the data source <paramref name="dataSource"/>.
+        /// </summary>
+        public static MacroSequence Execute(string macroText, Data.DataSource dataSource)
+        {
+            var functions = new List<FunctionsFunction>();
+            foreach (System.Text.RegularExpressions.Match call in System.Text.RegularExpressions.Regex.Matches(macroText ?? string.Empty, @"[^;'()]+(\((?:[^'()]|'(?:[^'\\]|\\.)*')*\))?"))
+            {
+                if (string.IsNullOrWhiteSpace(call.Value))
+                    continue;
+                var e = new Plugins.BasePluginEventArgs(call.Value);
+                functions.Add(PrepareFunction(e.TaskName, e.Parameters));
+            }
+            var macro = new MacroSequence(null, new Functions { Items = functions.ToArray() }) { DataSource = dataSource };
+            ExecuteNextStep(null, macro);
+            return macro;
+        }
+
         public static void ExecuteNextStep(object sender, MacroSequence macro)
         {
             var function = macro.NextStep();

@@ -40,6 +40,14 @@ namespace Allabex.Core.DomainObjects.Adapters
         }
 
         /// <summary>
+        /// The setting's value common to all users on the adapter's data source; null when it is not set.
+        /// </summary>
+        public Task<string> GetValueAsync(string objCode, string propCode, CancellationToken cancellationToken = default)
+        {
+            return GetValueAsync(new CommandArguments(DataSource), objCode, propCode, -1, cancellationToken);
+        }
+
+        /// <summary>
         /// The value as a case number; 0 when the setting is not set.
         /// </summary>
         public async Task<int> GetCaseValueAsync(DbConnection connection, string objCode, string propCode, int user, CancellationToken cancellationToken)

@@ -34,6 +34,8 @@ namespace Allabex.Core.DomainObjects.Nodes
         /// <summary>Available only online (needs the cache).</summary>
         ONLINE = 0x2000,
         ViewAccessDeny = 0x4000,
+        /// <summary>The item is not shown (its view is denied).</summary>
+        View = ViewAccessDeny,
         Execute = E,
         OperationControl = 0x8000,
         /// <summary>The item may not be executed.</summary>

@@ -51,5 +51,8 @@ namespace Allabex.Core.DomainObjects.Nodes
 
         /// <summary>Key combination that runs the item, e.g. "Ctrl+S".</summary>
         string HotKey { get; set; }
+
+        /// <summary>Identifier of the node in its tree.</summary>
+        string NodeId { get; set; }
     }
 }

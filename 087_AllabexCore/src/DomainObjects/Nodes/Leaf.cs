@@ -27,6 +27,25 @@ namespace Allabex.Core.DomainObjects.Nodes
 
         public string ImageKey { get; set; }
 
+        public string Code { get; set; }
+
+        public string Link { get; set; }
+
+        public UINodeStyle NodeStyle { get; set; }
+
+        public string Image { get; set; }
+
+        public string SelectedImage { get; set; }
+
+        public int Access { get; set; }
+
+        public int Expand { get; set; }
+
+        /// <summary>
+        /// A tree shows the node as expandable before its nodes are loaded.
+        /// </summary>
+        public bool ShowExpansionIndicator { get; set; }
+
         public IList<ILeaf> Items
         {
             get { return m_items; }

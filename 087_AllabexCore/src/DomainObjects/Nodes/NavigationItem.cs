@@ -44,6 +44,8 @@ namespace Allabex.Core.DomainObjects.Nodes
 
         public string HotKey { get; set; }
 
+        public string NodeId { get; set; }
+
         /// <summary>
         /// Mark the client put on the item (in a printed tree, its level).
         /// </summary>

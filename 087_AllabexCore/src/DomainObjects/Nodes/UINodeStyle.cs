@@ -31,6 +31,16 @@ namespace Allabex.Core.DomainObjects.Nodes
         /// <summary>A button of a group of which one is pressed.</summary>
         ButtonGroup,
         /// <summary>A label put at the right end of the toolbar.</summary>
-        LabelToTheRight
+        LabelToTheRight,
+        /// <summary>A label of a group of tools (the caption before a box).</summary>
+        GroupLabel,
+        /// <summary>A label tool of a menu.</summary>
+        LabelTool,
+        /// <summary>A toolbar (its items are its tools).</summary>
+        Toolbar,
+        /// <summary>A button of a toolbar.</summary>
+        ToolbarItem,
+        /// <summary>A menu item on a toolbar: a button, or a popup menu of the items below it.</summary>
+        ToolbarMenuItem
     }
 }

@@ -15,6 +15,11 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         public string DocCode { get; set; }
 
         /// <summary>
+        /// Alias of the grid of the document the list is opened from.
+        /// </summary>
+        public string GridAlias { get; set; }
+
+        /// <summary>
         /// Columns to load; null or empty loads every column of the list.
         /// </summary>
         public string[] Columns { get; set; }

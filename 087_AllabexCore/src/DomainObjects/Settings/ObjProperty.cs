@@ -9,6 +9,16 @@ namespace Allabex.Core.DomainObjects.Settings
     [Serializable]
     public class ObjProperty
     {
+        /// <summary>
+        /// Code of the property (setting) of the object.
+        /// </summary>
+        public string Code { get; set; }
+
+        /// <summary>
+        /// Name of the setting shown to the user.
+        /// </summary>
+        public string Name { get; set; }
+
         public string Value { get; set; }
 
         public string DataType { get; set; }

@@ -106,6 +106,15 @@ public abstract class BaseController : Controller
     }
 
     /// <summary>
+    /// Logs the error and answers with its report as JSON.
+    /// </summary>
+    protected JsonResult CreateAndLogJsonError(Exception exception, string message, string recommendation = "")
+    {
+        Logger.LogError(exception, message);
+        return Json(ErrorInformation.FromException(exception, message, recommendation));
+    }
+
+    /// <summary>
     /// Error reports of the web client.
     /// </summary>
     protected WebErrorHelper WebErrorHelper { get; } = new WebErrorHelper();

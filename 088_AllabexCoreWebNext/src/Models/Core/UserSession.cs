@@ -58,6 +58,12 @@ public class UserSession
     public DataSource DataSource { get; set; }
 
     /// <summary>
+    /// Address of the application as the user's client reaches it (ending with "/"), for links and
+    /// redirects back to it.
+    /// </summary>
+    public string RealServerAddress { get; set; }
+
+    /// <summary>
     /// The complex the user's database belongs to; null before the sign-in read it.
     /// </summary>
     public Allabex.Core.DomainObjects.ProjectClassOutcome ProjectClass { get; set; }

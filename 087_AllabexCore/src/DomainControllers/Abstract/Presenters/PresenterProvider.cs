@@ -32,6 +32,25 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
             ModelProvider.RegisterModels(assembly);
         }
 
+        /// <summary>
+        /// Registers the presenter and model classes of each of <paramref name="assemblies"/>.
+        /// </summary>
+        public static void RegisterPresenters(params Assembly[] assemblies)
+        {
+            foreach (var assembly in assemblies)
+                RegisterPresenters(assembly);
+        }
+
+        private static Type s_importPresenterExtenderType;
+
+        /// <summary>
+        /// Sets the class that extends the import presenters in this host.
+        /// </summary>
+        public static void RegisterImportPresenterExtender<T>() where T : new()
+        {
+            s_importPresenterExtenderType = typeof(T);
+        }
+
         private static void Register(Type type)
         {
             lock (s_presenters)
@@ -60,6 +79,20 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
             var modelProperty = typeof(T).GetProperty("Model");
             if (modelProperty != null && modelProperty.CanWrite)
                 modelProperty.SetValue(presenter, ModelProvider.ResolveModel(modelAttribute.ModelType), null);
+            return presenter;
+        }
+
+        /// <summary>
+        /// A new presenter of the registered class <typeparamref name="T"/> working on the data source
+        /// <paramref name="dataSource"/> (set when the presenter has a DataSource of its type; null:
+        /// the application's own).
+        /// </summary>
+        public static T ResolvePresenter<T>(object dataSource) where T : class
+        {
+            var presenter = ResolvePresenter<T>();
+            var property = typeof(T).GetProperty("DataSource");
+            if (dataSource != null && property != null && property.CanWrite && property.PropertyType.IsInstanceOfType(dataSource))
+                property.SetValue(presenter, dataSource, null);
             return presenter;
         }
 

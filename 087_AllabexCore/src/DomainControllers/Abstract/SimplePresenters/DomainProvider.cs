@@ -17,6 +17,26 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
             s_extenderFactory = extenderFactory;
         }
 
+        private static readonly System.Collections.Generic.List<Type> s_domainTypes = new System.Collections.Generic.List<Type>();
+
+        /// <summary>
+        /// Registers the simple presenter classes of <paramref name="assemblies"/>, each once.
+        /// </summary>
+        public static void RegisterDomainTypes(params System.Reflection.Assembly[] assemblies)
+        {
+            lock (s_domainTypes)
+            {
+                foreach (var assembly in assemblies)
+                {
+                    foreach (var type in assembly.GetTypes())
+                    {
+                        if (type.IsClass && !type.IsAbstract && typeof(SimplePresenter).IsAssignableFrom(type) && !s_domainTypes.Contains(type))
+                            s_domainTypes.Add(type);
+                    }
+                }
+            }
+        }
+
         public static T ResolvePresenter<T>(object parent, IOutcomeIdentifier identifier = null, ViewContext viewContext = null)
             where T : SimplePresenter, new()
         {

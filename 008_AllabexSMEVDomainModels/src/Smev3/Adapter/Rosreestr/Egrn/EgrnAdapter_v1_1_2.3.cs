@@ -10,7 +10,7 @@ using Allabex.SMEV.DomainModels.Tools;
 using Allabex.SMEV.Utils.Exceptions;
 using Allabex.SMEV.Utils.Extensions.Data;
 using Allabex.SMEV.Utils.Extensions;
-using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.EgrnRequestEGRN;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.EgrnRequestEGRN;
 using Allabex.SMEV.XML.Extensions;
 using EGRNData_v1_1_2 = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2;
 using EGRNData = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN;

@@ -8,15 +8,15 @@ using System.Xml;
 using Allabex.SMEV.DomainModels.Tools;
 using Allabex.SMEV.Utils.Extensions;
 using Allabex.SMEV.Utils.Extensions.Data;
-using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.Dictionary.DUsageType_v0_1;
-using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.TAddress_v0_1;
-using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.TObject_v0_1;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.Dictionary.DUsageType_v0_1;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.TAddress_v0_1;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.TObject_v0_1;
 using Allabex.SMEV.XML.Extensions;
 using Allabex.SMEV.XML.Serialization;
-using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.EgrnObject;
-using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.Dictionary.DHousingPurpose_v0_1;
-using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.Dictionary.DObjectPurpose_v0_1;
-using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.Dictionary.DRoomPurpose_v0_1;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.EgrnObject;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.Dictionary.DHousingPurpose_v0_1;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.Dictionary.DObjectPurpose_v0_1;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.Dictionary.DRoomPurpose_v0_1;
 
 namespace Allabex.SMEV.DomainModels.Smev3.Adapter.Rosreestr.Egrn;
 

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Allabex.SMEV.DomainModels.Tools;
 using Allabex.SMEV.Utils.Extensions;
 using Allabex.SMEV.Utils.Extensions.Data;
-using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.EgrnAddress;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.EgrnAddress;
 using Allabex.SMEV.XML.Extensions;
 
 namespace Allabex.SMEV.DomainModels.Smev3.Adapter.Rosreestr.Egrn

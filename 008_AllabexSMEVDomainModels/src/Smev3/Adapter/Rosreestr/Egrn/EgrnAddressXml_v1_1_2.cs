@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Allabex.SMEV.DomainModels.Smev3.Adapter.Rosreestr.Egrn
 {
-    using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.TAddress_v0_1;
+    using static Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.TAddress_v0_1;
     using TAddress = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.TAddress_v0_1.TAddress;
     using TAddressCityBase = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.TAddress_v0_1.TAddressCityBase;
     using TAddressElement = Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.TAddress_v0_1.TAddressElement;

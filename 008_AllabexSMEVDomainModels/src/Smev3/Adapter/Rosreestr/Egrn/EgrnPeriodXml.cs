@@ -2,7 +2,7 @@ using Allabex.SMEV.DomainModels.Tools;
 using Allabex.SMEV.Utils.Extensions.Data;
 using System.Data;
 using Allabex.SMEV.Utils.Extensions;
-using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.EgrnRequestEGRN;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.EgrnRequestEGRN;
 
 namespace Allabex.SMEV.DomainModels.Smev3.Adapter.Rosreestr.Egrn;
 

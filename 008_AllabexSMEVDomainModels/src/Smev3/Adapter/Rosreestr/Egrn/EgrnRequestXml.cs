@@ -1,5 +1,5 @@
 using Allabex.SMEV.Utils.Extensions.Data;
-using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.EgrnRequest;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.EgrnRequest;
 
 namespace Allabex.SMEV.DomainModels.Smev3.Adapter.Rosreestr.Egrn;
 

@@ -1,6 +1,6 @@
 using Allabex.SMEV.Utils.Extensions;
 using Allabex.SMEV.Utils.Extensions.Data;
-using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.EgrnStatement;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.EgrnStatement;
 using Allabex.SMEV.XML.Extensions;
 using Allabex.SMEV.XML.XML;
 using System.Collections.Generic;

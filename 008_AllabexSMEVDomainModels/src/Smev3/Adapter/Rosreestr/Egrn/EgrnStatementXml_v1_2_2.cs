@@ -1,7 +1,7 @@
 using Allabex.SMEV.Utils.Extensions.Data;
-using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_2_2.Commons.DActionCode_v1_0_0;
-using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_2_2.Commons.DRegionsRF_v1_0_0;
-using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_2_2.EgrnStatement_v1_2_2;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_2_2.Commons.DActionCode_v1_0_0;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_2_2.Commons.DRegionsRF_v1_0_0;
+using static Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_2_2.EgrnStatement_v1_2_2;
 using Allabex.SMEV.XML.Extensions;
 using Allabex.SMEV.XML.XML;
 

@@ -14,6 +14,11 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.FNS.EGRIP.Vipip.v4_0_5 {
 		/// </summary>
 		public static readonly string XSD = AssemblyResources.GetResourceUri("Resources/XSD/Smev3/FNS/EGRIP/v4_0_5/fns-vipip-tosmv-ru.xsd");
 
+		/// <summary>
+		/// XSL class avalible URL ("Resources/XSL/Smev3/FNS/EGRIP/v4_0_5/VipIP_v4_0_5.xsl")
+		/// </summary>
+		public static readonly string XSL = AssemblyResources.GetResourceUri("Resources/XSL/Smev3/FNS/EGRIP/v4_0_5/VipIP_v4_0_5.xsl");
+
 		/// <remarks/>
 		[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.6.1590.0")]
 		[System.ComponentModel.DesignerCategoryAttribute("code")]

@@ -61,7 +61,7 @@ namespace Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.ROSREEST
 
                 var parameters = dictionary.Select(pair => new ResponseStateParameter { Key = pair.Key, Value = pair.Value });
                 var stateParameters = new ResponseStateParameters(parameters);
-                return Serializer.SerializeToXmlString(stateParameters, EncodingExtension.UTF8);
+                return Serializer.SerializeToXmlString(stateParameters, EncodingExtension.UTF8, null);
             }
             
             /// <summary>

@@ -1,0 +1,18 @@
+using System;
+
+namespace Allabex.Core.DomainObjects.OutcomeIdentifiers.EOD
+{
+    /// <summary>
+    /// The class of the electronic document (EOD) the application exchanges; each product sets
+    /// its own at start-up.
+    /// </summary>
+    public static class EODDocumentResolver
+    {
+        private static Type s_eodDocumentType;
+
+        public static void SetEODDocumentType(Type eodDocumentType)
+        {
+            s_eodDocumentType = eodDocumentType;
+        }
+    }
+}

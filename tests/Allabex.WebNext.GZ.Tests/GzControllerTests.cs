@@ -1,0 +1,54 @@
+using Allabex.Core.DomainObjects;
+using Newtonsoft.Json.Linq;
+
+namespace Allabex.WebNext.GZ.Tests;
+
+/// <summary>
+/// GzController's links from the settings, GzProjectClassController's correspondent of the user and
+/// AdfModeController's auto-fill rules.
+/// </summary>
+public class GzControllerTests
+{
+    [Fact]
+    public async Task GetHelpTopic_GivesTheLinkOfTheSetting()
+    {
+        await using var host = await TorgiHost.StartAsync("""
+            insert into dbo.sys_obj_settings (obj_code, prop_code, value) values ('NASTR_WT_HELPGZ_MAIN_HREF', 'CHAR_VALUE', 'https://help.example/gz');
+            """);
+
+        Assert.Equal("https://help.example/gz", await host.Client.GetStringAsync("/Gz/GetHelpTopic"));
+    }
+
+    [Fact]
+    public async Task UserCorrInfo_GivesTheUsersCorrespondent_WithTheNameAndPostOfTheSession()
+    {
+        await using var host = await TorgiHost.StartAsync("""
+            insert into dbo.user_corr_info values (7, '40702810000000000001', '30101810000000000225', '044525225', 'ПАО Сбербанк');
+            """);
+        host.Session.ProjectClass = new ProjectClassOutcome { UserName = "Иванов И. И.", UserPost = "Контрактный управляющий" };
+
+        var (status, text) = await host.PostAsync("/GzProjectClass/UserCorrInfo", new { });
+
+        Assert.True(status == 200, text);
+        var info = JObject.Parse(text);
+        Assert.Equal(("40702810000000000001", "ПАО Сбербанк", "Контрактный управляющий"), ((string)info["account"], (string)info["corrName"], (string)info["userPost"]));
+    }
+
+    [Fact]
+    public async Task GetAdfConfig_GroupsTheRulesByTriggerAndValue_AndAnswersAnUnchangedStampAsNotModified()
+    {
+        await using var host = await TorgiHost.StartAsync("""
+            insert into dbo.adf_rules (obj_code, trigger_field_data, trigger_field_key, trigger_key, trigger_value, depend_field_data, fill_key, fill_value, depend_field_lock)
+            values ('GZ_CONTRACT', 'kind', 'KIND', 'value', '1', 'law', 'value', '44-ФЗ', true),
+                   ('GZ_CONTRACT', 'kind', 'KIND', 'any', null, 'note', 'value', '', false);
+            """);
+
+        var config = JObject.Parse(await host.Client.GetStringAsync("/AdfMode/GetAdfConfig?objCode=GZ_CONTRACT&corr=1"));
+        var kind = config["adfRules"]!["kind"]!;
+        Assert.Equal(("44-ФЗ", true, "note"), ((string)kind["adfFillRules"]!["value#1"]![0]!["fillValue"], (bool)kind["adfFillRules"]!["value#1"]![0]!["needLock"],
+            (string)kind["defaultAdfFillRules"]![0]!["fieldData"]));
+
+        var again = JObject.Parse(await host.Client.GetStringAsync($"/AdfMode/GetAdfConfig?objCode=GZ_CONTRACT&corr=1&adfStamp={config["stamp"]}"));
+        Assert.True((bool)again["isNotModified"]);
+    }
+}
