@@ -22,3 +22,15 @@ create function dbo.ANALIT_INFO_FROM_REST(v_ddate timestamp, v_iaccount int, v_i
 returns table (analit_code varchar, analit_value varchar)
 language sql as $$ select get_analit_code, analit_value from dbo.REST_ANALIT
   where rest_date = v_ddate and account = v_iaccount and analit_link = v_ianalit_link and analit_code = v_canalit_code and get_analit_code = v_cget_analit_code $$;
+
+-- full address of an address record (GetFullAddressAdapter)
+create table dbo.X_ADDRESS (link int primary key, full_adr varchar(1024));
+create function dbo.X_FULL_ADR(v_link int) returns table (full_adr varchar)
+language sql as $$ select full_adr from dbo.X_ADDRESS where link = v_link $$;
+
+-- news read marks of users (NewsAdapter.SetActualNewsAsync): the marks come through the session's temp table tabNewsUser
+create table dbo.R_NEWS_USER (link_news int not null, link_user int not null, is_actual int not null default 0, is_old int not null default 0);
+create function dbo.RI_NEWS_SAVE_ACTUAL(v_ilink_user int) returns void
+language plpgsql as $$ begin
+  update dbo.R_NEWS_USER u set is_actual = t.is_actual, is_old = t.is_old from tabnewsuser t where u.link_news = t.link_news and u.link_user = v_ilink_user;
+end $$;

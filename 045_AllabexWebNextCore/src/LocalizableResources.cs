@@ -18,6 +18,18 @@ namespace Allabex.WebNext.Core
         internal static string DbmsAuthManager_SignInAsync_Неверное_имя_пользователя_или_пароль =>
             "Неверное имя пользователя или пароль.";
 
+        internal static string NrdLogController_ServiceModule_Не_удалось_выполнить_операцию_для_всех_объектов__Проверьте_наличие_загруженных_xslt_шаблонов_ =>
+            "Не удалось выполнить операцию для всех объектов. Проверьте наличие загруженных xslt шаблонов.";
+
+        internal static string TreeListController_LoadFullTree_Ошибка_получения_данных =>
+            "Ошибка получения данных";
+
+        internal static string TreeListController_GetData_Просмотр_в_виде_дерева_недоступен =>
+            "Просмотр в виде дерева недоступен";
+
+        internal static string UsersTreeListController_GetData_Просмотр_в_виде_дерева_недоступен =>
+            "Просмотр в виде дерева недоступен";
+
         internal static string UserSettingsController_CheckPermission_Ошибка_доступа =>
             "Ошибка доступа: настройки другого пользователя может менять только администратор.";
 

@@ -43,23 +43,7 @@ namespace Allabex.WebNext.Core
         /// </summary>
         public static List<WebAccessNode> GetTree(IEnumerable<INode<INavigationItem>> nodes)
         {
-            var result = new List<WebAccessNode>();
-            foreach (var node in nodes)
-            {
-                var hasChildren = node.DirectChildren.Count > 0;
-                result.Add(new WebAccessNode
-                {
-                    id = node.Data.Link,
-                    text = node.Data.Name,
-                    code = node.Data.Code,
-                    iconCls = node.Data.Image,
-                    access = node.Data.Access,
-                    leaf = !hasChildren,
-                    expandable = hasChildren,
-                    children = hasChildren ? GetTree(node.DirectChildren.Nodes) : null
-                });
-            }
-            return result;
+            return TreeList.GetTree<WebAccessNode>(nodes, false);
         }
     }
 }

@@ -105,11 +105,12 @@ namespace Allabex.WebNext.Core
         public LicensingMode CurrentLicensingMode => WebApplicationContext.Current?.LicensingMode ?? LicensingMode.None;
 
         /// <summary>
-        /// Makes the database of the session's connection settings the session's main data source.
+        /// Makes the database of the session's connection settings the session's main data source; it
+        /// carries the session's access token to the services called for it (print tasks).
         /// </summary>
         public void SetMainDataSource()
         {
-            DataSource = new DataSource(ConnectionSettings) { IsMain = true, Name = ConnectionSettings?.DataBase, DisplayedName = ConnectionSettings?.Title };
+            DataSource = new DataSource(ConnectionSettings) { IsMain = true, Name = ConnectionSettings?.DataBase, DisplayedName = ConnectionSettings?.Title, AccessToken = AccessToken };
         }
 
         /// <summary>

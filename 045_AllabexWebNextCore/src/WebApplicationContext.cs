@@ -5,9 +5,10 @@ namespace Allabex.WebNext.Core
 {
     /// <summary>
     /// The running web application: the application context of a web host, with the host's
-    /// configuration.
+    /// configuration; it is the web core's context too (Allabex.Core.WebNext), so the modules written
+    /// on that core see the same application.
     /// </summary>
-    public class WebApplicationContext : ApplicationContext
+    public class WebApplicationContext : Allabex.Core.WebNext.Models.WebApplicationContext
     {
         /// <summary>
         /// The context of the running web application; null until the host sets one.
@@ -28,10 +29,5 @@ namespace Allabex.WebNext.Core
         /// reads the users' mail in the general view.
         /// </summary>
         public bool SysAdminOnly { get; set; }
-
-        /// <summary>
-        /// Configuration of the web host.
-        /// </summary>
-        public IConfiguration Configuration { get; set; }
     }
 }

@@ -15,6 +15,7 @@ namespace Allabex.WebNext.FileArchive
         {
             builder.RegisterType<EcardRelationAdapter>().AsSelf().InstancePerLifetimeScope();
             builder.RegisterType<FileArchiveModel>().AsSelf().InstancePerLifetimeScope();
+            builder.RegisterType<FilearchiveToolbarModel>().AsSelf().InstancePerLifetimeScope();
             builder.RegisterType<VoucherService>().As<IVoucherService>().InstancePerLifetimeScope();
         }
     }

@@ -171,3 +171,36 @@ create or replace function gzw_get_adf_config_stamp(v_cobjcode text, v_ncorr int
 language sql stable as $$
     select md5(coalesce(string_agg(r::text, '|' order by r::text), '')) from gzw_get_adf_config(v_cobjcode, v_ncorr) r;
 $$;
+
+-- Document validation (DocumentValidationController): rule sets and their rules, the fields data of
+-- documents the field rules read, and the status each file got from its last check by a rule set.
+create table if not exists dbo.gz_doc_validation_rule_sets (link integer primary key, name varchar(255));
+create table if not exists dbo.gz_doc_validation_rules (
+    rule_set integer not null references dbo.gz_doc_validation_rule_sets (link),
+    type integer not null,
+    rule_value varchar(1000)
+);
+create table if not exists dbo.gz_doc_fields_data (obj_code varchar(50) not null, doc_link integer not null, fields_data text, primary key (obj_code, doc_link));
+create table if not exists dbo.gz_doc_validation_status (
+    file_link integer not null,
+    rule_set integer not null,
+    status integer not null,
+    checked_at timestamp not null default now(),
+    primary key (file_link, rule_set)
+);
+
+create or replace function gzw_get_doc_validation_rules(v_nlink integer) returns setof refcursor language plpgsql as
+$$ declare c_set refcursor; c_rules refcursor;
+begin
+    open c_set for select link, name from dbo.gz_doc_validation_rule_sets where link = v_nlink;
+    return next c_set;
+    open c_rules for select type, rule_value from dbo.gz_doc_validation_rules where rule_set = v_nlink;
+    return next c_rules;
+end $$;
+
+create or replace function gzw_get_doc_validation_fields(v_ndoclink integer, v_cobjcode text) returns text language sql as
+$$ select coalesce((select fields_data from dbo.gz_doc_fields_data where obj_code = v_cobjcode and doc_link = v_ndoclink), '{}') $$;
+
+create or replace function gzw_set_doc_validation_status(v_nfilelink integer, v_nstatus integer, v_nlink integer) returns void language sql as
+$$ insert into dbo.gz_doc_validation_status (file_link, rule_set, status) values (v_nfilelink, v_nlink, v_nstatus)
+   on conflict (file_link, rule_set) do update set status = excluded.status, checked_at = now() $$;

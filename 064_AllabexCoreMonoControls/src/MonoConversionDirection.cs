@@ -10,6 +10,10 @@ namespace Allabex.Core.MonoControls
       ,EditorToDisplay = 1
       ,OwnerToEditor   = 2
       ,EditorToOwner   = 3
+       /// <summary>
+       /// A value leaving the editor for its owner (the same as <see cref="EditorToOwner"/>).
+       /// </summary>
+      ,Egress          = EditorToOwner
 
     }
 }

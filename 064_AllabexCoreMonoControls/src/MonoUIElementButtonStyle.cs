@@ -35,7 +35,8 @@ namespace Allabex.Core.MonoControls
        XPToolbarButton,
        Material,
        Standard,
-       ComboBox
+       ComboBox,
+       Office2007QuickAccessToolbarButton
     }
 
 }

@@ -26,6 +26,9 @@ using Allabex.WebNext.Core.WebStartup;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.Configuration;
 using Allabex.EOD.Autofac;
+using Allabex.WebNext.EOD;
+using Allabex.WebNext.EOD.Modules;
+using Allabex.WebNext.Crypto.WebSigner;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
@@ -62,6 +65,7 @@ namespace webnext_revizor
             services.AddSingleton<IGroupsService, GroupsService>();
             services.AddSingleton<IUsersService, UsersService>();
             ReportStartup.ConfigureServices(services, configuration);
+            services.AddEod(configuration);
             ReportStartup.InitHibernation(builder.Configuration);
 
             // This callback runs during builder.Build(), so its registrations see the
@@ -114,6 +118,7 @@ namespace webnext_revizor
         {
             builder.RegisterType<CryptoProDssService>().AsSelf().SingleInstance();
             builder.RegisterModule<EodModule>();
+            builder.RegisterModule(new WebEodModule());
             builder.RegisterModule<WebReportsModule>();
 
             builder.RegisterType<RRichEditBuilder>().As<IRichEditBuilder>();
@@ -133,6 +138,7 @@ namespace webnext_revizor
             builder.RegisterBuildCallback(BuildCallback);
 
             builder.RegisterType<CryptoProDssService>().As<ICryptoService>().SingleInstance();
+            builder.RegisterType<SignDataProviderCore>().As<ISignDataProvider>();
 
             ConfigureStorages(builder);
         }

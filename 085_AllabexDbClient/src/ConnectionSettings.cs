@@ -167,6 +167,11 @@ namespace Allabex.DbClient
         /// </summary>
         public string PlatformVersion { get; set; }
 
+        /// <summary>
+        /// The complexes the connection gives access to, a bit per complex id (1L &lt;&lt; ComplexId).
+        /// </summary>
+        public long ComplexMask { get; set; }
+
         #endregion
 
         #region Методы

@@ -103,6 +103,23 @@ namespace Allabex.Core
         }
 
         /// <summary>
+        /// Version of the program's assembly: the environment's when one is set, else the entry assembly's.
+        /// </summary>
+        public virtual Version AppAssemblyVersion
+        {
+            get
+            {
+                if (AppEnvironment != null)
+                {
+                    return AppEnvironment.AppAssemblyVersion;
+                }
+
+                var entry = System.Reflection.Assembly.GetEntryAssembly();
+                return entry == null ? new Version(0, 0) : entry.GetName().Version;
+            }
+        }
+
+        /// <summary>
         /// The application was built in the Debug configuration.
         /// </summary>
         public virtual bool IsDebugBuild

@@ -128,6 +128,35 @@ namespace Allabex.MonoControls.Tests
 		}
 
 		[Fact]
+		public void ComboValue_IsTheSelectedDataValue()
+		{
+			var combo = new MonoComboEditor { MonoValueList = new MonoValueList() };
+			combo.Items.Add(1, "one");
+			combo.Items.Add(2, "two");
+			combo.Value = 2;
+
+			Assert.Equal(2, combo.Value);
+		}
+
+		[Fact]
+		public void ComboBoxTool_CancelledDropdownShowsNoList()
+		{
+			var manager = new ToolbarsManager();
+			var toolbar = new Toolbar("main");
+			var box = new ComboBoxTool("box");
+			toolbar.Tools.AddRange(new ToolBase[] { box });
+			manager.Toolbars.Add(toolbar);
+			int lists = 0;
+			box.BeforeToolDropdown += (sender, e) => e.Cancel = true;
+			manager.BeforeToolbarListDropdown += (sender, e) => lists++;
+			var widget = (ComboBoxToolWidget)typeof(ToolBase).GetProperty("Widget", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box);
+
+			widget.OnPopupClick();
+
+			Assert.Equal(0, lists);
+		}
+
+		[Fact]
 		public void DockFrame_PutsAnItemOnTheSideItsLocationNames()
 		{
 			var frame = new DockFrame();

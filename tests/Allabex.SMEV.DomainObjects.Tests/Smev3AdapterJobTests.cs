@@ -6,7 +6,9 @@ using Allabex.EOD.Core.Models.Files;
 using Allabex.SMEV.DomainModels.Smev3;
 using Allabex.SMEV.DomainModels.Smev3.Adapter;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.ALLABEX;
+using Allabex.SMEV.DomainModels.Smev3.Adapter.EPGU;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.EGRIP;
+using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.IDERN;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.INN;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.ZPVIPEGR;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.MSTR;
@@ -122,6 +124,50 @@ public sealed class Smev3AdapterJobTests : IDisposable
 
         Assert.False(outData.HasErrors, string.Join("; ", outData.Errors));
         Assert.Contains(root, (string)OutRequest("message_primary_content")!);
+    }
+
+    /// <summary>
+    /// A year-only birth date, an empty patronymic and no death date go as the schema's partial date and "absent" markers.
+    /// </summary>
+    [Fact]
+    public async Task IdErn_RequestOfPersonDocumentsIsStored()
+    {
+        EditObject("fns_idern_req", "select gen_random_uuid() as req_id",
+            "select gen_random_uuid() as doc_id, 'Иванов' as fm, 'Иван' as im, '' as ot, '1' as sex, timestamp '1980-01-02' as birth_date, 4 as birth_date_type," +
+            " null::timestamp as death_date, null::int as death_date_type, 1 as fl_id_type, '11223344595' as snils, '' as inn, '' as esia_id, '' as birth_act_num," +
+            " timestamp '1980-02-01' as birth_act_date");
+
+        var outData = await SendAsync(new IdErnAdapter(_deps), "fns_idern_req");
+
+        Assert.False(outData.HasErrors, string.Join("; ", outData.Errors));
+        var content = (string)OutRequest("message_primary_content")!;
+        Assert.Contains("СНИЛС>112-233-445 95<", content);
+        Assert.Contains(">1980</Год>", content);
+        Assert.Contains(">0</ПрОтчество>", content);
+        Assert.Contains("ПрДатаСмерт>0<", content);
+    }
+
+    /// <summary>
+    /// The event date is stamped and saved through the object's save function before the request is built from the record.
+    /// </summary>
+    [Fact]
+    public async Task LkOrderEvent_StatusEventIsStampedSavedAndStored()
+    {
+        _db.Run(_db.Settings.DataBase, "create table dbo.lk_event as select 77::bigint as order_id, 'c' as comment, 'a' as author, 1 as env_type, 2 as type," +
+            " true as status_cancel_allowed, false as status_send_message_allowed, 2 as status_code_type, 3 as status_tech_code, null::timestamp as event_date;" +
+            "create function dbo.lk_event_save(v_link text, v_data text) returns text language sql as" +
+            " $$ update dbo.lk_event set event_date = (v_data::json->'t0'->0->>'event_date')::timestamp; select v_link $$;");
+        EditObject("lk_event", "select * from dbo.lk_event");
+        _db.Run(_db.Settings.DataBase, "update dbo.sys_objects set save_proc = 'dbo.lk_event_save' where obj_code = 'lk_event'");
+        var editModels = new ModelProvider<DocumentEditModel>(() => new DocumentEditModel(new BaseModelDeps(), new DbAccessProvider()));
+
+        var outData = await SendAsync(new LkOrderEventAdapter(_deps, editModels), "lk_event");
+
+        Assert.False(outData.HasErrors, string.Join("; ", outData.Errors));
+        Assert.NotNull(_db.Run(_db.Settings.DataBase, "select event_date from dbo.lk_event") as DateTime?);
+        var content = (string)OutRequest("message_primary_content")!;
+        Assert.Contains("env=\"PRODUCTION\"", content);
+        Assert.Contains("<techCode>3</techCode>", content);
     }
 
     [Fact]

@@ -53,6 +53,36 @@ public class AdapterTests : IClassFixture<SmetaDatabase>
         Assert.Equal("211", Assert.Single(outcome.Data.Tables[0].Rows.Cast<System.Data.DataRow>())["analit_value"]);
     }
 
+    [Fact]
+    public void FullAddressByLink()
+    {
+        m_db.ExecuteAsync("insert into dbo.X_ADDRESS values (3, 'Moscow, Tverskaya 1'), (4, 'Kazan')").GetAwaiter().GetResult();
+        var outcome = new GetFullAddressAdapter(m_db.Context).LoadOutcome(new Allabex.Core.Data.CommandArguments(m_db.Context.DataSource), new GetFullAddressIdentifier { Link = 3 });
+        Assert.Equal("Moscow, Tverskaya 1", Assert.Single(outcome.Data.Tables[0].Rows.Cast<System.Data.DataRow>())["full_adr"]);
+    }
+
+    // NewsAdapter: the user's marks reach the procedure through the temp table; deleted rows are left out.
+    [Fact]
+    public async Task ActualNewsMarksOfUser()
+    {
+        await m_db.ExecuteAsync("insert into dbo.R_NEWS_USER values (1, 7, 0, 0), (2, 7, 0, 0), (1, 8, 0, 0)");
+        var table = new System.Data.DataTable();
+        table.Columns.Add("LINK_NEWS", typeof(int));
+        table.Columns.Add("IS_ACTUAL", typeof(bool));
+        table.Columns.Add("IS_OLD", typeof(bool));
+        table.Rows.Add(1, true, false);
+        table.Rows.Add(2, true, true);
+        table.AcceptChanges();
+        table.Rows[1].Delete();
+        var data = new System.Data.DataSet();
+        data.Tables.Add(table);
+
+        await new Allabex.Smeta.DomainObjects.Adapters.News.NewsAdapter(m_db.Context).SetActualNewsAsync(7, new Allabex.Core.Data.RelationalOutcome { Data = data });
+
+        Assert.Equal("1:7:1:0,2:7:0:0,1:8:0:0", await m_db.ScalarAsync(
+            "select string_agg(link_news||':'||link_user||':'||is_actual||':'||is_old, ',' order by link_user, link_news) from dbo.R_NEWS_USER"));
+    }
+
     // Identifiers: key components decide equality; a repeated argument keeps its later value.
     [Fact]
     public void IdentifierKeysAndArguments()

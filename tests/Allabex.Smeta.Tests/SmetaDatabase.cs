@@ -28,6 +28,14 @@ public sealed class SmetaDatabase : IAsyncLifetime
 
     public Task ExecuteAsync(string sql) => ExecuteAsync(m_name, sql);
 
+    public async Task<object> ScalarAsync(string sql)
+    {
+        await using var connection = new NpgsqlConnection($"Host={s_host};Username={s_user};Password={s_password};Database={m_name};Pooling=false");
+        await connection.OpenAsync();
+        await using var command = new NpgsqlCommand(sql, connection);
+        return await command.ExecuteScalarAsync();
+    }
+
     private static async Task ExecuteAsync(string database, string sql)
     {
         await using var connection = new NpgsqlConnection($"Host={s_host};Username={s_user};Password={s_password};Database={database};Pooling=false");

@@ -13,8 +13,11 @@ using Allabex.WebNext.Core.Models.Providers.MailProviders;
 using Allabex.WebNext.Core.ServicesLong;
 using Allabex.WebNext.Core.WebStartup;
 using Autofac;
+using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging.Abstractions;
 using Xunit;
+
+using TreeRequestDto = Allabex.Core.WebNext.Dto.Request.TreeRequestDto;
 
 namespace Allabex.WebNext.Core.Tests;
 
@@ -112,6 +115,36 @@ public class ModuleRegistrationsTests
 
         Assert.False(page.success);
         Assert.Contains("[client][gone]", page.errorInfo.AddInfo);
+    }
+
+    /// <summary>
+    /// The list shown as a tree (TreeList, and UsersTreeList for users and groups): the top branch of
+    /// the open list (rows whose parent key names no row); a branch of a list not open is an error result.
+    /// </summary>
+    [Fact]
+    public async Task List_is_shown_as_a_tree()
+    {
+        using var host = new Host();
+        var controller = new TreeListController(host.Container.Resolve<ListProvider<DocumentListAdapter, DocumentListIdentifier, DocumentListOutcome>>(), NullLoggerFactory.Instance,
+            host.Accessor, new AdapterProxy<ListTreeAdapter>(() => new ListTreeAdapter()));
+        var identifier = new DocumentListIdentifier
+        {
+            RelKey = "link", RelUp = "num",
+            FilterData = new DocumentListFilterData { CloseCode = "link", Columns = new[] { "link", "num", "name" } }
+        };
+        var list = (await controller.Init(new ListInitRequestDto { identifier = identifier }, default)).Value;
+
+        TreeRequestDto Branch(string cache) => new() { cache = cache, rkey = "link", rup = "num", shownColumnName = "name", linkSelf = "0" };
+        var tree = (await controller.GetData(Branch(list.idCache), default)).Value;
+
+        Assert.Equal(new[] { "doc 1", "doc 2", "doc 3", "doc 4", "doc 5" }, tree.rows.Select(n => (string)((TreeNavigation.WebAccessNode)n).text).OrderBy(t => t));
+        Assert.False((await controller.GetData(Branch("gone"), default)).Value.success);
+
+        // The same list as the users' tree (UsersTreeList: link, link_up, name of its rows).
+        var users = new UsersTreeListController(host.Container.Resolve<ListProvider<DocumentListAdapter, DocumentListIdentifier, DocumentListOutcome>>(), NullLoggerFactory.Instance,
+            host.Accessor, null, new AdapterProxy<UsersGroupsTreeAdapter>(() => new UsersGroupsTreeAdapter()));
+        var usersTree = Newtonsoft.Json.Linq.JArray.Parse(((ContentResult)await users.GetData(new TreeDataRequestDto { cache = list.idCache, linkSelf = "0" }, default)).Content);
+        Assert.Equal(new[] { "doc 1", "doc 2", "doc 3", "doc 4", "doc 5" }, usersTree.Select(n => (string)n["text"]).OrderBy(t => t));
     }
 
     [Fact]

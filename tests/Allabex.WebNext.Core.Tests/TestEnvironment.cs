@@ -63,11 +63,18 @@ public sealed class TestEnvironment : IDisposable
 }
 
 /// <summary>
-/// Session of the request as the web host's accessor gives it.
+/// Session of the request as the web host's accessor gives it (to the web core's callers too).
 /// </summary>
-public class TestUserSessionAccessor : IUserSessionAccessor
+public class TestUserSessionAccessor : IUserSessionAccessor, Allabex.Core.WebNext.Models.Core.IUserSessionAccessor
 {
     public UserSession UserSession { get; set; }
+
+    Allabex.Core.WebNext.Models.Core.UserSession Allabex.Core.WebNext.Models.Core.IUserSessionAccessor.UserSession
+    {
+        get => UserSession;
+        set => UserSession = (UserSession)value;
+    }
+
     public HttpContext HttpContext { get; set; }
     public string SourceDocument { get; set; }
 
@@ -93,9 +100,16 @@ public sealed class ScratchPostgres : IAsyncDisposable
         return db;
     }
 
-    private static async Task ExecuteAsync(string sql)
+    public string ConnectionString => $"{Server};Database={Name}";
+
+    /// <summary>
+    /// Runs the script in the scratch database.
+    /// </summary>
+    public Task RunAsync(string sql) => ExecuteAsync(sql, Name);
+
+    private static async Task ExecuteAsync(string sql, string database = "postgres")
     {
-        await using var connection = new NpgsqlConnection(Server + ";Database=postgres");
+        await using var connection = new NpgsqlConnection(Server + ";Database=" + database);
         await connection.OpenAsync();
         await using var command = new NpgsqlCommand(sql, connection);
         await command.ExecuteNonQueryAsync();

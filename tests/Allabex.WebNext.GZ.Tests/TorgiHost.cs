@@ -28,13 +28,18 @@ public sealed class TorgiHost : IAsyncDisposable
     public UserSession Session { get; private set; }
     public TestDatabase Database => m_database;
 
-    public static async Task<TorgiHost> StartAsync(string seed = null, params string[] args)
+    public static Task<TorgiHost> StartAsync(string seed = null, params string[] args) => StartAsync<TorgiWebAppBuilder>(seed, args);
+
+    /// <summary>
+    /// The host made by the given builder (the program's, with a test's storage).
+    /// </summary>
+    public static async Task<TorgiHost> StartAsync<TBuilder>(string seed = null, params string[] args) where TBuilder : TorgiWebAppBuilder, new()
     {
-        var host = new TorgiHost { m_database = await TestDatabase.CreateAsync("087_AllabexCore/sql/objects.sql", "049_AllabexWebNextGZ/sql/gz.sql") };
+        var host = new TorgiHost { m_database = await TestDatabase.CreateAsync("087_AllabexCore/sql/objects.sql", "087_AllabexCore/sql/images.sql", "049_AllabexWebNextGZ/sql/gz.sql") };
         if (seed != null)
             await host.m_database.ScalarAsync(seed);
 
-        host.App = BaseWebAppBuilder.CreateBuilder<TorgiWebAppBuilder>(["--urls", "http://127.0.0.1:0", .. args]).Build();
+        host.App = BaseWebAppBuilder.CreateBuilder<TBuilder>(["--urls", "http://127.0.0.1:0", .. args]).Build();
         await host.App.StartAsync();
         host.Client = new HttpClient { BaseAddress = new Uri(host.App.Urls.First()) };
 

@@ -73,4 +73,23 @@ public class FileArchiveTests
             Directory.Delete(cache, true);
         }
     }
+
+    [Theory]
+    [InlineData(true, new[] { "Сохранить", "Архив" })]
+    [InlineData(false, new[] { "Сохранить" })]
+    public async Task Form_toolbar_gets_the_commands_of_the_archive_database_when_one_is_connected(bool archiveConnected, string[] buttons)
+    {
+        await using var db = await TestDatabase.CreateAsync("087_AllabexCore/sql/toolbar.sql");
+        await using var archive = await TestDatabase.CreateAsync("087_AllabexCore/sql/toolbar.sql");
+        await db.ExecuteAsync("insert into dbo.toolbar_buttons (obj_code, code, name, orders) values ('PAY', 'SAVE', 'Сохранить', 1)");
+        await archive.ExecuteAsync("insert into dbo.toolbar_buttons (obj_code, code, parent_code, name) values ('PAY', 'FA', null, 'Архив'), ('PAY', 'FA_CARD', 'FA', 'Карточка')");
+        await using var host = await TestHost.StartAsync(db);
+        if (archiveConnected)
+            host.Session.AlternativeDataSources.Add(new Allabex.Core.Data.DataSource(archive.Settings) { ComplexId = 37 });
+
+        var tree = (JArray)JObject.Parse(await host.PostAsync("FileArchiveToolbar/LoadOutcome", """{"identifier":{"objectCode":"PAY"}}"""))["treeOutcome"]!["tree"]!;
+
+        Assert.Equal(buttons, tree.Select(node => (string)node["data"]!["name"]!));
+        Assert.Equal(archiveConnected ? "Карточка" : null, (string)tree.Last!["children"]!.FirstOrDefault()?["data"]!["name"]);
+    }
 }

@@ -33,7 +33,7 @@ using Npgsql;
 namespace Allabex.WebNext.Modules.Tests;
 
 /// <summary>
-/// The web host as 041's WebNextAppBuilder joins the modules (AddEod, AddTaskScheduler, AddBugzilla, WebEodModule, FileArchiveModule,
+/// The web host as 041's WebNextAppBuilder joins the modules (AddEod, AddTaskScheduler, AddBugzilla, DocumentProviderModule, WebEodModule, FileArchiveModule,
 /// the signing service and provider), with the registrations of the old host's start (its session
 /// accessor, the signing and settings adapters).
 /// </summary>
@@ -62,6 +62,7 @@ public class TestAppBuilder : WebAppBuilder
         builder.RegisterType<CryptoProDssService>().AsSelf().SingleInstance();
         builder.RegisterType<SignDataProviderCore>().As<ISignDataProvider>();
         builder.RegisterModule(new WebEodModule(AppEnvironment));
+        builder.RegisterModule<Allabex.Core.WebNext.AutofacModules.DocumentProviderModule>();
         builder.RegisterModule<FileArchiveModule>();
     }
 }
@@ -91,6 +92,7 @@ public sealed class TestHost : IAsyncDisposable
 {
     public WebApplication App { get; }
     public HttpClient Client { get; }
+    public UserSession Session { get; private init; }
 
     private TestHost(WebApplication app, HttpClient client) { App = app; Client = client; }
 
@@ -100,13 +102,13 @@ public sealed class TestHost : IAsyncDisposable
         await app.StartAsync();
         var client = new HttpClient { BaseAddress = new Uri(app.Urls.First()) };
         var clientId = Guid.NewGuid().ToString();
-        app.Services.GetRequiredService<IUserSessionStorage>().PutOrUpdate(clientId,
-            new UserSession { Id = 7, ClientId = clientId, Name = "ivanov", Authorized = true, ConnectionSettings = db?.Settings, DataSource = db == null ? null : new DataSource(db.Settings) });
+        var session = new UserSession { Id = 7, ClientId = clientId, Name = "ivanov", Authorized = true, ConnectionSettings = db?.Settings, DataSource = db == null ? null : new DataSource(db.Settings) };
+        app.Services.GetRequiredService<IUserSessionStorage>().PutOrUpdate(clientId, session);
         var scheme = CookieAuthenticationDefaults.AuthenticationScheme;
         var cookie = app.Services.GetRequiredService<IOptionsMonitor<CookieAuthenticationOptions>>().Get(scheme);
         var principal = new ClaimsPrincipal(new ClaimsIdentity([new Claim(UserSessionAccessor.CLIENT_ID_CLAIM, clientId)], scheme));
         client.DefaultRequestHeaders.Add("Cookie", $"{cookie.Cookie.Name}={cookie.TicketDataFormat.Protect(new AuthenticationTicket(principal, scheme))}");
-        return new TestHost(app, client);
+        return new TestHost(app, client) { Session = session };
     }
 
     public async Task<string> PostAsync(string path, string json)

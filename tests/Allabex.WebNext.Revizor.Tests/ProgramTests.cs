@@ -129,7 +129,7 @@ public sealed class ProgramTests : IDisposable
     /// role that signs in with the password "secret"; gives the act a client (with the host's cookies) and
     /// the role's name.
     /// </summary>
-    private async Task WithAppDatabase(string seedSql, Func<HttpClient, string, Task> act)
+    private async Task WithAppDatabase(string seedSql, Func<HttpClient, string, Task> act, params string[] settings)
     {
         var host = Environment.GetEnvironmentVariable("PGHOST") ?? "127.0.0.1";
         var server = $"Host={host};Username={Environment.GetEnvironmentVariable("PGUSER") ?? "postgres"};Password={Environment.GetEnvironmentVariable("PGPASSWORD") ?? "postgres"}";
@@ -148,7 +148,7 @@ public sealed class ProgramTests : IDisposable
             await Sql(name, File.ReadAllText(sql + "login.sql") + ";" + File.ReadAllText(sql + "user_settings.sql")
                 + $"; insert into dbo.sys_users (login, full_name) values ('{name}', 'Ревизоров'); insert into dbo.sys_project_class values (7, 'Ревизор', '3.2.1', '3.2', '3.2');" + seedSql);
             var port = FreePort();
-            using var process = StartHost(port, $"--ConnectionProfiles:main=DataSourceType=PostgreSql;Host={host};Database={name}");
+            using var process = StartHost(port, settings.Append($"--ConnectionProfiles:main=DataSourceType=PostgreSql;Host={host};Database={name}").ToArray());
             using var client = new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{port}") };
             for (var i = 0; i < 120 && !process.HasExited; i++)
             {
@@ -206,6 +206,88 @@ public sealed class ProgramTests : IDisposable
         Assert.Contains("\"value\":\"100\"", after);
         Assert.Contains("\"isValid\":false", check);
     });
+
+    /// <summary>
+    /// The exchange on the signed-in user's database (047's schema): documents exported to files under
+    /// the host's EOD:Root, and the import protocol of an object read from the user's session database.
+    /// </summary>
+    [Fact]
+    public Task EodExportsAndReadsImportSettingsOfTheSessionDatabase() => WithAppDatabase(
+        File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../047_AllabexWebNextEOD/sql/eod.sql"))
+        + "; insert into dbo.eod_protocols values ('EXP', 'PAY', 1, 'Выгрузка', '{link}.xml', null, null, false, null), ('IMP', 'PAY', 2, 'Загрузка', null, '*.xml', null, false, null);"
+        + " insert into dbo.eod_documents values ('PAY', '101', '<pay n=\"101\"/>'); grant select, insert, update on all tables in schema dbo to public", async (client, name) =>
+    {
+        await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+        var exported = await client.PostAsync("EODExport/ExportDocuments", new StringContent(
+            "{\"exportDocumentObjects\":[{\"ObjectCode\":\"PAY\",\"Links\":[\"101\"]}],\"eodId\":\"e1\",\"target\":0}", System.Text.Encoding.UTF8, "application/json"));
+        var protocol = await client.GetStringAsync("EODImport/GetImportProtocolCode?objCode=PAY");
+
+        Assert.Equal(HttpStatusCode.OK, exported.StatusCode);
+        Assert.Equal("<pay n=\"101\"/>", File.ReadAllText(Directory.GetFiles(Path.Combine(m_dataPath, "eod", "Unload"), "101.xml", SearchOption.AllDirectories).Single()));
+        Assert.Equal("IMP", protocol);
+    }, "--EOD:Root=" + Path.Combine(m_dataPath, "eod"));
+
+    /// <summary>
+    /// A plain document (046) of the signed-in user's database prepared for the signer, signed with the
+    /// user's key at the signing server (DSS stand-in, set up in the database's settings) and its
+    /// signature saved with the document.
+    /// </summary>
+    [Fact]
+    public async Task PlainDocumentIsSignedAtDssAndTheSignatureSaved()
+    {
+        await using var dss = DssServerStub.DssServer.Create(["--Users", "ivanov:secret", "--Client", "webnext:s1"]);
+        dss.Urls.Add("http://127.0.0.1:0");
+        await dss.StartAsync();
+        var url = dss.Urls.First();
+        await WithAppDatabase(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../046_AllabexWebNext/sql/sign.sql"))
+            + $"; select dbo.set_val('NASTR_DSS_AUTH_URL', 'CHAR_VALUE', '{url}/oauth/token'); select dbo.set_val('NASTR_DSS_SIGN_URL', 'CHAR_VALUE', '{url}/api');"
+            + " select dbo.set_val('NASTR_DSS_CLIENT_ID', 'CHAR_VALUE', 'webnext'); select dbo.set_val('NASTR_DSS_CLIENT_SECRET', 'CHAR_VALUE', 's1');"
+            + " insert into dbo.sign_documents values ('PAY', '102', 'Платеж 102', null, false, null);"
+            + " grant select, insert on all tables in schema dbo to public; grant usage on all sequences in schema dbo to public", async (client, name) =>
+        {
+            await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+            var prepared = await (await client.PostAsJsonAsync("SignPlainDocWithImages/PrepareDataForShowAndHash", new { objCode = "PAY", data = new { data = new[] { new { Link = "102" } } } })).Content.ReadAsStringAsync();
+            var data = System.Text.Json.Nodes.JsonNode.Parse(prepared)!["data"]!["data"]![0]!["data"]!.GetValue<string>();
+            var auth = await (await client.PostAsJsonAsync("SignPlainDocWithImages/DssAuth", new { user = "ivanov", password = "secret" })).Content.ReadAsStringAsync();
+            var signature = await (await client.PostAsJsonAsync("SignPlainDocWithImages/DssSign", new { user = "ivanov", data, signParams = new { CertInclude = 2 } })).Content.ReadAsStringAsync();
+            var saved = await (await client.PostAsJsonAsync("SignPlainDocWithImages/SaveSignaturesToDb", new { objCode = "PAY", data = new[] { new { Link = "102", Data = data, Signature = signature } } })).Content.ReadAsStringAsync();
+
+            Assert.Equal(("Платеж 102", "true"), (System.Text.Encoding.GetEncoding(1251).GetString(Convert.FromBase64String(data)), auth));
+            Assert.Contains("\"result\":0", saved);
+            Assert.Contains("102: подпись сохранена", saved);
+        });
+    }
+
+    /// <summary>
+    /// Printing on the host with the print task service's address (Print:Url, the print stand-in): the
+    /// templates of an object are listed by the service, for a session with the identity provider's
+    /// access token (put in the host's session storage as that sign-in keeps it); the service refuses a
+    /// session without one.
+    /// </summary>
+    [Fact]
+    public Task PrintTemplatesAreListedByThePrintService()
+    {
+        var port = FreePort();
+        return WithAppDatabase(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../051_AllabexWebNextReports/sql/print_templates.sql"))
+            + "; insert into print_templates values (2, 'ACT', 'Акт (кратко)', 'act_short.xlt'), (1, 'ACT', 'Акт', 'act.xlt'), (3, 'PAY', 'Платеж', 'pay.xlt')", async (client, name) =>
+        {
+            var pg = $"Host={Environment.GetEnvironmentVariable("PGHOST") ?? "127.0.0.1"};Username={Environment.GetEnvironmentVariable("PGUSER") ?? "postgres"};Password={Environment.GetEnvironmentVariable("PGPASSWORD") ?? "postgres"};Database={name}";
+            await using var print = PrintServiceStub.PrintServiceServer.Create(["--urls", $"http://127.0.0.1:{port}", "--Storage", Path.Combine(m_dataPath, "print"), "--ConnectionStrings:Templates", pg]);
+            await print.StartAsync();
+            await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+            var refused = await client.PostAsJsonAsync("PrintTemplate/GetPrintTemplates", new { ObjectCode = "ACT" });
+            using (var sessions = new Microsoft.Data.Sqlite.SqliteConnection($"Data Source={Path.Combine(m_dataPath, "users_core.db3")};Pooling=false"))
+            {
+                sessions.Open();
+                using var command = new Microsoft.Data.Sqlite.SqliteCommand("update users_core set obj = cast(replace(cast(obj as text), '\"AccessToken\":null', '\"AccessToken\":\"idp-token\"') as blob)", sessions);
+                command.ExecuteNonQuery();
+            }
+            var listed = await (await client.PostAsJsonAsync("PrintTemplate/GetPrintTemplates", new { ObjectCode = "ACT" })).Content.ReadAsStringAsync();
+
+            Assert.Equal(HttpStatusCode.InternalServerError, refused.StatusCode);
+            Assert.Contains("[{\"link\":1,\"obj_name\":\"Акт\",\"shablon\":\"act.xlt\"},{\"link\":2,", listed);
+        }, $"--Print:Url=http://127.0.0.1:{port}/");
+    }
 
     [Fact]
     public void TakenPortFailsTheStartWithOne()

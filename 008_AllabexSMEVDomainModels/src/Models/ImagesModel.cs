@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Core.Data;
+using Allabex.DbClient.Interfaces;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.SMEV.DomainObjects.Extensions;
 using Allabex.SMEV.DomainObjects.Images;

@@ -25,5 +25,22 @@ namespace Allabex.SMU.Utils.Extensions
             var bits = Convert.ToUInt64(flags);
             return (T)Enum.ToObject(typeof(T), set ? current | bits : current & ~bits);
         }
+
+        /// <summary>
+        /// The member name of the value, or its number when no member has it.
+        /// </summary>
+        public static string GetName(this Enum value)
+        {
+            return Enum.GetName(value.GetType(), value) ?? value.ToString();
+        }
+
+        /// <summary>
+        /// The enum value named (or numbered) by the text; null when the text does not parse.
+        /// </summary>
+        public static T? TryParse<T>(this string value) where T : struct, Enum
+        {
+            T result;
+            return Enum.TryParse(value, out result) ? result : (T?)null;
+        }
     }
 }

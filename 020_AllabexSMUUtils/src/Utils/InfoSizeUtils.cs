@@ -24,6 +24,14 @@ namespace Allabex.SMU.Utils.Utils
         private static readonly string[] NAMES_IEC = { "ЙиБ", "ЗиБ", "ЭиБ", "ПиБ", "ТиБ", "ГиБ", "МиБ", "КиБ", "Б" };
 
         /// <summary>
+        /// Преобразование размера информации из числового вида в строковый в единицах ГОСТ, без точного размера.
+        /// </summary>
+        public static string GetSizeStr(long infoSize)
+        {
+            return GetSizeStr(infoSize, InfoSizeStandart.GOST, false);
+        }
+
+        /// <summary>
         /// Преобразование размера информации из числового вида в строковый,
         /// в одной из стандартизированных единиц измерения.
         /// </summary>

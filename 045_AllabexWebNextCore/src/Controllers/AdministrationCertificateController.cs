@@ -1,6 +1,7 @@
 using Allabex.Core.DomainModels;
 using Allabex.WebNext.Core.List;
 using Allabex.WebNext.Core.Dto.Request;
+using Allabex.Core.WebNext.Dto.Request;
 using System.Linq;
 using Microsoft.AspNetCore.Mvc;
 using System.Threading;

@@ -2,6 +2,7 @@ using Allabex.Core.Data;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.WebNext.Core.Dto.Request;
+using Allabex.Core.WebNext.Dto.Request;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 using System;

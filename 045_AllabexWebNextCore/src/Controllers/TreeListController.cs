@@ -10,6 +10,7 @@ using Allabex.Core.Exceptions;
 using Allabex.Core.Tree;
 using Allabex.WebNext.Core;
 using Allabex.WebNext.Core.Dto.Request;
+using Allabex.Core.WebNext.Dto.Request;
 using Allabex.WebNext.Core.List;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;

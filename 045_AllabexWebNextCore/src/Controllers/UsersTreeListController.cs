@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Data;
-using Allabex.Core.Common.Application;
 using Allabex.Core.Data;
 using Microsoft.AspNetCore.Mvc;
 using System.Threading;

@@ -9,6 +9,7 @@ using Microsoft.Extensions.Logging;
 using System.Linq.Expressions;
 using Allabex.Core.DomainObjects;
 using Allabex.WebNext.Core.Dto.Request;
+using Allabex.Core.WebNext.Dto.Request;
 
 namespace Allabex.WebNext.Core.Controllers {
     public class WidgetController : BaseController<DesktopTreeAdapter> {

@@ -319,6 +319,16 @@ namespace Allabex.WebNext.Core.List
             }
         }
 
+        /// <summary>
+        /// The rows of the list under the row whose key is parentLink (the top rows when null), as
+        /// filtered.
+        /// </summary>
+        public async Task<SchemableRelationalOutcome> GetBranch(string cache, int? parentLink, CancellationToken cancellationToken = default)
+        {
+            await SetSessionData(cache);
+            return await ListCacheService.GetBranchAsync(null, parentLink, true, cancellationToken);
+        }
+
         public async Task<long> GetRecordId(int? closeCodeValue, object closeCodeUniqueValue, CancellationToken cancellationToken = default)
         {
             return await ListCacheService.GetRecordIdAsync(closeCodeValue, closeCodeUniqueValue, cancellationToken);

@@ -7,7 +7,8 @@ namespace Allabex.WebNext.Core.ServiceModuleRegistration
   /// Serves the modules written on the web core (Allabex.Core.WebNext: their controllers on
   /// BaseController and BaseControllerDeps) from this host's sessions: the core's session
   /// accessor, storages and cache are the host's own, registered by <see cref="SessionStorageModule"/>
-  /// and the host's services.
+  /// and the host's services. The adapters' context gets the data source of the request's session, and
+  /// the attachments of the web core are the storage of its file loader.
   /// </summary>
   public class WebNextCoreModule : Module
   {
@@ -25,6 +26,11 @@ namespace Allabex.WebNext.Core.ServiceModuleRegistration
       builder.RegisterType<Allabex.Core.WebNext.Controllers.BaseControllerDeps>().InstancePerLifetimeScope();
       builder.RegisterGeneric(typeof(Allabex.Core.WebNext.Controllers.AdapterControllerDeps<>)).InstancePerLifetimeScope();
       builder.RegisterType<Allabex.Core.WebNext.Models.Error.WebErrorHelper>().SingleInstance();
+      // The adapters work on the database of the request's session, as on the web core's host.
+      builder.Register<Allabex.Core.DomainObjects.Abstract.Adapters.IAdapterContext>(c => new Allabex.Core.DomainObjects.Adapters.AdapterContext(
+        c.Resolve<Allabex.Core.WebNext.Models.Core.IUserSessionAccessor>().UserSession?.DataSource, c.Resolve<Allabex.DbClient.DbAccessProvider>()));
+      builder.RegisterType<Allabex.Core.WebNext.Models.Providers.ImageListProviders.ImagesListProvider>()
+        .As<Allabex.Core.WebNext.Models.Providers.ImageListProviders.IImagesListProvider>().InstancePerLifetimeScope();
     }
   }
 }

@@ -73,6 +73,13 @@ namespace Allabex.WebNext.Core.WebStartup
             m_containerBuilder.RegisterType<MailProvider>().As<IMailProvider>().InstancePerLifetimeScope();
             m_containerBuilder.RegisterType<MaketSearchProvider>().As<IMaketSearchProvider>().InstancePerLifetimeScope();
             m_containerBuilder.RegisterType<ImagesLoaderProvider>().AsSelf().InstancePerLifetimeScope();
+            // The proxy of outgoing requests (signing, schema services), from the platform settings as they stand at each request.
+            m_containerBuilder.Register(c => new Allabex.Services.Common.Proxy.ProxyProvider(() => new Allabex.Services.Common.Proxy.ProxySettings
+            {
+                UseProxy = Allabex.Core.Configuration.CustomSettings.Config.UseProxy, UseDefaultProxy = Allabex.Core.Configuration.CustomSettings.Config.UseDefaultProxy,
+                Server = Allabex.Core.Configuration.CustomSettings.Config.ProxyServer, Login = Allabex.Core.Configuration.CustomSettings.Config.ProxyLogin,
+                Password = Allabex.Core.Configuration.CustomSettings.Config.ProxyPassword
+            })).SingleInstance();
 
             m_containerBuilder.RegisterModule(new AuthProviderModule());
             m_containerBuilder.RegisterModule(new ImagesProviderModule());

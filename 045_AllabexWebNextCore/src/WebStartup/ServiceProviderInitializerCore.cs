@@ -262,6 +262,9 @@ public class ServiceProviderInitializerCore
     protected virtual void AddNewsService()
     {
         m_services.AddHttpNewsServiceClient(m_configuration);
+        // The events of the news service are polled for the signed-in profiles when it is used.
+        if (!string.IsNullOrEmpty(m_configuration.GetSection(NewsServiceSettings.NAME).Get<NewsServiceSettings>()?.Url))
+            m_services.AddHostedService<Allabex.WebNext.Core.Services.PollingNewsService.EventsPollingBackgroundService>();
     }
 
     private void AddMailService()

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using Allabex.Core.WebNext.Controllers;
 using Allabex.Core.WebNext.Controllers.Core;
-using Allabex.Core.WebNext.Models.DocumentData.DocumentDataParameters;
 using Allabex.WebNext.GZ.Service.Document;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;

@@ -8,6 +8,8 @@ namespace Allabex.Core.MonoControls.Grid
 		AllowEdit = 0,
 		NoEdit = 1,
 		ActivateOnly,
-		Disabled
+		Disabled,
+		/// <summary>The cell is selected but not edited (the same as <see cref="NoEdit"/>).</summary>
+		NoEditableCellSelect = NoEdit
 	}
 }

@@ -17,6 +17,7 @@ namespace Allabex.Core.MonoControls.Misc
         /// </summary>
         Slow,
         Medium,
-        Fast
+        Fast,
+        UltraFast
     }
 }

@@ -9,6 +9,7 @@ namespace Allabex.Core.MonoControls.Misc
         Office2007,
         WindowsLiveMessenger,
         Classic,
-        Custom
+        Custom,
+        Balloon
     }
 }

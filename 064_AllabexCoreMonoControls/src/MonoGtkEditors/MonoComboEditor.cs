@@ -574,7 +574,7 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
         {
             get
             {
-                return this.MonoValueList.ValueListItems[SelectedIndex];
+                return this.MonoValueList.ValueListItems[SelectedIndex].DataValue;
             }
             set
             {

@@ -37,7 +37,9 @@ namespace Allabex.Core.MonoControls.MonoGtkStatusBar
 		Time,
 		StaticText,
 		Label,
-		Control
+		Control,
+		/// <summary>The default style of a panel: text (the same as <see cref="Text"/>).</summary>
+		Default = Text
 	}
 	public enum MonoResizeStyle
 	{

@@ -251,9 +251,11 @@ namespace Allabex.Core.MonoControls.ToolBar
 
         public void OnPopupClick()
         {
-            // BeforeToolDropdown is raised before the list popup is shown.
-            this.Owner.ToolbarsManager.FireEvent( ToolbarEventIds.BeforeToolDropdown,
-				new BeforeToolDropdownEventArgs(tool, null) );
+            // BeforeToolDropdown is raised before the list popup is shown; a handler may cancel it.
+            BeforeToolDropdownEventArgs args = new BeforeToolDropdownEventArgs(tool, null);
+            this.Owner.ToolbarsManager.FireEvent( ToolbarEventIds.BeforeToolDropdown, args );
+            if (args.Cancel)
+                return;
 
 			// Show the popup at an empty point so that it picks its default position.
 			this.Owner.ToolbarsManager.ShowToolbarListPopup(new Point(),tool);

@@ -5,6 +5,7 @@ using System.Globalization;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoViews.Utils;
 using Allabex.Core.MonoControls.MonoWinSchedule;
+using Year = Allabex.Core.DomainObjects.Year;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainModels;
 using Allabex.Core;

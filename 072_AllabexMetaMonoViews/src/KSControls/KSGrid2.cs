@@ -8,6 +8,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Allabex.Core.Collections;
 using Allabex.Core.DomainObjects.Settings;
+using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Grid;
 using Allabex.Core.MonoControls.ToolBar;
 using Allabex.Core.MonoViews.Controls;

@@ -15,6 +15,15 @@ namespace Allabex.DbClient.Interfaces
         Task<TResult> ExecuteAsync<TResult>(Func<TAdapter, Task<TResult>> func, CancellationToken cancellationToken = default);
 
         /// <summary>
+        /// Calls the function on the adapter on behalf of the command arguments (an
+        /// Allabex.Core.Data.CommandArguments) the function itself is given, and returns its result.
+        /// </summary>
+        Task<TResult> ExecuteAsync<TResult>(Func<TAdapter, Task<TResult>> func, object arguments, CancellationToken cancellationToken = default)
+        {
+            return ExecuteAsync(func, cancellationToken);
+        }
+
+        /// <summary>
         /// Calls the action on the adapter.
         /// </summary>
         Task ExecuteAsync(Func<TAdapter, Task> action, CancellationToken cancellationToken = default);

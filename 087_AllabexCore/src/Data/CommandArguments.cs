@@ -35,6 +35,11 @@ namespace Allabex.Core.Data
         }
 
         /// <summary>
+        /// A copy of the arguments, as the copy constructor makes it.
+        /// </summary>
+        public object Clone() => new CommandArguments(this);
+
+        /// <summary>
         /// The argument at the position.
         /// </summary>
         public object this[int index] => Arguments[index];
@@ -93,6 +98,11 @@ namespace Allabex.Core.Data
         /// Arguments of the command, in the order the command expects them.
         /// </summary>
         public object[] Arguments { get; set; }
+
+        /// <summary>
+        /// Id of the cancellation token of the long command the arguments belong to (empty when none).
+        /// </summary>
+        public System.Guid CancelToken { get; set; }
 
         /// <summary>
         /// Runs the command without taking a licence: licensing is turned off on the connection

@@ -13,6 +13,11 @@ namespace Allabex.Core.DomainObjects
         public DataSet Data { get; set; }
 
         /// <summary>
+        /// The buttons as a tree: groups of buttons hold their buttons as children.
+        /// </summary>
+        public Allabex.Core.DomainObjects.Abstract.TreeOutcome<Allabex.Core.DomainObjects.Nodes.INavigationItem> TreeOutcome { get; set; }
+
+        /// <summary>
         /// The toolbar has not changed since the time the caller gave, so the caller keeps its copy.
         /// </summary>
         public bool IsNotModified { get; set; }

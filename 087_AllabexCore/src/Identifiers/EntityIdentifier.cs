@@ -13,6 +13,11 @@ namespace Allabex.Core.Identifiers
 
         public string EntityID { get; private set; }
 
+        /// <summary>
+        /// The entity code the identifier was built from (the same as <see cref="EntityID"/>).
+        /// </summary>
+        public string Value => EntityID;
+
         public override bool Equals(object obj)
         {
             var other = obj as EntityIdentifier;

@@ -7,7 +7,7 @@ namespace Allabex.Core.Logging
 {
     /// <summary>
     /// Writes messages to a text file per day in <see cref="Loggers.LogDirectory"/>, named by
-    /// <see cref="Loggers.LogFilePattern"/> ("log20240315.txt"): time, level, message and the
+    /// <see cref="Loggers.LogFilePattern"/> and the day ("log20240315.txt"): time, level, message and the
     /// exception if any, one message after another.
     /// </summary>
     public class FileTextLogger : ITextLogger
@@ -49,7 +49,7 @@ namespace Allabex.Core.Logging
             lock (s_lock)
             {
                 Directory.CreateDirectory(Loggers.LogDirectory);
-                var path = Path.Combine(Loggers.LogDirectory, string.Format(Loggers.LogFilePattern, now));
+                var path = Path.Combine(Loggers.LogDirectory, Loggers.LogFilePattern + now.ToString("yyyyMMdd", CultureInfo.InvariantCulture) + ".txt");
                 File.AppendAllText(path, text.AppendLine().ToString(), Encoding.UTF8);
             }
         }

@@ -14,7 +14,7 @@ namespace Allabex.Core.Logging
 
         static Loggers()
         {
-            LogFilePattern = "log{0:yyyyMMdd}.txt";
+            LogFilePattern = "log";
         }
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace Allabex.Core.Logging
         }
 
         /// <summary>
-        /// Name of a day's log file, with the date as argument {0}.
+        /// Start of a day's log file name, which goes on with the day (yyyyMMdd) and ".txt".
         /// </summary>
         public static string LogFilePattern { get; set; }
 

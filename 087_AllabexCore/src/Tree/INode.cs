@@ -14,6 +14,9 @@ namespace Allabex.Core.Tree
 
         IEnumerableCollectionPair<T> DirectChildren { get; }
 
+        /// <summary>The last of the node's direct children; null if it has none.</summary>
+        INode<T> LastChild { get; }
+
         /// <summary>
         /// Number of the node's direct children.
         /// </summary>

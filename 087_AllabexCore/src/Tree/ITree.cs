@@ -8,6 +8,12 @@ namespace Allabex.Core.Tree
     {
         IEnumerableCollectionPair<T> DirectChildren { get; }
 
+        /// <summary>
+        /// The root of the tree as a node: it holds no data, its children are the top nodes (adding a
+        /// child to it adds a top node).
+        /// </summary>
+        INode<T> Root { get; }
+
         /// <summary>Adds a top node with <paramref name="data"/>.</summary>
         INode<T> AddChild(T data);
 

@@ -28,6 +28,11 @@ namespace Allabex.Core.Tree
             get { return m_children; }
         }
 
+        public INode<T> Root
+        {
+            get { return new RootNode(this); }
+        }
+
         public INode<T> AddChild(T data)
         {
             var node = new Node(this, null, data);
@@ -148,6 +153,11 @@ namespace Allabex.Core.Tree
                 get { return ChildList; }
             }
 
+            public INode<T> LastChild
+            {
+                get { return ChildList.List.LastOrDefault(); }
+            }
+
             public int DirectChildCount
             {
                 get { return ChildList.List.Count; }
@@ -208,6 +218,86 @@ namespace Allabex.Core.Tree
                     m_parent.ChildList.List.Remove(this);
                 else
                     m_tree.m_children.List.Remove(this);
+            }
+        }
+
+        /// <summary>
+        /// The tree seen as its root node: no data, no parent, the top nodes as children.
+        /// </summary>
+        private class RootNode : INode<T>
+        {
+            private readonly NodeTree<T> m_tree;
+
+            public RootNode(NodeTree<T> tree)
+            {
+                m_tree = tree;
+            }
+
+            public T Data { get; set; }
+
+            public INode<T> Parent
+            {
+                get { return null; }
+            }
+
+            public ITree<T> Tree
+            {
+                get { return m_tree; }
+            }
+
+            public IEnumerableCollectionPair<T> DirectChildren
+            {
+                get { return m_tree.m_children; }
+            }
+
+            public INode<T> LastChild
+            {
+                get { return m_tree.m_children.List.LastOrDefault(); }
+            }
+
+            public int DirectChildCount
+            {
+                get { return m_tree.m_children.List.Count; }
+            }
+
+            public int Depth
+            {
+                get { return -1; }
+            }
+
+            public INode<T> AddChild(T data)
+            {
+                return m_tree.AddChild(data);
+            }
+
+            public void AddChildren(ITree<T> tree)
+            {
+                m_tree.AddChildren(tree);
+            }
+
+            public void Remove()
+            {
+                // the root is not in the tree as a node, so there is nothing to take out
+            }
+
+            public bool IsRoot
+            {
+                get { return true; }
+            }
+
+            public bool HasParent
+            {
+                get { return false; }
+            }
+
+            public bool HasChild
+            {
+                get { return m_tree.m_children.List.Count > 0; }
+            }
+
+            public IEnumerableCollectionPair<T> AllChildren
+            {
+                get { return m_tree.All; }
             }
         }
     }

@@ -16,6 +16,7 @@ namespace Allabex.Core.Utils
         Error = 4,
         Stop = 4,
         Hand = 4,
+        DialogError = 4,
         Asterisk = 1,
         Application = 5,
         WinLogo = 6

@@ -29,5 +29,8 @@ public class DocumentProviderModule : Module
         builder.RegisterType<HtmlReportAdapter>();
         builder.RegisterType<Allabex.Core.DomainObjects.Adapters.MacroAdapters.BindDSAdapter>();
         builder.RegisterType<UserInfoAdapter>();
+        // the storage paths of documents' attached files
+        builder.RegisterType<ImagesListAdapter>();
+        builder.RegisterType<ToolbarAdapter>();
     }
 }

@@ -368,4 +368,17 @@ public abstract class Smev3Adapter : ISmev3Adapter
             FileData = File.ReadAllBytes(filePath)
         });
     }
+
+    /// <summary>
+    /// The SNILS in the form the SMEV schemas take, "XXX-XXX-XXX YY"; a value without 11 digits
+    /// is returned as it is.
+    /// </summary>
+    protected static string FormatSnils(string snils)
+    {
+        var digits = new string((snils ?? string.Empty).Where(char.IsDigit).ToArray());
+        if (digits.Length != 11)
+            return snils;
+
+        return $"{digits[..3]}-{digits[3..6]}-{digits[6..9]} {digits[9..]}";
+    }
 }

@@ -34,5 +34,22 @@ namespace Allabex.Core.DomainModels.Documents
             Outcome = outcome;
             return outcome;
         }
+
+        /// <summary>
+        /// Saves the loaded document (the model's outcome) through the save function of its object;
+        /// with no identifier given, the record of the model's own identifier. The result carries
+        /// the link of the saved record.
+        /// </summary>
+        public async Task<HtmlResult> SaveDocumentAsync(DocumentSaveIdentifier identifier = null, CancellationToken ct = default)
+        {
+            if (identifier == null)
+            {
+                var editIdentifier = (DocumentEditIdentifier)Identifier;
+                identifier = new DocumentSaveIdentifier(editIdentifier.ObjectCode, editIdentifier.Link) { FilterData = editIdentifier.FilterData };
+            }
+            identifier.DocumentEditOutcome ??= (DocumentEditOutcome)Outcome;
+            var context = new AdapterContext(DataSource, m_dbAccessProvider);
+            return await new SaveDocumentAdapter(context).SaveDocumentAsync(identifier, ct).ConfigureAwait(false);
+        }
     }
 }

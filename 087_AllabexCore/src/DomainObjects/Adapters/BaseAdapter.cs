@@ -102,6 +102,16 @@ namespace Allabex.Core.DomainObjects.Adapters
         }
 
         /// <summary>
+        /// Parameter of a command for the adapter's kind of server, with its direction and whether it accepts null.
+        /// </summary>
+        protected System.Data.Common.DbParameter Param(string name, System.Data.ParameterDirection direction, object value, bool isNullable)
+        {
+            var parameter = DbAccess.CreateParameter(name, direction, value);
+            parameter.IsNullable = isNullable;
+            return parameter;
+        }
+
+        /// <summary>
         /// Runs the command on the given connection (a new one when null) and returns its result sets.
         /// </summary>
         protected System.Threading.Tasks.Task<System.Data.DataSet> ExecuteDataSetAsync(System.Data.Common.DbConnection connection, System.Data.CommandType commandType, string commandText, int refCursorsCount,
@@ -132,6 +142,12 @@ namespace Allabex.Core.DomainObjects.Adapters
             System.Threading.CancellationToken cancellationToken, params System.Data.Common.DbParameter[] parameters)
         {
             return DbAccess.ExecuteScalarAsync(DataSource.ConnectionSettings, connection, transaction, commandType, commandText, cancellationToken, parameters);
+        }
+
+        protected System.Threading.Tasks.Task<object> ExecuteScalarAsync(System.Data.Common.DbConnection connection, System.Data.Common.DbTransaction transaction, System.Data.CommandType commandType, string commandText,
+            params System.Data.Common.DbParameter[] parameters)
+        {
+            return ExecuteScalarAsync(connection, transaction, commandType, commandText, default, parameters);
         }
 
         /// <summary>
@@ -186,6 +202,15 @@ namespace Allabex.Core.DomainObjects.Adapters
                 var text = $"insert into {tableName} ({string.Join(", ", columns)}) values ({string.Join(", ", System.Linq.Enumerable.Select(row, value => value ?? "null"))})";
                 await DbAccess.ExecuteNonQueryAsync(DataSource.ConnectionSettings, connection, transaction, System.Data.CommandType.Text, text, cancellationToken).ConfigureAwait(false);
             }
+        }
+
+        /// <summary>
+        /// Inserts the rows into the table; the columns are given as one comma-separated list.
+        /// </summary>
+        protected System.Threading.Tasks.Task InsertValuesAsync(string tableName, System.Data.Common.DbConnection connection, System.Data.Common.DbTransaction transaction,
+            string columns, System.Collections.Generic.List<string[]> values, System.Threading.CancellationToken cancellationToken = default)
+        {
+            return InsertValuesAsync(tableName, connection, transaction, columns.Split(','), values, cancellationToken);
         }
     }
 }

@@ -1,8 +1,10 @@
 using System.Data;
 using System.Threading;
 using System.Threading.Tasks;
+using Allabex.Core.Data;
 using Allabex.Core.DomainObjects.Abstract.Adapters;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
+using Allabex.Core.DomainObjects.Results;
 using Allabex.Core.Exceptions;
 
 namespace Allabex.Core.DomainObjects.Adapters
@@ -39,6 +41,28 @@ namespace Allabex.Core.DomainObjects.Adapters
                 column.ReadOnly = false;
 
             return new DocumentEditOutcome { Data = data, Link = identifier.Link };
+        }
+
+        /// <summary>
+        /// The payment and the tax of the sum under the budget classification code (dbo.GET_PAY_AND_TAX).
+        /// </summary>
+        public async Task<RelationalOutcome> GetPayAndTaxAsync(CommandArguments arguments, string bk, decimal summa, CancellationToken cancellationToken = default)
+        {
+            var dbAccess = GetDbAccess(arguments);
+            var data = await dbAccess.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.GET_PAY_AND_TAX", 0, cancellationToken,
+                dbAccess.CreateParameter("cBk", bk), dbAccess.CreateParameter("nSumma", summa)).ConfigureAwait(false);
+            return new RelationalOutcome { Data = data };
+        }
+
+        /// <summary>
+        /// The stamp of the record of the object (dbo.GET_STAMP), as text.
+        /// </summary>
+        public async Task<StringResult> GetStampAsync(CommandArguments arguments, string link, string objCode, CancellationToken cancellationToken = default)
+        {
+            var dbAccess = GetDbAccess(arguments);
+            var table = await dbAccess.ExecuteDataTableAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.GET_STAMP", cancellationToken,
+                dbAccess.CreateParameter("cLink", link), dbAccess.CreateParameter("cObjCode", objCode)).ConfigureAwait(false);
+            return new StringResult(table.Rows.Count == 0 || table.Rows[0][0] is System.DBNull ? null : System.Convert.ToString(table.Rows[0][0]));
         }
     }
 }

@@ -58,6 +58,11 @@ public class UserSession
     public DataSource DataSource { get; set; }
 
     /// <summary>
+    /// Data sources of the other complexes the session is connected to besides its own.
+    /// </summary>
+    public List<DataSource> AlternativeDataSources { get; set; } = new List<DataSource>();
+
+    /// <summary>
     /// Address of the application as the user's client reaches it (ending with "/"), for links and
     /// redirects back to it.
     /// </summary>

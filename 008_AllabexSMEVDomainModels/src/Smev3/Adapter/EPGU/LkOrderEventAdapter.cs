@@ -75,7 +75,7 @@ namespace Allabex.SMEV.DomainModels.Smev3.Adapter.EPGU
 			{
 				1 => V1.EnvType.PRODUCTION,
 				2 => V1.EnvType.SUPPORT,
-				_ => throw envType.UnexpectedEnumValueException()
+				_ => throw new UnexpectedValueException(envType)
 			};
 		}
 

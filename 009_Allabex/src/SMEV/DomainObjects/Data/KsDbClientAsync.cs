@@ -79,6 +79,8 @@ public class KsDbClientAsync : KsDbClientBase, IAsyncDisposable
     public Task<DbDataReader> ExecuteDataReaderTextAsync(CommandBehavior behavior, string commandText, int refCursorsCount = 1) =>
         DbAccess.ExecuteDataReaderAsync(ConnectionSettings, Connection, null, behavior, CommandType.Text, commandText, refCursorsCount, CancellationToken, Parameters.ToArray());
 
+    public Task<DbDataReader> ExecuteDataReaderSpAsync(string procName, int refCursorsCount = 1) => ExecuteDataReaderSpAsync(CommandBehavior.Default, procName, refCursorsCount);
+
     /// <summary>
     /// The reader is left open for the caller to read and close.
     /// </summary>

@@ -8,6 +8,8 @@ using Allabex.Core.Utils;
 using Allabex.Images.FileLoader;
 using Allabex.Images.FileLoader.Settings;
 using Allabex.SMEV.DomainObjects.Extensions;
+using Allabex.Services.Common.Proxy;
+using Allabex.DbClient.Interfaces;
 using Microsoft.Extensions.Options;
 
 namespace Allabex.SMEV.DomainObjects.Images;

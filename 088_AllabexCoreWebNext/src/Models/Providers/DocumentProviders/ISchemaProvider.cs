@@ -1,4 +1,5 @@
 using Allabex.Core.DomainObjects;
+using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 
 namespace Allabex.Core.WebNext.Models.Providers.DocumentProviders;
 
@@ -21,4 +22,9 @@ public interface ISchemaProvider
     /// record (link) builds it anew.
     /// </summary>
     void CleanEditSchema(string objCode, string docCode, string link);
+
+    /// <summary>
+    /// The toolbar of the object's list or form; modificationTime is the time of the client's copy.
+    /// </summary>
+    Task<ToolbarOutcome> GetToolbar(ToolbarIdentifier identifier, DateTime? modificationTime, CancellationToken cancellationToken);
 }

@@ -14,12 +14,28 @@ public class SchemaProvider : ISchemaProvider
     private readonly string m_sourceDocument;
     private readonly IMemoryCache m_cache;
     private readonly DocumentSettingsAdapter m_documentSettingsAdapter;
+    private readonly ToolbarAdapter m_toolbarAdapter;
 
     public SchemaProvider(string sourceDocument, IMemoryCache cache, DocumentSettingsAdapter documentSettingsAdapter)
     {
         m_sourceDocument = sourceDocument;
         m_cache = cache;
         m_documentSettingsAdapter = documentSettingsAdapter;
+    }
+
+    public SchemaProvider(string sourceDocument, IMemoryCache cache, DocumentSettingsAdapter documentSettingsAdapter, ToolbarAdapter toolbarAdapter)
+        : this(sourceDocument, cache, documentSettingsAdapter)
+    {
+        m_toolbarAdapter = toolbarAdapter;
+    }
+
+    /// <summary>
+    /// The provider of the core source, for callers that take the schema provider without naming a
+    /// source.
+    /// </summary>
+    public SchemaProvider(IMemoryCache cache, DocumentSettingsAdapter documentSettingsAdapter, ToolbarAdapter toolbarAdapter)
+        : this("core", cache, documentSettingsAdapter, toolbarAdapter)
+    {
     }
 
     public async Task<DocumentSettingsOutcome> GetSettingsAsync(string objCode, DateTime? modificationTime = null, bool useCacheIfData = true, bool useCacheIfNodata = false,
@@ -37,6 +53,14 @@ public class SchemaProvider : ISchemaProvider
     public void CleanEditSchema(string objCode, string docCode, string link)
     {
         m_cache.Remove(SettingsKey(objCode));
+    }
+
+    /// <summary>
+    /// The toolbar is read anew on every call; it is not kept.
+    /// </summary>
+    public Task<ToolbarOutcome> GetToolbar(ToolbarIdentifier identifier, DateTime? modificationTime, CancellationToken cancellationToken)
+    {
+        return m_toolbarAdapter.LoadOutcomeAsync(identifier, cancellationToken);
     }
 
     private string SettingsKey(string objCode)

@@ -31,7 +31,7 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3
                 // exception.
                 var parsed = Enum.TryParse(getInteractionStatusResponseElement.GetAttribute("Status"), out Status);
                 if (!parsed)
-                    throw new Exception("Не удалось распознать статус запроса");
+                    throw new System.Exception("Не удалось распознать статус запроса");
 
                 StatusChangeTimestamp = getInteractionStatusResponseElement.GetAttribute("StatusChangeTimestamp").To<DateTime>();
             }

@@ -1,6 +1,5 @@
 using System;
 using System.Xml;
-using Allabex.SMU.Utils.Interfaces;
 using Allabex.SMU.Utils.Utils;
 using Allabex.SMU.Utils.Extensions;
 using Allabex.SMU.DomainObjects.Data.Smev.Platform.V3.Basic;

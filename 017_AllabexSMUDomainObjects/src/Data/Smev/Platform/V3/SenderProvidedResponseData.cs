@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using Allabex.Core.Utils;
 using Allabex.SMU.DomainObjects.Data.Smev.Platform.V3.Basic;
-using Allabex.SMU.Utils.Interfaces;
 using Allabex.SMU.Utils.Utils;
 
 namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3

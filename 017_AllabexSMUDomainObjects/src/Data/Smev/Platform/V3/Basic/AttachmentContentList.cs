@@ -44,7 +44,7 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3.Basic
 
             // Each item is built as its own document, and its root is appended in list order.
             foreach (var xml in AttachmentContents.Select(attachmentContent => attachmentContent.GetXml()))
-                Utils.Utils.XmlUtils.AddChildElement(xmlDocument.DocumentElement, xml.DocumentElement);
+                SMU.Utils.Utils.XmlUtils.AddChildElement(xmlDocument.DocumentElement, xml.DocumentElement);
 
             return xmlDocument;
         }

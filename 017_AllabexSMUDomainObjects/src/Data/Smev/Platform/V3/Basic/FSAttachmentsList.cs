@@ -40,7 +40,7 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3.Basic
 
             // Attachments are appended in list order.
             foreach (var xml in FSAttachments.Select(fsAttachment => fsAttachment.GetXml()))
-                Utils.Utils.XmlUtils.AddChildElement(xmlDocument.DocumentElement, xml.DocumentElement);
+                SMU.Utils.Utils.XmlUtils.AddChildElement(xmlDocument.DocumentElement, xml.DocumentElement);
 
             return xmlDocument;
         }

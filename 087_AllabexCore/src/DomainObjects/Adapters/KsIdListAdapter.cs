@@ -1,0 +1,9 @@
+namespace Allabex.Core.DomainObjects.Adapters
+{
+    /// <summary>
+    /// Adapter of the KsId list; a plain document list (the list engine of its base).
+    /// </summary>
+    public class KsIdListAdapter : DocumentListAdapter
+    {
+    }
+}

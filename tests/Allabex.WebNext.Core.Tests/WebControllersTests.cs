@@ -1,0 +1,124 @@
+using Allabex.Core.Data;
+using Allabex.Core.DomainObjects;
+using Allabex.Core.DomainObjects.Adapters;
+using Allabex.Core.DomainObjects.Adapters.Desktop;
+using Allabex.Core.WebNext.Dto.Request;
+using Allabex.DbClient;
+using Allabex.WebNext.Core.Controllers;
+using Allabex.WebNext.Core.Dto.Request;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.Extensions.Logging.Abstractions;
+using Xunit;
+
+namespace Allabex.WebNext.Core.Tests;
+
+/// <summary>
+/// Controllers of the web core over the user's database (a scratch PostgreSQL database): the
+/// desktop widget and the registration log report of the service modules.
+/// </summary>
+public class WebControllersTests
+{
+    private static TestUserSessionAccessor Session(ScratchPostgres db)
+    {
+        var session = new UserSession { ClientId = "c1", ConnectionSettings = new DbAccessProvider().ResolveDbAccess(DataSourceTypes.PostgreSql).BuildConnectionSettings(db.ConnectionString) };
+        session.SetMainDataSource();
+        return new TestUserSessionAccessor { UserSession = session };
+    }
+
+    private static AdapterContext Context() => new(null, new DbAccessProvider());
+
+    [Fact]
+    public async Task WidgetOfAccountsShowsTheCountOfSelectedAccounts()
+    {
+        await using var db = await ScratchPostgres.CreateAsync();
+        await db.RunAsync("""
+            create schema dbo;
+            create table dbo.widgets (link int, title text);
+            insert into dbo.widgets values (7, 'Accounts');
+            create function dbo.wi_show(v_nlink text) returns setof refcursor language plpgsql as $$
+            declare c0 refcursor := 'c0'; c1 refcursor := 'c1'; c2 refcursor := 'c2'; c3 refcursor := 'c3';
+            begin
+              open c0 for select title as "Title" from dbo.widgets where link = v_nlink::int; return next c0;
+              open c1 for select 1 as link; return next c1;
+              open c2 for select 1 as val; return next c2;
+              open c3 for select '40101' as caccount union all select '40102'; return next c3;
+            end $$;
+            """);
+        var controller = new WidgetController(new AdapterProxy<DesktopTreeAdapter>(() => new DesktopTreeAdapter(Context())), NullLoggerFactory.Instance, Session(db));
+
+        var result = (await controller.LoadOutcome(new WidgetSqueryRequestDto { widgetSquery = new WidgetSquery { Link = "7" } }, default)).Value;
+
+        Assert.Equal("Accounts (Отобрано счетов: 2)", ((System.Data.DataSet)result.Data).Tables[0].Rows[0]["Title"]);
+        Assert.IsType<BadRequestResult>((await controller.LoadOutcome(new WidgetSqueryRequestDto(), default)).Result);
+    }
+
+    /// <summary>
+    /// The report joins the protocols of the modules shown by their object's xslt template; a
+    /// module with no protocol (or a link that is no number) fails the whole report.
+    /// </summary>
+    [Theory]
+    [InlineData("1", "<p>start</p>")]
+    [InlineData("1,2", null)]
+    [InlineData("x", null)]
+    public async Task RegistrationLogReportOfServiceModules(string links, string html)
+    {
+        await using var db = await ScratchPostgres.CreateAsync();
+        await db.RunAsync(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../087_AllabexCore/sql/nrd_log.sql")) + """
+            insert into dbo.nrd_log values ('sm', 1, '<log><event>start</event></log>');
+            insert into dbo.nrd_xslt values ('sm', '<xsl:stylesheet version="1.0" xmlns:xsl="http://www.w3.org/1999/XSL/Transform"><xsl:output method="html"/><xsl:template match="/log"><p><xsl:value-of select="event"/></p></xsl:template></xsl:stylesheet>');
+            """);
+        var controller = new NrdLogController(new AdapterProxy<NrdLogAdapter>(() => new NrdLogAdapter(Context())), NullLoggerFactory.Instance, Session(db));
+
+        var result = (await controller.ServiceModule(new NrdServiceModuleRequestDto { Links = links, ObjCode = "sm" }, default)).Value;
+        object Field(string name) => result.GetType().GetProperty(name).GetValue(result);
+
+        Assert.Equal(html == null, Field("error"));
+        if (html != null)
+            Assert.Equal(html, ((HtmlResult)Field("result")).HtmlBody.Trim());
+    }
+
+    /// <summary>
+    /// The users' tree: each user under its group; a user other than the signed-in one and a
+    /// disabled user are left out.
+    /// </summary>
+    [Fact]
+    public async Task UsersAreShownUnderTheirGroups()
+    {
+        await using var db = await ScratchPostgres.CreateAsync();
+        await db.RunAsync(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../087_AllabexCore/sql/objects.sql")) + """
+            insert into dbo.users (link, link_up, name, is_group, disabled) values
+              (1, null, 'Admins', true, false), (2, 1, 'Ivanov', false, false), (3, 1, 'Petrov', false, false), (4, 1, 'Sidorov', false, true);
+            """);
+        var accessor = Session(db);
+        accessor.UserSession.Id = 2;
+        var controller = new UsersGroupsController(null, new AdapterProxy<UsersGroupsAdapter>(() => new UsersGroupsAdapter(Context())), NullLoggerFactory.Instance, accessor,
+            new AdapterProxy<UsersGroupsTreeAdapter>(() => new UsersGroupsTreeAdapter()));
+
+        var json = Assert.IsType<JsonResult>(await controller.GetUsersTree(new ObjectCodeModeRequestDto { mode = "UsersGroupCollapsed" }, default));
+
+        var group = Assert.Single(((Allabex.WebNext.Core.Dto.Response.OkResponseDto<List<TreeNavigation.WebAccessNode>>)json.Value).data);
+        Assert.Equal(("Admins", "Ivanov"), (group.text, Assert.Single(group.children).text));
+    }
+
+    /// <summary>
+    /// Document utilities: the payment and tax of a sum under a budget classification code, and the
+    /// stamp of a record.
+    /// </summary>
+    [Fact]
+    public async Task PayAndTaxAndStampOfDocument()
+    {
+        await using var db = await ScratchPostgres.CreateAsync();
+        await db.RunAsync("""
+            create schema dbo;
+            create function dbo.get_pay_and_tax(v_cbk text, v_nsumma numeric) returns table(bk text, pay numeric, tax numeric) language sql as
+              $$ select v_cbk, v_nsumma * 0.87, v_nsumma * 0.13 $$;
+            create function dbo.get_stamp(v_clink text, v_cobjcode text) returns text language sql as $$ select v_cobjcode || ' #' || v_clink $$;
+            """);
+        var controller = new DocumentUtilController(new AdapterProxy<DocumentEditAdapter>(() => new DocumentEditAdapter(Context(), null)), NullLoggerFactory.Instance, Session(db));
+
+        var pay = (await controller.GetPayAndTax(default, "18210102010011000110", "1000")).Value.Data.Tables[0].Rows[0];
+
+        Assert.Equal((870m, 130m), (Convert.ToDecimal(pay["pay"]), Convert.ToDecimal(pay["tax"])));
+        Assert.Equal("payment #5", (await controller.GetStamp("5", "payment", default)).Value.Value);
+    }
+}
