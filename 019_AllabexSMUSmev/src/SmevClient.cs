@@ -226,8 +226,8 @@ namespace Allabex.SMU.Smev
     }
 
     /// <summary>
-    /// Returns a client that is already connected, and the caller disposes it. Only a WebProxy gets
-    /// proxy settings, always as SOCKS5; any other proxy type connects directly.
+    /// Returns a client that is already connected, and the caller disposes it. Only a WebProxy with an
+    /// address gets proxy settings, always as SOCKS5; any other proxy connects directly.
     /// </summary>
     private FtpClient FtpClient()
     {
@@ -238,7 +238,7 @@ namespace Allabex.SMU.Smev
       };
 
       var proxy = FtpServer.Proxy as WebProxy;
-      if(proxy != null)
+      if(proxy != null && proxy.Address != null)
       {
         var credentials = proxy.Credentials as NetworkCredential;
         ftp.ProxyInfo = new FtpProxyInfo

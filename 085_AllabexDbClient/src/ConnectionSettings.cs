@@ -8,6 +8,41 @@ namespace Allabex.DbClient
     /// </summary>
     public class ConnectionSettings : ICloneable
     {
+        /// <summary>
+        /// Empty settings, to be filled through the properties.
+        /// </summary>
+        public ConnectionSettings()
+        {
+        }
+
+        /// <summary>
+        /// Settings of a connection to <paramref name="server"/>/<paramref name="dataBase"/>, made
+        /// by the application <paramref name="appName"/>, optionally through the web service.
+        /// </summary>
+        public ConnectionSettings(DataSourceTypes dataSourceType, string appName, string userName, string password,
+            string server, string dataBase, int commandTimeout, int connectionTimeout, bool isNtlm,
+            string serviceUrl = null, int serviceTimeout = 0, string serviceCertificate = null,
+            int clientFromServiceSideTimeout = 0, string cultureName = null, bool assignDbCultureName = false,
+            long complexMask = 0L)
+        {
+            DataSourceType = dataSourceType;
+            AppName = appName;
+            UserName = userName;
+            Password = password;
+            Server = server;
+            DataBase = dataBase;
+            CommandTimeout = commandTimeout;
+            ConnectionTimeout = connectionTimeout;
+            IsNtlm = isNtlm;
+            ServiceUrl = serviceUrl;
+            ServiceTimeout = serviceTimeout;
+            ServiceCertificate = serviceCertificate;
+            ClientFromServiceSideTimeout = clientFromServiceSideTimeout;
+            CultureName = cultureName;
+            AssignDbCultureName = assignDbCultureName;
+            ComplexMask = complexMask;
+        }
+
         #region Сервер и база данных
 
         /// <summary>
@@ -122,6 +157,26 @@ namespace Allabex.DbClient
         /// Whether the web service exchanges JSON.
         /// </summary>
         public bool UseJsonSerialization { get; set; }
+
+        /// <summary>
+        /// Seconds to wait for an answer of the application web service.
+        /// </summary>
+        public int ServiceTimeout { get; set; }
+
+        /// <summary>
+        /// Path of the certificate file for the application web service.
+        /// </summary>
+        public string ServiceCertificate { get; set; }
+
+        /// <summary>
+        /// Seconds the web service side waits for its own database client.
+        /// </summary>
+        public int ClientFromServiceSideTimeout { get; set; }
+
+        /// <summary>
+        /// Whether <see cref="CultureName"/> is given to the database session.
+        /// </summary>
+        public bool AssignDbCultureName { get; set; }
 
         #endregion
 

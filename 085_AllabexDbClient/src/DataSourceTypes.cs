@@ -52,6 +52,7 @@ namespace Allabex.DbClient
         MSSQL = SqlServer,
         Mssql = SqlServer,
         MsSqlServer = SqlServer,
+        MSSQLServer = SqlServer,
         PostgreSql = Postgre,
         PostgreSQL = Postgre,
         Postgres = Postgre,

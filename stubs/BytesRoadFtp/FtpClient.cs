@@ -25,6 +25,10 @@ namespace BytesRoad.Net.Ftp
 
         public bool PassiveMode { get; set; }
 
+        public FtpDataType DataType { get; set; }
+
+        public FtpProxyInfo ProxyInfo { get; set; }
+
         public event CommandSentEventHandler CommandSent;
 
         public event ResponseReceivedEventHandler ResponseReceived;
@@ -41,6 +45,36 @@ namespace BytesRoad.Net.Ftp
                 ? Path.Combine(Path.GetTempPath(), "bytesroad-ftp", server + "_" + port)
                 : root;
         }
+
+        #region Synchronous calls
+
+        public void Connect(int timeout, string server, int port) => Connect(server, port);
+
+        public void Disconnect(int timeout) => Disconnect();
+
+        public void Login(int timeout, string user, string password) => Login(user, password);
+
+        public void CreateDirectory(int timeout, string path) => CreateDirectory(path);
+
+        public void ChangeDirectory(int timeout, string path) => ChangeDirectory(path);
+
+        public void PutFile(int timeout, string path, string localFile)
+        {
+            using (var source = File.OpenRead(localFile))
+            {
+                PutFile(path, source, 0, source.Length);
+            }
+        }
+
+        public void GetFile(int timeout, string localFile, string path)
+        {
+            using (var target = File.Create(localFile))
+            {
+                GetFile(target, path, 0, long.MaxValue);
+            }
+        }
+
+        #endregion
 
         #region Begin/End
 
@@ -233,7 +267,7 @@ namespace BytesRoad.Net.Ftp
         {
             if (!PassiveMode) return;
             Send("PASV");
-            var port = Random.Shared.Next(1024, 65535);
+            var port = new Random().Next(1024, 65535);
             var reply = Reply($"227 Entering Passive Mode (127,0,0,1,{port / 256},{port % 256}).");
             if (!Regex.IsMatch(reply.RawString, @"^227.*\d{1,3} *, *\d{1,3} *, *\d{1,3} *, *\d{1,3} *, *\d{1,3} *, *\d{1,3}"))
                 throw new FtpErrorException(reply);
@@ -278,7 +312,7 @@ namespace BytesRoad.Net.Ftp
             var usersFile = Path.Combine(_root, UsersFile);
             if (!File.Exists(usersFile)) return true;
             return File.ReadAllLines(usersFile)
-                .Select(line => line.Split(':', 2))
+                .Select(line => line.Split(new[] { ':' }, 2))
                 .Any(pair => pair.Length == 2 && pair[0] == user && pair[1] == password);
         }
 
@@ -286,7 +320,7 @@ namespace BytesRoad.Net.Ftp
         {
             var combined = path.StartsWith("/") ? path : _currentDirectory.TrimEnd('/') + "/" + path;
             var parts = new List<string>();
-            foreach (var part in combined.Split('/', StringSplitOptions.RemoveEmptyEntries))
+            foreach (var part in combined.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 if (part == ".") continue;
                 if (part == "..")

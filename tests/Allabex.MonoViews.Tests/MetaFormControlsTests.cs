@@ -102,5 +102,34 @@ namespace Allabex.MonoViews.Tests
         {
             return new[] { control }.Concat(control.Controls.Cast<MonoControl>().SelectMany(Flatten));
         }
+
+        // The tab grid of a document form puts its tabs on the left once tuned (the toolkit rejects
+        // a layout style it does not know).
+        [Fact]
+        public void TabGridPutsItsTabsOnTheLeft()
+        {
+            Application.Init();
+            var tabs = new KSTabGridControl();
+
+            SetUp(tabs, new ControlSchema2 { ObjectCode = "tabs1" });
+
+            Assert.Equal(Allabex.Core.MonoControls.Mdi.MonoTabLayoutStyle.TabsOnLeft, tabs.TabLayoutStyle);
+            Assert.Empty(tabs.KSControls);
+        }
+
+        // The autocomplete of a form takes each text editor once: a second registration of the
+        // same editor fails, another editor is taken.
+        [Fact]
+        public void AutoCompleteTakesEachEditorOnce()
+        {
+            Application.Init();
+            var manager = new Allabex.Meta.MonoViews.AutoCompleteManager();
+            var editor = new Allabex.Core.MonoControls.MonoGtkEditors.MonoTextEditor();
+
+            manager.InitializeAutoComplete(editor, "LINK");
+
+            Assert.Throws<System.ArgumentException>(() => manager.InitializeAutoComplete(editor, "LINK"));
+            manager.InitializeAutoComplete(new Allabex.Core.MonoControls.MonoGtkEditors.MonoTextEditor(), new System.Data.DataView(), "LINK");
+        }
     }
 }

@@ -8,6 +8,7 @@ using Allabex.SMEV.DomainModels.Smev3.Adapter;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.ALLABEX;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.EPGU;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.EGRIP;
+using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.EGRUL;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.IDERN;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.INN;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.ZPVIPEGR;
@@ -15,6 +16,7 @@ using Allabex.SMEV.DomainModels.Smev3.Adapter.MSTR;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.MVD;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.PFR;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.ROSTELEKOM;
+using Allabex.SMEV.DomainModels.Smev3.Adapter.ZAGS;
 using Allabex.SMEV.DomainModels.Tools;
 using Allabex.SMEV.DomainObjects.Data;
 using Allabex.SMEV.DomainObjects.Smev3;
@@ -181,6 +183,17 @@ public sealed class Smev3AdapterJobTests : IDisposable
         Assert.Contains("ОГРНИП>304500116000157<", (string)OutRequest("message_primary_content")!);
     }
 
+    [Fact]
+    public async Task VipUL_RequestByInnWithoutOgrnIsStored()
+    {
+        EditObject("fns_egrul_req", "select null as ogrn, '7702070139' as inn, 'd-2' as case_num");
+
+        var outData = await SendAsync(new VipULAdapter(_deps), "fns_egrul_req");
+
+        Assert.False(outData.HasErrors, string.Join("; ", outData.Errors));
+        Assert.Contains("ИННЮЛ>7702070139<", (string)OutRequest("message_primary_content")!);
+    }
+
     [Theory]
     [InlineData("FNS_ZPVIPEGRIP_REQ", "'304500116000157'", "null", "ОГРНИПВып>304500116000157<")]
     [InlineData("FNS_ZPVIPEGRUL_REQ", "null", "'7702070139'", "ИННЮЛВып>7702070139<")]
@@ -194,6 +207,24 @@ public sealed class Smev3AdapterJobTests : IDisposable
         var content = (string)OutRequest("message_primary_content")!;
         Assert.Contains(expected, content);
         Assert.Contains(objCode.Contains("EGRIP") ? "Реестр=\"2\"" : "Реестр=\"1\"", content);
+    }
+
+    /// <summary>
+    /// Empty patronymic and region go as the schema's "absent" markers.
+    /// </summary>
+    [Fact]
+    public async Task ZagsBrakRastInf_RequestOfPersonsIsStored()
+    {
+        EditObject("zags_brakrastinf_req", "select 'r-1' as req_id, '1' as norm_code, 'Запрос суда' as base_doc",
+            "select 'd-1' as doc_id, 'Иванов' as fm, 'Иван' as im, '' as ot, timestamp '1980-01-02' as birth_date, '11223344595' as snils, null as region");
+
+        var outData = await SendAsync(new ZagsBrakRastInfAdapter(_deps), "zags_brakrastinf_req");
+
+        Assert.False(outData.HasErrors, string.Join("; ", outData.Errors));
+        var content = (string)OutRequest("message_primary_content")!;
+        Assert.Contains("СНИЛС=\"112-233-445 95\"", content);
+        Assert.Contains("ДатаРождКаленд>1980-01-02<", content);
+        Assert.Contains(">1</z:ПрРегионРегАГС>", content);
     }
 
     /// <summary>

@@ -20,7 +20,7 @@ namespace Allabex.ServiceFias.Tests;
 /// </summary>
 public sealed class FiasFixture : IAsyncLifetime
 {
-    private const string Role = "fias_test";
+    private static readonly string Role = "fias_test_" + Guid.NewGuid().ToString("N")[..8];
     private readonly string _suffix = Guid.NewGuid().ToString("N")[..8];
     public string Root { get; } = Directory.CreateTempSubdirectory("fias-test").FullName;
     public string StubRoot => Path.Combine(Root, "nalog");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Allabex.SMU.Utils.Extensions
 {
@@ -24,6 +25,20 @@ namespace Allabex.SMU.Utils.Extensions
             var current = Convert.ToUInt64(value);
             var bits = Convert.ToUInt64(flags);
             return (T)Enum.ToObject(typeof(T), set ? current | bits : current & ~bits);
+        }
+
+        /// <summary>
+        /// The non-zero members of T whose bits are all set in the value.
+        /// </summary>
+        public static IEnumerable<T> GetFlags<T>(this Enum value) where T : struct, Enum
+        {
+            var current = Convert.ToUInt64(value);
+            foreach (T flag in Enum.GetValues(typeof(T)))
+            {
+                var bits = Convert.ToUInt64(flag);
+                if (bits != 0 && (current & bits) == bits)
+                    yield return flag;
+            }
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using System.Web;
 using Allabex.Archiver;
 using Allabex.Core.Web;
+using Allabex.Core.WebNext.Models;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 

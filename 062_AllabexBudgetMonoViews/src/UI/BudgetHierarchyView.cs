@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Allabex.Budget.DomainObjects.Items;
 using Allabex.Budget.Views;
 using Allabex.Core.DomainObjects.Nodes;
-using Allabex.Core.MonoControls.ContextMenu;
 using Allabex.Core.MonoControls.MonoWinTree;
 using Allabex.Core.MonoControls.Shared;
 using Allabex.Core.MonoViews.UI;
@@ -13,7 +12,6 @@ using Allabex.Core.Tree;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.UI;
 using Allabex.Core.Views.ViewStates;
-using ContextMenuItem = Allabex.Core.Views.UI.ContextMenuItem;
 
 namespace Allabex.Budget.MonoViews.UI
 {

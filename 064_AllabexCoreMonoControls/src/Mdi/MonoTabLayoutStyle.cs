@@ -16,6 +16,11 @@ namespace Allabex.Core.MonoControls.Mdi
         MultiRowAutoSize,
         MultiRowFixed,
         MultiRowSizeToFit,
-        MultiRowTabsPerRow
+        MultiRowTabsPerRow,
+
+        /// <summary>
+        /// A single column of tabs on the left side (LeftTop orientation unless one is set).
+        /// </summary>
+        TabsOnLeft
     }
 }

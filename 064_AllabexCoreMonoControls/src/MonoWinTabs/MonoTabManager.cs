@@ -326,6 +326,8 @@ namespace Allabex.Core.MonoControls.MonoWinTabs
 			get
 			{
 				MonoTabOrientation orientation = this.TabProvider.TabOrientation;
+				if (orientation == MonoTabOrientation.Default && this.TabProvider.TabLayoutStyle == MonoTabLayoutStyle.TabsOnLeft)
+					return MonoTabOrientation.LeftTop;
 				return orientation != MonoTabOrientation.Default ? orientation : MonoTabOrientation.TopLeft;
 			}
 		}

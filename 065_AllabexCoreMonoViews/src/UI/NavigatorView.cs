@@ -13,6 +13,7 @@ namespace Allabex.Core.MonoViews.UI
 	using Allabex.Core.Views.ViewStates;
 	using System;
 	using System.Collections.Generic;
+	using System.Linq;
 	using System.Drawing;
 	using System.Text.RegularExpressions;
 

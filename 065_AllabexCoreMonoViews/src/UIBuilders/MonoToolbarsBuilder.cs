@@ -448,6 +448,7 @@ namespace Allabex.Core.MonoViews.UIBuilders {
             switch (item.Data.NodeStyle) {
                 case UINodeStyle.SimpleButton:
                 case UINodeStyle.SimpleButtonEndGroup:
+                case UINodeStyle.Button:
                     //если есть имя плагина, то создаем элемент меню на основе плагина.
                     if (!String.IsNullOrEmpty(item.Data.PluginName)) {
                         result = new ButtonTool(key);
@@ -494,6 +495,7 @@ namespace Allabex.Core.MonoViews.UIBuilders {
                   result = new StateButtonTool(key);
                     break;
                 case UINodeStyle.GroupLabel:
+                case UINodeStyle.Label:
                 case UINodeStyle.LabelToTheRight:
                     result = new LabelTool(key);
                     break;

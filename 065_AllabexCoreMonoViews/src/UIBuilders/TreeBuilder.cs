@@ -69,6 +69,16 @@ namespace Allabex.Core.MonoViews.UIBuilders
         }
 
         /// <summary>
+        /// Builds the direct children of <paramref name="tree"/> (not its root) into
+        /// <paramref name="nodes"/>; a null tree adds nothing.
+        /// </summary>
+        public static void Build(this MonoTreeNodesCollection nodes, ITree<INavigationItem> tree, bool expand, CreateUltraTreeNodeDelegate createUltraTreeNodeDelegate)
+        {
+            if (tree == null) return;
+            Build(nodes, tree.DirectChildren, expand, createUltraTreeNodeDelegate);
+        }
+
+        /// <summary>
         /// Построение дерева
         /// </summary>
         /// <param name="nodes">Родительские ноды UI дерева</param>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Allabex.Meta.DomainObjects;
 using Allabex.Meta.Views;
 using Allabex.Meta.Views.Controls;
 using Allabex.Meta.Views.Objects;

@@ -102,6 +102,29 @@ namespace Allabex.Core.ResourceProvider
         }
 
         /// <summary>
+        /// The image of the given name; with <paramref name="useMapping"/> false a mapping of the
+        /// name (<see cref="AddMapping"/>) is passed over and the name's own resource is loaded.
+        /// </summary>
+        public static Image LoadImage(string name, bool useMapping)
+        {
+            if (useMapping)
+                return LoadImage(name);
+            KeyValuePair<Assembly, string> resource;
+            lock (s_sync)
+            {
+                if (string.IsNullOrEmpty(name) || !s_index.TryGetValue(name, out resource))
+                    return null;
+            }
+            using (Stream stream = resource.Key.GetManifestResourceStream(resource.Value))
+            {
+                var copy = new MemoryStream();
+                stream.CopyTo(copy);
+                copy.Position = 0;
+                return Image.FromStream(copy);
+            }
+        }
+
+        /// <summary>
         /// The icon (.ico resource) of the given name; null when there is none.
         /// </summary>
         public static Icon LoadIcon(string name)

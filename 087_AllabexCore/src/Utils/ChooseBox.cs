@@ -125,5 +125,13 @@ namespace Allabex.Core.Utils
         {
             Show(text, caption, ChooseBoxButtons.OK, ChooseIcons.Error);
         }
+
+        /// <summary>
+        /// Shows an error message under the caption "Ошибка".
+        /// </summary>
+        public static void ShowError(string text)
+        {
+            ShowError(text, "Ошибка");
+        }
     }
 }

@@ -16,6 +16,19 @@ namespace Allabex.Core.Utils
         }
 
         /// <summary>
+        /// The characters a path may not hold.
+        /// </summary>
+        public static readonly char[] PATH_INVALID_CHARS = System.IO.Path.GetInvalidPathChars();
+
+        /// <summary>
+        /// The characters of <paramref name="path"/> a path may not hold (each once); empty when there are none.
+        /// </summary>
+        public static char[] CheckInvalidPathChars(string path)
+        {
+            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Intersect(path ?? string.Empty, PATH_INVALID_CHARS));
+        }
+
+        /// <summary>
         /// Folder of the application's data of the user (settings, profiles, logs):
         /// "Allabex/&lt;program&gt;" in the user's application data folder; made when first asked for.
         /// </summary>

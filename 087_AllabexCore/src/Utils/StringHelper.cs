@@ -90,6 +90,22 @@ namespace Allabex.Core.Utils
         }
 
         /// <summary>
+        /// The items as text, joined by <paramref name="separator"/>.
+        /// </summary>
+        public static string ToString<T>(System.Collections.Generic.IEnumerable<T> items, string separator)
+        {
+            return string.Join(separator, System.Linq.Enumerable.Select(items, item => Convert.ToString(item)));
+        }
+
+        /// <summary>
+        /// The items as text, joined by <paramref name="separator"/>.
+        /// </summary>
+        public static string ToString<T>(System.Collections.Generic.IEnumerable<T> items, char separator)
+        {
+            return ToString(items, separator.ToString());
+        }
+
+        /// <summary>
         /// The text that <paramref name="base64"/> encodes in <paramref name="encoding"/>.
         /// </summary>
         public static string ConvertFromBase64String(string base64, System.Text.Encoding encoding)

@@ -11,5 +11,8 @@ namespace Allabex.Meta.Views
         string GetGridCodeByAlias(int tableOrder);
 
         ControlSchema2 GetControlSchemaByCode(string objectCode);
+
+        /// <summary>Runs the task of the description on the events of the control it names; false while the form has no controls.</summary>
+        bool SubscribeToViewEvents(ViewEventDescription viewEventDescription);
     }
 }

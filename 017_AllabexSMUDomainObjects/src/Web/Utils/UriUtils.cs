@@ -4,7 +4,7 @@ namespace Allabex.SMU.DomainObjects.Web.Utils
 {
     public static class UriUtils
     {
-        public static Uri GetHostUri(Uri uri)
+        public static Uri GetHostUri(this Uri uri)
         {
             if (uri == null)
                 return null;

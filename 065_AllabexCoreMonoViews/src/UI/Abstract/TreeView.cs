@@ -7,7 +7,6 @@ using System.Linq;
 using Allabex.Core.Identifiers;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.MonoWinTree;
-using Allabex.Core.MonoControls.MonoWinTree.Abstract;
 using Allabex.Core.MonoControls.ToolBar;
 using Allabex.Core.MonoViews.Controls;
 using Allabex.Core.MonoViews.UIBuilders;
@@ -22,6 +21,8 @@ using Allabex.Core.Views.ViewStates;
 
 namespace Allabex.Core.MonoViews.UI.Abstract
 {
+    using ResourceProvider = Allabex.Core.ResourceProvider.ResourceProvider;
+
     /// <summary>
     /// Базовый класс для формы с деревом.
     /// </summary>

@@ -47,5 +47,29 @@ namespace Allabex.Core.DomainControllers.Presenters
             else
                 parent.AddChildren(branch);
         }
+
+        /// <summary>
+        /// The folder a node's items go to: the node itself if it is a folder, else the nearest
+        /// folder above it; null if there is none.
+        /// </summary>
+        public static INode<INavigationItem> GetFolderNode(INode<INavigationItem> node)
+        {
+            while (node != null && !(node.Data != null && node.Data.IsFold))
+                node = node.Parent;
+            return node;
+        }
+
+        /// <summary>
+        /// Whether items may be pasted (dropped) into <paramref name="node"/>: only into a folder
+        /// node; otherwise <paramref name="message"/> tells why not.
+        /// </summary>
+        public static bool AllowPasteIntoNode(INode<INavigationItem> node, out string message)
+        {
+            message = null;
+            if (node != null && node.Data != null && node.Data.IsFold)
+                return true;
+            message = "Вставка возможна только в каталог";
+            return false;
+        }
     }
 }

@@ -6,7 +6,7 @@ namespace Allabex.Core.DomainObjects.Nodes
     /// A node of a tree of the application (navigator, menu): its name and caption, what it runs
     /// and the nodes below it.
     /// </summary>
-    public interface ILeaf : ITreeStruct<ILeaf>
+    public interface ILeaf : ITreeStruct<ILeaf>, ILeafBase<ILeaf>
     {
         /// <summary>
         /// Name of the node, unique among its neighbours.

@@ -54,5 +54,8 @@ namespace Allabex.Core.DomainObjects.Nodes
 
         /// <summary>Identifier of the node in its tree.</summary>
         string NodeId { get; set; }
+
+        /// <summary>Type of the node (e.g. NODE_SQUERY_FILTER for a filter node).</summary>
+        string NodeSType { get; set; }
     }
 }

@@ -41,6 +41,34 @@ namespace Allabex.Core.DomainObjects.Nodes
 
         public int Expand { get; set; }
 
+        // What a menu or tree control reads of the node: the name is its id, and the checked
+        // state is flag 4 of Expand.
+        object Allabex.Core.ILeafBase<ILeaf>.Id
+        {
+            get { return Name; }
+        }
+
+        string Allabex.Core.ILeafBase<ILeaf>.Color
+        {
+            get { return null; }
+        }
+
+        bool Allabex.Core.ILeafBase<ILeaf>.Checked
+        {
+            get { return (Expand & 4) != 0; }
+            set { Expand = value ? Expand | 4 : Expand & ~4; }
+        }
+
+        LeafFont Allabex.Core.ILeafBase<ILeaf>.NodeFont
+        {
+            get { return null; }
+        }
+
+        int Allabex.Core.ILeafBase<ILeaf>.NodeType
+        {
+            get { return Allabex.Core.NodeType.Item; }
+        }
+
         /// <summary>
         /// A tree shows the node as expandable before its nodes are loaded.
         /// </summary>

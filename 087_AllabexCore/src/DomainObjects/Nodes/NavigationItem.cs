@@ -46,6 +46,11 @@ namespace Allabex.Core.DomainObjects.Nodes
 
         public string NodeId { get; set; }
 
+        public string NodeSType { get; set; }
+
+        /// <summary>The node's type is unknown to the client (a defective node).</summary>
+        public bool IsUnknownNode { get; set; }
+
         /// <summary>
         /// Mark the client put on the item (in a printed tree, its level).
         /// </summary>

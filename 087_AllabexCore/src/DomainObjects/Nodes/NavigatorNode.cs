@@ -13,5 +13,8 @@ namespace Allabex.Core.DomainObjects.Nodes
 
         /// <summary>Code of the gate (action) the node runs.</summary>
         public string GateCode { get; set; }
+
+        /// <summary>Data source the node comes from.</summary>
+        public Allabex.Core.Data.DataSource DataSource { get; set; }
     }
 }

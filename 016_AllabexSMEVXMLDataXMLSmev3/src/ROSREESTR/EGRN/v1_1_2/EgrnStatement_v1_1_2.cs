@@ -10,7 +10,7 @@ using Allabex.SMEV.XML.XML;
 
 namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2
 {
-   public class EgrnStatement_v1_1_2
+   public partial class EgrnStatement_v1_1_2
     {
         public const string NAMESPACE = "urn://x-artefacts-rosreestr-gov-ru/virtual-services/egrn-statement/1.1.2";
 
@@ -27,7 +27,7 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2
         [Serializable()]
         [DesignerCategory("code")]
         [GeneratedCode("System.Xml", "4.6.1590.0")]
-        public class requestType : Xml, EgrnStatement.IRequestType
+        public partial class requestType : Xml, EgrnStatement.IRequestType
         {
           
             public requestType()
@@ -101,7 +101,7 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2
         [Serializable()]
         [DesignerCategory("code")]
         [GeneratedCode("System.Xml", "4.6.1590.0")]
-        public class AttachmentRequestType
+        public partial class AttachmentRequestType
         {
             /// <remarks/>
             [XmlElement("AttachmentFSLink", typeof(bool))]
@@ -151,7 +151,7 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2
         [Serializable()]
         [DesignerCategory("code")]
         [GeneratedCode("System.Xml", "4.6.1590.0")]
-        public class TValidatedStructuredAttachmentFormat
+        public partial class TValidatedStructuredAttachmentFormat
         {
             /// <remarks/>
             [XmlElement("IsUnstructuredFormat")]
@@ -189,7 +189,7 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2
         [Serializable()]
         [DesignerCategory("code")]
         [GeneratedCode("System.Xml", "4.6.1590.0")]
-        public class TStructuredAttachmentFormat
+        public partial class TStructuredAttachmentFormat
         {
             /// <remarks/>
             [XmlElement("IsUnstructuredFormat")]

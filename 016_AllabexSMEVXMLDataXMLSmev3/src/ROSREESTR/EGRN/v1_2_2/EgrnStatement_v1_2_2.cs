@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 
 namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_2_2
 {
-    public class EgrnStatement_v1_2_2
+    public partial class EgrnStatement_v1_2_2
     {
         public const string NAMESPACE = "urn://x-artefacts-rosreestr-gov-ru/virtual-services/egrn-statement/1.2.2";
         public static readonly string XSD = AssemblyResources.GetResourceUri("Resources/XSD/Smev3/ROSREESTR/EGRN/v1_2_2/rosreestr-statement.xsd");

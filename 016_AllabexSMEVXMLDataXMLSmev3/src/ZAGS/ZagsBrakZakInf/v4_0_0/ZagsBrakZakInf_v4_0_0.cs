@@ -6,7 +6,7 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ZAGS.ZagsBrakZakInf.v4_0_0 {
     /// Ответ ЗАГС (брак (заключение брака)): корень ответа и сведения по каждому документу запроса. Сведения о
     /// самих записях актов в ответе не разбираются.
     /// </summary>
-    public class ZagsBrakZakInf_v4_0_0 {
+    public partial class ZagsBrakZakInf_v4_0_0 {
         public const string NAMESPACE = "urn://x-artefacts-zags-brakzakinf/root/112-54/4.0.0";
 
         public ZagsBrakZakInf_v4_0_0() {

@@ -6,7 +6,7 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ZAGS.ZagsFatalInf.v4_0_1 {
     /// Ответ ЗАГС (смерть): корень ответа и сведения по каждому документу запроса. Сведения о
     /// самих записях актов в ответе не разбираются.
     /// </summary>
-    public class ZagsFatalInf_v4_0_1 {
+    public partial class ZagsFatalInf_v4_0_1 {
         public const string NAMESPACE = "urn://x-artefacts-zags-fatalinf/root/112-52/4.0.1";
 
         public ZagsFatalInf_v4_0_1() {

@@ -6,7 +6,7 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ZAGS.ZagsNalZapAkt.v4_0_0 {
     /// Ответ ЗАГС (наличие записи акта): корень ответа и сведения по каждому документу запроса. Сведения о
     /// самих записях актов в ответе не разбираются.
     /// </summary>
-    public class ZagsNalZapAkt_v4_0_0 {
+    public partial class ZagsNalZapAkt_v4_0_0 {
         public const string NAMESPACE = "urn://x-artefacts-zags-nalzapakt/root/112-32/4.0.0";
 
         public ZagsNalZapAkt_v4_0_0() {

@@ -6,7 +6,7 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ZAGS.ZagsParentInf.v4_0_0 {
     /// Ответ ЗАГС (установление отцовства): корень ответа и сведения по каждому документу запроса. Сведения о
     /// самих записях актов в ответе не разбираются.
     /// </summary>
-    public class ZagsParentInf_v4_0_0 {
+    public partial class ZagsParentInf_v4_0_0 {
         public const string NAMESPACE = "urn://x-artefacts-zags-parentinf/root/112-56/4.0.0";
 
         public ZagsParentInf_v4_0_0() {

@@ -6,7 +6,7 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ZAGS.ZagsPerNameInf.v4_0_0 {
     /// Ответ ЗАГС (перемена имени): корень ответа и сведения по каждому документу запроса. Сведения о
     /// самих записях актов в ответе не разбираются.
     /// </summary>
-    public class ZagsPerNameInf_v4_0_0 {
+    public partial class ZagsPerNameInf_v4_0_0 {
         public const string NAMESPACE = "urn://x-artefacts-zags-pernameinf/root/112-53/4.0.0";
 
         public ZagsPerNameInf_v4_0_0() {

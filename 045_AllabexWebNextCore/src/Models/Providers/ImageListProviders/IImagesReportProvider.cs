@@ -2,6 +2,7 @@ using Allabex.Core.Configuration;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.Extensions;
 using Allabex.WebNext.Core.Dto.Request;
+using Allabex.Core.WebNext.Dto.Request;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;

@@ -3,6 +3,7 @@ using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.Images.FileLoader.Settings;
 using Allabex.WebNext.Core.Dto;
+using Allabex.Core.WebNext.Dto;
 using System.Threading;
 using System.Threading.Tasks;
 

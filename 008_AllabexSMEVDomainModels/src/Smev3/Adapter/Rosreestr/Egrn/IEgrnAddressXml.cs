@@ -1,4 +1,3 @@
-using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.EgrnCommons.AddressEGRN;
 
 namespace Allabex.SMEV.DomainModels.Smev3.Adapter.Rosreestr.Egrn;
 

@@ -3,7 +3,7 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.FNS.EGRUL.Vipul.v4_0_6 {
 	/// Ответ ФНС (выписка EGRUL, версия 4.0.6): код обработки или сведения; разбираются
 	/// идентификатор документа, код обработки и основные реквизиты сведений.
 	/// </summary>
-	public class VipUL_v4_0_6 {
+	public partial class VipUL_v4_0_6 {
 		/// <summary>
 		/// Пространство имен xml для текущего класса
 		/// </summary>

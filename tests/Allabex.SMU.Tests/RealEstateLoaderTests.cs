@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using Allabex.Core.Data;
+using Allabex.SMU.ROI.RealEstate;
+using Xunit;
+
+namespace Allabex.SMU.Tests
+{
+    public class RealEstateLoaderTests
+    {
+        [Fact]
+        public void Load_SearchesByCadastralNumberAndReadsObjectPage()
+        {
+            // The loader drops the port of the search address, so the local site listens on port 80.
+            var pages = new Dictionary<string, string>
+            {
+                ["/search"] = "<html><form name='ib_searchForm' action='/find'></form></html>",
+                ["/find"] = "<html><table><tr id='js_oTr0'><td><a href='/obj/1'>77:01:1</a></td></tr></table></html>",
+                ["/obj/1"] = "<html><table><tr><td class='brdw0111'>Земельный участок</td></tr><tr><td class='brdw1010'><table><tr><td>Статус земельного участка:</td><td>Учтенный</td></tr></table></td></tr></table></html>",
+            };
+            var posted = "";
+            using (var listener = new HttpListener())
+            {
+                listener.Prefixes.Add("http://127.0.0.1:80/");
+                listener.Start();
+                var server = new Thread(() =>
+                {
+                    try
+                    {
+                        while (listener.IsListening)
+                        {
+                            var context = listener.GetContext();
+                            if (context.Request.HttpMethod == "POST")
+                                posted = new System.IO.StreamReader(context.Request.InputStream).ReadToEnd();
+                            var body = Encoding.UTF8.GetBytes(pages[context.Request.Url.AbsolutePath]);
+                            context.Response.ContentType = "text/html; charset=utf-8";
+                            context.Response.OutputStream.Write(body, 0, body.Length);
+                            context.Response.Close();
+                        }
+                    }
+                    catch (HttpListenerException) { }
+                    catch (System.ObjectDisposedException) { }
+                }) { IsBackground = true };
+                server.Start();
+
+                var loader = new REDataLoader { SearchPageUrl = "http://127.0.0.1/search", PauseBetweenRequests = -1 };
+                var result = loader.Load(new DataSource(), null, new RESearchSettings { SearchType = RESearchType.CadastrNum, CadastrNumbers = new List<string> { "77:01:1" } });
+                listener.Stop();
+
+                Assert.Null(result.Message);
+                Assert.Contains("77%3A01%3A1", posted);
+                var row = Assert.Single(result.Data.Tables[0].Rows.Cast<System.Data.DataRow>());
+                Assert.Equal((int)REObjectTypeCadastr.Land, row["type_obj"]);
+                Assert.Equal("Учтенный", row["status"]);
+            }
+        }
+    }
+}
