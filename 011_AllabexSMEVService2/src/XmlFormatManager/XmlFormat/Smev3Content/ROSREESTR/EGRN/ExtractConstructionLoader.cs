@@ -1,27 +1,30 @@
-using System.Collections.Generic;
-using static Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev.TCommonTypesObjectsV02;
-
-namespace Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.ROSREESTR.EGRN;
-
-/// <summary>
-/// Fills shared by the construction extract loaders.
-/// </summary>
-public abstract class ExtractConstructionLoader<T> : EgrnInfoLoader<T>
+namespace Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.ROSREESTR.EGRN
 {
-    /// <summary>
-    /// Unlike buildings, purpose is stored here as a raw value rather than through the purpose
-    /// dictionary, and no area is written.
-    /// </summary>
-    protected void FillParamsConstructionAll(Dictionary<string, object> objectValues, ParamsConstructionAll @params)
+    using System.Collections.Generic;
+    using static XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev.TCommonTypesObjectsV02;
+
+    /// <inheritdoc />
+    public abstract class ExtractConstructionLoader<T> : EgrnInfoLoader<T>
     {
-        if (@params == null)
-            return;
+        #region Methods
 
-        objectValues.Add("floors", @params.Floors);
-        objectValues.Add("underground_floors", @params.UndergroundFloors);
-        objectValues.Add("purpose", @params.Purpose);
-        objectValues.Add("name", @params.Name);
+        /// <summary>
+        /// Unlike buildings, purpose is stored here as a raw value rather than through the purpose
+        /// dictionary, and no area is written.
+        /// </summary>
+        protected void FillParamsConstructionAll(Dictionary<string, object> objectValues, ParamsConstructionAll @params)
+        {
+            if (@params == null)
+                return;
 
-        FillPermittedUses(objectValues, @params.PermittedUses);
+            objectValues.Add("floors", @params.Floors);
+            objectValues.Add("underground_floors", @params.UndergroundFloors);
+            objectValues.Add("purpose", @params.Purpose);
+            objectValues.Add("name", @params.Name);
+
+            FillPermittedUses(objectValues, @params.PermittedUses);
+        }
+
+        #endregion
     }
 }
