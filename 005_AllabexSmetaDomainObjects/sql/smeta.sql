@@ -34,3 +34,26 @@ create function dbo.RI_NEWS_SAVE_ACTUAL(v_ilink_user int) returns void
 language plpgsql as $$ begin
   update dbo.R_NEWS_USER u set is_actual = t.is_actual, is_old = t.is_old from tabnewsuser t where u.link_news = t.link_news and u.link_user = v_ilink_user;
 end $$;
+
+-- the text of a posting (SelectDictHOAdapter.LoadProvFullTextAsync)
+create function dbo.BX_XOZ_OPER_GET_PROVFULLTEXT(out v_strresult varchar, v_intdt int, v_intkt int, v_intdtkbk int, v_intktkbk int, v_intdtsgu int, v_intktsgu int)
+language sql as $$ select concat('Дт ', v_intdt, '.', v_intdtkbk, '.', v_intdtsgu, ' Кт ', v_intkt, '.', v_intktkbk, '.', v_intktsgu) $$;
+
+-- saving news through the session's temp tables (NewsEditAdapter.SaveChangesAsync through AdapterUtils.SaveAsync):
+-- the save script makes the temp tables, the save function reads them and leaves its messages by the run's GUID
+create table dbo.R_NEWS (link int primary key, title varchar(255));
+create table dbo.RA_OUTPUT (uguid uuid not null, message varchar(1024));
+create function dbo.RA_SCRIPT_SAVE_TABLE(out v_vcscript text, v_vcsaveproc varchar, v_tmode int)
+language sql as $$ select case v_vcsaveproc when 'RI_NEWS_SAVE' then
+  'create temp table tabnews (del int, link int, title varchar(255)); create temp table tabnewsuser (del int, link_news int, link_user int);
+   create temp table tabnewsfile (del int, link_news int, file_name varchar(255)); create temp table tabnewsschedule (del int, link_news int, show_date timestamp);' end $$;
+create function dbo.RI_NEWS_SAVE(v_uguid uuid) returns int
+language plpgsql as $$ begin
+  delete from dbo.R_NEWS n using tabnews t where t.del = 1 and n.link = t.link;
+  insert into dbo.R_NEWS select link, title from tabnews where del = 0 on conflict (link) do update set title = excluded.title;
+  insert into dbo.RA_OUTPUT select v_uguid, 'saved ' || count(*) from tabnews where del = 0;
+  raise notice 'news saved';
+  return 0;
+end $$;
+create function dbo.RA_OUTPUT_SELECT(v_uguid uuid) returns table (message varchar)
+language sql as $$ select message from dbo.RA_OUTPUT where uguid = v_uguid $$;

@@ -6,6 +6,9 @@ namespace Allabex.WebNext.Core
     /// </summary>
     internal static class LocalizableResources
     {
+        internal static string AdminLoginController_Нет_доступа =>
+            "Нет доступа";
+
         internal static string AdminCP_ValidateNotificationsFilePath_Путь_не_может_быть_пустым_ =>
             "Путь не может быть пустым.";
 

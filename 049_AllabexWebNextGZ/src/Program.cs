@@ -29,6 +29,7 @@ using Allabex.GarKs.Connector.Extender;
 using Allabex.WebNext.GZ.Service.DocValidationService;
 using Microsoft.AspNetCore.Builder;
 using Allabex.Core.Addins.Egrul;
+using Allabex.StorageService.Client;
 
 namespace Allabex.WebNext.GZ
 {
@@ -73,6 +74,7 @@ namespace Allabex.WebNext.GZ
             services.AddHttpGarServiceClient(configuration);
             services.AddHttpChatBotServiceClient(configuration);
             services.AddEgrul();
+            services.ConfigureStorageServiceClient();
 
             var rtsZmoServiceSettingsSection = configuration.GetSection(RtsZmoServiceSettings.NAME);
             // Without the section, options keep null Url and ClientId. RtsZmoService is still
@@ -101,6 +103,7 @@ namespace Allabex.WebNext.GZ
 
             builder.RegisterModule<BudgetModule>();
             builder.RegisterModule<WebBudgetModule>();
+            builder.RegisterModule<ImagesStorageModule>();
         }
 
         protected override void Configure(IApplicationBuilder app, IWebHostEnvironment env)

@@ -22,6 +22,8 @@ namespace Allabex.Budget.Mono2.Addin
       // Swaps the base project class model for the budget one. It runs after the base class's
       // registrations.
       Core.DomainModels.SimpleModelProvider.RegisterModel(typeof(Core.DomainObjects.ProjectClassModel), typeof(Budget.DomainControllers.Models.BudgetProjectClassModel));
+      // The sign-in of the budget client (the model of the login entity).
+      Core.DomainControllers.ModelProvider.RegisterModels(typeof(BudgetLoginModel).Assembly);
     }
 
     protected override void InitResources()

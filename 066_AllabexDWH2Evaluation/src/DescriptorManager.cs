@@ -1,6 +1,5 @@
 using System;
 using Allabex.DWH2.Dynamic.Core.Evaluation.Args;
-using Allabex.DWH2.Dynamic.Core.Schema.Queries.Descriptors;
 
 namespace Allabex.DWH2.Evaluation
 {

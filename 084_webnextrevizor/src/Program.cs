@@ -17,6 +17,12 @@ using Allabex.Revizor.WebLight_core.Models;
 using Allabex.Revizor.WebLight_core.Models.Cache;
 using Allabex.Revizor.WebLight_core.Services;
 using Allabex.Scim.Services;
+using Allabex.IdentityModel;
+using Allabex.Images.FileLoader;
+using Allabex.Images.FileLoader.Grpc;
+using Allabex.Services.Common.SslPolicy;
+using Allabex.StorageService.Client;
+using Allabex.StorageService.Client.ClientFactory;
 using Allabex.Security.Signing;
 using Allabex.WebNext.Reports;
 using Allabex.WebNext.Reports.Services;
@@ -54,6 +60,8 @@ namespace webnext_revizor
 
             var host = builder.Host;
             new PathConfigInitializerCore<RevizorConfigSection>(builder).Init(args);
+            // The modules written on the web core build their reports in the host's data folder too.
+            Allabex.Core.WebNext.Models.PathProvider.RepGenRoot = System.IO.Path.Combine(PathProvider.ApplicationDataPath, "RepGen");
             new HostBuilderLogger(host).Init();
 
             var services = builder.Services;
@@ -66,6 +74,7 @@ namespace webnext_revizor
             services.AddSingleton<IUsersService, UsersService>();
             ReportStartup.ConfigureServices(services, configuration);
             services.AddEod(configuration);
+            services.ConfigureStorageServiceClient();
             ReportStartup.InitHibernation(builder.Configuration);
 
             // This callback runs during builder.Build(), so its registrations see the
@@ -139,6 +148,14 @@ namespace webnext_revizor
 
             builder.RegisterType<CryptoProDssService>().As<ICryptoService>().SingleInstance();
             builder.RegisterType<SignDataProviderCore>().As<ISignDataProvider>();
+            // The web core's list engine (lists kept in the session storage), which the modules' print
+            // providers (tree and list printing) open their lists with.
+            builder.RegisterGeneric(typeof(Allabex.Core.WebNext.Models.List.ListProvider<,,>)).AsSelf();
+            // The attachments storage of the session: the loader of the gRPC file storage, which the web
+            // core's images list provider initializes from the section "ImagesSettings".
+            builder.Register(c => new FileLoaderGrpc(c.Resolve<StorageGrpcClientFactory>(), c.Resolve<FileStorageClient>(),
+                    c.ResolveOptional<IDelegationTokenGenerator>(), c.Resolve<IServerCertificateValidator>(), c.Resolve<ILoggerFactory>()))
+                .As<IFileLoader>().InstancePerLifetimeScope();
 
             ConfigureStorages(builder);
         }

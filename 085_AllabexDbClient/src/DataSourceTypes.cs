@@ -58,6 +58,10 @@ namespace Allabex.DbClient
         Postgres = Postgre,
         Npgsql = Postgre,
         Sqlite = SQLite,
-        SqLite = SQLite
+        SqLite = SQLite,
+        // the spellings of the SMU domain code (017)
+        MSSql = SqlServer,
+        POSTgre = Postgre,
+        PgSQL = Postgre
     }
 }

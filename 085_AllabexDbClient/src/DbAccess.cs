@@ -505,5 +505,32 @@ namespace Allabex.DbClient
         }
 
         #endregion
+
+        #region Info messages
+
+        private readonly System.Runtime.CompilerServices.ConditionalWeakTable<DbConnection, InfoMessagesListener> m_infoMessagesListeners =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<DbConnection, InfoMessagesListener>();
+
+        /// <summary>
+        /// The listener of the server's info messages on the connection; it is attached on the first call.
+        /// </summary>
+        public InfoMessagesListener GetInfoMessagesListener(DbConnection connection)
+        {
+            return m_infoMessagesListeners.GetValue(connection, c =>
+            {
+                var listener = new InfoMessagesListener();
+                SubscribeInfoMessages(c, listener);
+                return listener;
+            });
+        }
+
+        /// <summary>
+        /// Passes the server's info messages on the connection to the listener (servers that send none: nothing).
+        /// </summary>
+        protected virtual void SubscribeInfoMessages(DbConnection connection, InfoMessagesListener listener)
+        {
+        }
+
+        #endregion
     }
 }

@@ -106,5 +106,52 @@ namespace Allabex.DbClient
                     return "'" + text + "'";
             }
         }
+
+        /// <summary>
+        /// The value as an SQL literal of the server kind (null and DBNull: null) and the kind of the value.
+        /// </summary>
+        public static string GetDbAwareValue(DataSourceTypes dataSourceType, object value, out DataTypes dataType)
+        {
+            var culture = System.Globalization.CultureInfo.InvariantCulture;
+            switch (value)
+            {
+                case null:
+                case DBNull _:
+                    dataType = DataTypes.Unknown;
+                    return "null";
+                case string text:
+                    dataType = DataTypes.String;
+                    return text.ToDbAwareString();
+                case DateTime date:
+                    dataType = DataTypes.DateTime;
+                    return date.ToDbAwareString(dataSourceType);
+                case bool flag:
+                    dataType = DataTypes.Boolean;
+                    return dataSourceType == DataSourceTypes.PostgreSql ? (flag ? "true" : "false") : (flag ? "1" : "0");
+                case byte _:
+                case short _:
+                case int _:
+                case long _:
+                    dataType = DataTypes.Integer;
+                    return Convert.ToString(value, culture);
+                case decimal number:
+                    dataType = DataTypes.Decimal;
+                    return number.ToString(culture);
+                case double _:
+                case float _:
+                    dataType = DataTypes.Float;
+                    return Convert.ToDouble(value).ToString("R", culture);
+                case Guid guid:
+                    dataType = DataTypes.Guid;
+                    return guid.ToString().ToDbAwareString();
+                case byte[] bytes:
+                    dataType = DataTypes.Binary;
+                    var hex = BitConverter.ToString(bytes).Replace("-", "");
+                    return dataSourceType == DataSourceTypes.PostgreSql ? "'\\x" + hex + "'::bytea" : "0x" + hex;
+                default:
+                    dataType = DataTypes.String;
+                    return value.ToString().ToDbAwareString();
+            }
+        }
     }
 }

@@ -223,5 +223,10 @@ namespace Allabex.DbClient
                 return null;
             }
         }
+
+        protected override void SubscribeInfoMessages(DbConnection connection, InfoMessagesListener listener)
+        {
+            ((NpgsqlConnection)connection).Notice += (sender, e) => listener.InfoMessages.Add(e.Notice.MessageText);
+        }
     }
 }

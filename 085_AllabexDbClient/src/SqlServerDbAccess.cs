@@ -86,5 +86,10 @@ namespace Allabex.DbClient
             if (type == typeof(byte[])) return "varbinary(max)";
             return "nvarchar(max)";
         }
+
+        protected override void SubscribeInfoMessages(DbConnection connection, InfoMessagesListener listener)
+        {
+            ((SqlConnection)connection).InfoMessage += (sender, e) => listener.InfoMessages.Add(e.Message);
+        }
     }
 }

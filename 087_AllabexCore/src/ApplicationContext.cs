@@ -203,5 +203,33 @@ namespace Allabex.Core
             text.Append("Папка: " + StartupPath);
             return text.ToString();
         }
+
+        /// <summary>
+        /// Reads a connection text ("DataSourceType=...;" and the connection string of that kind of
+        /// server): the kind of server, the server, database, login and password; false when the text
+        /// names no kind of server or cannot be read.
+        /// </summary>
+        public bool ParseConnectionText(string text, out DataSourceTypes dataSourceType, out string server, out string database, out string login, out string password)
+        {
+            dataSourceType = DataSourceTypes.None;
+            server = database = login = password = null;
+            try
+            {
+                var values = Data.Client.DataProvider.ExtractValues(text);
+                if (values == null || values.DataSourceType == DataSourceTypes.None)
+                    return false;
+                var settings = new DbAccessProvider().ResolveDbAccess(values.DataSourceType).BuildConnectionSettings(values.ConnectionString);
+                dataSourceType = values.DataSourceType;
+                server = settings.Server;
+                database = settings.DataBase;
+                login = settings.UserName;
+                password = settings.Password;
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
     }
 }

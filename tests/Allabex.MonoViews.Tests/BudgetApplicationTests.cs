@@ -97,17 +97,19 @@ namespace Allabex.MonoViews.Tests
         }
 
         // Init runs the budget add-in's module (its local dictionaries), the application's own
-        // module registrations (checkers, ARM task) and the budget project class model.
+        // module registrations (checkers, ARM task), the budget project class model and the budget sign-in
+        // model its login screen connects with.
         [Fact]
         public void InitRegistersTheBudgetModule()
         {
-            Init();
+            var application = Init();
 
             Assert.Subset(new[] { typeof(LocalDictionaryAccountCorrOfk), typeof(LocalDictionaryBank), typeof(LocalDictionaryNote), typeof(LocalDictionaryKbkInc) }.ToHashSet(),
                 LocalDictionaryManager.Dictionaries.Select(d => d.GetType()).ToHashSet());
             Assert.Contains(AppEnvironmentChechers.Items, c => c is ADAppEnvironmentChecher);
             Assert.Contains(ServerLoadDomainTasks.Items, t => t is ServerLoadBudgetDomainTasks);
             Assert.IsType<BudgetProjectClassModel>(SimpleModelProvider.ResolveModel<ProjectClassModel>(null));
+            Assert.IsType<BudgetLoginModel>(((LoginPresenter)application.ResolveLoginPresenter()).Model);
         }
 
         private static int FreePort()

@@ -43,6 +43,24 @@ namespace Allabex.Updater.Tests
 			}
 		}
 
+		// The updater's own settings (no schedule set) are saved under Mono and read back.
+		[Fact]
+		public void AppUpdate_SavesItsParamsWithoutAScheduleAndReadsThemBack()
+		{
+			using (var dir = new TempDir())
+			{
+				string file = Path.Combine(dir.Path, "update.config");
+				var update = new Allabex.ApplicationUpdate.Mono.Components.AppUpdate.AppUpdate();
+				update.ReadParams(file);
+				update.Mode = UpdateMode2.Background;
+				update.SaveParams();
+
+				var again = new Allabex.ApplicationUpdate.Mono.Components.AppUpdate.AppUpdate();
+				again.ReadParams(file);
+				Assert.Equal(UpdateMode2.Background, again.Mode);
+			}
+		}
+
 		private static UpdateWorker CreateWorker(string source, string version)
 		{
 			var worker = new UpdateWorker();

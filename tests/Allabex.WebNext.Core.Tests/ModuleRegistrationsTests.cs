@@ -28,7 +28,7 @@ namespace Allabex.WebNext.Core.Tests;
 public class ModuleRegistrationsTests
 {
     /// <summary>
-    /// The list of the database: five documents (link, num, name); in cache mode only links.
+    /// The list of the database: five documents (link, num, name, checked); in cache mode only links.
     /// </summary>
     private class DocsAdapter : DocumentListAdapter
     {
@@ -40,10 +40,11 @@ public class ModuleRegistrationsTests
             {
                 table.Columns.Add("num", typeof(int));
                 table.Columns.Add("name", typeof(string));
+                table.Columns.Add("checked", typeof(int));
             }
             for (var i = 1; i <= 5; i++)
                 if (identifier.IntLinks?.Contains(i) != false)
-                    table.Rows.Add(table.Columns.Count == 1 ? new object[] { i } : new object[] { i, 100 + i, "doc " + i });
+                    table.Rows.Add(table.Columns.Count == 1 ? new object[] { i } : new object[] { i, 100 + i, "doc " + i, 0 });
             return Task.FromResult(new DocumentListOutcome { Data = new DataSet { Tables = { table } } });
         }
     }
@@ -145,6 +146,42 @@ public class ModuleRegistrationsTests
             host.Accessor, null, new AdapterProxy<UsersGroupsTreeAdapter>(() => new UsersGroupsTreeAdapter()));
         var usersTree = Newtonsoft.Json.Linq.JArray.Parse(((ContentResult)await users.GetData(new TreeDataRequestDto { cache = list.idCache, linkSelf = "0" }, default)).Content);
         Assert.Equal(new[] { "doc 1", "doc 2", "doc 3", "doc 4", "doc 5" }, usersTree.Select(n => (string)n["text"]).OrderBy(t => t));
+    }
+
+    /// <summary>
+    /// Certificates administration over the user's database (dbo.certificate_operation approves the
+    /// certificate of a link): ApproveCert checks the request's record in the open list by its link and
+    /// approves the checked records (no authorization service set); ApproveGetCert approves the given records.
+    /// </summary>
+    [Fact]
+    public async Task Certificates_are_approved_by_the_checked_records_and_by_the_given_records()
+    {
+        await using var db = await ScratchPostgres.CreateAsync();
+        await db.RunAsync("""
+            create schema dbo;
+            create table dbo.sys_obj_settings (obj_code text, prop_code text, user_id integer, value text);
+            create function dbo.get_val(v_cobj text, v_cprop text, v_nuser integer default -1) returns text language sql as
+                $$ select value from dbo.sys_obj_settings where obj_code = v_cobj and prop_code = v_cprop $$;
+            create table dbo.user_certificates (link integer, user_name text, state text default 'new');
+            insert into dbo.user_certificates (link, user_name) values (2, 'ivanov'), (3, 'petrov');
+            create function dbo.certificate_operation(v_link text, v_mode text) returns text language sql as
+                $$ update dbo.user_certificates set state = v_mode where link = v_link::integer returning user_name || ' - ' || v_mode $$;
+            """);
+        using var host = new Host();
+        var connection = new DbAccessProvider().ResolveDbAccess(DataSourceTypes.PostgreSql).BuildConnectionSettings(db.ConnectionString);
+        host.Accessor.UserSession = new UserSession { ClientId = "client", ConnectionSettings = connection, DataSource = new DataSource(connection) };
+        var controller = new AdministrationCertificateController(host.Container.Resolve<ListProvider<DocumentListAdapter, DocumentListIdentifier, DocumentListOutcome>>(),
+            host.Container.Resolve<Allabex.Core.DomainModels.Abstract.ModelProvider<Allabex.Core.DomainModels.AdministrationCertificateModel>>(), NullLoggerFactory.Instance,
+            host.Accessor, new Allabex.Webservice.Client.ServiceHelper(new Allabex.Services.Common.SslPolicy.ServerCertificateValidator()));
+        var list = (await host.Controller().Init(new ListInitRequestDto
+        {
+            identifier = new DocumentListIdentifier { FilterData = new DocumentListFilterData { CloseCode = "link", ColumnChecked = "checked", Columns = new[] { "link", "num", "name", "checked" } } }
+        }, default)).Value;
+
+        var approved = (HtmlResult)((JsonResult)await controller.ApproveCert(new() { Id = 2, CacheList = list.idCache }, default)).Value;
+        var given = (await controller.ApproveGetCert(new Allabex.Core.WebNext.Dto.Request.ListLinksRequestDto { values = [["USER_CERT", "3"]] }, default)).Value;
+
+        Assert.Equal(("<br>ivanov - Approve", "<br>petrov - Approve"), (approved.HtmlBody, given.HtmlBody));
     }
 
     [Fact]

@@ -20,6 +20,21 @@ public class GzControllerTests
     }
 
     [Fact]
+    public async Task RtsAuth_SendsThePlatformBackToTheAddressTheClientReachedTheHostBy()
+    {
+        await using var host = await TorgiHost.StartAsync("""
+            create function gzw_rts_auth_settings() returns table ("Url" text, "ClientId" text, "ClientSecret" text, "Scope" text, "RedirectUri" text)
+                language sql as $$ select 'http://127.0.0.1:9', 'gz', 's', '', null::text $$;
+            create function gzw_rts_set_auth_state(v_cuser text, out v_rid uuid, out v_ustate uuid) language sql as $$ select gen_random_uuid(), gen_random_uuid() $$;
+            """);
+
+        var answer = JObject.Parse(await host.Client.GetStringAsync("/Gz/RtsAuth?ci=" + host.Session.ClientId));
+
+        Assert.Equal(host.Client.BaseAddress + "GZ/RtsAuth?ci=" + host.Session.ClientId, (string)answer["redirectUri"]);
+        Assert.True(((string)answer["codeUrl"]).StartsWith("http://127.0.0.1:9/auth/oauth2/authorize/customer?response_type=code&client_id=gz"), answer.ToString());
+    }
+
+    [Fact]
     public async Task UserCorrInfo_GivesTheUsersCorrespondent_WithTheNameAndPostOfTheSession()
     {
         await using var host = await TorgiHost.StartAsync("""

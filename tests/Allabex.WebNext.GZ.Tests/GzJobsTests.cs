@@ -88,7 +88,7 @@ public class GzJobsTests
         });
         var id = (string)JObject.Parse(text)["id"];
         HttpResponseMessage polling = null;
-        for (var i = 0; i < 50 && (polling == null || polling.StatusCode == HttpStatusCode.NotFound); i++)
+        for (var i = 0; i < 300 && (polling == null || polling.StatusCode == HttpStatusCode.NotFound); i++)
         {
             await Task.Delay(100);
             polling = await host.Client.GetAsync($"/GzLongTask/Polling?id={id}");

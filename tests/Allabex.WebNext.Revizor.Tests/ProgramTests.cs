@@ -289,6 +289,53 @@ public sealed class ProgramTests : IDisposable
         }, $"--Print:Url=http://127.0.0.1:{port}/");
     }
 
+    /// <summary>
+    /// A file attached to a plain document is hashed (046's DownloadHash) through the session's file loader
+    /// (the gRPC storage of the section "ImagesSettings", the storage stand-in).
+    /// </summary>
+    [Fact]
+    public async Task AttachedFileIsHashedThroughTheSessionFileLoader()
+    {
+        var root = Path.Combine(m_dataPath, "storage");
+        var (storage, address) = await StorageServiceStub.StorageServer.StartAsync(root, "Bearer t");
+        await using var _ = storage;
+        var id = Guid.NewGuid().ToString("N");
+        File.WriteAllText(Path.Combine(root, id + ".data"), "%PDF-103");
+        File.WriteAllText(Path.Combine(root, id + ".json"), $"{{\"Name\":\"103.pdf\",\"Size\":8,\"HashFunction\":\"MD5\",\"Hash\":\"{Convert.ToHexStringLower(System.Security.Cryptography.MD5.HashData("%PDF-103"u8.ToArray()))}\"}}");
+        await WithAppDatabase("", async (client, name) =>
+        {
+            await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+            var hashed = System.Text.Json.Nodes.JsonNode.Parse(await (await client.PostAsJsonAsync("SignPlainDocWithImages/DownloadHash", new
+            {
+                hashAlgOid = "2.16.840.1.101.3.4.2.1",
+                data = new[] { new { Link = "103", IsOD = true, Data = id } }
+            })).Content.ReadAsStringAsync())!;
+
+            Assert.Equal((Convert.ToBase64String(System.Security.Cryptography.SHA256.HashData("%PDF-103"u8.ToArray())), "103.pdf"), (hashed[0]!["data"]!.GetValue<string>(), hashed[0]!["file"]!.GetValue<string>()));
+        }, "--ImagesSettings:StorageAddress=" + address, "--ImagesSettings:Schema=Bearer", "--ImagesSettings:AccessToken=t",
+            "--ImagesSettings:PrimaryImagesDirectoryPath=" + Path.Combine(m_dataPath, "images"));
+    }
+
+    /// <summary>
+    /// A tree (051's PrintTree) is printed for a password session with the chosen nodes and their parents,
+    /// from its template kept in the session's database, into the user's report folder.
+    /// </summary>
+    [Fact]
+    public Task TreeIsPrintedForThePasswordSession()
+    {
+        var sql = Path.Combine(AppContext.BaseDirectory, "../../../../../051_AllabexWebNextReports/sql/");
+        return WithAppDatabase(File.ReadAllText(sql + "print_templates.sql") + ";" + File.ReadAllText(sql + "reports.sql")
+            + "; insert into print_template_files values ('rep_relation.xlt', convert_to('{first}\n[data]\n{pos}:{name}\n[/data]\n', 'UTF8')); grant select on all tables in schema public to public", async (client, name) =>
+        {
+            await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+            var nodes = new object[] { new { Link = "1", Name = "Договор", Mark = "0" }, new { Link = "2", SelfLink = "1", Name = "Акт", Mark = "1" }, new { Link = "3", Name = "Счет", Mark = "0" } };
+            var response = await (await client.PostAsJsonAsync("PrintTree/PrintTree", new { reportTemplateArgs = new { ObjCode = "DOC_RELATION" }, values = new[] { new[] { "2" } }, nodes, title = "Связи" })).Content.ReadAsStringAsync();
+            var file = System.Text.Json.Nodes.JsonNode.Parse(response)!["result"]![0]!.GetValue<string>();
+
+            Assert.Equal("Связи\n0:Договор\n1:Акт\n", File.ReadAllText(Directory.GetFiles(m_dataPath, Path.GetFileName(file), SearchOption.AllDirectories).Single()));
+        });
+    }
+
     [Fact]
     public void TakenPortFailsTheStartWithOne()
     {

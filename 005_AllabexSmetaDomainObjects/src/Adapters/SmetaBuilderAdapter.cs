@@ -13,6 +13,7 @@ namespace Allabex.Smeta.DomainObjects.Adapters
    using Allabex.Core.DomainObjects.Abstract.Adapters;
    using Allabex.Core.DomainObjects.Adapters;
    using Allabex.Core.DomainObjects.Results;
+   using Allabex.DbClient;
    using Allabex.Smeta.DomainObjects.Utils;
    using Allabex.Utilities;
 

@@ -2,7 +2,6 @@ using Allabex.Budget.DomainObjects;
 using Allabex.Core;
 using Allabex.Core.Data;
 using Allabex.Core.Data.Client;
-using Allabex.Core.Data.Relations;
 using Allabex.DbClient;
 using Allabex.DbClient.Interfaces;
 using Allabex.Smeta.DomainObjects.SaveResults;

@@ -108,7 +108,7 @@ where (eod.row_id = " + refGuid + ")";
                 }
                 // Sequential access means columns must be read in order, and the image column,
                 // index 3, is read last as a stream.
-                using (var reader = client.ExecuteDataReaderText(CommandBehavior.SequentialAccess, text))
+                using (var reader = client.ExecuteDataReaderText(CommandBehavior.SequentialAccess, text, 0))
                 {
                     if (reader.HasRows)
                     {
@@ -159,7 +159,7 @@ where (eod.row_id = " + refGuid + ")";
             var text =
 @"SELECT link, name, datalength(eod_image) as data_size FROM dbo.msu_eod_images WHERE (row_id = " + refGuid + ")";
 
-            var data = client.ExecuteDataSetText(text);
+            var data = client.ExecuteDataSetText(text, 0);
             return GetMsuEodImagesInfo(guid, data);
         }
 

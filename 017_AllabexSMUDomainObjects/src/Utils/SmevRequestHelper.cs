@@ -46,12 +46,12 @@ namespace Allabex.SMU.DomainObjects.Utils
             {
                 // The list is built only for a non-null certificates argument. An empty list still
                 // produces an empty RepicientCertificates list in the header.
-                message.Header.RepicientCertificates = new List<SmevCertificate>();
+                ((Header)message.Header).RepicientCertificates = new List<SmevCertificate>();
                 foreach (var cert in certificates)
                 {
                     // Every recipient certificate is tagged with the same actor URI, whatever
                     // certificate it carries.
-                    message.Header.RepicientCertificates.Add(new SmevCertificate
+                    ((Header)message.Header).RepicientCertificates.Add(new SmevCertificate
                     {
                         Autor = "http://smev.gosuslugi.ru/actors/smev",
                         Certificate = cert
@@ -123,10 +123,10 @@ namespace Allabex.SMU.DomainObjects.Utils
             //Если есть список сертификатов - формируем в заголовке сертификаты получателей.
             if (certificates != null)
             {
-                message.Header.RepicientCertificates = new List<SmevCertificate>();
+                ((Header)message.Header).RepicientCertificates = new List<SmevCertificate>();
                 foreach (var cert in certificates)
                 {
-                    message.Header.RepicientCertificates.Add(new SmevCertificate
+                    ((Header)message.Header).RepicientCertificates.Add(new SmevCertificate
                     {
                         Autor = "http://smev.gosuslugi.ru/actors/smev",
                         Certificate = cert

@@ -1,16 +1,14 @@
 using Allabex.Core;
 using Allabex.Core.Collections;
-using Allabex.Core.Core;
 using Allabex.Core.Data;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.DomainModels.Abstract;
-using Allabex.Core.DomainModels.Storage;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.DomainObjects.Desktop;
-using Allabex.Core.DomainObjects.System;
 using Allabex.Core.Exceptions;
 using Allabex.Core.Logging;
+using Allabex.Core.Multithreading;
 using Allabex.Core.Tasks;
 using Allabex.Core.Utils;
 using Allabex.Core.Views.Abstract.Frame;
@@ -43,6 +41,8 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Timers;
+using ExceptionUtils = Allabex.Svod.Utils.Utils.ExceptionUtils;
+using StringHelper = Allabex.Utilities.StringHelper;
 
 namespace Allabex.Svod.DomainPresenters.Presenters
 {

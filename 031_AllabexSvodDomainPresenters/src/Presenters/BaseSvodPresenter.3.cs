@@ -1,7 +1,5 @@
 using Allabex.Core.Data;
 using Allabex.Core.DomainModels.Abstract;
-using Allabex.Core.DomainModels.DisplaySettings;
-using Allabex.Core.Views.DisplaySettings;
 using Allabex.Core.Views.UI.Abstract;
 
 namespace Allabex.Svod.DomainPresenters.Presenters

@@ -10,6 +10,7 @@ using Allabex.Svod.DomainModels.Options;
 using Allabex.Svod.DomainPresenters.Tasks;
 using Allabex.Svod.Utils;
 using Allabex.Svod.Utils.Utils;
+using Allabex.TaskSchedulerService.Common;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
 {

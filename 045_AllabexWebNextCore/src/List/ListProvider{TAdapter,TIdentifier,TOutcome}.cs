@@ -333,5 +333,60 @@ namespace Allabex.WebNext.Core.List
         {
             return await ListCacheService.GetRecordIdAsync(closeCodeValue, closeCodeUniqueValue, cancellationToken);
         }
+
+        /// <summary>
+        /// Marks the records of the list as checked (checkedOnClient) and not checked
+        /// (uncheckedOnClient): with yesLink the values are the records' links (close code), else
+        /// their record ids.
+        /// </summary>
+        public async Task CheckRecords(string cache, long[] checkedOnClient, long[] uncheckedOnClient, bool yesLink = false, CancellationToken cancellationToken = default)
+        {
+            await SetSessionData(cache);
+            try
+            {
+                if (yesLink)
+                {
+                    checkedOnClient = await RecordIdsAsync(checkedOnClient, cancellationToken);
+                    uncheckedOnClient = await RecordIdsAsync(uncheckedOnClient, cancellationToken);
+                }
+                await ListCacheService.MarkRecordsAsync(checkedOnClient, uncheckedOnClient, cancellationToken);
+            }
+            catch (Exception ex)
+            {
+                m_logger.LogError(ex, ex.Message);
+                throw new SoftException(EXCEPTION_MESSAGE, EXCEPTION_RECOMMENDATION);
+            }
+        }
+
+        private async Task<long[]> RecordIdsAsync(long[] links, CancellationToken cancellationToken)
+        {
+            if (links == null)
+                return null;
+            var ids = new List<long>();
+            foreach (var link in links)
+                ids.Add(await GetRecordId((int)link, null, cancellationToken));
+            return ids.ToArray();
+        }
+
+        /// <summary>
+        /// The checked records of the list (within its filter, but for dictionaries).
+        /// </summary>
+        public async Task<SchemableRelationalOutcome> GetCheckRecords(string cache, CancellationToken cancellationToken = default)
+        {
+            await SetSessionData(cache);
+            var withFilter = !typeof(DictionaryAdapter).IsAssignableFrom(typeof(TAdapter)) && ListCacheService.SessionData.HasFilter;
+            return await ListCacheService.GetCheckedRecordsAsync(withFilter, cancellationToken);
+        }
+
+        /// <summary>
+        /// The links (close code) of the checked records of the list.
+        /// </summary>
+        public async Task<List<string>> GetCheckedLinks(string cache, CancellationToken cancellationToken = default)
+        {
+            var outcome = await GetCheckRecords(cache, cancellationToken);
+            return outcome.Data.Tables[0].Rows.Cast<DataRow>()
+                .Select(row => row[ListCacheService.SessionData.DataAdjuster.CloseCode].ToString())
+                .ToList();
+        }
     }
 }

@@ -103,6 +103,8 @@ namespace Allabex.WebNext.Core.WebStartup
             m_containerBuilder.RegisterType<BPMNImportTaskModel>().AsSelf();
             m_containerBuilder.RegisterType<AsyncRunner>().As<IAsyncRunner>();
             m_containerBuilder.RegisterType<ScopedSqlTraceModelFactory>().As<IScopedSqlTraceModelFactory>().SingleInstance();
+            // The application service's client (the certificates administration registers certificates at the authorization service).
+            m_containerBuilder.RegisterType<Allabex.Webservice.Client.ServiceHelper>().AsSelf().PreserveExistingDefaults();
             RegisterNotifications(m_containerBuilder);
         }
 

@@ -110,7 +110,9 @@ namespace Allabex.ApplicationUpdate.Mono.Configuration
             // The configuration key is spelled "Shedule" while the property is Schedule; renaming
             // the key would stop existing files from being read.
             get { return (ScheduleConfigurationElement)this["Shedule"]; }
-            internal set { this["Shedule"] = value; }
+            // Mono's configuration writer cannot save a null element, so "no schedule" is kept as a
+            // blank element (the same as an absent one when read back).
+            internal set { this["Shedule"] = value ?? new ScheduleConfigurationElement(); }
         }
 
         /// <summary>

@@ -138,6 +138,61 @@ namespace Allabex.Core.MonoControls.Grid
 				row.Control.TreeView.QueueDraw();
 		}
 
+		/// <summary>
+		/// The editor button of the column's text cells, shown while a cell is edited; null for a
+		/// column drawn by another renderer.
+		/// </summary>
+		private Renderers.MonoTextCellRenderer TextRenderer
+		{
+			get { return this.column.Renderer as Renderers.MonoTextCellRenderer; }
+		}
+
+		/// <summary>
+		/// A click on the editor button of the cell (the button is the column's, so the handler
+		/// sees the button as the sender).
+		/// </summary>
+		public event EventHandler EditorButtonClicked
+		{
+			add
+			{
+				if (this.TextRenderer != null)
+					this.TextRenderer.EditorButton.Clicked += value;
+			}
+			remove
+			{
+				if (this.TextRenderer != null)
+					this.TextRenderer.EditorButton.Clicked -= value;
+			}
+		}
+
+		/// <summary>
+		/// The image on the editor button.
+		/// </summary>
+		public Image EditorButtonImage
+		{
+			get { return this.editorButtonImage; }
+			set
+			{
+				this.editorButtonImage = value;
+				if (this.TextRenderer != null)
+					this.TextRenderer.EditorButton.Image = value == null ? null : new Gtk.Image(Utils.ImageUtils.ImageToPixbuf(value, System.Drawing.Imaging.ImageFormat.Png));
+			}
+		}
+
+		private Image editorButtonImage;
+
+		public void ShowEditorButton()
+		{
+			if (this.TextRenderer != null)
+				this.TextRenderer.ShowEditorButton();
+		}
+
+		public void HideEditorButton()
+		{
+			if (this.TextRenderer != null)
+				this.TextRenderer.HideEditorButton();
+		}
+
 		public override string ToString()
 		{
 			return this.Text;

@@ -8,6 +8,8 @@ namespace Allabex.Core.MonoControls.Grid
         DataRow,
         GroupByRow,
         SummaryRow,
-        FilterRow
+        FilterRow,
+        /// <summary>The data row (the name the grid's callers use for DataRow).</summary>
+        Data = DataRow
     }
 }

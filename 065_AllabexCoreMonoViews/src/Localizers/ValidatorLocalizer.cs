@@ -3,6 +3,7 @@ namespace Allabex.Core.MonoViews.Localizers
     using System;
     using System.Collections.Generic;
     using Allabex.Core.MonoControls.Shared;
+    using static Allabex.Core.Logging.Loggers;
 
     internal static class Localizer
     {

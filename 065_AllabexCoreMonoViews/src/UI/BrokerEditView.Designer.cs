@@ -1,6 +1,7 @@
 namespace Allabex.Core.MonoViews.UI
 {
     using Allabex.Core;
+    using Allabex.Core.DomainObjects;
     using Allabex.Core.MonoControls;
     using Allabex.Core.MonoControls.Misc;
     using Allabex.Core.MonoControls.MonoGtkEditors;

@@ -18,7 +18,7 @@ using Allabex.Core.Utils;
 using Allabex.Core.MonoViews.Utils;
 using Allabex.Core.Tree;
 using Allabex.Core.DomainObjects.Abstract;
-using Allabex.Core.Config;
+using Allabex.Core.Views;
 using Allabex.Core.Nodes;
 
 namespace Allabex.Core.MonoViews.UI
@@ -218,7 +218,7 @@ namespace Allabex.Core.MonoViews.UI
 		public void Configure()
 		{}
 
-		public void Draw()
+		public void Draw(IViewState viewState)
 		{}
 
 		public void LoadView(IViewState viewState)

@@ -8,7 +8,7 @@ namespace Allabex.DWH2.Evaluation.ParserTree
     {
         internal ConstantNode(string name, LexemeType lexemeClass, int position) : base(name, lexemeClass, position)
         {
-            if (LexemeClass == LexemeType.StringConstant)
+            if (LexemeClass == LexemeType.STRING)
             {
                 // The surrounding quote characters are removed; a string that looks like a date is
                 // typed as DateTime.

@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using Allabex.Meta.DomainModels.Named;
-using ModuleCode = Allabex.Meta.DomainModels.Consts.Module.Code;
-using Allabex.Meta.DomainObjects.Enums;
 using Allabex.Core.DomainModels;
-using Allabex.Core.DomainModels.Storage;
 using Allabex.Core.Tasks;
 using Allabex.Core.DomainControllers;
 using Allabex.Core.DomainControllers.Macro;
@@ -18,13 +14,7 @@ using System.Drawing;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.MonoControls.Misc;
 using Allabex.Core.MonoViews.Utils;
-using Allabex.Meta.DomainModels.Storage;
 using Allabex.Meta.DomainControllers;
-using Allabex.Core.Models.Named;
-using Allabex.Meta.DomainObjects.Named;
-using Allabex.Meta.Views.Dictionaries;
-using Allabex.Core.DomainControllers.Data;
-using Allabex.Core.DomainControllers.Models.Output;
 using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 

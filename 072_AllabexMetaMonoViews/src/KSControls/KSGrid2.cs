@@ -56,7 +56,7 @@ namespace Allabex.Meta.MonoViews.KSControls {
 
         public string TableAlias {
             get {
-                return GridSchema.TableOrder;
+                return GridSchema.TableOrder.ToString();
             }//get
         }
 
@@ -227,7 +227,7 @@ namespace Allabex.Meta.MonoViews.KSControls {
                 // without one never raise ToolClick.
                 ToolbarsManager.ToolClick += toolbarsManager_ToolClick;
 
-                MonoToolbarsBuilder.AddToolbar(ToolbarsManager, Schema.ToolbarOutcome.Tree, Schema.ObjectCode);
+                MonoToolbarsBuilder.AddToolbar(ToolbarsManager, Schema.ToolbarOutcome.TreeOutcome.Tree, Schema.ObjectCode);
             }
 
             SubscribeToGridEvents();
@@ -316,7 +316,7 @@ namespace Allabex.Meta.MonoViews.KSControls {
             // Проверка, чтобы атрибуты не проставлялись для шапки
             if(OutcomeInfo.DocumentSchema != null && OutcomeInfo.DocumentSettings != null && GridSchema != null) {
                 var docAttributes = ControlSchema2.GetAttributes(OutcomeInfo.DocumentSchema.ControlSchemas, OutcomeInfo.DocumentSettings.ObjectAliases, false);
-                ConfigureColumns(OutcomeInfo.Outcome.DataSchema, GridSchema.Attributes, docAttributes);
+                ConfigureColumns(OutcomeInfo.Outcome is Core.Data.DataSchema.ISchemableRelationalOutcome ? ((Core.Data.DataSchema.ISchemableRelationalOutcome)OutcomeInfo.Outcome).DataSchema : null, GridSchema.Attributes, docAttributes);
             }    
         }
 

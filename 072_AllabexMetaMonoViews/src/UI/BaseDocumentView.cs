@@ -134,6 +134,14 @@ namespace Allabex.Meta.MonoViews.UI
         public virtual void SetFilter() { }
 
         /// <summary>
+        /// A view with no form controls has no control by code; the edit views give theirs.
+        /// </summary>
+        object IDocumentView.GetControlByCode(string objectCode)
+        {
+            return null;
+        }
+
+        /// <summary>
         /// Получить активную строку (для реализации установки режима доступа
         /// к кнопкам панели инструментов удаления и групповых операций. В базовой версии
         /// всегда возвращает 0)
@@ -253,7 +261,7 @@ namespace Allabex.Meta.MonoViews.UI
                     : ((DocumentOutcomeInfo)OutcomeInfo).DocumentSchema == null
                           ? null
                           : ((DocumentOutcomeInfo)OutcomeInfo).DocumentSchema.ControlSchemas;
-                if (OutcomeInfo.Outcome is Core.DomainObjects.IRelationalOutcome)
+                if (OutcomeInfo.Outcome is Core.Data.IRelationalOutcome)
                 {
                     OnBeforeToolClick();
                 }

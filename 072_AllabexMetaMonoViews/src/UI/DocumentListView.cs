@@ -27,6 +27,7 @@ using Allabex.Meta.Views.ViewStates;
 using Allabex.Meta.Views;
 using Allabex.Meta.DomainObjects;
 using Allabex.Meta.Views.Objects;
+using DocumentListOutcome = Allabex.Core.DomainObjects.DocumentListOutcome;
 
 namespace Allabex.Meta.MonoViews.UI
 {

@@ -39,6 +39,15 @@ namespace Allabex.Core.DomainControllers
         }
 
         /// <summary>
+        /// Whether a class derived from the model type (or the type itself) is registered.
+        /// </summary>
+        public static bool IsRegistered(Type modelType)
+        {
+            lock (s_models)
+                return s_models.Exists(modelType.IsAssignableFrom);
+        }
+
+        /// <summary>
         /// A new model for the model type: of a registered class derived from it, else of the type
         /// itself.
         /// </summary>

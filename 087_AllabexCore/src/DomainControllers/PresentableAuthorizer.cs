@@ -37,8 +37,13 @@ namespace Allabex.Core.DomainControllers
             }
             catch (InvalidOperationException)
             {
-                // Not registered: the presenter of the login entity alone.
-                return (TLoginPresenter)Activator.CreateInstance(typeof(TLoginPresenter), "LOGIN");
+                // Not registered: the presenter of the login entity, with the login model the
+                // application registered, if any.
+                var presenter = (TLoginPresenter)Activator.CreateInstance(typeof(TLoginPresenter), "LOGIN");
+                var loginPresenter = presenter as LoginPresenter;
+                if (loginPresenter != null && ModelProvider.IsRegistered(typeof(Models.LoginModel)))
+                    loginPresenter.Model = (Models.LoginModel)ModelProvider.ResolveModel(typeof(Models.LoginModel));
+                return presenter;
             }
         }
     }

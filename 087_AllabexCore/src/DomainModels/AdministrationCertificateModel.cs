@@ -33,6 +33,17 @@ namespace Allabex.Core.DomainModels
         }
 
         /// <summary>
+        /// Approves the certificates of the given records (pairs of object code and link, or links
+        /// alone: the last item is the link) and gives the report of the database's messages.
+        /// </summary>
+        public async Task<HtmlResult> ApproveGetCertificateAsync(List<string[]> values, CancellationToken cancellationToken = default)
+        {
+            var links = values?.Select(value => value[value.Length - 1]).ToList();
+            var outcome = await OperationAsync(null, links, string.Empty, CertificateMode.Approve, string.Empty, string.Empty, cancellationToken).ConfigureAwait(false);
+            return outcome.HtmlResult;
+        }
+
+        /// <summary>
         /// Runs the operation on the certificate of every link (site and application server name the
         /// web server of the desktop administration; login and password its account) and gives the
         /// report of the database's messages, one line per link, with the authorization service

@@ -37,6 +37,9 @@ namespace Allabex.Core.DomainObjects
         /// </summary>
         public string CloseCode { get; set; }
 
+        /// <summary>Attributes of the document's grids and columns (the layout of its lists).</summary>
+        public Allabex.Core.Collections.SerializableDictionary<string, string> DocumentAttributes { get; set; }
+
         public string CloseCodeUnique { get; set; }
 
         /// <summary>

@@ -26,6 +26,17 @@ namespace Allabex.Core.DomainObjects
         public string EmailAddress { get; set; }
 
         /// <summary>
+        /// The dealer who serves the complex: name, phone, web site and e-mail.
+        /// </summary>
+        public string BrokerName { get; set; }
+
+        public string BrokerPhone { get; set; }
+
+        public string BrokerWeb { get; set; }
+
+        public string BrokerEmail { get; set; }
+
+        /// <summary>
         /// Caption of the complex: its name and version.
         /// </summary>
         public string Title

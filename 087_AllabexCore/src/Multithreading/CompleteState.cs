@@ -8,6 +8,8 @@ namespace Allabex.Core.Multithreading
         None = 0,
         Success,
         Canceled,
-        Failed
+        Failed,
+        /// <summary>The operation has ended (the same as <see cref="Success"/>).</summary>
+        Complete = Success
     }
 }

@@ -7,7 +7,7 @@ namespace Allabex.Core.Tasks
     /// The tasks of the application: the methods marked with <see cref="TaskAttribute"/> in the
     /// registered assemblies, run by identifier.
     /// </summary>
-    public static class TaskProvider
+    public class TaskProvider
     {
         private static readonly TaskCollection s_tasks = new TaskCollection();
 

@@ -133,5 +133,15 @@ namespace Allabex.Core.Utils
         {
             ShowError(text, "Ошибка");
         }
+
+        /// <summary>
+        /// Asks the user as <see cref="Show(string, string, ChooseBoxButtons, ChooseIcons)"/> does, for an async caller.
+        /// </summary>
+        public static System.Threading.Tasks.Task<ChooseBoxDialogResult> ShowAsync(string text, string caption = null, ChooseBoxButtons buttons = ChooseBoxButtons.OK,
+            ChooseIcons icon = ChooseIcons.Information, System.Threading.CancellationToken token = default(System.Threading.CancellationToken))
+        {
+            token.ThrowIfCancellationRequested();
+            return System.Threading.Tasks.Task.FromResult(Show(text, caption, buttons, icon));
+        }
     }
 }

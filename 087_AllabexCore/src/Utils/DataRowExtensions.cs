@@ -15,5 +15,17 @@ namespace Allabex.Core.Utils
         {
             return Convert.ToInt32(row[columnName]);
         }
+
+        /// <summary>
+        /// The rows of all the child relations of the row's table that refer to the row.
+        /// </summary>
+        public static System.Collections.Generic.IEnumerable<DataRow> ChildRows(this DataRow row)
+        {
+            foreach (DataRelation relation in row.Table.ChildRelations)
+            {
+                foreach (var child in row.GetChildRows(relation))
+                    yield return child;
+            }
+        }
     }
 }

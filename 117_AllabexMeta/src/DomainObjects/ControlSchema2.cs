@@ -135,5 +135,50 @@ namespace Allabex.Meta.DomainObjects
 
         /// <summary>Schema of the document the control belongs to.</summary>
         public DocumentSchemaOutcome2 DocumentSchema { get; set; }
+
+        /// <summary>
+        /// The grid column is filled from the documents linked to the row (it is one of the grid's copy
+        /// fields).
+        /// </summary>
+        public bool AutoFill { get; set; }
+
+        /// <summary>
+        /// The attributes of the document's controls bound to data, by "table.column": the table is its
+        /// order in the document's data (1 for the first), or its alias name when
+        /// <paramref name="byAliasName"/> is set; a foreign-key control is keyed by its key column.
+        /// Controls with no attributes are left out; the first control of a column wins.
+        /// </summary>
+        public static System.Collections.Generic.Dictionary<string, SerializableDictionary<string, string>> GetAttributes(ControlSchemasDictionary controlSchemas, Allabex.Core.DomainObjects.ObjectAliases aliases, bool byAliasName)
+        {
+            var result = new System.Collections.Generic.Dictionary<string, SerializableDictionary<string, string>>(StringComparer.OrdinalIgnoreCase);
+            if (controlSchemas != null)
+                AddAttributes(result, controlSchemas, aliases, byAliasName);
+            return result;
+        }
+
+        private static void AddAttributes(System.Collections.Generic.Dictionary<string, SerializableDictionary<string, string>> result, ControlSchemasDictionary controlSchemas, Allabex.Core.DomainObjects.ObjectAliases aliases, bool byAliasName)
+        {
+            foreach (var schema in controlSchemas.Values)
+            {
+                if (schema == null)
+                    continue;
+                string column = schema.Type == ControlType.MapForeign && !string.IsNullOrEmpty(schema.KeyColumnName) ? schema.KeyColumnName : schema.ColumnName;
+                if (!string.IsNullOrEmpty(column) && schema.Attributes != null && schema.Attributes.Count > 0)
+                {
+                    string table = schema.TableOrder.ToString();
+                    if (byAliasName && aliases != null)
+                    {
+                        var alias = aliases.GetAliasByOrder(table);
+                        if (alias != null)
+                            table = alias.Name;
+                    }
+                    string key = table + "." + column;
+                    if (!result.ContainsKey(key))
+                        result.Add(key, schema.Attributes);
+                }
+                if (schema.ControlSchemas != null && schema.ControlSchemas.Count > 0)
+                    AddAttributes(result, schema.ControlSchemas, aliases, byAliasName);
+            }
+        }
     }
 }

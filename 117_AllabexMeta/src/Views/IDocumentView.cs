@@ -5,7 +5,7 @@ namespace Allabex.Meta.Views
     /// <summary>
     /// A view that shows a document through the controls of its form.
     /// </summary>
-    public interface IDocumentView : IBaseView
+    public interface IDocumentView : IBaseView, Allabex.Core.Views.UI.IToolbarHostView
     {
         /// <summary>Index of the active row of the form's main grid.</summary>
         int GetActiveRowIndex();

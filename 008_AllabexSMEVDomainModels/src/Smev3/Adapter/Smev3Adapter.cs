@@ -1,7 +1,12 @@
 using System.Data;
+using System.IO.Compression;
 using System.Security.Cryptography.X509Certificates;
+using System.Text;
 using Allabex.Core.Data;
 using Allabex.Core.DomainObjects;
+using Allabex.SMEV.DomainModels.Tools;
+using Allabex.SMEV.DomainObjects.Adapters.Smev;
+using Allabex.SMEV.DomainObjects.Images;
 using Allabex.SMEV.DomainObjects.Smev3;
 using Allabex.SMEV.Utils.Extensions;
 using Allabex.SMEV.Utils.Extensions.Data;
@@ -26,15 +31,28 @@ public abstract class Smev3Adapter : ISmev3Adapter
 
     #region Requests
 
+    /// <summary>
+    /// Whether the request is signed with the user's personal certificate as well (EGRN
+    /// statements); the certificate is then found once per call and given to each link.
+    /// </summary>
+    protected virtual bool UsePersonalCertificate => false;
+
     public async Task<SendRequestResult> SendRequestAsync(SendRequestArgs args, CancellationToken cancellationToken)
     {
         var outDatas = new List<Smev3OutData>();
+        var personalCertificate = UsePersonalCertificate ? await GetPersonalCertificateAsync(args.DataSource, cancellationToken).ConfigureAwait(false) : null;
         foreach (var link in args.Links ?? new List<string>())
         {
-            var outData = new Smev3OutData { DataSource = args.DataSource, ObjCode = args.ObjCode, Link = link };
+            var outData = new Smev3OutData { DataSource = args.DataSource, ObjCode = args.ObjCode, Link = link, PersonalCertificate = personalCertificate };
             outDatas.Add(outData);
             try
             {
+                if (UsePersonalCertificate && personalCertificate == null)
+                {
+                    outData.Errors.Add("Не выбран личный сертификат для подписания запроса.");
+                    continue;
+                }
+
                 await GetRequestDataAsync(outData, cancellationToken).ConfigureAwait(false);
                 await MakeRequestMessagePrimaryContentAsync(outData, cancellationToken).ConfigureAwait(false);
                 CheckRequest(outData);
@@ -326,6 +344,77 @@ public abstract class Smev3Adapter : ISmev3Adapter
         }
 
         return new HtmlResult($"Личный сертификат \"{certificate.Subject}\" найден, действителен до {certificate.NotAfter}.");
+    }
+
+    /// <summary>
+    /// The personal certificate by the way the settings of the data source choose it: asked of
+    /// the user each time, or the one whose serial number is stored (asked and stored when it
+    /// is not found and the choice is to be remembered).
+    /// </summary>
+    private async Task<X509Certificate2> GetPersonalCertificateAsync(DataSource dataSource, CancellationToken cancellationToken)
+    {
+        var settings = Deps.SmevSettingsModelProvider.ResolveModel(dataSource);
+        var selType = await settings.GetPersCertSelTypeAsync(cancellationToken).ConfigureAwait(false);
+        if (selType == PersCertSelType.AlwaysAsk)
+            return Deps.SelectCertificateUI();
+
+        var serialNumber = await settings.GetPersCertSNAsync(cancellationToken).ConfigureAwait(false);
+        var certificate = string.IsNullOrWhiteSpace(serialNumber)
+            ? null
+            : await Deps.GetCertificateAsync(serialNumber, StoreLocation.CurrentUser).ConfigureAwait(false);
+        if (certificate == null && selType == PersCertSelType.RememberSelected)
+        {
+            certificate = Deps.SelectCertificateUI();
+            if (certificate != null)
+                await settings.SetPersCertSNAsync(certificate.SerialNumber, cancellationToken).ConfigureAwait(false);
+        }
+
+        return certificate;
+    }
+
+    /// <summary>
+    /// Serialises the XML and checks it against the XSDs.
+    /// </summary>
+    protected XmlVerifyResult VerifyXml(IXml xml, Encoding encoding, string[] xsds)
+    {
+        return Deps.XmlVerifyFactory().Verify(xml, encoding, xsds.Where(xsd => xsd != null).ToArray());
+    }
+
+    /// <summary>
+    /// Adds an error to the protocol for each file that does not exist and, when checkEmpty is
+    /// set, for each file that is empty.
+    /// </summary>
+    protected static void CheckFilesExists(Protocol protocol, List<string> files, bool checkEmpty)
+    {
+        foreach (var file in files)
+        {
+            if (!File.Exists(file))
+                protocol.Errors.Add($"Файл \"{file}\" не найден.");
+            else if (checkEmpty && new FileInfo(file).Length == 0)
+                protocol.Errors.Add($"Файл \"{file}\" пуст.");
+        }
+    }
+
+    /// <summary>
+    /// Adds an error to the protocol for each image whose file was not downloaded.
+    /// </summary>
+    protected static void CheckImagesFiles(Protocol protocol, List<ImageData> images)
+    {
+        foreach (var image in images)
+        {
+            if (string.IsNullOrEmpty(image.LocalFile) || !File.Exists(image.LocalFile))
+                protocol.Errors.Add($"Файл образа \"{image.FileName}\" не загружен.");
+        }
+    }
+
+    /// <summary>
+    /// Unpacks the zip archive into a new working folder and returns the folder.
+    /// </summary>
+    protected static string UnPackZip(string zipFile)
+    {
+        var path = GetWorkPath(Guid.NewGuid());
+        ZipFile.ExtractToDirectory(zipFile, path);
+        return path;
     }
 
     /// <summary>

@@ -14,6 +14,10 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN
             CadastralNumber = 1,
             ConditionalNumber,
             OldCadastralNumber,
+            // The names the statement adapters use for the same three kinds.
+            Cadastre = CadastralNumber,
+            Uncadastre = ConditionalNumber,
+            OldNumber = OldCadastralNumber,
         }
         public enum PhysicalValueType
         {
@@ -25,6 +29,10 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN
             OccurenceDepth,
             Volume,
             Cost,
+            Radius,
+            VolumeMerit,
+            Light,
+            Temperature,
         }
 
 

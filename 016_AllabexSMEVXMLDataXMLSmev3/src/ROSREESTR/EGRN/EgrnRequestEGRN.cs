@@ -13,6 +13,8 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN
             DateEnd,
             DateStart,
             Interval,
+            // The name the statement adapter uses for a period on a date.
+            DateValue = Date,
         }
 
 

@@ -5,9 +5,6 @@ using Allabex.Core.Multithreading;
 using Allabex.Core.Utils;
 using Allabex.Svod.DomainModels.EOD;
 using Allabex.Svod.DomainModels.Tasks;
-using Allabex.Svod.DomainObjects.Adapters.EOD;
-using Allabex.Svod.DomainObjects.ModelIdentifiers.EOD;
-using Allabex.Svod.DomainObjects.Utils;
 using Allabex.Svod.Views.UI.EOD;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD

@@ -1118,8 +1118,7 @@ namespace Allabex.ApplicationUpdate.Mono.Components.AppUpdate
 						UpdateSettings.Current.Schedule = new ScheduleConfigurationElement();
 					
 					// Only the first task is persisted, so time and days are taken from Tasks[0].
-					// An empty schedule is saved as a blank element, and a null Schedule removes
-					// the section.
+					// An empty schedule, and a null Schedule too, is saved as a blank element.
 					if (Schedule.Tasks.Count > 0)
 					{
 						if (Schedule is IntervalSchedule)

@@ -50,6 +50,55 @@ namespace Allabex.Core.Data.Client
             string commandText, params DbParameter[] parameters) =>
             ResolveDbAccess(arguments).ExecuteNonQuery(arguments.ConnectionSettings, dbConnection, transaction, commandType, commandText, parameters);
 
+        public static DbDataReader ExecuteDataReader(CommandArguments arguments, DbConnection dbConnection, DbTransaction transaction, CommandBehavior behavior,
+            CommandType commandType, string commandText, int refCursorsCount, params DbParameter[] parameters) =>
+            ResolveDbAccess(arguments).ExecuteDataReader(arguments.ConnectionSettings, dbConnection, transaction, behavior, commandType, commandText, refCursorsCount, parameters);
+
+        /// <summary>
+        /// Calls a scalar function given as "name(arguments)" and returns its value.
+        /// </summary>
+        public static object ExecuteScalarFunction(CommandArguments arguments, DbConnection dbConnection, string functionCall, params DbParameter[] parameters) =>
+            ExecuteScalar(arguments, dbConnection, null, CommandType.Text, "select " + functionCall, parameters);
+
+        /// <summary>
+        /// The text standing for the named parameter in a command of the server kind.
+        /// </summary>
+        public static string GetParameterPlaceholder(DataSourceTypes dataSourceType, string parameterName) =>
+            s_dbAccessProvider.ResolveDbAccess(dataSourceType).GetParameterPlaceholder(parameterName);
+
+        /// <summary>
+        /// Starts a transaction on the open connection.
+        /// </summary>
+        public static DbTransaction BeginTransaction(DataSourceTypes dataSourceType, DbConnection dbConnection) =>
+            s_dbAccessProvider.ResolveDbAccess(dataSourceType).BeginTransaction(null, dbConnection);
+
+        /// <summary>
+        /// Inserts the rows of the table into the server table; the column mappings (source column
+        /// name to server column name), when given, rename and choose the columns written.
+        /// </summary>
+        public static void WriteToServer(CommandArguments arguments, DbConnection dbConnection, DataTable table, string tableName,
+            System.Collections.Specialized.OrderedDictionary columnMappings)
+        {
+            if (columnMappings == null || columnMappings.Count == 0)
+            {
+                WriteToServer(arguments, dbConnection, table, tableName);
+                return;
+            }
+
+            var mapped = new DataTable(table.TableName);
+            foreach (System.Collections.DictionaryEntry mapping in columnMappings)
+                mapped.Columns.Add(mapping.Value.ToString(), table.Columns[mapping.Key.ToString()].DataType);
+            foreach (DataRow row in table.Rows)
+            {
+                var values = new object[mapped.Columns.Count];
+                var i = 0;
+                foreach (System.Collections.DictionaryEntry mapping in columnMappings)
+                    values[i++] = row[mapping.Key.ToString()];
+                mapped.Rows.Add(values);
+            }
+            WriteToServer(arguments, dbConnection, mapped, tableName);
+        }
+
         /// <summary>
         /// Inserts the rows of the table into the server table, column by column name.
         /// </summary>

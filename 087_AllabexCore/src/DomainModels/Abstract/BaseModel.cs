@@ -1,4 +1,5 @@
 using Allabex.Core.Data;
+using Allabex.Core.Identifiers;
 
 namespace Allabex.Core.DomainModels.Abstract
 {
@@ -31,6 +32,27 @@ namespace Allabex.Core.DomainModels.Abstract
         /// Identifier of the object the model works on; null when not given.
         /// </summary>
         public object Identifier { get; private set; }
+
+        private EntityIdentifier m_entityID;
+
+        /// <summary>
+        /// The entity (kind of object) the model works on: the one set, else the one named by the
+        /// model class's <see cref="Allabex.Core.DomainControllers.Abstract.KnownEntityIDAttribute"/>; null when neither.
+        /// </summary>
+        public EntityIdentifier EntityID
+        {
+            get
+            {
+                if (m_entityID == null)
+                {
+                    var attribute = (Allabex.Core.DomainControllers.Abstract.KnownEntityIDAttribute)System.Attribute.GetCustomAttribute(GetType(), typeof(Allabex.Core.DomainControllers.Abstract.KnownEntityIDAttribute));
+                    if (attribute != null)
+                        m_entityID = new EntityIdentifier(attribute.EntityID);
+                }
+                return m_entityID;
+            }
+            protected set { m_entityID = value; }
+        }
 
         internal void Initialize(DataSource dataSource, string outcomeName, object identifier)
         {

@@ -1,4 +1,5 @@
 using Allabex.Core.Data;
+using Allabex.Core.Identifiers;
 
 namespace Allabex.Core.DomainModels.Abstract
 {
@@ -13,5 +14,10 @@ namespace Allabex.Core.DomainModels.Abstract
         /// What the model has loaded; null before it loads anything.
         /// </summary>
         IOutcome Outcome { get; }
+
+        /// <summary>
+        /// The entity (kind of object) the model works on; null when not given.
+        /// </summary>
+        EntityIdentifier EntityID { get; }
     }
 }

@@ -15,6 +15,35 @@ namespace Allabex.Core.DomainModels.TaskScheduler
             Name = name;
         }
 
+        /// <summary>
+        /// A task with its description, the triggers that may start it and the class of its
+        /// settings; the further flags as the task scheduler of the tasks provider has them.
+        /// </summary>
+        public TaskSchedulerAttribute(string id, string name, string description, Type[] supportTriggerTypes, Type customTaskType = null,
+            bool supportService = false, Type manualSettingsType = null, bool isReentrant = false, bool isSystem = false)
+            : this(id, name)
+        {
+            Description = description;
+            SupportTriggerTypes = supportTriggerTypes ?? Type.EmptyTypes;
+            CustomTaskType = customTaskType;
+            SupportService = supportService;
+            ManualSettingsType = manualSettingsType;
+            IsReentrant = isReentrant;
+            IsSystem = isSystem;
+        }
+
+        /// <summary>The task may run as a service.</summary>
+        public bool SupportService { get; set; }
+
+        /// <summary>Class of the settings given by hand (e.g. an address book), if any.</summary>
+        public Type ManualSettingsType { get; set; }
+
+        /// <summary>The task may start again while it runs.</summary>
+        public bool IsReentrant { get; set; }
+
+        /// <summary>Shown in the tree of tasks.</summary>
+        public bool Visible { get; set; } = true;
+
         /// <summary>Code of the task.</summary>
         public string ID { get; }
 

@@ -32,6 +32,11 @@ namespace Allabex.Core.DomainObjects.Adapters
         /// </summary>
         public DbAccess DbAccess => GetDbAccess();
 
+        /// <summary>
+        /// Session on the adapter's data source.
+        /// </summary>
+        public DbSession DbSession => new DbSession(DbAccess, DataSource.ConnectionSettings);
+
         public DbAccess GetDbAccess()
         {
             return Context.DbAccessProvider.ResolveDbAccess(DataSource.DataSourceType);
@@ -99,6 +104,15 @@ namespace Allabex.Core.DomainObjects.Adapters
         protected System.Data.Common.DbParameter Param(string name, System.Data.ParameterDirection direction, object value)
         {
             return DbAccess.CreateParameter(name, direction, value);
+        }
+
+        /// <summary>
+        /// Parameter of a command for the adapter's kind of server with its direction and no value
+        /// (an output parameter, filled by the call).
+        /// </summary>
+        protected System.Data.Common.DbParameter Param(string name, System.Data.ParameterDirection direction)
+        {
+            return DbAccess.CreateParameter(name, direction, null);
         }
 
         /// <summary>
@@ -173,7 +187,11 @@ namespace Allabex.Core.DomainObjects.Adapters
         /// </summary>
         protected async System.Threading.Tasks.Task<System.Data.Common.DbTransaction> BeginTransactionAsync(System.Data.Common.DbConnection connection, System.Threading.CancellationToken cancellationToken = default)
         {
+#if NETFRAMEWORK
+            return await DbAccess.BeginTransactionAsync(DataSource.ConnectionSettings, connection, cancellationToken).ConfigureAwait(false);
+#else
             return await connection.BeginTransactionAsync(cancellationToken).ConfigureAwait(false);
+#endif
         }
 
         /// <summary>

@@ -68,6 +68,46 @@ namespace Allabex.Core.DomainObjects.Adapters
                 $"{function}({dbAccess.GetParameterPlaceholder(ridParameter.ParameterName)})", cancellationToken, ridParameter).ConfigureAwait(false);
         }
 
+        /// <summary>
+        /// Declarations ("name type") of the temporary table columns a table is saved into: one per
+        /// entry of the columns (key: the table's column, value: the temporary column's name, with the
+        /// prefix before it); the type comes from the schema of the table at tableIndex when it has the
+        /// column, else from the data column, in the types of the server kind.
+        /// </summary>
+        public static System.Collections.Generic.List<string> CreateTempColumns(Allabex.DbClient.DataSchema.TableSchemaCollection dataSchema,
+            Allabex.DbClient.DataSourceTypes dataSourceType, Allabex.Core.Collections.StringObjDictionary columns, DataTable table, string prefix, int tableIndex)
+        {
+            var tableSchema = dataSchema != null && tableIndex >= 0 && tableIndex < dataSchema.Count ? dataSchema[tableIndex] : null;
+            var result = new System.Collections.Generic.List<string>();
+            foreach (var column in columns)
+            {
+                var type = tableSchema != null && tableSchema.Contains(column.Key)
+                    ? tableSchema[column.Key].DataType2
+                    : table.Columns[column.Key].DataType;
+                var sqlType = dataSourceType == Allabex.DbClient.DataSourceTypes.PostgreSql
+                    ? Allabex.DbClient.DataSchema.ColumnSchema.GetPgType(type)
+                    : GetSqlServerType(type);
+                result.Add(prefix + Convert.ToString(column.Value) + " " + sqlType);
+            }
+            return result;
+        }
+
+        private static string GetSqlServerType(Type type)
+        {
+            type = Nullable.GetUnderlyingType(type) ?? type;
+            if (type == typeof(int)) return "int";
+            if (type == typeof(long)) return "bigint";
+            if (type == typeof(short) || type == typeof(byte)) return "smallint";
+            if (type == typeof(bool)) return "bit";
+            if (type == typeof(decimal)) return "decimal(38,19)";
+            if (type == typeof(double)) return "float";
+            if (type == typeof(float)) return "real";
+            if (type == typeof(DateTime)) return "datetime";
+            if (type == typeof(Guid)) return "uniqueidentifier";
+            if (type == typeof(byte[])) return "varbinary(max)";
+            return "nvarchar(max)";
+        }
+
         private async Task<object> CallAsync(string function, DocumentSaveIdentifier identifier, CancellationToken cancellationToken)
         {
             var dbAccess = DbAccess;

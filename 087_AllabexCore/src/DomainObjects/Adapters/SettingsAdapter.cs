@@ -147,6 +147,41 @@ namespace Allabex.Core.DomainObjects.Adapters
             return GetValue1Async(null, connection, objCode, propCode, defaultValue, null, cancellationToken);
         }
 
+        /// <summary>
+        /// The older synchronous calls on the connection of the command arguments (dbo.get_val,
+        /// dbo.get_val_case, dbo.set_val); with no connection given, one is opened for the call.
+        /// </summary>
+        public static string GetValue(CommandArguments arguments, DbConnection connection, string objCode, string propCode, int user)
+        {
+            var result = Call(arguments, connection, "dbo.get_val", objCode, propCode, null, user);
+            return result as string;
+        }
+
+        public static int GetCaseValue(CommandArguments arguments, DbConnection connection, string objCode, string propCode, int user)
+        {
+            var result = Call(arguments, connection, "dbo.get_val_case", objCode, propCode, null, user);
+            return result is int value ? value : 0;
+        }
+
+        public static void SetValue(CommandArguments arguments, DbConnection connection, string objCode, string propCode, string propValue, int user)
+        {
+            Call(arguments, connection, "dbo.set_val", objCode, propCode, propValue, user);
+        }
+
+        private static object Call(CommandArguments arguments, DbConnection connection, string function, string objCode, string propCode, string propValue, int user)
+        {
+            var dbAccess = new Allabex.DbClient.DbAccessProvider().ResolveDbAccess(arguments.ConnectionSettings.DataSourceType);
+            var cObj = dbAccess.CreateParameter("cObj", objCode);
+            var cProp = dbAccess.CreateParameter("cProp", propCode);
+            var nUser = dbAccess.CreateParameter("nUser", user);
+            var parameters = propValue == null && function != "dbo.set_val"
+                ? new[] { cObj, cProp, nUser }
+                : new[] { cObj, cProp, dbAccess.CreateParameter("value", (object)propValue ?? System.DBNull.Value), nUser };
+            var call = $"select {function}({string.Join(", ", System.Linq.Enumerable.Select(parameters, p => dbAccess.GetParameterPlaceholder(p.ParameterName)))})";
+            var result = dbAccess.ExecuteScalar(arguments.ConnectionSettings, connection, null, System.Data.CommandType.Text, call, parameters);
+            return result is System.DBNull ? null : result;
+        }
+
         private async Task<object> CallAsync(DbConnection connection, string function, string objCode, string propCode, string propValue, int user,
             CancellationToken cancellationToken)
         {

@@ -20,5 +20,14 @@ namespace Allabex.Core.DomainObjects.Nodes
         /// document).
         /// </summary>
         public int State { get; set; }
+
+        private string m_originalCode;
+
+        /// <summary>Code of the tool as the server gave it (the node's code unless set apart).</summary>
+        public string OriginalCode
+        {
+            get { return m_originalCode ?? Code; }
+            set { m_originalCode = value; }
+        }
     }
 }

@@ -21,5 +21,10 @@ namespace Allabex.Core.DomainObjects.Settings
         public DefaultableBoolean EnabledGroup { get; set; }
 
         public GridSettingsBandColumn[] Columns { get; set; }
+
+        /// <summary>
+        /// The bands of the grid, each with its columns (null: one band of <see cref="Columns"/>).
+        /// </summary>
+        public GridSettingsBand[] Band { get; set; }
     }
 }

@@ -10,6 +10,12 @@ namespace Allabex.Core.DomainObjects.Settings
     {
         public string key;
 
+        /// <summary>Caption of the column.</summary>
+        public string header;
+
+        /// <summary>The column is shown.</summary>
+        public bool visibility;
+
         public int order;
 
         public int width;

@@ -11,5 +11,28 @@ namespace Allabex.Core.Views.Events
             : base(outcomeInfo)
         {
         }
+
+        /// <summary>
+        /// A reload with what the view asks to change: the properties of its context to override, its view
+        /// state to draw again with, the identifier to load by and what merges it into the one the view has
+        /// (each may be null: nothing to change).
+        /// </summary>
+        public ReloadingViewEventArgs(IOutcomeInfo outcomeInfo, object overrideProperties, Allabex.Core.Views.ViewStates.IViewState viewState,
+            Allabex.Core.Identifiers.IOutcomeIdentifier outcomeIdentifier, Allabex.Core.Identifiers.IOverrideMergeIdentifiers identifierMerger)
+            : base(outcomeInfo)
+        {
+            OverrideProperties = overrideProperties;
+            ViewState = viewState;
+            OutcomeIdentifier = outcomeIdentifier;
+            IdentifierMerger = identifierMerger;
+        }
+
+        public object OverrideProperties { get; private set; }
+
+        public Allabex.Core.Views.ViewStates.IViewState ViewState { get; private set; }
+
+        public Allabex.Core.Identifiers.IOutcomeIdentifier OutcomeIdentifier { get; private set; }
+
+        public Allabex.Core.Identifiers.IOverrideMergeIdentifiers IdentifierMerger { get; private set; }
     }
 }

@@ -39,7 +39,7 @@ public class UserSessionAccessor : IUserSessionAccessor
             {
                 m_loaded = true;
                 var clientId = GetClientId(HttpContext);
-                m_userSession = string.IsNullOrEmpty(clientId) ? null : m_userSessionStorage.Get(clientId);
+                m_userSession = Stamp(string.IsNullOrEmpty(clientId) ? null : m_userSessionStorage.Get(clientId));
                 if (m_userSession == null)
                     m_logger.LogDebug("Запрос без сессии пользователя: {ClientId}", clientId);
             }
@@ -48,8 +48,19 @@ public class UserSessionAccessor : IUserSessionAccessor
         set
         {
             m_loaded = true;
-            m_userSession = value;
+            m_userSession = Stamp(value);
         }
+    }
+
+    /// <summary>
+    /// A session met in a request learns the address its client reaches the application by
+    /// (scheme, host and path base, ending with "/"), for links and redirects back to it.
+    /// </summary>
+    private UserSession Stamp(UserSession session)
+    {
+        if (session != null && HttpContext != null && string.IsNullOrEmpty(session.RealServerAddress))
+            session.RealServerAddress = $"{HttpContext.Request.Scheme}://{HttpContext.Request.Host}{HttpContext.Request.PathBase}/";
+        return session;
     }
 
     /// <summary>

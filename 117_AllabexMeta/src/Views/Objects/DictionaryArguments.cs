@@ -65,5 +65,31 @@ namespace Allabex.Meta.Views.Objects
 
         /// <summary>The form opened from the call was closed without changes.</summary>
         public bool ChildFormClosedUnchanged { get; set; }
+
+        /// <summary>The server methods the dictionary is called with (the control's dictionary method).</summary>
+        public Allabex.Core.DomainObjects.Functions Functions
+        {
+            get { return ControlSchema != null ? ControlSchema.ControlDictionaryMethod : null; }
+        }
+
+        /// <summary>The records chosen in the dictionary (field name to value); null when none were chosen.</summary>
+        public System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> SelectedRecords { get; set; }
+
+        /// <summary>The dictionary was closed without a choice: the steps after it are not run.</summary>
+        public bool CancelNextPlugins { get; set; }
+
+        /// <summary>
+        /// The value of the field of a chosen record as text; null when there is no such record or field or
+        /// the value is empty.
+        /// </summary>
+        public string GetRecordValue(int index, string fieldName)
+        {
+            if (SelectedRecords == null || index < 0 || index >= SelectedRecords.Count || fieldName == null)
+                return null;
+            object value;
+            if (!SelectedRecords[index].TryGetValue(fieldName, out value) || value == null || value == DBNull.Value)
+                return null;
+            return value.ToString();
+        }
     }
 }

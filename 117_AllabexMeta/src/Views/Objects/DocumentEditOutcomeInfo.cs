@@ -52,6 +52,25 @@ namespace Allabex.Meta.Views.Objects
             return Math.Max(table.Columns[columnName].MaxLength, 0);
         }
 
+        /// <summary>The document's data has changes not accepted yet.</summary>
+        public bool HasChanges
+        {
+            get { return Outcome != null && Outcome.Data != null && Outcome.Data.HasChanges(); }
+        }
+
+        /// <summary>Accepts the changes of the document's data (its rows become unchanged).</summary>
+        public void AcceptChanges()
+        {
+            if (Outcome != null && Outcome.Data != null)
+                Outcome.Data.AcceptChanges();
+        }
+
+        /// <summary>The document a grid of the form points at (its active row).</summary>
+        public DocumentLink ActiveLink { get; set; }
+
+        /// <summary>The documents of the rows checked in a grid of the form.</summary>
+        public System.Collections.Generic.List<DocumentLink> CheckedLinks { get; set; }
+
         /// <summary>The schemas of the form's controls (those of the document schema).</summary>
         public ControlSchemasDictionary ControlSchemas
         {

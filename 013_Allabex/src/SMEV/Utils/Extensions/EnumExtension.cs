@@ -47,4 +47,19 @@ public static class EnumExtension
     {
         return Enum.GetName(value.GetType(), value) ?? value.ToString();
     }
+
+    /// <summary>
+    /// The non-zero members of the enum whose bits are all set in the value (the single parts of
+    /// a combined [Flags] value), in ascending order.
+    /// </summary>
+    public static IEnumerable<T> GetFlags<T>(this T value) where T : struct, Enum
+    {
+        var current = Convert.ToUInt64(value);
+        foreach (var flag in GetValues<T>())
+        {
+            var bits = Convert.ToUInt64(flag);
+            if (bits != 0 && (current & bits) == bits)
+                yield return flag;
+        }
+    }
 }

@@ -4,8 +4,6 @@ using Allabex.Core.Data;
 using Allabex.Core.Data.Client;
 using Allabex.SMU.DomainObjects.Data;
 using Allabex.SMU.DomainObjects.Extensions;
-using Allabex.Meta.Attributes;
-using Allabex.Meta.DomainObjects.MetaObjects;
 
 namespace Allabex.SMU.DomainObjects.Adapters.Edit.Smev
 {

@@ -20,6 +20,12 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.v3
 		ProdEnvTestMsg = 2,
 
 		/// <summary> Боевой контур </summary>
-		ProdEnv = 3
+		ProdEnv = 3,
+
+		/// <summary> The name Smev3Nastr gives the production environment </summary>
+		Prod = ProdEnv,
+
+		/// <summary> Exchange for the FTS summary (Smev3Nastr: the production addresses and FTP credentials) </summary>
+		FtsSvod = 4
 	}
 }

@@ -10,7 +10,7 @@ using Allabex.Core.DomainModels.Documents;
 using Allabex.Core.DomainModels.Storage;
 using Allabex.Core.Identifiers;
 using Allabex.Core.Inflections.Words;
-using Allabex.Core.Multithreading.SynchronizationContexts;
+using static Allabex.Core.Multithreading.SynchronizationContexts;
 using Allabex.Core.Templates.Words;
 using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Abstract.HostContainer.Style;

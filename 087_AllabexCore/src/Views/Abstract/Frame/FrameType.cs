@@ -56,6 +56,12 @@ namespace Allabex.Core.Views.Abstract.Frame
         CommonFog_Plains,
         LDM_Process,
         LDM_SqueezeText,
-        Print_Schedule_Main
+        Print_Schedule_Main,
+
+        /// <summary>The frame of the view that opens it (the new view takes its place).</summary>
+        CurrentFrame,
+
+        /// <summary>A modal child window of the MDI main window.</summary>
+        ModalChildMDI
     }
 }

@@ -44,5 +44,19 @@ namespace Allabex.Core.Views.Abstract.ViewContext
         public virtual void Show()
         {
         }
+
+        /// <summary>
+        /// Text shown over the view while one of its operations runs (null: none).
+        /// </summary>
+        public string Text { get; set; }
+
+        /// <summary>
+        /// Brings the view to the front, unless it is to stay covered.
+        /// </summary>
+        public virtual void BringToForeground()
+        {
+            if (!SuppressBringToForegroundMode)
+                Show();
+        }
     }
 }

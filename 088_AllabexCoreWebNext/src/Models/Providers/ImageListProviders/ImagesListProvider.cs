@@ -36,6 +36,12 @@ public class ImagesListProvider : IImagesListProvider
         return await loader.UploadFileStreamAsync(fileInfo, fileStream, checkExtension, cancellationToken: cancellationToken).ConfigureAwait(false);
     }
 
+    public async Task<string> UploadFileAsync(string filePath, CancellationToken cancellationToken = default)
+    {
+        var loader = await GetLoaderAsync(cancellationToken).ConfigureAwait(false);
+        return await loader.UploadAsync(filePath, cancellationToken).ConfigureAwait(false);
+    }
+
     public async Task<Tuple<Stream, TransferFileInfo>> DownloadFileAsync(string relFilePath, bool isCalcCheckSum = false, bool supressError = false, CancellationToken cancellationToken = default)
     {
         try
@@ -55,7 +61,10 @@ public class ImagesListProvider : IImagesListProvider
     {
         var loader = m_serviceProvider.GetService<IFileLoader>()
             ?? throw new SoftException("Хранилище файлов не настроено");
-        loader.Initialize(await GetSettingsAsync(cancellationToken).ConfigureAwait(false));
+        // The gRPC storage takes only its own settings (with the schema and token of its calls).
+        loader.Initialize(loader.StorageType == StorageTypes.Grpc
+            ? m_configuration.GetSection(SECTION).Get<GrpcStorageImagesSettings>() ?? new GrpcStorageImagesSettings()
+            : await GetSettingsAsync(cancellationToken).ConfigureAwait(false));
         return loader;
     }
 }

@@ -105,7 +105,7 @@ namespace Allabex.SMEV.DomainModels.Smev3.Adapter.Rosreestr.Egrn
 			// built after the zip exists.
 			var egrnStatement = GetStatementRequest(Attachments, outData.Data, fi.Length);
 
-			XmlValidate(outData, egrnStatement.Request, new[] { egrnStatement.XSD });
+			XmlValidate(outData, (IXml)egrnStatement.Request, new[] { egrnStatement.XSD });
 		}
 
 		#endregion

@@ -2,7 +2,6 @@ using System;
 using System.Security.Cryptography.X509Certificates;
 using System.Xml;
 using Allabex.SMU.DomainObjects.Data.Smev.Platform.Abstruct;
-using Allabex.SMU.DomainObjects.Data.Smev.Platform.V3.Query;
 using Allabex.SMU.Utils.Utils;
 
 namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3

@@ -3,6 +3,7 @@ using System.Xml;
 using Allabex.SMU.DomainObjects.Data.Smev.Platform.V3.Basic;
 using Allabex.SMU.Utils.Extensions;
 using Allabex.SMU.Utils.Utils;
+using Allabex.SMU.DomainObjects.Utils;
 
 namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Xml;
 using Allabex.SMU.DomainObjects.Data.Smev.Platform.V3.Basic;
-using Allabex.SMU.DomainObjects.Data.Smev.Platform.V3.Query;
 using Allabex.SMU.Utils.Extensions;
-using Allabex.SMU.Utils.Interfaces;
 using Allabex.SMU.Utils.Utils;
 
 namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3

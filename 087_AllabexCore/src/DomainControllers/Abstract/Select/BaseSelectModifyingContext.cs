@@ -1,0 +1,15 @@
+namespace Allabex.Core.DomainControllers.Abstract.Select
+{
+    /// <summary>
+    /// What the values picked by the user change: the relation (field) picked for, the current value
+    /// (row, item) and its row's index.
+    /// </summary>
+    public class BaseSelectModifyingContext
+    {
+        public string RelationID { get; set; }
+
+        public object Current { get; set; }
+
+        public int RowIndex { get; set; }
+    }
+}

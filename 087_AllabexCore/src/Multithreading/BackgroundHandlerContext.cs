@@ -1,0 +1,10 @@
+namespace Allabex.Core.Multithreading
+{
+    /// <summary>
+    /// Where a background operation runs: the kind of handler that shows it.
+    /// </summary>
+    public class BackgroundHandlerContext
+    {
+        public BGHandlerTypes BGHandlerType { get; set; }
+    }
+}

@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Threading;
+using Allabex.Core.Views.Abstract.ViewContext;
+
+namespace Allabex.Core.Multithreading
+{
+    /// <summary>
+    /// Builds a background handler for a command: its owner, the kind of handler, what to do when it
+    /// completes, fails or reports progress.
+    /// </summary>
+    public class BghBuilder
+    {
+        private static readonly Dictionary<BackgroundHandlerKey, IBackgroundHandler> s_running = new Dictionary<BackgroundHandlerKey, IBackgroundHandler>();
+        private static int s_lastId;
+
+        private readonly BackgroundCommand m_command;
+        private readonly object m_owner;
+        private BGHandlerTypes m_handlerType;
+        private OnCompletedCommand m_completed;
+        private OnFailedCommand m_failed;
+        private ProgressChangedEventHandler m_progress;
+
+        protected BghBuilder(BackgroundCommand command, object owner)
+        {
+            m_command = command;
+            m_owner = owner;
+        }
+
+        /// <summary>The view context the operation blocks while it runs (null: none).</summary>
+        public ViewContext ViewContext { get; private set; }
+
+        public static BghBuilder FromBackgroundCommand(BackgroundCommand command, object owner = null)
+        {
+            return new BghBuilder(command, owner);
+        }
+
+        public static BghBuilder FromAction(Action<IBackgroundHandler> action, object owner = null)
+        {
+            return new BghBuilder(Command(action), owner);
+        }
+
+        public static BghBuilder FromAction(Action action, object owner = null)
+        {
+            return new BghBuilder(Command(action), owner);
+        }
+
+        /// <summary>A command whose result is what <paramref name="func"/> returns.</summary>
+        public static BghBuilder FromFunc<TResult>(Func<IBackgroundHandler, TResult> func, object owner = null)
+        {
+            return new BghBuilder(Command(func), owner);
+        }
+
+        protected static BackgroundCommand Command(Action<IBackgroundHandler> action)
+        {
+            return (IBackgroundHandler bghandler, out object result, object[] arguments) =>
+            {
+                action(bghandler);
+                result = null;
+                return true;
+            };
+        }
+
+        protected static BackgroundCommand Command(Action action)
+        {
+            return Command(bghandler => action());
+        }
+
+        protected static BackgroundCommand Command<TResult>(Func<IBackgroundHandler, TResult> func)
+        {
+            return (IBackgroundHandler bghandler, out object result, object[] arguments) =>
+            {
+                result = func(bghandler);
+                return true;
+            };
+        }
+
+        public BghBuilder BGHandlerType(BGHandlerTypes handlerType)
+        {
+            m_handlerType = handlerType;
+            return this;
+        }
+
+        public BghBuilder OnCompleted(OnCompletedCommand completed)
+        {
+            m_completed += completed;
+            return this;
+        }
+
+        public BghBuilder OnCompleted(Action<CompleteState> completed)
+        {
+            return OnCompleted((sender, state) => completed(state));
+        }
+
+        public BghBuilder OnFailed(OnFailedCommand failed)
+        {
+            m_failed += failed;
+            return this;
+        }
+
+        /// <summary>Progress of the operation: the percent, and its message as the user state.</summary>
+        public BghBuilder OnProgress(ProgressChangedEventHandler progress)
+        {
+            m_progress += progress;
+            return this;
+        }
+
+        public BghBuilder BlockingViewContext(ViewContext viewContext)
+        {
+            ViewContext = viewContext;
+            return this;
+        }
+
+        public IBackgroundHandler Build()
+        {
+            return Build(new BackgroundHandlerContext { BGHandlerType = m_handlerType }, null);
+        }
+
+        public IBackgroundHandler Build(ViewContext viewContext, BackgroundHandlerKey key)
+        {
+            return Build(new BackgroundHandlerContext { BGHandlerType = viewContext == null ? m_handlerType : viewContext.BGHandlerType }, key);
+        }
+
+        /// <summary>
+        /// The handler of the command. While an operation with the same <paramref name="key"/> runs,
+        /// that running handler is given instead (it is not ready, so the operation is not started twice).
+        /// </summary>
+        public IBackgroundHandler Build(BackgroundHandlerContext context, BackgroundHandlerKey key)
+        {
+            lock (s_running)
+            {
+                IBackgroundHandler running;
+                if (key != null && s_running.TryGetValue(key, out running) && running.IsBusy)
+                    return running;
+
+                OnCompletedCommand completed = (sender, state) =>
+                {
+                    Release(key);
+                    if (m_completed != null)
+                        m_completed(sender, state);
+                };
+                OnFailedCommand failed = null;
+                if (m_failed != null)
+                {
+                    failed = (sender, error) =>
+                    {
+                        Release(key);
+                        m_failed(sender, error);
+                    };
+                }
+                var handlerType = context == null || context.BGHandlerType == BGHandlerTypes.Default ? m_handlerType : context.BGHandlerType;
+                var handler = new BackgroundHandler(handlerType, m_owner, Interlocked.Increment(ref s_lastId),
+                    new BackgroundHelper(new BackgroundOperation(m_command)), completed, failed);
+                if (m_progress != null)
+                    handler.ProgressChanged += (sender, e) => m_progress(handler, new ProgressChangedEventArgs(handler.Progress, handler.Message));
+                if (key != null)
+                    s_running[key] = handler;
+                return handler;
+            }
+        }
+
+        private static void Release(BackgroundHandlerKey key)
+        {
+            if (key == null)
+                return;
+            lock (s_running)
+                s_running.Remove(key);
+        }
+    }
+}

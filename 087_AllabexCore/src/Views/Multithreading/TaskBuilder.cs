@@ -1,0 +1,32 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Allabex.Core.Views.Multithreading
+{
+    /// <summary>
+    /// Builds an operation of a presenter to run in its view's context
+    /// (<see cref="TaskBuilderViewContextExtensions.RunInViewContext(ViewContextTask, Allabex.Core.Views.Abstract.ViewContext.ViewContext, string)"/>).
+    /// </summary>
+    public static class TaskBuilder
+    {
+        public static ViewContextTask FromAsync(Func<CancellationToken, Task> func)
+        {
+            return new ViewContextTask(func);
+        }
+
+        public static ViewContextTask<TResult> FromAsync<TResult>(Func<CancellationToken, Task<TResult>> func)
+        {
+            return new ViewContextTask<TResult>(func);
+        }
+
+        public static ViewContextTask FromAction(Action<CancellationToken> action)
+        {
+            return new ViewContextTask(token =>
+            {
+                action(token);
+                return Task.CompletedTask;
+            });
+        }
+    }
+}

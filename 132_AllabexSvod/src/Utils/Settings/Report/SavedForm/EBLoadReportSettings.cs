@@ -1,0 +1,16 @@
+using System.Data;
+
+namespace Allabex.Svod.Utils.Settings.Report.SavedForm
+{
+    /// <summary>
+    /// Settings of the scheduled load of reports from the Electronic Budget: the periods to load.
+    /// </summary>
+    [Serializable]
+    public class EBLoadReportSettings : Allabex.Core.Tasks.ICustomTaskSettings
+    {
+        /// <summary>
+        /// The periods: rows of CHECKED, PERIOD_TYPE, PERIOD_NUMBER and YEAR (null: none chosen).
+        /// </summary>
+        public DataTable Periods { get; set; }
+    }
+}

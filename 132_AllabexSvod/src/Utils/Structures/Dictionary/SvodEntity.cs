@@ -1,0 +1,38 @@
+using System.IO;
+using System.Xml.Linq;
+using System.Xml.Serialization;
+using Allabex.Core.DomainObjects.Settings;
+
+namespace Allabex.Svod.Utils.Structures.Dictionary
+{
+    /// <summary>
+    /// Description of an entity a screen shows as a list: its visual schema (the list's columns and the
+    /// settings of the grid), as XML.
+    /// </summary>
+    public class SvodEntity
+    {
+        public string VisualSchema { get; set; }
+
+        /// <summary>
+        /// The visual schema of a list with the columns of <paramref name="listHeader"/> shown in a grid
+        /// with <paramref name="gridSettings"/>.
+        /// </summary>
+        public static string GetVisualSchema(ListHeader listHeader, GridSettings gridSettings)
+        {
+            var schema = new XElement("VisualSchema");
+            foreach (object part in new object[] { listHeader, gridSettings })
+            {
+                if (part == null)
+                {
+                    continue;
+                }
+                using (var writer = new StringWriter())
+                {
+                    new XmlSerializer(part.GetType()).Serialize(writer, part);
+                    schema.Add(XElement.Parse(writer.ToString()));
+                }
+            }
+            return schema.ToString(SaveOptions.DisableFormatting);
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System.Globalization;
+
+namespace Allabex.Svod.Utils.Structures.Options
+{
+    /// <summary>
+    /// Values of the application's options by their codes, as loaded from the data base (a code
+    /// with no value holds null).
+    /// </summary>
+    public class SvodOptions : Dictionary<string, string>
+    {
+        public SvodOptions()
+            : base(StringComparer.OrdinalIgnoreCase)
+        {
+        }
+
+        /// <summary>The value of the option, or <paramref name="defaultValue"/> when it has none.</summary>
+        public string GetString(string code, string defaultValue)
+        {
+            string value;
+            return TryGetValue(code, out value) && value != null ? value : defaultValue;
+        }
+
+        /// <summary>
+        /// The value of the option converted to <typeparamref name="T"/> ("1"/"0" also stand for
+        /// true/false), or <paramref name="defaultValue"/> when it has none.
+        /// </summary>
+        public T GetValue<T>(string code, T defaultValue)
+        {
+            var value = GetString(code, null);
+            if (string.IsNullOrEmpty(value))
+                return defaultValue;
+            var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
+            if (type == typeof(bool) && (value == "1" || value == "0"))
+                return (T)(object)(value == "1");
+            return (T)Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+        }
+    }
+}

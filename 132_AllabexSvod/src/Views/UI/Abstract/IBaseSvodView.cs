@@ -1,0 +1,60 @@
+using System.Threading;
+using System.Threading.Tasks;
+using Allabex.Core.Views.Events;
+using Allabex.Core.Views.UI.Abstract;
+using Allabex.Svod.Utils.Structures;
+using Allabex.Svod.Utils.Structures.EDS;
+using Allabex.Svod.Views.UI.Dictionary.Abstract;
+
+namespace Allabex.Svod.Views.UI.Abstract
+{
+    /// <summary>
+    /// A view of a Svod screen: it asks its presenter to open the user's settings or the monitor, to put
+    /// items on the desktop, to save, to run a task and to take signed data; it shows protocols and the
+    /// signing dialog.
+    /// </summary>
+    public interface IBaseSvodView : IView
+    {
+        event AsyncViewEventHandler<IBaseSvodView, ObjectGroupOperationEventArgs> OpenUserSettingsAsync;
+
+        event AsyncViewEventHandler<IBaseSvodView, ObjectGroupOperationEventArgs> OpenSvodMonitorAsync;
+
+        event AsyncViewEventHandler<IBaseSvodView, SvodDesktopEventArgs> SendItemsToDesktopAsync;
+
+        event AsyncViewEventHandler<IBaseSvodView, EdsSignEventArgs> DataSignedAsync;
+
+        /// <summary>
+        /// The view asks for a save; the presenter saves the model and fills the result in the event's data.
+        /// </summary>
+        event AsyncViewEventHandler<IBaseSvodView, ViewEventArgs<SvodSaveResult>> SaveEventAsync;
+
+        event AsyncViewEventHandler<IBaseSvodView, ObjectGroupOperationEventArgs> ExecuteTaskAsync;
+
+        /// <summary>
+        /// Called before the presenter reloads the data.
+        /// </summary>
+        void BeforeStartReload();
+
+        /// <summary>
+        /// Called before the presenter saves the data.
+        /// </summary>
+        void BeforeSave();
+
+        /// <summary>
+        /// Redraws what the view shows after a reload.
+        /// </summary>
+        Task OnReloadOutcomeInfoAsync(CancellationToken cancellationToken);
+
+        /// <summary>Shows the errors of a save (its error table).</summary>
+        void ShowLogicErrors(SvodSaveResult saveResult);
+
+        void ShowHtmlProtocol(string protocol);
+
+        void ShowHtmlProtocol(string protocol, string caption);
+
+        /// <summary>
+        /// Opens the signing dialog for the objects of the context.
+        /// </summary>
+        Task SignDataAsync(EdsSignContext signContext, CancellationToken cancellationToken);
+    }
+}

@@ -1,0 +1,75 @@
+using Allabex.DWH2.Dynamic.Core.Evaluation;
+using Allabex.DWH2.Dynamic.Core.Evaluation.Args;
+using Allabex.DWH2.Dynamic.Core.Evaluation.Model;
+using Allabex.DWH2.Dynamic.Core.Schema.Attributes;
+using Allabex.DWH2.Dynamic.Core.Schema.Model.Client;
+using Allabex.DWH2.Dynamic.Core.Schema.Types.Client;
+using Allabex.DWH2.Dynamic.Core.Utils;
+using Allabex.DWH2.Evaluation;
+using Allabex.DWH2.Evaluation.EvalExpressions;
+using Allabex.DWH2.Evaluation.Models;
+using Xunit;
+
+public class EvaluationTests
+{
+    private static readonly ClientSchema Schema = new ClientSchema("dyn_data");
+    private static readonly EvalArgument Price = new EvalArgument(new AttributeItem { Id = 1, FieldName = "price", AttributeType = IntDataType.Instance, Owner = Schema }, "Цена");
+    private static readonly SchemaModel Model = new SchemaModel(Schema, new[] { Price });
+
+    // the server form of an expression, as the model stores it
+    private static string Server(string text) => XmlSerializator<ServerExpressionValue>.Serialize(new ServerExpressionValue(text, ""));
+
+    private static object Calculate(string serverText, object price)
+    {
+        var expression = new EvaluationManager().ResolveExpression(serverText, Model);
+        expression.Calculate(new Dictionary<IEvalArgument, IEvalArgumentValue> { { Price, new EvalArgumentValue(price) } }, out var error, out var value);
+        Assert.Null(error);
+        return value;
+    }
+
+    [Fact]
+    public void EvaluatesExpressionOnArgumentValues()
+    {
+        Assert.Equal("big", Calculate(Server("CASE WHEN Round({@1} * 2 + 1, 0) > 10 THEN 'big' ELSE 'small' END"), 7));
+        Assert.Equal(15.0, Calculate("<string>Sum([@1])</string>", new List<double> { 4, 5, 6 }));
+    }
+
+    [Fact]
+    public void TranslatesExpressionToSql()
+    {
+        var expression = new EvaluationManager().ResolveExpression(Server("{@1} > 3 AND 'a' = 'a'"), Model);
+        Assert.Equal("{Цена} > 3 AND 'a' = 'a'", ((BaseExpression)expression).UserExpression);
+        // a server expression: what cannot be computed on the client is rendered as SQL
+        ((BaseExpression)expression).IsServerExpression = true;
+        expression.Compile(out var error);
+        Assert.Null(error);
+        var sql = expression.Translate(ExpressionSyntax.MsSql, new Columns(), ExpressionMode.Calculation);
+        Assert.Equal("(( ISNULL(price, 0)  > 3) AND  1 )", sql);
+    }
+
+    [Theory]
+    [InlineData("1 +")]          // parse error, reported by Compile
+    [InlineData("'a' * 2")]      // operand type error
+    [InlineData("{@9} + 1")]     // unknown argument
+    public void CompileReportsErrors(string text)
+    {
+        new EvaluationManager().ResolveExpression(Server(text), Model).Compile(out var error);
+        Assert.NotNull(error);
+    }
+
+    [Fact]
+    public void CataloguesListFunctionsAndConstants()
+    {
+        var manager = new EvaluationManager();
+        manager.InitializeExpressionSettings();
+        Assert.Contains("Sum", manager.GetFunctions(FunctionCategory.Aggregate));
+        Assert.Contains("LIKE", manager.GetOperators(OperatorCategory.Comparison));
+        Assert.Contains("#Расчетная_дата", manager.GetConstants());
+        Assert.Same(FunctionDescription.Empty, manager.GetFunctionDescription("NoSuch"));
+    }
+
+    private sealed class Columns : ISimpleValueProvider
+    {
+        public object GetValue(string key) => key == Price.Key ? Price.AttributeItem.FieldName : null;
+    }
+}

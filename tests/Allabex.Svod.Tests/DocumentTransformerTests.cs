@@ -1,0 +1,127 @@
+using System.Data;
+using System.Xml.Linq;
+using Allabex.Core.EOD.Models;
+using Allabex.Core.EOD.Models.DocumentTransformer.TransformTemplate;
+using Allabex.Svod.DomainObjects.EOD;
+using Allabex.Svod.DomainPresenters.DocumentTransformer.TransformElements;
+using Xunit;
+
+namespace Allabex.Svod.Tests
+{
+    public class DocumentTransformerTests
+    {
+        static readonly XNamespace T = "urn:allabex:svod:eod:transform";
+        static readonly XNamespace Xs = "http://www.w3.org/2001/XMLSchema";
+
+        static TransformXContainer Load(XElement template)
+        {
+            TransformXContainer.Register(typeof(X_Transposition).Assembly);
+            return TransformXContainer.Load(template);
+        }
+
+        static SvodEODDocument FormDocument()
+        {
+            var ds = new DataSet();
+            var group = ds.Tables.Add("GROUP");
+            group.Columns.Add("LINK", typeof(int));
+            group.Rows.Add(1);
+            var tb = ds.Tables.Add("ТБ_01");
+            tb.Columns.Add("LINK_UP", typeof(int));
+            tb.Columns.Add("CODE", typeof(string));
+            tb.Columns.Add("C1", typeof(decimal));
+            tb.Columns.Add("C2", typeof(string));
+            ds.Relations.Add(group.Columns["LINK"], tb.Columns["LINK_UP"]);
+            tb.Rows.Add(1, "010", 12.5m, "x");
+            var doc = new SvodEODDocument { Data = ds };
+            doc.Format.Template.Xsd = new XDocument(new XElement(Xs + "schema",
+                new XElement(Xs + "element", new XAttribute("name", "ТБ_01"), new XElement(Xs + "complexType",
+                    new XElement(Xs + "sequence", new XElement(Xs + "element", new XAttribute("name", "C1")))))));
+            return doc;
+        }
+
+        [Fact]
+        public void Transposition_ImportJoinsBlockTablesIntoRowsAndCells_ExportSplitsThemBack()
+        {
+            var doc = FormDocument();
+            var import = (X_Transposition)Load(new XElement(T + "mf-transposition", new XAttribute("direction", "import")));
+            import.Process(doc, TransformDirection.Import, new TransformStatus());
+
+            Assert.False(doc.Data.Tables.Contains("ТБ_01"));
+            var row = doc.Data.Tables["ROWS"].Rows.Cast<DataRow>().Single();
+            Assert.Equal("010", row["CODE"]);
+            Assert.Equal(1, row["TB_ORDER"]);
+            var cells = doc.Data.Tables["CELLS"].Rows.Cast<DataRow>().OrderBy(r => r["ORDER"]).ToList();
+            Assert.Equal(12.5m, cells[0]["VALUE"]);
+            Assert.Equal("x", cells[1]["STRING"]);
+
+            doc.Data.Tables["CELLS"].Columns.Add("GUID_DICTION_ROW", typeof(Guid));
+            var export = (X_Transposition)Load(new XElement(T + "mf-transposition", new XAttribute("direction", "export")));
+            import.Process(doc, TransformDirection.Export, new TransformStatus());
+            Assert.False(doc.Data.Tables.Contains("ТБ_01"));
+            export.Process(doc, TransformDirection.Export, new TransformStatus());
+            var back = doc.Data.Tables["ТБ_01"].Rows.Cast<DataRow>().Single();
+            Assert.Equal("010", back["CODE"]);
+            Assert.Equal(12.5m, back["C1"]);
+            Assert.Equal("x", back["C2"]);
+        }
+
+        [Fact]
+        public void Transposition_WithoutDirection_IsRejectedAtLoad()
+        {
+            Assert.Throws<Exception>(() => Load(new XElement(T + "mf-transposition")));
+        }
+
+        [Fact]
+        public void Dictionary_MapsClosedCodeToOpenCodeWithinFilter_AndReportsAMissingEntry()
+        {
+            var ds = new DataSet();
+            var data = ds.Tables.Add("DATA");
+            data.Columns.Add("F", typeof(string));
+            data.Columns.Add("R", typeof(string));
+            data.Rows.Add("7", "A");
+            data.Rows.Add("7", "B");
+            var dict = new DataTable("ORG");
+            dict.Columns.Add("CODE", typeof(string));
+            dict.Columns.Add("LINK", typeof(string));
+            dict.Columns.Add("REGION", typeof(string));
+            dict.Rows.Add("0701", "7", "A");
+            new SvodEODDocument { Data = ds, Dictionaries = new List<DataTable> { dict } };
+
+            var x = (X_Dict)Load(new XElement(T + "dictionary", new XAttribute("name", "ORG"), new XAttribute("open-code", "CODE"),
+                new XAttribute("close-code", "LINK"), new XAttribute("field", "F"),
+                new XElement(T + "dictionary.filter", new XAttribute("name", "REGION"), new XAttribute("field", "R"))));
+
+            Assert.Equal(new object[] { "0701" }, x.GetValue(data.Rows[0], new TransformStatus()));
+            Assert.Throws<Exception>(() => x.GetValue(data.Rows[1], new TransformStatus()));
+        }
+
+        [Fact]
+        public void Cell_OnImportReportsACellWithoutAValueOfItsColumnType()
+        {
+            var ds = new DataSet();
+            var cells = ds.Tables.Add("CELLS");
+            cells.Columns.Add("GUID_TABLE", typeof(Guid));
+            cells.Columns.Add("GUID_COL", typeof(Guid));
+            cells.Columns.Add("VALUE", typeof(decimal));
+            cells.Columns.Add("STRING", typeof(string));
+            var col = new DataTable("COL");
+            col.Columns.Add("GUID_TABLE", typeof(Guid));
+            col.Columns.Add("GUID_COL", typeof(Guid));
+            col.Columns.Add("TYPE_DATA", typeof(bool));
+            col.Columns.Add("DICTION_RELATION", typeof(bool));
+            Guid table = Guid.NewGuid(), numeric = Guid.NewGuid(), text = Guid.NewGuid();
+            col.Rows.Add(table, numeric, false, DBNull.Value);
+            col.Rows.Add(table, text, true, false);
+            new SvodEODDocument { Data = ds, Dictionaries = new List<DataTable> { col } };
+            cells.Rows.Add(table, numeric, DBNull.Value, "12");
+            cells.Rows.Add(table, text, DBNull.Value, "x");
+
+            var x = (X_Cell)Load(new XElement(T + "cell"));
+            var status = new TransformStatus();
+            foreach (DataRow row in cells.Rows)
+                x.Process(row, TransformDirection.ImportTransform, status);
+
+            Assert.Same(cells.Rows[0], Assert.Single(status.Errors).Row);
+        }
+    }
+}
