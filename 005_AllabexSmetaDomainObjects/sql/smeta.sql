@@ -57,3 +57,46 @@ language plpgsql as $$ begin
 end $$;
 create function dbo.RA_OUTPUT_SELECT(v_uguid uuid) returns table (message varchar)
 language sql as $$ select message from dbo.RA_OUTPUT where uguid = v_uguid $$;
+
+-- a Smeta document (SmetaDocumentEditAdapter; registered in dbo.sys_objects of 087's objects.sql): its edit function
+-- returns the document's tables as cursors; a new document copied from a template reads the template row from the
+-- session's temp table tmp_templaterest
+create table dbo.G_PROV (link int primary key, num varchar(32), summa numeric);
+create table dbo.G_PROV_ROWS (link_doc int not null, account varchar(32), summa numeric);
+create table dbo.G_PROV_STATES (link_doc int not null, state_code varchar(16), value int);
+create function dbo.G_PROV_EDIT(v_link varchar) returns setof refcursor
+language plpgsql as $$
+declare doc refcursor := 'doc'; rows refcursor := 'rows';
+begin
+  if v_link is null and to_regclass('pg_temp.tmp_templaterest') is not null then
+    open doc for select null::int as link, num, summa from tmp_templaterest;
+  else
+    open doc for select link, num, summa from dbo.G_PROV where link = v_link::int;
+  end if;
+  return next doc;
+  open rows for select account, summa from dbo.G_PROV_ROWS where link_doc = v_link::int;
+  return next rows;
+end $$;
+create function dbo.GET_G_PROV_STATES(v_link_doc varchar, v_mode varchar) returns table (state_code varchar, value int, mode varchar)
+language sql as $$ select state_code, value, v_mode from dbo.G_PROV_STATES where link_doc = v_link_doc::int $$;
+
+-- importing accounting entries (ImportProvAdapter): the entries come in the session's temp table prov, the
+-- import's values in dbo.sys_values under the call's RID; the report of the import is the second result
+create table if not exists dbo.sys_values (rid uuid not null, name text, value text);
+create table dbo.PROV (debet varchar(32), kredit varchar(32), summa numeric, note varchar(255));
+create function dbo.BK_IMPORT_PROV(v_rid uuid) returns setof refcursor
+language plpgsql as $$
+declare head refcursor := 'head'; rep refcursor := 'rep';
+begin
+  insert into dbo.PROV select debet, kredit, summa, (select value from dbo.sys_values where rid = v_rid and name = 'NOTE') from prov;
+  open head for select 1 as empty where false;
+  return next head;
+  open rep for select debet, kredit, summa from prov order by debet;
+  return next rep;
+end $$;
+
+-- documents of an object in a grid mode (GridDocListAdapter.LoadOperRestAsync): the mode's parameters come in
+-- dbo.sys_values under the call's RID
+create function dbo.DOC_ALL_MODE_EXEC(v_cobjcode varchar, v_cmode varchar, v_rid uuid) returns table (link int, num varchar, summa numeric)
+language sql as $$ select link, num, summa from dbo.G_PROV
+  where v_cobjcode = 'G_PROV' and v_cmode = 'REST' and summa >= (select value::numeric from dbo.sys_values where rid = v_rid and name = 'MIN_SUMMA') $$;

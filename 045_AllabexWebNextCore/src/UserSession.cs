@@ -59,6 +59,16 @@ namespace Allabex.WebNext.Core
         public bool IsGeneralAdmin => ConnectionSettings?.UserIsGeneralAdmin == true;
 
         /// <summary>
+        /// Stops an action meant for the general administrator: a session of a user who is not one
+        /// throws <see cref="Allabex.Core.Exceptions.AuthorizationException"/>.
+        /// </summary>
+        public void CheckIsGeneralAdmin()
+        {
+            if (!IsGeneralAdmin)
+                throw new Allabex.Core.Exceptions.AuthorizationException("Действие доступно только генеральному администратору");
+        }
+
+        /// <summary>
         /// Other databases the user works with in this session.
         /// </summary>
         public List<DataSource> AlternativeDataSources { get; set; } = new List<DataSource>();

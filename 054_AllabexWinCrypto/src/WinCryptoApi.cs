@@ -91,6 +91,42 @@ namespace Allabex.WinCrypto
         public const uint CPCMSG_CADES_DISABLE = 0x00000200;
 
         /// <summary>
+        /// Типы кодирования сообщений: PKCS_7_ASN_ENCODING | X509_ASN_ENCODING.
+        /// </summary>
+        public const int MSG_ASN_ENCODING_TYPE_PKCS_INTERNET = PKCS_7_ASN_ENCODING;
+        public const int MSG_ASN_ENCODING_TYPE_X509 = X509_ASN_ENCODING;
+        public const int MY_ENCODING_TYPE = MSG_ASN_ENCODING_TYPE_PKCS_INTERNET | MSG_ASN_ENCODING_TYPE_X509;
+
+        /// <summary>
+        /// Параметры CryptMsgGetParam.
+        /// </summary>
+        public enum CryptMsgParamType : uint
+        {
+            CMSG_CERT_COUNT_PARAM = 11,
+            CMSG_CERT_PARAM = 12,
+            CMSG_ENCODED_MESSAGE = 29
+        }
+
+        /// <summary>
+        /// Действия CryptMsgControl.
+        /// </summary>
+        public enum CryptMsgControlType
+        {
+            CMSG_CTRL_ADD_CERT = 10,
+            CMSG_CTRL_DEL_CERT = 11
+        }
+
+        /// <summary>
+        /// Типы кодирования сертификатов и сообщений.
+        /// </summary>
+        [Flags]
+        public enum AnsiEncodingType
+        {
+            X509_ASN_ENCODING = 0x00000001,
+            PKCS_7_ASN_ENCODING = 0x00010000
+        }
+
+        /// <summary>
         /// 32768 | 30 = 32798.
         /// </summary>
         public const int CALG_GR3411 = (int)(ALG_CLASS_HASH | 30);

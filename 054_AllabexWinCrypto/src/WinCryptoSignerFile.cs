@@ -17,12 +17,12 @@ namespace Allabex.WinCrypto
             if (args.Certificate != null)
             {
                 if (args.Cades)
-                    m_typeSign = new WinCryptoTypeSignCades(args.StoreLocation, args.Certificate, args.Detached, args.CadesLong);
+                    m_typeSign = new WinCryptoTypeSignCades(args);
                 else
-                    m_typeSign = new WinCryptoTypeSignPkcs7(args.StoreLocation, args.Certificate, args.Detached);
+                    m_typeSign = new WinCryptoTypeSignPkcs7(args);
             }
             else
-                m_typeSign = new WinCryptoTypeSignPkcs7(args.HashAlgOid);
+                m_typeSign = new WinCryptoTypeSignPkcs7(args, true);
             // Detached also selects the output extension in Sign.
             m_resultInBase64 = args.ResultInBase64;
             m_detached = args.Detached;

@@ -7,7 +7,7 @@ namespace Allabex.WinCrypto
         public WinCryptoSignerHash(WinCryptoArgs args)
             : base(args)
         {
-            m_typeSign = new WinCryptoTypeSignHash(args.StoreLocation, args.Certificate, args.HashAlgOid);
+            m_typeSign = new WinCryptoTypeSignHash(args);
         }
 
         /// <summary>

@@ -12,9 +12,9 @@ namespace Allabex.WinCrypto
             : base(args)
         {
             if (args.Cades)
-                m_typeSign = new WinCryptoTypeSignCades(args.StoreLocation, args.Certificate, args.Detached, args.CadesLong);
+                m_typeSign = new WinCryptoTypeSignCades(args);
             else
-                m_typeSign = new WinCryptoTypeSignPkcs7(args.StoreLocation, args.Certificate, args.Detached);
+                m_typeSign = new WinCryptoTypeSignPkcs7(args);
             m_resultInBase64 = args.ResultInBase64;
         }
 

@@ -388,7 +388,7 @@ namespace Allabex.WinCrypto
                                         Marshal.StructureToPtr(removeCert, pSignerCert.DangerousGetHandle(), true);
                                         if (!WinCryptoApi.CryptMsgControl(hCryptMsg.DangerousGetHandle(),
                                             MsgFlags,
-                                            WinCryptoApi.CMSG_CTRL_DEL_CERT,
+                                            (int)WinCryptoApi.CMSG_CTRL_DEL_CERT,
                                             pSignerCert.DangerousGetHandle()))
                                             throw WinCryptoApi.GetCryptographicException("CryptMsgControl(2)")
                                             ;

@@ -1140,9 +1140,10 @@ namespace Allabex.Core.MonoControls
 				this.m_dialog.Data.Add("DialogResult", ((MonoButton)sender).DialogResult);
 
 			// Any button with a DialogResult other than None ends the dialog, even if it is
-			// neither the accept nor the cancel button. The result is stored before Respond so
+			// neither the accept nor the cancel button; the accept button ends it only once its
+			// handler has set the form's DialogResult. The result is stored before Respond so
 			// that it is already set when Run returns.
-			if (this.AcceptButton == sender || this.CancelButton == sender  ||
+			if ((this.AcceptButton == sender && this.DialogResult != MonoDialogResult.None) || this.CancelButton == sender  ||
 			    ((MonoButton)sender).DialogResult != MonoDialogResult.None)
 				this.m_dialog.Respond(ResponseType.Close);
 		}

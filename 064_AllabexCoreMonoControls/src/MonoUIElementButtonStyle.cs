@@ -36,7 +36,10 @@ namespace Allabex.Core.MonoControls
        Material,
        Standard,
        ComboBox,
-       Office2007QuickAccessToolbarButton
+       Office2007QuickAccessToolbarButton,
+       // Option (radio) button styles, plain and themed.
+       Radio,
+       ThemeRadioButton
     }
 
 }

@@ -492,6 +492,28 @@ namespace Allabex.DbClient
             }
         }
 
+        /// <summary>
+        /// Inserts rows of SQL literals into the temporary table (named as for CreateTempTableAsync). The
+        /// columns may be given as their definitions ("name type"): the name is the text before the first space.
+        /// </summary>
+        public async Task InsertValuesAsync(string tableName, ConnectionSettings connectionSettings, DbConnection dbConnection,
+            string[] columns, List<IEnumerable<string>> rows, CancellationToken cancellationToken = default)
+        {
+            await InsertValuesAsync(tableName, connectionSettings, dbConnection, null, columns, rows, cancellationToken).ConfigureAwait(false);
+        }
+
+        public async Task InsertValuesAsync(string tableName, ConnectionSettings connectionSettings, DbConnection dbConnection, DbTransaction transaction,
+            string[] columns, List<IEnumerable<string>> rows, CancellationToken cancellationToken = default)
+        {
+            var tempName = GetTempTableName(tableName);
+            var names = string.Join(", ", columns.Select(column => column.Trim().Split(' ')[0]));
+            foreach (var row in rows)
+            {
+                var text = $"insert into {tempName} ({names}) values ({string.Join(", ", row.Select(value => value ?? "null"))})";
+                await ExecuteNonQueryAsync(connectionSettings, dbConnection, transaction, CommandType.Text, text, cancellationToken).ConfigureAwait(false);
+            }
+        }
+
         protected virtual string GetDropTempTableText(string tempName)
         {
             return $"drop table if exists {tempName};";

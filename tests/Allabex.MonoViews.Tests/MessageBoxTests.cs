@@ -61,5 +61,52 @@ namespace Allabex.MonoViews.Tests
                 ChooseBox.InitChooseBox(null);
             }
         }
+
+        // A dialog whose accept button is refused by its handler with a message box (as the login window
+        // does on a wrong password) stays open once the box is dismissed; it ends with the cancel button.
+        [Fact]
+        public void RefusedAcceptButtonLeavesTheDialogOpen()
+        {
+            Application.Init();
+            SmartApplication.Create<ProbeApplication>();
+            ChooseBox.InitChooseBox(new ChooseBoxMono());
+            var form = new MonoForm();
+            var ok = new MonoButton { Text = "OK" };
+            var cancel = new MonoButton { Text = "Отмена", DialogResult = MonoDialogResult.Cancel };
+            form.Controls.Add(ok);
+            form.Controls.Add(cancel);
+            form.AcceptButton = ok;
+            ok.Click += (sender, e) => ChooseBox.ShowError("Ошибка подключения", "Ошибка");
+            var dismissed = false;
+            try
+            {
+                GLib.Timeout.Add(300, () =>
+                {
+                    ok.PerformClick();
+                    return false;
+                });
+                GLib.Timeout.Add(300, () =>
+                {
+                    var box = Gtk.Window.ListToplevels().SingleOrDefault(w => w.Visible && w.Title == "Ошибка");
+                    if (box == null)
+                        return true;
+                    Buttons(box).Single().PerformClick();
+                    dismissed = true;
+                    return false;
+                });
+                GLib.Timeout.Add(1000, () =>
+                {
+                    cancel.PerformClick();
+                    return false;
+                });
+
+                Assert.Equal(MonoDialogResult.Cancel, form.ShowDialog());
+                Assert.True(dismissed);
+            }
+            finally
+            {
+                ChooseBox.InitChooseBox(null);
+            }
+        }
     }
 }

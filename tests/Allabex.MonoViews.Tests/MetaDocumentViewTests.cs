@@ -88,7 +88,7 @@ namespace Allabex.MonoViews.Tests
             };
             var outcomeInfo = new DocumentEditOutcomeInfo
             {
-                Outcome = new RelationalOutcome { Data = data },
+                Outcome = new DocumentEditOutcome { Data = data },
                 DocumentSchema = new DocumentSchemaOutcome2 { ControlSchemas = schemas },
             };
 
@@ -101,6 +101,55 @@ namespace Allabex.MonoViews.Tests
             Assert.Equal(2, grid.MonoGrid.Rows.Count);
             Assert.Equal(new[] { "NAME", "QTY" }, grid.GridColumnFields.Keys.OrderBy(k => k).ToArray());
             Assert.False(outcomeInfo.HasChanges);
+        }
+
+        // A list of documents: drawn with the view state's title behind its data source's name, it shows
+        // the list's rows; a toolbar command acts on the document of the active row and the checked ones (the
+        // close-code column).
+        [Fact]
+        public void DocumentListShowsItsRowsAndACommandTakesTheActiveDocument()
+        {
+            Application.Init();
+            var rows = new DataTable("LIST");
+            rows.Columns.Add("LINK", typeof(int));
+            rows.Columns.Add("NAME", typeof(string));
+            rows.Columns.Add("CHECKED", typeof(int));
+            rows.Rows.Add(11, "Счёт 1", 1);
+            rows.Rows.Add(12, "Счёт 2", 0);
+            var data = new DataSet();
+            data.Tables.Add(rows);
+            var outcomeInfo = new DocumentListOutcomeInfo
+            {
+                Outcome = new DocumentListOutcome { Data = data },
+                DataSource = new DataSource { Name = "Архив" },
+                ObjectCode = "INVOICES",
+                DocumentSchema = new DocumentSchemaOutcome2 { Title = "Счета" },
+                DocumentSettings = new DocumentSettingsOutcome { CloseCode = "LINK" },
+            };
+            var view = new DocumentListView { OutcomeInfo = outcomeInfo };
+            var toolbarView = new ToolbarView();
+            var tree = NodeTree<INavigationItem>.Provider.NewTree();
+            var open = new ToolbarNode { Code = "BUTTON_OPEN", Name = "Открыть", NodeStyle = UINodeStyle.SimpleButton, PluginName = "Open" };
+            tree.AddChild(open);
+            ToolbarEventArgs clicked = null;
+
+            toolbarView.LoadView(new ToolbarViewState { ToolbarOutcome = new TreeOutcome<INavigationItem> { Tree = tree }, HostView = view, ObjectCode = "INVOICES" });
+            view.Draw(new Allabex.Meta.Views.ViewStates.DocumentListViewState { Title = "Мои счета" });
+            view.ToolClick += (sender, e) => clicked = e;
+            var grid = Flatten(view).OfType<Allabex.Core.MonoViews.Controls.KSDetailizedGrid>().Single().MonoGrid;
+            grid.ActiveRow = grid.Rows[1];
+            toolbarView.FireToolClick(open, false);
+
+            Assert.Equal("[Архив] Мои счета", view.Text);
+            Assert.Equal(2, grid.Rows.Count);
+            Assert.Equal("BUTTON_OPEN", clicked.Code);
+            Assert.Equal("12", outcomeInfo.ActiveLink.Link);
+            Assert.Equal(new[] { "11" }, outcomeInfo.CheckedLinks.Select(l => l.Link).ToArray());
+        }
+
+        private static System.Collections.Generic.IEnumerable<MonoControl> Flatten(MonoControl control)
+        {
+            return new[] { control }.Concat(control.Controls.Cast<MonoControl>().SelectMany(Flatten));
         }
     }
 }

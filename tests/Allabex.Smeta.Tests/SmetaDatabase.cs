@@ -21,6 +21,7 @@ public sealed class SmetaDatabase : IAsyncLifetime
     public async Task InitializeAsync()
     {
         await ExecuteAsync("postgres", $"create database {m_name}");
+        await ExecuteAsync(m_name, await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, "objects.sql")));
         await ExecuteAsync(m_name, await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, "smeta.sql")));
         var settings = new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql, Server = s_host, DataBase = m_name, UserName = s_user, Password = s_password };
         Context = new AdapterContext(new DataSource(settings), new DbAccessProvider());

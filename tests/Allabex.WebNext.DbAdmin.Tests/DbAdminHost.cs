@@ -37,6 +37,10 @@ public class DbAdminAppBuilder : WebAppBuilder
         builder.RegisterType<DownloadFileModel>();
         builder.RegisterType<Allabex.DbAdmin.DomainModels.BlocksMonitorModel>();
         builder.RegisterType<BlocksMonitorInnerModel>();
+        builder.RegisterType<Allabex.DbAdmin.DomainModels.DbListModel>();
+        builder.RegisterType<Allabex.DbAdmin.DomainModels.SqlQueryManagerModel>();
+        builder.RegisterType<SqlQueryManagerInnerModel>();
+        builder.RegisterType<Allabex.DbAdmin.DomainObjects.Adapters.ServerJobEditAdapter>();
     }
 }
 

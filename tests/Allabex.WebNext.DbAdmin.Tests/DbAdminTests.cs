@@ -135,3 +135,52 @@ public class BlocksMonitorTests
         }
     }
 }
+
+public class SqlQueryManagerTests
+{
+    private static string Env(string name, string fallback) => Environment.GetEnvironmentVariable(name) ?? fallback;
+
+    [Fact]
+    public async Task ListsDatabasesReadsDboSchemaAndRunsQueries()
+    {
+        string host = Env("PGHOST", "127.0.0.1"), user = Env("PGUSER", "postgres"), password = Env("PGPASSWORD", "postgres");
+        var server = $"Host={host};Username={user};Password={password}";
+        var name = "dbadmin_query_" + Guid.NewGuid().ToString("N");
+        await using (var admin = new Npgsql.NpgsqlConnection(server + ";Database=postgres"))
+        {
+            await admin.OpenAsync();
+            await new Npgsql.NpgsqlCommand($"create database {name}", admin).ExecuteNonQueryAsync();
+        }
+        try
+        {
+            await using (var db = new Npgsql.NpgsqlConnection($"{server};Database={name}"))
+            {
+                await db.OpenAsync();
+                await new Npgsql.NpgsqlCommand("create schema dbo; create table dbo.t (id int, name varchar(20)); insert into dbo.t values (1, 'a'), (2, 'b')", db).ExecuteNonQueryAsync();
+            }
+            await using var app = await DbAdminHost.StartAsync(new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql, Server = host, DataBase = name, UserName = user, Password = password });
+            async Task<Newtonsoft.Json.Linq.JObject> Post(string action, object body) => Newtonsoft.Json.Linq.JObject.Parse(await (await app.Client.PostAsync("SqlQueryManager/" + action,
+                new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(body), System.Text.Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync());
+
+            var list = await Post("GetDbList", new { dbServer = host });
+            Assert.Contains(name, list["data"].Select(d => (string)d["name"]));
+
+            var schema = await Post("GetDboTablesSchema", new { dbServer = host, dbName = name });
+            Assert.Equal(new[] { "integer", "character varying(20)" }, schema["schema"]["dbo.t"].Select(t => (string)t));
+
+            var result = await Post("ExecuteQuery", new { dbServer = host, dbName = name, sqlQuery = "select * from dbo.t order by id" });
+            Assert.Equal((false, 2, "b"), ((bool)result["hasError"], (int)result["rowsCount"], (string)result["tables"][0]["table"][1]["name"]));
+
+            var failed = await Post("ExecuteQuery", new { dbServer = host, dbName = name, sqlQuery = "select * from dbo.none" });
+            Assert.True((bool)failed["hasError"]);
+            Assert.Contains("none", (string)failed["messages"][0]);
+        }
+        finally
+        {
+            Npgsql.NpgsqlConnection.ClearAllPools();
+            await using var admin = new Npgsql.NpgsqlConnection(server + ";Database=postgres");
+            await admin.OpenAsync();
+            await new Npgsql.NpgsqlCommand($"drop database if exists {name} with (force)", admin).ExecuteNonQueryAsync();
+        }
+    }
+}

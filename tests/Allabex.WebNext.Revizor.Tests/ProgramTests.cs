@@ -336,6 +336,110 @@ public sealed class ProgramTests : IDisposable
         });
     }
 
+    /// <summary>
+    /// The users' list (045's UsersListController on the session's database, 050's SQLite list cache):
+    /// opened into the cache, a page read, closed (the cache dropped: a page of it gets the list's own
+    /// error); opened again with a record checked on the client;
+    /// the administrators' list is refused to a user who is not the general administrator. The
+    /// cache keeps its tables under the host's ./temp/db, made here and cleaned after.
+    /// </summary>
+    [Fact]
+    public async Task UsersListIsCachedPagedAndDropped()
+    {
+        var temp = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../084_webnextrevizor/bin", new DirectoryInfo(AppContext.BaseDirectory).Parent!.Name, "net10.0", "temp"));
+        var made = !Directory.Exists(temp);
+        var before = Directory.CreateDirectory(Path.Combine(temp, "db")).GetFiles().Select(file => file.FullName).ToArray();
+        try
+        {
+            await WithAppDatabase(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../045_AllabexWebNextCore/sql/users_list.sql"))
+                + "; insert into dbo.users values (1, null, 'Ревизоры', true, false), (2, 1, 'Иванов', false, false), (3, 1, 'Петров', false, false)", async (client, name) =>
+            {
+                await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+                var opened = System.Text.Json.Nodes.JsonNode.Parse(await (await client.PostAsJsonAsync("Init", new { identifier = new { Mode = "Full" } })).Content.ReadAsStringAsync())!;
+                var cache = opened["idCache"]!.GetValue<string>();
+                var page = await (await client.PostAsJsonAsync("UsersList/Load", new { cache, start = 1, limit = 2 })).Content.ReadAsStringAsync();
+                var cleaned = await (await client.PostAsJsonAsync("UsersList/Clean", new { cache })).Content.ReadAsStringAsync();
+                var gone = await (await client.PostAsJsonAsync("UsersList/Load", new { cache, start = 0, limit = 2 })).Content.ReadAsStringAsync();
+                var admins = await client.PostAsJsonAsync("Init", new { identifier = new { Mode = "GEN_ADMINS" } });
+                var reopened = System.Text.Json.Nodes.JsonNode.Parse(await (await client.PostAsJsonAsync("Init", new { identifier = new { Mode = "Full" },
+                    checkedOnClient = "[{\"link\":3}]" })).Content.ReadAsStringAsync())!;
+                var marked = await (await client.PostAsJsonAsync("UsersList/Load", new { cache = reopened["idCache"]!.GetValue<string>(), start = 0, limit = 5 })).Content.ReadAsStringAsync();
+
+                Assert.Equal(3, opened["totalCount"]!.GetValue<int>());
+                Assert.Contains("\"total\":3,\"rows\":[{\"__ID\":2,\"link\":2,\"link_self\":1,\"name\":\"Иванов\"", page);
+                Assert.Contains("Петров", page);
+                Assert.Equal("0", cleaned);
+                Assert.Contains("Изменилось состояние кеша списка", gone);
+                Assert.Equal(HttpStatusCode.InternalServerError, admins.StatusCode);
+                Assert.Contains("\"summaryData\":{\"checked\":1},\"total\":3", marked);
+                Assert.Contains("\"link\":3,\"link_self\":1,\"name\":\"Петров\",\"is_group\":0,\"checked\":1", marked);
+            }, "--ListCache:SqlCache=DataSourceType=SQLite;Data Source=" + Path.Combine(m_dataPath, "listcache.db3"));
+        }
+        finally
+        {
+            foreach (var file in Directory.GetFiles(Path.Combine(temp, "db")).Except(before))
+                File.Delete(file);
+            if (made)
+                Directory.Delete(temp, true);
+        }
+    }
+
+    /// <summary>
+    /// The toolbar of an object through the web core's schema provider: the buttons shown always and those
+    /// of the local dictionary's flag, which the controller adds when the client asks for it; others stay hidden.
+    /// </summary>
+    [Fact]
+    public Task ToolbarOfAnObjectIsServedThroughTheSchemaProvider() => WithAppDatabase(
+        File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../087_AllabexCore/sql/toolbar.sql"))
+        + "; insert into dbo.toolbar_buttons (obj_code, code, parent_code, name, visible_flag, orders) values ('DOCS', 'add', null, 'Добавить', 0, 1),"
+        + " ('DOCS', 'dict', null, 'Справочник', 32, 2), ('DOCS', 'sign', null, 'Подписать', 4, 3); grant select on dbo.toolbar_buttons to public", async (client, name) =>
+    {
+        await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+        var toolbar = await client.PostAsJsonAsync("Toolbar/LoadOutcome", new { identifier = new { ObjectCode = "DOCS", Visible = 0, UseLocalDict = true } });
+        var text = await toolbar.Content.ReadAsStringAsync();
+
+        Assert.Equal(HttpStatusCode.OK, toolbar.StatusCode);
+        Assert.Contains("Добавить", text);
+        Assert.Contains("Справочник", text);
+        Assert.DoesNotContain("Подписать", text);
+    });
+
+    /// <summary>
+    /// A dictionary with an object code (its settings and close code from the object registry through the web core's
+    /// schema provider, its rows from the object's list procedure) opened into the list cache and paged.
+    /// </summary>
+    [Fact]
+    public async Task DictionaryOfAnObjectIsCachedAndPaged()
+    {
+        var temp = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../084_webnextrevizor/bin", new DirectoryInfo(AppContext.BaseDirectory).Parent!.Name, "net10.0", "temp"));
+        var made = !Directory.Exists(temp);
+        var before = Directory.CreateDirectory(Path.Combine(temp, "db")).GetFiles().Select(file => file.FullName).ToArray();
+        try
+        {
+            await WithAppDatabase(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../087_AllabexCore/sql/objects.sql"))
+                + "; create function dbo.cities_list() returns table (link integer, name text) language sql as $$ values (1, 'Тверь'), (2, 'Псков'), (3, 'Рязань') $$;"
+                + " insert into dbo.sys_objects (obj_code, title, close_code, list_proc) values ('CITIES', 'Города', 'link', 'dbo.cities_list');"
+                + " grant select on all tables in schema dbo to public", async (client, name) =>
+            {
+                await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+                var opened = System.Text.Json.Nodes.JsonNode.Parse(await (await client.PostAsJsonAsync("BPMSDictionary/Init", new { identifier = new { ObjectCode = "CITIES" } })).Content.ReadAsStringAsync())!;
+                var page = await (await client.PostAsJsonAsync("BPMSDictionary/Load", new { cache = opened["idCache"]!.GetValue<string>(), start = 1, limit = 2 })).Content.ReadAsStringAsync();
+
+                Assert.Equal(3, opened["totalCount"]!.GetValue<int>());
+                Assert.Contains("\"total\":3", page);
+                Assert.Contains("Псков", page);
+                Assert.DoesNotContain("Тверь", page);
+            }, "--ListCache:SqlCache=DataSourceType=SQLite;Data Source=" + Path.Combine(m_dataPath, "listcache.db3"));
+        }
+        finally
+        {
+            foreach (var file in Directory.GetFiles(Path.Combine(temp, "db")).Except(before))
+                File.Delete(file);
+            if (made)
+                Directory.Delete(temp, true);
+        }
+    }
+
     [Fact]
     public void TakenPortFailsTheStartWithOne()
     {

@@ -49,10 +49,9 @@ public class ImportProvAdapter : BaseDataAdapter
 
 				var columnsList = SaveDocumentAdapter.CreateTempColumns(null, DataSource.DataSourceType, columnsDict, table, "",data.Tables.IndexOf(table));
 
-				// Temp tables take the source table name with a hash prefix; the procedure must
-				// read them under those names.
-				string tableName = "#" + table.TableName;
-				await CreateTempTableAsync(tableName, connection, null, columnsList.ToArray(), cancellationToken).ConfigureAwait(false);
+				// Temp tables take the source table name (with a hash prefix on SQL Server); the
+				// procedure must read them under those names.
+				string tableName = await CreateTempTableAsync("#" + table.TableName, connection, null, columnsList.ToArray(), cancellationToken).ConfigureAwait(false);
 				var values2 = new List<string[]>();
 				foreach (DataRow row in table.Rows)
 				{

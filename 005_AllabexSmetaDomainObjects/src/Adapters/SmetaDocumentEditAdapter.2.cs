@@ -217,7 +217,7 @@ namespace Allabex.Smeta.DomainObjects.Adapters
          ht.Result = 2;
          ht.Type = 13;
          ht.IsLeave = true;
-         ht.Link = 1;
+         ht.Link = "1";
          return ht;
       }
 

@@ -20,7 +20,7 @@ namespace Allabex.Smeta.DomainObjects.Adapters
       public SmetaDocumentEditAdapter(
           IAdapterContext context,
           Core.DomainObjects.Adapters.SettingsAdapter settingsAdapter,
-          Core.DomainObjects.DataHelpers.HtmlReportAdapter htmlReportAdapter,
+          Core.DomainObjects.Adapters.HtmlReportAdapter htmlReportAdapter,
           Core.DomainObjects.Adapters.RegistrationAdapter registrationAdapter,
           Core.DomainObjects.Adapters.DocumentSettingsAdapter documentSettingsAdapter,
           Core.DomainObjects.Adapters.ObjectsAdapter objectsAdapter)

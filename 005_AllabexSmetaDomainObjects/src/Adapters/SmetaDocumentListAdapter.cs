@@ -24,7 +24,7 @@ namespace Allabex.Smeta.DomainObjects.Adapters
       public SmetaDocumentListAdapter(
           IAdapterContext context,
           SettingsAdapter settingsAdapter,
-          Core.DomainObjects.DataHelpers.HtmlReportAdapter htmlReportAdapter,
+          Core.DomainObjects.Adapters.HtmlReportAdapter htmlReportAdapter,
           ObjectsAdapter objectsAdapter,
           ListQuery listQuery = null)
           : base(context, settingsAdapter, htmlReportAdapter, objectsAdapter, listQuery)

@@ -34,7 +34,7 @@ namespace Allabex.Smeta.DomainObjects.Adapters
       public SmetaDoubleGridAdapter(
           IAdapterContext context,
           SettingsAdapter settingsAdapter,
-          Core.DomainObjects.DataHelpers.HtmlReportAdapter htmlReportAdapter,
+          Core.DomainObjects.Adapters.HtmlReportAdapter htmlReportAdapter,
           RegistrationAdapter registrationAdapter,
           DocumentSettingsAdapter documentSettingsAdapter,
           ObjectsAdapter objectsAdapter)

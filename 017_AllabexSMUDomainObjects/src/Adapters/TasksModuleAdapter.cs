@@ -179,7 +179,7 @@ namespace Allabex.SMU.DomainObjects.Adapters
                 try
                 {
                     client.InsertSysLinks(parametr, links);
-                    DataSet dataSet = client.ExecuteDataSetSp("dbo.msu_eod_rosreestr_kpt_out");
+                    DataSet dataSet = client.ExecuteDataSetSp("dbo.msu_eod_rosreestr_kpt_out", 1);
                     return client.GetHtmlCode(dataSet, 1);
                 }
                 finally

@@ -279,7 +279,7 @@ namespace Allabex.SMU.WinViews.Tasks
         public static void CheckEmailAddress(DocumentEditOutcomeInfo outcomeInfo, MacroSequence macro)
         {
             // Expects the first macro argument to be DictionaryArguments; anything else throws.
-            var arguments = (Meta.Views.Objects.DictionaryArguments)macro.Arguments[0];
+            var arguments = (Meta.Views.Objects.DictionaryArguments)macro.Arguments.Values.ElementAt(0);
             var view = (DocumentEditView)outcomeInfo.View;
             if (view.GetControlByAlias(arguments.ControlCode) == null)
             {

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using Allabex.Core;
 using Allabex.Core.Configuration;
 using Allabex.Core.Data;
@@ -36,6 +37,7 @@ using Allabex.Svod.Views.UI;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.EOD;
 using System.Data;
+using Allabex.Utilities.Serialization;
 
 namespace Allabex.Svod.DomainPresenters.Presenters
 {

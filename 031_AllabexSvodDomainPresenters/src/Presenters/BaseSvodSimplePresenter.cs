@@ -11,6 +11,7 @@ using Allabex.Core.Collections;
 using Allabex.Core.Data;
 using Allabex.Core.DomainControllers;
 using Allabex.Core.DomainControllers.Abstract;
+using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainControllers.Abstract.Events.CompleteEventArgs;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainModels.Abstract;
@@ -22,6 +23,7 @@ using Allabex.Core.Tasks;
 using Allabex.Core.Utils;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.Events;
+using Allabex.Core.Views.UI.Abstract;
 using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Svod.DomainPresenters.Presenters.Options;
 using Allabex.Svod.DomainPresenters.Tasks;
@@ -36,6 +38,8 @@ using Allabex.Svod.Views.UI;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.Report.SavedForm;
+using Allabex.WinCrypto;
+using Allabex.Utilities.Serialization;
 
 #endregion
 
@@ -631,7 +635,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters
     /// <returns>
     /// Таблица для печати отчетов свода
     /// </returns>
-    protected static DataTable BuildPrintReportsTable(SerializableDictionary<int, string> reports)
+    protected static DataTable BuildPrintReportsTable(Allabex.Core.Collections.SerializableDictionary<int, string> reports)
     {
       var table = new DataTable();
 

@@ -14,6 +14,7 @@ using Allabex.Svod.DomainModels.Scheduler;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Utilities;
+using Allabex.TaskSchedulerService.Common;
 
 namespace Allabex.Svod.DomainPresenters.Tasks;
 

@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
 
-using Allabex.UploadService.WCF;
 using System.Net;
 namespace Allabex.UploadService.MVC
 {

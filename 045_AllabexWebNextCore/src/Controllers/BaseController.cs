@@ -28,6 +28,11 @@ namespace Allabex.WebNext.Core.Controllers
         protected UserSession UserSession => UserSessionAccessor.UserSession;
 
         /// <summary>
+        /// Source of documents the request works with (its schema provider and list cache); null names the core.
+        /// </summary>
+        protected string SourceDocument => UserSessionAccessor.SourceDocument;
+
+        /// <summary>
         /// Client id of the request's sign-in.
         /// </summary>
         protected string ClientId => HttpContext.GetClientId();

@@ -3,7 +3,6 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Core.Data;
-using Allabex.Core.DomainModels.Nodes;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
@@ -11,14 +10,15 @@ using Allabex.Core.Web;
 using Allabex.Json;
 using Allabex.WebNext.Core.Dto;
 using Allabex.WebNext.Core.Dto.Request;
-using Allabex.WebNext.Core.Resources;
-using Allabex.WebNext.Core.Services.Account;
+using Allabex.Core.WebNext.Dto.Request;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 using Microsoft.Net.Http.Headers;
 
 namespace Allabex.WebNext.Core.Controllers
 {
+    using ISchemaProvider = Allabex.Core.WebNext.Models.Providers.DocumentProviders.ISchemaProvider;
+
     /// <summary>
     /// Контроллер по работе c ToolbarOutcome
     /// </summary>

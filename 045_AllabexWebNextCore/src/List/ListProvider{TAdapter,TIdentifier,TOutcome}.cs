@@ -14,12 +14,16 @@ using Allabex.WebNext.Core.Models.Error;
 using Allabex.WebNext.Core.Models.List;
 using Allabex.WebNext.ListCache.Abstract;
 using Allabex.WebNext.ListCache.Models;
+using Allabex.WebNext.ListCache.SqlFilter;
+using Newtonsoft.Json;
 using Allabex.Webservice.Client.LongCommands;
 using Microsoft.Extensions.Logging;
 using Prometheus;
 
 namespace Allabex.WebNext.Core.List
 {
+    using ISchemaProvider = Allabex.Core.WebNext.Models.Providers.DocumentProviders.ISchemaProvider;
+
     /// <summary>
     /// Per-request list of documents of one kind (adapter, identifier, outcome) over its list cache.
     /// Each call restores the list state from session storage under the client id and the list key
@@ -42,6 +46,7 @@ namespace Allabex.WebNext.Core.List
         private readonly UserSession m_userSession;
         private readonly ILogger m_logger;
         private string m_sourceDocument;
+        private DocumentsListFilterObject m_filterObject;
         private IListCacheService<TAdapter, TIdentifier, TOutcome> m_listCacheService;
 
         public ListProvider(IUserSessionAccessor userSessionAccessor, IListCacheServiceProvider<TAdapter, TIdentifier, TOutcome> listCacheServiceProvider,
@@ -152,7 +157,7 @@ namespace Allabex.WebNext.Core.List
             {
                 using (CoreManager.ListSessionInProgress.TrackInProgress())
                 {
-                    var (outcome, backgroundLoadingTask, saveTask) = await ListCacheService.LoadAsync(arguments, identifier, clientId, true, null, cancellationToken);
+                    var (outcome, backgroundLoadingTask, saveTask) = await ListCacheService.LoadAsync(arguments, identifier, clientId, true, m_filterObject, cancellationToken);
                     if (backgroundLoadingTask != null)
                     {
                         await backgroundLoadingTask;
@@ -181,6 +186,48 @@ namespace Allabex.WebNext.Core.List
             {
                 return null;
             }
+        }
+
+        /// <summary>
+        /// Loads the list as <see cref="Init(TIdentifier, DocumentListSorter[], CancellationToken, EventHandler{LoadingProgressEventArgs})"/>
+        /// does, with the client's filters (JSON array of {property, type, value}; joined by "or" when
+        /// filtersUnion says so, else by "and") applied by the cache, and marks as checked the records
+        /// named by checkedOnClient (JSON array of objects with the close code column, e.g. [{"link":"5"}]).
+        /// The list's key is the cache's session id, not clientListId; addInitParams and rou go with the
+        /// request, the list of one identifier takes none of them.
+        /// </summary>
+        public async Task<ListResult> Init(TIdentifier identifier, string clientListId, Dictionary<string, object> addInitParams, string checkedOnClient,
+            string rou, string filters, string filtersUnion, DocumentListSorter[] sort, CancellationToken cancellationToken = default,
+            EventHandler<LoadingProgressEventArgs> dataLoadingProgress = null)
+        {
+            if (!string.IsNullOrEmpty(filters))
+            {
+                m_filterObject = new DocumentsListFilterObject
+                {
+                    Filters = JsonConvert.DeserializeObject<DocumentListSqlFilter[]>(filters),
+                    FiltersUnion = string.Equals(filtersUnion, "or", StringComparison.OrdinalIgnoreCase) ? FilterUnion.OR : FilterUnion.AND
+                };
+            }
+
+            var result = await Init(identifier, sort, cancellationToken, dataLoadingProgress);
+            if (result == null || string.IsNullOrEmpty(checkedOnClient))
+            {
+                return result;
+            }
+
+            var closeCode = identifier.FilterData.CloseCode;
+            var checkedIds = new List<long>();
+            foreach (var values in JsonConvert.DeserializeObject<List<Dictionary<string, object>>>(checkedOnClient))
+            {
+                var link = values.FirstOrDefault(pair => string.Equals(pair.Key, closeCode, StringComparison.OrdinalIgnoreCase)).Value;
+                if (link != null)
+                {
+                    checkedIds.Add(await ListCacheService.GetRecordIdAsync(Convert.ToInt32(link), null, cancellationToken));
+                }
+            }
+
+            await ListCacheService.MarkRecordsAsync(checkedIds.ToArray(), null, cancellationToken);
+            return result;
         }
 
         public async Task<DocumentSettingsOutcome> GetSettingsAsync(string objCode, CancellationToken cancellationToken)

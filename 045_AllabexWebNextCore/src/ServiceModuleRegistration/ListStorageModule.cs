@@ -99,7 +99,7 @@ namespace Allabex.WebNext.Core.ServiceModuleRegistration
 			/// <inheritdoc cref="IListCacheServiceProvider{TAdapter,TIdentifier,TOutcome}.GetCache(string)"/>
 			public IListCacheService<TAdapter, TIdentifier, TOutcome> GetCache(string documentId)
 			{
-				if (m_componentContext.TryResolveNamed<IListCacheService<TAdapter, TIdentifier, TOutcome>>(documentId, out var service)) return service;
+				if (!string.IsNullOrEmpty(documentId) && m_componentContext.TryResolveNamed<IListCacheService<TAdapter, TIdentifier, TOutcome>>(documentId, out var service)) return service;
 				// Throws when no "core" registration exists for the current data source type.
 				return m_componentContext.ResolveNamed<IListCacheService<TAdapter, TIdentifier, TOutcome>>("core");
 			}

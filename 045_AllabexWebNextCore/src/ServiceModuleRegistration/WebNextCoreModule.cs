@@ -29,6 +29,11 @@ namespace Allabex.WebNext.Core.ServiceModuleRegistration
       // The adapters work on the database of the request's session, as on the web core's host.
       builder.Register<Allabex.Core.DomainObjects.Abstract.Adapters.IAdapterContext>(c => new Allabex.Core.DomainObjects.Adapters.AdapterContext(
         c.Resolve<Allabex.Core.WebNext.Models.Core.IUserSessionAccessor>().UserSession?.DataSource, c.Resolve<Allabex.DbClient.DbAccessProvider>()));
+      // The schema provider of the web core, as its host registers it: Func<string, ISchemaProvider> gives the
+      // provider of the named source of documents (the settings and toolbars of its objects).
+      builder.RegisterType<Allabex.Core.WebNext.Models.Providers.DocumentProviders.SchemaProvider>()
+        .As<Allabex.Core.WebNext.Models.Providers.DocumentProviders.ISchemaProvider>();
+      builder.RegisterType<Allabex.Core.DomainObjects.Adapters.ToolbarAdapter>().PreserveExistingDefaults();
       builder.RegisterType<Allabex.Core.WebNext.Models.Providers.ImageListProviders.ImagesListProvider>()
         .As<Allabex.Core.WebNext.Models.Providers.ImageListProviders.IImagesListProvider>().InstancePerLifetimeScope();
     }

@@ -3,6 +3,7 @@ using MKS.XtraRichEdit;
 using System.Collections.Generic;
 using System.Linq;
 using Allabex.Reports.DomainObjects.ReportManager;
+using TaskArguments = Allabex.Reports.DomainObjects.ReportManager.TaskArguments;
 using Allabex.SKCellConvert.Types;
 using System.Xml;
 using System.IO;

@@ -8,6 +8,7 @@ using Allabex.Core.MonoViews.Controls;
 using Allabex.Core.Views.Events;
 using Allabex.Budget.DomainObjects.OutcomeIdentifiers;
 using Allabex.Core.DomainObjects;
+using Allabex.Core.Data;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.Views;
 using Allabex.Core.MonoViews.Utils;
@@ -15,7 +16,7 @@ using Allabex.Core.ResourceProvider;
 
 namespace Allabex.Budget.MonoViews.UI
 {
-    public class AutoSetOperationView : BaseDocumentEditView, IAutoSetOperationView
+    public partial class AutoSetOperationView : BaseDocumentEditView, IAutoSetOperationView
     {
         #region Конструкторы
 

@@ -8,6 +8,7 @@ using Allabex.Meta.MonoViews.UI;
 using Allabex.Meta.Views;
 using Allabex.Meta.DomainObjects;
 using Allabex.Core.DomainObjects;
+using Allabex.Core.Data;
 using Allabex.Core.MonoControls;
 using Allabex.Core.Serialization;
 using Allabex.Meta.Views.Objects;

@@ -12,6 +12,7 @@ using Allabex.Core.Utils;
 using Allabex.Core.ResourceProvider;
 using Allabex.Meta.Views.Objects;
 using Allabex.Meta.DomainObjects;
+using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 namespace Allabex.Budget.MonoViews.UI
 {
@@ -40,7 +41,7 @@ namespace Allabex.Budget.MonoViews.UI
         /// </summary>
         public override void Draw(Core.Views.ViewStates.IViewState viewState)
         {
-            Allabex.Meta.DomainObjects.DocumentEditOutcome outcome = (Allabex.Meta.DomainObjects.DocumentEditOutcome)OutcomeInfo.Outcome;
+            Allabex.Core.DomainObjects.DocumentEditOutcome outcome = (Allabex.Core.DomainObjects.DocumentEditOutcome)OutcomeInfo.Outcome;
 
             this.Text = "Счет бюджета";
 

@@ -191,6 +191,7 @@ namespace Allabex.Budget.MonoViews.UI {
             this.ksCtrlGrid1.Size = new System.Drawing.Size(564, 378);
             this.ksCtrlGrid1.TabIndex = 1;
             this.ksCtrlGrid1.Visible = true;
+            this.ksCtrlGrid1.MonoGrid.DoubleClickRow += new MonoDoubleClickRowEventHandler(this.UltraGrid_DoubleClickCell);
             // 
             // ksPanel2
             // 
@@ -273,6 +274,7 @@ namespace Allabex.Budget.MonoViews.UI {
             this.Controls.Add(this._CorrSelectionsView_Toolbars_Dock_Area_Bottom);
             this.Controls.Add(this._CorrSelectionsView_Toolbars_Dock_Area_Top);
             this.Name = "CorrSelectionsView";
+            this.ultraToolbarsManager1.ToolClick += new Allabex.Core.MonoControls.ToolBar.ToolClickEventHandler(this.OnToolClick);
             this.Text = "Настройка отборов корреспондентов";
 
         }

@@ -4,7 +4,7 @@ using Allabex.Meta.Views;
 using Allabex.Meta.Views.Objects;
 using Allabex.Core.Utils;
 using Allabex.Meta.MonoViews.KSControls;
-using Allabex.Meta.DomainObjects.ObjectAliases;
+using Alias = Allabex.Core.DomainObjects.ObjectAliases.Alias;
 using Allabex.Core.MonoViews.Utils;
 using Allabex.Core.MonoViews.Controls;
 using Allabex.Budget.DomainObjects.OutcomeIdentifiers;

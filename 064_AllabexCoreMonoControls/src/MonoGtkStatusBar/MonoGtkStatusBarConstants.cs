@@ -18,7 +18,11 @@ namespace Allabex.Core.MonoControls.MonoGtkStatusBar
 		Adjustable,
 		Spring,
 		AutoSize,
-		AutoFill
+		AutoFill,
+		/// <summary>The name the status bar's callers use for Fixed.</summary>
+		FixedSize = Fixed,
+		/// <summary>The name the form's callers use for AutoSize (the panel takes its content's size).</summary>
+		Content = AutoSize
 	}
 	public enum MonoPanelStyle
 	{

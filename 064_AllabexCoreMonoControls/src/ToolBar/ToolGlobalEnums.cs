@@ -37,7 +37,12 @@ namespace Allabex.Core.MonoControls.ToolBar
         /// Otherwise, text is shown.
         /// </summary>
         ImageOnlyOnToolbars,
-        TextOnly
+        TextOnly,
+
+        /// <summary>
+        /// Specifies that only an image is displayed.
+        /// </summary>
+        ImageOnly
     }
 
     /// <summary> 

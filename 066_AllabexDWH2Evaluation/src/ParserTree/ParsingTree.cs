@@ -343,7 +343,7 @@ namespace Allabex.DWH2.Evaluation.ParserTree
                         result.Add(new Lexeme(LexemeType.OPERATOR, upper, start));
                     else if (upper == "TRUE" || upper == "FALSE")
                         result.Add(new Lexeme(LexemeType.BOOLEAN_CONST, word, start));
-                    else if (upper != "FUNCTION" && upper != "OPERATOR" && Enum.TryParse(upper, out type) && type >= LexemeType.CASE && type <= LexemeType.END)
+                    else if (Enum.TryParse(upper, out type) && type >= LexemeType.CASE && type <= LexemeType.END)
                         result.Add(new Lexeme(type, upper, start));
                     else
                     {

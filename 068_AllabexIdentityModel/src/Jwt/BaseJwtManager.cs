@@ -30,7 +30,7 @@ public class BaseJwtManager : IJwtManager
 		if (string.IsNullOrEmpty( dst ))
 			retVal.DataSourceType = default;
 		else if (Enum.TryParse(dst, true, out DataSourceTypes parsedDst))
-			retVal.DataSourceType = parsedDst;
+			retVal.DataSourceType = (int)parsedDst;
 		else
 			throw new NotSupportedException($"Not supported data source type {dst}");
 		

@@ -23,6 +23,7 @@ using Allabex.Meta.Views;
 using Allabex.Meta.Views.Events;
 using Allabex.Meta.Views.Objects;
 using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
+using RelationalOutcome = Allabex.Core.Data.RelationalOutcome;
 
 namespace Allabex.Meta.MonoViews.UI
 {

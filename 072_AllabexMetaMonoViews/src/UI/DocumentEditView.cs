@@ -9,10 +9,11 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using Allabex.Core.Collections;
+using Allabex.Core.Data;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Nodes;
+using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.Core.DomainObjects.Settings;
-using Allabex.Core.DomainObjects.XmlMetadata;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Grid;
 using Allabex.Core.MonoControls.MonoGtkStatusBar;
@@ -22,7 +23,6 @@ using Allabex.Core.MonoControls.ToolBar;
 using Allabex.Core.MonoViews;
 using Allabex.Core.MonoViews.Abstract;
 using Allabex.Core.MonoViews.Abstract.MonoHostContainer;
-using Allabex.Core.MonoViews.Abstract.MonoSearchForm;
 using Allabex.Core.MonoViews.Controls;
 using Allabex.Core.MonoViews.Utils;
 using Allabex.Core.Serialization;
@@ -34,13 +34,12 @@ using Allabex.Core.Views.ViewStates;
 using Allabex.Meta.DomainControllers;
 using Allabex.Meta.DomainControllers.Presenters;
 using Allabex.Meta.DomainObjects;
-using Allabex.Meta.DomainObjects.ObjectAliases;
+using Alias = Allabex.Core.DomainObjects.ObjectAliases.Alias;
 using Allabex.Meta.DomainObjects.OutcomeIdentifiers;
 using Allabex.Meta.MonoViews.KSControls;
 using Allabex.Meta.Views;
 using Allabex.Meta.Views.Controls;
 using Allabex.Meta.Views.Objects;
-using Allabex.Meta.Views.Outcomes;
 using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 namespace Allabex.Meta.MonoViews.UI {
@@ -264,7 +263,7 @@ namespace Allabex.Meta.MonoViews.UI {
 		    private void SetInitialCaption() {
 		        string caption = string.Empty;
 		        if (((DocumentOutcomeInfo)OutcomeInfo).DocumentSettings != null) {
-		            caption = ((DomainObject)((DocumentOutcomeInfo)OutcomeInfo).DocumentSettings).Title;
+		            caption = ((DocumentOutcomeInfo)OutcomeInfo).DocumentSettings.Title;
 		            string formattedCaption = null;
 		            SerializableDictionary<string, string> documentAttributes = ((DocumentOutcomeInfo)OutcomeInfo).DocumentSettings.DocumentAttributes;
 		            if (documentAttributes != null) {
@@ -412,7 +411,7 @@ namespace Allabex.Meta.MonoViews.UI {
 		        if (control != null) {
 		            if (control.Schema != null && !string.IsNullOrEmpty(control.Schema.Tooltip)) {
 		                if (m_tooltipManager == null) m_tooltipManager = new MonoToolTipManager();
-		                m_tooltipManager.SetUltraToolTip(control,new MonoToolTipInfo(control.Schema.Tooltip, MonoToolTipImage.Info, null, MonoDefaultableBoolean.True));
+		                m_tooltipManager.SetUltraToolTip(control as MonoControl,new MonoToolTipInfo(control.Schema.Tooltip, MonoToolTipImage.Info, null, MonoDefaultableBoolean.True));
 		            }
 		            SetTooltip(control.LabelControl);
 		        }
@@ -430,7 +429,7 @@ namespace Allabex.Meta.MonoViews.UI {
 		            // A subscription runs only when its ViewEvent flags include SelectedTabChanged
 		            // and the code of the newly active tab page matches its ControlIdentificator,
 		            // compared case-insensitively.
-		            if (((int)(desc.ViewEvent & ViewEvent.SelectedTabChanged)) == (int)ViewEvent.SelectedTabChanged && ((IKSControl)((KSTabControl2)sender).ActiveTab.TabPage).ObjectCode.Equals(desc.ControlIdentificator, StringComparison.OrdinalIgnoreCase)) {
+		            if (((int)(desc.ViewEvent & ViewEvents.SelectedTabChanged)) == (int)ViewEvents.SelectedTabChanged && ((IKSControl)((KSTabControl2)sender).ActiveTab.TabPage).ObjectCode.Equals(desc.ControlIdentificator, StringComparison.OrdinalIgnoreCase)) {
 		                desc.ExecuteTask();
 		            }
 		        }
@@ -441,7 +440,7 @@ namespace Allabex.Meta.MonoViews.UI {
 		            // A subscription runs only when its flags include AfterRowActivate and the
 		            // sender grid's ObjectCode matches its ControlIdentificator, compared
 		            // case-insensitively.
-		            if (((int)(desc.ViewEvent & ViewEvent.AfterRowActivate)) == (int)ViewEvent.AfterRowActivate && ((IKSControl)sender).ObjectCode.Equals(desc.ControlIdentificator, StringComparison.OrdinalIgnoreCase)) {
+		            if (((int)(desc.ViewEvent & ViewEvents.AfterRowActivate)) == (int)ViewEvents.AfterRowActivate && ((IKSControl)sender).ObjectCode.Equals(desc.ControlIdentificator, StringComparison.OrdinalIgnoreCase)) {
 		                desc.ExecuteTask();
 		            }
 		        }
@@ -478,9 +477,9 @@ namespace Allabex.Meta.MonoViews.UI {
 		        if (control is KSGrid2) {
 		            // Without a RelationalOutcome, the grid's own active index is returned
 		            // unchanged.
-		            if ((OutcomeInfo == null) || !(OutcomeInfo.Outcome is RelationalOutcome)) { return control.ActiveRowIndex; }
+		            if ((OutcomeInfo == null) || !(OutcomeInfo.Outcome is RelationalOutcome)) { return ((KSGrid2)control).ActiveRowIndex; }
 		            MonoGridRow activeRow = ((KSGrid2)control).MonoGrid.ActiveRow;
-		            if (activeRow == null || !activeRow.IsDataRow) { return control.ActiveRowIndex; }
+		            if (activeRow == null || !activeRow.IsDataRow) { return ((KSGrid2)control).ActiveRowIndex; }
 		            // The index is taken in the DataTable, not in the grid, so sorting or
 		            // filtering in the grid does not change it. A child-band row that is active
 		            // resolves to its parent row's index when the parent belongs to tableName.
@@ -551,7 +550,7 @@ namespace Allabex.Meta.MonoViews.UI {
 		        foreach (object obj in m_linearControlsCollection) {
 		            KSGrid2 kssGrid = obj as KSGrid2;
 		            if (kssGrid != null && kssGrid.MonoGrid != null) {
-		                GridSettings gridSettings = GridUtils.GetGridSettings(kssGrid.MonoGrid);
+		                GridSettings gridSettings = GridUtils.GetGridSettings(kssGrid.MonoGrid, GridSettingsMask.None);
 		                gridSettingsList.Add(kssGrid.ProfileKey, Serializer.XmlSerializeToString(gridSettings));
 		            }
 		        }
@@ -564,6 +563,8 @@ namespace Allabex.Meta.MonoViews.UI {
 		    public void OpenSummator() {
 		    }
 		
+		    public String GetGridCodeByAlias(int tableOrder) { return GetGridCodeByAlias(tableOrder.ToString()); }
+
 		    public String GetGridCodeByAlias(string alias) {
 		        Alias documentAlias = ((DocumentOutcomeInfo)OutcomeInfo).DocumentSettings.ObjectAliases.GetAliasByOrder(alias) ?? ((DocumentOutcomeInfo)OutcomeInfo).DocumentSettings.ObjectAliases.GetAliasByName(alias);
 		        if (documentAlias == null) { return string.Empty; }

@@ -1,6 +1,6 @@
 using System.Data;
 using Allabex.WebNext.Core;
-using Allabex.WebNext.Core.Controllers.Attributes;
+using FileActionResult = Allabex.Core.WebNext.Models.FileActionResult;
 using Allabex.WebNext.DbAdmin.Dto;
 using Allabex.WebNext.DbAdmin.Models;
 using Microsoft.AspNetCore.Mvc;
@@ -46,7 +46,7 @@ namespace Allabex.WebNext.DbAdmin.Controllers
 			}
 			catch(Exception ex)
 			{
-				var error = await CreateAndLogError(ex, "Ошибка выполнения операции");
+				var error = await CreateAndLogError(ex, "Ошибка выполнения операции", "");
 				return ProxyStoreResponse<List<DbListItem>, ErrorInfo, GetDbListDto>.CreateErrorResponse(error);
             }
         }
@@ -126,7 +126,7 @@ namespace Allabex.WebNext.DbAdmin.Controllers
 
             // Backslashes are turned into forward slashes so the folder path uses one separator
             // style.
-            var tempFolder = $"{PathProvider.PhysicalPath}/temp/DbAdmin/SqlQueryEdit/".Replace(@"\", "/");
+            var tempFolder = $"{Allabex.Core.WebNext.Models.PathProvider.PhysicalPath}/temp/DbAdmin/SqlQueryEdit/".Replace(@"\", "/");
             if (!Directory.Exists(tempFolder))
             {
 	            Directory.CreateDirectory(tempFolder);

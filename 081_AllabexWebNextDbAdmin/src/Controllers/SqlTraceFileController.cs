@@ -1,4 +1,5 @@
 using Allabex.Core.DomainModels.Abstract;
+using Allabex.DbClient.Interfaces;
 using Allabex.DbAdmin.DomainModels;
 using Allabex.DbAdmin.DomainObjects;
 using Allabex.DbAdmin.DomainObjects.Adapters;

@@ -26,6 +26,14 @@ namespace Allabex.WebNext.DbAdmin.Models
         }
 
         /// <summary>
+        /// Folder the server's error logs of one archive are gathered in before they are packed.
+        /// </summary>
+        public string DbListServerErrorLogArchFilePathPhis(UserSession user, string archiveName)
+        {
+            return Path.Combine(UserFolder(user, "ErrorLog"), archiveName);
+        }
+
+        /// <summary>
         /// Path of the zip archive of the error logs gathered in the folder of that name (the folder
         /// path or its bare name give the same archive).
         /// </summary>

@@ -38,7 +38,7 @@ namespace Allabex.WebNext.DbAdmin.Models
         public async Task<List<string>> GetDbList()
         {
             var dbListModel = m_modelProviderDbList.ResolveModel(UserSession.DataSource);
-            dbListModel.MainDataSource = UserSession.MainDataSource;
+            dbListModel.MainDataSource = UserSession.DataSource;
             var outcome = await dbListModel.GetDataAsync();
             // Only folder items with a database name are counted; any null step in the chain
             // yields null rather than an empty list.

@@ -11,6 +11,11 @@ namespace Allabex.Core.Collections
     public class SerializableStringDictionary : Dictionary<string, string>
     {
         /// <summary>
+        /// Whether the dictionary has no entries.
+        /// </summary>
+        public bool IsEmpty => Count == 0;
+
+        /// <summary>
         /// The entries; values added through it are kept as their invariant text.
         /// </summary>
         public Entries Dictionary => new Entries(this);

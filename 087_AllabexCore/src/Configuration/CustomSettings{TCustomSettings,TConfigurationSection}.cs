@@ -158,6 +158,14 @@ namespace Allabex.Core.Configuration
         }
 
         /// <summary>
+        /// Reads the section again from its source (dropping changes not saved).
+        /// </summary>
+        public void RefreshSection()
+        {
+            RefreshSectionInternal();
+        }
+
+        /// <summary>
         /// Reads the section again from its source; nothing to do for a section kept in memory.
         /// </summary>
         protected virtual void RefreshSectionInternal()

@@ -24,5 +24,18 @@ namespace Allabex.Core.Data
         {
             return Data?.Tables.Count > 0 ? Data.Tables[0] : new DataTable();
         }
+
+        /// <summary>
+        /// The rows matching the filter expression in the table of the alias (its one-based order in the
+        /// data, or its name); no rows when there is no such table.
+        /// </summary>
+        public DataRow[] GetRows(string tableAlias, string filterExpression)
+        {
+            int order;
+            DataTable table = Data == null ? null
+                : int.TryParse(tableAlias, out order) ? (order >= 1 && order <= Data.Tables.Count ? Data.Tables[order - 1] : null)
+                : Data.Tables[tableAlias];
+            return table == null ? new DataRow[0] : table.Select(filterExpression);
+        }
     }
 }

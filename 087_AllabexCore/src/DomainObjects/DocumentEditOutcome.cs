@@ -19,5 +19,20 @@ namespace Allabex.Core.DomainObjects
         /// Link of the record.
         /// </summary>
         public string Link { get; set; }
+
+        /// <summary>
+        /// The user may not change the record (its form opens read-only).
+        /// </summary>
+        public bool ReadOnly { get; set; }
+
+        /// <summary>
+        /// Only part of the record is open to the user.
+        /// </summary>
+        public bool PartiallyAvailable { get; set; }
+
+        /// <summary>
+        /// Why the record is read-only or partly available (shown on the form).
+        /// </summary>
+        public string AccessProtocol { get; set; }
     }
 }

@@ -29,6 +29,9 @@ namespace Allabex.Core.DomainObjects
 
         public string Title { get; set; }
 
+        /// <summary>Help topic shown for the document's form (F1).</summary>
+        public string HelpTopic { get; set; }
+
         public ObjectAliases ObjectAliases { get; set; }
 
         /// <summary>
@@ -41,6 +44,9 @@ namespace Allabex.Core.DomainObjects
         public Allabex.Core.Collections.SerializableDictionary<string, string> DocumentAttributes { get; set; }
 
         public string CloseCodeUnique { get; set; }
+
+        /// <summary>Column with the code a record is opened (looked up) by.</summary>
+        public string OpenCode { get; set; }
 
         /// <summary>
         /// Procedure that returns the records of the object's list.

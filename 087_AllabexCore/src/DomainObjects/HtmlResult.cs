@@ -49,5 +49,15 @@ namespace Allabex.Core.DomainObjects
         /// Data the operation returns besides the page.
         /// </summary>
         public object Data { get; set; }
+
+        /// <summary>
+        /// Kind of the page, for the client that shows it.
+        /// </summary>
+        public int Type { get; set; }
+
+        /// <summary>
+        /// Whether the client leaves the page shown after the operation.
+        /// </summary>
+        public bool IsLeave { get; set; }
     }
 }

@@ -5,7 +5,7 @@ namespace Allabex.Core.Logging
     /// <summary>
     /// A log that takes text messages by level.
     /// </summary>
-    public interface ITextLogger
+    public interface ITextLogger : ILogger
     {
         void Debug(string message);
         void Info(string message);

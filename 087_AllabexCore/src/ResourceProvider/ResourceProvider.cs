@@ -87,7 +87,7 @@ namespace Allabex.Core.ResourceProvider
         /// <summary>
         /// The image of the given name; null when there is none.
         /// </summary>
-        public static Image LoadImage(string name)
+        public static Image LoadImage(this string name)
         {
             using (Stream stream = OpenResource(name))
             {

@@ -69,6 +69,47 @@ namespace Allabex.Core.Utils
             return value == null ? null : System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
         }
 
+        /// <summary>
+        /// The value of the field of the document's data ("COLUMN" of the first table, or "N.COLUMN" with N
+        /// the one-based order of the table) in the row as text; null when the table, the row or a value is
+        /// missing.
+        /// </summary>
+        public static string GetStringValue(DataSet data, int rowIndex, string field)
+        {
+            DataTable table;
+            string column;
+            if (!FindField(data, rowIndex, field, out table, out column) || table.Rows[rowIndex][column] is System.DBNull)
+                return null;
+            return System.Convert.ToString(table.Rows[rowIndex][column], System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Sets the value of the field of the document's data ("COLUMN" of the first table, or "N.COLUMN")
+        /// in the row; nothing is written when the table, the row or the column is missing.
+        /// </summary>
+        public static void SetCellValue(DataSet data, string field, int rowIndex, object value)
+        {
+            DataTable table;
+            string column;
+            if (FindField(data, rowIndex, field, out table, out column))
+                table.Rows[rowIndex].SetCellValue(column, value);
+        }
+
+        private static bool FindField(DataSet data, int rowIndex, string field, out DataTable table, out string column)
+        {
+            table = null;
+            column = null;
+            if (data == null || string.IsNullOrEmpty(field))
+                return false;
+            var parts = field.Split('.');
+            int tableOrder = 1;
+            if (parts.Length > 2 || (parts.Length == 2 && !int.TryParse(parts[0], out tableOrder)) || tableOrder < 1 || tableOrder > data.Tables.Count)
+                return false;
+            table = data.Tables[tableOrder - 1];
+            column = parts[parts.Length - 1];
+            return rowIndex >= 0 && rowIndex < table.Rows.Count && table.Columns.Contains(column);
+        }
+
         private static object GetValue(Allabex.Core.Data.RelationalOutcome outcome, int rowIndex, string field)
         {
             var data = outcome?.Data;

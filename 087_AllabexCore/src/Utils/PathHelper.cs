@@ -55,6 +55,15 @@ namespace Allabex.Core.Utils
         }
 
         /// <summary>
+        /// Deletes the folder with all it holds; a missing folder is no error.
+        /// </summary>
+        public static void DeleteDirectory(string path)
+        {
+            if (!string.IsNullOrEmpty(path) && System.IO.Directory.Exists(path))
+                System.IO.Directory.Delete(path, true);
+        }
+
+        /// <summary>
         /// Version of the application (of its program's assembly).
         /// </summary>
         public static string Version

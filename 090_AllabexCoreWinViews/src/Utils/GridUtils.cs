@@ -72,5 +72,12 @@ namespace Allabex.Core.WinViews.Utils
             foreach (var row in grid.Rows)
                 row.Cells[checkColumn.Index].Value = value;
         }
+
+        /// <summary>The data row the grid row shows; null when it shows no row of a table.</summary>
+        public static System.Data.DataRow GetDataRow(this UltraGridRow row)
+        {
+            var view = row == null ? null : row.ListObject as System.Data.DataRowView;
+            return view == null ? null : view.Row;
+        }
     }
 }

@@ -90,6 +90,9 @@ namespace Allabex.Meta.DomainObjects
         /// <summary>Columns copied from a row of the dictionary (comma-separated).</summary>
         public string CopyFields { get; set; }
 
+        /// <summary>Settings of the dictionary the control looks its records up in (its open code, object code).</summary>
+        public Allabex.Core.DomainObjects.DocumentSettingsOutcome DocumentSettings { get; set; }
+
         /// <summary>
         /// Code of the dictionary the control's dictionary method opens: the value of the "cDict" parameter
         /// of its first function; null when there is none.

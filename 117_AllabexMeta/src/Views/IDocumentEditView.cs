@@ -14,5 +14,8 @@ namespace Allabex.Meta.Views
 
         /// <summary>Runs the task of the description on the events of the control it names; false while the form has no controls.</summary>
         bool SubscribeToViewEvents(ViewEventDescription viewEventDescription);
+
+        /// <summary>The grid showing the table of the document's data.</summary>
+        Controls.IGridControl GetGridControl(string tableName);
     }
 }

@@ -10,6 +10,16 @@ namespace Allabex.TaskSchedulerService.Common.Tasks
         PerformedFails,
         Executing,
         PerformedWithLimitation,
-        Terminated
+        Terminated,
+        /// <summary>The run failed (the result text tells why).</summary>
+        Error,
+        /// <summary>The run did its work.</summary>
+        Success,
+        /// <summary>The run finished; the result text is its report.</summary>
+        Complete,
+        /// <summary>The run finished with a detailed report in the result text.</summary>
+        Detailed,
+        /// <summary>The run finished with remarks in the result text.</summary>
+        Warning
     }
 }

@@ -34,6 +34,12 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public bool VisibleResolved { get { return SharedProps.Visible && m_instanceProps.Visible; } }
 
+        /// <summary>Position of the tool among the tools of its manager; -1 when it has none.</summary>
+        public int Index
+        {
+            get { return ToolbarsManager == null ? -1 : ToolbarsManager.Tools.IndexOf(Key); }
+        }
+
         /// <summary>The manager the tool belongs to.</summary>
         public UltraToolbarsManager ToolbarsManager { get; internal set; }
 
@@ -172,6 +178,12 @@ namespace Infragistics.Win.UltraWinToolbars
             ShowPopup(Cursor.Position);
         }
 
+        /// <summary>Opens the menu (at the mouse pointer).</summary>
+        public void DropDown()
+        {
+            ShowPopup();
+        }
+
         internal override ToolStripItem CreateItem(bool inMenu)
         {
             ToolStripDropDownItem item;
@@ -278,6 +290,18 @@ namespace Infragistics.Win.UltraWinToolbars
         public void Remove(ToolBase tool)
         {
             m_tools.Remove(tool);
+            Changed();
+        }
+
+        public void RemoveAt(int index)
+        {
+            m_tools.RemoveAt(index);
+            Changed();
+        }
+
+        public void Insert(int index, ToolBase tool)
+        {
+            m_tools.Insert(index, tool);
             Changed();
         }
 

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win
 {
-    public class Appearance
+    public class Appearance : AppearanceBase
     {
         private Color m_backColor = Color.Empty;
         private Color m_foreColor = Color.Empty;
@@ -45,7 +45,7 @@ namespace Infragistics.Win
         public AlphaBlendMode BorderAlpha { get; set; }
 
         /// <summary>An Image, or the index/key of an image in the control's image list.</summary>
-        public object Image { get; set; }
+        public override object Image { get; set; }
 
         public object ImageBackground { get; set; }
 

@@ -9,6 +9,13 @@ namespace Infragistics.Win
     {
         public DefaultableBoolean Bold { get; set; }
 
+        /// <summary>Bold as text ("True", "False", "Default"), as the designer writes it.</summary>
+        public string BoldAsString
+        {
+            get { return Bold.ToString(); }
+            set { Bold = (DefaultableBoolean)System.Enum.Parse(typeof(DefaultableBoolean), value, true); }
+        }
+
         public DefaultableBoolean Italic { get; set; }
 
         public DefaultableBoolean Underline { get; set; }

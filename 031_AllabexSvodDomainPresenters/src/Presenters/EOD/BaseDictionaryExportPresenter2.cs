@@ -1,3 +1,4 @@
+using Allabex.Svod.DomainObjects.Utils;
 using System;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainModels.Abstract;

@@ -1,3 +1,5 @@
+using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
+using Allabex.Svod.DomainPresenters.Presenters.ReportStruct;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -22,6 +24,7 @@ using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Dictionary;
 using Allabex.Svod.Views.UI.Report.SavedForm;
 using Allabex.Svod.Views.ViewStates;
+using ICSharpCode.SharpZipLib.Zip;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Options
 {

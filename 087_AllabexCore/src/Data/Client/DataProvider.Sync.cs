@@ -11,6 +11,17 @@ namespace Allabex.Core.Data.Client
     /// </summary>
     public static partial class DataProvider
     {
+        /// <summary>
+        /// How the column names of the returned tables are spelled. The data access returns them
+        /// as the server gives them (Same), which is the only mode.
+        /// </summary>
+        public enum ColumnNamesCaseModes
+        {
+            Same
+        }
+
+        public static ColumnNamesCaseModes ColumnNamesCaseMode { get; set; } = ColumnNamesCaseModes.Same;
+
         private static DbAccess ResolveDbAccess(CommandArguments arguments) =>
             s_dbAccessProvider.ResolveDbAccess(arguments.ConnectionSettings.DataSourceType);
 

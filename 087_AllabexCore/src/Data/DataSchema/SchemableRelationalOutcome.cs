@@ -47,6 +47,30 @@ namespace Allabex.Core.Data.DataSchema
             }
         }
 
+        /// <summary>
+        /// Reads every result set of the reader as a table, with its schema, as ReadAsync does.
+        /// </summary>
+        public void Read(DbDataReader reader)
+        {
+            Data ??= new DataSet();
+            DataSchema ??= new TableSchemaCollection();
+            while (reader != null && !reader.IsClosed)
+            {
+                if (reader.FieldCount == 0)
+                {
+                    if (!reader.NextResult())
+                        break;
+                    continue;
+                }
+                var schema = TableSchemaProvider.CreateSchema(reader.GetSchemaTable());
+                var table = new DataTable("Table" + (Data.Tables.Count + 1));
+                table.Load(reader);
+                schema.TableName ??= table.TableName;
+                Data.Tables.Add(table);
+                DataSchema.Add(schema);
+            }
+        }
+
         public Task ReadAsync(DbDataReader reader, CancellationToken cancellationToken)
         {
             return ReadAsync(reader, null, cancellationToken);

@@ -32,6 +32,15 @@ namespace Allabex.Core.DomainModels.TaskScheduler
             IsSystem = isSystem;
         }
 
+        /// <summary>
+        /// A task with its description and the triggers that may start it, without settings of its
+        /// own; <paramref name="isReentrant"/>: it may start again while it runs.
+        /// </summary>
+        public TaskSchedulerAttribute(string id, string name, string description, Type[] supportTriggerTypes, bool isReentrant)
+            : this(id, name, description, supportTriggerTypes, null, false, null, isReentrant)
+        {
+        }
+
         /// <summary>The task may run as a service.</summary>
         public bool SupportService { get; set; }
 

@@ -91,6 +91,16 @@ namespace Allabex.Core.DomainObjects.Adapters
         }
 
         /// <summary>
+        /// Runs the command on the given connection (a new one, closed with the reader, when null) and
+        /// returns an open reader of its result sets; the caller reads and disposes it.
+        /// </summary>
+        protected System.Threading.Tasks.Task<System.Data.Common.DbDataReader> ExecuteDataReaderAsync(System.Data.Common.DbConnection connection, System.Data.CommandType commandType, string commandText,
+            int refCursorsCount, System.Threading.CancellationToken cancellationToken, params System.Data.Common.DbParameter[] parameters)
+        {
+            return DbAccess.ExecuteDataReaderAsync(DataSource.ConnectionSettings, connection, commandType, commandText, refCursorsCount, cancellationToken, parameters);
+        }
+
+        /// <summary>
         /// Opens a connection to the adapter's data source; the caller disposes it.
         /// </summary>
         protected System.Threading.Tasks.Task<System.Data.Common.DbConnection> GetOpenConnectionAsync(System.Threading.CancellationToken cancellationToken = default)
@@ -211,15 +221,29 @@ namespace Allabex.Core.DomainObjects.Adapters
 
         /// <summary>
         /// Inserts the rows into the table: each row gives the columns' values as SQL literals (null: NULL).
+        /// The columns may be given as their definitions ("name type", as for CreateTempTableAsync): the name
+        /// is the text before the first space.
         /// </summary>
         protected async System.Threading.Tasks.Task InsertValuesAsync(string tableName, System.Data.Common.DbConnection connection, System.Data.Common.DbTransaction transaction,
             string[] columns, System.Collections.Generic.List<string[]> values, System.Threading.CancellationToken cancellationToken = default, params System.Data.Common.DbParameter[] parameters)
         {
+            var names = string.Join(", ", System.Linq.Enumerable.Select(columns, column => column.Trim().Split(' ')[0]));
             foreach (var row in values)
             {
-                var text = $"insert into {tableName} ({string.Join(", ", columns)}) values ({string.Join(", ", System.Linq.Enumerable.Select(row, value => value ?? "null"))})";
+                var text = $"insert into {tableName} ({names}) values ({string.Join(", ", System.Linq.Enumerable.Select(row, value => value ?? "null"))})";
                 await DbAccess.ExecuteNonQueryAsync(DataSource.ConnectionSettings, connection, transaction, System.Data.CommandType.Text, text, cancellationToken).ConfigureAwait(false);
             }
+        }
+
+        /// <summary>
+        /// Inserts the rows (SQL literals per column) into the temporary table made by CreateTempTableAsync
+        /// (the table's name on the adapter's kind of server).
+        /// </summary>
+        protected System.Threading.Tasks.Task InsertValuesAsync(string tableName, System.Data.Common.DbConnection connection, System.Data.Common.DbTransaction transaction,
+            string[] columns, System.Collections.Generic.List<System.Collections.Generic.IEnumerable<string>> values, System.Threading.CancellationToken cancellationToken = default)
+        {
+            var name = Allabex.DbClient.DbUtilities.GetDbTempTableName(tableName, DataSource.DataSourceType);
+            return InsertValuesAsync(name, connection, transaction, columns, System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(values, System.Linq.Enumerable.ToArray)), cancellationToken);
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System.Data;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Core.Data;
@@ -32,6 +33,17 @@ namespace Allabex.Core.DomainObjects.Adapters
         /// </summary>
         public async Task<DocumentListOutcome> LoadOutcomeAsync(CommandArguments arguments, DictionaryIdentifier identifier, CancellationToken cancellationToken = default)
         {
+            // A procedure named by the identifier gives the list with its input parameters.
+            if (!string.IsNullOrEmpty(identifier.FilterData?.SPName))
+            {
+                var access = m_context.DbAccessProvider.ResolveDbAccess(arguments.DataSourceType);
+                var parameters = (identifier.FilterData.SPInputParams ?? new Allabex.Core.Collections.SerializableStringDictionary())
+                    .Select(p => access.CreateParameter(p.Key, p.Value)).ToArray();
+                var spData = await access.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, identifier.FilterData.SPName, 0,
+                    cancellationToken, parameters).ConfigureAwait(false);
+                return new DocumentListOutcome { Data = spData, AllRowsCount = spData.Tables.Count > 0 ? spData.Tables[0].Rows.Count : 0 };
+            }
+
             var settings = await m_documentSettingsAdapter.LoadOutcomeAsync(new DocumentSchemaIdentifier(identifier.ObjectCode), cancellationToken).ConfigureAwait(false);
             if (string.IsNullOrEmpty(settings.ListProcedure))
                 throw new SoftException($"Справочник {identifier.ObjectCode} не найден");

@@ -67,5 +67,13 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         /// of the records.
         /// </summary>
         public string Mode { get; set; }
+
+        /// <summary>
+        /// Stored procedure that gives the list instead of the object's own list procedure, and its
+        /// input parameters by name (e.g. "@cMode").
+        /// </summary>
+        public string SPName { get; set; }
+
+        public Allabex.Core.Collections.SerializableStringDictionary SPInputParams { get; set; }
     }
 }

@@ -24,5 +24,20 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         public bool DoNotShowDisabledUsers { get; set; }
 
         public bool HighlightOnlineUsers { get; set; }
+
+        /// <summary>
+        /// Several users and groups are chosen by their check boxes (otherwise the active one).
+        /// </summary>
+        public bool MultiSelect { get; set; }
+
+        /// <summary>
+        /// Links of the users and groups checked when the choice opens.
+        /// </summary>
+        public List<string> CheckedLinks { get; set; }
+
+        /// <summary>
+        /// The choice has its select button (otherwise it is only looked at and closed).
+        /// </summary>
+        public bool VisibleSelectButton { get; set; } = true;
     }
 }

@@ -25,6 +25,18 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         /// <summary>
         /// The users and groups the locked days are set for.
         /// </summary>
-        LockDays
+        LockDays,
+
+        /// <summary>
+        /// The administrators of a kind (general, client, group, report, process, document storage,
+        /// changes history); only a general administrator may list them.
+        /// </summary>
+        GEN_ADMINS,
+        CLIENT_ADMINS,
+        GROUP_ADMINS,
+        REPORT_ADMINS,
+        PROCESS_ADMINS,
+        DOCSTORAGE_ADMINS,
+        CHANGES_HISTORY_ADMINS
     }
 }

@@ -22,6 +22,12 @@ namespace Allabex.Core.Views.Events
             IsChecked = isChecked;
         }
 
+        public ToolbarEventArgs(string pluginName, INavigationItem navigationItem, string code, bool isChecked, Allabex.Core.DomainModels.IOutcomeInfo outcomeInfo)
+            : this(pluginName, navigationItem, code, isChecked)
+        {
+            OutcomeInfo = outcomeInfo;
+        }
+
         public string PluginName { get; private set; }
 
         public INavigationItem NavigationItem { get; private set; }
@@ -31,5 +37,8 @@ namespace Allabex.Core.Views.Events
 
         /// <summary>The tool is a state button and is checked.</summary>
         public bool IsChecked { get; private set; }
+
+        /// <summary>Outcome of the view the tool was clicked in (null when not given).</summary>
+        public Allabex.Core.DomainModels.IOutcomeInfo OutcomeInfo { get; private set; }
     }
 }

@@ -21,6 +21,9 @@ namespace Allabex.Meta.Views.Objects
 
         public string ControlText { get; set; }
 
+        /// <summary>Alias (schema name) of the control the arguments come from.</summary>
+        public string ControlCode { get; set; }
+
         public string Name { get; set; }
 
         public string ObjectCode { get; set; }
@@ -74,6 +77,12 @@ namespace Allabex.Meta.Views.Objects
 
         /// <summary>The records chosen in the dictionary (field name to value); null when none were chosen.</summary>
         public System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> SelectedRecords { get; set; }
+
+        /// <summary>
+        /// The current row of each table of the document the dictionary is called from: 1-based position of
+        /// the table to the index of its current row.
+        /// </summary>
+        public System.Collections.Generic.Dictionary<int, int> DataIndexes { get; set; }
 
         /// <summary>The dictionary was closed without a choice: the steps after it are not run.</summary>
         public bool CancelNextPlugins { get; set; }

@@ -12,27 +12,23 @@ namespace Allabex.Meta.Views.Objects
     /// What a document form is built from and edits: the document's data (Outcome), its form schema, its
     /// settings, the data source it came from and the view that shows it.
     /// </summary>
-    public class DocumentEditOutcomeInfo : IOutcomeInfo
+    /// <remarks>
+    /// A document view's outcome info (<see cref="DocumentOutcomeInfo"/>) whose data are the document's
+    /// tables: the identifier, data source, schema, settings, view, object code and links come from it.
+    /// </remarks>
+    public class DocumentEditOutcomeInfo : DocumentOutcomeInfo
     {
-        public IOutcomeIdentifier OutcomeIdentifier { get; set; }
-
-        public IRelationalOutcome Outcome { get; set; }
-
-        object IOutcomeInfo.Outcome
+        public new Core.DomainObjects.DocumentEditOutcome Outcome
         {
-            get { return Outcome; }
-            set { Outcome = (IRelationalOutcome)value; }
+            get { return (Core.DomainObjects.DocumentEditOutcome)base.Outcome; }
+            set { base.Outcome = value; }
         }
 
-        public DataSource DataSource { get; set; }
-
-        public DocumentSchemaOutcome2 DocumentSchema { get; set; }
-
-        public Core.DomainObjects.DocumentSettingsOutcome DocumentSettings { get; set; }
-
-        public IDocumentView View { get; set; }
-
-        public string ObjectCode { get; set; }
+        /// <summary>
+        /// Tells whether a tool of the form's toolbar is enabled for the document (null: all are, as far as
+        /// the document's rights allow).
+        /// </summary>
+        public Predicate<Core.Tree.INode<Core.DomainObjects.Nodes.INavigationItem>> IsEnableTool { get; set; }
 
         /// <summary>The document is new and not saved yet.</summary>
         public bool IsDocumentDraft { get; set; }
@@ -65,11 +61,55 @@ namespace Allabex.Meta.Views.Objects
                 Outcome.Data.AcceptChanges();
         }
 
-        /// <summary>The document a grid of the form points at (its active row).</summary>
-        public DocumentLink ActiveLink { get; set; }
+        /// <summary>
+        /// A new row of the document's table, tied to the parent rows the form points at (the row at the
+        /// index of each parent table in <paramref name="dataRowIndexes"/>): its key columns take their values.
+        /// </summary>
+        /// <param name="addToTable">The row is added to the table (otherwise only created).</param>
+        public System.Data.DataRow AddNewDocumentRow(string tableName, System.Collections.Generic.IDictionary<string, int> dataRowIndexes, bool addToTable)
+        {
+            var table = Outcome.Data.Tables[tableName];
+            var row = table.NewRow();
+            foreach (System.Data.DataRelation relation in table.ParentRelations)
+            {
+                int index;
+                if (dataRowIndexes == null || !dataRowIndexes.TryGetValue(relation.ParentTable.TableName, out index)
+                    || index < 0 || index >= relation.ParentTable.Rows.Count)
+                    continue;
+                var parentRow = relation.ParentTable.Rows[index];
+                for (var i = 0; i < relation.ChildColumns.Length; i++)
+                    row[relation.ChildColumns[i]] = parentRow[relation.ParentColumns[i]];
+            }
+            if (addToTable)
+                table.Rows.Add(row);
+            return row;
+        }
 
-        /// <summary>The documents of the rows checked in a grid of the form.</summary>
-        public System.Collections.Generic.List<DocumentLink> CheckedLinks { get; set; }
+        /// <summary>A new row of the document's table, added to the table (no parent rows to tie it to).</summary>
+        public System.Data.DataRow AddNewDocumentRow(string tableName)
+        {
+            return AddNewDocumentRow(tableName, null, true);
+        }
+
+        /// <summary>
+        /// Copies into <paramref name="row"/> the values of the row at <paramref name="rowIndex"/> of the
+        /// document's table: the grid's copy columns (CopyFields of its schema) when it names them, else
+        /// every column but the table's key and auto-numbered ones.
+        /// </summary>
+        public void CopyData(ControlSchema2 schema, System.Data.DataRow row, string tableName, int rowIndex)
+        {
+            var table = Outcome.Data.Tables[tableName];
+            if (table == null || rowIndex < 0 || rowIndex >= table.Rows.Count)
+                return;
+            var source = table.Rows[rowIndex];
+            var fields = schema != null && !string.IsNullOrEmpty(schema.CopyFields)
+                ? System.Linq.Enumerable.Select(schema.CopyFields.Split(','), field => field.Trim())
+                : System.Linq.Enumerable.Select(System.Linq.Enumerable.Where(System.Linq.Enumerable.Cast<System.Data.DataColumn>(table.Columns),
+                    column => !column.AutoIncrement && System.Array.IndexOf(table.PrimaryKey, column) < 0), column => column.ColumnName);
+            foreach (var field in fields)
+                if (table.Columns.Contains(field) && row.Table.Columns.Contains(field) && !row.Table.Columns[field].ReadOnly)
+                    row[field] = source[field];
+        }
 
         /// <summary>The schemas of the form's controls (those of the document schema).</summary>
         public ControlSchemasDictionary ControlSchemas

@@ -12,21 +12,20 @@ namespace Allabex.Meta.Views.Objects
     /// document's schema and settings, the object code, the view, and the documents the user points at
     /// (the active one and the checked ones).
     /// </summary>
-    public class DocumentOutcomeInfo : IOutcomeInfo
+    /// <remarks>A viewable outcome info: its data, identifier, data source and view are the base's.</remarks>
+    public class DocumentOutcomeInfo : Core.Views.Objects.BaseDocumentOutcomeInfo
     {
-        public object Outcome { get; set; }
-
-        public IOutcomeIdentifier OutcomeIdentifier { get; set; }
-
-        public DataSource DataSource { get; set; }
-
         public string ObjectCode { get; set; }
 
         public DocumentSchemaOutcome2 DocumentSchema { get; set; }
 
         public Core.DomainObjects.DocumentSettingsOutcome DocumentSettings { get; set; }
 
-        public IDocumentView View { get; set; }
+        public new IDocumentView View
+        {
+            get { return base.View as IDocumentView; }
+            set { base.View = value; }
+        }
 
         /// <summary>The document of the active row.</summary>
         public DocumentLink ActiveLink { get; set; }

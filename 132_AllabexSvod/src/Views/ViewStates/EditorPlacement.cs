@@ -5,9 +5,6 @@ namespace Allabex.Svod.Views.ViewStates
     /// </summary>
     public enum EditorPlacement
     {
-        /// <summary>On a settings screen (the e-mail signature).</summary>
-        Common,
-
         /// <summary>In the middle of the screen (the reminder templates open from it).</summary>
         MiddleScreen,
 

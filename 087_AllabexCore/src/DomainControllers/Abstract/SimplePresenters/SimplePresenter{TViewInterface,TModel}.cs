@@ -6,6 +6,8 @@ using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Utils;
+using Allabex.Core.DomainControllers.Abstract.Select;
+using Allabex.Core.Views.Events;
 using Allabex.Core.Views.UI.Abstract;
 using Allabex.Core.Views.ViewStates;
 
@@ -190,6 +192,14 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
 
         public virtual void OnBuildProgress(object sender, ProgressChangedEventArgs e)
         {
+        }
+
+        /// <summary>
+        /// The presenter that picks values for the relation the view asks for (null: none).
+        /// </summary>
+        public virtual SelectablePresenterKey GetSelectablePresenterKey(SelectingViewEventArgs selectingViewArgs)
+        {
+            return null;
         }
     }
 }

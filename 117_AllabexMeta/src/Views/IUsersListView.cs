@@ -1,0 +1,9 @@
+namespace Allabex.Meta.Views
+{
+    /// <summary>
+    /// The list of the users.
+    /// </summary>
+    public interface IUsersListView : IDocumentListView
+    {
+    }
+}

@@ -1,0 +1,20 @@
+using Allabex.Utilities.Serialization;
+
+namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract
+{
+    /// <summary>
+    /// What to load through a stored procedure: the procedure and its integer and string arguments
+    /// (by the names of the procedure's parameters); the entity names the load.
+    /// </summary>
+    public class LoadDataIdentifier
+    {
+        public string EntityID { get; set; }
+
+        /// <summary>The stored procedure (with its schema, e.g. dbo.name).</summary>
+        public string StoredProcedure { get; set; }
+
+        public SerializableDictionary<string, int?> StoredProcedureIntParams { get; set; }
+
+        public SerializableDictionary<string, string> StoredProcedureStringParams { get; set; }
+    }
+}

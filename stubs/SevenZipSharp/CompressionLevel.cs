@@ -1,0 +1,13 @@
+// Stands in for SevenZipSharp's CompressionLevel.
+namespace SevenZip
+{
+    public enum CompressionLevel
+    {
+        None,
+        Fast,
+        Low,
+        Normal,
+        High,
+        Ultra
+    }
+}

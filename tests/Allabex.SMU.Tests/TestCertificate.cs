@@ -1,0 +1,64 @@
+using System;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+
+namespace Allabex.SMU.Tests
+{
+    /// <summary>
+    /// A self-signed RSA certificate with its private key, for signing tests. No GOST provider
+    /// here: the GOST 2001 XML-DSig URIs are bound to SHA-256 and RSA. Mono has no
+    /// CertificateRequest, so Mono.Security builds the certificate and a PKCS#12 for the key.
+    /// </summary>
+    public static class TestCertificate
+    {
+        public const string Gost3411Url = "http://www.w3.org/2001/04/xmldsig-more#gostr3411";
+        public const string Gost3410Url = "http://www.w3.org/2001/04/xmldsig-more#gostr34102001-gostr3411";
+
+        public class RsaSha256Description : SignatureDescription
+        {
+            public RsaSha256Description()
+            {
+                KeyAlgorithm = typeof(RSA).FullName;
+                DigestAlgorithm = typeof(SHA256Managed).FullName;
+                FormatterAlgorithm = typeof(RSAPKCS1SignatureFormatter).FullName;
+                DeformatterAlgorithm = typeof(RSAPKCS1SignatureDeformatter).FullName;
+            }
+
+            public override AsymmetricSignatureFormatter CreateFormatter(AsymmetricAlgorithm key)
+            {
+                var formatter = new RSAPKCS1SignatureFormatter(key);
+                formatter.SetHashAlgorithm("SHA256");
+                return formatter;
+            }
+
+            public override AsymmetricSignatureDeformatter CreateDeformatter(AsymmetricAlgorithm key)
+            {
+                var deformatter = new RSAPKCS1SignatureDeformatter(key);
+                deformatter.SetHashAlgorithm("SHA256");
+                return deformatter;
+            }
+        }
+
+        public static X509Certificate2 Create()
+        {
+            CryptoConfig.AddAlgorithm(typeof(SHA256Managed), Gost3411Url);
+            CryptoConfig.AddAlgorithm(typeof(RsaSha256Description), Gost3410Url);
+            // The key stays undisposed: on Mono the certificate read from the PKCS#12 shares it.
+            var rsa = new RSACryptoServiceProvider(2048);
+            var builder = new Mono.Security.X509.X509CertificateBuilder(3)
+            {
+                SerialNumber = new byte[] { 1, 2, 3 },
+                IssuerName = "CN=smu-test",
+                SubjectName = "CN=smu-test",
+                NotBefore = DateTime.UtcNow.AddDays(-1),
+                NotAfter = DateTime.UtcNow.AddDays(1),
+                SubjectPublicKey = rsa,
+                Hash = "SHA256"
+            };
+            var pfx = new Mono.Security.X509.PKCS12 { Password = "p" };
+            pfx.AddCertificate(new Mono.Security.X509.X509Certificate(builder.Sign(rsa)));
+            pfx.AddPkcs8ShroudedKeyBag(rsa);
+            return new X509Certificate2(pfx.GetBytes(), "p", X509KeyStorageFlags.Exportable);
+        }
+    }
+}
