@@ -59,6 +59,12 @@ namespace Allabex.WebNext.Core
         public bool IsGeneralAdmin => ConnectionSettings?.UserIsGeneralAdmin == true;
 
         /// <summary>
+        /// Whether the user is the system administrator of the database.
+        /// </summary>
+        [JsonIgnore]
+        public bool IsSysAdmin => ConnectionSettings?.UserIsSysAdmin == true;
+
+        /// <summary>
         /// Stops an action meant for the general administrator: a session of a user who is not one
         /// throws <see cref="Allabex.Core.Exceptions.AuthorizationException"/>.
         /// </summary>

@@ -8,6 +8,8 @@ namespace Allabex.Core.MonoControls
      Never         = 0
       ,Always      = 1
       ,OnMouseEnter = 2
+      // The name the scheduler form uses: the button shows always, at the right of the editor.
+      ,OnRight = Always
 
 
 

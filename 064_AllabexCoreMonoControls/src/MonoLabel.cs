@@ -118,6 +118,15 @@ namespace Allabex.Core.MonoControls
 			}
 		}
 
+		/// <summary>
+		/// True ends text that does not fit the label with an ellipsis.
+		/// </summary>
+		public bool AutoEllipsis
+		{
+			get { return m_label.Ellipsize == Pango.EllipsizeMode.End; }
+			set { m_label.Ellipsize = value ? Pango.EllipsizeMode.End : Pango.EllipsizeMode.None; }
+		}
+
 		public MonoUIElementBorderStyle BorderStyle
 		{
 			get { return m_borderStyle; }

@@ -40,6 +40,19 @@ namespace Allabex.Core.MonoControls
 		public Color LinkColor { get; set; }
 
 		/// <summary>
+		/// The one link of the label: setting it replaces the links (a zero length leaves no link).
+		/// </summary>
+		public MonoLinkArea LinkArea
+		{
+			get { return m_links.Count == 0 ? new MonoLinkArea(0, (base.Text ?? string.Empty).Length) : new MonoLinkArea(m_links[0].Start, m_links[0].Length); }
+			set
+			{
+				m_links.Clear();
+				m_links.Add(value.Start, value.Length);
+			}
+		}
+
+		/// <summary>
 		/// Kept for callers set up for GDI+ text; the text is always drawn by Pango.
 		/// </summary>
 		public bool UseCompatibleTextRendering { get; set; }

@@ -8,6 +8,10 @@ namespace Allabex.Core.MonoControls
        Never          = 0
        ,Always        = 1
        ,OnlyWhenNeeded= 2,
-       NoScale
+       NoScale,
+       /// <summary>
+       /// Small images are enlarged to fit; large ones are never shrunk.
+       /// </summary>
+       UpOnly
     }
 }

@@ -100,6 +100,15 @@ namespace Allabex.DbClient
         public bool IsNtlm { get; set; }
 
         /// <summary>
+        /// The login as shown to the user: the Windows user's name under Windows authentication,
+        /// else the login name.
+        /// </summary>
+        public string DisplayedUserName
+        {
+            get { return IsNtlm ? Environment.UserDomainName + "\\" + Environment.UserName : UserName; }
+        }
+
+        /// <summary>
         /// Account the commands run as, when it differs from the login.
         /// </summary>
         public string ExecutionContextUser { get; set; }

@@ -48,8 +48,15 @@ namespace Allabex.DbClient
         [Description("IDM")]
         IDM = 5,
 
+        /// <summary>
+        /// The server reached through the application's proxy (web service), not directly.
+        /// </summary>
+        [Description("Proxy")]
+        Proxy = 6,
+
         MsSql = SqlServer,
         MSSQL = SqlServer,
+        ORACLE = Oracle,
         Mssql = SqlServer,
         MsSqlServer = SqlServer,
         MSSQLServer = SqlServer,

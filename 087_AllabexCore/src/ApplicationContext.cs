@@ -120,6 +120,27 @@ namespace Allabex.Core
         }
 
         /// <summary>
+        /// Copyright line of the program's assembly.
+        /// </summary>
+        public virtual string AppCopyright
+        {
+            get
+            {
+                var entry = System.Reflection.Assembly.GetEntryAssembly();
+                var copyright = entry == null ? null : (System.Reflection.AssemblyCopyrightAttribute)Attribute.GetCustomAttribute(entry, typeof(System.Reflection.AssemblyCopyrightAttribute));
+                return copyright == null ? string.Empty : copyright.Copyright;
+            }
+        }
+
+        /// <summary>
+        /// Architecture of the operating system (X86, X64, Arm64...).
+        /// </summary>
+        public virtual string OSArchitecture
+        {
+            get { return System.Runtime.InteropServices.RuntimeInformation.OSArchitecture.ToString(); }
+        }
+
+        /// <summary>
         /// The application was built in the Debug configuration.
         /// </summary>
         public virtual bool IsDebugBuild

@@ -114,6 +114,74 @@ namespace Allabex.MonoViews.Tests
             Assert.Equal("Фонды", asked.Name);
         }
 
+        // OK on the bases form asks the host to save the bases before the form closes.
+        [Fact]
+        public void BasisFormOkAsksToSave()
+        {
+            Application.Init();
+            var view = new BasisView();
+            ToolbarEventArgs clicked = null;
+            view.ToolClick += (sender, e) => clicked = e;
+
+            Field<MonoButton>(view, "utbOK").Enabled = true;
+            Field<MonoButton>(view, "utbOK").PerformClick();
+
+            Assert.Equal("Budget.Basis.Save", clicked.PluginName);
+        }
+
+        // OK on the automatic operations form hands on the checked rows (new operation, document link) and
+        // asks for the operations to be set.
+        [Fact]
+        public void AutoSetOperationOkHandsOnTheCheckedRows()
+        {
+            Application.Init();
+            var data = new System.Data.DataSet();
+            var rows = data.Tables.Add("OPER");
+            rows.Columns.Add("CHECKED", typeof(int));
+            rows.Columns.Add("OPER_NEW", typeof(string));
+            rows.Columns.Add("LINK", typeof(int));
+            rows.Rows.Add(1, "A7", 12);
+            rows.Rows.Add(0, "B1", 13);
+            var identifier = new AutoSetOperationIdentifier();
+            var view = new AutoSetOperationView
+            {
+                OutcomeInfo = new Allabex.Meta.Views.Objects.DocumentEditOutcomeInfo { Outcome = new Allabex.Core.DomainObjects.DocumentEditOutcome { Data = data }, OutcomeIdentifier = identifier },
+            };
+            ToolbarEventArgs clicked = null;
+            view.ToolClick += (sender, e) => clicked = e;
+
+            view.Draw(null);
+            Field<MonoButton>(view, "utbOK").PerformClick();
+
+            Assert.Equal(new[] { new[] { "A7", "12" } }, identifier.CheckedValues);
+            Assert.Equal("Budget.Document.SetOpearation", clicked.PluginName);
+        }
+
+        // The operations tree shows the document's operations; "edit" opens the active one's document.
+        [Fact]
+        public void OperationTreeEditOpensTheActiveOperationsDocument()
+        {
+            Application.Init();
+            var outcome = new NavigationTreeOutcome();
+            var operation = new NavigationItem { Code = "OPER", Name = "Операция 1", Link = "1", SelfLink = "33" };
+            outcome.Tree.AddChild(operation);
+            var outcomeInfo = new BaseViewableOutcomeInfo { Outcome = outcome };
+            var view = new OperationTreeView { OutcomeInfo = outcomeInfo };
+            ToolbarEventArgs clicked = null;
+            view.ToolClick += (sender, e) => clicked = e;
+
+            view.Draw(null);
+            var tree = Field<Allabex.Core.MonoControls.MonoWinTree.MonoTree>(view, "ultraOperationTree");
+            tree.ActiveNode = tree.Nodes[0];
+            var toolbars = Field<ToolbarsManager>(view, "ultraToolbarsManager");
+            typeof(OperationTreeView).GetMethod("ultraToolbarsManager_ToolClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(view, new object[] { toolbars, new ToolClickEventArgs(toolbars.Tools["btnEdit"]) });
+
+            Assert.Equal("Meta.Document.Edit", clicked.PluginName);
+            Assert.Same(operation, clicked.NavigationItem);
+            Assert.Same(outcomeInfo, clicked.OutcomeInfo);
+        }
+
         private static T Field<T>(object view, string name)
         {
             return (T)view.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);

@@ -3,6 +3,7 @@ using Allabex.Core;
 using Allabex.Core.Collections;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.MonoControls;
+using Allabex.Core.MonoControls.MonoGtkEditors;
 using Allabex.Meta.DomainObjects;
 using Allabex.Meta.MonoViews.KSControls;
 using Allabex.Meta.MonoViews.UI;
@@ -13,7 +14,7 @@ using ControlSchemasDictionary = Allabex.Meta.DomainObjects.ControlSchemasDictio
 
 namespace Allabex.MonoViews.Tests
 {
-    // 072's document edit form: drawn from the document's layout, titled from its settings' caption with
+    // 072's document edit form and schedule form. The edit form is drawn from the document's layout, titled from its settings' caption with
     // the document's values, and marked changed ("* ") once a field is edited.
     public class MetaDocumentEditViewTests
     {
@@ -61,6 +62,42 @@ namespace Allabex.MonoViews.Tests
             Assert.Equal("Счёт № 5, _", caption);
             Assert.Equal("6", head.Rows[0]["NUM"]);
             Assert.Equal("* Счёт № 5, _", view.Caption);
+        }
+
+        // The schedule form: a schedule written to its row reads back the same (a continuous one through the
+        // 99991231 end date); over a proxy connection the form keeps an existing schedule's name read-only.
+        [Fact]
+        public void SchedulerFormRoundTripsTheScheduleAndLocksItsNameOverAProxy()
+        {
+            Application.Init();
+            ApplicationContext.Current = ApplicationContext.Current ?? new TestContext();
+            var row = new DataTable();
+            foreach (var column in new[] { "sched_name", "freq_type", "freq_subday_type", "freq_subday_interval", "freq_interval", "freq_recurrence_factor", "freq_relative_interval", "active_start_date", "active_start_time", "active_end_date", "active_end_time" })
+                row.Columns.Add(column);
+            var schedule = Allabex.Meta.MonoViews.Forms.ServerJobSchedulerForm.GetScheduler(null, 7);
+            schedule.Name = "Ночью";
+            schedule.StartDate = new System.DateTime(2026, 3, 1, 0, 9, 30);
+            schedule.Continuity = true;
+            Allabex.Meta.MonoViews.Forms.ServerJobSchedulerForm.PutScheduler(schedule, row.Rows.Add());
+            var read = Allabex.Meta.MonoViews.Forms.ServerJobSchedulerForm.GetScheduler(row.Rows[0], 7);
+            var previous = ApplicationContext.Current.ConnectionSettings.DataSourceType;
+            ApplicationContext.Current.ConnectionSettings.DataSourceType = Allabex.DbClient.DataSourceTypes.Proxy;
+            var form = new Allabex.Meta.MonoViews.Forms.ServerJobSchedulerForm(read);
+            try
+            {
+                typeof(MonoForm).GetMethod("OnLoad", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[] { System.EventArgs.Empty });
+            }
+            finally
+            {
+                ApplicationContext.Current.ConnectionSettings.DataSourceType = previous;
+            }
+            var name = (MonoTextEditor)typeof(Allabex.Meta.MonoViews.Forms.ServerJobSchedulerForm).GetField("uteName", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+
+            Assert.Equal("Ночью", read.Name);
+            Assert.Equal(schedule.StartDate, read.StartDate);
+            Assert.True(read.Continuity);
+            Assert.Equal("Ночью", name.Text);
+            Assert.True(name.ReadOnly);
         }
     }
 }

@@ -41,6 +41,8 @@ public class DbAdminAppBuilder : WebAppBuilder
         builder.RegisterType<Allabex.DbAdmin.DomainModels.SqlQueryManagerModel>();
         builder.RegisterType<SqlQueryManagerInnerModel>();
         builder.RegisterType<Allabex.DbAdmin.DomainObjects.Adapters.ServerJobEditAdapter>();
+        builder.RegisterType<Allabex.DbAdmin.DomainModels.SqlTraceFileModel>();
+        builder.RegisterType<Allabex.DbAdmin.DomainObjects.Adapters.SqlTraceFileAdapter>();
     }
 }
 

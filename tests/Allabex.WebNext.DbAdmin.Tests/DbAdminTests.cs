@@ -184,3 +184,22 @@ public class SqlQueryManagerTests
         }
     }
 }
+
+public class SysAdminTests
+{
+    /// <summary>
+    /// The system administrator's controllers (limited by the session's IsSysAdmin) reach their actions:
+    /// a job's empty command is answered without a database; a trace file's download without a file is refused.
+    /// </summary>
+    [Fact]
+    public async Task SysAdminReachesServerJobsAndTraceFiles()
+    {
+        await using var host = await DbAdminHost.StartAsync();
+
+        var check = await host.Client.PostAsync("ServerJobsEdit/CheckCommand", new StringContent("{\"command\":\"\"}", System.Text.Encoding.UTF8, "application/json"));
+        var file = await host.Client.PostAsync("SqlTraceFile/SaveFile?key=k1", null);
+
+        Assert.Contains("Отсутствует команда", await check.Content.ReadAsStringAsync());
+        Assert.Equal(System.Net.HttpStatusCode.BadRequest, file.StatusCode);
+    }
+}

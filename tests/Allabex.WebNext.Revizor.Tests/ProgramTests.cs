@@ -15,6 +15,8 @@ namespace Allabex.WebNext.Revizor.Tests;
 public sealed class ProgramTests : IDisposable
 {
     private readonly string m_dataPath = Path.Combine(Path.GetTempPath(), "revizor_" + Guid.NewGuid().ToString("N"));
+    // working directory of the host when set (else its output folder)
+    private string m_workingDirectory;
 
     [DllImport("libc", SetLastError = true)]
     private static extern int kill(int pid, int sig);
@@ -25,8 +27,8 @@ public sealed class ProgramTests : IDisposable
         // the program's own output folder (same configuration as this test's)
         var configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent!.Name;
         var hostDir = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../084_webnextrevizor/bin", configuration, "net10.0"));
-        var info = new ProcessStartInfo("dotnet") { WorkingDirectory = hostDir, RedirectStandardOutput = true, RedirectStandardError = true };
-        foreach (var arg in new[] { "webnext_revizor.dll", $"--urls=http://127.0.0.1:{port}", "--SystemSettings:AppDataPath=" + m_dataPath }.Concat(settings))
+        var info = new ProcessStartInfo("dotnet") { WorkingDirectory = m_workingDirectory ?? hostDir, RedirectStandardOutput = true, RedirectStandardError = true };
+        foreach (var arg in new[] { Path.Combine(hostDir, "webnext_revizor.dll"), $"--urls=http://127.0.0.1:{port}", "--SystemSettings:AppDataPath=" + m_dataPath }.Concat(settings))
             info.ArgumentList.Add(arg);
         var process = Process.Start(info)!;
         process.OutputDataReceived += (_, _) => { };
@@ -341,47 +343,36 @@ public sealed class ProgramTests : IDisposable
     /// opened into the cache, a page read, closed (the cache dropped: a page of it gets the list's own
     /// error); opened again with a record checked on the client;
     /// the administrators' list is refused to a user who is not the general administrator. The
-    /// cache keeps its tables under the host's ./temp/db, made here and cleaned after.
+    /// host runs in a new working directory: the cache makes its ./temp/db there itself.
     /// </summary>
     [Fact]
     public async Task UsersListIsCachedPagedAndDropped()
     {
-        var temp = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../084_webnextrevizor/bin", new DirectoryInfo(AppContext.BaseDirectory).Parent!.Name, "net10.0", "temp"));
-        var made = !Directory.Exists(temp);
-        var before = Directory.CreateDirectory(Path.Combine(temp, "db")).GetFiles().Select(file => file.FullName).ToArray();
-        try
+        m_workingDirectory = Directory.CreateDirectory(Path.Combine(m_dataPath, "cwd")).FullName;
+        await WithAppDatabase(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../045_AllabexWebNextCore/sql/users_list.sql"))
+            + "; insert into dbo.users values (1, null, 'Ревизоры', true, false), (2, 1, 'Иванов', false, false), (3, 1, 'Петров', false, false)", async (client, name) =>
         {
-            await WithAppDatabase(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../045_AllabexWebNextCore/sql/users_list.sql"))
-                + "; insert into dbo.users values (1, null, 'Ревизоры', true, false), (2, 1, 'Иванов', false, false), (3, 1, 'Петров', false, false)", async (client, name) =>
-            {
-                await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
-                var opened = System.Text.Json.Nodes.JsonNode.Parse(await (await client.PostAsJsonAsync("Init", new { identifier = new { Mode = "Full" } })).Content.ReadAsStringAsync())!;
-                var cache = opened["idCache"]!.GetValue<string>();
-                var page = await (await client.PostAsJsonAsync("UsersList/Load", new { cache, start = 1, limit = 2 })).Content.ReadAsStringAsync();
-                var cleaned = await (await client.PostAsJsonAsync("UsersList/Clean", new { cache })).Content.ReadAsStringAsync();
-                var gone = await (await client.PostAsJsonAsync("UsersList/Load", new { cache, start = 0, limit = 2 })).Content.ReadAsStringAsync();
-                var admins = await client.PostAsJsonAsync("Init", new { identifier = new { Mode = "GEN_ADMINS" } });
-                var reopened = System.Text.Json.Nodes.JsonNode.Parse(await (await client.PostAsJsonAsync("Init", new { identifier = new { Mode = "Full" },
-                    checkedOnClient = "[{\"link\":3}]" })).Content.ReadAsStringAsync())!;
-                var marked = await (await client.PostAsJsonAsync("UsersList/Load", new { cache = reopened["idCache"]!.GetValue<string>(), start = 0, limit = 5 })).Content.ReadAsStringAsync();
+            await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+            var opened = System.Text.Json.Nodes.JsonNode.Parse(await (await client.PostAsJsonAsync("Init", new { identifier = new { Mode = "Full" } })).Content.ReadAsStringAsync())!;
+            var cache = opened["idCache"]!.GetValue<string>();
+            var page = await (await client.PostAsJsonAsync("UsersList/Load", new { cache, start = 1, limit = 2 })).Content.ReadAsStringAsync();
+            var cleaned = await (await client.PostAsJsonAsync("UsersList/Clean", new { cache })).Content.ReadAsStringAsync();
+            var gone = await (await client.PostAsJsonAsync("UsersList/Load", new { cache, start = 0, limit = 2 })).Content.ReadAsStringAsync();
+            var admins = await client.PostAsJsonAsync("Init", new { identifier = new { Mode = "GEN_ADMINS" } });
+            var reopened = System.Text.Json.Nodes.JsonNode.Parse(await (await client.PostAsJsonAsync("Init", new { identifier = new { Mode = "Full" },
+                checkedOnClient = "[{\"link\":3}]" })).Content.ReadAsStringAsync())!;
+            var marked = await (await client.PostAsJsonAsync("UsersList/Load", new { cache = reopened["idCache"]!.GetValue<string>(), start = 0, limit = 5 })).Content.ReadAsStringAsync();
 
-                Assert.Equal(3, opened["totalCount"]!.GetValue<int>());
-                Assert.Contains("\"total\":3,\"rows\":[{\"__ID\":2,\"link\":2,\"link_self\":1,\"name\":\"Иванов\"", page);
-                Assert.Contains("Петров", page);
-                Assert.Equal("0", cleaned);
-                Assert.Contains("Изменилось состояние кеша списка", gone);
-                Assert.Equal(HttpStatusCode.InternalServerError, admins.StatusCode);
-                Assert.Contains("\"summaryData\":{\"checked\":1},\"total\":3", marked);
-                Assert.Contains("\"link\":3,\"link_self\":1,\"name\":\"Петров\",\"is_group\":0,\"checked\":1", marked);
-            }, "--ListCache:SqlCache=DataSourceType=SQLite;Data Source=" + Path.Combine(m_dataPath, "listcache.db3"));
-        }
-        finally
-        {
-            foreach (var file in Directory.GetFiles(Path.Combine(temp, "db")).Except(before))
-                File.Delete(file);
-            if (made)
-                Directory.Delete(temp, true);
-        }
+            Assert.Equal(3, opened["totalCount"]!.GetValue<int>());
+            Assert.Contains("\"total\":3,\"rows\":[{\"__ID\":2,\"link\":2,\"link_self\":1,\"name\":\"Иванов\"", page);
+            Assert.Contains("Петров", page);
+            Assert.Equal("0", cleaned);
+            Assert.Contains("Изменилось состояние кеша списка", gone);
+            Assert.Equal(HttpStatusCode.InternalServerError, admins.StatusCode);
+            Assert.Contains("\"summaryData\":{\"checked\":1},\"total\":3", marked);
+            Assert.Contains("\"link\":3,\"link_self\":1,\"name\":\"Петров\",\"is_group\":0,\"checked\":1", marked);
+        }, "--ListCache:SqlCache=DataSourceType=SQLite;Data Source=" + Path.Combine(m_dataPath, "listcache.db3"));
+        Assert.True(Directory.Exists(Path.Combine(m_workingDirectory, "temp", "db")));
     }
 
     /// <summary>

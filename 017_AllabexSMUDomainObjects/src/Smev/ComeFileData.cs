@@ -1,4 +1,3 @@
-using Allabex.SMU.XML.Data;
 using System;
 using System.Collections.Generic;
 

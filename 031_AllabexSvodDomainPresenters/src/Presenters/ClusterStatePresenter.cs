@@ -1,3 +1,4 @@
+using Allabex.Core.DomainControllers.Abstract;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.DomainModels;
 using Allabex.Svod.Views.UI;

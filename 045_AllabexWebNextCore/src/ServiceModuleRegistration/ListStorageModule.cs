@@ -58,6 +58,8 @@ namespace Allabex.WebNext.Core.ServiceModuleRegistration
 				}
 				case DbClient.DataSourceTypes.SqLite:
 				{
+					// The SQLite cache keeps its tables in files under ./temp/db of the process, made here.
+					System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(ListCacheSQLiteHelper.GetPathToTempDb(string.Empty)));
 					builder.RegisterGeneric(typeof(ListCacheServiceSQLite<,,>))
 						.Named("core", typeof(IListCacheService<,,>));
 					builder.RegisterGeneric(typeof(ListCacheServiceSQLite<,,>))

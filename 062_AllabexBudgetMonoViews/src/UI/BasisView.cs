@@ -16,7 +16,6 @@ using Allabex.Core.Views.Events;
 using Allabex.Meta.DomainObjects;
 using Allabex.Meta.Views.Controls;
 using Allabex.Meta.Views.Objects;
-using Allabex.Meta.Views.Types;
 using Allabex.Meta.MonoViews.Utils;
 using Allabex.Core.MonoViews.Utils;
 using Allabex.Meta.MonoViews.KSControls;
@@ -112,6 +111,8 @@ namespace Allabex.Budget.MonoViews.UI
         {
             throw new NotImplementedException();
         }
+
+        public string GetGridCodeByAlias(int tableOrder) { return GetGridCodeByAlias(tableOrder.ToString()); }
 
         public string GetGridCodeByAlias(string alias)
         {

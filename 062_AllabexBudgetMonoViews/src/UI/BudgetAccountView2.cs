@@ -5,15 +5,9 @@ using Allabex.Budget.Views;
 using Allabex.Core;
 using Allabex.Core.MonoControls;
 using Allabex.Core.ResourceProvider;
-using Allabex.Core.Views.UI.MDI;
-using Allabex.Core.Views.UI.Property;
 using Allabex.Core.DomainControllers;
 using Allabex.Core.DomainModels;
-using Allabex.Core.QueryBroker;
-using Allabex.Core.Views.UI.Document;
-using Allabex.Core.Views.UI.Html;
 using Allabex.Core.Views.ViewStates;
-using Allabex.Meta.Controller;
 using Allabex.Meta.MonoViews.UI;
 
 namespace Allabex.Budget.MonoViews.UI

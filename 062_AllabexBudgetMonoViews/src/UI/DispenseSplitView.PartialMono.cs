@@ -1,7 +1,6 @@
 using System; 
 using Allabex.Core.Views;
 using Allabex.Core.Views.Controls;
-using Allabex.Core.Views.Metadata;
 using Allabex.Core.Views.UI;
 using Allabex.Meta.Views;
 using Allabex.Meta.Views.AutoCalculation;
@@ -49,7 +48,7 @@ namespace Allabex.Budget.MonoViews.UI
             // data, so opening the view does not mark the document modified.
             m_autoCalculation.Execute(null);
 
-            IGridControl grid = OutcomeInfo.View.GetAloneGridControl();
+            IGridControl grid = ((Allabex.Meta.MonoViews.UI.DocumentEditView)((DocumentEditOutcomeInfo)OutcomeInfo).View).GetAloneGridControl();
             if (grid is KSGrid2) {
                 ((KSGrid2)grid).MonoGrid.AfterRowActivate +=
                     new EventHandler(GridControl_AfterRowActivate);
@@ -76,11 +75,11 @@ namespace Allabex.Budget.MonoViews.UI
             // After recalculation the bound control's position is moved to the active grid row so
             // it shows that row's composed code; this happens only when the control has exactly
             // one binding.
-            object senderOld = OutcomeInfo.View.GetControlByCode("DISPENSE_BK_CODE_2");
+            object senderOld = ((Allabex.Meta.MonoViews.UI.DocumentEditView)((DocumentEditOutcomeInfo)OutcomeInfo).View).GetControlByCode("DISPENSE_BK_CODE_2");
             object sender1 = senderOld;
             if (sender1 is MonoControl && ((MonoControl)sender1).DataBindings.Count == 1) {
                 ((MonoControl)sender1).DataBindings[0].BindingManagerBase.Position =
-                    OutcomeInfo.View.GetActiveRowIndex();
+                    ((Allabex.Meta.MonoViews.UI.DocumentEditView)((DocumentEditOutcomeInfo)OutcomeInfo).View).GetActiveRowIndex();
             }
         }
 

@@ -19,8 +19,17 @@ using Size = System.Drawing.Size;
 
 namespace Allabex.Core.MonoControls.MonoGtkEditors
 {
-	public class MonoComboEditor : MonoTextEditorControlBase
+	public class MonoComboEditor : MonoTextEditorControlBase, ISupportInitialize
 	{
+		/// <summary>The designer's BeginInit/EndInit: the combo defers nothing while its properties are set.</summary>
+		void ISupportInitialize.BeginInit()
+		{
+		}
+
+		void ISupportInitialize.EndInit()
+		{
+		}
+
 		#region Private Members
 
 	    private readonly Size m_defaultSize = new Size(100, 20);

@@ -22,7 +22,9 @@ namespace Allabex.Core.MonoControls.MonoGtkStatusBar
 		/// <summary>The name the status bar's callers use for Fixed.</summary>
 		FixedSize = Fixed,
 		/// <summary>The name the form's callers use for AutoSize (the panel takes its content's size).</summary>
-		Content = AutoSize
+		Content = AutoSize,
+		/// <summary>The name the dictionary's callers use for Spring (the panel grows into the free width).</summary>
+		Grow = Spring
 	}
 	public enum MonoPanelStyle
 	{
@@ -43,7 +45,9 @@ namespace Allabex.Core.MonoControls.MonoGtkStatusBar
 		Label,
 		Control,
 		/// <summary>The default style of a panel: text (the same as <see cref="Text"/>).</summary>
-		Default = Text
+		Default = Text,
+		/// <summary>A panel showing a picture control (the same as <see cref="ControlContainer"/>).</summary>
+		Picture = ControlContainer
 	}
 	public enum MonoResizeStyle
 	{

@@ -12,7 +12,12 @@ namespace Allabex.Core.MonoControls.MonoWinMaskedEdit
 	{
 		None,
 		CurrentTime,
-		Midnight
+		Midnight,
+		/// <summary>The names the scheduler form uses: the current time, and the start of the day.</summary>
+		Now = CurrentTime,
+		Start = Midnight,
+		/// <summary>Fills the hours and minutes of a time entered in part.</summary>
+		HourAndMinute
 	}
 	public enum MonoEditAsType
 	{

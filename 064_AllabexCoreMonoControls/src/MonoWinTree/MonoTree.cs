@@ -20,8 +20,21 @@ namespace Allabex.Core.MonoControls.MonoWinTree
     /// <summary>
     /// Represents Mono Tree.
     /// </summary>
-    public class MonoTree : MonoControlBase
+    public class MonoTree : MonoControlBase, ISupportInitialize
     {
+        /// <summary>True between BeginInit and EndInit while the designer sets the properties.</summary>
+        internal bool IsInitializing { get; private set; }
+
+        void ISupportInitialize.BeginInit()
+        {
+            this.IsInitializing = true;
+        }
+
+        void ISupportInitialize.EndInit()
+        {
+            this.IsInitializing = false;
+        }
+
         #region Member Variables
 
         private static readonly object EVENT_SELECTIONDRAGSTART = new object();

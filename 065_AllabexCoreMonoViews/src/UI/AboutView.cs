@@ -5,14 +5,11 @@ using System.Text;
 using System.IO;
 using Allabex.Core.MonoControls;
 using Allabex.Core.Configuration;
-using Allabex.Core.Domain;
 using Allabex.Core.ResourceProvider;
 using Allabex.Core.Views.UI;
-using Allabex.Core.ServiceController;
 using Allabex.Webservice.Lib;
 using System.Diagnostics;
 using Allabex.Core.DomainObjects;
-using Allabex.Core.Caching;
 using Allabex.Core.MonoViews.DebugTools;
 using Allabex.Core.MonoViews.UI.Abstract;
 
@@ -113,7 +110,7 @@ namespace Allabex.Core.MonoViews.UI
 
             Icon =  ResourceProvider.ResourceProvider.LoadIcon("allabex");
 
-            ApplicationContextState ctx = ApplicationContext.Current;
+            ApplicationContextState ctx = (ApplicationContextState)ApplicationContext.Current;
             ProjectClass client = !ctx.ProjectClassBuilt ? null : ctx.ProjectClass;
             labelName.Text = client == null ? CustomSettings<SystemSettings, PlatformConfigSection>.Config.UserApplicationName : client.Title;
             linkLabelHistory.Text = string.Format(linkLabelHistory.Text, ApplicationContext.Current.ApplicationVersion

@@ -1,5 +1,6 @@
 using System.Drawing;
 using Allabex.Core.Configuration;
+using Allabex.DbClient;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.Views.UI;
 using Allabex.Core.Views.ViewStates;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 
 using Allabex.Core.Configuration;
+using Allabex.DbClient;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.Security;
 using Allabex.Core.Tasks;

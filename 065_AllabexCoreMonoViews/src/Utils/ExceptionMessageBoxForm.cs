@@ -9,6 +9,7 @@ using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Dialogs;
 using System.ComponentModel;
 using Allabex.Core.Utils;
+using Allabex.Core.Exceptions;
 using Allabex.Core.Utils.WindowsAPI;
 using Allabex.Core.MonoControls.SplitContainer;
 using MonoWinTree = Allabex.Core.MonoControls.MonoWinTree;

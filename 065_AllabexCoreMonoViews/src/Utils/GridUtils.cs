@@ -192,6 +192,14 @@ namespace Allabex.Core.MonoViews.Utils
 		}
 
 		/// <summary>
+		/// Покрасить строки грида по колонке аналитики (без колонки ссылки).
+		/// </summary>
+		public static void PaintGrid(this MonoGridControl grid)
+		{
+			PaintGrid(grid, null);
+		}
+
+		/// <summary>
 		/// Покрасить строки грида 
 		/// </summary>
 		/// <param name="grid"></param>

@@ -8,6 +8,7 @@ namespace Allabex.Meta.MonoViews.Forms
     using Allabex.Meta.MonoViews.UI;
     using Allabex.Core;
     using Allabex.Core.Configuration;
+    using Allabex.DbClient;
     using Allabex.Core.MonoControls;
     using Allabex.Core.MonoControls.Misc;
     using Allabex.Core.MonoControls.MonoGtkEditors;

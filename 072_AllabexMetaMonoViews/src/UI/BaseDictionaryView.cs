@@ -8,7 +8,9 @@ namespace Allabex.Meta.MonoViews.UI
     using System.Linq;
     using System.Text;
 
+    using Allabex.Core.Data;
     using Allabex.Core.DomainObjects;
+    using Allabex.Core.DomainObjects.OutcomeIdentifiers;
     using Allabex.Core.DomainObjects.Settings;
     using Allabex.Core.Identifiers;
     using Allabex.Core.MonoControls;
@@ -129,6 +131,14 @@ namespace Allabex.Meta.MonoViews.UI
         /// </summary>
         protected virtual MonoButton ButtonCancel {
             get { return null; }
+        }
+
+        /// <summary>
+        /// Информация о справочнике (схема и настройки документа).
+        /// </summary>
+        public new DocumentOutcomeInfo OutcomeInfo {
+            get { return (DocumentOutcomeInfo)base.OutcomeInfo; }
+            set { base.OutcomeInfo = value; }
         }
         #endregion
 

@@ -1,5 +1,6 @@
 using System;
 using Allabex.Core;
+using Allabex.Core.Data;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Grid;
@@ -32,7 +33,7 @@ namespace Allabex.Meta.MonoViews.UI
         public DictionaryKBKView()
         {
             InitializeComponent();
-            Icon = ResourceProvider.ResourceProvider.LoadIconFromImage("get_dictionary");
+            Icon = Allabex.Core.ResourceProvider.ResourceProvider.LoadIconFromImage("get_dictionary");
         }
 
         #region Overrides

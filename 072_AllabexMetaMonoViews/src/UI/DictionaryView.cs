@@ -3,21 +3,16 @@ namespace Allabex.Meta.MonoViews.UI
 	using System;
 	using System.Data;
 	using System.Drawing;
-	using Allabex.Core.Views.Managers;
 	using Allabex.Core.Views.UI;
 	using Allabex.Core.Views;
 	using Allabex.Core.Views.Objects;
 	using Allabex.Core.Views.ViewStates;
 	using Allabex.Core.MonoControls;
-	using Allabex.Core.MonoviewsExtender;
 	
 	using Allabex.Meta.Views;
-	using Allabex.Meta.Views.Managers;
 	using Allabex.Core.MonoControls.Grid;
 	using Allabex.Core.MonoViews.Controls;
-	using Allabex.Core.MonoViews.Converters;
 	using Allabex.Meta.Views.Objects;
-	using Allabex.Core.Chips.Core.DomainObjects;
 	using Allabex.Core.ResourceProvider;
 	using Allabex.Core.MonoControls.MonoGtkStatusBar;
 	using Allabex.Core.Chips.Pdf.Mono;
@@ -26,7 +21,8 @@ namespace Allabex.Meta.MonoViews.UI
 	using Allabex.Core.Tasks;
 	using Allabex.Core.Tree;
 	using Allabex.Meta.DomainObjects.OutcomeIdentifiers;
-	using Allabex.Meta.DomainObjects.OutcomeFilters;
+	using Allabex.Core.DomainObjects.OutcomeIdentifiers;
+	using Allabex.Meta.Views.ViewStates;
 	using Allabex.Core.MonoControls.Shared;
 	
 	public class DictionaryView : BaseDictionaryView, IDictionaryView

@@ -12,6 +12,14 @@ namespace Allabex.Core.Configuration
 #endif
     {
         /// <summary>
+        /// The platform section of the application's settings.
+        /// </summary>
+        public static PlatformConfigSection Config
+        {
+            get { return CustomSettings<SystemSettings, PlatformConfigSection>.Config; }
+        }
+
+        /// <summary>
         /// Name of the application as the user sees it.
         /// </summary>
         public string UserApplicationName { get; set; }
@@ -331,6 +339,14 @@ namespace Allabex.Core.Configuration
         {
             get { return SettingsSection.Get("ProxyServer", ""); }
             set { SettingsSection.Set("ProxyServer", value); }
+        }
+
+        /// <summary>
+        /// The host of the proxy server's address.
+        /// </summary>
+        public virtual string ProxyServerHost
+        {
+            get { return string.IsNullOrEmpty(ProxyServer) ? ProxyServer : new System.UriBuilder(ProxyServer).Host; }
         }
 
         public virtual string ProxyLogin

@@ -14,5 +14,13 @@ namespace Allabex.Core.DomainObjects
         public string AuthService { get; set; }
 
         public List<string> List { get; set; }
+
+        /// <summary>
+        /// The web server answered; false: the connection failed and the report tells why.
+        /// </summary>
+        public bool ActiveServer { get; set; }
+
+        /// <summary>The site the application server runs in.</summary>
+        public string CurrentSite { get; set; }
     }
 }

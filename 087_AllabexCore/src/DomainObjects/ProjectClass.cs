@@ -17,6 +17,26 @@ namespace Allabex.Core.DomainObjects
 
         public string DbVersion { get; set; }
 
+        /// <summary>
+        /// Version of the database with its build and patch numbers, as shown in "About".
+        /// </summary>
+        public string DbFullVersion { get; set; }
+
+        /// <summary>
+        /// Specification (edition) of the database, shown beside its version.
+        /// </summary>
+        public string DbSpecification { get; set; }
+
+        /// <summary>
+        /// Version of the server's module xpks01.dll.
+        /// </summary>
+        public string XpksVersion { get; set; }
+
+        /// <summary>
+        /// Support e-mail of the complex (the default one is used when empty).
+        /// </summary>
+        public string Email { get; set; }
+
         public string UserName { get; set; }
 
         public string UserPost { get; set; }

@@ -30,6 +30,11 @@ namespace Allabex.Core.Security
             Provider = provider;
         }
 
+        public CryptoSettings(Providers provider, string subjectName) : this(provider)
+        {
+            SubjectName = subjectName;
+        }
+
         public Providers Provider { get; private set; }
 
         /// <summary>

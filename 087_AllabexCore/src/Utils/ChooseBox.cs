@@ -38,6 +38,11 @@ namespace Allabex.Core.Utils
             return Show(text, caption, ChooseBoxButtons.OK, ChooseIcons.Information);
         }
 
+        public static ChooseBoxDialogResult Show(string text, ChooseBoxButtons buttons, ChooseIcons icon)
+        {
+            return Show(text, "", buttons, icon);
+        }
+
         public static ChooseBoxDialogResult Show(string text, string caption, ChooseBoxButtons buttons)
         {
             return Show(text, caption, buttons, ChooseIcons.Information);

@@ -20,6 +20,24 @@ namespace Allabex.Core.Utils
             }
         }
         /// <summary>
+        /// The zero-based index of the table given by its one-based number in the document ("1", "2", ...).
+        /// </summary>
+        public static int GetTableIndex(string dsNum)
+        {
+            return int.Parse(dsNum.Trim()) - 1;
+        }
+
+        /// <summary>
+        /// Copies into the target row the values of the source row's columns: destFields[i] gets the
+        /// value of srcFields[i].
+        /// </summary>
+        public static void KSCopyData(DataRow source, DataRow target, string[] destFields, string[] srcFields)
+        {
+            for (int i = 0; i < destFields.Length; i++)
+                target[destFields[i].Trim()] = source[srcFields[i].Trim()];
+        }
+
+        /// <summary>
         /// Sets the value of the row's column (null as DBNull); a value equal to the current one is not
         /// written again, so the row stays unchanged.
         /// </summary>
@@ -108,6 +126,19 @@ namespace Allabex.Core.Utils
             table = data.Tables[tableOrder - 1];
             column = parts[parts.Length - 1];
             return rowIndex >= 0 && rowIndex < table.Rows.Count && table.Columns.Contains(column);
+        }
+
+        /// <summary>
+        /// A record chosen in a dictionary as its values by column name; an empty record for a null row.
+        /// </summary>
+        public static System.Collections.Generic.Dictionary<string, object> BuildDictionaryRecordResult(DataRow row)
+        {
+            var result = new System.Collections.Generic.Dictionary<string, object>();
+            if (row == null)
+                return result;
+            foreach (DataColumn column in row.Table.Columns)
+                result[column.ColumnName] = row[column];
+            return result;
         }
 
         private static object GetValue(Allabex.Core.Data.RelationalOutcome outcome, int rowIndex, string field)

@@ -18,6 +18,8 @@ namespace Allabex.Core.Views
         CheckInverse = Inverse,
         CheckFromStartTillCurrent = StartTillCurrent,
         CheckFromCurrenttTillEnd = CurrentTillEnd,
-        CheckBeetwenSelected = BetweenRecords
+        CheckBeetwenSelected = BetweenRecords,
+        /// <summary>All checks are cleared (the same as UnSelectAll).</summary>
+        ClearAll = UnSelectAll
     }
 }

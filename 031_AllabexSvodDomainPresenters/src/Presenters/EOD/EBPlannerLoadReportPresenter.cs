@@ -10,6 +10,8 @@ using System.Threading.Tasks;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD;
 
+using Task = System.Threading.Tasks.Task;
+
 /// <summary>
 /// Presenter for the scheduled task that loads reports; the view shows a grid of periods to pick
 /// from.

@@ -2,7 +2,6 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Task
 {
     using Allabex.Core.DomainControllers.Abstract.Presenters;
     using Allabex.Core.Views.Events;
-    using Allabex.Svod.DomainModels.Task;
     using Allabex.Svod.Views.UI.Task;
     using System;
 

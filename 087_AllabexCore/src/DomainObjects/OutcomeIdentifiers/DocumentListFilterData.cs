@@ -50,6 +50,11 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         public string[] FilterColumns { get; set; }
 
         /// <summary>
+        /// Text the records are searched by (the value typed into the control the list is opened from).
+        /// </summary>
+        public string SearchText { get; set; }
+
+        /// <summary>
         /// Sort columns with the ascending flag, and the order used when none is chosen.
         /// </summary>
         public Tuple<string, bool>[] SortColumns { get; set; }

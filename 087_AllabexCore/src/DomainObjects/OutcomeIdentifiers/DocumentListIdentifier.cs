@@ -8,7 +8,7 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
     /// Names the document list to load.
     /// </summary>
     [Serializable]
-    public class DocumentListIdentifier
+    public class DocumentListIdentifier : IOutcomeIdentifier
     {
         public DocumentListIdentifier()
         {

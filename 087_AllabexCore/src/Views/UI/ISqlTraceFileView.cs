@@ -1,5 +1,6 @@
 using System;
 using Allabex.Core.Views.Events;
+using Allabex.Core.Views.Events.SqlAdmin;
 using Allabex.Core.Views.UI.Abstract;
 
 namespace Allabex.Core.Views.UI
@@ -12,5 +13,20 @@ namespace Allabex.Core.Views.UI
         event ViewEventHandler<ISqlTraceFileView, EventArgs> TraceStart;
 
         event ViewEventHandler<ISqlTraceFileView, EventArgs> TraceStop;
+
+        /// <summary>
+        /// The user asks for the server's folders to choose the trace file in.
+        /// </summary>
+        event EventHandler<DbServerFolderEventArgs> FolderListRequest;
+
+        /// <summary>
+        /// Puts the trace file into the folder the user chose.
+        /// </summary>
+        void SetDbPath(string folder);
+
+        /// <summary>
+        /// The trace runs: its settings are shown locked.
+        /// </summary>
+        void OnTraceStarted();
     }
 }

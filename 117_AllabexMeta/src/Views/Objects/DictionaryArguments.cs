@@ -87,6 +87,63 @@ namespace Allabex.Meta.Views.Objects
         /// <summary>The dictionary was closed without a choice: the steps after it are not run.</summary>
         public bool CancelNextPlugins { get; set; }
 
+        /// <summary>Field of the dictionary shown in the control (the document settings' open code).</summary>
+        public string DictionaryOpenCode { get; set; }
+
+        /// <summary>Field of the dictionary that identifies a record (the document settings' close code).</summary>
+        public string DictionaryCloseCode { get; set; }
+
+        /// <summary>Field of the dictionary that identifies a record uniquely; used instead of the close code unless UseCloseCode.</summary>
+        public string DictionaryCloseCodeUnique { get; set; }
+
+        /// <summary>Close code given by the caller; takes priority over the dictionary's codes when checks are restored.</summary>
+        public string CloseCodeUser { get; set; }
+
+        /// <summary>How records are chosen in the dictionary.</summary>
+        public Allabex.Meta.Views.ViewStates.Selection Selection { get; set; }
+
+        /// <summary>Links of the records checked when the dictionary's data arrived.</summary>
+        public System.Collections.Generic.List<string> OriginallyCheckedLinks { get; set; }
+
+        /// <summary>Links of the records checked in the dictionary.</summary>
+        public System.Collections.Generic.List<string> CheckedLinks { get; set; }
+
+        /// <summary>The rows chosen in the dictionary; null when none were chosen.</summary>
+        public System.Collections.Generic.List<System.Data.DataRow> SelectedRows { get; set; }
+
+        /// <summary>The data the dictionary was shown with.</summary>
+        public System.Data.DataSet DictionaryData { get; set; }
+
+        /// <summary>Index of the row active when the dictionary was closed.</summary>
+        public int PriorSelectedRecordIndex { get; set; }
+
+        /// <summary>Question asked when the dictionary is empty; "yes" reloads it from AlternativeDictionaryCode.</summary>
+        public string AlternativeEmptyDataMessage { get; set; }
+
+        /// <summary>Object code of the dictionary loaded instead when the first one is empty.</summary>
+        public string AlternativeDictionaryCode { get; set; }
+
+        /// <summary>The dictionary is called from a report: the checks of the data are not taken over.</summary>
+        public bool IsReportMode { get; set; }
+
+        /// <summary>Task run when a record is checked.</summary>
+        public string OnCheckTaskName { get; set; }
+
+        /// <summary>Task run when the dictionary is shown.</summary>
+        public string OnDictionaryShowTaskName { get; set; }
+
+        /// <summary>Container the dictionary is shown in, instead of a dialog.</summary>
+        public object HostContainer { get; set; }
+
+        /// <summary>The OK and Cancel buttons are shown when the dictionary sits in a container.</summary>
+        public bool ShowButtonsOkAndCancel { get; set; }
+
+        /// <summary>Text of the OK button instead of "OK".</summary>
+        public string ButtonOkAltName { get; set; }
+
+        /// <summary>Text of the Cancel button instead of "Отмена".</summary>
+        public string ButtonCancelAltName { get; set; }
+
         /// <summary>
         /// The value of the field of a chosen record as text; null when there is no such record or field or
         /// the value is empty.

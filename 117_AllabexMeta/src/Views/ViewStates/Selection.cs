@@ -10,6 +10,10 @@ namespace Allabex.Meta.Views.ViewStates
         /// <summary>Checked rows with the rows under them.</summary>
         MultiRecurse,
         /// <summary>Checked rows; at least one must be checked.</summary>
-        MultiLimited
+        MultiLimited,
+        /// <summary>One row, chosen as the control's value; the user confirms it even when the list has one row.</summary>
+        SelectValue,
+        /// <summary>As SelectValue, with the checks of the document's rows taken over.</summary>
+        SelectValueAndDocCheckSelection
     }
 }

@@ -8,7 +8,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses
     using Allabex.Core.MonoViews.Utils;
     using Allabex.Core.Utils;
     using Allabex.Meta.DomainObjects;
-    using Allabex.Meta.DomainObjects.ObjectAliases;
+    using Alias = Allabex.Core.DomainObjects.ObjectAliases.Alias;
     using Allabex.Meta.MonoViews.KSControls;
     using Allabex.Meta.Views;
     using Allabex.Meta.Views.Controls;

@@ -8,6 +8,7 @@ using Allabex.Svod.Views.UI.Dictionary.Abstract;
 
 namespace Allabex.Svod.Views.UI.Abstract
 {
+    using Task = System.Threading.Tasks.Task;
     /// <summary>
     /// A view of a Svod screen: it asks its presenter to open the user's settings or the monitor, to put
     /// items on the desktop, to save, to run a task and to take signed data; it shows protocols and the

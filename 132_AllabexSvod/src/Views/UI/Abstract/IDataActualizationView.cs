@@ -4,6 +4,7 @@ using Allabex.Svod.Utils.Structures;
 
 namespace Allabex.Svod.Views.UI.Abstract
 {
+    using Task = System.Threading.Tasks.Task;
     /// <summary>
     /// A view that brings its data up to date with what was saved.
     /// </summary>

@@ -6,6 +6,7 @@ using Allabex.Core.DomainModels.Abstract;
 
 namespace Allabex.Svod.Views.UI.Abstract
 {
+    using Task = System.Threading.Tasks.Task;
     /// <summary>
     /// A view that takes the values picked in a selection screen it opened.
     /// </summary>
