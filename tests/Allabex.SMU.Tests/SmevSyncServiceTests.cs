@@ -46,7 +46,7 @@ namespace Allabex.SMU.Tests
             {
                 timer.BeginInvoke();
                 Assert.True(both.Wait(5000));
-                Assert.True(timer.Enabled);
+                Assert.True(SpinWait.SpinUntil(() => timer.Enabled, 5000)); // the pass disables the timer while it runs
             }
             Assert.True(runs >= 2);
         }
