@@ -6,7 +6,7 @@ namespace Allabex.WebNext.Core
 {
     public class MainMenuDto
     {
-        public List<WebAccessNode> Tree;
+        public List<Allabex.WebNext.Core.TreeNavigation.WebAccessNode> Tree;
         public bool IsNotModified;
         public DateTime ModificationTime;
     }

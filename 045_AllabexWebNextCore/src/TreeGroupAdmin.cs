@@ -1,6 +1,7 @@
 using Allabex.Core.DomainObjects.Items;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.Tree;
+using Allabex.Core.Utils;
 using Allabex.Utilities;
 using System.Data;
 

@@ -811,12 +811,12 @@ namespace Allabex.Core.MonoControls {
 	        }
 
             /// <summary>
-            /// This needs a realized event box, because GdkWindow is null before realization. The
-            /// explicit InvalidateRect covers the allocation in addition to the queued draw.
+            /// GdkWindow is null before realization (e.g. a hidden child), so then only the draw is
+            /// queued. The explicit InvalidateRect covers the allocation in addition to the queued draw.
             /// </summary>
             internal void Refresh() {
                 m_eventBox.QueueDraw();
-                m_eventBox.GdkWindow.InvalidateRect(m_eventBox.Allocation, true);
+                m_eventBox.GdkWindow?.InvalidateRect(m_eventBox.Allocation, true);
             }
 	    }
 

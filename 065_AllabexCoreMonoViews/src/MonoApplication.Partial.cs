@@ -38,6 +38,8 @@ using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.WCF.Common;
 using NLog;
+using Allabex.Core.DomainObjects;
+using Allabex.Core.Views.Objects;
 using ProjectClassModel = Allabex.Core.DomainObjects.ProjectClassModel;
 
 namespace Allabex.Core.MonoViews
@@ -561,6 +563,52 @@ namespace Allabex.Core.MonoViews
                 ErrorHelper.LogError("Ошибка при инициализации криптопровайдера", ex);
             }
         }
+
+        #region Главное меню
+
+        /// <summary>
+        /// Code of the application's main menu (menu_code of dbo.main_menu_items).
+        /// </summary>
+        protected const string MainMenuCode = "smart";
+
+        private MainMenuPresenter m_mainMenuPresenter;
+        private MainMenuOutcome m_mainMenu;
+
+        /// <summary>
+        /// The main menu: its items are read from the main database (after sign-in) and drawn,
+        /// with the main toolbar, on the main window when it shows. A failure is shown and logged,
+        /// and the main window opens without the menu.
+        /// </summary>
+        public override void BuildGUI()
+        {
+            base.BuildGUI();
+            try
+            {
+                var dataSource = ApplicationContext.MainDataSource;
+                var adapter = new Allabex.Core.DomainObjects.Adapters.MainMenuAdapter(new Allabex.Core.DomainObjects.Adapters.AdapterContext(dataSource, new Allabex.DbClient.DbAccessProvider()));
+                m_mainMenu = adapter.LoadOutcomeAsync(new CommandArguments(dataSource), new MainMenuIdentifier(MainMenuCode)).GetAwaiter().GetResult();
+                m_mainMenuPresenter = new MainMenuPresenter(ViewProvider.ResolveView<IMainMenuView>());
+                m_mainMenuPresenter.Opened += OnMainMenuOpened;
+            }
+            catch (Exception ex)
+            {
+                ErrorHelper.ShowAndLogError("Ошибка при загрузке главного меню", ex);
+            }
+        }
+
+        public override void InitMainForm(IMainForm mainForm)
+        {
+            base.InitMainForm(mainForm);
+            mainForm.MainFormShown += OnMainFormShown;
+        }
+
+        private void OnMainFormShown(object sender, EventArgs e)
+        {
+            if (m_mainMenuPresenter != null)
+                m_mainMenuPresenter.Open(new BaseViewableOutcomeInfo { Outcome = m_mainMenu });
+        }
+
+        #endregion
 
         protected override void OnMainMenuOpened(object sender, OutcomeEventArgs eventargs)
         {

@@ -46,6 +46,14 @@ namespace Allabex.Reload
         /// </summary>
         public static int Reload(ReloaderParams parameters)
         {
+            // The copier's rollback deletes every file it wrote, replaced ones too, so the files the
+            // version replaces are first saved to the backup folder and put back after a rollback.
+            string backup = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AppUpdateConstants.BackupFolderName);
+            if (Directory.Exists(backup))
+                Directory.Delete(backup, true);
+            foreach (string file in Directory.GetFiles(parameters.UpdateFilesDir, "*", SearchOption.AllDirectories))
+                Copy(parameters.AppInfo.AppPath, backup, file.Substring(parameters.UpdateFilesDir.TrimEnd(Path.DirectorySeparatorChar).Length + 1));
+
             var copier = new FilesCopier(parameters.UpdateFilesDir, parameters.AppInfo.AppPath);
             // The copier raises its events unchecked, so every one of them has a listener.
             copier.BeforeStarted += (sender, e) => { };
@@ -61,11 +69,29 @@ namespace Allabex.Reload
                     return 1;
                 case CopierResultCode.Cancelled:
                     copier.Rollback();
+                    Restore(backup, parameters.AppInfo.AppPath);
                     return 0;
                 default:
                     copier.Rollback();
+                    Restore(backup, parameters.AppInfo.AppPath);
                     throw new Exception(string.Format("Ошибка копирования файлов версии {0}.", parameters.UpdateVersion), result.Error);
             }
+        }
+
+        private static void Restore(string backup, string appPath)
+        {
+            if (Directory.Exists(backup))
+                foreach (string file in Directory.GetFiles(backup, "*", SearchOption.AllDirectories))
+                    Copy(backup, appPath, file.Substring(backup.Length + 1));
+        }
+
+        private static void Copy(string fromDir, string toDir, string relativeName)
+        {
+            string from = Path.Combine(fromDir, relativeName), to = Path.Combine(toDir, relativeName);
+            if (!File.Exists(from))
+                return;
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(from, to, true);
         }
     }
 }

@@ -117,6 +117,36 @@ namespace Allabex.MonoControls.Tests
 			Pump();
 		}
 
+		private class GroupBox : MonoGroupBox
+		{
+			public void Draw(Graphics g) => this.OnPaint(new PaintEventArgs(g, this.ClientRectangle));
+		}
+
+		[Fact]
+		public void GroupBox_PaintsOverAHiddenChild()
+		{
+			var form = new MonoForm { Size = new Size(300, 200) };
+			var box = new GroupBox { Text = "Report", Size = new Size(280, 180) };
+			var hidden = new MonoTextEditor { Location = new Point(10, 30), Size = new Size(120, 25) };
+			box.Controls.Add(hidden);
+			form.Controls.Add(box);
+			hidden.Visible = false;
+			form.Show();
+
+			// Painted here rather than by the main loop, whose error dialog would wait for a click.
+			try
+			{
+				using (var image = new Bitmap(300, 200))
+				using (Graphics g = Graphics.FromImage(image))
+					box.Draw(g);
+			}
+			finally
+			{
+				form.Close();
+				Pump();
+			}
+		}
+
 		[Fact]
 		public void Toolbars_RejectADuplicateKey()
 		{

@@ -105,6 +105,13 @@ public sealed class AdapterJobTests : IDisposable
         Assert.Equal(12, result.Data.Tables[0].Rows[0]["link"]);
     }
 
+    [Fact]
+    public void SpecificPersonal_ComeStatusWithoutItsFourValues_IsTheFormatError()
+    {
+        var result = new SocialServiceAdapter().GetComeStatus(new CommandArguments(_db.Settings) { Arguments = new object[] { "code" } });
+        Assert.Equal("Оформление заявки. Неправильный формат входных данных.", result.Exception.Message);
+    }
+
     /// <summary>
     /// The storage settings of the database's IMAGES object choose the loader kind; with no loader of that kind the loader is an error.
     /// </summary>

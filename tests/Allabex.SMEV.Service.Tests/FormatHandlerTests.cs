@@ -97,14 +97,7 @@ public sealed class FormatHandlerTests : IDisposable
     [Fact]
     public async Task InputMessageProcessing_EgrnResponse_SavesEachExtractOfItsAttachmentThatLoads()
     {
-        using var zip = new MemoryStream();
-        using (var archive = new System.IO.Compression.ZipArchive(zip, System.IO.Compression.ZipArchiveMode.Create, true))
-            foreach (var (name, xml) in new[] { ("extract.xml", EgrnExtract), ("broken.xml", "<extract_base_params_build><status>x</status></extract_base_params_build>") })
-            {
-                using var entry = new StreamWriter(archive.CreateEntry(name).Open());
-                entry.Write(xml);
-            }
-        var link = await SaveResponseAsync(EgrnResponse, new Smev3SaveAttachment { Uuid = Guid.NewGuid(), FileName = "extract.zip", FileData = zip.ToArray() });
+        var link = await SaveResponseAsync(EgrnResponse, Zip(("extract.xml", EgrnExtract), ("broken.xml", "<extract_base_params_build><status>x</status></extract_base_params_build>")));
 
         Assert.Equal(0, await m_run.RunAsync("input-message-processing", "-l", link.ToString(), "-c", "SmevConnectionString"));
 
@@ -113,6 +106,35 @@ public sealed class FormatHandlerTests : IDisposable
         Assert.Equal("area_value=120.5,build_purpose_type=Living,floors=3,reg_date=2020-01-02,status=actual",
             m_db.Scalar("select string_agg(param_code || '=' || coalesce(val_varchar, val_dict_name, to_char(val_datetime, 'YYYY-MM-DD'), trim_scale(val_decimal)::text), ',' order by param_code) from dbo.egrn_object_app where param_code <> 'cad_num' and param_code <> 'area_unit'"));
         Assert.Equal("N-1/4/1/4/Ivanov Ivan", m_db.Scalar("select r.reg_num || '/' || r.share_type || '/' || r.share_value || '/' || h.name from dbo.egrn_object_right r join dbo.egrn_object_right_holder h on h.row_id_right = r.row_id"));
+    }
+
+    // A land extract goes to the land loader: its object, category, permitted use and area.
+    [Fact]
+    public async Task InputMessageProcessing_EgrnLandExtract_SavesTheLandParameters()
+    {
+        var link = await SaveResponseAsync(EgrnResponse, Zip(("land.xml",
+            "<extract_base_params_land><details_statement><group_top_requisites><registration_number>R-2</registration_number></group_top_requisites></details_statement>" +
+            "<land_record><record_info><registration_date>2021-03-04T00:00:00</registration_date></record_info><object><common_data><cad_number>50:01:0002002:7</cad_number></common_data><subtype><code>01</code><value>Land</value></subtype></object>" +
+            "<params><category><type><code>003001000000</code><value>Farm</value></type></category><permitted_use><permitted_use_established><by_document>garden</by_document></permitted_use_established></permitted_use>" +
+            "<area><value>600</value><inaccuracy>8.5</inaccuracy></area></params></land_record><status>actual</status></extract_base_params_land>")));
+
+        Assert.Equal(0, await m_run.RunAsync("input-message-processing", "-l", link.ToString(), "-c", "SmevConnectionString"));
+
+        Assert.Equal("50:01:0002002", m_db.Scalar("select cad_num_kv from dbo.egrn_object"));
+        Assert.Equal("area_inaccuracy=8.5,area_value=600,land_categ=Farm,land_use_by_doc=garden,obj_subtype=Land,reg_date=2021-03-04,status=actual",
+            m_db.Scalar("select string_agg(param_code || '=' || coalesce(val_varchar, val_dict_name, to_char(val_datetime, 'YYYY-MM-DD'), trim_scale(val_decimal)::text), ',' order by param_code) from dbo.egrn_object_app where param_code not in ('cad_num', 'area_unit')"));
+    }
+
+    private static Smev3SaveAttachment Zip(params (string Name, string Xml)[] files)
+    {
+        using var zip = new MemoryStream();
+        using (var archive = new System.IO.Compression.ZipArchive(zip, System.IO.Compression.ZipArchiveMode.Create, true))
+            foreach (var (name, xml) in files)
+            {
+                using var entry = new StreamWriter(archive.CreateEntry(name).Open());
+                entry.Write(xml);
+            }
+        return new Smev3SaveAttachment { Uuid = Guid.NewGuid(), FileName = "extract.zip", FileData = zip.ToArray() };
     }
 
     private async Task<int> SaveResponseAsync(string content, params Smev3SaveAttachment[] attachments)

@@ -24,6 +24,8 @@ namespace Allabex.Updater.Tests
 		{
 			MonoApplication.Init();
 			GtkSynchronizationContext.MainThreadSynchronizationContext = new GtkSynchronizationContext();
+			// The context learns its UI thread on the main loop's first pass; until then it refuses work.
+			Gtk.Application.RunIteration(false);
 			using (var dir = new TempDir())
 			using (var form = new Form())
 			{

@@ -30,6 +30,8 @@ namespace Allabex.Updater.Tests
 				}
 				Assert.Equal("new", File.ReadAllText(Path.Combine(dir.Path, "app", "App.exe")));
 				Assert.Equal("new dll", File.ReadAllText(Path.Combine(dir.Path, "app", "lib", "a.dll")));
+				// The reloader saved the replaced App.exe beside itself.
+				Directory.Delete(Path.Combine(Path.GetDirectoryName(typeof(Allabex.Reload.Program).Assembly.Location), AppUpdateConstants.BackupFolderName), true);
 			}
 		}
 	}

@@ -111,6 +111,30 @@ namespace Allabex.Updater.Tests
 			}
 		}
 
+		// The reloader (its files taken from the test's folder) meets a file where the version has a
+		// folder: it rolls the copy back, puts the replaced App.exe back, and the update fails.
+		[Fact]
+		public void UpdateFrom_RollsBackAVersionTheReloaderCannotCopy()
+		{
+			using (var dir = new TempDir())
+			{
+				dir.Write("app/App.exe", "old");
+				dir.Write("app/lib", "in the way");
+				using (UpdateWorker worker = CreateWorker(dir.Path, "1.1.0.0"))
+				{
+					worker.AppInfo = new AppInfo(Path.Combine(dir.Path, "app", "App.exe")) { Version = "1.1.0.0" };
+					worker.TempDir = Path.Combine(dir.Path, "tmp");
+					dir.Write(Path.Combine(worker.DownloadDir, "App.exe"), "new");
+					dir.Write(Path.Combine(worker.DownloadDir, "lib", "a.dll"), "dll");
+
+					UpdateResult result = worker.UpdateFrom(Path.GetDirectoryName(typeof(Allabex.Reload.Program).Assembly.Location), "1.2.0.0");
+
+					Assert.Equal(UpdateResultCode.Error, result.Code);
+					Assert.Equal("old", File.ReadAllText(Path.Combine(dir.Path, "app", "App.exe")));
+				}
+			}
+		}
+
 		[Fact]
 		public void FolderSource_ThatIsMissing_IsAConnectionError()
 		{

@@ -194,6 +194,10 @@ public class ModuleRegistrationsTests
         Assert.IsType<MailProvider>(scope.Resolve<IMailProvider>());
         Assert.NotNull(scope.Resolve<IFileService>());
         Assert.NotNull(scope.Resolve<BPMNImportTaskModel>());
+        // the adapters of the bind-ds controller and the main menu
+        Assert.NotNull(scope.Resolve<Allabex.Core.DomainObjects.Adapters.MacroAdapters.BindDSAdapter>());
+        Assert.NotNull(scope.Resolve<Allabex.DbClient.Interfaces.IProxy<MainMenuAdapter>>());
+        Assert.NotNull(scope.Resolve<MainMenuAdapter>());
     }
 
     [Theory]

@@ -121,4 +121,56 @@ public class WebControllersTests
         Assert.Equal((870m, 130m), (Convert.ToDecimal(pay["pay"]), Convert.ToDecimal(pay["tax"])));
         Assert.Equal("payment #5", (await controller.GetStamp("5", "payment", default)).Value.Value);
     }
+
+    /// <summary>
+    /// Selecting records for a document (dbo.bind_ds): an empty list of links goes as none, and a
+    /// grouping variant goes as its settings' XML from &lt;nastrs&gt; on.
+    /// </summary>
+    [Fact]
+    public async Task BindDsRunsTheSelectionWithTheGroupingVariant()
+    {
+        await using var db = await ScratchPostgres.CreateAsync();
+        await db.RunAsync("""
+            create schema dbo;
+            create function dbo.bind_ds(v__cDocCode text, v__cMode text, v__cLinks text default null, v__cValues text default null,
+                v__cVariantXml text default null, v__cTableAliases text default null) returns table (doc text, links text, variant text)
+                language sql as $$ select v__cDocCode, v__cLinks, v__cVariantXml $$;
+            """);
+        var controller = new BindDsController(new AdapterProxy<Allabex.Core.DomainObjects.Adapters.MacroAdapters.BindDSAdapter>(
+            () => new Allabex.Core.DomainObjects.Adapters.MacroAdapters.BindDSAdapter(Context())), NullLoggerFactory.Instance, Session(db));
+        var identifier = new Allabex.Core.DomainObjects.OutcomeIdentifiers.MacroIdentifiers.BindDSIdentifier { Mode = "M", Links = new List<string>() };
+        identifier.FilterData.DocCode = "PAY";
+
+        var outcome = (DocumentEditOutcome)await controller.Get(new BindDsController.BindDsRequestDto
+        {
+            identifier = identifier,
+            ReportObjectValue = """{"Code":"R","Parameters":{"p":"1"}}"""
+        });
+
+        var row = outcome.Data.Tables[0].Rows[0];
+        Assert.Equal(("PAY", DBNull.Value), (row["doc"], row["links"]));
+        Assert.StartsWith("<nastrs><nastr code=\"p\" value=\"1\" />", (string)row["variant"]);
+    }
+
+    /// <summary>
+    /// The main menu "smart" as the client's tree (its pads with their commands); asked again with
+    /// the time of the last change, it comes back unchanged without a tree.
+    /// </summary>
+    [Fact]
+    public async Task MainMenuIsBuiltAndNotSentAgainWhenUnchanged()
+    {
+        await using var db = await ScratchPostgres.CreateAsync();
+        await db.RunAsync(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../087_AllabexCore/sql/main_menu.sql")));
+        WebApplicationContext.Current ??= new WebApplicationContext();
+        var proxy = new AdapterProxy<MainMenuAdapter>(() => new MainMenuAdapter(Context()));
+        var session = Session(db).UserSession;
+
+        var menu = await Allabex.WebNext.Core.Models.MainMenuModel.GetMainMenu(null, session, proxy, default);
+        var again = await Allabex.WebNext.Core.Models.MainMenuModel.GetMainMenu(menu.ModificationTime, session, proxy, default);
+
+        Assert.Equal(new[] { "Файл", "Окна", "Справка" }, menu.Tree.Select(n => n.text));
+        Assert.Equal(4, menu.Tree[1].children.Count);
+        Assert.True(again.IsNotModified);
+        Assert.Null(again.Tree);
+    }
 }

@@ -43,6 +43,8 @@ public class DbAdminAppBuilder : WebAppBuilder
         builder.RegisterType<Allabex.DbAdmin.DomainObjects.Adapters.ServerJobEditAdapter>();
         builder.RegisterType<Allabex.DbAdmin.DomainModels.SqlTraceFileModel>();
         builder.RegisterType<Allabex.DbAdmin.DomainObjects.Adapters.SqlTraceFileAdapter>();
+        builder.RegisterType<Allabex.DbAdmin.DomainModels.MailManager.SqlAdminMailListModel>();
+        builder.RegisterType<SqlAdminMailListInnerModel>();
     }
 }
 

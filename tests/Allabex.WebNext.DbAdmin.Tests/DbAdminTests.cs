@@ -203,3 +203,55 @@ public class SysAdminTests
         Assert.Equal(System.Net.HttpStatusCode.BadRequest, file.StatusCode);
     }
 }
+
+public class SqlAdminMailListTests
+{
+    private static string Env(string name, string fallback) => Environment.GetEnvironmentVariable(name) ?? fallback;
+
+    /// <summary>
+    /// The mail of the message server's node: listed without drafts, with sender and recipients;
+    /// marking marks the recipients' copies deleted, deleting removes the message.
+    /// </summary>
+    [Fact]
+    public async Task ListsMarksAndDeletesTheMessagesOfTheNodesDatabase()
+    {
+        string host = Env("PGHOST", "127.0.0.1"), user = Env("PGUSER", "postgres"), password = Env("PGPASSWORD", "postgres");
+        var server = $"Host={host};Username={user};Password={password}";
+        var name = "dbadmin_mail_" + Guid.NewGuid().ToString("N");
+        await using (var admin = new Npgsql.NpgsqlConnection(server + ";Database=postgres"))
+        {
+            await admin.OpenAsync();
+            await new Npgsql.NpgsqlCommand($"create database {name}", admin).ExecuteNonQueryAsync();
+        }
+        try
+        {
+            await using var db = new Npgsql.NpgsqlConnection($"{server};Database={name}");
+            await db.OpenAsync();
+            await new Npgsql.NpgsqlCommand(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, "mail.sql")) +
+                ";insert into dbo.mail_messages (id, theme, is_draft) values (1, 'report', false), (2, 'draft', true);" +
+                "insert into dbo.mail_addressees (mail_id, addressee_type, uid, addressee_name) values (1, 0, 7, 'ivanov'), (1, 1, 8, 'petrov')", db).ExecuteNonQueryAsync();
+
+            await using var app = await DbAdminHost.StartAsync(new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql, Server = host, DataBase = "postgres", UserName = user, Password = password });
+            var node = new { INode = new { DbName = name, SqlAdminNodeType = "SqlServerMessageServer" } };
+            async Task<string> Post(string action, object body) => await (await app.Client.PostAsync("SqlAdminMailList/" + action,
+                new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(body), System.Text.Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+
+            var list = Newtonsoft.Json.Linq.JObject.Parse(await Post("LoadMessageListOutcome", new { node }));
+            var message = list["data"].Single();
+            Assert.Equal(("report", "ivanov", "petrov"), ((string)message["theme"], (string)message["sender"]["displayName"], (string)message["sendTo"][0]["displayName"]));
+
+            await Post("MarkMessagesToDelete", new { node, messages = new[] { new { ID = 1 } } });
+            Assert.Equal(true, await new Npgsql.NpgsqlCommand("select deleted from dbo.mail_addressees where uid = 8", db).ExecuteScalarAsync());
+
+            await Post("DeleteMessages", new { node, messages = new[] { new { ID = 1 } } });
+            Assert.Equal(0L, await new Npgsql.NpgsqlCommand("select count(*) from dbo.mail_messages where id = 1", db).ExecuteScalarAsync());
+        }
+        finally
+        {
+            Npgsql.NpgsqlConnection.ClearAllPools();
+            await using var admin = new Npgsql.NpgsqlConnection(server + ";Database=postgres");
+            await admin.OpenAsync();
+            await new Npgsql.NpgsqlCommand($"drop database if exists {name} with (force)", admin).ExecuteNonQueryAsync();
+        }
+    }
+}

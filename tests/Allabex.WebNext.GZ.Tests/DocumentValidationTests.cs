@@ -29,7 +29,7 @@ public class DocumentValidationTests
     public async Task Validate_SendsFileFieldsAndRules_AndGetsEachRulesStatus()
     {
         await using var validation = await Stub.StartAsync(DocumentValidationServer.Create, "--Token", "t1");
-        await using var host = await GzHost.StartAsync("--DocValidationServiceSettings:Url", validation.Url, "--DocValidationServiceSettings:Token", "t1");
+        await using var host = await TorgiHost.StartAsync(null, "--DocValidationServiceSettings:Url", validation.Url, "--DocValidationServiceSettings:Token", "t1");
         using var scope = host.App.Services.CreateScope();
         var service = scope.ServiceProvider.GetRequiredService<DocValidationService>();
 
@@ -45,7 +45,7 @@ public class DocumentValidationTests
     public async Task Validate_WithAWrongToken_FailsWithTheServicesStatus()
     {
         await using var validation = await Stub.StartAsync(DocumentValidationServer.Create, "--Token", "t1");
-        await using var host = await GzHost.StartAsync("--DocValidationServiceSettings:Url", validation.Url, "--DocValidationServiceSettings:Token", "t2");
+        await using var host = await TorgiHost.StartAsync(null, "--DocValidationServiceSettings:Url", validation.Url, "--DocValidationServiceSettings:Token", "t2");
         using var scope = host.App.Services.CreateScope();
         var service = scope.ServiceProvider.GetRequiredService<DocValidationService>();
 

@@ -10,13 +10,37 @@ namespace Allabex.WebNext.GZ.Tests;
 public class GzControllerTests
 {
     [Fact]
-    public async Task GetHelpTopic_GivesTheLinkOfTheSetting()
+    public async Task HelpAndBugTrackerLinks_AreTheSettings()
     {
         await using var host = await TorgiHost.StartAsync("""
-            insert into dbo.sys_obj_settings (obj_code, prop_code, value) values ('NASTR_WT_HELPGZ_MAIN_HREF', 'CHAR_VALUE', 'https://help.example/gz');
+            insert into dbo.sys_obj_settings (obj_code, prop_code, value) values ('NASTR_WT_HELPGZ_MAIN_HREF', 'CHAR_VALUE', 'https://help.example/gz'),
+                ('NASTR_WT_BUGTRACK_MAIN_HREF', 'CHAR_VALUE', 'https://bugs.example');
             """);
 
         Assert.Equal("https://help.example/gz", await host.Client.GetStringAsync("/Gz/GetHelpTopic"));
+        Assert.Equal("https://bugs.example", await host.Client.GetStringAsync("/Gz/GetBugTracking"));
+    }
+
+    [Fact]
+    public async Task RtsToken_DropsTheStoredAuthorization_AndAnUnknownRidIsAnError()
+    {
+        await using var host = await TorgiHost.StartAsync("""
+            create table rts_state (rid uuid, state uuid);
+            insert into rts_state values ('6f1c1a2e-0000-4000-8000-000000000001', gen_random_uuid());
+            create function gzw_rts_auth_settings() returns table ("Url" text, "ClientId" text, "ClientSecret" text, "Scope" text, "RedirectUri" text)
+                language sql as $$ select 'http://127.0.0.1:9', 'gz', 's', '', null::text $$;
+            create function gzw_rts_get_auth_state(v_rid uuid) returns table (rid uuid, uid int, state uuid, "accessToken" text, "refreshToken" text, expires timestamp, "refreshTokenExpires" timestamp)
+                language sql as $$ select s.rid, 7, s.state, 'a1', 'r1', null::timestamp, null::timestamp from rts_state s where s.rid = v_rid $$;
+            create function gzw_rts_delete_auth_state(v_rid uuid) returns void language sql as $$ delete from rts_state where rid = v_rid $$;
+            """);
+        var path = $"/Gz/RtsToken?rid=6f1c1a2e-0000-4000-8000-000000000001&ci={host.Session.ClientId}";
+
+        var dropped = await host.PostAsync(path, new { });
+        var again = await host.PostAsync(path, new { });
+
+        Assert.Contains("a1", dropped.Text);
+        Assert.Equal(0L, await host.Database.ScalarAsync("select count(*) from rts_state"));
+        Assert.Contains("Не найдена информация по указанному RID", again.Text);
     }
 
     [Fact]

@@ -8,7 +8,7 @@ public class HostTests
     [Fact]
     public async Task Host_Starts_LogsThroughSerilog_AndAnswersUnknownActionWithNotFound()
     {
-        await using var host = await GzHost.StartAsync("--RtsZmoServiceSettings:Url", "http://127.0.0.1:1/", "--RtsZmoServiceSettings:ClientId", "gz");
+        await using var host = await TorgiHost.StartAsync(null, "--RtsZmoServiceSettings:Url", "http://127.0.0.1:1/", "--RtsZmoServiceSettings:ClientId", "gz");
 
         Assert.Contains("Serilog", host.App.Services.GetRequiredService<ILoggerFactory>().GetType().FullName);
         Assert.Equal("gz", host.App.Configuration["RtsZmoServiceSettings:ClientId"]);

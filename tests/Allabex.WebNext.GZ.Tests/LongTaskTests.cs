@@ -7,8 +7,7 @@ public class LongTaskTests
     [Fact]
     public async Task Polling_AnUnknownTask_GetsNotFound_AndCancelIgnoresIt()
     {
-        await using var host = await GzHost.StartAsync();
-        host.SignIn();
+        await using var host = await TorgiHost.StartAsync();
 
         var polling = await host.Client.GetAsync("/GzLongTask/Polling?id=t-1");
         Assert.Equal(HttpStatusCode.NotFound, polling.StatusCode);

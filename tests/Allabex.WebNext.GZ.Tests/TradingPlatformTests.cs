@@ -11,7 +11,7 @@ public class TradingPlatformTests
     public async Task GetToken_SignsIn_AndAWrongPasswordGetsThePlatformsError()
     {
         await using var platform = await Stub.StartAsync(TradingPlatformServer.Create, "--ClientId", "gz", "--Users:ivanov", "secret");
-        await using var host = await GzHost.StartAsync("--RtsZmoServiceSettings:Url", platform.Url + "/RtsWebService.svc", "--RtsZmoServiceSettings:ClientId", "gz");
+        await using var host = await TorgiHost.StartAsync(null, "--RtsZmoServiceSettings:Url", platform.Url + "/RtsWebService.svc", "--RtsZmoServiceSettings:ClientId", "gz");
         using var scope = host.App.Services.CreateScope();
         var service = scope.ServiceProvider.GetRequiredService<RtsZmoService>();
 
@@ -25,7 +25,7 @@ public class TradingPlatformTests
     [Fact]
     public async Task Service_WithoutClientId_IsRefused()
     {
-        await using var host = await GzHost.StartAsync("--RtsZmoServiceSettings:Url", "http://127.0.0.1:1/", "--RtsZmoServiceSettings:ClientId=");
+        await using var host = await TorgiHost.StartAsync(null, "--RtsZmoServiceSettings:Url", "http://127.0.0.1:1/", "--RtsZmoServiceSettings:ClientId=");
         using var scope = host.App.Services.CreateScope();
 
         // Autofac wraps the service's own error.

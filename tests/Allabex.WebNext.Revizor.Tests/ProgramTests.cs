@@ -210,6 +210,20 @@ public sealed class ProgramTests : IDisposable
     });
 
     /// <summary>
+    /// The core's selection of records for a document (BindDs, dbo.bind_ds of the user's database) answers
+    /// the signed-in user through the host.
+    /// </summary>
+    [Fact]
+    public Task BindDsSelectsRecordsOnTheSessionDatabase() => WithAppDatabase(
+        "create function dbo.bind_ds(v__cDocCode text, v__cMode text) returns table (doc text) language sql as $$ select v__cDocCode || ':' || v__cMode $$", async (client, name) =>
+    {
+        await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+        var answer = await client.PostAsJsonAsync("BindDs/Get", new { identifier = new { FilterData = new { DocCode = "PAY" }, Mode = "M" } });
+
+        Assert.Contains("PAY:M", await answer.Content.ReadAsStringAsync());
+    });
+
+    /// <summary>
     /// The exchange on the signed-in user's database (047's schema): documents exported to files under
     /// the host's EOD:Root, and the import protocol of an object read from the user's session database.
     /// </summary>
@@ -397,11 +411,28 @@ public sealed class ProgramTests : IDisposable
 
     /// <summary>
     /// A dictionary with an object code (its settings and close code from the object registry through the web core's
-    /// schema provider, its rows from the object's list procedure) opened into the list cache and paged.
+    /// schema provider, its rows from the object's list procedure) opened into the list cache, paged and closed;
+    /// the cache on SQLite, or on PostgreSQL (a cache database of its own from 050/sql; the registry's close code, upper-cased
+    /// by the list provider, matches the list's lower-case columns).
     /// </summary>
-    [Fact]
-    public async Task DictionaryOfAnObjectIsCachedAndPaged()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public async Task DictionaryOfAnObjectIsCachedPagedAndClosed(bool postgres)
     {
+        var server = $"Host={Environment.GetEnvironmentVariable("PGHOST") ?? "127.0.0.1"};Username={Environment.GetEnvironmentVariable("PGUSER") ?? "postgres"};Password={Environment.GetEnvironmentVariable("PGPASSWORD") ?? "postgres"}";
+        var cacheDb = "revizor_cache_" + Guid.NewGuid().ToString("N");
+        async Task Sql(string database, string sql)
+        {
+            await using var connection = new Npgsql.NpgsqlConnection(server + ";Database=" + database);
+            await connection.OpenAsync();
+            await new Npgsql.NpgsqlCommand(sql, connection).ExecuteNonQueryAsync();
+        }
+        if (postgres)
+        {
+            await Sql("postgres", "create database " + cacheDb);
+            await Sql(cacheDb, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../050_AllabexWebNextListCache/sql/listcache.sql")));
+        }
         var temp = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../084_webnextrevizor/bin", new DirectoryInfo(AppContext.BaseDirectory).Parent!.Name, "net10.0", "temp"));
         var made = !Directory.Exists(temp);
         var before = Directory.CreateDirectory(Path.Combine(temp, "db")).GetFiles().Select(file => file.FullName).ToArray();
@@ -415,15 +446,22 @@ public sealed class ProgramTests : IDisposable
                 await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
                 var opened = System.Text.Json.Nodes.JsonNode.Parse(await (await client.PostAsJsonAsync("BPMSDictionary/Init", new { identifier = new { ObjectCode = "CITIES" } })).Content.ReadAsStringAsync())!;
                 var page = await (await client.PostAsJsonAsync("BPMSDictionary/Load", new { cache = opened["idCache"]!.GetValue<string>(), start = 1, limit = 2 })).Content.ReadAsStringAsync();
+                var closed = await (await client.PostAsJsonAsync("BPMSDictionary/Clean", new { cache = opened["idCache"]!.GetValue<string>() })).Content.ReadAsStringAsync();
 
                 Assert.Equal(3, opened["totalCount"]!.GetValue<int>());
                 Assert.Contains("\"total\":3", page);
                 Assert.Contains("Псков", page);
                 Assert.DoesNotContain("Тверь", page);
-            }, "--ListCache:SqlCache=DataSourceType=SQLite;Data Source=" + Path.Combine(m_dataPath, "listcache.db3"));
+                Assert.Equal("0", closed);
+            }, "--ListCache:SqlCache=" + (postgres ? $"DataSourceType=PostgreSQL;{server};Database={cacheDb}" : "DataSourceType=SQLite;Data Source=" + Path.Combine(m_dataPath, "listcache.db3")));
         }
         finally
         {
+            if (postgres)
+            {
+                Npgsql.NpgsqlConnection.ClearAllPools();
+                await Sql("postgres", $"drop database if exists {cacheDb} with (force)");
+            }
             foreach (var file in Directory.GetFiles(Path.Combine(temp, "db")).Except(before))
                 File.Delete(file);
             if (made)

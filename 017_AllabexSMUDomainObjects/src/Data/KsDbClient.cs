@@ -153,6 +153,14 @@ namespace Allabex.SMU.DomainObjects.Data
         }
 
         /// <summary>
+        /// Получить DataSet (без курсоров-результатов)
+        /// </summary>
+        public DataSet ExecuteDataSetText(String commandText)
+        {
+            return ExecuteDataSetText(commandText, 0);
+        }
+
+        /// <summary>
         /// Получить DataSet
         /// </summary>
         public DataSet ExecuteDataSetText(String commandText, Int32 refCursorsCount)

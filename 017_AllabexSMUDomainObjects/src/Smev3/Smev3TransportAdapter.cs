@@ -618,7 +618,7 @@ namespace Allabex.SMU.DomainObjects.Smev3
 			client.CreateTempTable(transaction, table);
 
 			//--- Взаимодействие с БД
-			var dataSet = client.ExecuteDataSetSp(transaction, "dbo.r_smev3_attachment_save", outputCount: 0);
+			var dataSet = client.ExecuteDataSetSp(transaction, "dbo.r_smev3_attachment_save", refCursorsCount: 0);
 			//-------------------------
 
 			using (var hcClient = new KsDbClient(client.Arguments))

@@ -36,5 +36,21 @@ namespace Allabex.SMU.Utils.Extensions
         {
             return value == null || value is DBNull || value.ToString().Length == 0;
         }
+
+        /// <summary>
+        /// The value as T, or <paramref name="defaultValue"/> when it is null, DBNull or has empty text.
+        /// </summary>
+        public static T GetValueIfNullOrDBNullOrEmpty<T>(this object value, T defaultValue)
+        {
+            return value.IsNullOrDBNullOrEmpty() ? defaultValue : value.To<T>();
+        }
+
+        /// <summary>
+        /// The value as T, or the default of T when it is null, DBNull or has empty text.
+        /// </summary>
+        public static T GetDefaultIfNullOrDBNullOrEmpty<T>(this object value)
+        {
+            return value.GetValueIfNullOrDBNullOrEmpty(default(T));
+        }
     }
 }

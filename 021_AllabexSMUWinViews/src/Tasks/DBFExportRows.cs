@@ -1,10 +1,10 @@
 using System.IO;
 using System.Linq;
 using System.Data;
-using Allabex.Core.DomainModels.MacroSystem;
+using Allabex.Core.DomainControllers.Macro;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.Tasks;
-using Allabex.Core.Views.MacroSystem;
+using Allabex.Core.Utils;
 using Allabex.SMU.DomainModels.Extensions;
 using Allabex.SMU.Utils.DBF.Export;
 

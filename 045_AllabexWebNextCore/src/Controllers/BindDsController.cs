@@ -4,7 +4,6 @@ using Allabex.Core.DomainObjects.Adapters.MacroAdapters;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers.MacroIdentifiers;
 using Allabex.Core.DomainObjects.Report;
-using Allabex.WebNext.Core.Middlewares;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;

@@ -1,19 +1,14 @@
 using Allabex.Budget.DomainObjects;
 using Allabex.Budget.DomainObjects.OutcomeIdentifiers;
-using Allabex.Budget.MonoViews.Controls.Grid;
 using Allabex.Budget.Views;
 using Allabex.Budget.Views.Events;
-using Allabex.Budget.Views.UI.Controls.Grids;
-using Allabex.Budget.Views.UI.Configuration;
 using Allabex.Core.MonoViews.UI.Abstract;
 using Allabex.Core.ResourceProvider;
-using Allabex.Core.Views.UI.Dialogs;
 using Allabex.Core.Views.UI.Abstract;
 using System;
 using System.Collections.Generic;
 using Allabex.Core.MonoControls.Grid;
 using Allabex.Core.MonoControls.ToolBar;
-using Allabex.Core.MonoControls.ToolBar.DragDrop;
 using Allabex.Core.MonoControls.Misc;
 
 namespace Allabex.Budget.MonoViews.UI

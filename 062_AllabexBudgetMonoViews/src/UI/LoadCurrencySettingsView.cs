@@ -13,6 +13,7 @@ using Allabex.Meta.DomainObjects;
 using Allabex.Meta.Views.Objects;
 using Allabex.Core.Views.ViewStates.TaskScheduler;
 using Allabex.Core.DomainObjects;
+using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 namespace Allabex.Budget.MonoViews.UI
 {

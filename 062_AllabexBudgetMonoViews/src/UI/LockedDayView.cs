@@ -30,6 +30,7 @@ using Allabex.Core.Views.Events;
 using Allabex.Core.Views.UI.Abstract;
 using Allabex.Core.Views.ViewStates;
 using Allabex.Meta.MonoViews.KSControls;
+using KSCalendar2 = Allabex.Meta.MonoViews.KSControls.KSCalendar2;
 using Allabex.Meta.Views;
 using Allabex.Meta.Views.Controls;
 using Allabex.Meta.Views.Objects;

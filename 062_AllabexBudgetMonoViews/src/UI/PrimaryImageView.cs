@@ -5,8 +5,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
-using Infragistics.Win.UltraWinGrid;
-using Infragistics.Win.UltraWinToolbars;
+using Allabex.Meta.MonoViews.UI;
+using Allabex.Core.Data;
 using Allabex.Budget.DomainObjects;
 using Allabex.Budget.Views;
 using Allabex.Budget.Views.Objects;
@@ -129,7 +129,7 @@ namespace Allabex.Budget.MonoViews.UI
                         // The position of each bound control's first binding is moved to the grid
                         // row index, so the detail fields show the same record. This assumes grid
                         // rows and the binding source are in the same order.
-                        var hbinding = ((MonoBindingsCollection) ((MonoControl) control).DataBindings)[0];
+                        var hbinding = ((MonoControlBindingsCollection) ((MonoControl) control).DataBindings)[0];
                         hbinding.BindingManagerBase.Position = m_listGrid.ActiveRow.Index;
                     }
                     catch (Exception)

@@ -20,6 +20,7 @@ using Allabex.Budget.DomainObjects;
 using Allabex.Core.Collections;
 using Allabex.Meta.DomainObjects;
 using Allabex.Core.ReportManager.Enumerators;
+using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 namespace Allabex.Budget.MonoViews.UI
 {

@@ -3,7 +3,6 @@
 using System;
 using System.ComponentModel;
 using Allabex.Core.Configuration;
-using Allabex.Core.DomainControllers.Configuration;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Misc;

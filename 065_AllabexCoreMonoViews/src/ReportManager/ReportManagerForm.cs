@@ -352,7 +352,7 @@ namespace Allabex.Core.MonoViews.ReportManager
 
     protected void PopupFormMouseDown(object sender, MonoMouseEventArgs e)
     {
-      if (e.Button == MouseButtons.Left)
+      if (e.Button == MonoMouseButtons.Left)
       {
         if (sender != this)
         {
@@ -373,7 +373,7 @@ namespace Allabex.Core.MonoViews.ReportManager
 
     protected void PopupFormMouseMove(object sender, MonoMouseEventArgs e)
     {
-      if (e.Button == MouseButtons.Left)
+      if (e.Button == MonoMouseButtons.Left)
       {
         IsMoving = true;
       }

@@ -82,7 +82,7 @@ namespace Allabex.Core.MonoViews.UI
             m_configApp = ((ErrorLogViewState)viewState).ConfigApp;
             m_logFile = ((ErrorLogViewState)viewState).LogFile;
 
-            uteEMail.Text = ApplicationContext.Current.ProjectClass.EmailAddress;
+            uteEMail.Text = !ApplicationContext.Current.ProjectClassBuilt ? null : ApplicationContext.Current.ProjectClass.EmailAddress;
             // If no subject has been saved yet, the application name is used as the subject.
             uteSubject.Text = !string.IsNullOrEmpty(CustomSettings<SystemSettings, PlatformConfigSection>.Config.MsgSubject)
                                   ? CustomSettings<SystemSettings, PlatformConfigSection>.Config.MsgSubject

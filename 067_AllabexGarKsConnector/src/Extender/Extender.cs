@@ -25,6 +25,8 @@ namespace Allabex.GarKs.Connector.Extender
             return HttpClientFactory.AddHttpService<GarService, GarHttpClient, GarServiceSettings, GarServiceAuthorizationFilter>(
                 services, configuration, GarServiceSettings.NAME, (client, settings) =>
                 {
+                    // 041's and 049's builders both register this client: the token is sent once, not twice.
+                    client.DefaultRequestHeaders.Remove("master-token");
                     client.DefaultRequestHeaders.Add("master-token", settings.Token);
                 });
         }

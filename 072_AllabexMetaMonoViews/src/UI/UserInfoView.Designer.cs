@@ -50,7 +50,7 @@ namespace Allabex.Meta.MonoViews.UI
     {
       base.Draw(viewState);
 
-      System.Data.DataSet ds = ((Allabex.Meta.DomainObjects.UserInfoOutcome)(object)this.OutcomeInfo.Outcome).Data;
+      System.Data.DataSet ds = ((Allabex.Core.DomainObjects.UserInfoOutcome)(object)this.OutcomeInfo.Outcome).Data;
       bool corrInfo = ds.Tables[0].Rows.Count > 0 & ds.Tables[0].Columns.Contains("CORR_N") & ds.Tables[0].Columns.Contains("CCORR") & ds.Tables[0].Columns.Contains("CACCOUNT");
 
       this.uteUser.Text = Allabex.Core.Configuration.CustomSettings<Allabex.Core.Configuration.SystemSettings, Allabex.Core.Configuration.PlatformConfigSection>.Config.UserName;

@@ -22,5 +22,19 @@ namespace Allabex.WebNext.DbAdmin.Controllers
         {
             SqlAdminDataSourceStorage = sqlAdminDataSourceStorage;
         }
+
+        /// <summary>
+        /// Progress of a long action of the request, sent to the pages of the request's client over
+        /// SignalR (method "Progress"); dropped when the client has no open connection.
+        /// </summary>
+        protected System.IProgress<Allabex.Core.Multithreading.ProgressInfo> SignalR_Progress
+        {
+            get
+            {
+                var clientId = ClientId;
+                return new System.Progress<Allabex.Core.Multithreading.ProgressInfo>(info =>
+                    _ = Allabex.Core.WebNext.Models.Core.Hub.SignalRHub.GetClientProxy(clientId)?.SendCoreAsync("Progress", [info]));
+            }
+        }
     }
 }

@@ -105,6 +105,17 @@ namespace Allabex.Core.Data
         public System.Guid CancelToken { get; set; }
 
         /// <summary>
+        /// The caller keeps a copy read at <see cref="ModificationTime"/>: the command tells whether
+        /// the data have changed since then (IsNotModified) instead of reading them again.
+        /// </summary>
+        public bool NeedVerification { get; set; }
+
+        /// <summary>
+        /// When the caller's copy was read (with <see cref="NeedVerification"/>).
+        /// </summary>
+        public System.DateTime ModificationTime { get; set; }
+
+        /// <summary>
         /// Runs the command without taking a licence: licensing is turned off on the connection
         /// settings.
         /// </summary>

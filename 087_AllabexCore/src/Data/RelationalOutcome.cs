@@ -37,5 +37,18 @@ namespace Allabex.Core.Data
                 : Data.Tables[tableAlias];
             return table == null ? new DataRow[0] : table.Select(filterExpression);
         }
+
+        /// <summary>
+        /// The value of the column in the row (zero-based) of the table of the alias (its one-based order
+        /// in the data, or its name); null when there is no such table.
+        /// </summary>
+        public object GetValue(string tableAlias, string columnName, int rowIndex)
+        {
+            int order;
+            DataTable table = Data == null ? null
+                : int.TryParse(tableAlias, out order) ? (order >= 1 && order <= Data.Tables.Count ? Data.Tables[order - 1] : null)
+                : Data.Tables[tableAlias];
+            return table == null ? null : table.Rows[rowIndex][columnName];
+        }
     }
 }

@@ -32,6 +32,11 @@ namespace Allabex.Core.DomainObjects
 
         public int Orders { get; set; }
 
+        /// <summary>
+        /// Place (from 1, as text) or name of the document's table the control shows.
+        /// </summary>
+        public string TableOrder { get; set; }
+
         public Dictionary<string, string> Attributes { get; set; } = new Dictionary<string, string>();
     }
 }

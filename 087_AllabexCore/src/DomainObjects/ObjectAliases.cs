@@ -43,6 +43,24 @@ namespace Allabex.Core.DomainObjects
             /// Kind of the table ("images": attached files, uploaded to the storage when saved).
             /// </summary>
             public string Type { get; set; }
+
+            /// <summary>
+            /// Link of the table's rows to the rows of its parent table; null for a table with no parent.
+            /// </summary>
+            public AliasRelation Relation { get; set; }
+        }
+
+        /// <summary>
+        /// Link of a child table to its parent table: the parent's place (from 1) and the columns that match.
+        /// </summary>
+        [Serializable]
+        public class AliasRelation
+        {
+            public string ParentTableOrder { get; set; }
+
+            public string ParentColumnName { get; set; }
+
+            public string ChildColumnName { get; set; }
         }
 
         public List<Alias> Aliases { get; set; } = new List<Alias>();

@@ -9,6 +9,19 @@ namespace Allabex.Core.Identifiers
     [Serializable]
     public class ObjectAttributeDictionary : Dictionary<string, object>
     {
+        public ObjectAttributeDictionary()
+        {
+        }
+
+        /// <summary>
+        /// The attributes given, each under its name.
+        /// </summary>
+        public ObjectAttributeDictionary(IEnumerable<ObjectAttribute> attributes)
+        {
+            foreach (var attribute in attributes)
+                Add(attribute.Name, attribute.Value);
+        }
+
         /// <summary>
         /// Sets the attribute; an attribute given again takes the later value.
         /// </summary>

@@ -13,6 +13,7 @@ namespace Allabex.Core.Utils
         Warning = 3,
         Exclamation = 3,
         IconExclamation = 3,
+        ExclamationMark = 3,
         RoundWarning = 3,
         Error = 4,
         Stop = 4,

@@ -28,6 +28,15 @@ namespace Allabex.Core.Utils
         }
 
         /// <summary>
+        /// The index of the table of the data given by its one-based number ("1", "2", ...) or by its name.
+        /// </summary>
+        public static int GetTableIndex(string tableCode, System.Data.DataSet data)
+        {
+            int number;
+            return int.TryParse(tableCode.Trim(), out number) ? number - 1 : data.Tables.IndexOf(tableCode.Trim());
+        }
+
+        /// <summary>
         /// Copies into the target row the values of the source row's columns: destFields[i] gets the
         /// value of srcFields[i].
         /// </summary>

@@ -35,6 +35,14 @@ namespace Allabex.Core.Utils
             return string.IsNullOrEmpty(value);
         }
 
+        /// <summary>
+        /// True for null and for a value whose text is empty (DBNull among them).
+        /// </summary>
+        public static bool IsNullOrEmpty(this object value)
+        {
+            return value == null || value.ToString().Length == 0;
+        }
+
         public static bool IsNullOrDBNull(this object value)
         {
             return value == null || value is DBNull;

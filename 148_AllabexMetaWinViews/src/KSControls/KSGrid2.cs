@@ -15,13 +15,19 @@ namespace Allabex.Meta.WinViews.KSControls
     {
         public KSGrid2()
         {
-            Grid = new UltraGrid { Dock = DockStyle.Fill };
+            Grid = new UltraGrid { Dock = DockStyle.Fill, DrawFilter = new GridDrawFilter() };
             Controls.Add(Grid);
             ToolbarsManager = new UltraToolbarsManager { DockWithinContainer = this };
             KSControls = new KSControlsCollection();
         }
 
         public UltraGrid Grid { get; private set; }
+
+        /// <summary>The grid (the same as <see cref="Grid"/>).</summary>
+        public UltraGrid UltraGrid
+        {
+            get { return Grid; }
+        }
 
         /// <summary>The grid's toolbar.</summary>
         public UltraToolbarsManager ToolbarsManager { get; private set; }

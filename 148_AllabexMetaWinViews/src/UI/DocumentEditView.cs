@@ -153,7 +153,7 @@ namespace Allabex.Meta.WinViews.UI
         {
             if (m_linearControlsCollection == null)
                 return null;
-            return m_linearControlsCollection.OfType<KSGrid2>().FirstOrDefault(grid => grid.Schema != null && grid.Schema.TableName == tableName);
+            return m_linearControlsCollection.Values.OfType<KSGrid2>().FirstOrDefault(grid => grid.Schema != null && grid.Schema.TableName == tableName);
         }
 
         /// <summary>Object code of the grid of the table with the order.</summary>
@@ -161,7 +161,7 @@ namespace Allabex.Meta.WinViews.UI
         {
             if (m_linearControlsCollection == null)
                 return null;
-            var grid = m_linearControlsCollection.OfType<KSGrid2>().FirstOrDefault(control => control.Schema != null && control.Schema.TableOrder == tableOrder);
+            var grid = m_linearControlsCollection.Values.OfType<KSGrid2>().FirstOrDefault(control => control.Schema != null && control.Schema.TableOrder == tableOrder);
             return grid == null ? null : grid.ObjectCode;
         }
 
@@ -199,6 +199,22 @@ namespace Allabex.Meta.WinViews.UI
                 return -1;
             var table = outcomeInfo.Outcome.Data.Tables[tableName];
             return table == null ? -1 : BindingContext[table].Position;
+        }
+
+        /// <summary>
+        /// The index of the current row of each table of the document, by the table's one-based
+        /// position in the data; empty when the document has no data.
+        /// </summary>
+        public Dictionary<int, int> PrepareActiveDataIndexes()
+        {
+            var dataIndexes = new Dictionary<int, int>();
+            var outcomeInfo = OutcomeInfo as DocumentEditOutcomeInfo;
+            if (outcomeInfo == null || outcomeInfo.Outcome == null || outcomeInfo.Outcome.Data == null)
+                return dataIndexes;
+            var i = 1;
+            foreach (System.Data.DataTable table in outcomeInfo.Outcome.Data.Tables)
+                dataIndexes.Add(i++, GetDataRowIndex(table.TableName));
+            return dataIndexes;
         }
 
         /// <summary>Index of the current row of the document's first table.</summary>

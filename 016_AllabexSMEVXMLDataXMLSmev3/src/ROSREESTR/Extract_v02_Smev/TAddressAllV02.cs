@@ -70,16 +70,34 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev
         [Serializable]
         public class AddressLocationPropertyComplex
         {
+            [XmlElement("address")]
+            public AddressMain Address { get; set; }
+
+            [XmlElement("location")]
+            public LocationOks Location { get; set; }
         }
 
         [Serializable]
-        public class AddressLocationLand
+        public class AddressLocationLand : IAddressType
         {
+            [XmlElement("address_type")]
+            public TDictV02.Dict AddressType { get; set; }
+
+            [XmlElement("address")]
+            public AddressMain Address { get; set; }
+
+            [XmlElement("rel_position")]
+            public LocationByARefPoint RelPosition { get; set; }
         }
 
         [Serializable]
         public class AddressLocationRoom
         {
+            [XmlElement("room_number")]
+            public string RoomNumber { get; set; }
+
+            [XmlElement("address")]
+            public AddressOksLocation Address { get; set; }
         }
 
         [Serializable]

@@ -38,6 +38,14 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev
         }
 
         /// <summary>
+        /// The land object both land extracts carry (its common data through IObjectCommonData).
+        /// </summary>
+        public interface IObjectLand
+        {
+            TDictV02.Dict Subtype { get; set; }
+        }
+
+        /// <summary>
         /// The building parameters both building extracts carry.
         /// </summary>
         public interface IParamsBuild
@@ -629,6 +637,17 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev
         [Serializable]
         public class ParamsRoomBase
         {
+            [XmlElement("name")]
+            public string Name { get; set; }
+
+            [XmlElement("area")]
+            public decimal Area { get; set; }
+
+            [XmlElement("purpose")]
+            public TDictV02.Dict Purpose { get; set; }
+
+            [XmlElement("permitted_uses")]
+            public PermittedUses PermittedUses { get; set; }
         }
 
         [Serializable]
@@ -639,6 +658,21 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev
         [Serializable]
         public class AllowedUse
         {
+            [XmlElement("permitted_use_established")]
+            public PermittedUseEstablished PermittedUseEstablished { get; set; }
+        }
+
+        [Serializable]
+        public class PermittedUseEstablished
+        {
+            [XmlElement("by_document")]
+            public string ByDocument { get; set; }
+
+            [XmlElement("land_use")]
+            public TDictV02.Dict LandUse { get; set; }
+
+            [XmlElement("land_use_mer")]
+            public TDictV02.Dict LandUseMer { get; set; }
         }
 
         [Serializable]
@@ -704,6 +738,14 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev
         [Serializable]
         public class LandArea
         {
+            [XmlElement("value")]
+            public decimal Value { get; set; }
+
+            [XmlElement("inaccuracy")]
+            public decimal? Inaccuracy { get; set; }
+
+            [XmlElement("type")]
+            public TDictV02.Dict Type { get; set; }
         }
 
         [Serializable]
@@ -732,18 +774,43 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev
         }
 
         [Serializable]
-        public class ObjectLand
+        public class ObjectLand : IObjectLand, IObjectCommonData
         {
+            [XmlElement("common_data")]
+            public CommonData CommonData { get; set; }
+
+            [XmlElement("subtype")]
+            public TDictV02.Dict Subtype { get; set; }
         }
 
         [Serializable]
-        public class ObjectLandAndWithdrawal
+        public class ObjectLandAndWithdrawal : IObjectLand, IObjectCommonData
         {
+            [XmlElement("common_data")]
+            public CommonData CommonData { get; set; }
+
+            [XmlElement("subtype")]
+            public TDictV02.Dict Subtype { get; set; }
         }
 
         [Serializable]
         public class ParamsLandCategoryUses
         {
+            [XmlElement("category")]
+            public ParamsLandCategoryUsesCategory Category { get; set; }
+
+            [XmlElement("permitted_use")]
+            public AllowedUse PermittedUse { get; set; }
+
+            [XmlElement("area")]
+            public LandArea Area { get; set; }
+        }
+
+        [Serializable]
+        public class ParamsLandCategoryUsesCategory
+        {
+            [XmlElement("type")]
+            public TDictV02.Dict Type { get; set; }
         }
 
         [Serializable]

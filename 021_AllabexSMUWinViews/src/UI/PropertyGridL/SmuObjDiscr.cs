@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using Allabex.Core.Serialization;
-using Allabex.Core.Utils.Utils;
+using Allabex.Core.Utils;
 using Allabex.SMU.Utils.Extensions;
 
 namespace Allabex.SMU.WinViews.UI.PropertyGridL

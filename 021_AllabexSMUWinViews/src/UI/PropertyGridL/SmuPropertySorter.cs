@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using Allabex.Core.Utils.PropertyBag;
-using Allabex.Core.Utils.Utils;
+using Allabex.Core.Utils;
 
 namespace Allabex.SMU.WinViews.UI.PropertyGridL
 {

@@ -2111,8 +2111,9 @@ namespace Allabex.ApplicationUpdate.Mono.Components.UpdateWorker
                     WriteToLog(string.Format("Id процесса модуля обновления: [{0}].", reload.Id));
                     reload.WaitForExit();
                     // Exit code rule: negative is a failure described in reloaderexception.bin,
-                    // zero is a cancel, positive is success.
-                    if (reload.ExitCode < 0)
+                    // zero is a cancel, positive is success. A Unix exit code is one byte (-1 arrives
+                    // as 255), so its low byte is read as signed.
+                    if ((sbyte)reload.ExitCode < 0)
                         ThrowReloaderException();
                     else if (reload.ExitCode == 0)
                         result.Code = UpdateResultCode.Cancelled;

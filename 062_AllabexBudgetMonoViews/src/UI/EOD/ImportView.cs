@@ -14,7 +14,7 @@ using Allabex.Core.Views.Events.EOD;
 using Allabex.Core.Views.ViewStates;
 using Allabex.Core.Views.UI;
 using Allabex.Core.Views.Abstract.HostContainer;
-using Allabex.Core.Multithreading.SynchronizationContexts;
+using static Allabex.Core.Multithreading.SynchronizationContexts;
 using Allabex.Core.Plugins;
 using Allabex.Core.Tasks;
 using Allabex.Core.Exceptions;

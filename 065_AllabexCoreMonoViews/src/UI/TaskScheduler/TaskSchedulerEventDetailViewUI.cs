@@ -24,7 +24,7 @@ namespace Allabex.Core.MonoViews.UI.TaskScheduler
             uteTask.Font =
             ultraLabel4.Font =
             ultraLabel3.Font = 
-            ultraLabel2.Font = CustomSettings<SystemSettings, Configuration.PlatformConfigSection>.Config.Font;
+            ultraLabel2.Font = CustomSettings<SystemSettings, PlatformConfigSection>.Config.Font;
 
             uteTask.Text = eventObject.TaskName;
             udteDate.Value = eventObject.Date;

@@ -123,7 +123,7 @@ namespace Allabex.Core.MonoViews.UI.TaskScheduler
       }
       
       GridUtils.Configure(ugEventLog);
-      ugEventLog.DataSource = new BindingSource {DataSource = m_eventLog};
+      ugEventLog.DataSource = new System.Windows.Forms.BindingSource {DataSource = m_eventLog};
       // Column properties are applied after binding, because the grid's columns exist only once
       // DataSource is set.
       GridUtils.SetColumnProperties(ugEventLog, false, true, false);

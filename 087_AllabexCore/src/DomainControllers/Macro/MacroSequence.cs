@@ -19,6 +19,11 @@ namespace Allabex.Core.DomainControllers.Macro
         {
         }
 
+        public MacroSequence(Functions functions)
+            : this(null, functions)
+        {
+        }
+
         /// <param name="owner">What started the macro (may be null).</param>
         /// <param name="functions">The functions to call, in order.</param>
         public MacroSequence(object owner, Functions functions)
@@ -104,6 +109,16 @@ namespace Allabex.Core.DomainControllers.Macro
         {
             foreach (var name in names)
                 Arguments.Remove(name);
+        }
+
+        /// <summary>Drops the arguments the current step was given (its function's parameters).</summary>
+        public void ClearMacroArguments()
+        {
+            if (CurrentFunction != null && CurrentFunction.Param != null)
+            {
+                foreach (var parameter in CurrentFunction.Param)
+                    Arguments.Remove(parameter.Name);
+            }
         }
 
         /// <summary>The current step is done: the next one runs.</summary>

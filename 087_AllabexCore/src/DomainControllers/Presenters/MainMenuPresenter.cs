@@ -1,19 +1,33 @@
 using System;
 using Allabex.Core.DomainModels;
+using Allabex.Core.DomainModels.Events;
+using Allabex.Core.DomainObjects.Nodes;
+using Allabex.Core.Plugins;
+using Allabex.Core.Tasks;
+using Allabex.Core.Utils;
+using Allabex.Core.Views.Events;
 using Allabex.Core.Views.UI;
 
 namespace Allabex.Core.DomainControllers.Presenters
 {
     /// <summary>
     /// Presenter of the main menu: draws its view from the navigation tree and activates the child
-    /// windows the window list names.
+    /// windows the window list names; a tool clicked runs the task its item names.
     /// </summary>
-    public class MainMenuPresenter : IDisposable
+    public class MainMenuPresenter : IDisposable, ITaskArgumentsProvider
     {
+        private INavigationItem m_clickedItem;
+
         public MainMenuPresenter(IMainMenuView view)
         {
             View = view;
+            View.ToolClick += OnToolClick;
         }
+
+        /// <summary>
+        /// The menu and toolbars have been drawn from the navigation tree.
+        /// </summary>
+        public event EventHandler<OutcomeEventArgs> Opened;
 
         public IMainMenuView View { get; private set; }
 
@@ -29,6 +43,61 @@ namespace Allabex.Core.DomainControllers.Presenters
                 View.IsInitialized = true;
             }
             View.Draw();
+            var opened = Opened;
+            if (opened != null)
+                opened(this, new OutcomeEventArgs(outcomeInfo.Outcome));
+        }
+
+        /// <summary>
+        /// Runs the task the clicked item names (its plug-in name: "task", "task(param='value')" or
+        /// "type@assembly" for the task registered under the type's name, else the plug-in itself);
+        /// the task's parameters get the values of <see cref="GetArgumentValue"/>.
+        /// </summary>
+        private void OnToolClick(object sender, MainMenuEventArgs e)
+        {
+            var item = e.NavigationItem;
+            if (item == null || string.IsNullOrEmpty(item.PluginName))
+                return;
+            m_clickedItem = item;
+            try
+            {
+                var pluginName = item.PluginName;
+                var at = pluginName.IndexOf('@');
+                if (at < 0 || TaskProvider.Tasks.ContainsKey(pluginName.Substring(0, at)))
+                    PluginHandler.ExecuteTask(this, new BasePluginEventArgs(at < 0 ? pluginName : pluginName.Substring(0, at)));
+                else
+                    PluginHandler.Execute(pluginName, GetArgumentValue, null);
+            }
+            catch (Exception ex)
+            {
+                ErrorHelper.ShowAndLogError(string.Format("Ошибка при выполнении команды \"{0}\"", item.Name), ex);
+            }
+            finally
+            {
+                m_clickedItem = null;
+            }
+        }
+
+        /// <summary>
+        /// Values of the main-menu tasks' parameters: the presenter, the main window, the code of the
+        /// clicked item and the main data source.
+        /// </summary>
+        public object GetArgumentValue(string argumentKey)
+        {
+            switch (argumentKey)
+            {
+                case "presenter":
+                    return this;
+                case "mainForm":
+                    return View.GetMainForm();
+                case "code":
+                case "toolCode":
+                    return m_clickedItem == null ? null : m_clickedItem.Code;
+                case "dataSource":
+                    return ApplicationContext.Current == null ? null : ApplicationContext.Current.MainDataSource;
+                default:
+                    return null;
+            }
         }
 
         /// <summary>

@@ -1,20 +1,21 @@
 using System;
 using System.Linq;
+using Allabex.DbClient;
 using Allabex.DbClient.Interfaces;
 
 namespace Allabex.Core.DomainObjects.Adapters
 {
     /// <summary>
     /// How the records of a document list are matched: by the close code, and by the unique close
-    /// code when the list has one.
+    /// code when the list has one; both in the one spelling of the cache tables' columns (ColumnNameFixer).
     /// </summary>
     [Serializable]
     public class DocumentListAdjuster : IDataAdjuster
     {
         public DocumentListAdjuster(string closeCode, string closeCodeUnique)
         {
-            CloseCode = closeCode;
-            CloseCodeUnique = closeCodeUnique;
+            CloseCode = closeCode.FixColumnNameCase();
+            CloseCodeUnique = closeCodeUnique.FixColumnNameCase();
         }
 
         public string CloseCode { get; set; }

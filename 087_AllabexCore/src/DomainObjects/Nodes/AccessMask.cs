@@ -9,6 +9,8 @@ namespace Allabex.Core.DomainObjects.Nodes
     public enum AccessMask
     {
         None = 0,
+        /// <summary>No flags (the name older views give None).</summary>
+        Empty = None,
 
         /// <summary>The item is shown (view).</summary>
         V = 0x1,

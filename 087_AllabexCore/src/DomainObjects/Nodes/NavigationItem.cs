@@ -6,7 +6,7 @@ namespace Allabex.Core.DomainObjects.Nodes
     /// A navigation item (navigator node, menu item, toolbar button, bookmark).
     /// </summary>
     [Serializable]
-    public class NavigationItem : INavigationItem
+    public class NavigationItem : INavigationItem, ITreeItem
     {
         public string Link { get; set; }
 

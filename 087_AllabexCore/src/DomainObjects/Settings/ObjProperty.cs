@@ -22,5 +22,30 @@ namespace Allabex.Core.DomainObjects.Settings
         public string Value { get; set; }
 
         public string DataType { get; set; }
+
+        /// <summary>
+        /// Code of the object the setting belongs to.
+        /// </summary>
+        public string ObjCode { get; set; }
+
+        /// <summary>
+        /// Code of the dictionary the value is chosen from (settings of the REFER kinds).
+        /// </summary>
+        public string CodeDict { get; set; }
+
+        /// <summary>
+        /// Assembly-qualified name of the type (or type converter) the property grid shows the value as; null for the default of its DataType.
+        /// </summary>
+        public string TypeName { get; set; }
+
+        /// <summary>
+        /// Assembly-qualified name of the property grid editor of the value; null for the default.
+        /// </summary>
+        public string EditorTypeName { get; set; }
+
+        /// <summary>
+        /// A new value is checked before it is set.
+        /// </summary>
+        public bool Check { get; set; }
     }
 }

@@ -2,10 +2,6 @@ using System;
 
 using Allabex.Core.Utils;
 using Allabex.Core.Data;
-using Allabex.Core.Data.Factories;
-using Allabex.Core.Data.Hierarchy;
-using Allabex.Core.Logger;
-using Allabex.Core.Data.Connection;
 
 using Allabex.Smev.Utils;
 using Allabex.Smev.DomainObjects.Utils;

@@ -63,7 +63,7 @@ namespace Allabex.SMU.DomainObjects.Adapters.Edit.Smev
                 }
                 else
                 {
-                    envelopeRequest.Header.RepicientCertificates = new List<SmevCertificate>
+                    ((Header)envelopeRequest.Header).RepicientCertificates = new List<SmevCertificate>
                         {
                             new SmevCertificate
                                 {

@@ -7,21 +7,10 @@ namespace Allabex.SMU.DomainObjects.Adapters.List.Smev
     using System.Linq;
     using System.Text;
     using Allabex.Core.Data;
-    using Allabex.SMU.DomainObjects.Adapters.Map.Core.Filters.Load;
     using Allabex.SMU.DomainObjects.Data;
     using Allabex.SMU.DomainObjects.Extensions;
     using Allabex.SMU.Utils.Extensions;
     using Allabex.SMU.Utils.Utils;
-    using Allabex.SMU.WS.BaseService.Request.Input;
-    using Allabex.SMU.WS.IPS.Request.Input;
-    using Allabex.SMU.XML.BaseServicesXML.Base;
-    using Allabex.SMU.XML.BaseServicesXML.Base.Input;
-    using Allabex.SMU.XML.IPSXML.Smev;
-    using Allabex.SMU.XML.IPSXML.Utils;
-    using Allabex.SMU.XML.WS.BaseService;
-    using Allabex.SMU.XML.WS.BaseService.Request.Input;
-    using Allabex.SMU.XML.WS.IPS;
-    using Allabex.SMU.XML.WS.IPS.Request.Input;
 
     /// <summary>
     /// Обработка заявок СМУ

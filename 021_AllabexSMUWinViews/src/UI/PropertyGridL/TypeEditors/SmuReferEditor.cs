@@ -10,7 +10,6 @@ using Allabex.Core.Utils.PropertyBag;
 using Allabex.Meta.Views;
 using Allabex.Meta.Views.Objects;
 using Allabex.Meta.WinViews.UI;
-using Allabex.Meta.WinViews.UI.PropertyGridL;
 using Allabex.SMU.Views.Extensions;
 
 namespace Allabex.SMU.WinViews.UI.PropertyGridL.TypeEditors

@@ -1140,9 +1140,22 @@ namespace Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content.ROSREEST
                 typeof(ExtractAboutPropertyBuildLoader),
                 typeof(ExtractAboutPropertyCarParkingSpaceLoader),
                 typeof(ExtractAboutPropertyConstructionLoader),
+                typeof(ExtractAboutPropertyLandLoader),
+                typeof(ExtractAboutPropertyPropertyComplexLoader),
+                typeof(ExtractAboutPropertyRoomLoader),
+                typeof(ExtractAboutPropertyUnderConstructionLoader),
+                typeof(ExtractAboutPropertyUnifiedRealEstateComplexLoader),
 
                 typeof(ExtractBaseParamsBuildLoader),
                 typeof(ExtractBaseParamsCarParkingSpaceLoader),
+                typeof(ExtractBaseParamsConstructionLoader),
+                typeof(ExtractBaseParamsLandLoader),
+                typeof(ExtractBaseParamsPropertyComplexRecordLoader),
+                typeof(ExtractBaseParamsRoomLoader),
+                typeof(ExtractBaseParamsUnderConstructionLoader),
+                typeof(ExtractBaseParamsUnifiedRealEstateComplexLoader),
+
+                typeof(ExtractCadastralValuePropertyLoader)
             };
 
             foreach (var loaderType in loaderTypes)

@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+
+namespace Allabex.Core.Collections
+{
+    /// <summary>
+    /// Helpers for collections.
+    /// </summary>
+    public static class CollectionUtils
+    {
+        /// <summary>
+        /// Whether an item of the collection matches.
+        /// </summary>
+        public static bool Contains<T>(IEnumerable<T> collection, Predicate<T> match)
+        {
+            foreach (var item in collection)
+            {
+                if (match(item))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Adds the items to the collection; no items (null) adds nothing.
+        /// </summary>
+        public static void AddRange<T>(ICollection<T> collection, IEnumerable<T> items)
+        {
+            if (items == null)
+            {
+                return;
+            }
+            foreach (var item in items)
+            {
+                collection.Add(item);
+            }
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace Allabex.Core.ReportManager.Enumerators
+{
+    /// <summary>
+    /// Format the report manager builds a report in. NotSet leaves the format to the report itself;
+    /// xls and xlsx are the names the report-export task's settings give Excel and ExcelX.
+    /// </summary>
+    public enum ReportFormatEnum
+    {
+        NotSet = 0,
+        Undefined = 1,
+        Excel = 2,
+        ExcelX = 3,
+        OpenOffice = 4,
+        Html = 5,
+        xls = Excel,
+        xlsx = ExcelX
+    }
+}

@@ -1,0 +1,60 @@
+using System.Data;
+using Allabex.Core.DomainObjects;
+using Allabex.UploadService.Client;
+using Allabex.WebNext.Core.Models;
+using Xunit;
+
+namespace Allabex.WebNext.Core.Tests;
+
+/// <summary>
+/// Helpers of the web core: the auto-calculation of a document's fields, the compressed JSON of
+/// stored objects and the reading of the upload service's HTTP errors.
+/// </summary>
+public class CoreUtilitiesTests
+{
+    /// <summary>
+    /// A field from another field of its row, and a field summing a column over all rows.
+    /// </summary>
+    [Fact]
+    public void CalculatedFieldsAreFilledFromTheirFormulas()
+    {
+        var table = new DataTable("t") { Columns = { { "a", typeof(int) }, { "b", typeof(decimal) }, { "c", typeof(decimal) } } };
+        table.Rows.Add(1, null, null);
+        table.Rows.Add(2, null, null);
+        var schema = new DocumentEditSchemaOutcome();
+        ControlSchema2 Control(string column, string formula) => new()
+        {
+            Name = column, ColumnName = column, TableOrder = "1",
+            Attributes = { ["calcfield"] = "1", ["autonumcalculation"] = formula }
+        };
+        schema.ControlSchemas["b"] = Control("b", "column(a)*2");
+        schema.ControlSchemas["c"] = Control("c", "gridallrow(1.a)");
+
+        new Calculator(new DocumentEditOutcome { Data = new DataSet { Tables = { table } } }, new ObjectAliases()).AutoCalc(schema);
+
+        Assert.Equal(new object[] { 1, 4m, 3m }, new[] { table.Rows[0]["a"], table.Rows[1]["b"], table.Rows[1]["c"] }.Select(v => v is int ? v : Convert.ToDecimal(v)));
+    }
+
+    [Fact]
+    public void CompressedJsonKeepsTheTypesOfValues()
+    {
+        var text = new Dictionary<string, object> { ["report"] = new Allabex.Core.DomainObjects.Report.ReportObjectUser { Code = "R" } }.SerializeCompress();
+
+        var back = text.DeserializeDecompressString<Dictionary<string, object>>();
+
+        Assert.Equal("R", Assert.IsType<Allabex.Core.DomainObjects.Report.ReportObjectUser>(back["report"]).Code);
+        Assert.Throws<FormatException>(() => "%".DeserializeDecompressString<object>());
+    }
+
+    /// <summary>
+    /// The error's lines: the request, the translated status and the page up to its end.
+    /// </summary>
+    [Fact]
+    public void HttpErrorOfTheUploadServiceIsRead()
+    {
+        var error = HttpErrors.GetHttpError(new HttpException("ProtocolError - failed.\r\nRequest: \"http://up/file\".\r\n(404) Not Found.\r\n<html>\r\n</html>\r\nstack"));
+
+        Assert.Equal(("Request: \"http://up/file\". ", "404 - Не найден ресурс. Возможно удален или запрос некорректен", "<html>\r</html>\r"),
+            (error.Request, error.HttpError, error.Text));
+    }
+}
