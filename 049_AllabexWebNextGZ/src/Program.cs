@@ -75,6 +75,12 @@ namespace Allabex.WebNext.GZ
             services.AddHttpChatBotServiceClient(configuration);
             services.AddEgrul();
             services.ConfigureStorageServiceClient();
+            // The controllers of the modules' own core (Allabex.WebNext.Core: user settings, background tasks) on
+            // this host's sessions: that core's session accessor over the web core's session storage, and the
+            // adapter of its user settings.
+            services.AddSingleton<Allabex.WebNext.Core.Cache.IUserSessionStorage, Allabex.WebNext.Core.Cache.CoreUserSessionStorage>();
+            services.AddScoped<Allabex.WebNext.Core.IUserSessionAccessor, Allabex.WebNext.Core.UserSessionAccessor>();
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.ObjSettingsAdapter>();
 
             var rtsZmoServiceSettingsSection = configuration.GetSection(RtsZmoServiceSettings.NAME);
             // Without the section, options keep null Url and ClientId. RtsZmoService is still

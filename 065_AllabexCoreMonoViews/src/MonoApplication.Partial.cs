@@ -594,18 +594,68 @@ namespace Allabex.Core.MonoViews
             {
                 ErrorHelper.ShowAndLogError("Ошибка при загрузке главного меню", ex);
             }
+            try
+            {
+                var dataSource = ApplicationContext.MainDataSource;
+                var settings = ApplicationContext.ConnectionSettings;
+                var adapter = new Allabex.Core.DomainObjects.Adapters.NavigatorAdapter(new Allabex.Core.DomainObjects.Adapters.AdapterContext(dataSource, new Allabex.DbClient.DbAccessProvider()));
+                m_navigator = adapter.LoadOutcomeAsync(new CommandArguments(dataSource), new NavigatorIdentifier(settings.ComplexMask, settings.UserName)).GetAwaiter().GetResult();
+            }
+            catch (Exception ex)
+            {
+                ErrorHelper.ShowAndLogError("Ошибка при загрузке навигатора", ex);
+            }
         }
 
         public override void InitMainForm(IMainForm mainForm)
         {
             base.InitMainForm(mainForm);
             mainForm.MainFormShown += OnMainFormShown;
+            // the status bar and the explorer bar the navigator opens in
+            mainForm.OnBeforeStartUp();
         }
 
         private void OnMainFormShown(object sender, EventArgs e)
         {
             if (m_mainMenuPresenter != null)
                 m_mainMenuPresenter.Open(new BaseViewableOutcomeInfo { Outcome = m_mainMenu });
+            if (m_navigator != null)
+                OpenNavigator();
+        }
+
+        #endregion
+
+        #region Навигатор
+
+        private Allabex.Core.DomainObjects.Nodes.NavigationTreeOutcome m_navigator;
+
+        /// <summary>
+        /// The navigator: the user's nodes, read from the main database after sign-in, in a group
+        /// of the explorer bar; the add-ins are told when it opens. A failure is shown and logged.
+        /// </summary>
+        private void OpenNavigator()
+        {
+            var presenter = NavigatorPresenter.GetInstance();
+            presenter.Opening += OnNavigatorOpening;
+            presenter.Opened += OnNavigatorOpened;
+            try
+            {
+                var frameContext = new Views.Abstract.ViewContext.FrameContext(FrameType.Group)
+                {
+                    FrameInfo = new GroupFrameInfo { Text = "Навигатор", Key = ExplorerBar.MainExplorerBar.GROUP_NAVIGATOR, Closable = false },
+                    ViewShowMode = Views.Abstract.ViewContext.ViewShowMode.Show
+                };
+                presenter.Open(ViewProvider.ResolveView<INavigatorView>(), ApplicationContext.MainDataSource, m_navigator, frameContext);
+            }
+            catch (Exception ex)
+            {
+                ErrorHelper.ShowAndLogError("Ошибка при открытии навигатора", ex);
+            }
+            finally
+            {
+                presenter.Opening -= OnNavigatorOpening;
+                presenter.Opened -= OnNavigatorOpened;
+            }
         }
 
         #endregion

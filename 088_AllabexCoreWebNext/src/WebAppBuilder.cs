@@ -17,6 +17,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc.ApplicationParts;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
 using Microsoft.Extensions.Hosting;
 using Newtonsoft.Json;
 using Serilog;
@@ -122,6 +123,8 @@ public class WebAppBuilder : BaseWebAppBuilder
         services.AddSingleton<ICacheStorage, MemoryCacheStorage>();
         services.AddSingleton<ITextCacheStorage, MemoryTextCacheStorage>();
         services.AddScoped<IUserSessionAccessor, UserSessionAccessor>();
+        // A user an outside provider authenticated (POIB) gets a session on the profile's database.
+        services.AddScoped<Allabex.IdentityModel.IBaseAuthManager, UserSessionAuthManager>();
         services.AddScoped<BaseControllerDeps>();
         services.AddSingleton<WebErrorHelper>();
         services.AddScoped(typeof(AdapterControllerDeps<>));
@@ -130,6 +133,15 @@ public class WebAppBuilder : BaseWebAppBuilder
         // The domain layer in the web server's process: adapters work on the database of the
         // request's session, their calls run through an AdapterProxy, models come from a ModelProvider.
         services.AddSingleton<Allabex.DbClient.DbAccessProvider>();
+        // The databases the sign-ins go to: the "ConnectionProfiles" section, a name with its data source
+        // ("DataSourceType=PostgreSql;Host=...;Database=..."); an empty name is the first of them, an unknown one gives null.
+        services.TryAddSingleton<Func<string, Allabex.DbClient.Configuration.SqlClientSettings>>(provider => profile =>
+        {
+            var profiles = configuration.GetSection("ConnectionProfiles");
+            var values = Allabex.Core.Data.Client.DataProvider.ExtractValues(string.IsNullOrEmpty(profile) ? profiles.GetChildren().FirstOrDefault()?.Value : profiles[profile]);
+            return values == null ? null : new Allabex.DbClient.Configuration.SqlClientSettings(provider.GetRequiredService<Allabex.DbClient.DbAccessProvider>()
+                .ResolveDbAccess(values.DataSourceType).BuildConnectionSettings(values.ConnectionString));
+        });
         services.AddScoped<Allabex.Core.DomainObjects.Abstract.Adapters.IAdapterContext>(provider => new Allabex.Core.DomainObjects.Adapters.AdapterContext(
             provider.GetRequiredService<IUserSessionAccessor>().UserSession?.DataSource, provider.GetRequiredService<Allabex.DbClient.DbAccessProvider>()));
         services.AddTransient(typeof(Allabex.DbClient.Interfaces.IProxy<>), typeof(Allabex.Core.Data.AdapterProxy<>));

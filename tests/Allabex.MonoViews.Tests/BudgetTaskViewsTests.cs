@@ -88,6 +88,30 @@ namespace Allabex.MonoViews.Tests
         }
 
         [Fact]
+        public void LockedDayForUserViewOffersOpeningAndClosingAsTheOutcomeAllows()
+        {
+            Application.Init();
+            ViewProvider.RegisterViews(typeof(CheckDocILView).Assembly);
+            var view = (LockedDayForUserView)ViewProvider.ResolveView<ILockedDayForUserView>();
+            var users = new DataTable();
+            foreach (var column in new[] { "UID", "NAME", "NOTE_ID" })
+                users.Columns.Add(column);
+            users.Columns.Add("CHECKED", typeof(int));
+            users.Rows.Add("5", "ivanov", "", 0);
+            var accounts = new DataTable();
+            foreach (var column in new[] { "ACCOUNT", "CACCOUNT", "ACC_SORT", "ACC_TYPE" })
+                accounts.Columns.Add(column);
+            accounts.Rows.Add("1", "40201", "1", "1");
+            view.OutcomeInfo = new BaseViewableOutcomeInfo { Outcome = new LockedDayOutcome { Year = 2025, Month = 3, DbUSers = users, LockedDayAccounts = accounts, AllowOpen = false, AllowClose = true } };
+
+            view.Draw(null);
+
+            Assert.Equal("Открытие/закрытие периода (на пользователя) [год закрытия - 2025]", view.Text);
+            Assert.False(((KSGrid2)Field(view, "lockedUsersGrid")).ToolbarsManager.Tools["LOCKED_USERS_BTNOPEN"].SharedProps.Enabled);
+            Assert.True(((KSGrid2)Field(view, "openedUsersGrid")).ToolbarsManager.Tools["OPENED_USERS_BTNLOCK"].SharedProps.Enabled);
+        }
+
+        [Fact]
         public void ImportDocumentViewTakesItsSettingsAndPutsTheFileMaskFirst()
         {
             Application.Init();
@@ -138,6 +162,81 @@ namespace Allabex.MonoViews.Tests
             Assert.Equal("Отбор 1", caption);
             Assert.Equal(1, set);
             Assert.Equal(MonoDialogResult.OK, view.DialogResult);
+        }
+
+        [Fact]
+        public void ExtraAttributesViewHidesTheToolsNotGrantedAndCountsTheRemainder()
+        {
+            // The remainder is the document's sum less the rows' sums; tools the rights mask lacks are hidden.
+            Application.Init();
+            Allabex.Core.ApplicationContext.Current = Allabex.Core.ApplicationContext.Current ?? new TestContext();
+            var data = new DataSet();
+            var attrs = data.Tables.Add("ATTR");
+            attrs.Columns.Add("summa", typeof(decimal));
+            attrs.Rows.Add(300m);
+            attrs.Rows.Add(450m);
+            var view = new DocExttraAttrView
+            {
+                OutcomeInfo = new Allabex.Budget.Views.Objects.DocExttraAttrOutcomeInfo
+                {
+                    Outcome = new Allabex.Core.DomainObjects.DocumentEditOutcome { Data = data },
+                    DocumentSchema = new Allabex.Meta.DomainObjects.DocumentSchemaOutcome2 { ControlSchemas = new Allabex.Meta.DomainObjects.ControlSchemasDictionary() },
+                    DocumentSettings = new Allabex.Core.DomainObjects.DocumentSettingsOutcome { Title = "Доп. атрибуты" },
+                    ShowSum = true,
+                    Summa = 1000m,
+                },
+            };
+
+            view.Draw(new Allabex.Budget.Views.ViewStates.DocExttraAttrViewState { BitMask = (int)DocExttraAttrControllerStateBits.CanAdd });
+            var tools = (ToolbarsManager)Field(view, "ultraToolbarsManager");
+
+            Assert.Equal("Доп. атрибуты", view.Text);
+            Assert.Equal("Разрешено на сумму: 750   Остаток: 250", ((MonoControl)Field(view, "ultraStatusBar")).Text);
+            Assert.True(tools.Tools["btnAddRow"].SharedProps.Visible);
+            Assert.False(tools.Tools["btnRemoveRow"].SharedProps.Visible);
+        }
+
+        [Fact]
+        public void PrimaryImageViewRefusesTheGatesTheUserHasNoRightToAndAllInLimitedMode()
+        {
+            Application.Init();
+            Allabex.Core.ApplicationContext.Current = Allabex.Core.ApplicationContext.Current ?? new TestContext();
+            var data = new DataSet();
+            var list = data.Tables.Add("LIST");
+            list.Columns.Add("link");
+            list.Rows.Add("11");
+            data.Tables.Add("KBK").Columns.Add("kbk");
+            data.Tables.Add("cAlias").Columns.Add("excl_doc", typeof(int));
+            var schemas = new Allabex.Meta.DomainObjects.ControlSchemasDictionary
+            {
+                { "COLUMN_DOC_X401002_SHOW_GRID", new Allabex.Meta.DomainObjects.ControlSchema2 { ObjectCode = "COLUMN_DOC_X401002_SHOW_GRID", Type = Allabex.Meta.DomainObjects.ControlType.Grid, TableName = "LIST" } },
+                { "CDX401002_SHOW_KBK_GRID", new Allabex.Meta.DomainObjects.ControlSchema2 { ObjectCode = "CDX401002_SHOW_KBK_GRID", Type = Allabex.Meta.DomainObjects.ControlType.Grid, TableName = "KBK" } },
+            };
+            var info = new Allabex.Budget.Views.Objects.PrimaryImageOutcomeInfo
+            {
+                Outcome = new Allabex.Core.DomainObjects.DocumentEditOutcome { Data = data },
+                DocumentSchema = new Allabex.Meta.DomainObjects.DocumentSchemaOutcome2 { ControlSchemas = schemas },
+                ButtonAcceptAccess = true,
+            };
+            var view = new PrimaryImageView { OutcomeInfo = info };
+            info.View = view;
+
+            view.Draw(new Allabex.Budget.Views.ViewStates.PrimaryImageViewState());
+            var backToDraft = view.IsEnabledTool(Gate("BACK2DRAFT"));
+            info.LimitedMode = true;
+
+            Assert.False(backToDraft);
+            Assert.False(view.IsEnabledTool(Gate("EDIT")));
+        }
+
+        private static Allabex.Core.Tree.INode<Allabex.Core.DomainObjects.Nodes.INavigationItem> Gate(string gateCode)
+        {
+            var tree = Allabex.Core.Tree.NodeTree<Allabex.Core.DomainObjects.Nodes.INavigationItem>.Provider.NewTree();
+            return tree.AddChild(new Allabex.Core.DomainObjects.Nodes.ToolbarNode { Code = gateCode, GateCode = gateCode });
+        }
+
+        private class TestContext : Allabex.Core.ApplicationContext
+        {
         }
 
         private static object Field(object owner, string name)

@@ -54,6 +54,8 @@ namespace Allabex.MonoViews.Tests
             Run("postgres", "create database " + m_db);
             var bin = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
             Run(m_db, File.ReadAllText(Path.Combine(bin.Parent.Parent.Parent.Parent.Parent.FullName, "087_AllabexCore", "sql", "main_menu.sql")));
+            // the navigator the main window opens too (none of its nodes for the user)
+            Run(m_db, File.ReadAllText(Path.Combine(bin.Parent.Parent.Parent.Parent.Parent.FullName, "087_AllabexCore", "sql", "navigator.sql")));
         }
 
         public void Dispose()

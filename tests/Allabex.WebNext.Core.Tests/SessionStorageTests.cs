@@ -62,15 +62,16 @@ public class SessionStorageTests
     }
 
     [Fact]
-    public void MemoryNoSqlCacheRegistersNoSessionStorage()
+    public void MemoryNoSqlCacheKeepsSessionsInMemory()
     {
         using var env = new TestEnvironment(sessionStorage: "nosql", noSqlCache: "memory");
         using var container = env.BuildContainer();
 
-        Assert.False(container.IsRegistered<IUserSessionStorage>());
-        Assert.True(container.IsRegistered<SessionExpirationSettings>());
+        Assert.IsType<MemoryUserSessionStorage>(container.Resolve<IUserSessionStorage>());
+        Assert.IsType<MemorySessionStorage>(container.Resolve<ISessionStorage>());
         // The SQL cache is still SQLite, so its cache storage and expiry monitor are registered.
         Assert.IsType<SqliteCacheStorage>(container.Resolve<ICacheStorage>());
+        Assert.IsType<SqlSessionExpirationMonitor>(container.Resolve<IHostedService>());
     }
 
     [Theory]

@@ -15,4 +15,15 @@ public class HostTests
         var response = await host.Client.GetAsync("/Gz/NoSuchAction");
         Assert.Equal(System.Net.HttpStatusCode.NotFound, response.StatusCode);
     }
+
+    [Fact]
+    public async Task SignInProfile_OfTheSettings_IsTheFirstForAnEmptyName_AndNoneForAnUnknownOne()
+    {
+        await using var host = await TorgiHost.StartAsync();
+        var profiles = host.App.Services.GetRequiredService<Func<string, Allabex.DbClient.Configuration.SqlClientSettings>>();
+
+        var settings = profiles(null).ConnectionSettings;
+        Assert.Equal(("127.0.0.1", "gz"), (settings.Server, settings.DataBase));
+        Assert.Null(profiles("nosuch"));
+    }
 }

@@ -1,18 +1,25 @@
 using System.Net;
 using System.Net.Http.Json;
 using Allabex.Poib.Connector;
+using Microsoft.AspNetCore.Authentication.Cookies;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Options;
 using PoibStub;
 
 namespace Allabex.WebNext.GZ.Tests;
 
 public class PoibTests
 {
-    private static Task<GzHost> StartAsync(Stub poib, TestDatabase db, bool apiEnabled = true) => GzHost.StartAsync(
+    /// <summary>
+    /// The program's host with POIB pointed at the stand-in and its accounts in the given database
+    /// (the sign-in profile of appsettings.json, "ConnectionProfiles:gz").
+    /// </summary>
+    private static Task<TorgiHost> StartAsync(Stub poib, TestDatabase db, bool apiEnabled = true) => TorgiHost.StartAsync(null,
         "--Poib:BaseAddress", poib.Url, "--Poib:AuthId", "gz", "--Poib:SecurityKey", "key", "--Poib:ApiEnabled", apiEnabled.ToString(),
-        "--ConnectionStrings:Db", db.ConnectionString);
+        "--ConnectionProfiles:gz", "DataSourceType=PostgreSql;" + db.ConnectionString);
 
     [Fact]
-    public async Task SignIn_FromPoib_CreatesTheAccountFromTheProfile()
+    public async Task SignIn_FromPoib_CreatesTheAccountFromTheProfile_AndSignsTheCookieIn()
     {
         await using var db = await TestDatabase.CreateAsync("075_AllabexPoibConnector/sql/poib.sql");
         await using var poib = await Stub.StartAsync(PoibServer.Create, "--AuthId", "gz", "--SecurityKey", "key");
@@ -24,14 +31,41 @@ public class PoibTests
             user = new { inn = "7701000001", lastName = "Петров", firstName = "Иван", middleName = "Сергеевич" },
             roles = new[] { new { techName = "GZ_USER" }, new { techName = "Budget" } }
         })).EnsureSuccessStatusCode();
+        using var client = new HttpClient { BaseAddress = host.Client.BaseAddress };
 
         using var request = new HttpRequestMessage(HttpMethod.Get, "/Gz/NoSuchAction");
         request.Headers.Add(PoibRequestExtensions.UUID_HEADER, "u-1");
-        var response = await host.Client.SendAsync(request);
+        var response = await client.SendAsync(request);
 
         Assert.Equal(HttpStatusCode.NotFound, response.StatusCode);
         Assert.Equal("Петров И. С.|Budget,GZ_USER|0",
             await db.ScalarAsync("select note || '|' || groups_list || '|' || locked from dbo.poib_users where loginame = '7701000001'"));
+        // The sign-in leaves the host's own cookie of the user (read back with the host's cookie options).
+        var cookie = host.App.Services.GetRequiredService<IOptionsMonitor<CookieAuthenticationOptions>>().Get(CookieAuthenticationDefaults.AuthenticationScheme);
+        var value = response.Headers.GetValues("Set-Cookie").Single(c => c.StartsWith(cookie.Cookie.Name + "=")).Split(';')[0][(cookie.Cookie.Name.Length + 1)..];
+        Assert.Equal("7701000001", cookie.TicketDataFormat.Unprotect(value)!.Principal.FindFirst("preferred_username")!.Value);
+    }
+
+    [Fact]
+    public async Task SignIn_FromPoib_OpensASessionOnTheProfilesDatabase_ThatTheCookieFinds()
+    {
+        await using var db = await TestDatabase.CreateAsync("087_AllabexCore/sql/objects.sql", "049_AllabexWebNextGZ/sql/gz.sql", "075_AllabexPoibConnector/sql/poib.sql");
+        await db.ScalarAsync("insert into dbo.web_widgets (parent_node, cls, name) values ('DESKTOP_CATALOG', 'WI_REPORT_CLASS', 'Закупки')");
+        await using var poib = await Stub.StartAsync(PoibServer.Create, "--AuthId", "gz", "--SecurityKey", "key");
+        await using var host = await StartAsync(poib, db);
+        using var stubClient = new HttpClient();
+        (await stubClient.PutAsJsonAsync($"{poib.Url}/profiles/u-1", new { user = new { inn = "7701000001", lastName = "Петров" } })).EnsureSuccessStatusCode();
+        using var client = new HttpClient { BaseAddress = host.Client.BaseAddress };
+        using var signIn = new HttpRequestMessage(HttpMethod.Get, "/Gz/NoSuchAction");
+        signIn.Headers.Add(PoibRequestExtensions.UUID_HEADER, "u-1");
+        var cookie = (await client.SendAsync(signIn)).Headers.GetValues("Set-Cookie").Single().Split(';')[0];
+
+        using var request = new HttpRequestMessage(HttpMethod.Get, "/GzWidget/LoadReportWidgetList");
+        request.Headers.Add("Cookie", cookie);
+        var response = await client.SendAsync(request);
+
+        Assert.True(response.StatusCode == HttpStatusCode.OK, await response.Content.ReadAsStringAsync());
+        Assert.Contains("Закупки", await response.Content.ReadAsStringAsync());
     }
 
     [Fact]
@@ -40,10 +74,11 @@ public class PoibTests
         await using var db = await TestDatabase.CreateAsync("075_AllabexPoibConnector/sql/poib.sql");
         await using var poib = await Stub.StartAsync(PoibServer.Create, "--AuthId", "gz", "--SecurityKey", "key");
         await using var host = await StartAsync(poib, db);
+        using var client = new HttpClient { BaseAddress = host.Client.BaseAddress };
 
         using var request = new HttpRequestMessage(HttpMethod.Get, "/Gz/NoSuchAction");
         request.Headers.Add(PoibRequestExtensions.UUID_HEADER, "nobody");
-        var response = await host.Client.SendAsync(request);
+        var response = await client.SendAsync(request);
 
         Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
         Assert.Equal(0L, await db.ScalarAsync("select count(*) from dbo.poib_users"));

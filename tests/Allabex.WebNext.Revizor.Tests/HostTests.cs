@@ -119,13 +119,17 @@ public sealed class HostTests : IDisposable
         Assert.Contains(LocalDictionaryManager.Dictionaries, dictionary => dictionary.Code == "KBK_INC");
     }
 
-    [Fact]
-    public void UnknownSessionStorageFailsTheStart()
+    /// <summary>
+    /// An unknown SessionStorage kind, and a SqlCache that names no data source (whatever the kind), fail the start.
+    /// </summary>
+    [Theory]
+    [InlineData("mongo", "DataSourceType=SQLite;Data Source=cache/cache.db3")]
+    [InlineData("nosql", "")]
+    public void UnknownSessionStorageFailsTheStart(string storage, string sqlCache)
     {
         Directory.CreateDirectory(Path.Combine(m_dataPath, "cache"));
 
-        Assert.Throws<SoftException>(() => BuildHost("--SystemSettings:SessionStorage=mongo",
-            "--SystemSettings:SqlCache=DataSourceType=SQLite;Data Source=cache/cache.db3"));
+        Assert.Throws<SoftException>(() => BuildHost("--SystemSettings:SessionStorage=" + storage, "--SystemSettings:SqlCache=" + sqlCache));
     }
 
     public void Dispose()

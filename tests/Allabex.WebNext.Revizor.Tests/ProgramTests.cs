@@ -3,6 +3,15 @@ using System.Net;
 using System.Net.Http.Json;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Text.Json.Nodes;
+using Allabex.Core.Configuration;
+using Allabex.Core.Data;
+using Allabex.Core.DomainObjects.Adapters;
+using Allabex.DbClient;
+using Allabex.DbClient.Configuration;
+using Allabex.Services.Common.SslPolicy;
+using Allabex.WebNext.Crypto.WebSigner;
 using Xunit;
 
 namespace Allabex.WebNext.Revizor.Tests;
@@ -173,22 +182,40 @@ public sealed class ProgramTests : IDisposable
 
     /// <summary>
     /// Sign-in by password (the database role's own): a wrong password gets the sign-in's refusal and no
-    /// session; the right one a session the core's user session controller reads.
+    /// session; the right one a session the core's user session controller reads, kept in the storage the
+    /// SessionStorage setting picks: SQLite ("sql"), the process memory ("nosql" with an empty NoSqlCache)
+    /// or Redis ("nosql", a redis-server started for the test).
     /// </summary>
-    [Fact]
-    public Task PasswordSignInOpensTheUserSession() => WithAppDatabase("", async (client, name) =>
+    [Theory]
+    [InlineData("sql", false)]
+    [InlineData("nosql", false)]
+    [InlineData("nosql", true)]
+    public async Task PasswordSignInOpensTheUserSession(string storage, bool redis)
     {
-        var refused = await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "wrong", profile = "main" });
-        var anonymous = await client.GetStringAsync("usersession");
-        var signedIn = await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
-        var session = await client.GetStringAsync("usersession");
+        var redisPort = FreePort();
+        using var redisServer = redis ? Process.Start("redis-server", $"--port {redisPort} --bind 127.0.0.1 --save \"\" --appendonly no") : null;
+        try
+        {
+            await WithAppDatabase("", async (client, name) =>
+            {
+                var refused = await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "wrong", profile = "main" });
+                var anonymous = await client.GetStringAsync("usersession");
+                var signedIn = await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+                var session = await client.GetStringAsync("usersession");
 
-        Assert.Equal("{\"connectionResult\":3,\"message\":\"Неверное имя пользователя или пароль.\"}", await refused.Content.ReadAsStringAsync());
-        Assert.Contains("\"isAuthorized\":false", anonymous);
-        Assert.Contains("\"connectionResult\":0", await signedIn.Content.ReadAsStringAsync());
-        Assert.Contains($"\"login\":\"{name}\"", session);
-        Assert.Contains("\"isAuthorized\":true", session);
-    });
+                Assert.Equal("{\"connectionResult\":3,\"message\":\"Неверное имя пользователя или пароль.\"}", await refused.Content.ReadAsStringAsync());
+                Assert.Contains("\"isAuthorized\":false", anonymous);
+                Assert.Contains("\"connectionResult\":0", await signedIn.Content.ReadAsStringAsync());
+                Assert.Contains($"\"login\":\"{name}\"", session);
+                Assert.Contains("\"isAuthorized\":true", session);
+                Assert.Equal(storage == "sql", File.Exists(Path.Combine(m_dataPath, "users_core.db3")));
+            }, "--SystemSettings:SessionStorage=" + storage, "--SystemSettings:NoSqlCache=" + (redis ? $"redis:127.0.0.1:{redisPort}" : ""));
+        }
+        finally
+        {
+            redisServer?.Kill();
+        }
+    }
 
     /// <summary>
     /// The signed-in user's settings of an object: read with the defaults, a value saved, read back as the
@@ -246,10 +273,11 @@ public sealed class ProgramTests : IDisposable
     /// <summary>
     /// A plain document (046) of the signed-in user's database prepared for the signer, signed with the
     /// user's key at the signing server (DSS stand-in, set up in the database's settings) and its
-    /// signature saved with the document.
+    /// signature saved with the document; the signature checks as valid for the signed text only (046's
+    /// CheckDataSign at the signature-check service of the database's settings, the DSS stand-in).
     /// </summary>
     [Fact]
-    public async Task PlainDocumentIsSignedAtDssAndTheSignatureSaved()
+    public async Task PlainDocumentIsSignedAtDssAndTheSignatureSavedAndChecked()
     {
         await using var dss = DssServerStub.DssServer.Create(["--Users", "ivanov:secret", "--Client", "webnext:s1"]);
         dss.Urls.Add("http://127.0.0.1:0");
@@ -258,7 +286,7 @@ public sealed class ProgramTests : IDisposable
         await WithAppDatabase(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../046_AllabexWebNext/sql/sign.sql"))
             + $"; select dbo.set_val('NASTR_DSS_AUTH_URL', 'CHAR_VALUE', '{url}/oauth/token'); select dbo.set_val('NASTR_DSS_SIGN_URL', 'CHAR_VALUE', '{url}/api');"
             + " select dbo.set_val('NASTR_DSS_CLIENT_ID', 'CHAR_VALUE', 'webnext'); select dbo.set_val('NASTR_DSS_CLIENT_SECRET', 'CHAR_VALUE', 's1');"
-            + " insert into dbo.sign_documents values ('PAY', '102', 'Платеж 102', null, false, null);"
+            + $" select dbo.set_val('NASTR_SERVICE_EDS', 'CHAR_VALUE', '{url}'); insert into dbo.sign_documents values ('PAY', '102', 'Платеж 102', null, false, null);"
             + " grant select, insert on all tables in schema dbo to public; grant usage on all sequences in schema dbo to public", async (client, name) =>
         {
             await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
@@ -271,8 +299,39 @@ public sealed class ProgramTests : IDisposable
             Assert.Equal(("Платеж 102", "true"), (System.Text.Encoding.GetEncoding(1251).GetString(Convert.FromBase64String(data)), auth));
             Assert.Contains("\"result\":0", saved);
             Assert.Contains("102: подпись сохранена", saved);
+            CustomSettings<SystemSettings, PlatformConfigSection>.Config.AuthorizationAccountLogin = name;
+            CustomSettings<SystemSettings, PlatformConfigSection>.Config.AuthorizationAccountPassword = "secret";
+            var db = new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql, Server = Environment.GetEnvironmentVariable("PGHOST") ?? "127.0.0.1", DataBase = name };
+            async Task<string> Check(string text) => (await CheckDataSign.CheckDataSignAsync(new SettingsAdapter(new AdapterContext(new DataSource(db), new DbAccessProvider())), new LocalDomainProxy(),
+                new SqlClientSettings(db), new Dictionary<string, string> { ["data"] = text, ["signature"] = signature, ["codePage"] = "1251" }, new ServerCertificateValidator()))["IsValid"];
+            Assert.Equal(("True", "False"), (await Check(data), await Check(data + "A")));
         });
     }
+
+    /// <summary>
+    /// An XML document (046's SignXmlDoc) of the signed-in user's database: its SignedInfo is built on the
+    /// signer's hash of the document, signed (a key of the test's) and saved with the document.
+    /// </summary>
+    [Fact]
+    public Task XmlDocumentIsSignedByItsSignedInfo() => WithAppDatabase(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../046_AllabexWebNext/sql/sign.sql"))
+        + "; insert into dbo.sign_documents values ('PAY', '101', '<doc id=\"101\"><sum>100</sum></doc>', 'Платеж 101', true, null);"
+        + " grant select, insert on all tables in schema dbo to public; grant usage on all sequences in schema dbo to public", async (client, name) =>
+    {
+        await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+        async Task<JsonNode> Post(string url, object body) => JsonNode.Parse(await (await client.PostAsJsonAsync(url, body)).Content.ReadAsStringAsync())!;
+        var item = (await Post("SignXmlDoc/Start", new { objCode = "PAY", links = new[] { "101" }, settings = new { ObjCode = "PAY" } }))["data"]![0]!;
+        var hash = Convert.ToBase64String(SHA256.HashData(Convert.FromBase64String(item["data"]!.GetValue<string>())));
+        item["hash"] = hash;
+        item["certificate"] = new JsonObject { ["pubkeyalgoid"] = "1.2.840.10045.2.1" };
+        item = (await Post("SignXmlDoc/PutHashToSignedInfo", new { objCode = "PAY", data = new[] { item } }))["data"]!["data"]![0]!;
+        var signedInfo = Convert.FromBase64String(item["data"]!.GetValue<string>());
+        using var key = ECDsa.Create(ECCurve.NamedCurves.nistP256);
+        item["signature"] = Convert.ToBase64String(key.SignData(signedInfo, HashAlgorithmName.SHA256));
+        var saved = await Post("SignXmlDoc/SaveSignaturesToDb", new { objCode = "PAY", data = new[] { item } });
+
+        Assert.Contains($"<ds:DigestValue>{hash}</ds:DigestValue>", System.Text.Encoding.UTF8.GetString(signedInfo));
+        Assert.Equal(0, saved["result"]!.GetValue<int>());
+    });
 
     /// <summary>
     /// Printing on the host with the print task service's address (Print:Url, the print stand-in): the

@@ -75,9 +75,13 @@ namespace Allabex.WebNext.Core.ServiceModuleRegistration
         {
           case "nosql":
             var noSqlConfiguration = NoSqlCacheConfiguration.Parse(m_configuration.GetSection("SystemSettings").Get("NoSqlCache", string.Empty));
-            // A memory cache registers nothing here.
+            // A memory cache keeps the sessions in the memory of the process.
             if (noSqlConfiguration.CacheType == NoSqlCacheType.Memory)
+            {
+              builder.RegisterType<MemoryUserSessionStorage>().As<IUserSessionStorage>().SingleInstance();
+              builder.RegisterType<MemorySessionStorage>().As<ISessionStorage>().SingleInstance();
               continue;
+            }
 
             GuardNoSqlCacheManager(noSqlConfiguration);
             builder.RegisterType<NoSqlUserSessionStorage>().As<IUserSessionStorage>().SingleInstance();

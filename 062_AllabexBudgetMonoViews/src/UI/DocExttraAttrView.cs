@@ -12,8 +12,6 @@ using Allabex.Meta.Views.Objects;
 using Allabex.Core.Collections;
 using Allabex.Core.Configuration;
 using Allabex.Core.DomainObjects;
-using Allabex.Core.DomainObjects.CoreServices;
-using Allabex.Core.DomainObjects.Filters;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.Logging;
 using Allabex.Core.MonoControls;
@@ -36,7 +34,7 @@ using Allabex.Meta.MonoViews.UI;
 using Allabex.Budget.Views;
 using Allabex.Budget.Views.ViewStates;
 using Allabex.Budget.Views.Objects;
-using Allabex.Budget.DomainObjects.Nodes;
+using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 namespace Allabex.Budget.MonoViews.UI
 {

@@ -276,6 +276,8 @@ namespace Allabex.Budget.MonoViews.UI
         private void InitLockedUsersGrid()
         {
             InitUsersGrid(lockedUsersGrid);
+            lockedUsersGrid.ToolbarsManager.ToolClick += LockedUsersToolClick;
+            Allabex.Core.MonoViews.UIBuilders.MonoToolbarsBuilder.AddToolbar(lockedUsersGrid.ToolbarsManager, BuildToolbarOutcome(true).Tree, "LOCKED_USERS");
 
             // The starting state depends only on permissions. SetLockButtonsState later also
             // requires the selected day to be locked.
@@ -286,6 +288,8 @@ namespace Allabex.Budget.MonoViews.UI
         private void InitOpenedUsersGrid()
         {
             InitUsersGrid(openedUsersGrid);
+            openedUsersGrid.ToolbarsManager.ToolClick += OpenedUsersToolClick;
+            Allabex.Core.MonoViews.UIBuilders.MonoToolbarsBuilder.AddToolbar(openedUsersGrid.ToolbarsManager, BuildToolbarOutcome(false).Tree, "OPENED_USERS");
 
             openedUsersGrid.ToolbarsManager.Tools["OPENED_USERS_BTNLOCK"].SharedProps.Enabled =
                 Outcome.AllowClose;
@@ -661,6 +665,7 @@ namespace Allabex.Budget.MonoViews.UI
         /// <param name="e">Параметры события</param>
         private void LockedUsersToolClick(object sender, EventArgs e)
         {
+            UsersToolClick(lockedUsersGrid, (ToolClickEventArgs)e, true);
         }
 
         /// <summary>
@@ -670,6 +675,22 @@ namespace Allabex.Budget.MonoViews.UI
         /// <param name="e">Параметры события</param>
         private void OpenedUsersToolClick(object sender, EventArgs e)
         {
+            UsersToolClick(openedUsersGrid, (ToolClickEventArgs)e, false);
+        }
+
+        /// <summary>
+        /// The grid's own button moves the marked users (opens their day from the locked list, closes it
+        /// from the opened one); the mark buttons go to the presenter as ToolClick.
+        /// </summary>
+        private void UsersToolClick(KSGrid2 grid, ToolClickEventArgs e, bool opening)
+        {
+            INode<INavigationItem> node = grid.ToolbarsManager.Tools[e.Tool.Key].Tag as INode<INavigationItem>;
+            if (node == null) return;
+
+            if (node.Data.PluginName == "LOCKED_DAY_FOR_USER")
+                MoveUsers(grid.MonoGrid, opening);
+            else if (ToolClick != null)
+                ToolClick(this, new ToolbarEventArgs(node.Data.PluginName, node.Data));
         }
 
         private void OnButtonClick(object sender, EventArgs args)

@@ -55,6 +55,14 @@ namespace Allabex.Core.MonoControls.Grid
 		}
 
 		/// <summary>
+		/// The index of the cell of the column with the key (the column's index), -1 when the grid has no such column.
+		/// </summary>
+		public int IndexOf(string key)
+		{
+			return this.row.Control.Columns.IndexOf(key);
+		}
+
+		/// <summary>
 		/// True when the cell of the column has been made.
 		/// </summary>
 		public bool HasCell(MonoGridColumn column)

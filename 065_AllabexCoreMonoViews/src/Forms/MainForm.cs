@@ -249,6 +249,8 @@ namespace Allabex.Core.MonoViews.Forms
         protected virtual void DrawExplorerBar(bool showCaption)
         {
             var pane = new MonoDockableControlPane("MainExplorerBar", "Проводник", ExplorerBarManager.MainExplorerBar);
+            // the dock area takes the bar's width (its groups, the navigator among them, are no wider)
+            ExplorerBarManager.MainExplorerBar.Width = 260;
             DrawPane(pane);
         }
 

@@ -2,8 +2,6 @@ using System.Data;
 using System.Drawing;
 using Allabex.Core.DomainObjects.Desktop;
 using Allabex.Core.DomainObjects.Nodes;
-using Allabex.Core.ExceptionProcessor;
-using Allabex.Core.Manager;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Grid;
 using Allabex.Core.MonoControls.Misc;

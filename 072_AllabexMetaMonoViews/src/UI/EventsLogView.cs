@@ -1,14 +1,11 @@
 namespace Allabex.Meta.MonoViews.UI {
     using System;
 
-    using Allabex.Core.DomainObjects.Meta;
     using Allabex.Core.MonoControls;
     using Allabex.Core.MonoControls.Grid;
-    using Allabex.Core.MonoControls.View;
     using Allabex.Core.Utils;
     using Allabex.Core.Views;
     using Allabex.Core.Views.Events;
-    using Allabex.Core.Views.UI.Delegates;
     using Allabex.Core.Views.ViewStates;
     using Allabex.Meta.MonoViews.KSControls;
     using Allabex.Meta.Views;

@@ -14,7 +14,8 @@ using Allabex.Core.Views.ViewStates;
 using Allabex.Meta.DomainObjects;
 using Allabex.Meta.DomainObjects.OutcomeIdentifiers;
 using Allabex.Meta.MonoViews.Forms;
-using Allabex.Meta.MonoViews.Properties;
+using Allabex.Core.Data;
+using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.Meta.Views;
 using Allabex.Meta.Views.Objects;
 using Allabex.Core.MonoControls.Grid;
@@ -22,7 +23,7 @@ using Allabex.Core.Configuration;
 using Allabex.Core.MonoViews.Controls;
 using Allabex.Core.Utils;
 using Allabex.Core;
-using Allabex.Meta.Utils;
+using Allabex.DbClient;
 using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 namespace Allabex.Meta.MonoViews.UI

@@ -1,5 +1,12 @@
+using System;
+using Allabex.Core.Data;
+using Allabex.Core.DomainModels;
+using Allabex.Core.DomainModels.Events;
+using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.Tree;
+using Allabex.Core.Views.Abstract;
+using Allabex.Core.Views.UI;
 
 namespace Allabex.Core.DomainControllers.Presenters
 {
@@ -35,6 +42,54 @@ namespace Allabex.Core.DomainControllers.Presenters
         /// The navigator's tree.
         /// </summary>
         public ITree<INavigationItem> Tree { get; private set; }
+
+        /// <summary>
+        /// The navigator is opening (the add-ins start what they show in it).
+        /// </summary>
+        public event EventHandler Opening;
+
+        /// <summary>
+        /// The navigator's view is open (the add-ins append their branches).
+        /// </summary>
+        public event EventHandler<OutcomeOpenedEventArgs> Opened;
+
+        /// <summary>
+        /// The data source the navigator's nodes come from.
+        /// </summary>
+        public DataSource DataSource { get; private set; }
+
+        /// <summary>
+        /// The navigator's view, once open.
+        /// </summary>
+        public INavigatorView View { get; private set; }
+
+        /// <summary>
+        /// Opens the navigator in <paramref name="view"/>, in the frame of
+        /// <paramref name="viewContext"/>: its tree becomes the nodes of
+        /// <paramref name="navigator"/> (from <paramref name="dataSource"/>); once the view is open,
+        /// the branches the add-ins append are shown too.
+        /// </summary>
+        public void Open(INavigatorView view, DataSource dataSource, NavigationTreeOutcome navigator, Views.Abstract.ViewContext.ViewContext viewContext)
+        {
+            DataSource = dataSource;
+            var opening = Opening;
+            if (opening != null)
+                opening(this, EventArgs.Empty);
+
+            Tree.Clear();
+            AppendBranch(null, navigator.Tree);
+            var outcome = new TreeOutcome<INavigationItem> { Tree = Tree };
+            View = view;
+            View.OutcomeInfo = new NavigatorModel { Outcome = outcome, SourceID = dataSource == null ? null : dataSource.Id.ToString() };
+            DesktopViewExtender.Open(View, viewContext);
+
+            var opened = Opened;
+            if (opened != null)
+            {
+                opened(this, new OutcomeOpenedEventArgs(outcome));
+                View.RefreshView(null);
+            }
+        }
 
         /// <summary>
         /// Appends the top nodes of <paramref name="branch"/> (with their children) under

@@ -1,0 +1,6 @@
+namespace Allabex.Core.DomainObjects.LocalItems
+{
+    public class LocalTaskSchedulerServices : LocalItems<LocalTaskSchedulerService>
+    {
+    }
+}

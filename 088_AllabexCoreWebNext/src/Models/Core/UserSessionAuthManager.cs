@@ -1,0 +1,93 @@
+using System.Security.Claims;
+using Allabex.Core.Data;
+using Allabex.Core.WebNext.Models.Cache;
+using Allabex.DbClient;
+using Allabex.DbClient.Configuration;
+using Allabex.IdentityModel;
+using Allabex.IdentityModel.Jwt;
+using Microsoft.AspNetCore.Authentication;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Logging;
+
+namespace Allabex.Core.WebNext.Models.Core;
+
+/// <summary>
+/// Opens the <see cref="UserSession"/> of a user an outside provider has already authenticated: the
+/// session of the principal's user ("preferred_username") works on the database of the connection
+/// profile the principal names ("profile_name"; the first profile when it names none) and is stored
+/// under a new client id, which goes into the principal, so the cookie signed in with it finds the session.
+/// </summary>
+public class UserSessionAuthManager : IBaseAuthManager
+{
+    private readonly Func<string, SqlClientSettings> m_sqlSettingsFactory;
+    private readonly IUserSessionStorage m_userSessionStorage;
+    private readonly IUserSessionAccessor m_userSessionAccessor;
+    private readonly ILogger<UserSessionAuthManager> m_logger;
+
+    public UserSessionAuthManager(Func<string, SqlClientSettings> sqlSettingsFactory, IUserSessionStorage userSessionStorage,
+        IUserSessionAccessor userSessionAccessor, ILogger<UserSessionAuthManager> logger)
+    {
+        m_sqlSettingsFactory = sqlSettingsFactory;
+        m_userSessionStorage = userSessionStorage;
+        m_userSessionAccessor = userSessionAccessor;
+        m_logger = logger;
+    }
+
+    /// <summary>
+    /// An unknown profile is logged and leaves the user without a session.
+    /// </summary>
+    public async Task SignInAsync(HttpContext httpContext, ClaimsPrincipal principal, string accessToken, CancellationToken cancellationToken)
+    {
+        var userClaims = new UserClaims(principal.Claims);
+        var clientSettings = m_sqlSettingsFactory(userClaims.Profile);
+        if (clientSettings == null)
+        {
+            m_logger.LogError("SignInAsync: профиль {Profile} не найден", userClaims.Profile);
+            return;
+        }
+        var connectionSettings = (ConnectionSettings)clientSettings.ConnectionSettings.Clone();
+        connectionSettings.UserHostAddress = httpContext.Connection.RemoteIpAddress?.ToString();
+        var clientId = Guid.NewGuid().ToString("N");
+        ((ClaimsIdentity)principal.Identity).AddClaim(new Claim(UserSessionAccessor.CLIENT_ID_CLAIM, clientId));
+        var userSession = new UserSession
+        {
+            ClientId = clientId,
+            Name = userClaims.UserName,
+            Authorized = true,
+            ConnectionSettings = connectionSettings,
+            DataSource = new DataSource(connectionSettings)
+        };
+        await m_userSessionStorage.PutOrUpdateAsync(clientId, userSession);
+        m_userSessionAccessor.UserSession = userSession;
+    }
+
+    public async Task SignOutAsync(HttpContext httpContext, CancellationToken cancellationToken)
+    {
+        await httpContext.SignOutAsync("Cookies");
+    }
+
+    /// <summary>
+    /// A ticket when the cookie authenticates and its session is signed in; null otherwise.
+    /// </summary>
+    public async Task<AuthenticationTicket> IsRequestAuthorizedAsync(HttpContext httpContext, CancellationToken cancellationToken)
+    {
+        var cookieAuthenticateResult = await httpContext.AuthenticateAsync("Cookies");
+        if (!cookieAuthenticateResult.Succeeded)
+        {
+            return null;
+        }
+        return m_userSessionAccessor.UserSession is { Authorized: true }
+            ? new AuthenticationTicket(cookieAuthenticateResult.Principal, cookieAuthenticateResult.Properties, "Cookies")
+            : null;
+    }
+
+    public string GetLogoutMessage(HttpContext httpContext)
+    {
+        return string.Empty;
+    }
+
+    public string GetLogoutRedirectUri(HttpContext httpContext)
+    {
+        return string.Empty;
+    }
+}
