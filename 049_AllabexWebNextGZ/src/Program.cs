@@ -81,6 +81,9 @@ namespace Allabex.WebNext.GZ
             services.AddSingleton<Allabex.WebNext.Core.Cache.IUserSessionStorage, Allabex.WebNext.Core.Cache.CoreUserSessionStorage>();
             services.AddScoped<Allabex.WebNext.Core.IUserSessionAccessor, Allabex.WebNext.Core.UserSessionAccessor>();
             services.AddTransient<Allabex.Core.DomainObjects.Adapters.ObjSettingsAdapter>();
+            // Its long tasks keep their state in that core's session storage, one store with the web core's.
+            services.AddSingleton<Allabex.WebNext.Core.Cache.ISessionStorage, Allabex.WebNext.Core.Cache.MemorySessionStorage>();
+            services.AddSingleton<Allabex.Core.WebNext.Models.Cache.ISessionStorage>(sp => sp.GetRequiredService<Allabex.WebNext.Core.Cache.ISessionStorage>());
 
             var rtsZmoServiceSettingsSection = configuration.GetSection(RtsZmoServiceSettings.NAME);
             // Without the section, options keep null Url and ClientId. RtsZmoService is still
@@ -110,6 +113,16 @@ namespace Allabex.WebNext.GZ
             builder.RegisterModule<BudgetModule>();
             builder.RegisterModule<WebBudgetModule>();
             builder.RegisterModule<ImagesStorageModule>();
+            // That core's sign-in by password (its session controller's IAuthManager) with the models and the
+            // list cache its sign-in manager needs, its startup notifications and its long tasks, as its hosts register them.
+            builder.RegisterModule(new Allabex.WebNext.Core.Managers.AuthProviderModule());
+            builder.RegisterModule(new Allabex.Core.ModelRegistrations.ModelModule(context.Configuration));
+            builder.RegisterModule(new Allabex.WebNext.Core.ServiceModuleRegistration.ListStorageModule(context.Configuration));
+            builder.RegisterType<Allabex.Core.Data.DomainProxy>().As<Allabex.Core.Data.IDomainProxy>().SingleInstance();
+            builder.RegisterType<Allabex.WebNext.ListCache.DbAccess.ListCacheSQLiteAdapter>();
+            builder.RegisterType<Allabex.WebNext.Core.LoginManager>().As<Allabex.WebNext.Core.Models.Login.ILoginManager>().AsSelf().SingleInstance();
+            Allabex.WebNext.Core.WebStartup.ModuleRegistrationsCore.RegisterNotifications(builder);
+            builder.RegisterType<Allabex.WebNext.Core.ServicesLong.LongTaskRunner>().As<Allabex.WebNext.Core.ServicesLong.ILongTaskRunner>().SingleInstance();
         }
 
         protected override void Configure(IApplicationBuilder app, IWebHostEnvironment env)

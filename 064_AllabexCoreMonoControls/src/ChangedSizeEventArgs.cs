@@ -16,5 +16,8 @@ namespace Allabex.Core.MonoControls
 		}
 
 		public Size Value { get { return this.value; } }
+
+		/// <summary>The new size (the same as <see cref="Value"/>).</summary>
+		public Size Size { get { return this.value; } }
 	}
 }

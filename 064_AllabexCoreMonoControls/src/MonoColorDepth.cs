@@ -10,6 +10,7 @@ namespace Allabex.Core.MonoControls
        ,Depth32Bit  = 32
        ,Depth4Bit   = 4
        ,Depth8Bit   = 8
+       ,Depth8      = Depth8Bit
 
     }
 }

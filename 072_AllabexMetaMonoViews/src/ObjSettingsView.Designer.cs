@@ -15,6 +15,7 @@ using Allabex.Core.Configuration;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.DomainObjects.Nodes;
+using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.Core.DomainObjects.Settings;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Menu;
@@ -31,6 +32,7 @@ using Allabex.Core.MonoViews.Utils;
 using Allabex.Core.ResourceProvider;
 using Allabex.Core.Tree;
 using Allabex.Core.Utils;
+using Allabex.Core.Utils.PropertyBag;
 using Allabex.Core.Utils.TypeConverters;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.ViewStates;
@@ -128,13 +130,13 @@ namespace Allabex.Meta.MonoViews
 				get { return propertyGrid.SelectedObject as PropertyBag; }
 			}
 
-			internal PropertyBag.PropertySpecDescriptor SelectedPropertyDescriptor
+			internal PropertySpecDescriptor SelectedPropertyDescriptor
 			{
 				get
 				{
 					return propertyGrid.SelectedGridItem == null || propertyGrid.SelectedGridItem.PropertyDescriptor == null
 						? null
-						: (PropertyBag.PropertySpecDescriptor)propertyGrid.SelectedGridItem.PropertyDescriptor;
+						: (PropertySpecDescriptor)propertyGrid.SelectedGridItem.PropertyDescriptor;
 				}
 			}
 
@@ -1057,7 +1059,7 @@ namespace Allabex.Meta.MonoViews
 				// cmbUsers
 				//
 				cmbUsers.Anchor = MonoAnchorStyles.Top | MonoAnchorStyles.Right;
-				cmbUsers.DropDownStyle = MonoDropDownStyle.Default;
+				cmbUsers.DropDownStyle = MonoDropDownStyle.DropDown;
 				cmbUsers.Location = new Point(296, 5);
 				cmbUsers.Name = "cmbUsers";
 				cmbUsers.Size = new Size(275, 21);

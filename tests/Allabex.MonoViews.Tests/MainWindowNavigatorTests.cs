@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Allabex.Core.Configuration;
 using Allabex.Core.Data;
 using Allabex.Core.DomainControllers;
@@ -134,6 +135,35 @@ namespace Allabex.MonoViews.Tests
             Assert.Equal("Документы", top[0]);
             Assert.DoesNotContain("Администрирование", top);
             Assert.Equal(new[] { "Платежи:3" }, docs);
+        }
+
+        // Opening a node runs the task it names, as a menu item does: "Выход" closes the main window.
+        [Fact]
+        public void OpeningANodeRunsItsTask()
+        {
+            Run(m_db, "insert into dbo.navigator_nodes (link, code, name, plugin_name) values ('5', 'EXIT', 'Выход', 'Core.ExitApp');"
+                + " insert into dbo.navigator_access (user_name, link, access) values ('" + User + "', '5', 1)");
+            var application = SmartApplication.Create<SignedInApplication>();
+            application.ConfigPath = m_config;
+            application.RegistryPath = m_registry.Path;
+            application.Database = m_db;
+            Assert.True(application.Init());
+            bool closed = false, closedByTask = false;
+            GLib.Timeout.Add(500, () =>
+            {
+                var view = (MonoControl)NavigatorPresenter.GetInstance().View;
+                var node = Trees(view).Single().Nodes.Cast<MonoTreeNode>().Single(n => n.Text == "Выход");
+                CommonUI.MainForm.FormClosed += (s, e) => closed = true;
+                view.GetType().GetMethod("OpenNode", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { node });
+                closedByTask = closed;
+                if (!closed)
+                    CommonUI.MainForm.Close();
+                return false;
+            });
+
+            application.Run<MainForm>();
+
+            Assert.True(closedByTask);
         }
     }
 }

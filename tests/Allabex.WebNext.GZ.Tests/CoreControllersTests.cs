@@ -18,4 +18,51 @@ public class CoreControllersTests
         var session = host.App.Services.GetRequiredService<IUserSessionStorage>().Get(host.Session.ClientId);
         Assert.Same(host.Session.ConnectionSettings, Assert.IsType<Allabex.WebNext.Core.UserSession>(session).ConnectionSettings);
     }
+
+    [Fact]
+    public async Task CoreUserSession_AnswersThePlantedSession_ThroughTheCoresPasswordSignInManager()
+    {
+        await using var host = await TorgiHost.StartAsync();
+
+        var response = await host.Client.GetAsync("/usersession?loginHint=petrov");
+
+        Assert.Equal(200, (int)response.StatusCode);
+        var info = Newtonsoft.Json.Linq.JObject.Parse(await response.Content.ReadAsStringAsync());
+        Assert.True((bool)info["isAuthenticated"]);
+        Assert.Equal(host.Session.Name, (string)info["login"]);
+        Assert.True((bool)info["suggestSwitchAccount"]);
+    }
+
+    [Fact]
+    public async Task StartupNotifications_ShowTheSessionsLastEntry_AndLeaveOutTheInactiveOnes()
+    {
+        await using var host = await TorgiHost.StartAsync();
+        var storage = host.App.Services.GetRequiredService<Allabex.WebNext.Core.Cache.IUserSessionStorage>();
+        var session = storage.Get(host.Session.ClientId);
+        session.UserLastEntry = new DateTime(2026, 3, 4, 5, 6, 7);
+        storage.PutOrUpdate(host.Session.ClientId, session);
+
+        var response = await host.Client.GetAsync("/startup-notification");
+
+        Assert.Equal(200, (int)response.StatusCode);
+        var notification = Assert.Single(Newtonsoft.Json.Linq.JArray.Parse(await response.Content.ReadAsStringAsync()));
+        Assert.Equal("UserLastEntry", (string)notification["type"]);
+        Assert.Contains("04.03.2026 05:06:07", (string)notification["message"]);
+    }
+
+    [Fact]
+    public async Task CoreLongTask_HandsOutACompletedTaskOnce_FromTheSessionStorageSharedWithTheWebCore()
+    {
+        await using var host = await TorgiHost.StartAsync();
+        var storage = host.App.Services.GetRequiredService<Allabex.WebNext.Core.Cache.ISessionStorage>();
+        Assert.Same(storage, host.App.Services.GetRequiredService<Allabex.Core.WebNext.Models.Cache.ISessionStorage>());
+        await storage.PutAsync(host.Session.ClientId, "t-1", new Allabex.WebNext.Core.ServicesLong.LongTaskInfo { Id = "t-1", Completed = true, Result = "done" });
+
+        var (status, text) = await host.PostAsync("/LongTask/Polling", new { id = "t-1" });
+        var (_, again) = await host.PostAsync("/LongTask/Polling", new { id = "t-1" });
+
+        Assert.Equal(200, status);
+        Assert.Contains("\"result\":\"done\"", text);
+        Assert.Contains("\"completed\":false", again);
+    }
 }

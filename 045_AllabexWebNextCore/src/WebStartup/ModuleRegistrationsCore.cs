@@ -112,7 +112,7 @@ namespace Allabex.WebNext.Core.WebStartup
         /// Both notifications read the current user when they are resolved, so resolve them only
         /// inside a request scope where the session accessor has a user.
         /// </summary>
-        private void RegisterNotifications(ContainerBuilder builder)
+        public static void RegisterNotifications(ContainerBuilder builder)
         {
             builder.RegisterType<UserLastEntryNotification>().As<IStartupNotification>()
                 .OnPreparing(args =>

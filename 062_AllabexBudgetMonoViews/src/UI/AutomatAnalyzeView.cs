@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 
 using Allabex.Budget.Views;
+using Allabex.Core.Data;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.MonoControls;
@@ -206,8 +207,8 @@ namespace Allabex.Budget.MonoViews.UI
       {
         // Up and down depend only on a sibling existing on that side, so the first node cannot
         // move up and the last cannot move down.
-        case "UP": return mono == null ? false : mono.HasSibling( MonoTreeNode.NodePosition.PreviousSiblingNode );
-        case "DOWN": return mono == null ? false : mono.HasSibling( MonoTreeNode.NodePosition.NextSiblingNode );
+        case "UP": return mono == null ? false : mono.HasSibling( MonoTreeNode.NodePosition.Previous );
+        case "DOWN": return mono == null ? false : mono.HasSibling( MonoTreeNode.NodePosition.Next );
         // Only items whose Object is null or empty can be deleted.
         case "DEL_ITEM": return item == null ? false : string.IsNullOrEmpty( item.Object );
       }

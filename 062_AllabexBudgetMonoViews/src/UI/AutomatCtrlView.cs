@@ -7,6 +7,7 @@ using Allabex.Budget.DomainObjects;
 using Allabex.Budget.DomainObjects.Items;
 using Allabex.Budget.Views;
 using Allabex.Budget.Views.Objects;
+using Allabex.Core.Data;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.MonoControls.MonoWinTree;
@@ -194,10 +195,10 @@ public class AutomatCtrlView : DocumentTreeView, IAutomatCtrlView
 			case "UP":
 				// UP is enabled only when the active node has a previous sibling. DOWN is enabled
 				// only when it has a next sibling.
-				return treeNode != null ? treeNode.HasSibling(MonoTreeNode.NodePosition.PREVIOUS) : false;
+				return treeNode != null ? treeNode.HasSibling(MonoTreeNode.NodePosition.Previous) : false;
 
 			case "DOWN":
-				return treeNode != null ? treeNode.HasSibling(MonoTreeNode.NodePosition.NEXT) : false;
+				return treeNode != null ? treeNode.HasSibling(MonoTreeNode.NodePosition.Next) : false;
 
 			case "ADD_ITEM":
 				return IsProtocolPage;

@@ -14,7 +14,7 @@ using Allabex.Core.MonoControls.MonoGtkEditors;
 using Allabex.Core.MonoControls.MonoWinTree;
 using Allabex.Core.MonoControls.ToolBar;
 using Allabex.Core.MonoViews.Controls;
-using Allabex.Core.MonoViews.Controls.Tree;
+using Allabex.Core.Data;
 using Allabex.Core.MonoViews.Utils;
 using Allabex.Core.Tree;
 using Allabex.Core.Utils;
@@ -233,7 +233,7 @@ namespace Allabex.Budget.MonoViews.UI
 			{
 				// Moving up or down requires an active node with a sibling in that direction. The
 				// first node cannot move up and the last cannot move down.
-				case "UP": return treeItem != null && treeItem.HasSibling(MonoTreeNode.NodePosition.Prev);
+				case "UP": return treeItem != null && treeItem.HasSibling(MonoTreeNode.NodePosition.Previous);
 				case "DOWN": return treeItem != null && treeItem.HasSibling(MonoTreeNode.NodePosition.Next);
 				// Deletion is allowed only for items with an empty Object, i.e. expression items.
 				// Items tied to a data field cannot be removed from the tree.

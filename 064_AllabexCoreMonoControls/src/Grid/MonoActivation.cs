@@ -10,6 +10,10 @@ namespace Allabex.Core.MonoControls.Grid
 		ActivateOnly,
 		Disabled,
 		/// <summary>The cell is selected but not edited (the same as <see cref="NoEdit"/>).</summary>
-		NoEditableCellSelect = NoEdit
+		NoEditableCellSelect = NoEdit,
+		/// <summary>Editing is allowed (the same as <see cref="AllowEdit"/>).</summary>
+		Allow = AllowEdit,
+		/// <summary>Editing is denied (the same as <see cref="NoEdit"/>).</summary>
+		Deny = NoEdit
 	}
 }

@@ -64,6 +64,11 @@ namespace Allabex.Core.MonoControls.Menu
 			return Add(text, null, null);
 		}
 
+		public MonoToolStripItem Add(Image image)
+		{
+			return Add(null, image, null);
+		}
+
 		public MonoToolStripItem Add(string text, Image image)
 		{
 			return Add(text, image, null);

@@ -42,6 +42,11 @@ namespace Allabex.Core.MonoControls.ToolBar
 		/// <summary>
 		/// The drop down arrow is drawn with an appearance of its own, apart from the button's.
 		/// </summary>
-		DoubleAppearance
+		DoubleAppearance,
+
+		/// <summary>
+		/// Specifies that the drop down arrow is drawn as a button of its own beside the tool.
+		/// </summary>
+		DropDownButton
 	}
 }

@@ -42,7 +42,18 @@ namespace Allabex.Core.MonoControls.ToolBar
         /// <summary>
         /// Specifies that only an image is displayed.
         /// </summary>
-        ImageOnly
+        ImageOnly,
+
+        /// <summary>
+        /// Specifies that only an image is displayed for tools in a menu.
+        /// Otherwise, text is shown.
+        /// </summary>
+        ImageOnlyOnMenus,
+
+        /// <summary>
+        /// Specifies that only text is displayed for tools in a menu.
+        /// </summary>
+        TextOnlyOnMenus
     }
 
     /// <summary> 

@@ -56,7 +56,7 @@ namespace Allabex.Core.MonoViews.Forms
 
             // A missing file falls back to the icon library beside the application, so the list
             // always has a source to read.
-            m_pathReview = !File.Exists(file) ? Path.Combine(Allabex.Core.DomainControllers.Contexts.ApplicationContext.Current.StartupPath, FILEICON) : file;
+            m_pathReview = !File.Exists(file) ? Path.Combine(Allabex.Core.ApplicationContext.Current.StartupPath, FILEICON) : file;
             InitializeControls();
         }
 
@@ -68,7 +68,7 @@ namespace Allabex.Core.MonoViews.Forms
             m_desktopItem = item;
             // Same fallback as the file constructor, applied to the bookmark's own image path;
             // m_desktopItem is set first because Fill reads it.
-            m_pathReview = !File.Exists(item.ResourceImagePath) ? Path.Combine(Allabex.Core.DomainControllers.Contexts.ApplicationContext.Current.StartupPath, FILEICON) : item.ResourceImagePath;
+            m_pathReview = !File.Exists(item.ResourceImagePath) ? Path.Combine(Allabex.Core.ApplicationContext.Current.StartupPath, FILEICON) : item.ResourceImagePath;
             InitializeControls();
         }
 
@@ -93,7 +93,7 @@ namespace Allabex.Core.MonoViews.Forms
             }
             else if(String.IsNullOrEmpty(m_desktopItem.ResourceImagePath))
             {
-                GetImageList(Path.Combine(Allabex.Core.DomainControllers.Contexts.ApplicationContext.Current.StartupPath, FILEICON));
+                GetImageList(Path.Combine(Allabex.Core.ApplicationContext.Current.StartupPath, FILEICON));
             }
             else
             {

@@ -71,7 +71,7 @@ namespace Allabex.Meta.MonoViews.UIEditors
                 };
                 // Argument 0 must be the DictionaryArguments, because OnReferDictionaryCompleted
                 // reads it from there.
-                macro.Arguments.Add(0, args);
+                macro.Arguments.Add("0", args);
                 macro.Arguments.Add("propDesc", descr);
                 // The result arrives asynchronously in OnReferDictionaryCompleted, so EditValue
                 // returns the old value.
@@ -84,7 +84,7 @@ namespace Allabex.Meta.MonoViews.UIEditors
         [Task("OnReferDictionaryCompleted")]
         public static void OnReferDictionaryCompleted(MacroSequence macro)
         {
-            DictionaryArguments args = macro.Arguments[0] as DictionaryArguments;
+            DictionaryArguments args = macro.Arguments["0"] as DictionaryArguments;
             if (args != null)
             {
                 // A cancelled selection saves nothing.

@@ -36,5 +36,27 @@ namespace Allabex.Core.DomainObjects
         public string StoredProcedureName { get; set; }
 
         public DataSet OutputDataSet { get; set; }
+
+        /// <summary>
+        /// The save failed (error id other than 0).
+        /// </summary>
+        public bool Fail
+        {
+            get { return ErrorID != 0; }
+        }
+
+        /// <summary>
+        /// The message of the save (<see cref="OutputMessage"/>).
+        /// </summary>
+        public string Message
+        {
+            get { return OutputMessage; }
+            set { OutputMessage = value; }
+        }
+
+        /// <summary>
+        /// The error the save failed with, if any.
+        /// </summary>
+        public System.Exception Exception { get; set; }
     }
 }

@@ -26,5 +26,31 @@ namespace Allabex.Core.Reflection
 
             property.SetValue(instance, value, null);
         }
+
+#if NETFRAMEWORK
+        /// <summary>
+        /// The image embedded in the assembly under the name (the resource's name without its extension,
+        /// or that name's last dotted part); null when there is none.
+        /// </summary>
+        public static System.Drawing.Image LoadImage(Assembly assembly, string name)
+        {
+            foreach (string resource in assembly.GetManifestResourceNames())
+            {
+                int dot = resource.LastIndexOf('.');
+                string withoutExtension = dot < 0 ? resource : resource.Substring(0, dot);
+                if (withoutExtension != name && !withoutExtension.EndsWith("." + name, StringComparison.Ordinal))
+                    continue;
+                using (var stream = assembly.GetManifestResourceStream(resource))
+                {
+                    // Bitmap keeps reading its stream, so it gets a copy of its own.
+                    var copy = new System.IO.MemoryStream();
+                    stream.CopyTo(copy);
+                    copy.Position = 0;
+                    return System.Drawing.Image.FromStream(copy);
+                }
+            }
+            return null;
+        }
+#endif
     }
 }

@@ -25,6 +25,12 @@ namespace Allabex.Core.Tree
         /// <summary>Number of ancestors: 0 for a top node.</summary>
         int Depth { get; }
 
+        /// <summary>The sibling before the node; null for the first one.</summary>
+        INode<T> Previous { get; }
+
+        /// <summary>The sibling after the node; null for the last one.</summary>
+        INode<T> Next { get; }
+
         /// <summary>Adds a child node with <paramref name="data"/>.</summary>
         INode<T> AddChild(T data);
 

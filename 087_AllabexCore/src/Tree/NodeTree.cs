@@ -174,6 +174,23 @@ namespace Allabex.Core.Tree
                 }
             }
 
+            public INode<T> Previous
+            {
+                get { return Sibling(-1); }
+            }
+
+            public INode<T> Next
+            {
+                get { return Sibling(1); }
+            }
+
+            private INode<T> Sibling(int offset)
+            {
+                var siblings = m_parent != null ? m_parent.ChildList.List : m_tree.m_children.List;
+                var index = siblings.IndexOf(this) + offset;
+                return index >= 0 && index < siblings.Count ? siblings[index] : null;
+            }
+
             public INode<T> AddChild(T data)
             {
                 var node = new Node(m_tree, this, data);
@@ -263,6 +280,16 @@ namespace Allabex.Core.Tree
             public int Depth
             {
                 get { return -1; }
+            }
+
+            public INode<T> Previous
+            {
+                get { return null; }
+            }
+
+            public INode<T> Next
+            {
+                get { return null; }
             }
 
             public INode<T> AddChild(T data)

@@ -20,6 +20,17 @@ namespace Allabex.Core.Views
         CheckFromCurrenttTillEnd = CurrentTillEnd,
         CheckBeetwenSelected = BetweenRecords,
         /// <summary>All checks are cleared (the same as UnSelectAll).</summary>
-        ClearAll = UnSelectAll
+        ClearAll = UnSelectAll,
+
+        // The names the tree views use (DocumentTreeView.CheckNodes) for the same modes on the
+        // siblings of the active node; the cascading ones set the nodes' children too.
+        All = SelectAll,
+        Clear = UnSelectAll,
+        Invert = Inverse,
+        Down = BetweenRecords,
+        Up = CurrentTillEnd,
+        InvertUp = StartTillCurrent,
+        AllCascade = StartTillCurrent + 1,
+        ClearCascade = StartTillCurrent + 2
     }
 }

@@ -49,9 +49,8 @@ namespace Allabex.Core.DomainControllers.Presenters
         }
 
         /// <summary>
-        /// Runs the task the clicked item names (its plug-in name: "task", "task(param='value')" or
-        /// "type@assembly" for the task registered under the type's name, else the plug-in itself);
-        /// the task's parameters get the values of <see cref="GetArgumentValue"/>.
+        /// Runs the task the clicked item names; the task's parameters get the values of
+        /// <see cref="GetArgumentValue"/>.
         /// </summary>
         private void OnToolClick(object sender, MainMenuEventArgs e)
         {
@@ -61,20 +60,33 @@ namespace Allabex.Core.DomainControllers.Presenters
             m_clickedItem = item;
             try
             {
-                var pluginName = item.PluginName;
-                var at = pluginName.IndexOf('@');
-                if (at < 0 || TaskProvider.Tasks.ContainsKey(pluginName.Substring(0, at)))
-                    PluginHandler.ExecuteTask(this, new BasePluginEventArgs(at < 0 ? pluginName : pluginName.Substring(0, at)));
-                else
-                    PluginHandler.Execute(pluginName, GetArgumentValue, null);
-            }
-            catch (Exception ex)
-            {
-                ErrorHelper.ShowAndLogError(string.Format("Ошибка при выполнении команды \"{0}\"", item.Name), ex);
+                RunTask(item, this);
             }
             finally
             {
                 m_clickedItem = null;
+            }
+        }
+
+        /// <summary>
+        /// Runs the task <paramref name="item"/> names (its plug-in name: "task", "task(param='value')"
+        /// or "type@assembly" for the task registered under the type's name, else the plug-in itself)
+        /// with the parameter values of <paramref name="provider"/>; a failure is shown and logged.
+        /// </summary>
+        public static void RunTask(INavigationItem item, ITaskArgumentsProvider provider)
+        {
+            try
+            {
+                var pluginName = item.PluginName;
+                var at = pluginName.IndexOf('@');
+                if (at < 0 || TaskProvider.Tasks.ContainsKey(pluginName.Substring(0, at)))
+                    PluginHandler.ExecuteTask(provider, new BasePluginEventArgs(at < 0 ? pluginName : pluginName.Substring(0, at)));
+                else
+                    PluginHandler.Execute(pluginName, provider.GetArgumentValue, null);
+            }
+            catch (Exception ex)
+            {
+                ErrorHelper.ShowAndLogError(string.Format("Ошибка при выполнении команды \"{0}\"", item.Name), ex);
             }
         }
 

@@ -4,8 +4,10 @@ using Allabex.Core.DomainModels;
 using Allabex.Core.DomainModels.Events;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.DomainObjects.Nodes;
+using Allabex.Core.Plugins;
 using Allabex.Core.Tree;
 using Allabex.Core.Views.Abstract;
+using Allabex.Core.Views.Events;
 using Allabex.Core.Views.UI;
 
 namespace Allabex.Core.DomainControllers.Presenters
@@ -13,12 +15,13 @@ namespace Allabex.Core.DomainControllers.Presenters
     /// <summary>
     /// The presenter of the application's navigator: one per application
     /// (<see cref="GetInstance"/>), holding the navigator's tree, to which the add-ins append
-    /// their branches.
+    /// their branches; a node opened runs the task it names.
     /// </summary>
-    public class NavigatorPresenter
+    public class NavigatorPresenter : ITaskArgumentsProvider
     {
         private static readonly object s_lock = new object();
         private static NavigatorPresenter s_instance;
+        private INode<INavigationItem> m_openedNode;
 
         protected NavigatorPresenter()
         {
@@ -80,6 +83,7 @@ namespace Allabex.Core.DomainControllers.Presenters
             AppendBranch(null, navigator.Tree);
             var outcome = new TreeOutcome<INavigationItem> { Tree = Tree };
             View = view;
+            View.NodeOpen += OnNodeOpen;
             View.OutcomeInfo = new NavigatorModel { Outcome = outcome, SourceID = dataSource == null ? null : dataSource.Id.ToString() };
             DesktopViewExtender.Open(View, viewContext);
 
@@ -88,6 +92,49 @@ namespace Allabex.Core.DomainControllers.Presenters
             {
                 opened(this, new OutcomeOpenedEventArgs(outcome));
                 View.RefreshView(null);
+            }
+        }
+
+        /// <summary>
+        /// Runs the task the opened node names, as a main menu item does (see
+        /// <see cref="MainMenuPresenter.RunTask"/>), with the values of <see cref="GetArgumentValue"/>.
+        /// </summary>
+        private void OnNodeOpen(INavigatorView sender, NavigatorNodeOpenEventArgs e)
+        {
+            if (e.Node == null || e.Node.Data == null || string.IsNullOrEmpty(e.Node.Data.PluginName))
+                return;
+            m_openedNode = e.Node;
+            try
+            {
+                MainMenuPresenter.RunTask(e.Node.Data, this);
+            }
+            finally
+            {
+                m_openedNode = null;
+            }
+        }
+
+        /// <summary>
+        /// Values of the navigator tasks' parameters: the navigator, the opened node, its id and code
+        /// and the navigator's data source.
+        /// </summary>
+        public object GetArgumentValue(string argumentKey)
+        {
+            switch (argumentKey)
+            {
+                case "presenter":
+                case "navigator":
+                    return this;
+                case "nodeItem":
+                    return m_openedNode;
+                case "node":
+                    return m_openedNode == null ? null : m_openedNode.Data.NodeId;
+                case "code":
+                    return m_openedNode == null ? null : m_openedNode.Data.Code;
+                case "dataSource":
+                    return DataSource;
+                default:
+                    return null;
             }
         }
 

@@ -237,6 +237,23 @@ namespace Allabex.Core.DomainObjects.Adapters
             return valid ? new QueryResult(0) : new QueryResult(0, $"Значение \"{value}\" не подходит для настройки {propCode} ({dataType})") { Code = 3 };
         }
 
+        /// <summary>
+        /// The own values the users gave the settings of the object (not the common ones), by user.
+        /// </summary>
+        public async Task<SettingsItemsOutcome<int, ObjProperty>> GetUserValuesAsync(CommandArguments arguments, string objCode, CancellationToken cancellationToken = default)
+        {
+            var dbAccess = GetDbAccess(arguments);
+            var obj = dbAccess.CreateParameter("obj", objCode);
+            var table = await dbAccess.ExecuteDataTableAsync(arguments.ConnectionSettings, null, CommandType.Text,
+                $"select s.prop_code, s.user_id, s.value from dbo.sys_obj_settings as s where s.obj_code = {At(dbAccess, obj)} and s.user_id <> -1 order by s.user_id, s.prop_code",
+                cancellationToken, obj).ConfigureAwait(false);
+            var outcome = new SettingsItemsOutcome<int, ObjProperty>();
+            foreach (DataRow row in table.Rows)
+                outcome.Items.Add(new KeyValuePair<int, ObjProperty>(Convert.ToInt32(row["user_id"]),
+                    new ObjProperty { Code = (string)row["prop_code"], Value = row["value"] as string, UserId = Convert.ToInt32(row["user_id"]) }));
+            return outcome;
+        }
+
         private async Task SetValueAsync(CommandArguments arguments, string objCode, string propCode, string value, int userId, CancellationToken cancellationToken)
         {
             var dbAccess = GetDbAccess(arguments);

@@ -47,5 +47,37 @@ namespace Allabex.Core.DomainObjects.Settings
         /// A new value is checked before it is set.
         /// </summary>
         public bool Check { get; set; }
+
+        /// <summary>
+        /// Category the property grid groups the setting under.
+        /// </summary>
+        public string Category { get; set; }
+
+        /// <summary>
+        /// Explanation of the setting shown under the property grid.
+        /// </summary>
+        public string Description { get; set; }
+
+        /// <summary>
+        /// The user whose own value this is; -1: the value common to all users.
+        /// </summary>
+        public int UserId { get; set; } = -1;
+
+        /// <summary>
+        /// Who may set the setting; 2: only the value common to all users.
+        /// </summary>
+        public int Allow { get; set; }
+
+        public bool ReadOnly { get; set; }
+
+        /// <summary>
+        /// The value was changed in the property grid and is not saved yet.
+        /// </summary>
+        public bool Changed { get; set; }
+
+        /// <summary>
+        /// The value as the property grid shows it for the list kinds of values (CASE, COMBO, MCASE).
+        /// </summary>
+        public object ExtValue { get; set; }
     }
 }

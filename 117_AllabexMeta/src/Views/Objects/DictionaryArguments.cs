@@ -108,6 +108,13 @@ namespace Allabex.Meta.Views.Objects
         /// <summary>Links of the records checked in the dictionary.</summary>
         public System.Collections.Generic.List<string> CheckedLinks { get; set; }
 
+        /// <summary>Links of the records chosen in the dictionary (the checked ones, <see cref="CheckedLinks"/>).</summary>
+        public System.Collections.Generic.List<string> SelectedLinks
+        {
+            get { return CheckedLinks; }
+            set { CheckedLinks = value; }
+        }
+
         /// <summary>The rows chosen in the dictionary; null when none were chosen.</summary>
         public System.Collections.Generic.List<System.Data.DataRow> SelectedRows { get; set; }
 
