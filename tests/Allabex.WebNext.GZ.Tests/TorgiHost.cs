@@ -75,6 +75,9 @@ public sealed class TorgiHost : IAsyncDisposable
         await socket.ConnectAsync(new Uri(Client.BaseAddress!.ToString().Replace("http", "ws") + "signalr"), CancellationToken.None);
         await socket.SendAsync(Encoding.UTF8.GetBytes("{\"protocol\":\"json\",\"version\":1}\u001e"), System.Net.WebSockets.WebSocketMessageType.Text, true, CancellationToken.None);
         await socket.ReceiveAsync(new byte[1024], CancellationToken.None);
+        // The hub registers the connection (OnConnectedAsync) only after its handshake answer.
+        for (var i = 0; i < 100 && Allabex.Core.WebNext.Models.Core.Hub.SignalRHub.GetClientProxy(Session.ClientId) == null; i++)
+            await Task.Delay(50);
         return socket;
     }
 
