@@ -1,10 +1,11 @@
 -- Tables of the ФИАС database that the look-up API reads, as FiasFormat creates them on a full
--- load. The service tables history and log are created by the service at start (CreateStructure).
+-- load, with the key names (pk_<table>) that the loader drops and adds again around a full load.
+-- The service tables history and log are created by the service at start (CreateStructure).
 -- The ГАР database needs no script: its tables come with its first full load (the rum extension
 -- must be installable there: Debian package postgresql-NN-rum).
 
 create table if not exists public.addrobj (
-    aoid uuid primary key,
+    aoid uuid constraint pk_addrobj primary key,
     aoguid uuid,
     parentguid uuid,
     regioncode character varying(2),
@@ -25,7 +26,7 @@ create table if not exists public.addrobj (
     actstatus integer);
 
 create table if not exists public.house (
-    houseid uuid primary key,
+    houseid uuid constraint pk_house primary key,
     houseguid uuid,
     aoguid uuid,
     housenum character varying(20),
@@ -42,7 +43,7 @@ create table if not exists public.house (
     enddate date);
 
 create table if not exists public.room (
-    roomid uuid primary key,
+    roomid uuid constraint pk_room primary key,
     roomguid uuid,
     houseguid uuid,
     flatnumber character varying(50),
@@ -55,12 +56,12 @@ create table if not exists public.room (
     nextid uuid);
 
 create table if not exists public.socrbase (
-    kod_t_st character varying(4) primary key,
+    kod_t_st character varying(4) constraint pk_socrbase primary key,
     level integer,
     scname character varying(10),
     socrname character varying(50));
 
-create table if not exists public.eststat (eststatid integer primary key, name character varying(60), shortname character varying(20));
-create table if not exists public.strstat (strstatid integer primary key, name character varying(60), shortname character varying(20));
-create table if not exists public.flattype (fltypeid integer primary key, name character varying(60), shortname character varying(20));
-create table if not exists public.roomtype (rmtypeid integer primary key, name character varying(60), shortname character varying(20));
+create table if not exists public.eststat (eststatid integer constraint pk_eststat primary key, name character varying(60), shortname character varying(20));
+create table if not exists public.strstat (strstatid integer constraint pk_strstat primary key, name character varying(60), shortname character varying(20));
+create table if not exists public.flattype (fltypeid integer constraint pk_flattype primary key, name character varying(60), shortname character varying(20));
+create table if not exists public.roomtype (rmtypeid integer constraint pk_roomtype primary key, name character varying(60), shortname character varying(20));

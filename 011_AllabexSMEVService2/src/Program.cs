@@ -394,8 +394,7 @@ namespace Allabex.SMEV.Service2
 
             builder.RegisterModule(new EodModule(appEnvironment));
             builder.RegisterModule<SmevDomainObjectsModule>();
-            // SmevDomainModelsModule (part 008) is not in the build yet; its registrations the service needs come from this module.
-            builder.RegisterModule<SmevDomainModelsHostModule>();
+            builder.RegisterModule(new SmevDomainModelsModule(false));
             builder.RegisterModule<SmevWSModule>();
 
             builder.RegisterModule<SmevServiceModule>();

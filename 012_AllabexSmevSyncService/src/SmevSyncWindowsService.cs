@@ -78,7 +78,7 @@ namespace Allabex.Smev.Sync.Service
                 foreach (ConfigurationUserLevel userLevel in Enum.GetValues(typeof(ConfigurationUserLevel)))
                 {
                     string userLevelName = Enum.GetName(typeof(ConfigurationUserLevel), userLevel);
-                    Configuration config = ConfigurationManager.OpenExeConfiguration(userLevel);
+                    System.Configuration.Configuration config = ConfigurationManager.OpenExeConfiguration(userLevel);
 
                     sb.AppendFormat("CfgUserLevel.{0} ({1}): {2}{3}", userLevelName, config.HasFile ? "exists" : "not exists", config.FilePath, Environment.NewLine);
                 }

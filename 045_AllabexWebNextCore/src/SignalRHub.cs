@@ -73,6 +73,12 @@ namespace Allabex.WebNext.Core
         }
 
         /// <summary>
+        /// The typed client of the client id: each call goes to the pages of the client under the
+        /// method's own name (<see cref="ClientProxy"/>).
+        /// </summary>
+        public static ITypedHubClient GetTypedClientProxy(string clientId) => new TypedHubClient(clientId);
+
+        /// <summary>
         /// Calls the method on the pages of the client; nothing is sent when it has no open
         /// connection.
         /// </summary>

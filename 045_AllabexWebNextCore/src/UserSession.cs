@@ -130,6 +130,15 @@ namespace Allabex.WebNext.Core
         }
 
         /// <summary>
+        /// The main data source of the session: the one it holds when that is the main one, else one on
+        /// the connection the user signed in with (as <see cref="SetMainDataSource"/> makes it).
+        /// </summary>
+        [JsonIgnore]
+        public DataSource MainDataSource => DataSource?.IsMain == true
+            ? DataSource
+            : new DataSource(ConnectionSettings) { IsMain = true, Name = ConnectionSettings?.DataBase };
+
+        /// <summary>
         /// Marks the user as signed in to the database.
         /// </summary>
         public void SetActive()

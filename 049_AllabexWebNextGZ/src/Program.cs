@@ -81,6 +81,13 @@ namespace Allabex.WebNext.GZ
             services.AddSingleton<Allabex.WebNext.Core.Cache.IUserSessionStorage, Allabex.WebNext.Core.Cache.CoreUserSessionStorage>();
             services.AddScoped<Allabex.WebNext.Core.IUserSessionAccessor, Allabex.WebNext.Core.UserSessionAccessor>();
             services.AddTransient<Allabex.Core.DomainObjects.Adapters.ObjSettingsAdapter>();
+            // The adapters of that core's recycle bin, workplaces, events log, combo sources, toolbar access and document search.
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.RecyclerAdapter>();
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.ArmsAdapter>();
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.EventsLogAdapter>();
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.ToolbarAccessAdapter>();
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.MacroAdapters.SetComboSourceAdapter>();
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.MacroAdapters.GetDocFilterAdapter>();
             // Its long tasks keep their state in that core's session storage, one store with the web core's.
             services.AddSingleton<Allabex.WebNext.Core.Cache.ISessionStorage, Allabex.WebNext.Core.Cache.MemorySessionStorage>();
             services.AddSingleton<Allabex.Core.WebNext.Models.Cache.ISessionStorage>(sp => sp.GetRequiredService<Allabex.WebNext.Core.Cache.ISessionStorage>());

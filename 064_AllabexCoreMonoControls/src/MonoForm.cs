@@ -1084,6 +1084,9 @@ namespace Allabex.Core.MonoControls
 			// which is what makes this call modal.
 			this.m_dialog.Run ();
 
+			// The form's widgets are taken out first, so the values the caller reads afterwards
+			// are not destroyed with the dialog.
+			this.m_dialog.VBox.Remove(this.Bin);
 			this.m_dialog.Destroy();
 
 			// The result is read from the dialog's Data table, which DialogButtonClick fills. It

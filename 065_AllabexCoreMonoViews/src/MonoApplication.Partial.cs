@@ -373,7 +373,7 @@ namespace Allabex.Core.MonoViews
                                                             AppUpdateConstants.DefaultUpdateLogFileName));
             // The log is written under the update folder inside the working directory, so
             // WorkingDir must already be set by InitUpdate.
-            Loggers.CreateLogger(name, AppUpdateLogFileName, LogLevel.Trace, 3);
+            Loggers.CreateLogger(name, AppUpdateLogFileName, NLog.LogLevel.Trace, 3);
             AppUpdate.Logger = new NLogLogger(Loggers.GetLogger(name).NLogger);
             AppUpdate.LoggingOn = true;
         }

@@ -35,6 +35,9 @@ namespace Allabex.IDM
             services.AddSingleton<IdmServiceHealthCheck>();
             services.AddSingleton<IdmTempLinkCleanerHealthCheck>();
             services.AddSingleton<IdSyncHealthCheck>();
+            // Not in the health-check pipeline: it stays Unhealthy until its first daily run, and for good
+            // where IdmService:ExpiredPasswordReportTime is empty.
+            services.AddSingleton<ExpiredPasswordTrackerHealthCheck>();
 
             services.AddHealthChecks()
                 .AddCheck<IdmServiceHealthCheck>("IdmService")
@@ -55,6 +58,7 @@ namespace Allabex.IDM
             services.AddHostedService<IdmHostedService>();
             services.AddHostedService<IdSyncHostedService>();
             services.AddHostedService<TempLinkCleanerHostedService>();
+            services.AddHostedService<ExpiredPasswordTrackerHostedService>();
 
             return services;
         }

@@ -4,8 +4,13 @@ namespace Allabex.Core
     /// Context of a desktop application: the start options of its command line on top of the
     /// application state.
     /// </summary>
-    public abstract class DesktopApplicationContext : ApplicationContextState
+    public class DesktopApplicationContext : ApplicationContextState
     {
+        /// <summary>
+        /// A desktop (Windows) application unless a derived context says otherwise.
+        /// </summary>
+        public override ApplicationType ApplicationType => ApplicationType.Windows;
+
         /// <summary>
         /// Name of the settings profile the application was started with; null for none.
         /// </summary>

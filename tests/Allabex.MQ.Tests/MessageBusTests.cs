@@ -137,6 +137,47 @@ public class MessageBusTests
     }
 
     [Fact]
+    public async Task SenderGetsTheReplyAndNotifiesThroughNotificator()
+    {
+        var queue = "test-get-" + Guid.NewGuid().ToString("N");
+        var factory = new ConnectionFactory { Uri = new Uri(Address) };
+        await using var connection = await factory.CreateConnectionAsync();
+        await using var channel = await connection.CreateChannelAsync();
+        await channel.ExchangeDeclareAsync("main", "direct", true, false);
+        await channel.ExchangeDeclareAsync("notificator", "direct", true, false);
+        await channel.QueueDeclareAsync(queue, false, false, true);
+        await channel.QueueBindAsync(queue, "main", queue);
+        await channel.QueueDeclareAsync("n-" + queue, false, false, true);
+        await channel.QueueBindAsync("n-" + queue, "notificator", "n-" + queue);
+        var worker = new global::RabbitMQ.Client.Events.AsyncEventingBasicConsumer(channel);
+        worker.ReceivedAsync += (_, ea) => channel.BasicPublishAsync("", ea.BasicProperties.ReplyTo, false,
+            new BasicProperties { CorrelationId = ea.BasicProperties.CorrelationId }, Encoding.UTF8.GetBytes("re: " + Encoding.UTF8.GetString(ea.Body.Span))).AsTask();
+        await channel.BasicConsumeAsync(queue, true, worker);
+
+        var sender = new RabbitMqSender(new RabbitMqSettings { ConnectionFactory = factory }, new RabbitMqPublisher());
+        Assert.Equal("re: ping", await sender.GetAsync(queue, "app", "u1", "9", "ping", 10000));
+
+        await sender.NotifyAsync("n-" + queue, "u2", "note");
+        BasicGetResult got = null;
+        for (var i = 0; i < 50 && got == null; i++)
+        {
+            got = await channel.BasicGetAsync("n-" + queue, true);
+            if (got == null) await Task.Delay(100);
+        }
+        Assert.Equal("note", Encoding.UTF8.GetString(got!.Body.Span));
+        Assert.Equal("u2", RabbitMqSender.GetUserId(got.BasicProperties));
+    }
+
+    [Fact]
+    public async Task DisabledBrokerGivesTheNoOpPublisher()
+    {
+        var configuration = new ConfigurationManager();
+        configuration["MessageBroker:Enabled"] = "false";
+        await using var provider = new ServiceCollection().AddRabbitMq(configuration).BuildServiceProvider();
+        await provider.GetRequiredService<IMessagePublisher>().PublishAsync(new OrderCreated { Id = "1" }, CancellationToken.None);
+    }
+
+    [Fact]
     public void TopologyRulesRejectBadDefinitions()
     {
         var configuration = new ConfigurationManager();

@@ -1,5 +1,6 @@
 using Allabex.Core.Configuration;
 using Allabex.Core.Data;
+using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.DataHelpers;
 using Allabex.DbClient;
@@ -8,7 +9,10 @@ using Allabex.Images.FileLoader.Settings;
 using Allabex.Services.Common.Proxy;
 using Allabex.SMEV.DomainObjects.Adapters;
 using Allabex.SMEV.DomainObjects.Adapters.Smev;
+using Allabex.SMEV.DomainModels.Models.Toolbars;
 using Allabex.SMEV.DomainObjects.Adapters.Toolbars;
+using Allabex.SMEV.DomainObjects.OutcomeIdentifiers.Toolbars;
+using Allabex.SMEV.DomainObjects.Outcomes.Toolbars;
 using Allabex.SMEV.DomainObjects.Data;
 using Allabex.SMEV.DomainObjects.Images;
 using Allabex.SMEV.DomainObjects.Smev3;
@@ -134,7 +138,9 @@ public sealed class AdapterJobTests : IDisposable
         _db.Run(_db.Settings.DataBase, "create function dbo.smev_data_group_filter_load() returns table (text_data_group text, current_data_group int, data_group_count int)" +
             " language sql as $$ select 'Все группы', null::int, 3 $$;");
 
-        var outcome = await new DataGroupToolbarAdapter(_context, _factory).LoadOutcomeAsync(null, default);
+        var model = new DataGroupToolbarModel(new AdapterModelDeps<DataGroupToolbarAdapter, DataGroupToolbarIdentifier, DataGroupToolbarOutcome>(
+            new BaseModelDeps(), new DataGroupToolbarAdapter(_context, _factory)));
+        var outcome = await model.GetDataAsync();
 
         Assert.Equal(("Все группы", (int?)null, 3), (outcome.TextDataGroup, outcome.CurrentDataGroup, outcome.DataGroupCount));
     }

@@ -87,7 +87,7 @@ namespace Allabex.SMU.Tests
             Assert.Throws<Exception>(() => ComeAdapter.Instanse.RejectCome(arguments));
         }
 
-        private static Process StartExchange(out string url)
+        internal static Process StartExchange(out string url)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

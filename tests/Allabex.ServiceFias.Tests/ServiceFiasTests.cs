@@ -135,6 +135,14 @@ public class ServiceFiasTests(FiasFixture fx)
     }
 
     [Fact]
+    public async Task FiasFullLoad_ReAddsTheKeysOfTheShippedSchemaWithItsIndexes()
+    {
+        await using var db = DataProvider.GetDbClient(fx.FiasCs);
+        await fx.Factory.Services.GetRequiredService<LoadXml>().LoadingServerAsync(db, new FiasFormat(), () => [], true, default);
+        Assert.Equal(2L, Scalar(fx.FiasCs, "select count(*) from pg_indexes where indexname in ('pk_addrobj', 'ix_addrobj_aoguid')"));
+    }
+
+    [Fact]
     public async Task LoadFromLocalDirectory_DeletesArchivesNotNewerThanDatabase()
     {
         var dir = Directory.CreateDirectory(Path.Combine(fx.Root, "tossed")).FullName;

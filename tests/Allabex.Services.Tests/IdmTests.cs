@@ -17,6 +17,7 @@ using Allabex.Scim.Common;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Diagnostics.HealthChecks;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging.Abstractions;
 using MimeKit;
 using Xunit;
@@ -66,13 +67,18 @@ public class IdmTests(IdmFixture f) : IClassFixture<IdmFixture>
     {
         f.Db.Exec("insert into dbo.obj_values values ('IDM_PWD_LIFETIME', 'INT_VALUE', null, '90');" +
                   "insert into dbo.idm_users values ('petrov', 'Петров', 'p@example.org', now() - interval '100 days'), ('fresh', '', '', now())");
+        // The tracker skips a run while the IDM service is not started, so it joins the host's started one.
+        var idm = f.App.Services.GetRequiredService<IIdmService>();
+        for (var i = 0; i < 100 && !idm.Initialized; i++)
+            await Task.Delay(100);
         if (DateTime.Now.Second > 55)
             await Task.Delay(6000);
-        var config = new ConfigurationBuilder().AddInMemoryCollection(f.Config)
-            .AddInMemoryCollection(new Dictionary<string, string> { ["IdmService:ExpiredPasswordReportTime"] = DateTime.Now.ToString("HH:mm") }).Build();
-        var health = new ExpiredPasswordTrackerHealthCheck();
-        using var tracker = new ExpiredPasswordTrackerHostedService(f.App.Services.GetRequiredService<IIdmService>(), config, health,
-            NullLogger<ExpiredPasswordTrackerHostedService>.Instance);
+        var services = new ServiceCollection().AddLogging().AddSingleton<IConfiguration>(new ConfigurationBuilder().AddInMemoryCollection(f.Config)
+            .AddInMemoryCollection(new Dictionary<string, string> { ["IdmService:ExpiredPasswordReportTime"] = DateTime.Now.ToString("HH:mm") }).Build());
+        services.AddIdmService().AddSingleton(idm);
+        using var provider = services.BuildServiceProvider();
+        var tracker = provider.GetServices<IHostedService>().OfType<ExpiredPasswordTrackerHostedService>().Single();
+        var health = provider.GetRequiredService<ExpiredPasswordTrackerHealthCheck>();
         await tracker.StartAsync(default);
         for (var i = 0; i < 100 && health.HealthStatus != HealthStatus.Healthy; i++)
             await Task.Delay(100);

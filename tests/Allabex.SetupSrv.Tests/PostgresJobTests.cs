@@ -125,6 +125,15 @@ public sealed class PostgresJobTests : IDisposable
     }
 
     [Fact]
+    public async Task GenerateDatabaseInfo_ShowsTheComplexOfVerks()
+    {
+        var html = await _setup.Manager().GenerateDatabaseInfoAsync(Settings(_db));
+
+        Assert.Contains("Бюджет", html);
+        Assert.Contains("1.1.0300", html);
+    }
+
+    [Fact]
     public async Task DeleteDatabase_DropsOrReportsError()
     {
         NpgsqlConnection.ClearAllPools();

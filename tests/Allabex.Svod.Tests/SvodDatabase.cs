@@ -36,6 +36,19 @@ namespace Allabex.Svod.Tests
             await command.ExecuteNonQueryAsync();
         }
 
+        /// <summary>The first column of the rows of <paramref name="sql"/>, as text.</summary>
+        public async Task<List<string>> QueryAsync(string sql)
+        {
+            await using var connection = new NpgsqlConnection($"Host={s_host};Username={s_user};Password={s_password};Database={m_name};Pooling=false");
+            await connection.OpenAsync();
+            await using var command = new NpgsqlCommand(sql, connection);
+            var values = new List<string>();
+            await using var reader = await command.ExecuteReaderAsync();
+            while (await reader.ReadAsync())
+                values.Add(reader.IsDBNull(0) ? null : reader.GetValue(0).ToString());
+            return values;
+        }
+
         public Task DisposeAsync() => ExecuteAsync("postgres", $"drop database if exists {m_name} with (force)");
     }
 }

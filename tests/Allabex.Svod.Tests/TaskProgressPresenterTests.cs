@@ -1,7 +1,7 @@
 using Allabex.Core.DomainModels;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.ViewStates;
-using Allabex.Svod.DomainPresenters.Presenters.Task;
+using Allabex.Svod.DomainPresenters.TaskProgress;
 using Allabex.Svod.Views.UI.Task;
 using Xunit;
 using ViewContext = Allabex.Core.Views.Abstract.ViewContext.ViewContext;

@@ -111,6 +111,17 @@ public sealed class StorageClientTests : IAsyncLifetime
         Assert.Null(await loader.UploadFileStreamAsync(new TransferFileInfo { FileName = "big.pdf", Size = 101 }, Stream.Null, true));
     }
 
+    [Fact]
+    public async Task FileLoaderGrpc_uploads_a_named_file_and_streams_it_back()
+    {
+        var address = await Start("Bearer t");
+        var loader = new FileLoaderGrpc(services.GetRequiredService<StorageGrpcClientFactory>(), services.GetRequiredService<FileStorageClient>(),
+            null, new ServerCertificateValidator(), services.GetRequiredService<ILoggerFactory>());
+        loader.Initialize((ImagesSettings)new GrpcStorageImagesSettings { StorageAddress = address, Schema = "Bearer", AccessToken = "t", FileMaxSize = 100 });
+        var link = await loader.UploadFileContentAsync(new TransferFileInfo { FileName = LocalFile("note.txt", "note body"), Size = 9 }, null);
+        Assert.Equal("note body", await new StreamReader(await loader.DownloadStreamAsync(link.FileName)).ReadToEndAsync());
+    }
+
     public Task InitializeAsync() => Task.CompletedTask;
 
     public async Task DisposeAsync()

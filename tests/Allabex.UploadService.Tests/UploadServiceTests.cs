@@ -150,6 +150,34 @@ public class UploadServiceTests
     }
 
     [Fact]
+    public async Task Cert_info_and_signature_assembly_go_through_the_module()
+    {
+        using var host = new UploadHost();
+        var client = host.Basic();
+        var link = await UploadHost.Upload(client, "u7", "s.sig", "sig");
+        async Task<string> Post(string url, string json) =>
+            await (await client.PostAsync(url, new StringContent(json, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+        Assert.Contains("CryptoModule stand-in key", await Post("api/GetCertInfo", "{\"signature\":\"QUJD\"}"));
+        Assert.Contains("CryptoModule stand-in key", await Post($"api/GetCertInfoFile?fileLink={Q(link)}", "{}"));
+        Assert.Equal("{\"signature\":\"" + Convert.ToBase64String(Encoding.UTF8.GetBytes("me\nc2ln")) + "\"}",
+            await Post($"api/AssembleSignature?fileLink={Q(link)}", "{\"cert\":\"me\"}"));
+        Assert.Equal("{\"signature\":\"" + Convert.ToBase64String(Encoding.UTF8.GetBytes("me\nQUJD")) + "\"}",
+            await Post("api/AssembleSignature", "{\"signature\":\"ABC\",\"cert\":\"me\"}"));
+    }
+
+    [Fact]
+    public async Task DeleteTempFiles_removes_an_unfinished_upload_and_GetHash_hashes_in_debug()
+    {
+        using var host = new UploadHost();
+        var client = host.Basic();
+        await client.PostAsync("api/UploadFileContent?filePrefix=u8&FileName=t.txt&Size=10&IsFinal=false&Checksum=abc", new StringContent("01234"));
+        Assert.Single(Directory.GetFiles(Path.Combine(host.Dir, "TEMP", "u8")));
+        Assert.Equal(HttpStatusCode.OK, (await client.PostAsync("api/DeleteTempFiles?filePrefix=u8&fileName=t.txt&fileChecksum=abc", null)).StatusCode);
+        Assert.Empty(Directory.GetFiles(Path.Combine(host.Dir, "TEMP", "u8")));
+        Assert.EndsWith("Не забудьте отключить DebugMode", await client.GetStringAsync("api/GetHash?password=x"));
+    }
+
+    [Fact]
     public void UploadValidator_rejects_empty_traversal_and_pipe()
     {
         Assert.False(UploadValidator.ValidateFileLink(" ", out var error));

@@ -173,4 +173,29 @@ public class WebControllersTests
         Assert.True(again.IsNotModified);
         Assert.Null(again.Tree);
     }
+
+    /// <summary>
+    /// The navigator's emblem: the image of the emblem setting with the name of the user's organisation (045/sql/user_corr.sql);
+    /// nothing for a user with no organisation.
+    /// </summary>
+    [Fact]
+    public async Task NavigatorEmblemGivesTheImageWithTheUsersOrganisation()
+    {
+        await using var db = await ScratchPostgres.CreateAsync();
+        var sql = Path.Combine(AppContext.BaseDirectory, "../../../../../045_AllabexWebNextCore/sql/");
+        await db.RunAsync(File.ReadAllText(sql + "login.sql") + ";" + File.ReadAllText(sql + "user_settings.sql") + ";" + File.ReadAllText(sql + "user_corr.sql")
+            + "; insert into dbo.sys_users (login) values (session_user); select dbo.set_val('NASTR_EDS_GROUP', 'FIELD_EDS_EMBLEM', '<image data=\"AQI=\" filename=\"emblem.png\"/>')");
+        var session = Session(db).UserSession;
+        var loader = new NavigatorEmblemLoader(session, new AdapterProxy<SettingsAdapter>(() => new SettingsAdapter(Context())),
+            new Allabex.Core.DomainModels.Abstract.ModelProvider<Allabex.Core.DomainModels.RegistrationModel>(
+                () => new Allabex.Core.DomainModels.RegistrationModel(new Allabex.Core.DomainModels.Abstract.BaseModelDeps(), new DbAccessProvider())));
+
+        var none = await loader.GetEmblemInfoAsync(default);
+        await db.RunAsync("insert into dbo.sys_user_corr values (session_user, 5, 'Банк Север')");
+        var info = await loader.GetEmblemInfoAsync(default);
+
+        Assert.Null(none);
+        Assert.Equal("Банк Север", info.OrgName);
+        Assert.Equal("{\"Data\":\"AQI=\",\"FileName\":\"emblem.png\",\"FileType\":\"png\"}", info.EmblemSettingsPropertyValue);
+    }
 }

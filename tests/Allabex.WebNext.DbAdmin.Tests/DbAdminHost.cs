@@ -18,8 +18,8 @@ using Microsoft.Extensions.Options;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// 088's web host with the SQL administrator's models that are in the build (DbAdminModule waits on
-/// the missing ones), the old generation's session accessor and an in-memory session storage.
+/// 088's web host with the SQL administrator's models (DbAdminModule, which stays out, would register
+/// some the parts lack), the old generation's session accessor and an in-memory session storage.
 /// </summary>
 public class DbAdminAppBuilder : WebAppBuilder
 {
@@ -45,6 +45,11 @@ public class DbAdminAppBuilder : WebAppBuilder
         builder.RegisterType<Allabex.DbAdmin.DomainObjects.Adapters.SqlTraceFileAdapter>();
         builder.RegisterType<Allabex.DbAdmin.DomainModels.MailManager.SqlAdminMailListModel>();
         builder.RegisterType<SqlAdminMailListInnerModel>();
+        builder.RegisterType<DbListInnerModel>();
+        builder.RegisterType<Allabex.Core.DomainObjects.ProjectClassModel>().UsingConstructor(typeof(DbAccessProvider));
+        builder.RegisterType<Allabex.Archiver.SevenZipArchiver>();
+        builder.RegisterType<Allabex.DbAdmin.DomainModels.ServerErrorLogModel>();
+        builder.RegisterType<ServerErrorLogInnerModel>();
     }
 }
 

@@ -255,3 +255,92 @@ public class SqlAdminMailListTests
         }
     }
 }
+
+public class DbListTests
+{
+    private static string Env(string name, string fallback) => Environment.GetEnvironmentVariable(name) ?? fallback;
+
+    /// <summary>
+    /// The database tree: the session's database (a folder holding its node with the node's menu); expanding it gives the branch of its
+    /// message servers, which shows a message server made for it; a folder
+    /// is no branch to expand. Migrations run in order up to the first that fails, which stays pending.
+    /// </summary>
+    [Fact]
+    public async Task LoadsTheTreeAndKeepsTheMessageServersOfADatabase()
+    {
+        string host = Env("PGHOST", "127.0.0.1"), user = Env("PGUSER", "postgres"), password = Env("PGPASSWORD", "postgres");
+        var server = $"Host={host};Username={user};Password={password}";
+        var name = "dbadmin_list_" + Guid.NewGuid().ToString("N");
+        var messages = name + "_msg";
+        await using (var admin = new Npgsql.NpgsqlConnection(server + ";Database=postgres"))
+        {
+            await admin.OpenAsync();
+            await new Npgsql.NpgsqlCommand($"create database {name}", admin).ExecuteNonQueryAsync();
+        }
+        try
+        {
+            await using (var db = new Npgsql.NpgsqlConnection($"{server};Database={name}"))
+            {
+                await db.OpenAsync();
+                await new Npgsql.NpgsqlCommand(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, "dbadmin.sql")), db).ExecuteNonQueryAsync();
+            }
+            await using var app = await DbAdminHost.StartAsync(new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql, Server = host, DataBase = name, UserName = user, Password = password });
+            async Task<Newtonsoft.Json.Linq.JObject> Post(string action, object body) => Newtonsoft.Json.Linq.JObject.Parse(await (await app.Client.PostAsync("DbList/" + action,
+                new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(body), System.Text.Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync());
+
+            var tree = await Post("Load", new { });
+            var folder = tree["tree"].Single(n => (string)n["text"] == name);
+            Assert.True((bool)folder["isCurrentDb"]);
+            var dbNode = folder["children"].Single();
+            Assert.Contains("REINDEX", dbNode["menu"].SelectMany(m => m["children"]?.Select(c => (string)c["code"]) ?? []));
+
+            var node = new { INode = dbNode["iNode"] };
+            var created = await Post("CreateMessageServer", new { node, name = messages, checkMessagesInterval = 30, messageLifeTime = 7 });
+            Assert.Equal(0, (int)created["errorID"]);
+
+            var branch = await Post("GetNodeBranch", new { node });
+            Assert.False(string.IsNullOrEmpty((string)branch["dbSessionKey"]));
+            var messageServers = branch["data"][0]["children"].Single();
+            Assert.Equal(messages, (string)messageServers["children"].Single()["text"]);
+
+            var folderBranch = await app.Client.PostAsync("DbList/GetNodeBranch", new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(new { node = new { INode = folder["iNode"] } }), System.Text.Encoding.UTF8, "application/json"));
+            Assert.False(folderBranch.IsSuccessStatusCode);
+
+            await using (var db = new Npgsql.NpgsqlConnection($"{server};Database={name}"))
+            {
+                await db.OpenAsync();
+                await new Npgsql.NpgsqlCommand("insert into dbo.migrations (id, script) values ('001', 'create table dbo.t1 (id int)'), ('002', 'select * from dbo.none')", db).ExecuteNonQueryAsync();
+            }
+            Assert.Contains("001 — не выполнена", (string)(await Post("CheckMigration", new { node }))["message"]);
+            var run = (string)(await Post("RunMigration", new { node }))["message"];
+            Assert.Equal((true, true), (run.Contains("Миграция 001 выполнена"), run.Contains("Ошибка миграции 002")));
+            Assert.Contains("002 — не выполнена", (string)(await Post("CheckMigration", new { node }))["message"]);
+        }
+        finally
+        {
+            Npgsql.NpgsqlConnection.ClearAllPools();
+            await using var admin = new Npgsql.NpgsqlConnection(server + ";Database=postgres");
+            await admin.OpenAsync();
+            await new Npgsql.NpgsqlCommand($"drop database if exists {name} with (force); drop database if exists {messages} with (force)", admin).ExecuteNonQueryAsync();
+        }
+    }
+}
+
+public class BackupFilePathTests
+{
+    /// <summary>
+    /// The folder gets one separator before the "&lt;db&gt;_&lt;stamp&gt;.bak" name: the native one after a native
+    /// path, the alternate one after an alternate or bare path, none when it ends in one.
+    /// </summary>
+    [Theory]
+    [InlineData("/bak", "/bak/crm_")]
+    [InlineData("/bak/", "/bak/crm_")]
+    [InlineData("bak", "bak/crm_")]
+    public void CreateBackupFilePath_AddsOneSeparatorAndTheStampedName(string folder, string prefix)
+    {
+        var path = DbListInnerModel.CreateBackupFilePath("crm", folder);
+
+        Assert.StartsWith(prefix, path);
+        Assert.Matches(@"_\d{14}\.bak$", path);
+    }
+}

@@ -65,4 +65,17 @@ public class CoreControllersTests
         Assert.Contains("\"result\":\"done\"", text);
         Assert.Contains("\"completed\":false", again);
     }
+
+    [Fact]
+    public async Task CoreRecycler_RestoresADocumentOfTheSessionsDatabase_ThroughTheCoresAdapterRegisteredHere()
+    {
+        var schema = await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, "../../../../../045_AllabexWebNextCore/sql/recycler.sql"));
+        await using var host = await TorgiHost.StartAsync(schema + "; insert into dbo.recycler (obj_code, link, name) values ('doc', '3', 'Заявка 3');");
+
+        var (status, text) = await host.PostAsync("/Recycler/RestoreDoc", new { values = new[] { new[] { "doc", "3" } } });
+
+        Assert.Equal(200, status);
+        Assert.Contains("Заявка 3", text);
+        Assert.Equal(0L, await host.Database.ScalarAsync("select count(*) from dbo.recycler"));
+    }
 }

@@ -528,6 +528,152 @@ public sealed class ProgramTests : IDisposable
         }
     }
 
+    private static string CoreSql(string name) => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../045_AllabexWebNextCore/sql/", name));
+
+    /// <summary>
+    /// The recycle bin (045/sql/recycler.sql): a document restored leaves the bin, one removed leaves it for
+    /// good; a document the bin does not hold is told of with the result 1.
+    /// </summary>
+    [Fact]
+    public Task RecycledDocumentsAreRestoredAndRemoved() => WithAppDatabase(CoreSql("recycler.sql")
+        + "; insert into dbo.recycler (obj_code, link, name) values ('PAY', '1', 'Платеж 1'), ('PAY', '2', 'Платеж 2')", async (client, name) =>
+    {
+        await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+        var restored = await (await client.PostAsJsonAsync("Recycler/RestoreDoc", new { values = new[] { new[] { "PAY", "1" } } })).Content.ReadAsStringAsync();
+        var removed = await (await client.PostAsJsonAsync("Recycler/RemoveDoc", new { values = new[] { new[] { "PAY", "2" }, new[] { "PAY", "1" } } })).Content.ReadAsStringAsync();
+
+        Assert.Contains("\"htmlBody\":\"<p>Документ &quot;Платеж 1&quot; восстановлен</p>\"", restored);
+        Assert.Contains("\"result\":0", restored);
+        Assert.Contains("Документ &quot;Платеж 2&quot; удален</p><p>Документ 1 не найден в корзине", removed);
+        Assert.Contains("\"result\":1", removed);
+    });
+
+    /// <summary>
+    /// A workplace profile (ARM, 045/sql/arms.sql) is made of the name given, with a code of its own and its link.
+    /// </summary>
+    [Fact]
+    public Task ArmIsCreated() => WithAppDatabase(CoreSql("arms.sql"), async (client, name) =>
+    {
+        await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+        var created = JsonNode.Parse(await (await client.PostAsync("Arms/CreateArm?name=Кассир", null)).Content.ReadAsStringAsync())![0]!;
+
+        Assert.Equal(("1", "Кассир"), (created["link"]!.GetValue<string>(), created["name"]!.GetValue<string>()));
+        Assert.StartsWith("ARM_", created["code"]!.GetValue<string>());
+    });
+
+    /// <summary>
+    /// Documents copied to drafts (045/sql/drafts.sql): a new draft each, told of in the result with the drafts' links.
+    /// </summary>
+    [Fact]
+    public Task DocumentsAreCopiedToDrafts() => WithAppDatabase(CoreSql("drafts.sql"), async (client, name) =>
+    {
+        await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+        var copied = await (await client.PostAsJsonAsync("ServiceDocument/BatchCopyToDraft", new { objCode = "PAY", links = new[] { "7", "8" } })).Content.ReadAsStringAsync();
+
+        Assert.Contains("<p>Документ 7 скопирован в черновик 1</p><p>Документ 8 скопирован в черновик 2</p>", copied);
+        Assert.Contains("\"data\":[\"1\",\"2\"]", copied);
+    });
+
+    /// <summary>
+    /// The events log (045/sql/events_log.sql): the events of a document, of the event object asked for only;
+    /// the protocol of a group event is that of its events.
+    /// </summary>
+    [Fact]
+    public Task EventsOfADocumentAndOfAGroupAreShown() => WithAppDatabase(CoreSql("events_log.sql")
+        + "; insert into dbo.events_log (event_name, obj_code, doc_link, event_object, protocol) values ('Группа', null, null, null, null),"
+        + " ('Изменение', 'PAY', '5', 'SUM', 'сумма 10'), ('Подпись', 'PAY', '5', 'SIGN', 'подписан'); update dbo.events_log set group_link = 1 where link > 1", async (client, name) =>
+    {
+        await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+        var document = await (await client.PostAsJsonAsync("EventsLog/DetailDocumentEvents", new { objCode = "PAY", link = "5", eventsObject = "SUM" })).Content.ReadAsStringAsync();
+        var group = await (await client.PostAsJsonAsync("EventsLog/DetailEvents", new { objCode = "PAY", link = "2", value = "1" })).Content.ReadAsStringAsync();
+
+        Assert.Contains("<td>Изменение</td>", document);
+        Assert.DoesNotContain("Подпись", document);
+        Assert.Contains("<td>сумма 10</td>", group);
+        Assert.Contains("<td>подписан</td>", group);
+    });
+
+    /// <summary>
+    /// The source of a combo box (045/sql/combo_source.sql): the items of the field for the value they depend on.
+    /// </summary>
+    [Fact]
+    public Task ComboSourceGivesTheItemsOfTheDependentValue() => WithAppDatabase(CoreSql("combo_source.sql")
+        + "; insert into dbo.combo_sources (doc_code, field_name, depends_on, value, text) values ('PAY', 'city', 'RU', '1', 'Тверь'), ('PAY', 'city', 'BY', '2', 'Минск')", async (client, name) =>
+    {
+        await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+        var items = await (await client.PostAsJsonAsync("SetComboSource/GetComboSource", new { setComboSourceIdentifier = new { DocCode = "PAY", FieldName = "city", Value = "RU" } })).Content.ReadAsStringAsync();
+
+        Assert.Contains("Тверь", items);
+        Assert.DoesNotContain("Минск", items);
+    });
+
+    /// <summary>
+    /// The access to the buttons of an object's toolbar (087/sql/toolbar_access.sql, the web's saving by code from
+    /// 045/sql/toolbar_access_web.sql) for the general administrator: a button given is saved for the user and shown
+    /// checked; a user who is not the general administrator is refused.
+    /// </summary>
+    [Fact]
+    public Task ToolbarAccessIsSavedAndShownToTheGeneralAdministrator()
+    {
+        var sql = Path.Combine(AppContext.BaseDirectory, "../../../../../087_AllabexCore/sql/");
+        return WithAppDatabase(File.ReadAllText(sql + "toolbar.sql") + ";" + File.ReadAllText(sql + "toolbar_access.sql") + ";" + CoreSql("toolbar_access_web.sql")
+            + "; insert into dbo.toolbar_buttons (obj_code, code, name, orders) values ('DOC', 'ADD', 'Добавить', 0), ('DOC', 'DEL', 'Удалить', 1);"
+            + " grant select, insert, update on all tables in schema dbo to public", async (client, name) =>
+        {
+            await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+            var refused = await client.PostAsJsonAsync("ToolbarAccess/LoadOutcome", new { identifier = new { User = 7, ObjectCode = "DOC" } });
+            await using (var connection = new Npgsql.NpgsqlConnection($"Host={Environment.GetEnvironmentVariable("PGHOST") ?? "127.0.0.1"};Username={Environment.GetEnvironmentVariable("PGUSER") ?? "postgres"};Password={Environment.GetEnvironmentVariable("PGPASSWORD") ?? "postgres"};Database={name}"))
+            {
+                await connection.OpenAsync();
+                await new Npgsql.NpgsqlCommand("update dbo.sys_users set is_general_admin = true", connection).ExecuteNonQueryAsync();
+            }
+            await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+            await client.PostAsJsonAsync("ToolbarAccess/Save", new { uid = 7, data = new[] { new { Code = "DEL", Checked = true } } });
+            var tree = JsonNode.Parse(await (await client.PostAsJsonAsync("ToolbarAccess/LoadOutcome", new { identifier = new { User = 7, ObjectCode = "DOC" } })).Content.ReadAsStringAsync())!;
+
+            Assert.NotEqual(HttpStatusCode.OK, refused.StatusCode);
+            Assert.Equal(("ADD", false), (tree[0]!["code"]!.GetValue<string>(), tree[0]!["checked"]!.GetValue<bool>()));
+            Assert.Equal(("DEL", true), (tree[1]!["code"]!.GetValue<string>(), tree[1]!["checked"]!.GetValue<bool>()));
+        });
+    }
+
+    /// <summary>
+    /// Analytic signs of documents (045/sql/analytic_signs.sql): given to two documents, one taken from one of them (mode 2),
+    /// then counted over both.
+    /// </summary>
+    [Fact]
+    public Task AnalyticSignsAreSetTakenAndCounted() => WithAppDatabase(CoreSql("analytic_signs.sql")
+        + "; insert into dbo.analytic_signs (obj_code, code, name, orders) values ('PAY', 'A', 'Срочный', 1), ('PAY', 'B', 'Проверен', 2)", async (client, name) =>
+    {
+        await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+        var set = await (await client.PostAsJsonAsync("AnalyticSign/SetAnalitic", new { objCode = "PAY", links = new[] { "1", "2" }, mode = 0, signs = new[] { "A", "B" }, note = "н" })).Content.ReadAsStringAsync();
+        await client.PostAsJsonAsync("AnalyticSign/SetAnalitic", new { objCode = "PAY", links = new[] { "2" }, mode = 2, signs = new[] { "B" } });
+        var signs = JsonNode.Parse(await client.GetStringAsync("AnalyticSign/GetAnalitics?identifier.ObjectCode=PAY&identifier.Links[0]=1&identifier.Links[1]=2"))!["data"]!["table1"]!;
+
+        Assert.Contains("\"count\":2", set);
+        Assert.Equal(("A", 2), (signs[0]!["code"]!.GetValue<string>(), signs[0]!["docs"]!.GetValue<int>()));
+        Assert.Equal(("B", 1), (signs[1]!["code"]!.GetValue<string>(), signs[1]!["docs"]!.GetValue<int>()));
+    });
+
+    /// <summary>
+    /// The search of documents (045/sql/doc_filter.sql): the form's rows of an object, and the text of the conditions
+    /// filled in (a row left empty gives no line).
+    /// </summary>
+    [Fact]
+    public Task DocumentSearchGivesItsFieldsAndTheConditionText() => WithAppDatabase(CoreSql("doc_filter.sql")
+        + "; insert into dbo.doc_filter_fields (obj_code, record, name, type, oper, orders) values ('PAY', 'num', 'Номер', 'C', null, 1), ('PAY', 'sum', 'Сумма', 'N', '>', 2)", async (client, name) =>
+    {
+        await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+        var form = JsonNode.Parse(await (await client.PostAsJsonAsync("FindDocument/GetData", new { identifier = new { ObjectCode = "PAY" } })).Content.ReadAsStringAsync())!["data"]!["table1"]!;
+        var text = await (await client.PostAsJsonAsync("FindDocument/FilterText", new { identifier = new { ObjectCode = "PAY", Conditions = new[]
+        {
+            new { name = "Номер", oper = (string)null, text = "15" }, new { name = "Сумма", oper = ">", text = "100" }, new { name = "Дата", oper = "=", text = "" }
+        } } })).Content.ReadAsStringAsync();
+
+        Assert.Equal(("Номер", "N"), (form[0]!["name"]!.GetValue<string>(), form[1]!["type"]!.GetValue<string>()));
+        Assert.Equal("[\"Номер = 15\",\"Сумма > 100\"]", text);
+    });
+
     [Fact]
     public void TakenPortFailsTheStartWithOne()
     {

@@ -81,7 +81,7 @@ namespace Allabex.SMEV.DomainModels.Smev3
             // codes, as FnsZpvipegrAdapter does for the entrepreneur and legal-entity variants.
             var objCodeToAdapter = new Dictionary<string, Type>
             {
-                { "EGRN_STATEMENT_REQ", typeof(EgrnAdapter_v1_2_2) },
+                // { "EGRN_STATEMENT_REQ", typeof(EgrnAdapter_v1_2_2) }, // not in the build: its EGRN 1.2.2 payload types are in no part
                 { "FNS_EGRIP_REQ", typeof(VipIPAdapter) },
                 { "FNS_EGRUL_REQ", typeof(VipULAdapter) },
                 { "FNS_ZPVIPEGRIP_REQ", typeof(FnsZpvipegrAdapter) },

@@ -5,6 +5,7 @@ using Allabex.SMU.DomainObjects.Data.Smev.Platform;
 using Allabex.SMU.DomainObjects.Data.Smev.Platform.V3;
 using Allabex.SMU.DomainObjects.Data.Smev.v3;
 using Allabex.SMU.DomainObjects.Utils;
+using Body = Allabex.SMU.DomainObjects.Data.Smev.Platform.V3.Body;
 
 namespace Allabex.Smev.Sync.Service.V3
 {

@@ -476,6 +476,125 @@ namespace Allabex.SMU.DomainObjects.Utils
             return smevMessage;
         }
 
+        /// <summary>
+        /// Which answers GetResponse takes from the queue: those of the node <see cref="NodeID"/> (none:
+        /// those sent without a node), and, when set, of the root element
+        /// <see cref="RootElementLocalName"/> in <see cref="NamespaceUri"/>.
+        /// </summary>
+        public class MessageFilter
+        {
+            public string NodeID { get; set; }
+
+            public Uri NamespaceUri { get; set; }
+
+            public string RootElementLocalName { get; set; }
+        }
+
+        /// <summary>
+        /// The GetResponse message that takes the next answer of <paramref name="filter"/> from the
+        /// queue, signed with the system certificate (null: the sender's certificate from the settings).
+        /// </summary>
+        public static Message PrepareGetResponseMessage(string version, X509Certificate2 systemCertificate,
+            MessageFilter filter, Smev3Mode mode)
+        {
+            return new Message
+            {
+                Body = new Data.Smev.Platform.V3.Body
+                {
+                    GetResponseRequest = new Data.Smev.Platform.V3.GetResponseRequest
+                    {
+                        Version = version,
+                        MessageTypeSelector = new Data.Smev.Platform.V3.Basic.MessageTypeSelector
+                        {
+                            Version = version,
+                            Id = "SIGNED_BY_CALLER",
+                            NamespaceUri = filter?.NamespaceUri,
+                            RootElementLocalName = filter?.RootElementLocalName,
+                            Timestamp = DateTime.Now,
+                            NodeID = filter?.NodeID
+                        },
+                        CallerInformationSystemSignature = new Signature
+                        {
+                            Version = version,
+                            TagName = "CallerInformationSystemSignature",
+                            SignId = "SIGNED_BY_CALLER",
+                            Certificate = systemCertificate
+                        }
+                    }
+                },
+                SmevVersion = "3",
+                Smev3Mode = mode,
+                SoapOperationName = "GetResponse"
+            };
+        }
+
+        /// <summary>
+        /// The Ack message that confirms the answer <paramref name="messageId"/> was taken, signed with
+        /// the system certificate (null: the sender's certificate from the settings).
+        /// </summary>
+        public static Message PrepareAckMessage(string version, X509Certificate2 systemCertificate,
+            string messageId, Smev3Mode mode)
+        {
+            return new Message
+            {
+                Body = new Data.Smev.Platform.V3.Body
+                {
+                    AckRequest = new Data.Smev.Platform.V3.AckRequest
+                    {
+                        Version = version,
+                        AckTargetMessage = new Data.Smev.Platform.V3.Basic.AckTargetMessage(messageId)
+                        {
+                            Version = version,
+                            Id = "SIGNED_BY_CALLER",
+                            Accepted = true
+                        },
+                        CallerInformationSystemSignature = new Signature
+                        {
+                            Version = version,
+                            TagName = "CallerInformationSystemSignature",
+                            SignId = "SIGNED_BY_CALLER",
+                            Certificate = systemCertificate
+                        }
+                    }
+                },
+                SmevVersion = "3",
+                Smev3Mode = mode,
+                SoapOperationName = "Ack"
+            };
+        }
+
+        /// <summary>
+        /// The GetIncomingQueueStatistics message that asks how many messages wait in the caller's
+        /// incoming queues, signed with the system certificate (null: the sender's certificate from the
+        /// settings).
+        /// </summary>
+        public static Message PrepareGetIncomingQueueStatisticsMessage(string version, X509Certificate2 systemCertificate,
+            Smev3Mode mode)
+        {
+            return new Message
+            {
+                Body = new Data.Smev.Platform.V3.Body
+                {
+                    GetIncomingQueueStatisticsRequest = new Data.Smev.Platform.V3.GetIncomingQueueStatisticsRequest
+                    {
+                        Version = version,
+                        Timestamp = DateTime.Now,
+                        Id = "SIGNED_BY_CALLER",
+                        CallerInformationSystemSignature = new Signature
+                        {
+                            Version = version,
+                            TagName = "CallerInformationSystemSignature",
+                            SignId = "SIGNED_BY_CALLER",
+                            Certificate = systemCertificate
+                        }
+                    }
+                },
+                SmevVersion = "3",
+                Smev3Mode = mode,
+                SoapOperationName = "GetIncomingQueueStatistics"
+            };
+        }
+
         /// <summary>Определяет описания статусов СМЭВ 3 для человека</summary>
         /// <returns>Описание статуса</returns>
         public static string GetDescription(this Data.Smev.Platform.V3.Basic.InteractionStatus status)

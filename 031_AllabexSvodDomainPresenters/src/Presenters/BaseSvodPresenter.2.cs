@@ -7,8 +7,8 @@ using Allabex.Svod.DomainModels;
 using Allabex.Core.Views.Events;
 using Allabex.Core.DomainControllers.Models;
 using Allabex.Core.DomainModels;
-using Allabex.Svod.DomainObjects.SaveResults;
-using Allabex.Svod.Views.Events.Report;
+using Allabex.Svod.Utils.Structures;
+using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.Views.UI.Abstract;
 using System.ComponentModel;
 

@@ -7,7 +7,7 @@ using Allabex.Core.Views.Events;
 using Allabex.Core.Views.Objects;
 using Allabex.Core.Views.UI.Abstract;
 using Allabex.Core.Data;
-using Allabex.Svod.DomainObjects.SaveResults;
+using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.Views.Events.Report;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Core.DomainControllers.Abstract.Events.CompleteEventArgs;

@@ -38,7 +38,6 @@ using Allabex.Svod.Views.UI;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.Report.SavedForm;
-using Allabex.WinCrypto;
 using Allabex.Utilities.Serialization;
 
 #endregion

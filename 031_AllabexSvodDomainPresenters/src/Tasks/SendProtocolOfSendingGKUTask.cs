@@ -12,6 +12,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Utilities;
+using Allabex.Core.Utils;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
 {

@@ -138,7 +138,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                                 throw;
                             }
 
-                            ExceptionUtils.SaveError(DataSource, $"ИНН: {inn} ({i + 1} из {egrulDataTable.Rows.Count})", ex);
+                            Utils.Utils.ExceptionUtils.SaveError(DataSource, $"ИНН: {inn} ({i + 1} из {egrulDataTable.Rows.Count})", ex);
                             // Rethrowing on the first row aborts the whole run before anything is
                             // saved. Failures on later rows only get logged, and rows saved in
                             // earlier batches stay saved.

@@ -2,11 +2,9 @@ using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainModels.TaskScheduler;
 using Allabex.Core.DomainModels.Triggers;
 using Allabex.Core.DomainObjects;
-using Allabex.Core.DomainObjects.Errors;
 using Allabex.Core.Multithreading;
 using Allabex.Svod.DomainModels;
 using Allabex.Svod.DomainModels.Abstract;
-using Allabex.Svod.DomainModels.EOD.BFT;
 using Allabex.Svod.DomainModels.Scheduler;
 using Allabex.Svod.Utils.Utils;
 

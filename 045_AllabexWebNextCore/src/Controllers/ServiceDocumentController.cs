@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainModels.Documents;
 using Allabex.WebNext.Core.Dto.Request;
-using Allabex.WebNext.Core.MiddleWare;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 

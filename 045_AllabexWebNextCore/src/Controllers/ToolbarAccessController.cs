@@ -4,11 +4,10 @@ using System.Threading.Tasks;
 using Allabex.Core.Data;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.Nodes;
+using Allabex.Core.Extensions;
 using Allabex.Core.Tree;
 using Allabex.WebNext.Core.Dto;
 using Allabex.WebNext.Core.Dto.Request;
-using Allabex.WebNext.Core.Resources;
-using Allabex.WebNext.Core.Services.Account;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 

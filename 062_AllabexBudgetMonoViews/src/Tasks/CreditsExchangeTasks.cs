@@ -5,7 +5,6 @@ using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Dialogs;
 using Allabex.Core.MonoViews.Utils;
-using Allabex.Core.MonoViews.Utils.OfflineServiceUtils;
 using Allabex.Core.Tasks;
 using Allabex.Core.Utils;
 using Allabex.Core.Views.Abstract.ViewContext;

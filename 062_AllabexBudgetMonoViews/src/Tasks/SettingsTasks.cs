@@ -6,7 +6,6 @@ using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.Core.Tasks;
 using Allabex.Core.Tasks.Abstract;
 using Allabex.Meta.DomainControllers.Presenters;
-using Allabex.Meta.Tasks.Abstract;
 using Allabex.Meta.Views;
 
 namespace Allabex.Budget.MonoViews.Tasks

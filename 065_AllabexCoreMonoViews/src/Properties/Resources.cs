@@ -42,5 +42,14 @@ namespace Allabex.Core.MonoViews.Properties
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
+
+        internal static System.Drawing.Bitmap ajax_loader3
+        {
+            get
+            {
+                object obj = ResourceManager.GetObject("ajax_loader3", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
     }
 }

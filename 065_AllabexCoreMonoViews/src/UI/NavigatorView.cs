@@ -184,6 +184,15 @@ namespace Allabex.Core.MonoViews.UI
             }
 	    }
 
+        /// <summary>
+        /// Asks for the node's new name in an input box; null when it is cancelled.
+        /// </summary>
+        public virtual string QueryNodeName(string name)
+        {
+            var value = name;
+            return InputBox.Query("Навигатор", "Название", ref value) ? value : null;
+        }
+
 	    public INode<INavigationItem> GetActiveNodeItem()
 		{
             if (MainTree.ActiveNode == null) 

@@ -172,7 +172,7 @@ namespace Allabex.Core.MonoViews.UI
         #region Инициализация компонентов
 
         private System.ComponentModel.IContainer components = null;
-        private MonoSystemTabControl ultraTabControl1;
+        private MonoTabControl ultraTabControl1;
         private MonoTabPageControl ultraTabPageControl1;
         private MonoTabPageControl ultraTabPageControl2;
         private ToolbarsDockArea ultraToolbarsDockArea3;
@@ -251,7 +251,7 @@ namespace Allabex.Core.MonoViews.UI
             this._FormObjAccess_Toolbars_Dock_Area_Bottom = new ToolbarsDockArea();
             this.ugbBoxes = new MonoGroupBox();
             this.ksPanel1 = new KSPanel();
-            this.ultraTabControl1 = new MonoSystemTabControl();
+            this.ultraTabControl1 = new MonoTabControl();
             this.label1 = new MonoLabel();
             this.uteObject = new MonoTextEditor();
             this.btnApply = new MonoButton();
@@ -451,6 +451,7 @@ namespace Allabex.Core.MonoViews.UI
             tab1.Text = "Дерево объектов";
             tab2.TabPage = this.ultraTabPageControl2;
             tab2.Text = "Навигатор";
+            this.ultraTabControl1.Tabs.AddRange(new MonoTab[] { tab1, tab2 });
             // 
             // label1
             // 
@@ -531,6 +532,8 @@ namespace Allabex.Core.MonoViews.UI
 
             TreeUtils.Configure(this.ultraObjTree);
             TreeUtils.Configure(this.ultraNavigatorTree);
+            ultraObjTree.NodeActivated += tree_AfterActivate;
+            ultraNavigatorTree.NodeActivated += tree_AfterActivate;
 
             mainToolbarsManager.ToolClick += UltraToolbarsManager1_ToolClick;
 
@@ -730,7 +733,9 @@ namespace Allabex.Core.MonoViews.UI
 
         private INode<INavigationItem> GetActiveNode()
         {
-            return null;
+            // The active node of the tree on the tab shown.
+            MonoTree tree = ultraTabControl1.ActiveTab != null && ultraTabControl1.ActiveTab.Index == 1 ? ultraNavigatorTree : ultraObjTree;
+            return tree.ActiveNode == null ? null : (INode<INavigationItem>)tree.ActiveNode.Tag;
         }
 
         private void CallToolbarAccess()

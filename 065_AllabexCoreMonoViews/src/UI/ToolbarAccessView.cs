@@ -1,16 +1,12 @@
 using System;
-using Allabex.Core.Common.Rendering;
 using Allabex.Core.DomainModels;
 using Allabex.Core.DomainObjects.Nodes;
-using Allabex.Core.DomainObjects.Nodes.Common;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoViews.Abstract;
 using Allabex.Core.MonoViews.UI.Abstract;
-using Allabex.Core.MonoViews.UI.Rendering.Tree;
 using Allabex.Core.MonoViews.UIBuilders;
 using Allabex.Core.MonoViews.Utils;
-using Allabex.Core.PropertyDescription;
 using Allabex.Core.ResourceProvider;
 using Allabex.Core.Views;
 using Allabex.Core.Views.Events;

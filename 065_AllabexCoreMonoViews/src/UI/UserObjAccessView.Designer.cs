@@ -34,7 +34,7 @@ namespace Allabex.Core.MonoViews.UI {
             this.ultraToolbarsDockArea4 = new ToolbarsDockArea();
             this.additionalInfoPanel_Fill_Panel = new MonoPanel();
             this.label1 = new MonoLabel();
-            this.uteObject = new MonoGtkEditors.MonoTextEditor();
+            this.uteObject = new Allabex.Core.MonoControls.MonoGtkEditors.MonoTextEditor();
             this.TreeToolbar = new ToolbarsManager(this.components);
             this._ksPanel3_Toolbars_Dock_Area_Left = new ToolbarsDockArea();
             this._ksPanel3_Toolbars_Dock_Area_Right = new ToolbarsDockArea();

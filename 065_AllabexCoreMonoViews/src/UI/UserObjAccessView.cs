@@ -21,7 +21,7 @@ namespace Allabex.Core.MonoViews.UI {
         private ToolbarsDockArea ultraToolbarsDockArea2;
         private ToolbarsDockArea ultraToolbarsDockArea1;
         private MonoLabel label1;
-        private MonoGtkEditors.MonoTextEditor uteObject;
+        private Allabex.Core.MonoControls.MonoGtkEditors.MonoTextEditor uteObject;
         private ToolbarsDockArea _FormAcsUserGroups_Toolbars_Dock_Area_Top;
         private ToolbarsManager TreeToolbar;
         private ToolbarsDockArea _ksPanel3_Toolbars_Dock_Area_Left;

@@ -3,8 +3,6 @@ using System.Linq;
 using Allabex.Core.DomainObjects.MetaData;
 using Allabex.Core.DomainObjects.Settings;
 using Allabex.Core.MonoControls.Grid;
-using Allabex.Core.Utils.Comparer;
-using Allabex.Core.Utils.Converters;
 using System.Linq.Expressions;
 
 namespace Allabex.Core.MonoViews.Utils

@@ -74,7 +74,7 @@ namespace Allabex.IDM.Services.HostedServices
         protected override async Task ExecuteAsync(CancellationToken stoppingToken)
         {
             IdmSettings settings = m_configuration.GetSection("IdmService").Get<IdmSettings>();
-            if (string.IsNullOrEmpty(settings.ExpiredPasswordReportTime))
+            if (string.IsNullOrEmpty(settings?.ExpiredPasswordReportTime))
             {
                 return;
             }

@@ -1,6 +1,7 @@
 using Allabex.MQ.Core.AMQP.Common;
 using Allabex.MQ.Core.AMQP.Contracts;
 using Allabex.MQ.Core.Configuration;
+using Allabex.MQ.RabbitMQ.Publishers;
 using Allabex.MQ.RabbitMQ.Rmq;
 using Allabex.MQ.RabbitMQ.Tracing;
 using Allabex.MQ.RabbitMQ.Topology.Interfaces;
@@ -144,11 +145,14 @@ public static class RegistrationExtensions
         // Read once at registration. The lambda below captures this instance, so later
         // configuration changes do not affect the Traced choice.
         var brokerSettings = section.Get<BrokerSettings>();
-        // A missing section or Enabled set to false stops here, and no message bus, consumer
-        // factory or connection factory is added.
+        // A missing section or Enabled set to false stops here with the no-op publisher, and no
+        // message bus, consumer factory or connection factory is added.
         if (brokerSettings == null ||
             brokerSettings.Enabled == false)
+        {
+            services.TryAddSingleton<IMessagePublisher, DummyMessagePublisher>();
             return services;
+        }
 
         services.AddMessageBus(configurationManager, busConfigure);
 

@@ -1,7 +1,6 @@
 using Allabex.Archiver;
 using Allabex.DbAdmin.DomainObjects;
 using Allabex.WebNext.Core;
-using Allabex.WebNext.Core.Controllers.Attributes;
 using Allabex.WebNext.DbAdmin.Dto;
 using Allabex.WebNext.DbAdmin.Models;
 using Microsoft.AspNetCore.Mvc;

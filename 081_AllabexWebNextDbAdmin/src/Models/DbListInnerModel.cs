@@ -22,7 +22,6 @@ using Allabex.DbClient;
 using Allabex.WebNext.Core;
 using Allabex.WebNext.Core.Utilites;
 using Allabex.WebNext.DbAdmin.Dto;
-using Allabex.WebNext.DbAdmin.Resources.Localization;
 using Microsoft.AspNetCore.Http;
 using ModelProvider = Allabex.Core.DomainModels.Abstract.ModelProvider<Allabex.DbAdmin.DomainModels.DbListModel>;
 

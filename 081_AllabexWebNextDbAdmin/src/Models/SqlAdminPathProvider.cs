@@ -50,5 +50,29 @@ namespace Allabex.WebNext.DbAdmin.Models
         {
             return Path.Combine(UserFolder(user, "SoftwareObjects"), archiveName + ".zip");
         }
+
+        /// <summary>
+        /// Path of the backup file the database server writes: the backup's folder and file name.
+        /// </summary>
+        public string FullBackupPath(BackupDataBaseParams backupParams)
+        {
+            return Path.Combine(backupParams.backupPath ?? "", backupParams.backupFilename);
+        }
+
+        /// <summary>
+        /// Path the backup's file is kept under on the web server.
+        /// </summary>
+        public string FullServerBackupDbPath(UserSession user, BackupDataBaseParams backupParams)
+        {
+            return FullServerBackupDbPath(user, Path.GetFileName(backupParams.backupFilename));
+        }
+
+        /// <summary>
+        /// Folder the software objects of databases are written to and packed in.
+        /// </summary>
+        public string SoftwareObjectsArchiveFolderPathPhis(UserSession user)
+        {
+            return UserFolder(user, "SoftwareObjects");
+        }
     }
 }

@@ -109,6 +109,14 @@ namespace Allabex.DbClient.DataSchema
         /// <summary>
         /// PostgreSQL type for values of the .NET type.
         /// </summary>
+        /// <summary>
+        /// The column's type as the database declares it.
+        /// </summary>
+        public string ToDbAwareString()
+        {
+            return ToPgAwareString(DataSourceTypes.PostgreSql);
+        }
+
         public static string GetPgType(Type type)
         {
             type = Nullable.GetUnderlyingType(type) ?? type;

@@ -21,5 +21,21 @@ namespace Allabex.DbClient.DataSchema
         {
             return this[index];
         }
+
+        /// <summary>
+        /// The table schema with the name given, or null.
+        /// </summary>
+        public TableSchema this[string tableName]
+        {
+            get { return Find(table => table.TableName == tableName); }
+        }
+
+        /// <summary>
+        /// Whether a table schema has the name given.
+        /// </summary>
+        public bool Contains(string tableName)
+        {
+            return Exists(table => table.TableName == tableName);
+        }
     }
 }

@@ -17,6 +17,15 @@ namespace Allabex.Core.Data
         }
 
         /// <summary>
+        /// Runs the domain command <paramref name="command"/> in this process with
+        /// <paramref name="arguments"/> and gives its result.
+        /// </summary>
+        public static T ExecuteCommand<T>(Allabex.Core.ServiceHelper.DomainCommand<T> command, CommandArguments arguments)
+        {
+            return command(arguments);
+        }
+
+        /// <summary>
         /// The application server answered with a version other than the application's own.
         /// </summary>
         public static event EventHandler VersionMismatch;

@@ -75,6 +75,18 @@ namespace Allabex.Core.DomainModels
                 Logout(dataSource, useLicensing);
         }
 
+        /// <summary>
+        /// The correspondent (organisation) of the user of the model's data source (dbo.user_corr: link,
+        /// name); no row when the user has none.
+        /// </summary>
+        public async Task<RelationalOutcome> GetUserCorrAsync(CancellationToken cancellationToken = default)
+        {
+            var dbAccess = m_dbAccessProvider.ResolveDbAccess(DataSource.DataSourceType);
+            var data = await dbAccess.ExecuteDataSetAsync(DataSource.ConnectionSettings, null, CommandType.Text,
+                "select link, name from dbo.user_corr()", 0, cancellationToken).ConfigureAwait(false);
+            return new RelationalOutcome { Data = data };
+        }
+
         private void Logout(DataSource dataSource, bool useLicensing)
         {
             var dbAccess = m_dbAccessProvider.ResolveDbAccess(dataSource.DataSourceType);

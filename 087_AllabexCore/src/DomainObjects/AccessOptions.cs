@@ -18,6 +18,20 @@ namespace Allabex.Core.DomainObjects
         public List<Option> Items { get; set; }
 
         /// <summary>
+        /// The rights stored inverted: the bits of every option's <see cref="Option.Inv"/>.
+        /// </summary>
+        public int InvMask
+        {
+            get
+            {
+                int mask = 0;
+                foreach (Option option in Items)
+                    mask |= option.Inv;
+                return mask;
+            }
+        }
+
+        /// <summary>
         /// One right: its name, its bit in the access mask, and the bit that is stored inverted
         /// (a cleared stored bit grants the right).
         /// </summary>

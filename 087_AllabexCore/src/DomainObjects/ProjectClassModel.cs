@@ -39,6 +39,22 @@ namespace Allabex.Core.DomainObjects
                 DbVersion = row["db_version"] as string
             };
         }
+
+        /// <summary>
+        /// The log of a database update (dbo.db_update_log, by the update's guid) as an HTML page,
+        /// one paragraph a line; mode names the kind of lines given (all when empty).
+        /// </summary>
+        public async System.Threading.Tasks.Task<HtmlResult> GetDbUpdateInfoAsync(string mode, string guid, System.Threading.CancellationToken cancellationToken = default)
+        {
+            var dbAccess = m_dbAccessProvider.ResolveDbAccess(DataSource.DataSourceType);
+            var table = await dbAccess.ExecuteDataTableAsync(DataSource.ConnectionSettings, null, System.Data.CommandType.Text,
+                "select message from dbo.db_update_log where update_guid = @v_guid and (coalesce(@v_mode, '') = '' or kind = @v_mode) order by id", cancellationToken,
+                dbAccess.CreateParameter("@v_guid", guid), dbAccess.CreateParameter("@v_mode", mode)).ConfigureAwait(false);
+            var html = new System.Text.StringBuilder();
+            foreach (System.Data.DataRow row in table.Rows)
+                html.Append("<p>").Append(System.Net.WebUtility.HtmlEncode(System.Convert.ToString(row["message"]))).Append("</p>");
+            return new HtmlResult(html.ToString());
+        }
 #else
         public ProjectClassModel() : base(null)
         {

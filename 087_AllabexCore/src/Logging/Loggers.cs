@@ -11,6 +11,9 @@ namespace Allabex.Core.Logging
     {
         private static readonly Dictionary<string, ITextLogger> s_loggers = new Dictionary<string, ITextLogger>();
         private static string s_logDirectory;
+        // The main log a host put in place itself (it sets both fields).
+        private static ITextLogger m_mainLogger;
+        private static bool m_loggerCreated;
 
         static Loggers()
         {
@@ -44,7 +47,7 @@ namespace Allabex.Core.Logging
         /// </summary>
         public static ITextLogger Main
         {
-            get { return GetLogger("Main"); }
+            get { return m_loggerCreated ? m_mainLogger : GetLogger("Main"); }
         }
 
         /// <summary>
@@ -83,6 +86,16 @@ namespace Allabex.Core.Logging
             configuration.AddRule(minLevel, NLog.LogLevel.Fatal, target, name);
             NLog.LogManager.Configuration = configuration;
             return GetLogger(name);
+        }
+
+        /// <summary>
+        /// Makes the logger <paramref name="name"/> write through the log manager
+        /// <typeparamref name="TLogManager"/> (NLog) to the file <paramref name="fileName"/>.
+        /// </summary>
+        public static ITextLogger CreateLogger<TLogManager>(string name, string fileName, LogLevel minLevel, int maxArchiveFiles)
+            where TLogManager : NLogLogging.NLogManager
+        {
+            return CreateLogger(name, fileName, NLog.LogLevel.FromOrdinal((int)minLevel), maxArchiveFiles);
         }
 #endif
     }

@@ -32,6 +32,8 @@ namespace Allabex.Core.Multithreading
         CancelableNoOwner,
         FormExecute,
         UseyBarProgress,
-        Alert
+        Alert,
+        Control3D,
+        Thread
     }
 }

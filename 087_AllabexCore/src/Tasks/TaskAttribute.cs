@@ -37,6 +37,15 @@ namespace Allabex.Core.Tasks
         /// </summary>
         public string[] Commands { get; private set; }
 
+        /// <summary>
+        /// Names of the plug-ins the task stands for: they run it as its command codes do.
+        /// </summary>
+        public string[] ImplementedPlugins
+        {
+            get { return Commands; }
+            set { Commands = value; }
+        }
+
         public string ID { get; private set; }
 
         /// <summary>

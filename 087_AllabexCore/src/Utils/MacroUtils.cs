@@ -163,5 +163,24 @@ namespace Allabex.Core.Utils
                 return null;
             return table.Rows[rowIndex][column];
         }
+
+        /// <summary>
+        /// The object's parameters of a macro: the names (separated by commas) paired in order with the
+        /// values of the adapter's argument, as invariant text; a name with no value gets null. No names
+        /// give an empty dictionary.
+        /// </summary>
+        public static Allabex.Core.Collections.SerializableStringDictionary GetObjectParameters(string names, Allabex.Core.DomainObjects.KSAdapterClass values)
+        {
+            var parameters = new Allabex.Core.Collections.SerializableStringDictionary();
+            if (string.IsNullOrEmpty(names))
+                return parameters;
+            var nameList = names.Split(',');
+            for (int i = 0; i < nameList.Length; i++)
+            {
+                object value = values != null && i < values.Values.Length ? values.Values[i] : null;
+                parameters[nameList[i].Trim()] = value == null || value is System.DBNull ? null : System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+            }
+            return parameters;
+        }
     }
 }

@@ -88,7 +88,7 @@ namespace Allabex.Core.Utils
         /// <summary>
         /// True when the value equals one of the values of the list.
         /// </summary>
-        public static bool InList(object value, params object[] list)
+        public static bool InList(this object value, params object[] list)
         {
             foreach (var item in list)
             {

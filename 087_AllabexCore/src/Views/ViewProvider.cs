@@ -32,17 +32,21 @@ namespace Allabex.Core.Views
 
         /// <summary>
         /// Registers every public non-abstract class of the assembly for each of the interfaces of
-        /// this framework's views (the "I...View" and "I...ViewUI" interfaces) it implements.
+        /// this framework's views (the "I...View" and "I...ViewUI" interfaces) it implements; an
+        /// interface a class has from a base class of the same assembly that is registered too
+        /// stays with the base class (a subclass serves the interfaces it adds).
         /// </summary>
         public static void RegisterViews(Assembly assembly)
         {
             foreach (var type in assembly.GetTypes())
             {
-                if (!type.IsClass || type.IsAbstract || !type.IsPublic || type.ContainsGenericParameters)
+                if (!IsRegistrable(type))
                     continue;
                 foreach (var contract in type.GetInterfaces())
                 {
                     if (contract.IsGenericType || !(contract.Name.EndsWith("View") || contract.Name.EndsWith("ViewUI")))
+                        continue;
+                    if (type.BaseType != null && type.BaseType.Assembly == assembly && IsRegistrable(type.BaseType) && contract.IsAssignableFrom(type.BaseType))
                         continue;
                     lock (s_viewTypes)
                     {
@@ -51,6 +55,11 @@ namespace Allabex.Core.Views
                     }
                 }
             }
+        }
+
+        private static bool IsRegistrable(Type type)
+        {
+            return type.IsClass && !type.IsAbstract && type.IsPublic && !type.ContainsGenericParameters;
         }
 
         /// <summary>

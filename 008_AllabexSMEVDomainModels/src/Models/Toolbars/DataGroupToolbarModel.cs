@@ -3,6 +3,7 @@ using Allabex.SMEV.DomainObjects.Adapters.Toolbars;
 using Allabex.SMEV.DomainObjects.Outcomes.Toolbars;
 using Allabex.SMEV.DomainObjects.OutcomeIdentifiers.Toolbars;
 using Allabex.Core.Data;
+using Allabex.Core.DomainControllers.Abstract;
 
 namespace Allabex.SMEV.DomainModels.Models.Toolbars
 {

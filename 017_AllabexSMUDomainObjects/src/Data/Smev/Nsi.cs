@@ -16,7 +16,14 @@ namespace Allabex.SMU.DomainObjects.Data.Smev
         Accepted = 0,
         Error = 1,
         Reject = 2,
-        Result = 3
+        Result = 3,
+
+        // The names the SMEV sync service's workers give the same outcomes: a status or number read
+        // (Success, Internal), a rejection (Fail), an empty queue (Empty).
+        Success = Result,
+        Internal = Result,
+        Fail = Reject,
+        Empty = Accepted
     }
 
     [Serializable]

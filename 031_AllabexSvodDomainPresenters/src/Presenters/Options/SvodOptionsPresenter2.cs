@@ -17,7 +17,7 @@ using Allabex.Core.Views.Events;
 using Allabex.Core.Views.ViewStates;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Options;
-using Allabex.Svod.DomainObjects.SaveResults;
+using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary;
 using Allabex.Svod.DomainPresenters.Presenters.SystemJournal;
 using Allabex.Svod.Views.UI.Abstract;

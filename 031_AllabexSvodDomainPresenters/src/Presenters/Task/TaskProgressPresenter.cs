@@ -1,4 +1,4 @@
-namespace Allabex.Svod.DomainPresenters.Presenters.Task
+namespace Allabex.Svod.DomainPresenters.TaskProgress
 {
     using Allabex.Core.DomainControllers.Abstract.Presenters;
     using Allabex.Core.Views.Events;

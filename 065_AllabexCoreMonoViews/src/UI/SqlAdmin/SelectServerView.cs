@@ -5,10 +5,7 @@ using System.Drawing;
 using System.Linq;
 using System.Security.Principal;
 
-using Allabex.ApplicationUpdate.Common;
-using Allabex.ApplicationUpdate.Common.Packages.UI;
 using Allabex.ApplicationUpdate.Mono;
-using Allabex.ApplicationUpdate.Mono.ApplicationUpdateService_Client;
 using Allabex.Core.Configuration;
 using Allabex.Core.Data;
 using Allabex.Core.DomainControllers;
@@ -18,13 +15,13 @@ using Allabex.Core.DomainObjects.LocalItems;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Misc;
 using Allabex.Core.MonoViews.Properties;
-using Allabex.Core.MonoViews.UI.Authentication;
 using Allabex.Core.MonoViews.Utils;
 using Allabex.Core.ResourceProvider;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.Events.EventHandlers;
 using Allabex.Core.Views.UI.SqlAdmin;
+using Allabex.DbClient;
 using MonoGtkEditors = Allabex.Core.MonoControls.MonoGtkEditors;
 
 

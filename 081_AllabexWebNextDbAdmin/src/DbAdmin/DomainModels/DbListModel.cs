@@ -14,9 +14,9 @@ namespace Allabex.DbAdmin.DomainModels
 {
     /// <summary>
     /// The tree of the model's database server: the server node and a folder node for each database
-    /// that is online and open to connections.
+    /// that is online and open to connections, holding the database's node.
     /// </summary>
-    public class DbListModel : BaseModel
+    public partial class DbListModel : BaseModel
     {
         private const string SqlServerQuery = "select name from sys.databases where state = 0 order by name";
 
@@ -49,7 +49,8 @@ namespace Allabex.DbAdmin.DomainModels
             foreach (DataRow row in databases.Rows)
             {
                 var name = Convert.ToString(row[0]);
-                server.AddChild(new SqlAdminNavigationItem { Name = name, DbName = name, SqlAdminNodeType = SqlAdminNodeType.Folder });
+                var folder = server.AddChild(new SqlAdminNavigationItem { Name = name, DbName = name, SqlAdminNodeType = SqlAdminNodeType.Folder });
+                folder.AddChild(new SqlAdminNavigationItem { Name = name, NodeId = name, DbName = name, SqlAdminNodeType = SqlAdminNodeType.SqlServerDb });
             }
 
             Outcome = new DbTreeOutcome { Tree = server };

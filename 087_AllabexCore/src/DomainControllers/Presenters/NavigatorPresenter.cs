@@ -1,6 +1,7 @@
 using System;
 using Allabex.Core.Data;
 using Allabex.Core.DomainModels;
+using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainModels.Events;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.DomainObjects.Nodes;
@@ -9,6 +10,7 @@ using Allabex.Core.Tree;
 using Allabex.Core.Views.Abstract;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.UI;
+using Allabex.DbClient;
 
 namespace Allabex.Core.DomainControllers.Presenters
 {
@@ -148,6 +150,38 @@ namespace Allabex.Core.DomainControllers.Presenters
                 Tree.AddChildren(branch);
             else
                 parent.AddChildren(branch);
+        }
+
+        /// <summary>
+        /// Makes a folder named <paramref name="caption"/> under <paramref name="nodeItem"/> (null:
+        /// at the top; <paramref name="node"/>: its id in the view) that the user of the navigator's
+        /// data source is given, and shows it. <paramref name="mode"/> is what the task was given;
+        /// no part shows what it selects, so it changes nothing.
+        /// </summary>
+        public void CreateFolder(INode<INavigationItem> nodeItem, string node, string caption, string mode)
+        {
+            var adapter = new NavigatorAdapter(new AdapterContext(DataSource, new DbAccessProvider()));
+            var folder = adapter.CreateFolderAsync(new CommandArguments(DataSource), nodeItem == null ? null : nodeItem.Data.Link, caption, DataSource.UserName)
+                .GetAwaiter().GetResult();
+            var added = nodeItem == null ? Tree.AddChild(folder) : nodeItem.AddChild(folder);
+            if (View != null)
+                View.AddNode(added, node);
+        }
+
+        /// <summary>
+        /// Renames <paramref name="nodeItem"/> (<paramref name="node"/>: its id in the view) to the
+        /// name the user gives, starting from <paramref name="caption"/>; nothing when the user
+        /// gives none or the same one.
+        /// </summary>
+        public void RenameNode(INode<INavigationItem> nodeItem, string node, string caption)
+        {
+            var name = View.QueryNodeName(caption);
+            if (string.IsNullOrEmpty(name) || name == caption)
+                return;
+            var adapter = new NavigatorAdapter(new AdapterContext(DataSource, new DbAccessProvider()));
+            adapter.RenameNodeAsync(new CommandArguments(DataSource), nodeItem.Data.Link, name).GetAwaiter().GetResult();
+            nodeItem.Data.Name = name;
+            View.RenameNode(node, name);
         }
 
         /// <summary>

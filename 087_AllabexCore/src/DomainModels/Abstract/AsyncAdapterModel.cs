@@ -20,6 +20,11 @@ namespace Allabex.Core.DomainModels.Abstract
         protected TAdapter Adapter { get; }
 
         /// <summary>
+        /// How the model's outcome is cached; none unless a model says otherwise: each GetDataAsync reaches the adapter.
+        /// </summary>
+        public virtual CACHE_MODE CacheMode => CACHE_MODE.NONE;
+
+        /// <summary>
         /// Loads the outcome of the identifier (null: the one the model was resolved for) and keeps it
         /// as the model's outcome.
         /// </summary>

@@ -9,5 +9,13 @@ namespace Allabex.Core.DomainModels.Dictionary
         /// Code the dictionary is known by.
         /// </summary>
         public abstract string Code { get; }
+
+        /// <summary>
+        /// File name pattern of the dictionary's files (offered first when one is imported).
+        /// </summary>
+        public virtual string FileName
+        {
+            get { return Code + ".*"; }
+        }
     }
 }

@@ -19,13 +19,13 @@ namespace Allabex.Core.DomainModels.TaskScheduler
         /// A task with its description, the triggers that may start it and the class of its
         /// settings; the further flags as the task scheduler of the tasks provider has them.
         /// </summary>
-        public TaskSchedulerAttribute(string id, string name, string description, Type[] supportTriggerTypes, Type customTaskType = null,
+        public TaskSchedulerAttribute(string taskIdentifier, string title, string description, Type[] supportTriggers, Type settingsType = null,
             bool supportService = false, Type manualSettingsType = null, bool isReentrant = false, bool isSystem = false)
-            : this(id, name)
+            : this(taskIdentifier, title)
         {
             Description = description;
-            SupportTriggerTypes = supportTriggerTypes ?? Type.EmptyTypes;
-            CustomTaskType = customTaskType;
+            SupportTriggerTypes = supportTriggers ?? Type.EmptyTypes;
+            CustomTaskType = settingsType;
             SupportService = supportService;
             ManualSettingsType = manualSettingsType;
             IsReentrant = isReentrant;

@@ -60,5 +60,45 @@ namespace Allabex.Core.DomainObjects.Adapters
             }
             return outcome;
         }
+    
+
+        /// <summary>
+        /// Makes a folder named <paramref name="name"/> under the node <paramref name="parentLink"/>
+        /// (null: at the top) that <paramref name="userName"/> is given (dbo.navigator_folder_create,
+        /// sql/navigator_folders.sql); gives its node.
+        /// </summary>
+        public async Task<NavigatorNode> CreateFolderAsync(CommandArguments arguments, string parentLink, string name, string userName, CancellationToken cancellationToken = default)
+        {
+            var dbAccess = GetDbAccess(arguments);
+            var table = await dbAccess.ExecuteDataTableAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.navigator_folder_create", cancellationToken,
+                dbAccess.CreateParameter("cParentLink", (object)parentLink ?? DBNull.Value),
+                dbAccess.CreateParameter("cName", name),
+                dbAccess.CreateParameter("cUserName", userName)).ConfigureAwait(false);
+            var link = table.Rows[0]["link"].ToString();
+            return new NavigatorNode
+            {
+                Link = link,
+                SelfLink = parentLink,
+                RelID = link,
+                NodeId = link,
+                Code = link,
+                Name = name,
+                NodeSType = "NODE_FOLDER",
+                IsFold = true,
+                Access = 1,
+                DataSource = arguments.DataSource
+            };
+        }
+
+        /// <summary>
+        /// Renames the node <paramref name="link"/> (dbo.navigator_node_rename, sql/navigator_folders.sql).
+        /// </summary>
+        public async Task RenameNodeAsync(CommandArguments arguments, string link, string name, CancellationToken cancellationToken = default)
+        {
+            var dbAccess = GetDbAccess(arguments);
+            await dbAccess.ExecuteNonQueryAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.navigator_node_rename", cancellationToken,
+                dbAccess.CreateParameter("cLink", link),
+                dbAccess.CreateParameter("cName", name)).ConfigureAwait(false);
+        }
     }
 }

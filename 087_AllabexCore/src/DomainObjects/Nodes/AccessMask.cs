@@ -45,6 +45,8 @@ namespace Allabex.Core.DomainObjects.Nodes
         /// <summary>The item is not shown in the standard mode of the application.</summary>
         ViewStandardModeDeny = 0x20000,
         /// <summary>The item does not work in the standard mode of the application.</summary>
-        StandardModeDeny = 0x40000
+        StandardModeDeny = 0x40000,
+        /// <summary>The node (or menu item) is denied to the user: shown disabled.</summary>
+        DenyNode = 0x80000
     }
 }

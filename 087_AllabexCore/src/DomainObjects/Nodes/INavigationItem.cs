@@ -52,10 +52,16 @@ namespace Allabex.Core.DomainObjects.Nodes
         /// <summary>Key combination that runs the item, e.g. "Ctrl+S".</summary>
         string HotKey { get; set; }
 
+        /// <summary>The object (its link) the item stands for; 0: none.</summary>
+        int ObjectLink { get; set; }
+
         /// <summary>Identifier of the node in its tree.</summary>
         string NodeId { get; set; }
 
         /// <summary>Type of the node (e.g. NODE_SQUERY_FILTER for a filter node).</summary>
         string NodeSType { get; set; }
+
+        /// <summary>Check mark of a menu item; null when the item has none.</summary>
+        bool? Checked { get; set; }
     }
 }

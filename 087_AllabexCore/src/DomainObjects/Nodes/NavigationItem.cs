@@ -44,9 +44,13 @@ namespace Allabex.Core.DomainObjects.Nodes
 
         public string HotKey { get; set; }
 
+        public int ObjectLink { get; set; }
+
         public string NodeId { get; set; }
 
         public string NodeSType { get; set; }
+
+        public bool? Checked { get; set; }
 
         /// <summary>The node's type is unknown to the client (a defective node).</summary>
         public bool IsUnknownNode { get; set; }

@@ -17,6 +17,11 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         public string ObjectCode { get; set; }
 
         /// <summary>
+        /// The name of the object whose access is set (shown by the access view).
+        /// </summary>
+        public string CMode { get; set; }
+
+        /// <summary>
         /// Links of the users to load; null loads every user.
         /// </summary>
         public List<int> FilteredLinks { get; set; }

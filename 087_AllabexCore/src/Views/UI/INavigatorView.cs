@@ -26,5 +26,8 @@ namespace Allabex.Core.Views.UI
 
         /// <summary>The active node, or null.</summary>
         INode<INavigationItem> GetActiveNodeItem();
+
+        /// <summary>Asks the user for a node's new name, starting from <paramref name="name"/>; null when he gives none.</summary>
+        string QueryNodeName(string name);
     }
 }

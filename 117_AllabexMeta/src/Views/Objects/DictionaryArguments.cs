@@ -139,6 +139,12 @@ namespace Allabex.Meta.Views.Objects
         /// <summary>Task run when the dictionary is shown.</summary>
         public string OnDictionaryShowTaskName { get; set; }
 
+        /// <summary>Filter of the dictionary's rows (a DataView row filter, e.g. "obj_code='X'").</summary>
+        public string RowFilter { get; set; }
+
+        /// <summary>The values chosen are taken into the last row of the caller's data.</summary>
+        public bool AddDataFromLastRow { get; set; }
+
         /// <summary>Container the dictionary is shown in, instead of a dialog.</summary>
         public object HostContainer { get; set; }
 

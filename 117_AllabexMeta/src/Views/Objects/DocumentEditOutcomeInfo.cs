@@ -116,5 +116,12 @@ namespace Allabex.Meta.Views.Objects
         {
             get { return DocumentSchema != null ? DocumentSchema.ControlSchemas : null; }
         }
+
+        /// <summary>The type of the form's control with the object code given; None when the form has none.</summary>
+        public ControlType GetControlType(string objectCode)
+        {
+            ControlSchema2 schema;
+            return ControlSchemas != null && objectCode != null && ControlSchemas.TryGetValue(objectCode, out schema) ? schema.Type : ControlType.None;
+        }
     }
 }

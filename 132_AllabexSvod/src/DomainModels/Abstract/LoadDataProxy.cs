@@ -61,6 +61,54 @@ namespace Allabex.Svod.DomainModels.Abstract
         }
 
         /// <summary>
+        /// Synchronises the organisations with the register of budget-funded institutions (UBP)
+        /// of the Electronic Budget (dbo.sync_org_with_rubp; with <paramref name="activeOnly"/> = 1
+        /// only the organisations marked for the check); the procedure writes the protocol.
+        /// </summary>
+        public Task SyncOrgWithRubp(DataSource dataSource, int? activeOnly = null, CancellationToken cancellationToken = default)
+        {
+            return GetDataSetAsync(dataSource, new LoadDataIdentifier
+            {
+                EntityID = "SYNC_ORG_WITH_RUBP",
+                StoredProcedure = "dbo.sync_org_with_rubp",
+                StoredProcedureIntParams = new() { { "active_only", activeOnly } }
+            }, cancellationToken);
+        }
+
+        /// <summary>
+        /// The counterparties to check against the legal-entity register (EGRUL) on
+        /// <paramref name="onDate"/> (dbo.sync_with_egrul_data: those with an INN not checked since
+        /// that date; all of them without a date), with the fields the check fills.
+        /// </summary>
+        public async Task<DataTable> SyncWithEgrulDataAsync(DataSource dataSource, DateTime? onDate, CancellationToken cancellationToken = default)
+        {
+            var arguments = new CommandArguments(dataSource);
+            var dbAccess = m_dbAccessProvider.ResolveDbAccess(arguments.DataSourceType);
+            var data = await dbAccess.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.sync_with_egrul_data", 0,
+                cancellationToken, dbAccess.CreateParameter("onDate", onDate.HasValue ? (object)onDate.Value : DBNull.Value)).ConfigureAwait(false);
+            var table = data.Tables.Count > 0 ? data.Tables[0] : new DataTable();
+            // the check writes its results into the rows
+            foreach (DataColumn column in table.Columns)
+                column.ReadOnly = false;
+            return table;
+        }
+
+        /// <summary>
+        /// The protocol of the export to the state institutions (GKU) of the kind
+        /// <paramref name="mode"/> on <paramref name="onDate"/> (dbo.get_protocol_of_sending_gku): the
+        /// subject and body of the message, its recipients, then pairs of records and the headers of
+        /// their columns.
+        /// </summary>
+        public async Task<DataSet> GetProtocolOfSendingGKUAsync(DataSource dataSource, int mode, DateTime? onDate, CancellationToken cancellationToken = default)
+        {
+            var arguments = new CommandArguments(dataSource);
+            var dbAccess = m_dbAccessProvider.ResolveDbAccess(arguments.DataSourceType);
+            return await dbAccess.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.get_protocol_of_sending_gku", 4,
+                cancellationToken, dbAccess.CreateParameter("mode", mode),
+                dbAccess.CreateParameter("onDate", onDate.HasValue ? (object)onDate.Value : DBNull.Value)).ConfigureAwait(false);
+        }
+
+        /// <summary>
         /// The operation <paramref name="guid"/> tells how far it is.
         /// </summary>
         public void SetStrProgressMessage(DataSource dataSource, Guid guid, string message)

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using System.Xml;
 using Allabex.SMU.DomainObjects.Data.Smev.v3;
@@ -142,5 +144,35 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform
             response = "Отсутствует тело soap сообщения";
             return AdapterOperationResult.Error;
 	    }
+
+        /// <summary>
+        /// Downloads the files of the message's FS attachments (FSAttachment: UUID, FileName) from the
+        /// SMEV FTP server, each from the folder named after its UUID, into a new temporary folder;
+        /// with no attachments the list is empty. Attachments without a client give Error.
+        /// </summary>
+        public AdapterOperationResult GetAttachment(out List<string> fileNames, BytesRoad.Net.Ftp.FtpClient client)
+        {
+            fileNames = new List<string>();
+            var attachments = GetXml().GetElementsByTagName("FSAttachment", "*").Cast<XmlElement>().ToList();
+            if (attachments.Count == 0)
+            {
+                return AdapterOperationResult.Result;
+            }
+            if (client == null)
+            {
+                return AdapterOperationResult.Error;
+            }
+            var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            foreach (var attachment in attachments)
+            {
+                var uuid = attachment.GetElementsByTagName("uuid", "*").Cast<XmlElement>().FirstOrDefault()?.InnerText;
+                var fileName = attachment.GetElementsByTagName("FileName", "*").Cast<XmlElement>().FirstOrDefault()?.InnerText;
+                var localFile = Path.Combine(folder, Path.GetFileName(fileName));
+                client.GetFile(60000, localFile, "/" + uuid + "/" + fileName);
+                fileNames.Add(localFile);
+            }
+            return AdapterOperationResult.Result;
+        }
 	}
 }

@@ -24,6 +24,9 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.v3
 
 		/// <summary> The name Smev3Nastr gives the production environment </summary>
 		Prod = ProdEnv,
+		/// <summary> The names the SMEV sync service gives the test and production environments </summary>
+		Test = TestEnv,
+		Production = ProdEnv,
 
 		/// <summary> Exchange for the FTS summary (Smev3Nastr: the production addresses and FTP credentials) </summary>
 		FtsSvod = 4

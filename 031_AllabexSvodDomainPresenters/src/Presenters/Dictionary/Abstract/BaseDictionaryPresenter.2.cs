@@ -3,6 +3,7 @@ using Allabex.Core.Data;
 using Allabex.Core.Data.DataSchema;
 using Allabex.Core.Data.Sqlite;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
+using Allabex.Core.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Core.DomainModels.Abstract;

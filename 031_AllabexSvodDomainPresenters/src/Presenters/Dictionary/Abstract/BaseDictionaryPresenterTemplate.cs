@@ -9,6 +9,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract
 
     using Allabex.Core.Collections;
     using Allabex.Core.Data;
+    using Allabex.Core.Data.DataSchema;
     using Allabex.Core.DomainControllers.Abstract.Events.CompleteEventArgs;
     using Allabex.Core.DomainControllers.Abstract.Multithreading;
     using Allabex.Core.DomainControllers.Abstract.Presenters;
@@ -17,9 +18,10 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract
     using Allabex.Core.DomainModels.BatchLoad;
     using Allabex.Core.DomainObjects;
     using Allabex.Core.Multithreading;
-    using Allabex.Core.Multithreading.SynchronizationContexts;
+    using static Allabex.Core.Multithreading.SynchronizationContexts;
     using Allabex.Core.Storage;
     using Allabex.Core.Utils;
+    using Allabex.Core.Views.Abstract.Frame;
     using Allabex.Core.Views.Abstract.Frame.FrameInfo;
     using Allabex.Core.Views.Abstract.HostContainer.Style;
     using Allabex.Core.Views.Abstract.ViewContext;

@@ -32,8 +32,8 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 				return;
 			}
 
-			MonoControl control = ((DocumentEditView)macro.DocumentOutcomeInfo.View).GetControlByAlias(xOldPassword);
-			MonoControl control1 = ((DocumentEditView)macro.DocumentOutcomeInfo.View).GetControlByAlias(xNewPassword);
+			MonoControl control = ((DocumentEditView)((DocumentOutcomeInfo)macro.DocumentOutcomeInfo).View).GetControlByAlias(xOldPassword);
+			MonoControl control1 = ((DocumentEditView)((DocumentOutcomeInfo)macro.DocumentOutcomeInfo).View).GetControlByAlias(xNewPassword);
 
 			if (control == null || control1 == null || !(control is IValidateControl) || !(control1 is IValidateControl)) {
 				Loggers.Main.Error("CheckPassword: не найдены контролы с данными в указанных полях.");
@@ -42,7 +42,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 				return;
 			}
 
-			MonoToolTipManager toolTip = ((DocumentEditView)macro.DocumentOutcomeInfo.View).ToolTipManager;
+			MonoToolTipManager toolTip = ((DocumentEditView)((DocumentOutcomeInfo)macro.DocumentOutcomeInfo).View).ToolTipManager;
 
 			// If either field is still empty, the check does not run and both controls are reset
 			// to no status, so a half-filled pair never shows a mismatch.

@@ -66,7 +66,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 			}
 
 			//Если задан X_CTRLNAME - получаем значение из соответствующей ячейки, если нет, то берем текст из аргументов
-			string controlValue = MacroUtils.GetStringValue(macro.DocumentOutcomeInfo.Outcome.Data, 0, xBindControlName);
+			string controlValue = MacroUtils.GetStringValue(((Allabex.Core.Data.RelationalOutcome)macro.DocumentOutcomeInfo.Outcome).Data, 0, xBindControlName);
 			// The typed control text replaces the cell value only when no bind name could be built
 			// at all.
 			if (string.IsNullOrEmpty(xBindControlName) &&
@@ -91,7 +91,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 						if (string.Compare(xClearMode, "1", true) == 0)
 						{
                             if (disableValues.CheckValue(controlValue))
-								((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ClearAllChildControls(controlId);
+								((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ClearAllChildControls(controlId);
 						}
 						// Mode 0 sets "enabled" both ways; mode 1 only disables and never
 						// re-enables.
@@ -99,7 +99,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 						{
 							SerializableDictionary<string, string> serializableDictionary = new SerializableDictionary<string, string>();
 							serializableDictionary.Add("enabled", disableValues.CheckValue(controlValue) ? "false" : "true");
-							((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(controlId, serializableDictionary);
+							((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(controlId, serializableDictionary);
 						}
 						else
 						{
@@ -109,7 +109,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 								{
 									SerializableDictionary<string, string> serializableDictionary = new SerializableDictionary<string, string>();
 									serializableDictionary.Add("enabled", "false");
-									((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(controlId, serializableDictionary);
+									((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(controlId, serializableDictionary);
 								}
 							}
 						}
@@ -121,7 +121,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 							SerializableDictionary<string, string> serializableDictionary = new SerializableDictionary<string, string>();
 							serializableDictionary.Add("visible", disableValues.CheckValue(controlValue) ? "false" : "true");
 
-							((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(controlId, serializableDictionary);
+							((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(controlId, serializableDictionary);
 						}
 						#endregion 
 						//END контрол - cетка
@@ -137,7 +137,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 					if (string.Compare(xClearMode, "1", true) == 0)
 					{
 						if (disableValues.CheckValue(controlValue))
-							MacroUtils.SetCellValue(macro.DocumentOutcomeInfo.Outcome.Data, controlId, 0, string.IsNullOrEmpty(xEmptyValue) ? DBNull.Value : (object)xEmptyValue);
+							MacroUtils.SetCellValue(((Allabex.Core.Data.RelationalOutcome)macro.DocumentOutcomeInfo.Outcome).Data, controlId, 0, string.IsNullOrEmpty(xEmptyValue) ? DBNull.Value : (object)xEmptyValue);
 					}
 					#endregion
                     
@@ -147,13 +147,13 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 					if (string.Compare(xClearMode, "1001", true) == 0)
 					{
 						if (disableValues.CheckValue(controlValue))
-							MacroUtils.SetCellValue(macro.DocumentOutcomeInfo.Outcome.Data, controlId, 0, string.IsNullOrEmpty(xEmptyValue) ? DBNull.Value : (object)xEmptyValue);
+							MacroUtils.SetCellValue(((Allabex.Core.Data.RelationalOutcome)macro.DocumentOutcomeInfo.Outcome).Data, controlId, 0, string.IsNullOrEmpty(xEmptyValue) ? DBNull.Value : (object)xEmptyValue);
                         
-						string xControlCodeTmp = ((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).GetControlCodeByBindData(controlId);
+						string xControlCodeTmp = ((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).GetControlCodeByBindData(controlId);
 						SerializableDictionary<string, string> serializableDictionary = new SerializableDictionary<string, string>();
 						serializableDictionary.Add("visible", disableValues.CheckValue(controlValue) ? "false" : "true");
 
-						((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(xControlCodeTmp, serializableDictionary);
+						((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(xControlCodeTmp, serializableDictionary);
                         
 					}
 					#endregion
@@ -163,17 +163,17 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 					// also goes through the editable handling below.
 					if (string.Compare(xClearMode, "1000", true) == 0)
 					{
-						IDocumentEditView docEditView = (IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View;
+						UI.DocumentEditView docEditView = (UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View;
 						string xControlCodeTmp = docEditView.GetControlCodeByBindData(controlId);
 
 						SerializableDictionary<string, string> serializableDictionary = new SerializableDictionary<string, string>();
 						serializableDictionary.Add("visible", disableValues.CheckValue(controlValue) ? "false" : "true");
 
-						((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(xControlCodeTmp, serializableDictionary);
+						((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(xControlCodeTmp, serializableDictionary);
 					}
 					else
 					{
-						string xControlCodeTmp = ((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).GetControlCodeByBindData(controlId);
+						string xControlCodeTmp = ((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).GetControlCodeByBindData(controlId);
 
 						if (string.Compare(xMode, "0", true) == 0)
 						{
@@ -182,7 +182,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 							// "false" and "true".
 							serializableDictionary.Add("editable", disableValues.CheckValue(controlValue) ? "0" : "1");
 
-							((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(xControlCodeTmp, serializableDictionary);
+							((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(xControlCodeTmp, serializableDictionary);
 
 						}
 						else if (string.Compare(xMode, "1", true) == 0 && disableValues.CheckValue(controlValue))
@@ -190,7 +190,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 							SerializableDictionary<string, string> serializableDictionary = new SerializableDictionary<string, string>();
 							serializableDictionary.Add("editable", "0");
 
-							((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(xControlCodeTmp, serializableDictionary);
+							((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(xControlCodeTmp, serializableDictionary);
 						}
 					}
                     

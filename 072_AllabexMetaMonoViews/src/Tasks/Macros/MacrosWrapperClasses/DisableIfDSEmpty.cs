@@ -27,7 +27,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
             int tableIndex = MacroUtils.GetTableIndex(xDsNum);
             // Only the row count matters here: zero rows counts as empty, no matter what the
             // contents are.
-            bool dsEmpty = macro.DocumentOutcomeInfo.Outcome.Data.Tables[tableIndex].Rows.Count == 0;
+            bool dsEmpty = ((Allabex.Core.Data.RelationalOutcome)macro.DocumentOutcomeInfo.Outcome).Data.Tables[tableIndex].Rows.Count == 0;
 
             string[] fields = xFields.Split(',');
             foreach (string field in fields) {
@@ -38,7 +38,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
                     if (((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).GetControlType(field) == ControlType.Grid)
                         controlCode = field;
                 } else if (field.Split('.').Length == 2) {
-                    controlCode = ((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).GetControlCodeByBindData(field);
+                    controlCode = ((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).GetControlCodeByBindData(field);
                 } else 
                     continue;
 
@@ -47,11 +47,11 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
                 if (normalMode) {
                     SerializableDictionary<string, string> serializableDictionary = new SerializableDictionary<string, string>();
                     serializableDictionary.Add("enabled", dsEmpty ? "false" : "true");
-                    ((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(controlCode, serializableDictionary);
+                    ((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(controlCode, serializableDictionary);
                 } else {
                     SerializableDictionary<string, string> serializableDictionary = new SerializableDictionary<string, string>();
                     serializableDictionary.Add("enabled", dsEmpty ? "true" : "false");
-                    ((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(controlCode, serializableDictionary);
+                    ((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(controlCode, serializableDictionary);
                 }
             }
 

@@ -2,6 +2,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses
 {
     using Allabex.Core.DomainControllers.Macro;
     using Allabex.Core.DomainObjects;
+    using Allabex.Core.Data;
     using Allabex.Core.Utils;
     using Allabex.Meta.MonoViews.KSControls;
     using Allabex.Meta.MonoViews.UI;

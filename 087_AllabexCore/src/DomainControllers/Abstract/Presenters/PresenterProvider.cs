@@ -97,6 +97,26 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
         }
 
         private static Func<object, IPresenterExtender> s_extenderFactory;
+        private static Func<Type, object> s_presenterFactory;
+
+        /// <summary>
+        /// Sets how the host makes presenters (its container) and extends each presenter it opens.
+        /// </summary>
+        public static void RegisterFactories(Func<Type, object> presenterFactory, Func<object, IPresenterExtender> extenderFactory)
+        {
+            s_presenterFactory = presenterFactory;
+            s_extenderFactory = extenderFactory;
+        }
+
+        /// <summary>
+        /// A new presenter of <paramref name="presenterType"/> made by the host's factory
+        /// (<see cref="RegisterFactories"/>); without one, made with its parameterless constructor.
+        /// </summary>
+        public static object ResolvePresenter(Type presenterType)
+        {
+            var factory = s_presenterFactory;
+            return factory == null ? Activator.CreateInstance(presenterType, true) : factory(presenterType);
+        }
 
         /// <summary>
         /// Sets how the host extends each presenter it opens.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using LocalDictionary = Allabex.Core.DomainModels.Dictionary.LocalDictionary;
 
 namespace Allabex.Meta.DomainControllers.Models.Dictionary
@@ -22,6 +23,14 @@ namespace Allabex.Meta.DomainControllers.Models.Dictionary
         {
             var codes = new HashSet<string>();
             Dictionaries.RemoveAll(dictionary => !codes.Add(dictionary.Code));
+        }
+
+        /// <summary>
+        /// The dictionary with the code given, or null when none has it.
+        /// </summary>
+        public static LocalDictionary GetDictionaryByCode(string code)
+        {
+            return Dictionaries.FirstOrDefault(dictionary => dictionary.Code == code);
         }
     }
 }

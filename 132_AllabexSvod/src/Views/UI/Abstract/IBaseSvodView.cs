@@ -1,9 +1,13 @@
+using System.Collections.Generic;
+using System.Data;
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.UI.Abstract;
 using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.Utils.Structures.EDS;
+using Allabex.Svod.Utils.Structures.Report.SavedForm;
+using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 
 namespace Allabex.Svod.Views.UI.Abstract
@@ -52,6 +56,29 @@ namespace Allabex.Svod.Views.UI.Abstract
         void ShowHtmlProtocol(string protocol);
 
         void ShowHtmlProtocol(string protocol, string caption);
+
+        /// <summary>Whether the view holds changes not saved yet.</summary>
+        bool HaveChanges { get; }
+
+        /// <summary>Switches the view into (or out of) the state of unsaved changes.</summary>
+        void SetEditState(bool editState);
+
+        void ShowPlainText(string caption, string text);
+
+        /// <summary>Shows the table with the column captions of <paramref name="visualSchema"/> (column name, caption).</summary>
+        void ShowTable(DataTable table, Dictionary<string, string> visualSchema, string caption);
+
+        /// <summary>Opens the file with the program the system gives it.</summary>
+        void FileOpen(string fileName);
+
+        /// <summary>Opens a file the user saved (or asks where to save it).</summary>
+        void OpenUserFile(string fileName);
+
+        /// <summary>Prints the html form of one saved form of the print request.</summary>
+        void PrintHtmlForm(PrintReportEventArgs printArgs, SavedFormPrintInfo savedFormPrintInfo);
+
+        /// <summary>Saves the changes of the view through the base save of its presenter.</summary>
+        void BaseSaveChanges();
 
         /// <summary>
         /// Opens the signing dialog for the objects of the context.

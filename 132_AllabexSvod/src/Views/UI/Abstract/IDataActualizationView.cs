@@ -11,5 +11,7 @@ namespace Allabex.Svod.Views.UI.Abstract
     public interface IDataActualizationView
     {
         Task OnOutcomeSavedAsync(SvodSaveResult saveResult, CancellationToken cancellationToken);
+
+        void OnOutcomeSaved(SvodSaveResult saveResult);
     }
 }

@@ -73,7 +73,7 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3
 			DeliveryTimestamp = XmlUtils.GetElementValue<DateTime>(xmlDocument, "DeliveryTimestamp", Namespaces.Smev3NameSpace(Version));
 
 			// Status
-			XmlElement xmlElementStatus = XmlUtils.GetElementByTagName(xmlDocument, "Status", Namespaces.Smev3BasicNameSpace(Version));
+			XmlElement xmlElementStatus = XmlUtils.GetElementByTagName(xmlDocument, "Status", Namespaces.Smev3NameSpace(Version));
 			if (xmlElementStatus != null)
 			{
 				Status = (InteractionStatus) Enum.Parse(typeof (InteractionStatus), xmlElementStatus.InnerText);

@@ -24,11 +24,42 @@ namespace Allabex.Svod.Views.UI.Dictionary.Abstract
         public Dictionary<string, object> Additional { get; set; } = new Dictionary<string, object>();
 
         /// <summary>
+        /// Links of the objects the operation is for.
+        /// </summary>
+        public List<int> ObjectLinks { get; set; }
+
+        /// <summary>
+        /// Codes of the objects the operation is for.
+        /// </summary>
+        public List<string> ObjectCodes { get; set; }
+
+        /// <summary>
         /// The additional parameter <paramref name="key"/> as <typeparamref name="T"/>; default when it is not there or of another type.
         /// </summary>
         public T GetAdditional<T>(string key)
         {
             return Additional != null && Additional.TryGetValue(key, out object value) && value is T typed ? typed : default(T);
+        }
+
+        /// <summary>
+        /// The additional parameter <paramref name="key"/> as <typeparamref name="T"/>; <paramref name="defaultValue"/> when it is not there or of another type.
+        /// </summary>
+        public T GetAdditional<T>(string key, T defaultValue)
+        {
+            return Additional != null && Additional.TryGetValue(key, out object value) && value is T typed ? typed : defaultValue;
+        }
+
+        /// <summary>
+        /// Sets the additional parameter <paramref name="key"/>.
+        /// </summary>
+        public void SetAdditional(string key, object value)
+        {
+            if (Additional == null)
+            {
+                Additional = new Dictionary<string, object>();
+            }
+
+            Additional[key] = value;
         }
     }
 }

@@ -35,7 +35,7 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3.Basic
         /// <returns>	Xml документ. </returns>
         public override XmlDocument GetXml()
         {
-            // The root is a prefixed AckTargetMessage element in the basic namespace.
+            // The root is a prefixed AckTargetMessage element in the message-exchange types namespace.
             var xmlDocument = base.GetXml();
             if (xmlDocument.DocumentElement != null)
             {
@@ -65,7 +65,7 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3.Basic
             var xmlDocument = new XmlDocument();
             // This root uses the ns2 prefix instead of a default namespace, so its children would
             // not pick up the namespace implicitly.
-            xmlDocument.LoadXml(string.Format(@"<ns2:AckTargetMessage xmlns:ns2=""{0}""></ns2:AckTargetMessage>", Namespaces.Smev3BasicNameSpace(Version)));
+            xmlDocument.LoadXml(string.Format(@"<ns2:AckTargetMessage xmlns:ns2=""{0}""></ns2:AckTargetMessage>", Namespaces.Smev3NameSpace(Version)));
             return xmlDocument;
         }
     }

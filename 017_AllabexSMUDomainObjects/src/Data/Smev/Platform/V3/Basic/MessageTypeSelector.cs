@@ -34,6 +34,11 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3.Basic
         public string Id;
 
         /// <summary>
+        /// Узел информационной системы, ответы которому выбираются (необязательный)
+        /// </summary>
+        public string NodeID;
+
+        /// <summary>
         /// Конструктор по умолчанию
         /// </summary>
         public MessageTypeSelector()
@@ -62,6 +67,8 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3.Basic
             // Timestamp is parsed as DateTime by the helper; the text must be in a form that
             // helper accepts.
             Timestamp = xmlDocument.GetElementValue<DateTime>("Timestamp", Namespaces.Smev3BasicNameSpace(Version));
+
+            NodeID = xmlDocument.GetElementValue<string>("NodeID", Namespaces.Smev3BasicNameSpace(Version));
         }
 
         /// <summary>
@@ -93,6 +100,11 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3.Basic
                 // 2020-01-31T14:05:00. Kind is dropped, so the reader sees local and UTC values
                 // alike.
                 XmlUtils.AddChildElement(xmlDocument.DocumentElement, string.Empty, "Timestamp", Namespaces.Smev3BasicNameSpace(Version), Timestamp.ToString("s"));
+            }
+
+            if (!string.IsNullOrEmpty(NodeID))
+            {
+                XmlUtils.AddChildElement(xmlDocument.DocumentElement, string.Empty, "NodeID", Namespaces.Smev3BasicNameSpace(Version), NodeID);
             }
 
             return xmlDocument;

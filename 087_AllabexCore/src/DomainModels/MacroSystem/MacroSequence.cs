@@ -1,0 +1,30 @@
+using System;
+using System.Collections.Generic;
+using Allabex.Core.DomainModels.Abstract;
+
+namespace Allabex.Core.DomainModels.MacroSystem
+{
+    /// <summary>
+    /// A macro run on a document's model: the arguments its steps share (by name, in any case) and the
+    /// tasks run when it completes or fails (the failed one gets the macro and the error).
+    /// </summary>
+    public class MacroSequence
+    {
+        public MacroSequence(IBaseModel documentModel)
+        {
+            DocumentModel = documentModel;
+            Arguments = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+        }
+
+        /// <summary>The model of the document the macro works on; null when it runs without one.</summary>
+        public IBaseModel DocumentModel { get; private set; }
+
+        public Dictionary<string, object> Arguments { get; private set; }
+
+        /// <summary>Task run when the whole sequence has been run.</summary>
+        public string OnCompleteTaskName { get; set; }
+
+        /// <summary>Task run when a step fails.</summary>
+        public string OnFailedTaskName { get; set; }
+    }
+}

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Threading;
+using System.Threading.Tasks;
+using Allabex.Core.Data;
+using Allabex.Core.DomainObjects.Abstract.Adapters;
+using Allabex.Core.DomainObjects.Nodes;
+
+namespace Allabex.Core.DomainObjects.Adapters
+{
+    /// <summary>
+    /// The ARMs (workplace profiles) of the administration: makes new profiles (dbo.arms_create).
+    /// </summary>
+    public class ArmsAdapter : BaseAdapter
+    {
+        public ArmsAdapter(IAdapterContext context) : base(context)
+        {
+        }
+
+        /// <summary>
+        /// Makes a profile of each item's code and name; the items get the links of their profiles
+        /// and are given back.
+        /// </summary>
+        public async Task<List<INavigationItem>> CreateArmsAsync(CommandArguments arguments, List<INavigationItem> items, CancellationToken cancellationToken = default)
+        {
+            var dbAccess = GetDbAccess(arguments);
+            foreach (var item in items)
+            {
+                var table = await dbAccess.ExecuteDataTableAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.arms_create", cancellationToken,
+                    dbAccess.CreateParameter("cCode", item.Code), dbAccess.CreateParameter("cName", item.Name)).ConfigureAwait(false);
+                item.Link = table.Rows[0]["link"].ToString();
+            }
+            return items;
+        }
+    }
+}

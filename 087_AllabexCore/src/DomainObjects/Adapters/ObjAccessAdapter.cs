@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Threading;
+using System.Threading.Tasks;
+using Allabex.Core.Data;
+using Allabex.Core.DomainObjects.Abstract;
+using Allabex.Core.DomainObjects.Abstract.Adapters;
+using Allabex.Core.DomainObjects.Nodes;
+using Allabex.Core.DomainObjects.OutcomeIdentifiers;
+using Allabex.Core.Tree;
+
+namespace Allabex.Core.DomainObjects.Adapters
+{
+    /// <summary>
+    /// The access of users to the objects of the complex (sql/obj_access.sql): the rights an object
+    /// may be given (dbo.access_options_get), the tree of the objects with a user's access to each
+    /// (dbo.obj_access_get) and the saving of it (dbo.obj_access_set).
+    /// </summary>
+    public class ObjAccessAdapter : BaseAdapter
+    {
+        public ObjAccessAdapter(IAdapterContext context) : base(context)
+        {
+        }
+
+        /// <summary>
+        /// The rights an object may be given, in their order.
+        /// </summary>
+        public async Task<AccessOptions> GetOptionsAsync(CommandArguments arguments, CancellationToken cancellationToken = default)
+        {
+            var dbAccess = GetDbAccess(arguments);
+            var table = await dbAccess.ExecuteDataTableAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.access_options_get", cancellationToken).ConfigureAwait(false);
+            var options = new AccessOptions();
+            foreach (DataRow row in table.Rows)
+                options.Items.Add(new AccessOptions.Option { Name = row["name"].ToString(), Value = Convert.ToInt32(row["value"]), Inv = Convert.ToInt32(row["inv"]) });
+            return options;
+        }
+
+        /// <summary>
+        /// The objects as a tree (an object under the one its self link names), each with the
+        /// identifier's user's access (Access; AccessBase: the rights the object
+        /// allows) and the object whose access it shares (HotKey).
+        /// </summary>
+        public async Task<AccessOutcome> LoadOutcomeAsync(CommandArguments arguments, ObjAccessIdentifier identifier, CancellationToken cancellationToken = default)
+        {
+            var dbAccess = GetDbAccess(arguments);
+            var table = await dbAccess.ExecuteDataTableAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.obj_access_get", cancellationToken,
+                dbAccess.CreateParameter("nUser", identifier.User)).ConfigureAwait(false);
+
+            var outcome = new AccessOutcome();
+            var nodes = new Dictionary<string, INode<INavigationItem>>();
+            foreach (DataRow row in table.Rows)
+            {
+                var item = new NavigationItem
+                {
+                    Link = row["link"].ToString(),
+                    SelfLink = row["self_link"] as string,
+                    NodeId = row["link"].ToString(),
+                    Code = row["code"].ToString(),
+                    Name = row["name"].ToString(),
+                    Image = row["image"] as string,
+                    AccessBase = Convert.ToInt32(row["access_base"]),
+                    HotKey = row["hot_key"] as string,
+                    ObjectLink = Convert.ToInt32(row["link"]),
+                    Access = Convert.ToInt32(row["access"])
+                };
+                var parent = item.SelfLink != null && nodes.TryGetValue(item.SelfLink, out var found) ? found : outcome.TreeObjects.Root;
+                nodes[item.Link] = parent.AddChild(item);
+            }
+            return outcome;
+        }
+
+        /// <summary>
+        /// Saves the identifier's user's access (each object's Access) to the objects given.
+        /// </summary>
+        public async Task<ISaveResult> SaveChangesAsync(CommandArguments arguments, ObjAccessIdentifier identifier, IEnumerable<INavigationItem> objects,
+            CancellationToken cancellationToken = default)
+        {
+            var dbAccess = GetDbAccess(arguments);
+            foreach (var item in objects)
+                await dbAccess.ExecuteNonQueryAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.obj_access_set", cancellationToken,
+                    dbAccess.CreateParameter("nUser", identifier.User), dbAccess.CreateParameter("nLink", Convert.ToInt32(item.Link)),
+                    dbAccess.CreateParameter("nAccess", item.Access)).ConfigureAwait(false);
+            return new SaveResult(false);
+        }
+    }
+}

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using Allabex.Core.Data;
+using Allabex.Core.Multithreading;
+
+namespace Allabex.Svod.DomainModels.Abstract
+{
+    /// <summary>
+    /// Writes what the screens change straight to the data base (the background handler of the
+    /// caller is passed along and may be null).
+    /// </summary>
+    public static class SaveDataModel
+    {
+        /// <summary>The property of an option's settings object that holds its value.</summary>
+        private const string VALUE_PROPERTY = "CHAR_VALUE";
+
+        private static readonly Allabex.DbClient.DbAccessProvider s_dbAccessProvider = new Allabex.DbClient.DbAccessProvider();
+
+        /// <summary>
+        /// Removes the options the users set themselves, so the common values apply to them again:
+        /// of the user <paramref name="userLink"/> (null: of every user) and of the option
+        /// <paramref name="code"/> (empty: of every option). The common values stay.
+        /// </summary>
+        public static void ClearUserOptions(IBackgroundHandler bgHandler, DataSource dataSource, int? userLink, string code)
+        {
+            var arguments = new CommandArguments(dataSource);
+            var dbAccess = s_dbAccessProvider.ResolveDbAccess(arguments.DataSourceType);
+            var parameters = new List<System.Data.Common.DbParameter> { dbAccess.CreateParameter("cProp", VALUE_PROPERTY) };
+            var text = "delete from dbo.sys_obj_settings where prop_code = " + dbAccess.GetParameterPlaceholder(parameters[0].ParameterName) + " and user_id <> -1";
+            if (userLink.HasValue)
+            {
+                parameters.Add(dbAccess.CreateParameter("nUser", userLink.Value));
+                text += " and user_id = " + dbAccess.GetParameterPlaceholder(parameters[parameters.Count - 1].ParameterName);
+            }
+            if (!string.IsNullOrEmpty(code))
+            {
+                parameters.Add(dbAccess.CreateParameter("cObj", code));
+                text += " and obj_code = " + dbAccess.GetParameterPlaceholder(parameters[parameters.Count - 1].ParameterName);
+            }
+            dbAccess.ExecuteNonQuery(arguments.ConnectionSettings, null, null, CommandType.Text, text, parameters.ToArray());
+        }
+
+        /// <summary>Removes all the options the user <paramref name="userLink"/> set himself.</summary>
+        public static void ClearUserOptions(DataSource dataSource, int userLink)
+        {
+            ClearUserOptions(null, dataSource, userLink, null);
+        }
+
+        /// <summary>Removes all the options each of the users <paramref name="userLinks"/> set himself.</summary>
+        public static void ClearUserOptions(DataSource dataSource, List<int> userLinks)
+        {
+            foreach (var userLink in userLinks.Distinct())
+                ClearUserOptions(null, dataSource, userLink, null);
+        }
+    }
+}

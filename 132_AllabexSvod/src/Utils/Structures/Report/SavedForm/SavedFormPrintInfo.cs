@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using Allabex.Core.ReportManager.Enumerators;
+
+namespace Allabex.Svod.Utils.Structures.Report.SavedForm
+{
+    /// <summary>
+    /// A saved form to print: the form, the print form chosen for it (its link, template and the
+    /// procedure that gives its data), the format of the document and the files the print made.
+    /// </summary>
+    public class SavedFormPrintInfo : SavedFormOpenInfo
+    {
+        /// <summary>Link of the print form (null: the default print form of the report form).</summary>
+        public int? PrintFormLink { get; set; }
+
+        /// <summary>File name of the print template.</summary>
+        public string TemplateName { get; set; }
+
+        /// <summary>Procedure that gives the data of the print.</summary>
+        public string PrintProcedure { get; set; }
+
+        /// <summary>Format of the printed document.</summary>
+        public ReportFormatEnum ReportFormat { get; set; }
+
+        /// <summary>Files the print made.</summary>
+        public List<string> ReportFiles { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Data;
+
+namespace Allabex.Svod.Views.DataViewer.Filters.Dictionary
+{
+    /// <summary>
+    /// Data of the view's load additional data request.
+    /// </summary>
+    public class LoadAdditionalDataEventArgs : EventArgs
+    {
+        public string Code { get; set; }
+
+        public DataSet Data { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using Allabex.Core.Views.UI.Abstract;
+
+namespace Allabex.Svod.Views.UI.Abstract
+{
+    /// <summary>
+    /// View of the report calculations screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IReportCalculationsView : IView
+    {
+    }
+}

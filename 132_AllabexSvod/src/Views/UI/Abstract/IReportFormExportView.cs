@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using Allabex.Core.Views.UI.Abstract;
+
+namespace Allabex.Svod.Views.UI.Abstract
+{
+    /// <summary>
+    /// View of the report form export screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IReportFormExportView : IBaseDoExportView
+    {
+        List<int> CheckedLinks { get; }
+    }
+}

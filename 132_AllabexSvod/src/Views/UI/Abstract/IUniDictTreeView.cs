@@ -1,0 +1,21 @@
+using Allabex.Core.Views.Events;
+using Allabex.Core.Views.UI.Abstract;
+using Allabex.Svod.Views.UI.Dictionary.Abstract;
+
+namespace Allabex.Svod.Views.UI.Abstract
+{
+    /// <summary>
+    /// View of the uni dict tree screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IUniDictTreeView : IShowProtocol, IBaseExportView, IBaseImportView, IDataActualizationView
+    {
+        event ViewEventHandler<IUniDictTreeView, ObjectGroupOperationEventArgs> BackgroundOperation;
+        event ViewEventHandler<IUniDictTreeView, ViewEventArgs> ClearCache;
+        event ViewEventHandler<IUniDictTreeView, ViewEventArgs> ClearCacheFull;
+        event ViewEventHandler<IUniDictTreeView, DeleteUniDictEventArgs> DeleteUniDict;
+        event ViewEventHandler<IUniDictTreeView, ViewEventArgs> ImportOgs;
+        event ViewEventHandler<IUniDictTreeView, OpenUniDictDictionaryEventArgs> OpenDictionary;
+
+        void AfterBackgroundOperation(ObjectGroupOperationEventArgs args);
+    }
+}

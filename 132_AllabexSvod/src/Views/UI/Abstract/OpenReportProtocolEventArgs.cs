@@ -1,0 +1,12 @@
+namespace Allabex.Svod.Views.UI.Abstract
+{
+    /// <summary>
+    /// Data of the view's open report protocol request.
+    /// </summary>
+    public class OpenReportProtocolEventArgs : EventArgs
+    {
+        public int DataSourceID { get; set; }
+
+        public object LinkImportSavedForm { get; set; }
+    }
+}

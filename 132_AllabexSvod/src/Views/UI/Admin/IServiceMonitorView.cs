@@ -1,0 +1,12 @@
+using Allabex.Svod.Views.UI.Abstract;
+using Allabex.Svod.Views.UI.Dictionary.Abstract;
+
+namespace Allabex.Svod.Views.UI.Admin
+{
+    /// <summary>
+    /// View of the service monitor screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IServiceMonitorView : IBaseDictionaryView, ISelectedView
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using Allabex.Svod.Views.UI.Abstract;
+using Allabex.Svod.Views.UI.Dictionary.Abstract;
+
+namespace Allabex.Svod.Views.UI.Admin
+{
+    /// <summary>
+    /// View of the user adm screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IUserAdmView : IBaseDictionaryView, IDataActualizationView, ISelectedView
+    {
+        void AfterBackgroundOperation(ObjectGroupOperationEventArgs args);
+    }
+}

@@ -1,0 +1,11 @@
+using Allabex.Svod.Views.UI.Dictionary.Abstract;
+
+namespace Allabex.Svod.Views.UI.Admin
+{
+    /// <summary>
+    /// View of the users for unlock cells screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IUsersForUnlockCellsView : IBaseDictionaryView
+    {
+    }
+}

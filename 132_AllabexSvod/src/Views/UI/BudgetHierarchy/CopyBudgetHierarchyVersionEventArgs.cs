@@ -1,0 +1,12 @@
+namespace Allabex.Svod.Views.UI.BudgetHierarchy
+{
+    /// <summary>
+    /// Data of the view's copy budget hierarchy version request.
+    /// </summary>
+    public class CopyBudgetHierarchyVersionEventArgs : EventArgs
+    {
+        public object VersionIn { get; set; }
+
+        public object VersionOut { get; set; }
+    }
+}

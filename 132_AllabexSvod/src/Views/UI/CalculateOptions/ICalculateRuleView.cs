@@ -1,0 +1,12 @@
+using Allabex.Core.Views.UI.Abstract;
+
+namespace Allabex.Svod.Views.UI.CalculateOptions
+{
+    /// <summary>
+    /// View of the calculate rule screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface ICalculateRuleView : IView
+    {
+        void ReFilter();
+    }
+}

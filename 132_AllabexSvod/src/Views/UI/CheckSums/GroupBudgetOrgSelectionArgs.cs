@@ -1,0 +1,12 @@
+namespace Allabex.Svod.Views.UI.CheckSums
+{
+    /// <summary>
+    /// Data of the view's group budget org selection request.
+    /// </summary>
+    public class GroupBudgetOrgSelectionArgs : EventArgs
+    {
+        public bool OnlyBudgets { get; set; }
+
+        public object Data { get; set; }
+    }
+}

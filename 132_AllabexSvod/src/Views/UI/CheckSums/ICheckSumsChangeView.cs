@@ -1,0 +1,11 @@
+using Allabex.Core.Views.UI.Abstract;
+
+namespace Allabex.Svod.Views.UI.CheckSums
+{
+    /// <summary>
+    /// View of the check sums change screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface ICheckSumsChangeView : IView
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Allabex.Svod.Views.UI
+{
+    /// <summary>
+    /// Data of the view's copy schema request.
+    /// </summary>
+    public class CopySchemaEventArgs : EventArgs
+    {
+        public object LinkEdsSchema { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Allabex.Svod.Views.UI.DataConvert
+{
+    /// <summary>
+    /// Data of the view's convert request.
+    /// </summary>
+    public class ConvertEventArgs : EventArgs
+    {
+        public string Description { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Allabex.Svod.Views.UI.DataConvert
+{
+    /// <summary>
+    /// Data of the view's open convert expert mode request.
+    /// </summary>
+    public class OpenConvertExpertModeEventArgs : EventArgs
+    {
+        public object ViewState { get; set; }
+    }
+}

@@ -1,0 +1,29 @@
+using Allabex.Core.Views;
+
+namespace Allabex.Svod.Views.UI.Dictionary.Abstract
+{
+    /// <summary>
+    /// Data of the view's batch checked request.
+    /// </summary>
+    public class BatchCheckedEventArgs : EventArgs
+    {
+        /// <summary>
+        /// Called once the marks are set and the grid is refreshed.
+        /// </summary>
+        public delegate void BatchCheckCallbackDelegate(object result);
+
+        public string TableName { get; set; }
+
+        public string CheckedColumn { get; set; }
+
+        public object SelectedIds { get; set; }
+
+        public int ActiveRowCheckedValue { get; set; }
+
+        public bool IsSorted { get; set; }
+
+        public CheckingMode Mode { get; set; }
+
+        public BatchCheckCallbackDelegate BatchCheckCallback { get; set; }
+    }
+}

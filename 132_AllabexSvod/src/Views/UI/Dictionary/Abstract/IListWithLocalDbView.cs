@@ -1,0 +1,16 @@
+using Allabex.Core.Views.UI.Abstract;
+
+namespace Allabex.Svod.Views.UI.Dictionary.Abstract
+{
+    /// <summary>
+    /// View of the list with local db screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IListWithLocalDbView : IView
+    {
+        event EventHandler<BatchCheckedEventArgs> GridChecked;
+
+        object GridHelper { get; }
+
+        string GetExportingDataTable();
+    }
+}

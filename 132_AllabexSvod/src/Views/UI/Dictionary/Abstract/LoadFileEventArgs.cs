@@ -1,0 +1,23 @@
+namespace Allabex.Svod.Views.UI.Dictionary.Abstract
+{
+    /// <summary>
+    /// Data of the view's load file request.
+    /// </summary>
+    public class LoadFileEventArgs : EventArgs
+    {
+        public LoadFileEventArgs(object model)
+        {
+            Model = model;
+        }
+
+        public int FileLink { get; set; }
+
+        public int SavedFormLink { get; set; }
+
+        public string PathToSave { get; set; }
+
+        public string FileName { get; set; }
+
+        public object Model { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using Allabex.Svod.Views.UI.Dictionary;
+
+namespace Allabex.Svod.Views.UI.Dictionary.Heat
+{
+    /// <summary>
+    /// View of the dictionary heat prikaz group screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IDictionaryHeatPrikazGroupView : IBaseDictionaryView2
+    {
+    }
+}

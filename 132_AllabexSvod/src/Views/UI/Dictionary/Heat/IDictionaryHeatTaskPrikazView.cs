@@ -1,0 +1,12 @@
+using Allabex.Svod.Views.UI.Abstract;
+using Allabex.Svod.Views.UI.Dictionary;
+
+namespace Allabex.Svod.Views.UI.Dictionary.Heat
+{
+    /// <summary>
+    /// View of the dictionary heat task prikaz screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IDictionaryHeatTaskPrikazView : IBaseDictionaryView2, ISelectedView
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Allabex.Svod.Views.UI.Dictionary;
+
+namespace Allabex.Svod.Views.UI.Dictionary.Heat
+{
+    /// <summary>
+    /// View of the dictionary heat variant screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IDictionaryHeatVariantView : IBaseDictionaryView2
+    {
+    }
+}

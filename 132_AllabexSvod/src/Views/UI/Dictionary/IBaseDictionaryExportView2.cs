@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using Allabex.Core.Views.UI.Abstract;
+using Allabex.Svod.Views.UI.Abstract;
+
+namespace Allabex.Svod.Views.UI.Dictionary
+{
+    /// <summary>
+    /// View of the base dictionary export 2 screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IBaseDictionaryExportView2 : IBaseDoExportView
+    {
+        List<int> CheckedLinks { get; }
+    }
+}

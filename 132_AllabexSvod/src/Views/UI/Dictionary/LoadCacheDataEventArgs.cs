@@ -1,0 +1,14 @@
+using System;
+
+namespace Allabex.Svod.Views.UI.Dictionary
+{
+    /// <summary>
+    /// Data of the view's load cache data request.
+    /// </summary>
+    public class LoadCacheDataEventArgs : EventArgs
+    {
+        public object LinkCache { get; set; }
+
+        public DateTime Date { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using Allabex.Core.Views.Events;
+using Allabex.Core.Views.UI.Abstract;
+using Allabex.Svod.Views.UI.Dictionary;
+
+namespace Allabex.Svod.Views.UI.Dictionary.RRO
+{
+    /// <summary>
+    /// View of the dictionary RRO npa screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IDictionaryRRONpaView : IBaseDictionaryView2
+    {
+        event ViewEventHandler<IDictionaryRRONpaView, RRODictionaryExcelExportEventArgs> ExcelExport;
+        event ViewEventHandler<IDictionaryRRONpaView, ExecuteQueryEventArgs> ExecuteQuery;
+    }
+}

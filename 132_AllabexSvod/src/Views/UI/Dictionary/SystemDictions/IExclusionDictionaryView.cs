@@ -1,0 +1,12 @@
+using Allabex.Svod.Views.UI.Abstract;
+using Allabex.Svod.Views.UI.Dictionary;
+
+namespace Allabex.Svod.Views.UI.Dictionary.SystemDictions
+{
+    /// <summary>
+    /// View of the exclusion dictionary screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IExclusionDictionaryView : IBaseDictionaryView2, ISelectedView
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Allabex.Core.Views.UI.Abstract;
+
+namespace Allabex.Svod.Views.UI.Dictionary.UniDict
+{
+    /// <summary>
+    /// View of the uni dict column auto value screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IUniDictColumnAutoValueView : IView
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace Allabex.Svod.Views.UI.EOD
+{
+    /// <summary>
+    /// Data of the view's export request.
+    /// </summary>
+    public class ExportEventArgs : EventArgs
+    {
+        public object ExportFormat { get; set; }
+
+        public object SelectedRows { get; set; }
+    }
+}

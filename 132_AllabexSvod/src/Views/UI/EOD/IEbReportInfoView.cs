@@ -1,0 +1,11 @@
+using Allabex.Svod.Views.UI.Dictionary.Abstract;
+
+namespace Allabex.Svod.Views.UI.EOD
+{
+    /// <summary>
+    /// View of the eb report info screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IEbReportInfoView : IBaseDictionaryView
+    {
+    }
+}

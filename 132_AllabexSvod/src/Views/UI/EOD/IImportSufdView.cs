@@ -1,0 +1,14 @@
+using System.Data;
+using Allabex.Svod.Views.UI.Abstract;
+using Allabex.Svod.Views.UI.Dictionary.Abstract;
+
+namespace Allabex.Svod.Views.UI.EOD
+{
+    /// <summary>
+    /// View of the import sufd screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IImportSufdView : IBaseDictionaryView, ISelectedView
+    {
+        void ShowAnalyzeResult(DataSet ds);
+    }
+}

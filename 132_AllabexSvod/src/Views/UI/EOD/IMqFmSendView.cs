@@ -1,0 +1,15 @@
+using Allabex.Svod.Views.UI.Abstract;
+using Allabex.Svod.Views.UI.Dictionary.Abstract;
+
+namespace Allabex.Svod.Views.UI.EOD
+{
+    /// <summary>
+    /// View of the mq fm send screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IMqFmSendView : IBaseDictionaryView, ISelectedView
+    {
+        object Organizations { get; }
+        object Period { get; }
+        int Year { get; }
+    }
+}

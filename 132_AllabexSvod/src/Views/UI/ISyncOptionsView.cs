@@ -1,0 +1,12 @@
+using Allabex.Core.Views.UI.Abstract;
+
+namespace Allabex.Svod.Views.UI
+{
+    /// <summary>
+    /// View of the sync options screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface ISyncOptionsView : IView
+    {
+        string TmpPassword();
+    }
+}

@@ -1,0 +1,11 @@
+using Allabex.Core.Views.UI.Abstract;
+
+namespace Allabex.Svod.Views.UI.Report
+{
+    /// <summary>
+    /// View of the report eds screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IReportEdsView : IView
+    {
+    }
+}

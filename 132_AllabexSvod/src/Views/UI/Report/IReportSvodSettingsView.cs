@@ -1,0 +1,14 @@
+using Allabex.Core.Views.UI.Abstract;
+using Allabex.Svod.Views.UI.Abstract;
+
+namespace Allabex.Svod.Views.UI.Report
+{
+    /// <summary>
+    /// View of the report svod settings screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IReportSvodSettingsView : IView, ISelectedView
+    {
+        object AfterLoadFormTables(int formLink);
+        object AfterLoadSvodSettings(int formLink);
+    }
+}

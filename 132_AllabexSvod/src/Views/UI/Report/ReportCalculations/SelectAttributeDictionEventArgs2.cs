@@ -1,0 +1,18 @@
+namespace Allabex.Svod.Views.UI.Report.ReportCalculations
+{
+    /// <summary>
+    /// Data of the view's select attribute diction 2 request.
+    /// </summary>
+    public class SelectAttributeDictionEventArgs2 : EventArgs
+    {
+        public object ColKey { get; set; }
+
+        public string FormGuid { get; set; }
+
+        public object BudgetHierarchyItem { get; set; }
+
+        public object Data { get; set; }
+
+        public int ListIndex { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Allabex.Svod.Views.UI.Report.SavedForm
+{
+    /// <summary>
+    /// Data of the view's report validate request.
+    /// </summary>
+    public class ReportValidateEventArgs : EventArgs
+    {
+        public object Settings { get; set; }
+    }
+}

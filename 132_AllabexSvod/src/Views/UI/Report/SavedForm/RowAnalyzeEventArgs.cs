@@ -1,0 +1,20 @@
+namespace Allabex.Svod.Views.UI.Report.SavedForm
+{
+    /// <summary>
+    /// Data of the view's row analyze request.
+    /// </summary>
+    public class RowAnalyzeEventArgs : EventArgs
+    {
+        public int SavedFormLink { get; set; }
+
+        public int DictionRowLink { get; set; }
+
+        public int TableLink { get; set; }
+
+        public int GroupLink { get; set; }
+
+        public string RowCode { get; set; }
+
+        public string GroupCode { get; set; }
+    }
+}

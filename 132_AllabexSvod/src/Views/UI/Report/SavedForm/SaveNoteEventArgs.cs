@@ -1,0 +1,10 @@
+namespace Allabex.Svod.Views.UI.Report.SavedForm
+{
+    /// <summary>
+    /// Data of the view's save note request.
+    /// </summary>
+    public class SaveNoteEventArgs : EventArgs
+    {
+        public object Note { get; set; }
+    }
+}

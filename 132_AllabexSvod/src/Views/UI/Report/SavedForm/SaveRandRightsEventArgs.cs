@@ -1,0 +1,14 @@
+namespace Allabex.Svod.Views.UI.Report.SavedForm
+{
+    /// <summary>
+    /// Data of the view's save rand rights request.
+    /// </summary>
+    public class SaveRandRightsEventArgs : EventArgs
+    {
+        public bool Del { get; set; }
+
+        public object Rand { get; set; }
+
+        public object DenyMode { get; set; }
+    }
+}

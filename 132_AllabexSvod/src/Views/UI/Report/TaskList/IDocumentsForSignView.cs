@@ -1,0 +1,9 @@
+namespace Allabex.Svod.Views.UI.Report.TaskList
+{
+    /// <summary>
+    /// View of the documents for sign screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IDocumentsForSignView : IReportTaskListView
+    {
+    }
+}

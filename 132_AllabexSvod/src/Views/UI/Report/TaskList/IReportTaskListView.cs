@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using System.Data;
+using Allabex.Core.Views.Events;
+using Allabex.Core.Views.UI.Abstract;
+using Allabex.Svod.Views.Events.Report;
+using Allabex.Svod.Views.UI.Abstract;
+using Allabex.Svod.Views.UI.BudgetHierarchy;
+using Allabex.Svod.Views.UI.CheckSums;
+using Allabex.Svod.Views.UI.Dictionary.Abstract;
+using Allabex.Svod.Views.UI.Report;
+using Allabex.Svod.Views.UI.Report.SavedForm;
+
+namespace Allabex.Svod.Views.UI.Report.TaskList
+{
+    /// <summary>
+    /// View of the report task list screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface IReportTaskListView : IBaseSvodView, IBaseDictionaryView, IBaseImportView
+    {
+        event ViewEventHandler<IReportTaskListView, ActivateNavigationNodeEventArgs> ActivateNode;
+        event ViewEventHandler<IReportTaskListView, ViewEventArgs> AfterListLoaded;
+        event ViewEventHandler<IReportTaskListView, ViewEventArgs> ClearAllFilters;
+        event ViewEventHandler<IReportTaskListView, CopyReportEventArgs> CopyReport;
+        event ViewEventHandler<IReportTaskListView, DeleteDelayedReportEventArgs> DeleteDelayedReport;
+        event ViewEventHandler<IReportTaskListView, EditCheckSumRuleEventArgs> EditKSRule;
+        event ViewEventHandler<IReportTaskListView, GetSertificatesEventArgs> GetCertificates;
+        event ViewEventHandler<IReportTaskListView, GetSignDataEventArgs> GetSignData;
+        event ViewEventHandler<IReportTaskListView, ObjectGroupOperationEventArgs> GroupOperation;
+        event ViewEventHandler<IReportTaskListView, LoadBudgetsDictionaryEventArgs> LoadBudgets;
+        event ViewEventHandler<IReportTaskListView, LoadBudgetsDictionaryEventArgs> LoadFormTables;
+        event ViewEventHandler<IReportTaskListView, LoadOrganizationsDictionaryEventArgs> LoadOrganizations;
+        event ViewEventHandler<IReportTaskListView, LoadSavedFormRightsEventArgs> LoadSavedFormRights;
+        event ViewEventHandler<IReportTaskListView, LoadStatusesRightsEventArgs> LoadStatusesRights;
+        event ViewEventHandler<IReportTaskListView, OpenBatchExportEventArgs> OpenBatchExport;
+        event ViewEventHandler<IReportTaskListView, ViewEventArgs> OpenCacheReports;
+        event ViewEventHandler<IReportTaskListView, OpenDelayedReportEventArgs> OpenDelayedReport;
+        event ViewEventHandler<IReportTaskListView, OpenExcelClientEventArgs> OpenExcelClient;
+        event ViewEventHandler<IReportTaskListView, OpenReportEventArgs2> OpenReport2;
+        event ViewEventHandler<IReportTaskListView, OpenReportReminderEventArgs> OpenReportReminder;
+        event ViewEventHandler<IReportTaskListView, ReloadTaskListvEventArgs> ReloadTaskList;
+        event ViewEventHandler<IReportTaskListView, SaveSignDataEventArgs> SaveSignData;
+        event ViewEventHandler<IReportTaskListView, TaskListSavedFormEventArgs> SavedFormOperation;
+
+        string ExcelClientPath { get; }
+        bool IsFillingComboForms { get; set; }
+        object Model { get; }
+        object SelectedRecords { get; }
+        bool ShowTextInBackgroundCommand { get; }
+
+        void AfterGroupOperation();
+        void AfterLoadCacheReports(DataTable reports);
+        void BeforeGroupOperation();
+        void OnOpenReportEvent();
+        void ReloadCacheList();
+        string SaveExcelClientData(DataTable dt, string excelClientFileName);
+        void ShowWarningMessage(object warning);
+    }
+}

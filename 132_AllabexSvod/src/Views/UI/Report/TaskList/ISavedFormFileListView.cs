@@ -1,0 +1,13 @@
+using Allabex.Core.Views.Events;
+using Allabex.Svod.Views.UI.Dictionary.Abstract;
+
+namespace Allabex.Svod.Views.UI.Report.TaskList
+{
+    /// <summary>
+    /// View of the saved form file list screen: the events its presenter handles and what the presenter shows on it.
+    /// </summary>
+    public interface ISavedFormFileListView : IBaseDictionaryView
+    {
+        event AsyncViewEventHandler<ISavedFormFileListView, LoadFileEventArgs> LoadFileAsync;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Allabex.Svod.Views.UI.Report.TaskList
+{
+    /// <summary>
+    /// Data of the view's open task list request.
+    /// </summary>
+    public class OpenTaskListEventArgs : EventArgs
+    {
+        public object ViewState { get; set; }
+    }
+}

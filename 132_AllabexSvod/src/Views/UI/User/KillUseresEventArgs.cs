@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Allabex.Svod.Views.UI.User
+{
+    /// <summary>
+    /// Data of the view's kill useres request.
+    /// </summary>
+    public class KillUseresEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace Allabex.Svod.Views.ViewStates.Selection
+{
+    /// <summary>
+    /// Data of the view's open organization route list request.
+    /// </summary>
+    public class OpenOrganizationRouteListEventArgs : EventArgs
+    {
+        public object ViewState { get; set; }
+
+        public int OrganizationLink { get; set; }
+    }
+}
