@@ -7,3 +7,6 @@ create or replace function dbo.toolbar_access_set_code(v_nuser integer, v_ccode 
 $$ insert into dbo.toolbar_access (user_id, obj_code, code, access)
    select v_nuser, b.obj_code, b.code, v_naccess from dbo.toolbar_buttons b where b.code = v_ccode
    on conflict (user_id, obj_code, code) do update set access = excluded.access $$;
+
+grant select on dbo.toolbar_buttons to public;
+grant select, insert, update on dbo.toolbar_access to public;

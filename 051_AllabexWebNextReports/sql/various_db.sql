@@ -21,30 +21,5 @@ create table report_variants (
     is_maket boolean not null default false
 );
 
--- The users of this database by their database login, and dbo.user_info, the user of the connection
--- as RegistrationModel.GetUserTypeAsync reads it; the versions are the settings DB_VERSION and
--- PLATFORM_VERSION of the object SYSTEM.
-create schema if not exists dbo;
-
-create table if not exists dbo.user_logins (
-    login            text primary key,
-    id               integer not null,
-    link             integer not null,
-    name             text not null,
-    full_name        text,
-    user_type        integer not null default 0,
-    is_sys_admin     boolean not null default false,
-    is_general_admin boolean not null default false,
-    is_advanced      boolean not null default false,
-    last_entry       timestamp
-);
-
-create or replace function dbo.user_info()
-returns table (id integer, link integer, name text, full_name text, user_type integer, is_sys_admin boolean,
-               is_general_admin boolean, is_advanced boolean, last_entry timestamp, db_version text, platform_version text)
-language sql stable as $$
-    select u.id, u.link, u.name, u.full_name, u.user_type, u.is_sys_admin, u.is_general_admin, u.is_advanced, u.last_entry,
-           dbo.get_val('SYSTEM', 'DB_VERSION'), dbo.get_val('SYSTEM', 'PLATFORM_VERSION')
-    from dbo.user_logins as u
-    where u.login = session_user;
-$$;
+-- Each database a report is printed from needs dbo.user_info, the user of the connection as
+-- RegistrationModel.GetUserTypeAsync reads it: that of 045_AllabexWebNextCore/sql/login.sql.

@@ -240,5 +240,25 @@ namespace Allabex.MonoControls.Tests
 			main.Close();
 			Pump();
 		}
+
+		// A check box that sizes itself to its text settles: shown on a form it stops resizing (and so
+		// redrawing the form) once GTK has measured it.
+		[Fact]
+		public void AutoSizeCheckBox_SettlesAfterShow()
+		{
+			var form = new MonoForm { Text = "Check", Size = new Size(300, 200) };
+			var check = new MonoCheckEditor { Text = "Флаг", AutoSize = true, Location = new Point(5, 40) };
+			form.Controls.Add(check);
+			form.Show();
+			for (int i = 0; i < 20; i++)
+				Gtk.Application.RunIteration(false);
+			int resizes = 0;
+			check.SizeChanged += (sender, e) => resizes++;
+			for (int i = 0; i < 20; i++)
+				Gtk.Application.RunIteration(false);
+			form.Close();
+			Pump();
+			Assert.Equal(0, resizes);
+		}
 	}
 }

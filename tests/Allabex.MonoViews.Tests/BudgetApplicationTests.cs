@@ -8,6 +8,7 @@ using System.Threading;
 using Allabex.Budget.DomainControllers.Models;
 using Allabex.Budget.Mono2.Addin;
 using Allabex.Core;
+using Allabex.Core.Configuration;
 using Allabex.Core.DomainControllers;
 using Allabex.Core.DomainControllers.Tasks;
 using Allabex.Core.DomainModels;
@@ -110,6 +111,28 @@ namespace Allabex.MonoViews.Tests
             Assert.Contains(ServerLoadDomainTasks.Items, t => t is ServerLoadBudgetDomainTasks);
             Assert.IsType<BudgetProjectClassModel>(SimpleModelProvider.ResolveModel<ProjectClassModel>(null));
             Assert.IsType<BudgetLoginModel>(((LoginPresenter)application.ResolveLoginPresenter()).Model);
+        }
+
+        // What the user saved last time (the login window's SaveConfiguration) is what the next start's
+        // settings hold.
+        [Fact]
+        public void SavedSettingsAreLoadedAtTheNextStart()
+        {
+            var file = SystemSettings.ConfigurationFile;
+            SystemSettings.ConfigurationFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".settings.xml");
+            try
+            {
+                Init();
+                CustomSettings<SystemSettings, PlatformConfigSection>.Config.Server = "saved-server";
+                CustomSettings<SystemSettings, PlatformConfigSection>.Instance.SaveConfiguration();
+                Init();
+                Assert.Equal("saved-server", CustomSettings<SystemSettings, PlatformConfigSection>.Config.Server);
+            }
+            finally
+            {
+                File.Delete(SystemSettings.ConfigurationFile);
+                SystemSettings.ConfigurationFile = file;
+            }
         }
 
         private static int FreePort()

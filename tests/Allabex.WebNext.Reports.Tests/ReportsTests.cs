@@ -137,10 +137,10 @@ public class ReportsTests
     {
         await using var host = await ReportsHost.StartAsync();
         var other = await host.CreateOtherDatabaseAsync("""
-            insert into dbo.user_logins (login, id, link, name) values (session_user, 3, 30, 'ivanov');
+            insert into dbo.sys_users (login, link) values (session_user, 30);
             insert into report_variants (obj_code, code, name) values ('REP', 'V1', 'Квартал'), ('REP', 'V2', 'Год'), ('REP', 'M1', 'Макет');
             update report_variants set is_maket = true where code = 'M1';
-            """, "reports.sql", "various_db.sql");
+            """, "../../045_AllabexWebNextCore/sql/login.sql", "reports.sql", "various_db.sql");
         await host.ExecuteAsync($"insert into various_dbs values (1, null, '{host.PgHost}', '{other}', 2023), (2, 'REP', '{host.PgHost}', 'absent_db', null), (3, 'OTHER', null, 'x', null)");
         var saved = new[] { new { ServerName = host.PgHost, DbName = other, VarLink = 2 }, new { ServerName = host.PgHost, DbName = "absent_db", VarLink = 5 } };
 

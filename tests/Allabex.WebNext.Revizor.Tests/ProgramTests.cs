@@ -617,8 +617,7 @@ public sealed class ProgramTests : IDisposable
     {
         var sql = Path.Combine(AppContext.BaseDirectory, "../../../../../087_AllabexCore/sql/");
         return WithAppDatabase(File.ReadAllText(sql + "toolbar.sql") + ";" + File.ReadAllText(sql + "toolbar_access.sql") + ";" + CoreSql("toolbar_access_web.sql")
-            + "; insert into dbo.toolbar_buttons (obj_code, code, name, orders) values ('DOC', 'ADD', 'Добавить', 0), ('DOC', 'DEL', 'Удалить', 1);"
-            + " grant select, insert, update on all tables in schema dbo to public", async (client, name) =>
+            + "; insert into dbo.toolbar_buttons (obj_code, code, name, orders) values ('DOC', 'ADD', 'Добавить', 0), ('DOC', 'DEL', 'Удалить', 1)", async (client, name) =>
         {
             await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
             var refused = await client.PostAsJsonAsync("ToolbarAccess/LoadOutcome", new { identifier = new { User = 7, ObjectCode = "DOC" } });

@@ -876,8 +876,9 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
         void MonoCheckEditor_Paint(object sender, PaintEventArgs e)
         {
 			// Until GTK has measured the button its requisition width is 0. Resizing then would
-			// shrink the control to nothing, so the resize is skipped.
-			if (this.CheckEditor.Requisition.Width >0 )
+			// shrink the control to nothing, so the resize is skipped. An AutoSize check box is sized
+			// by AutoSize alone (both resizing it would undo each other on every redraw).
+			if (this.CheckEditor.Requisition.Width >0 && !this.AutoSize)
             	this.Size = new System.Drawing.Size (this.CheckEditor.Requisition.Width, this.CheckEditor.Requisition.Height);
         }
 

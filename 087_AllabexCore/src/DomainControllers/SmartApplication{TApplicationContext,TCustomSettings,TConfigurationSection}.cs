@@ -51,6 +51,9 @@ namespace Allabex.Core.DomainControllers
             var platformSection = section as PlatformConfigSection;
             if (platformSection != null)
                 CustomSettings<SystemSettings, PlatformConfigSection>.Config = platformSection;
+            // The values the user saved last time (SystemSettings.SaveConfiguration, e.g. from the login
+            // window) go over the file's.
+            SystemSettings.Initialize(SystemSettings.DomainObjectsAssembly, false);
         }
 
         /// <summary>

@@ -5,6 +5,6 @@ namespace Allabex.Svod.Views.UI
     /// </summary>
     public class CopySchemaEventArgs : EventArgs
     {
-        public object LinkEdsSchema { get; set; }
+        public int LinkEdsSchema { get; set; }
     }
 }

@@ -11,13 +11,13 @@ namespace Allabex.Svod.Views.ViewStates
         {
         }
 
-        public BudgetHierarchyViewState(object linkHistory)
+        public BudgetHierarchyViewState(int linkHistory)
         {
             LinkHistory = linkHistory;
         }
 
         public object SelectedItems { get; set; }
 
-        public object LinkHistory { get; set; }
+        public int LinkHistory { get; set; }
     }
 }

@@ -5,9 +5,9 @@ namespace Allabex.Svod.Views.UI.Abstract
     /// </summary>
     public class ChangeDictionCodeItemEventArgs : EventArgs
     {
-        public object LinkFrom { get; set; }
+        public int LinkFrom { get; set; }
 
-        public object LinkTo { get; set; }
+        public int LinkTo { get; set; }
 
         public object Order { get; set; }
     }

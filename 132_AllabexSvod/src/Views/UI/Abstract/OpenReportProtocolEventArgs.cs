@@ -7,6 +7,6 @@ namespace Allabex.Svod.Views.UI.Abstract
     {
         public int DataSourceID { get; set; }
 
-        public object LinkImportSavedForm { get; set; }
+        public int LinkImportSavedForm { get; set; }
     }
 }

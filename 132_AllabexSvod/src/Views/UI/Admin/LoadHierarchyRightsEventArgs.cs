@@ -9,7 +9,7 @@ namespace Allabex.Svod.Views.UI.Admin
 
         public int UserLink { get; set; }
 
-        public object LinkForm { get; set; }
+        public int LinkForm { get; set; }
 
         public int BudgetLink { get; set; }
 

@@ -9,7 +9,7 @@ namespace Allabex.Svod.Views.UI.CheckSums
 
         public int RowLink { get; set; }
 
-        public object LinkDictionRowSidewall { get; set; }
+        public int LinkDictionRowSidewall { get; set; }
 
         public object CodeSidewall { get; set; }
     }

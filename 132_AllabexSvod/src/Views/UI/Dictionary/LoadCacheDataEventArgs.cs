@@ -7,7 +7,7 @@ namespace Allabex.Svod.Views.UI.Dictionary
     /// </summary>
     public class LoadCacheDataEventArgs : EventArgs
     {
-        public object LinkCache { get; set; }
+        public int LinkCache { get; set; }
 
         public DateTime Date { get; set; }
     }

@@ -19,7 +19,7 @@ namespace Allabex.Svod.Views.UI.Report
 
         public List<int> ActiveLinks { get; set; }
 
-        public object LinkForm { get; set; }
+        public int LinkForm { get; set; }
 
         public int LinkSavedForm { get; set; }
     }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Allabex.Svod.Views.UI.Report
 {
     /// <summary>
@@ -5,6 +7,6 @@ namespace Allabex.Svod.Views.UI.Report
     /// </summary>
     public class DeleteDelayedReportEventArgs : EventArgs
     {
-        public object ReportIds { get; set; }
+        public List<int> ReportIds { get; set; }
     }
 }

@@ -7,5 +7,9 @@ namespace Allabex.Svod.Views.UI.User
     /// </summary>
     public class KillUseresEventArgs : EventArgs
     {
+        /// <summary>
+        /// Logins of the users whose sessions are ended.
+        /// </summary>
+        public List<string> Logins { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Allabex.Svod.Views.Events.Report.PrintForm
 {
     /// <summary>
@@ -5,7 +7,7 @@ namespace Allabex.Svod.Views.Events.Report.PrintForm
     /// </summary>
     public class DeleteReportsEventArgs : EventArgs
     {
-        public object SavedFormIds { get; set; }
+        public List<int> SavedFormIds { get; set; }
 
         public bool IsRecycle { get; set; }
     }

@@ -1,5 +1,7 @@
 using Allabex.Core.Views;
 
+using System.Collections.Generic;
+
 namespace Allabex.Svod.Views.UI.Dictionary.Abstract
 {
     /// <summary>
@@ -16,7 +18,7 @@ namespace Allabex.Svod.Views.UI.Dictionary.Abstract
 
         public string CheckedColumn { get; set; }
 
-        public object SelectedIds { get; set; }
+        public List<int> SelectedIds { get; set; }
 
         public int ActiveRowCheckedValue { get; set; }
 

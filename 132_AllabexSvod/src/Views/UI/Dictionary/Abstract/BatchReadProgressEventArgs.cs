@@ -5,7 +5,7 @@ namespace Allabex.Svod.Views.UI.Dictionary.Abstract
     /// </summary>
     public class BatchReadProgressEventArgs : EventArgs
     {
-        public object PercentProgress { get; set; }
+        public int PercentProgress { get; set; }
 
         public object State { get; set; }
     }

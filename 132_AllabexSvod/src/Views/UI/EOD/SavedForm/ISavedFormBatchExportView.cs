@@ -1,7 +1,6 @@
 using System.Data;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.UI.Abstract;
-using Allabex.Svod.Views.Forms.EOD;
 
 namespace Allabex.Svod.Views.UI.EOD.SavedForm
 {

@@ -1,6 +1,6 @@
 using System.Data;
 
-namespace Allabex.Svod.Views.DataViewer.Filters.Dictionary
+namespace Allabex.Svod.Views.Events
 {
     /// <summary>
     /// Data of the view's load additional data request.

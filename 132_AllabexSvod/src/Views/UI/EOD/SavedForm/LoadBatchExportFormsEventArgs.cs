@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Allabex.Svod.Views.Forms.EOD
+namespace Allabex.Svod.Views.UI.EOD.SavedForm
 {
     /// <summary>
     /// Data of the view's load batch export forms request.
