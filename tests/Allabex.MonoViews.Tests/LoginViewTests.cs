@@ -135,6 +135,8 @@ namespace Allabex.MonoViews.Tests
             var config = CustomSettings<SystemSettings, PlatformConfigSection>.Config;
             var file = Path.Combine(PathHelper.ApplicationDataPath, "LocalUsers.xml");
             var saved = File.Exists(file) ? File.ReadAllBytes(file) : null;
+            var settingsFile = SystemSettings.ConfigurationFile;
+            SystemSettings.ConfigurationFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".settings.xml");
             var chooser = new RecordingChooseBox();
             ChooseBox.InitChooseBox(chooser);
             try
@@ -163,6 +165,8 @@ namespace Allabex.MonoViews.Tests
             finally
             {
                 ChooseBox.InitChooseBox(null);
+                File.Delete(SystemSettings.ConfigurationFile);
+                SystemSettings.ConfigurationFile = settingsFile;
                 CustomSettings<SystemSettings, PlatformConfigSection>.Config = config;
                 ApplicationContext.Current = previous;
                 if (saved == null)

@@ -17,5 +17,14 @@ namespace Allabex.Meta.Views
 
         /// <summary>The grid showing the table of the document's data.</summary>
         Controls.IGridControl GetGridControl(string tableName);
+
+        /// <summary>Applies the attributes (by name: "visible", "enabled" ...) to the control with the object code.</summary>
+        void ApplyControlAttributes(string code, Core.Collections.SerializableDictionary<string, string> attributes);
+
+        /// <summary>Clears the values of the child controls of the control with the object code.</summary>
+        void ClearAllChildControls(string code);
+
+        /// <summary>Object code of the control bound to "table alias order.column name"; empty when there is none.</summary>
+        string GetControlCodeByBindData(string controlBinding);
     }
 }

@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using Allabex.Core.Collections;
 using Allabex.Core.DomainModels;
 using Allabex.Core.Events;
+using Allabex.Core.Utils;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.UI;
 using Allabex.Core.Views.UI.Abstract;
@@ -169,6 +172,95 @@ namespace Allabex.Meta.WinViews.UI
         {
             var control = GetControlByCode(objectCode) as IKSControl;
             return control == null ? null : control.Schema;
+        }
+
+        /// <summary>
+        /// Applies the attributes to the control with the object code: "visible" shows or hides it and its
+        /// label, any other name sets the control's public property of that name (enabled ...) from the text.
+        /// </summary>
+        public void ApplyControlAttributes(string code, SerializableDictionary<string, string> attributes)
+        {
+            if (string.IsNullOrEmpty(code))
+                return;
+            var ksControl = GetControlByCode(code) as IKSControl;
+            var control = ksControl as Control;
+            if (control == null)
+                return;
+            foreach (var name in attributes.Keys)
+            {
+                var value = attributes[name].Trim();
+                if (string.Equals(name, "visible", StringComparison.OrdinalIgnoreCase))
+                {
+                    ksControl.AltVisible = !value.IsFalseString();
+                    control.Visible = ksControl.AltVisible;
+                    if (ksControl.LabelControl is Control)
+                        ((Control)ksControl.LabelControl).Visible = ksControl.AltVisible;
+                    continue;
+                }
+                // Unknown attribute names with no matching public property are ignored.
+                var property = control.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+                if (property == null || !property.CanWrite)
+                    continue;
+                try
+                {
+                    property.SetValue(control, Convert.ChangeType(value, property.PropertyType), null);
+                }
+                catch (Exception ex)
+                {
+                    ErrorHelper.LogError(string.Format("Не удалось проставить значение [{0}] в свойство [{1}]", value, property.Name), ex);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Clears the child controls of the control with the object code: a grid's table is emptied and gets
+        /// one new document row, any other control's text is cleared.
+        /// </summary>
+        public void ClearAllChildControls(string code)
+        {
+            var control = GetControlByCode(code) as IKSControl;
+            if (control == null || control.KSControls == null || control.KSControls.Count == 0)
+                return;
+            foreach (IKSControl innerControl in control.KSControls)
+            {
+                if (innerControl is KSGrid2)
+                {
+                    innerControl.OutcomeInfo.Outcome.Data.Tables[innerControl.Schema.TableName].Rows.Clear();
+                    innerControl.OutcomeInfo.AddNewDocumentRow(innerControl.Schema.TableName);
+                }
+                else if (innerControl is Control)
+                    ((Control)innerControl).Text = string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Object code of the control bound to the binding "table alias order.column name" (its table and its
+        /// column or key column); empty when the binding is not of that form or no control on the form has it.
+        /// </summary>
+        public string GetControlCodeByBindData(string controlBinding)
+        {
+            var outcomeInfo = OutcomeInfo as DocumentEditOutcomeInfo;
+            var parts = controlBinding.Split('.');
+            if (parts.Length != 2 || outcomeInfo == null || outcomeInfo.DocumentSettings == null || outcomeInfo.DocumentSettings.ObjectAliases == null
+                || outcomeInfo.ControlSchemas == null || m_linearControlsCollection == null)
+                return string.Empty;
+            var dsAlias = outcomeInfo.DocumentSettings.ObjectAliases.GetAliasByOrder(parts[0].Trim());
+            if (dsAlias == null)
+                return string.Empty;
+            foreach (var pair in outcomeInfo.ControlSchemas)
+            {
+                var controlSchema = pair.Value;
+                if (controlSchema.TableName == null || string.Compare(controlSchema.TableName.Trim(), dsAlias.Name, true) != 0)
+                    continue;
+                if (string.Compare((controlSchema.KeyColumnName ?? string.Empty).Trim(), parts[1].Trim(), true) != 0
+                    && string.Compare((controlSchema.ColumnName ?? string.Empty).Trim(), parts[1].Trim(), true) != 0)
+                    continue;
+                // A control not on the form counts when the grid that validates it is.
+                if (m_linearControlsCollection.Contains(pair.Key.Trim())
+                    || (!string.IsNullOrEmpty(controlSchema.ObjectCodeForValidation) && m_linearControlsCollection.Contains(controlSchema.ObjectCodeForValidation)))
+                    return pair.Key.Trim();
+            }
+            return string.Empty;
         }
 
         /// <summary>

@@ -91,7 +91,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 						if (string.Compare(xClearMode, "1", true) == 0)
 						{
                             if (disableValues.CheckValue(controlValue))
-								((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ClearAllChildControls(controlId);
+								((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ClearAllChildControls(controlId);
 						}
 						// Mode 0 sets "enabled" both ways; mode 1 only disables and never
 						// re-enables.
@@ -99,7 +99,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 						{
 							SerializableDictionary<string, string> serializableDictionary = new SerializableDictionary<string, string>();
 							serializableDictionary.Add("enabled", disableValues.CheckValue(controlValue) ? "false" : "true");
-							((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(controlId, serializableDictionary);
+							((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(controlId, serializableDictionary);
 						}
 						else
 						{
@@ -109,7 +109,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 								{
 									SerializableDictionary<string, string> serializableDictionary = new SerializableDictionary<string, string>();
 									serializableDictionary.Add("enabled", "false");
-									((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(controlId, serializableDictionary);
+									((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(controlId, serializableDictionary);
 								}
 							}
 						}
@@ -121,7 +121,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 							SerializableDictionary<string, string> serializableDictionary = new SerializableDictionary<string, string>();
 							serializableDictionary.Add("visible", disableValues.CheckValue(controlValue) ? "false" : "true");
 
-							((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(controlId, serializableDictionary);
+							((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(controlId, serializableDictionary);
 						}
 						#endregion 
 						//END контрол - cетка
@@ -149,11 +149,11 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 						if (disableValues.CheckValue(controlValue))
 							MacroUtils.SetCellValue(((Allabex.Core.Data.RelationalOutcome)macro.DocumentOutcomeInfo.Outcome).Data, controlId, 0, string.IsNullOrEmpty(xEmptyValue) ? DBNull.Value : (object)xEmptyValue);
                         
-						string xControlCodeTmp = ((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).GetControlCodeByBindData(controlId);
+						string xControlCodeTmp = ((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).GetControlCodeByBindData(controlId);
 						SerializableDictionary<string, string> serializableDictionary = new SerializableDictionary<string, string>();
 						serializableDictionary.Add("visible", disableValues.CheckValue(controlValue) ? "false" : "true");
 
-						((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(xControlCodeTmp, serializableDictionary);
+						((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(xControlCodeTmp, serializableDictionary);
                         
 					}
 					#endregion
@@ -163,17 +163,17 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 					// also goes through the editable handling below.
 					if (string.Compare(xClearMode, "1000", true) == 0)
 					{
-						UI.DocumentEditView docEditView = (UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View;
+						IDocumentEditView docEditView = (IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View;
 						string xControlCodeTmp = docEditView.GetControlCodeByBindData(controlId);
 
 						SerializableDictionary<string, string> serializableDictionary = new SerializableDictionary<string, string>();
 						serializableDictionary.Add("visible", disableValues.CheckValue(controlValue) ? "false" : "true");
 
-						((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(xControlCodeTmp, serializableDictionary);
+						((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(xControlCodeTmp, serializableDictionary);
 					}
 					else
 					{
-						string xControlCodeTmp = ((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).GetControlCodeByBindData(controlId);
+						string xControlCodeTmp = ((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).GetControlCodeByBindData(controlId);
 
 						if (string.Compare(xMode, "0", true) == 0)
 						{
@@ -182,7 +182,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 							// "false" and "true".
 							serializableDictionary.Add("editable", disableValues.CheckValue(controlValue) ? "0" : "1");
 
-							((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(xControlCodeTmp, serializableDictionary);
+							((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(xControlCodeTmp, serializableDictionary);
 
 						}
 						else if (string.Compare(xMode, "1", true) == 0 && disableValues.CheckValue(controlValue))
@@ -190,7 +190,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 							SerializableDictionary<string, string> serializableDictionary = new SerializableDictionary<string, string>();
 							serializableDictionary.Add("editable", "0");
 
-							((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(xControlCodeTmp, serializableDictionary);
+							((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(xControlCodeTmp, serializableDictionary);
 						}
 					}
                     

@@ -38,7 +38,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
                     if (((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).GetControlType(field) == ControlType.Grid)
                         controlCode = field;
                 } else if (field.Split('.').Length == 2) {
-                    controlCode = ((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).GetControlCodeByBindData(field);
+                    controlCode = ((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).GetControlCodeByBindData(field);
                 } else 
                     continue;
 
@@ -47,11 +47,11 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
                 if (normalMode) {
                     SerializableDictionary<string, string> serializableDictionary = new SerializableDictionary<string, string>();
                     serializableDictionary.Add("enabled", dsEmpty ? "false" : "true");
-                    ((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(controlCode, serializableDictionary);
+                    ((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(controlCode, serializableDictionary);
                 } else {
                     SerializableDictionary<string, string> serializableDictionary = new SerializableDictionary<string, string>();
                     serializableDictionary.Add("enabled", dsEmpty ? "true" : "false");
-                    ((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(controlCode, serializableDictionary);
+                    ((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).ApplyControlAttributes(controlCode, serializableDictionary);
                 }
             }
 
