@@ -2,6 +2,7 @@
 -- (dbo.get_val, dbo.get_val_case, dbo.set_val), the attachment store (dbo.msu_eod_images) and the
 -- system tables that hand lists to queries (dbo.sys_links, dbo.sys_values), and the SMEV 3 transport's
 -- messages in and out with their attachments, states and marks (dbo.r_smev3_*).
+-- Also the documents of a request (dbo.r_come_doc, dbo.r_come_doc_edit) with the object numbers (dbo.sys_obj, dbo.obj_id).
 -- Run it once in an empty database: psql -d DB -f smu.sql
 
 create schema if not exists dbo;
@@ -394,4 +395,38 @@ begin
     from dbo.r_smev3_in_response as p
     where p.link = v_pick;
 end;
+$$;
+
+-- The object codes and their numbers (dbo.obj_id), as the request documents' object column holds them.
+create table dbo.sys_obj
+(
+    link serial primary key,
+    code text   not null unique
+);
+
+create function dbo.obj_id(v_code text) returns integer
+language sql stable as $$
+    select o.link from dbo.sys_obj as o where o.code = v_code;
+$$;
+
+-- The documents of a request (dbo.r_come_doc.link_up): kind (object), name, value and the signature's number and name.
+create table dbo.r_come_doc
+(
+    link        serial primary key,
+    link_up     integer not null,
+    object      integer,
+    name        text,
+    value       text,
+    sign_number text,
+    sign_name   text
+);
+
+-- The request's documents of one kind (an object code, e.g. COME_RESULT), in their order (BaseComeDocAdapter.GetComeDocument).
+create function dbo.r_come_doc_edit(v_linkcome integer, v_doctype text)
+    returns table (link integer, object integer, name text, value text, sign_number text, sign_name text)
+language sql stable as $$
+    select d.link, d.object, d.name, d.value, d.sign_number, d.sign_name
+    from dbo.r_come_doc as d
+    where d.link_up = v_linkcome and d.object = dbo.obj_id(v_doctype)
+    order by d.link;
 $$;

@@ -72,6 +72,15 @@ public static class Utils
     }
 
     /// <summary>
+    /// 0 for null, DBNull or an empty text; otherwise the value converted to decimal with the
+    /// invariant culture.
+    /// </summary>
+    public static decimal ConvertToDecimal(object value)
+    {
+        return IsNullOrDBNullOrEmpty(value) ? 0m : Convert.ToDecimal(value, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>
     /// A date or number written with the format, e.g. "F"; null or DBNull gives an empty string.
     /// </summary>
     public static string ConvertToString(object value, string format)

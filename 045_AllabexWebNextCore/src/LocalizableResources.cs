@@ -97,5 +97,38 @@ namespace Allabex.WebNext.Core
 
         internal static string OpenIdConnectController_SignIn_Ошибка_получения_метаданных_сервиса_аутентификации_ =>
             "Ошибка получения метаданных сервиса аутентификации.";
+
+        internal static string CPanelController_Нет_доступа_ =>
+            "Нет доступа.";
+
+        internal static string CPanelController_CreateNews__err_Не_задана_конфигурация_новостного_аккаунта =>
+            "#err#Не задана конфигурация новостного аккаунта";
+
+        internal static string CPanelController_CreateNews__err_Ошибка_сохранения_новости =>
+            "#err#Ошибка сохранения новости";
+
+        internal static string CPanelController_DeleteNews__err_Не_задана_конфигурация_новостного_аккаунта =>
+            "#err#Не задана конфигурация новостного аккаунта";
+
+        internal static string CPanelController_DeleteNews__err_Ошибка_удаления_новости =>
+            "#err#Ошибка удаления новости";
+
+        internal static string CPanelController_GetErrorInfo__err_Ошибка_поиска_ошибки =>
+            "#err#Ошибка поиска ошибки";
+
+        internal static string CPanelController_SaveConfig__err_Нет_доступа_на_запись_файла_конфигурации_ =>
+            "#err#Нет доступа на запись файла конфигурации.";
+
+        internal static string CPanelController_SaveConfig__err_Ошибка_сохранения_конфигурации_сервера =>
+            "#err#Ошибка сохранения конфигурации сервера";
+
+        internal static string CPanelController_SaveConfig_Установите_параметры_доступа__разрешающие_запись =>
+            "Установите параметры доступа, разрешающие запись";
+
+        internal static string CPanelController_SaveDBNewsAccount__err_Ошибка_сохранения_новостого_аккаунта =>
+            "#err#Ошибка сохранения новостого аккаунта";
+
+        internal static string CPanelController_SaveNotifications__err_Ошибка_сохранения_уведомлений =>
+            "#err#Ошибка сохранения уведомлений";
     }
 }

@@ -1,9 +1,3 @@
-using Allabex.Meta.DomainObjects;
-using Allabex.Meta.DomainObjects.OutcomeIdentifiers;
-using Allabex.WebNext.Core.Controllers.BPMS;
-using Allabex.WebNext.Core.Controllers.Notification;
-using Allabex.WebNext.Core.Dto.Responses;
-using Allabex.WebNext.Core.Utilities;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.Extensions.Caching.Memory;
 using System.Collections.Concurrent;

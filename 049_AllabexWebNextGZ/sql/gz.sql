@@ -204,3 +204,38 @@ $$ select coalesce((select fields_data from dbo.gz_doc_fields_data where obj_cod
 create or replace function gzw_set_doc_validation_status(v_nfilelink integer, v_nstatus integer, v_nlink integer) returns void language sql as
 $$ insert into dbo.gz_doc_validation_status (file_link, rule_set, status) values (v_nfilelink, v_nlink, v_nstatus)
    on conflict (file_link, rule_set) do update set status = excluded.status, checked_at = now() $$;
+
+-- The trading platform's OAuth 2.0 sign-in (RtsAuthAdapter, GzController.RtsAuth/RtsToken): the platform's
+-- address and this program's client there (one row), and each sign-in (rid) with its state and the tokens the
+-- platform gave for it.
+create table if not exists dbo.gz_rts_auth_settings (url text not null, client_id text not null, client_secret text not null, scope text, redirect_uri text);
+create table if not exists dbo.gz_rts_auth_states (
+    rid                   uuid primary key,
+    user_name             text,
+    uid                   integer not null default 0,
+    state                 uuid not null,
+    access_token          text,
+    refresh_token         text,
+    expires_in            integer,
+    expires               timestamp,
+    refresh_token_expires timestamp
+);
+
+create or replace function gzw_rts_auth_settings() returns table ("Url" text, "ClientId" text, "ClientSecret" text, "Scope" text, "RedirectUri" text)
+language sql stable as $$ select s.url, s.client_id, s.client_secret, s.scope, s.redirect_uri from dbo.gz_rts_auth_settings s limit 1 $$;
+
+create or replace function gzw_rts_set_auth_state(v_cuser text, out v_rid uuid, out v_ustate uuid) language sql as
+$$ insert into dbo.gz_rts_auth_states (rid, user_name, state) values (gen_random_uuid(), v_cuser, gen_random_uuid()) returning rid, state $$;
+
+create or replace function gzw_rts_get_auth_state(v_rid uuid)
+returns table (rid uuid, uid integer, state uuid, "accessToken" text, "refreshToken" text, expires timestamp, "refreshTokenExpires" timestamp)
+language sql stable as
+$$ select s.rid, s.uid, s.state, s.access_token, s.refresh_token, s.expires, s.refresh_token_expires from dbo.gz_rts_auth_states s where s.rid = v_rid $$;
+
+create or replace function gzw_rts_set_auth_token(v_rid uuid, v_caccesstoken text, v_crefreshtoken text, v_nexpiresin integer,
+    v_dexpiresat timestamp, v_drefreshtokenexpiresat timestamp) returns void language sql as
+$$ update dbo.gz_rts_auth_states set access_token = v_caccesstoken, refresh_token = v_crefreshtoken, expires_in = v_nexpiresin,
+       expires = v_dexpiresat, refresh_token_expires = v_drefreshtokenexpiresat where rid = v_rid $$;
+
+create or replace function gzw_rts_delete_auth_state(v_rid uuid) returns void language sql as
+$$ delete from dbo.gz_rts_auth_states where rid = v_rid $$;

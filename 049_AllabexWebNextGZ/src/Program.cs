@@ -60,6 +60,11 @@ namespace Allabex.WebNext.GZ
 
     public class TorgiWebAppBuilder : WebNextAppBuilder
     {
+        /// <summary>
+        /// Path of the SignalR hub of the modules' own core (Allabex.WebNext.Core.SignalRHub, mapped at /signalr by its own start).
+        /// </summary>
+        public const string CORE_SIGNALR_PATH = "/signalr/core";
+
         protected override void ConfigureServices(IServiceCollection services, ConfigurationManager configuration)
         {
             base.ConfigureServices(services, configuration);
@@ -88,9 +93,22 @@ namespace Allabex.WebNext.GZ
             services.AddTransient<Allabex.Core.DomainObjects.Adapters.ToolbarAccessAdapter>();
             services.AddTransient<Allabex.Core.DomainObjects.Adapters.MacroAdapters.SetComboSourceAdapter>();
             services.AddTransient<Allabex.Core.DomainObjects.Adapters.MacroAdapters.GetDocFilterAdapter>();
+            // Its group substitutions (batch replacement), a document edit adapter (with the registration and objects adapters it takes).
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.RegistrationAdapter>();
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.ObjectsAdapter>();
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.BatchReplacementAdapter>();
+            // The desktop widgets' settings (GzWidget/LoadSettings).
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.Desktop.DesktopTreeAdapter>();
             // Its long tasks keep their state in that core's session storage, one store with the web core's.
             services.AddSingleton<Allabex.WebNext.Core.Cache.ISessionStorage, Allabex.WebNext.Core.Cache.MemorySessionStorage>();
             services.AddSingleton<Allabex.Core.WebNext.Models.Cache.ISessionStorage>(sp => sp.GetRequiredService<Allabex.WebNext.Core.Cache.ISessionStorage>());
+            // That core's SignalR hub (its long tasks, background tasks and progress push through it), with the hub options its
+            // own start gives it (ServiceProviderInitializerCore.AddSignalR); it is mapped at CORE_SIGNALR_PATH, as the web core's holds /signalr.
+            services.AddSignalR().AddHubOptions<Allabex.WebNext.Core.SignalRHub>(options =>
+            {
+                options.EnableDetailedErrors = true;
+                options.MaximumReceiveMessageSize = null;
+            });
 
             var rtsZmoServiceSettingsSection = configuration.GetSection(RtsZmoServiceSettings.NAME);
             // Without the section, options keep null Url and ClientId. RtsZmoService is still
@@ -135,6 +153,7 @@ namespace Allabex.WebNext.GZ
         protected override void Configure(IApplicationBuilder app, IWebHostEnvironment env)
         {
             base.Configure(app, env);
+            app.UseEndpoints(endpoints => endpoints.MapHub<Allabex.WebNext.Core.SignalRHub>(CORE_SIGNALR_PATH));
             ApplicationContext.Current.ProjectNumber = ProjectNumbers.GovServices;
         }
 

@@ -45,6 +45,8 @@ public class WebReportsModule : Module
         builder.RegisterType<PrintAdapter>().AsSelf().InstancePerLifetimeScope();
         builder.RegisterType<ReportAdapter>().AsSelf().InstancePerLifetimeScope();
         builder.RegisterType<ReportSignListAdapter>().AsSelf().InstancePerLifetimeScope();
+        // The print service's operations on the checked rows of a summary (PrintServiceController).
+        builder.RegisterType<SvodPrintAdapter>().AsSelf().InstancePerLifetimeScope();
         builder.RegisterType<ReportManagerModel>().AsSelf();
         builder.RegisterType<Generator>().AsSelf();
         builder.RegisterType<BasePrintLegacyProvider>().AsSelf().InstancePerLifetimeScope();

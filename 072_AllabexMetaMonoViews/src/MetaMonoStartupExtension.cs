@@ -2,6 +2,7 @@ using System.Reflection;
 using Allabex.Core.Addins;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
+using Allabex.Core.DomainControllers;
 using Allabex.Core.DomainControllers.Models;
 using Allabex.Core.DomainModels.CacheTree;
 using Allabex.Core.ReportGenerator.Models;

@@ -340,6 +340,14 @@ namespace Allabex.DbClient
                 cancellationToken, parameters).ConfigureAwait(false);
         }
 
+        /// <summary>
+        /// Calls a scalar function given as "name(arguments)" on the connection and returns its value.
+        /// </summary>
+        public object ExecuteScalarFunction(ConnectionSettings customConnectionSettings, DbConnection dbConnection, string functionCall, params DbParameter[] parameters)
+        {
+            return ExecuteScalarFunctionAsync(customConnectionSettings, dbConnection, null, functionCall, default, parameters).GetAwaiter().GetResult();
+        }
+
         public DataSet ExecuteDataSet(ConnectionSettings customConnectionSettings, DbConnection dbConnection, DbTransaction transaction,
             CommandType commandType, string commandText, int refCursorsCount, params DbParameter[] parameters)
         {

@@ -6,7 +6,13 @@
 //     an unknown component or a wrong login -> Status 1, Response <Errors><Error><ErrorMessage>..</ErrorMessage></Error></Errors>
 //   AuthorizeByToken (clientId, schemaVersion, securityToken) -> Status 0 for the user's current token, else 1
 //   any other operation -> Status 1, "operation not supported".
-// Settings: ClientId, Users:<login>=<password>.
+// and the platform's OAuth 2.0 sign-in (authorization code) that 049's GzController.RtsAuth goes through:
+//   GET  auth/oauth2/authorize/customer?client_id&state&redirect_uri -> the sign-in form (an unknown client -> 400);
+//   POST auth/oauth2/authorize/customer (same query; form userName, password) -> 302 to redirect_uri with code and state
+//     (a wrong login -> 401 with the form again);
+//   POST api/v2/oauth2/token/customer (form code, client_id, client_secret, redirect_uri) -> {access_token, refresh_token,
+//     expires_in} for a code it gave to that client and address, once; else 400 {error}.
+// Settings: ClientId, ClientSecret, Users:<login>=<password>.
 using System.Collections.Concurrent;
 using System.Security;
 using System.Xml.Linq;
@@ -28,6 +34,34 @@ public static class TradingPlatformServer
         var clientId = app.Configuration["ClientId"];
         var users = app.Configuration.GetSection("Users").GetChildren().ToDictionary(u => u.Key, u => u.Value, StringComparer.OrdinalIgnoreCase);
         var tokens = new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+        var codes = new ConcurrentDictionary<string, (string Client, string RedirectUri, string User)>();
+        const string AUTHORIZE = "/auth/oauth2/authorize/customer";
+        IResult Form(int status) => Results.Content("<form method=\"post\"><input name=\"userName\"/><input name=\"password\" type=\"password\"/></form>",
+            "text/html; charset=utf-8", null, status);
+        app.MapGet(AUTHORIZE, (string client_id) => client_id == clientId ? Form(200) : Results.BadRequest("Неизвестный клиент"));
+        app.MapPost(AUTHORIZE, async (HttpContext context, string client_id, string state, string redirect_uri) =>
+        {
+            var form = await context.Request.ReadFormAsync();
+            if (client_id != clientId)
+                return Results.BadRequest("Неизвестный клиент");
+            if (!users.TryGetValue(form["userName"].ToString(), out var expected) || expected != form["password"])
+                return Form(401);
+            var code = Guid.NewGuid().ToString("N");
+            codes[code] = (client_id, redirect_uri, form["userName"]);
+            var separator = redirect_uri.Contains('?') ? "&" : "?";
+            return Results.Redirect($"{redirect_uri}{separator}code={code}&state={Uri.EscapeDataString(state ?? "")}");
+        });
+        app.MapPost("/api/v2/oauth2/token/customer", async (HttpContext context) =>
+        {
+            var form = await context.Request.ReadFormAsync();
+            if (!codes.TryRemove(form["code"].ToString(), out var issued) || issued.Client != form["client_id"] || form["client_id"] != clientId
+                || form["client_secret"] != app.Configuration["ClientSecret"] || issued.RedirectUri != form["redirect_uri"])
+                return Results.BadRequest(new { error = "invalid_grant" });
+            var token = Guid.NewGuid().ToString("N");
+            tokens[issued.User] = token;
+            return Results.Json(new { access_token = token, refresh_token = Guid.NewGuid().ToString("N"), expires_in = 3600 });
+        });
 
         app.MapPost("/{**path}", async (HttpContext context) =>
         {

@@ -78,4 +78,43 @@ public class CoreControllersTests
         Assert.Contains("Заявка 3", text);
         Assert.Equal(0L, await host.Database.ScalarAsync("select count(*) from dbo.recycler"));
     }
+    [Fact]
+    public async Task CoreSignalRHub_AnswersNegotiate_AndAConnectedPageGetsTheCoresPushes()
+    {
+        await using var host = await TorgiHost.StartAsync();
+
+        var response = await host.Client.PostAsync(TorgiWebAppBuilder.CORE_SIGNALR_PATH + "/negotiate?negotiateVersion=1", null);
+
+        Assert.Equal(200, (int)response.StatusCode);
+        var connectionToken = (string)Newtonsoft.Json.Linq.JObject.Parse(await response.Content.ReadAsStringAsync())["connectionToken"];
+        Assert.Null(Allabex.WebNext.Core.SignalRHub.GetClientProxy(host.Session.ClientId));
+        using var socket = new System.Net.WebSockets.ClientWebSocket();
+        socket.Options.SetRequestHeader("Cookie", host.Client.DefaultRequestHeaders.GetValues("Cookie").First());
+        await socket.ConnectAsync(new Uri(host.Client.BaseAddress!.ToString().Replace("http", "ws") + TorgiWebAppBuilder.CORE_SIGNALR_PATH.TrimStart('/') + "?id=" + connectionToken), CancellationToken.None);
+        await socket.SendAsync(System.Text.Encoding.UTF8.GetBytes("{\"protocol\":\"json\",\"version\":1}\u001e"), System.Net.WebSockets.WebSocketMessageType.Text, true, CancellationToken.None);
+        await socket.ReceiveAsync(new byte[1024], CancellationToken.None);
+        for (var i = 0; i < 100 && Allabex.WebNext.Core.SignalRHub.GetClientProxy(host.Session.ClientId) == null; i++)
+            await Task.Delay(50);
+
+        await Allabex.WebNext.Core.SignalRHub.ClientProxy(host.Session.ClientId, "BackgroundTaskCallback", "done");
+
+        var buffer = new byte[4096];
+        var received = await socket.ReceiveAsync(buffer, CancellationToken.None);
+        Assert.Contains("\"target\":\"BackgroundTaskCallback\"", System.Text.Encoding.UTF8.GetString(buffer, 0, received.Count));
+    }
+    [Fact]
+    public async Task CoreBatchReplacement_GivesTheRecordAsItsObjectsEditProcedureReturnsIt()
+    {
+        await using var host = await TorgiHost.StartAsync("""
+            create function dbo.batch_repl_edit(v_link text) returns table (link integer, field text, new_value text)
+                language sql as $$ select v_link::integer, 'num', 'Б-' || v_link $$;
+            insert into dbo.sys_objects (obj_code, title, edit_proc) values ('BATCH_REPL', 'Групповая подстановка', 'dbo.batch_repl_edit');
+            insert into dbo.sys_object_tables (obj_code, orders, name, key_field) values ('BATCH_REPL', 1, 'subst', 'link');
+            """);
+
+        var (status, text) = await host.PostAsync("/BatchReplacement/Get", new { identifier = new { ObjectCode = "BATCH_REPL", Link = "5" } });
+
+        Assert.Equal(200, status);
+        Assert.Equal("Б-5", (string)Newtonsoft.Json.Linq.JObject.Parse(text)["data"]["subst"][0]["new_value"]);
+    }
 }

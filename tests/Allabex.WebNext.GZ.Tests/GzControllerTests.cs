@@ -27,11 +27,11 @@ public class GzControllerTests
         await using var host = await TorgiHost.StartAsync("""
             create table rts_state (rid uuid, state uuid);
             insert into rts_state values ('6f1c1a2e-0000-4000-8000-000000000001', gen_random_uuid());
-            create function gzw_rts_auth_settings() returns table ("Url" text, "ClientId" text, "ClientSecret" text, "Scope" text, "RedirectUri" text)
+            create or replace function gzw_rts_auth_settings() returns table ("Url" text, "ClientId" text, "ClientSecret" text, "Scope" text, "RedirectUri" text)
                 language sql as $$ select 'http://127.0.0.1:9', 'gz', 's', '', null::text $$;
-            create function gzw_rts_get_auth_state(v_rid uuid) returns table (rid uuid, uid int, state uuid, "accessToken" text, "refreshToken" text, expires timestamp, "refreshTokenExpires" timestamp)
+            create or replace function gzw_rts_get_auth_state(v_rid uuid) returns table (rid uuid, uid int, state uuid, "accessToken" text, "refreshToken" text, expires timestamp, "refreshTokenExpires" timestamp)
                 language sql as $$ select s.rid, 7, s.state, 'a1', 'r1', null::timestamp, null::timestamp from rts_state s where s.rid = v_rid $$;
-            create function gzw_rts_delete_auth_state(v_rid uuid) returns void language sql as $$ delete from rts_state where rid = v_rid $$;
+            create or replace function gzw_rts_delete_auth_state(v_rid uuid) returns void language sql as $$ delete from rts_state where rid = v_rid $$;
             """);
         var path = $"/Gz/RtsToken?rid=6f1c1a2e-0000-4000-8000-000000000001&ci={host.Session.ClientId}";
 
@@ -47,9 +47,9 @@ public class GzControllerTests
     public async Task RtsAuth_SendsThePlatformBackToTheAddressTheClientReachedTheHostBy()
     {
         await using var host = await TorgiHost.StartAsync("""
-            create function gzw_rts_auth_settings() returns table ("Url" text, "ClientId" text, "ClientSecret" text, "Scope" text, "RedirectUri" text)
+            create or replace function gzw_rts_auth_settings() returns table ("Url" text, "ClientId" text, "ClientSecret" text, "Scope" text, "RedirectUri" text)
                 language sql as $$ select 'http://127.0.0.1:9', 'gz', 's', '', null::text $$;
-            create function gzw_rts_set_auth_state(v_cuser text, out v_rid uuid, out v_ustate uuid) language sql as $$ select gen_random_uuid(), gen_random_uuid() $$;
+            create or replace function gzw_rts_set_auth_state(v_cuser text, out v_rid uuid, out v_ustate uuid) language sql as $$ select gen_random_uuid(), gen_random_uuid() $$;
             """);
 
         var answer = JObject.Parse(await host.Client.GetStringAsync("/Gz/RtsAuth?ci=" + host.Session.ClientId));

@@ -78,7 +78,7 @@ public sealed class ReportsHost : IAsyncDisposable
     {
         var host = new ReportsHost();
         await ExecuteAsync(Server + ";Database=postgres", $"create database {host.m_db}");
-        foreach (var schema in new[] { "print_templates.sql", "reports.sql", "various_db.sql" })
+        foreach (var schema in new[] { "print_templates.sql", "reports.sql", "various_db.sql", "svod_print.sql" })
             await host.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(RepoRoot, "051_AllabexWebNextReports/sql", schema)));
         PathProvider.RepGenRoot = Path.Combine(host.Folder, "RepGen");
         PathProvider.PhysicalPath = host.Folder;

@@ -21,7 +21,7 @@ namespace Allabex.WebNext.Revizor.Tests;
 /// SQL session storage on SQLite in a temp data folder): it serves a core controller and stops with
 /// exit code 0 on SIGTERM, and a start failure in Run (the port is taken) exits with code 1.
 /// </summary>
-public sealed class ProgramTests : IDisposable
+public sealed partial class ProgramTests : IDisposable
 {
     private readonly string m_dataPath = Path.Combine(Path.GetTempPath(), "revizor_" + Guid.NewGuid().ToString("N"));
     // working directory of the host when set (else its output folder)
@@ -653,6 +653,39 @@ public sealed class ProgramTests : IDisposable
         Assert.Equal(("A", 2), (signs[0]!["code"]!.GetValue<string>(), signs[0]!["docs"]!.GetValue<int>()));
         Assert.Equal(("B", 1), (signs[1]!["code"]!.GetValue<string>(), signs[1]!["docs"]!.GetValue<int>()));
     });
+
+    /// <summary>
+    /// Agreement registry applications (045/sql/agreement_registry_apps.sql): an application's file path is set; an
+    /// unknown application gives 1.
+    /// </summary>
+    [Fact]
+    public Task AgreementRegistryAppFilePathIsUpdated() => WithAppDatabase(CoreSql("agreement_registry_apps.sql")
+        + "; insert into dbo.agreement_registry_apps (name) values ('Заявка')", async (client, name) =>
+    {
+        await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+        var set = JsonNode.Parse(await (await client.PostAsJsonAsync("AgreementRegistryApps/UpdateFilePath", new { Link = 1, FilePath = "apps/1.pdf" })).Content.ReadAsStringAsync())!;
+        var unknown = JsonNode.Parse(await (await client.PostAsJsonAsync("AgreementRegistryApps/UpdateFilePath", new { Link = 9, FilePath = "apps/9.pdf" })).Content.ReadAsStringAsync())!;
+
+        Assert.Equal((0, 1), (set["result"]!.GetValue<int>(), unknown["result"]!.GetValue<int>()));
+    });
+
+    /// <summary>
+    /// The control panel (CPanel): a wrong password is refused; the administrator's login and password of
+    /// SystemSettings:Settings from an allowed address open it, and it shows the platform settings of the configuration.
+    /// </summary>
+    [Fact]
+    public Task ControlPanelSignsInTheAdministratorAndShowsTheSettings() => WithAppDatabase("", async (client, name) =>
+    {
+        var refused = await (await client.PostAsJsonAsync("CPanel/FormAdminCPLogin", new { login = "admin", password = "wrong" })).Content.ReadAsStringAsync();
+        var closed = await client.GetAsync("CPanel/GetAppConfig");
+        var signedIn = await (await client.PostAsJsonAsync("CPanel/FormAdminCPLogin", new { login = "admin", password = "cp-secret" })).Content.ReadAsStringAsync();
+        var config = JsonNode.Parse(await client.GetStringAsync("CPanel/GetAppConfig"))!;
+
+        Assert.Contains("Неверный логин или пароль.", refused);
+        Assert.NotEqual(HttpStatusCode.OK, closed.StatusCode);
+        Assert.Contains("\"success\":true", signedIn);
+        Assert.Contains(config["data"]!.AsArray(), setting => setting!["key"]!.GetValue<string>() == "SessionStorage");
+    }, "--SystemSettings:Settings:AdminCPLogin=admin", "--SystemSettings:Settings:AdminCPPassword=cp-secret", "--SystemSettings:Settings:AdminCPAllowedIP=127.0.0.1");
 
     /// <summary>
     /// The search of documents (045/sql/doc_filter.sql): the form's rows of an object, and the text of the conditions

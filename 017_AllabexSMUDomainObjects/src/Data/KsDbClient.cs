@@ -177,6 +177,14 @@ namespace Allabex.SMU.DomainObjects.Data
         }
 
         /// <summary>
+        /// Получить DataSet (без курсоров-результатов)
+        /// </summary>
+        public DataSet ExecuteDataSetSp(String procName)
+        {
+            return ExecuteDataSetSp(procName, 0);
+        }
+
+        /// <summary>
         /// Получить DataSet
         /// </summary>
         public DataSet ExecuteDataSetSp(String procName, Int32 refCursorsCount)

@@ -10,7 +10,7 @@ namespace Allabex.SMU.WinViews.Tasks
         /// Sets the input mask of a KSTextBox2 control of the view: the control's schema keeps it too, so the
         /// mask stays when the control is initialized again. Other controls are left as they are.
         /// </summary>
-        private static void SetInputMask(IDocumentEditView view, IKSControl control, string mask)
+        internal static void SetInputMask(IDocumentEditView view, IKSControl control, string mask)
         {
             var textBox = control as KSTextBox2;
             if (textBox == null)

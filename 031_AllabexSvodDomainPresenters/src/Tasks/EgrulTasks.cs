@@ -20,7 +20,7 @@ using Allabex.Svod.Utils.Utils;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
 {
-    public class EgrulTasks : IHaveTasks
+    public class EgrulTasks : Allabex.TasksProvider.Interfaces.IHaveTasks
     {
         private readonly ModelProvider<OrganizationModel> m_organizationModelProvider;
         private readonly ISvodUserAccessor m_svodUserAccessor;

@@ -9,7 +9,6 @@ using Allabex.Core.Identifiers;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Options;
 using Allabex.Svod.DomainModels.Scheduler;
-using Allabex.Svod.DomainObjects.Abstract.Outcomes;
 using Allabex.Svod.DomainObjects.Adapters;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
 using Allabex.Svod.Utils.Structures.Options;

@@ -8,7 +8,6 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.WebNext.Core.Models.Login;
-using Allabex.WebNext.Core.Models.Services;
 using System.Xml.XPath;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
@@ -18,12 +17,12 @@ using Allabex.Core.Exceptions;
 using Allabex.Core.DomainObjects.Adapters.MailManager;
 using Allabex.Core.DomainObjects.MailManager;
 using Allabex.DbClient.Configuration;
+using Allabex.Core.Common.Application;
 using Microsoft.AspNetCore.Http;
 using Allabex.WebNext.Core.Dto;
 using Allabex.WebNext.Core.Dto.Request;
 using Allabex.WebNext.Core.Models.CPanel;
 using Allabex.WebNext.Core.Models.Mail;
-using Allabex.Webservice.Base;
 using Allabex.WebNext.Core.Models.Startup;
 using Allabex.Webservice.Lib.Extensions;
 using Allabex.Utilities;
@@ -34,10 +33,10 @@ using Allabex.MailService.Common;
 using Allabex.DbClient;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
-using Configuration=Allabex.Core.Configuration;
 
 namespace Allabex.WebNext.Core.Controllers
 {
+    using Configuration=Allabex.Core.Configuration;
     /// <summary>
     /// The attribute switches off framework authorization for the whole controller, so every action
     /// must call CheckAccess itself; FormAdminCPLogin is the only action meant to run without it.

@@ -7,7 +7,7 @@ namespace Allabex.WebNext.Core.WebStartup;
 
 /// <summary>
 /// Reads the platform settings of the host (the "SystemSettings" section) into the host's own
-/// section type, which then is the section of <see cref="CustomSettings{TCustomSettings,TConfigurationSection}"/>,
+/// section type (its named values from "SystemSettings:Settings"), which then is the section of <see cref="CustomSettings{TCustomSettings,TConfigurationSection}"/>,
 /// and sets the data folder of the application (SystemSettings:AppDataPath, relative to the
 /// application's folder; "App_Data" when not set).
 /// </summary>
@@ -28,6 +28,9 @@ public class PathConfigInitializerCore<TConfigSection> where TConfigSection : Pl
         var systemSettings = m_builder.Configuration.GetSection("SystemSettings");
         var section = new TConfigSection();
         systemSettings.Bind(section);
+        // The named values of the section (Settings["..."]): its "Settings" subsection.
+        foreach (var setting in systemSettings.GetSection("Settings").GetChildren())
+            section.Settings[setting.Key] = setting.Value;
         section.ConfigurationRoot = m_builder.Configuration;
         CustomSettings<SystemSettings, PlatformConfigSection>.Config = section;
 

@@ -73,7 +73,8 @@ namespace Allabex.WebNext.EOD.Models
         
         protected async Task SendSignalrResponse(string method, object result)
         {
-            var clientProxy = Allabex.Core.WebNext.Models.Core.Hub.SignalRHub.GetClientProxy(ClientId);
+            // The page's connection is in the hub its host maps at /signalr: the web core's, or the modules' core's (084).
+            var clientProxy = Allabex.Core.WebNext.Models.Core.Hub.SignalRHub.GetClientProxy(ClientId) ?? Allabex.WebNext.Core.SignalRHub.GetClientProxy(ClientId);
             // With no connection for this client the message is dropped without an error.
             if (clientProxy != null)
                 await clientProxy.SendAsync(method, result);

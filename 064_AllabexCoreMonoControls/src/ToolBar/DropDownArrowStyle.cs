@@ -36,13 +36,19 @@ namespace Allabex.Core.MonoControls.ToolBar
 		/// Specifies that the drop down button tool has it's drop down arrow rendered within a segmented state button if the tool itself is a state button.
 		/// </summary>
 		SegmentedStateButton = 4,
-		DropDown,
-		Disabled,
+		/// <summary>
+		/// A popup whose own button runs its command: the body clicks, the arrow drops the list (as Segmented).
+		/// </summary>
+		DropDown = Segmented,
+		/// <summary>
+		/// A popup with no command of its own (a menu pad): the whole button drops the list (as Standard).
+		/// </summary>
+		Disabled = Standard,
 
 		/// <summary>
 		/// The drop down arrow is drawn with an appearance of its own, apart from the button's.
 		/// </summary>
-		DoubleAppearance,
+		DoubleAppearance = 7,
 
 		/// <summary>
 		/// Specifies that the drop down arrow is drawn as a button of its own beside the tool.

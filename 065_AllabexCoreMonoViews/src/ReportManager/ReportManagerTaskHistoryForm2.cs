@@ -7,7 +7,6 @@ using Allabex.Core.MonoControls.ToolBar;
 using Allabex.Core.MonoViews.Controls;
 using Allabex.Core.Utils;
 using Allabex.Core.MonoViews.Utils;
-using Allabex.Core.Calculator;
 using Allabex.Core.ReportManager;
 using Allabex.Core.ReportManager.Enumerators;
 using Allabex.Core.MonoControls;

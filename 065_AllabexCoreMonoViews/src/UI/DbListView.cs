@@ -1,6 +1,5 @@
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.MonoControls;
-using Allabex.Core.MonoControls.MonoGridHandling;
 using Allabex.Core.MonoControls.MonoWinTree;
 using Allabex.Core.Tree;
 using Allabex.Core.Views.Events;

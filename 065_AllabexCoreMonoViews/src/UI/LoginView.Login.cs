@@ -34,6 +34,7 @@ namespace Allabex.Core.MonoViews.UI
 				AppUpdateObject = appUpdateProxy.AppUpdateObject;
 			StartLogin += OnStartLogin;
 			CancelLogin += OnCancelLogin;
+			UpdateEvent += OnUpdate;
 			try
 			{
 				ShowDialog();
@@ -42,6 +43,7 @@ namespace Allabex.Core.MonoViews.UI
 			{
 				StartLogin -= OnStartLogin;
 				CancelLogin -= OnCancelLogin;
+				UpdateEvent -= OnUpdate;
 			}
 			return m_loggedIn;
 		}
@@ -92,6 +94,18 @@ namespace Allabex.Core.MonoViews.UI
 			m_loggedIn = true;
 			DialogResult = MonoDialogResult.OK;
 			Close();
+		}
+
+		/// <summary>
+		/// «Обновить» в настройках обновления (настройки уже сохранены): обновление идёт из окна входа.
+		/// </summary>
+		private void OnUpdate(object sender, Allabex.Core.Views.Events.ViewEventArgs2 e)
+		{
+			var appUpdateProxy = Presenter.AppUpdateProxy as IAppUpdateProxy;
+			if (appUpdateProxy == null)
+				return;
+			appUpdateProxy.OwnerView = this;
+			appUpdateProxy.StartUpdate();
 		}
 
 		private void OnCancelLogin(object sender, EventArgs e)

@@ -40,6 +40,16 @@ namespace Allabex.Core.Configuration
         public string WarningMessageFile { get; set; }
 
         /// <summary>
+        /// Database account the news of the sign-in page are read and written with.
+        /// </summary>
+        public string DbNewsAccount { get; set; }
+
+        /// <summary>
+        /// Password of <see cref="DbNewsAccount"/>.
+        /// </summary>
+        public string DbNewsPassword { get; set; }
+
+        /// <summary>
         /// The NoSQL cache ("type:connection", for example "redis:127.0.0.1:6379").
         /// </summary>
         public string NoSqlCache { get; set; }

@@ -65,6 +65,11 @@ namespace Allabex.Core.Data
         public string CultureName => ConnectionSettings?.CultureName;
 
         /// <summary>
+        /// Database account the command runs under.
+        /// </summary>
+        public string UserName => ConnectionSettings?.UserName;
+
+        /// <summary>
         /// Points the arguments at other connection settings; a licensing mode, when given, is set
         /// on them.
         /// </summary>

@@ -39,6 +39,18 @@ namespace Allabex.Core.DomainControllers
         }
 
         /// <summary>
+        /// Registers the model class <typeparamref name="T"/>.
+        /// </summary>
+        public static void RegisterModel<T>()
+        {
+            lock (s_models)
+            {
+                if (!s_models.Contains(typeof(T)))
+                    s_models.Add(typeof(T));
+            }
+        }
+
+        /// <summary>
         /// Whether a class derived from the model type (or the type itself) is registered.
         /// </summary>
         public static bool IsRegistered(Type modelType)

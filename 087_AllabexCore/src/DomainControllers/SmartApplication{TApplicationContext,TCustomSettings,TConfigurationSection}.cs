@@ -28,6 +28,17 @@ namespace Allabex.Core.DomainControllers
         }
 
         /// <summary>
+        /// Registers the platform's resource assembly (its images and icons) with the resource
+        /// provider, as the web start does.
+        /// </summary>
+        protected override void InitResources()
+        {
+            base.InitResources();
+            ResourceProvider.ResourceProvider.AddResourceAssembly(Assembly.Load("Allabex.Core.Resources"));
+            ResourceProvider.ResourceProvider.InitStyles();
+        }
+
+        /// <summary>
         /// Loads the settings: the section "SystemSettings" of the application's configuration
         /// file, whose attributes set the properties of the same names. With no file or no section the settings keep their defaults.
         /// </summary>

@@ -124,6 +124,15 @@ namespace Allabex.Core.Utils
         }
 
         /// <summary>
+        /// Shows the message with the buttons named in <paramref name="buttons"/> (separated by
+        /// ';'), the first the default; returns the number of the button pressed.
+        /// </summary>
+        public static int Show(string text, string caption, ChooseIcons icon, string buttons)
+        {
+            return Show(text, caption, icon, buttons, 1);
+        }
+
+        /// <summary>
         /// Shows an error message.
         /// </summary>
         public static void ShowError(string text, string caption)

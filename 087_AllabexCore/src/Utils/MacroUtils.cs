@@ -101,13 +101,22 @@ namespace Allabex.Core.Utils
         /// the one-based order of the table) in the row as text; null when the table, the row or a value is
         /// missing.
         /// </summary>
-        public static string GetStringValue(DataSet data, int rowIndex, string field)
+        public static string GetStringValue(this DataSet data, int rowIndex, string field)
         {
             DataTable table;
             string column;
             if (!FindField(data, rowIndex, field, out table, out column) || table.Rows[rowIndex][column] is System.DBNull)
                 return null;
             return System.Convert.ToString(table.Rows[rowIndex][column], System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The value of the row's column as text; null when the value is DBNull.
+        /// </summary>
+        public static string GetStringValue(DataRow row, string column)
+        {
+            var value = row[column];
+            return value is System.DBNull ? null : System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -181,6 +190,186 @@ namespace Allabex.Core.Utils
                 parameters[nameList[i].Trim()] = value == null || value is System.DBNull ? null : System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
             }
             return parameters;
+        }
+        /// <summary>
+        /// The macro argument as text: null and DBNull give an empty string; the text is trimmed
+        /// unless <paramref name="trim"/> is false.
+        /// </summary>
+        public static string KSSmartCast(this object value, bool trim = true)
+        {
+            if (value == null || value is System.DBNull)
+                return string.Empty;
+            var text = System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+            return trim ? text.Trim() : text;
+        }
+
+        /// <summary>
+        /// Evaluates a macro condition whose field values are already in place, e.g.
+        /// "5 > 0", "1!=2 and 1!=3", "'Проект'!='Проект'": comparisons (=, ==, !=, &lt;&gt;, &gt;, &lt;,
+        /// &gt;=, &lt;=) of numbers (compared as numbers) or 'quoted' / bare text (compared exactly),
+        /// joined by "and" / "or" ("and" first) and grouped by parentheses; a lone operand holds when
+        /// it is a non-zero number. 1: the condition holds, 0: it does not, -1: it cannot be parsed.
+        /// </summary>
+        public static int ParseCondition(this string condition)
+        {
+            var tokens = TokenizeCondition(condition ?? string.Empty);
+            if (tokens == null || tokens.Count == 0)
+                return -1;
+            int position = 0;
+            bool? result = ParseOr(tokens, ref position);
+            if (result == null || position != tokens.Count)
+                return -1;
+            return result.Value ? 1 : 0;
+        }
+
+        private static readonly string[] s_conditionOperators = { "!=", "<>", ">=", "<=", "==", "=", ">", "<" };
+
+        // Tokens: "(", ")", an operator, "and", "or", or an operand (a quoted operand keeps its
+        // leading quote so it is never taken for a keyword or a number).
+        private static System.Collections.Generic.List<string> TokenizeCondition(string condition)
+        {
+            var tokens = new System.Collections.Generic.List<string>();
+            int i = 0;
+            while (i < condition.Length)
+            {
+                char c = condition[i];
+                if (char.IsWhiteSpace(c))
+                {
+                    i++;
+                    continue;
+                }
+                if (c == '(' || c == ')')
+                {
+                    tokens.Add(c.ToString());
+                    i++;
+                    continue;
+                }
+                string op = System.Array.Find(s_conditionOperators, o => string.CompareOrdinal(condition, i, o, 0, o.Length) == 0);
+                if (op != null)
+                {
+                    tokens.Add(op);
+                    i += op.Length;
+                    continue;
+                }
+                if (c == '\'')
+                {
+                    var text = new System.Text.StringBuilder("'");
+                    i++;
+                    while (true)
+                    {
+                        if (i >= condition.Length)
+                            return null;
+                        if (condition[i] == '\'')
+                        {
+                            // '' inside quotes is one quote.
+                            if (i + 1 < condition.Length && condition[i + 1] == '\'')
+                            {
+                                text.Append('\'');
+                                i += 2;
+                                continue;
+                            }
+                            i++;
+                            break;
+                        }
+                        text.Append(condition[i++]);
+                    }
+                    tokens.Add(text.ToString());
+                    continue;
+                }
+                int start = i;
+                while (i < condition.Length && !char.IsWhiteSpace(condition[i]) && "()'!<>=".IndexOf(condition[i]) < 0)
+                    i++;
+                if (i == start)
+                    return null;
+                var word = condition.Substring(start, i - start);
+                tokens.Add(string.Equals(word, "and", System.StringComparison.OrdinalIgnoreCase) ? "and"
+                    : string.Equals(word, "or", System.StringComparison.OrdinalIgnoreCase) ? "or" : word);
+            }
+            return tokens;
+        }
+
+        private static bool? ParseOr(System.Collections.Generic.List<string> tokens, ref int position)
+        {
+            bool? result = ParseAnd(tokens, ref position);
+            while (result != null && position < tokens.Count && tokens[position] == "or")
+            {
+                position++;
+                bool? right = ParseAnd(tokens, ref position);
+                result = right == null ? null : (bool?)(result.Value | right.Value);
+            }
+            return result;
+        }
+
+        private static bool? ParseAnd(System.Collections.Generic.List<string> tokens, ref int position)
+        {
+            bool? result = ParseComparison(tokens, ref position);
+            while (result != null && position < tokens.Count && tokens[position] == "and")
+            {
+                position++;
+                bool? right = ParseComparison(tokens, ref position);
+                result = right == null ? null : (bool?)(result.Value & right.Value);
+            }
+            return result;
+        }
+
+        private static bool? ParseComparison(System.Collections.Generic.List<string> tokens, ref int position)
+        {
+            if (position >= tokens.Count)
+                return null;
+            if (tokens[position] == "(")
+            {
+                position++;
+                bool? inner = ParseOr(tokens, ref position);
+                if (inner == null || position >= tokens.Count || tokens[position] != ")")
+                    return null;
+                position++;
+                return inner;
+            }
+            string left = tokens[position];
+            if (!IsConditionOperand(left))
+                return null;
+            position++;
+            if (position >= tokens.Count || System.Array.IndexOf(s_conditionOperators, tokens[position]) < 0)
+            {
+                decimal number;
+                return TryParseConditionNumber(left, out number) && number != 0;
+            }
+            string op = tokens[position++];
+            if (position >= tokens.Count || !IsConditionOperand(tokens[position]))
+                return null;
+            string right = tokens[position++];
+            decimal leftNumber, rightNumber;
+            int compared = TryParseConditionNumber(left, out leftNumber) && TryParseConditionNumber(right, out rightNumber)
+                ? leftNumber.CompareTo(rightNumber)
+                : string.CompareOrdinal(left.TrimStart('\''), right.TrimStart('\''));
+            switch (op)
+            {
+                case "=":
+                case "==":
+                    return compared == 0;
+                case "!=":
+                case "<>":
+                    return compared != 0;
+                case ">":
+                    return compared > 0;
+                case "<":
+                    return compared < 0;
+                case ">=":
+                    return compared >= 0;
+                default:
+                    return compared <= 0;
+            }
+        }
+
+        private static bool IsConditionOperand(string token)
+        {
+            return token != "(" && token != ")" && token != "and" && token != "or" && System.Array.IndexOf(s_conditionOperators, token) < 0;
+        }
+
+        private static bool TryParseConditionNumber(string token, out decimal number)
+        {
+            number = 0;
+            return !token.StartsWith("'") && decimal.TryParse(token.Replace(',', '.'), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out number);
         }
     }
 }

@@ -8,20 +8,22 @@ namespace Allabex.Meta.DomainObjects
     public static class ControlAttributes
     {
         /// <summary>
-        /// Values of the "editable" attribute: how a control (or a grid column) may be edited.
+        /// Values of the "editable" attribute: how a control (or a grid column) may be edited. The first three
+        /// take the numbers the macros write: "0" disables the control, "1" makes it editable, "2"
+        /// read-only (KSControlMixin).
         /// </summary>
         public enum Editable
         {
+            Invisible,
+            Disabled,
+            ReadOnly,
             None,
             Default,
             ReadWrite,
-            ReadOnly,
             Readonly,
             READ_ONLY,
             Read,
             READ,
-            Disabled,
-            Invisible,
             AlwaysHide,
             EditableList,
             OnDictionary,

@@ -21,6 +21,9 @@ namespace Allabex.Meta.Views
         /// <summary>Applies the attributes (by name: "visible", "enabled" ...) to the control with the object code.</summary>
         void ApplyControlAttributes(string code, Core.Collections.SerializableDictionary<string, string> attributes);
 
+        /// <summary>Applies the attributes (by name: "visible" ...) to the label of the control with the object code.</summary>
+        void ApplyLabelAttributes(string code, Core.Collections.SerializableDictionary<string, string> attributes);
+
         /// <summary>Clears the values of the child controls of the control with the object code.</summary>
         void ClearAllChildControls(string code);
 

@@ -8,5 +8,8 @@ namespace Allabex.Svod.Utils
         public int UserLink { get; set; }
 
         public string Login { get; set; }
+
+        /// <summary>The user's own styles of the HTML protocols shown to him.</summary>
+        public string HtmlCustomCss { get; set; }
     }
 }

@@ -213,6 +213,39 @@ namespace Allabex.Meta.WinViews.UI
         }
 
         /// <summary>
+        /// Applies the attributes to the label of the control with the object code, by the rule of
+        /// <see cref="ApplyControlAttributes"/>: "visible" shows or hides it, any other name sets the label's
+        /// public property of that name from the text.
+        /// </summary>
+        public void ApplyLabelAttributes(string code, SerializableDictionary<string, string> attributes)
+        {
+            var ksControl = GetControlByCode(code) as IKSControl;
+            var label = ksControl == null ? null : ksControl.LabelControl as Control;
+            if (label == null)
+                return;
+            foreach (var name in attributes.Keys)
+            {
+                var value = attributes[name].Trim();
+                if (string.Equals(name, "visible", StringComparison.OrdinalIgnoreCase))
+                {
+                    label.Visible = !value.IsFalseString();
+                    continue;
+                }
+                var property = label.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+                if (property == null || !property.CanWrite)
+                    continue;
+                try
+                {
+                    property.SetValue(label, Convert.ChangeType(value, property.PropertyType), null);
+                }
+                catch (Exception ex)
+                {
+                    ErrorHelper.LogError(string.Format("Не удалось проставить значение [{0}] в свойство [{1}]", value, property.Name), ex);
+                }
+            }
+        }
+
+        /// <summary>
         /// Clears the child controls of the control with the object code: a grid's table is emptied and gets
         /// one new document row, any other control's text is cleared.
         /// </summary>

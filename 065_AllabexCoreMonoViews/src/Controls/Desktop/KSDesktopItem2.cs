@@ -6,15 +6,8 @@ using System.Windows.Forms;
 using Allabex.Core.Configuration;
 using Allabex.Core.DomainModels;
 using Allabex.Core.DomainObjects.Desktop;
-using Allabex.Core.DomainObjects.Resource;
-using Allabex.Core.Infrastructure.Security;
 using Allabex.Core.MonoControls;
-using Allabex.Core.MonoControls.IImageBridge;
 using Allabex.Core.MonoControls.MonoGtkEditors;
-using Allabex.Core.MonoViews.Controls.Base;
-using Allabex.Core.Resources;
-using Allabex.Core.Utilities;
-using Allabex.Core.IService;
 
 namespace Allabex.Core.MonoViews.Controls.Desktop
 {

@@ -7,13 +7,8 @@ using Allabex.Core.Configuration;
 using Allabex.Core.DomainModels;
 using Allabex.Core.DomainObjects.Bookmark;
 using Allabex.Core.DomainObjects.Desktop;
-using Allabex.Core.Framework.Core;
 using Allabex.Core.MonoControls;
-using Allabex.Core.MonoViews.Controls.Base;
-using Allabex.Core.Resources;
-using Allabex.Core.MonoControls.IImageBridge;
 using Allabex.Core.GtkStyling;
-using Allabex.Core.IService;
 
 namespace Allabex.Core.MonoViews.Controls.Desktop
 {

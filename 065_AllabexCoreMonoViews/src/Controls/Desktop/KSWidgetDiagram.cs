@@ -1,27 +1,14 @@
 using System;
 using System.Data;
 using System.Resources;
-using Allabex.Core.Calculator;
 using Allabex.Core.DomainControllers;
 using Allabex.Core.DomainObjects.Desktop;
 using Allabex.Core.Configuration;
-using Allabex.Core.DomainObjects.Context;
-using Allabex.Core.DomainObjects.Document;
 using Allabex.Core.DomainObjects.Nodes;
-using Allabex.Core.DomainObjects.Session;
-using Allabex.Core.DomainObjects.Timesheet;
-using Allabex.Core.DomainObjects.Users;
 using Allabex.Core.GtkStyling;
 using Allabex.Core.MonoControls.Grid;
-using Allabex.Core.MonoControls.Grid.Utils;
 using Allabex.Core.MonoControls.Misc;
-using Allabex.Core.MonoControls.Navigation;
-using Allabex.Core.MonoControls.Navigation.Events;
-using Allabex.Core.MonoViews.Controls.Navigation;
 using Allabex.Core.MonoViews.UI;
-using Allabex.Core.MonoViews.Util;
-using Allabex.Core.Tools;
-using Allabex.Core.UserController;
 using System.IO.Compression;
 
 namespace Allabex.Core.MonoViews.Controls.Desktop

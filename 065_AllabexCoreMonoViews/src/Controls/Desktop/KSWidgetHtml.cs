@@ -6,7 +6,6 @@ using Allabex.Core.DomainObjects.Desktop;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Misc;
 using Allabex.Core.MonoViews.UI;
-using Allabex.ApplicationUpdate.Extensions;
 
 namespace Allabex.Core.MonoViews.Controls.Desktop
 {

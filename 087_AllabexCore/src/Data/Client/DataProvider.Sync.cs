@@ -25,6 +25,11 @@ namespace Allabex.Core.Data.Client
         private static DbAccess ResolveDbAccess(CommandArguments arguments) =>
             s_dbAccessProvider.ResolveDbAccess(arguments.ConnectionSettings.DataSourceType);
 
+        /// <summary>
+        /// The data access of the server kind of the arguments.
+        /// </summary>
+        public static DbAccess ResolveDataAccess(CommandArguments arguments) => ResolveDbAccess(arguments);
+
         public static DbParameter CreateParameter(CommandArguments arguments, string name, object value) =>
             ResolveDbAccess(arguments).CreateParameter(name, value);
 

@@ -83,6 +83,34 @@ namespace Allabex.Core.DomainControllers.Macro
         }
 
         /// <summary>
+        /// Evaluates the condition (<see cref="Utils.MacroUtils.ParseCondition"/>) for the row
+        /// <paramref name="index"/>: each "{N.column}" in it is first replaced by the column's value
+        /// in that row of table N (1-based) of the macro's document (empty when there is none).
+        /// 1: the condition holds, 0: it does not, -1: it cannot be parsed.
+        /// </summary>
+        public static int ParseCondition(string condition, int index, MacroSequence macro)
+        {
+            var outcome = macro == null || macro.DocumentOutcomeInfo == null ? null : macro.DocumentOutcomeInfo.Outcome as Data.RelationalOutcome;
+            var data = outcome == null ? null : outcome.Data;
+            var resolved = System.Text.RegularExpressions.Regex.Replace(condition ?? string.Empty, @"\{(\d+)\.([^{}]+)\}", match =>
+                data == null ? string.Empty : Utils.MacroUtils.GetStringValue(data, index, match.Groups[1].Value + "." + match.Groups[2].Value.Trim()) ?? string.Empty);
+            return Utils.MacroUtils.ParseCondition(resolved);
+        }
+
+        /// <summary>
+        /// The sequence ends here: its remaining steps are skipped and its OnCompleteTaskName task
+        /// (if any) is run with it.
+        /// </summary>
+        public static void InvokeTaskComplete(MacroSequence macro)
+        {
+            if (macro == null || macro.IsCompleted)
+                return;
+            macro.IsCompleted = true;
+            if (!string.IsNullOrEmpty(macro.OnCompleteTaskName))
+                TaskProvider.Execute(macro.OnCompleteTaskName, macro);
+        }
+
+        /// <summary>
         /// The current step of the sequence is done: its OnCompleteStepTaskName task (if any) runs, then the
         /// next step.
         /// </summary>

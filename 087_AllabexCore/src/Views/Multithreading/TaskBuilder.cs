@@ -15,6 +15,15 @@ namespace Allabex.Core.Views.Multithreading
             return new ViewContextTask(func);
         }
 
+        /// <summary>An operation that tells its progress (<see cref="ViewContextTask.Progress"/>).</summary>
+        public static ViewContextTask FromAsync(Func<IProgress<Allabex.Core.Multithreading.ProgressInfo>, CancellationToken, Task> func)
+        {
+            ViewContextTask task = null;
+            // the progress is the task's when it runs (none listens without one)
+            task = new ViewContextTask(token => func(task.Progress ?? new Progress<Allabex.Core.Multithreading.ProgressInfo>(), token));
+            return task;
+        }
+
         public static ViewContextTask<TResult> FromAsync<TResult>(Func<CancellationToken, Task<TResult>> func)
         {
             return new ViewContextTask<TResult>(func);

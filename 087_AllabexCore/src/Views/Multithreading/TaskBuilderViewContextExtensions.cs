@@ -12,14 +12,20 @@ namespace Allabex.Core.Views.Multithreading
         public static async Task RunInViewContext(this ViewContextTask task, ViewContext viewContext, string title = null)
         {
             var oldText = viewContext?.Text;
+            var running = true;
             if (viewContext != null)
+            {
                 viewContext.Text = title;
+                // the steps the operation tells show in the context while it runs
+                task.Progress ??= new System.Progress<Allabex.Core.Multithreading.ProgressInfo>(p => { if (running) viewContext.Text = p.Text; });
+            }
             try
             {
                 await task.RunAsync();
             }
             finally
             {
+                running = false;
                 if (viewContext != null)
                     viewContext.Text = oldText;
             }

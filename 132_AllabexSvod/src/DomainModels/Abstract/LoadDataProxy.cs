@@ -94,6 +94,21 @@ namespace Allabex.Svod.DomainModels.Abstract
         }
 
         /// <summary>
+        /// The dictionary of organisations (dbo.get_dict_organizations): the organisation
+        /// <paramref name="linkOrganization"/> or all of them (null), those not closed on
+        /// <paramref name="date"/> (any date: null).
+        /// </summary>
+        public async Task<DataTable> GetDictOrganizationsAsync(DataSource dataSource, int? linkOrganization = null, DateTime? date = null, CancellationToken cancellationToken = default)
+        {
+            var arguments = new CommandArguments(dataSource);
+            var dbAccess = m_dbAccessProvider.ResolveDbAccess(arguments.DataSourceType);
+            var data = await dbAccess.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.get_dict_organizations", 0,
+                cancellationToken, dbAccess.CreateParameter("link_organization", linkOrganization.HasValue ? (object)linkOrganization.Value : DBNull.Value),
+                dbAccess.CreateParameter("date", date.HasValue ? (object)date.Value : DBNull.Value)).ConfigureAwait(false);
+            return data.Tables.Count > 0 ? data.Tables[0] : new DataTable();
+        }
+
+        /// <summary>
         /// The protocol of the export to the state institutions (GKU) of the kind
         /// <paramref name="mode"/> on <paramref name="onDate"/> (dbo.get_protocol_of_sending_gku): the
         /// subject and body of the message, its recipients, then pairs of records and the headers of

@@ -6,7 +6,6 @@ namespace Allabex.SMU.DomainObjects.Adapters.Edit.Smev
 	using System.Collections.Generic;
 	using System.Data;
 
-	using Allabex.Core.Chips.DataProviders;
 	using Allabex.Core.Data;
 	using Allabex.Core.DomainObjects;
 	using Allabex.SMU.DomainObjects.Data;
@@ -67,10 +66,9 @@ where (link = {parLinkDoc})";
 					{ "DocType", "COME_RESULT" }
 				};
 
-			// The procedure is called with CommandType.Text and the fixed document type
-			// COME_RESULT, so only result documents are returned.
+			// The fixed document type COME_RESULT returns only result documents.
 			var data = arguments.ExecuteDataSetSp(
-				"dbo.r_come_doc_edit", CommandType.Text, spParams);
+				"dbo.r_come_doc_edit", 1, spParams);
 
 			return new DataResult(data);
 		}

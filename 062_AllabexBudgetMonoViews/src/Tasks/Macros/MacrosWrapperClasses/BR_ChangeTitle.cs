@@ -8,16 +8,12 @@ using Allabex.Meta.Views;
 using Allabex.Meta.Views.Controls;
 using Allabex.Core.Views.Objects;
 using Allabex.Meta.Views.Objects;
-using Allabex.Meta.Views.Services;
-using Allabex.Core.MonoViews.Views.Objects;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Grid;
 using Allabex.Core.Collections;
-using Allabex.Core.Collections.Specialized;
 using Allabex.Meta.MonoViews.UI;
 using Allabex.Meta.MonoViews.KSControls;
 using Allabex.Core.Utils;
-using Allabex.Meta.Utils;
 
 namespace Allabex.Budget.MonoViews.Tasks.Macros.MacrosWrapperClasses
 {
@@ -42,7 +38,7 @@ namespace Allabex.Budget.MonoViews.Tasks.Macros.MacrosWrapperClasses
 
       // The grid is found by its alias; when no such grid exists, the step completes without
       // touching any field or handler.
-      string targetGridCode = ((IDocumentEditView)((BaseViewableOutcomeInfo)macro.DocumentOutcomeInfo).View).GetGridCodeByAlias("2");
+      string targetGridCode = ((IDocumentEditView)((BaseViewableOutcomeInfo)macro.DocumentOutcomeInfo).View).GetGridCodeByAlias(2);
 
       m_targetGrid = ((DocumentEditView)((BaseViewableOutcomeInfo)macro.DocumentOutcomeInfo).View).GetControlByCode(targetGridCode) as KSGrid2;
       

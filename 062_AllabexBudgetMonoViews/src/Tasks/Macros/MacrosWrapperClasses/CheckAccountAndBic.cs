@@ -9,16 +9,7 @@ using Allabex.Meta.MonoViews.KSControls;
 using Allabex.Core.Logging;
 using Allabex.Core.MonoViews.Utils;
 using Allabex.Core.Utils;
-using Allabex.Core.Utils.Caching;
-using Allabex.Core.Utils.Resources;
-using Allabex.Core.Utils.Exceptions;
 using Allabex.Core.Views.Objects;
-using Allabex.Core.Views.Services;
-using Allabex.Core.Views.Constants;
-using Allabex.Meta.Views.Constants;
-using Allabex.Meta.Utils;
-using Allabex.Meta.Views.Services;
-using Allabex.Meta.Views.Utils;
 using Allabex.Meta.Views.Controls;
 
 namespace Allabex.Budget.MonoViews.Tasks.Macros.MacrosWrapperClasses
@@ -31,7 +22,7 @@ namespace Allabex.Budget.MonoViews.Tasks.Macros.MacrosWrapperClasses
   {
     public static void Execute(MacroSequence macro)
     {
-      DictionaryArguments args =(DictionaryArguments) macro.Arguments[0];
+      DictionaryArguments args =(DictionaryArguments) macro.Arguments[MacroSequenceArguments.SourceView];
       string bicsourceAlias = macro.TryGetStringArgument("X_BIC");
       string accntsourceAlias = macro.TryGetStringArgument("X_ACCOUNT");
 

@@ -8,18 +8,11 @@ using Allabex.Core.Collections;
 using Allabex.Meta.Views;
 using Allabex.Meta.Views.Objects;
 using Allabex.Core.Utils;
-using Allabex.Core.MonoViews.Views.Services;
-using Allabex.Core.Views.Constants;
-using Allabex.Meta.Views.Constants;
+using Allabex.Core.Data;
 using Allabex.Core.MonoControls;
 using Allabex.Meta.MonoViews.UI;
-using Allabex.Core.Utils.Resources;
-using Allabex.Meta.Views.Services;
-using Allabex.Meta.Utils;
 using System.Windows.Forms;
 using Allabex.Core.Logging;
-using Allabex.Meta.Views.Utils;
-using Allabex.Core.Views.Utils;
 
 
 namespace Allabex.Budget.MonoViews.Tasks.Macros.MacrosWrapperClasses

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Collections.Generic;
 
-using Allabex.Meta.Utils;
 using Allabex.Core.DomainControllers.Macro;
 using Allabex.Core.MonoViews.Utils;
 using Allabex.Meta.DomainObjects;
@@ -12,13 +11,8 @@ using Allabex.Core.Collections;
 using Allabex.Meta.Views;
 using Allabex.Meta.Views.Objects;
 using Allabex.Core.Utils;
-using Allabex.Core.MonoViews.Views.Services;
-using Allabex.Core.Views.Constants;
-using Allabex.Meta.Views.Constants;
 using Allabex.Core.MonoControls;
 using Allabex.Meta.MonoViews.UI;
-using Allabex.Core.Utils.Resources;
-using Allabex.Meta.Views.Services;
 using System.Windows.Forms;
 
 namespace Allabex.Budget.MonoViews.Tasks.Macros.MacrosWrapperClasses

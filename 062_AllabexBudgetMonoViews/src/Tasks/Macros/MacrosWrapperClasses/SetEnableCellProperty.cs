@@ -7,14 +7,10 @@ using Allabex.Core.DomainObjects;
 using Allabex.Core.Collections;
 using Allabex.Meta.Views.Objects;
 using Allabex.Core.Utils;
-using Allabex.Core.MonoViews.Views.Services;
-using Allabex.Core.Views.Constants;
-using Allabex.Meta.Views.Constants;
+using Allabex.Core.Views.Objects;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Shared;
 using Allabex.Meta.MonoViews.UI;
-using Allabex.Core.Utils.Resources;
-using Allabex.Meta.Views.Services;
 using Allabex.Meta.MonoViews.KSControls;
 using Allabex.Core.MonoControls.Grid;
 
@@ -49,9 +45,9 @@ namespace Allabex.Budget.MonoViews.Tasks.Macros.MacrosWrapperClasses
         // are skipped when there is none.
         if (s.Split('.').Length != 2)
         {
-          if (((DictionaryArguments)macro.Arguments[0]).ControlSchema == null)
+          if (((DictionaryArguments)macro.Arguments[MacroSequenceArguments.SourceView]).ControlSchema == null)
             continue;
-          tableName = ((DictionaryArguments)macro.Arguments[0]).ControlSchema.TableName;
+          tableName = ((DictionaryArguments)macro.Arguments[MacroSequenceArguments.SourceView]).ControlSchema.TableName;
           columnName = s;
         }
         else
@@ -64,7 +60,7 @@ namespace Allabex.Budget.MonoViews.Tasks.Macros.MacrosWrapperClasses
         if (grid == null)
           continue;
 
-        DisableColumnByCondition(grid, columnName, mode, (DictionaryArguments)macro.Arguments[0]);
+        DisableColumnByCondition(grid, columnName, mode, (DictionaryArguments)macro.Arguments[MacroSequenceArguments.SourceView]);
       }
 
       MacroFunctionsManager2.InvokeStepComplete(macro);

@@ -1,6 +1,7 @@
 namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses
 {
     using Allabex.Core.Collections;
+    using Allabex.Core.Data;
     using Allabex.Core.DomainControllers.Macro;
     using Allabex.Core.DomainObjects;
     using Allabex.Core.MonoControls;
@@ -127,7 +128,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses
                             }
                         }
                         // The grid lookup runs even when the bound-control lookup succeeded.
-                        code = ((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).GetGridCodeByAlias(item.Split(new[]
+                        code = ((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).GetGridCodeByAlias(item.Split(new[]
                         {
                             '.'
                         })[0]);
@@ -230,7 +231,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses
         /// </summary>
         private static void DisableColumnByCondition(KSGrid2 control, string tableName, string columnName, string condition, string state, bool allRows, MacroSequence macro, bool clearControls, string nullValue)
         {
-            DictionaryArguments arg = (DictionaryArguments)macro.Arguments[0];
+            DictionaryArguments arg = (DictionaryArguments)macro.Arguments[MacroSequenceArguments.SourceView];
             SetRowState(allRows, control, tableName, columnName, state, condition, macro);
             if (clearControls)
             {
@@ -296,7 +297,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses
                         {
                             if (MacroUtils.ParseCondition(condition) == 1)
                             {
-                                SetRowState(grid, columnName, MonoActivation.Enabled, macro);
+                                SetRowState(grid, columnName, MonoActivation.AllowEdit, macro);
                             }
                             break;
                         }
@@ -310,12 +311,12 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses
                         }
                     case "3":
                         {
-                            SetRowState(grid, columnName, MacroUtils.ParseCondition(condition) == 1 ? MonoActivation.Enabled : MonoActivation.Disabled, macro);
+                            SetRowState(grid, columnName, MacroUtils.ParseCondition(condition) == 1 ? MonoActivation.AllowEdit : MonoActivation.Disabled, macro);
                             break;
                         }
                     case "4":
                         {
-                            SetRowState(grid, columnName, MacroUtils.ParseCondition(condition) == 1 ? MonoActivation.Disabled : MonoActivation.Enabled, macro);
+                            SetRowState(grid, columnName, MacroUtils.ParseCondition(condition) == 1 ? MonoActivation.Disabled : MonoActivation.AllowEdit, macro);
                             break;
                         }
                 }
@@ -333,7 +334,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses
                             {
                                 if (ParseCondition(condition, i, macro) == 1)
                                 {
-                                    state2 = MonoActivation.Enabled;
+                                    state2 = MonoActivation.AllowEdit;
                                 }
                                 break;
                             }
@@ -347,12 +348,12 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses
                             }
                         case "3":
                             {
-                                state2 = ParseCondition(condition, i, macro) == 1 ? MonoActivation.Enabled : MonoActivation.Disabled;
+                                state2 = ParseCondition(condition, i, macro) == 1 ? MonoActivation.AllowEdit : MonoActivation.Disabled;
                                 break;
                             }
                         case "4":
                             {
-                                state2 = ParseCondition(condition, i, macro) == 1 ? MonoActivation.Disabled : MonoActivation.Enabled;
+                                state2 = ParseCondition(condition, i, macro) == 1 ? MonoActivation.Disabled : MonoActivation.AllowEdit;
                                 break;
                             }
                     }
@@ -370,7 +371,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses
                     {
                         if (ParseCondition(condition, index, macro) == 1)
                         {
-                            state2 = MonoActivation.Enabled;
+                            state2 = MonoActivation.AllowEdit;
                         }
                         break;
                     }
@@ -384,12 +385,12 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses
                     }
                 case "3":
                     {
-                        state2 = ParseCondition(condition, index, macro) == 1 ? MonoActivation.Enabled : MonoActivation.Disabled;
+                        state2 = ParseCondition(condition, index, macro) == 1 ? MonoActivation.AllowEdit : MonoActivation.Disabled;
                         break;
                     }
                 case "4":
                     {
-                        state2 = ParseCondition(condition, index, macro) == 1 ? MonoActivation.Disabled : MonoActivation.Enabled;
+                        state2 = ParseCondition(condition, index, macro) == 1 ? MonoActivation.Disabled : MonoActivation.AllowEdit;
                         break;
                     }
             }
@@ -408,7 +409,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses
         /// </summary>
         private static void SetRowState(KSGrid2 grid, string columnName, MonoActivation state, MacroSequence macro)
         {
-            DictionaryArguments arg = (DictionaryArguments)macro.Arguments[0];
+            DictionaryArguments arg = (DictionaryArguments)macro.Arguments[MacroSequenceArguments.SourceView];
             if (arg.ControlStateInfo != null && grid.MonoGrid.Rows.Count > arg.ControlStateInfo.RowIndex)
             {
                 grid.SetCellActivation(grid.MonoGrid.Rows[arg.ControlStateInfo.RowIndex].Cells[columnName], state);

@@ -13,6 +13,12 @@ namespace Allabex.Svod.Utils.Structures.Options
         {
         }
 
+        /// <summary>The value of the option; null when it has none.</summary>
+        public string GetString(string code)
+        {
+            return GetString(code, null);
+        }
+
         /// <summary>The value of the option, or <paramref name="defaultValue"/> when it has none.</summary>
         public string GetString(string code, string defaultValue)
         {

@@ -1,0 +1,61 @@
+-- Synchronisation of the organisations with the legal-entity register (EGRUL), as the scheduled job
+-- SyncOrgsWithEGRUL calls it (PostgreSQL: the arguments are named v_<name of the caller's parameter>):
+--   dbo.get_dict_organizations: the dictionary of organisations (LoadDataProxy.GetDictOrganizationsAsync):
+--     the organisation v_link_organization or all of them, those not closed on v_date (any: null);
+--   dbo.organization_save: writes the record of an organisation (OrganizationModel.SaveAsync; v_xdata:
+--     the XML of the data set, table tabOrganization);
+--   dbo.save_egrul_sync_result: writes the protocol of the synchronisation (v_xdata: the XML of the
+--     data set, one element per line with code and result) into dbo.org_sync_protocol (source EGRUL).
+-- Only the organisations marked is_check_egrul = 1 are synchronised; the option ORG_EGRUL_FIELDS
+-- (dbo.get_val) lists the fields taken from the register (e.g. name,kpp,ogrn).
+create schema if not exists dbo;
+
+create table if not exists dbo.organization (
+    link_organization serial primary key,
+    code              varchar(50) not null,
+    name              varchar(1000),
+    inn               varchar(12),
+    kpp               varchar(9),
+    code_eb           varchar(50),
+    is_check_rubp     integer not null default 0
+);
+alter table dbo.organization add column if not exists name_short     varchar(500);
+alter table dbo.organization add column if not exists ogrn           varchar(15);
+alter table dbo.organization add column if not exists is_check_egrul integer not null default 0;
+alter table dbo.organization add column if not exists date_end       timestamp;
+
+create table if not exists dbo.org_sync_protocol (
+    sync_date timestamp not null default now(),
+    source    varchar(20) not null,
+    code      varchar(50),
+    result    text
+);
+
+create or replace function dbo.get_dict_organizations(v_link_organization integer default null, v_date timestamp default null)
+returns setof dbo.organization
+language sql as $$
+    select o.* from dbo.organization o
+     where (v_link_organization is null or o.link_organization = v_link_organization)
+       and (v_date is null or o.date_end is null or o.date_end > v_date)
+     order by o.code;
+$$;
+
+create or replace function dbo.organization_save(v_xdata text)
+returns void
+language sql as $$
+    update dbo.organization o
+       set code = x.code, name = x.name, name_short = x.name_short, inn = x.inn, kpp = x.kpp, ogrn = x.ogrn
+      from xmltable('//tabOrganization' passing xmlparse(document v_xdata)
+                    columns link_organization integer path 'link_organization', code text path 'code', name text path 'name',
+                            name_short text path 'name_short', inn text path 'inn', kpp text path 'kpp', ogrn text path 'ogrn') x
+     where o.link_organization = x.link_organization;
+$$;
+
+create or replace function dbo.save_egrul_sync_result(v_xdata text)
+returns void
+language sql as $$
+    insert into dbo.org_sync_protocol (source, code, result)
+    select 'EGRUL', x.code, x.result
+      from xmltable('/*/*' passing xmlparse(document v_xdata)
+                    columns code text path 'code', result text path 'result') x;
+$$;

@@ -1,0 +1,141 @@
+using System.Data;
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Core.Exceptions;
+using Allabex.Core.Multithreading;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Options;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;
+
+namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
+{
+    /// <summary>
+    /// An organisation of the dictionary of organisations (<see cref="OrganizationIdentifier"/>): its
+    /// record (<see cref="HeaderRow"/>) and its synchronisation with the legal-entity register (EGRUL).
+    /// </summary>
+    public class OrganizationModel : BaseModel
+    {
+        private readonly LoadDataProxy m_loadDataProxy;
+        private readonly OptionsLoader m_optionsLoader;
+        private readonly ModelProvider<EgrulDictionaryModel> m_egrulDictionaryModelProvider;
+
+        public OrganizationModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy, OptionsLoader optionsLoader,
+            ModelProvider<EgrulDictionaryModel> egrulDictionaryModelProvider)
+            : base(baseModelDeps)
+        {
+            m_loadDataProxy = loadDataProxy;
+            m_optionsLoader = optionsLoader;
+            m_egrulDictionaryModelProvider = egrulDictionaryModelProvider;
+        }
+
+        /// <summary>The record of the organisation (after <see cref="BuildAsync"/>).</summary>
+        public DataRow HeaderRow { get; private set; }
+
+        /// <summary>Loads the record of the organisation of the identifier.</summary>
+        public async Task BuildAsync(IProgress<ProgressInfo> progress = null, CancellationToken cancellationToken = default)
+        {
+            var link = ((OrganizationIdentifier)Identifier).Link;
+            var table = await m_loadDataProxy.GetDictOrganizationsAsync(DataSource, link, null, cancellationToken).ConfigureAwait(false);
+            if (table.Rows.Count == 0)
+                throw new SoftException($"Организация {link} не найдена");
+            HeaderRow = table.Rows[0];
+        }
+
+        /// <summary>
+        /// The register's current records of the organisation's INN; a fault of the service stops
+        /// with its message.
+        /// </summary>
+        public async Task<DataTable> GetDataFromEGRULAsync(CancellationToken cancellationToken = default)
+        {
+            var egrulData = await m_egrulDictionaryModelProvider.ResolveModel(DataSource)
+                .GetDataFromEGRULAsync(HeaderRow["inn"].ToString(), false, cancellationToken).ConfigureAwait(false);
+            if (!string.IsNullOrEmpty(egrulData.ErrorMessage))
+                throw new SoftException($"Сервис ЕГРЮЛ: {egrulData.ErrorMessage}");
+            return egrulData.EgrulDataTable;
+        }
+
+        /// <summary>
+        /// Takes the fields <paramref name="checkedFields"/> that the organisation and the register's
+        /// record <paramref name="egrulRow"/> both have from the record; the names of the fields that
+        /// changed.
+        /// </summary>
+        public List<string> FillDataFromEgrul(DataRow egrulRow, List<string> checkedFields)
+        {
+            var changed = new List<string>();
+            foreach (var field in checkedFields)
+            {
+                if (!HeaderRow.Table.Columns.Contains(field) || !egrulRow.Table.Columns.Contains(field))
+                    continue;
+                var value = egrulRow[field];
+                if (Equals(Convert.ToString(HeaderRow[field]), Convert.ToString(value)))
+                    continue;
+                HeaderRow.Table.Columns[field].ReadOnly = false;
+                HeaderRow[field] = value is DBNull ? DBNull.Value : Convert.ChangeType(value, HeaderRow.Table.Columns[field].DataType);
+                changed.Add(field);
+            }
+            return changed;
+        }
+
+        /// <summary>Writes the record of the organisation (dbo.organization_save, the record as XML).</summary>
+        public async Task SaveAsync(CancellationToken cancellationToken = default)
+        {
+            var header = HeaderRow.Table.Clone();
+            header.TableName = "tabOrganization";
+            header.ImportRow(HeaderRow);
+            await SaveDataModel2.SaveDataAsync(DataSource, new SaveDataIdentifier2
+            {
+                EntityID = "ORGANIZATION_SAVE",
+                StoredProcedure = "dbo.organization_save",
+                SaveData = new DataSet { Tables = { header } }
+            }, cancellationToken).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// Synchronises the organisation with the register: takes the fields of the option
+        /// ORG_EGRUL_FIELDS from the one record of its INN and saves it when they changed. Each
+        /// organisation adds a line (its code, the result) to <paramref name="protocol"/>: no INN, no
+        /// data, more than one record, updated (with the fields) or no update needed.
+        /// </summary>
+        public async Task SyncOrgWithEGRULAsync(DataTable protocol, CancellationToken cancellationToken = default)
+        {
+            // the option lists the fields taken from the register, separated by commas or semicolons
+            var options = await m_optionsLoader.GetOptionsAsync(DataSource, SvodOptionsModel.Path.ORG_EGRUL_FIELDS).ConfigureAwait(false);
+            var checkedFields = options.GetString(SvodOptionsModel.Path.ORG_EGRUL_FIELDS, string.Empty)
+                .Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).ToList();
+
+            var code = HeaderRow["code"];
+            var inn = HeaderRow["inn"];
+            // Without an INN there is nothing to look up.
+            if (inn is DBNull || string.IsNullOrEmpty(inn.ToString()))
+            {
+                protocol.Rows.Add(code, "Не заполнен инн");
+                return;
+            }
+
+            var dataTable = await GetDataFromEGRULAsync(cancellationToken).ConfigureAwait(false);
+            if (dataTable == null || dataTable.Rows.Count == 0)
+            {
+                protocol.Rows.Add(code, string.Format("Нет данных для инн = {0}", inn));
+                return;
+            }
+
+            // Several records of one INN cannot be told apart.
+            if (dataTable.Rows.Count > 1)
+            {
+                protocol.Rows.Add(code, string.Format("Найдено более 1 записи для инн = {0}", inn));
+                return;
+            }
+
+            var compareResult = FillDataFromEgrul(dataTable.Rows[0], checkedFields);
+            if (compareResult.Any())
+            {
+                await SaveAsync(cancellationToken).ConfigureAwait(false);
+                protocol.Rows.Add(code, string.Format("Реквизиты организации обновлены: {0}", string.Join(",", compareResult)));
+            }
+            else
+            {
+                protocol.Rows.Add(code, "Обновление не требуется");
+            }
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using Allabex.Core.Identifiers;
+
+namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions
+{
+    /// <summary>
+    /// An organisation of the dictionary of organisations: its link (a new one copies
+    /// <see cref="CopyLink"/>); <see cref="HideMessages"/> keeps the model from asking the user
+    /// (many organisations in a row, a job with no user).
+    /// </summary>
+    public class OrganizationIdentifier : IOutcomeIdentifier
+    {
+        public int Link { get; set; }
+
+        public int? CopyLink { get; set; }
+
+        public bool HideMessages { get; set; }
+    }
+}

@@ -1,0 +1,60 @@
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Text;
+
+namespace Allabex.Svod.Utils.Utils
+{
+    /// <summary>
+    /// Network diagnostics of the services the application works with.
+    /// </summary>
+    public static class NetUtils
+    {
+        private const int MAX_HOPS = 30;
+        private const int TIMEOUT = 1000;
+
+        /// <summary>
+        /// The route to <paramref name="host"/> (as tracert shows it): the host's address and one line
+        /// per hop (its number, address and time); a hop that does not answer shows "*". When the
+        /// route cannot be traced the text tells why.
+        /// </summary>
+        public static async Task<(string Ip, string TraceResult)> TracertAsync(string host)
+        {
+            var trace = new StringBuilder();
+            IPAddress address;
+            try
+            {
+                address = (await Dns.GetHostAddressesAsync(host).ConfigureAwait(false)).First();
+            }
+            catch (Exception ex)
+            {
+                return (null, $"Не удалось определить адрес {host}: {ex.Message}");
+            }
+
+            trace.AppendLine($"Трассировка маршрута к {host} [{address}]");
+            using var ping = new Ping();
+            var buffer = new byte[32];
+            for (var ttl = 1; ttl <= MAX_HOPS; ttl++)
+            {
+                PingReply reply;
+                try
+                {
+                    reply = await ping.SendPingAsync(address, TIMEOUT, buffer, new PingOptions(ttl, true)).ConfigureAwait(false);
+                }
+                catch (PingException ex)
+                {
+                    trace.AppendLine($"{ttl}\t{ex.InnerException?.Message ?? ex.Message}");
+                    break;
+                }
+
+                if (reply.Status == IPStatus.Success || reply.Status == IPStatus.TtlExpired)
+                    trace.AppendLine($"{ttl}\t{reply.Address}\t{reply.RoundtripTime} мс");
+                else
+                    trace.AppendLine($"{ttl}\t*");
+
+                if (reply.Status == IPStatus.Success)
+                    break;
+            }
+            return (address.ToString(), trace.ToString());
+        }
+    }
+}
