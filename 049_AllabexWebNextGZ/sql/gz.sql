@@ -1,6 +1,6 @@
 -- Database objects of the procurement module's web back end (PostgreSQL), in their plainest working
--- form: print templates (TemplatesStorage through GzXmlDocumentDataAdapter) and desktop widgets
--- (WidgetAdapter). Needs 087_AllabexCore/sql/objects.sql first.
+-- form: print templates (TemplatesStorage through GzXmlDocumentDataAdapter), print forms, desktop widgets
+-- (WidgetAdapter) and the other jobs below. Needs 087_AllabexCore/sql/objects.sql and images.sql first.
 create schema if not exists dbo;
 
 -- Lists and named values handed to procedures under a row id (RID), deleted after the call.
@@ -122,6 +122,18 @@ begin
     return v_user || case v_mode when 'Approve' then ' - сертификат подтвержден' else ' - сертификат разблокирован' end;
 end $$;
 
+-- The users' certificates as a list (object USER_CERT, opened by GzList/Init through DocumentListAdapter,
+-- which runs the object's list procedure), for the approval of the checked ones (GzAdministrationCertificate).
+create or replace function dbo.user_certificates_list()
+returns table (link integer, user_name varchar, cert_key text, state varchar)
+language sql stable as $$
+    select c.link, c.user_name, c.cert_key, c.state from dbo.user_certificates c order by c.link;
+$$;
+
+insert into dbo.sys_objects (obj_code, title, close_code, list_proc)
+values ('USER_CERT', 'Сертификаты пользователей', 'link', 'dbo.user_certificates_list')
+on conflict (obj_code) do update set list_proc = excluded.list_proc;
+
 -- A setting's value as a case number (SettingsAdapter.GetCaseValueAsync): the value of dbo.get_val as an
 -- integer, null when it is not set or not a number.
 create or replace function dbo.get_val_case(v_cobj text, v_cprop text, v_nuser integer default -1) returns integer
@@ -239,3 +251,116 @@ $$ update dbo.gz_rts_auth_states set access_token = v_caccesstoken, refresh_toke
 
 create or replace function gzw_rts_delete_auth_state(v_rid uuid) returns void language sql as
 $$ delete from dbo.gz_rts_auth_states where rid = v_rid $$;
+
+-- Print forms (DocumentationGenerator): a kind of file (code_file) of a document's records is made from a
+-- Word template (wt_templates, stored as "<template>.dotx") under a file name, and is attached to the record
+-- when attachable. The data merged is the record's fields data (gz_doc_fields_data, JSON) as XML.
+create table if not exists dbo.gz_print_forms (
+    code_file  varchar(100) not null,
+    doc_code   varchar(100) not null,
+    template   varchar(250) not null,
+    file_name  varchar(250) not null,
+    attachable boolean not null default true,
+    primary key (code_file, doc_code)
+);
+
+-- JSON of a record as XML elements: a value is an element of its key, an object its elements, an array one
+-- element of the key per item.
+create or replace function dbo.gz_json_to_xml(v_data json) returns text language plpgsql immutable as $$
+declare v_key text; v_value json; v_item json; v_xml text := '';
+begin
+    for v_key, v_value in select e.key, e.value from json_each(v_data) e loop
+        for v_item in select case json_typeof(v_value) when 'array' then a else v_value end
+                      from json_array_elements(case json_typeof(v_value) when 'array' then v_value else json_build_array(v_value) end) a loop
+            v_xml := v_xml || '<' || v_key || '>' || case json_typeof(v_item) when 'object' then dbo.gz_json_to_xml(v_item)
+                else coalesce(replace(replace(replace(v_item #>> '{}', '&', '&amp;'), '<', '&lt;'), '>', '&gt;'), '') end || '</' || v_key || '>';
+        end loop;
+    end loop;
+    return v_xml;
+end $$;
+
+-- The data XML of a record's print form: <root><template/><name/>fields...</root>; the template of
+-- nTemplateLink when given, else the form's.
+create or replace function dbo.gz_print_form_xml(v_nlink integer, v_ccodefile text, v_cdoccode text, v_ntemplatelink integer) returns text
+language sql stable as $$
+    select xmlelement(name root, xmlelement(name template, coalesce(regexp_replace(t.name, '\.dotx$', ''), f.template)), xmlelement(name name, f.file_name),
+        dbo.gz_json_to_xml(coalesce(d.fields_data, '{}')::json)::xml)::text
+    from dbo.gz_print_forms f
+    left join dbo.wt_templates t on t.link = v_ntemplatelink
+    left join dbo.gz_doc_fields_data d on d.obj_code = f.doc_code and d.doc_link = v_nlink
+    where f.code_file = v_ccodefile and f.doc_code = v_cdoccode;
+$$;
+
+-- The print form's data XML of the record (no row when the document has no form of the kind). In mode
+-- CONTROL: the forms of all the records of _cLinks (link, code_file, xml), then the protocol of the records
+-- (link, result).
+create or replace function gzw_select_doc_type(v__ncreditlink integer, v__ccodefile text default null, v__cmode text default null, v__clinks text default null,
+    v__cdoccode text default null, v_ntemplatelink integer default 0, v__cparamnames text default null, v__cparamvalues text default null)
+returns setof refcursor language plpgsql as $$
+declare c_forms refcursor; c_protocol refcursor;
+begin
+    if v__cmode = 'CONTROL' then
+        open c_forms for select l.link, v__ccodefile as code_file, x.xml
+            from unnest(string_to_array(v__clinks, ',')::integer[]) l (link)
+            cross join lateral (select dbo.gz_print_form_xml(l.link, v__ccodefile, v__cdoccode, v_ntemplatelink) as xml) x where x.xml is not null;
+        return next c_forms;
+        open c_protocol for select l.link, case when dbo.gz_print_form_xml(l.link, v__ccodefile, v__cdoccode, v_ntemplatelink) is null
+            then 'Нет печатной формы' else 'Печатная форма сформирована' end as result
+            from unnest(string_to_array(v__clinks, ',')::integer[]) l (link);
+        return next c_protocol;
+    else
+        open c_forms for select x.xml from (select dbo.gz_print_form_xml(v__ncreditlink, v__ccodefile, v__cdoccode, v_ntemplatelink) as xml) x where x.xml is not null;
+        return next c_forms;
+    end if;
+end $$;
+
+-- "1" when files of the kind are attached to the document's records; in mode 2, when the document has
+-- print forms (of the kind, if given).
+create or replace function get_tag_file_attachable(v__ncreditlink integer default null, v__ccodefile text default null, v__cdoccode text default null,
+    v__nmode integer default null) returns table (attachable text) language sql stable as $$
+    select case when exists (select 1 from dbo.gz_print_forms f where f.doc_code = v__cdoccode
+        and (f.code_file = v__ccodefile or (v__nmode = 2 and v__ccodefile is null)) and (f.attachable or v__nmode = 2)) then '1' else '0' end;
+$$;
+
+-- A file put into the storage is recorded as a file of the record (images_list), with its kind, template and size.
+alter table dbo.images_list add column if not exists file_code varchar(100), add column if not exists template_link integer,
+    add column if not exists file_size integer;
+
+create or replace function gzw_save_file_path(v_nlink integer, v_cpath text, v_cfilename text, v_cfilecode text, v_cobjcode text,
+    v_templatelink integer, v_nsize integer) returns void language sql as $$
+    insert into dbo.images_list (link, obj_code, doc_link, file_name, file_path, file_code, template_link, file_size)
+    select coalesce(max(link), 0) + 1, v_cobjcode, v_nlink, v_cfilename, v_cpath, v_cfilecode, v_templatelink, v_nsize from dbo.images_list;
+$$;
+
+-- Help topics (WtHelpTopicStorageAdapter): the help page (HTML, encoded) of an object.
+create table if not exists dbo.wt_help_topics (obj_code varchar(100) primary key, topic text not null);
+
+create or replace function dbo.wt_hts_get_help_topic(v_cobjcode text) returns table (topic text) language sql stable as $$
+    select h.topic from dbo.wt_help_topics h where h.obj_code = v_cobjcode;
+$$;
+
+-- Reasons a document is rejected for (GzController.GetRejectReasonList), as a combo's values.
+create table if not exists dbo.gz_reject_reasons (link serial primary key, name varchar(254) not null);
+
+create or replace function gzw_select_simple_dictionary_combo() returns table (link integer, name text) language sql stable as $$
+    select r.link, r.name::text from dbo.gz_reject_reasons r order by r.link;
+$$;
+
+-- Filters of a tasks widget: each counts the records of a document whose fields data (gz_doc_fields_data)
+-- hold the filter's condition (JSON).
+create table if not exists dbo.gz_widget_task_filters (
+    link        serial primary key,
+    widget_link integer not null,
+    name        varchar(250) not null,
+    obj_code    varchar(100) not null,
+    condition   text not null default '{}'
+);
+
+create or replace function dbo.gzw_widget_filter_count(v_nwidgetlink text) returns table (link integer, name text, count bigint) language sql stable as $$
+    select f.link, f.name::text, (select count(*) from dbo.gz_doc_fields_data d where d.obj_code = f.obj_code and d.fields_data::jsonb @> f.condition::jsonb)
+    from dbo.gz_widget_task_filters f where f.widget_link = v_nwidgetlink::integer order by f.link;
+$$;
+
+create or replace function dbo.gzw_widget_tasks_by_filter_remove_filter(v_nfilterlink integer, v_nwidgetlink integer) returns void language sql as $$
+    delete from dbo.gz_widget_task_filters where link = v_nfilterlink and widget_link = v_nwidgetlink;
+$$;

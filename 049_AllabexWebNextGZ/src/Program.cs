@@ -143,6 +143,9 @@ namespace Allabex.WebNext.GZ
             builder.RegisterModule(new Allabex.WebNext.Core.Managers.AuthProviderModule());
             builder.RegisterModule(new Allabex.Core.ModelRegistrations.ModelModule(context.Configuration));
             builder.RegisterModule(new Allabex.WebNext.Core.ServiceModuleRegistration.ListStorageModule(context.Configuration));
+            // That core's lists (its list controllers) with the loader of their rows, as its own start registers them (ModuleRegistrationsCore).
+            builder.RegisterGeneric(typeof(Allabex.WebNext.Core.List.ListProvider<,,>)).AsSelf().InstancePerLifetimeScope();
+            builder.RegisterModule(new Allabex.WebNext.Core.Models.Documents.DocumentProviderModule());
             builder.RegisterType<Allabex.Core.Data.DomainProxy>().As<Allabex.Core.Data.IDomainProxy>().SingleInstance();
             builder.RegisterType<Allabex.WebNext.ListCache.DbAccess.ListCacheSQLiteAdapter>();
             builder.RegisterType<Allabex.WebNext.Core.LoginManager>().As<Allabex.WebNext.Core.Models.Login.ILoginManager>().AsSelf().SingleInstance();

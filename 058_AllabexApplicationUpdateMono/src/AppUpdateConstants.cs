@@ -37,7 +37,7 @@ namespace Allabex.ApplicationUpdate.Mono
       /// Для построения абсолютного пути необходимо добавить к данному пути путь, 
       /// откуда загружалось обновление.
       /// </summary>
-      public static readonly string ArchiveFolderName = UpdateFolderName + @"\Archive";
+      public static readonly string ArchiveFolderName = UpdateFolderName + System.IO.Path.DirectorySeparatorChar + "Archive";
 
       /// <summary>
       /// Относительный путь до папки, куда будут складываться запасные копии
@@ -45,13 +45,13 @@ namespace Allabex.ApplicationUpdate.Mono
       /// Для построения абсолютного пути необходимо добавить к данному пути путь, 
       /// откуда загружалось обновление.
       /// </summary>
-      public static readonly string BackupFolderName = UpdateFolderName + @"\Backup";
+      public static readonly string BackupFolderName = UpdateFolderName + System.IO.Path.DirectorySeparatorChar + "Backup";
 
       /// <summary>
       /// Относительный путь до папки, куда загружаются обновления для предварительной
       /// проверки.
       /// </summary>
-      public static readonly string TempFolderName = UpdateFolderName + @"\Temp";
+      public static readonly string TempFolderName = UpdateFolderName + System.IO.Path.DirectorySeparatorChar + "Temp";
 
       /// <summary>
       /// Относительный путь до папки, куда загружаются новые файлы обновлений.

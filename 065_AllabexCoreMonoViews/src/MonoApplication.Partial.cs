@@ -172,6 +172,9 @@ namespace Allabex.Core.MonoViews
             // anything formatted later use ru-RU. Passing false ignores user overrides of the
             // culture settings.
             Application.CurrentCulture = new System.Globalization.CultureInfo("ru-RU", false);
+            // The updater reports to the UI thread through the main-thread context, also when it runs
+            // before the main window (update before start, «Обновить» in the login settings).
+            Application.InitSynchronizationContext();
             InitUpdate();
             return base.OnInit();
         }

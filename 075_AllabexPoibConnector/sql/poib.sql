@@ -1,5 +1,6 @@
 -- Database accounts of POIB users and the three procedures the connector calls (PostgreSQL path of
--- DbAccountRepository: a procedure is called as "select * from dbo.name(v_arg => ...)").
+-- DbAccountRepository: a procedure is called as "select * from dbo.name(v_arg => ...)"). Run after
+-- 045_AllabexWebNextCore/sql/login.sql (dbo.sys_users: the account's user of the application).
 create schema if not exists dbo;
 
 create table if not exists dbo.poib_users
@@ -22,11 +23,13 @@ language sql as $$
     from dbo.poib_users u where lower(u.loginame) = lower(v_loginname)
 $$;
 
+-- Creates the account and registers its login as a user of the application, whose id its session takes.
 create or replace function dbo.poib_user_create(v_loginname text, v_fio text, v_post text, v_phone text, v_email text,
     v_note text, v_groupslist text)
 returns void language sql as $$
     insert into dbo.poib_users (loginame, fio, post, phone, email, note, groups_list)
-    values (v_loginname, v_fio, v_post, v_phone, v_email, v_note, coalesce(v_groupslist, ''))
+    values (v_loginname, v_fio, v_post, v_phone, v_email, v_note, coalesce(v_groupslist, ''));
+    insert into dbo.sys_users (login, full_name) values (v_loginname, v_fio) on conflict (login) do nothing;
 $$;
 
 -- Updates the account; in mode 'block' only locks it. An unknown login gives error 1.

@@ -254,7 +254,7 @@ public class WebAppBuilder : BaseWebAppBuilder
     /// Answers an unhandled error with <see cref="ErrorInformation"/>: a user error (<see cref="SoftException"/>)
     /// with 400, a refused access with 401, a bad request with its own status, anything else with 500.
     /// </summary>
-    private static async Task WriteErrorAsync(HttpContext context)
+    public static async Task WriteErrorAsync(HttpContext context)
     {
         var exception = context.Features.Get<IExceptionHandlerFeature>()?.Error;
         context.Response.StatusCode = exception switch

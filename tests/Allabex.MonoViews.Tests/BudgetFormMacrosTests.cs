@@ -175,6 +175,24 @@ namespace Allabex.MonoViews.Tests
             Assert.Equal(new[] { MonoActivation.NoEdit, MonoActivation.AllowEdit }, states.ToArray());
         }
 
+        // SetEnableProperty: mode 1 disables the field 1.ACC ("0"), mode 0 makes it editable ("1"), mode 3 read-only ("2").
+        [Fact]
+        public void SetEnablePropertyDisablesOpensAndLocksTheField()
+        {
+            var form = Form();
+            var acc = (IKSControl)((DocumentEditView)form.View).GetControlByCode("acc");
+            var states = new List<string>();
+            foreach (var mode in new[] { "1", "0", "3" })
+            {
+                var macro = Macro(form, "COLUMNNAMES", "1.ACC", "MODE", mode);
+                macro.Arguments[MacroSequenceArguments.SourceView] = new DictionaryArguments();
+                BudgetMacros.SetEnableProperty.Execute(macro);
+                states.Add(((MonoControl)acc).Enabled + "/" + acc.ReadOnly);
+            }
+
+            Assert.Equal(new[] { "False/False", "True/False", "True/True" }, states.ToArray());
+        }
+
         // BR_ChangeTitle: the grid of table 2 titles its second-year sum after the document's date.
         [Fact]
         public void BrChangeTitleTitlesTheSumColumnsByTheDocumentsYear()

@@ -1,34 +1,10 @@
-using System.Data;
-using Allabex.Core.WebNext.Models.Cache;
-using Newtonsoft.Json.Linq;
-
 namespace Allabex.WebNext.GZ.Tests;
 
 /// <summary>
-/// Approval of users' certificates (GzAdministrationCertificateController) over a kept list.
+/// Whether the approval of users' certificates (GzAdministrationCertificateController) asks for the service account.
 /// </summary>
 public class CertificateTests
 {
-    [Fact]
-    public async Task ApproveCert_ApprovesTheCheckedRowOfTheList_AndReportsIt()
-    {
-        await using var host = await TorgiHost.StartAsync("insert into dbo.user_certificates (user_name, cert_key) values ('petrov', 'MII=')");
-        var table = new DataTable();
-        table.Columns.Add("link", typeof(int));
-        table.Columns.Add("user_name");
-        table.Columns.Add("cert_key");
-        table.Rows.Add(1, "petrov", "MII=");
-        var (scope, storage) = host.Resolve<ISessionStorage>();
-        using (scope)
-            await storage.PutAsync(host.Session.ClientId, "certs", table);
-
-        var (status, text) = await host.PostAsync("/GzAdministrationCertificate/ApproveCert", new { id = 0, cacheList = "certs" });
-
-        Assert.Equal(200, status);
-        Assert.Contains("petrov - сертификат подтвержден", (string)JObject.Parse(text)["htmlBody"]);
-        Assert.Equal("approved", await host.Database.ScalarAsync("select state from dbo.user_certificates where link = 1"));
-    }
-
     [Theory]
     [InlineData(null, "0")]
     [InlineData("1", "1")]

@@ -15,10 +15,8 @@ public class GzDocumentTests
     public async Task GenerateDocumentation_MergesTheRecordsDataXmlIntoItsTemplate()
     {
         await using var host = await TorgiHost.StartAsync("""
-            create function gzw_select_doc_type(v__nCreditLink integer, v__cCodeFile text default null, v__cMode text default null, v__cLinks text default null,
-                v__cDocCode text default null, v_nTemplateLink integer default 0, v__cParamNames text default null, v__cParamValues text default null)
-                returns table (xml text) language sql as $$
-                select '<root><template>contract-template</template><name>Договор ' || v__nCreditLink || '</name><doc><num>A-' || v__nCreditLink || '</num></doc></root>' $$;
+            insert into dbo.gz_print_forms values ('CONTRACT', 'GZ_CONTRACT', 'contract-template', 'Договор 7');
+            insert into dbo.gz_doc_fields_data values ('GZ_CONTRACT', 7, '{"doc": [{"num": "A-7"}]}');
             """);
         await GzJobsTests.SaveTemplateAsync(host, "contract-template.dotx", "Договор «TableStart:doc»№ «num»«TableEnd:doc»");
 

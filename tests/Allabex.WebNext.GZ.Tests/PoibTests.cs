@@ -21,7 +21,7 @@ public class PoibTests
     [Fact]
     public async Task SignIn_FromPoib_CreatesTheAccountFromTheProfile_AndSignsTheCookieIn()
     {
-        await using var db = await TestDatabase.CreateAsync("075_AllabexPoibConnector/sql/poib.sql");
+        await using var db = await TestDatabase.CreateAsync("045_AllabexWebNextCore/sql/login.sql", "075_AllabexPoibConnector/sql/poib.sql");
         await using var poib = await Stub.StartAsync(PoibServer.Create, "--AuthId", "gz", "--SecurityKey", "key");
         await using var host = await StartAsync(poib, db);
         using var stubClient = new HttpClient();
@@ -49,7 +49,7 @@ public class PoibTests
     [Fact]
     public async Task SignIn_FromPoib_OpensASessionOnTheProfilesDatabase_ThatTheCookieFinds()
     {
-        await using var db = await TestDatabase.CreateAsync("087_AllabexCore/sql/objects.sql", "049_AllabexWebNextGZ/sql/gz.sql", "075_AllabexPoibConnector/sql/poib.sql");
+        await using var db = await TestDatabase.CreateAsync("087_AllabexCore/sql/objects.sql", "087_AllabexCore/sql/images.sql", "049_AllabexWebNextGZ/sql/gz.sql", "045_AllabexWebNextCore/sql/login.sql", "075_AllabexPoibConnector/sql/poib.sql");
         await db.ScalarAsync("insert into dbo.web_widgets (parent_node, cls, name) values ('DESKTOP_CATALOG', 'WI_REPORT_CLASS', 'Закупки')");
         await using var poib = await Stub.StartAsync(PoibServer.Create, "--AuthId", "gz", "--SecurityKey", "key");
         await using var host = await StartAsync(poib, db);
@@ -71,7 +71,7 @@ public class PoibTests
     [Fact]
     public async Task SignIn_WithAnUnknownProfile_IsChallenged()
     {
-        await using var db = await TestDatabase.CreateAsync("075_AllabexPoibConnector/sql/poib.sql");
+        await using var db = await TestDatabase.CreateAsync("045_AllabexWebNextCore/sql/login.sql", "075_AllabexPoibConnector/sql/poib.sql");
         await using var poib = await Stub.StartAsync(PoibServer.Create, "--AuthId", "gz", "--SecurityKey", "key");
         await using var host = await StartAsync(poib, db);
         using var client = new HttpClient { BaseAddress = host.Client.BaseAddress };
@@ -90,7 +90,7 @@ public class PoibTests
     [InlineData(false, "{\"type\":\"update_user\",\"profileId\":\"u-1\"}", HttpStatusCode.Forbidden)]
     public async Task Events_AreQueued_IncompleteOnesSkipped_AndRefusedWhenTheApiIsOff(bool apiEnabled, string body, HttpStatusCode expected)
     {
-        await using var db = await TestDatabase.CreateAsync("075_AllabexPoibConnector/sql/poib.sql");
+        await using var db = await TestDatabase.CreateAsync("045_AllabexWebNextCore/sql/login.sql", "075_AllabexPoibConnector/sql/poib.sql");
         await using var poib = await Stub.StartAsync(PoibServer.Create, "--AuthId", "gz", "--SecurityKey", "key");
         await using var host = await StartAsync(poib, db, apiEnabled);
 

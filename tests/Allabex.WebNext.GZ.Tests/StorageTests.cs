@@ -21,11 +21,8 @@ public class StorageTests
             await using var _ = storage;
             await using var validation = await Stub.StartAsync(DocumentValidationServer.Create, "--Token", "t1");
             await using var host = await TorgiHost.StartAsync("""
-                create function get_tag_file_attachable(v__ncreditlink integer default null, v__ccodefile text default null, v__cdoccode text default null)
-                    returns table (ok text) language sql as $$ select '1' $$;
+                insert into dbo.gz_print_forms values ('ACT', 'GZ_CONTRACT', 'act', 'Акт');
                 create function dbo.gzw_get_file_type_name_by_code(v_ccode text) returns text language sql as $$ select 'Акт' $$;
-                create function gzw_save_file_path(v_nlink integer, v_cpath text, v_cfilename text, v_cfilecode text, v_cobjcode text, v_templatelink integer, v_nsize integer)
-                    returns void language sql as $$ insert into dbo.images_list (link, obj_code, doc_link, file_name, file_path) values (21, v_cobjcode, v_nlink, v_cfilename, v_cpath) $$;
                 insert into dbo.gz_doc_validation_rule_sets values (5, 'Акт'); insert into dbo.gz_doc_validation_rules values (5, 2, '1');
                 """,
                 "--ImagesSettings:StorageAddress", address, "--ImagesSettings:Schema", "Bearer", "--ImagesSettings:AccessToken", "t",
@@ -38,10 +35,10 @@ public class StorageTests
             File.Delete(PathProvider.UserRepGenPhysical(host.Session, "act.docx"));
 
             Assert.True(status == 200 && text == "true", text);
-            var path = await host.Database.ScalarAsync("select file_path from dbo.images_list where link = 21 and file_name = 'Акт.docx'");
+            var path = await host.Database.ScalarAsync("select file_path from dbo.images_list where link = 1 and file_name = 'Акт.docx'");
             Assert.True(File.Exists(Path.Combine(folder, "server", path + ".data")));
 
-            (status, text) = await host.PostAsync("/DocumentValidation/ValidateDocument?nLink=5&fileLink=21", new { });
+            (status, text) = await host.PostAsync("/DocumentValidation/ValidateDocument?nLink=5&fileLink=1", new { });
             Assert.True(status == 200, text);
             Assert.Equal("Размер 2 КБ, допустимо: 1 КБ", (string)JObject.Parse(text)["data"]![0]!["description"]);
         }

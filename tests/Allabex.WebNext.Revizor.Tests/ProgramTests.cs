@@ -441,7 +441,7 @@ public sealed partial class ProgramTests : IDisposable
             Assert.Contains("Петров", page);
             Assert.Equal("0", cleaned);
             Assert.Contains("Изменилось состояние кеша списка", gone);
-            Assert.Equal(HttpStatusCode.InternalServerError, admins.StatusCode);
+            Assert.Equal(HttpStatusCode.Unauthorized, admins.StatusCode);
             Assert.Contains("\"summaryData\":{\"checked\":1},\"total\":3", marked);
             Assert.Contains("\"link\":3,\"link_self\":1,\"name\":\"Петров\",\"is_group\":0,\"checked\":1", marked);
         }, "--ListCache:SqlCache=DataSourceType=SQLite;Data Source=" + Path.Combine(m_dataPath, "listcache.db3"));

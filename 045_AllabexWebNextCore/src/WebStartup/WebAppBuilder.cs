@@ -4,7 +4,7 @@ using Microsoft.Extensions.Configuration;
 namespace Allabex.WebNext.Core.WebStartup;
 
 /// <summary>
-/// The request pipeline of the web host: forwarded headers (with the "ServiceSettings" section),
+/// The request pipeline of the web host: the error answer of the web core, forwarded headers (with the "ServiceSettings" section),
 /// compression and caching of answers, static files, the request culture, routing, the session, the sign-in,
 /// the controllers with their attribute routes and the conventional {controller}/{action}/{id?}
 /// route, the Razor pages and the SignalR hub, behind the sign-in (its schemes are added by the host,
@@ -23,6 +23,7 @@ public class WebAppBuilder
 
     public virtual void Init()
     {
+        m_app.UseExceptionHandler(errorApp => errorApp.Run(Allabex.Core.WebNext.WebAppBuilder.WriteErrorAsync));
         if (m_configuration.GetSection("ServiceSettings").Exists())
             m_app.UseForwardedHeaders();
 

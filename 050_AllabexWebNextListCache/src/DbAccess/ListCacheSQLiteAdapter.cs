@@ -524,6 +524,9 @@ group by {string.Join(",", groupColumns)}");
             .Where(column => column != mergingColumn)
             .Select(column => "sum(" + column + ") as " + column)
             .ToArray();
+        // No column to sum: no summary table, as the select of no columns gives on PostgreSQL.
+        if (columnsWithSum.Length == 0)
+            return new SchemableRelationalOutcome { Data = new DataSet() };
             
         string where = exLinks?.Length > 0
                            ? $"{mergingColumn} not in ({string.Join(",", exLinks)})"

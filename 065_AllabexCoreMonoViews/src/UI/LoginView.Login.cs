@@ -97,15 +97,14 @@ namespace Allabex.Core.MonoViews.UI
 		}
 
 		/// <summary>
-		/// «Обновить» в настройках обновления (настройки уже сохранены): обновление идёт из окна входа.
+		/// «Обновить» в настройках обновления (настройки уже сохранены): проверка обновлений приложения,
+		/// как из главного меню.
 		/// </summary>
 		private void OnUpdate(object sender, Allabex.Core.Views.Events.ViewEventArgs2 e)
 		{
-			var appUpdateProxy = Presenter.AppUpdateProxy as IAppUpdateProxy;
-			if (appUpdateProxy == null)
-				return;
-			appUpdateProxy.OwnerView = this;
-			appUpdateProxy.StartUpdate();
+			var application = SmartApplication.Instance as IMonoApplication;
+			if (application != null)
+				application.ApplicationUpdate(true);
 		}
 
 		private void OnCancelLogin(object sender, EventArgs e)

@@ -123,7 +123,8 @@ namespace Allabex.Core.MonoViews.Utils
 
             IEnumerable<string> ButtonsList = buttons.Split(';').ToList();
 
-            form.Size = new Size(form.Panelmess.Width, form.Size.Height);
+            // The message panel stands right of the icon, so the form is as wide as the panel ends.
+            form.Size = new Size(form.Panelmess.Left + form.Panelmess.Width, form.Size.Height);
             form.Panelbutton.Width = form.Size.Width;
             form.panel3.Width = form.Size.Width;
             int count = ButtonsList.Count();

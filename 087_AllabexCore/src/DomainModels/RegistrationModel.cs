@@ -97,8 +97,10 @@ namespace Allabex.Core.DomainModels
 
         private static UserInfo ReadUserInfo(DataTable table)
         {
+            // A role the database does not know as a user (no row) is a user without a kind, whom the
+            // sign-in refuses as not registered in the database.
             if (table.Rows.Count == 0)
-                throw new InvalidOperationException("Пользователь не зарегистрирован в базе данных");
+                return new UserInfo();
             var row = table.Rows[0];
             return new UserInfo
             {

@@ -1,3 +1,4 @@
+using System.Data;
 using System.Security.Claims;
 using Allabex.Core.Data;
 using Allabex.Core.WebNext.Models.Cache;
@@ -14,7 +15,8 @@ namespace Allabex.Core.WebNext.Models.Core;
 /// <summary>
 /// Opens the <see cref="UserSession"/> of a user an outside provider has already authenticated: the
 /// session of the principal's user ("preferred_username") works on the database of the connection
-/// profile the principal names ("profile_name"; the first profile when it names none) and is stored
+/// profile the principal names ("profile_name"; the first profile when it names none), as the application's
+/// user of that login (its id in dbo.sys_users, 0 when it has none), and is stored
 /// under a new client id, which goes into the principal, so the cookie signed in with it finds the session.
 /// </summary>
 public class UserSessionAuthManager : IBaseAuthManager
@@ -23,10 +25,12 @@ public class UserSessionAuthManager : IBaseAuthManager
     private readonly IUserSessionStorage m_userSessionStorage;
     private readonly IUserSessionAccessor m_userSessionAccessor;
     private readonly ILogger<UserSessionAuthManager> m_logger;
+    private readonly DbAccessProvider m_dbAccessProvider;
 
     public UserSessionAuthManager(Func<string, SqlClientSettings> sqlSettingsFactory, IUserSessionStorage userSessionStorage,
-        IUserSessionAccessor userSessionAccessor, ILogger<UserSessionAuthManager> logger)
+        IUserSessionAccessor userSessionAccessor, ILogger<UserSessionAuthManager> logger, DbAccessProvider dbAccessProvider)
     {
+        m_dbAccessProvider = dbAccessProvider;
         m_sqlSettingsFactory = sqlSettingsFactory;
         m_userSessionStorage = userSessionStorage;
         m_userSessionAccessor = userSessionAccessor;
@@ -47,11 +51,16 @@ public class UserSessionAuthManager : IBaseAuthManager
         }
         var connectionSettings = (ConnectionSettings)clientSettings.ConnectionSettings.Clone();
         connectionSettings.UserHostAddress = httpContext.Connection.RemoteIpAddress?.ToString();
+        var dbAccess = m_dbAccessProvider.ResolveDbAccess(connectionSettings.DataSourceType);
+        var login = dbAccess.CreateParameter("login", userClaims.UserName);
+        connectionSettings.UserId = await dbAccess.ExecuteScalarAsync(connectionSettings, null, null, CommandType.Text,
+            "select id from dbo.sys_users where login = " + dbAccess.GetParameterPlaceholder(login.ParameterName), cancellationToken, login) is int userId ? userId : 0;
         var clientId = Guid.NewGuid().ToString("N");
         ((ClaimsIdentity)principal.Identity).AddClaim(new Claim(UserSessionAccessor.CLIENT_ID_CLAIM, clientId));
         var userSession = new UserSession
         {
             ClientId = clientId,
+            Id = connectionSettings.UserId,
             Name = userClaims.UserName,
             Authorized = true,
             ConnectionSettings = connectionSettings,
