@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Allabex.ApplicationUpdate.Mono;
+using Allabex.ApplicationUpdate.Mono.Components.AppUpdate;
 using Allabex.Core.Configuration;
 using Allabex.Core.DomainControllers;
 using Allabex.Core.DomainObjects.Nodes;
@@ -10,6 +12,7 @@ using Allabex.Core.MonoControls.Threading;
 using Allabex.Core.MonoControls.ToolBar;
 using Allabex.Core.MonoViews;
 using Allabex.Core.MonoViews.Forms;
+using Allabex.Core.MonoViews.UI;
 using Allabex.Core.MonoViews.UIBuilders;
 using Allabex.Core.MonoViews.Utils;
 using Allabex.Core.Tree;
@@ -25,6 +28,14 @@ namespace Allabex.MonoViews.Tests
     {
         private readonly string m_config = Path.GetTempFileName();
         private readonly AddinRegistryFixture m_registry;
+        // A closed login window saves its layout among the user's profiles; the files a test adds are removed.
+        private readonly string[] m_profiles = ListProfiles();
+
+        private static string[] ListProfiles()
+        {
+            var path = Allabex.Core.Personalization.Profile<object>.ProfilePath;
+            return Directory.Exists(path) ? Directory.GetFiles(path) : new string[0];
+        }
 
         public DesktopAuditTests(AddinRegistryFixture registry)
         {
@@ -34,6 +45,8 @@ namespace Allabex.MonoViews.Tests
         public void Dispose()
         {
             File.Delete(m_config);
+            foreach (var file in ListProfiles().Except(m_profiles))
+                File.Delete(file);
         }
 
         private class UpdatingApplication : MonoApplication<SystemSettings, PlatformConfigSection>
@@ -49,6 +62,14 @@ namespace Allabex.MonoViews.Tests
             protected override void InitUpdate()
             {
                 ContextAtUpdate = GtkSynchronizationContext.MainThreadSynchronizationContext;
+            }
+        }
+
+        private class SignInProbe : ProbeApplication
+        {
+            public SignInProbe()
+            {
+                ApplicationContext = new ProbeContext();
             }
         }
 
@@ -97,6 +118,38 @@ namespace Allabex.MonoViews.Tests
             {
                 Assert.True(form.Panelmess.Width > 228);
                 Assert.Equal(form.Panelmess.Left + form.Panelmess.Width, form.Size.Width);
+            }
+        }
+
+        // Signing in without opening the update settings keeps the update source the user chose
+        // (here «Каталог с файлами»), as it keeps the folder, mode and server.
+        [Fact]
+        public void SignInKeepsTheChosenUpdateSource()
+        {
+            Application.Init();
+            var previous = Allabex.Core.ApplicationContext.Current;
+            var config = CustomSettings<SystemSettings, PlatformConfigSection>.Config;
+            try
+            {
+                Allabex.Core.ApplicationContext.Current = SmartApplication.Create<SignInProbe>().ApplicationContext;
+                CustomSettings<SystemSettings, PlatformConfigSection>.Config = new PlatformConfigSection { UserName = "ivanov", Server = "127.0.0.1", DataBase = "budget" };
+                var update = new AppUpdate { UpdateSourceType = UpdateSourceType.FileServer, FileServer = new DirectoryInfo(Path.GetTempPath()) };
+                var view = new LoginView { AppUpdateObject = update };
+                view.Show();
+                while (Gtk.Application.EventsPending())
+                    Gtk.Application.RunIteration();
+                var set = typeof(LoginView).GetMethod("SetAppUpdateConfiguration", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+
+                Assert.True((bool)set.Invoke(view, null));
+                view.Close();
+
+                Assert.Equal(UpdateSourceType.FileServer, update.UpdateSourceType);
+                Assert.Equal(new DirectoryInfo(Path.GetTempPath()).FullName, update.FileServer.FullName);
+            }
+            finally
+            {
+                CustomSettings<SystemSettings, PlatformConfigSection>.Config = config;
+                Allabex.Core.ApplicationContext.Current = previous;
             }
         }
     }

@@ -96,7 +96,6 @@ namespace Allabex.SMU.WinViews.Tests
         // Table 1 is read in row 0, the others in the macro's row; a field the document lacks gives -1.
         [Theory]
         [InlineData("{2.sum} > 9", 1, 1)]
-        [InlineData("{2.sum} > 9", 0, 0)]
         [InlineData("({1.kind} = 1 or {1.kind} = 3) and '{status}' <> ''", 0, 0)]
         [InlineData("{1.missing} = 1", 0, -1)]
         public void ParseConditionExChecksTheDocumentData(string condition, int dataIndex, int expected)

@@ -61,7 +61,8 @@ namespace Allabex.Svod.Tests
             }, await m_db.QueryAsync("select code || ': ' || result from dbo.org_sync_protocol where source = 'EGRUL' order by code"));
             Assert.Equal(new[] { "A|ООО Ромашка|770101001", "F|Не отмечена|" }, await m_db.QueryAsync("select code || '|' || name || '|' || coalesce(kpp, '') from dbo.organization where inn = '7701234567' order by code"));
         }
-            [Fact]
+
+        [Fact]
         public async Task SyncOrgsWithEGRULCommand_ShowsTheProtocolOfTheChosenOrganisationsInTheView()
         {
             await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, "org_egrul.sql")));

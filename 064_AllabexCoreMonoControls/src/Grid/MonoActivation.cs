@@ -13,6 +13,8 @@ namespace Allabex.Core.MonoControls.Grid
 		NoEditableCellSelect = NoEdit,
 		/// <summary>Editing is allowed (the same as <see cref="AllowEdit"/>).</summary>
 		Allow = AllowEdit,
+		/// <summary>Editing is allowed (the same as <see cref="AllowEdit"/>).</summary>
+		Enabled = AllowEdit,
 		/// <summary>Editing is denied (the same as <see cref="NoEdit"/>).</summary>
 		Deny = NoEdit
 	}

@@ -984,7 +984,7 @@ namespace Allabex.Core.MonoViews.UI
 			{
 				loginUpdateSettings = new LoginUpdateSettings
 				                      	{
-                                            DataSource = UpdateDataSource.WebService,
+                                            DataSource = (UpdateDataSource)m_appUpdate.UpdateSourceType,
 					                        AutoMode =
 					                      		(m_appUpdate.Mode == UpdateMode2.OnStart || 
 												 m_appUpdate.Mode == UpdateMode2.Schedule || 

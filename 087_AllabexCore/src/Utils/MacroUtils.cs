@@ -191,6 +191,7 @@ namespace Allabex.Core.Utils
             }
             return parameters;
         }
+
         /// <summary>
         /// The macro argument as text: null and DBNull give an empty string; the text is trimmed
         /// unless <paramref name="trim"/> is false.

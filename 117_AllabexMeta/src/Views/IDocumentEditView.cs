@@ -10,6 +10,9 @@ namespace Allabex.Meta.Views
         /// <summary>Code of the grid showing the table with the order (alias) in the document's data.</summary>
         string GetGridCodeByAlias(int tableOrder);
 
+        /// <summary>Code of the grid showing the table with the order (as text) or the name.</summary>
+        string GetGridCodeByAlias(string alias);
+
         ControlSchema2 GetControlSchemaByCode(string objectCode);
 
         /// <summary>Runs the task of the description on the events of the control it names; false while the form has no controls.</summary>

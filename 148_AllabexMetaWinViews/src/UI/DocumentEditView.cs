@@ -168,6 +168,16 @@ namespace Allabex.Meta.WinViews.UI
             return grid == null ? null : grid.ObjectCode;
         }
 
+        /// <summary>Object code of the grid of the table with the order (as text) or the name.</summary>
+        public string GetGridCodeByAlias(string alias)
+        {
+            int tableOrder;
+            if (int.TryParse(alias, out tableOrder))
+                return GetGridCodeByAlias(tableOrder);
+            var grid = GetGridControl(alias) as KSGrid2;
+            return grid == null ? null : grid.ObjectCode;
+        }
+
         public ControlSchema2 GetControlSchemaByCode(string objectCode)
         {
             var control = GetControlByCode(objectCode) as IKSControl;

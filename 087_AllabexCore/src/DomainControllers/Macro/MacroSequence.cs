@@ -105,7 +105,7 @@ namespace Allabex.Core.DomainControllers.Macro
         }
 
         /// <summary>Drops the arguments of the names (the parameters a step used), so the next step does not see them.</summary>
-        public void ClearMacroArguments(string[] names)
+        public void ClearMacroArguments(params string[] names)
         {
             foreach (var name in names)
                 Arguments.Remove(name);

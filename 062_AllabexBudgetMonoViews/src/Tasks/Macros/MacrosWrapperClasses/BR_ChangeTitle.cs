@@ -38,7 +38,7 @@ namespace Allabex.Budget.MonoViews.Tasks.Macros.MacrosWrapperClasses
 
       // The grid is found by its alias; when no such grid exists, the step completes without
       // touching any field or handler.
-      string targetGridCode = ((IDocumentEditView)((BaseViewableOutcomeInfo)macro.DocumentOutcomeInfo).View).GetGridCodeByAlias(2);
+      string targetGridCode = ((IDocumentEditView)((BaseViewableOutcomeInfo)macro.DocumentOutcomeInfo).View).GetGridCodeByAlias("2");
 
       m_targetGrid = ((DocumentEditView)((BaseViewableOutcomeInfo)macro.DocumentOutcomeInfo).View).GetControlByCode(targetGridCode) as KSGrid2;
       

@@ -123,7 +123,7 @@ namespace Allabex.Budget.MonoViews.Tasks.Macros.MacrosWrapperClasses
                               strButtons.Replace(',', ';'));
 
             // The prompt arguments are cleared before continuing.
-            macro.ClearMacroArguments(new[] { "X_MSG", "X_BUTTONS" });
+            macro.ClearMacroArguments("X_MSG", "X_BUTTONS");
             // Only the first button continues the macro; any other choice ends the whole task.
             if (buttonDialog != 1)
                 MacroFunctionsManager2.InvokeTaskComplete(macro);

@@ -128,7 +128,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses
                             }
                         }
                         // The grid lookup runs even when the bound-control lookup succeeded.
-                        code = ((UI.DocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).GetGridCodeByAlias(item.Split(new[]
+                        code = ((IDocumentEditView)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).View).GetGridCodeByAlias(item.Split(new[]
                         {
                             '.'
                         })[0]);
@@ -297,7 +297,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses
                         {
                             if (MacroUtils.ParseCondition(condition) == 1)
                             {
-                                SetRowState(grid, columnName, MonoActivation.AllowEdit, macro);
+                                SetRowState(grid, columnName, MonoActivation.Enabled, macro);
                             }
                             break;
                         }
@@ -311,12 +311,12 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses
                         }
                     case "3":
                         {
-                            SetRowState(grid, columnName, MacroUtils.ParseCondition(condition) == 1 ? MonoActivation.AllowEdit : MonoActivation.Disabled, macro);
+                            SetRowState(grid, columnName, MacroUtils.ParseCondition(condition) == 1 ? MonoActivation.Enabled : MonoActivation.Disabled, macro);
                             break;
                         }
                     case "4":
                         {
-                            SetRowState(grid, columnName, MacroUtils.ParseCondition(condition) == 1 ? MonoActivation.Disabled : MonoActivation.AllowEdit, macro);
+                            SetRowState(grid, columnName, MacroUtils.ParseCondition(condition) == 1 ? MonoActivation.Disabled : MonoActivation.Enabled, macro);
                             break;
                         }
                 }
@@ -334,7 +334,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses
                             {
                                 if (ParseCondition(condition, i, macro) == 1)
                                 {
-                                    state2 = MonoActivation.AllowEdit;
+                                    state2 = MonoActivation.Enabled;
                                 }
                                 break;
                             }
@@ -348,12 +348,12 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses
                             }
                         case "3":
                             {
-                                state2 = ParseCondition(condition, i, macro) == 1 ? MonoActivation.AllowEdit : MonoActivation.Disabled;
+                                state2 = ParseCondition(condition, i, macro) == 1 ? MonoActivation.Enabled : MonoActivation.Disabled;
                                 break;
                             }
                         case "4":
                             {
-                                state2 = ParseCondition(condition, i, macro) == 1 ? MonoActivation.Disabled : MonoActivation.AllowEdit;
+                                state2 = ParseCondition(condition, i, macro) == 1 ? MonoActivation.Disabled : MonoActivation.Enabled;
                                 break;
                             }
                     }
@@ -371,7 +371,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses
                     {
                         if (ParseCondition(condition, index, macro) == 1)
                         {
-                            state2 = MonoActivation.AllowEdit;
+                            state2 = MonoActivation.Enabled;
                         }
                         break;
                     }
@@ -385,12 +385,12 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses
                     }
                 case "3":
                     {
-                        state2 = ParseCondition(condition, index, macro) == 1 ? MonoActivation.AllowEdit : MonoActivation.Disabled;
+                        state2 = ParseCondition(condition, index, macro) == 1 ? MonoActivation.Enabled : MonoActivation.Disabled;
                         break;
                     }
                 case "4":
                     {
-                        state2 = ParseCondition(condition, index, macro) == 1 ? MonoActivation.Disabled : MonoActivation.AllowEdit;
+                        state2 = ParseCondition(condition, index, macro) == 1 ? MonoActivation.Disabled : MonoActivation.Enabled;
                         break;
                     }
             }
