@@ -717,13 +717,16 @@ namespace Allabex.Core.MonoControls {
             /// <summary>
             /// Only R, G and B reach GTK and the alpha channel is dropped. Transparency is handled
             /// separately through VisibleWindow, not through this colour. The sender must be the
-            /// MonoControl that raised BackColorChanged.
+            /// MonoControl that raised BackColorChanged; an unset (empty) colour is the nearest
+            /// parent's, and with none GTK's own background stays.
             /// </summary>
             private void ControlBackColorChanged(object sender, EventArgs e) {
-			    m_eventBox.ModifyBg(Gtk.StateType.Normal,
-			                        new Gdk.Color(((MonoControl) sender).BackColor.R,
-			                                       ((MonoControl)sender).BackColor.G,
-			                                       ((MonoControl)sender).BackColor.B));
+			    Color color = ((MonoControl) sender).BackColor;
+			    for (MonoControl parent = ((MonoControl) sender).Parent; color.IsEmpty && parent != null; parent = parent.Parent)
+			        color = parent.BackColor;
+			    if (color.IsEmpty)
+			        return;
+			    m_eventBox.ModifyBg(Gtk.StateType.Normal, new Gdk.Color(color.R, color.G, color.B));
 			}
 
 		    private void EventBoxExposeEvent(object o, Gtk.ExposeEventArgs args)
@@ -3938,9 +3941,8 @@ namespace Allabex.Core.MonoControls {
 		[GLib.ConnectBefore]
 		private void BinKeyPressEvent(object o, Gtk.KeyPressEventArgs args)
         {
-            // The key value is the raw hardware keycode, not a translated key symbol. KeyPress
-            // receives the same code cast to a char.
-            MonoKeys key = (MonoKeys)args.Event.HardwareKeycode;
+            // The key value is the key's virtual-key code; KeyPress receives the typed character.
+            MonoKeys key = MonoKeysConverter.FromGdk(args.Event);
             var keyArgs = new MonoKeyEventArgs(key, args.Event.State);
             var preview = new MonoPreviewKeyDownEventArgs(key);
             OnPreviewKeyDown(preview);
@@ -3950,7 +3952,7 @@ namespace Allabex.Core.MonoControls {
                 args.RetVal = true;
             else {
                 OnKeyDown(keyArgs);
-                OnKeyPress(new MonoKeyPressEventArgs((char)args.Event.HardwareKeycode));
+                OnKeyPress(new MonoKeyPressEventArgs((char)Gdk.Keyval.ToUnicode(args.Event.KeyValue)));
             }
         }
 

@@ -665,14 +665,13 @@ namespace Allabex.Core.MonoControls
 
 		private void KeyDownPress(Gtk.KeyPressEventArgs args)
 		{
-			// The hardware keycode is cast directly to MonoKeys and char, so which key is matched
-			// depends on the keycode values of the platform.
-			MonoKeys keys = (MonoKeys) args.Event.HardwareKeycode;
+			// The key becomes its virtual-key code and KeyPress gets the typed character.
+			MonoKeys keys = MonoKeysConverter.FromGdk(args.Event);
 			MonoKeyEventArgs kArgs = new MonoKeyEventArgs(keys, args.Event.State);
 			MonoPreviewKeyDownEventArgs pArgs = new MonoPreviewKeyDownEventArgs(keys);
 			this.OnPreviewKeyDown(pArgs);
 			this.OnKeyDown(kArgs);
-			this.OnKeyPress(new MonoKeyPressEventArgs((char)args.Event.HardwareKeycode));
+			this.OnKeyPress(new MonoKeyPressEventArgs((char)Gdk.Keyval.ToUnicode(args.Event.KeyValue)));
 		}
 
 		private void FormFocusOutEvent(object o, Gtk.FocusOutEventArgs args)

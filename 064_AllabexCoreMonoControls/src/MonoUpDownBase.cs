@@ -59,6 +59,7 @@ namespace Allabex.Core.MonoControls
             this.m_editorWithButtons.UpButtonClicked += new EventHandler(this.UpButtonClickedHandler);
             this.m_editorWithButtons.DownButtonClicked += new EventHandler(this.DownButtonClickedHandler);
             this.m_editorWithButtons.TextChanged += new EventHandler(this.EditorWithButtonsTextChanged);
+            this.m_editorWithButtons.TextBoxKeyDown += new MonoKeyEventHandler(this.OnTextBoxKeyDown);
             this.Add(m_editorWithButtons);
         }
 

@@ -19,6 +19,7 @@ namespace Allabex.Core.MonoControls
         public event EventHandler UpButtonClicked;
         public event EventHandler DownButtonClicked;
         public event EventHandler TextChanged;
+        public event MonoKeyEventHandler TextBoxKeyDown;
 
         private readonly BorderlessEntry updownedit;
         private EventBoxButton upbutton;
@@ -54,6 +55,7 @@ namespace Allabex.Core.MonoControls
             };
 
             updownedit.Changed += new EventHandler(updownedit_Changed);
+            updownedit.KeyPressEvent += new KeyPressEventHandler(updownedit_KeyPressEvent);
 
             hbox.PackStart(updownedit, true, true, 0);
 
@@ -197,6 +199,18 @@ namespace Allabex.Core.MonoControls
             // subscribers only see the composite control.
             if (TextChanged != null)
                 TextChanged(this, new EventArgs());
+        }
+
+        /// <summary>
+        /// Runs before the entry's own handling; a key the listener marks handled goes no further.
+        /// </summary>
+        [GLib.ConnectBefore]
+        private void updownedit_KeyPressEvent(object o, KeyPressEventArgs args)
+        {
+            if (TextBoxKeyDown == null) return;
+            MonoKeyEventArgs e = new MonoKeyEventArgs(MonoKeysConverter.FromGdk(args.Event), args.Event.State);
+            TextBoxKeyDown(this, e);
+            args.RetVal = e.Handled;
         }
 
         private void m_downbutton_Clicked(object sender, EventArgs e)

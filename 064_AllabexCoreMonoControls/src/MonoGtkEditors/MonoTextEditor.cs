@@ -352,16 +352,15 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
         [GLib.ConnectBeforeAttribute]
         private void MonoTextEditor_KeyPressEvent(object o, KeyPressEventArgs args)
         {
-            MonoKeys k = (MonoKeys)args.Event.HardwareKeycode;
+            MonoKeys k = MonoKeysConverter.FromGdk(args.Event);
             MonoKeyEventArgs kArgs = new MonoKeyEventArgs(k, args.Event.State);
             MonoPreviewKeyDownEventArgs e = new MonoPreviewKeyDownEventArgs(k);
 
             // Call necessary events
             OnPreviewKeyDown(e);
             OnKeyDown(kArgs);
-            // The hardware keycode is passed through as the character, so this is a key code, not
-            // the typed glyph.
-            OnKeyPress(new MonoKeyPressEventArgs((char)args.Event.HardwareKeycode));
+            // KeyPress gets the typed character.
+            OnKeyPress(new MonoKeyPressEventArgs((char)Gdk.Keyval.ToUnicode(args.Event.KeyValue)));
 
             // The constructor subscribes OnValueChanged and OnTextChanged to these events, so
             // neither delegate is null here; both fire on every key press, before the widget has

@@ -838,17 +838,17 @@ namespace Allabex.Core.MonoControls.MonoWinTree
         [GLib.ConnectBefore]
         private void TreeViewKeyPressEvent(object o, Gtk.KeyPressEventArgs args)
         {
-            // The hardware keycode is cast straight to MonoKeys and to char, so the values depend
-            // on the keyboard layout rather than the keysym. ConnectBefore lets these events run
+            // The key becomes its virtual-key code and KeyPress gets the typed character.
+            // ConnectBefore lets these events run
             // before the TreeView handles the key itself.
-            var key = (MonoKeys) args.Event.HardwareKeycode;
+            var key = MonoKeysConverter.FromGdk(args.Event);
             var eKey = new MonoKeyEventArgs(key, args.Event.State);
             var pKey = new MonoPreviewKeyDownEventArgs(key);
             // Order: PreviewKeyDown, then KeyDown, then KeyPress, mirroring the usual desktop key
             // event sequence.
             OnPreviewKeyDown(pKey);
             OnKeyDown(eKey);
-            OnKeyPress(new MonoKeyPressEventArgs((char)args.Event.HardwareKeycode));
+            OnKeyPress(new MonoKeyPressEventArgs((char)Gdk.Keyval.ToUnicode(args.Event.KeyValue)));
         }
 
         private void TreeViewQueryTooltip(object o, Gtk.QueryTooltipArgs args)

@@ -53,9 +53,7 @@ namespace Allabex.Core.MonoControls.ToolBar
         [GLib.ConnectBefore]
         private void ControleditorKeyPressEvent(object o, Gtk.KeyPressEventArgs args)
         {
-            // The hardware keycode is cast straight to MonoKeys, so values depend on the keyboard
-            // hardware rather than the keysym.
-            this.Owner.ToolbarsManager.FireEvent(ToolbarEventIds.ToolKeyDown, new ToolKeyEventArgs(m_owner, (MonoKeys)args.Event.HardwareKeycode));
+            this.Owner.ToolbarsManager.FireEvent(ToolbarEventIds.ToolKeyDown, new ToolKeyEventArgs(m_owner, MonoKeysConverter.FromGdk(args.Event)));
         }
         #endregion Events
 

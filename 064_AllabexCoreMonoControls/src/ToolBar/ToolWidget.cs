@@ -134,7 +134,7 @@ namespace Allabex.Core.MonoControls.ToolBar
         #region KeyPressEvent
         private void ToolWidget_KeyPressEvent(object o, Gtk.KeyPressEventArgs args)
         {
-            MonoKeys key = (MonoKeys)args.Event.HardwareKeycode;
+            MonoKeys key = MonoKeysConverter.FromGdk(args.Event);
             this.Owner.ToolbarsManager.FireEvent(ToolbarEventIds.ToolKeyDown, new ToolKeyEventArgs(this.Owner, key));
         }
         #endregion KeyPressEvent

@@ -293,7 +293,7 @@ namespace Allabex.Core.MonoControls.Utils
             // Lock, is ignored.
             if (args.Event.State == Gdk.ModifierType.ControlMask)
             {
-                switch (args.Event.HardwareKeycode)
+                switch ((int)(MonoKeysConverter.FromGdk(args.Event) & MonoKeys.KeyCode))
                 {
                     // Ctrl + A
                     case 65:

@@ -321,12 +321,24 @@ namespace Allabex.Core.MonoViews.UI.Abstract
 		/// </summary>
 		protected override void OnSizeChanged(EventArgs e)
 		{
-			if (!(e is PropertyChangedEventArgs))
+			bool laidOut = !(e is PropertyChangedEventArgs);
+			if (laidOut)
 			{
 				var frame = HostFrame;
 				m_size = frame == null ? base.Size : frame.FrameInfo == null ? base.Size : frame.FrameInfo.Size.GetValueOrDefault();
 			}
-			base.OnSizeChanged(e);
+			// A size the layout gave (the host's allocation) is not sent back to the host, which
+			// would resize the host to it and shrink it on every layout pass.
+			bool suppress = SuppressSyncHostFrame;
+			SuppressSyncHostFrame = suppress || laidOut;
+			try
+			{
+				base.OnSizeChanged(e);
+			}
+			finally
+			{
+				SuppressSyncHostFrame = suppress;
+			}
 		}
 
 		protected override Size ResolveSize()
