@@ -8,28 +8,11 @@
 --     data set, one element per line with code and result) into dbo.org_sync_protocol (source EGRUL).
 -- Only the organisations marked is_check_egrul = 1 are synchronised; the option ORG_EGRUL_FIELDS
 -- (dbo.get_val) lists the fields taken from the register (e.g. name,kpp,ogrn).
-create schema if not exists dbo;
-
-create table if not exists dbo.organization (
-    link_organization serial primary key,
-    code              varchar(50) not null,
-    name              varchar(1000),
-    inn               varchar(12),
-    kpp               varchar(9),
-    code_eb           varchar(50),
-    is_check_rubp     integer not null default 0
-);
+-- Runs after org_rubp.sql, which makes dbo.organization and dbo.org_sync_protocol.
 alter table dbo.organization add column if not exists name_short     varchar(500);
 alter table dbo.organization add column if not exists ogrn           varchar(15);
 alter table dbo.organization add column if not exists is_check_egrul integer not null default 0;
 alter table dbo.organization add column if not exists date_end       timestamp;
-
-create table if not exists dbo.org_sync_protocol (
-    sync_date timestamp not null default now(),
-    source    varchar(20) not null,
-    code      varchar(50),
-    result    text
-);
 
 create or replace function dbo.get_dict_organizations(v_link_organization integer default null, v_date timestamp default null)
 returns setof dbo.organization
