@@ -3,6 +3,9 @@ using System.IO;
 using Allabex.DbClient;
 using Npgsql;
 
+// The SMEV tests share the certificate store and the log directory: one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Allabex.SMU.Tests
 {
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 
@@ -47,7 +48,8 @@ namespace Allabex.SMU.Tests
             var rsa = new RSACryptoServiceProvider(2048);
             var builder = new Mono.Security.X509.X509CertificateBuilder(3)
             {
-                SerialNumber = new byte[] { 1, 2, 3 },
+                // a serial of its own, so that no other test's certificate in a store answers to it
+                SerialNumber = new byte[] { 1 }.Concat(Guid.NewGuid().ToByteArray().Take(6)).Concat(new byte[] { 1 }).ToArray(),
                 IssuerName = "CN=smu-test",
                 SubjectName = "CN=smu-test",
                 NotBefore = DateTime.UtcNow.AddDays(-1),
