@@ -918,7 +918,7 @@ namespace Allabex.WCF.UploadService
         /// </summary>
         private static string CombineWithinDir(string baseDir, string relativePath)
         {
-            var combined = Path.Combine(baseDir ?? "", relativePath);
+            var combined = Path.Combine(baseDir ?? "", relativePath.Replace('\\', Path.DirectorySeparatorChar));
             var baseFull = Path.GetFullPath(string.IsNullOrEmpty(baseDir) ? "." : baseDir)
                 .TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
             var fullPath = Path.GetFullPath(combined);

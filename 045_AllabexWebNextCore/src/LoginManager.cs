@@ -197,9 +197,13 @@ namespace Allabex.WebNext.Core
 
         /// <summary>
         /// Opens the user's session for a sign-in through the identity provider: the database
-        /// named by the access token's claims (data source type, server, database) is signed in to
-        /// as the token's user, with the token as the credential; the session is stored under a
-        /// new client id, which goes into the signed-in principal.
+        /// named by the access token's claims (data source type, server, database; else the
+        /// profile's) is signed in to with the login of the connection profile the token names
+        /// ("ConnectionProfiles", the host's own login), the token's user being the account the
+        /// commands run as (ExecutionContextUser) when it is another; a profile without a login
+        /// signs in as the token's user with the token as the credential.
+        /// The session keeps the token (the services called for the user take it) and is stored
+        /// under a new client id, which goes into the signed-in principal.
         /// </summary>
         public async Task StartSessionAndLoginAsync(Microsoft.AspNetCore.Authentication.TicketReceivedContext context,
             System.IdentityModel.Tokens.Jwt.JwtSecurityToken accessToken)
@@ -213,15 +217,20 @@ namespace Allabex.WebNext.Core
                 Name = claims.UserName,
                 Storage = storage
             };
+            var profile = ((Func<string, Allabex.DbClient.Configuration.SqlClientSettings>)httpContext.RequestServices
+                .GetService(typeof(Func<string, Allabex.DbClient.Configuration.SqlClientSettings>)))?.Invoke(claims.Profile)?.ConnectionSettings;
+            var hostLogin = !string.IsNullOrEmpty(profile?.UserName);
             await userSession.SetConnectionSettings(new ConnectionSettings
             {
-                DataSourceType = (DataSourceTypes)(claims.DataSourceType ?? (int)DataSourceTypes.PostgreSql),
-                Server = claims.Server,
-                DataBase = claims.Database,
-                UserName = claims.UserName,
-                Password = accessToken.RawData,
+                DataSourceType = (DataSourceTypes)(claims.DataSourceType ?? (int)(profile?.DataSourceType ?? DataSourceTypes.PostgreSql)),
+                Server = string.IsNullOrEmpty(claims.Server) ? profile?.Server : claims.Server,
+                DataBase = string.IsNullOrEmpty(claims.Database) ? profile?.DataBase : claims.Database,
+                UserName = hostLogin ? profile.UserName : claims.UserName,
+                Password = hostLogin ? profile.Password : accessToken.RawData,
+                ExecutionContextUser = hostLogin && profile.UserName != claims.UserName ? claims.UserName : null,
                 UserHostAddress = httpContext.Connection.RemoteIpAddress?.ToString()
             });
+            await userSession.SetAccessToken(accessToken.RawData);
             userSession.SetMainDataSource();
 
             userSession.LoginConnectionResult = await LoginUserSessionAsync(userSession, httpContext.RequestAborted);

@@ -41,6 +41,12 @@ namespace Allabex.WebNext.Core
         public string SqlServer => ConnectionSettings?.Server;
 
         /// <summary>
+        /// Version of the user's database (filled at sign-in from the user's account).
+        /// </summary>
+        [JsonIgnore]
+        public string DBVersion => ConnectionSettings?.DbVersion;
+
+        /// <summary>
         /// Name of the user's database.
         /// </summary>
         [JsonIgnore]

@@ -147,6 +147,7 @@ namespace Allabex.WebNext.GZ
             builder.RegisterGeneric(typeof(Allabex.WebNext.Core.List.ListProvider<,,>)).AsSelf().InstancePerLifetimeScope();
             builder.RegisterModule(new Allabex.WebNext.Core.Models.Documents.DocumentProviderModule());
             builder.RegisterType<Allabex.Core.Data.DomainProxy>().As<Allabex.Core.Data.IDomainProxy>().SingleInstance();
+            builder.RegisterType<Allabex.Core.DomainModels.Utils.LogicalAnalyzer>().AsSelf();
             builder.RegisterType<Allabex.WebNext.ListCache.DbAccess.ListCacheSQLiteAdapter>();
             builder.RegisterType<Allabex.WebNext.Core.LoginManager>().As<Allabex.WebNext.Core.Models.Login.ILoginManager>().AsSelf().SingleInstance();
             Allabex.WebNext.Core.WebStartup.ModuleRegistrationsCore.RegisterNotifications(builder);

@@ -116,6 +116,8 @@ namespace Allabex.Core.MonoViews
         {
             try
             {
+                // the help page shipped beside the program (065's help/help.html)
+                HelpManager.Initialize(Path.Combine(ApplicationContext.StartupPath, "help.html"));
             }
             catch (Exception e)
             {

@@ -25,7 +25,8 @@ namespace Allabex.UploadService
 
             builder.Services.AddControllers()
                 .AddJsonOptions(o => o.JsonSerializerOptions.PropertyNamingPolicy = null);
-            builder.Services.AddAuthentication(CookieAuthenticationDefaults.AuthenticationScheme).AddCookie();
+            builder.Services.AddAuthentication(CookieAuthenticationDefaults.AuthenticationScheme)
+                .AddCookie(o => o.Events.OnRedirectToAccessDenied = c => { c.Response.StatusCode = 403; return Task.CompletedTask; });
             builder.Services.AddLoginAttemptManager(builder.Configuration);
             builder.Services.AddOptions<LoginAttemptSettings>().Configure<IUploadService>((options, service) =>
             {

@@ -1,6 +1,11 @@
 using System;
 using System.Data.Common;
+#if NETFRAMEWORK
+// the .NET Framework's own client (Mono has it; Microsoft.Data.SqlClient's net48 build calls Windows-only functions)
+using System.Data.SqlClient;
+#else
 using Microsoft.Data.SqlClient;
+#endif
 
 namespace Allabex.DbClient
 {
@@ -32,7 +37,9 @@ namespace Allabex.DbClient
             }
             if (connectionSettings.ConnectionTimeout > 0)
                 builder.ConnectTimeout = connectionSettings.ConnectionTimeout;
+#if !NETFRAMEWORK
             builder.CommandTimeout = connectionSettings.CommandTimeout;
+#endif
             if (!string.IsNullOrEmpty(connectionSettings.AppName))
                 builder.ApplicationName = connectionSettings.AppName;
             return builder.ConnectionString;
@@ -50,7 +57,9 @@ namespace Allabex.DbClient
                 Password = builder.Password,
                 IsNtlm = builder.IntegratedSecurity,
                 ConnectionTimeout = builder.ConnectTimeout,
+#if !NETFRAMEWORK
                 CommandTimeout = builder.CommandTimeout,
+#endif
                 AppName = builder.ApplicationName
             };
         }

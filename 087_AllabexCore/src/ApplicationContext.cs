@@ -103,6 +103,18 @@ namespace Allabex.Core
         }
 
         /// <summary>
+        /// File version of the program (of the entry assembly's file); empty without an entry assembly.
+        /// </summary>
+        public virtual string FileVersion
+        {
+            get
+            {
+                var entry = System.Reflection.Assembly.GetEntryAssembly();
+                return entry == null || string.IsNullOrEmpty(entry.Location) ? string.Empty : System.Diagnostics.FileVersionInfo.GetVersionInfo(entry.Location).FileVersion;
+            }
+        }
+
+        /// <summary>
         /// Version of the program's assembly: the environment's when one is set, else the entry assembly's.
         /// </summary>
         public virtual Version AppAssemblyVersion

@@ -11,7 +11,9 @@
 //                                               user, the business period and the documents printed
 //   GET  /tasks/{id}                         -> the task result; resultData is the PrintResultData as
 //                                               Base64 of GZip JSON, as the client hands it to PrintWorker
-// Every call must carry a bearer token, as the real service requires (401 otherwise).
+// Every call must carry a bearer token, as the real service requires (401 otherwise); with the setting
+// Authority (the identity provider's address, e.g. stubs/IdentityProvider) the token must be one the provider
+// signed (its keys from the provider's discovery document), unexpired and of that issuer.
 using System.Collections.Concurrent;
 using System.IO.Compression;
 using System.Text;
@@ -19,6 +21,8 @@ using Allabex.Reports.Core.BackgroundTasks;
 using Allabex.Reports.DomainObjects.ReportManager;
 using Allabex.Reports.Service.BackgroundTasks;
 using ClosedXML.Excel;
+using Microsoft.AspNetCore.Authentication;
+using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Newtonsoft.Json;
 using Npgsql;
 
@@ -30,13 +34,23 @@ public static class PrintServiceServer
     {
         var builder = WebApplication.CreateBuilder(args);
         builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
+        var authority = builder.Configuration["Authority"];
+        if (!string.IsNullOrEmpty(authority))
+            builder.Services.AddAuthentication().AddJwtBearer(options =>
+            {
+                options.Authority = authority;
+                options.RequireHttpsMetadata = false;
+                options.MapInboundClaims = false;
+                options.TokenValidationParameters.ValidateAudience = false;
+            });
         var app = builder.Build();
         var tasks = new ConcurrentDictionary<Guid, PrintResultData>();
         var storage = app.Configuration["Storage"] ?? Path.Combine(Path.GetTempPath(), "print-storage");
 
         app.Use(async (ctx, next) =>
         {
-            if (!ctx.Request.Headers.Authorization.ToString().StartsWith("Bearer ", StringComparison.Ordinal))
+            if (!ctx.Request.Headers.Authorization.ToString().StartsWith("Bearer ", StringComparison.Ordinal)
+                || !string.IsNullOrEmpty(authority) && !(await ctx.AuthenticateAsync(JwtBearerDefaults.AuthenticationScheme)).Succeeded)
             {
                 ctx.Response.StatusCode = 401;
                 await ctx.Response.WriteAsync("Нет токена доступа.");

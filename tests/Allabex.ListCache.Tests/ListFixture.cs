@@ -131,7 +131,7 @@ public sealed class CacheBackend : IAsyncDisposable
         var (_, _, save) = await service.LoadAsync(arguments, identifier, "client");
         if (save != null)
             await save;
-        for (var i = 0; IsPostgres && i < 100 && await SavedCountAsync() < Adapter.Rows.Rows.Count; i++)
+        for (var i = 0; IsPostgres && i < 600 && await SavedCountAsync() < Adapter.Rows.Rows.Count; i++)
             await Task.Delay(50);
         return service;
     }

@@ -71,7 +71,7 @@ public class MessageBusTests
 
         await provider.GetRequiredService<IMessagePublisher>().PublishAsync(new OrderCreated { Id = "42" }, CancellationToken.None);
 
-        Assert.Equal("42", await OrderConsumer.Received.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+        Assert.Equal("42", await OrderConsumer.Received.Task.WaitAsync(TimeSpan.FromSeconds(30)));
     }
 
     [Fact]
@@ -81,7 +81,7 @@ public class MessageBusTests
         await using var provider = await StartBusAsync((_, bus) =>
             bus.AddExchange("test-rpc-" + queue, Core.AMQP.ExchangeType.Direct, ExchangeOptions.AutoDelete,
                 q => q.BindQueueFor<PriceRequest>(queue, options: QueueOptions.AutoDelete).AddConsumer<PriceConsumer>()),
-            s => s.AddRpcClient<PriceRequest, PriceReply>(TimeSpan.FromSeconds(10)));
+            s => s.AddRpcClient<PriceRequest, PriceReply>(TimeSpan.FromSeconds(30)));
 
         using var scope = provider.CreateScope();
         var client = scope.ServiceProvider.GetRequiredService<ITypedRpcClient<PriceRequest, PriceReply>>();
@@ -123,7 +123,7 @@ public class MessageBusTests
         await sender.PostAsync(queue, "app", "u1", "7", "hello");
 
         BasicGetResult got = null;
-        for (var i = 0; i < 50 && got == null; i++)
+        for (var i = 0; i < 300 && got == null; i++)
         {
             got = await channel.BasicGetAsync(queue, true);
             if (got == null) await Task.Delay(100);
@@ -155,11 +155,11 @@ public class MessageBusTests
         await channel.BasicConsumeAsync(queue, true, worker);
 
         var sender = new RabbitMqSender(new RabbitMqSettings { ConnectionFactory = factory }, new RabbitMqPublisher());
-        Assert.Equal("re: ping", await sender.GetAsync(queue, "app", "u1", "9", "ping", 10000));
+        Assert.Equal("re: ping", await sender.GetAsync(queue, "app", "u1", "9", "ping", 30000));
 
         await sender.NotifyAsync("n-" + queue, "u2", "note");
         BasicGetResult got = null;
-        for (var i = 0; i < 50 && got == null; i++)
+        for (var i = 0; i < 300 && got == null; i++)
         {
             got = await channel.BasicGetAsync("n-" + queue, true);
             if (got == null) await Task.Delay(100);

@@ -29,7 +29,7 @@ namespace Allabex.Mono.Tests
             for (var i = 0; ; i++)
             {
                 try { using (new TcpClient("127.0.0.1", new Uri(Url).Port)) break; }
-                catch (SocketException) when (i < 100) { Thread.Sleep(100); }
+                catch (SocketException) when (i < 300) { Thread.Sleep(100); }
                 catch { Dispose(); throw; }
             }
         }

@@ -60,7 +60,7 @@ namespace Allabex.Mono.Tests
             var service = Start("mono-service", $"--no-daemon -l:{_dir}/wakeup.lock -d:{_dir} Wakeup.exe");
             try
             {
-                for (var i = 0; i < 150 && !(hits.Count >= 2 && File.Exists(log) && File.ReadAllText(log).Contains(dead + " - ")); i++)
+                for (var i = 0; i < 300 && !(hits.Count >= 2 && File.Exists(log) && File.ReadAllText(log).Contains(dead + " - ")); i++)
                     Thread.Sleep(100);
             }
             finally

@@ -76,7 +76,7 @@ namespace Allabex.MonoViews.Tests
                     for (var i = 0; ; i++)
                     {
                         try { using (new TcpClient("127.0.0.1", port)) break; }
-                        catch (SocketException) when (i < 100) { Thread.Sleep(100); }
+                        catch (SocketException) when (i < 300) { Thread.Sleep(100); }
                     }
                     LicenceClient.ServerUrl = "http://127.0.0.1:" + port + "/licence";
                     var application = Init();

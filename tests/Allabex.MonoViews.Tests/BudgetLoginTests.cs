@@ -48,11 +48,12 @@ namespace Allabex.MonoViews.Tests
             }.ConnectionString;
         }
 
-        private static void Run(string db, string sql)
+        private static void Run(string db, string sql, params NpgsqlParameter[] parameters)
         {
             using (var connection = new NpgsqlConnection(Admin(db)))
             using (var command = new NpgsqlCommand(sql, connection))
             {
+                command.Parameters.AddRange(parameters);
                 connection.Open();
                 command.ExecuteNonQuery();
             }
@@ -69,7 +70,7 @@ namespace Allabex.MonoViews.Tests
             Run("postgres", "create role " + m_role + " login password 'right'");
             var bin = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
             Run(m_db, File.ReadAllText(Path.Combine(bin.Parent.Parent.Parent.Parent.Parent.FullName, "045_AllabexWebNextCore", "sql", "login.sql")));
-            Run(m_db, "insert into dbo.sys_users (login, full_name) values ('" + m_role + "', 'Иванов')");
+            Run(m_db, "insert into dbo.sys_users (login, full_name) values (@login, 'Иванов')", new NpgsqlParameter("login", m_role));
         }
 
         public void Dispose()

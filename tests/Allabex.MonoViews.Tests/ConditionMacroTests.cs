@@ -11,12 +11,12 @@ using Allabex.Meta.Views.Objects;
 using Xunit;
 using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 using ControlSchemasDictionary = Allabex.Meta.DomainObjects.ControlSchemasDictionary;
-using SetAttr = Allabex.Budget.MonoViews.Tasks.Macros.MacrosWrapperClasses.SetAttr;
+using BudgetMacrosTasks = Allabex.Budget.MonoViews.Tasks.Macros.MacrosTasks;
 
 namespace Allabex.MonoViews.Tests
 {
     // The macro condition language (087 MacroUtils.ParseCondition) and the form macros that rest on it:
-    // 062's SetAttr (an attribute set by a condition) and 072's SetColStateCond (columns by a condition).
+    // 062's SetAttr (an attribute set by a condition, run by its task name through 062's MacrosTasks) and 072's SetColStateCond (columns by a condition).
     public class ConditionMacroTests
     {
         private class TestContext : ApplicationContext
@@ -60,6 +60,7 @@ namespace Allabex.MonoViews.Tests
             outcomeInfo.View = view;
             view.Draw(new Allabex.Core.Views.ViewStates.DataSetViewState());
             var num = (IKSControl)view.GetControlByCode("num");
+            Allabex.Core.Tasks.TaskProvider.RegisterTasks(typeof(BudgetMacrosTasks).Assembly);
 
             MacroSequence Macro(string condition)
             {
@@ -71,9 +72,9 @@ namespace Allabex.MonoViews.Tests
                 return macro;
             }
 
-            SetAttr.Execute(Macro("5 > 0 and 'Проект'!='Черновик'"));
+            Allabex.Core.Tasks.TaskProvider.Execute("Budget.Dictionary.SetAttr", Macro("5 > 0 and 'Проект'!='Черновик'"));
             var hidden = !num.AltVisible;
-            SetAttr.Execute(Macro("1=2"));
+            Allabex.Core.Tasks.TaskProvider.Execute("Budget.Dictionary.SetAttr", Macro("1=2"));
 
             Assert.True(hidden);
             Assert.True(num.AltVisible);

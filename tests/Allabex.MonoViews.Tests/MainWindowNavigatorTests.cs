@@ -41,12 +41,13 @@ namespace Allabex.MonoViews.Tests
             return Directory.Exists(path) ? Directory.GetFiles(path) : new string[0];
         }
 
-        private static void Run(string db, string sql)
+        private static void Run(string db, string sql, params NpgsqlParameter[] parameters)
         {
             var builder = new NpgsqlConnectionStringBuilder { Host = Host, Database = db, Username = User, Password = Password, Pooling = false };
             using (var connection = new NpgsqlConnection(builder.ConnectionString))
             using (var command = new NpgsqlCommand(sql, connection))
             {
+                command.Parameters.AddRange(parameters);
                 connection.Open();
                 command.ExecuteNonQuery();
             }
@@ -63,7 +64,7 @@ namespace Allabex.MonoViews.Tests
             Run(m_db, "insert into dbo.navigator_nodes (link, self_link, code, name, node_stype, is_fold, complex_mask, orders) values"
                 + " ('1', null, 'DOCS', 'Документы', 'NODE_FOLDER', true, 0, 1), ('2', '1', 'PAYMENTS', 'Платежи', 'NODE_DOC', false, 0, 1),"
                 + " ('3', '1', 'SMEV', 'Запросы СМЭВ', 'NODE_DOC', false, 4, 2), ('4', null, 'ADMIN', 'Администрирование', 'NODE_FOLDER', true, 0, 2);"
-                + " insert into dbo.navigator_access (user_name, link, access) values (@u, '1', 1), (@u, '2', 3), (@u, '3', 1)".Replace("@u", "'" + User + "'"));
+                + " insert into dbo.navigator_access (user_name, link, access) values (@u, '1', 1), (@u, '2', 3), (@u, '3', 1)", new NpgsqlParameter("u", User));
         }
 
         public void Dispose()
@@ -142,7 +143,7 @@ namespace Allabex.MonoViews.Tests
         public void OpeningANodeRunsItsTask()
         {
             Run(m_db, "insert into dbo.navigator_nodes (link, code, name, plugin_name) values ('5', 'EXIT', 'Выход', 'Core.ExitApp');"
-                + " insert into dbo.navigator_access (user_name, link, access) values ('" + User + "', '5', 1)");
+                + " insert into dbo.navigator_access (user_name, link, access) values (@u, '5', 1)", new NpgsqlParameter("u", User));
             var application = SmartApplication.Create<SignedInApplication>();
             application.ConfigPath = m_config;
             application.RegistryPath = m_registry.Path;

@@ -37,12 +37,13 @@ namespace Allabex.MonoViews.Tests
             }
         }
 
-        private static object Run(string db, string sql)
+        private static object Run(string db, string sql, params NpgsqlParameter[] parameters)
         {
             var builder = new NpgsqlConnectionStringBuilder { Host = Host, Database = db, Username = User, Password = Password, Pooling = false };
             using (var connection = new NpgsqlConnection(builder.ConnectionString))
             using (var command = new NpgsqlCommand(sql, connection))
             {
+                command.Parameters.AddRange(parameters);
                 connection.Open();
                 return command.ExecuteScalar();
             }
@@ -80,7 +81,7 @@ namespace Allabex.MonoViews.Tests
                 NavigatorTasks.CreateSubFolder(presenter, folder, folder.Data.NodeId, null);
 
                 var made = folder.DirectChildren.Nodes.Single();
-                Assert.Equal("Новый каталог", Run(m_db, "select n.name from dbo.navigator_nodes n join dbo.navigator_access a on a.link = n.link and a.user_name = '" + User + "' where n.self_link = '1'"));
+                Assert.Equal("Новый каталог", Run(m_db, "select n.name from dbo.navigator_nodes n join dbo.navigator_access a on a.link = n.link and a.user_name = @u where n.self_link = '1'", new NpgsqlParameter("u", User)));
                 Assert.Equal("Новый каталог", view.Tree.GetNode(made.Data.NodeId).Text);
 
                 NavigatorTasks.RenameNode(presenter, made, made.Data.NodeId);

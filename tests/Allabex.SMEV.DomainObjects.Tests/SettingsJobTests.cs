@@ -7,6 +7,7 @@ using Allabex.SMEV.DomainObjects.Constants;
 using Allabex.SMEV.DomainObjects.Data;
 using Allabex.SMEV.DomainObjects.Smev3;
 using Allabex.SMEV.Utils.Exceptions;
+using Npgsql;
 using System.Security.Cryptography.X509Certificates;
 using Xunit;
 
@@ -32,7 +33,8 @@ public sealed class SettingsJobTests : IDisposable
     public void Dispose() => _db.Dispose();
 
     private void Set(string prop, string value) =>
-        _db.Run(_db.Settings.DataBase, $"select dbo.set_val('{ObjCodeID.NASTR_SMEV}', '{prop}', '{value}', -1)");
+        _db.Run(_db.Settings.DataBase, "select dbo.set_val(@obj, @prop, @value, -1)",
+            new NpgsqlParameter("obj", ObjCodeID.NASTR_SMEV), new NpgsqlParameter("prop", prop), new NpgsqlParameter("value", value));
 
     [Fact]
     public async Task LoadSmev3ConnectionSettings_TestModeReadsTestAddressesAndStorages()

@@ -11,6 +11,7 @@ using Allabex.SMEV.DomainModels.Smev3;
 using Allabex.SMEV.DomainObjects.Constants;
 using Allabex.SMEV.DomainObjects.Data;
 using Allabex.SMEV.DomainObjects.Smev3;
+using Npgsql;
 using Xunit;
 
 namespace Allabex.SMEV.DomainObjects.Tests;
@@ -28,8 +29,10 @@ public sealed class SettingsModelTests : IDisposable
     [Fact]
     public async Task SmevSettingsModel_ResolvedFromContainerReadsServiceAddressAndSerial()
     {
-        _db.Run(_db.Settings.DataBase, $"select dbo.set_val('{ObjCodeID.NASTR_SMEV}', '{ObjPropID.NASTR_SMEV3_TEST_SRV_ADR}', 'http://127.0.0.1:1/ws', -1)");
-        _db.Run(_db.Settings.DataBase, $"select dbo.set_val('{ObjCodeID.NASTR_SMEV}', '{ObjPropID.NASTR_INFO_SYS_CERTIFICATE}', 'ab:01', -1)");
+        _db.Run(_db.Settings.DataBase, "select dbo.set_val(@obj, @prop, 'http://127.0.0.1:1/ws', -1)",
+            new NpgsqlParameter("obj", ObjCodeID.NASTR_SMEV), new NpgsqlParameter("prop", ObjPropID.NASTR_SMEV3_TEST_SRV_ADR));
+        _db.Run(_db.Settings.DataBase, "select dbo.set_val(@obj, @prop, 'ab:01', -1)",
+            new NpgsqlParameter("obj", ObjCodeID.NASTR_SMEV), new NpgsqlParameter("prop", ObjPropID.NASTR_INFO_SYS_CERTIFICATE));
         var dataSource = new DataSource(_db.Settings);
 
         var builder = new ContainerBuilder();
@@ -66,7 +69,7 @@ public sealed class SettingsModelTests : IDisposable
 
         var toSend = await getTransport(_db.Settings).GetRequestToSendAsync(Smev3EnvType.Test);
         Assert.Equal(request.Link, toSend!.Link);
-        Assert.Equal("FNS_NDFL", _db.Run(_db.Settings.DataBase, $"select info_type from dbo.smev_3_out_request where link = {request.Link}"));
+        Assert.Equal("FNS_NDFL", _db.Run(_db.Settings.DataBase, "select info_type from dbo.smev_3_out_request where link = @link", new NpgsqlParameter("link", request.Link)));
         Assert.Empty((await proxy.GetAttachmentsAsync(dataSource, new List<int> { request.Link }, default))[request.Link]);
     }
 }

@@ -21,6 +21,7 @@ using Allabex.SMEV.DomainModels.Tools;
 using Allabex.SMEV.DomainObjects.Data;
 using Allabex.SMEV.DomainObjects.Smev3;
 using Microsoft.Extensions.Logging.Abstractions;
+using Npgsql;
 using Xunit;
 
 namespace Allabex.SMEV.DomainObjects.Tests;
@@ -55,8 +56,9 @@ public sealed class Smev3AdapterJobTests : IDisposable
         var cursors = string.Concat(selects.Select((select, i) => $"open c{i} for {select}; return next c{i};"));
         var declare = string.Concat(selects.Select((_, i) => $"c{i} refcursor;"));
         _db.Run(_db.Settings.DataBase, $"create function dbo.{objCode}_edit(v_link text) returns setof refcursor language plpgsql as $$ declare {declare} begin {cursors} end $$;" +
-            $"insert into dbo.sys_objects (obj_code, edit_proc) values ('{objCode}', 'dbo.{objCode}_edit');" +
-            string.Concat(selects.Select((_, i) => $"insert into dbo.sys_object_tables (obj_code, orders, name) values ('{objCode}', {i + 1}, 't{i}');")));
+            "insert into dbo.sys_objects (obj_code, edit_proc) values (@obj, @proc);" +
+            "insert into dbo.sys_object_tables (obj_code, orders, name) select @obj, n, 't' || (n - 1) from generate_series(1, @count) n;",
+            new NpgsqlParameter("obj", objCode), new NpgsqlParameter("proc", $"dbo.{objCode}_edit"), new NpgsqlParameter("count", selects.Length));
     }
 
     /// <summary>
@@ -234,7 +236,7 @@ public sealed class Smev3AdapterJobTests : IDisposable
     private async Task<Smev3OutRespData> SendResponseAsync(ISmev3Adapter adapter, string objCode, string select)
     {
         var inRequest = _db.Run(_db.Settings.DataBase, "insert into dbo.smev_3_in_request (env_type) values (0) returning link");
-        var link = _db.Run(_db.Settings.DataBase, $"insert into dbo.smev_3_out_response (link_in_request) values ({inRequest}) returning link")!.ToString()!;
+        var link = _db.Run(_db.Settings.DataBase, "insert into dbo.smev_3_out_response (link_in_request) values (@request) returning link", new NpgsqlParameter("request", inRequest))!.ToString()!;
         EditObject(objCode, string.Format(select, inRequest));
         var result = await adapter.SendResponseAsync(new SendResponseArgs { DataSource = new DataSource(_db.Settings), ObjCode = objCode, Links = new() { link } }, default);
         return Assert.Single(result.OutDatas);

@@ -27,12 +27,14 @@ public sealed class SmevDb : IDisposable
 
     public ConnectionSettings Settings { get; }
 
-    public object? Run(string database, string sql)
+    public object? Run(string database, string sql, params NpgsqlParameter[] parameters)
     {
         using var connection = new NpgsqlConnection(
             $"Host={Settings.Server};Username={Settings.UserName};Password={Settings.Password};Database={database};Pooling=false");
         connection.Open();
-        return new NpgsqlCommand(sql, connection).ExecuteScalar();
+        var command = new NpgsqlCommand(sql, connection);
+        command.Parameters.AddRange(parameters);
+        return command.ExecuteScalar();
     }
 
     public void Dispose()

@@ -1,4 +1,5 @@
 using Xunit;
+using Npgsql;
 using Allabex.DbClient;
 using Allabex.SMEV.DomainObjects.Smev3;
 using Allabex.SMEV.DomainObjects.Data;
@@ -95,7 +96,7 @@ public sealed class TransportJobTests : IDisposable
         };
         await _transport.InputRequestSaveAsync(request);
         await _transport.SetAckAsync(request.Link, true);
-        Assert.Equal(true, _db.Run(_db.Settings.DataBase, $"select ack from dbo.smev_3_in_request where link = {request.Link}"));
+        Assert.Equal(true, _db.Run(_db.Settings.DataBase, "select ack from dbo.smev_3_in_request where link = @link", new NpgsqlParameter("link", request.Link)));
 
         await _transport.OutputResponseSaveAsync(-1, request.Link, Smev3RejectCode.VersionNotSupported, "version", true);
         var toSend = await _transport.GetResponseToSendAsync(Smev3EnvType.Test);
@@ -136,8 +137,8 @@ public sealed class TransportJobTests : IDisposable
         Assert.False(message.HasLinkOutColumns && message.LinkOutRequest.HasValue);
 
         await _transport.SetStateAsync(message.Link, new InvalidOperationException("bad"), "failed");
-        Assert.Equal((int)Smev3State.Error, _db.Run(_db.Settings.DataBase, $"select last_state from dbo.smev_3_in_request where link = {message.Link}"));
-        Assert.Contains("bad", (string)_db.Run(_db.Settings.DataBase, $"select note from dbo.smev_3_state_history where link = {message.Link} and state = 5")!);
+        Assert.Equal((int)Smev3State.Error, _db.Run(_db.Settings.DataBase, "select last_state from dbo.smev_3_in_request where link = @link", new NpgsqlParameter("link", message.Link)));
+        Assert.Contains("bad", (string)_db.Run(_db.Settings.DataBase, "select note from dbo.smev_3_state_history where link = @link and state = 5", new NpgsqlParameter("link", message.Link))!);
     }
 
     [Fact]

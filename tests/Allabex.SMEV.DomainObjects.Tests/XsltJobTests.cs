@@ -20,7 +20,10 @@ public sealed class XsltJobTests : IDisposable
     public async Task ApplyXslt_StylesheetNamedByXmlIsDownloadedAndHtmlWrittenBeside()
     {
         using var listener = new HttpListener();
-        var port = new Random().Next(20000, 40000);
+        var free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0); // a free port, not a random one that may be taken
+        free.Start();
+        var port = ((IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
         listener.Prefixes.Add($"http://127.0.0.1:{port}/");
         listener.Start();
         var serve = Task.Run(async () =>

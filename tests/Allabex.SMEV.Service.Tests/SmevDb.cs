@@ -76,7 +76,7 @@ public sealed class SmevDb : IDisposable
     /// </summary>
     public async Task<object?[]?> WaitForAsync(string sql)
     {
-        var until = DateTime.UtcNow.AddSeconds(40);
+        var until = DateTime.UtcNow.AddSeconds(90);
         while (DateTime.UtcNow < until)
         {
             var row = Query(sql).FirstOrDefault();

@@ -37,7 +37,10 @@ public class Smev3ClientTests : IDisposable
 
     public Smev3ClientTests()
     {
-        var port = new Random().Next(20000, 40000);
+        var free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0); // a free port, not a random one that may be taken
+        free.Start();
+        var port = ((IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
         m_url = $"http://127.0.0.1:{port}/smev/";
         m_listener.Prefixes.Add(m_url);
         m_listener.Start();

@@ -8,6 +8,9 @@ using Allabex.Smev.Utils.Utils;
 using Allabex.SMEV.Utils;
 using Allabex.SMEV.Utils.Tools;
 
+// ApplicationContext.Current, SystemSettings, ALLABEX_KEY_FILE and the GOST names in CryptoConfig are process-wide.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Allabex.SMEV.Tests;
 
 public class SmevUtilsTests

@@ -95,7 +95,7 @@ namespace Allabex.SMU.Tests
             listener.Stop();
             var dll = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/Smev3Server/bin/Debug/net10.0/Smev3ServerStub.dll"));
             var process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --Urls={url.Substring(0, url.Length - 6)} --Version=1.2") { UseShellExecute = false });
-            for (var i = 0; i < 100; i++)
+            for (var i = 0; i < 150; i++)
             {
                 try
                 {

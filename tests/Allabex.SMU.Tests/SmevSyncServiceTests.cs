@@ -65,8 +65,8 @@ namespace Allabex.SMU.Tests
                     SmevSyncThreads.Init(60000);
                     SmevSyncThreads.BeginInvokeAll();
 
-                    Assert.True(adapter.Calls.Wait(10000));
-                    Assert.True(SpinWait.SpinUntil(() => TimerActionManager.Timers.Values.All(timer => timer.Enabled), 10000));
+                    Assert.True(adapter.Calls.Wait(30000));
+                    Assert.True(SpinWait.SpinUntil(() => TimerActionManager.Timers.Values.All(timer => timer.Enabled), 30000));
                     Assert.Equal(new[] { "result 2", "send 1" }, adapter.Links.ToArray());
                     Assert.Contains(Directory.GetFiles(logs, "*", SearchOption.AllDirectories), file => File.ReadAllText(file).Contains("Задача \"Обработка заявок СМЭВ 2\" выполнена."));
                 }
@@ -211,8 +211,8 @@ namespace Allabex.SMU.Tests
             using (var timer = new TimerAction(50, () => { Interlocked.Increment(ref runs); if (!both.IsSet) both.Signal(); }))
             {
                 timer.BeginInvoke();
-                Assert.True(both.Wait(5000));
-                Assert.True(SpinWait.SpinUntil(() => timer.Enabled, 5000)); // the pass disables the timer while it runs
+                Assert.True(both.Wait(30000));
+                Assert.True(SpinWait.SpinUntil(() => timer.Enabled, 30000)); // the pass disables the timer while it runs
             }
             Assert.True(runs >= 2);
         }

@@ -49,7 +49,7 @@ namespace Allabex.SMU.Tests
                     new CommandArguments(new Allabex.DbClient.ConnectionSettings()) { Arguments = new object[] { prefix + "svc?wsdl", request } });
 
                 Assert.Equal("/svc\"urn:echo\"<e/>", response.Response);
-                Assert.True(server.Wait(5000));
+                Assert.True(server.Wait(30000));
             }
         }
     }

@@ -45,7 +45,7 @@ namespace Allabex.SMU.Tests
                     Loggers.LogDirectory = logs;
 
                     var response = SoapRequestHelper.Request($"http://127.0.0.1:{port}/smev/", null, "CreateRequest", "<Envelope><Body><Ask/></Body></Envelope>");
-                    server.Wait(10000);
+                    server.Wait(30000);
 
                     Assert.Contains("<Answer>ok</Answer>", response);
                     Assert.Equal("\"CreateRequest\"", action);

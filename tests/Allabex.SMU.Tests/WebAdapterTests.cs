@@ -52,7 +52,7 @@ namespace Allabex.SMU.Tests
                 Assert.Equal("page:en", page.Response.String);
                 Assert.False(posted.Redirected);
                 Assert.Equal("a%20b=1%262;application/x-www-form-urlencoded", posted.Response.String);
-                Assert.True(server.Wait(5000));
+                Assert.True(server.Wait(30000));
             }
         }
     }

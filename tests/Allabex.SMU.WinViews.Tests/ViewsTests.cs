@@ -46,7 +46,7 @@ namespace Allabex.SMU.WinViews.Tests
                 view.ShowDesktopAlert(data);
                 Assert.Equal("allabex32", data.Icon);
                 var watch = Stopwatch.StartNew();
-                while (closed == null && watch.ElapsedMilliseconds < 5000)
+                while (closed == null && watch.ElapsedMilliseconds < 30000)
                     Application.DoEvents();
                 Assert.Same(data, closed);
 

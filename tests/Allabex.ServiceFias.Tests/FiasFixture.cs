@@ -40,20 +40,21 @@ public sealed class FiasFixture : IAsyncLifetime
             $"create database fias_test_{_suffix} owner {Role}; create database gar_test_{_suffix} owner {Role};");
         Psql("gar_test_" + _suffix, "create extension rum;");
         var fiasSql = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "fias.sql"));
-        Execute(FiasCs, fiasSql + $@"
+        Execute(FiasCs, fiasSql + @"
 insert into addrobj (aoid, aoguid, parentguid, formalname, offname, shortname, aolevel, regioncode, code, actstatus) values
- ('{G(1)}', '{G(11)}', null, 'Москва', 'Москва', 'г', 1, '77', '7700000000000', 1),
- ('{G(3)}', '{G(13)}', '{G(11)}', 'Тестовый', 'Тестовый', 'р-н', 3, '77', null, 1),
- ('{G(4)}', '{G(14)}', '{G(11)}', 'Зеленоград', 'Зеленоград', 'г', 4, '77', null, 1),
- ('{G(6)}', '{G(16)}', '{G(11)}', 'Внуково', 'Внуково', 'п', 6, '77', null, 1),
- ('{G(7)}', '{G(17)}', '{G(11)}', 'Ленина', 'Ленина', 'ул', 7, '77', '77000000000123', 1);
+ (@g1, @g11, null, 'Москва', 'Москва', 'г', 1, '77', '7700000000000', 1),
+ (@g3, @g13, @g11, 'Тестовый', 'Тестовый', 'р-н', 3, '77', null, 1),
+ (@g4, @g14, @g11, 'Зеленоград', 'Зеленоград', 'г', 4, '77', null, 1),
+ (@g6, @g16, @g11, 'Внуково', 'Внуково', 'п', 6, '77', null, 1),
+ (@g7, @g17, @g11, 'Ленина', 'Ленина', 'ул', 7, '77', '77000000000123', 1);
 insert into socrbase values ('701', 7, 'ул', 'Улица');
 insert into eststat values (2, 'Дом', 'д');
 insert into flattype values (2, 'Квартира', 'кв.');
 insert into house (houseid, houseguid, aoguid, housenum, eststatus, postalcode, enddate) values
- ('{G(21)}', '{G(31)}', '{G(17)}', '5', 2, '101000', '2079-06-06'),
- ('{G(22)}', '{G(32)}', '{G(17)}', '5а', 2, '101000', '2079-06-06');
-insert into room (roomid, roomguid, houseguid, flatnumber, flattype, postalcode) values ('{G(41)}', '{G(51)}', '{G(31)}', '7', 2, '101001');");
+ (@g21, @g31, @g17, '5', 2, '101000', '2079-06-06'),
+ (@g22, @g32, @g17, '5а', 2, '101000', '2079-06-06');
+insert into room (roomid, roomguid, houseguid, flatnumber, flattype, postalcode) values (@g41, @g51, @g31, '7', 2, '101001');",
+            new[] { 1, 3, 4, 6, 7, 11, 13, 14, 16, 17, 21, 22, 31, 32, 41, 51 }.Select(n => new NpgsqlParameter("g" + n, Guid.Parse(G(n)))).ToArray());
 
         _stub = NalogFiasServiceStub.StubServer.Create(["--Root", StubRoot, "--Port", "0"]);
         await _stub.StartAsync();
@@ -110,15 +111,16 @@ insert into room (roomid, roomguid, houseguid, flatnumber, flattype, postalcode)
         }
     }
 
-    public static object Scalar(string cs, string sql)
+    public static object Scalar(string cs, string sql, params NpgsqlParameter[] parameters)
     {
         using var connection = new NpgsqlConnection(cs);
         connection.Open();
         using var command = new NpgsqlCommand(sql, connection);
+        command.Parameters.AddRange(parameters);
         return command.ExecuteScalar();
     }
 
-    private static void Execute(string cs, string sql) => Scalar(cs, sql);
+    private static void Execute(string cs, string sql, params NpgsqlParameter[] parameters) => Scalar(cs, sql, parameters);
 
     private static void Psql(string db, string sql)
     {

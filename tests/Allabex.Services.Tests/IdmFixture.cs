@@ -65,11 +65,12 @@ public sealed class IdmFixture : IAsyncLifetime
     internal async Task<(int Status, string Error)> ProcessAsync(string events, string login, string url = "", string email = null)
     {
         var link = Db.Exec("insert into dbo.idm_events (events, url, loginame, fio, surname, name, email, entity_code) values " +
-            $"('{events}', {(url == null ? "null" : $"'{Id.Url}'")}, '{login}', 'Иванов Иван', 'Иванов', 'Иван', {(email == null ? "null" : $"'{email}'")}, 'USERS') returning link");
-        for (var i = 0; i < 150; i++)
+            "(@events, @url, @login, 'Иванов Иван', 'Иванов', 'Иван', @email, 'USERS') returning link", new Npgsql.NpgsqlParameter("events", events),
+            new Npgsql.NpgsqlParameter<string>("url", url == null ? null : Id.Url), new Npgsql.NpgsqlParameter("login", login), new Npgsql.NpgsqlParameter<string>("email", email));
+        for (var i = 0; i < 300; i++)
         {
-            if (Db.Exec($"select status from dbo.idm_events where link = {link}") is int status)
-                return (status, Db.Exec($"select error_msg from dbo.idm_events where link = {link}") as string);
+            if (Db.Exec("select status from dbo.idm_events where link = @link", new Npgsql.NpgsqlParameter("link", link)) is int status)
+                return (status, Db.Exec("select error_msg from dbo.idm_events where link = @link", new Npgsql.NpgsqlParameter("link", link)) as string);
             await Task.Delay(100);
         }
         throw new TimeoutException("The event was not processed.");

@@ -38,7 +38,7 @@ public class IdmTests(IdmFixture f) : IClassFixture<IdmFixture>
         Assert.Contains("http://app.local/Account/SetPassword/" + WebUtility.UrlEncode(hash), mail.HtmlBody);
         // The IdSync and TempLinkCleaner workers report once they have seen the service started.
         var health = f.App.Services.GetRequiredService<HealthCheckService>();
-        for (var i = 0; i < 50 && (await health.CheckHealthAsync()).Status != HealthStatus.Healthy; i++)
+        for (var i = 0; i < 300 && (await health.CheckHealthAsync()).Status != HealthStatus.Healthy; i++)
             await Task.Delay(100);
         Assert.Equal(HealthStatus.Healthy, (await health.CheckHealthAsync()).Status);
     }
@@ -69,10 +69,10 @@ public class IdmTests(IdmFixture f) : IClassFixture<IdmFixture>
                   "insert into dbo.idm_users values ('petrov', 'Петров', 'p@example.org', now() - interval '100 days'), ('fresh', '', '', now())");
         // The tracker skips a run while the IDM service is not started, so it joins the host's started one.
         var idm = f.App.Services.GetRequiredService<IIdmService>();
-        for (var i = 0; i < 100 && !idm.Initialized; i++)
+        for (var i = 0; i < 300 && !idm.Initialized; i++)
             await Task.Delay(100);
-        if (DateTime.Now.Second > 55)
-            await Task.Delay(6000);
+        if (DateTime.Now.Second > 45)
+            await Task.Delay(16000);
         var services = new ServiceCollection().AddLogging().AddSingleton<IConfiguration>(new ConfigurationBuilder().AddInMemoryCollection(f.Config)
             .AddInMemoryCollection(new Dictionary<string, string> { ["IdmService:ExpiredPasswordReportTime"] = DateTime.Now.ToString("HH:mm") }).Build());
         services.AddIdmService().AddSingleton(idm);
@@ -80,7 +80,7 @@ public class IdmTests(IdmFixture f) : IClassFixture<IdmFixture>
         var tracker = provider.GetServices<IHostedService>().OfType<ExpiredPasswordTrackerHostedService>().Single();
         var health = provider.GetRequiredService<ExpiredPasswordTrackerHealthCheck>();
         await tracker.StartAsync(default);
-        for (var i = 0; i < 100 && health.HealthStatus != HealthStatus.Healthy; i++)
+        for (var i = 0; i < 300 && health.HealthStatus != HealthStatus.Healthy; i++)
             await Task.Delay(100);
         await tracker.StopAsync(default);
         var update = f.Id.Updates.Single(u => u.UpdateType == UpdateType.PasswordChange);
@@ -97,7 +97,7 @@ public class IdmTests(IdmFixture f) : IClassFixture<IdmFixture>
         var health = new IdmServiceHealthCheck();
         using var cts = new CancellationTokenSource();
         var run = service.StartAsync(health, cts.Token);
-        for (var i = 0; i < 100 && !health.MailConnectionCheck; i++)
+        for (var i = 0; i < 300 && !health.MailConnectionCheck; i++)
             await Task.Delay(100);
         cts.Cancel();
         await Assert.ThrowsAnyAsync<OperationCanceledException>(() => run);

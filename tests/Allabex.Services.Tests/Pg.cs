@@ -20,13 +20,15 @@ sealed class Pg : IDisposable
 
     public ConnectionSettings Settings => new() { DataSourceType = DataSourceTypes.Postgre, Server = Host, DataBase = Name, UserName = User, Password = Password };
 
-    public object Exec(string sql) => Exec(Name, sql);
+    public object Exec(string sql, params NpgsqlParameter[] parameters) => Exec(Name, sql, parameters);
 
-    static object Exec(string db, string sql)
+    static object Exec(string db, string sql, params NpgsqlParameter[] parameters)
     {
         using var connection = new NpgsqlConnection($"Host={Host};Username={User};Password={Password};Database={db};Pooling=false");
         connection.Open();
-        return new NpgsqlCommand(sql, connection).ExecuteScalar();
+        var command = new NpgsqlCommand(sql, connection);
+        command.Parameters.AddRange(parameters);
+        return command.ExecuteScalar();
     }
 
     public void Dispose()

@@ -22,12 +22,14 @@ public sealed class PostgresJobTests : IDisposable
         Password = Environment.GetEnvironmentVariable("PGPASSWORD") ?? "postgres"
     };
 
-    private static object? Sql(string db, string sql)
+    private static object? Sql(string db, string sql, params NpgsqlParameter[] parameters)
     {
         var s = Settings(db);
         using var connection = new NpgsqlConnection($"Host={s.Server};Username={s.UserName};Password={s.Password};Database={db};Pooling=false");
         connection.Open();
-        return new NpgsqlCommand(sql, connection).ExecuteScalar();
+        var command = new NpgsqlCommand(sql, connection);
+        command.Parameters.AddRange(parameters);
+        return command.ExecuteScalar();
     }
 
     public PostgresJobTests()
@@ -141,7 +143,7 @@ public sealed class PostgresJobTests : IDisposable
         var missing = await _setup.Manager().DeleteDatabaseAsync(Settings(_db));
 
         Assert.True(deleted.Result);
-        Assert.Null(Sql("postgres", $"select 1 from pg_database where datname = '{_db}'"));
+        Assert.Null(Sql("postgres", "select 1 from pg_database where datname = @db", new NpgsqlParameter("db", _db)));
         Assert.False(missing.Result);
         Assert.Contains("does not exist", missing.Message);
     }

@@ -38,9 +38,9 @@ namespace Allabex.Svod.Tests
             try
             {
                 // a limit of 0 seconds: every run is too slow
-                await m_db.ExecuteAsync($@"select dbo.set_val('IMAGES', 'STORAGE_TYPE', 'Grpc'); select dbo.set_val('IMAGES', 'STORAGE_ADDRESS', '{address}');
+                await m_db.ExecuteAsync(@"select dbo.set_val('IMAGES', 'STORAGE_TYPE', 'Grpc'); select dbo.set_val('IMAGES', 'STORAGE_ADDRESS', @address);
                     select dbo.set_val('IMAGE_LIST_TEST_EMAIL', 'CHAR_VALUE', 'admin@x.ru'); select dbo.set_val('IMAGE_LIST_TEST_FILESIZE', 'CHAR_VALUE', '2048');
-                    select dbo.set_val('IMAGE_LIST_TEST_TIMELIMIT', 'CHAR_VALUE', '0')");
+                    select dbo.set_val('IMAGE_LIST_TEST_TIMELIMIT', 'CHAR_VALUE', '0')", new Npgsql.NpgsqlParameter("address", address));
                 var loader = new FileLoaderGrpc(services.GetRequiredService<StorageGrpcClientFactory>(), services.GetRequiredService<FileStorageClient>(),
                     null, new ServerCertificateValidator(), services.GetRequiredService<ILoggerFactory>());
                 var images = new SvodImagesLoaderInitializer(new MainDataSource(m_db.DataSource), new Loaders(loader));

@@ -22,11 +22,11 @@ namespace Allabex.Svod.Tests
         {
             using var smtp = new SmtpSink();
             await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, "gku_protocol.sql")));
-            await m_db.ExecuteAsync($@"insert into dbo.gku_protocol_template values (1, 'Итоги', 'Выгрузка в ГКУ'), (2, 'Ваш протокол', 'Во вложении');
+            await m_db.ExecuteAsync(@"insert into dbo.gku_protocol_template values (1, 'Итоги', 'Выгрузка в ГКУ'), (2, 'Ваш протокол', 'Во вложении');
                 insert into dbo.gku_recipient values (1, 'a@x.ru'), (2, 'b@x.ru');
                 insert into dbo.gku_export_log (link_organization, organization_code, form_code, result) values (1, '001', 'F1', 'ok'), (1, '001', 'F2', 'ok');
-                select dbo.set_val('MAIL_SERVER', 'CHAR_VALUE', '127.0.0.1'); select dbo.set_val('MAIL_PORT', 'CHAR_VALUE', '{smtp.Port}');
-                select dbo.set_val('MAIL_EMAIL', 'CHAR_VALUE', 'svod@x.ru')");
+                select dbo.set_val('MAIL_SERVER', 'CHAR_VALUE', '127.0.0.1'); select dbo.set_val('MAIL_PORT', 'CHAR_VALUE', @port);
+                select dbo.set_val('MAIL_EMAIL', 'CHAR_VALUE', 'svod@x.ru')", new Npgsql.NpgsqlParameter("port", smtp.Port.ToString()));
 
             Assert.True(new SchedulerTaskTypesProvider().TryGetTaskType("Svod.SendProtocolOfSendingGKU", out var type));
             var deps = new SvodSchedulerTaskDeps<SendProtocolSettings>(new SendProtocolSettings(), null, m_db.DataSource, null);
@@ -48,11 +48,11 @@ namespace Allabex.Svod.Tests
             using var smtp = new SmtpSink();
             foreach (var script in new[] { "gku_protocol.sql", "export_journal.sql" })
                 await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
-            await m_db.ExecuteAsync($@"insert into dbo.export_journal_template values (1, 'Журнал ГКУ', 'Во вложении', 'a@x.ru;b@x.ru'), (2, 'Журнал КСП', '', 'c@x.ru');
+            await m_db.ExecuteAsync(@"insert into dbo.export_journal_template values (1, 'Журнал ГКУ', 'Во вложении', 'a@x.ru;b@x.ru'), (2, 'Журнал КСП', '', 'c@x.ru');
                 insert into dbo.export_journal (mode, organization_code, form_code, result) values (1, '001', 'F1', 'ok'), (2, '002', 'F2', 'ok');
                 insert into dbo.export_journal (mode, export_date, organization_code) values (1, now() - interval '2 days', '003');
-                select dbo.set_val('MAIL_SERVER', 'CHAR_VALUE', '127.0.0.1'); select dbo.set_val('MAIL_PORT', 'CHAR_VALUE', '{smtp.Port}');
-                select dbo.set_val('MAIL_EMAIL', 'CHAR_VALUE', 'svod@x.ru')");
+                select dbo.set_val('MAIL_SERVER', 'CHAR_VALUE', '127.0.0.1'); select dbo.set_val('MAIL_PORT', 'CHAR_VALUE', @port);
+                select dbo.set_val('MAIL_EMAIL', 'CHAR_VALUE', 'svod@x.ru')", new Npgsql.NpgsqlParameter("port", smtp.Port.ToString()));
 
             Assert.True(new SchedulerTaskTypesProvider().TryGetTaskType("Svod.ExportToGKU.Jurnal", out var type));
             var deps = new SvodSchedulerTaskDeps<RemoteMessagingSettings>(new RemoteMessagingSettings(), null, m_db.DataSource, null);

@@ -41,7 +41,7 @@ namespace Allabex.Svod.Tests
             await egrul.StartAsync();
             try
             {
-                await m_db.ExecuteAsync($"select dbo.set_val('EGRUL_SERVICE_URL', 'CHAR_VALUE', '{egrul.Urls.First()}/egrul')");
+                await m_db.ExecuteAsync("select dbo.set_val('EGRUL_SERVICE_URL', 'CHAR_VALUE', @url || '/egrul')", new Npgsql.NpgsqlParameter("url", egrul.Urls.First()));
                 Assert.True(new SchedulerTaskTypesProvider().TryGetTaskType("SyncOrgsWithEGRUL", out var type));
                 var deps = new SvodSchedulerTaskDeps<ServerJobSettings>(new ServerJobSettings(), null, m_db.DataSource, null);
                 using var http = new HttpClient();
@@ -77,7 +77,7 @@ namespace Allabex.Svod.Tests
             var view = DispatchProxy.Create<IBaseSvodView, ViewRecorder>();
             try
             {
-                await m_db.ExecuteAsync($"select dbo.set_val('EGRUL_SERVICE_URL', 'CHAR_VALUE', '{egrul.Urls.First()}/egrul')");
+                await m_db.ExecuteAsync("select dbo.set_val('EGRUL_SERVICE_URL', 'CHAR_VALUE', @url || '/egrul')", new Npgsql.NpgsqlParameter("url", egrul.Urls.First()));
                 using var http = new HttpClient();
                 var registers = new ModelProvider<EgrulDictionaryModel>(() => new EgrulDictionaryModel(new BaseModelDeps(), new OptionsLoader(), http));
                 var organizations = new ModelProvider<OrganizationModel>(() => new OrganizationModel(new BaseModelDeps(), new LoadDataProxy(), new OptionsLoader(), registers));

@@ -53,7 +53,7 @@ namespace Allabex.Svod.Tests
             await egrul.StartAsync();
             try
             {
-                await m_db.ExecuteAsync($"select dbo.set_val('EGRUL_SERVICE_URL', 'CHAR_VALUE', '{egrul.Urls.First()}/egrul')");
+                await m_db.ExecuteAsync("select dbo.set_val('EGRUL_SERVICE_URL', 'CHAR_VALUE', @url || '/egrul')", new Npgsql.NpgsqlParameter("url", egrul.Urls.First()));
                 Assert.True(new SchedulerTaskTypesProvider().TryGetTaskType("SyncContrAgentWithEGRUL", out var type));
                 var deps = new SvodSchedulerTaskDeps<SendProtocolSettings>(new SendProtocolSettings(), null, m_db.DataSource, null);
                 using var http = new HttpClient();
@@ -81,7 +81,7 @@ namespace Allabex.Svod.Tests
             await egrul.StartAsync();
             try
             {
-                await m_db.ExecuteAsync($"select dbo.set_val('EGRUL_SERVICE_URL', 'CHAR_VALUE', '{egrul.Urls.First()}/egrul')");
+                await m_db.ExecuteAsync("select dbo.set_val('EGRUL_SERVICE_URL', 'CHAR_VALUE', @url || '/egrul')", new Npgsql.NpgsqlParameter("url", egrul.Urls.First()));
                 Assert.True(new SchedulerTaskTypesProvider().TryGetTaskType("SyncContrAgentWithEGRUL", out var type));
                 var deps = new SvodSchedulerTaskDeps<SendProtocolSettings>(new SendProtocolSettings(), null, m_db.DataSource, null);
                 using var http = new HttpClient();

@@ -26,13 +26,14 @@ namespace Allabex.Svod.Tests
             DataSource = new DataSource(new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql, Server = s_host, DataBase = m_name, UserName = s_user, Password = s_password });
         }
 
-        public Task ExecuteAsync(string sql) => ExecuteAsync(m_name, sql);
+        public Task ExecuteAsync(string sql, params NpgsqlParameter[] parameters) => ExecuteAsync(m_name, sql, parameters);
 
-        static async Task ExecuteAsync(string database, string sql)
+        static async Task ExecuteAsync(string database, string sql, params NpgsqlParameter[] parameters)
         {
             await using var connection = new NpgsqlConnection($"Host={s_host};Username={s_user};Password={s_password};Database={database};Pooling=false");
             await connection.OpenAsync();
             await using var command = new NpgsqlCommand(sql, connection);
+            command.Parameters.AddRange(parameters);
             await command.ExecuteNonQueryAsync();
         }
 

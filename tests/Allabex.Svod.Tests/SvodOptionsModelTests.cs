@@ -50,7 +50,7 @@ namespace Allabex.Svod.Tests
             var guid = Guid.NewGuid();
             var context = new LoadDataContext2(m_db.DataSource);
             Assert.Equal(string.Empty, LoadDataModel2.GetStrProgressMessage(null, guid, context));
-            await m_db.ExecuteAsync($"select dbo.set_str_progress_message('{guid}', 'a'); select dbo.set_str_progress_message('{guid}', 'b')");
+            await m_db.ExecuteAsync("select dbo.set_str_progress_message(@guid, 'a'); select dbo.set_str_progress_message(@guid, 'b')", new Npgsql.NpgsqlParameter("guid", guid));
             Assert.Equal("b", LoadDataModel2.GetStrProgressMessage(null, guid, context));
         }
     }

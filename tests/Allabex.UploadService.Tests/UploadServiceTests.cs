@@ -178,6 +178,13 @@ public class UploadServiceTests
     }
 
     [Fact]
+    public async Task GetHash_outside_debug_is_forbidden()
+    {
+        using var host = new UploadHost(("DebugEnabled", "false"));
+        Assert.Equal(HttpStatusCode.Forbidden, (await host.Basic().GetAsync("api/GetHash?password=x")).StatusCode);
+    }
+
+    [Fact]
     public void UploadValidator_rejects_empty_traversal_and_pipe()
     {
         Assert.False(UploadValidator.ValidateFileLink(" ", out var error));

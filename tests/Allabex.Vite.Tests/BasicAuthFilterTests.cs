@@ -81,7 +81,7 @@ public class BasicAuthFilterTests
     [InlineData("0", true)]
     public async Task LoginAttemptManager_SuccessClearsFailuresAndLockEnds(string attempts, bool disabled)
     {
-        var manager = Services(new ApiSettings(), attempts, "00:00:01").GetRequiredService<ILoginAttemptManager>();
+        var manager = Services(new ApiSettings(), attempts, "00:00:03").GetRequiredService<ILoginAttemptManager>();
 
         Assert.Equal(disabled ? "" : "Осталось попыток: 1", (await manager.FailureAsync(null, "user")).Message);
         await manager.SuccessAsync(null, "user");
@@ -90,7 +90,7 @@ public class BasicAuthFilterTests
         await manager.FailureAsync(null, "USER");
         Assert.Equal(disabled, await manager.CheckLoginAttemptsAsync("user", (HttpContext)null) == TimeSpan.Zero);
 
-        await Task.Delay(1100);
+        await Task.Delay(3100);
         Assert.Equal(TimeSpan.Zero, await manager.CheckLoginAttemptsAsync("user", (HttpContext)null));
     }
 }

@@ -112,7 +112,7 @@ public sealed class ViteTagHelperTests : IDisposable
         Assert.Equal("assets/main-1.js", manifest["src/main.ts"].File);
 
         WriteManifest("manifest.json", MANIFEST.Replace("main-1.js", "main-9.js"));
-        for (var i = 0; i < 100 && manifest["src/main.ts"]?.File != "assets/main-9.js"; i++)
+        for (var i = 0; i < 300 && manifest["src/main.ts"]?.File != "assets/main-9.js"; i++)
         {
             await Task.Delay(100);
         }

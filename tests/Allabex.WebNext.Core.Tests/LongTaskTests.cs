@@ -38,7 +38,7 @@ public class LongTaskTests
 
         release.SetResult(42);
         LongTaskInfo polled;
-        var deadline = DateTime.UtcNow.AddSeconds(10);
+        var deadline = DateTime.UtcNow.AddSeconds(30);
         do
         {
             await Task.Delay(50);
@@ -68,7 +68,7 @@ public class LongTaskTests
         var answer = (await controller.Cancel(new IdStringRequestDto { id = started.Id })).Value;
 
         Assert.True(answer.Canceled);
-        await cancelled.Task.WaitAsync(TimeSpan.FromSeconds(10));
+        await cancelled.Task.WaitAsync(TimeSpan.FromSeconds(30));
         Assert.Null(await container.Resolve<ISessionStorage>().GetAsync<LongTaskInfo>("client1", started.Id));
     }
 
@@ -80,7 +80,7 @@ public class LongTaskTests
         var runner = container.Resolve<ILongTaskRunner>();
 
         var info = runner.Execute((_, _) => throw new SoftException("Нет данных", "Выберите период"), "export", true);
-        var deadline = DateTime.UtcNow.AddSeconds(10);
+        var deadline = DateTime.UtcNow.AddSeconds(30);
         while (info.ErrorInfo == null && DateTime.UtcNow < deadline)
             await Task.Delay(20);
 

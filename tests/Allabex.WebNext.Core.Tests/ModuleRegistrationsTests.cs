@@ -2,6 +2,7 @@ using System.Data;
 using Allabex.Core.Data;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
+using Allabex.Core.DomainObjects.Adapters.BPMS;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.DbClient;
 using Allabex.WebNext.Core.BPMN;
@@ -30,7 +31,7 @@ public class ModuleRegistrationsTests
     /// <summary>
     /// The list of the database: five documents (link, num, name, checked); in cache mode only links.
     /// </summary>
-    private class DocsAdapter : DocumentListAdapter
+    private class DocsAdapter : BPMSDocumentListAdapter
     {
         public override Task<DocumentListOutcome> LoadOutcomeAsync(DocumentListIdentifier identifier, CancellationToken cancellationToken = default)
         {
@@ -63,7 +64,7 @@ public class ModuleRegistrationsTests
         public readonly IContainer Container;
         public readonly TestUserSessionAccessor Accessor = new() { SourceDocument = "core" };
 
-        public Host()
+        public Host(Action<ContainerBuilder> register = null)
         {
             Directory.SetCurrentDirectory(Environment.DataPath);
             Directory.CreateDirectory(Path.Combine("temp", "db"));
@@ -74,6 +75,7 @@ public class ModuleRegistrationsTests
                 new ModuleRegistrationsCore(Environment.Configuration, builder).Init();
                 builder.RegisterInstance<IUserSessionAccessor>(Accessor);
                 builder.RegisterType<DocsAdapter>().As<DocumentListAdapter>();
+                register?.Invoke(builder);
             });
         }
 
@@ -184,6 +186,25 @@ public class ModuleRegistrationsTests
         Assert.Equal(("<br>ivanov - Approve", "<br>petrov - Approve"), (approved.HtmlBody, given.HtmlBody));
     }
 
+    /// <summary>
+    /// A list through the business processes (BPMSList): a refresh with no record checked changes no
+    /// record and gives the counts; without the list's key it is refused.
+    /// </summary>
+    [Fact]
+    public async Task Bpms_list_is_refreshed()
+    {
+        using var host = new Host(builder => builder.RegisterType<DocsAdapter>().As<BPMSDocumentListAdapter>());
+        var provider = host.Container.Resolve<ListProvider<BPMSDocumentListAdapter, DocumentListIdentifier, DocumentListOutcome>>();
+        var controller = new BPMSListController(provider, host.Accessor, NullLoggerFactory.Instance);
+        DocumentListIdentifier Identifier() => new() { FilterData = new DocumentListFilterData { CloseCode = "link", Columns = new[] { "link", "num", "name" } } };
+        var list = ((ActionResult<ListResult>)await controller.Init(new ListInitRequestDto { identifier = Identifier() }, default)).Value;
+
+        var refreshed = (DocumentListRefreshDto)await controller.Refresh(new ListRefreshRequestDto { cache = list.idCache, identifier = Identifier() }, default);
+
+        Assert.Equal(new object[] { null, null, 5 }, new object[] { refreshed.records[0], refreshed.records[1], refreshed.totalCount });
+        await Assert.ThrowsAsync<Allabex.Core.Exceptions.SoftException>(() => controller.Refresh(new ListRefreshRequestDto { identifier = Identifier() }, default));
+    }
+
     [Fact]
     public void Core_services_resolve_from_the_module_registrations()
     {
@@ -198,6 +219,9 @@ public class ModuleRegistrationsTests
         Assert.NotNull(scope.Resolve<Allabex.Core.DomainObjects.Adapters.MacroAdapters.BindDSAdapter>());
         Assert.NotNull(scope.Resolve<Allabex.DbClient.Interfaces.IProxy<MainMenuAdapter>>());
         Assert.NotNull(scope.Resolve<MainMenuAdapter>());
+        // the condition check of the Any controller
+        Assert.NotNull(scope.Resolve<Allabex.Core.DomainModels.Utils.LogicalAnalyzer>());
+        Assert.NotNull(scope.Resolve<Allabex.Core.DomainModels.Abstract.ModelProvider<Allabex.Core.DomainModels.Documents.DocumentModel>>().ResolveModel());
     }
 
     [Theory]

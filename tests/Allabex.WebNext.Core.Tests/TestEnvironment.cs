@@ -105,13 +105,14 @@ public sealed class ScratchPostgres : IAsyncDisposable
     /// <summary>
     /// Runs the script in the scratch database.
     /// </summary>
-    public Task RunAsync(string sql) => ExecuteAsync(sql, Name);
+    public Task RunAsync(string sql, params NpgsqlParameter[] parameters) => ExecuteAsync(sql, Name, parameters);
 
-    private static async Task ExecuteAsync(string sql, string database = "postgres")
+    private static async Task ExecuteAsync(string sql, string database = "postgres", params NpgsqlParameter[] parameters)
     {
         await using var connection = new NpgsqlConnection(Server + ";Database=" + database);
         await connection.OpenAsync();
         await using var command = new NpgsqlCommand(sql, connection);
+        command.Parameters.AddRange(parameters);
         await command.ExecuteNonQueryAsync();
     }
 

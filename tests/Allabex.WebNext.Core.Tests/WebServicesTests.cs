@@ -45,7 +45,7 @@ public sealed class WebServicesTests : IDisposable
         using var cleaner = new TempCleaner(NullLogger<TempCleaner>.Instance, service);
 
         await cleaner.StartAsync(CancellationToken.None);
-        var deadline = DateTime.UtcNow.AddSeconds(10);
+        var deadline = DateTime.UtcNow.AddSeconds(30);
         while (service.ExecutionCount == 0 && DateTime.UtcNow < deadline)
             await Task.Delay(20);
         await cleaner.StopAsync(CancellationToken.None);

@@ -111,7 +111,7 @@ public class BlocksMonitorTests
             await new Npgsql.NpgsqlCommand("begin; update t set id = 2", holder).ExecuteNonQueryAsync();
             var waiterPid = waiter.ProcessID;
             var blocked = new Npgsql.NpgsqlCommand("update t set id = 3", waiter).ExecuteNonQueryAsync();
-            while (await new Npgsql.NpgsqlCommand($"select cardinality(pg_blocking_pids({waiterPid}))", holder).ExecuteScalarAsync() is 0)
+            while (await new Npgsql.NpgsqlCommand("select cardinality(pg_blocking_pids(@pid))", holder) { Parameters = { new Npgsql.NpgsqlParameter("pid", waiterPid) } }.ExecuteScalarAsync() is 0)
                 await Task.Delay(50);
 
             await using (var app = await DbAdminHost.StartAsync(new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql, Server = host, DataBase = name, UserName = user, Password = password }))

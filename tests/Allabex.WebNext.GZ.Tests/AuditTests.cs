@@ -31,7 +31,7 @@ public class AuditTests
     public async Task TradingPlatformSignIn_KeepsThePlatformsToken_UntilRtsTokenHandsItOut()
     {
         await using var platform = await Stub.StartAsync(TradingPlatformServer.Create, "--ClientId", "gz", "--ClientSecret", "s1", "--Users:ivanov", "secret");
-        await using var host = await TorgiHost.StartAsync($"insert into dbo.gz_rts_auth_settings values ('{platform.Url}', 'gz', 's1', '', null)");
+        await using var host = await TorgiHost.StartAsync("insert into dbo.gz_rts_auth_settings values (@url, 'gz', 's1', '', null)", [new Npgsql.NpgsqlParameter("url", platform.Url)]);
         var ci = host.Session.ClientId;
 
         var signInPage = (await host.Client.GetAsync("/Gz/RtsAuth?ci=" + ci)).RequestMessage!.RequestUri!;

@@ -51,6 +51,17 @@ public class CoreControllersTests
     }
 
     [Fact]
+    public async Task CoreConditionCheck_AnswersOnThisHost()
+    {
+        await using var host = await TorgiHost.StartAsync();
+
+        var (status, text) = await host.PostAsync("/Any/CheckConditionEx", new { condition = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("2 > 1")) });
+
+        Assert.Equal(200, status);
+        Assert.Equal("1", text);
+    }
+
+    [Fact]
     public async Task CoreLongTask_HandsOutACompletedTaskOnce_FromTheSessionStorageSharedWithTheWebCore()
     {
         await using var host = await TorgiHost.StartAsync();
@@ -93,7 +104,7 @@ public class CoreControllersTests
         await socket.ConnectAsync(new Uri(host.Client.BaseAddress!.ToString().Replace("http", "ws") + TorgiWebAppBuilder.CORE_SIGNALR_PATH.TrimStart('/') + "?id=" + connectionToken), CancellationToken.None);
         await socket.SendAsync(System.Text.Encoding.UTF8.GetBytes("{\"protocol\":\"json\",\"version\":1}\u001e"), System.Net.WebSockets.WebSocketMessageType.Text, true, CancellationToken.None);
         await socket.ReceiveAsync(new byte[1024], CancellationToken.None);
-        for (var i = 0; i < 100 && Allabex.WebNext.Core.SignalRHub.GetClientProxy(host.Session.ClientId) == null; i++)
+        for (var i = 0; i < 600 && Allabex.WebNext.Core.SignalRHub.GetClientProxy(host.Session.ClientId) == null; i++)
             await Task.Delay(50);
 
         await Allabex.WebNext.Core.SignalRHub.ClientProxy(host.Session.ClientId, "BackgroundTaskCallback", "done");

@@ -12,7 +12,7 @@ using Newtonsoft.Json.Linq;
 namespace Allabex.WebNext.GZ.Tests;
 
 /// <summary>
-/// The modules the program's host joins (043, 044, 053, 067, 076) and its background file clean-up.
+/// The modules the program's host joins (043, 044, 053, 076; 067 in GarTests) and its background file clean-up.
 /// </summary>
 public class ModuleTests
 {
@@ -73,22 +73,6 @@ public class ModuleTests
         {
             File.Delete(tree);
         }
-    }
-
-    [Fact]
-    public async Task AddressHints_PassThroughToTheGarService()
-    {
-        await using var gar = await Stub.StartAsync(args =>
-        {
-            var app = WebApplication.CreateBuilder(args).Build();
-            app.Run(async c => await c.Response.WriteAsJsonAsync($"{c.Request.Path} {c.Request.Headers["master-token"]} {await new StreamReader(c.Request.Body).ReadToEndAsync()}"));
-            return app;
-        });
-        await using var host = await TorgiHost.StartAsync(null, "--GarServiceSettings:Url=" + gar.Url + "/gar", "--GarServiceSettings:Token=m1");
-
-        var hints = await host.Client.GetStringAsync("api/gar/hints?searchString=Lenina&addressType=1");
-
-        Assert.Equal("/gar/GetAddressHint m1 {\"searchString\":\"Lenina\",\"addressType\":1}", hints);
     }
 
     [Fact]

@@ -47,11 +47,12 @@ public sealed class TestDatabase : IAsyncDisposable
         return db;
     }
 
-    public async Task<object> ScalarAsync(string sql)
+    public async Task<object> ScalarAsync(string sql, params NpgsqlParameter[] parameters)
     {
         await using var connection = new NpgsqlConnection(ConnectionString);
         await connection.OpenAsync();
         await using var command = new NpgsqlCommand(sql, connection);
+        command.Parameters.AddRange(parameters);
         return await command.ExecuteScalarAsync();
     }
 

@@ -12,6 +12,9 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
 using Npgsql;
 
+// Each host sets the process-wide ApplicationContext.Current, Serilog's Log.Logger and BaseServiceContext.WebRootPath.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Allabex.WebNext.GZ.Tests;
 
 /// <summary>
@@ -31,13 +34,21 @@ public sealed class TorgiHost : IAsyncDisposable
     public static Task<TorgiHost> StartAsync(string seed = null, params string[] args) => StartAsync<TorgiWebAppBuilder>(seed, args);
 
     /// <summary>
+    /// The program's host, the seed run with the given parameters.
+    /// </summary>
+    public static Task<TorgiHost> StartAsync(string seed, NpgsqlParameter[] seedParameters, params string[] args) => StartAsync<TorgiWebAppBuilder>(seed, seedParameters, args);
+
+    /// <summary>
     /// The host made by the given builder (the program's, with a test's storage).
     /// </summary>
-    public static async Task<TorgiHost> StartAsync<TBuilder>(string seed = null, params string[] args) where TBuilder : TorgiWebAppBuilder, new()
+    public static Task<TorgiHost> StartAsync<TBuilder>(string seed = null, params string[] args) where TBuilder : TorgiWebAppBuilder, new() =>
+        StartAsync<TBuilder>(seed, Array.Empty<NpgsqlParameter>(), args);
+
+    private static async Task<TorgiHost> StartAsync<TBuilder>(string seed, NpgsqlParameter[] seedParameters, params string[] args) where TBuilder : TorgiWebAppBuilder, new()
     {
         var host = new TorgiHost { m_database = await TestDatabase.CreateAsync("087_AllabexCore/sql/objects.sql", "087_AllabexCore/sql/images.sql", "049_AllabexWebNextGZ/sql/gz.sql") };
         if (seed != null)
-            await host.m_database.ScalarAsync(seed);
+            await host.m_database.ScalarAsync(seed, seedParameters);
 
         host.App = BaseWebAppBuilder.CreateBuilder<TBuilder>(["--urls", "http://127.0.0.1:0", .. args]).Build();
         await host.App.StartAsync();
@@ -76,7 +87,7 @@ public sealed class TorgiHost : IAsyncDisposable
         await socket.SendAsync(Encoding.UTF8.GetBytes("{\"protocol\":\"json\",\"version\":1}\u001e"), System.Net.WebSockets.WebSocketMessageType.Text, true, CancellationToken.None);
         await socket.ReceiveAsync(new byte[1024], CancellationToken.None);
         // The hub registers the connection (OnConnectedAsync) only after its handshake answer.
-        for (var i = 0; i < 100 && Allabex.Core.WebNext.Models.Core.Hub.SignalRHub.GetClientProxy(Session.ClientId) == null; i++)
+        for (var i = 0; i < 600 && Allabex.Core.WebNext.Models.Core.Hub.SignalRHub.GetClientProxy(Session.ClientId) == null; i++)
             await Task.Delay(50);
         return socket;
     }

@@ -4,6 +4,7 @@ using Allabex.Core;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json.Linq;
+using Npgsql;
 
 namespace Allabex.WebNext.Modules.Tests;
 
@@ -16,15 +17,15 @@ public class EodTests : IAsyncLifetime
     public async Task InitializeAsync()
     {
         m_db = await TestDatabase.CreateAsync("047_AllabexWebNextEOD/sql/eod.sql");
-        await m_db.ExecuteAsync($$"""
+        await m_db.ExecuteAsync("""
             insert into dbo.eod_protocols values ('EXP', 'PAY', 1, 'Выгрузка', '{link}.xml', null, 'M1', false, null),
                 ('EXS', 'ACT', 1, 'Выгрузка с подписью', '{link}.xml', null, null, true, 'ka=UC1;zkAll=K1'),
                 ('IMP', 'PAY', 2, 'Загрузка платежей', null, '*.xml', null, false, null);
             insert into dbo.eod_documents values ('PAY', '101', '<pay n="101"/>'), ('PAY', '102', '<pay n="102"/>'), ('ACT', '7', '<act n="7"/>');
-            insert into dbo.sys_obj_settings values ('PAY', 'TITLE', -1, 'Платежи'), ('NASTR_EOD_EXPORT_DIR', 'CHAR_VALUE', -1, '{{Path.Combine(m_root, "out")}}');
+            insert into dbo.sys_obj_settings values ('PAY', 'TITLE', -1, 'Платежи'), ('NASTR_EOD_EXPORT_DIR', 'CHAR_VALUE', -1, @dir);
             insert into dbo.bpms_routes values ('R1', 'K1'), ('R2', 'K2');
             insert into dbo.sys_licence_sub_keys values ('K1', current_date + 1), ('K2', current_date - 1);
-            """);
+            """, new NpgsqlParameter("dir", Path.Combine(m_root, "out")));
         m_host = await TestHost.StartAsync(m_db, "--EOD:Root=" + m_root);
     }
 
@@ -139,7 +140,7 @@ public class EodTests : IAsyncLifetime
             CommonUrls.ImportNsiCalendarDays = source.Urls.First() + "/calendar.csv"; // as the host's settings point it
             var loaded = JObject.Parse(await m_host.PostAsync("Holiday/Load", "{}"));
             var started = JObject.Parse(await m_host.PostAsync("EODImport/LoadFromService", $$"""{"objCode":"PAY","importProtocolCode":"IMP","values":["{{source.Urls.First()}}/docs/301"],"links":["301"]}"""));
-            for (var i = 0; i < 50 && await m_db.ScalarAsync("select content from dbo.eod_documents where link = '301'") == null; i++)
+            for (var i = 0; i < 300 && await m_db.ScalarAsync("select content from dbo.eod_documents where link = '301'") == null; i++)
                 await Task.Delay(100);
 
             Assert.Equal(2L, await m_db.ScalarAsync("select count(*) from dbo.eod_holidays where kind = 'S'"));

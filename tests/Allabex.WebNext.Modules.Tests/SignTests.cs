@@ -13,6 +13,7 @@ using Allabex.WCF.UploadService.Common;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
+using Npgsql;
 
 namespace Allabex.WebNext.Modules.Tests;
 
@@ -29,15 +30,15 @@ public class SignTests : IAsyncLifetime
         await m_dss.StartAsync();
         var dss = m_dss.Urls.First();
         m_db = await TestDatabase.CreateAsync("046_AllabexWebNext/sql/sign.sql");
-        await m_db.ExecuteAsync($"""
-            select dbo.set_val('NASTR_DSS_AUTH_URL', 'CHAR_VALUE', '{dss}/oauth/token');
-            select dbo.set_val('NASTR_DSS_SIGN_URL', 'CHAR_VALUE', '{dss}/api');
+        await m_db.ExecuteAsync("""
+            select dbo.set_val('NASTR_DSS_AUTH_URL', 'CHAR_VALUE', @dss || '/oauth/token');
+            select dbo.set_val('NASTR_DSS_SIGN_URL', 'CHAR_VALUE', @dss || '/api');
             select dbo.set_val('NASTR_DSS_CLIENT_ID', 'CHAR_VALUE', 'webnext');
             select dbo.set_val('NASTR_DSS_CLIENT_SECRET', 'CHAR_VALUE', 's1');
-            select dbo.set_val('NASTR_SERVICE_EDS', 'CHAR_VALUE', '{dss}');
+            select dbo.set_val('NASTR_SERVICE_EDS', 'CHAR_VALUE', @dss);
             insert into dbo.sign_documents values ('PAY', '101', '<doc id="101"><sum>100</sum></doc>', 'Платеж 101 на 100 руб.', true, null),
                 ('PAY', '102', 'Платеж 102 на 200 руб.', null, false, null), ('PAY', '103', null, 'Скан', false, 'scans/103.pdf');
-            """);
+            """, new NpgsqlParameter("dss", dss));
     }
 
     public async Task DisposeAsync()

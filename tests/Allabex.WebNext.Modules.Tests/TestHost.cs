@@ -147,7 +147,7 @@ public sealed class TestDatabase : IAsyncDisposable
         return db;
     }
 
-    public Task ExecuteAsync(string sql) => ExecuteAsync($"{Server};Database={m_name}", sql);
+    public Task ExecuteAsync(string sql, params NpgsqlParameter[] parameters) => ExecuteAsync($"{Server};Database={m_name}", sql, parameters);
 
     public async Task<object> ScalarAsync(string sql)
     {
@@ -157,11 +157,12 @@ public sealed class TestDatabase : IAsyncDisposable
         return await command.ExecuteScalarAsync();
     }
 
-    private static async Task ExecuteAsync(string connectionString, string sql)
+    private static async Task ExecuteAsync(string connectionString, string sql, params NpgsqlParameter[] parameters)
     {
         await using var connection = new NpgsqlConnection(connectionString);
         await connection.OpenAsync();
         await using var command = new NpgsqlCommand(sql, connection);
+        command.Parameters.AddRange(parameters);
         await command.ExecuteNonQueryAsync();
     }
 

@@ -34,13 +34,13 @@ public class ReportBuildTests
     /// </summary>
     private static async Task<PrintOutcome> LoadOrderPrintAsync(ReportsHost host, IServiceProvider services, string template = OrderTemplate)
     {
-        await host.ExecuteAsync($"""
+        await host.ExecuteAsync("""
             create table orders (number varchar(10), sum numeric);
             insert into orders values ('N-1', 150.5), ('N-2', 20), ('N-3', 7);
             insert into print_templates values (1, 'DOC_ORDER', 'Заказ (кратко)', 'short.txt'), (2, 'DOC_ORDER', 'Заказ', 'order.txt');
-            insert into print_template_files values ('short.txt', convert_to('Кратко', 'UTF8')), ('order.txt', convert_to('{template}', 'UTF8'));
+            insert into print_template_files values ('short.txt', convert_to('Кратко', 'UTF8')), ('order.txt', convert_to(@template, 'UTF8'));
             insert into print_objects values ('DOC_ORDER', 'select number, sum from orders where number = any(@links) order by number');
-            """);
+            """, new Npgsql.NpgsqlParameter("template", template));
         return await services.GetRequiredService<BasePrintLegacyProvider>().GetPrintOutcomeAsync(new ShablonNameArgs { ObjCode = "DOC_ORDER", Title = "Заказы" },
             [["N-1"], ["N-2"]], new SerializableStringDictionary { ["title"] = "№5" }, null, linkTemplate: 2);
     }

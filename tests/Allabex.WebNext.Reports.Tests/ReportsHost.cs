@@ -18,6 +18,9 @@ using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Options;
 using Npgsql;
 
+// Each host sets the process-wide ApplicationContext.Current, Serilog's Log.Logger and BaseServiceContext.WebRootPath.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Allabex.WebNext.Reports.Tests;
 
 /// <summary>
@@ -112,7 +115,7 @@ public sealed class ReportsHost : IAsyncDisposable
         return scope;
     }
 
-    public Task ExecuteAsync(string sql) => ExecuteAsync($"{Server};Database={m_db}", sql);
+    public Task ExecuteAsync(string sql, params NpgsqlParameter[] parameters) => ExecuteAsync($"{Server};Database={m_db}", sql, parameters);
 
     public string PgHost => Host;
 
@@ -131,19 +134,21 @@ public sealed class ReportsHost : IAsyncDisposable
         return db;
     }
 
-    public async Task<object> ScalarAsync(string sql)
+    public async Task<object> ScalarAsync(string sql, params NpgsqlParameter[] parameters)
     {
         await using var connection = new NpgsqlConnection($"{Server};Database={m_db}");
         await connection.OpenAsync();
         await using var command = new NpgsqlCommand(sql, connection);
+        command.Parameters.AddRange(parameters);
         return await command.ExecuteScalarAsync();
     }
 
-    private static async Task ExecuteAsync(string connectionString, string sql)
+    private static async Task ExecuteAsync(string connectionString, string sql, params NpgsqlParameter[] parameters)
     {
         await using var connection = new NpgsqlConnection(connectionString);
         await connection.OpenAsync();
         await using var command = new NpgsqlCommand(sql, connection);
+        command.Parameters.AddRange(parameters);
         await command.ExecuteNonQueryAsync();
     }
 

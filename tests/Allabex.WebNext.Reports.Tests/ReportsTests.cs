@@ -141,7 +141,8 @@ public class ReportsTests
             insert into report_variants (obj_code, code, name) values ('REP', 'V1', 'Квартал'), ('REP', 'V2', 'Год'), ('REP', 'M1', 'Макет');
             update report_variants set is_maket = true where code = 'M1';
             """, "../../045_AllabexWebNextCore/sql/login.sql", "reports.sql", "various_db.sql");
-        await host.ExecuteAsync($"insert into various_dbs values (1, null, '{host.PgHost}', '{other}', 2023), (2, 'REP', '{host.PgHost}', 'absent_db', null), (3, 'OTHER', null, 'x', null)");
+        await host.ExecuteAsync("insert into various_dbs values (1, null, @server, @db, 2023), (2, 'REP', @server, 'absent_db', null), (3, 'OTHER', null, 'x', null)",
+            new Npgsql.NpgsqlParameter("server", host.PgHost), new Npgsql.NpgsqlParameter("db", other));
         var saved = new[] { new { ServerName = host.PgHost, DbName = other, VarLink = 2 }, new { ServerName = host.PgHost, DbName = "absent_db", VarLink = 5 } };
 
         var list = JObject.Parse(await (await host.Client.PostAsync("VariousDb/GetList", Json(new { identifier = new { ObjectCode = "REP" }, squeryCode = "REP", outcomeDataBases = saved }))).Content.ReadAsStringAsync());

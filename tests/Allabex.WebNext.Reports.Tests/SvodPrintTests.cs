@@ -47,6 +47,6 @@ public class SvodPrintTests
         var result = JObject.Parse(await (await host.Client.PostAsync("PrintService/ServiceGenerateDocuments?cache=svod-list&objCode=SVOD", body)).Content.ReadAsStringAsync());
 
         var link = result["links"]!.Single().Value<string>();
-        Assert.Equal("SVOD ACT org 2,3", await host.ScalarAsync($"select d.obj_code || ' ' || d.head_alias || ' ' || d.head_fields || ' ' || string_agg(r.source_link::text, ',' order by r.source_link) from dbo.svod_documents d join dbo.svod_document_rows r on r.doc_link = d.link where d.link = {link} group by d.link"));
+        Assert.Equal("SVOD ACT org 2,3", await host.ScalarAsync("select d.obj_code || ' ' || d.head_alias || ' ' || d.head_fields || ' ' || string_agg(r.source_link::text, ',' order by r.source_link) from dbo.svod_documents d join dbo.svod_document_rows r on r.doc_link = d.link where d.link = @link group by d.link", new Npgsql.NpgsqlParameter("link", int.Parse(link))));
     }
 }

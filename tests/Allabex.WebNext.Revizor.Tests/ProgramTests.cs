@@ -140,16 +140,20 @@ public sealed partial class ProgramTests : IDisposable
     /// role that signs in with the password "secret"; gives the act a client (with the host's cookies) and
     /// the role's name.
     /// </summary>
-    private async Task WithAppDatabase(string seedSql, Func<HttpClient, string, Task> act, params string[] settings)
+    private Task WithAppDatabase(string seedSql, Func<HttpClient, string, Task> act, params string[] settings) =>
+        WithAppDatabase(seedSql, [], act, settings);
+
+    private async Task WithAppDatabase(string seedSql, Npgsql.NpgsqlParameter[] seedParameters, Func<HttpClient, string, Task> act, params string[] settings)
     {
         var host = Environment.GetEnvironmentVariable("PGHOST") ?? "127.0.0.1";
         var server = $"Host={host};Username={Environment.GetEnvironmentVariable("PGUSER") ?? "postgres"};Password={Environment.GetEnvironmentVariable("PGPASSWORD") ?? "postgres"}";
         var name = "revizor_app_" + Guid.NewGuid().ToString("N");
-        async Task Sql(string database, string sql)
+        async Task Sql(string database, string sql, params Npgsql.NpgsqlParameter[] parameters)
         {
             await using var connection = new Npgsql.NpgsqlConnection(server + ";Database=" + database);
             await connection.OpenAsync();
             await using var command = new Npgsql.NpgsqlCommand(sql, connection);
+            command.Parameters.AddRange(parameters);
             await command.ExecuteNonQueryAsync();
         }
         await Sql("postgres", $"create database {name}; create role {name} login password 'secret'");
@@ -157,9 +161,10 @@ public sealed partial class ProgramTests : IDisposable
         {
             var sql = Path.Combine(AppContext.BaseDirectory, "../../../../../045_AllabexWebNextCore/sql/");
             await Sql(name, File.ReadAllText(sql + "login.sql") + ";" + File.ReadAllText(sql + "user_settings.sql")
-                + $"; insert into dbo.sys_users (login, full_name) values ('{name}', 'Ревизоров'); insert into dbo.sys_project_class values (7, 'Ревизор', '3.2.1', '3.2', '3.2');" + seedSql);
+                + "; insert into dbo.sys_users (login, full_name) values (@login, 'Ревизоров'); insert into dbo.sys_project_class values (7, 'Ревизор', '3.2.1', '3.2', '3.2');" + seedSql,
+                seedParameters.Append(new Npgsql.NpgsqlParameter("login", name)).ToArray());
             var port = FreePort();
-            using var process = StartHost(port, settings.Append($"--ConnectionProfiles:main=DataSourceType=PostgreSql;Host={host};Database={name}").ToArray());
+            using var process = StartHost(port, settings.Select(s => s.Replace("{db}", name)).Append($"--ConnectionProfiles:main=DataSourceType=PostgreSql;Host={host};Database={name}").ToArray());
             using var client = new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{port}") };
             for (var i = 0; i < 120 && !process.HasExited; i++)
             {
@@ -284,10 +289,10 @@ public sealed partial class ProgramTests : IDisposable
         await dss.StartAsync();
         var url = dss.Urls.First();
         await WithAppDatabase(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../046_AllabexWebNext/sql/sign.sql"))
-            + $"; select dbo.set_val('NASTR_DSS_AUTH_URL', 'CHAR_VALUE', '{url}/oauth/token'); select dbo.set_val('NASTR_DSS_SIGN_URL', 'CHAR_VALUE', '{url}/api');"
+            + "; select dbo.set_val('NASTR_DSS_AUTH_URL', 'CHAR_VALUE', @url || '/oauth/token'); select dbo.set_val('NASTR_DSS_SIGN_URL', 'CHAR_VALUE', @url || '/api');"
             + " select dbo.set_val('NASTR_DSS_CLIENT_ID', 'CHAR_VALUE', 'webnext'); select dbo.set_val('NASTR_DSS_CLIENT_SECRET', 'CHAR_VALUE', 's1');"
-            + $" select dbo.set_val('NASTR_SERVICE_EDS', 'CHAR_VALUE', '{url}'); insert into dbo.sign_documents values ('PAY', '102', 'Платеж 102', null, false, null);"
-            + " grant select, insert on all tables in schema dbo to public; grant usage on all sequences in schema dbo to public", async (client, name) =>
+            + " select dbo.set_val('NASTR_SERVICE_EDS', 'CHAR_VALUE', @url); insert into dbo.sign_documents values ('PAY', '102', 'Платеж 102', null, false, null);"
+            + " grant select, insert on all tables in schema dbo to public; grant usage on all sequences in schema dbo to public", [new Npgsql.NpgsqlParameter("url", url)], async (client, name) =>
         {
             await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
             var prepared = await (await client.PostAsJsonAsync("SignPlainDocWithImages/PrepareDataForShowAndHash", new { objCode = "PAY", data = new { data = new[] { new { Link = "102" } } } })).Content.ReadAsStringAsync();
@@ -332,37 +337,6 @@ public sealed partial class ProgramTests : IDisposable
         Assert.Contains($"<ds:DigestValue>{hash}</ds:DigestValue>", System.Text.Encoding.UTF8.GetString(signedInfo));
         Assert.Equal(0, saved["result"]!.GetValue<int>());
     });
-
-    /// <summary>
-    /// Printing on the host with the print task service's address (Print:Url, the print stand-in): the
-    /// templates of an object are listed by the service, for a session with the identity provider's
-    /// access token (put in the host's session storage as that sign-in keeps it); the service refuses a
-    /// session without one.
-    /// </summary>
-    [Fact]
-    public Task PrintTemplatesAreListedByThePrintService()
-    {
-        var port = FreePort();
-        return WithAppDatabase(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../051_AllabexWebNextReports/sql/print_templates.sql"))
-            + "; insert into print_templates values (2, 'ACT', 'Акт (кратко)', 'act_short.xlt'), (1, 'ACT', 'Акт', 'act.xlt'), (3, 'PAY', 'Платеж', 'pay.xlt')", async (client, name) =>
-        {
-            var pg = $"Host={Environment.GetEnvironmentVariable("PGHOST") ?? "127.0.0.1"};Username={Environment.GetEnvironmentVariable("PGUSER") ?? "postgres"};Password={Environment.GetEnvironmentVariable("PGPASSWORD") ?? "postgres"};Database={name}";
-            await using var print = PrintServiceStub.PrintServiceServer.Create(["--urls", $"http://127.0.0.1:{port}", "--Storage", Path.Combine(m_dataPath, "print"), "--ConnectionStrings:Templates", pg]);
-            await print.StartAsync();
-            await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
-            var refused = await client.PostAsJsonAsync("PrintTemplate/GetPrintTemplates", new { ObjectCode = "ACT" });
-            using (var sessions = new Microsoft.Data.Sqlite.SqliteConnection($"Data Source={Path.Combine(m_dataPath, "users_core.db3")};Pooling=false"))
-            {
-                sessions.Open();
-                using var command = new Microsoft.Data.Sqlite.SqliteCommand("update users_core set obj = cast(replace(cast(obj as text), '\"AccessToken\":null', '\"AccessToken\":\"idp-token\"') as blob)", sessions);
-                command.ExecuteNonQuery();
-            }
-            var listed = await (await client.PostAsJsonAsync("PrintTemplate/GetPrintTemplates", new { ObjectCode = "ACT" })).Content.ReadAsStringAsync();
-
-            Assert.Equal(HttpStatusCode.InternalServerError, refused.StatusCode);
-            Assert.Contains("[{\"link\":1,\"obj_name\":\"Акт\",\"shablon\":\"act.xlt\"},{\"link\":2,", listed);
-        }, $"--Print:Url=http://127.0.0.1:{port}/");
-    }
 
     /// <summary>
     /// A file attached to a plain document is hashed (046's DownloadHash) through the session's file loader

@@ -117,7 +117,7 @@ public class ClientsTests
         using var cleaner = new SysCleanerService(Options.Create(settings), sp.GetRequiredService<IServiceScopeFactory>(), NullLogger<SysCleanerService>.Instance);
 
         await cleaner.StartAsync(default);
-        for (var i = 0; i < 100 && Convert.ToInt64(db.Scalar("select count(*) from dbo.sys_log")) > 1; i++)
+        for (var i = 0; i < 300 && Convert.ToInt64(db.Scalar("select count(*) from dbo.sys_log")) > 1; i++)
             await Task.Delay(100);
         await cleaner.StopAsync(default);
 

@@ -18,6 +18,9 @@ using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Options;
 using Npgsql;
 
+// Each host sets the process-wide ApplicationContext.Current, Serilog's Log.Logger and BaseServiceContext.WebRootPath.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Allabex.WebNext.Tests;
 
 /// <summary>

@@ -17,6 +17,7 @@ using System.Threading;
 
 namespace Allabex.Smeta.DomainObjects.Adapters
 {
+	using Utilities = Allabex.Core.Data.Client.Utilities;
 	/// <summary>
 	/// Routes record selections for journals ("JURN"), turnover sheets ("OSV") and account states
 	/// ("ACC_STATE") to the matching stored procedures. An unknown mode string is treated as "JURN"

@@ -284,6 +284,25 @@ namespace Allabex.Smeta.DomainObjects.Utils
 
             return result;
         }
+
+        /// <summary>
+        /// The row values on the server kind of the command arguments.
+        /// </summary>
+        public static List<string> BuildRowValues(CommandArguments arguments, DataTable table, string columnNames, DataRow row)
+        {
+            return BuildRowValues(arguments.DataSourceType, table, columnNames, row);
+        }
+
+        /// <summary>
+        /// Throws when the command carries fewer arguments than the call reads.
+        /// </summary>
+        public static void CheckArguments(CommandArguments arguments, int count)
+        {
+            if (arguments == null || arguments.Length < count)
+            {
+                throw new ArgumentException(string.Format("The command expects {0} arguments.", count), "arguments");
+            }
+        }
         #endregion
 
         #region SetSmetaTask

@@ -435,5 +435,65 @@ namespace Allabex.WebNext.Core.List
                 .Select(row => row[ListCacheService.SessionData.DataAdjuster.CloseCode].ToString())
                 .ToList();
         }
+
+        /// <summary>
+        /// Brings the records of the open list up to date with the server: the checked records (all the
+        /// list's records the identifier names when it forces the update); with a window (start, limit)
+        /// the rows of that window are compared too. Gives the changed and the added rows (null when none),
+        /// the ids of the deleted ones, the counts and the count of checked rows; a failed partial update is
+        /// logged and gives a result without records, on which the client reloads the whole list.
+        /// </summary>
+        public async Task<DocumentListRefreshDto> RefreshRecords(string cache, DocumentListIdentifier identifier, long start = -1, int limit = -1, CancellationToken cancellationToken = default)
+        {
+            if (!identifier.ForceUpdate)
+            {
+                var links = string.IsNullOrEmpty(cache) ? null : await GetCheckedLinks(cache, cancellationToken);
+                if (links != null && links.Count > 0) identifier.Links = links;
+            }
+            else
+            {
+                await SetSessionData(cache, false);
+            }
+            if (string.IsNullOrEmpty(cache) || ListCacheService.SessionData is null)
+            {
+                throw new SoftException("Невозможно обновить!", "Закройте список и снова откройте, если это необходимо");
+            }
+
+            try
+            {
+                var clientId = m_userSession.ClientId;
+                var refreshed = await ListCacheService.UpdateRecordsAsync(m_userSession.DataSource, identifier, start < 0 ? null : new Tuple<long, int>(start, limit), cancellationToken);
+                await m_sessionStorage.PutAsync(clientId, cache, ListCacheService.SessionData, cancellationToken);
+                await CleanSummary(clientId, cache);
+
+                var rowChanged = refreshed == null ? null : await ListCacheService.GetDataAsync(null, refreshed.Item1, cancellationToken);
+                var rowAdded = refreshed == null ? null : await ListCacheService.GetDataAsync(null, refreshed.Item2, cancellationToken);
+                if (rowChanged is not null && rowChanged.Data.Tables[0].Rows.Count == 0) rowChanged = null;
+                if (rowAdded is not null && rowAdded.Data.Tables[0].Rows.Count == 0) rowAdded = null;
+
+                var summary = new Dictionary<string, object>();
+                var checkedOutcome = await ListCacheService.CalculateSummariesAsync(new[] { COLUMN_CHECKED }, cancellationToken);
+                summary[COLUMN_CHECKED] = checkedOutcome.Data.Tables.Count > 0 && checkedOutcome.Data.Tables[0].Rows.Count > 0 ? checkedOutcome.Data.Tables[0].Rows[0][0] : 0;
+
+                return new DocumentListRefreshDto
+                {
+                    records = new[] { rowChanged, rowAdded },
+                    deleted = refreshed?.Item3,
+                    totalCount = ListCacheService.SessionData.RowsCount,
+                    recordsCount = ListCacheService.SessionData.FilteredRowsCount,
+                    summary = summary
+                };
+            }
+            catch (Exception ex)
+            {
+                m_logger.LogWarning(ex, "Ошибка частичного обновления. Используется полное.");
+            }
+            return new DocumentListRefreshDto
+            {
+                records = null,
+                deleted = null,
+                summary = null
+            };
+        }
     }
 }

@@ -102,6 +102,8 @@ namespace Allabex.WebNext.Core.WebStartup
             m_containerBuilder.RegisterType<BPMNExportTaskModel>().AsSelf();
             m_containerBuilder.RegisterType<BPMNImportTaskModel>().AsSelf();
             m_containerBuilder.RegisterType<AsyncRunner>().As<IAsyncRunner>();
+            // The check of conditions (Any/CheckConditionEx).
+            m_containerBuilder.RegisterType<Allabex.Core.DomainModels.Utils.LogicalAnalyzer>().AsSelf();
             m_containerBuilder.RegisterType<ScopedSqlTraceModelFactory>().As<IScopedSqlTraceModelFactory>().SingleInstance();
             // The application service's client (the certificates administration registers certificates at the authorization service).
             m_containerBuilder.RegisterType<Allabex.Webservice.Client.ServiceHelper>().AsSelf().PreserveExistingDefaults();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Allabex.Core.Logging;
+using Allabex.Core.Utils;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Misc;
 using Allabex.Core.MonoViews.Controls;
@@ -77,7 +78,7 @@ namespace Allabex.Core.MonoViews.Utils
 
         /// <summary>
         /// Returns false for a control with no help set or with an empty help file path; otherwise
-        /// true.
+        /// opens the help file with the program the system gives it and returns true.
         /// </summary>
         public static bool ShowHelp(this MonoControl parent)
         {
@@ -89,6 +90,7 @@ namespace Allabex.Core.MonoViews.Utils
                 Loggers.Main.Warn("Не инициализирован файл справки!");
                 return false;
             }
+            Win32.ShowDocument(helpProvider.HelpNamespace);
             return true;
         }
 

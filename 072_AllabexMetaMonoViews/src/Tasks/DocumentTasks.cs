@@ -10,6 +10,8 @@ using Allabex.Meta.Views.Objects;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Binding;
 using Allabex.Core.MonoViews.Controls;
+using BindingSource = System.Windows.Forms.BindingSource;
+using MonoBindingsCollection = Allabex.Core.MonoControls.MonoControlBindingsCollection;
 
 namespace Allabex.Meta.MonoViews.Tasks
 {

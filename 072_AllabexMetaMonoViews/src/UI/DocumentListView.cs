@@ -482,6 +482,16 @@ namespace Allabex.Meta.MonoViews.UI
 
         }
 
+        public void SwitchMode()
+        {
+            // Only a list whose tree mode is enabled switches; the tree is rebuilt as UpdateView does.
+            DocumentListOutcomeInfo documentListOutcomeInfo = (DocumentListOutcomeInfo)OutcomeInfo;
+            if (!documentListOutcomeInfo.TreeModeEnabled)
+                return;
+            documentListOutcomeInfo.IsInTreeMode = !documentListOutcomeInfo.IsInTreeMode;
+            UpdateView();
+        }
+
         public void ActivateRow(String link)
         {
             DataRow[] rows =

@@ -39,6 +39,14 @@ namespace Allabex.DbClient.DataSchema
         /// <summary>
         /// Whether the table has a column of that name; false for a null name.
         /// </summary>
+        /// <summary>
+        /// The columns in their order.
+        /// </summary>
+        public List<ColumnSchema> ToList()
+        {
+            return Columns.Values.ToList();
+        }
+
         public bool Contains(string columnName)
         {
             return Columns.ContainsKey(columnName);

@@ -34,5 +34,11 @@ namespace Allabex.Core.DomainObjects
         /// Why the record is read-only or partly available (shown on the form).
         /// </summary>
         public string AccessProtocol { get; set; }
+
+        /// <summary>
+        /// The user's access to the record as its loading gives it: 0 and 1 let the user change it, 2 and
+        /// more do not.
+        /// </summary>
+        public int AccessFlag { get; set; }
     }
 }

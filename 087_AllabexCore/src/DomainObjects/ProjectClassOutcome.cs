@@ -31,5 +31,10 @@ namespace Allabex.Core.DomainObjects
         public string UserName { get; set; }
 
         public string UserPost { get; set; }
+
+        /// <summary>
+        /// Name of the signed-in user (the full name, <see cref="UserName"/>).
+        /// </summary>
+        public string Name => UserName;
     }
 }

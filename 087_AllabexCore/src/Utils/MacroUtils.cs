@@ -159,6 +159,28 @@ namespace Allabex.Core.Utils
             return result;
         }
 
+        /// <summary>
+        /// The value of the field of the document's data ("COLUMN" of the first table, or "N.COLUMN") in
+        /// the row as it is stored; DBNull when the table, the row or the column is missing.
+        /// </summary>
+        public static object GetValue(DataSet data, int rowIndex, string field)
+        {
+            DataTable table;
+            string column;
+            return FindField(data, rowIndex, field, out table, out column) ? table.Rows[rowIndex][column] : System.DBNull.Value;
+        }
+
+        /// <summary>
+        /// The condition as a row filter of a table (DataTable.Select): each "{COLUMN}" or "{N.COLUMN}" in
+        /// it is replaced by the value of the field in the row of the data (as invariant text; empty when
+        /// there is none).
+        /// </summary>
+        public static string GetFilterStringFromCondition(string condition, DataSet data, int rowIndex)
+        {
+            return System.Text.RegularExpressions.Regex.Replace(condition ?? string.Empty, @"\{([^{}]+)\}", match =>
+                GetStringValue(data, rowIndex, match.Groups[1].Value.Trim()) ?? string.Empty);
+        }
+
         private static object GetValue(Allabex.Core.Data.RelationalOutcome outcome, int rowIndex, string field)
         {
             var data = outcome?.Data;

@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 
 namespace Allabex.Core.Utils
@@ -12,6 +13,13 @@ namespace Allabex.Core.Utils
         /// </summary>
         public static void ShowDocument(string document)
         {
+            // Mono's shell execute on Linux gives up once the document itself can't be run (it
+            // finds xdg-open but never starts it), so under Mono on Unix xdg-open is started directly.
+            if (Type.GetType("Mono.Runtime") != null && Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                Process.Start(new ProcessStartInfo("xdg-open", "\"" + document + "\"") { UseShellExecute = false });
+                return;
+            }
             Process.Start(new ProcessStartInfo(document) { UseShellExecute = true });
         }
 

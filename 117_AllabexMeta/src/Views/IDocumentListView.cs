@@ -5,5 +5,7 @@ namespace Allabex.Meta.Views
     /// </summary>
     public interface IDocumentListView : IDocumentView
     {
+        /// <summary>Switches the list between its flat and its tree (hierarchy) display.</summary>
+        void SwitchMode();
     }
 }

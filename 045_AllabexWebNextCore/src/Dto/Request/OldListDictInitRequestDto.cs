@@ -2,10 +2,7 @@ using Allabex.Core.DomainObjects.Nodes;
 using Allabex.DbClient;
 using Allabex.WebNext.Core.Cache;
 using Allabex.WebNext.Core.List;
-using Allabex.WebNext.Core.Log;
 using Allabex.WebNext.Core.Models;
-using Allabex.WebNext.Core.Models.Providers.SettingsProvider;
-using Allabex.Webservice.Lib.Services;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 

@@ -16,8 +16,10 @@ public class DocumentProviderModule : Module
         builder.RegisterGeneric(typeof(DocListLoaderModel<,,>));
 
         builder.RegisterType<DocumentListAdapter>();
+        builder.RegisterType<Allabex.Core.DomainObjects.Adapters.BPMS.BPMSDocumentListAdapter>();
         builder.RegisterType<DocumentSettingsAdapter>();
         builder.RegisterType<DocumentEditAdapter>();
+        builder.RegisterType<BPMNAdapter>();
         builder.RegisterType<DocumentEditSchemaAdapter>();
         builder.RegisterType<DictionaryAdapter>();
         builder.RegisterType<ServiceModuleAdapter>();

@@ -15,13 +15,24 @@ namespace Allabex.Core.DomainObjects.Adapters
     /// <summary>
     /// The access of users to the objects of the complex (sql/obj_access.sql): the rights an object
     /// may be given (dbo.access_options_get), the tree of the objects with a user's access to each
-    /// (dbo.obj_access_get) and the saving of it (dbo.obj_access_set).
+    /// (dbo.obj_access_get) and the saving of it (dbo.obj_access_set); a part's adapter may read and save
+    /// them through its own procedures (LoadDataSetAsync, SaveAccessAsync).
     /// </summary>
     public class ObjAccessAdapter : BaseAdapter
     {
         public ObjAccessAdapter(IAdapterContext context) : base(context)
         {
         }
+
+        /// <summary>
+        /// An access adapter of a part, with the adapter of the objects' settings.
+        /// </summary>
+        public ObjAccessAdapter(IAdapterContext context, BaseObjSettingsAdapter settingsAdapter) : base(context)
+        {
+            SettingsAdapter = settingsAdapter;
+        }
+
+        protected BaseObjSettingsAdapter SettingsAdapter { get; }
 
         /// <summary>
         /// The rights an object may be given, in their order.
@@ -43,9 +54,7 @@ namespace Allabex.Core.DomainObjects.Adapters
         /// </summary>
         public async Task<AccessOutcome> LoadOutcomeAsync(CommandArguments arguments, ObjAccessIdentifier identifier, CancellationToken cancellationToken = default)
         {
-            var dbAccess = GetDbAccess(arguments);
-            var table = await dbAccess.ExecuteDataTableAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.obj_access_get", cancellationToken,
-                dbAccess.CreateParameter("nUser", identifier.User)).ConfigureAwait(false);
+            var table = (await LoadDataSetAsync(identifier, cancellationToken).ConfigureAwait(false)).Tables[0];
 
             var outcome = new AccessOutcome();
             var nodes = new Dictionary<string, INode<INavigationItem>>();
@@ -76,12 +85,31 @@ namespace Allabex.Core.DomainObjects.Adapters
         public async Task<ISaveResult> SaveChangesAsync(CommandArguments arguments, ObjAccessIdentifier identifier, IEnumerable<INavigationItem> objects,
             CancellationToken cancellationToken = default)
         {
-            var dbAccess = GetDbAccess(arguments);
-            foreach (var item in objects)
-                await dbAccess.ExecuteNonQueryAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.obj_access_set", cancellationToken,
-                    dbAccess.CreateParameter("nUser", identifier.User), dbAccess.CreateParameter("nLink", Convert.ToInt32(item.Link)),
-                    dbAccess.CreateParameter("nAccess", item.Access)).ConfigureAwait(false);
+            using (var connection = await GetOpenConnectionAsync(cancellationToken).ConfigureAwait(false))
+            {
+                foreach (var item in objects)
+                    await SaveAccessAsync(connection, new[] { Convert.ToInt32(item.Link), item.Access }, identifier.User, cancellationToken).ConfigureAwait(false);
+            }
             return new SaveResult(false);
+        }
+
+        /// <summary>
+        /// The objects with the user's access to each (link, self_link, code, name, image, access_base,
+        /// hot_key, access), in the first table.
+        /// </summary>
+        protected virtual Task<DataSet> LoadDataSetAsync(ObjAccessIdentifier identifier, CancellationToken cancellationToken)
+        {
+            return ExecuteDataSetAsync(null, CommandType.StoredProcedure, "dbo.obj_access_get", 0, cancellationToken, Param("nUser", identifier.User));
+        }
+
+        /// <summary>
+        /// Saves one object's access: arr holds the object at index 0 and the access value at index 1;
+        /// link is the user (or whom) the access is set for.
+        /// </summary>
+        protected virtual Task SaveAccessAsync(System.Data.Common.DbConnection connection, int[] arr, int link, CancellationToken cancellationToken)
+        {
+            return ExecuteNonQueryAsync(connection, CommandType.StoredProcedure, "dbo.obj_access_set", cancellationToken,
+                Param("nUser", link), Param("nLink", arr[0]), Param("nAccess", arr[1]));
         }
     }
 }
