@@ -151,10 +151,25 @@ namespace webnext_revizor
             // The web core's list engine (lists kept in the session storage), which the modules' print
             // providers (tree and list printing) open their lists with.
             builder.RegisterGeneric(typeof(Allabex.Core.WebNext.Models.List.ListProvider<,,>)).AsSelf();
-            // The attachments storage of the session: the loader of the gRPC file storage, which the web
-            // core's images list provider initializes from the section "ImagesSettings".
-            builder.Register(c => new FileLoaderGrpc(c.Resolve<StorageGrpcClientFactory>(), c.Resolve<FileStorageClient>(),
-                    c.ResolveOptional<IDelegationTokenGenerator>(), c.Resolve<IServerCertificateValidator>(), c.Resolve<ILoggerFactory>()))
+            // The attachments storage of the session, of the kind the section "ImagesSettings" is for: the
+            // gRPC file storage for gRPC settings (with the AccessToken of its calls), else the upload
+            // service; the web core's images list provider initializes it from the section. The upload
+            // service's loader also serves the databases whose IMAGES settings name the storage Service.
+            builder.RegisterType<FileLoaderService>().Keyed<IFileLoader>(StorageTypes.Service);
+            builder.Register(c =>
+                {
+                    var context = c.Resolve<IComponentContext>();
+                    var section = configuration.GetSection("ImagesSettings");
+                    var imagesSettings = string.IsNullOrEmpty(section["AccessToken"])
+                        ? section.Get<Allabex.Images.FileLoader.Settings.ImagesSettings>() ?? new Allabex.Images.FileLoader.Settings.ImagesSettings()
+                        : section.Get<Allabex.Images.FileLoader.Settings.GrpcStorageImagesSettings>();
+                    return new FileLoaderProvider(() => new IFileLoader[]
+                    {
+                        new FileLoaderGrpc(context.Resolve<StorageGrpcClientFactory>(), context.Resolve<FileStorageClient>(),
+                            context.ResolveOptional<IDelegationTokenGenerator>(), context.Resolve<IServerCertificateValidator>(), context.Resolve<ILoggerFactory>()),
+                        context.ResolveKeyed<IFileLoader>(StorageTypes.Service)
+                    }).ResolveFileLoader(imagesSettings);
+                })
                 .As<IFileLoader>().InstancePerLifetimeScope();
 
             ConfigureStorages(builder);

@@ -232,6 +232,7 @@ namespace Allabex.DbClient
 
         /// <summary>
         /// Loads every result set of the reader as a table; the reader is closed after the last.
+        /// The tables carry no primary key (as an adapter's Fill leaves them), so a key column can be dropped.
         /// </summary>
         protected static void LoadTables(DataSet dataSet, DbDataReader reader)
         {
@@ -239,6 +240,7 @@ namespace Allabex.DbClient
             {
                 var table = new DataTable();
                 table.Load(reader);
+                table.PrimaryKey = null;
                 dataSet.Tables.Add(table);
             }
         }

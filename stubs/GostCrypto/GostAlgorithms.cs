@@ -21,19 +21,25 @@ namespace GostCrypto
         public const string SIGN_OID_2012_512 = "1.2.643.7.1.1.3.3";
 
         private static int s_registered;
+        private static readonly object s_lock = new object();
 
         /// <summary>
         /// Makes the GOST names known to CryptoConfig (and so to SignedXml); once per process.
         /// </summary>
         public static void Register()
         {
-            if (Interlocked.Exchange(ref s_registered, 1) == 1)
-                return;
+            // the names are known to every caller once Register has returned
+            lock (s_lock)
+            {
+                if (s_registered == 1)
+                    return;
 
-            CryptoConfig.AddAlgorithm(typeof(Gost3411Hash256), HASH_URN_94, HASH_URN_2012_256);
-            CryptoConfig.AddAlgorithm(typeof(Gost3411Hash512), HASH_URN_2012_512);
-            CryptoConfig.AddAlgorithm(typeof(GostSignatureDescription256), SIGN_URN_94, SIGN_URN_2001, SIGN_URN_2012_256);
-            CryptoConfig.AddAlgorithm(typeof(GostSignatureDescription512), SIGN_URN_2012_512);
+                CryptoConfig.AddAlgorithm(typeof(Gost3411Hash256), HASH_URN_94, HASH_URN_2012_256);
+                CryptoConfig.AddAlgorithm(typeof(Gost3411Hash512), HASH_URN_2012_512);
+                CryptoConfig.AddAlgorithm(typeof(GostSignatureDescription256), SIGN_URN_94, SIGN_URN_2001, SIGN_URN_2012_256);
+                CryptoConfig.AddAlgorithm(typeof(GostSignatureDescription512), SIGN_URN_2012_512);
+                s_registered = 1;
+            }
         }
 
         /// <summary>

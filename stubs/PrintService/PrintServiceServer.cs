@@ -1,7 +1,9 @@
 // Stands in for the background print task service (the HTTP service behind
 // Allabex.Reports.Client.PrintTasksClient). Settings: ConnectionStrings:Templates (PostgreSQL database with
 // the print_templates table of 051_AllabexWebNextReports/sql/print_templates.sql) and Storage (folder of the
-// upload storage the built files are put in, as "UPLOAD\<task>\<file>").
+// upload storage the built files are put in, as "UPLOAD\<task>\<file>"), or UploadService (the upload
+// service's address, its login and password as the address's user info, e.g. http://admin:admin@127.0.0.1:5091):
+// the built files are uploaded there (api/UploadFile, file prefix "print") and reported by the links it gives.
 //   POST /templates  {ObjectCode}            -> the templates of the object, by link
 //   POST /tasks      CreatePrintTaskRequest  -> builds the document (an XLSX sheet per table of the data
 //                                               printed, titled with the task title) and gives the task id;
@@ -91,6 +93,7 @@ public static class PrintServiceServer
             var relative = Path.Combine("UPLOAD", taskId.ToString(), title + ".xlsx");
             var file = Path.Combine(storage, relative);
             Directory.CreateDirectory(Path.GetDirectoryName(file));
+            var uploadService = app.Configuration["UploadService"];
             using (var book = new XLWorkbook())
             {
                 foreach (var table in data.SelectMany(set => set.Tables.Cast<System.Data.DataTable>()))
@@ -104,6 +107,11 @@ public static class PrintServiceServer
                             sheet.Cell(r + 3, c + 1).Value = XLCellValue.FromObject(table.Rows[r][c] is DBNull ? null : table.Rows[r][c]);
                 }
                 book.SaveAs(file);
+            }
+            if (!string.IsNullOrEmpty(uploadService))
+            {
+                relative = await UploadAsync(uploadService, file);
+                Directory.Delete(Path.GetDirectoryName(file), true);
             }
 
             tasks[taskId] = new PrintResultData { TaskId = taskId, Title = title, Status = "Completed", ResultFiles = [relative.Replace('/', '\\')] };
@@ -142,6 +150,25 @@ public static class PrintServiceServer
         var set = new System.Data.DataSet();
         set.Tables.Add(table);
         return [set];
+    }
+
+    /// <summary>
+    /// Uploads the file to the upload service (basic credentials from the address's user info); gives its link.
+    /// </summary>
+    private static async Task<string> UploadAsync(string uploadService, string file)
+    {
+        var address = new Uri(uploadService);
+        using var client = new HttpClient();
+        var bytes = await File.ReadAllBytesAsync(file);
+        using var request = new HttpRequestMessage(HttpMethod.Post, new Uri(new UriBuilder(address) { UserName = "", Password = "" }.Uri, $"api/UploadFile?filePrefix=print&FileName={Uri.EscapeDataString(Path.GetFileName(file))}&Size={bytes.Length}"))
+        {
+            Content = new ByteArrayContent(bytes)
+        };
+        if (!string.IsNullOrEmpty(address.UserInfo))
+            request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(Uri.UnescapeDataString(address.UserInfo))));
+        using var response = await client.SendAsync(request);
+        response.EnsureSuccessStatusCode();
+        return JsonConvert.DeserializeObject<string>(await response.Content.ReadAsStringAsync());
     }
 
     private static IResult Json(object value) => Results.Text(JsonConvert.SerializeObject(value), "application/json", Encoding.UTF8);

@@ -1,4 +1,7 @@
 using System.Data;
+using Allabex.Core.Data;
+using Allabex.Core.DomainObjects.OutcomeIdentifiers;
+using Allabex.DbClient;
 using Allabex.WebNext.ListCache.SqlFilter;
 using Xunit;
 
@@ -47,6 +50,31 @@ public class ListCacheJobTests
         var page = await service.GetDataAsync(2, 2);
 
         Assert.Equal(new[] { "doc 4", "doc 3" }, Names(page.Data.Tables[0]));
+    }
+
+    /// <summary>
+    /// A refresh of the checked records (as the list provider's RefreshRecords asks it) puts the
+    /// record as the database now has it in the cache, the others staying.
+    /// </summary>
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public async Task Refresh_of_a_checked_record_updates_it_in_the_cache(bool postgres)
+    {
+        await using var backend = await CacheBackend.CreateAsync(postgres);
+        var service = await backend.LoadAsync();
+        backend.Adapter.Rows.Rows[1]["name"] = "changed";
+        var identifier = new DocumentListIdentifier("docs")
+        {
+            Links = new List<string> { "2" },
+            FilterData = new DocumentListFilterData { CloseCode = "link", Columns = new[] { "link", "num", "name" } }
+        };
+
+        await service.UpdateRecordsAsync(new DataSource(new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql }), identifier);
+
+        var outcome = await service.GetDataByLinksAsync(new[] { "link", "name" }, new[] { 1, 2 }, false);
+        Assert.Equal(new[] { "changed", "doc 1" }, Names(outcome.Data.Tables[0]).OrderBy(n => n));
+        Assert.Equal(5, service.SessionData.RowsCount);
     }
 
     [Fact]

@@ -102,8 +102,10 @@ namespace Allabex.MonoViews.Tests
             Assert.True(application.Init());
             string[] pads = null, windowItems = null;
             var toolbar = false;
+            var tries = 0;
             GLib.Timeout.Add(500, () =>
             {
+                if (CommonUI.ToolbarsManager?.Toolbars.Exists("MAINMENU") != true && ++tries < 60) return true; // the window comes up late on a slow machine
                 var utm = CommonUI.ToolbarsManager;
                 var menu = utm.Toolbars["MAINMENU"].Tools.Cast<ToolBase>().ToList();
                 pads = menu.Select(t => t.SharedProps.Caption).ToArray();

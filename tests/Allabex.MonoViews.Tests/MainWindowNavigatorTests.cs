@@ -116,8 +116,10 @@ namespace Allabex.MonoViews.Tests
             Assert.True(application.Init());
             List<string> top = null, docs = null;
             var shown = false;
+            var tries = 0;
             GLib.Timeout.Add(500, () =>
             {
+                if (!(((MonoControl)NavigatorPresenter.GetInstance().View)?.Visible ?? false) && ++tries < 60) return true; // the window comes up late on a slow machine
                 var view = (MonoControl)NavigatorPresenter.GetInstance().View;
                 var bar = view.Parent;
                 while (bar != null && bar != ExplorerBarManager.MainExplorerBar)
@@ -150,8 +152,10 @@ namespace Allabex.MonoViews.Tests
             application.Database = m_db;
             Assert.True(application.Init());
             bool closed = false, closedByTask = false;
+            var tries = 0;
             GLib.Timeout.Add(500, () =>
             {
+                if (!(((MonoControl)NavigatorPresenter.GetInstance().View)?.Visible ?? false) && ++tries < 60) return true; // the window comes up late on a slow machine
                 var view = (MonoControl)NavigatorPresenter.GetInstance().View;
                 var node = Trees(view).Single().Nodes.Cast<MonoTreeNode>().Single(n => n.Text == "Выход");
                 CommonUI.MainForm.FormClosed += (s, e) => closed = true;

@@ -106,8 +106,10 @@ namespace Allabex.MonoViews.Tests
             Assert.True(application.Init());
             MonoPictureBox picture = null;
             var offline = false;
+            var tries = 0;
             GLib.Timeout.Add(500, () =>
             {
+                if (CommonUI.ToolbarsManager?.Toolbars.Exists("MAINMENU") != true && ++tries < 60) return true; // the window comes up late on a slow machine
                 offline = CustomSettings<SystemSettings, PlatformConfigSection>.Config.IsOffline;
                 picture = CommonUI.StatusBarManager.StatusBar.GetStatusPanel("Offline").Control as MonoPictureBox;
                 var utm = CommonUI.ToolbarsManager;

@@ -53,8 +53,10 @@ namespace Allabex.MonoViews.Tests
 
             SeenTestView.Last = null;
             var shown = false;
+            var tries = 0;
             GLib.Timeout.Add(500, () =>
             {
+                if (SeenTestView.Last == null && ++tries < 60) return true; // the window comes up late on a slow machine
                 shown = SeenTestView.Last != null && SeenTestView.Last.Visible;
                 SeenTestView.Last.Close();
                 return false;

@@ -46,8 +46,10 @@ namespace Allabex.MonoViews.Tests
             var view = new TestView();
             var context = new FrameContext(FrameType.Main) { ViewShowMode = ViewShowMode.Child };
             bool shownNested = false, windowShown = false;
+            var tries = 0;
             GLib.Timeout.Add(500, () =>
             {
+                if (context.Frame == null && ++tries < 60) return true; // the window comes up late on a slow machine
                 var frame = (FormFrame)context.Frame;
                 windowShown = frame.HostForm.Visible;
                 shownNested = view.Visible && view.Parent == context.HostContainer && context.HostContainer is MonoHostContainer;

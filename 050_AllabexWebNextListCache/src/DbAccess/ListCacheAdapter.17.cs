@@ -429,6 +429,7 @@ public partial class ListCacheAdapter : BaseAdapter, ICacheAdapter
                                         """);
                         }
 
+                        if (sb.Length > 0)
                         await dbAccess.ExecuteNonQueryAsync(
                             arguments, connection, transaction, CommandType.Text, sb.ToString(), cancellationToken).ConfigureAwait(false);
 

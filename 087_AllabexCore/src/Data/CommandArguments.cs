@@ -23,10 +23,10 @@ namespace Allabex.Core.Data
         }
 
         /// <summary>
-        /// A copy of the arguments on the same connection settings and data source; the list of
-        /// arguments is copied, so replacing it leaves the original as it was.
+        /// A copy of the arguments on a copy of the connection settings and the same data source; the
+        /// settings and the list of arguments are copied, so changing them leaves the original as it was.
         /// </summary>
-        public CommandArguments(CommandArguments arguments) : this(arguments.ConnectionSettings)
+        public CommandArguments(CommandArguments arguments) : this((ConnectionSettings)arguments.ConnectionSettings?.Clone())
         {
             DataSource = arguments.DataSource;
             Arguments = arguments.Arguments == null ? null : (object[])arguments.Arguments.Clone();
