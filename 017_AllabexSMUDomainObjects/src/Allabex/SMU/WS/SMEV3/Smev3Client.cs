@@ -1,5 +1,4 @@
 using System;
-using System.Net;
 using System.Xml;
 using Allabex.SMU.WS.WS;
 
@@ -28,14 +27,7 @@ namespace Allabex.SMU.WS.SMEV3
         /// </summary>
         public void GetWebServiceInfo()
         {
-            string wsdl;
-            using (var client = new WebClient { Proxy = WebServiceUri.Proxy })
-            {
-                wsdl = client.DownloadString(WebServiceUri.Uri);
-            }
-
-            var document = new XmlDocument();
-            document.LoadXml(wsdl);
+            var document = WebServiceUri.LoadDescription();
             switch (document.DocumentElement?.GetAttribute("targetNamespace"))
             {
                 case NAMESPACE_SMEV_3_1_1:

@@ -33,14 +33,7 @@ namespace Allabex.SMU.WS.SOAP
         /// </summary>
         public void GetWebServiceInfo()
         {
-            string wsdl;
-            using (var client = new WebClient { Proxy = WebServiceUri.Proxy })
-            {
-                wsdl = client.DownloadString(WebServiceUri.Uri);
-            }
-
-            var document = new XmlDocument();
-            document.LoadXml(wsdl);
+            var document = WebServiceUri.LoadDescription();
 
             m_soapActions.Clear();
             foreach (XmlElement operation in document.GetElementsByTagName("operation", NAMESPACE_WSDL))

@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using System.Xml;
 
 namespace Allabex.SMU.WS.WS
 {
@@ -21,6 +22,19 @@ namespace Allabex.SMU.WS.WS
         /// Null: без прокси.
         /// </summary>
         public IWebProxy Proxy { get; set; }
+
+        /// <summary>
+        /// Загружает описание сервиса (WSDL) через прокси.
+        /// </summary>
+        public XmlDocument LoadDescription()
+        {
+            var document = new XmlDocument();
+            using (var client = new WebClient { Proxy = Proxy })
+            {
+                document.LoadXml(client.DownloadString(Uri));
+            }
+            return document;
+        }
 
         public override string ToString() => Uri.AbsoluteUri;
     }
