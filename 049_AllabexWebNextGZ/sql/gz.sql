@@ -322,6 +322,12 @@ create or replace function get_tag_file_attachable(v__ncreditlink integer defaul
         and (f.code_file = v__ccodefile or (v__nmode = 2 and v__ccodefile is null)) and (f.attachable or v__nmode = 2)) then '1' else '0' end;
 $$;
 
+-- The name a file of the kind is attached under (AttachPrintFiles): the kind's print form name; none when the kind has
+-- no form (the code then names it "Отчетная форма").
+create or replace function dbo.gzw_get_file_type_name_by_code(v_ccode text) returns text language sql stable as $$
+    select f.file_name from dbo.gz_print_forms f where f.code_file = v_ccode order by f.doc_code limit 1;
+$$;
+
 -- A file put into the storage is recorded as a file of the record (images_list), with its kind, template and size.
 alter table dbo.images_list add column if not exists file_code varchar(100), add column if not exists template_link integer,
     add column if not exists file_size integer;

@@ -16,6 +16,12 @@ namespace Allabex.Core
         /// <summary>
         /// The forms of the new-generation web client.
         /// </summary>
-        WebNextForms
+        WebNextForms,
+
+        /// <summary>The desktop client of the application.</summary>
+        ApplicationClient,
+
+        /// <summary>The Windows Forms desktop client.</summary>
+        WinFormsClient
     }
 }

@@ -98,7 +98,7 @@ namespace Allabex.WCF.UpdateService.Common
         }
 
         /// <summary>
-        /// The version folders of an application (the folder names that are versions).
+        /// The version folders of an application (the folder names that are versions), oldest first.
         /// </summary>
         public static List<string> GetAvailableUpdateVersions(string rootDir, string appName)
         {
@@ -112,7 +112,7 @@ namespace Allabex.WCF.UpdateService.Common
                 if (TryConvertToVersion(dir.Name, out version, false))
                     result.Add(dir.Name);
             }
-            return result;
+            return result.OrderBy(ver => ConvertToVersion(ver)).ToList();
         }
 
         /// <summary>

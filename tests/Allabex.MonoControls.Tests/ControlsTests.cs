@@ -148,6 +148,16 @@ namespace Allabex.MonoControls.Tests
 		}
 
 		[Fact]
+		public void TextEditor_WithAPasswordChar_HidesItsText()
+		{
+			var text = new MonoTextEditor { PasswordChar = '*', Text = "secret" };
+			var entry = (Gtk.Entry)typeof(MonoTextEditor).GetField("m_controleditor", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(text);
+
+			Assert.False(entry.Visibility);
+			Assert.Equal("secret", text.Text);
+		}
+
+		[Fact]
 		public void Toolbars_RejectADuplicateKey()
 		{
 			var manager = new ToolbarsManager();

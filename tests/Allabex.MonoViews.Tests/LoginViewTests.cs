@@ -69,6 +69,9 @@ namespace Allabex.MonoViews.Tests
                     Application.RunIteration();
                 var brief = (MonoControl)Field(view, "briefRegistrationControl");
                 Assert.True(brief.Visible && ((MonoControl)Field(brief, "UserName")).Visible && ((MonoControl)Field(brief, "utePassword")).Visible);
+                // The password field hides what is typed.
+                var password = typeof(Allabex.Core.MonoControls.MonoGtkEditors.MonoTextEditor).GetField("m_controleditor", BindingFlags.NonPublic | BindingFlags.Instance);
+                Assert.False(((Gtk.Entry)password.GetValue(Field(brief, "utePassword"))).Visibility);
                 view.Close();
             }
             finally

@@ -90,6 +90,23 @@ namespace Allabex.Updater.Tests
 			}
 		}
 
+		// The client keeps one version per major version (BaseAppVersionParts 1): the newest, whatever
+		// order the folder lists its version folders in.
+		[Fact]
+		public void CheckUpdates_OffersTheNewestVersionOfTheClientsMajorVersion()
+		{
+			using (var dir = new TempDir())
+			{
+				foreach (string version in new[] { "1.1.0.0", "1.2.0.0", "1.3.0.0" })
+					dir.Write("App/" + version + "/App.exe", version);
+				using (UpdateWorker worker = CreateWorker(dir.Path, "1.0.0.0"))
+				{
+					worker.AppInfo.BaseAppVersionParts = 1;
+					Assert.Equal(new[] { "1.3.0.0" }, worker.CheckUpdates().Versions);
+				}
+			}
+		}
+
 		[Fact]
 		public void CheckUpdates_WithoutANewerVersion_ComparesTheFilesOfTheCurrentOne()
 		{

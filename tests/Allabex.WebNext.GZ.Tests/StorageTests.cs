@@ -22,7 +22,6 @@ public class StorageTests
             await using var validation = await Stub.StartAsync(DocumentValidationServer.Create, "--Token", "t1");
             await using var host = await TorgiHost.StartAsync("""
                 insert into dbo.gz_print_forms values ('ACT', 'GZ_CONTRACT', 'act', 'Акт');
-                create function dbo.gzw_get_file_type_name_by_code(v_ccode text) returns text language sql as $$ select 'Акт' $$;
                 insert into dbo.gz_doc_validation_rule_sets values (5, 'Акт'); insert into dbo.gz_doc_validation_rules values (5, 2, '1');
                 """,
                 "--ImagesSettings:StorageAddress", address, "--ImagesSettings:Schema", "Bearer", "--ImagesSettings:AccessToken", "t",

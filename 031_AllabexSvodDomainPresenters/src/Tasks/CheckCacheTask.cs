@@ -9,6 +9,7 @@ using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Storage;
 using Allabex.Svod.DomainPresenters.Tasks;
 using Allabex.Svod.Utils.Utils;
+using Allabex.TaskSchedulerService.Common;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
 {

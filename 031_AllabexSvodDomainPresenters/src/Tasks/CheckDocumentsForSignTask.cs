@@ -12,6 +12,7 @@ using Allabex.Svod.DomainModels.Scheduler;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
 using Allabex.Svod.Utils.Utils;
 using TaskScheduler = Allabex.Core.DomainModels.TaskScheduler.TaskScheduler;
+using Allabex.TaskSchedulerService.Common;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
 {

@@ -15,6 +15,7 @@ using Allabex.Utilities;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.DomainObjects.Abstract.Outcomes;
 using Data = System.Data;
+using Allabex.TaskSchedulerService.Common;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
 {

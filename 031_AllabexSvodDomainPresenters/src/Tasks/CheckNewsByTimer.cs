@@ -16,6 +16,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
 using TaskScheduler = Allabex.Core.DomainModels.TaskScheduler.TaskScheduler;
+using Allabex.TaskSchedulerService.Common;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
 {

@@ -1,5 +1,4 @@
 using Allabex.Core.Data;
-using Allabex.Core.DomainModels.Storage;
 using Allabex.Core.DomainModels.TaskScheduler;
 using Allabex.Core.DomainModels.Triggers;
 using Allabex.Core.DomainObjects;

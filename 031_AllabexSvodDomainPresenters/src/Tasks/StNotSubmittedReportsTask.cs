@@ -11,6 +11,7 @@ using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Options;
 using Allabex.Svod.Utils;
 using Allabex.Svod.Utils.Utils;
+using Allabex.TaskSchedulerService.Common;
 
 namespace Allabex.Svod.DomainPresenters.Tasks;
 

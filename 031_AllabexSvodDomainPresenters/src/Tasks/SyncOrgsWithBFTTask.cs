@@ -1,19 +1,15 @@
 using Allabex.Core.DomainModels.Abstract;
-using Allabex.Core.DomainModels.Abstract.Identifiers;
 using Allabex.Core.DomainModels.TaskScheduler;
 using Allabex.Core.DomainModels.Triggers;
 using Allabex.Core.DomainObjects;
-using Allabex.Core.DomainObjects.Errors;
 using Allabex.Core.Identifiers;
 using Allabex.Core.Multithreading;
 using Allabex.Svod.DomainModels;
 using Allabex.Svod.DomainModels.Abstract;
-using Allabex.Svod.DomainModels.Dictionary.SvodSerializers;
 using Allabex.Svod.DomainModels.EOD.BFT;
 using Allabex.Svod.DomainModels.Scheduler;
 using Allabex.Svod.DomainObjects.ModelIdentifiers;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;
-using Allabex.Svod.DomainObjects.Outcomes;
 using Allabex.Svod.Utils.Utils;
 using System.Data;
 

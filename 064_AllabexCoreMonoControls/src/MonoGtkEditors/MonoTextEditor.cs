@@ -140,6 +140,8 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
             set
             {
                 if (m_controleditor is Entry) ((Entry)m_controleditor).InvisibleChar = value;
+                // GTK shows the invisible character only while the entry hides its text; '\0' shows the text.
+                if (m_controleditor is Entry) ((Entry)m_controleditor).Visibility = value == '\0';
             }
         }
 

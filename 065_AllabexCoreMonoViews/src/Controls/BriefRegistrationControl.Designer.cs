@@ -91,6 +91,7 @@ namespace Allabex.Core.MonoViews.Controls
             this.utePassword.Anchor = MonoAnchorStyles.Top | MonoAnchorStyles.Left;
             this.utePassword.Location = new System.Drawing.Point(115, 27);
             this.utePassword.Name = "utePassword";
+            this.utePassword.PasswordChar = '*';
             this.utePassword.Size = new System.Drawing.Size(222, 20);
             this.utePassword.TabIndex = 2;
             this.toolTip1.SetToolTip(this.utePassword, "Пароль");

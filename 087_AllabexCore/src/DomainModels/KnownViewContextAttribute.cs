@@ -14,6 +14,17 @@ namespace Allabex.Core.DomainModels
             FrameType = frameType;
         }
 
+        /// <summary>
+        /// The frame the presenter's view opens in and how the user may cancel its background operations.
+        /// </summary>
+        public KnownViewContextAttribute(FrameType frameType, Allabex.Core.Multithreading.CancelPolicy cancelPolicy)
+            : this(frameType)
+        {
+            CancelPolicy = cancelPolicy;
+        }
+
         public FrameType FrameType { get; private set; }
+
+        public Allabex.Core.Multithreading.CancelPolicy CancelPolicy { get; private set; }
     }
 }

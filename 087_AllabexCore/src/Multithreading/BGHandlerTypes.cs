@@ -34,6 +34,12 @@ namespace Allabex.Core.Multithreading
         UseyBarProgress,
         Alert,
         Control3D,
-        Thread
+        Thread,
+
+        /// <summary>The handler shows its waiting state at once (no delay).</summary>
+        NoDelay,
+
+        /// <summary>The operations of one model run one after another over one connection.</summary>
+        SingleModelConnection
     }
 }

@@ -33,6 +33,36 @@ namespace Allabex.Core.Tasks
         }
 
         /// <summary>
+        /// A task with its description; <paramref name="isReentrant"/>: it may start again while it runs.
+        /// </summary>
+        public TaskAttribute(string id, string name, string description, bool isReentrant)
+            : this(id, name)
+        {
+            Description = description;
+            IsReentrant = isReentrant;
+        }
+
+        /// <summary>
+        /// Description of the task; null for none.
+        /// </summary>
+        public string Description { get; set; }
+
+        /// <summary>
+        /// The task may start again while it runs.
+        /// </summary>
+        public bool IsReentrant { get; private set; }
+
+        /// <summary>
+        /// The task is run with the parameters of its caller only (not from a menu on its own).
+        /// </summary>
+        public bool RequireParameters { get; set; }
+
+        /// <summary>
+        /// The task is run from a widget of the screen, which it needs.
+        /// </summary>
+        public bool RequireWidget { get; set; }
+
+        /// <summary>
         /// Command codes that run the task besides its id; null for none.
         /// </summary>
         public string[] Commands { get; private set; }

@@ -8,6 +8,7 @@ namespace Allabex.Core.Utils
     {
         OK = 0,
         Ok = 0,
+        Okay = 0,
         LeftOK = 0,
         OKCancel = 1,
         OkCancel = 1,

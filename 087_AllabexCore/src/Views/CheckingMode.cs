@@ -22,6 +22,10 @@ namespace Allabex.Core.Views
         /// <summary>All checks are cleared (the same as UnSelectAll).</summary>
         ClearAll = UnSelectAll,
 
+        // The names the dictionary lists' batch marking uses (BaseDictionaryPresenter).
+        DoingAll = SelectAll,
+        ClearingAll = UnSelectAll,
+
         // The names the tree views use (DocumentTreeView.CheckNodes) for the same modes on the
         // siblings of the active node; the cascading ones set the nodes' children too.
         All = SelectAll,

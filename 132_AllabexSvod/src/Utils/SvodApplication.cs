@@ -6,6 +6,11 @@ namespace Allabex.Svod.Utils
     /// </summary>
     public static class SvodApplication
     {
+        /// <summary>
+        /// The user working in the application (null before the login).
+        /// </summary>
+        public static SvodCurrentUser CurrentUser { get; set; }
+
         /// <summary>The application runs as the web client (on the server), not the desktop one.</summary>
         public static bool IsWebClient { get; set; }
 

@@ -1,4 +1,5 @@
 using Allabex.Core.Views.Abstract.ViewContext;
+using Allabex.Core.Views.UI.Abstract;
 
 namespace Allabex.Svod.Views
 {
@@ -13,6 +14,14 @@ namespace Allabex.Svod.Views
         public static void ShowBgState(ViewContext viewContext, string message)
         {
             viewContext.Text = message;
+        }
+
+        /// <summary>
+        /// Whether the view runs in the background (a job without a shown window).
+        /// </summary>
+        public static bool IsInThread(IView view)
+        {
+            return view != null && view.ViewContext != null && view.ViewContext.ViewShowMode == ViewShowMode.Background;
         }
     }
 }

@@ -2,6 +2,7 @@ using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.Multithreading;
+using Allabex.Core.Multithreading;
 using Allabex.Svod.DomainModels.AppUpdate;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.Views.UI.AppUpdate;

@@ -3,6 +3,7 @@ using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.Views.Multithreading;
+using Allabex.Core.Multithreading;
 using Allabex.Svod.Views.UI.AppUpdate;
 using Allabex.Core.Views.Abstract.Frame;
 

@@ -8,6 +8,7 @@ using Allabex.Core.Identifiers;
 using Allabex.Svod.DomainModels.CheckSums;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.CheckSums;
 using Allabex.Svod.Views.UI.CheckSums;
+using Allabex.Core.Multithreading;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.CheckSums;
 

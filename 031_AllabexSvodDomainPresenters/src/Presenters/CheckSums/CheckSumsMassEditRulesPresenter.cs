@@ -10,6 +10,7 @@ using Allabex.Core.DomainModels.Storage;
 using Allabex.Core.Views.Abstract.ViewContext;
 using System;
 using System.Threading.Tasks;
+using Allabex.Core.Multithreading;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.CheckSums
 {

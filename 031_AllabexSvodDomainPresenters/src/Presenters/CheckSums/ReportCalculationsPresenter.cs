@@ -38,6 +38,10 @@ using Allabex.Svod.Views.UI.Dictionary;
 using Allabex.Svod.Views.ViewStates;
 using Allabex.Webservice.Lib;
 using Allabex.Core.Utils.CommandSets;
+using Allabex.Svod.DomainModels.Report.ReportCalculations;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.ReportCalculations;
+using Allabex.Svod.DomainObjects.Adapters.Report.ReportCalculations;
+using Allabex.Svod.Utils.Enums;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.CheckSums
 {

@@ -1,6 +1,7 @@
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Svod.DomainModels.Dictionary;
 using Allabex.Svod.Views.UI.Dictionary;
+using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary
 {

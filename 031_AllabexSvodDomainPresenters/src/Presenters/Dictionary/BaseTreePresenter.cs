@@ -1,5 +1,8 @@
 using Allabex.Svod.Views.UI.Dictionary;
 using Allabex.Svod.DomainModels.Dictionary;
+using Allabex.Svod.DomainModels.Dictionary.Abstract;
+using Allabex.Svod.Views.UI.Dictionary.Abstract;
+using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary
 {

@@ -8,6 +8,7 @@ using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.Dictionary;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report;
+using Allabex.Svod.DomainPresenters.Presenters.EOD;
 using Allabex.Svod.DomainObjects.SaveResults;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Dictionary;

@@ -34,6 +34,7 @@ using Allabex.Svod.DomainControllers.Abstracts.Presenter;
 using Allabex.Core.Data.DataSet.Extensions;
 using Allabex.Core.Options;
 using Allabex.Core.Security.Constants;
+using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary
 {

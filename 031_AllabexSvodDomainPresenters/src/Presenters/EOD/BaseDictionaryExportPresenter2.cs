@@ -5,8 +5,10 @@ using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Utils;
 using Allabex.Svod.DomainModels.EOD;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary;
 using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Svod.Views.UI.EOD;
+using Allabex.Svod.Views.UI.Dictionary;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD
 {

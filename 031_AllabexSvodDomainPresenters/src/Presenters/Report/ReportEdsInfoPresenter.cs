@@ -1,4 +1,3 @@
-using Allabex.Core.DomainControllers.Abstract.Repository;
 using Allabex.Svod.DomainModels.Report;
 using Allabex.Svod.Views.UI.Report;
 

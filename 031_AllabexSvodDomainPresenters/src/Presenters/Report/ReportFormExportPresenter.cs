@@ -3,16 +3,13 @@ using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Utils;
 using Allabex.Core.Views.Events;
-using Allabex.Svod.DomainControllers.Abstract.Common;
 using Allabex.Svod.DomainModels.EOD;
 using Allabex.Svod.DomainModels.Report;
 using Allabex.Svod.DomainObjects.Adapters.Report;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.EOD;
-using Allabex.Svod.DomainObjects.Protocols;
 using Allabex.Svod.DomainObjects.Utils;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Report;
-using Allabex.Svod.Views.Workflow;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report
 {

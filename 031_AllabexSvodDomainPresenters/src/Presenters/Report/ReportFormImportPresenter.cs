@@ -6,14 +6,11 @@ using Allabex.Svod.DomainModels.Dictionary;
 using Allabex.Svod.DomainModels.Report;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.EOD;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary;
-using Allabex.Svod.Utils.DataBaseUtils.HttpUtils;
 using Allabex.Svod.Views.UI.Report;
 using Allabex.Svod.DomainObjects.SaveResults;
 using Allabex.Svod.DomainObjects.Utils;
 using Allabex.Svod.Views.UI.Abstract;
-using Allabex.Svod.DomainObjects.Exchange.Import;
 using Allabex.Core.DomainObjects;
-using Allabex.Svod.DomainObjects.Exchange.ImportResult;
 using Allabex.Svod.Views.UI.Dictionary;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report

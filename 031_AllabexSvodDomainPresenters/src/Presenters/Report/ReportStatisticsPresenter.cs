@@ -13,12 +13,10 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report
     using Allabex.Svod.DomainModels.Report;
     using Allabex.Svod.DomainPresenters.Presenters.Dictionary;
     using Allabex.Svod.Utils;
-    using Allabex.Svod.Utils.Const;
     using Allabex.Svod.Utils.Html;
     using Allabex.Svod.Utils.Utils;
     using Allabex.Svod.Utils.Structures;
     using Allabex.Svod.DomainObjects.ModelIdentifiers.Report;
-    using Allabex.Svod.DomainObjects.Entities.Schema;
     using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary;
 
     using Allabex.Core;
@@ -188,7 +186,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report
             get
             {
                 return ReportNavigationPresenter.GetInstance(this.DataSource,
-                    Allabex.Svod.DomainObjects.ModelIdentifiers.Report.ReportNavigationMode.Navigation);
+                    Allabex.Svod.Utils.Enums.ReportNavigationMode.Navigation);
             }
         }
 

@@ -5,7 +5,6 @@ using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainControllers.Models;
-using Allabex.Core.DomainControllers.Services;
 using Allabex.Core.DomainModels;
 using Allabex.Core.Identifiers;
 using Allabex.Core.Multithreading;
@@ -13,10 +12,10 @@ using Allabex.Core.Utils;
 using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.Events;
-using Allabex.Svod.DomainController.DataControllers.Report;
 using Allabex.Svod.DomainModels.Report;
 using Allabex.Svod.DomainModels.Report.TaskList;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report;
+using Allabex.Svod.Utils.Enums;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.SavedForm;
 using Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm;
 using Allabex.Svod.Views.Events.Report;
@@ -27,8 +26,6 @@ using Allabex.Svod.Views.UI.Dictionary;
 using Allabex.Svod.Views.UI.Report;
 using Allabex.Svod.Views.UI.Report.SavedForm;
 using System.Threading;
-using Allabex.Smeta.SvodIntegration.Certificat.SignData;
-using Allabex.Svod.DomainPresenters.Services;
 using Allabex.Svod.Utils;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report

@@ -11,7 +11,6 @@ using Allabex.Svod.DomainObjects.MetaData;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.SavedForm;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.TaskList;
 using Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm;
-using Allabex.Svod.DomainPresenters.Services;
 using Allabex.Svod.Utils.Constants;
 using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.Utils.Utils;

@@ -50,6 +50,7 @@ using Allabex.Svod.Views.UI.CheckSums;
 using Allabex.Svod.Views.UI.Daylies;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.ReportStruct;
+using Allabex.Svod.Views.UI.Report;
 using Allabex.Webservice.Lib;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.ReportStruct

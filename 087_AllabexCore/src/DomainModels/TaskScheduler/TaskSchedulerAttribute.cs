@@ -41,6 +41,19 @@ namespace Allabex.Core.DomainModels.TaskScheduler
         {
         }
 
+        /// <summary>
+        /// A task with its description, the triggers that may start it and the class of its
+        /// settings, as the tasks that name the arguments type, label, triggersSources and settingsT
+        /// give them.
+        /// </summary>
+        public TaskSchedulerAttribute(string type, string label, string description, Type[] triggersSources, Type settingsT)
+            : this(type, label)
+        {
+            Description = description;
+            SupportTriggerTypes = triggersSources ?? Type.EmptyTypes;
+            CustomTaskType = settingsT;
+        }
+
         /// <summary>The task may run as a service.</summary>
         public bool SupportService { get; set; }
 

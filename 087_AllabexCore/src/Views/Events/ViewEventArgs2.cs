@@ -23,6 +23,22 @@ namespace Allabex.Core.Views.Events
         public object[] Arguments { get; private set; }
 
         /// <summary>
+        /// The command's name (<see cref="Command"/>).
+        /// </summary>
+        public string Event
+        {
+            get { return Command; }
+        }
+
+        /// <summary>
+        /// The command's arguments (<see cref="Arguments"/>).
+        /// </summary>
+        public object[] Data
+        {
+            get { return Arguments; }
+        }
+
+        /// <summary>
         /// The presenter has handled the command.
         /// </summary>
         public bool Handled { get; set; }

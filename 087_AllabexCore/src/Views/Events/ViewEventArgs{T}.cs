@@ -3,9 +3,10 @@ using System;
 namespace Allabex.Core.Views.Events
 {
     /// <summary>
-    /// An event of a view about one of its items.
+    /// An event of a view about one of its items; as a command of the view (<see cref="ViewEventArgs2"/>)
+    /// it carries the item as its data.
     /// </summary>
-    public class ViewEventArgs<T> : EventArgs
+    public class ViewEventArgs<T> : ViewEventArgs2
     {
         public ViewEventArgs(T data)
         {
@@ -13,8 +14,17 @@ namespace Allabex.Core.Views.Events
         }
 
         /// <summary>
+        /// The command <paramref name="eventName"/> of the view about <paramref name="data"/>.
+        /// </summary>
+        public ViewEventArgs(string eventName, T data)
+            : base(eventName, data)
+        {
+            Data = data;
+        }
+
+        /// <summary>
         /// The item the event is about.
         /// </summary>
-        public T Data { get; private set; }
+        public new T Data { get; private set; }
     }
 }

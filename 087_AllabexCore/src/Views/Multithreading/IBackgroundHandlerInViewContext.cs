@@ -17,5 +17,10 @@ namespace Allabex.Core.Views.Multithreading
         /// Token cancelled when the user cancels the operation.
         /// </summary>
         CancellationToken CancelToken { get; }
+
+        /// <summary>
+        /// The view context the handler's operation runs in.
+        /// </summary>
+        Allabex.Core.Views.Abstract.ViewContext.ViewContext ViewContext { get; }
     }
 }

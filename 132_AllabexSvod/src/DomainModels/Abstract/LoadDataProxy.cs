@@ -138,5 +138,76 @@ namespace Allabex.Svod.DomainModels.Abstract
         {
             return m_progressMessages.TryGetValue((dataSource?.ToString(), guid), out string message) ? message : string.Empty;
         }
+
+        /// <summary>
+        /// The versions of the tree of organisations and budgets (dbo.get_budget_tree_versions):
+        /// LINK_HISTORY, DATE (the day the version begins) and END_DATE.
+        /// </summary>
+        public Task<DataTable> GetBudgetTreeVersionsListAsync(DataSource dataSource, CancellationToken cancellationToken = default)
+        {
+            return GetProcedureTableAsync(dataSource, "dbo.get_budget_tree_versions", cancellationToken);
+        }
+
+        /// <summary>The dictionary of budgets (dbo.get_dict_budgets): the budget <paramref name="linkBudget"/> or all of them.</summary>
+        public Task<DataTable> GetDictBudgetsAsync(DataSource dataSource, int? linkBudget = null, CancellationToken ct = default)
+        {
+            return GetProcedureTableAsync(dataSource, "dbo.get_dict_budgets", ct, ("link_budget", linkBudget));
+        }
+
+        /// <summary>The dictionary of the types of organisations (dbo.get_dict_org_types): the type <paramref name="linkOrgType"/> or all of them.</summary>
+        public Task<DataTable> GetDictOrgTypesAsync(DataSource dataSource, int? linkOrgType = null, CancellationToken ct = default)
+        {
+            return GetProcedureTableAsync(dataSource, "dbo.get_dict_org_types", ct, ("link_org_type", linkOrgType));
+        }
+
+        /// <summary>The organisations not closed on <paramref name="date"/> (all of them: null).</summary>
+        public Task<DataTable> GetDictOrganizationsAsync(DataSource dataSource, DateTime? date, CancellationToken ct)
+        {
+            return GetDictOrganizationsAsync(dataSource, null, date, ct);
+        }
+
+        /// <summary>The nodes of the version <paramref name="versionLink"/> of the tree, all of them, for its administration (dbo.get_budget_tree_for_admin).</summary>
+        public Task<DataTable> GetBudgetTreeForAdminAsync(DataSource dataSource, int versionLink, CancellationToken ct = default)
+        {
+            return GetProcedureTableAsync(dataSource, "dbo.get_budget_tree_for_admin", ct, ("link_history", versionLink));
+        }
+
+        /// <summary>The nodes of the version <paramref name="versionLink"/> of the tree the signed-in user has rights on (dbo.get_budget_tree_for_user).</summary>
+        public Task<DataTable> GetBudgetTreeForUserAsync(DataSource dataSource, int versionLink, CancellationToken ct = default)
+        {
+            return GetProcedureTableAsync(dataSource, "dbo.get_budget_tree_for_user", ct, ("link_history", versionLink));
+        }
+
+        /// <summary>
+        /// The nodes of the current version of the tree with the rights the groups of the user
+        /// <paramref name="userLink"/> give on them in the application's mode <paramref name="appMode"/>
+        /// (dbo.get_group_right_tree).
+        /// </summary>
+        public Task<DataTable> GetGroupRightTreeAsync(DataSource dataSource, int? userLink, int appMode, CancellationToken ct = default)
+        {
+            return GetProcedureTableAsync(dataSource, "dbo.get_group_right_tree", ct, ("user_link", userLink), ("app_mode", appMode));
+        }
+
+        /// <summary>
+        /// The users with rights on the nodes <paramref name="treeLinks"/> of the version
+        /// <paramref name="versionLink"/> on <paramref name="date"/>, in the mode
+        /// <paramref name="mode"/>, seen from the user <paramref name="userLink"/> (dbo.get_users_list).
+        /// </summary>
+        public Task<DataTable> GetUsersListAsync(DataSource dataSource, Allabex.Core.DomainObjects.OutcomeIdentifiers.SettingMode mode, DateTime date,
+            List<int> treeLinks, int versionLink, int userLink, CancellationToken ct = default)
+        {
+            return GetProcedureTableAsync(dataSource, "dbo.get_users_list", ct, ("mode", (int)mode), ("date", date),
+                ("tree_links", treeLinks == null ? null : string.Join(",", treeLinks)), ("version_link", versionLink), ("user_link", userLink));
+        }
+
+        private async Task<DataTable> GetProcedureTableAsync(DataSource dataSource, string procedure, CancellationToken cancellationToken, params (string Name, object Value)[] arguments)
+        {
+            var commandArguments = new CommandArguments(dataSource);
+            var dbAccess = m_dbAccessProvider.ResolveDbAccess(commandArguments.DataSourceType);
+            var parameters = arguments.Select(a => dbAccess.CreateParameter(a.Name, a.Value ?? DBNull.Value)).ToArray();
+            var data = await dbAccess.ExecuteDataSetAsync(commandArguments.ConnectionSettings, null, CommandType.StoredProcedure, procedure, 0,
+                cancellationToken, parameters).ConfigureAwait(false);
+            return data.Tables.Count > 0 ? data.Tables[0] : new DataTable();
+        }
     }
 }

@@ -11,6 +11,9 @@ namespace Allabex.Svod.Utils.Enums
         /// <summary>A file of the list of files of saved forms.</summary>
         SavedForms,
         /// <summary>A file opened for viewing.</summary>
-        FileView
+        FileView,
+
+        /// <summary>A file of a user of the administration.</summary>
+        User
     }
 }

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using Allabex.Core.DomainModels;
+using Allabex.Svod.Utils.Constants;
+using Allabex.Svod.Utils.Structures.Report.SavedForm;
 
 namespace Allabex.Svod.Views.UI
 {
@@ -8,19 +10,19 @@ namespace Allabex.Svod.Views.UI
     /// </summary>
     public class SavedFormsStartExportEventArgs : EventArgs
     {
-        public object SavedForms { get; set; }
+        public List<SavedFormOpenInfo> SavedForms { get; set; }
 
-        public object PackToArchive { get; set; }
+        public bool PackToArchive { get; set; }
 
         public string Path { get; set; }
 
         public string RelativePath { get; set; }
 
-        public bool WithChildren { get; set; }
+        public SavedFormsWithChildren WithChildren { get; set; }
 
-        public object OneFile { get; set; }
+        public bool OneFile { get; set; }
 
-        public object ExportFiles { get; set; }
+        public bool ExportFiles { get; set; }
 
         public int UniqueFileIndex { get; set; }
 
@@ -35,6 +37,8 @@ namespace Allabex.Svod.Views.UI
         public List<int> SavedFormLinks { get; set; }
 
         public int Version { get; set; }
+
+        public SavedFormExportFormatType ExportType { get; set; }
 
         public object ExeSelector { get; set; }
     }

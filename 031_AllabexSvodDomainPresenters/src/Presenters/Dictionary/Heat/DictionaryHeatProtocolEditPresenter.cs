@@ -1,14 +1,10 @@
 using System.Collections.Generic;
 
 using Allabex.Svod.DomainModels.Dictionary.Heat;
-using Allabex.Svod.DomainModels.Dictionary.Vho;
-using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.Abstract;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.Heat;
 using Allabex.Svod.Utils;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Dictionary.Heat;
-using Allabex.Svod.Views.UI.Dictionary.Vho;
-
 using Allabex.WinCrypto;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Svod.Views.ViewStates;
@@ -16,16 +12,11 @@ using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.DomainModels.Dictionary.Abstract;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.Collections;
-using Allabex.Core.DomainModels.Resources.Blanks;
-using Allabex.Core.DomainModels.Resources.Blanks.Write;
 using Allabex.Core.Multithreading;
-using RG = Allabex.Core.DomainModels.ReportGenerator;
 using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Svod.Views.Events;
 using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
-
-using Allabex.Core.DomainModels.ClientModel;
 using Allabex.Core.DomainControllers.Abstract.Events.CompleteEventArgs;
 using Allabex.Svod.Views.Events.Dictionary;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;

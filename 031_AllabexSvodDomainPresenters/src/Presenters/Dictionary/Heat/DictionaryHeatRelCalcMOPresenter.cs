@@ -2,10 +2,7 @@ using System;
 using System.Linq;
 using Allabex.Core;
 using Allabex.Core.Collections;
-using Allabex.Core.DomainController;
-using Allabex.Core.DomainControllers.Abstract.Grid;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
-using Allabex.Core.DomainModels.Abstract.Model;
 using Allabex.Svod.DomainModels.Dictionary.Heat;
 using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
@@ -14,7 +11,6 @@ using Allabex.Svod.Views.UI.Dictionary.Heat;
 using Allabex.Core.Views.Events;
 using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Svod.Views.UI.Abstract;
-using GridCell = Allabex.Core.DomainController.GridCell;
 using Allabex.Core.DomainControllers.Abstract.Events;
 using Allabex.Core.Utils;
 

@@ -4,13 +4,8 @@ using Allabex.Core.Collections;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Svod.Views.UI.Dictionary.Heat;
 using Allabex.Svod.DomainModels.Dictionary.Heat;
-using Allabex.Core.DomainModels.Abstract.Model;
 using Allabex.Svod.DomainModels.Tasks;
-using Allabex.Core.DomainController;
-using Allabex.Core.DomainControllers.Abstract.Grid;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
-using GridCell = Allabex.Core.DomainController.GridCell;
-
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Heat
 {
     /// <summary>Презентер справочника "Тарифы"</summary>

@@ -9,7 +9,6 @@ using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.Views.UI.EOD;
 using Allabex.Core.Views.Abstract.ViewContext;
-using Allabex.Core.Chips.BaseEnvironment;
 using Allabex.Core.Collections;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 

@@ -1,15 +1,11 @@
 using System.Collections.Generic;
 using Allabex.Core.DomainControllers.Abstract.Select;
-using Allabex.Core.DomainModels.Criteria;
-using Allabex.Core.DomainObjects.ReflectsAndProperties;
 using Allabex.Core.Utils;
 using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
 using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;
-using Allabex.Svod.DomainObjects.Reflects.Dictionary.SystemDictions;
-using Allabex.Svod.DomainObjects.Versions.Dictionary.SystemDictions;
 using Allabex.Svod.Views;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Dictionary.SystemDictions;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using Allabex.Core.DomainController;
 using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;
 using Allabex.Svod.Views.UI.Dictionary.SystemDictions;

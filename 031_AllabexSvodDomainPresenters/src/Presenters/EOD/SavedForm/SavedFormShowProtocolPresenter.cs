@@ -15,6 +15,10 @@ using Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm;
 using Allabex.Svod.Views.UI.EOD;
 using Allabex.Core.DomainObjects;
 using Allabex.Svod.DomainObjects.Outcomes;
+using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
+using Allabex.Core.Views.Abstract.ViewContext;
+using Allabex.Core.Views.Abstract.Frame;
+using Allabex.Core.Views.Abstract.Frame.FrameInfo;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm
 {

@@ -11,6 +11,7 @@ using Allabex.Core.Views.Abstract;
 using Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Export;
 using Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Import;
 using Allabex.Svod.DomainModels.EOD.SavedForm.Import;
+using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm
 {
@@ -45,7 +46,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm
             var containerContext = ViewContext.HostContainer;
             if (outcome.Direction == TransformDirection.Import)
             {
-                var importPersenter = ((IBasePresenter)this).ResolveSimplePresenter<SavedFormImportPresenter>();
+                var importPersenter = ((IBasePresenter)this).ResolveSimplePresenter<Import.SavedFormImportPresenter>();
                 var importModel = importPersenter.SimpleModel;
                 // A resolved presenter without a model is skipped silently, so the outcome is
                 // dropped and the script does not advance.
@@ -60,7 +61,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm
             }
             else
             {
-                var exportPersenter = ((IBasePresenter)this).ResolveSimplePresenter<SavedFormExportPresenter>();
+                var exportPersenter = ((IBasePresenter)this).ResolveSimplePresenter<Export.SavedFormExportPresenter>();
                 var exportModel = exportPersenter.SimpleModel;
                 if (exportModel != null)
                 {

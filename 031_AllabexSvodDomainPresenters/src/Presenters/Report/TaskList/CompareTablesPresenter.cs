@@ -14,7 +14,7 @@ using Allabex.Svod.Views.UI.Report.TaskList;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 {
-    internal class CompareTablesPresenter : BaseSvodSimplePresenter<ICompareTablesView, CompareTablesModel>
+    public class CompareTablesPresenter : BaseSvodSimplePresenter<ICompareTablesView, CompareTablesModel>
     {
         # region Overriden methods - presenter events
 

@@ -18,7 +18,6 @@ using Allabex.Svod.DomainModels.BudgetHierarchy;
 using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
 using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Svod.DomainModels.Report.TaskList;
-using Allabex.Svod.DomainObjects.Adapters.User;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.TaskList;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.RouteAgreement;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Selection;

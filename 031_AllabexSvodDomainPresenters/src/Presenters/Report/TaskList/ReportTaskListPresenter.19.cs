@@ -10,8 +10,6 @@ using Allabex.Core.Views.Multithreading;
 using Allabex.Svod.DomainModels.Report.TaskList;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.ReportCalculations;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
-using Allabex.Svod.DomainPresenters.Presenters.Export.ExportMethods;
-using Allabex.Svod.DomainPresenters.Presenters.Import.ImportMethods;
 using Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations;
 using Allabex.Svod.DomainPresenters.Tasks;
 using Allabex.Svod.Utils.Enums;

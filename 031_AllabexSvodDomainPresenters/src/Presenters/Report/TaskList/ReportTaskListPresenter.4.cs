@@ -11,9 +11,7 @@ using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.Multithreading;
 using Allabex.Core.Views.ViewStates;
-using Allabex.Core.Xpo.Model;
 using Allabex.Svod.DomainModels.Report.TaskList;
-using Allabex.Svod.DomainObjects.ModelIdentifiers.Task;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.TaskList;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.DomainPresenters.Tasks;
@@ -24,7 +22,6 @@ using Allabex.Svod.Utils.Structures.Report.SavedForm;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.Report.TaskList;
-using Allabex.Svod.Views.UI.Report.TaskNote;
 using Allabex.Utilities;
 
 using System;

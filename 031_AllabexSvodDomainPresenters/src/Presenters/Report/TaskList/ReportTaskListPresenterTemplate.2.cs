@@ -17,27 +17,21 @@ using Allabex.Core.Views.Events;
 using Allabex.Core.Views.ViewStates;
 
 using Allabex.Svod.DomainObjects.Adapters.Report.ReportCalculations;
-using Allabex.Svod.DomainObjects.Adapters.Report.SavedForms;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.ReportCalculations;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.TaskList;
 using Allabex.Svod.DomainObjects.Utils;
-using Allabex.Svod.DomainPresenters.Protocols.Report.TaskList;
-using Allabex.Svod.Langugage.Resource;
 using Allabex.Svod.Utils;
 using Allabex.Svod.Utils.Constants;
 using Allabex.Svod.Utils.Enums;
-using Allabex.Svod.Utils.Structures.FormExplorer;
-using Allabex.Svod.Utils.Structures.Form;
 using Allabex.Svod.DomainModels.Report.TaskList;
 using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations;
 using Allabex.Svod.Views.UI.Report.ReportCalculations;
 using Allabex.Svod.Views.UI.Report.TaskList;
-using Allabex.Svod.Utils.Structures.Report.ReportCalculations;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.Utils.Structures.Report.SavedForm;
-using Allabex.Svod.Utils.Utils.DataSetUtils;
+using static Allabex.Svod.Utils.Utils.DataSetUtils;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 {

@@ -1,23 +1,16 @@
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 {
     using Allabex.Core.Collections;
-    using Allabex.Core.Controller;
-    using Allabex.Core.Cryptography.Crypters.Types;
     using Allabex.Core.Data;
-    using Allabex.Core.DataExchange.ExportImportData.Structures;
     using Allabex.Core.DomainControllers.Abstract.Multithreading;
     using Allabex.Core.Identifiers;
     using Allabex.Core.Multithreading;
     using Allabex.Core.Plugins;
     using Allabex.Core.Services;
-    using Allabex.Core.Services.Import.ImportDataAccess;
     using Allabex.Core.Utils;
-    using Allabex.Core.Utils.Html;
     using Allabex.Core.Views.Abstract.ViewContext;
     using Allabex.Core.Views.Events;
     using Allabex.FileArchive.DomainModels;
-    using Allabex.Meta.Config;
-    using Allabex.Meta.DomainModels.DocumentPackage;
     using Allabex.Meta.DomainObjects;
     using Allabex.Svod.DomainModels.Utils;
     using Allabex.Svod.DomainModels.Report.TaskList;
@@ -29,7 +22,6 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
     using Allabex.Svod.Utils.Types;
     using Allabex.Svod.Utils.Utils;
     using Allabex.Svod.Views.UI.Report.TaskList;
-    using Allabex.Webservice.Lib.Proxy;
     using Allabex.WinCrypto;
     using System;
     using System.Collections.Generic;

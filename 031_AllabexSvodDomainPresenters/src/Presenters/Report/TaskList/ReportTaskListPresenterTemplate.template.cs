@@ -11,95 +11,55 @@ using Allabex.Svod.DomainObjects.ModelIdentifiers.Report;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.TaskList;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.SavedForm;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.ReportCalculations;
-using Allabex.Svod.DomainObjects.ModelIdentifiers.DKS;
 
 using Allabex.Svod.DomainModels;
 using Allabex.Svod.DomainModels.Report.TaskList;
-using Allabex.Svod.DomainModels.DKS.Finance;
 using Allabex.Svod.DomainModels.Report.SavedForm;
 using Allabex.Svod.DomainModels.Report.ReportCalculations;
-using Allabex.Svod.DomainModels.Report.History;
 
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
-using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Interfaces;
 using Allabex.Svod.DomainPresenters.Presenters.EDS;
 using Allabex.Svod.DomainPresenters.Presenters.Options;
 using Allabex.Svod.DomainPresenters.Presenters.Report.TaskList;
 using Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations;
 using Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm;
 
-using Allabex.Svod.Views.UI.Dictionary.Assistants;
-using Allabex.Svod.Views.UI.Dictionary.Interfaces;
 using Allabex.Svod.Views.UI.Report.TaskList;
 using Allabex.Svod.Views.UI.Report.ReportCalculations;
-using Allabex.Svod.Views.UI.Report.HistoryDictionary;
 
 
 
-using Allabex.Core.Exports.DataTable;
-using Allabex.Core.Cloneables;
-using Allabex.Core.Cloneables.Cacheable;
-using Allabex.Core.Cloneables.FieldILLogger;
 
 using Allabex.Core.DomainModels.Storage;
-using Allabex.Core.DomainModels.XmlRPC;
 using Allabex.Core.DomainModels.Abstract;
 
 using Allabex.Core.DomainObjects;
-using Allabex.Core.DomainObjects.OperationResult;
-using Allabex.Core.DomainObjects.AdditionalItem;
 
 using Allabex.Core.DomainControllers.Abstract.Select;
-using Allabex.Core.DomainControllers.Abstract.Cache.Initializers;
 
 using Allabex.Core.Logging;
 
 using Allabex.Core.Utils;
-using Allabex.Core.Utils.Abstract;
-using Allabex.Core.Utils.Diagnostics.Instrumentation;
 
 using Allabex.Core.Views.Abstract;
 using Allabex.Core.Views.Abstract.ViewContext;
-using Allabex.Core.Views.Abstract.Base;
-using Allabex.Core.Views.Abstract.Base.Shot;
 using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Abstract.Frame.FrameInfo;
 using Allabex.Core.Views.Events;
-using Allabex.Core.Views.Structures;
 
 using Allabex.Core.Exceptions;
 
 using Allabex.Core.ResourceProvider;
-using Allabex.Core.ReportGenerator2.Serialization;
-using Allabex.Core.ReportGenerator2.ControlLoader;
 
-using Allabex.Meta.DomainObjects.Enums;
-using Allabex.Meta.DomainObjects.AdditionalItem;
-using Allabex.Meta.DomainModels.UserRoles.Structs;
-using Allabex.Meta.DomainModels.UserRoles;
-using Allabex.Meta.WCF.Client;
 
 using Allabex.Meta.DomainControllers;
-using Allabex.Meta.DomainObjects.DataAccess;
-using Allabex.Meta.Views.UI.Account.SignIn;
-using Allabex.Meta.DomainPresenters.Presenters.Account.SignIn;
-using Allabex.Meta.Views.UI.Account.UserRoles;
-using Allabex.Meta.DomainPresenters.Presenters.Account.UserRoles;
-using Allabex.Meta.DomainPresenters.Presenters.Account.Command;
-using Allabex.Meta.DomainModels.Account.Command;
-using Allabex.Meta.DomainObjects.Factories;
-using Allabex.Meta.DomainControllers.ConnectionStrings;
-using Allabex.Meta.DomainModels.Account;
 
 using Allabex.Svod.Utils;
 using Allabex.Svod.Utils.Enums;
-using Allabex.Svod.Utils.Abstract;
 using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.Utils.Structures.Report.SavedForm;
 
-using Allabex.Svod.Utils.ExportInternal;
-using Allabex.Core.Utils.Structures;
 
 using System.Data;
 

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Allabex.Core.Chips.ReportGenerator.Models.Code;
 using Allabex.Core.Collections;
-using Allabex.Core.Configuration.Stands;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainModels.Enums;
@@ -13,7 +11,6 @@ using Allabex.Core.Identifiers;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Tasks;
 using Allabex.Core.Utils;
-using Allabex.Core.Views.Abstract.GridView;
 using Allabex.Core.Views.Abstract.HostContainer.Style;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.Events;
@@ -21,18 +18,11 @@ using Allabex.Svod.DomainModels.Report.TaskList;
 using Allabex.Svod.DomainModels.Settings;
 using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.ReportCalculations;
-using Allabex.Svod.DomainObjects.Outcomes.Check;
-using Allabex.Svod.DomainObjects.Structs.Report.File;
-using Allabex.Svod.DomainPresenters.Controllers.WCF.Report;
 using Allabex.Svod.DomainPresenters.Presenters.BPMSContext;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations;
 using Allabex.Svod.Utils;
-using Allabex.Svod.Utils.Entities.FileArchive;
-using Allabex.Svod.Utils.ExportImport;
-using Allabex.Svod.Utils.ReportPack;
-using Allabex.Svod.Utils.Structures.Report.Export;
 using Allabex.Svod.Utils.Structures.Report.SavedForm;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.Views.UI.Report.TaskList;
@@ -49,18 +39,6 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
         /// Контекст отправки в BPMS
         /// </summary>
         protected BpmsDocumentListInfo BpmsContext;
-
-        /// <summary>
-        /// Maps the operation codes used by the BPMS menu to the names of registered tasks in
-        /// TaskProvider.Tasks. An operation code that is not listed here makes the lookup in
-        /// ExecuteBPMSOperation throw KeyNotFoundException.
-        /// </summary>
-        public static readonly Dictionary<string, string> BPMSTasks = new Dictionary<string, string>
-        {
-            {"BPMS_SEND", "SendOffNdsForm"},
-            {"BPMS_ACCEPT", "AcceptOffNdsForm"},
-            {"BPMS_SENT_BACK", "ReturnOffNdsForm"}
-        };
         #endregion
 
         #region Контекстное меню BPMS
@@ -118,8 +96,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 
             #region Создание бизнес-процесса
 
-            // The task is looked up by operation code through BPMSTasks, so the code must be one
-            // of BPMS_SEND, BPMS_ACCEPT or BPMS_SENT_BACK.
+            // The task is looked up by operation code through BPMSTasks (ReportTaskListPresenterTemplate.5.cs).
             TaskProvider.Tasks[BPMSTasks[args.OperationCode]].Execute(data);
 
             #endregion

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Allabex.Core.DomainControllers.Presenters.Dictionary.Abstract;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Utils;
 using Allabex.Core.Views.Abstract.ViewContext;

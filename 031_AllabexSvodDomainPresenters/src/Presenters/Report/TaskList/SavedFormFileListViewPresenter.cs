@@ -9,7 +9,6 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
     using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
     using Allabex.Core.Multithreading;
     using Allabex.Core.Utils;
-    using Allabex.Core.Utils.Linq;
     using Allabex.Core.Views.Events;
     using Allabex.Svod.DomainModels;
     using Allabex.Svod.DomainModels.Admin;

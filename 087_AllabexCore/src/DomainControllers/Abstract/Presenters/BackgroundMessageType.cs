@@ -10,6 +10,12 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
         BuildProgress,
         ReloadProgress,
         Saving,
-        Error
+        Error,
+
+        /// <summary>Before the operation starts (the text shown while the presenter loads).</summary>
+        Before,
+
+        /// <summary>The model's data are loading.</summary>
+        Load
     }
 }

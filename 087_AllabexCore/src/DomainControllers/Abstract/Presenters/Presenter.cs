@@ -1,5 +1,14 @@
 using System;
+using System.ComponentModel;
+using Allabex.Core.Collections;
 using Allabex.Core.Data;
+using Allabex.Core.DomainControllers.Abstract.Select;
+using Allabex.Core.DomainModels;
+using Allabex.Core.DomainControllers.Abstract.Events.CompleteEventArgs;
+using Allabex.Core.Identifiers;
+using Allabex.Core.Utils;
+using Allabex.Core.Views.Objects;
+using Allabex.Core.Views.ViewStates;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.UI.Abstract;
@@ -75,5 +84,89 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
         protected virtual void DefaultViewUICallHandler(object sender, ViewEventArgs2 e)
         {
         }
+
+        #region Outcomes
+
+        /// <summary>An outcome has been opened in its view.</summary>
+        public virtual void OnOutcomeOpened(BaseViewableOutcomeInfo outcomeInfo, IViewState viewState)
+        {
+        }
+
+        /// <summary>Before an outcome is reloaded; false cancels the reload.</summary>
+        public virtual bool OnOutcomeReloading(BaseViewableOutcomeInfo outcomeInfo)
+        {
+            return true;
+        }
+
+        public virtual void OnOutcomeReloaded(object sender, ReloadCompleteEventArgs args)
+        {
+        }
+
+        public virtual void OnOutcomeUpdated(object sender, UpdateCompleteEventArgs args)
+        {
+        }
+
+        /// <summary>Before an outcome is saved; false cancels the save.</summary>
+        public virtual bool OnOutcomeSaving(BaseViewableOutcomeInfo outcomeInfo)
+        {
+            return true;
+        }
+
+        public virtual void OnOutcomeSaved(object sender, SaveCompleteEventArgs args)
+        {
+        }
+
+        /// <summary>The view of an outcome has been closed.</summary>
+        public virtual void OnOutcomeClosed(BaseViewableOutcomeInfo outcomeInfo)
+        {
+        }
+
+        protected virtual void OnSaveFailed(object sender, Exception error)
+        {
+            ErrorHelper.ShowError("Ошибка при сохранении", error);
+        }
+
+        protected virtual void OnSaveProgress(object sender, ProgressChangedEventArgs e)
+        {
+        }
+
+        protected virtual void OnReloadProgress(object sender, ProgressChangedEventArgs e)
+        {
+        }
+
+        protected virtual void OnBuildProgress(object sender, ProgressChangedEventArgs e)
+        {
+        }
+
+        protected virtual void OnUpdateProgress(object sender, ProgressChangedEventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// The presenter that picks values for the relation the view of <paramref name="outcomeInfo"/> asks for (null: none).
+        /// </summary>
+        public virtual PresenterKey GetSelectablePresenterKey(BaseViewableOutcomeInfo outcomeInfo, SelectingViewEventArgs selectingViewEventArgs)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The message shown for a background operation on an outcome: the error's message for a
+        /// failed one; null (the host's own text) otherwise.
+        /// </summary>
+        public virtual string GetBackgroundMessage(BackgroundMessageType messageType, Exception error, IOutcomeIdentifier outcomeIdentifier)
+        {
+            return error?.Message;
+        }
+
+        /// <summary>
+        /// The user has picked <paramref name="selectedValues"/> for the relation of <paramref name="modifyingContext"/>
+        /// in the view of <paramref name="outcomeInfo"/>; heirs apply them.
+        /// </summary>
+        public virtual void OnValuesSelected(object sender, DictionaryList selectedValues, BaseSelectModifyingContext modifyingContext, IOutcomeInfo outcomeInfo)
+        {
+        }
+
+        #endregion
     }
 }

@@ -51,5 +51,34 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
                 presenter.Extender = factory(presenter);
             return presenter;
         }
+
+        /// <summary>
+        /// Makes a simple presenter of <paramref name="presenterType"/> with its parent, identifier and view context:
+        /// through its parameterless constructor, else through the one that takes its model (the model made by
+        /// <see cref="ModelProvider"/>).
+        /// </summary>
+        public static SimplePresenter ResolvePresenter(Type presenterType, object parent, IOutcomeIdentifier identifier = null, ViewContext viewContext = null)
+        {
+            SimplePresenter presenter;
+            var constructor = presenterType.GetConstructor(Type.EmptyTypes);
+            if (constructor != null)
+            {
+                presenter = (SimplePresenter)constructor.Invoke(null);
+            }
+            else
+            {
+                constructor = System.Linq.Enumerable.FirstOrDefault(presenterType.GetConstructors(), c => c.GetParameters().Length == 1);
+                if (constructor == null)
+                    throw new InvalidOperationException(string.Format("Представитель {0} не создаётся ни без параметров, ни по модели", presenterType.Name));
+                presenter = (SimplePresenter)constructor.Invoke(new[] { ModelProvider.ResolveModel(constructor.GetParameters()[0].ParameterType) });
+            }
+            presenter.Parent = parent;
+            presenter.Identifier = identifier;
+            presenter.ViewContext = viewContext ?? new ViewContext();
+            var factory = s_extenderFactory;
+            if (factory != null)
+                presenter.Extender = factory(presenter);
+            return presenter;
+        }
     }
 }

@@ -18,6 +18,19 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
 
         public IOutcomeIdentifier Identifier { get; set; }
 
+        /// <summary>
+        /// The outcome the presenter shows (<see cref="Identifier"/>).
+        /// </summary>
+        public IOutcomeIdentifier OutcomeIdentifier
+        {
+            get { return Identifier; }
+        }
+
+        /// <summary>
+        /// The relation (entity) the presenter was asked for; the host makes the model for it.
+        /// </summary>
+        public string RelationID { get; set; }
+
         public ViewContext ViewContext { get; set; }
 
         public SimpleModel SimpleModel { get; private set; }

@@ -1,12 +1,16 @@
 using System;
 using System.ComponentModel;
+using System.Threading;
+using Allabex.Core.Collections;
 using Allabex.Core.Data;
 using Allabex.Core.DomainControllers.Abstract.Events.CompleteEventArgs;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Utils;
+using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.DomainControllers.Abstract.Select;
+using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.UI.Abstract;
 using Allabex.Core.Views.ViewStates;
@@ -23,7 +27,31 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
         where TViewInterface : IView
         where TModel : ISimpleModel
     {
+        public SimplePresenter()
+        {
+        }
+
+        /// <summary>
+        /// A presenter made with its model (the view comes when it opens).
+        /// </summary>
+        public SimplePresenter(TModel model)
+        {
+            SimpleModel = model;
+        }
+
         public TViewInterface View { get; private set; }
+
+        /// <summary>
+        /// Raised when the presenter's model has been saved.
+        /// </summary>
+        public event Action<ISimplePresenter, ISaveResult> Saved;
+
+        protected void FireSaved(ISaveResult saveResult)
+        {
+            var saved = Saved;
+            if (saved != null)
+                saved(this, saveResult);
+        }
 
         /// <summary>The model of the presenter.</summary>
         public new TModel SimpleModel { get; private set; }
@@ -62,7 +90,9 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
             View = view;
             SimpleModel = model;
             view.ViewContext = ViewContext;
+            view.CallHandler += DefaultViewUICallHandler;
             SubscribeToViewEvents();
+            OnBuilding();
             try
             {
                 view.LoadView(viewState);
@@ -116,6 +146,8 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
         /// <summary>Closes the view.</summary>
         public void Close()
         {
+            OnClosing();
+            View.CallHandler -= DefaultViewUICallHandler;
             View.CloseView();
             OnClosed();
         }
@@ -200,6 +232,115 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
         public virtual SelectablePresenterKey GetSelectablePresenterKey(SelectingViewEventArgs selectingViewArgs)
         {
             return null;
+        }
+
+        /// <summary>
+        /// The user has picked <paramref name="selectedValues"/> for the relation of <paramref name="modifyingContext"/>; heirs apply them.
+        /// </summary>
+        public virtual void OnValuesSelected(object sender, DictionaryList selectedValues, BaseSelectModifyingContext modifyingContext)
+        {
+        }
+
+        /// <summary>
+        /// A command of the view; a command no presenter knows stays unhandled.
+        /// </summary>
+        protected virtual void DefaultViewUICallHandler(object sender, ViewEventArgs2 e)
+        {
+        }
+
+        /// <summary>
+        /// The message shown for a background operation of the presenter: the error's message for a
+        /// failed one; null (the host's own text) otherwise.
+        /// </summary>
+        public virtual string GetBackgroundMessage(BackgroundMessageType messageType, Exception error)
+        {
+            return error?.Message;
+        }
+
+        /// <summary>
+        /// What to change in the view's context for a command (nothing by default).
+        /// </summary>
+        public virtual Allabex.Core.Views.Abstract.ViewContext.ViewContext.OverrideProperties GetViewContextOverride(ViewContextIdentifier viewContextID, PresenterCommandType presenterCommandType)
+        {
+            return new Allabex.Core.Views.Abstract.ViewContext.ViewContext.OverrideProperties();
+        }
+
+        /// <summary>The view is being built (before it loads).</summary>
+        public virtual void OnBuilding()
+        {
+        }
+
+        /// <summary>The view is about to close.</summary>
+        public virtual void OnClosing()
+        {
+        }
+
+        /// <summary>
+        /// The view state the presenter opens its view with (<see cref="BeginOpen(IViewState)"/>); the host
+        /// passes it to <see cref="Open"/>.
+        /// </summary>
+        public IViewState OpenViewState { get; set; }
+
+        /// <summary>Starts opening the presenter with <paramref name="viewState"/>.</summary>
+        public void BeginOpen(IViewState viewState)
+        {
+            BeginOpen(viewState, null);
+        }
+
+        /// <summary>
+        /// Starts opening the presenter with <paramref name="viewState"/>, its view context changed by
+        /// <paramref name="viewContextOverride"/> (null: kept).
+        /// </summary>
+        public void BeginOpen(IViewState viewState, Allabex.Core.Views.Abstract.ViewContext.ViewContext.OverrideProperties viewContextOverride)
+        {
+            if (viewContextOverride != null && ViewContext != null)
+                viewContextOverride.ApplyTo(ViewContext);
+            OpenViewState = viewState;
+            BeginOpen();
+        }
+
+        public EventWaitHandle BeginReload()
+        {
+            return BeginReload(null, null);
+        }
+
+        public EventWaitHandle BeginReload(IViewState viewState)
+        {
+            return BeginReload(null, viewState);
+        }
+
+        public EventWaitHandle BeginReload(Allabex.Core.Views.Abstract.ViewContext.ViewContext.OverrideProperties viewContextOverride)
+        {
+            return BeginReload(viewContextOverride, null);
+        }
+
+        /// <summary>
+        /// Reloads the view with <paramref name="viewState"/>, the view's context changed by
+        /// <paramref name="viewContextOverride"/> (null: kept); the handle is set when the reload is over.
+        /// </summary>
+        public virtual EventWaitHandle BeginReload(Allabex.Core.Views.Abstract.ViewContext.ViewContext.OverrideProperties viewContextOverride, IViewState viewState)
+        {
+            if (viewContextOverride != null && ViewContext != null)
+                viewContextOverride.ApplyTo(ViewContext);
+            Reload(viewState);
+            return new ManualResetEvent(true);
+        }
+
+        public EventWaitHandle BeginSave()
+        {
+            return BeginSave(null, null);
+        }
+
+        /// <summary>
+        /// Saves the model with <paramref name="viewState"/>, the view's context changed by
+        /// <paramref name="viewContextOverride"/> (null: kept); the handle is set when the save is over.
+        /// </summary>
+        public virtual EventWaitHandle BeginSave(Allabex.Core.Views.Abstract.ViewContext.ViewContext.OverrideProperties viewContextOverride, IViewState viewState)
+        {
+            if (viewContextOverride != null && ViewContext != null)
+                viewContextOverride.ApplyTo(ViewContext);
+            Save(viewState);
+            return new ManualResetEvent(true);
         }
     }
 }

@@ -14,5 +14,13 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers.EOD
         {
             s_eodDocumentType = eodDocumentType;
         }
+
+        /// <summary>
+        /// A new, empty electronic document of the class the application set.
+        /// </summary>
+        public static Allabex.Core.EOD.DomainObjects.EODDocument GetEODDocumentInstance()
+        {
+            return (Allabex.Core.EOD.DomainObjects.EODDocument)Activator.CreateInstance(s_eodDocumentType);
+        }
     }
 }

@@ -62,6 +62,27 @@ namespace Allabex.Core.Views.Abstract.Frame
         CurrentFrame,
 
         /// <summary>A modal child window of the MDI main window.</summary>
-        ModalChildMDI
+        ModalChildMDI,
+
+        /// <summary>A window of the desktop (the main window's work area).</summary>
+        Desktop,
+
+        /// <summary>A frame (tab) of the desktop work area.</summary>
+        DesktopFrame,
+
+        /// <summary>A dockable pane kept once per key (opened again, the existing pane is shown).</summary>
+        KeyDockable,
+
+        /// <summary>A frame in a window of its own.</summary>
+        Window_Frame,
+
+        /// <summary>The view is made and drawn before it is shown (a list prepared in advance).</summary>
+        Prerender,
+
+        /// <summary>A window of the user's own (not docked in the main window).</summary>
+        UserWindow,
+
+        /// <summary>A frame of the web host drawn with its style sheets.</summary>
+        Css3
     }
 }

@@ -7,6 +7,18 @@ namespace Allabex.Core.Views.Abstract.ViewContext
     /// </summary>
     public class HostContainerContext : ViewContext
     {
+        public HostContainerContext()
+        {
+        }
+
+        /// <summary>
+        /// A view shown in <paramref name="hostContainer"/>.
+        /// </summary>
+        public HostContainerContext(IHostContainer hostContainer)
+        {
+            HostContainer = hostContainer;
+        }
+
         /// <summary>
         /// The container the view is placed in.
         /// </summary>

@@ -58,5 +58,51 @@ namespace Allabex.Core.Views.Abstract.ViewContext
             if (!SuppressBringToForegroundMode)
                 Show();
         }
+
+        /// <summary>
+        /// Brings the view to the front after an operation that ended with <paramref name="error"/> (null: none),
+        /// unless it is to stay covered; <paramref name="force"/> brings it to the front anyway.
+        /// </summary>
+        public virtual void BringToForeground(System.Exception error, bool force)
+        {
+            if (force || !SuppressBringToForegroundMode)
+                Show();
+        }
+
+        /// <summary>
+        /// The background handler of the operation running in this context (null: none).
+        /// </summary>
+        public IBackgroundHandler BackgroundHandler { get; set; }
+
+        /// <summary>
+        /// What to change in a view's context for one command of its presenter (null: keep it).
+        /// </summary>
+        public class OverrideProperties
+        {
+            public ViewShowMode? ViewShowMode { get; set; }
+
+            /// <summary>
+            /// What the view's frame shows for the command (null: the frame's own).
+            /// </summary>
+            public Allabex.Core.Views.Abstract.Frame.FrameInfo.FrameInfo FrameInfo { get; set; }
+
+            /// <summary>
+            /// Style of the view's host container for the command (null: keep it).
+            /// </summary>
+            public Allabex.Core.Views.Abstract.HostContainer.Style.HostContainerStyle HostContainerStyle { get; set; }
+
+            /// <summary>
+            /// Whether the view stays covered when the command ends (null: keep it).
+            /// </summary>
+            public Allabex.Core.Views.Abstract.ViewContext.SuppressBringToForegroundMode? SuppressBringToForegroundMode { get; set; }
+
+            public void ApplyTo(ViewContext viewContext)
+            {
+                if (ViewShowMode.HasValue)
+                    viewContext.ViewShowMode = ViewShowMode.Value;
+                if (SuppressBringToForegroundMode.HasValue)
+                    viewContext.SuppressBringToForegroundMode = SuppressBringToForegroundMode.Value != Allabex.Core.Views.Abstract.ViewContext.SuppressBringToForegroundMode.None;
+            }
+        }
     }
 }

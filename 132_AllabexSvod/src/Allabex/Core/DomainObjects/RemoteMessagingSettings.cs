@@ -11,7 +11,7 @@ namespace Allabex.Core.DomainObjects
     /// scheduler service (Allabex.TaskSchedulerService.Common), which builds on Allabex.Core.
     /// </remarks>
     [Serializable]
-    public class RemoteMessagingSettings : DataSourceTaskSettings
+    public class RemoteMessagingSettings : DataSourceTaskSettings, Allabex.Core.Tasks.ICustomTaskSettings
     {
     }
 }

@@ -10,7 +10,7 @@ namespace Allabex.Core.DomainObjects
     /// scheduler service (Allabex.TaskSchedulerService.Common), which builds on Allabex.Core.
     /// </remarks>
     [Serializable]
-    public class ServerJobSettings : DataSourceTaskSettings
+    public class ServerJobSettings : DataSourceTaskSettings, Allabex.Core.Tasks.ICustomTaskSettings
     {
         /// <summary>The command (text) the job runs.</summary>
         public string Command { get; set; }

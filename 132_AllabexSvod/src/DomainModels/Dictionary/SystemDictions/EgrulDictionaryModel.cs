@@ -3,7 +3,10 @@ using System.Globalization;
 using System.Net.Http;
 using System.Text;
 using System.Xml.Linq;
+using Allabex.Core.DomainControllers.Abstract;
 using Allabex.Core.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Dictionary.Abstract;
 using Allabex.Svod.DomainModels.Options;
 
 namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
@@ -13,9 +16,11 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
     /// the register's SOAP 1.1 service (namespace urn:egrul, request GetEgrul with the search code,
     /// an Organization element per record) at the address of the option EGRUL_SERVICE_URL. The
     /// child elements of a record become the columns of the table (besides DATE_REG, DATE_END, NAME
-    /// and SNAME, which every table has); the DATE_* fields are dates.
+    /// and SNAME, which every table has); the DATE_* fields are dates. As the list of the dictionary
+    /// (entity DICTIONARY_EGRUL) it keeps the register's records of the INNs synchronised.
     /// </summary>
-    public class EgrulDictionaryModel : BaseModel
+    [KnownEntityID("DICTIONARY_EGRUL")]
+    public class EgrulDictionaryModel : BaseDictionaryModel
     {
         private static readonly XNamespace Soap = "http://schemas.xmlsoap.org/soap/envelope/";
         private static readonly XNamespace Egrul = "urn:egrul";
@@ -24,7 +29,12 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
         private readonly HttpClient m_httpClient;
 
         public EgrulDictionaryModel(BaseModelDeps baseModelDeps, OptionsLoader optionsLoader, HttpClient httpClient)
-            : base(baseModelDeps)
+            : this(baseModelDeps, new LoadDataProxy(), optionsLoader, httpClient)
+        {
+        }
+
+        public EgrulDictionaryModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy, OptionsLoader optionsLoader, HttpClient httpClient)
+            : base(baseModelDeps, loadDataProxy)
         {
             m_optionsLoader = optionsLoader;
             m_httpClient = httpClient;
@@ -71,6 +81,36 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
                     table.Rows.Add(row);
             }
             return (table, null);
+        }
+        /// <summary>
+        /// Synchronises the records of the INN with the register: its current records are written
+        /// to the dictionary (the INN as the code, the name, the dates of registration and ending,
+        /// dbo.base_dictionary_save); the protocol gets a line (the INN, the result): the service's
+        /// fault, no data, or the number of records loaded.
+        /// </summary>
+        public async Task SyncWithEGRULAsync(string inn, DataTable protocol, CancellationToken cancellationToken = default)
+        {
+            var egrulData = await GetDataFromEGRULAsync(inn, false, cancellationToken).ConfigureAwait(false);
+            if (!string.IsNullOrEmpty(egrulData.ErrorMessage))
+            {
+                protocol.Rows.Add(inn, $"Сервис ЕГРЮЛ: {egrulData.ErrorMessage}");
+                return;
+            }
+            if (egrulData.EgrulDataTable == null || egrulData.EgrulDataTable.Rows.Count == 0)
+            {
+                protocol.Rows.Add(inn, string.Format("Нет данных для инн = {0}", inn));
+                return;
+            }
+            var records = new DataTable();
+            records.Columns.Add("entity_id", typeof(string));
+            records.Columns.Add("code", typeof(string));
+            records.Columns.Add("name", typeof(string));
+            records.Columns.Add("date_begin", typeof(DateTime));
+            records.Columns.Add("date_end", typeof(DateTime));
+            foreach (DataRow row in egrulData.EgrulDataTable.Rows)
+                records.Rows.Add(EntityID?.Value, inn, row["NAME"], row["DATE_REG"], row["DATE_END"]);
+            await SaveRecordsAsync(records, cancellationToken).ConfigureAwait(false);
+            protocol.Rows.Add(inn, string.Format("Загружено записей: {0}", records.Rows.Count));
         }
     }
 }

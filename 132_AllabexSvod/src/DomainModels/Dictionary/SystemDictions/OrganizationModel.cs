@@ -1,5 +1,8 @@
 using System.Data;
+using Allabex.Core.Collections;
+using Allabex.Core.Data;
 using Allabex.Core.DomainModels.Abstract;
+using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.Exceptions;
 using Allabex.Core.Multithreading;
 using Allabex.Svod.DomainModels.Abstract;
@@ -13,7 +16,7 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
     /// An organisation of the dictionary of organisations (<see cref="OrganizationIdentifier"/>): its
     /// record (<see cref="HeaderRow"/>) and its synchronisation with the legal-entity register (EGRUL).
     /// </summary>
-    public class OrganizationModel : BaseModel
+    public class OrganizationModel : BaseModel, ISimpleModel
     {
         private readonly LoadDataProxy m_loadDataProxy;
         private readonly OptionsLoader m_optionsLoader;
@@ -27,6 +30,9 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
             m_optionsLoader = optionsLoader;
             m_egrulDictionaryModelProvider = egrulDictionaryModelProvider;
         }
+
+        /// <summary>The identifier the card was opened with.</summary>
+        public OrganizationIdentifier OutcomeIdentifier => (OrganizationIdentifier)Identifier;
 
         /// <summary>The record of the organisation (after <see cref="BuildAsync"/>).</summary>
         public DataRow HeaderRow { get; private set; }
@@ -74,6 +80,39 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
                 changed.Add(field);
             }
             return changed;
+        }
+
+        /// <summary>The register's current records of the organisation's INN (the caller waits).</summary>
+        public DataTable GetDataFromEGRUL(IBackgroundHandler backgroundHandler)
+        {
+            return GetDataFromEGRULAsync().GetAwaiter().GetResult();
+        }
+
+        /// <summary>The type of report of the picked row of a universal dictionary: its column <paramref name="column"/>.</summary>
+        public static object GetDataValueReportType(DictionaryList selectedValues, string column)
+        {
+            return selectedValues[0][column];
+        }
+
+        /// <summary>
+        /// The link of the universal dictionary of the code (dbo.unidict_link_get; null: no such
+        /// dictionary).
+        /// </summary>
+        public static int? GetDictionaryUnidictLink(IBackgroundHandler backgroundHandler, DataSource dataSource, string code)
+        {
+            var table = new LoadDataProxy().GetDataTableAsync(dataSource, new LoadDataIdentifier
+            {
+                StoredProcedure = "dbo.unidict_link_get",
+                StoredProcedureStringParams = new Allabex.Utilities.Serialization.SerializableDictionary<string, string> { { "v_code", code } }
+            }).GetAwaiter().GetResult();
+            return table.Rows.Count == 0 ? (int?)null : Convert.ToInt32(table.Rows[0]["link_diction"]);
+        }
+
+        /// <summary>Writes the record of the organisation (the caller waits).</summary>
+        public ISaveResult Save(object saveParameters)
+        {
+            SaveAsync().GetAwaiter().GetResult();
+            return new Allabex.Core.DomainObjects.SaveResult(false);
         }
 
         /// <summary>Writes the record of the organisation (dbo.organization_save, the record as XML).</summary>

@@ -13,6 +13,21 @@ namespace Allabex.Svod.Utils.Structures.Dictionary
     {
         public string VisualSchema { get; set; }
 
+        /// <summary>The title of the entity.</summary>
+        public string Title { get; set; }
+
+        /// <summary>The column of the record's code (its key when the table has none).</summary>
+        public string CloseCode { get; set; }
+
+        /// <summary>The time stamp of the entity's description.</summary>
+        public string TimeStamp { get; set; }
+
+        /// <summary>Whether the records are read in batches into the local database.</summary>
+        public bool LoadByLocalDb { get; set; }
+
+        /// <summary>Whether opening the list shows a progress bar.</summary>
+        public bool SupportProgressBar { get; set; }
+
         /// <summary>
         /// The visual schema of a list with the columns of <paramref name="listHeader"/> shown in a grid
         /// with <paramref name="gridSettings"/>.

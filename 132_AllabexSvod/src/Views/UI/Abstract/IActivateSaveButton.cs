@@ -8,5 +8,12 @@ namespace Allabex.Svod.Views.UI.Abstract
         void AttachSaveButtonHandlers();
 
         void RemoveSaveButtonHandlers();
+
+        /// <summary>
+        /// Activates the save button when the rows of <paramref name="table"/> change.
+        /// </summary>
+        void AttachSaveButtonHandler(System.Data.DataTable table);
+
+        void RemoveSaveButtonHandler(System.Data.DataTable table);
     }
 }

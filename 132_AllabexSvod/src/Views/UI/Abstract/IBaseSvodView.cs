@@ -9,6 +9,7 @@ using Allabex.Svod.Utils.Structures.EDS;
 using Allabex.Svod.Utils.Structures.Report.SavedForm;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
+using Allabex.Svod.Views.UI.Report.SavedForm;
 
 namespace Allabex.Svod.Views.UI.Abstract
 {
@@ -34,6 +35,32 @@ namespace Allabex.Svod.Views.UI.Abstract
         event AsyncViewEventHandler<IBaseSvodView, ViewEventArgs<SvodSaveResult>> SaveEventAsync;
 
         event AsyncViewEventHandler<IBaseSvodView, ObjectGroupOperationEventArgs> ExecuteTaskAsync;
+
+        // The same requests of the synchronous presenters (BaseSvodSimplePresenter).
+        event ViewEventHandler<IBaseSvodView, ObjectGroupOperationEventArgs> OpenUserSettings;
+
+        event ViewEventHandler<IBaseSvodView, SvodDesktopEventArgs> SendItemsToDesktop;
+
+        /// <summary>
+        /// The view asks to open a saved form.
+        /// </summary>
+        event ViewEventHandler<IBaseSvodView, OpenSavedFormEventArgs> OpenSavedForm;
+
+        event ViewEventHandler<IBaseSvodView, EdsSignEventArgs> DataSigned;
+
+        event ViewEventHandler<IBaseSvodView, ViewEventArgs<SvodSaveResult>> SaveEvent;
+
+        event ViewEventHandler<IBaseSvodView, ObjectGroupOperationEventArgs> ExecuteTask;
+
+        /// <summary>
+        /// Redraws what the view shows after a reload (synchronous presenters).
+        /// </summary>
+        void OnReloadOutcomeInfo();
+
+        /// <summary>
+        /// Opens the signing dialog for the objects of the context (synchronous presenters).
+        /// </summary>
+        void SignData(EdsSignContext signContext);
 
         /// <summary>
         /// Called before the presenter reloads the data.

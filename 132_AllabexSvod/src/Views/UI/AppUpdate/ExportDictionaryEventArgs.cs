@@ -7,16 +7,16 @@ namespace Allabex.Svod.Views.UI.AppUpdate
     /// </summary>
     public class ExportDictionaryEventArgs : EventArgs
     {
-        public object ExportOnlyStructure { get; set; }
+        public bool ExportOnlyStructure { get; set; }
 
-        public object ExportWithSettings { get; set; }
+        public bool ExportWithSettings { get; set; }
 
-        public object DelNotExistsRow { get; set; }
+        public bool DelNotExistsRow { get; set; }
 
-        public object CloseNotExistsDictionRow { get; set; }
+        public bool CloseNotExistsDictionRow { get; set; }
 
         public DateTime CloseDate { get; set; }
 
-        public object SourceType { get; set; }
+        public Allabex.Svod.Utils.Enums.DataSourceTypeEOD SourceType { get; set; }
     }
 }

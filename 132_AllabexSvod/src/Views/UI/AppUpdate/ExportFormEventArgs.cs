@@ -5,24 +5,24 @@ namespace Allabex.Svod.Views.UI.AppUpdate
     /// </summary>
     public class ExportFormEventArgs : EventArgs
     {
-        public object ExportForm { get; set; }
+        public bool ExportForm { get; set; }
 
-        public object ExportUniDictMode { get; set; }
+        public Allabex.Svod.Utils.Enums.ExportUniDictMode ExportUniDictMode { get; set; }
 
-        public object ExportEOD { get; set; }
+        public bool ExportEOD { get; set; }
 
-        public object ExportKS { get; set; }
+        public bool ExportKS { get; set; }
 
-        public object CloseForm { get; set; }
+        public bool CloseForm { get; set; }
 
-        public object ExportPeriod { get; set; }
+        public bool ExportPeriod { get; set; }
 
-        public object ExportAttributeFilter { get; set; }
+        public bool ExportAttributeFilter { get; set; }
 
-        public object ExportDefaultPrintSettings { get; set; }
+        public bool ExportDefaultPrintSettings { get; set; }
 
         public int ExportMaxFileCount { get; set; }
 
-        public object SourceType { get; set; }
+        public Allabex.Svod.Utils.Enums.DataSourceTypeEOD SourceType { get; set; }
     }
 }

@@ -5,12 +5,12 @@ namespace Allabex.Svod.Views.UI.AppUpdate
     /// </summary>
     public class ExportKSEventArgs : EventArgs
     {
-        public object DelSystemRules { get; set; }
+        public bool DelSystemRules { get; set; }
 
-        public object DelUserRules { get; set; }
+        public bool DelUserRules { get; set; }
 
-        public string ExportOnlyTitle { get; set; }
+        public bool ExportOnlyTitle { get; set; }
 
-        public object SourceType { get; set; }
+        public Allabex.Svod.Utils.Enums.DataSourceTypeEOD SourceType { get; set; }
     }
 }

@@ -14,11 +14,11 @@ namespace Allabex.Svod.Views.UI.AppUpdate
     {
         event AsyncViewEventHandler<ISvodUpdateManagerView, ViewEventArgs<int, IEnumerable<string>>> AddClientFilesAsync;
         event AsyncViewEventHandler<ISvodUpdateManagerView, ViewEventArgs<int, string>> AddClientFolderAsync;
-        event Func<ISvodUpdateManagerView, AddServerFileEventArgs, CancellationToken, System.Threading.Tasks.Task<string>> AddServerFilesAsync;
-        event Func<ISvodUpdateManagerView, ViewEventArgs<DataRow>, CancellationToken, System.Threading.Tasks.Task<bool>> CheckClientFilesAsync;
+        event AsyncViewEventHandler<ISvodUpdateManagerView, AddServerFileEventArgs> AddServerFilesAsync;
+        event AsyncViewEventHandler<ISvodUpdateManagerView, ViewEventArgs<DataRow>> CheckClientFilesAsync;
         event AsyncViewEventHandler<ISvodUpdateManagerView, ViewEventArgs<DataRow>> CheckScriptFilterAsync;
         event AsyncViewEventHandler<ISvodUpdateManagerView, ViewEventArgs<IEnumerable<DataRow>, DateTime>> DeleteServerFilesRegionAsync;
-        event Func<ISvodUpdateManagerView, ViewEventArgs<DataRow, string>, CancellationToken, System.Threading.Tasks.Task<int>> DownloadClientFilesAsync;
+        event AsyncViewEventHandler<ISvodUpdateManagerView, ViewEventArgs<DataRow, string>> DownloadClientFilesAsync;
         event AsyncViewEventHandler<ISvodUpdateManagerView, ViewEventArgs<DataRow, string>> DownloadServerFileAsync;
         event AsyncViewEventHandler<ISvodUpdateManagerView, ExportKSEventArgs> ExportBetweenKSAsync;
         event AsyncViewEventHandler<ISvodUpdateManagerView, ExportDictionaryEventArgs> ExportDictionaryAsync;
@@ -32,12 +32,10 @@ namespace Allabex.Svod.Views.UI.AppUpdate
         event AsyncViewEventHandler<ISvodUpdateManagerView, EventArgs> RemoveLockAsync;
         event AsyncViewEventHandler<ISvodUpdateManagerView, ViewEventArgs<int>> SaveUpdChangesAsync;
 
-        object UserToken { get; }
-
         System.Threading.Tasks.Task AddServerFileAsync(List<string> exportedFiles, string fileName, CancellationToken cancellationToken);
-        void ClearItems();
-        void ClearRequestItems();
+        System.Threading.Tasks.Task AfterSaveItemsAsync(DataRow item);
         void FinishAddServerFiles(string result);
         void FinishDeleteServerFilesRegion(string result);
+        void SetEditState(bool editState);
     }
 }

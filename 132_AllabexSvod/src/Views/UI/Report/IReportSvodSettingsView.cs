@@ -1,3 +1,4 @@
+using Allabex.Core.Views.Events;
 using Allabex.Core.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Abstract;
 
@@ -8,6 +9,9 @@ namespace Allabex.Svod.Views.UI.Report
     /// </summary>
     public interface IReportSvodSettingsView : IView, ISelectedView
     {
+        event ViewEventHandler<IReportSvodSettingsView, LoadSvodSettingsAdditionalData> LoadFormTables;
+        event ViewEventHandler<IReportSvodSettingsView, LoadSvodSettingsAdditionalData> LoadSvodSettingsData;
+
         object AfterLoadFormTables(int formLink);
         object AfterLoadSvodSettings(int formLink);
     }

@@ -9,6 +9,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Export
     using Allabex.Core.Views.Events;
     using Allabex.Svod.Utils.Constants;
     using Allabex.Svod.Views.UI.EOD;
+    using Allabex.Svod.Views.UI.EOD.SavedForm;
     using Allabex.Svod.Views.Forms.EOD;
     using Allabex.Svod.DomainPresenters.Presenters.Options;
     using Allabex.Core.Multithreading;

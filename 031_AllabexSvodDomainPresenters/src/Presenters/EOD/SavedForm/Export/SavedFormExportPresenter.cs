@@ -11,9 +11,12 @@ using Allabex.Core.EOD.Models;
 using Allabex.Core.EOD.Models.Identifiers;
 using Allabex.Svod.DomainModels.EOD.SavedForm.Export;
 using Allabex.Core.Views.Abstract;
+using Allabex.Core.Views.Abstract.HostContainer;
+using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Multithreading;
 using System.Xml.Linq;
 using Allabex.Core.EOD.DomainControllers.Models;
+using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Export
 {

@@ -3,6 +3,7 @@ using Allabex.Svod.DomainModels.EOD.SavedForm.Import;
 using Allabex.Core.EOD.DomainControllers.Presenters;
 using Allabex.Core.Views.EOD;
 using Allabex.Core.DomainControllers.Abstract;
+using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Import
 {

@@ -5,6 +5,8 @@ using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.Views;
 using Allabex.Core.Views.Abstract;
+using Allabex.Core.Views.Abstract.HostContainer;
+using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.EOD.DomainControllers.Presenters;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.Events.EOD;
@@ -23,6 +25,7 @@ using Allabex.Core.Controllers.Transports.DataSource;
 using Allabex.Core.Controllers.Transports.Database;
 using Allabex.Svod.Utils;
 using Allabex.Svod.DomainModels.EOD.SavedForm.Export;
+using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Import
 {

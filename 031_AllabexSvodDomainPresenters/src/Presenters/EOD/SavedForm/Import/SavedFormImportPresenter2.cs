@@ -41,6 +41,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Import
     using Allabex.Svod.Views.UI;
     using Allabex.Svod.Views.UI.Abstract;
     using Allabex.Svod.Views.UI.EOD;
+    using Allabex.Svod.Views.UI.EOD.SavedForm;
     using Allabex.Svod.Views.UI.Report;
     using Allabex.Svod.Views.UI.Report.SavedForm;
 

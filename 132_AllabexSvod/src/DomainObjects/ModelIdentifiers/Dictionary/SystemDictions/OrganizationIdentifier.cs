@@ -14,5 +14,8 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions
         public int? CopyLink { get; set; }
 
         public bool HideMessages { get; set; }
+
+        /// <summary>The request to edit the organisation's requisites it was opened with (none: null).</summary>
+        public int? RequestLink { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Threading;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Dictionary;
@@ -7,8 +8,18 @@ namespace Allabex.Svod.Views.UI.Dictionary.Abstract
     /// <summary>
     /// View of the base dictionary screen: the events its presenter handles and what the presenter shows on it.
     /// </summary>
-    public interface IBaseDictionaryView : IListWithLocalDbView, IBaseDictionaryView2, IBaseSvodView
+    public interface IBaseDictionaryView : IListWithLocalDbView, IBaseSvodView, IBaseDictionaryViewInheritable, IShowProtocol
     {
+        /// <summary>Draws the stage of opening the list of the model.</summary>
+        void ProgressDraw(object model, ProgressState state);
+
+        /// <summary>Redraws the records read anew from the server.</summary>
+        void UpdateListFromServer<T>(List<T> objectsForUpdate);
+
+        void AddMessage(string message);
+
+        void ShowSuccessMessage(string message);
+
         System.Threading.Tasks.Task AfterBackgroundOperationAsync(ObjectGroupOperationEventArgs args, CancellationToken token);
     }
 }

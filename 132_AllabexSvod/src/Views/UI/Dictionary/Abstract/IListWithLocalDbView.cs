@@ -1,3 +1,4 @@
+using Allabex.Core.Views.Objects;
 using Allabex.Core.Views.UI.Abstract;
 
 namespace Allabex.Svod.Views.UI.Dictionary.Abstract
@@ -12,5 +13,11 @@ namespace Allabex.Svod.Views.UI.Dictionary.Abstract
         object GridHelper { get; }
 
         string GetExportingDataTable();
+
+        /// <summary>Whether the grid is set up (progress before it is, is dropped).</summary>
+        bool IsInitialized { get; }
+
+        /// <summary>Redraws the grid over the local database.</summary>
+        void RefreshGrid(RefreshGridState refreshGridState);
     }
 }

@@ -9,7 +9,7 @@ namespace Allabex.Svod.Views.UI.EOD.SavedForm
     {
         public string Path { get; set; }
 
-        public object Settings { get; set; }
+        public BatchExportSettings Settings { get; set; }
 
         public IEnumerable<int> FormLinks { get; set; }
     }

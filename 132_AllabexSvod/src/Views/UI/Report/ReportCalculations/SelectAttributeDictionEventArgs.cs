@@ -5,13 +5,13 @@ namespace Allabex.Svod.Views.UI.Report.ReportCalculations
     /// </summary>
     public class SelectAttributeDictionEventArgs : EventArgs
     {
-        public object ColKey { get; set; }
+        public string ColKey { get; set; }
 
         public object Data { get; set; }
 
-        public object ListIndex { get; set; }
+        public int ListIndex { get; set; }
 
-        public object FormLink { get; set; }
+        public int FormLink { get; set; }
 
         public object BudgetHierarchyItem { get; set; }
     }

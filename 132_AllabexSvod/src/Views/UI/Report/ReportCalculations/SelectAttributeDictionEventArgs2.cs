@@ -5,7 +5,7 @@ namespace Allabex.Svod.Views.UI.Report.ReportCalculations
     /// </summary>
     public class SelectAttributeDictionEventArgs2 : EventArgs
     {
-        public object ColKey { get; set; }
+        public string ColKey { get; set; }
 
         public string FormGuid { get; set; }
 

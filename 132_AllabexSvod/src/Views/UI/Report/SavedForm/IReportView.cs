@@ -46,6 +46,7 @@ namespace Allabex.Svod.Views.UI.Report.SavedForm
         void AfterCalculateTableResults();
         void AfterCheckInsideKS(string html);
         void AfterCheckTableInsideKS(string html);
+        void AfterValidateSavedForm(Allabex.Svod.Utils.Validation.SavedFormValidateResult result, Allabex.Svod.Utils.Structures.Report.SavedForm.ReportValidateSettings settings);
         object AfterLoadAllTables(string fileName);
         object AfterLoadReportUsers(bool value);
         void AfterLoadSavedFormFiles();

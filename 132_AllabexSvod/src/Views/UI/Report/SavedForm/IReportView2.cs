@@ -49,6 +49,7 @@ namespace Allabex.Svod.Views.UI.Report.SavedForm
         void AfterCalculateTableResults();
         void AfterCheckInsideKS(string html);
         void AfterCheckTableInsideKS(string html);
+        void AfterValidateSavedForm(Allabex.Svod.Utils.Validation.SavedFormValidateResult result);
         void AfterConsolidation();
         object AfterLoadReportUsers(bool value);
         void AfterLoadSavedFormFiles();

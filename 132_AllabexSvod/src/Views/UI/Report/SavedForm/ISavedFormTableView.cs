@@ -8,7 +8,9 @@ namespace Allabex.Svod.Views.UI.Report.SavedForm
     /// </summary>
     public interface ISavedFormTableView : IBaseDictionaryView
     {
-        string ActiveCellDescription { get; }
+        Allabex.Svod.Utils.Structures.Report.SavedForm.ReportTableCell ActiveCellDescription { get; }
+
+        void ActivateTableCell(Allabex.Svod.Utils.Structures.Report.SavedForm.ReportTableCell cell);
 
         void AfterBackgroundOperation(ObjectGroupOperationEventArgs args);
         void ConfigureTable(IViewState viewState);

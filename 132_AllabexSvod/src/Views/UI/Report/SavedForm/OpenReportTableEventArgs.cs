@@ -9,6 +9,13 @@ namespace Allabex.Svod.Views.UI.Report.SavedForm
     {
         public IHostContainer HostContainer { get; set; }
 
-        public int TableLink { get; set; }
+        /// <summary>Table to open (null: the first).</summary>
+        public int? TableLink { get; set; }
+
+        /// <summary>The cell the table opens on (null: none).</summary>
+        public Allabex.Svod.Utils.Structures.Report.SavedForm.ReportTableCell TableCell { get; set; }
+
+        /// <summary>The group the table makes active (null: none).</summary>
+        public Allabex.Svod.Utils.Structures.Report.SavedForm.ReportTableGroup NewActiveGroup { get; set; }
     }
 }

@@ -5,6 +5,6 @@ namespace Allabex.Svod.Views.UI.Report.SavedForm
     /// </summary>
     public class ReportTableEditEventArgs : EventArgs
     {
-        public object Edit { get; set; }
+        public bool? Edit { get; set; }
     }
 }

@@ -5,6 +5,6 @@ namespace Allabex.Svod.Views.UI.Report.SavedForm
     /// </summary>
     public class ReportValidateEventArgs : EventArgs
     {
-        public object Settings { get; set; }
+        public Allabex.Svod.Utils.Structures.Report.SavedForm.ReportValidateSettings Settings { get; set; }
     }
 }

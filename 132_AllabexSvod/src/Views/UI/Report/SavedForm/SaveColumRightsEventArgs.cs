@@ -5,7 +5,7 @@ namespace Allabex.Svod.Views.UI.Report.SavedForm
     /// </summary>
     public class SaveColumRightsEventArgs : EventArgs
     {
-        public object Rights { get; set; }
+        public System.Data.DataTable Rights { get; set; }
 
         public object DenyMode { get; set; }
     }

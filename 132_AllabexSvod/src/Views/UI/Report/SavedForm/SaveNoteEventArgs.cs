@@ -5,6 +5,6 @@ namespace Allabex.Svod.Views.UI.Report.SavedForm
     /// </summary>
     public class SaveNoteEventArgs : EventArgs
     {
-        public object Note { get; set; }
+        public string Note { get; set; }
     }
 }

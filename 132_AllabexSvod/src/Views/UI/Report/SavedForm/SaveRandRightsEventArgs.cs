@@ -7,7 +7,7 @@ namespace Allabex.Svod.Views.UI.Report.SavedForm
     {
         public bool Del { get; set; }
 
-        public object Rand { get; set; }
+        public System.Data.DataTable Rand { get; set; }
 
         public object DenyMode { get; set; }
     }

@@ -7,14 +7,14 @@ namespace Allabex.Svod.Views.UI.Report.SavedForm
     /// </summary>
     public class SelectReportTableCellEventArgs : EventArgs
     {
-        public string ColumnDescription { get; set; }
+        public Allabex.Svod.Utils.Structures.ReportStruct.ColumnDescription ColumnDescription { get; set; }
 
-        public object RowIndex { get; set; }
+        public int RowIndex { get; set; }
 
         public DataTable GroupTable { get; set; }
 
-        public object ReportTableCell { get; set; }
+        public Allabex.Svod.Utils.Structures.Report.SavedForm.ReportTableCell ReportTableCell { get; set; }
 
-        public object HostContainer { get; set; }
+        public Allabex.Core.Views.Abstract.HostContainer.IHostContainer HostContainer { get; set; }
     }
 }

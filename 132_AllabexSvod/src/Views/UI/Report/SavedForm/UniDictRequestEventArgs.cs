@@ -14,6 +14,6 @@ namespace Allabex.Svod.Views.UI.Report.SavedForm
 
         public DateTime Date { get; set; }
 
-        public object UseDirty { get; set; }
+        public bool UseDirty { get; set; }
     }
 }

@@ -1,0 +1,94 @@
+-- The profiles of the synchronisation of the databases (132's DomainModels.Schedule.DataBaseSyncProfileModel
+-- behind 031's Presenters/Schedule/DataBaseSyncProfilePresenter): the remote database of a profile and
+-- the forms, periods, universal dictionaries and organisations it synchronises. No part names these
+-- tables and procedures: they are named here after the editor's job. PostgreSQL: the arguments are
+-- named v_<name of the caller's parameter>; the read returns its result sets as cursors.
+create schema if not exists dbo;
+
+create table if not exists dbo.db_sync_profile (
+    link_sync_profile serial primary key,
+    name              varchar(500),
+    server            varchar(500),
+    database_name     varchar(500),
+    login             varchar(100),
+    password          varchar(500)
+);
+
+create table if not exists dbo.db_sync_profile_form (
+    link_sync_profile integer not null,
+    code_form         varchar(100) not null,
+    primary key (link_sync_profile, code_form)
+);
+
+create table if not exists dbo.db_sync_profile_period (
+    link_sync_profile integer not null,
+    "year"            integer not null,
+    period_type       integer not null default 0,
+    period_number     integer not null default 0,
+    primary key (link_sync_profile, "year", period_type, period_number)
+);
+
+create table if not exists dbo.db_sync_profile_unidict (
+    link_sync_profile integer not null,
+    link_diction      integer not null,
+    primary key (link_sync_profile, link_diction)
+);
+
+create table if not exists dbo.db_sync_profile_org (
+    link_sync_profile integer not null,
+    link_budget       integer not null,
+    link_organization integer not null,
+    primary key (link_sync_profile, link_budget, link_organization)
+);
+
+create or replace function dbo.get_db_sync_profile(v_sync_profile_link integer)
+returns setof refcursor
+language plpgsql as $$
+declare
+    c_description refcursor := 'description';
+    c_forms       refcursor := 'forms';
+    c_periods     refcursor := 'periods';
+    c_unidicts    refcursor := 'unidicts';
+    c_tree        refcursor := 'budget_tree';
+begin
+    open c_description for select p.link_sync_profile, p.name, p.server, p.database_name, p.login, p.password from dbo.db_sync_profile p where p.link_sync_profile = v_sync_profile_link;
+    return next c_description;
+    open c_forms for select f.link_sync_profile, f.code_form from dbo.db_sync_profile_form f where f.link_sync_profile = v_sync_profile_link order by f.code_form;
+    return next c_forms;
+    open c_periods for select p.link_sync_profile, p."year", p.period_type, p.period_number from dbo.db_sync_profile_period p where p.link_sync_profile = v_sync_profile_link;
+    return next c_periods;
+    open c_unidicts for select u.link_sync_profile, u.link_diction from dbo.db_sync_profile_unidict u where u.link_sync_profile = v_sync_profile_link;
+    return next c_unidicts;
+    open c_tree for select o.link_sync_profile, o.link_budget, o.link_organization from dbo.db_sync_profile_org o where o.link_sync_profile = v_sync_profile_link;
+    return next c_tree;
+end;
+$$;
+
+-- writes the profile's description and adds the forms, periods, dictionaries and organisations given
+create or replace function dbo.save_db_sync_profile(v_sync_profile_link integer, v_xdata text)
+returns table (error text)
+language plpgsql as $$
+declare
+    x xml := cast(v_xdata as xml);
+begin
+    update dbo.db_sync_profile p set name = t.name, server = t.server, database_name = t.database_name, login = t.login, password = t.password
+    from xmltable('//DESCRIPTION' passing x columns name varchar path 'NAME', server varchar path 'SERVER', database_name varchar path 'DATABASE_NAME',
+        login varchar path 'LOGIN', password varchar path 'PASSWORD') t
+    where p.link_sync_profile = v_sync_profile_link;
+    insert into dbo.db_sync_profile_form (link_sync_profile, code_form)
+    select v_sync_profile_link, t.code_form from xmltable('//FORMS' passing x columns code_form varchar path 'CODE_FORM') t
+    on conflict do nothing;
+    insert into dbo.db_sync_profile_period (link_sync_profile, "year", period_type, period_number)
+    select v_sync_profile_link, t."year", coalesce(t.period_type, 0), coalesce(t.period_number, 0)
+    from xmltable('//PERIODS' passing x columns "year" integer path 'YEAR', period_type integer path 'PERIOD_TYPE', period_number integer path 'PERIOD_NUMBER') t
+    on conflict do nothing;
+    insert into dbo.db_sync_profile_unidict (link_sync_profile, link_diction)
+    select v_sync_profile_link, t.link_diction from xmltable('//UNIDICTS' passing x columns link_diction integer path 'LINK_DICTION') t
+    on conflict do nothing;
+    insert into dbo.db_sync_profile_org (link_sync_profile, link_budget, link_organization)
+    select v_sync_profile_link, t.link_budget, t.link_organization
+    from xmltable('//BUDGET_TREE' passing x columns link_budget integer path 'LINK_BUDGET', link_organization integer path 'LINK_ORGANIZATION') t
+    on conflict do nothing;
+    return;
+end;
+$$;

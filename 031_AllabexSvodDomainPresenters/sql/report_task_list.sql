@@ -1,0 +1,42 @@
+-- The report list (132's ReportTaskListModel), as its model calls it; no part names these objects, so
+-- they are named after the job (PostgreSQL, the arguments are named v_<name>):
+--   dbo.saved_form: the versions of the reports (report = task of a form for an organization and a
+--     period; one version of a task is the active one) with the rights the user has on them;
+--   dbo.report_task_list_get: the versions of the reports of the periods v_periods (comma separated
+--     "year-period type-period number"; all without it), only the versions of v_links (comma separated)
+--     when given.
+create schema if not exists dbo;
+
+create table if not exists dbo.saved_form (
+    link_saved_form        serial primary key,
+    link_task              integer not null,
+    link_form              integer not null,
+    form_code              varchar(100),
+    link_organization      integer,
+    link_budget            integer,
+    "year"                 integer not null,
+    period_type            integer not null default 0,
+    period_number          integer not null default 0,
+    link_saved_form_status integer not null default 0,
+    is_active              boolean not null default true,
+    is_read                boolean not null default true,
+    is_write               boolean not null default false,
+    is_print               boolean not null default true,
+    is_check               boolean not null default false,
+    is_signed              boolean not null default false
+);
+
+create or replace function dbo.report_task_list_get(v_periods text default null, v_links text default null)
+returns table (link_saved_form integer, link_task integer, link_form integer, form_code varchar, link_organization integer,
+               link_budget integer, "year" integer, period_type integer, period_number integer, link_saved_form_status integer,
+               is_active boolean, is_read boolean, is_write boolean, is_print boolean, is_check boolean, is_signed boolean)
+language sql as $$
+    select s.link_saved_form, s.link_task, s.link_form, s.form_code, s.link_organization, s.link_budget, s."year",
+           s.period_type, s.period_number, s.link_saved_form_status, s.is_active, s.is_read, s.is_write, s.is_print,
+           s.is_check, s.is_signed
+      from dbo.saved_form s
+     where (v_periods is null
+            or (s."year" || '-' || s.period_type || '-' || s.period_number) = any (string_to_array(v_periods, ',')))
+       and (v_links is null or s.link_saved_form = any (string_to_array(v_links, ',')::integer[]))
+     order by s.form_code, s.link_task, s.link_saved_form;
+$$;

@@ -1,0 +1,33 @@
+-- The register of the universal dictionaries, as far as the organisation card and the OGS screens
+-- look a dictionary up by its code (132's OrganizationModel.GetDictionaryUnidictLink) and the tree of the
+-- dictionaries lists and deletes them; no part names
+-- these objects, so they are named after the job (PostgreSQL, the arguments are named v_<name>):
+--   dbo.unidict: the universal dictionaries (link, code, name);
+--   dbo.unidict_link_get: the link of the dictionary of the code v_code;
+--   dbo.unidict_tree_get: the dictionaries of the tree of the universal dictionaries (UniDictTreeModel);
+--   dbo.unidict_delete: deletes the dictionaries of the links v_links (comma separated).
+create schema if not exists dbo;
+
+create table if not exists dbo.unidict (
+    link_diction serial primary key,
+    code         varchar(100) not null unique,
+    name         varchar(1000)
+);
+
+create or replace function dbo.unidict_link_get(v_code text)
+returns table (link_diction integer)
+language sql as $$
+    select d.link_diction from dbo.unidict d where d.code = v_code;
+$$;
+
+create or replace function dbo.unidict_tree_get()
+returns table (link_diction integer, code varchar, name varchar)
+language sql as $$
+    select d.link_diction, d.code, d.name from dbo.unidict d order by d.code;
+$$;
+
+create or replace function dbo.unidict_delete(v_links text)
+returns void
+language sql as $$
+    delete from dbo.unidict where link_diction = any (string_to_array(v_links, ',')::integer[]);
+$$;

@@ -1,0 +1,35 @@
+using System.Threading;
+using System.Threading.Tasks;
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Core.DomainObjects.Abstract;
+using Allabex.Core.Identifiers;
+using Allabex.Svod.Utils.Structures;
+
+namespace Allabex.Svod.DomainModels.CheckSums
+{
+    /// <summary>
+    /// The model of the mass editing of the rows of the control-sum rules of a form.
+    /// </summary>
+    public class CheckSumsMassEditRuleRowsModel : BaseModel, IAsyncModel
+    {
+        public CheckSumsMassEditRuleRowsModel(BaseModelDeps baseModelDeps) : base(baseModelDeps)
+        {
+        }
+
+        public IOutcomeIdentifier OutcomeIdentifier { get; private set; }
+
+        public Task ReloadAsync(IOutcomeIdentifier outcomeIdentifier, CancellationToken cancellationToken = default)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            if (outcomeIdentifier != null)
+                OutcomeIdentifier = outcomeIdentifier;
+            return Task.CompletedTask;
+        }
+
+        public Task<ISaveResult> SaveAsync(object saveParameters, CancellationToken cancellationToken = default)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            return Task.FromResult<ISaveResult>(new SvodSaveResult());
+        }
+    }
+}

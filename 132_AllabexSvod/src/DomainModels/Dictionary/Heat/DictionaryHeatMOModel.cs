@@ -1,0 +1,19 @@
+using Allabex.Core.DomainControllers.Abstract;
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Dictionary.Abstract;
+
+namespace Allabex.Svod.DomainModels.Dictionary.Heat
+{
+    /// <summary>
+    /// The list of the municipalities of the heat tariffs (entity DICTIONARY_HEAT_MO): the records of the base dictionary list.
+    /// </summary>
+    [KnownEntityID("DICTIONARY_HEAT_MO")]
+    public class DictionaryHeatMOModel : BaseDictionaryModel
+    {
+        public DictionaryHeatMOModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
+            : base(baseModelDeps, loadDataProxy)
+        {
+        }
+    }
+}

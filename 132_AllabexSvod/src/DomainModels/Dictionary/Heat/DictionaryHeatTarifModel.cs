@@ -1,0 +1,19 @@
+using Allabex.Core.DomainControllers.Abstract;
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Dictionary.Abstract;
+
+namespace Allabex.Svod.DomainModels.Dictionary.Heat
+{
+    /// <summary>
+    /// The list of the heat tariffs (entity DICTIONARY_HEAT_TARIF): the records of the base dictionary list.
+    /// </summary>
+    [KnownEntityID("DICTIONARY_HEAT_TARIF")]
+    public class DictionaryHeatTarifModel : BaseDictionaryModel
+    {
+        public DictionaryHeatTarifModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
+            : base(baseModelDeps, loadDataProxy)
+        {
+        }
+    }
+}

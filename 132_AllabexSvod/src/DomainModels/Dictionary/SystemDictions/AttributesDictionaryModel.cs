@@ -1,0 +1,19 @@
+using Allabex.Core.DomainControllers.Abstract;
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Dictionary.Abstract;
+
+namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
+{
+    /// <summary>
+    /// The list of the attributes (entity DICTIONARY_ATTRIBUTE): the records of the base dictionary list.
+    /// </summary>
+    [KnownEntityID("DICTIONARY_ATTRIBUTE")]
+    public class AttributesDictionaryModel : BaseDictionaryModel
+    {
+        public AttributesDictionaryModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
+            : base(baseModelDeps, loadDataProxy)
+        {
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using Allabex.Core.DomainControllers.Abstract;
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Dictionary.Abstract;
+
+namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
+{
+    /// <summary>
+    /// The list of the requisites of the organisations (entity DICTIONARY_ORG_REQ): the records of the base dictionary list.
+    /// </summary>
+    [KnownEntityID("DICTIONARY_ORG_REQ")]
+    public class DictOrgReqModel : BaseDictionaryModel
+    {
+        public DictOrgReqModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
+            : base(baseModelDeps, loadDataProxy)
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Dictionary.Abstract;
+
+namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
+{
+    /// <summary>
+    /// The list of the regulatory acts of the forms 6 and 7 (order 243n; the entity it is opened with): the records of the base dictionary list.
+    /// </summary>
+    public class DictionaryNPAForm6_7_243NModel : BaseDictionaryModel
+    {
+        public DictionaryNPAForm6_7_243NModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
+            : base(baseModelDeps, loadDataProxy)
+        {
+        }
+    }
+}

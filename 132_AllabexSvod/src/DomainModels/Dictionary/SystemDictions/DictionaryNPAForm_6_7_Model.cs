@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Threading;
+using System.Threading.Tasks;
+using Allabex.Core.DomainControllers.Abstract;
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Core.Multithreading;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Dictionary.Abstract;
+
+namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
+{
+    /// <summary>
+    /// The list of the regulatory acts of the forms 6 and 7 (entity DICTIONARY_NPA_FORM_6_7): the records of the base dictionary list.
+    /// </summary>
+    [KnownEntityID("DICTIONARY_NPA_FORM_6_7")]
+    public class DictionaryNPAForm_6_7_Model : BaseDictionaryModel
+    {
+        public DictionaryNPAForm_6_7_Model(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
+            : base(baseModelDeps, loadDataProxy)
+        {
+        }
+
+        /// <summary>Writes the one record (its changes) right away.</summary>
+        public void SaveItem(DataRow row)
+        {
+            var table = row.Table.Clone();
+            table.ImportRow(row);
+            SaveRecords(table);
+            row.AcceptChanges();
+        }
+    }
+}

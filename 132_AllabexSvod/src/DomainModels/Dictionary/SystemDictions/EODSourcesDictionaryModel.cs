@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Threading;
+using System.Threading.Tasks;
+using Allabex.Core.DomainControllers.Abstract;
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Core.Multithreading;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Dictionary.Abstract;
+
+namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
+{
+    /// <summary>
+    /// The list of the sources of the document exchange (entity EOD_SOURCES_SETTINGS): the records of the base dictionary list.
+    /// </summary>
+    [KnownEntityID("EOD_SOURCES_SETTINGS")]
+    public class EODSourcesDictionaryModel : BaseDictionaryModel
+    {
+        public EODSourcesDictionaryModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
+            : base(baseModelDeps, loadDataProxy)
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Dictionary.Abstract;
+
+namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
+{
+    /// <summary>
+    /// The list of the options exported as XML (the entity it is opened with): the records of the base dictionary list.
+    /// </summary>
+    public class OptionsExportXmlModel : BaseDictionaryModel
+    {
+        public OptionsExportXmlModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
+            : base(baseModelDeps, loadDataProxy)
+        {
+        }
+    }
+}

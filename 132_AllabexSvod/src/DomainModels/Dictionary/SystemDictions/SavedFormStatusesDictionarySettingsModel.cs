@@ -1,0 +1,17 @@
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Dictionary.Abstract;
+
+namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
+{
+    /// <summary>
+    /// The list of the settings of the statuses of the saved forms (the entity it is opened with): the records of the base dictionary list.
+    /// </summary>
+    public class SavedFormStatusesDictionarySettingsModel : BaseDictionaryModel
+    {
+        public SavedFormStatusesDictionarySettingsModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
+            : base(baseModelDeps, loadDataProxy)
+        {
+        }
+    }
+}

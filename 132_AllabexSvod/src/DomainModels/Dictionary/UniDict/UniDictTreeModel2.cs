@@ -1,0 +1,17 @@
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Dictionary.Abstract;
+
+namespace Allabex.Svod.DomainModels.Dictionary.UniDict
+{
+    /// <summary>
+    /// The list of the universal dictionaries (the entity it is opened with): the records of the base dictionary list.
+    /// </summary>
+    public class UniDictTreeModel2 : BaseDictionaryModel
+    {
+        public UniDictTreeModel2(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
+            : base(baseModelDeps, loadDataProxy)
+        {
+        }
+    }
+}

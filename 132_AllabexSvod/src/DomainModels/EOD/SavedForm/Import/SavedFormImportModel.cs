@@ -1,0 +1,23 @@
+using Allabex.Core.Data;
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Core.DomainObjects.Abstract;
+using Allabex.Core.Identifiers;
+using Allabex.Svod.Utils.Structures;
+
+namespace Allabex.Svod.DomainModels.EOD.SavedForm.Import
+{
+    /// <summary>
+    /// The model of the import of saved reports (script steps).
+    /// </summary>
+    public class SavedFormImportModel : ISimpleModel
+    {
+        public DataSource DataSource { get; set; }
+
+        public EntityIdentifier EntityID { get; set; }
+
+        public ISaveResult Save(object saveParameters)
+        {
+            return new SvodSaveResult();
+        }
+    }
+}

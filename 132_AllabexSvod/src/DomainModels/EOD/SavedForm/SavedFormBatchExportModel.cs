@@ -1,0 +1,23 @@
+using Allabex.Core.Data;
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Core.DomainObjects.Abstract;
+using Allabex.Core.Identifiers;
+using Allabex.Svod.Utils.Structures;
+
+namespace Allabex.Svod.DomainModels.EOD.SavedForm
+{
+    /// <summary>
+    /// The model of the batch export of saved reports.
+    /// </summary>
+    public class SavedFormBatchExportModel : ISimpleModel
+    {
+        public DataSource DataSource { get; set; }
+
+        public EntityIdentifier EntityID { get; set; }
+
+        public ISaveResult Save(object saveParameters)
+        {
+            return new SvodSaveResult();
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using Allabex.Core.Data;
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Core.DomainObjects.Abstract;
+using Allabex.Core.Identifiers;
+using Allabex.Svod.Utils.Structures;
+
+namespace Allabex.Svod.DomainModels
+{
+    /// <summary>
+    /// The model of the list of edit requests; the requests are edited through the user screen, so the list has nothing of its own to save.
+    /// </summary>
+    public class EditRequestModel : ISimpleModel
+    {
+        public DataSource DataSource { get; set; }
+
+        public EntityIdentifier EntityID { get; set; }
+
+        public ISaveResult Save(object saveParameters)
+        {
+            return new SvodSaveResult();
+        }
+    }
+}

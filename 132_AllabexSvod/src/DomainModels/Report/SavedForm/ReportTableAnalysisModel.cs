@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using System.Data;
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Dictionary.Abstract;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.SavedForm;
+using Allabex.Svod.Utils.Structures.ReportStruct;
+
+namespace Allabex.Svod.DomainModels.Report.SavedForm
+{
+    /// <summary>
+    /// The model of the analysis of a saved form (of a table, a row or a cell): the list of the records
+    /// of the analysis, what it runs on, the description of the saved form, the tables of its form and
+    /// whether the analysis found nothing.
+    /// </summary>
+    public class ReportTableAnalysisModel : BaseDictionaryModel
+    {
+        public ReportTableAnalysisModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
+            : base(baseModelDeps, loadDataProxy)
+        {
+            Tables = new List<TableDescription>();
+        }
+
+        /// <summary>What the analysis was opened for.</summary>
+        public new ReportTableAnalysisIdentifier OutcomeIdentifier => ((BaseModel)this).Identifier as ReportTableAnalysisIdentifier;
+
+        /// <summary>What the analysis runs on.</summary>
+        public ReportTableAnalysisIdentifier AnalysisContext => OutcomeIdentifier;
+
+        /// <summary>The description of the saved form (CODE, NAME, BUDGET_*, ORGANIZATION_*, PERIOD_*, YEAR).</summary>
+        public DataRow SavedFormDescription { get; set; }
+
+        /// <summary>The tables of the form.</summary>
+        public List<TableDescription> Tables { get; set; }
+
+        /// <summary>The analysis found nothing.</summary>
+        public bool IsAnalysisSuccess { get; set; }
+    }
+}

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Dictionary.Abstract;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.SavedForm;
+using Allabex.Svod.Utils.Structures.Report.SavedForm;
+using Allabex.Svod.Utils.Structures.ReportStruct;
+
+namespace Allabex.Svod.DomainModels.Report.SavedForm
+{
+    /// <summary>
+    /// The model of a table of a saved form shown as a list: the records of the table, what it was opened
+    /// for, its columns, the active group of rows and how the table is shown (as html, a transform table).
+    /// </summary>
+    public class SavedFormTableModel : BaseDictionaryModel
+    {
+        public SavedFormTableModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
+            : base(baseModelDeps, loadDataProxy)
+        {
+            Columns = new List<ColumnDescription>();
+        }
+
+        /// <summary>What the table was opened for.</summary>
+        public new SavedFormTableIdentifier OutcomeIdentifier => ((BaseModel)this).Identifier as SavedFormTableIdentifier;
+
+        /// <summary>The columns of the table.</summary>
+        public List<ColumnDescription> Columns { get; set; }
+
+        /// <summary>The group of rows the user works in (null: none).</summary>
+        public ReportTableGroup ActiveGroup { get; set; }
+
+        /// <summary>The table is shown as html.</summary>
+        public bool IsHtmlTable { get; set; }
+
+        /// <summary>The table is a transform table (its rows are made from the sidewall and the groups).</summary>
+        public bool IsTransformTable { get; set; }
+    }
+}

@@ -1,0 +1,23 @@
+using Allabex.Core.Data;
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Core.DomainObjects.Abstract;
+using Allabex.Core.Identifiers;
+using Allabex.Svod.Utils.Structures;
+
+namespace Allabex.Svod.DomainModels.Report.SavedForm
+{
+    /// <summary>
+    /// The model of the screen of the copy of saved forms. It has nothing of its own to load or save.
+    /// </summary>
+    public class SavedFormsCopyModel : ISimpleModel
+    {
+        public DataSource DataSource { get; set; }
+
+        public EntityIdentifier EntityID { get; set; }
+
+        public ISaveResult Save(object saveParameters)
+        {
+            return new SvodSaveResult();
+        }
+    }
+}

@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Core.DomainModels.Storage;
+using Allabex.Core.Identifiers;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Dictionary.Abstract;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.SavedForm;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.TaskList;
+using Allabex.Svod.Utils.Structures.Report.SavedForm;
+using Allabex.Utilities.Serialization;
+
+namespace Allabex.Svod.DomainModels.Report.TaskList
+{
+    /// <summary>
+    /// The report list: the versions of the reports of the periods the navigation chose
+    /// (dbo.report_task_list_get, one row per version: link_saved_form, link_task, link_form, form_code,
+    /// link_saved_form_status, is_active and the user's rights), and of them the active versions
+    /// (<see cref="Tasks"/>).
+    /// </summary>
+    public class ReportTaskListModel : BaseDictionaryModel, IReportTaskListModel
+    {
+        private ReportTaskListIdentifier m_identifier;
+
+        public ReportTaskListModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
+            : base(baseModelDeps, loadDataProxy)
+        {
+        }
+
+        public new ReportTaskListIdentifier OutcomeIdentifier => m_identifier;
+
+        public ReportTaskListIdentifier IdentifierExt => m_identifier;
+
+        public ReportTaskListSettings Settings { get; set; } = new ReportTaskListSettings();
+
+        public ModelKey BpmsKey => new ModelKey(GetType(), DataSource, EntityID, m_identifier, "BPMS");
+
+        public ReportIdentifier BpmsReportIdentifier { get; set; }
+
+        public DataTable Tasks { get; private set; }
+
+        public DataTable Versions => Data;
+
+        public bool LoadNotCreatedSavedForms { get; set; }
+
+        /// <summary>Loads the versions of the reports of <paramref name="outcomeIdentifier"/> (null: of the identifier it holds).</summary>
+        public override async Task ReloadAsync(IOutcomeIdentifier outcomeIdentifier, CancellationToken cancellationToken = default)
+        {
+            if (outcomeIdentifier is ReportTaskListIdentifier identifier)
+                m_identifier = identifier;
+            await base.ReloadAsync(outcomeIdentifier, cancellationToken).ConfigureAwait(false);
+            Tasks = Versions == null ? null : Versions.Clone();
+            if (Tasks != null)
+            {
+                foreach (DataRow row in Versions.Select("is_active = true"))
+                    Tasks.ImportRow(row);
+                Tasks.AcceptChanges();
+            }
+        }
+
+        /// <summary>The read of the versions of the reports of the identifier's periods (all when it names none).</summary>
+        protected override LoadDataIdentifier CreateLoadIdentifier(IEnumerable<int> links)
+        {
+            var periods = m_identifier?.Periods != null && m_identifier.Periods.Count > 0
+                ? string.Join(",", m_identifier.Periods.Select(p => string.Format(CultureInfo.InvariantCulture, "{0}-{1}-{2}", p.Year, p.SafeType, p.SafeNumber)))
+                : m_identifier?.Year != null
+                    ? string.Format(CultureInfo.InvariantCulture, "{0}-{1}-{2}", m_identifier.Year, m_identifier.PeriodType ?? 0, m_identifier.PeriodNumber ?? 0)
+                    : null;
+            return new LoadDataIdentifier
+            {
+                EntityID = EntityID?.Value,
+                StoredProcedure = "dbo.report_task_list_get",
+                StoredProcedureStringParams = new SerializableDictionary<string, string>
+                {
+                    { "v_periods", periods },
+                    { "v_links", links == null ? null : string.Join(",", links) }
+                }
+            };
+        }
+
+        /// <summary>Fills the given reports' task, form, status and the user's rights from their versions in the list.</summary>
+        public void FillSavedForms(IEnumerable<ISavedFormInfo> savedForms)
+        {
+            foreach (var savedForm in savedForms)
+            {
+                var row = FindVersion(savedForm.SavedFormLink);
+                if (row == null)
+                    continue;
+                savedForm.TaskLink = Convert.ToInt32(row["link_task"], CultureInfo.InvariantCulture);
+                savedForm.FormLink = Convert.ToInt32(row["link_form"], CultureInfo.InvariantCulture);
+                savedForm.FormCode = Convert.ToString(row["form_code"], CultureInfo.InvariantCulture);
+                savedForm.SavedFormStatusLink = Convert.ToInt32(row["link_saved_form_status"], CultureInfo.InvariantCulture);
+                savedForm.IsRead = Convert.ToBoolean(row["is_read"], CultureInfo.InvariantCulture);
+                savedForm.IsWrite = Convert.ToBoolean(row["is_write"], CultureInfo.InvariantCulture);
+                savedForm.IsPrint = Convert.ToBoolean(row["is_print"], CultureInfo.InvariantCulture);
+                savedForm.IsCheck = Convert.ToBoolean(row["is_check"], CultureInfo.InvariantCulture);
+                savedForm.IsSigned = Convert.ToBoolean(row["is_signed"], CultureInfo.InvariantCulture);
+            }
+        }
+
+        public List<ISavedFormInfo> GetAllVersions(List<ISavedFormInfo> savedForms)
+        {
+            return GetVersions(savedForms, false);
+        }
+
+        public List<ISavedFormInfo> GetActiveVersions(List<ISavedFormInfo> savedForms)
+        {
+            return GetVersions(savedForms, true);
+        }
+
+        /// <summary>The versions in the list of the tasks of the given reports (only the active ones when asked), each filled in.</summary>
+        private List<ISavedFormInfo> GetVersions(List<ISavedFormInfo> savedForms, bool activeOnly)
+        {
+            var result = new List<ISavedFormInfo>();
+            if (Versions == null)
+                return result;
+            foreach (var taskLink in savedForms.Select(sf => sf.TaskLink).Distinct())
+            {
+                foreach (DataRow row in Versions.Rows)
+                {
+                    if (row.RowState == DataRowState.Deleted || Convert.ToInt32(row["link_task"], CultureInfo.InvariantCulture) != taskLink)
+                        continue;
+                    if (activeOnly && !Convert.ToBoolean(row["is_active"], CultureInfo.InvariantCulture))
+                        continue;
+                    var version = new SavedFormOpenInfo
+                    {
+                        SavedFormLink = Convert.ToInt32(row["link_saved_form"], CultureInfo.InvariantCulture),
+                        DataSource = DataSource
+                    };
+                    FillSavedForms(new[] { version });
+                    result.Add(version);
+                }
+            }
+            return result;
+        }
+
+        private DataRow FindVersion(int savedFormLink)
+        {
+            if (Versions == null)
+                return null;
+            foreach (DataRow row in Versions.Rows)
+            {
+                if (row.RowState != DataRowState.Deleted && Convert.ToInt32(row["link_saved_form"], CultureInfo.InvariantCulture) == savedFormLink)
+                    return row;
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using Allabex.Core.DomainModels.Abstract;
+using Allabex.Core.DomainObjects.Abstract;
+using Allabex.Core.Identifiers;
+using Allabex.Svod.Utils.Structures;
+
+namespace Allabex.Svod.DomainModels.Schedule
+{
+    /// <summary>
+    /// The model of the list of reminder templates; it holds the identifier it is opened for.
+    /// </summary>
+    public class ReminderTemplatesModel : BaseModel, IAsyncModel
+    {
+        public ReminderTemplatesModel(BaseModelDeps baseModelDeps) : base(baseModelDeps)
+        {
+        }
+
+        public IOutcomeIdentifier OutcomeIdentifier { get; private set; }
+
+        public Task ReloadAsync(IOutcomeIdentifier outcomeIdentifier, CancellationToken cancellationToken = default)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            if (outcomeIdentifier != null)
+                OutcomeIdentifier = outcomeIdentifier;
+            return Task.CompletedTask;
+        }
+
+        public Task<ISaveResult> SaveAsync(object saveParameters, CancellationToken cancellationToken = default)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            return Task.FromResult<ISaveResult>(new SvodSaveResult());
+        }
+    }
+}

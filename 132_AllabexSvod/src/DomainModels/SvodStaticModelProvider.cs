@@ -1,0 +1,23 @@
+using Allabex.Core.Data;
+using Allabex.Core.DomainControllers;
+using Allabex.Core.Identifiers;
+
+namespace Allabex.Svod.DomainModels
+{
+    /// <summary>
+    /// Makes the models the scheduled jobs and the static tasks work with, where no container
+    /// gives them: a new model of the class registered for the model type (<see cref="ModelProvider"/>),
+    /// given the data source and the identifier of what it works on (<see cref="ISvodStaticModel"/>).
+    /// </summary>
+    public static class SvodStaticModelProvider
+    {
+        public static Task<TModel> ResolveModelAsync<TModel>(DataSource dataSource, IOutcomeIdentifier identifier, CancellationToken cancellationToken = default)
+            where TModel : class
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            var model = (TModel)ModelProvider.ResolveModel(typeof(TModel));
+            (model as ISvodStaticModel)?.Initialize(dataSource, identifier);
+            return Task.FromResult(model);
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using Allabex.Core.Identifiers;
+
+namespace Allabex.Svod.DomainObjects.ModelIdentifiers.CheckSums
+{
+    /// <summary>
+    /// The editor of the control-sum rule <see cref="RuleLink"/> (a new rule: a fake link) of the form <see cref="FormLink"/>, at the place <see cref="Order"/> of its group.
+    /// </summary>
+    public class CheckSumsEditorIdentifier : IOutcomeIdentifier
+    {
+        public int RuleLink { get; set; }
+
+        public string RuleName { get; set; }
+
+        public int? FormLink { get; set; }
+
+        public string FormName { get; set; }
+
+        public string Order { get; set; }
+    }
+}

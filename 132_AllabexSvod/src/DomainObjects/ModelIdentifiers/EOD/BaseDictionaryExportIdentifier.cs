@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+
+namespace Allabex.Svod.DomainObjects.ModelIdentifiers.EOD
+{
+    /// <summary>
+    /// The export (or import) of the records <see cref="BaseSvodExportIdentifier.Links"/> of the
+    /// dictionary <see cref="BaseDictionaryID"/>.
+    /// </summary>
+    public class BaseDictionaryExportIdentifier : BaseSvodExportIdentifier
+    {
+        public BaseDictionaryExportIdentifier()
+        {
+        }
+
+        public BaseDictionaryExportIdentifier(string baseDictionaryID, List<int> links)
+        {
+            BaseDictionaryID = baseDictionaryID;
+            Links = links;
+        }
+
+        public string BaseDictionaryID { get; set; }
+    }
+}

@@ -1,0 +1,34 @@
+namespace Allabex.Svod.Utils.Enums
+{
+    /// <summary>
+    /// The mode the report navigation (and the report lists it opens) works in: which list the navigation drives.
+    /// </summary>
+    public enum ReportNavigationMode
+    {
+        Default,
+        CurrentPeriod,
+        Navigation,
+        TaskList,
+        Statistics,
+        Periods,
+        Forms,
+        SingleForm,
+        Assignment,
+        Hierarchy,
+        Selection,
+        SelectPeriod,
+        SelectForm,
+        Compare,
+        COMPARE,
+        VersionCompare,
+        EArc,
+        SvodEarcList,
+        DocumentsForCheck,
+        CollectReportState,
+        OpenBossView,
+        ReportJournal,
+        ReportAll,
+        ReportPeriodic,
+        ReportPeriodicLostPrevious
+    }
+}

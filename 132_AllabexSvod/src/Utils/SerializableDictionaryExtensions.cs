@@ -1,0 +1,19 @@
+using System;
+using Allabex.Utilities.Serialization;
+
+namespace Allabex.Svod.Utils
+{
+    /// <summary>
+    /// Reading typed values of the parameter dictionaries the views pass.
+    /// </summary>
+    public static class SerializableDictionaryExtensions
+    {
+        /// <summary>
+        /// The value under <paramref name="key"/> as a number (the key must be there).
+        /// </summary>
+        public static int GetIntValue(this SerializableDictionary<string> dictionary, string key)
+        {
+            return Convert.ToInt32(dictionary[key]);
+        }
+    }
+}

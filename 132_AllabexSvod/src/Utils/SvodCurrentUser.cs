@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using Allabex.Core.Data;
+
+namespace Allabex.Svod.Utils
+{
+    /// <summary>
+    /// The user working in the application: the data source he logged in to, his link there and his roles,
+    /// and the external data sources he also works with.
+    /// </summary>
+    public class SvodCurrentUser
+    {
+        private readonly List<DataSource> m_externalDataSources = new List<DataSource>();
+
+        /// <summary>
+        /// The data source the user logged in to.
+        /// </summary>
+        public DataSource OriginalDataSource { get; set; }
+
+        /// <summary>
+        /// The user's link in <see cref="OriginalDataSource"/>.
+        /// </summary>
+        public int UserLink { get; set; }
+
+        public bool IsAdministrator { get; set; }
+
+        /// <summary>
+        /// The user administers the users of his own organizations.
+        /// </summary>
+        public bool IsLocalAdmin { get; set; }
+
+        /// <summary>
+        /// The organizations may be checked against the state register (EGRUL) here.
+        /// </summary>
+        public bool IsEGRULSupported { get; set; }
+
+        /// <summary>
+        /// The external data sources the user has opened (cached until <see cref="ClearExternalDataSourceCache"/>).
+        /// </summary>
+        public IList<DataSource> ExternalDataSources
+        {
+            get { return m_externalDataSources; }
+        }
+
+        public bool HasExternalDataSources
+        {
+            get { return m_externalDataSources.Count > 0; }
+        }
+
+        /// <summary>
+        /// The user's link in <paramref name="dataSource"/> (each data source knows its own user); without a
+        /// connection, the link in <see cref="OriginalDataSource"/>.
+        /// </summary>
+        public int GetUserLink(DataSource dataSource)
+        {
+            if (dataSource == null || dataSource.ConnectionSettings == null)
+                return UserLink;
+            return dataSource.ConnectionSettings.UserLink;
+        }
+
+        public void ClearExternalDataSourceCache()
+        {
+            m_externalDataSources.Clear();
+        }
+    }
+}
