@@ -64,7 +64,7 @@ begin
 end;
 $$;
 
--- writes the profile's description and adds the forms, periods, dictionaries and organisations given
+-- writes the profile's description and adds the forms, periods, dictionaries and organisations given (the columns of the tables read, lower case)
 create or replace function dbo.save_db_sync_profile(v_sync_profile_link integer, v_xdata text)
 returns table (error text)
 language plpgsql as $$
@@ -72,22 +72,22 @@ declare
     x xml := cast(v_xdata as xml);
 begin
     update dbo.db_sync_profile p set name = t.name, server = t.server, database_name = t.database_name, login = t.login, password = t.password
-    from xmltable('//DESCRIPTION' passing x columns name varchar path 'NAME', server varchar path 'SERVER', database_name varchar path 'DATABASE_NAME',
-        login varchar path 'LOGIN', password varchar path 'PASSWORD') t
+    from xmltable('//DESCRIPTION' passing x columns name varchar path 'name', server varchar path 'server', database_name varchar path 'database_name',
+        login varchar path 'login', password varchar path 'password') t
     where p.link_sync_profile = v_sync_profile_link;
     insert into dbo.db_sync_profile_form (link_sync_profile, code_form)
-    select v_sync_profile_link, t.code_form from xmltable('//FORMS' passing x columns code_form varchar path 'CODE_FORM') t
+    select v_sync_profile_link, t.code_form from xmltable('//FORMS' passing x columns code_form varchar path 'code_form') t
     on conflict do nothing;
     insert into dbo.db_sync_profile_period (link_sync_profile, "year", period_type, period_number)
     select v_sync_profile_link, t."year", coalesce(t.period_type, 0), coalesce(t.period_number, 0)
-    from xmltable('//PERIODS' passing x columns "year" integer path 'YEAR', period_type integer path 'PERIOD_TYPE', period_number integer path 'PERIOD_NUMBER') t
+    from xmltable('//PERIODS' passing x columns "year" integer path 'year', period_type integer path 'period_type', period_number integer path 'period_number') t
     on conflict do nothing;
     insert into dbo.db_sync_profile_unidict (link_sync_profile, link_diction)
-    select v_sync_profile_link, t.link_diction from xmltable('//UNIDICTS' passing x columns link_diction integer path 'LINK_DICTION') t
+    select v_sync_profile_link, t.link_diction from xmltable('//UNIDICTS' passing x columns link_diction integer path 'link_diction') t
     on conflict do nothing;
     insert into dbo.db_sync_profile_org (link_sync_profile, link_budget, link_organization)
     select v_sync_profile_link, t.link_budget, t.link_organization
-    from xmltable('//BUDGET_TREE' passing x columns link_budget integer path 'LINK_BUDGET', link_organization integer path 'LINK_ORGANIZATION') t
+    from xmltable('//BUDGET_TREE' passing x columns link_budget integer path 'link_budget', link_organization integer path 'link_organization') t
     on conflict do nothing;
     return;
 end;

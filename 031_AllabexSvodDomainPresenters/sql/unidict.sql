@@ -31,3 +31,24 @@ returns void
 language sql as $$
     delete from dbo.unidict where link_diction = any (string_to_array(v_links, ',')::integer[]);
 $$;
+
+-- The columns of the universal dictionaries (the choice of a dictionary's columns, UniDictColumnSelectModel);
+-- no part names them, so they are named after the job:
+--   dbo.unidict_col: the columns of a dictionary (link, dictionary, code, name, order);
+--   dbo.unidict_col_get: the columns of the dictionary of the link v_link_diction, in their order.
+create table if not exists dbo.unidict_col (
+    link_col     serial primary key,
+    link_diction integer not null references dbo.unidict (link_diction) on delete cascade,
+    code         varchar(100) not null,
+    name         varchar(1000),
+    ord          integer not null default 0
+);
+
+create or replace function dbo.unidict_col_get(v_link_diction text)
+returns table (link_col integer, link_diction integer, code varchar, name varchar, ord integer)
+language sql as $$
+    select c.link_col, c.link_diction, c.code, c.name, c.ord
+      from dbo.unidict_col c
+     where c.link_diction = v_link_diction::integer
+     order by c.ord, c.link_col;
+$$;

@@ -42,7 +42,7 @@ begin
 end;
 $$;
 
--- writes the changed schedules and groups (by LINK; a new one has none) and the users added
+-- writes the changed schedules and groups (by link; a new one has none) and the users added (the columns of the tables read, lower case)
 create or replace function dbo.save_user_working_schedule(v_xdata text)
 returns table (error text)
 language plpgsql as $$
@@ -50,17 +50,17 @@ declare
     x xml := v_xdata::xml;
 begin
     update dbo.user_working_schedule s set name = t.name
-    from xmltable('//TREE' passing x columns link integer path 'LINK', name varchar path 'NAME') t
+    from xmltable('//TREE' passing x columns link integer path 'link', name varchar path 'name') t
     where t.link is not null and s.link = t.link;
     insert into dbo.user_working_schedule (name)
-    select t.name from xmltable('//TREE' passing x columns link integer path 'LINK', name varchar path 'NAME') t where t.link is null;
+    select t.name from xmltable('//TREE' passing x columns link integer path 'link', name varchar path 'name') t where t.link is null;
     update dbo.user_working_group g set name = t.name
-    from xmltable('//GROUPS' passing x columns link integer path 'LINK', name varchar path 'NAME') t
+    from xmltable('//GROUPS' passing x columns link integer path 'link', name varchar path 'name') t
     where t.link is not null and g.link = t.link;
     insert into dbo.user_working_group (name)
-    select t.name from xmltable('//GROUPS' passing x columns link integer path 'LINK', name varchar path 'NAME') t where t.link is null;
+    select t.name from xmltable('//GROUPS' passing x columns link integer path 'link', name varchar path 'name') t where t.link is null;
     insert into dbo.user_working_link (link_owner, link_user)
-    select t.link_owner, t.link_user from xmltable('//LINKS' passing x columns link_owner integer path 'LINK_OWNER', link_user integer path 'LINK_USER') t
+    select t.link_owner, t.link_user from xmltable('//LINKS' passing x columns link_owner integer path 'link_owner', link_user integer path 'link_user') t
     on conflict do nothing;
     return;
 end;

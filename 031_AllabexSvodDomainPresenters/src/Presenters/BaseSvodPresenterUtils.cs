@@ -13,9 +13,15 @@ using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainControllers.Presenters;
 using Allabex.Core.DomainModels.Abstract;
+using Allabex.Core.DomainObjects.ReportManager;
+using Allabex.Core.DomainObjects.ReportManager.TaskArguments;
 using Allabex.Core.Identifiers;
 using Allabex.Core.Logging;
 using Allabex.Core.Multithreading;
+using Allabex.Core.ReportGenerator;
+using Allabex.Core.ReportManager;
+using Allabex.Core.ReportManager.Configuration;
+using Allabex.Core.ReportManager.Enumerators;
 using Allabex.Core.Tasks;
 using Allabex.Core.Utils;
 using Allabex.Core.Views.Abstract.Frame;
@@ -26,23 +32,27 @@ using Allabex.Core.Collections;
 using Allabex.Svod.DomainModels;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Admin;
+using Allabex.Svod.DomainModels.EDS;
 using Allabex.Svod.DomainModels.Options;
 using Allabex.Svod.DomainModels.Tasks;
+using Allabex.Svod.DomainModels.Utils;
 using Allabex.Svod.DomainObjects;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.EOD;
 using Allabex.Svod.DomainPresenters.Presenters.EOD;
 using Allabex.Svod.Utils;
 using Allabex.Svod.Utils.Enums;
 using Allabex.Svod.Utils.Structures;
+using Allabex.Svod.Utils.Structures.Report;
 using Allabex.Svod.Utils.Structures.Report.SavedForm;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.Views.UI;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.EOD;
 using System.Data;
-using Allabex.Utilities.Serialization;
 
 namespace Allabex.Svod.DomainPresenters.Presenters
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     /// <summary>
     /// Набор перекрестных вспомогательных методов для SimplePresenter, SvodGroupPresenter и других Presenters
     /// Выше по иерархии пораждения расположены: BaseSvodSimplePresenter, BaseSvodGroupPresenter, SimplePresenter, GroupPresenter

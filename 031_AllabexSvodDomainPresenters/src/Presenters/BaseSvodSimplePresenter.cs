@@ -38,12 +38,12 @@ using Allabex.Svod.Views.UI;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.Report.SavedForm;
-using Allabex.Utilities.Serialization;
 
 #endregion
 
 namespace Allabex.Svod.DomainPresenters.Presenters
 {
+  using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
   /// <summary>
   ///   Defines the <see cref="BaseSvodSimplePresenter{TViewInterface,TModel}"/> type.
   /// </summary>

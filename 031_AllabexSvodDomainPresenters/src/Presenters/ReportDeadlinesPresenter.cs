@@ -18,6 +18,7 @@ using Allabex.Webservice.Lib;
 
 namespace Allabex.Svod.DomainPresenters.Presenters
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     /// <summary>
     /// Presenter for the report deadlines screen. It loads the deadline data in the background,
     /// then prints it through a generator template.

@@ -128,6 +128,14 @@ namespace Allabex.Svod.DomainPresenters.Tasks
 		#region Tasks procedures
 
 		/// <summary>
+		/// 	Сохраняет ошибку в журнал и показывает её пользователю
+		/// </summary>
+		public static void SaveAndShowSvodError(string message, Exception exception)
+		{
+			Allabex.Svod.DomainModels.Tasks.Tasks.SaveAndShowSvodError(message, exception);
+		}
+
+		/// <summary>
 		/// 	Очистка внутреннего кэша Свода
 		/// </summary>
 		public static void ClearSvodCacheInternal()

@@ -60,6 +60,11 @@ namespace Allabex.Core.Configuration
         public string SessionStorage { get; set; }
 
         /// <summary>
+        /// Format the report manager builds documents in (a name of ReportFormatEnum; empty: the report's own).
+        /// </summary>
+        public string ReportManager_Format { get; set; }
+
+        /// <summary>
         /// How sessions expire ("ExpirationMode=..., ExpirationTimeout=seconds").
         /// </summary>
         public string SessionExpiration { get; set; }

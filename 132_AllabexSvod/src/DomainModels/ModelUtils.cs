@@ -44,5 +44,14 @@ namespace Allabex.Svod.DomainModels
             if (viewContext != null)
                 viewContext.Text = null;
         }
+
+        /// <summary>
+        /// Fetches the file <paramref name="args"/> names from where it is stored and saves it (see
+        /// <see cref="Admin.SvodFileLoader"/>).
+        /// </summary>
+        public static void LoadAndSaveFile(IBackgroundHandler bgHandler, Allabex.Core.Data.DataSource dataSource, Admin.SvodLoadFileArguments args)
+        {
+            new Admin.SvodFileLoader().LoadAndSaveFileAsync(dataSource, args, System.Threading.CancellationToken.None).GetAwaiter().GetResult();
+        }
     }
 }

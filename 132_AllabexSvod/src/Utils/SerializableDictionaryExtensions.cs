@@ -1,5 +1,5 @@
 using System;
-using Allabex.Utilities.Serialization;
+using Allabex.Core.Collections;
 
 namespace Allabex.Svod.Utils
 {
@@ -14,6 +14,14 @@ namespace Allabex.Svod.Utils
         public static int GetIntValue(this SerializableDictionary<string> dictionary, string key)
         {
             return Convert.ToInt32(dictionary[key]);
+        }
+
+        /// <summary>
+        /// The value under <paramref name="key"/> as a string (the key must be there).
+        /// </summary>
+        public static string GetStringValue(this SerializableDictionary<string> dictionary, string key)
+        {
+            return Convert.ToString(dictionary[key]);
         }
     }
 }

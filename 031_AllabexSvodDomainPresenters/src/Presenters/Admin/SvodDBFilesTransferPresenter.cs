@@ -108,7 +108,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                             {
                                 // A download failure is reported but does not stop the loop; the
                                 // empty or missing file below marks the row as state 2.
-                                Tasks.SaveAndShowSvodError("Ошибка при переносе файлов", x);
+                                DomainModels.Tasks.Tasks.SaveAndShowSvodError("Ошибка при переносе файлов", x);
                             }
 
                             if (!string.IsNullOrEmpty(args.PathToSave) && File.Exists(args.PathToSave) && new FileInfo(args.PathToSave).Length > 0)
@@ -153,7 +153,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                 }))
                 .OnProgress(OnProgress)
                 .OnCompleted((s2, e2) => View.RefreshGrid(new RefreshGridState(RefreshGridState.RefreshMode.Reload)))
-                .OnFailed((s3, e3) => Tasks.SaveAndShowSvodError("Ошибка при переносе файлов", e3)));
+                .OnFailed((s3, e3) => DomainModels.Tasks.Tasks.SaveAndShowSvodError("Ошибка при переносе файлов", e3)));
         }
     }
 }

@@ -113,7 +113,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                     {
                         // After an unexpected failure the list is reloaded so it shows whichever
                         // files were saved before the error.
-                        Tasks.SaveAndShowSvodError(e3.Message, e3);
+                        DomainModels.Tasks.Tasks.SaveAndShowSvodError(e3.Message, e3);
                         BeginReload();
                     }));
         }

@@ -265,7 +265,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                                                                            // Any exception from the background work is logged
                                                                            // and shown here; nothing in this handler reloads
                                                                            // the list.
-                                                                           Tasks.SaveAndShowSvodError(e4.Message, e4);
+                                                                           DomainModels.Tasks.Tasks.SaveAndShowSvodError(e4.Message, e4);
                                                                        }), null);
                     break;
                 default:
@@ -371,7 +371,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                                                          // so the model keeps the run's Guid until something
                                                          // else changes the identifier.
                                                          DisposeTimer(timer);
-                                                         Tasks.SaveAndShowSvodError("Ошибка при удалении пользователей", e3);
+                                                         DomainModels.Tasks.Tasks.SaveAndShowSvodError("Ошибка при удалении пользователей", e3);
                                                          BeginReload();
                                                      }), null);
         }

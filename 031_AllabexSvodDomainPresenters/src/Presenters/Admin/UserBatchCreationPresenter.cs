@@ -179,7 +179,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                                                              .OnFailed((s2,
                                                                         e2) =>
                                                                            {
-                                                                               Tasks.SaveAndShowSvodError(e2.Message, e2);
+                                                                               DomainModels.Tasks.Tasks.SaveAndShowSvodError(e2.Message, e2);
                                                                            }), null);
             base.LoadExcelData(sender, args);
         }

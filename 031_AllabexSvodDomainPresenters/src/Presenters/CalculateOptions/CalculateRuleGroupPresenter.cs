@@ -9,6 +9,7 @@ using Allabex.Svod.Views.UI.Dictionary.Abstract;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.CalculateOptions
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     /// <summary>
     /// Предетер групп правил для справочника правил(в плане расчета)
     /// </summary>

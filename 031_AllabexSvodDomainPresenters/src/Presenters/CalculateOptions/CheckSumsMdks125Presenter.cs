@@ -9,6 +9,7 @@ using Allabex.Svod.Views.UI.Dictionary.Abstract;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.CalculateOptions
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     /// <summary>
     /// Справочник "Правила расчётов МДКС 1.2-5"
     /// </summary>

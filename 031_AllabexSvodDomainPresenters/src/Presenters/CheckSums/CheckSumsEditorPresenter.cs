@@ -26,6 +26,7 @@ using Allabex.Core.DomainControllers.Abstract.Select;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.CheckSums
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     /// <summary>
     /// Presenter for editing one control-sum rule and its parts; it routes view edits to the model
     /// and handles dictionary picks, save errors and save results.

@@ -15,6 +15,7 @@ using Allabex.Core.DomainControllers.Abstract.Multithreading;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.CheckSums
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     /// <summary>
     /// Presenter that exports the checked rules to the folder held in the model identifier.
     /// </summary>

@@ -1,5 +1,4 @@
 using Allabex.Core.Views.Events;
-using Allabex.Core.Views.UI.Abstract.Export;
 using Allabex.Svod.DomainModels.CheckSums;
 using Allabex.Svod.Views.UI.CheckSums;
 

@@ -30,6 +30,7 @@ using Allabex.Svod.Views.UI.DataConvert;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.DataConvert
 {
+	using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
 	public class BaseSvodDataConvertPresenter<TViewInterface> : BaseSvodSimplePresenter<TViewInterface, SvodDataConvertModel>
 		where TViewInterface : ISvodDataConvertBaseView
 	{

@@ -29,6 +29,7 @@ using Allabex.Core.Validation;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.DataConvert
 {
+	using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
 	/// <summary>
 	/// Presenter for the form conversion settings screen: adds a picked dictionary form to the
 	/// settings dataset and loads a form's conversion details and script in the background.

@@ -1,7 +1,6 @@
 using Allabex.Core.Identifiers;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.Abstract.ViewContext;
-using Allabex.Core.MessageService;
 using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Svod.DomainObjects.ModelIdentifiers;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary;
@@ -14,11 +13,8 @@ using Allabex.Core.Views.ViewStates;
 using Allabex.Svod.Utils.Constants;
 using Allabex.Core.Collections;
 using Allabex.Core.DomainModels.Abstract;
-using Allabex.Core.DomainObjects.Users;
 using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
-using Allabex.Core.Validation;
-using Allabex.Core.Validation.Enums;
 using Allabex.Core.Utils;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.DataConvert

@@ -17,6 +17,7 @@ using Allabex.Svod.Views.UI.Dictionary.Abstract;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EDS
 {
+	using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
 	/// <summary>
 	/// Presenter of a form's signature details; adds the background export of signatures to the
 	/// base operations.

@@ -12,6 +12,7 @@ using Allabex.Core.DomainControllers.Abstract.Multithreading;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     /// <summary>
     /// Same flow as the schema export, applied to the checked news items.
     /// </summary>

@@ -13,6 +13,7 @@ using Allabex.Core.DomainControllers.Abstract.Multithreading;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     /// <summary>
     /// Exports the reference data for one link to a single file and shows an HTML protocol with a
     /// link to it instead of closing.

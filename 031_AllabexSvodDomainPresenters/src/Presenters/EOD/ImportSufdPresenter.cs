@@ -52,7 +52,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD
 			DataSet ds = null;
 			// ds is a captured local written on the worker and read in OnCompleted, so it is only
 			// meaningful once the command has completed.
-			base.BeginBackgroundCommand("Анализ файлов для импорта", new BackgroundCommand((BackgroundCommand.MethodWithBackgroundWorker)delegate(IBackgroundHandler bgHandler, out object result, object[] parameters)
+			base.BeginBackgroundCommand("Анализ файлов для импорта", BghInViewContextBuilder.FromBackgroundCommand(delegate(IBackgroundHandler bgHandler, out object result, object[] parameters)
 			{
 				result = null;
 				ds = base.SimpleModel.AnalyzeFiles(bgHandler, files);
@@ -79,7 +79,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD
 		private void OnImportSufd(List<DataRow> rows)
 		{
 			string protocol = "";
-			base.BeginBackgroundCommand("Импорт...", new BackgroundCommand((BackgroundCommand.MethodWithBackgroundWorker)delegate(IBackgroundHandler bgHandler, out object result, object[] parameters)
+			base.BeginBackgroundCommand("Импорт...", BghInViewContextBuilder.FromBackgroundCommand(delegate(IBackgroundHandler bgHandler, out object result, object[] parameters)
 			{
 				result = null;
 				// The model returns the import protocol as HTML, which is shown only when the

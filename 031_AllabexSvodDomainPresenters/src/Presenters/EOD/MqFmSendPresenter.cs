@@ -90,7 +90,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD
 			// res is written on the worker and read in OnCompleted; a nonzero value is taken as a
 			// send error.
 			int res = 0;
-			base.BeginBackgroundCommand("Отправка данных в систему финансового менеджмента...", new BackgroundCommand((BackgroundCommand.MethodWithBackgroundWorker)delegate(IBackgroundHandler bghandler, out object result, object[] parameters)
+			base.BeginBackgroundCommand("Отправка данных в систему финансового менеджмента...", BghInViewContextBuilder.FromBackgroundCommand(delegate(IBackgroundHandler bghandler, out object result, object[] parameters)
 			{
 				// Year, period and organizations are read from the view on the background thread
 				// at the time the send runs.

@@ -166,7 +166,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Planner
                                     })
                                 .OnFailed(
                                     (object s3, Exception e3) =>
-                                        Tasks.SaveAndShowSvodError("Ошибка при настройке формы", e3)),
+                                        DomainModels.Tasks.Tasks.SaveAndShowSvodError("Ошибка при настройке формы", e3)),
                             null);
                         break;
                     }
@@ -453,7 +453,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Planner
                         })
                     .OnFailed(
                         (object s3, Exception e3) =>
-                            Tasks.SaveAndShowSvodError("Ошибка при загрузке списка пользователей", e3)),
+                            DomainModels.Tasks.Tasks.SaveAndShowSvodError("Ошибка при загрузке списка пользователей", e3)),
                 null);
         }
 
@@ -552,7 +552,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Planner
                         })
                     .OnFailed(
                         (object s3, Exception e3) =>
-                            Tasks.SaveAndShowSvodError(e3.Message, e3)),
+                            DomainModels.Tasks.Tasks.SaveAndShowSvodError(e3.Message, e3)),
                 null);
         }
 
@@ -629,7 +629,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Planner
                          })
                      .OnFailed(
                          (object s3, Exception e3) =>
-                             Tasks.SaveAndShowSvodError("Ошибка при загрузке атрибутов", e3)),
+                             DomainModels.Tasks.Tasks.SaveAndShowSvodError("Ошибка при загрузке атрибутов", e3)),
                  null);
         }
 
@@ -664,7 +664,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Planner
                         })
                     .OnFailed(
                         (object s3, Exception e3) =>
-                            Tasks.SaveAndShowSvodError("Ошибка при загрузке атрибутов", e3)),
+                            DomainModels.Tasks.Tasks.SaveAndShowSvodError("Ошибка при загрузке атрибутов", e3)),
                 null);
         }
 
@@ -700,7 +700,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Planner
                         })
                     .OnFailed(
                         (object s3, Exception e3) =>
-                            Tasks.SaveAndShowSvodError(e3.Message, e3)),
+                            DomainModels.Tasks.Tasks.SaveAndShowSvodError(e3.Message, e3)),
                 null);
         }
     }

@@ -151,7 +151,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Planner
                             // Reload so the list reflects the saved changes.
                             BeginReload();
                         })
-                        .OnFailed((s3, e3) => Tasks.SaveAndShowSvodError("Ошибка при добавлении или удалении пользователей в задачах", e3)
+                        .OnFailed((s3, e3) => DomainModels.Tasks.Tasks.SaveAndShowSvodError("Ошибка при добавлении или удалении пользователей в задачах", e3)
                     ));
                     break;
                 }
@@ -214,7 +214,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Planner
                                 result = null;
                                 return true;
                             }
-                        ).OnFailed((s3, e3) => Tasks.SaveAndShowSvodError("Ошибка при выборе из справочника", e3)));
+                        ).OnFailed((s3, e3) => DomainModels.Tasks.Tasks.SaveAndShowSvodError("Ошибка при выборе из справочника", e3)));
                     }
                     break;
                 case "LINK_FORM":
@@ -269,7 +269,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Planner
                                     SimpleModel.SetFormAttributeField(Core.Utils.Utils.ConvertToInt(dr["FORM_ROW_LINK"]));
                                 }
                                 return true;
-                            }).OnFailed((s3, e3) => Tasks.SaveAndShowSvodError("Ошибка при настройке формы", e3)));
+                            }).OnFailed((s3, e3) => DomainModels.Tasks.Tasks.SaveAndShowSvodError("Ошибка при настройке формы", e3)));
                     }
                     break;
                 case "FORM_CODE":
@@ -330,7 +330,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Planner
                                 return true;
                             })
                     .OnCompleted((s2, e2) => View.OnOutcomeSaved(saveResult))
-                    .OnFailed((s3, e3) => Tasks.SaveAndShowSvodError("Ошибка при удалении форм в задачах", e3)
+                    .OnFailed((s3, e3) => DomainModels.Tasks.Tasks.SaveAndShowSvodError("Ошибка при удалении форм в задачах", e3)
                     ));
                     break;
                 }
@@ -397,7 +397,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Planner
                                 return true;
                             })
                     .OnCompleted((s2, e2) => View.OnOutcomeSaved(saveResult))
-                    .OnFailed((s3, e3) => Tasks.SaveAndShowSvodError("Ошибка при добавлении форм в задачи", e3)
+                    .OnFailed((s3, e3) => DomainModels.Tasks.Tasks.SaveAndShowSvodError("Ошибка при добавлении форм в задачи", e3)
                     ));
                     break;
                 }

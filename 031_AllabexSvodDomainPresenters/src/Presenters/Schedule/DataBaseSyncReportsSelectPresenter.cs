@@ -76,7 +76,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Schedule
                             }).OnProgress(OnProgress).OnFailed((sender, e) =>
                             {
                                 DisposeTimer(timer);
-                                Tasks.SaveAndShowSvodError("Ошибка при синхронизации баз данных", e);
+                                DomainModels.Tasks.Tasks.SaveAndShowSvodError("Ошибка при синхронизации баз данных", e);
                             }));
                     }
                     break;

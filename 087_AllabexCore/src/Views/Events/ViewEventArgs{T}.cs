@@ -26,5 +26,13 @@ namespace Allabex.Core.Views.Events
         /// The item the event is about.
         /// </summary>
         public new T Data { get; private set; }
+
+        /// <summary>
+        /// The item the event is about (the same as <see cref="Data"/>).
+        /// </summary>
+        public T Item1
+        {
+            get { return Data; }
+        }
     }
 }

@@ -60,6 +60,38 @@ namespace Allabex.Svod.DomainModels.Abstract
             return result == null || result is DBNull ? string.Empty : result.ToString();
         }
 
+        /// <summary>
+        /// The print template <paramref name="templateName"/> as the report manager takes it.
+        /// </summary>
+        public static DataSet GetPrintTemplate(IBackgroundHandler bgHandler, string templateName, LoadDataContext2 context)
+        {
+            throw new System.NotSupportedException("Where the print templates are kept and in what form is shown in no file.");
+        }
+
+        /// <summary>
+        /// Name of the print template of the GIS ZhKKh action <paramref name="entityId"/>.
+        /// </summary>
+        public static string GetGisZppTemplateName(IBackgroundHandler bgHandler, string entityId, LoadDataContext2 context)
+        {
+            throw new System.NotSupportedException("The procedure that gives a GIS ZhKKh action's print template is named in no file.");
+        }
+
+        /// <summary>
+        /// Data printed for the GIS ZhKKh action <paramref name="entityId"/>.
+        /// </summary>
+        public static DataSet GetGisZppPrintData(IBackgroundHandler bgHandler, string entityId, LoadDataContext2 context)
+        {
+            throw new System.NotSupportedException("The procedure that gives a GIS ZhKKh action's print data is named in no file.");
+        }
+
+        /// <summary>
+        /// Print settings (Nastr) of the GIS ZhKKh action <paramref name="entityId"/>.
+        /// </summary>
+        public static DataSet GetGisZppPrintCnastr(IBackgroundHandler bgHandler, string entityId, LoadDataContext2 context)
+        {
+            throw new System.NotSupportedException("The procedure that gives a GIS ZhKKh action's print settings is named in no file.");
+        }
+
         private static string GetOptionValue(DataSource dataSource, string code, int userLink)
         {
             var arguments = new CommandArguments(dataSource);

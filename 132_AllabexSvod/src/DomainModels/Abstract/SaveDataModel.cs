@@ -53,5 +53,17 @@ namespace Allabex.Svod.DomainModels.Abstract
             foreach (var userLink in userLinks.Distinct())
                 ClearUserOptions(null, dataSource, userLink, null);
         }
+
+        /// <summary>The scripts (SQL Server and PostgreSQL) that bring the calculation rules of the groups <paramref name="links"/> into another database.</summary>
+        public static void GetCalculateRuleExportScript(IBackgroundHandler bgHandler, DataSource dataSource, int[] links, out string msScript, out string pgScript)
+        {
+            throw new System.NotSupportedException("The form of the export scripts of the calculation rules is not known.");
+        }
+
+        /// <summary>The scripts (SQL Server and PostgreSQL) that bring the control sums of MDKS 125 <paramref name="links"/> into another database.</summary>
+        public static void GetCheckSumsMDKS125ExportScript(IBackgroundHandler bgHandler, DataSource dataSource, int[] links, out string msScript, out string pgScript)
+        {
+            throw new System.NotSupportedException("The form of the export scripts of the control sums of MDKS 125 is not known.");
+        }
     }
 }

@@ -23,5 +23,18 @@ namespace Allabex.Svod.DomainModels.Abstract
                 SaveData = protocol
             }, cancellationToken);
         }
+
+        /// <summary>
+        /// Creates the notices of the reports the schedules ask for that are past their date and
+        /// not created (dbo.save_notice_auto, notice_auto.sql).
+        /// </summary>
+        public Task SaveNoticeAutoAsync(DataSource dataSource, CancellationToken cancellationToken = default)
+        {
+            return SaveDataModel2.SaveDataAsync(dataSource, new SaveDataIdentifier2
+            {
+                EntityID = "SAVE_NOTICE_AUTO",
+                StoredProcedure = "dbo.save_notice_auto"
+            }, cancellationToken);
+        }
     }
 }

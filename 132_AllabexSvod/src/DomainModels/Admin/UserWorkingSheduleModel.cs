@@ -1,8 +1,10 @@
+using System;
 using System.Data;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Core.Collections;
+using Allabex.Core.Data;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.Identifiers;
@@ -20,11 +22,10 @@ namespace Allabex.Svod.DomainModels.Admin
     /// </summary>
     public class UserWorkingSheduleModel : BaseModel, IAsyncModel, ISimpleModel
     {
-        private readonly LoadDataProxy m_loadDataProxy;
+        private static readonly Allabex.DbClient.DbAccessProvider s_dbAccessProvider = new Allabex.DbClient.DbAccessProvider();
 
         public UserWorkingSheduleModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy) : base(baseModelDeps)
         {
-            m_loadDataProxy = loadDataProxy;
         }
 
         public IOutcomeIdentifier OutcomeIdentifier { get; private set; }
@@ -42,11 +43,7 @@ namespace Allabex.Svod.DomainModels.Admin
         {
             if (outcomeIdentifier != null)
                 OutcomeIdentifier = outcomeIdentifier;
-            var data = await m_loadDataProxy.GetDataSetAsync(DataSource, new LoadDataIdentifier
-            {
-                EntityID = "USER_WORKING_SCHEDULE",
-                StoredProcedure = "dbo.get_user_working_schedule"
-            }, cancellationToken).ConfigureAwait(false);
+            var data = await ReadCursorsAsync("dbo.get_user_working_schedule", 3, cancellationToken).ConfigureAwait(false);
             Tree = data.Tables.Count > 0 ? data.Tables[0] : new DataTable();
             Groups = data.Tables.Count > 1 ? data.Tables[1] : new DataTable();
             Links = data.Tables.Count > 2 ? data.Tables[2] : new DataTable();
@@ -98,6 +95,15 @@ namespace Allabex.Svod.DomainModels.Admin
                 foreach (var table in new[] { Tree, Groups, Links }.Where(t => t != null))
                     table.AcceptChanges();
             return result;
+        }
+
+        /// <summary>The result sets of the procedure that returns them as <paramref name="cursors"/> cursors.</summary>
+        private async Task<DataSet> ReadCursorsAsync(string procedure, int cursors, CancellationToken cancellationToken, params (string Name, object Value)[] arguments)
+        {
+            var commandArguments = new CommandArguments(DataSource);
+            var dbAccess = s_dbAccessProvider.ResolveDbAccess(commandArguments.DataSourceType);
+            return await dbAccess.ExecuteDataSetAsync(commandArguments.ConnectionSettings, null, CommandType.StoredProcedure, procedure, cursors, cancellationToken,
+                arguments.Select(a => dbAccess.CreateParameter(a.Name, a.Value ?? DBNull.Value)).ToArray()).ConfigureAwait(false);
         }
     }
 }

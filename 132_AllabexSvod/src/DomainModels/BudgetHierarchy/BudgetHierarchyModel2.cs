@@ -1,10 +1,16 @@
+using System.Collections.Generic;
 using System.Data;
+using System.Linq;
+using System.Text;
 using Allabex.Core.Data;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.Identifiers;
 using Allabex.Core.Multithreading;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
 using Allabex.Svod.Utils.Structures;
+using Allabex.Utilities.Serialization;
 
 namespace Allabex.Svod.DomainModels.BudgetHierarchy
 {
@@ -27,6 +33,95 @@ namespace Allabex.Svod.DomainModels.BudgetHierarchy
         public ISaveResult Save(object saveParameters)
         {
             return new SvodSaveResult();
+        }
+
+        /// <summary>The run of the current long operation the progress messages are read for.</summary>
+        public Guid? Guid { get; set; }
+
+        /// <summary>The data source the progress messages of the long operations are read from.</summary>
+        public DataSource ProgressDataSource => DataSource;
+
+        /// <summary>
+        /// Reads the nodes of the version (dbo.get_budget_tree_for_admin) into the second table of
+        /// the outcome (the nodes of the versions read), after the nodes already there.
+        /// </summary>
+        public void LoadVersion(IBackgroundHandler bgHandler, int versionLink)
+        {
+            var nodes = Load("dbo.get_budget_tree_for_admin", new SerializableDictionary<string, int?> { { "link_history", versionLink } });
+            Outcome = Outcome ?? new BudgetHierarchyOutcome { Data = new DataSet() };
+            Outcome.Data = Outcome.Data ?? new DataSet();
+            while (Outcome.Data.Tables.Count < 2)
+                Outcome.Data.Tables.Add();
+            Outcome.Data.Tables[1].Merge(nodes, true, MissingSchemaAction.Add);
+        }
+
+        /// <summary>The organisations of the nodes of the version read (none when it is not read).</summary>
+        public List<int> GetOrganizationsLinks(int historyLink)
+        {
+            if (Outcome?.Data == null || Outcome.Data.Tables.Count < 2 || !Outcome.Data.Tables[1].Columns.Contains(FieldNames.LINK_ORGANIZATION))
+                return new List<int>();
+            return Outcome.Data.Tables[1].Select(string.Format("[{0}] = {1}", FieldNames.LINK_HISTORY, historyLink))
+                .Where(r => r[FieldNames.LINK_ORGANIZATION] != DBNull.Value)
+                .Select(r => Convert.ToInt32(r[FieldNames.LINK_ORGANIZATION]))
+                .Distinct()
+                .ToList();
+        }
+
+        /// <summary>The dictionary of the budgets (dbo.get_dict_budgets).</summary>
+        public DataTable GetBudgets(IBackgroundHandler bgHandler)
+        {
+            return Load("dbo.get_dict_budgets", null);
+        }
+
+        /// <summary>The dictionary of the organisations as of <paramref name="date"/> (dbo.get_dict_organizations).</summary>
+        public DataTable GetOrganizations(IBackgroundHandler bgHandler, DateTime date)
+        {
+            return new LoadDataProxy().GetDictOrganizationsAsync(DataSource, null, date).GetAwaiter().GetResult();
+        }
+
+        /// <summary>Adds the nodes of an Excel form to the tree; the protocol.</summary>
+        public StringBuilder AddExcelData(IBackgroundHandler bgHandler, object data, Dictionary<string, object> additional, DataTable budgets, DataTable organizations)
+        {
+            throw new NotSupportedException("The layout of the Excel form of the tree of organisations and budgets is not known");
+        }
+
+        /// <summary>
+        /// Writes the organisations edited in the tree (LINK_ORGANIZATION, CODE, NAME, INN, KPP:
+        /// dbo.save_budget_tree_organizations, budget_tree_organizations.sql); no table keeps the
+        /// description of the change.
+        /// </summary>
+        public SvodSaveResult SaveOrganizations(IBackgroundHandler bgHandler, object rows, string description)
+        {
+            var table = rows as DataTable ?? (rows is IEnumerable<DataRow> dataRows && dataRows.Any() ? dataRows.CopyToDataTable() : null);
+            if (table == null)
+                return new SvodSaveResult();
+            var copy = table.Copy();
+            copy.TableName = "ORGANIZATIONS";
+            var result = SaveDataModel2.SaveDataAsync(DataSource, new SaveDataIdentifier2
+            {
+                EntityID = "BUDGET_TREE_ORGANIZATIONS",
+                StoredProcedure = "dbo.save_budget_tree_organizations",
+                SaveData = new DataSet { Tables = { copy } }
+            }).GetAwaiter().GetResult();
+            if (result.ReportOutputTable != null && result.ReportOutputTable.Rows.Count > 0)
+                result.ErrorID = 1;
+            return result;
+        }
+
+        /// <summary>Builds the tree of the version from the data of the budgets' system; the protocol.</summary>
+        public string TryImportBudgetTree(IBackgroundHandler bgHandler, int versionLink)
+        {
+            throw new NotSupportedException("The source the tree of organisations and budgets is built from is not known");
+        }
+
+        private DataTable Load(string procedure, SerializableDictionary<string, int?> arguments)
+        {
+            return new LoadDataProxy().GetDataTableAsync(DataSource, new LoadDataIdentifier
+            {
+                EntityID = "BUDGET_HIERARCHY",
+                StoredProcedure = procedure,
+                StoredProcedureIntParams = arguments
+            }).GetAwaiter().GetResult();
         }
 
         /// <summary>The link columns of the tree's nodes.</summary>

@@ -3,6 +3,7 @@ using System.Data;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Allabex.Core.Data;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.Identifiers;
@@ -23,11 +24,10 @@ namespace Allabex.Svod.DomainModels.Schedule
     public class DataBaseSyncProfileModel : BaseModel, IAsyncModel, ISimpleModel
     {
         private static readonly string[] s_connectionColumns = { "SERVER", "DATABASE_NAME", "LOGIN" };
-        private readonly LoadDataProxy m_loadDataProxy;
+        private static readonly Allabex.DbClient.DbAccessProvider s_dbAccessProvider = new Allabex.DbClient.DbAccessProvider();
 
         public DataBaseSyncProfileModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy) : base(baseModelDeps)
         {
-            m_loadDataProxy = loadDataProxy;
         }
 
         public DataBaseSyncProfileIdentifier OutcomeIdentifier { get; private set; }
@@ -55,12 +55,7 @@ namespace Allabex.Svod.DomainModels.Schedule
         {
             if (outcomeIdentifier is DataBaseSyncProfileIdentifier identifier)
                 OutcomeIdentifier = identifier;
-            var data = await m_loadDataProxy.GetDataSetAsync(DataSource, new LoadDataIdentifier
-            {
-                EntityID = "DB_SYNC_PROFILE",
-                StoredProcedure = "dbo.get_db_sync_profile",
-                StoredProcedureIntParams = new SerializableDictionary<string, int?> { { "sync_profile_link", OutcomeIdentifier?.SyncProfileLink } }
-            }, cancellationToken).ConfigureAwait(false);
+            var data = await ReadCursorsAsync("dbo.get_db_sync_profile", 5, cancellationToken, ("sync_profile_link", OutcomeIdentifier?.SyncProfileLink)).ConfigureAwait(false);
             var names = new[] { "DESCRIPTION", "FORMS", "PERIODS", "UNIDICTS", "BUDGET_TREE" };
             var tables = names.Select((name, i) => data.Tables.Count > i ? data.Tables[i] : new DataTable()).ToArray();
             for (var i = 0; i < names.Length; i++)
@@ -117,6 +112,15 @@ namespace Allabex.Svod.DomainModels.Schedule
             else
                 result.ErrorID = 1;
             return result;
+        }
+
+        /// <summary>The result sets of the procedure that returns them as <paramref name="cursors"/> cursors.</summary>
+        private async Task<DataSet> ReadCursorsAsync(string procedure, int cursors, CancellationToken cancellationToken, params (string Name, object Value)[] arguments)
+        {
+            var commandArguments = new CommandArguments(DataSource);
+            var dbAccess = s_dbAccessProvider.ResolveDbAccess(commandArguments.DataSourceType);
+            return await dbAccess.ExecuteDataSetAsync(commandArguments.ConnectionSettings, null, CommandType.StoredProcedure, procedure, cursors, cancellationToken,
+                arguments.Select(a => dbAccess.CreateParameter(a.Name, a.Value ?? DBNull.Value)).ToArray()).ConfigureAwait(false);
         }
     }
 }

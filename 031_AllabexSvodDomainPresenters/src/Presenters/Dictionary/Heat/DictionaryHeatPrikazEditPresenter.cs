@@ -33,6 +33,7 @@ using Allabex.Core.Views.Abstract.Frame.FrameInfo;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Heat
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     /// <summary>
     /// Editor for a single order with its protocol, group and attached files; a successful save
     /// refreshes the order list if it is open.

@@ -31,6 +31,7 @@ using Allabex.ApplicationUpdateEx.DomainModels.Updater.Process;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Heat
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     /// <summary>
     /// Editor for a single protocol with attached files; a successful save refreshes the protocol
     /// list if it is open.

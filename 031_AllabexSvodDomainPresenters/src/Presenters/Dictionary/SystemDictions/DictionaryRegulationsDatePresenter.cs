@@ -39,6 +39,7 @@ using Allabex.Svod.Views.UI.Dictionary.SystemDictions;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     /// <summary>
     /// Представление для справочника регламентных дат
     /// </summary>

@@ -26,6 +26,7 @@ using System.Linq;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
 {
+	using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
 	/// <summary>
 	/// Presenter for spreadsheet import settings rows; handles picking a report form or an
 	/// organization with budget, and loading the form structure in the background.

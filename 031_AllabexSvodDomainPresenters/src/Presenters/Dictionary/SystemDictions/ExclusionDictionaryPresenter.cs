@@ -26,6 +26,7 @@ using Allabex.Svod.Views.UI.Dictionary.SystemDictions;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
 {
+	using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
 	/// <summary>
 	/// Presenter for the exclusion list; each pick on a row triggers background automatic filling
 	/// of the changed rows.

@@ -30,6 +30,7 @@ using System.Data;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     public partial class OrganizationsDictionaryPresenter
     {
         public override void BackgroundOperation(ObjectGroupOperationEventArgs args)

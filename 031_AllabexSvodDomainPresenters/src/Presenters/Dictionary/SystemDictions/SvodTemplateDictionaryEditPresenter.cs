@@ -35,6 +35,7 @@ using Allabex.Core.Collections;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
 {
+	using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
 	public class SvodTemplateDictionaryEditPresenter : BaseSvodSimplePresenter<ISvodTemplateDictionaryEditView, SvodTemplateDictionaryEditModel>
 	{
         public override void SubscribeToViewEvents()

@@ -15,6 +15,7 @@ using Allabex.Svod.Utils;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict 
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     // Экспорт из Универсального справочника
     public class UniDictExportPresenter : BaseSvodSimplePresenter<IUniDictExportView, UniDictExportModel>
     {

@@ -14,6 +14,7 @@ using Allabex.Svod.Views.UI.Dictionary.UniDict;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     /// <summary>
     /// Класс представления UniDictItemSelectPresenter.
     /// </summary>

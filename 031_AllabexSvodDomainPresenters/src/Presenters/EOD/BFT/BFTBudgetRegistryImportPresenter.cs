@@ -11,7 +11,6 @@ using System.Threading;
 using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Core.Utils;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;
-using Allabex.Core.Views.Multithreading.BackgroundTasks;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD.BFT
 {

@@ -46,6 +46,7 @@ using Allabex.Svod.Views.UI.EOD.SavedForm;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     public class SavedFormBatchExportPresenter : BaseSvodSimplePresenter<ISavedFormBatchExportView, SavedFormBatchExportModel>
     {
         #region Override

@@ -12,6 +12,7 @@ using Allabex.Svod.Views.UI.EOD.Skif;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD.Skif
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     /// <summary>
     /// Presenter that loads the report list from a Skif BP database and exports chosen reports into
     /// a folder.

@@ -25,6 +25,7 @@ using Allabex.Svod.Views.UI.Report.ReportCalculations;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     /// <summary>
     /// Presenter for building a report: loads a form's tables and attributes, opens a filtered
     /// reference-list picker for an attribute, and writes the chosen values back into the edited

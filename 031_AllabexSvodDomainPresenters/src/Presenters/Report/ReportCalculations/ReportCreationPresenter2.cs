@@ -1,5 +1,6 @@
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     #region Using
 
     using System;

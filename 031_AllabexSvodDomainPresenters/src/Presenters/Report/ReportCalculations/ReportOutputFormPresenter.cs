@@ -8,6 +8,7 @@ using Allabex.Svod.Views.UI.Report.ReportCalculations;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     /// <summary>
     /// Presenter for the report output form: each view request loads its data in a background
     /// command and hands it back to the view only once that command completes.

@@ -30,6 +30,7 @@ using Allabex.Core.Views.Abstract.Frame;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     /// <summary>
     /// Класс презентера настроек массового выгрузки отчётов.
     /// </summary>

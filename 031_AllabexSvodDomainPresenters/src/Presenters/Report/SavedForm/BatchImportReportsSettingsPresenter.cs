@@ -12,6 +12,7 @@ using Allabex.Svod.Utils.Utils;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     /// <summary>
     /// Класс презентера настроек массовой загрузки отчётов.
     /// </summary>

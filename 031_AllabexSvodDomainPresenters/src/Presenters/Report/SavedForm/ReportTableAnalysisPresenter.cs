@@ -33,6 +33,7 @@ using Allabex.Svod.Views.UI.Report.SavedForm;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     /// <summary>
     /// Презентер анализа формы/таблицы/строки
     /// </summary>

@@ -14,6 +14,7 @@ using Allabex.Svod.Views.UI.Report.TaskList;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     public class CompareTablesPresenter : BaseSvodSimplePresenter<ICompareTablesView, CompareTablesModel>
     {
         # region Overriden methods - presenter events

@@ -773,7 +773,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
         /// <summary>
         /// Завершение процесса копирования (начинать копировать после выбора версии)
         /// </summary>
-        private async Task OnFinishCopyReportsAsync(List<ISavedFormInfo> savedForms, SerializableDictionary<string> selectedValue, CancellationToken cancellationToken)
+        private async Task OnFinishCopyReportsAsync(List<ISavedFormInfo> savedForms, Allabex.Core.Collections.SerializableDictionary<string> selectedValue, CancellationToken cancellationToken)
         {
             try
             {

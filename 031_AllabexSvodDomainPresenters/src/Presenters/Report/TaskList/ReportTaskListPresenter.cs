@@ -33,6 +33,7 @@ using System.Web;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     /// <summary>
     /// Screen presenter for the report task list. When data is paged through the local database, it
     /// keeps the sort and filter of the versions and recycle-bin grids across reloads and saves.

@@ -35,6 +35,7 @@ using static Allabex.Svod.Utils.Utils.DataSetUtils;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     public partial class ReportTaskListPresenterTemplate<TView, TModel> : BaseDictionaryPresenterTemplate<TView, TModel>
         where TView : IReportTaskListView
         where TModel : IReportTaskListModel

@@ -1,5 +1,6 @@
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     using Allabex.Core.Collections;
     using Allabex.Core.Data;
     using Allabex.Core.DomainControllers.Abstract.Multithreading;

@@ -17,6 +17,7 @@ using Allabex.Svod.Views.UI.Report.TaskList;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 {
+	using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
 	public partial class ReportTaskListPresenterTemplate<TView, TModel>
 		: BaseDictionaryPresenterTemplate<TView, TModel>
 		where TView : IReportTaskListView

@@ -29,6 +29,7 @@ using Allabex.Svod.Views.UI.Report.TaskList;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 {
+    using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     public partial class ReportTaskListPresenterTemplate<TView, TModel> : BaseDictionaryPresenterTemplate<TView, TModel>
             where TView : Svod.Views.UI.Report.TaskList.IReportTaskListView
             where TModel : Svod.DomainModels.Report.TaskList.IReportTaskListModel

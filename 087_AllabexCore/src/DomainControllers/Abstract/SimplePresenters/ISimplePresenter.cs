@@ -22,5 +22,7 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
 
         /// <summary>Starts the operation <paramref name="builder"/> builds, in the presenter's view context, showing <paramref name="message"/>.</summary>
         void BeginBackgroundCommand(string message, BghBuilder builder);
+
+        void BeginOpen();
     }
 }

@@ -1,5 +1,6 @@
 using Allabex.Core.Collections;
 using Allabex.Core.DomainControllers.Abstract.Select;
+using Allabex.Core.DomainModels.Abstract;
 
 namespace Allabex.Core.DomainModels
 {

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Data;
 using Allabex.Core.Collections;
 using Allabex.Core.Data;
 using Allabex.Core.DomainModels.Abstract;
@@ -71,6 +73,38 @@ namespace Allabex.Svod.DomainModels.Report.ReportCalculations
 
         /// <summary>Sums the data of the subordinate reports into the saved forms; the table of messages.</summary>
         public static SvodSaveResult Consolidate(IBackgroundHandler bgHandler, SavedFormConsolidationContext context)
+        {
+            throw new System.NotSupportedException(CALCULATION_NOT_KNOWN);
+        }
+
+        /// <summary>Calculates the totals of the saved forms <paramref name="savedFormLinks"/> (their tables <paramref name="tableLinks"/>; null: all tables).</summary>
+        public ReportCalculationsResult CalculateResults(IBackgroundHandler bgHandler, List<int> savedFormLinks, List<int> tableLinks)
+        {
+            throw new System.NotSupportedException(CALCULATION_NOT_KNOWN);
+        }
+
+        /// <summary>Fills the saved forms <paramref name="savedFormLinks"/> by the groups of rules <paramref name="groupLinks"/> (<paramref name="clearForm"/>: cleared first; <paramref name="calcTotal"/>: totals calculated after); the table of messages.</summary>
+        public SvodSaveResult AutoFill(List<int> savedFormLinks, List<int> groupLinks, bool clearForm, bool calcTotal)
+        {
+            throw new System.NotSupportedException(CALCULATION_NOT_KNOWN);
+        }
+
+        /// <summary>Sums the data of the subordinate reports into the saved forms <paramref name="savedFormLinks"/> by the rules <paramref name="ruleLinks"/>.</summary>
+        public SvodSaveResult Consolidate(List<int> savedFormLinks, List<int> ruleLinks)
+        {
+            throw new System.NotSupportedException(CALCULATION_NOT_KNOWN);
+        }
+
+        /// <summary>Builds the summary (svod) of the kind <paramref name="svodType"/> of the forms, tables, columns and budgets named, for the period, into <paramref name="savedFormLink"/> or new saved forms.</summary>
+        public SvodSaveResult Svod(ReportSvodType svodType, List<int> savedFormLinks, List<int> formLinks, List<int> tableLinks, List<int> columnLinks,
+            List<int> budgetLinks, DataTable attributes, int year, int periodType, int periodNumber, bool calculateResults, int? savedFormLink,
+            bool overwrite, int? changeStatusNastr)
+        {
+            throw new System.NotSupportedException(CALCULATION_NOT_KNOWN);
+        }
+
+        /// <summary>Creates the saved forms of the rows <paramref name="dictList"/> (in the model's data source) and fills them.</summary>
+        public SvodSaveResult CreateAndAutofill(DictionaryList dictList)
         {
             throw new System.NotSupportedException(CALCULATION_NOT_KNOWN);
         }

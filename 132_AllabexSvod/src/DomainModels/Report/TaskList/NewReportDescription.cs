@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Globalization;
 using Allabex.Svod.DomainObjects.Adapters.Report.ReportCalculations;
-using Allabex.Utilities.Serialization;
+using Allabex.Core.Collections;
 
 namespace Allabex.Svod.DomainModels.Report.TaskList
 {

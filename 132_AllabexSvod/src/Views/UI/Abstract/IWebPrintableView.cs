@@ -2,7 +2,7 @@ using System.Threading;
 using Allabex.Core.Views.Events;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.Views.UI.Report.SavedForm;
-using Allabex.Utilities.Serialization;
+using Allabex.Core.Collections;
 
 namespace Allabex.Svod.Views.UI.Abstract
 {

@@ -9,6 +9,7 @@ namespace Allabex.Svod.Views.UI.AppUpdate
     {
         void FinishCheckUpdates(object result);
         void FinishConnect(object result);
+        void FinishDownload(object result);
         void FinishUpdateDb(object result);
         void FinishUploadToDb(object result);
     }

@@ -1,6 +1,6 @@
 using System.Data;
 using Allabex.Core.Collections;
-using Allabex.Core.DomainControllers.Abstract.Select;
+using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.Views.UI.Abstract;
 
 namespace Allabex.Svod.Views.UI.CheckSums

@@ -29,6 +29,9 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Export
     using System.IO;
     using Allabex.Core.DomainObjects.Delegates;
     using DomainModels.EOD.SavedForm.Export;
+    using Allabex.Svod.Views.UI.Dictionary.Abstract;
+    using Allabex.Svod.DomainObjects.ModelIdentifiers.Options;
+    using Allabex.Svod.Utils.Enums;
 
     /// <summary>
     /// Пакетная выгрузка
@@ -81,7 +84,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Export
         }
 
 
-        public override void OnValuesSelected(object sender, DictionaryList selectedValues, Core.DomainModels.BaseSelectModifyingContext modifyingContext)
+        public override void OnValuesSelected(object sender, DictionaryList selectedValues, Core.DomainModels.Abstract.BaseSelectModifyingContext modifyingContext)
         {
             switch (modifyingContext.RelationID)
             {

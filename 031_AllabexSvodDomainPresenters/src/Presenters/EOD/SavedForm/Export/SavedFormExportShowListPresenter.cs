@@ -16,6 +16,7 @@ using Allabex.Core.Views;
 using Allabex.Core.Assemblies.DataModel;
 using Allabex.Core.Utils.Database;
 using Allabex.Core.Properties;
+using Allabex.Svod.Utils.Constants;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Export
 {

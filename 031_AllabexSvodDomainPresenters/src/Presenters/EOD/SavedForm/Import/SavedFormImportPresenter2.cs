@@ -44,6 +44,10 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Import
     using Allabex.Svod.Views.UI.EOD.SavedForm;
     using Allabex.Svod.Views.UI.Report;
     using Allabex.Svod.Views.UI.Report.SavedForm;
+    using Allabex.Svod.Utils.Enums;
+    using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.ReportCalculations;
+    using Allabex.Svod.DomainObjects.ModelIdentifiers.Options;
+    using Allabex.Utilities;
 
     /// <summary>
     ///  Презентор формы "Импорт отчетов"

@@ -22,6 +22,18 @@ namespace Allabex.Svod.DomainModels.EOD.SavedForm.Export
 
         public EntityIdentifier EntityID { get; set; }
 
+        /// <summary>What the script was started for (the import's or export's identifier).</summary>
+        public IOutcomeIdentifier OutcomeIdentifier { get; set; }
+
+        /// <summary>The script: its root's child elements are the steps ("bricks"), run one after the other.</summary>
+        public System.Xml.Linq.XDocument ImportScript { get; set; }
+
+        /// <summary>The step of <see cref="ImportScript"/> that runs now (null: none started yet).</summary>
+        public System.Xml.Linq.XElement CurrentStep { get; set; }
+
+        /// <summary>The documents the steps work on.</summary>
+        public Allabex.Core.EOD.Models.EodOutcome Outcome { get; set; }
+
         public ISaveResult Save(object saveParameters)
         {
             return new SvodSaveResult();

@@ -15,6 +15,25 @@ namespace Allabex.Svod.DomainModels.EOD.SavedForm.Import
 
         public EntityIdentifier EntityID { get; set; }
 
+        /// <summary>What the script was started for (the import's or export's identifier).</summary>
+        public IOutcomeIdentifier OutcomeIdentifier { get; set; }
+
+        /// <summary>The script: its root's child elements are the steps ("bricks"), run one after the other.</summary>
+        public System.Xml.Linq.XDocument ImportScript { get; set; }
+
+        /// <summary>The step of <see cref="ImportScript"/> that runs now (null: none started yet).</summary>
+        public System.Xml.Linq.XElement CurrentStep { get; set; }
+
+        /// <summary>The documents the steps work on.</summary>
+        public Allabex.Core.EOD.Models.EodOutcome Outcome { get; set; }
+
+        /// <summary>Lets go of what the run left: the documents and the step reached.</summary>
+        public void CleanUp()
+        {
+            Outcome = null;
+            CurrentStep = null;
+        }
+
         public ISaveResult Save(object saveParameters)
         {
             return new SvodSaveResult();

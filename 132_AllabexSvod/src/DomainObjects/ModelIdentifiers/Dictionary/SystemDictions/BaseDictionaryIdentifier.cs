@@ -48,5 +48,11 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions
         public SerializableDictionary<string, object> AdditionalParams { get; set; } = new SerializableDictionary<string, object>();
 
         public bool ShowAsHtml { get; set; }
+
+        /// <summary>A copy of the identifier (its lists and parameters shared with this one).</summary>
+        public object Clone()
+        {
+            return MemberwiseClone();
+        }
     }
 }

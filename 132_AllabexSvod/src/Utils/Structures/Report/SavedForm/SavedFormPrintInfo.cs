@@ -23,5 +23,8 @@ namespace Allabex.Svod.Utils.Structures.Report.SavedForm
 
         /// <summary>Files the print made.</summary>
         public List<string> ReportFiles { get; set; }
+
+        /// <summary>Arguments of the print task handed to the report manager.</summary>
+        public Allabex.Core.DomainObjects.ReportManager.PrintTaskArguments PrintTaskArguments { get; set; }
     }
 }

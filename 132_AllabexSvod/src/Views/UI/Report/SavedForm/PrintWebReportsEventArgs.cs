@@ -1,5 +1,5 @@
 using Allabex.Svod.Utils.Utils;
-using Allabex.Utilities.Serialization;
+using Allabex.Core.Collections;
 
 namespace Allabex.Svod.Views.UI.Report.SavedForm
 {

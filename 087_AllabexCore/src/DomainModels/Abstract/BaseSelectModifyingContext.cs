@@ -1,4 +1,4 @@
-namespace Allabex.Core.DomainControllers.Abstract.Select
+namespace Allabex.Core.DomainModels.Abstract
 {
     /// <summary>
     /// What the values picked by the user change: the relation (field) picked for, the current value

@@ -2,6 +2,7 @@ using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainModels.TaskScheduler;
 using Allabex.Core.DomainObjects;
 using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.EOD;
 using Allabex.Svod.DomainModels.EOD.BFT;
 using Allabex.Svod.DomainModels.Scheduler;
 using Allabex.Svod.Utils.Settings.BFT;
@@ -9,12 +10,12 @@ using Xunit;
 
 namespace Allabex.Svod.Tests
 {
-    /// <summary>The exchanges with the BFT service refuse: its protocol is not known.</summary>
-    public class BFTJobTests : IClassFixture<SvodDatabase>
+    /// <summary>The exchanges with the BFT service and the import from the exchange service refuse: their protocols are not known.</summary>
+    public class RefusingJobTests : IClassFixture<SvodDatabase>
     {
         readonly SvodDatabase m_db;
 
-        public BFTJobTests(SvodDatabase db) => m_db = db;
+        public RefusingJobTests(SvodDatabase db) => m_db = db;
 
         static object Create<TSettings>(string id, TSettings settings, Core.Data.DataSource dataSource, params object[] more) where TSettings : class
         {
@@ -46,6 +47,14 @@ namespace Allabex.Svod.Tests
         public async Task SyncOrgsWithBFTPeriod_Refuses()
         {
             var task = (SvodSchedulerTask<ServerJobSettings>)Create("SyncOrgsWithBFTPeriod", new ServerJobSettings(), m_db.DataSource, Provider((d, p) => new BFTImportOrgModel(d, p)));
+            await Assert.ThrowsAsync<NotSupportedException>(() => task.RunAsync(CancellationToken.None));
+        }
+
+        [Fact]
+        public async Task ImportFromServiceAuto_Refuses()
+        {
+            var task = (SvodSchedulerTask<RemoteMessagingSettings>)Create("Svod.ImportFromService.Auto", new RemoteMessagingSettings(), m_db.DataSource,
+                Provider((d, p) => new SavedFormImportFromServiceModel(d, p)));
             await Assert.ThrowsAsync<NotSupportedException>(() => task.RunAsync(CancellationToken.None));
         }
     }

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using System.Data;
+
+namespace Allabex.Svod.DomainModels.Dictionary
+{
+    /// <summary>
+    /// What the screen of the choice of a universal dictionary's columns has loaded: the columns of
+    /// each dictionary by its link.
+    /// </summary>
+    public class UniDictColumnSelectInfo
+    {
+        public Dictionary<int, DataTable> Columns { get; } = new Dictionary<int, DataTable>();
+    }
+}
