@@ -9,6 +9,7 @@ using Allabex.Svod.DomainModels.News;
 using Allabex.Svod.DomainModels.Scheduler;
 using Allabex.Svod.DomainObjects.ModelIdentifiers;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.News;
+using Allabex.Svod.DomainPresenters.Presenters;
 using Allabex.Svod.DomainPresenters.Presenters.News;
 using Allabex.TaskSchedulerService.Common.Tasks;
 using System;

@@ -13,11 +13,44 @@ namespace Allabex.Svod.DomainModels
     /// <summary>
     /// The model of the news screen: reads the files attached to the news (dbo.news_file_get).
     /// </summary>
-    public class NewsModel : ISimpleModel
+    public class NewsModel : ISimpleModel, ISvodStaticModel
     {
         public DataSource DataSource { get; set; }
 
         public EntityIdentifier EntityID { get; set; }
+
+        /// <summary>The news of which user the model works on.</summary>
+        public Allabex.Svod.DomainObjects.ModelIdentifiers.News.NewsIdentifier NewsIdentifier { get; private set; }
+
+        public void Initialize(DataSource dataSource, IOutcomeIdentifier identifier)
+        {
+            DataSource = dataSource;
+            NewsIdentifier = (Allabex.Svod.DomainObjects.ModelIdentifiers.News.NewsIdentifier)identifier;
+        }
+
+        /// <summary>Whether there are current news for the user (dbo.news_check).</summary>
+        public bool CheckNews()
+        {
+            return CheckNewsAsync().GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// Whether there are current news for the user of the identifier, the operative news left out
+        /// when it checks on them (dbo.news_check).
+        /// </summary>
+        public async System.Threading.Tasks.Task<bool> CheckNewsAsync(System.Threading.CancellationToken cancellationToken = default)
+        {
+            var table = await new LoadDataProxy().GetDataTableAsync(DataSource, new LoadDataIdentifier
+            {
+                StoredProcedure = "dbo.news_check",
+                StoredProcedureStringParams = new SerializableDictionary<string, string>
+                {
+                    { "v_user_link", NewsIdentifier.UserLink.ToString() },
+                    { "v_check_operative", NewsIdentifier.CheckOperative ? "1" : "0" }
+                }
+            }, cancellationToken, true).ConfigureAwait(false);
+            return table.Rows.Count > 0 && Convert.ToInt32(table.Rows[0]["news_count"]) > 0;
+        }
 
         public ISaveResult Save(object saveParameters)
         {

@@ -11,5 +11,14 @@ namespace Allabex.Svod.Utils
 
         /// <summary>The user's own styles of the HTML protocols shown to him.</summary>
         public string HtmlCustomCss { get; set; }
+
+        /// <summary>The user is an administrator of the updates.</summary>
+        public bool IsAdminSp { get; set; }
+
+        /// <summary>The folder the user's exports are written to (null: the system's temporary folder).</summary>
+        public string ExportTempPath { get; set; }
+
+        /// <summary>The path of the user's exports below that folder.</summary>
+        public string ExportOutputRelativePath { get; set; }
     }
 }

@@ -15,6 +15,8 @@ namespace Allabex.Svod.DomainModels.Abstract
     {
         private static readonly LoadDataProxy s_proxy = new LoadDataProxy();
 
+        private static readonly Allabex.DbClient.DbAccessProvider s_dbAccessProvider = new Allabex.DbClient.DbAccessProvider();
+
         /// <summary>The values of the options <paramref name="codes"/> for the connected user: a table of CODE and VALUE.</summary>
         public static DataTable GetCalculatedOptionsValues(DataSource dataSource, List<string> codes, LoadDataContext context)
         {
@@ -30,6 +32,27 @@ namespace Allabex.Svod.DomainModels.Abstract
             int versionLink, LoadDataContext context, int userLink)
         {
             return s_proxy.GetUsersListAsync(dataSource, mode, date, treeLinks, versionLink, userLink).GetAwaiter().GetResult();
+        }
+        /// <summary>
+        /// The saved forms of the period (<paramref name="year"/>, <paramref name="periodType"/>,
+        /// <paramref name="periodNumber"/>) of the budgets <paramref name="budgetLinks"/> (all: null) (dbo.get_reports_in_period).
+        /// </summary>
+        public static DataSet GetReportsInPeriod(DataSource dataSource, int year, int? periodType, int? periodNumber, List<int> budgetLinks, LoadDataContext context)
+        {
+            var arguments = new CommandArguments(dataSource);
+            var dbAccess = s_dbAccessProvider.ResolveDbAccess(arguments.DataSourceType);
+            var data = dbAccess.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.get_reports_in_period", 0, default,
+                dbAccess.CreateParameter("year", year), dbAccess.CreateParameter("period_type", periodType.HasValue ? (object)periodType.Value : DBNull.Value),
+                dbAccess.CreateParameter("period_number", periodNumber.HasValue ? (object)periodNumber.Value : DBNull.Value),
+                dbAccess.CreateParameter("budget_links", budgetLinks == null ? (object)DBNull.Value : string.Join(",", budgetLinks))).GetAwaiter().GetResult();
+            if (data.Tables.Count == 0)
+                data.Tables.Add(new DataTable());
+            return data;
+        }
+
+        public static DataSet SynchronizeOrgDict(IBackgroundHandler bgHandler, DataSource dataSource, List<Guid> guids)
+        {
+            throw new NotSupportedException("The outside sources the dictionary of organisations is synchronised with, and their protocol, are shown in no file.");
         }
     }
 }

@@ -26,6 +26,15 @@ namespace Allabex.Svod.DomainModels.AppUpdate
         {
         }
 
+        /// <summary>
+        /// The log of the desktop application's updater: update.log in the Update folder of the
+        /// application's data folder (its working folder).
+        /// </summary>
+        public static string GetDefaultLogFilePath(Allabex.Core.IAppEnvironment appEnvironment)
+        {
+            return System.IO.Path.Combine(appEnvironment.AppDataPath, "Update", "update.log");
+        }
+
         public SvodUpdaterIdentifier OutcomeIdentifier { get; private set; }
 
         IOutcomeIdentifier IAsyncModel.OutcomeIdentifier => OutcomeIdentifier;

@@ -8,5 +8,9 @@ namespace Allabex.Svod.DomainModels.Scheduler
     /// </summary>
     public record SvodSchedulerTaskDeps<TSettings>(TSettings TaskSettings, object Item, DataSource DataSource, TaskState TaskState)
         : SchedulerTaskDeps<TSettings>(TaskSettings, Item, DataSource, TaskState)
-        where TSettings : class;
+        where TSettings : class
+    {
+        /// <summary>Gives the user the job runs for.</summary>
+        public Allabex.Svod.Utils.ISvodUserAccessor SvodUserAccessor { get; init; }
+    }
 }

@@ -12,7 +12,11 @@ namespace Allabex.Svod.DomainModels.Scheduler
         protected SvodSchedulerTask(SvodSchedulerTaskDeps<TSettings> deps)
             : base(deps)
         {
+            SvodUserAccessor = deps.SvodUserAccessor;
         }
+
+        /// <summary>Gives the user the job runs for.</summary>
+        protected Allabex.Svod.Utils.ISvodUserAccessor SvodUserAccessor { get; }
 
         public override Task RunAsync(CancellationToken cancellationToken)
         {

@@ -28,6 +28,18 @@ namespace Allabex.Svod.Utils.Structures.Dictionary
         /// <summary>Whether opening the list shows a progress bar.</summary>
         public bool SupportProgressBar { get; set; }
 
+        /// <summary>Whether the user may edit the entity's records (else it opens to view).</summary>
+        public bool CheckDictionPermisssion { get; set; }
+
+        /// <summary>
+        /// The empty data set the entity's records are saved in; the entity's save schema (its tables and
+        /// columns) is shown nowhere, so it is not made.
+        /// </summary>
+        public System.Data.DataSet CreateSaveDataSet()
+        {
+            throw new System.NotSupportedException("Схема сохранения записей сущности не известна.");
+        }
+
         /// <summary>
         /// The visual schema of a list with the columns of <paramref name="listHeader"/> shown in a grid
         /// with <paramref name="gridSettings"/>.

@@ -40,5 +40,17 @@ namespace Allabex.Svod.Utils.Structures.Options
                 return (T)(object)(value == "1");
             return (T)Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
+
+        /// <summary>
+        /// The password held in the option: as stored when <paramref name="key"/> is null; a password
+        /// stored encrypted under a key is not read (the cipher is shown nowhere).
+        /// </summary>
+        public string GetPassword(string code, string key)
+        {
+            var value = GetString(code, null);
+            if (key == null || string.IsNullOrEmpty(value))
+                return value;
+            throw new NotSupportedException("Шифр пароля параметра " + code + " не известен.");
+        }
     }
 }
