@@ -34,6 +34,13 @@ namespace Allabex.Svod.Tests
         }
 
         [Fact]
+        public async Task ImportBFTDicts_Refuses()
+        {
+            var task = (SvodSchedulerTask<BFTDictImportSettings>)Create("ImportBFTDicts", new BFTDictImportSettings { ServiceUrl = "http://127.0.0.1:9/" }, null);
+            await Assert.ThrowsAsync<NotSupportedException>(() => task.RunAsync(CancellationToken.None));
+        }
+
+        [Fact]
         public async Task SyncOrgsWithBFT_RefusesAfterReadingTheOrganisations()
         {
             foreach (var script in new[] { "org_rubp.sql", "org_egrul.sql" })

@@ -24,6 +24,12 @@ namespace Allabex.Svod.DomainModels.EOD.BFT
         {
         }
 
+        /// <summary>The model the scheduled import makes where no container gives it (<see cref="SvodStaticModelProvider"/>).</summary>
+        public BFTDictImportModel()
+            : this(new BaseModelDeps(), new LoadDataProxy())
+        {
+        }
+
         /// <summary>The dictionaries that can be imported (the second table of the list read; null: none).</summary>
         public DataTable Tree => LocalDbOutcome?.Data != null && LocalDbOutcome.Data.Tables.Count > 1 ? LocalDbOutcome.Data.Tables[1] : null;
 
