@@ -40,3 +40,21 @@ language sql as $$
        and (v_links is null or s.link_saved_form = any (string_to_array(v_links, ',')::integer[]))
      order by s.form_code, s.link_task, s.link_saved_form;
 $$;
+
+-- dbo.report_task_list_delete: deletes the versions v_links (comma separated links) of the reports.
+create or replace function dbo.report_task_list_delete(v_links text)
+returns void
+language sql as $$
+    delete from dbo.saved_form where link_saved_form = any (string_to_array(v_links, ',')::integer[]);
+$$;
+
+-- dbo.report_task_list_restore: makes the versions v_links (comma separated links) the active versions
+-- of their reports (the other versions of those reports stop being active).
+create or replace function dbo.report_task_list_restore(v_links text)
+returns void
+language sql as $$
+    update dbo.saved_form s
+       set is_active = s.link_saved_form = any (string_to_array(v_links, ',')::integer[])
+     where s.link_task in (select r.link_task from dbo.saved_form r
+                            where r.link_saved_form = any (string_to_array(v_links, ',')::integer[]));
+$$;

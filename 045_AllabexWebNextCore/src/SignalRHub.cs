@@ -59,14 +59,15 @@ namespace Allabex.WebNext.Core
         }
 
         /// <summary>
-        /// Proxy to the pages of the client; null when the client has no open connection.
+        /// Proxy to the pages of the client; null when the client has no open connection. A host built on the web
+        /// core maps the web core's hub at the pages' path (/signalr): a page connected there is the client's page too.
         /// </summary>
         public static IClientProxy GetClientProxy(string clientId)
         {
             if (string.IsNullOrEmpty(clientId) || s_hubContext == null
                 || !s_clientConnections.TryGetValue(clientId, out var connections) || connections.IsEmpty)
             {
-                return null;
+                return Allabex.Core.WebNext.Models.Core.Hub.SignalRHub.GetClientProxy(clientId);
             }
 
             return s_hubContext.Clients.Group(clientId);

@@ -99,6 +99,16 @@ namespace Allabex.WebNext.GZ
             services.AddTransient<Allabex.Core.DomainObjects.Adapters.BatchReplacementAdapter>();
             // The desktop widgets' settings (GzWidget/LoadSettings).
             services.AddTransient<Allabex.Core.DomainObjects.Adapters.Desktop.DesktopTreeAdapter>();
+            // Its control panel (CPanel): its platform settings (the "SystemSettings" section: the panel's login, password and allowed
+            // addresses), read as its own start reads them (PathConfigInitializerCore), the web session the panel's sign-in keeps its key in,
+            // and the internal mail (the panel's news) with its adapters, as its own start registers them (AddMailService, WebAppModule).
+            new Allabex.WebNext.Core.WebStartup.PathConfigInitializerCore<Allabex.Core.Configuration.PlatformConfigSection>(configuration, configuration[HostDefaults.ContentRootKey]).Init(Args);
+            Allabex.WebNext.Core.Extensions.SessionServiceExtensions.AddNextSession(services, configuration);
+            services.AddScoped<Allabex.WebNext.Core.Models.Mail.IDefaultMailManager, Allabex.WebNext.Core.MailManager>();
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.MailManager.MailGroupAdapter>();
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.MailManager.MailListAdapter>();
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.MailManager.MailEditAdapter>();
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.MailManager.MailDbInfoAdapter>();
             // Its long tasks keep their state in that core's session storage, one store with the web core's.
             services.AddSingleton<Allabex.WebNext.Core.Cache.ISessionStorage, Allabex.WebNext.Core.Cache.MemorySessionStorage>();
             services.AddSingleton<Allabex.Core.WebNext.Models.Cache.ISessionStorage>(sp => sp.GetRequiredService<Allabex.WebNext.Core.Cache.ISessionStorage>());
@@ -152,6 +162,7 @@ namespace Allabex.WebNext.GZ
             builder.RegisterType<Allabex.WebNext.Core.LoginManager>().As<Allabex.WebNext.Core.Models.Login.ILoginManager>().AsSelf().SingleInstance();
             Allabex.WebNext.Core.WebStartup.ModuleRegistrationsCore.RegisterNotifications(builder);
             builder.RegisterType<Allabex.WebNext.Core.ServicesLong.LongTaskRunner>().As<Allabex.WebNext.Core.ServicesLong.ILongTaskRunner>().SingleInstance();
+            builder.RegisterType<Allabex.WebNext.Core.Services.StampGenerator.DefaultStampGenerator>().As<Allabex.WebNext.Core.Services.StampGenerator.IStampGenerator>().SingleInstance().PreserveExistingDefaults();
         }
 
         protected override void Configure(IApplicationBuilder app, IWebHostEnvironment env)
@@ -164,6 +175,8 @@ namespace Allabex.WebNext.GZ
         protected override void AddMiddlewares(IApplicationBuilder app)
         {
             base.AddMiddlewares(app);
+            // The web session of that core's control panel.
+            app.UseSession();
 
             // UsePoib is applied only when app is a WebApplication. Otherwise Poib middleware is
             // skipped even when Poib is enabled.

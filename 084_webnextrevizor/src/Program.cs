@@ -148,9 +148,9 @@ namespace webnext_revizor
 
             builder.RegisterType<CryptoProDssService>().As<ICryptoService>().SingleInstance();
             builder.RegisterType<SignDataProviderCore>().As<ISignDataProvider>();
-            // The web core's list engine (lists kept in the session storage), which the modules' print
-            // providers (tree and list printing) open their lists with.
-            builder.RegisterGeneric(typeof(Allabex.Core.WebNext.Models.List.ListProvider<,,>)).AsSelf();
+            // The web core's list engine, which the modules' print providers (tree and list printing) and
+            // list operations open their lists with: the lists of this host are kept in the core's list cache.
+            builder.RegisterGeneric(typeof(ListCacheListProvider<,,>)).As(typeof(Allabex.Core.WebNext.Models.List.ListProvider<,,>));
             // The attachments storage of the session, of the kind the section "ImagesSettings" is for: the
             // gRPC file storage for gRPC settings (with the AccessToken of its calls), else the upload
             // service; the web core's images list provider initializes it from the section. The upload

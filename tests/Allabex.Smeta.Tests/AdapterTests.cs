@@ -83,7 +83,7 @@ public class AdapterTests : IClassFixture<SmetaDatabase>
             "select string_agg(link_news||':'||link_user||':'||is_actual||':'||is_old, ',' order by link_user, link_news) from dbo.R_NEWS_USER"));
     }
 
-    // Identifiers: key components decide equality; a repeated argument keeps its later value.
+    // Identifiers: key components (a list's document code too) decide equality; a repeated argument keeps its later value.
     [Fact]
     public void IdentifierKeysAndArguments()
     {
@@ -92,6 +92,7 @@ public class AdapterTests : IClassFixture<SmetaDatabase>
         var args = new GridDocListIdentifier { Link = "9" }.ToObjectAttributeDictionary(null);
         Assert.Equal(0, args["LINK"]);
         Assert.Equal("9", args["PARENT_LINK"]);
+        Assert.False(new SmetaDocumentListIdentifier("DOC") { FilterData = { DocCode = "A" } }.Equals(new SmetaDocumentListIdentifier("DOC") { FilterData = { DocCode = "B" } }));
     }
 
     private async Task EnsureDevicesAsync()

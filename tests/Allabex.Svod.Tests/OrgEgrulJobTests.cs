@@ -27,7 +27,7 @@ namespace Allabex.Svod.Tests
         [Fact]
         public async Task SyncOrgsWithEGRUL_TakesTheOptionFieldsOfTheOneRecordOfEachMarkedOrganisationAndWritesTheProtocol()
         {
-            foreach (var script in new[] { "org_rubp.sql", "org_egrul.sql" })
+            foreach (var script in new[] { "org_rubp.sql", "org_egrul.sql", "org_requisites.sql" })
                 await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
             await m_db.ExecuteAsync(@"insert into dbo.organization (code, name, inn, kpp, is_check_egrul) values
                 ('A', 'Ромашка', '7701234567', null, 1), ('B', 'Без инн', null, null, 1), ('C', 'ООО Нева', '7801987654', '780101001', 1),
@@ -66,7 +66,7 @@ namespace Allabex.Svod.Tests
         [Fact]
         public async Task SyncOrgsWithEGRULCommand_ShowsTheProtocolOfTheChosenOrganisationsInTheView()
         {
-            foreach (var script in new[] { "org_rubp.sql", "org_egrul.sql" })
+            foreach (var script in new[] { "org_rubp.sql", "org_egrul.sql", "org_requisites.sql" })
                 await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
             await m_db.ExecuteAsync(@"insert into dbo.organization (link_organization, code, name, inn) values (901, 'M1', 'Сибирь', '5405123456'), (902, 'M2', 'Без инн', null);
                 select dbo.set_val('ORG_EGRUL_FIELDS', 'CHAR_VALUE', 'NAME')");

@@ -90,22 +90,11 @@ public class CoreControllersTests
         Assert.Equal(0L, await host.Database.ScalarAsync("select count(*) from dbo.recycler"));
     }
     [Fact]
-    public async Task CoreSignalRHub_AnswersNegotiate_AndAConnectedPageGetsTheCoresPushes()
+    public async Task CoreSignalRHub_PushesReachAPageConnectedAtThePagesPath()
     {
         await using var host = await TorgiHost.StartAsync();
-
-        var response = await host.Client.PostAsync(TorgiWebAppBuilder.CORE_SIGNALR_PATH + "/negotiate?negotiateVersion=1", null);
-
-        Assert.Equal(200, (int)response.StatusCode);
-        var connectionToken = (string)Newtonsoft.Json.Linq.JObject.Parse(await response.Content.ReadAsStringAsync())["connectionToken"];
         Assert.Null(Allabex.WebNext.Core.SignalRHub.GetClientProxy(host.Session.ClientId));
-        using var socket = new System.Net.WebSockets.ClientWebSocket();
-        socket.Options.SetRequestHeader("Cookie", host.Client.DefaultRequestHeaders.GetValues("Cookie").First());
-        await socket.ConnectAsync(new Uri(host.Client.BaseAddress!.ToString().Replace("http", "ws") + TorgiWebAppBuilder.CORE_SIGNALR_PATH.TrimStart('/') + "?id=" + connectionToken), CancellationToken.None);
-        await socket.SendAsync(System.Text.Encoding.UTF8.GetBytes("{\"protocol\":\"json\",\"version\":1}\u001e"), System.Net.WebSockets.WebSocketMessageType.Text, true, CancellationToken.None);
-        await socket.ReceiveAsync(new byte[1024], CancellationToken.None);
-        for (var i = 0; i < 600 && Allabex.WebNext.Core.SignalRHub.GetClientProxy(host.Session.ClientId) == null; i++)
-            await Task.Delay(50);
+        using var socket = await host.ConnectSignalRAsync();
 
         await Allabex.WebNext.Core.SignalRHub.ClientProxy(host.Session.ClientId, "BackgroundTaskCallback", "done");
 
@@ -127,5 +116,19 @@ public class CoreControllersTests
 
         Assert.Equal(200, status);
         Assert.Equal("Б-5", (string)Newtonsoft.Json.Linq.JObject.Parse(text)["data"]["subst"][0]["new_value"]);
+    }
+
+    [Fact]
+    public async Task CoreControlPanel_SignsInWithThePlatformSettingsLogin_AndOpensTheConfig()
+    {
+        await using var host = await TorgiHost.StartAsync(null, "--SystemSettings:Settings:AdminCPLogin=admin", "--SystemSettings:Settings:AdminCPPassword=cp-secret", "--SystemSettings:Settings:AdminCPAllowedIP=127.0.0.1");
+        using var client = new HttpClient { BaseAddress = host.Client.BaseAddress };
+        var json = new StringContent("{\"login\":\"admin\",\"password\":\"cp-secret\"}", System.Text.Encoding.UTF8, "application/json");
+
+        var signedIn = await (await client.PostAsync("/CPanel/FormAdminCPLogin", json)).Content.ReadAsStringAsync();
+        var config = await client.GetStringAsync("/CPanel/GetAppConfig");
+
+        Assert.Contains("\"success\":true", signedIn);
+        Assert.Contains("\"path\":\"SystemSettings:Settings\"", config);
     }
 }

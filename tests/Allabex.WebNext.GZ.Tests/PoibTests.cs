@@ -69,6 +69,29 @@ public class PoibTests
     }
 
     [Fact]
+    public async Task SignIn_FromPoib_TakesTheDatabasesComplex_SoTheUsersCorrespondentAnswers()
+    {
+        await using var db = await TestDatabase.CreateAsync("087_AllabexCore/sql/objects.sql", "087_AllabexCore/sql/images.sql", "049_AllabexWebNextGZ/sql/gz.sql", "045_AllabexWebNextCore/sql/login.sql", "075_AllabexPoibConnector/sql/poib.sql");
+        await db.ScalarAsync("insert into dbo.sys_project_class (complex_id, complex_name, complex_version) values (12, 'Госзакупки', '25.1.0.0')");
+        await using var poib = await Stub.StartAsync(PoibServer.Create, "--AuthId", "gz", "--SecurityKey", "key");
+        await using var host = await StartAsync(poib, db);
+        using var stubClient = new HttpClient();
+        (await stubClient.PutAsJsonAsync($"{poib.Url}/profiles/u-1", new { user = new { inn = "7701000001", lastName = "Петров" } })).EnsureSuccessStatusCode();
+        using var client = new HttpClient { BaseAddress = host.Client.BaseAddress };
+        using var signIn = new HttpRequestMessage(HttpMethod.Get, "/Gz/NoSuchAction");
+        signIn.Headers.Add(PoibRequestExtensions.UUID_HEADER, "u-1");
+        var cookie = (await client.SendAsync(signIn)).Headers.GetValues("Set-Cookie").Single().Split(';')[0];
+        await db.ScalarAsync("insert into dbo.user_corr_info select id, '40702810000000000001', null, null, 'ПАО Сбербанк' from dbo.sys_users where login = '7701000001'");
+
+        using var request = new HttpRequestMessage(HttpMethod.Post, "/GzProjectClass/UserCorrInfo") { Content = JsonContent.Create(new { }) };
+        request.Headers.Add("Cookie", cookie);
+        var response = await client.SendAsync(request);
+
+        Assert.True(response.StatusCode == HttpStatusCode.OK, await response.Content.ReadAsStringAsync());
+        Assert.Contains("ПАО Сбербанк", await response.Content.ReadAsStringAsync());
+    }
+
+    [Fact]
     public async Task SignIn_WithAnUnknownProfile_IsChallenged()
     {
         await using var db = await TestDatabase.CreateAsync("045_AllabexWebNextCore/sql/login.sql", "075_AllabexPoibConnector/sql/poib.sql");

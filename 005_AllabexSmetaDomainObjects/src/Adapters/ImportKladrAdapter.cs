@@ -9,8 +9,6 @@ using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Abstract.Adapters;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.DataHelpers;
-using Allabex.Core.Log;
-using Allabex.Smeta.DomainObjects.DataHelpers.GrandSmeta;
 using Allabex.Smeta.DomainObjects.SaveResults;
 using Allabex.Smeta.DomainObjects.Utils;
 
@@ -30,18 +28,11 @@ namespace Allabex.Smeta.DomainObjects.Adapters
         private const int TIMEOUT = 10800;
         #endregion
 
-        #region Поля
-
-        private readonly HtmlReportHelper m_htmlReportHelper;
-
-        #endregion
-
         #region Конструкторы
 
-        public ImportKladrAdapter(IAdapterContext context, HtmlReportHelper htmlReportHelper)
+        public ImportKladrAdapter(IAdapterContext context)
             : base(context)
         {
-            m_htmlReportHelper = htmlReportHelper;
         }
         #endregion
 
@@ -140,7 +131,7 @@ namespace Allabex.Smeta.DomainObjects.Adapters
         public BaseSmetaSaveResult UpdateKladr(CommandArguments arguments, CancellationToken cancellationToken = default(CancellationToken))
         {
             var returnCodeParameter = AdapterUtils.SetType(DataProvider.CreateParameter(arguments, "ret",
-                        ParameterDirection.ReturnValue), DbType.Int32);
+                        ParameterDirection.ReturnValue, null), DbType.Int32);
             using (var connection = DataProvider.GetOpenConnection(arguments))
             {
                 DataProvider.ExecuteNonQuery(
@@ -177,7 +168,7 @@ namespace Allabex.Smeta.DomainObjects.Adapters
                 arguments,
                 connection,
                 CommandType.Text,
-                "DELETE KLADR WHERE ROW_ID IS NOT NULL");
+                "DELETE FROM KLADR WHERE ROW_ID IS NOT NULL");
         }
 
         /// <summary>
@@ -216,7 +207,7 @@ namespace Allabex.Smeta.DomainObjects.Adapters
                     1);
                 // The HTML is built while the connection is still open, because the helper
                 // receives that connection.
-                var code = m_htmlReportHelper.GetHtmlCode(arguments, connection, dataSet);
+                var code = HtmlReportHelper.GetHtmlCode(arguments, connection, dataSet);
                 return code;
             }
         }

@@ -42,8 +42,6 @@ public class SmetaDocumentListIdentifier : DocumentListIdentifier
             return false;
         }
 
-        // This casts both FilterData values to DocumentFilterData, so a null or differently typed
-        // filter on either side throws.
-        return base.Equals(other) && ((DocumentFilterData)this.FilterData).DocCode == ((DocumentFilterData)(other as SmetaDocumentListIdentifier).FilterData).DocCode;
+        return base.Equals(other) && this.FilterData?.DocCode == (other as SmetaDocumentListIdentifier).FilterData?.DocCode;
     }
 }

@@ -3,6 +3,7 @@ using System.Data;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Allabex.Core;
 using Allabex.Core.DomainModels;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
@@ -21,6 +22,7 @@ namespace Allabex.WebNext.Core.Models
 
         private const string COL_NAME = "name";
         private const string COL_KEY = "key";
+        private const string COL_ORDER = "orders";
 
 
         public ColumnChooserInnerModel(ModelProvider<ColumnChooserModel> modelProvider, UserSession userSession)
@@ -51,7 +53,7 @@ namespace Allabex.WebNext.Core.Models
             // The key column becomes the grid's dataIndex and the name column the shown text. A
             // DBNull value becomes an empty string through ToString.
             return dataTable.Rows.Cast<DataRow>().Select(row =>
-                new ColumnChooserRowDto() { dataIndex = row[COL_KEY].ToString()!, text = row[COL_NAME].ToString()!,order = row[COL_NAME].ConvertToInt() }).ToList();
+                new ColumnChooserRowDto() { dataIndex = row[COL_KEY].ToString()!, text = row[COL_NAME].ToString()!,order = row[COL_ORDER].ConvertToInt() }).ToList();
         }
     }
 }

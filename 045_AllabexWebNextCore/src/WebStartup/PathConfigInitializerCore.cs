@@ -13,11 +13,20 @@ namespace Allabex.WebNext.Core.WebStartup;
 /// </summary>
 public class PathConfigInitializerCore<TConfigSection> where TConfigSection : PlatformConfigSection, new()
 {
-    private readonly WebApplicationBuilder m_builder;
+    private readonly IConfigurationRoot m_configuration;
+    private readonly string m_contentRootPath;
 
-    public PathConfigInitializerCore(WebApplicationBuilder builder)
+    public PathConfigInitializerCore(WebApplicationBuilder builder) : this(builder.Configuration, builder.Environment.ContentRootPath)
     {
-        m_builder = builder;
+    }
+
+    /// <summary>
+    /// The settings of a host whose builder is not at hand: its configuration and the folder of its content.
+    /// </summary>
+    public PathConfigInitializerCore(IConfigurationRoot configuration, string contentRootPath)
+    {
+        m_configuration = configuration;
+        m_contentRootPath = contentRootPath;
     }
 
     /// <summary>
@@ -25,17 +34,17 @@ public class PathConfigInitializerCore<TConfigSection> where TConfigSection : Pl
     /// </summary>
     public virtual void Init(string[] args)
     {
-        var systemSettings = m_builder.Configuration.GetSection("SystemSettings");
+        var systemSettings = m_configuration.GetSection("SystemSettings");
         var section = new TConfigSection();
         systemSettings.Bind(section);
         // The named values of the section (Settings["..."]): its "Settings" subsection.
         foreach (var setting in systemSettings.GetSection("Settings").GetChildren())
             section.Settings[setting.Key] = setting.Value;
-        section.ConfigurationRoot = m_builder.Configuration;
+        section.ConfigurationRoot = m_configuration;
         CustomSettings<SystemSettings, PlatformConfigSection>.Config = section;
 
         var appDataPath = systemSettings["AppDataPath"];
-        PathProvider.ApplicationDataPath = Path.GetFullPath(string.IsNullOrEmpty(appDataPath) ? "App_Data" : appDataPath, m_builder.Environment.ContentRootPath);
+        PathProvider.ApplicationDataPath = Path.GetFullPath(string.IsNullOrEmpty(appDataPath) ? "App_Data" : appDataPath, m_contentRootPath);
         Directory.CreateDirectory(PathProvider.ApplicationDataPath);
     }
 }

@@ -6,7 +6,6 @@ using Allabex.Budget.DomainObjects;
 using Allabex.Budget.MonoViews;
 using Allabex.Core;
 using Allabex.Core.DomainControllers.Macro;
-using Allabex.Core.DomainModels.Storage;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Grid;
 using Allabex.Core.MonoControls.MonoGtkStatusBar;
@@ -148,7 +147,7 @@ namespace Allabex.Budget.MonoViews.Tasks
             {
                 // Under a macro the outcome info comes from storage by key, not from the
                 // outcomeInfo parameter.
-                var oi = OutcomeInfoStorage.Load(macro.OutcomeInfoKey);
+                var oi = macro.DocumentOutcomeInfo;
                 if (!(oi is DocumentEditOutcomeInfo)) return;
                 docOutcomeInfo = oi as DocumentEditOutcomeInfo;
             }
@@ -177,12 +176,12 @@ namespace Allabex.Budget.MonoViews.Tasks
             // DataSet; any other binding fails the cast.
             var srcTable = grid1.MonoGrid.DataSource is DataSet 
                 ? (DataSet)grid1.MonoGrid.DataSource 
-                : (DataSet) ((BindingSource) grid1.MonoGrid.DataSource).DataSource;
+                : (DataSet) ((System.Windows.Forms.BindingSource) grid1.MonoGrid.DataSource).DataSource;
             var srcDataTable = srcTable.Tables[grid1.MonoGrid.DataMember];
 
             var destTable = grid2.MonoGrid.DataSource is DataSet
                 ? (DataSet)grid2.MonoGrid.DataSource
-                : (DataSet)((BindingSource)grid2.MonoGrid.DataSource).DataSource;
+                : (DataSet)((System.Windows.Forms.BindingSource)grid2.MonoGrid.DataSource).DataSource;
             var destDataTable = destTable.Tables[grid2.MonoGrid.DataMember];
 
             // Each checked row is matched by its CloseCode value, which is inserted unquoted into
@@ -224,11 +223,11 @@ namespace Allabex.Budget.MonoViews.Tasks
 
                 // The next active index is taken while the row still exists, before removal shifts
                 // the indexes.
-                var nextActiveRowIndex = ((IDocumentEditView)docOutcomeInfo.View).GetNextActiveRowIndex(srcDataTable.TableName);
+                var nextActiveRowIndex = ((DocumentEditView)docOutcomeInfo.View).GetNextActiveRowIndex(srcDataTable.TableName);
 
                 srcDataTable.Rows.Remove(row);
 
-                ((IDocumentEditView)docOutcomeInfo.View).SetActiveRow(srcDataTable.TableName, nextActiveRowIndex, true);
+                ((DocumentEditView)docOutcomeInfo.View).SetActiveRow(srcDataTable.TableName, nextActiveRowIndex, true);
 
                 // The newly added row is last, so it becomes the destination grid's active row.
                 grid2.MonoGrid.ActiveRow = grid2.MonoGrid.Rows[grid2.MonoGrid.Rows.Count - 1];

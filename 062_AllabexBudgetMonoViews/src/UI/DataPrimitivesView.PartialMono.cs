@@ -5,15 +5,12 @@ using System.ComponentModel;
 using System.Drawing;
 using Allabex.Core.ResourceProvider;
 using Allabex.Core.Utils;
-using Allabex.Core.Views.Metadata;
 using Allabex.Core.Views.ViewStates;
 using Allabex.Meta.MonoViews.UI;
-using Allabex.Core.MonoViews.Clearing;
 using Allabex.Core.MonoViews.Controls;
 using Allabex.Core.MonoViews.Utils;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.MonoWinTree;
-using Allabex.Core.MonoControls.Clearing;
 using Allabex.Core.MonoControls.SplitContainer;
 using Allabex.Core.MonoControls.ToolBar;
 
@@ -120,7 +117,7 @@ namespace Allabex.Budget.MonoViews.UI
 
             // The outcome data is expected to hold the templates in table 0 and their parts in
             // table 1, in the order the parser takes them.
-            DataSet dset = ((Allabex.Core.DomainObjects.RelationalOutcome)OutcomeInfo.Outcome).Data;
+            DataSet dset = ((Allabex.Core.Data.RelationalOutcome)OutcomeInfo.Outcome).Data;
             var primparser = new Allabex.Budget.DataPrimitivesParser.Parser(dset.Tables[0], dset.Tables[1]);
 
             // The text is counted as one expression only when, after trailing newlines are

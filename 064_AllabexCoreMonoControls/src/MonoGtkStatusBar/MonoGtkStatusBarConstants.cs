@@ -24,7 +24,9 @@ namespace Allabex.Core.MonoControls.MonoGtkStatusBar
 		/// <summary>The name the form's callers use for AutoSize (the panel takes its content's size).</summary>
 		Content = AutoSize,
 		/// <summary>The name the dictionary's callers use for Spring (the panel grows into the free width).</summary>
-		Grow = Spring
+		Grow = Spring,
+		/// <summary>The name the document tasks use for Spring (the status panel grows into the free width).</summary>
+		SpringOver = Spring
 	}
 	public enum MonoPanelStyle
 	{

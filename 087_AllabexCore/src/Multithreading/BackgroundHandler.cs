@@ -22,6 +22,9 @@ namespace Allabex.Core.Multithreading
         private volatile bool m_busy;
         private volatile bool m_cancel;
 
+        [ThreadStatic]
+        private static IBackgroundHandler t_completing;
+
         public BackgroundHandler(BGHandlerTypes handlerType, object owner, int id, BackgroundHelper helper, OnCompletedCommand completed, OnFailedCommand failed)
         {
             Setup(handlerType, owner, id, helper, completed, failed);
@@ -62,6 +65,15 @@ namespace Allabex.Core.Multithreading
         }
 
         public object Result { get; private set; }
+
+        /// <summary>
+        /// The handler whose completion callbacks run now on this thread (null outside them): the
+        /// callbacks that are given only the complete state read the operation's result through it.
+        /// </summary>
+        public static IBackgroundHandler Completing
+        {
+            get { return t_completing; }
+        }
 
         public Exception Error { get; private set; }
 
@@ -158,12 +170,15 @@ namespace Allabex.Core.Multithreading
         {
             m_busy = false;
             MTManager.OnOperationFinished(this);
+            var outer = t_completing;
+            t_completing = this;
             try
             {
                 OnWorkerCompleted(new RunWorkerCompletedEventArgs(Result, state == CompleteState.Failed ? Error : null, state == CompleteState.Canceled));
             }
             finally
             {
+                t_completing = outer;
                 if (m_operation != null)
                     m_operation.TrySetResult(Result);
             }

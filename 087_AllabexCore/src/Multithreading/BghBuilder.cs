@@ -36,6 +36,18 @@ namespace Allabex.Core.Multithreading
             return new BghBuilder(command, owner);
         }
 
+        /// <summary>A command that runs <paramref name="action"/> (no result).</summary>
+        public static BghBuilder FromBackgroundCommand(Action<IBackgroundHandler> action, object owner = null)
+        {
+            return new BghBuilder(Command(action), owner);
+        }
+
+        /// <summary>A command whose result is what <paramref name="func"/> returns.</summary>
+        public static BghBuilder FromBackgroundCommand<TResult>(Func<IBackgroundHandler, TResult> func, object owner = null)
+        {
+            return new BghBuilder(Command(func), owner);
+        }
+
         public static BghBuilder FromAction(Action<IBackgroundHandler> action, object owner = null)
         {
             return new BghBuilder(Command(action), owner);

@@ -10,6 +10,9 @@ namespace Allabex.Core.Multithreading
         Canceled,
         Failed,
         /// <summary>The operation has ended (the same as <see cref="Success"/>).</summary>
-        Complete = Success
+        Complete = Success,
+
+        /// <summary>The operation did not start: another one holds the lock (mutex) it needs.</summary>
+        MutexLockFailed = 4
     }
 }

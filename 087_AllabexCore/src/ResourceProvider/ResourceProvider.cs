@@ -4,9 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Resources;
-#if NETFRAMEWORK
 using System.Drawing;
-#endif
 
 namespace Allabex.Core.ResourceProvider
 {
@@ -83,7 +81,6 @@ namespace Allabex.Core.ResourceProvider
             return null;
         }
 
-#if NETFRAMEWORK
         /// <summary>
         /// The image of the given name; null when there is none.
         /// </summary>
@@ -141,7 +138,6 @@ namespace Allabex.Core.ResourceProvider
             var image = LoadImage(name) as Bitmap;
             return image == null ? null : Icon.FromHandle(image.GetHicon());
         }
-#endif
 
         private static Stream OpenResource(string name)
         {

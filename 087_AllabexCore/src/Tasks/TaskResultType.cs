@@ -12,6 +12,11 @@ namespace Allabex.Core.Tasks
         PartialySuccess = 2,
         SUCCESS = Success,
         FAILURE = Error,
-        WARNING = PartialySuccess
+        WARNING = PartialySuccess,
+
+        /// <summary>The task put its work off to a later run.</summary>
+        Postponed = 3,
+        /// <summary>The task was cancelled before it finished.</summary>
+        Canceled = 4
     }
 }

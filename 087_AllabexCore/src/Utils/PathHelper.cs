@@ -100,5 +100,128 @@ namespace Allabex.Core.Utils
             } while (System.IO.File.Exists(result));
             return result;
         }
+    
+
+        /// <summary>
+        /// Deletes the file, a read-only one too; a missing file is no error.
+        /// </summary>
+        public static void DeleteFile(string path)
+        {
+            if (!string.IsNullOrEmpty(path) && System.IO.File.Exists(path))
+            {
+                System.IO.File.SetAttributes(path, System.IO.FileAttributes.Normal);
+                System.IO.File.Delete(path);
+            }
+        }
+
+        /// <summary>
+        /// Deletes the file on a pool thread; a file that cannot be deleted (still open, say) stays.
+        /// </summary>
+        public static void TryAsyncDeleteFile(string path)
+        {
+            System.Threading.ThreadPool.QueueUserWorkItem(state =>
+            {
+                try
+                {
+                    DeleteFile(path);
+                }
+                catch (System.IO.IOException)
+                {
+                }
+                catch (System.UnauthorizedAccessException)
+                {
+                }
+            });
+        }
+
+        /// <summary>
+        /// Moves (renames) the file to <paramref name="newFileName"/>; a file that stands there already is replaced.
+        /// </summary>
+        public static void RenameFile(string fileName, string newFileName)
+        {
+            if (string.Equals(fileName, newFileName, System.StringComparison.OrdinalIgnoreCase))
+                return;
+            DeleteFile(newFileName);
+            System.IO.File.Move(fileName, newFileName);
+        }
+
+        /// <summary>
+        /// The parts joined into one path.
+        /// </summary>
+        public static string Combine(params string[] parts)
+        {
+            return Combine(PartCombineStrategy.Auto, parts);
+        }
+
+        /// <summary>
+        /// The parts joined into one path the way <paramref name="strategy"/> says.
+        /// </summary>
+        public static string Combine(PartCombineStrategy strategy, params string[] parts)
+        {
+            var items = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(parts, part => part ?? string.Empty));
+            if (strategy == PartCombineStrategy.BackTrim)
+            {
+                for (int i = 0; i < items.Length; i++)
+                {
+                    if (i > 0)
+                        items[i] = items[i].TrimStart(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar);
+                    if (i < items.Length - 1)
+                        items[i] = items[i].TrimEnd(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar);
+                }
+            }
+            else if (strategy == PartCombineStrategy.ForFile && items.Length > 0)
+            {
+                items[items.Length - 1] = ReplaceInvalidFileNameChars(items[items.Length - 1]);
+            }
+            return System.IO.Path.Combine(items);
+        }
+
+        /// <summary>
+        /// The full (absolute) path of <paramref name="path"/>.
+        /// </summary>
+        public static string GetFullPath(string path)
+        {
+            return System.IO.Path.GetFullPath(path);
+        }
+
+        /// <summary>
+        /// The folder <paramref name="subDir"/> in the application's data folder of the user
+        /// (<see cref="ApplicationDataPath"/>; itself for an empty name); made when it does not exist yet.
+        /// </summary>
+        public static string GetUserProfilePath(string subDir)
+        {
+            var path = string.IsNullOrEmpty(subDir) ? ApplicationDataPath : System.IO.Path.Combine(ApplicationDataPath, subDir);
+            CreateDirectory(path);
+            return path;
+        }
+
+        /// <summary>
+        /// The folder <paramref name="subDir"/> in the application's data folder of the user; made when it does not exist yet.
+        /// </summary>
+        public static string GetUserPathWithSubDir(string subDir)
+        {
+            return GetUserProfilePath(subDir);
+        }
+
+        /// <summary>
+        /// The path with each character a path may not hold replaced by '_'.
+        /// </summary>
+        public static string ReplaceInvalidPathChars(string path)
+        {
+            return ReplaceChars(path, System.IO.Path.GetInvalidPathChars());
+        }
+
+        /// <summary>
+        /// The file name with each character a file name may not hold replaced by '_'.
+        /// </summary>
+        public static string ReplaceInvalidFileNameChars(string fileName)
+        {
+            return ReplaceChars(fileName, System.IO.Path.GetInvalidFileNameChars());
+        }
+
+        private static string ReplaceChars(string text, char[] invalidChars)
+        {
+            return string.IsNullOrEmpty(text) ? text : new string(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(text, c => System.Array.IndexOf(invalidChars, c) >= 0 ? '_' : c)));
+        }
     }
 }

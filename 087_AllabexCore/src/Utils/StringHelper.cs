@@ -112,5 +112,24 @@ namespace Allabex.Core.Utils
         {
             return encoding.GetString(Convert.FromBase64String(base64));
         }
+
+        /// <summary>
+        /// string.Format with the string as the format.
+        /// </summary>
+        public static string FormatStr(this string format, params object[] args)
+        {
+            return string.Format(format, args);
+        }
+
+        /// <summary>
+        /// The text as a single-quoted SQL literal (quotes doubled); null and empty both become ''.
+        /// </summary>
+        public static string ToDBAwareString(this string source)
+        {
+            if (!string.IsNullOrEmpty(source))
+                return "'" + source.Replace("'", "''") + "'";
+
+            return "''";
+        }
     }
 }

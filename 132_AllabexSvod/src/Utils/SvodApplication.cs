@@ -11,6 +11,15 @@ namespace Allabex.Svod.Utils
         /// </summary>
         public static SvodCurrentUser CurrentUser { get; set; }
 
+        /// <summary>What gives the user signed in (set by the host at start-up).</summary>
+        public static ISvodUserAccessor UserAccessor { get; set; }
+
+        /// <summary>The user signed in, as <see cref="UserAccessor"/> gives him.</summary>
+        public static System.Threading.Tasks.Task<SvodUserInfo> GetCurrentUserAsync(System.Threading.CancellationToken cancellationToken = default)
+        {
+            return UserAccessor.GetCurrentUserAsync(cancellationToken);
+        }
+
         /// <summary>The application runs as the web client (on the server), not the desktop one.</summary>
         public static bool IsWebClient { get; set; }
 
@@ -28,5 +37,17 @@ namespace Allabex.Svod.Utils
 
         /// <summary>Outside data sources are set up.</summary>
         public static bool HasExternalSources { get; set; }
+
+        /// <summary>The names the application gives its screens in the titles and messages.</summary>
+        public static SvodLocalization Localization { get; } = new SvodLocalization();
+
+        /// <summary>The kind of data base the application works with now (see <see cref="SetDatabaseType"/>).</summary>
+        public static Allabex.Svod.Utils.Enums.DatabaseType DatabaseType { get; private set; }
+
+        /// <summary>Switches the kind of data base the application works with.</summary>
+        public static void SetDatabaseType(Allabex.Svod.Utils.Enums.DatabaseType databaseType)
+        {
+            DatabaseType = databaseType;
+        }
     }
 }

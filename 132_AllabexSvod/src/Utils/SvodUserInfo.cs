@@ -7,6 +7,15 @@ namespace Allabex.Svod.Utils
     {
         public int UserLink { get; set; }
 
+        /// <summary>Code of the region of the user.</summary>
+        public string RegionCode { get; set; }
+
+        /// <summary>The user is an administrator.</summary>
+        public bool IsAdministrator { get; set; }
+
+        /// <summary>The user is a local administrator (of the users of his organisations).</summary>
+        public bool IsLocalAdmin { get; set; }
+
         public string Login { get; set; }
 
         /// <summary>The user's own styles of the HTML protocols shown to him.</summary>

@@ -25,6 +25,7 @@ using Allabex.Svod.Utils;
 using Allabex.Svod.Views.UI.Admin;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.WCF.Common;
+using Allabex.Svod.Utils.Enums;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Admin
 {

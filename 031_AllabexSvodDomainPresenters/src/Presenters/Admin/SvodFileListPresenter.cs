@@ -13,6 +13,7 @@ using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.Views.UI.Admin;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
+using Allabex.Svod.Views.UI.Abstract;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Admin
 {

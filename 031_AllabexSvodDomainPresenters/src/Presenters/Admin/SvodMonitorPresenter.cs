@@ -43,6 +43,7 @@ using Allabex.Meta.DomainObjects;
 using Allabex.FileArchive.DomainObjects.OutcomeIdentifiers;
 using Allabex.Webservice.Lib;
 using System.Web;
+using Allabex.Svod.DomainModels.Scheduler;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Admin
 {

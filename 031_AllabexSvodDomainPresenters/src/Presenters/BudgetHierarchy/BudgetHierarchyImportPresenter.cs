@@ -10,6 +10,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.BudgetHierarchy
     using Allabex.Svod.Views.UI;
     using Allabex.Svod.Views.UI.Abstract;
     using Allabex.Svod.Views.UI.BudgetHierarchy;
+    using Allabex.Svod.Utils.Structures;
 
     /// <summary>
     /// Presenter for the organisation and budget hierarchy import screen; it runs file analysis and

@@ -42,6 +42,7 @@ using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.Dictionary.DataSources;
 using Allabex.Svod.Views.UI.EOD;
 using Allabex.Svod.Views.ViewStates;
+using Timer = System.Timers.Timer;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.BudgetHierarchy
 {

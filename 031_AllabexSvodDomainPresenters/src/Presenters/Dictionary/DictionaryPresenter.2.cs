@@ -19,6 +19,7 @@ using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Core.Views.UI.Abstract;
 using System.Data;
 using System;
+using Allabex.Svod.Utils.Structures;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary
 {

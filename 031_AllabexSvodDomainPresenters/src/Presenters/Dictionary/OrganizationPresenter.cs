@@ -35,6 +35,9 @@ using Allabex.Core.Data.DataSet.Extensions;
 using Allabex.Core.Options;
 using Allabex.Core.Security.Constants;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
+using Allabex.Svod.Utils.Structures;
+using Allabex.Svod.Views.UI.Dictionary.SystemDictions;
+using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary
 {

@@ -24,6 +24,7 @@ using Allabex.Svod.DomainObjects.OutcomeInfos.DataMigration;
 using Allabex.Svod.DomainObjects.SaveResults;
 using Allabex.Svod.DomainPresenters.Presenters.Report;
 using Allabex.Svod.DomainPresenters.Presenters.CheckSums;
+using Allabex.Svod.DomainPresenters.Presenters.ReportStruct;
 using Allabex.Svod.Views.Base;
 using Allabex.Svod.DomainObjects.Argument;
 using Allabex.Svod.Utils;

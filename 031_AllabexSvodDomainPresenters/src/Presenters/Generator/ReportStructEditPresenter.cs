@@ -5,6 +5,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Generator
     using Allabex.Svod.DomainModels.Generator;
     using Allabex.Svod.Views.UI.Abstract;
     using Allabex.Svod.Views.UI.Report;
+    using Allabex.Svod.DomainPresenters.Presenters.ReportStruct;
     using Allabex.Core.Utils;
     using System;
 

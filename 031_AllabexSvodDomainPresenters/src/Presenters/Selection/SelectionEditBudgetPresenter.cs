@@ -15,6 +15,7 @@ using Allabex.Svod.DomainPresenters.Presenters.Dictionary;
 using Allabex.Svod.Views;
 using Allabex.Svod.Views.UI.Selection;
 using Allabex.Svod.Views.ViewStates.Selection;
+using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Selection
 {

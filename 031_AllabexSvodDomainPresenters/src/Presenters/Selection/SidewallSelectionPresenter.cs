@@ -7,6 +7,7 @@ using Allabex.Svod.DomainModels.Selection;
 using Allabex.Svod.Views.ViewStates.Selection;
 using Allabex.Svod.Views.UI.Selection;
 using Allabex.Svod.Views;
+using Allabex.Svod.DomainModels.Dictionary.UniDict;
 
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Selection

@@ -18,6 +18,9 @@ using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.User;
 using Allabex.Svod.Views.UI.Utils;
 using Allabex.Core.Utils;
+using Allabex.Svod.Views.UI.Admin;
+using Allabex.Svod.DomainPresenters.Presenters.Admin;
+using Allabex.Svod.DomainModels.Admin;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.User
 {

@@ -18,6 +18,10 @@ using Allabex.Svod.Views.UI;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Dictionary;
 using Allabex.Svod.Views.UI.User;
+using Allabex.Svod.Utils.Structures;
+using Allabex.Svod.DomainPresenters.Presenters.Admin;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Admin;
+using Allabex.Svod.Views.UI.Dictionary.Abstract;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.User
 {

@@ -26,5 +26,19 @@ namespace Allabex.Core.DomainModels.MacroSystem
 
         /// <summary>Task run when a step fails.</summary>
         public string OnFailedTaskName { get; set; }
+
+        /// <summary>The argument of the name; null when there is none.</summary>
+        public object TryGetArgument(string name)
+        {
+            object value;
+            return Arguments.TryGetValue(name, out value) ? value : null;
+        }
+
+        /// <summary>The argument of the name as text; null when there is none.</summary>
+        public string TryGetStringArgument(string name)
+        {
+            var value = TryGetArgument(name);
+            return value == null || value is DBNull ? null : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+        }
     }
 }

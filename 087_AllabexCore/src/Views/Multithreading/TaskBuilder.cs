@@ -29,6 +29,18 @@ namespace Allabex.Core.Views.Multithreading
             return new ViewContextTask<TResult>(func);
         }
 
+        /// <summary>An operation whose result is what <paramref name="func"/> returns; it runs on a pool thread.</summary>
+        public static ViewContextTask<TResult> FromFunc<TResult>(Func<CancellationToken, TResult> func)
+        {
+            return new ViewContextTask<TResult>(token => Task.Run(() => func(token), token));
+        }
+
+        /// <summary>An operation whose result is the result of the task <paramref name="func"/> returns.</summary>
+        public static ViewContextTask<TResult> FromFunc<TResult>(Func<CancellationToken, Task<TResult>> func)
+        {
+            return new ViewContextTask<TResult>(func);
+        }
+
         public static ViewContextTask FromAction(Action<CancellationToken> action)
         {
             return new ViewContextTask(token =>

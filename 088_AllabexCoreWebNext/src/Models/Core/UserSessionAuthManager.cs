@@ -16,7 +16,7 @@ namespace Allabex.Core.WebNext.Models.Core;
 /// Opens the <see cref="UserSession"/> of a user an outside provider has already authenticated: the
 /// session of the principal's user ("preferred_username") works on the database of the connection
 /// profile the principal names ("profile_name"; the first profile when it names none), as the application's
-/// user of that login (its id in dbo.sys_users, 0 when it has none), and is stored
+/// user of that login (its id in dbo.sys_users, 0 when it has none), with the complex of that database, and is stored
 /// under a new client id, which goes into the principal, so the cookie signed in with it finds the session.
 /// </summary>
 public class UserSessionAuthManager : IBaseAuthManager
@@ -66,6 +66,9 @@ public class UserSessionAuthManager : IBaseAuthManager
             ConnectionSettings = connectionSettings,
             DataSource = new DataSource(connectionSettings)
         };
+        // The complex the database belongs to (dbo.project_class), as the password sign-in takes it (045 LoginManager).
+        userSession.ProjectClass = await new Allabex.Core.DomainModels.Abstract.ModelProvider<Allabex.Core.DomainObjects.ProjectClassModel>(
+            () => new Allabex.Core.DomainObjects.ProjectClassModel(m_dbAccessProvider)).ResolveModel(userSession.DataSource).GetDataAsync(cancellationToken);
         await m_userSessionStorage.PutOrUpdateAsync(clientId, userSession);
         m_userSessionAccessor.UserSession = userSession;
     }

@@ -130,7 +130,7 @@ public class ListProvider<TAdapter, TIdentifier, TOutcome>
     /// <summary>
     /// Rows of the kept list from start (limit rows; all for -1).
     /// </summary>
-    public async Task<SchemableRelationalOutcome> GetData(string cache, long start = 0, int limit = -1, CancellationToken cancellationToken = default)
+    public virtual async Task<SchemableRelationalOutcome> GetData(string cache, long start = 0, int limit = -1, CancellationToken cancellationToken = default)
     {
         return Page(await GetTableAsync(cache, cancellationToken).ConfigureAwait(false), start, limit);
     }
@@ -170,7 +170,7 @@ public class ListProvider<TAdapter, TIdentifier, TOutcome>
     /// <summary>
     /// The checked rows of the kept list.
     /// </summary>
-    public async Task<SchemableRelationalOutcome> GetCheckRecords(string cache, CancellationToken cancellationToken = default)
+    public virtual async Task<SchemableRelationalOutcome> GetCheckRecords(string cache, CancellationToken cancellationToken = default)
     {
         var table = await GetTableAsync(cache, cancellationToken).ConfigureAwait(false);
         var page = table.Clone();

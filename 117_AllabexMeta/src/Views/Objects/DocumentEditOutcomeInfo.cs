@@ -85,6 +85,30 @@ namespace Allabex.Meta.Views.Objects
             return row;
         }
 
+        /// <summary>
+        /// Fills the empty cells (null or DBNull) of <paramref name="row"/> of the document's table from the parent rows
+        /// the form points at (the row at the index of each parent table in <paramref name="dataRowIndexes"/>): its
+        /// key columns take their values; cells that hold a value are kept.
+        /// </summary>
+        /// <param name="addToTable">The row is then added to the table (if it is not in it yet).</param>
+        public void FillRowByRelationDataIfValueIsEmpty(System.Data.DataRow row, string tableName, System.Collections.Generic.IDictionary<string, int> dataRowIndexes, bool addToTable)
+        {
+            var table = Outcome.Data.Tables[tableName];
+            foreach (System.Data.DataRelation relation in table.ParentRelations)
+            {
+                int index;
+                if (dataRowIndexes == null || !dataRowIndexes.TryGetValue(relation.ParentTable.TableName, out index)
+                    || index < 0 || index >= relation.ParentTable.Rows.Count)
+                    continue;
+                var parentRow = relation.ParentTable.Rows[index];
+                for (var i = 0; i < relation.ChildColumns.Length; i++)
+                    if (row.IsNull(relation.ChildColumns[i]))
+                        row[relation.ChildColumns[i]] = parentRow[relation.ParentColumns[i]];
+            }
+            if (addToTable && row.RowState == System.Data.DataRowState.Detached)
+                table.Rows.Add(row);
+        }
+
         /// <summary>A new row of the document's table, added to the table (no parent rows to tie it to).</summary>
         public System.Data.DataRow AddNewDocumentRow(string tableName)
         {

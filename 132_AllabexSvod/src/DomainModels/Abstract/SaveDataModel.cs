@@ -18,6 +18,17 @@ namespace Allabex.Svod.DomainModels.Abstract
         private static readonly Allabex.DbClient.DbAccessProvider s_dbAccessProvider = new Allabex.DbClient.DbAccessProvider();
 
         /// <summary>
+        /// Writes the records of <paramref name="data"/> as the save schema of <paramref name="entity"/>
+        /// lays them out (<paramref name="isUseSafeSession"/>: in a session of its own). The entity's
+        /// save schema is shown in no file (see <see cref="Allabex.Svod.Utils.Structures.Dictionary.SvodEntity.CreateSaveDataSet"/>).
+        /// </summary>
+        public static Allabex.Svod.Utils.Structures.SvodSaveResult SaveEntity(IBackgroundHandler bgHandler, DataSource dataSource, DataSet data,
+            Allabex.Svod.Utils.Structures.Dictionary.SvodEntity entity, bool isUseSafeSession = false)
+        {
+            throw new System.NotSupportedException("Схема сохранения записей сущности не известна.");
+        }
+
+        /// <summary>
         /// Removes the options the users set themselves, so the common values apply to them again:
         /// of the user <paramref name="userLink"/> (null: of every user) and of the option
         /// <paramref name="code"/> (empty: of every option). The common values stay.

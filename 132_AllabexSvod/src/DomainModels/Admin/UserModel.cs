@@ -9,6 +9,7 @@ using Allabex.Core.Utils;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Admin;
+using Allabex.Svod.Utils.Constants;
 using Allabex.Svod.Utils.Enums;
 using Allabex.Svod.Utils.Structures;
 using Allabex.Utilities.Serialization;

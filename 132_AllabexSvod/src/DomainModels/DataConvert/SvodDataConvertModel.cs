@@ -15,6 +15,9 @@ namespace Allabex.Svod.DomainModels.DataConvert
 
         public EntityIdentifier EntityID { get; set; }
 
+        /// <summary>The run of the conversion its results (the protocol, the templates converted) are kept under.</summary>
+        public System.Guid Guid { get; set; }
+
         public ISaveResult Save(object saveParameters)
         {
             return new SvodSaveResult();

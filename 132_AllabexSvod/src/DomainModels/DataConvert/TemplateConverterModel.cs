@@ -11,6 +11,24 @@ namespace Allabex.Svod.DomainModels.DataConvert
     /// </summary>
     public class TemplateConverterModel : ISimpleModel
     {
+        /// <summary>
+        /// The state of a template in the converter's list (its STATUS column).
+        /// </summary>
+        public enum ConvertStatus
+        {
+            /// <summary>The template has its script and can be converted.</summary>
+            OK,
+
+            /// <summary>The converted file is there already.</summary>
+            CONVERTED,
+
+            /// <summary>No script for the template was found.</summary>
+            SCRIPT_IS_NOT_FOUND,
+
+            /// <summary>The conversion failed.</summary>
+            ERROR
+        }
+
         public DataSource DataSource { get; set; }
 
         public EntityIdentifier EntityID { get; set; }

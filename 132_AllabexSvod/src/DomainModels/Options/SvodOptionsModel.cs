@@ -39,6 +39,9 @@ namespace Allabex.Svod.DomainModels.Options
 
             /// <summary>Whether the sync with the register keeps the history of an organization (1).</summary>
             public const string ORG_UBP_HISTORY_ACTION = "ORG_UBP_HISTORY_ACTION";
+
+            /// <summary>The folder the Excel files of the forms are imported from.</summary>
+            public const string PATH_FOR_EXCEL_IMPORTED_FILES = "PATH_FOR_EXCEL_IMPORTED_FILES";
         }
 
         public SvodOptionsModel()

@@ -10,11 +10,36 @@ namespace Allabex.Svod.Utils.Constants
     {
         private static int s_lastFakeLink;
 
+        /// <summary>The columns of the rows that refer to a dictionary (the attributes of the forms of a route).</summary>
+        public static class DictionRowNames
+        {
+            public const string LINK_DICTION_ROW_NAME = "LINK_DICTION";
+
+            public const string DICTION_COL_ORDER_ROW_NAME = "DICTION_COL_ORDER";
+
+            public const string LINK_ROUTE_AGREEMENT_FORM_ROW_NAME = "LINK_ROUTE_AGREEMENT_FORM";
+        }
+
+        /// <summary>The list of the versions of the budget tree.</summary>
+        public static class BudgetTreeVersionsList
+        {
+            /// <summary>Its columns.</summary>
+            public static class FieldNames
+            {
+                public const string LINK_HISTORY = "LINK_HISTORY";
+
+                public const string DATE = "DATE";
+            }
+        }
+
         public const string LINK_DICTION = "LINK_DICTION";
 
         public const string LINK_DICTION_ROW = "LINK_DICTION_ROW";
 
         public const string LINK_DICTION_CODE = "LINK_DICTION_CODE";
+
+        /// <summary>The link of a version (of a hierarchy of the rows of a dictionary, of the budget tree).</summary>
+        public const string LINK_HISTORY = "LINK_HISTORY";
 
         public const string CODE = "CODE";
 

@@ -29,6 +29,8 @@ namespace Allabex.Svod.Utils.Enums
         ReportJournal,
         ReportAll,
         ReportPeriodic,
-        ReportPeriodicLostPrevious
+        ReportPeriodicLostPrevious,
+        /// <summary>The navigation opens the list of the reports of the chosen periods (tasks).</summary>
+        Task
     }
 }

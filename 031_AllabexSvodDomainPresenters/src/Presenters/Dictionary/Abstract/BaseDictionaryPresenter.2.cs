@@ -405,7 +405,7 @@ public abstract class BaseDictionaryPresenter<TViewInterface, TModel, TDeps> : B
         }
         catch (Exception ex)
         {
-            Utils.ExceptionUtils.SaveAndShowError(base.DataSource, "Ошибка при сортировке записей", ex);
+            Utils.Utils.ExceptionUtils.SaveAndShowError(base.DataSource, "Ошибка при сортировке записей", ex);
         }
     }
 
@@ -418,7 +418,7 @@ public abstract class BaseDictionaryPresenter<TViewInterface, TModel, TDeps> : B
         }
         catch (Exception ex)
         {
-            Utils.ExceptionUtils.SaveAndShowError(base.DataSource, "Ошибка при фильтрации записей", ex);
+            Utils.Utils.ExceptionUtils.SaveAndShowError(base.DataSource, "Ошибка при фильтрации записей", ex);
         }
     }
 
@@ -452,7 +452,7 @@ public abstract class BaseDictionaryPresenter<TViewInterface, TModel, TDeps> : B
         }
         catch (Exception ex)
         {
-            Utils.ExceptionUtils.SaveAndShowError(base.DataSource, "Ошибка при подсчёте итогового значения", ex);
+            Utils.Utils.ExceptionUtils.SaveAndShowError(base.DataSource, "Ошибка при подсчёте итогового значения", ex);
         }
     }
 
@@ -472,7 +472,7 @@ public abstract class BaseDictionaryPresenter<TViewInterface, TModel, TDeps> : B
         }
         catch (Exception ex)
         {
-            Utils.ExceptionUtils.SaveAndShowError(base.DataSource, "Ошибка при маркировке записей", ex);
+            Utils.Utils.ExceptionUtils.SaveAndShowError(base.DataSource, "Ошибка при маркировке записей", ex);
         }
     }
 
@@ -514,7 +514,7 @@ public abstract class BaseDictionaryPresenter<TViewInterface, TModel, TDeps> : B
         }
         catch (Exception ex)
         {
-            Utils.ExceptionUtils.SaveAndShowError(base.DataSource, "Ошибка при подгрузке значений для фильтра", ex);
+            Utils.Utils.ExceptionUtils.SaveAndShowError(base.DataSource, "Ошибка при подгрузке значений для фильтра", ex);
         }
     }
 
@@ -604,7 +604,7 @@ public abstract class BaseDictionaryPresenter<TViewInterface, TModel, TDeps> : B
             }
             catch (Exception ex)
             {
-                Utils.ExceptionUtils.SaveAndShowError(base.DataSource, "Ошибка при обновлении списка", ex);
+                Utils.Utils.ExceptionUtils.SaveAndShowError(base.DataSource, "Ошибка при обновлении списка", ex);
             }
             finally
             {

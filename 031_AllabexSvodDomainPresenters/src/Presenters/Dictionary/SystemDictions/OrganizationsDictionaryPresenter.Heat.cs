@@ -27,6 +27,7 @@ using Allabex.Svod.Utils;
 using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.DomainModels.Tasks;
 using System.Data;
+using Allabex.Core.Data;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
 {

@@ -32,6 +32,7 @@ using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Identifiers;
 using Allabex.Core.Collections;
+using Allabex.Svod.DomainModels.Dictionary.Abstract;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
 {

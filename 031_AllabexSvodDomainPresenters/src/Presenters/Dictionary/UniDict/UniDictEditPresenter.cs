@@ -37,6 +37,7 @@ using Allabex.Core.Exceptions;
 using Allabex.Svod.DomainObjects.Adapters.Dictionary.Codes;
 using Allabex.Svod.DomainObjects.Utils.Attributies;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.UniDict;
+using ExceptionUtils = Allabex.Svod.Utils.Utils.ExceptionUtils;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict
 {

@@ -39,6 +39,7 @@ using Allabex.Svod.Utils.Validation;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Dictionary.UniDict;
 using Allabex.Svod.Views.ViewStates;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict
 {

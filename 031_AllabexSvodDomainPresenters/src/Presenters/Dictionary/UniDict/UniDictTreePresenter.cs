@@ -23,7 +23,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict
     using Allabex.Meta.DomainControllers.Presenters.Dictionary;
     using Allabex.Meta.Views.UI.Dictionary;
     using Allabex.Svod.DomainModels;
-    using Allabex.Svod.DomainModels.Abstract.LoadDataModel2;
+    using static Allabex.Svod.DomainModels.Abstract.LoadDataModel2;
     using Allabex.Svod.DomainModels.Dictionary;
     using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
     using Allabex.Svod.DomainModels.Dictionary.UniDict;
@@ -36,6 +36,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict
     using Allabex.Svod.Views.UI.Dictionary.Abstract;
     using Allabex.Svod.Views.UI.Dictionary.UniDict;
     using Allabex.Svod.Views.ViewStates;
+    using Allabex.Svod.DomainModels.Abstract;
+    using Allabex.Core.Views.Events;
 
     public class UniDictTreePresenter : BaseSvodSimplePresenter<IUniDictTreeView, UniDictTreeModel>
     {

@@ -60,6 +60,13 @@ using Allabex.Svod.Views.Events.Report;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.CheckSums;
 using Allabex.Svod.Views.UI.Dictionary;
+using Allabex.Svod.Views.UI.Dictionary.Abstract;
+using Allabex.Svod.DomainModels.Report.ReportCalculations;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Options;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.ReportCalculations;
+using Allabex.Svod.Utils.Structures.Report.SavedForm;
+using Allabex.Svod.Utils.Enums;
+using Allabex.Svod.DomainObjects.Adapters.Report.ReportCalculations;
 using Allabex.Svod.Views.UI.Report.SavedForm;
 using Allabex.Core.DomainControllers.Abstract.Events.CompleteEventArgs;
 

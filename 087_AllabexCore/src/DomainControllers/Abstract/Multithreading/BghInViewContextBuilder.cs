@@ -24,6 +24,42 @@ namespace Allabex.Core.DomainControllers.Abstract.Multithreading
             return new BghInViewContextBuilder(Command(action));
         }
 
+        /// <summary>A command that runs <paramref name="action"/> (no result).</summary>
+        public static BghInViewContextBuilder FromBackgroundCommand(Action<IBackgroundHandler> action)
+        {
+            return new BghInViewContextBuilder(Command(action));
+        }
+
+        /// <summary>A command whose result is what <paramref name="func"/> returns.</summary>
+        public static BghInViewContextBuilder FromBackgroundCommand<TResult>(Func<IBackgroundHandler, TResult> func)
+        {
+            return new BghInViewContextBuilder(Command(func));
+        }
+
+        public new BghInViewContextBuilder OnCompleted(OnCompletedCommand completed)
+        {
+            base.OnCompleted(completed);
+            return this;
+        }
+
+        public new BghInViewContextBuilder OnCompleted(Action<CompleteState> completed)
+        {
+            base.OnCompleted(completed);
+            return this;
+        }
+
+        public new BghInViewContextBuilder OnFailed(OnFailedCommand failed)
+        {
+            base.OnFailed(failed);
+            return this;
+        }
+
+        public new BghInViewContextBuilder OnProgress(System.ComponentModel.ProgressChangedEventHandler progress)
+        {
+            base.OnProgress(progress);
+            return this;
+        }
+
         public static BghInViewContextBuilder FromAction(Action action)
         {
             return new BghInViewContextBuilder(Command(action));

@@ -96,6 +96,29 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
             return presenter;
         }
 
+        /// <summary>
+        /// The presenter of <typeparamref name="T"/> over <paramref name="dataSource"/>, opened in a frame of
+        /// <paramref name="frameType"/> (changed by <paramref name="viewContextOverride"/>) and built for
+        /// <paramref name="identifier"/> when it is an asynchronous presenter.
+        /// </summary>
+        public static async System.Threading.Tasks.Task<T> ResolvePresenterAsync<T>(object dataSource, Allabex.Core.Identifiers.IOutcomeIdentifier identifier,
+            Allabex.Core.Views.Abstract.Frame.FrameType frameType = Allabex.Core.Views.Abstract.Frame.FrameType.Normal,
+            Allabex.Core.Views.Abstract.ViewContext.ViewContextOverride viewContextOverride = null,
+            System.Threading.CancellationToken token = default(System.Threading.CancellationToken)) where T : class
+        {
+            var presenter = ResolvePresenter<T>(dataSource);
+            var asyncPresenter = presenter as IAsyncPresenter;
+            if (asyncPresenter != null)
+            {
+                var viewContext = new Allabex.Core.Views.Abstract.ViewContext.FrameContext(frameType);
+                if (viewContextOverride != null)
+                    viewContextOverride.ApplyTo(viewContext);
+                await asyncPresenter.OpenAsync(dataSource as Allabex.Core.Data.DataSource, viewContext, null, token);
+                await asyncPresenter.BuildAsync(identifier, null, token);
+            }
+            return presenter;
+        }
+
         private static Func<object, IPresenterExtender> s_extenderFactory;
         private static Func<Type, object> s_presenterFactory;
 

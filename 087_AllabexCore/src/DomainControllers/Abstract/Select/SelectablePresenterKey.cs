@@ -26,6 +26,24 @@ namespace Allabex.Core.DomainControllers.Abstract.Select
         }
 
         /// <summary>
+        /// The picking presenter opened for <paramref name="outcomeIdentifier"/> (in the host's frame).
+        /// </summary>
+        public SelectablePresenterKey(Type presenterType, string relationID, IOutcomeIdentifier outcomeIdentifier)
+            : this(presenterType, relationID)
+        {
+            OutcomeIdentifier = outcomeIdentifier;
+        }
+
+        /// <summary>
+        /// The picking presenter opened in a frame of <paramref name="frameType"/>.
+        /// </summary>
+        public SelectablePresenterKey(Type presenterType, FrameType frameType)
+            : this(presenterType, null)
+        {
+            FrameType = frameType;
+        }
+
+        /// <summary>
         /// The picking presenter opened for <paramref name="outcomeIdentifier"/> in a frame of <paramref name="frameType"/>.
         /// </summary>
         public SelectablePresenterKey(Type presenterType, string relationID, IOutcomeIdentifier outcomeIdentifier, FrameType frameType)

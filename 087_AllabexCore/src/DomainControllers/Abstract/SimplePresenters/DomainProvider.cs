@@ -57,6 +57,35 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
         /// through its parameterless constructor, else through the one that takes its model (the model made by
         /// <see cref="ModelProvider"/>).
         /// </summary>
+        /// <summary>
+        /// The presenter made for the entity (relation) <paramref name="relationID"/>, as <see cref="ResolvePresenter{T}(object, IOutcomeIdentifier, ViewContext)"/> makes it.
+        /// </summary>
+        public static T ResolvePresenter<T>(object parent, string relationID, IOutcomeIdentifier identifier = null, ViewContext viewContext = null)
+            where T : SimplePresenter, new()
+        {
+            var presenter = ResolvePresenter<T>(parent, identifier, viewContext);
+            presenter.RelationID = relationID;
+            return presenter;
+        }
+
+        /// <summary>
+        /// The presenter made without an outcome of its own, shown in <paramref name="viewContext"/>.
+        /// </summary>
+        public static T ResolvePresenter<T>(object parent, ViewContext viewContext)
+            where T : SimplePresenter, new()
+        {
+            return ResolvePresenter<T>(parent, (IOutcomeIdentifier)null, viewContext);
+        }
+
+        /// <summary>
+        /// The presenter made for the entity (relation) <paramref name="relationID"/>, shown in <paramref name="viewContext"/>.
+        /// </summary>
+        public static T ResolvePresenter<T>(object parent, string relationID, ViewContext viewContext)
+            where T : SimplePresenter, new()
+        {
+            return ResolvePresenter<T>(parent, relationID, null, viewContext);
+        }
+
         public static SimplePresenter ResolvePresenter(Type presenterType, object parent, IOutcomeIdentifier identifier = null, ViewContext viewContext = null)
         {
             SimplePresenter presenter;

@@ -82,6 +82,17 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
         }
 
         /// <summary>
+        /// Starts the operation <paramref name="builder"/> builds, in the presenter's view context changed
+        /// by <paramref name="viewContextOverride"/> (null: as it stands), showing <paramref name="message"/>.
+        /// </summary>
+        public void BeginBackgroundCommand(string message, BghBuilder builder, Allabex.Core.Views.Abstract.ViewContext.ViewContext.OverrideProperties viewContextOverride)
+        {
+            if (viewContextOverride != null && ViewContext != null)
+                viewContextOverride.ApplyTo(ViewContext);
+            BeginBackgroundCommand(message, builder);
+        }
+
+        /// <summary>
         /// Opens <paramref name="view"/> on <paramref name="model"/>: the view joins the presenter's
         /// view context, its events are subscribed to, it loads and shows the state.
         /// </summary>
@@ -232,6 +243,26 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
         public virtual SelectablePresenterKey GetSelectablePresenterKey(SelectingViewEventArgs selectingViewArgs)
         {
             return null;
+        }
+
+        /// <summary>
+        /// The view (or the presenter itself) asks to pick values for a relation: the presenter
+        /// <see cref="GetSelectablePresenterKey"/> names for it is made over the presenter's data source
+        /// and opened in the key's view context (or a frame of the key's kind), with the key's outcome; nothing
+        /// opens when no presenter picks for the relation.
+        /// </summary>
+        public virtual void OnValuesSelecting(SelectingViewEventBaseArgs args)
+        {
+            var selectingArgs = args as SelectingViewEventArgs;
+            var key = selectingArgs == null ? null : GetSelectablePresenterKey(selectingArgs);
+            if (key == null || key.PresenterType == null)
+                return;
+            var viewContext = key.ViewContext ?? new Allabex.Core.Views.Abstract.ViewContext.FrameContext(key.FrameType);
+            if (key.ViewContextOverride != null)
+                key.ViewContextOverride.ApplyTo(viewContext);
+            var presenter = DomainProvider.ResolvePresenter(key.PresenterType, DataSource, key.OutcomeIdentifier ?? args.OutcomeIdentifier, viewContext);
+            presenter.RelationID = key.RelationID ?? args.RelationID;
+            presenter.BeginOpen();
         }
 
         /// <summary>

@@ -83,6 +83,84 @@ namespace Allabex.Core.Views.Abstract.Frame
         UserWindow,
 
         /// <summary>A frame of the web host drawn with its style sheets.</summary>
-        Css3
+        Css3,
+
+        /// <summary>A window of the advanced (secondary) tools, with the text its frame info gives.</summary>
+        ADVANCED,
+
+        /// <summary>A frame made for one use, not kept by the host.</summary>
+        AdHoc,
+
+        /// <summary>A dialog that stays open on its own and can be minimized.</summary>
+        AutonomousBlendMinimizableDialog,
+
+        /// <summary>A frame without header or decorations.</summary>
+        Blank,
+
+        /// <summary>A dialog form shown once (opened again, the open one is shown).</summary>
+        DialogFormSingle,
+
+        /// <summary>A frame the user can drag.</summary>
+        Draggable,
+
+        /// <summary>The frame of a dictionary's edit form.</summary>
+        EditDictionary,
+
+        /// <summary>A floating frame that closes with a yes/no (cancel) result.</summary>
+        FloatingFrameWithCancelBooleanResult,
+
+        /// <summary>A frame that fills the whole work area.</summary>
+        Full,
+
+        /// <summary>Panels stacked side by side.</summary>
+        HorizontalStack,
+
+        /// <summary>A control in the main window's work area.</summary>
+        MainControl,
+
+        /// <summary>A modal form divided into panes.</summary>
+        ModalFormDivide,
+
+        /// <summary>The "my computer" panel of the file browser.</summary>
+        MyComputer,
+
+        /// <summary>The frame of the options (settings) form.</summary>
+        OptionsForm,
+
+        /// <summary>A frame shown only over its parent window.</summary>
+        ParentWindowOnly,
+
+        /// <summary>A pop-up frame beside the control that opens it.</summary>
+        PopUp,
+
+        /// <summary>A frame that opens, does its process and closes.</summary>
+        ProcessOpenOrClose,
+
+        /// <summary>A window with a tab of results.</summary>
+        ResultTabWindow,
+
+        /// <summary>One panel alone.</summary>
+        SinglePanel,
+
+        /// <summary>A tab kept once (opened again, the existing tab is shown).</summary>
+        SingleTab,
+
+        /// <summary>A small window of its own.</summary>
+        SmallWindow,
+
+        /// <summary>A frame nested in a multilevel view.</summary>
+        SubMultilevel,
+
+        /// <summary>The frame of the task list.</summary>
+        TaskList,
+
+        /// <summary>A frame without a background of its own.</summary>
+        Transparent,
+
+        /// <summary>A utility control (a tool panel) of the view that opens it.</summary>
+        UtilityControl,
+
+        /// <summary>A window with a short header.</summary>
+        WindowShortHeader
     }
 }

@@ -75,6 +75,23 @@ namespace Allabex.Core.Views.Abstract.ViewContext
         public IBackgroundHandler BackgroundHandler { get; set; }
 
         /// <summary>
+        /// Whether the view's frame has been closed (the host sets it); a presenter then leaves the view alone.
+        /// </summary>
+        public bool IsDisposed { get; set; }
+
+        /// <summary>
+        /// The host container the view is shown in (that of a <see cref="HostContainerContext"/>; null for other contexts).
+        /// </summary>
+        public Allabex.Core.Views.Abstract.HostContainer.IHostContainer HostContainer
+        {
+            get
+            {
+                var hostContainerContext = this as HostContainerContext;
+                return hostContainerContext == null ? null : hostContainerContext.HostContainer;
+            }
+        }
+
+        /// <summary>
         /// What to change in a view's context for one command of its presenter (null: keep it).
         /// </summary>
         public class OverrideProperties

@@ -28,6 +28,30 @@ namespace Allabex.Core.Views.Abstract.ViewContext
         Modal = Child,
 
         UI,
-        ClientOnly
+        ClientOnly,
+
+        /// <summary>Shown as a view split in two.</summary>
+        TwoSplittedView,
+
+        /// <summary>Shown in a new frame.</summary>
+        New,
+
+        /// <summary>Shown as a form.</summary>
+        FORM,
+
+        /// <summary>Shown as a tab.</summary>
+        AsTab,
+
+        /// <summary>Shown by a notification bubble.</summary>
+        ShowNotifyBubble,
+
+        /// <summary>The view keeps the mode it was shown with.</summary>
+        KeepLegacy,
+
+        /// <summary>Made but not shown, beside the other windows.</summary>
+        InvisibleModeless,
+
+        /// <summary>Shown at once, without animation.</summary>
+        Immediate
     }
 }

@@ -80,6 +80,9 @@ namespace Allabex.Svod.DomainModels.Dictionary.Abstract
 
         public bool IsClosed { get; set; }
 
+        /// <summary>The text added to the list's title (e.g. the parameters it is opened with).</summary>
+        public string AdditionalTitle { get; set; }
+
 
         /// <summary>Loads the description of the entity and its records (as of the identifier's date).</summary>
         public virtual async Task ReloadAsync(IOutcomeIdentifier outcomeIdentifier, CancellationToken cancellationToken = default)
@@ -183,6 +186,12 @@ namespace Allabex.Svod.DomainModels.Dictionary.Abstract
         protected void SaveRecords(DataTable records)
         {
             SaveRecordsAsync(records).GetAwaiter().GetResult();
+        }
+
+        /// <summary>The record of the link in the list's records (see <see cref="GetRecord(int, string)"/>).</summary>
+        public DataRow GetRecord(int link)
+        {
+            return GetRecord(link, null);
         }
 
         /// <summary>The record of the link: by the table's key, else by its "link" column.</summary>

@@ -13,5 +13,16 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
             : base(baseModelDeps, loadDataProxy)
         {
         }
+
+        /// <summary>The columns of the list's records that the pickers fill.</summary>
+        public static class CommonConstants
+        {
+            public const string COLUMN_NAME_LINK_BUDGET = "LINK_BUDGET";
+            public const string COLUMN_NAME_NPA_BUDGET = "NPA_BUDGET";
+            public const string COLUMN_NAME_LINK_ORGANIZATION = "LINK_ORGANIZATION";
+            public const string COLUMN_NAME_NPA_ORGANIZATION = "NPA_ORGANIZATION";
+            public const string COLUMN_NAME_LINK_FORM = "LINK_FORM";
+            public const string COLUMN_NAME_NPA_FORM = "NPA_FORM";
+        }
     }
 }

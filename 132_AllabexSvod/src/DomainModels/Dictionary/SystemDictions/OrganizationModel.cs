@@ -9,6 +9,7 @@ using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Options;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;
+using Allabex.Svod.Utils.Constants;
 
 namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
 {
@@ -37,7 +38,26 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
         /// <summary>The record of the organisation (after <see cref="BuildAsync"/>).</summary>
         public DataRow HeaderRow { get; private set; }
 
-        /// <summary>Loads the record of the organisation of the identifier.</summary>
+        /// <summary>
+        /// The requisites of the organisation (dbo.get_organization_req: LINK, NAME, LINK_ATTRIBUTE,
+        /// LINK_DICTION, DICTION_COL_ORDER, VALUE, LINK_VALUE; after <see cref="BuildAsync"/>).
+        /// </summary>
+        public DataTable ReqTable { get; private set; }
+
+        /// <summary>
+        /// The versions of the organisation (dbo.get_organization_history: LINK, DATE_BEGIN, DATE_END,
+        /// LINK_ORGANIZATION_TYPE, ORGANIZATION_TYPE; after <see cref="BuildAsync"/>).
+        /// </summary>
+        public DataTable HistoryTable { get; private set; }
+
+        /// <summary>
+        /// What the save does with the edit request the card was opened with (<see cref="OrganizationIdentifier.RequestLink"/>):
+        /// Update keeps the request with the data, ConfirmRequisitEditingRequest applies it,
+        /// CancelRequisitEditingRequest rejects it.
+        /// </summary>
+        public ModifyAction CurrentModifyAction { get; set; } = ModifyAction.Update;
+
+        /// <summary>Loads the record of the organisation of the identifier, its requisites and its versions.</summary>
         public async Task BuildAsync(IProgress<ProgressInfo> progress = null, CancellationToken cancellationToken = default)
         {
             var link = ((OrganizationIdentifier)Identifier).Link;
@@ -45,6 +65,23 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
             if (table.Rows.Count == 0)
                 throw new SoftException($"Организация {link} не найдена");
             HeaderRow = table.Rows[0];
+            ReqTable = await LoadOrganizationTableAsync("dbo.get_organization_req", link, cancellationToken).ConfigureAwait(false);
+            HistoryTable = await LoadOrganizationTableAsync("dbo.get_organization_history", link, cancellationToken).ConfigureAwait(false);
+        }
+
+        private async Task<DataTable> LoadOrganizationTableAsync(string procedure, int link, CancellationToken cancellationToken)
+        {
+            return await m_loadDataProxy.GetDataTableAsync(DataSource, new LoadDataIdentifier
+            {
+                StoredProcedure = procedure,
+                StoredProcedureIntParams = new Allabex.Utilities.Serialization.SerializableDictionary<string, int?> { { "v_link_organization", link } }
+            }, cancellationToken).ConfigureAwait(false);
+        }
+
+        /// <summary>Loads the record of the organisation of the identifier (the caller waits).</summary>
+        public void Build(IBackgroundHandler backgroundHandler)
+        {
+            BuildAsync().GetAwaiter().GetResult();
         }
 
         /// <summary>
@@ -121,12 +158,27 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
             var header = HeaderRow.Table.Clone();
             header.TableName = "tabOrganization";
             header.ImportRow(HeaderRow);
-            await SaveDataModel2.SaveDataAsync(DataSource, new SaveDataIdentifier2
-            {
-                EntityID = "ORGANIZATION_SAVE",
-                StoredProcedure = "dbo.organization_save",
-                SaveData = new DataSet { Tables = { header } }
-            }, cancellationToken).ConfigureAwait(false);
+            var requestLink = OutcomeIdentifier.RequestLink.GetValueOrDefault(0);
+            // A card opened from an edit request keeps, applies or rejects the request instead of
+            // writing the organisation.
+            await SaveDataModel2.SaveDataAsync(DataSource, requestLink > 0
+                ? new SaveDataIdentifier2
+                {
+                    EntityID = "ORGANIZATION_REQUEST_SAVE",
+                    StoredProcedure = "dbo.organization_request_save",
+                    StoredProcedureIntParams = new Allabex.Utilities.Serialization.SerializableDictionary<string, int?>
+                    {
+                        { "v_request_link", requestLink },
+                        { "v_action", (int)CurrentModifyAction }
+                    },
+                    SaveData = new DataSet { Tables = { header } }
+                }
+                : new SaveDataIdentifier2
+                {
+                    EntityID = "ORGANIZATION_SAVE",
+                    StoredProcedure = "dbo.organization_save",
+                    SaveData = new DataSet { Tables = { header } }
+                }, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>

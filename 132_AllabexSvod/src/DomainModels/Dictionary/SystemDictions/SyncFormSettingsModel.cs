@@ -15,5 +15,29 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
             : base(baseModelDeps, loadDataProxy)
         {
         }
+
+        /// <summary>The synchronisation is run by the task scheduler, not from the screen.</summary>
+        public bool IsSyncFromPlanner { get; set; }
+
+        /// <summary>The messages of the last synchronisation, one a line (null: none run).</summary>
+        public System.Collections.Generic.List<string> SyncResultList { get; private set; }
+
+        /// <summary>Reads the settings of the synchronisation (the records of the list).</summary>
+        public System.Threading.Tasks.Task BuildAsync(System.IProgress<Allabex.Core.Multithreading.ProgressInfo> progress = null, System.Threading.CancellationToken cancellationToken = default)
+        {
+            return ReloadAsync(Identifier, cancellationToken);
+        }
+
+        /// <summary>Synchronises the forms by the settings read.</summary>
+        public System.Threading.Tasks.Task SyncFormAsync(System.IProgress<Allabex.Core.Multithreading.ProgressInfo> progress = null, System.Threading.CancellationToken cancellationToken = default)
+        {
+            throw new System.NotSupportedException("The protocol of the service the forms are synchronised with is shown in no file.");
+        }
+
+        /// <summary>Synchronises the forms by the settings read.</summary>
+        public void SyncForm(Allabex.Core.Multithreading.IBackgroundHandler bgHandler)
+        {
+            throw new System.NotSupportedException("The protocol of the service the forms are synchronised with is shown in no file.");
+        }
     }
 }

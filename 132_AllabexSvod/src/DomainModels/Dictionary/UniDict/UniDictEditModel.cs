@@ -1,6 +1,14 @@
+using System;
+using System.Data;
+using System.Globalization;
+using System.Linq;
 using Allabex.Core.DomainModels.Abstract;
+using Allabex.Core.Multithreading;
 using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.BudgetHierarchy;
 using Allabex.Svod.DomainModels.Dictionary.Abstract;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.UniDict;
+using Allabex.Svod.Utils.Constants;
 
 namespace Allabex.Svod.DomainModels.Dictionary.UniDict
 {
@@ -12,6 +20,60 @@ namespace Allabex.Svod.DomainModels.Dictionary.UniDict
         public UniDictEditModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
             : base(baseModelDeps, loadDataProxy)
         {
+        }
+
+        /// <summary>The identifier the list is opened with.</summary>
+        public new UniDictEditIdentifier OutcomeIdentifier => Identifier as UniDictEditIdentifier;
+
+        /// <summary>The list is read anew after the next save without errors.</summary>
+        public bool ReloadAfterSave { get; set; }
+
+        /// <summary>The structure of the dictionary's code must be read anew.</summary>
+        public bool IsStructureDirty { get; set; }
+
+        /// <summary>The versions of the hierarchies of the dictionary's rows must be read anew.</summary>
+        public bool IsRowsHierarchyDirty { get; set; }
+
+        /// <summary>The structure of the dictionary's code (its parts).</summary>
+        public DataTable TabDictionCodeStructure { get; set; }
+
+        /// <summary>The formulas the code and the name of a row are filled by (table TabCodeNameFormula).</summary>
+        public DataSet DictionAutoValue { get; set; }
+
+        /// <summary>The versions of the hierarchies of the dictionary's rows (LINK_HISTORY, DATE ...).</summary>
+        public DataTable TabDictionRowHierarchyHistory { get; set; }
+
+        /// <summary>The date the dictionary is shown on (the budget tree in force on it is read).</summary>
+        public DateTime? UniDictDate { get; set; }
+
+        /// <summary>The versions of the tree of organisations and budgets (after <see cref="LoadBudgetTree"/>).</summary>
+        public DataTable BudgetTreeVersions { get; private set; }
+
+        /// <summary>The nodes of the version of the tree in force on <see cref="UniDictDate"/> (after <see cref="LoadBudgetTree"/>).</summary>
+        public DataTable Tree { get; private set; }
+
+        /// <summary>
+        /// Reads the versions of the tree of organisations and budgets and the nodes of the one in force on <see cref="UniDictDate"/>
+        /// that the user has rights on.
+        /// </summary>
+        public void LoadBudgetTree(IBackgroundHandler bgHandler)
+        {
+            var context = new LoadDataContext2(DataSource, false);
+            BudgetTreeVersions = LoadDataModel2.GetBudgetTreeVersionsList(bgHandler, context);
+            var versionLink = BudgetHierarchyModel2.GetHistoryLink(BudgetTreeVersions, UniDictDate.Value);
+            Tree = LoadDataModel2.GetBudgetTreeForUser(bgHandler, versionLink, context);
+        }
+
+        /// <summary>The name of the local table that holds the hierarchy of the rows of the version <paramref name="historyLink"/>.</summary>
+        public string GetRowsHierarchyTableName(int historyLink)
+        {
+            return "TabDictionRowHierarchy_" + historyLink.ToString(CultureInfo.InvariantCulture).Replace("-", "n");
+        }
+
+        /// <summary>The description (row of <see cref="TabDictionRowHierarchyHistory"/>) of the version <paramref name="historyLink"/>; null: none.</summary>
+        public DataRow GetRowsHierarchyHistoryDescription(int historyLink)
+        {
+            return TabDictionRowHierarchyHistory?.Select(string.Format("[{0}] = {1}", SvodConstants.LINK_HISTORY, historyLink)).FirstOrDefault();
         }
     }
 }

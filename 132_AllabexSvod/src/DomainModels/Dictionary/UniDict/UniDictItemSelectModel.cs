@@ -1,6 +1,7 @@
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Dictionary.Abstract;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.UniDict;
 
 namespace Allabex.Svod.DomainModels.Dictionary.UniDict
 {
@@ -13,5 +14,8 @@ namespace Allabex.Svod.DomainModels.Dictionary.UniDict
             : base(baseModelDeps, loadDataProxy)
         {
         }
+
+        /// <summary>The identifier the list is opened with.</summary>
+        public new UniDictItemSelectIdentifier OutcomeIdentifier => Identifier as UniDictItemSelectIdentifier;
     }
 }

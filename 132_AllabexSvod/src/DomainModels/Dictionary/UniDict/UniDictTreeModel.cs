@@ -35,6 +35,16 @@ namespace Allabex.Svod.DomainModels.Dictionary.UniDict
         /// <summary>The links of the dictionaries to delete on save (null: none).</summary>
         public List<int> DeletedDictions { get; set; }
 
+        /// <summary>
+        /// The link of the universal dictionary of the code <paramref name="code"/> in the data base the user signed in to
+        /// (dbo.unidict_link_get); 0 when there is no such dictionary.
+        /// </summary>
+        public static int GetDictionLink(IBackgroundHandler backgroundHandler, string code)
+        {
+            return Allabex.Svod.DomainModels.Dictionary.SystemDictions.OrganizationModel.GetDictionaryUnidictLink(backgroundHandler,
+                Allabex.Svod.Utils.SvodApplication.CurrentUser.OriginalDataSource, code) ?? 0;
+        }
+
         /// <summary>Reads the tree of the dictionaries.</summary>
         public void Build(IBackgroundHandler backgroundHandler)
         {

@@ -1,8 +1,14 @@
+using System;
+using System.Collections.Generic;
 using System.Data;
 using Allabex.Core.Data;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.Identifiers;
+using Allabex.Core.DomainModels.Storage;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainObjects.MetaData;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.SavedForm;
 using Allabex.Svod.Utils.Structures;
 
@@ -12,7 +18,7 @@ namespace Allabex.Svod.DomainModels.Report.SavedForm
     /// The model of the report screen of the second generation (a saved form): what it was opened for,
     /// the users and files of the report and whether it is read only.
     /// </summary>
-    public class ReportModel2 : ISimpleModel
+    public class ReportModel2 : ISimpleModel, Allabex.Core.DomainModels.IOutcomeInfo
     {
         public ReportModel2()
         {
@@ -41,6 +47,120 @@ namespace Allabex.Svod.DomainModels.Report.SavedForm
 
         /// <summary>ErrorID of the last save (0: it went through).</summary>
         public int SaveResultErrorID { get; set; }
+
+        /// <summary>The task the saved form is filled for.</summary>
+        public ReportTask ReportTask { get; set; }
+
+        /// <summary>The saved form the screen shows.</summary>
+        public Allabex.Svod.DomainObjects.MetaData.SavedForm SavedForm { get; set; }
+
+        /// <summary>The description of the attributes (the dictionary of attributes).</summary>
+        public DataTable AttributesDictionary { get; set; }
+
+        /// <summary>The attributes of the task.</summary>
+        public DataTable TaskAttributes { get; set; }
+
+        /// <summary>The attributes of the saved form as the user edits them.</summary>
+        public DataTable AttributeEditTable { get; set; }
+
+        /// <summary>The columns of the saved form denied to the user (LINK_COL).</summary>
+        public DataTable DeniedColumns { get; set; }
+
+        /// <summary>The date the report is filled on.</summary>
+        public DateTime Date { get; set; }
+
+        /// <summary>
+        /// Gives the task (and the saved form and the identifier) the link <paramref name="taskLink"/>.
+        /// </summary>
+        public void ChangeTaskLink(int taskLink)
+        {
+            if (ReportTask != null)
+                ReportTask.TaskLink = taskLink;
+            if (SavedForm != null)
+                SavedForm.LinkTask = taskLink;
+            if (Identifier != null)
+                Identifier.TaskLink = taskLink;
+        }
+
+        /// <summary>
+        /// After a save: the identifier takes the links of the saved form and of its task as they are now.
+        /// </summary>
+        public void ModifyOutcomeIdentifier()
+        {
+            if (Identifier == null)
+                return;
+            if (SavedForm != null)
+                Identifier.SavedFormLink = SavedForm.LinkSavedForm;
+            if (ReportTask != null)
+                Identifier.TaskLink = ReportTask.TaskLink;
+        }
+
+        /// <summary>Forgets the files of the saved form (they are read anew when next asked for).</summary>
+        public void ResetSavedFormFiles()
+        {
+            SavedFormFiles = null;
+        }
+
+        /// <summary>Reads the files of the saved form.</summary>
+        public void LoadSavedFormFiles()
+        {
+            SavedFormFiles = LoadDataModel.GetSavedFormFileList(DataSource, SavedForm.LinkSavedForm, new LoadDataContext(false));
+        }
+
+        /// <summary>The models of the open tables of the saved form.</summary>
+        public List<ReportTableModel2> GetReportTableModels()
+        {
+            var result = new List<ReportTableModel2>();
+            var savedFormLink = Identifier != null ? Identifier.SavedFormLink : 0;
+            foreach (var key in ModelSeeker.FindModelKeys<ReportTableModel2>(k => k.OutcomeID is ReportTableIdentifier2 && ((ReportTableIdentifier2)k.OutcomeID).SavedFormLink == savedFormLink))
+            {
+                var model = ModelSeeker.FindModel<ReportTableModel2>(key);
+                if (model != null)
+                    result.Add(model);
+            }
+            return result;
+        }
+
+        /// <summary>The settings of the report screen.</summary>
+        public ReportSettings Settings { get; } = new ReportSettings();
+
+        /// <summary>Reads the users of the task of the report (dbo.report_task_users_get, report_saved_form.sql).</summary>
+        public void LoadReportUsers()
+        {
+            ReportUsers = new LoadDataProxy().GetDataTableAsync(DataSource, new LoadDataIdentifier
+            {
+                EntityID = "REPORT_TASK_USERS",
+                StoredProcedure = "dbo.report_task_users_get",
+                StoredProcedureIntParams = new Allabex.Utilities.Serialization.SerializableDictionary<string, int?> { { "link_task", ReportTask.TaskLink } }
+            }).GetAwaiter().GetResult();
+        }
+
+        /// <summary>Reads the users responsible for the task (the users of the task of the report).</summary>
+        public void LoadTaskUsers()
+        {
+            LoadReportUsers();
+        }
+
+        /// <summary>Writes the note <paramref name="note"/> of the saved form (dbo.saved_form_note_save, report_saved_form.sql).</summary>
+        public void SaveNote(string note)
+        {
+            SaveDataModel2.SaveDataAsync(DataSource, new SaveDataIdentifier2
+            {
+                EntityID = "SAVED_FORM_NOTE",
+                StoredProcedure = "dbo.saved_form_note_save",
+                StoredProcedureIntParams = new Allabex.Utilities.Serialization.SerializableDictionary<string, int?> { { "link_saved_form", SavedForm.LinkSavedForm } },
+                StoredProcedureStringParams = new Allabex.Utilities.Serialization.SerializableDictionary<string, string> { { "note", note } }
+            }).GetAwaiter().GetResult();
+        }
+
+        /// <summary>The data of the screen.</summary>
+        public object Outcome { get; set; }
+
+        Allabex.Core.Identifiers.IOutcomeIdentifier Allabex.Core.DomainModels.IOutcomeInfo.OutcomeIdentifier
+        {
+            get { return Identifier; }
+            set { Identifier = (ReportIdentifier2)value; }
+        }
 
         public ISaveResult Save(object saveParameters)
         {

@@ -42,9 +42,15 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
         void FillSavedForms(IEnumerable<ISavedFormInfo> savedForms);
 
         /// <summary>All versions (of the list) of the reports given.</summary>
-        List<ISavedFormInfo> GetAllVersions(List<ISavedFormInfo> savedForms);
+        List<T> GetAllVersions<T>(List<T> savedForms) where T : ISavedFormInfo, new();
 
         /// <summary>The active versions (of the list) of the reports given.</summary>
-        List<ISavedFormInfo> GetActiveVersions(List<ISavedFormInfo> savedForms);
+        List<T> GetActiveVersions<T>(List<T> savedForms) where T : ISavedFormInfo, new();
+
+        /// <summary>Deletes the given versions of reports.</summary>
+        void DeleteReports(List<SavedFormOpenInfo> savedForms);
+
+        /// <summary>Makes the given versions the active versions of their reports.</summary>
+        void RestoreReports(List<SavedFormOpenInfo> savedForms);
     }
 }

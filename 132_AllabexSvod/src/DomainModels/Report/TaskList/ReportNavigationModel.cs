@@ -1,4 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.Linq;
 using Allabex.Core.Data;
+using Allabex.Core.Multithreading;
+using Allabex.Core.Tree;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainObjects;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.Identifiers;
@@ -35,6 +45,39 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
         public ReportNavigationSettings Settings { get; set; } = new ReportNavigationSettings();
 
         /// <summary>Replaces the identifier (the next reload works with the new mode).</summary>
+        /// <summary>
+        /// The hierarchy of the groups of report forms (dbo.report_group_tree_get: link_group, link_parent,
+        /// code, name); a group whose parent is not among the groups is a top group.
+        /// </summary>
+        public ITree<ReportGroup> LoadGroupsTree(IBackgroundHandler backgroundHandler)
+        {
+            var table = new LoadDataProxy().GetDataTableAsync(DataSource, new LoadDataIdentifier
+            {
+                StoredProcedure = "dbo.report_group_tree_get"
+            }, default, true).GetAwaiter().GetResult();
+            var groups = new List<ReportGroup>();
+            foreach (DataRow row in table.Rows)
+            {
+                groups.Add(new ReportGroup
+                {
+                    Link = Convert.ToInt32(row["link_group"], CultureInfo.InvariantCulture),
+                    ParentLink = row["link_parent"] is DBNull ? (int?)null : Convert.ToInt32(row["link_parent"], CultureInfo.InvariantCulture),
+                    Code = Convert.ToString(row["code"], CultureInfo.InvariantCulture),
+                    Name = Convert.ToString(row["name"], CultureInfo.InvariantCulture)
+                });
+            }
+            var tree = NodeTree<ReportGroup>.Provider.NewTree();
+            foreach (var group in groups.Where(g => g.ParentLink == null || groups.All(p => p.Link != g.ParentLink)))
+                AddGroup(tree.AddChild(group), groups);
+            return tree;
+        }
+
+        private static void AddGroup(INode<ReportGroup> node, List<ReportGroup> groups)
+        {
+            foreach (var child in groups.Where(g => g.ParentLink == node.Data.Link))
+                AddGroup(node.AddChild(child), groups);
+        }
+
         public void ModifyOutcomeIdentifier(IOutcomeIdentifier identifier)
         {
             OutcomeIdentifier = (ReportNavigationIdentifier)identifier;

@@ -12,6 +12,6 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
         public object TreeNodeSettings { get; set; }
 
         /// <summary>How the forms filter is shown (a simple tree or grouped).</summary>
-        public object FormsTreeViewMode { get; set; }
+        public Allabex.Svod.Utils.Enums.SavedFormFormFilterViewMode FormsTreeViewMode { get; set; }
     }
 }

@@ -26,6 +26,9 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
     /// </summary>
     public class ReportTaskListModel : BaseDictionaryModel, IReportTaskListModel
     {
+        /// <summary>Tail of the messages that refuse an operation on reports not created yet.</summary>
+        public const string MSG_NOT_CREATED_SAVED_FORM = ".\nСначала создайте отчет (отчет в списке без сохраненной версии).";
+
         private ReportTaskListIdentifier m_identifier;
 
         public ReportTaskListModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
@@ -104,20 +107,20 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
             }
         }
 
-        public List<ISavedFormInfo> GetAllVersions(List<ISavedFormInfo> savedForms)
+        public List<T> GetAllVersions<T>(List<T> savedForms) where T : ISavedFormInfo, new()
         {
             return GetVersions(savedForms, false);
         }
 
-        public List<ISavedFormInfo> GetActiveVersions(List<ISavedFormInfo> savedForms)
+        public List<T> GetActiveVersions<T>(List<T> savedForms) where T : ISavedFormInfo, new()
         {
             return GetVersions(savedForms, true);
         }
 
         /// <summary>The versions in the list of the tasks of the given reports (only the active ones when asked), each filled in.</summary>
-        private List<ISavedFormInfo> GetVersions(List<ISavedFormInfo> savedForms, bool activeOnly)
+        private List<T> GetVersions<T>(List<T> savedForms, bool activeOnly) where T : ISavedFormInfo, new()
         {
-            var result = new List<ISavedFormInfo>();
+            var result = new List<T>();
             if (Versions == null)
                 return result;
             foreach (var taskLink in savedForms.Select(sf => sf.TaskLink).Distinct())
@@ -128,16 +131,44 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
                         continue;
                     if (activeOnly && !Convert.ToBoolean(row["is_active"], CultureInfo.InvariantCulture))
                         continue;
-                    var version = new SavedFormOpenInfo
+                    var version = new T
                     {
                         SavedFormLink = Convert.ToInt32(row["link_saved_form"], CultureInfo.InvariantCulture),
                         DataSource = DataSource
                     };
-                    FillSavedForms(new[] { version });
+                    FillSavedForms(new ISavedFormInfo[] { version });
                     result.Add(version);
                 }
             }
             return result;
+        }
+
+        /// <summary>Deletes the given versions of reports (dbo.report_task_list_delete), each in its data source.</summary>
+        public void DeleteReports(List<SavedFormOpenInfo> savedForms)
+        {
+            RunForLinks(savedForms, "dbo.report_task_list_delete");
+        }
+
+        /// <summary>Makes the given versions the active versions of their reports (dbo.report_task_list_restore), each in its data source.</summary>
+        public void RestoreReports(List<SavedFormOpenInfo> savedForms)
+        {
+            RunForLinks(savedForms, "dbo.report_task_list_restore");
+        }
+
+        /// <summary>Calls <paramref name="procedure"/> with the links of the created versions of each data source (v_links, comma separated).</summary>
+        private void RunForLinks(List<SavedFormOpenInfo> savedForms, string procedure)
+        {
+            foreach (var group in savedForms.Where(sf => sf.SavedFormLink > 0).GroupBy(sf => sf.DataSource ?? DataSource))
+            {
+                new LoadDataProxy().GetDataSetAsync(group.Key, new LoadDataIdentifier
+                {
+                    StoredProcedure = procedure,
+                    StoredProcedureStringParams = new SerializableDictionary<string, string>
+                    {
+                        { "v_links", string.Join(",", group.Select(sf => sf.SavedFormLink.ToString(CultureInfo.InvariantCulture)).Distinct()) }
+                    }
+                }).GetAwaiter().GetResult();
+            }
         }
 
         private DataRow FindVersion(int savedFormLink)

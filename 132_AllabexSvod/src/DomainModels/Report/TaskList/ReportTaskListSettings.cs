@@ -1,3 +1,5 @@
+using Allabex.Svod.Utils.Enums;
+
 namespace Allabex.Svod.DomainModels.Report.TaskList
 {
     /// <summary>
@@ -13,5 +15,17 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
 
         /// <summary>Whether the files the spreadsheet client saved are opened once made.</summary>
         public bool OpenExcelClienFiles { get; set; }
+
+        /// <summary>How the reports of the list are signed.</summary>
+        public ReportEdsSchema ReportEdsSchema { get; set; }
+
+        /// <summary>Whether the reports are signed with an electronic signature.</summary>
+        public bool UseEds { get; set; }
+
+        /// <summary>Whether new reports are created in the day period of today instead of the period of their form.</summary>
+        public bool CreateSavedFormsInDayPeriod { get; set; }
+
+        /// <summary>How two reports of the list are compared.</summary>
+        public SavedFormCompareMode CompareMode { get; set; }
     }
 }

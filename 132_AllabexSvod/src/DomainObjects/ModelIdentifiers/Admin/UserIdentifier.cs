@@ -17,5 +17,8 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Admin
         public int? CopyLink { get; set; }
 
         public UserTypes? NewUserType { get; set; }
+
+        /// <summary>Who edits the user (null: the users' administration; <see cref="UserEditMode.Own"/>: the user himself).</summary>
+        public UserEditMode? EditMode { get; set; }
     }
 }

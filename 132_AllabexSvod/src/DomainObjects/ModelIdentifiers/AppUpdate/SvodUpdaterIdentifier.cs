@@ -9,5 +9,8 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.AppUpdate
     public class SvodUpdaterIdentifier : IOutcomeIdentifier
     {
         public UpdateMode UpdateMode { get; set; }
+
+        /// <summary>Folder the update is taken from (empty: none chosen).</summary>
+        public string Directory { get; set; }
     }
 }

@@ -7,5 +7,7 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.DataConvert
     /// </summary>
     public class SvodDataConvertIdentifier : IOutcomeIdentifier
     {
+        /// <summary>What the conversion screen is opened for.</summary>
+        public DataConvertMode Mode { get; set; }
     }
 }

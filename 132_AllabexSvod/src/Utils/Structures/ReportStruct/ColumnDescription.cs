@@ -53,5 +53,20 @@ namespace Allabex.Svod.Utils.Structures.ReportStruct
 
         /// <summary>Order of the sub-table a cell of the column opens (null: none).</summary>
         public int? SubTable { get; set; }
+
+        /// <summary>The fields of the structure of the column that have errors (none: null or empty).</summary>
+        public System.Collections.Generic.List<string> ErrorFields { get; set; }
+
+        /// <summary>The user's rights close the column.</summary>
+        public bool IsBlockedByRights { get; set; }
+
+        /// <summary>Why the column is closed for editing.</summary>
+        public ColumnDescriptionDisableReason DisableReason { get; set; }
+
+        /// <summary>Takes the reason <paramref name="reason"/> off the reasons the column is closed for.</summary>
+        public void RemoveDisableReason(ColumnDescriptionDisableReason reason)
+        {
+            DisableReason &= ~reason;
+        }
     }
 }

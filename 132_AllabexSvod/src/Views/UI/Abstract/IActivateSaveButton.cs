@@ -5,6 +5,9 @@ namespace Allabex.Svod.Views.UI.Abstract
     /// </summary>
     public interface IActivateSaveButton
     {
+        /// <summary>Makes the save button active (there are changes to save).</summary>
+        void ActivateSaveButton();
+
         void AttachSaveButtonHandlers();
 
         void RemoveSaveButtonHandlers();

@@ -8,5 +8,8 @@ namespace Allabex.Svod.Views.UI.Abstract
     public interface IBaseDoExportView : IBaseSvodView
     {
         event ViewEventHandler<IBaseDoExportView, ViewEventArgs> DoExport;
+
+        /// <summary>The user asks to export the checked items.</summary>
+        event AsyncViewEventHandler<IBaseDoExportView, BaseSvodExportEventArgs> DoExportAsync;
     }
 }

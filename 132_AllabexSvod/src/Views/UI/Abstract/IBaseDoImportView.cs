@@ -1,6 +1,7 @@
 using System.Data;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.UI.Abstract;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.EOD.Import;
 
 namespace Allabex.Svod.Views.UI.Abstract
 {
@@ -9,6 +10,7 @@ namespace Allabex.Svod.Views.UI.Abstract
     /// </summary>
     public interface IBaseDoImportView : IView
     {
+        event ViewEventHandler<IBaseDoImportView, SavedFormImportFilePathArguments> AnalyzeFiles;
         event ViewEventHandler<IBaseDoImportView, SavedFormsPrepareImportEventArgs> PrepareImport;
         event ViewEventHandler<IBaseDoImportView, SavedFormsStartImportEventArgs> StartImport;
 

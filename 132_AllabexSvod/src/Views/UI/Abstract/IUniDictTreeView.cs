@@ -10,10 +10,10 @@ namespace Allabex.Svod.Views.UI.Abstract
     public interface IUniDictTreeView : IShowProtocol, IBaseExportView, IBaseImportView, IDataActualizationView
     {
         event ViewEventHandler<IUniDictTreeView, ObjectGroupOperationEventArgs> BackgroundOperation;
-        event ViewEventHandler<IUniDictTreeView, ViewEventArgs> ClearCache;
-        event ViewEventHandler<IUniDictTreeView, ViewEventArgs> ClearCacheFull;
+        event ViewEventHandler<IUniDictTreeView, System.EventArgs> ClearCache;
+        event ViewEventHandler<IUniDictTreeView, System.EventArgs> ClearCacheFull;
         event ViewEventHandler<IUniDictTreeView, DeleteUniDictEventArgs> DeleteUniDict;
-        event ViewEventHandler<IUniDictTreeView, ViewEventArgs> ImportOgs;
+        event ViewEventHandler<IUniDictTreeView, System.EventArgs> ImportOgs;
         event ViewEventHandler<IUniDictTreeView, OpenUniDictDictionaryEventArgs> OpenDictionary;
 
         void AfterBackgroundOperation(ObjectGroupOperationEventArgs args);

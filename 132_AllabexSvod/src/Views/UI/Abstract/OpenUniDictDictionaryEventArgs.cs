@@ -14,5 +14,8 @@ namespace Allabex.Svod.Views.UI.Abstract
         public string ShortName { get; set; }
 
         public int? CopyLink { get; set; }
+
+        /// <summary>How the dictionary is opened.</summary>
+        public Allabex.Svod.Utils.Enums.UniDictIdentifierOpenMode OpenMode { get; set; }
     }
 }

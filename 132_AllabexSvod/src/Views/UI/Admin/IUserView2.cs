@@ -10,7 +10,7 @@ namespace Allabex.Svod.Views.UI.Admin
     /// <summary>
     /// View of the user 2 screen: the events its presenter handles and what the presenter shows on it.
     /// </summary>
-    public interface IUserView2 : IBaseSvodView
+    public interface IUserView2 : IBaseSvodView, IActivateSaveButton
     {
         event ViewEventHandler<IUserView2, ObjectGroupOperationEventArgs> BackgroundOperation;
         event ViewEventHandler<IUserView2, OpenUsersListEventArgs> OpenHierarchyRights;

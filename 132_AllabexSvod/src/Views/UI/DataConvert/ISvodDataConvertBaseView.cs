@@ -1,3 +1,4 @@
+using Allabex.Core.Views.Events;
 using Allabex.Core.Views.UI.Abstract;
 
 namespace Allabex.Svod.Views.UI.DataConvert
@@ -7,5 +8,10 @@ namespace Allabex.Svod.Views.UI.DataConvert
     /// </summary>
     public interface ISvodDataConvertBaseView : IView
     {
+        /// <summary>The user asks to convert the data.</summary>
+        event ViewEventHandler<ISvodDataConvertBaseView, ConvertEventArgs> ConvertData;
+
+        /// <summary>The user asks to open the protocol of a conversion.</summary>
+        event ViewEventHandler<ISvodDataConvertBaseView, OpenProtocolEventArgs> OpenProtocol;
     }
 }

@@ -9,7 +9,7 @@ namespace Allabex.Svod.Views.UI.Options
     /// <summary>
     /// View of the svod options 2 screen: the events its presenter handles and what the presenter shows on it.
     /// </summary>
-    public interface ISvodOptionsView2 : IBaseSvodView, ISelectedView
+    public interface ISvodOptionsView2 : IBaseSvodView, ISelectedView, Allabex.Svod.Views.UI.Abstract.IActivateSaveButton
     {
         event ViewEventHandler<ISvodOptionsView2, ObjectGroupOperationEventArgs> ClearUserOptions;
         event ViewEventHandler<ISvodOptionsView2, LoadMetaOptionEventArgs> LoadMetaOption;

@@ -10,7 +10,7 @@ namespace Allabex.Svod.Views.UI.Planner
     /// <summary>
     /// View of the planner edit screen: the events its presenter handles and what the presenter shows on it.
     /// </summary>
-    public interface IPlannerEditView : IView
+    public interface IPlannerEditView : IView, Allabex.Svod.Views.UI.Abstract.IActivateSaveButton
     {
         event ViewEventHandler<IPlannerEditView, ViewEventArgs> CheckBeforeSave;
         event ViewEventHandler<IPlannerEditView, LoadBudgetHierarchyVersionEventArgs> LoadBudgetHierarchyVersion;

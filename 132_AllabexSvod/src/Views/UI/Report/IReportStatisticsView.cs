@@ -14,7 +14,7 @@ namespace Allabex.Svod.Views.UI.Report
 
         object ChartData { get; }
         bool OrganizationDetalize { get; }
-        object StatMode { get; }
+        StatMode StatMode { get; }
 
         void AfterUpdateStatistics();
     }

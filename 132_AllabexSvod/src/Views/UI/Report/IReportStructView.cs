@@ -12,7 +12,7 @@ namespace Allabex.Svod.Views.UI.Report
     /// <summary>
     /// View of the report struct screen: the events its presenter handles and what the presenter shows on it.
     /// </summary>
-    public interface IReportStructView : IBaseSvodView, ISelectedView
+    public interface IReportStructView : IBaseSvodView, ISelectedView, Allabex.Svod.Views.UI.Abstract.IActivateSaveButton
     {
         event ViewEventHandler<IReportStructView, DeleteTableFromReportStructEventArgs> DeleteTableFromReportStruct;
         event ViewEventHandler<IReportStructView, ForConvertTemplateEventArgs> ForConvertTemplate;

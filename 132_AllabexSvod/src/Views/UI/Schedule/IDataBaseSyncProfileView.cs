@@ -9,7 +9,7 @@ namespace Allabex.Svod.Views.UI.Schedule
     /// <summary>
     /// View of the data base sync profile screen: the events its presenter handles and what the presenter shows on it.
     /// </summary>
-    public interface IDataBaseSyncProfileView : IBaseSvodView
+    public interface IDataBaseSyncProfileView : IBaseSvodView, Allabex.Svod.Views.UI.Abstract.IActivateSaveButton
     {
         event ViewEventHandler<IDataBaseSyncProfileView, EditBaseDictionaryEntityArgs> LoadBudgetTree;
         event ViewEventHandler<IDataBaseSyncProfileView, EventArgs> LoadUnidict;

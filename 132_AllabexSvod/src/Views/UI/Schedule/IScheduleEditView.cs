@@ -8,7 +8,7 @@ namespace Allabex.Svod.Views.UI.Schedule
     /// <summary>
     /// View of the schedule edit screen: the events its presenter handles and what the presenter shows on it.
     /// </summary>
-    public interface IScheduleEditView : IView
+    public interface IScheduleEditView : IView, Allabex.Svod.Views.UI.Abstract.IActivateSaveButton
     {
         event ViewEventHandler<IScheduleEditView, LoadBudgetHierarchyVersionEventArgs> LoadBudgetHierarchyVersion;
 

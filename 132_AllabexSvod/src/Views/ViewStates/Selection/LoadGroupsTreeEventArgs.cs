@@ -7,5 +7,7 @@ namespace Allabex.Svod.Views.ViewStates.Selection
     /// </summary>
     public class LoadGroupsTreeEventArgs : EventArgs
     {
+        /// <summary>The loaded hierarchy of report groups.</summary>
+        public ITree<Allabex.Svod.DomainObjects.ReportGroup> Tree { get; set; }
     }
 }

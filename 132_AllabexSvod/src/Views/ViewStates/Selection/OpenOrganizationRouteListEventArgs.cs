@@ -5,7 +5,7 @@ namespace Allabex.Svod.Views.ViewStates.Selection
     /// </summary>
     public class OpenOrganizationRouteListEventArgs : EventArgs
     {
-        public object ViewState { get; set; }
+        public Allabex.Svod.Views.ViewStates.ReportFilterViewState ViewState { get; set; }
 
         public int OrganizationLink { get; set; }
     }

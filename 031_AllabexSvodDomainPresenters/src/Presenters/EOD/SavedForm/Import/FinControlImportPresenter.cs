@@ -99,7 +99,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Import
       }).OnProgress(OnProgress));
     }
 
-    private void View_GroupOperation(IFinControlImportView sender, Views.UI.Dictionary.ObjectGroupOperationEventArgs args)
+    private void View_GroupOperation(IFinControlImportView sender, Views.UI.Dictionary.Abstract.ObjectGroupOperationEventArgs args)
     {
       switch (args.OperationCode)
       {

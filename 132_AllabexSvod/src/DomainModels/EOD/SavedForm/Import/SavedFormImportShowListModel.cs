@@ -15,6 +15,9 @@ namespace Allabex.Svod.DomainModels.EOD.SavedForm.Import
 
         public EntityIdentifier EntityID { get; set; }
 
+        /// <summary>The outcome of the exchange script the step works on.</summary>
+        public Allabex.Core.EOD.Models.EodOutcome Outcome { get; set; }
+
         public ISaveResult Save(object saveParameters)
         {
             return new SvodSaveResult();

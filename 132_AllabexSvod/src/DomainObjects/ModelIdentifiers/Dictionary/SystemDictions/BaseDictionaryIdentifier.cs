@@ -49,6 +49,9 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions
 
         public bool ShowAsHtml { get; set; }
 
+        /// <summary>The checks of the records are calculated later, on demand (the web client).</summary>
+        public bool DeferredCalculate { get; set; }
+
         /// <summary>A copy of the identifier (its lists and parameters shared with this one).</summary>
         public object Clone()
         {

@@ -1,5 +1,6 @@
 using Allabex.Core.Identifiers;
 using Allabex.Svod.DomainObjects.Items;
+using Allabex.Svod.Utils.Structures.Report.SavedForm;
 
 namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Report.ReportCalculations
 {

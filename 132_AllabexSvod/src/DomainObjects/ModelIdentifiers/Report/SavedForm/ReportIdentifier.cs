@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Allabex.Core.Identifiers;
 using Allabex.Svod.DomainObjects.Items;
+using Allabex.Svod.Utils.Structures.Report.SavedForm;
 
 namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Report.SavedForm
 {
@@ -39,5 +40,8 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Report.SavedForm
 
         /// <summary>Table the screen opens on (null: the first).</summary>
         public int? TableLink { get; set; }
+
+        /// <summary>Link of the object (the saved form) the document is.</summary>
+        public int ObjectLink { get; set; }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Allabex.Core.Identifiers;
 using Allabex.Svod.DomainObjects.Items;
+using Allabex.Svod.Utils.Structures.Report.SavedForm;
 
 namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Report.SavedForm
 {
@@ -42,5 +43,8 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Report.SavedForm
 
         /// <summary>Table the screen opens on (null: the first).</summary>
         public int? TableLink { get; set; }
+
+        /// <summary>The guid the report is opened under (null: none).</summary>
+        public System.Guid? Guid { get; set; }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Allabex.Core.Identifiers;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Svod.DomainObjects.Items;
+using Allabex.Svod.Utils.Structures.Report.SavedForm;
 using Allabex.Svod.Utils.Enums;
 
 namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Report.TaskList

@@ -8,6 +8,46 @@ namespace Allabex.Svod.Utils.Structures.Report.SavedForm
     /// </summary>
     public class SavedFormOpenInfo : ISavedFormInfo
     {
+        public SavedFormOpenInfo()
+        {
+        }
+
+        /// <summary>
+        /// The saved form described by a row of dbo.saved_form (or a row with some of its columns:
+        /// the columns the row lacks leave their members unset).
+        /// </summary>
+        public SavedFormOpenInfo(System.Data.DataRow row)
+        {
+            SavedFormLink = GetInt(row, "LINK_SAVED_FORM");
+            TaskLink = GetInt(row, "LINK_TASK");
+            FormLink = GetInt(row, "LINK_FORM");
+            FormCode = row.Table.Columns.Contains("FORM_CODE") && !(row["FORM_CODE"] is System.DBNull) ? row["FORM_CODE"].ToString() : null;
+            OrganizationLink = GetInt(row, "LINK_ORGANIZATION");
+            BudgetLink = GetInt(row, "LINK_BUDGET");
+            PeriodYear = GetInt(row, "YEAR");
+            PeriodType = GetInt(row, "PERIOD_TYPE");
+            PeriodNumber = GetInt(row, "PERIOD_NUMBER");
+            SavedFormStatusLink = GetInt(row, "LINK_SAVED_FORM_STATUS");
+            IsRead = GetBool(row, "IS_READ");
+            IsWrite = GetBool(row, "IS_WRITE");
+            IsPrint = GetBool(row, "IS_PRINT");
+            IsCheck = GetBool(row, "IS_CHECK");
+            IsSigned = GetBool(row, "IS_SIGNED");
+        }
+
+        /// <summary>Link of the node of the tree of budgets and organisations the saved form is for (null: not known).</summary>
+        public int? BudgetHierarchyLink { get; set; }
+
+        private static int GetInt(System.Data.DataRow row, string column)
+        {
+            return row.Table.Columns.Contains(column) && !(row[column] is System.DBNull) ? System.Convert.ToInt32(row[column]) : 0;
+        }
+
+        private static bool GetBool(System.Data.DataRow row, string column)
+        {
+            return row.Table.Columns.Contains(column) && !(row[column] is System.DBNull) && System.Convert.ToBoolean(row[column]);
+        }
+
         /// <summary>Link of the saved form.</summary>
         public int SavedFormLink { get; set; }
 

@@ -9,6 +9,37 @@ namespace Allabex.Svod.Utils.Structures.Report.SavedForm
     /// </summary>
     public class SavedFormPrintInfo : SavedFormOpenInfo
     {
+        public SavedFormPrintInfo()
+        {
+        }
+
+        /// <summary>The saved form <paramref name="savedForm"/> to print or sign (its link, data source, task, form, rights and state copied).</summary>
+        public SavedFormPrintInfo(SavedFormOpenInfo savedForm)
+        {
+            BudgetHierarchyLink = savedForm.BudgetHierarchyLink;
+            SavedFormLink = savedForm.SavedFormLink;
+            DataSource = savedForm.DataSource;
+            TaskLink = savedForm.TaskLink;
+            FormLink = savedForm.FormLink;
+            FormCode = savedForm.FormCode;
+            IsRead = savedForm.IsRead;
+            IsWrite = savedForm.IsWrite;
+            IsPrint = savedForm.IsPrint;
+            IsCheck = savedForm.IsCheck;
+            IsSigned = savedForm.IsSigned;
+            SavedFormStatusLink = savedForm.SavedFormStatusLink;
+            ExcelClientFileName = savedForm.ExcelClientFileName;
+            ExcelClientTempFile = savedForm.ExcelClientTempFile;
+            WebUrl = savedForm.WebUrl;
+            VersionLink = savedForm.VersionLink;
+            BudgetLink = savedForm.BudgetLink;
+            BudgetCode = savedForm.BudgetCode;
+            OrganizationLink = savedForm.OrganizationLink;
+            PeriodYear = savedForm.PeriodYear;
+            PeriodType = savedForm.PeriodType;
+            PeriodNumber = savedForm.PeriodNumber;
+        }
+
         /// <summary>Link of the print form (null: the default print form of the report form).</summary>
         public int? PrintFormLink { get; set; }
 

@@ -19,5 +19,8 @@ namespace Allabex.Svod.Views.UI.Dictionary.Abstract
         public string FileName { get; set; }
 
         public object Model { get; set; }
+
+        /// <summary>The file asked for, as one description.</summary>
+        public LoadFileDescription File { get; set; }
     }
 }

@@ -7,7 +7,7 @@ namespace Allabex.Svod.Views.UI.Dictionary.SystemDictions
     /// <summary>
     /// View of the dictionary EOD screen: the events its presenter handles and what the presenter shows on it.
     /// </summary>
-    public interface IDictionaryEODView : IBaseDictionaryView2, IBaseExportView, IBaseImportView
+    public interface IDictionaryEODView : IBaseDictionaryView2, IBaseExportView, IBaseImportView, IActivateSaveButton
     {
     }
 }

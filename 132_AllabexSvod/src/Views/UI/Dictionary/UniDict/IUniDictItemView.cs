@@ -12,11 +12,11 @@ namespace Allabex.Svod.Views.UI.Dictionary.UniDict
     /// <summary>
     /// View of the uni dict item screen: the events its presenter handles and what the presenter shows on it.
     /// </summary>
-    public interface IUniDictItemView : IBaseSvodView, ISelectedView, IShowProtocol
+    public interface IUniDictItemView : IBaseSvodView, ISelectedView, IShowProtocol, IActivateSaveButton
     {
         event ViewEventHandler<IUniDictItemView, ChangeDictionCodeItemEventArgs> ChangeDictionCodeItem;
         event ViewEventHandler<IUniDictItemView, EventArgs> ClearServerCache;
-        event EventHandler<CloneDictionHierarchyEventArgs> CloneDictionRowHierarchy;
+        event ViewEventHandler<IUniDictItemView, CloneDictionHierarchyEventArgs> CloneDictionRowHierarchy;
         event ViewEventHandler<IUniDictItemView, UniDictExportEventArgs> Export;
         event ViewEventHandler<IUniDictItemView, UniDictOperationEventArgs> GroupOperation;
         event ViewEventHandler<IUniDictItemView, LoadBudgetHierarchyVersionEventArgs> LoadBudgetHierarchyVersion;
@@ -54,6 +54,7 @@ namespace Allabex.Svod.Views.UI.Dictionary.UniDict
         void AfterPrepareUniDict();
         void AfterSwitchToCompositeCode();
         void AfterSync();
+        void AfterValidateDictionary(Allabex.Svod.DomainModels.Dictionary.UniDict.UniDictItemValidateResult validateResult);
         void AttachSaveButtonHandler(object tabDictionRow);
         void BeforeGroupOperation(string operationCode);
         object GetOrganizations(DateTime date);

@@ -10,7 +10,7 @@ namespace Allabex.Svod.Views.UI.Dictionary.UniDict
     /// <summary>
     /// View of the uni dict verify row screen: the events its presenter handles and what the presenter shows on it.
     /// </summary>
-    public interface IUniDictVerifyRowView : IBaseDictionaryView2
+    public interface IUniDictVerifyRowView : IBaseDictionaryView2, Allabex.Svod.Views.UI.Abstract.IActivateSaveButton
     {
         event ViewEventHandler<IUniDictVerifyRowView, GetUniDictRowsEventArgs> GetUniDictRows;
         event ViewEventHandler<IUniDictVerifyRowView, OpenUniDictEventArgs> OpenUniDict;

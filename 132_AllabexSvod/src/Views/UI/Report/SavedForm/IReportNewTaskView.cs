@@ -1,3 +1,4 @@
+using Allabex.Core.Views.Events;
 using Allabex.Core.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Abstract;
 
@@ -8,6 +9,8 @@ namespace Allabex.Svod.Views.UI.Report.SavedForm
     /// </summary>
     public interface IReportNewTaskView : IView, ISelectedView
     {
+        event ViewEventHandler<IReportNewTaskView, LoadSvodSettingsAdditionalData> LoadSvodSettingsData;
+
         object FrmOtchSelectStatus { get; }
 
         void AfterLoadSvodSettings(int formLink);

@@ -16,5 +16,8 @@ namespace Allabex.Svod.Views.UI.Report.SavedForm
         public Allabex.Svod.Utils.Structures.Report.SavedForm.ReportTableCell ReportTableCell { get; set; }
 
         public Allabex.Core.Views.Abstract.HostContainer.IHostContainer HostContainer { get; set; }
+
+        /// <summary>How the rows of the dictionary are offered for the cell.</summary>
+        public Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.UniDictItemSelectionSettings Settings { get; set; }
     }
 }

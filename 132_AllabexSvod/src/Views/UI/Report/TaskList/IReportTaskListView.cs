@@ -41,6 +41,9 @@ namespace Allabex.Svod.Views.UI.Report.TaskList
         event ViewEventHandler<IReportTaskListView, SaveSignDataEventArgs> SaveSignData;
         event ViewEventHandler<IReportTaskListView, TaskListSavedFormEventArgs> SavedFormOperation;
 
+        /// <summary>The user asked for an operation on the saved forms chosen in the list.</summary>
+        event ViewEventHandler<IReportTaskListView, SavedFormsOperationEventArgs> ExecuteOperation;
+
         string ExcelClientPath { get; }
         bool IsFillingComboForms { get; set; }
         object Model { get; }
@@ -50,6 +53,9 @@ namespace Allabex.Svod.Views.UI.Report.TaskList
         void AfterGroupOperation();
         void AfterLoadCacheReports(DataTable reports);
         void BeforeGroupOperation();
+
+        /// <summary>The rows of the list the user checked.</summary>
+        List<DataRow> GetCheckedRows();
         void OnOpenReportEvent();
         void ReloadCacheList();
         string SaveExcelClientData(DataTable dt, string excelClientFileName);

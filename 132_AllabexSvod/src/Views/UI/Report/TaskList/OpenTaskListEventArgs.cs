@@ -5,6 +5,6 @@ namespace Allabex.Svod.Views.UI.Report.TaskList
     /// </summary>
     public class OpenTaskListEventArgs : EventArgs
     {
-        public object ViewState { get; set; }
+        public Allabex.Svod.Views.ViewStates.ReportFilterViewState ViewState { get; set; }
     }
 }

@@ -1,4 +1,4 @@
-namespace Allabex.Core.Utils
+namespace Allabex.Svod.Utils.Constants
 {
     /// <summary>
     /// What a save does with the record edited: update or edit it, clear it, or answer a request

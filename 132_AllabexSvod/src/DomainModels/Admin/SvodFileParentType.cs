@@ -1,4 +1,4 @@
-namespace Allabex.Svod.Utils.Enums
+namespace Allabex.Svod.DomainModels.Admin
 {
     /// <summary>
     /// What a file kept by the application belongs to.

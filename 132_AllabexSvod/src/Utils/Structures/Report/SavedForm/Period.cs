@@ -1,4 +1,8 @@
-namespace Allabex.Svod.DomainObjects.Items
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Allabex.Svod.Utils.Structures.Report.SavedForm
 {
     /// <summary>
     /// A reporting period: its type (the period types of the task, as the data base stores them), its
@@ -35,5 +39,19 @@ namespace Allabex.Svod.DomainObjects.Items
 
         /// <summary>Number of the period, 0 when not set.</summary>
         public int SafeNumber => Number ?? 0;
+
+        /// <summary>The given periods without repeats (the same year, type, number and "all periods" mark), in their order; null stays null.</summary>
+        public static List<Period> GetDistinctPeriods(IEnumerable<Period> periods)
+        {
+            if (periods == null)
+                return null;
+            var result = new List<Period>();
+            foreach (var period in periods)
+            {
+                if (period != null && !result.Any(p => p.Year == period.Year && p.Type == period.Type && p.Number == period.Number && p.AllPeriods == period.AllPeriods))
+                    result.Add(period);
+            }
+            return result;
+        }
     }
 }

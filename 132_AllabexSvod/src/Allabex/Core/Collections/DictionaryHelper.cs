@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+
+namespace Allabex.Core.Collections
+{
+    /// <summary>
+    /// Reading and writing the values of the parameter dictionaries (name -> value) the views and
+    /// selections pass (called plain or as extensions).
+    /// </summary>
+    public static class DictionaryHelper
+    {
+        /// <summary>
+        /// The value under <paramref name="key"/> as a number (the key must be there).
+        /// </summary>
+        public static int GetIntValue(this IDictionary<string, object> dictionary, string key)
+        {
+            return Convert.ToInt32(dictionary[key]);
+        }
+
+        /// <summary>
+        /// Sets the value under <paramref name="key"/>, replacing the one that stands there.
+        /// </summary>
+        public static void AddOrReplace(IDictionary<string, object> dictionary, string key, object value)
+        {
+            dictionary[key] = value;
+        }
+
+        /// <summary>
+        /// The value under <paramref name="key"/> when it is there and is a <typeparamref name="T"/>;
+        /// otherwise <paramref name="defaultValue"/>.
+        /// </summary>
+        public static T GetValueOrDefault<T>(IDictionary<string, object> dictionary, string key, T defaultValue)
+        {
+            object value;
+            if (dictionary != null && dictionary.TryGetValue(key, out value) && value is T)
+                return (T)value;
+            return defaultValue;
+        }
+    }
+}

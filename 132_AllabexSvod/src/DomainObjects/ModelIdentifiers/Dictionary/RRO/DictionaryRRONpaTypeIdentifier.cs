@@ -1,0 +1,13 @@
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;
+
+namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.RRO
+{
+    /// <summary>
+    /// A list of the types of the regulatory acts of a register of expenditure obligations (RRO) opened by its entity's code.
+    /// </summary>
+    public class DictionaryRRONpaTypeIdentifier : BaseDictionaryIdentifier
+    {
+        /// <summary>The code of the entity the list shows.</summary>
+        public string EntityID { get; set; }
+    }
+}
