@@ -183,6 +183,11 @@ namespace Allabex.Core
         public virtual ConnectionSettings ConnectionSettings { get; set; } = new ConnectionSettings();
 
         /// <summary>
+        /// The name of the user the application is signed in as (that of its connection settings).
+        /// </summary>
+        public virtual string UserName => ConnectionSettings?.UserName;
+
+        /// <summary>
         /// The main database as a data source; made from <see cref="ConnectionSettings"/> unless
         /// one is set.
         /// </summary>

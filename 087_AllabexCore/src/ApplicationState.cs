@@ -19,6 +19,18 @@ namespace Allabex.Core
         public static bool IsMasterDatabase { get; set; }
 
         /// <summary>
+        /// The running application works offline (<see cref="SwitchOffline"/>).
+        /// </summary>
+        public static bool IsOffline
+        {
+            get
+            {
+                var state = ApplicationContext.Current as ApplicationContextState;
+                return state != null && state.IsOffline;
+            }
+        }
+
+        /// <summary>
         /// Puts the running application offline or online and tells the windows.
         /// </summary>
         public static void SwitchOffline(bool isOffline)

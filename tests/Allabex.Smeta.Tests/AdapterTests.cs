@@ -95,6 +95,19 @@ public class AdapterTests : IClassFixture<SmetaDatabase>
         Assert.False(new SmetaDocumentListIdentifier("DOC") { FilterData = { DocCode = "A" } }.Equals(new SmetaDocumentListIdentifier("DOC") { FilterData = { DocCode = "B" } }));
     }
 
+    // SmetaDocumentListAdapter: the list comes from the list procedure of the object's registry row.
+    [Fact]
+    public async Task SmetaDocumentListByObjectListProcedure()
+    {
+        await m_db.ExecuteAsync("""
+            create table dbo.smeta_docs (link int); insert into dbo.smeta_docs values (1), (2);
+            create function dbo.smeta_docs_list() returns setof dbo.smeta_docs language sql as $$ select * from dbo.smeta_docs $$;
+            insert into dbo.sys_objects (obj_code, list_proc) values ('SMETA_DOCS', 'dbo.smeta_docs_list');
+            """);
+        var outcome = await new SmetaDocumentListAdapter(m_db.Context, null, null, null).LoadOutcomeAsync(new SmetaDocumentListIdentifier("SMETA_DOCS"));
+        Assert.Equal(2, outcome.AllRowsCount);
+    }
+
     private async Task EnsureDevicesAsync()
     {
         await m_db.ExecuteAsync("""

@@ -39,7 +39,7 @@ namespace Allabex.Smeta.DomainObjects.Adapters
         {
             // Only operation templates get the linked-document and department lists, and only they
             // may narrow postings by document code.
-            var isTypeOper = ((DocumentIdentifier)identifier).ObjectCode == "SHABLON_DOCUMENTS_PROV";
+            var isTypeOper = identifier.ObjectCode == "SHABLON_DOCUMENTS_PROV";
             var documentEdit = new DocumentEditOutcome();
             string objectCode = null;
             // A null object code leaves the procedure unfiltered; an empty filter string is
@@ -109,7 +109,7 @@ namespace Allabex.Smeta.DomainObjects.Adapters
             // code.
             var aps = await ExecuteDataSetAsync(connection, CommandType.StoredProcedure,
                 "dbo.XD_DOC_NASTR_GET_APS", 1, cancellationToken,
-                Param("cOBJECT", ((DocumentIdentifier)identifier).ObjectCode)).ConfigureAwait(false);
+                Param("cOBJECT", identifier.ObjectCode)).ConfigureAwait(false);
             
             // Only the data table is added here; no matching schema entry is created for it.
             var nastrAnalytics = aps.Tables[0].Copy();

@@ -8,6 +8,7 @@ using Allabex.Core.Views.Events;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.ReportManager;
 using Allabex.Core.ReportGenerator;
+using Allabex.Core.ServiceHelper;
 using Allabex.Meta.DomainObjects.Adapters;
 using Allabex.Svod.DomainModels;
 using Allabex.Svod.DomainModels.Abstract;

@@ -34,6 +34,7 @@ using Allabex.Core.DomainControllers.Tasks;
 using Allabex.Core.Embedding.Utils;
 using Allabex.Core.ReportGenerator.Data.Models;
 using Allabex.Core.Utils.Threading;
+using Allabex.Core.AddinManager;
 using Allabex.FileArchive.DomainControllers;
 using Allabex.Meta.DomainModels.FileArchive;
 using Allabex.Svod.DomainModels.Tasks;

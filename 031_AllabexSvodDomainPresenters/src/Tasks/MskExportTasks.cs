@@ -20,6 +20,7 @@ using Allabex.Svod.Utils.Structures.Report.SavedForm;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.Views.UI.BFT;
 using Allabex.Utilities;
+using EnumUtils = Allabex.Core.Utils.EnumUtils;
 using Allabex.Utilities.Serialization;
 using System.Collections.Generic;
 using System.Threading;

@@ -8,6 +8,7 @@ using Allabex.Svod.DomainModels.Options;
 using Allabex.Svod.DomainModels.Scheduler;
 using Allabex.Svod.DomainObjects.ModelIdentifiers;
 using Allabex.Utilities;
+using PathHelper = Allabex.Core.Utils.PathHelper;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -21,6 +21,7 @@ using Allabex.Svod.Utils;
 using Allabex.Svod.Utils.Structures.Report.SavedForm;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Utilities;
+using PathHelper = Allabex.Core.Utils.PathHelper;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
 {
@@ -127,7 +128,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                                     file = Regex.Replace(file, ".txt", ".xml", RegexOptions.IgnoreCase);
                                     // The export is renamed to the rebuilt name so the upload
                                     // keeps the naming of the file it replaces.
-                                    Utilities.PathHelper.RenameFile(exportResult.ExportedFile, file);
+                                    PathHelper.RenameFile(exportResult.ExportedFile, file);
 
                                     var userData = path.Split('\\');
                                     // Parts 1 to 3 of the old backslash-separated path are joined

@@ -25,6 +25,8 @@ using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.Views.UI;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Utilities.Serialization;
+using GenerateStatusEnum = Allabex.Core.ReportManager.Enumerators.GenerateStatusEnum;
+using ReportTask = Allabex.Core.DomainObjects.ReportManager.ReportTask;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
 {

@@ -55,6 +55,8 @@ using Allabex.WCF.Common.UploadService;
 using Allabex.WCF.Common.UploadService.Message;
 using Allabex.WinCrypto;
 using Allabex.WinCrypto.Library.CertificateRequest;
+using Allabex.Svod.DomainModels.Tasks;
+using IDocumentListView = Allabex.Meta.Views.IDocumentListView;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
 {

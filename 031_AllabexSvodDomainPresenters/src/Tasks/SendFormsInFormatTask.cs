@@ -18,6 +18,7 @@ using Allabex.Svod.Utils.Settings.EOD;
 using Allabex.Svod.Utils.Structures.Report.SavedForm;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Utilities;
+using PathHelper = Allabex.Core.Utils.PathHelper;
 using System.Collections.Concurrent;
 using System.Data;
 

@@ -11,6 +11,7 @@ using Allabex.Svod.DomainObjects;
 using Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm;
 using Allabex.Svod.DomainPresenters.Presenters.ReportStruct;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict;
+using Allabex.Svod.DomainModels.Tasks;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
 {

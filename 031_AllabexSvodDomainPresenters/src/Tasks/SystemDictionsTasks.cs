@@ -23,6 +23,7 @@ using Allabex.Core.Logging;
 using Allabex.Core.Multithreading;
 using Allabex.Core.ReportGenerator.ReportGenerator.Simple;
 using Allabex.Core.Utils;
+using Allabex.Utilities;
 using Allabex.Meta.DomainObjects;
 using Allabex.Svod.DomainModels;
 using Allabex.Svod.DomainModels.Abstract;
@@ -1856,7 +1857,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                     // being set before the import runs.
                     if (SvodApplication.CurrentUser == null)
                         SvodApplication.CurrentUser =
-                            new SvodUserInfo
+                            new SvodCurrentUser
                             {
                                 UserLink = LoadDataModel.GetUserLink(bgHandler, new LoadDataContext(dataSource)),
                                 OriginalDataSource = (DataSource) dataSource.Clone()
@@ -1957,7 +1958,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
 
             // The user is created only when there is something to import and no user exists yet.
             if (pathList.Any() && SvodApplication.CurrentUser == null)
-                SvodApplication.CurrentUser = new SvodUserInfo
+                SvodApplication.CurrentUser = new SvodCurrentUser
                 {
                     UserLink = LoadDataModel.GetUserLink(bgHandler, new LoadDataContext(dataSource)),
                     OriginalDataSource = (DataSource)dataSource.Clone()
@@ -2046,7 +2047,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                     dataSource.Connection.Password = syncSettings.DecryptedPassword;
                     if (SvodApplication.CurrentUser == null)
                         SvodApplication.CurrentUser =
-                            new SvodUserInfo
+                            new SvodCurrentUser
                             {
                                 UserLink = LoadDataModel.GetUserLink(bgHandler, new LoadDataContext(dataSource)),
                                 OriginalDataSource = (DataSource)dataSource.Clone()

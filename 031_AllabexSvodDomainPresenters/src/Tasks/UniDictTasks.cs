@@ -18,6 +18,7 @@ using Allabex.Core.Multithreading;
 using Allabex.Core.ResourceProvider;
 using Allabex.Core.Tasks;
 using Allabex.Core.Utils;
+using Allabex.Utilities;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.Events.ToolBar;

@@ -23,6 +23,7 @@ using Allabex.Svod.Utils.Constants;
 using Allabex.Svod.Utils.Structures.Report.SavedForm;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Utilities;
+using PathHelper = Allabex.Core.Utils.PathHelper;
 using Allabex.Utilities.Serialization;
 using System.IO;
 using Allabex.Svod.DomainModels;

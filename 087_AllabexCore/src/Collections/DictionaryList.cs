@@ -15,5 +15,17 @@ namespace Allabex.Core.Collections
             : base(rows)
         {
         }
+
+        /// <summary>
+        /// The rows as serializable dictionaries (rows that are not one already are copied into one).
+        /// </summary>
+        public static explicit operator List<SerializableDictionary<string>>(DictionaryList list)
+        {
+            if (list == null)
+            {
+                return null;
+            }
+            return list.ConvertAll(row => row as SerializableDictionary<string> ?? (row == null ? null : new SerializableDictionary<string>(row)));
+        }
     }
 }

@@ -27,6 +27,17 @@ namespace Allabex.Core.Data
         }
 
         /// <summary>
+        /// A copy of the data source with a copy of its connection settings (the original kept while the copy changes).
+        /// </summary>
+        public object Clone()
+        {
+            var copy = (DataSource)MemberwiseClone();
+            if (ConnectionSettings != null)
+                copy.ConnectionSettings = (ConnectionSettings)ConnectionSettings.Clone();
+            return copy;
+        }
+
+        /// <summary>
         /// Settings of the connection to the database.
         /// </summary>
         public ConnectionSettings ConnectionSettings { get; set; }

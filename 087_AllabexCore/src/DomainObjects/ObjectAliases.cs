@@ -48,6 +48,16 @@ namespace Allabex.Core.DomainObjects
             /// Link of the table's rows to the rows of its parent table; null for a table with no parent.
             /// </summary>
             public AliasRelation Relation { get; set; }
+
+            /// <summary>
+            /// The database table the rows of the table are saved in: the table of its name.
+            /// </summary>
+            [Newtonsoft.Json.JsonIgnore]
+            [System.Xml.Serialization.XmlIgnore]
+#if !NETFRAMEWORK
+            [System.Text.Json.Serialization.JsonIgnore]
+#endif
+            public string SysTable => Name;
         }
 
         /// <summary>
@@ -64,6 +74,16 @@ namespace Allabex.Core.DomainObjects
         }
 
         public List<Alias> Aliases { get; set; } = new List<Alias>();
+
+        /// <summary>
+        /// The tables in document order.
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
+        [System.Xml.Serialization.XmlIgnore]
+#if !NETFRAMEWORK
+        [System.Text.Json.Serialization.JsonIgnore]
+#endif
+        public List<Alias> Tables => Aliases.OrderBy(alias => alias.Order).ToList();
 
         /// <summary>
         /// The table at the place given as text ("1", "2", ...); null when there is none.

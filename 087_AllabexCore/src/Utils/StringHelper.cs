@@ -106,6 +106,22 @@ namespace Allabex.Core.Utils
         }
 
         /// <summary>
+        /// The text in UTF-8 as a Base64 string.
+        /// </summary>
+        public static string ConvertToBase64String(this string data)
+        {
+            return ConvertToBase64String(data, System.Text.Encoding.UTF8);
+        }
+
+        /// <summary>
+        /// The text in <paramref name="encoding"/> as a Base64 string.
+        /// </summary>
+        public static string ConvertToBase64String(this string data, System.Text.Encoding encoding)
+        {
+            return Convert.ToBase64String(encoding.GetBytes(data));
+        }
+
+        /// <summary>
         /// The text that <paramref name="base64"/> encodes in <paramref name="encoding"/>.
         /// </summary>
         public static string ConvertFromBase64String(string base64, System.Text.Encoding encoding)

@@ -29,5 +29,8 @@ namespace Allabex.Svod.Utils
 
         /// <summary>The path of the user's exports below that folder.</summary>
         public string ExportOutputRelativePath { get; set; }
+
+        /// <summary>The data source the user connected to (the main one; the screens of the user's own settings open on it).</summary>
+        public Allabex.Core.Data.DataSource OriginalDataSource { get; set; }
     }
 }

@@ -39,6 +39,7 @@ using Allabex.Svod.DomainPresenters.Tasks;
 using Allabex.Core.Utils.FormattingExceptionUtils;
 using System.IO;
 using Allabex.Core.Data.AttachedDataSource;
+using Allabex.Core.ServiceHelper;
 using Allabex.Meta.DomainObjects;
 using Allabex.FileArchive.DomainObjects.OutcomeIdentifiers;
 using Allabex.Webservice.Lib;
@@ -163,8 +164,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                         // set on the monitor model takes precedence.
                         Core.Data.DataSource dataSource = View.OutcomeInfo.DataSource;
                         var model = View.OutcomeInfo as SvodMonitorModel;
-                        if (model != null && ((BaseDictionaryModel<BaseDictionaryIdentifier>)model).DictionaryDataSource != null)
-                            dataSource = ((BaseDictionaryModel<BaseDictionaryIdentifier>)model).DictionaryDataSource;
+                        if (model != null && ((BaseDictionaryModel)model).DictionaryDataSource != null)
+                            dataSource = ((BaseDictionaryModel)model).DictionaryDataSource;
                         var table = LoadDataModel2.SysMonitorValueByLink(bgHandler, mode, column, link,
                                         new LoadDataContext2(dataSource, false));
                         // An empty result leaves both data and protocol as empty strings, so the

@@ -33,6 +33,7 @@ using Allabex.Svod.DomainPresenters.Presenters.Abstract;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Derived;
 using Allabex.Svod.Utils.Enums;
+using Allabex.Svod.Views.UI.User;
 using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.Views.UI.Admin;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;

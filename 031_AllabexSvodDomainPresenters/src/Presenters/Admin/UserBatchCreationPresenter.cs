@@ -11,6 +11,7 @@ using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Utils;
+using Allabex.Utilities;
 using Allabex.Core.Utils.Base;
 using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Abstract.ViewContext;

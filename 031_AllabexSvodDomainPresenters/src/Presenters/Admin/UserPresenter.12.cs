@@ -34,6 +34,8 @@ using Allabex.Utilities;
 using Allabex.Utilities.Serialization;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Admin;
+// SerializableDictionary<> of the selected rows (DictionaryList), not the one of Allabex.Utilities.Serialization
+using Allabex.Core.Collections;
 
 public partial class UserPresenter :
     BaseSvodPresenter<IUserView, UserModel>

@@ -27,9 +27,12 @@ using Allabex.Svod.Utils.Enums;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.Views.UI.AppUpdate;
 using Allabex.Utilities;
+using PathHelper = Allabex.Core.Utils.PathHelper;
 using Allabex.Utilities.Serialization;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.AppUpdate;
+// SerializableDictionary<> of the selected rows (DictionaryList), not the one of Allabex.Utilities.Serialization
+using Allabex.Core.Collections;
 
 public partial class SvodUpdateManagerPresenter : BaseSvodPresenter<ISvodUpdateManagerView, SvodUpdateManagerModel>
 {

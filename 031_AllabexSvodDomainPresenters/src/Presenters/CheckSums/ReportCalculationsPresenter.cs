@@ -25,6 +25,7 @@ using Allabex.Svod.DomainObjects.IntegrationEntities;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.CheckSums;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report;
 using Allabex.Svod.DomainObjects.SaveResults;
+using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.DomainPresenters.Presenters.Report;
 using Allabex.Svod.Utils;
 using Allabex.Svod.Views.UI;
@@ -35,6 +36,7 @@ using Allabex.Svod.DomainModels.Report.TaskList;
 using Allabex.Svod.DomainModels.EOD.SavedForm.Import;
 using Allabex.Svod.Views.UI.Report;
 using Allabex.Svod.Views.UI.Dictionary;
+using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.ViewStates;
 using Allabex.Webservice.Lib;
 using Allabex.Core.Utils.CommandSets;
@@ -42,6 +44,7 @@ using Allabex.Svod.DomainModels.Report.ReportCalculations;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.ReportCalculations;
 using Allabex.Svod.DomainObjects.Adapters.Report.ReportCalculations;
 using Allabex.Svod.Utils.Enums;
+using Allabex.Svod.DomainPresenters.Presenters.Report.TaskList;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.CheckSums
 {

@@ -25,6 +25,7 @@ using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainObjects;
 using System.Linq;
 using Allabex.Core.Utils;
+using Allabex.Svod.DomainModels.Tasks;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.DataConvert
 {

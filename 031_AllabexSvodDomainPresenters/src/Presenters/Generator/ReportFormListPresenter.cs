@@ -16,18 +16,21 @@ using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Report;
 using Allabex.Svod.DomainModels.Generator;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Generator;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.ReportStruct;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.EOD;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.CheckSums;
 using Allabex.Svod.DomainObjects.OutcomeInfos.Generator;
 using Allabex.Svod.DomainObjects.OutcomeInfos.DataMigration;
 using Allabex.Svod.DomainObjects.SaveResults;
+using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.DomainPresenters.Presenters.Report;
 using Allabex.Svod.DomainPresenters.Presenters.CheckSums;
 using Allabex.Svod.DomainPresenters.Presenters.ReportStruct;
 using Allabex.Svod.Views.Base;
 using Allabex.Svod.DomainObjects.Argument;
 using Allabex.Svod.Utils;
+using Allabex.Svod.Utils.Constants;
 using System.Data;
 using Allabex.Svod.DomainModels.Abstract;
 
@@ -85,8 +88,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Generator
         {
             ReportFormImportPresenter presenter
                 = this.ResolveSimplePresenter<ReportFormImportPresenter>(
-                new Allabex.Core.Views.Abstract.FrameContext(
-                Allabex.Core.Views.Abstract.FrameType.Panel));
+                new Allabex.Core.Views.Abstract.ViewContext.FrameContext(
+                Allabex.Core.Views.Abstract.Frame.FrameType.Panel));
             presenter.BeginOpen();
         }
 
@@ -95,8 +98,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Generator
             ReportFormExportPresenter presenter
                 = this.ResolveSimplePresenter<ReportFormExportPresenter>(
                 new ReportFormExportIdentifier() { Links = args.CheckedItems },
-                new Allabex.Core.Views.Abstract.FrameContext(
-                Allabex.Core.Views.Abstract.FrameType.Panel));
+                new Allabex.Core.Views.Abstract.ViewContext.FrameContext(
+                Allabex.Core.Views.Abstract.Frame.FrameType.Panel));
             presenter.BeginOpen();
         }
 

@@ -24,7 +24,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Generator
         {
             base.OnSaved(sender, args);
 
-            var result = args.SaveResult as Allabex.Svod.DomainObjects.SaveResults.SvodSaveResult;
+            var result = args.SaveResult as Allabex.Svod.Utils.Structures.SvodSaveResult;
             if (result != null)
             {
                 // The prompt appears only when the save result is an SvodSaveResult with ErrorID

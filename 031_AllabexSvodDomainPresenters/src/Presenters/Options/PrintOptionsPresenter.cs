@@ -40,6 +40,7 @@ using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.Views.UI.Report.SavedForm;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainControllers.Presenters.Select;
+using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Svod.Views.UI.Dictionary;
 using Allabex.Svod.Views.ViewStates.ReportForm;
 using Allabex.Svod.Views.UI.Select;

@@ -22,6 +22,7 @@ using Allabex.Svod.DomainPresenters.Presenters.Dictionary;
 using Allabex.Svod.DomainPresenters.Presenters.SystemJournal;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Dictionary;
+using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.Options;
 using Allabex.Svod.Views.UI.Report.SavedForm;
 

@@ -24,6 +24,7 @@ using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.RPN;
+using Allabex.Svod.DomainModels.Tasks;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.RPN
 {

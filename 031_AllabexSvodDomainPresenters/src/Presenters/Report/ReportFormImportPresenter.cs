@@ -8,6 +8,7 @@ using Allabex.Svod.DomainObjects.ModelIdentifiers.EOD;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary;
 using Allabex.Svod.Views.UI.Report;
 using Allabex.Svod.DomainObjects.SaveResults;
+using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.DomainObjects.Utils;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Core.DomainObjects;

@@ -4,6 +4,7 @@ using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.Report;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.EOD;
 using Allabex.Svod.DomainObjects.SaveResults;
+using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.DomainObjects.Utils;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Report;

@@ -12,12 +12,15 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report
     using Allabex.Svod.Views.UI;
     using Allabex.Svod.DomainModels.Report;
     using Allabex.Svod.DomainPresenters.Presenters.Dictionary;
+    using Allabex.Svod.DomainPresenters.Presenters.Report.TaskList;
     using Allabex.Svod.Utils;
     using Allabex.Svod.Utils.Html;
     using Allabex.Svod.Utils.Utils;
     using Allabex.Svod.Utils.Structures;
     using Allabex.Svod.DomainObjects.ModelIdentifiers.Report;
     using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary;
+    using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.TaskList;
+    using Allabex.Svod.Views.UI.Abstract;
 
     using Allabex.Core;
     using Allabex.Core.Utils;
@@ -190,7 +193,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report
             }
         }
 
-        private IReportNavigationView NavigationView
+        private Allabex.Svod.Views.UI.Report.TaskList.IReportNavigationView NavigationView
         {
             get
             {

@@ -25,6 +25,7 @@ using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.Multithreading;
 using Allabex.Core.Views.UI.Abstract;
+using Allabex.Core.ServiceHelper;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Admin;
 using Allabex.Svod.DomainModels.CheckSums;

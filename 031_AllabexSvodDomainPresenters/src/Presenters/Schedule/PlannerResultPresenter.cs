@@ -100,7 +100,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Schedule
                         // The whole row goes into EditViewState so the editor can start from the
                         // list data, while only the link goes into the identifier.
                         planEditPresenter.BeginOpen(
-                            new FrameContext(Allabex.Core.Views.Abstract.FrameType.MDIChild),
+                            new FrameContext(Allabex.Core.Views.Abstract.Frame.FrameType.MDIChild),
                             new EditViewState(currentGroup),
                             new PlanEditIdentifier
                             {

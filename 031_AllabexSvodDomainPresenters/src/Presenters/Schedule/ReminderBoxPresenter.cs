@@ -35,6 +35,7 @@ using Allabex.Svod.DomainObjects.ModelIdentifiers.Signal;
 using Allabex.Svod.Views.UI.Signal;
 using Allabex.Webservice.Lib;
 using Allabex.Core.Views.ViewStates;
+using Allabex.Core.Views.Abstract.ViewContext;
 
 // ==================== Allabex.Svod.DomainPresenters.Presenters.Schedule ==================== //
 namespace Allabex.Svod.DomainPresenters.Presenters.Schedule

@@ -13,6 +13,7 @@ using Allabex.Core.DomainModels;
 using Allabex.Core.Collections;
 using Allabex.Core.DomainControllers.Abstract.Events.CompleteEventArgs;
 using Allabex.Svod.DomainObjects.SaveResults;
+using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary;
 using Allabex.Core.Views.Events;
 using Allabex.Core.DomainControllers.Abstract.Select;

@@ -15,6 +15,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Schedule
     using Allabex.Core.DomainControllers.Abstract;
     using Allabex.Svod.Utils;
     using Allabex.Core.DomainControllers.Models;
+    using Allabex.Core.Views.Abstract.ViewContext;
 
     /// <summary>
     /// Представление "Календарь сдачи отчетности"
@@ -50,7 +51,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Schedule
                     using (var planEditPresenter = this.ResolvePresenter<PlanEditPresenter>())
                     {
                         planEditPresenter.BeginOpen(
-                            new FrameContext(Allabex.Core.Views.Abstract.FrameType.MDIChild),
+                            new FrameContext(Allabex.Core.Views.Abstract.Frame.FrameType.MDIChild),
                             new PlanEditIdentifier
                             {
                                 Link = planReportGroup

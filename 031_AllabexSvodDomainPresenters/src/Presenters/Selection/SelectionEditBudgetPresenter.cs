@@ -16,6 +16,7 @@ using Allabex.Svod.Views;
 using Allabex.Svod.Views.UI.Selection;
 using Allabex.Svod.Views.ViewStates.Selection;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
+using Allabex.Core.Views.Abstract.ViewContext;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Selection
 {

@@ -17,6 +17,11 @@ namespace Allabex.Core.Data.DataSchema
         public int AllRowsCount { get; set; }
 
         /// <summary>
+        /// The file of the local database the outcome's rows are paged into (null: the rows are kept in memory only).
+        /// </summary>
+        public string PagingFileName { get; set; }
+
+        /// <summary>
         /// Reads every result set of the reader as a table, with its schema; the schemas given in
         /// dataSchema are used instead of the reader's when there are as many. The tables are
         /// added to those already held.

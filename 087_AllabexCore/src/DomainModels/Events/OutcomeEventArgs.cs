@@ -12,6 +12,20 @@ namespace Allabex.Core.DomainModels.Events
             Outcome = outcome;
         }
 
+        /// <summary>
+        /// The outcome <paramref name="outcomeInfo"/> describes (its identifier and data).
+        /// </summary>
+        public OutcomeEventArgs(IOutcomeInfo outcomeInfo)
+        {
+            OutcomeInfo = outcomeInfo;
+            Outcome = outcomeInfo != null ? outcomeInfo.Outcome : null;
+        }
+
         public object Outcome { get; private set; }
+
+        /// <summary>
+        /// The outcome with its identifier; null when only the outcome was given.
+        /// </summary>
+        public IOutcomeInfo OutcomeInfo { get; private set; }
     }
 }

@@ -21,6 +21,18 @@ namespace Allabex.Core.DomainModels.MacroSystem
 
         public Dictionary<string, object> Arguments { get; private set; }
 
+        /// <summary>The data source the macro works on.</summary>
+        public Allabex.Core.Data.DataSource DataSource { get; set; }
+
+        /// <summary>What the view that runs the macro shows; null when it was not given.</summary>
+        public IOutcomeInfo DocumentOutcomeInfo { get; set; }
+
+        /// <summary>The class of the presenter whose view runs the macro.</summary>
+        public Type PresenterType { get; set; }
+
+        /// <summary>The entity of the presenter whose view runs the macro.</summary>
+        public Allabex.Core.Identifiers.EntityIdentifier EntityID { get; set; }
+
         /// <summary>Task run when the whole sequence has been run.</summary>
         public string OnCompleteTaskName { get; set; }
 

@@ -69,6 +69,40 @@ namespace Allabex.Core.DomainObjects.Adapters
         }
 
         /// <summary>
+        /// What <see cref="ExecuteDataAsync"/> is asked to write: the record through the object's save
+        /// query, or the record's fields and detail rows.
+        /// </summary>
+        public enum ExecDataMode
+        {
+            SaveQueryExecute,
+            FieldsAndDetails
+        }
+
+        /// <summary>
+        /// Writes the edited document (<paramref name="outcome"/>) on the caller's connection and
+        /// transaction, so the procedures the caller runs next on that connection see it. The object's
+        /// save function writes the record's fields and detail rows together, so both modes run it (with
+        /// the record's link and its tables as JSON, as <see cref="SaveDocumentAsync"/>); an object
+        /// without a save function is not saved. The editing session (<paramref name="rid"/>) and the
+        /// document's tables (<paramref name="aliases"/>) stay with the caller: the function takes the
+        /// tables from the data.
+        /// </summary>
+        public async Task ExecuteDataAsync(DocumentEditOutcome outcome, DocumentSaveIdentifier identifier, DbConnection connection, DbTransaction transaction,
+            DbParameter rid, ObjectAliases aliases, ExecDataMode mode, CancellationToken cancellationToken = default)
+        {
+            var function = await GetFunctionAsync(identifier.ObjectCode, "save_proc", cancellationToken).ConfigureAwait(false);
+            if (string.IsNullOrEmpty(function))
+                throw new Allabex.Core.Exceptions.SoftException($"Объект {identifier.ObjectCode} не сохраняется");
+
+            var dbAccess = DbAccess;
+            var link = dbAccess.CreateParameter("link", identifier.Link);
+            var data = dbAccess.CreateParameter("data", JsonConvert.SerializeObject(outcome?.Data));
+            await dbAccess.ExecuteScalarFunctionAsync(DataSource.ConnectionSettings, connection, transaction,
+                $"{function}({dbAccess.GetParameterPlaceholder(link.ParameterName)}, {dbAccess.GetParameterPlaceholder(data.ParameterName)})",
+                cancellationToken, link, data).ConfigureAwait(false);
+        }
+
+        /// <summary>
         /// Declarations ("name type") of the temporary table columns a table is saved into: one per
         /// entry of the columns (key: the table's column, value: the temporary column's name, with the
         /// prefix before it); the type comes from the schema of the table at tableIndex when it has the

@@ -62,6 +62,12 @@ namespace Allabex.Svod.DomainModels.Abstract
             return result == null || result is DBNull ? string.Empty : result.ToString();
         }
 
+        /// <summary>Clears the server's cache of the universal dictionaries (as <see cref="LoadDataModel.RaDictionCacheClear"/>).</summary>
+        public static void RaDictionCacheClear(IBackgroundHandler bgHandler, int? dictionLink, bool full, LoadDataContext2 context)
+        {
+            LoadDataModel.RaDictionCacheClear(context.DataSource, dictionLink, full);
+        }
+
         /// <summary>
         /// The print template <paramref name="templateName"/> as the report manager takes it.
         /// </summary>
@@ -182,6 +188,151 @@ namespace Allabex.Svod.DomainModels.Abstract
         public static DataTable GetUniDictDescription(IBackgroundHandler bgHandler, int dictionLink, LoadDataContext2 contextProperties)
         {
             return ReadTable(contextProperties.DataSource, "dbo.unidict_item_get", ("link_diction", dictionLink.ToString()));
+        }
+
+        /// <summary>The groups of the report forms (dbo.report_group_tree_get: LINK_GROUP, LINK_PARENT, CODE, NAME), parents first.</summary>
+        public static DataTable GetDictFormGroups(IBackgroundHandler bgHandler, LoadDataContext2 contextProperties)
+        {
+            return ReadTable(contextProperties.DataSource, "dbo.report_group_tree_get");
+        }
+
+        /// <summary>The forms of the groups (dbo.get_dict_form_groups_links: LINK_GROUP, LINK_FORM).</summary>
+        public static DataTable GetDictFormGroupsLinks(IBackgroundHandler bgHandler, LoadDataContext2 contextProperties)
+        {
+            return ReadTable(contextProperties.DataSource, "dbo.get_dict_form_groups_links");
+        }
+
+        /// <summary>
+        /// The task <paramref name="taskLink"/> (dbo.get_task_description: one row of LINK_TASK, LINK_FORM, FORM_CODE,
+        /// LINK_ORGANIZATION, LINK_BUDGET, YEAR, PERIOD_TYPE, PERIOD_NUMBER and LINK_SAVED_FORM, its active version; none: no row).
+        /// </summary>
+        public static DataTable GetTaskDescription(IBackgroundHandler bgHandler, int taskLink, LoadDataContext2 contextProperties)
+        {
+            return ReadTable(contextProperties.DataSource, "dbo.get_task_description", ("link_task", taskLink));
+        }
+
+        /// <summary>The universal dictionaries of the register of expense obligations (dbo.get_rro_unidict_list: LINK_DICTION, CODE, NAME).</summary>
+        public static DataTable GetRROUniDictList(IBackgroundHandler bgHandler, LoadDataContext2 contextProperties)
+        {
+            return ReadTable(contextProperties.DataSource, "dbo.get_rro_unidict_list");
+        }
+
+        /// <summary>
+        /// Moves the reports of the organisations <paramref name="sourceOrganizations"/> to the organisation
+        /// <paramref name="organizationLinkTo"/> of the budget <paramref name="budgetLinkTo"/> and deletes the
+        /// moved organisations when <paramref name="deleteSources"/> (dbo.organizations_merge); the protocol
+        /// as HTML: one line per organisation (its code, name and the number of reports moved).
+        /// </summary>
+        public static System.Text.StringBuilder GetOrganizationsMergeProtocol(IBackgroundHandler bgHandler, int budgetLinkTo, int organizationLinkTo,
+            List<int> sourceOrganizations, bool deleteSources, LoadDataContext2 contextProperties)
+        {
+            var table = ReadTable(contextProperties.DataSource, "dbo.organizations_merge", ("link_budget_to", budgetLinkTo),
+                ("link_organization_to", organizationLinkTo), ("links", string.Join(",", sourceOrganizations)), ("del", deleteSources ? 1 : 0));
+            var protocol = new System.Text.StringBuilder("<table><tr><th>Код</th><th>Наименование</th><th>Перемещено отчетов</th></tr>");
+            foreach (DataRow row in table.Rows)
+                protocol.AppendFormat("<tr><td>{0}</td><td>{1}</td><td>{2}</td></tr>", System.Net.WebUtility.HtmlEncode(Convert.ToString(row["code"])),
+                    System.Net.WebUtility.HtmlEncode(Convert.ToString(row["name"])), row["moved"]);
+            return protocol.Append("</table>");
+        }
+
+        /// <summary>The users not deleted (dbo.get_dict_users: LINK_USER, LOGIN, NAME, USER_TYPE).</summary>
+        public static DataTable GetDictUsers(IBackgroundHandler bgHandler, LoadDataContext2 contextProperties)
+        {
+            return ReadTable(contextProperties.DataSource, "dbo.get_dict_users");
+        }
+
+        /// <summary>Ends the sessions the user <paramref name="login"/> has on the data base (dbo.kill_user).</summary>
+        public static void KillUser(IBackgroundHandler bgHandler, string login, LoadDataContext2 contextProperties)
+        {
+            ReadTable(contextProperties.DataSource, "dbo.kill_user", ("login", login));
+        }
+
+        /// <summary>
+        /// The value of the column <paramref name="column"/> of the record <paramref name="link"/> of the log of the
+        /// monitor's mode <paramref name="mode"/> (dbo.sys_monitor_value_by_link: one row of VALUE; none: no row).
+        /// </summary>
+        public static DataTable SysMonitorValueByLink(IBackgroundHandler bgHandler, string mode, string column, string link, LoadDataContext2 contextProperties)
+        {
+            return ReadTable(contextProperties.DataSource, "dbo.sys_monitor_value_by_link", ("mode", mode), ("column", column), ("link", link));
+        }
+
+        /// <summary>
+        /// The exchange formats of the form <paramref name="formLink"/> (dbo.get_form_eod_formats, 031 sql/saved_form_batch_export.sql:
+        /// LINK_FORM, TYPE_FORMAT, NAME, IS_DISABLE) as the first table of a data set.
+        /// </summary>
+        public static DataSet GetFormEodFormats(IBackgroundHandler bgHandler, int formLink, LoadDataContext2 contextProperties)
+        {
+            var data = new DataSet();
+            data.Tables.Add(ReadTable(contextProperties.DataSource, "dbo.get_form_eod_formats", ("link_form", formLink)).Copy());
+            return data;
+        }
+
+        /// <summary>The dictionary of the statuses of saved reports (dbo.get_dict_saved_form_statuses: LINK_SAVED_FORM_STATUS, CODE, NAME).</summary>
+        public static DataTable GetDictSavedFormStatuses(IBackgroundHandler bgHandler, LoadDataContext2 contextProperties)
+        {
+            return ReadTable(contextProperties.DataSource, "dbo.get_dict_saved_form_statuses");
+        }
+
+        /// <summary>
+        /// The versions of the tree of organisations and budgets of the remote database of the
+        /// synchronisation profile <paramref name="syncProfileLink"/> (see <see cref="GetBudgetTreeVersionsList"/>).
+        /// </summary>
+        public static DataTable GetDBSyncProfileBudgetTreeHistory(IBackgroundHandler bgHandler, int syncProfileLink, LoadDataContext2 contextProperties)
+        {
+            return GetBudgetTreeVersionsList(bgHandler, new LoadDataContext2(GetDBSyncProfileDataSource(syncProfileLink, contextProperties), false));
+        }
+
+        /// <summary>
+        /// The nodes of the version <paramref name="versionLink"/> of the tree of organisations and budgets of the
+        /// remote database of the synchronisation profile <paramref name="syncProfileLink"/> (all of them, as for its administration).
+        /// </summary>
+        public static DataTable GetDBSyncProfileBudgetTree(IBackgroundHandler bgHandler, int syncProfileLink, int versionLink, LoadDataContext2 contextProperties)
+        {
+            return GetBudgetTreeForAdmin(bgHandler, versionLink, new LoadDataContext2(GetDBSyncProfileDataSource(syncProfileLink, contextProperties), false));
+        }
+
+        /// <summary>
+        /// The universal dictionaries of the remote database of the synchronisation profile <paramref name="syncProfileLink"/>
+        /// (see <see cref="GetUniDictList"/>).
+        /// </summary>
+        public static DataTable GetDBSyncProfileUnidicts(IBackgroundHandler bgHandler, int syncProfileLink, LoadDataContext2 contextProperties)
+        {
+            return GetUniDictList(bgHandler, new LoadDataContext2(GetDBSyncProfileDataSource(syncProfileLink, contextProperties), false));
+        }
+
+        /// <summary>
+        /// The remote database of the synchronisation profile <paramref name="syncProfileLink"/>: the connection of the
+        /// data source of <paramref name="contextProperties"/> with the server, database, login and password of the
+        /// profile (dbo.get_db_sync_profile_connection, 031 sql/db_sync_profile_remote.sql).
+        /// </summary>
+        private static DataSource GetDBSyncProfileDataSource(int syncProfileLink, LoadDataContext2 contextProperties)
+        {
+            var profile = ReadTable(contextProperties.DataSource, "dbo.get_db_sync_profile_connection", ("sync_profile_link", syncProfileLink));
+            if (profile.Rows.Count == 0)
+                throw new InvalidOperationException("Профиль синхронизации " + syncProfileLink + " не найден");
+            var row = profile.Rows[0];
+            var connection = (Allabex.DbClient.ConnectionSettings)contextProperties.DataSource.ConnectionSettings.Clone();
+            connection.Server = Convert.ToString(row["server"]);
+            connection.DataBase = Convert.ToString(row["database_name"]);
+            connection.UserName = Convert.ToString(row["login"]);
+            connection.Password = Convert.ToString(row["password"]);
+            return new DataSource(connection) { Name = contextProperties.DataSource.Name };
+        }
+
+        /// <summary>The reports of the Skif BP database <paramref name="dataBaseName"/> on <paramref name="serverName"/>.</summary>
+        public static DataTable GetReportsListFromSkif(IBackgroundHandler bgHandler, string serverName, string dataBaseName, LoadDataContext2 contextProperties)
+        {
+            throw new NotSupportedException("The data base of SKIF (an outside system) is shown in no file.");
+        }
+
+        /// <summary>
+        /// What is sent to the interagency exchange for the record <paramref name="link"/> of the entity <paramref name="entityId"/>
+        /// (dbo.get_rpn_sur_send_params, 031 sql/rpn_sur.sql: MessageID, ChainMessageID, PreliminaryInformationID, PreliminaryResult,
+        /// PreliminaryResultID, IncidentID, RPNSpecialistFullName, SanitaryCheckResult, SanitaryCheckResultDateTime).
+        /// </summary>
+        public static DataTable GetRPNSurSendParams(IBackgroundHandler bgHandler, int link, string entityId, LoadDataContext2 contextProperties)
+        {
+            return ReadTable(contextProperties.DataSource, "dbo.get_rpn_sur_send_params", ("link", link), ("entity_id", entityId));
         }
 
         private static DataTable ReadTable(DataSource dataSource, string procedure, params (string Name, object Value)[] arguments)

@@ -50,6 +50,18 @@ namespace Allabex.Svod.DomainModels.Abstract
         }
 
         /// <summary>
+        /// Runs the query text of the data source's server: <paramref name="USql"/> on SQL Server,
+        /// <paramref name="Tsql"/> on PostgreSQL; gives its result sets.
+        /// </summary>
+        public Task<DataSet> ExecuteQueryAsync(DataSource dataSource, string USql, string Tsql, CancellationToken cancellationToken = default)
+        {
+            var arguments = new CommandArguments(dataSource);
+            var dbAccess = m_dbAccessProvider.ResolveDbAccess(arguments.DataSourceType);
+            var text = arguments.DataSourceType == Allabex.DbClient.DataSourceTypes.Postgre ? Tsql : USql;
+            return dbAccess.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.Text, text, 0, cancellationToken);
+        }
+
+        /// <summary>
         /// The first result set of the stored procedure of <paramref name="identifier"/> (an empty
         /// table when it returns none). The proxy keeps no cache of what it loads, so the data is
         /// read anew whether or not <paramref name="noCache"/> is set.

@@ -3,6 +3,7 @@ using System.Data;
 using System.Linq;
 using Allabex.Core.Data;
 using Allabex.Core.Multithreading;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
 
 namespace Allabex.Svod.DomainModels.Abstract
 {
@@ -16,6 +17,55 @@ namespace Allabex.Svod.DomainModels.Abstract
         private const string VALUE_PROPERTY = "CHAR_VALUE";
 
         private static readonly Allabex.DbClient.DbAccessProvider s_dbAccessProvider = new Allabex.DbClient.DbAccessProvider();
+
+        /// <summary>
+        /// Saves the data of <paramref name="identifier"/> through its stored procedure (the data set as XML,
+        /// argument xData, with the procedure's integer and string arguments); the caller waits.
+        /// </summary>
+        public static Allabex.Svod.Utils.Structures.SvodSaveResult SaveData(IBackgroundHandler bgHandler, SaveDataIdentifier identifier, DataSource dataSource)
+        {
+            return SaveDataModel2.SaveDataAsync(dataSource, new SaveDataIdentifier2
+            {
+                EntityID = identifier.EntityID,
+                StoredProcedure = identifier.StoredProcedure,
+                StoredProcedureIntParams = identifier.StoredProcedureIntParams,
+                StoredProcedureStringParams = identifier.StoredProcedureStringParams,
+                SaveData = identifier.SaveData
+            }).GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// Keeps a message in the data base's store of errors (dbo.save_exception): its caption
+        /// <paramref name="caption"/> and its text <paramref name="text"/>.
+        /// </summary>
+        public static void SaveException(IBackgroundHandler bgHandler, DataSource dataSource, string caption, string text)
+        {
+            SaveDataModel2.SaveDataAsync(dataSource, new SaveDataIdentifier2
+            {
+                StoredProcedure = "dbo.save_exception",
+                StoredProcedureStringParams = new Allabex.Utilities.Serialization.SerializableDictionary<string, string> { { "caption", caption }, { "text", text } }
+            }).GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// Writes the protocol of a synchronisation of the organisations with the legal-entity register
+        /// (dbo.save_egrul_sync_result; <paramref name="data"/>: its one table of code and result).
+        /// </summary>
+        public static void SaveEGRULSyncResult(IBackgroundHandler bgHandler, DataSource dataSource, DataSet data)
+        {
+            SaveDataModel2.SaveDataAsync(dataSource, new SaveDataIdentifier2 { StoredProcedure = "dbo.save_egrul_sync_result", SaveData = data })
+                .GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// Writes the protocol of a synchronisation of the organisations with the register of
+        /// budget-funded institutions (dbo.save_rubp_sync_result; <paramref name="data"/>: its one table of code and result).
+        /// </summary>
+        public static void SaveRUBPSyncResult(IBackgroundHandler bgHandler, DataSource dataSource, DataSet data)
+        {
+            SaveDataModel2.SaveDataAsync(dataSource, new SaveDataIdentifier2 { StoredProcedure = "dbo.save_rubp_sync_result", SaveData = data })
+                .GetAwaiter().GetResult();
+        }
 
         /// <summary>
         /// Writes the records of <paramref name="data"/> as the save schema of <paramref name="entity"/>

@@ -39,7 +39,8 @@ namespace Allabex.Svod.DomainModels.Abstract
             return new SvodSaveResult
             {
                 StoredProcedureName = identifier.StoredProcedure,
-                ReportOutputTable = data.Tables.Count > 0 ? data.Tables[0] : null
+                ReportOutputTable = data.Tables.Count > 0 ? data.Tables[0] : null,
+                OutputDataSet = data
             };
         }
     }

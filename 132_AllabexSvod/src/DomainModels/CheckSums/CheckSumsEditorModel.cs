@@ -1,8 +1,16 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using Allabex.Core.Data;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.Identifiers;
+using Allabex.Core.Multithreading;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
 using Allabex.Svod.Utils.Structures;
+using Allabex.Utilities.Serialization;
 
 namespace Allabex.Svod.DomainModels.CheckSums
 {
@@ -14,6 +22,28 @@ namespace Allabex.Svod.DomainModels.CheckSums
         public DataSource DataSource { get; set; }
 
         public EntityIdentifier EntityID { get; set; }
+
+        /// <summary>The structures of the forms the rule names, by the form's link (read once each).</summary>
+        public Dictionary<int, DataSet> FormStructures { get; } = new Dictionary<int, DataSet>();
+
+        /// <summary>The descriptions of the forms the rule names (their rows of the dictionary of forms), by the form's link.</summary>
+        public Dictionary<int, DataRow> FormDescriptions { get; } = new Dictionary<int, DataRow>();
+
+        /// <summary>
+        /// Whether <paramref name="code"/> is the code of a row of the universal dictionary <paramref name="dictionLink"/>
+        /// (dbo.unidict_row_get); <paramref name="dictionRowLink"/> is that row's link (0: none).
+        /// </summary>
+        public bool ValidateRowCode(IBackgroundHandler bgHandler, int dictionLink, string code, out int dictionRowLink)
+        {
+            var rows = new LoadDataProxy().GetDataTableAsync(DataSource, new LoadDataIdentifier
+            {
+                StoredProcedure = "dbo.unidict_row_get",
+                StoredProcedureStringParams = new SerializableDictionary<string, string> { { "v_link_diction", dictionLink.ToString() } }
+            }, default, true).GetAwaiter().GetResult();
+            var row = rows.Rows.Cast<DataRow>().FirstOrDefault(r => string.Equals(Convert.ToString(r["code"]), code, StringComparison.Ordinal));
+            dictionRowLink = row != null ? Convert.ToInt32(row["link_diction_row"]) : 0;
+            return row != null;
+        }
 
         public ISaveResult Save(object saveParameters)
         {

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.Identifiers;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.CheckSums;
 using Allabex.Svod.Utils.Structures;
 
 namespace Allabex.Svod.DomainModels.CheckSums
@@ -17,6 +18,12 @@ namespace Allabex.Svod.DomainModels.CheckSums
         }
 
         public IOutcomeIdentifier OutcomeIdentifier { get; private set; }
+
+        /// <summary>The form whose rules are edited (0: the rules between documents).</summary>
+        public int FormLink
+        {
+            get { return (OutcomeIdentifier as CheckSumsIdentifier)?.FormLink ?? 0; }
+        }
 
         public Task ReloadAsync(IOutcomeIdentifier outcomeIdentifier, CancellationToken cancellationToken = default)
         {

@@ -31,6 +31,12 @@ namespace Allabex.Svod.DomainModels.DataConvert
 
         public DataSource DataSource { get; set; }
 
+        /// <summary>The connection settings of the data source the model works on.</summary>
+        public Allabex.DbClient.ConnectionSettings ConnectionSettings
+        {
+            get { return DataSource != null ? DataSource.ConnectionSettings : null; }
+        }
+
         public EntityIdentifier EntityID { get; set; }
 
         public ISaveResult Save(object saveParameters)

@@ -59,6 +59,21 @@ namespace Allabex.Svod.DomainModels.EOD
             throw new NotSupportedException(NotKnown);
         }
 
+        /// <summary>
+        /// Sends the 86n files <paramref name="files"/> (by saved form link) with their signatures <paramref name="signs"/>
+        /// to the Moscow portal; gives the protocol.
+        /// </summary>
+        public Task<string> ExportTo86NAsync(IDictionary<int, string> files, IDictionary<int, List<string>> signs, CancellationToken ct = default)
+        {
+            throw new NotSupportedException(NotKnown);
+        }
+
+        /// <summary>The status of the sending of the 86n files of <see cref="SavedForms"/> on the Moscow portal (a protocol).</summary>
+        public Task<string> GetStatus86NAsync(CancellationToken ct = default)
+        {
+            throw new NotSupportedException(NotKnown);
+        }
+
         /// <summary>The same, for callers that name the token ct.</summary>
         public Task<string> ExportAsync(bool showProtocol, CancellationToken ct)
         {

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using Allabex.Core.Data;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
@@ -7,6 +9,9 @@ using Allabex.Core.Multithreading;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Planner;
+using Allabex.Svod.Utils.Structures.Dictionary;
+using Allabex.Svod.Utils.Structures.Dictionary.SystemDictions;
+using Allabex.Svod.Utils.Validation;
 using Allabex.Utilities.Serialization;
 
 namespace Allabex.Svod.DomainModels.Planner
@@ -100,6 +105,99 @@ namespace Allabex.Svod.DomainModels.Planner
                 ScheduleFormsAttributes.Rows.Add(copy);
             }
             return newLink;
+        }
+
+        /// <summary>The description of the entity of the tasks (read by <see cref="Build"/>).</summary>
+        public SvodEntity EntityDescription { get; private set; }
+
+        /// <summary>The entity of the forms of the tasks (their rows by LINK_TIMING).</summary>
+        public string FormsEntity
+        {
+            get { return "TIMING_FORMS"; }
+        }
+
+        /// <summary>
+        /// Reads the description of the entity (dbo.svod_entity_get), the task
+        /// <see cref="PlannerEditIdentifier.ScheduleLink"/> with its periods, users, forms, attributes of
+        /// the forms and nodes of the tree (dbo.get_timing; empty tables for a new task) and the
+        /// dictionary of the attributes (dbo.base_dictionary_get).
+        /// </summary>
+        public void Build(IBackgroundHandler bgHandler)
+        {
+            var entityID = EntityID != null ? EntityID.Value : "PLANNER";
+            var entity = m_loadDataProxy.GetDataTableAsync(DataSource, new LoadDataIdentifier
+            {
+                EntityID = entityID,
+                StoredProcedure = "dbo.svod_entity_get",
+                StoredProcedureStringParams = new SerializableDictionary<string, string> { { "v_entity_id", entityID } }
+            }).GetAwaiter().GetResult();
+            EntityDescription = entity.Rows.Count == 0 ? new SvodEntity() : new SvodEntity
+            {
+                Title = entity.Rows[0]["title"] as string,
+                CloseCode = entity.Rows[0]["close_code"] as string,
+                TimeStamp = Convert.ToString(entity.Rows[0]["time_stamp"]),
+                VisualSchema = entity.Rows[0]["visual_schema"] as string
+            };
+            var data = m_loadDataProxy.GetDataSetAsync(DataSource, new LoadDataIdentifier
+            {
+                EntityID = "TIMING",
+                StoredProcedure = "dbo.get_timing",
+                StoredProcedureIntParams = new SerializableDictionary<string, int?> { { "v_timing_link", OutcomeIdentifier.ScheduleLink } }
+            }).GetAwaiter().GetResult();
+            for (var i = 0; i < data.Tables.Count && i < TableNames.Length; i++)
+            {
+                data.Tables[i].TableName = TableNames[i];
+                foreach (DataColumn column in data.Tables[i].Columns)
+                    column.ReadOnly = false;
+            }
+            ScheduleDescription = data.Tables[0];
+            SchedulePeriods = data.Tables[1];
+            ScheduleUsers = data.Tables[2];
+            ScheduleForms = data.Tables[3];
+            ScheduleFormsAttributes = data.Tables[4];
+            ScheduleBudgetTree = data.Tables[5];
+            AttributesDictionary = m_loadDataProxy.GetDataTableAsync(DataSource, new LoadDataIdentifier
+            {
+                EntityID = "DICTIONARY_ATTRIBUTE",
+                StoredProcedure = "dbo.base_dictionary_get",
+                StoredProcedureStringParams = new SerializableDictionary<string, string> { { "v_entity_id", "DICTIONARY_ATTRIBUTE" }, { "v_date", null }, { "v_links", null } }
+            }).GetAwaiter().GetResult();
+        }
+
+        /// <summary>The description of the attribute of the form attribute row <paramref name="link"/> (from <see cref="AttributesDictionary"/>).</summary>
+        public AttributeDescription GetAttributeDescription(int link)
+        {
+            var attributeLink = Convert.ToInt32(ScheduleFormsAttributes.Select(string.Format("[link] = {0}", link))[0]["LINK_ATTRIBUTE"]);
+            return new AttributeDescription(AttributesDictionary.Select(string.Format("[LINK_ATTRIBUTE] = {0}", attributeLink))[0]);
+        }
+
+        /// <summary>
+        /// Checks the task before the save: it must have a name, and every attribute of its forms a
+        /// value; one result for the task and one for each form with an attribute left empty.
+        /// </summary>
+        public List<ObjectValidateResult> Validate(IBackgroundHandler bgHandler)
+        {
+            var results = new List<ObjectValidateResult>();
+            var task = new ObjectValidateResult();
+            var description = ScheduleDescription.Rows.Cast<DataRow>().FirstOrDefault(r => r.RowState != DataRowState.Deleted);
+            if (description == null || string.IsNullOrWhiteSpace(Convert.ToString(description["NAME"])))
+            {
+                task.IsValid = false;
+                task.Messages.Add("Не задано наименование задачи.");
+            }
+            results.Add(task);
+            foreach (var form in ScheduleForms.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted))
+            {
+                var empty = ScheduleFormsAttributes.Select(string.Format("[link_timing_form] = {0}", form["LINK_TIMING_FORM"]))
+                    .Where(a => a["value"] == DBNull.Value || string.IsNullOrEmpty(Convert.ToString(a["value"]))).ToList();
+                if (empty.Count == 0)
+                    continue;
+                var result = new ObjectValidateResult { IsValid = false };
+                foreach (var attribute in empty)
+                    result.Messages.Add(string.Format("Форма {0}: не задано значение атрибута {1}.", form["LINK_FORM"], attribute["LINK_ATTRIBUTE"]));
+                results.Add(result);
+            }
+            return results;
         }
 
         /// <summary>Saves the changes of the task's tables (dbo.save_timing).</summary>

@@ -1,4 +1,8 @@
+using System.Collections.Generic;
 using System.Data;
+using System.Linq;
+using Allabex.Core.Multithreading;
+using Allabex.Svod.Utils.Constants;
 using Allabex.Core.Data;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
@@ -72,6 +76,59 @@ namespace Allabex.Svod.DomainModels.ReportStruct
         public DataTable FormatList { get; set; }
 
         public DataTable AttributesDictionary { get; set; }
+
+        /// <summary>The tables of the form, each with its structure.</summary>
+        public ReportTableStructCollection ReportTables { get; } = new ReportTableStructCollection();
+
+        /// <summary>The names of the print templates of the form.</summary>
+        public List<string> TemplatesValues { get; } = new List<string>();
+
+        /// <summary>The connection settings of the data source the form is made in.</summary>
+        public Allabex.DbClient.ConnectionSettings ConnectionSettings
+        {
+            get { return DataSource != null ? DataSource.ConnectionSettings : null; }
+        }
+
+        /// <summary>Adds a new print template of the form (a new, negative LINK_PRINT_FORM) to <see cref="TabFormPrint"/>, in edit.</summary>
+        public DataRow NewPrintTemplate()
+        {
+            var row = TabFormPrint.NewRow();
+            row["LINK_PRINT_FORM"] = SvodConstants.GetFakeLink();
+            if (TabFormPrint.Columns.Contains("LINK_FORM") && TabForm != null && TabForm.Rows.Count > 0)
+                row["LINK_FORM"] = TabForm.Rows[0]["LINK_FORM"];
+            TabFormPrint.Rows.Add(row);
+            row.BeginEdit();
+            return row;
+        }
+
+        /// <summary>Adds the attribute picked (LINK_ATTRIBUTE) to the attributes the tasks of the form are given by, once.</summary>
+        public void ModifyFormTaskAttribute(Allabex.Core.Collections.SerializableDictionary<string> attribute)
+        {
+            var link = Convert.ToInt32(attribute["LINK_ATTRIBUTE"]);
+            if (TabAttributeForm.Select(string.Format("[LINK_ATTRIBUTE] = {0}", link)).Length > 0)
+                return;
+            var row = TabAttributeForm.NewRow();
+            row["LINK_ATTRIBUTE"] = link;
+            if (TabAttributeForm.Columns.Contains("LINK_FORM") && TabForm != null && TabForm.Rows.Count > 0)
+                row["LINK_FORM"] = TabForm.Rows[0]["LINK_FORM"];
+            TabAttributeForm.Rows.Add(row);
+        }
+
+        /// <summary>Marks the table <paramref name="tableLink"/> deleted from the form's structure.</summary>
+        public void DeleteTableFromReportStruct(int tableLink)
+        {
+            foreach (var table in ReportTables.AllTables.Where(t => t.TableLink == tableLink))
+                table.WasDeleted = true;
+        }
+
+        /// <summary>
+        /// Saves a converted print template under <paramref name="templateName"/>; the form in which a converted
+        /// template is stored is shown in no file.
+        /// </summary>
+        public static SvodSaveResult SaveTemplate(IBackgroundHandler bgHandler, string templateName, object template, Allabex.DbClient.ConnectionSettings connectionSettings)
+        {
+            throw new NotSupportedException("Формат хранения преобразованного печатного шаблона не известен.");
+        }
 
         public ISaveResult Save(object saveParameters)
         {

@@ -1,11 +1,18 @@
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using Allabex.Core.Multithreading;
 using Allabex.Core.Data;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.Identifiers;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Dictionary.UniDict;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.ReportStruct;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
 using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.Utils.Structures.ReportStruct;
+using Allabex.Utilities.Serialization;
 
 namespace Allabex.Svod.DomainModels.ReportStruct
 {
@@ -35,6 +42,165 @@ namespace Allabex.Svod.DomainModels.ReportStruct
         public TableDescription TableDescription { get; set; }
 
         public List<ColumnDescription> Columns { get; set; }
+
+        /// <summary>The link of the table.</summary>
+        public int TableLink
+        {
+            get { return TableDescription.TableLink; }
+        }
+
+        /// <summary>The description of the table (<see cref="TableDescription"/>).</summary>
+        public TableDescription TableDesc
+        {
+            get { return TableDescription; }
+        }
+
+        private readonly Dictionary<int, DataTable> m_dictionaryRows = new Dictionary<int, DataTable>();
+
+        /// <summary>The universal dictionaries read for the table (by link).</summary>
+        public Dictionary<int, DataSet> Dictions { get; } = new Dictionary<int, DataSet>();
+
+        /// <summary>The rows of the universal dictionary <paramref name="dictionLink"/>, read once and kept in <see cref="Dictions"/>.</summary>
+        public DataSet LoadDictionary(IBackgroundHandler bgHandler, DataSource dataSource, int dictionLink)
+        {
+            var dictionary = UniDictModel.LoadDictionary(bgHandler, dataSource, m_dictionaryRows, dictionLink);
+            Dictions[dictionLink] = dictionary;
+            return dictionary;
+        }
+
+        /// <summary>Takes the sidewall columns off the table and unbinds the sidewall's dictionary.</summary>
+        public void ClearSidewall()
+        {
+            Columns.RemoveAll(c => c.IsSidewall);
+            TableDescription.SidewallDictionLink = null;
+        }
+
+        /// <summary>Takes the group columns off the table and unbinds the group's dictionary.</summary>
+        public void ClearGroup()
+        {
+            Columns.RemoveAll(c => c.IsGroup);
+            TableDescription.GroupDictionLink = null;
+        }
+
+        /// <summary>Binds the sidewall to the universal dictionary <paramref name="dictionLink"/>, a sidewall column for each of its columns.</summary>
+        public void SetSidewall(IBackgroundHandler bgHandler, int dictionLink)
+        {
+            TableDescription.SidewallDictionLink = dictionLink;
+            foreach (DataRow column in ReadDictionaryColumns(dictionLink).Rows)
+                Columns.Add(NewDictionaryColumn(dictionLink, column, true));
+        }
+
+        /// <summary>Binds the group to the universal dictionary <paramref name="dictionLink"/>, a group column for each of its columns.</summary>
+        public void SetGroup(IBackgroundHandler bgHandler, int dictionLink)
+        {
+            TableDescription.GroupDictionLink = dictionLink;
+            foreach (DataRow column in ReadDictionaryColumns(dictionLink).Rows)
+                Columns.Add(NewDictionaryColumn(dictionLink, column, false));
+        }
+
+        /// <summary>Rebinds the sidewall (and its columns) from the dictionary <paramref name="oldDictionLink"/> to <paramref name="newDictionLink"/>.</summary>
+        public void ChangeSidewall(IBackgroundHandler bgHandler, int oldDictionLink, int newDictionLink)
+        {
+            foreach (var column in Columns.Where(c => c.IsSidewall && c.DictionLink == oldDictionLink))
+            {
+                column.DictionLink = newDictionLink;
+                column.HasChanges = true;
+            }
+            TableDescription.SidewallDictionLink = newDictionLink;
+        }
+
+        /// <summary>Adds a sidewall column showing the dictionary's column picked (<paramref name="row"/>: LINK_DICTION, DICTION_COL_ORDER, COLUMN_NAME).</summary>
+        public void AddSidewallColumn(int dictionLink, Allabex.Core.Collections.SerializableDictionary<string> row)
+        {
+            var column = NewColumn(true, false);
+            column.DictionLink = dictionLink;
+            column.ColumnDictionType = ColumnDictionType.UniDict;
+            column.DictionColOrderSidewall = Convert.ToByte(row["DICTION_COL_ORDER"]);
+            column.Name = Convert.ToString(row["COLUMN_NAME"]).Trim();
+            Columns.Add(column);
+        }
+
+        /// <summary>Adds a group column showing the column picked of the group's dictionary.</summary>
+        public void AddGroupColumn(Allabex.Core.Collections.SerializableDictionary<string> row)
+        {
+            var column = NewColumn(false, true);
+            column.DictionLink = TableDescription.GroupDictionLink;
+            column.ColumnDictionType = ColumnDictionType.UniDict;
+            column.DictionColOrderBrick = Convert.ToByte(row["DICTION_COL_ORDER"]);
+            column.Name = Convert.ToString(row["COLUMN_NAME"]).Trim();
+            Columns.Add(column);
+        }
+
+        /// <summary>Moves the column one place up (swaps its order with the column before it).</summary>
+        public void ColumnUp(object column)
+        {
+            MoveColumn((ColumnDescription)column, -1);
+        }
+
+        /// <summary>Moves the column one place down (swaps its order with the column after it).</summary>
+        public void ColumnDown(object column)
+        {
+            MoveColumn((ColumnDescription)column, 1);
+        }
+
+        /// <summary>Drops the table built for the preview, if one was built (nothing is built: see <see cref="CreateSidewallTable"/>).</summary>
+        public void TryDropSidewallDb()
+        {
+        }
+
+        /// <summary>Builds the preview of the table from the sidewall's dictionary on a date; the form of the preview's storage is shown in no file.</summary>
+        public void CreateSidewallTable(IBackgroundHandler bgHandler, DateTime date)
+        {
+            throw new NotSupportedException("Построение таблицы предпросмотра боковика не известно.");
+        }
+
+        private void MoveColumn(ColumnDescription column, int step)
+        {
+            var ordered = Columns.OrderBy(c => c.Order).ToList();
+            var index = ordered.IndexOf(column);
+            var other = index + step;
+            if (index < 0 || other < 0 || other >= ordered.Count)
+                return;
+            var order = column.Order;
+            column.Order = ordered[other].Order;
+            ordered[other].Order = order;
+            column.HasChanges = true;
+            ordered[other].HasChanges = true;
+        }
+
+        private ColumnDescription NewColumn(bool isSidewall, bool isGroup)
+        {
+            return new ColumnDescription
+            {
+                IsSidewall = isSidewall,
+                IsGroup = isGroup,
+                Order = (byte)(Columns.Count == 0 ? 1 : Columns.Max(c => c.Order) + 1),
+                HasChanges = true
+            };
+        }
+
+        private ColumnDescription NewDictionaryColumn(int dictionLink, DataRow dictionaryColumn, bool isSidewall)
+        {
+            var column = NewColumn(isSidewall, !isSidewall);
+            column.DictionLink = dictionLink;
+            column.ColumnDictionType = ColumnDictionType.UniDict;
+            column.Name = Convert.ToString(dictionaryColumn["name"]);
+            if (isSidewall)
+                column.DictionColOrderSidewall = Convert.ToByte(dictionaryColumn["ord"]);
+            else
+                column.DictionColOrderBrick = Convert.ToByte(dictionaryColumn["ord"]);
+            return column;
+        }
+
+        /// <summary>The columns of the universal dictionary (dbo.unidict_col_get).</summary>
+        private DataTable ReadDictionaryColumns(int dictionLink)
+        {
+            return new LoadDataProxy().GetDataTableAsync(DataSource, new LoadDataIdentifier
+            {
+                StoredProcedure = "dbo.unidict_col_get",
+                StoredProcedureStringParams = new SerializableDictionary<string, string> { { "v_link_diction", dictionLink.ToString() } }
+            }).GetAwaiter().GetResult();
+        }
 
         public ISaveResult Save(object saveParameters)
         {

@@ -15,6 +15,9 @@ namespace Allabex.Svod.Utils.Structures
 
         public DataTable ReportOutputTable { get; set; }
 
+        /// <summary>All the result sets the procedure that saved gave out.</summary>
+        public DataSet OutputDataSet { get; set; }
+
         public string StoredProcedureName { get; set; }
 
         public string PrintErrorMessage { get; set; }
@@ -23,5 +26,23 @@ namespace Allabex.Svod.Utils.Structures
         /// The full protocol of the save (null: none).
         /// </summary>
         public SvodSaveResultProtocol FullSaveResultProtocol { get; set; }
+
+        /// <summary>
+        /// The message the saving procedure gave out (shown to the user when the save failed).
+        /// </summary>
+        public string OutputMessage { get; set; }
+
+        /// <summary>
+        /// The id of the log entry the save wrote.
+        /// </summary>
+        public int LogID { get; set; }
+
+        /// <summary>
+        /// The error codes of <see cref="ErrorID"/> known to the client.
+        /// </summary>
+        public static class InternalErrors
+        {
+            public const int NoErrors = 0;
+        }
     }
 }

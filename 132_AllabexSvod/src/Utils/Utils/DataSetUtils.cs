@@ -59,6 +59,12 @@ namespace Allabex.Svod.Utils.Utils
             return ToString(row[columnName], allowNull);
         }
 
+        /// <summary>The field as text (null when empty).</summary>
+        public static string FieldString(this DataRow row, string columnName)
+        {
+            return ToString(row[columnName], true);
+        }
+
         /// <summary>The field <paramref name="columnIndex"/> as text (an empty string when empty).</summary>
         public static string GetString(DataRow row, int columnIndex, bool allowNull = false)
         {

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Text;
@@ -55,6 +56,32 @@ namespace Allabex.Svod.Utils.Utils
                     break;
             }
             return (address.ToString(), trace.ToString());
+        }
+
+        /// <summary>
+        /// The response of <paramref name="request"/> (as <see cref="WebRequest.GetResponse"/> gives it).
+        /// The callers pass <paramref name="flag"/> = true; what it stands for is shown in no file, so
+        /// the response is got the same way either way.
+        /// </summary>
+        public static WebResponse GetResponse(this WebRequest request, bool flag = false)
+        {
+            return request.GetResponse();
+        }
+
+        /// <summary>
+        /// The body stream of <paramref name="response"/> (<paramref name="flag"/>: see <see cref="GetResponse(WebRequest, bool)"/>).
+        /// </summary>
+        public static Stream GetResponseStream(this WebResponse response, bool flag = false)
+        {
+            return response.GetResponseStream();
+        }
+
+        /// <summary>
+        /// The stream the body of <paramref name="request"/> is written to (<paramref name="flag"/>: see <see cref="GetResponse(WebRequest, bool)"/>).
+        /// </summary>
+        public static Stream GetRequestStream(this WebRequest request, bool flag = false)
+        {
+            return request.GetRequestStream();
         }
     }
 }

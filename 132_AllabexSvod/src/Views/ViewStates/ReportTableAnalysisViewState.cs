@@ -11,6 +11,9 @@ namespace Allabex.Svod.Views.ViewStates
     {
         public DateTime Date { get; set; }
 
+        /// <summary>The table the analysis is opened for.</summary>
+        public Allabex.Svod.Utils.Structures.TableDescriptionCollection.TableDescription ActiveTable { get; set; }
+
         public string ActiveRowCode { get; set; }
 
         public SerializableDictionary<int, string> SidewallFilters { get; set; }

@@ -30,9 +30,9 @@ namespace Allabex.Svod.Views.ViewStates
 
         public string FormCode { get; set; }
 
-        public int TableLink { get; set; }
+        public int? TableLink { get; set; }
 
-        public int BudgetHierarchyLink { get; set; }
+        public int? BudgetHierarchyLink { get; set; }
 
         public object SvodType { get; set; }
 
@@ -47,5 +47,8 @@ namespace Allabex.Svod.Views.ViewStates
         public int StructId { get; set; }
 
         public object Copyright { get; set; }
+
+        /// <summary>The values of the form's attributes the new report is created with.</summary>
+        public SerializableDictionary<string> Attributes { get; set; }
     }
 }

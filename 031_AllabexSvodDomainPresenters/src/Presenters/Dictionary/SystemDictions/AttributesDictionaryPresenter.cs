@@ -22,6 +22,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
     using Allabex.Svod.DomainModels.Dictionary.UniDict;
     using Allabex.Svod.DomainModels.Tasks;
     using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.UniDict;
+    using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
     using Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict;
     using Allabex.Svod.Utils.Constants;
     using Allabex.Svod.Utils.Enums;

@@ -21,7 +21,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
 	{
 		public override void OnExport(Views.UI.Abstract.BaseSvodExportEventArgs args)
 		{
-			var identifier = new DomainObjects.ModelIdentifiers.EOD.DictionaryEODExportIdentifier
+			var identifier = new DomainObjects.ModelIdentifiers.Dictionary.DictionaryEODExportIdentifier
 			{
 				Links = args.CheckedItems
 			};

@@ -9,6 +9,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
     using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
     using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;
     using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
+    using Allabex.Svod.Utils.Enums;
     using Allabex.Svod.Views.UI.Dictionary.SystemDictions;
 
     /// <summary>

@@ -1,5 +1,6 @@
 using Allabex.Core.Collections;
 using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
+using Allabex.Svod.DomainModels.Dictionary.Abstract;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.Dictionary.SystemDictions;
@@ -67,9 +68,9 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
 
             // An index past the end, for example a row removed meanwhile, skips the write-back but
             // still reaches the base call.
-            if (row < ((BaseDictionaryModel<BaseDictionaryIdentifier>)SimpleModel).Data.Rows.Count)
+            if (row < ((BaseDictionaryModel)SimpleModel).Data.Rows.Count)
             {
-                DataRow r = ((BaseDictionaryModel<BaseDictionaryIdentifier>)SimpleModel).Data.Rows[row];
+                DataRow r = ((BaseDictionaryModel)SimpleModel).Data.Rows[row];
 
                 switch (modifyingContext.RelationID)
                 {

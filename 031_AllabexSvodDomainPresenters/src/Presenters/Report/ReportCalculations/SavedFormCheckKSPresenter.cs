@@ -231,7 +231,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations
         /// </summary>
         public override void OnTimerElapsed(object sender, ElapsedEventArgs e)
         {
-            var timer = (Timer)sender;
+            var timer = (System.Timers.Timer)sender;
             if (SimpleModel == null || SimpleModel.EntityID == (StringWrapper)null || ViewContext.BackgroundHandler == null)
             {
                 this.DisposeTimer(timer);

@@ -69,6 +69,8 @@ using Allabex.Svod.Utils.Enums;
 using Allabex.Svod.DomainObjects.Adapters.Report.ReportCalculations;
 using Allabex.Svod.Views.UI.Report.SavedForm;
 using Allabex.Core.DomainControllers.Abstract.Events.CompleteEventArgs;
+using Allabex.Svod.DomainPresenters.Presenters.Report.TaskList;
+using Allabex.Svod.DomainPresenters.Presenters.EDS;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
 {

@@ -4,6 +4,7 @@ using Allabex.Svod.DomainPresenters.Tasks;
 using Allabex.Svod.Utils.Structures.Report.SavedForm;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.Report.SavedForm;
+using Allabex.Svod.DomainModels.Tasks;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
 {

@@ -6,6 +6,7 @@ using Allabex.Core.Views.UI.Abstract;
 using Allabex.Core.Views.ViewStates;
 using Allabex.Svod.DomainModels.Report.TaskList;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.ReportCalculations;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.TaskList;
 using Allabex.Svod.DomainPresenters.Presenters.Intermediate.ToBackgroundPeriod;
 using Allabex.Svod.Utils.Enums;
 using Allabex.Svod.Views.UI.Report.TaskList;
@@ -17,7 +18,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
     /// window.
     /// </summary>
     [KnownViewContext(Core.Views.Abstract.Frame.FrameType.Window_Frame)]
-    public class CompareReportPresenter : Svod.DomainPresenters.BaseSvodSimplePresenter<ICompareReportView, CompareReportModel>
+    public class CompareReportPresenter : Svod.DomainPresenters.Presenters.BaseSvodSimplePresenter<ICompareReportView, CompareReportModel>
     {
         public ReportNavigationPresenter NavigationPresenter { get; set; }
 

@@ -41,6 +41,7 @@ using System.Data;
 using System.Linq;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Svod.DomainObjects;
+using Allabex.Svod.DomainObjects.Items;
 
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList

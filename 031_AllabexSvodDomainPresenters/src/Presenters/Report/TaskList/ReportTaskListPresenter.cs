@@ -195,6 +195,43 @@ create table table3_backup as select * from table3;
             else
                 base.OnSaved(sender, args);
         }
+
+        /// <summary>
+        /// Reloads the report list of the data source. Explicit reloads always proceed; an
+        /// automatic one is skipped when the user has turned off AutoUpdateReportList. Does
+        /// nothing when no list with a loaded model is open for the data source.
+        /// </summary>
+        public static void Reload(Allabex.Core.Data.DataSource dataSource, bool isAutomaticalyReload)
+        {
+            Reload(dataSource, null, isAutomaticalyReload);
+        }
+
+        public static void Reload(Allabex.Core.Data.DataSource dataSource, Allabex.Core.Views.Abstract.ViewContext.ViewShowMode? showMode = null, bool isAutomaticalyReload = false)
+        {
+            var presenter = Allabex.Core.DomainControllers.Abstract.SimplePresenters.DomainProvider.ResolvePresenter<ReportTaskListPresenter>(dataSource);
+            if (presenter == null || presenter.SimpleModel == null || presenter.SimpleModel.Outcome == null)
+                return;
+
+            if (isAutomaticalyReload && !presenter.SimpleModel.Settings.AutoUpdateReportList)
+                return;
+
+            // Without a show mode the properties stay null and the reload keeps the current mode.
+            ViewContext.OverrideProperties properties = null;
+            if (showMode.HasValue)
+                properties = new ViewContext.OverrideProperties { ViewShowMode = showMode };
+
+            presenter.BeginReload(properties, null);
+        }
+
+        /// <summary>
+        /// Reloads the cache list on the open report list of the data source, if it has a view and a loaded model.
+        /// </summary>
+        public static void ReloadCacheList(Allabex.Core.Data.DataSource dataSource)
+        {
+            var presenter = Allabex.Core.DomainControllers.Abstract.SimplePresenters.DomainProvider.ResolvePresenter<ReportTaskListPresenter>(dataSource);
+            if (presenter != null && presenter.SimpleModel != null && presenter.SimpleModel.Outcome != null && presenter.View != null)
+                presenter.View.ReloadCacheList();
+        }
         #endregion
     }
 }

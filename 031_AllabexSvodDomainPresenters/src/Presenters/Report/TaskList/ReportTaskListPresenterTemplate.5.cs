@@ -7,6 +7,7 @@ using Allabex.Core.ReportGenerator;
 using Allabex.Core.Tasks;
 using Allabex.Core.Utils;
 using Allabex.Core.Views.Events;
+using Allabex.Core.AddinManager;
 using Allabex.FileArchive.DomainObjects.OutcomeIdentifiers;
 using Allabex.Meta.DomainObjects;
 using Allabex.Svod.DomainModels.Report.TaskList;

@@ -251,6 +251,15 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
         /// </summary>
         public virtual Task OnValuesSelectedAsync(object sender, DictionaryList selectedValues, BaseSelectModifyingContext modifyingContext, CancellationToken cancellationToken = default(CancellationToken))
         {
+            return AfterSelectCommandAsync(modifyingContext, selectedValues, cancellationToken);
+        }
+
+        /// <summary>
+        /// Applies <paramref name="selectedValues"/> picked for the relation of <paramref name="modifyingContext"/>
+        /// (<see cref="OnValuesSelectedAsync"/>); heirs apply them, here nothing is done.
+        /// </summary>
+        protected virtual Task AfterSelectCommandAsync(BaseSelectModifyingContext modifyingContext, DictionaryList selectedValues, CancellationToken cancellationToken = default(CancellationToken))
+        {
             return Task.CompletedTask;
         }
 

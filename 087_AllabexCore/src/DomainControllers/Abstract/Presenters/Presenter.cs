@@ -87,9 +87,18 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
 
         #region Outcomes
 
+        /// <summary>An outcome has been opened in its view (<see cref="OnOutcomeOpened"/>).</summary>
+        public event EventHandler<Allabex.Core.DomainModels.Events.OutcomeEventArgs> OutcomeOpened;
+
+        /// <summary>The view of an outcome has been closed (<see cref="OnOutcomeClosed"/>).</summary>
+        public event EventHandler<Allabex.Core.DomainModels.Events.OutcomeEventArgs> OutcomeClosed;
+
         /// <summary>An outcome has been opened in its view.</summary>
         public virtual void OnOutcomeOpened(BaseViewableOutcomeInfo outcomeInfo, IViewState viewState)
         {
+            var opened = OutcomeOpened;
+            if (opened != null)
+                opened(this, new Allabex.Core.DomainModels.Events.OutcomeEventArgs(outcomeInfo));
         }
 
         /// <summary>Before an outcome is reloaded; false cancels the reload.</summary>
@@ -119,6 +128,9 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
         /// <summary>The view of an outcome has been closed.</summary>
         public virtual void OnOutcomeClosed(BaseViewableOutcomeInfo outcomeInfo)
         {
+            var closed = OutcomeClosed;
+            if (closed != null)
+                closed(this, new Allabex.Core.DomainModels.Events.OutcomeEventArgs(outcomeInfo));
         }
 
         protected virtual void OnSaveFailed(object sender, Exception error)

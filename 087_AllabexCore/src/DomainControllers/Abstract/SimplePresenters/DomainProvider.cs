@@ -86,6 +86,25 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
             return ResolvePresenter<T>(parent, relationID, null, viewContext);
         }
 
+        /// <summary>
+        /// The presenter made without a parent (one the application opens itself), identifier or view context of its own.
+        /// </summary>
+        public static T ResolvePresenter<T>()
+            where T : SimplePresenter, new()
+        {
+            return ResolvePresenter<T>((object)null, (IOutcomeIdentifier)null, null);
+        }
+
+        /// <summary>
+        /// The presenter made over <paramref name="currentDataSource"/> for the entity <paramref name="entityID"/> and
+        /// <paramref name="outcome"/>, as <see cref="ResolvePresenter{T}(object, string, IOutcomeIdentifier, ViewContext)"/> makes it.
+        /// </summary>
+        public static T ResolvePresenter<T>(Allabex.Core.Data.DataSource currentDataSource, string entityID, IOutcomeIdentifier outcome, ViewContext viewContext)
+            where T : SimplePresenter, new()
+        {
+            return ResolvePresenter<T>((object)currentDataSource, entityID, outcome, viewContext);
+        }
+
         public static SimplePresenter ResolvePresenter(Type presenterType, object parent, IOutcomeIdentifier identifier = null, ViewContext viewContext = null)
         {
             SimplePresenter presenter;

@@ -24,5 +24,10 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
         void BeginBackgroundCommand(string message, BghBuilder builder);
 
         void BeginOpen();
+
+        /// <summary>
+        /// Loads the presenter's outcome again in the background; the handle is set when it has been reloaded.
+        /// </summary>
+        System.Threading.EventWaitHandle BeginReload();
     }
 }

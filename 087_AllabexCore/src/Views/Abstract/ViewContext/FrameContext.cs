@@ -36,5 +36,13 @@ namespace Allabex.Core.Views.Abstract.ViewContext
             else
                 base.Show();
         }
+
+        public override void Close()
+        {
+            if (Frame != null)
+                Frame.Close();
+            else
+                base.Close();
+        }
     }
 }

@@ -20,6 +20,14 @@ namespace Allabex.Core.Views.Abstract.ViewContext
         }
 
         /// <summary>
+        /// A view shown in <paramref name="hostContainer"/>, a host container the view events hand as an object.
+        /// </summary>
+        public HostContainerContext(object hostContainer)
+            : this((IHostContainer)hostContainer)
+        {
+        }
+
+        /// <summary>
         /// The container the view is placed in.
         /// </summary>
         public IHostContainer HostContainer { get; set; }

@@ -46,6 +46,13 @@ namespace Allabex.Core.Views.Abstract.ViewContext
         }
 
         /// <summary>
+        /// Closes the view opened in this context (one with a frame of its own closes its frame; others: nothing to close).
+        /// </summary>
+        public virtual void Close()
+        {
+        }
+
+        /// <summary>
         /// Text shown over the view while one of its operations runs (null: none).
         /// </summary>
         public string Text { get; set; }

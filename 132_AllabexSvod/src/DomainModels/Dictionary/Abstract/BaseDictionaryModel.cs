@@ -68,7 +68,19 @@ namespace Allabex.Svod.DomainModels.Dictionary.Abstract
 
         public DataTable Data => LocalDbOutcome?.Data != null && LocalDbOutcome.Data.Tables.Count > 0 ? LocalDbOutcome.Data.Tables[0] : null;
 
+        /// <summary>The records read (all the tables of the last load).</summary>
+        public DataSet DataSet => LocalDbOutcome?.Data;
+
+        /// <summary>Loads the list on the calling thread (a background job's handler) with the identifier it was opened with.</summary>
+        public void Build(IBackgroundHandler backgroundHandler)
+        {
+            ReloadAsync(Identifier).GetAwaiter().GetResult();
+        }
+
         public SchemableRelationalOutcome LocalDbOutcome { get; protected set; }
+
+        /// <summary>Whether the entity's records are loaded through the local database (the entity's description says so).</summary>
+        public bool LoadByLocalDb => EntityDescription != null && EntityDescription.LoadByLocalDb;
 
         public object DataLoader { get; protected set; }
 

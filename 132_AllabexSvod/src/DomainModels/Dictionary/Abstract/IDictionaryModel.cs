@@ -46,6 +46,9 @@ namespace Allabex.Svod.DomainModels.Dictionary.Abstract
         /// <summary>The records in the local database (paging, sorting, filtering).</summary>
         SchemableRelationalOutcome LocalDbOutcome { get; }
 
+        /// <summary>Whether the entity's records are loaded through the local database.</summary>
+        bool LoadByLocalDb { get; }
+
         /// <summary>The loader of the current batch read and its command's identifier (empty: none).</summary>
         object DataLoader { get; }
 

@@ -18,5 +18,12 @@ namespace Allabex.Svod.DomainModels.Dictionary.RRO
             : base(baseModelDeps, loadDataProxy)
         {
         }
+
+        /// <summary>
+        /// The universal dictionary that holds the types (the one whose code is the list's entity;
+        /// dbo.unidict_link_get; none: 0).
+        /// </summary>
+        public int DictionLink => Allabex.Svod.DomainModels.Dictionary.SystemDictions.OrganizationModel
+            .GetDictionaryUnidictLink(null, DictionaryDataSource, EntityID?.Value).GetValueOrDefault();
     }
 }

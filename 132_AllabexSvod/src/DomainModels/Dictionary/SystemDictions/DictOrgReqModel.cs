@@ -15,5 +15,8 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
             : base(baseModelDeps, loadDataProxy)
         {
         }
+
+        /// <summary>The rows of the universal dictionaries read for the screen, by their links (UniDictModel.LoadDictionary keeps them here).</summary>
+        public System.Collections.Generic.Dictionary<int, System.Data.DataTable> Dictionaries { get; } = new System.Collections.Generic.Dictionary<int, System.Data.DataTable>();
     }
 }

@@ -21,5 +21,8 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
             : base(baseModelDeps, loadDataProxy)
         {
         }
+
+        /// <summary>The key the model is kept under while a job works with it.</summary>
+        public Allabex.Core.DomainModels.Storage.ModelKey Key => new Allabex.Core.DomainModels.Storage.ModelKey(GetType(), DataSource, EntityID, OutcomeIdentifier);
     }
 }

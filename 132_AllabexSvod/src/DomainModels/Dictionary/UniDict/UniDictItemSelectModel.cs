@@ -17,5 +17,21 @@ namespace Allabex.Svod.DomainModels.Dictionary.UniDict
 
         /// <summary>The identifier the list is opened with.</summary>
         public new UniDictItemSelectIdentifier OutcomeIdentifier => Identifier as UniDictItemSelectIdentifier;
+
+        /// <summary>
+        /// Forgets the rows of the dictionary <paramref name="dictionLink"/> kept on the client for the
+        /// date, budget, organisation and data source given. The loaders keep no such cache (the rows
+        /// are read anew on each load), so there is nothing to forget.
+        /// </summary>
+        public static void ClearDictionaryStorage(int dictionLink, System.DateTime? date, int budgetLink, int organizationLink, int? dataSourceId)
+        {
+        }
+
+        /// <summary>Clears the server's cache of the universal dictionary <paramref name="dictionLink"/>.</summary>
+        public static void ClearUniDictCache(Allabex.Core.Data.DataSource dataSource, Allabex.Core.Multithreading.IBackgroundHandler bgHandler, int dictionLink,
+            System.DateTime? date = null, int? budgetLink = null, int? organizationLink = null)
+        {
+            LoadDataModel.RaDictionCacheClear(dataSource, dictionLink, false);
+        }
     }
 }

@@ -43,6 +43,21 @@ namespace Allabex.Svod.DomainModels.Dictionary.UniDict
             return LoadDictionary(null, dataSource, dictionaries, dictionLink);
         }
 
+        /// <summary>The table of the rows of a dictionary read by <see cref="LoadDictionary(DataSource, Dictionary{int, DataTable}, int)"/> (null: none).</summary>
+        public static DataTable GetDataTable(DataSet dictionary)
+        {
+            if (dictionary == null)
+                return null;
+            return dictionary.Tables.Contains(UniDictItemSelectIdentifier.UniDictTable) ? dictionary.Tables[UniDictItemSelectIdentifier.UniDictTable]
+                : dictionary.Tables.Count > 0 ? dictionary.Tables[0] : null;
+        }
+
+        /// <summary>Whether the user <paramref name="userLink"/> keeps his filters of the grids of the dictionaries (user option UNIDICT_SAVE_FILTER = 1).</summary>
+        public static bool GetUniDictSaveFilterOption(DataSource dataSource, int userLink)
+        {
+            return LoadDataModel.GetNumericOption(dataSource, "UNIDICT_SAVE_FILTER", userLink) == 1;
+        }
+
         /// <summary>Removes the row <paramref name="dictionRowLink"/> (LINK_DICTION_ROW) from the dictionary's rows (it is deleted on save).</summary>
         public static void DeleteTabDictionRow(DataTable tabDictionRow, int dictionRowLink)
         {

@@ -15,6 +15,15 @@ namespace Allabex.Svod.DomainModels.EOD.BFT
 
         public EntityIdentifier EntityID { get; set; }
 
+        /// <summary>The saved forms sent.</summary>
+        public Allabex.Svod.DomainObjects.ModelIdentifiers.Report.TaskList.SavedFormsDictionaryIdentifier OutcomeIdentifier { get; set; }
+
+        /// <summary>How the file sent is signed.</summary>
+        public Allabex.Svod.Utils.Settings.EDS.EdsSignSettings Settings { get; set; } = new Allabex.Svod.Utils.Settings.EDS.EdsSignSettings();
+
+        /// <summary>The 86n file sent (signed before the sending).</summary>
+        public string FileName { get; set; }
+
         public ISaveResult Save(object saveParameters)
         {
             return new SvodSaveResult();

@@ -37,6 +37,15 @@ namespace Allabex.Svod.DomainModels.EOD.SavedForm
         /// <summary>The export formats and print templates of the forms.</summary>
         public DataTable FormsInfo { get; set; }
 
+        /// <summary>The visual schema of the export formats and print templates of the forms (<see cref="FormsInfo"/>; null: none).</summary>
+        public Allabex.Core.DomainObjects.MetaData.VisualSchema PrintEntity { get; set; }
+
+        /// <summary>The visual schema of the forms (<see cref="Forms"/>; null: none).</summary>
+        public Allabex.Core.DomainObjects.MetaData.VisualSchema FormsEntity { get; set; }
+
+        /// <summary>The visual schema of the protocol of the export (null: none).</summary>
+        public Allabex.Core.DomainObjects.MetaData.VisualSchema ReportEntity { get; set; }
+
         /// <summary>The name of the table of the print options of the form in <see cref="Reports"/>.</summary>
         public static string GetSettingsTableName(FormInfo info)
         {

@@ -15,6 +15,9 @@ namespace Allabex.Svod.DomainModels.EOD.SavedForm
 
         public EntityIdentifier EntityID { get; set; }
 
+        /// <summary>The protocol shown and the outcome of the exchange script.</summary>
+        public SavedFormProtocolOutcome Outcome { get; set; }
+
         public ISaveResult Save(object saveParameters)
         {
             return new SvodSaveResult();

@@ -46,6 +46,10 @@ namespace Allabex.Svod.DomainModels.Report.ReportCalculations
         /// <summary>The day the reports are created on (the end of the period of the identifier).</summary>
         public System.DateTime PeriodDate { get; set; }
 
+        /// <summary>The managers of the task attributes of the forms whose attributes are loaded, by form.</summary>
+        public Dictionary<string, Allabex.Svod.Utils.Structures.Dictionary.SystemDictions.FormAttributesManager> FormsManagers { get; } =
+            new Dictionary<string, Allabex.Svod.Utils.Structures.Dictionary.SystemDictions.FormAttributesManager>();
+
         /// <summary>The table the user edits the attributes of the form (by the guid of its entry) in; null before they are loaded.</summary>
         public DataTable GetAttributeEditTable(string formGuid)
         {

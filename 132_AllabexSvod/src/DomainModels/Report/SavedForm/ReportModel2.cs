@@ -66,6 +66,9 @@ namespace Allabex.Svod.DomainModels.Report.SavedForm
         /// <summary>The columns of the saved form denied to the user (LINK_COL).</summary>
         public DataTable DeniedColumns { get; set; }
 
+        /// <summary>The links of the columns the user blocked for himself in the report.</summary>
+        public List<int> SelfBlockedColumns { get; } = new List<int>();
+
         /// <summary>The date the report is filled on.</summary>
         public DateTime Date { get; set; }
 
@@ -151,6 +154,75 @@ namespace Allabex.Svod.DomainModels.Report.SavedForm
                 StoredProcedureIntParams = new Allabex.Utilities.Serialization.SerializableDictionary<string, int?> { { "link_saved_form", SavedForm.LinkSavedForm } },
                 StoredProcedureStringParams = new Allabex.Utilities.Serialization.SerializableDictionary<string, string> { { "note", note } }
             }).GetAwaiter().GetResult();
+        }
+
+        /// <summary>The summary of the report: its form, period, budget, organisation and status.</summary>
+        public System.Text.StringBuilder GetReportSummaryInfo(Allabex.Svod.Views.UI.Report.SavedForm.LoadReportInfoEventArgs args)
+        {
+            var sb = new System.Text.StringBuilder();
+            sb.AppendLine(string.Format("Форма: {0}", ReportTask.FormCode));
+            sb.AppendLine(string.Format("Период: тип {0}, номер {1}, год {2}", ReportTask.PeriodType, ReportTask.PeriodNumber, ReportTask.Year));
+            sb.AppendLine(string.Format("Бюджет: {0} {1}", ReportTask.BudgetCode, ReportTask.BudgetName));
+            sb.AppendLine(string.Format("Организация: {0} {1}", ReportTask.OrganizationCode, ReportTask.OrganizationName));
+            if (SavedForm != null)
+                sb.AppendLine(string.Format("Статус: {0}", SavedForm.SavedFormStatusLink));
+            return sb;
+        }
+
+        /// <summary>The system information of the report: the links of the saved form, the task, the form and the data source.</summary>
+        public System.Text.StringBuilder GetReportSystemInfo(Allabex.Svod.Views.UI.Report.SavedForm.LoadReportInfoEventArgs args)
+        {
+            var sb = new System.Text.StringBuilder();
+            sb.AppendLine(string.Format("LINK_SAVED_FORM: {0}", SavedForm == null ? (object)null : SavedForm.LinkSavedForm));
+            sb.AppendLine(string.Format("LINK_TASK: {0}", ReportTask.TaskLink));
+            sb.AppendLine(string.Format("LINK_FORM: {0}", ReportTask.FormLink));
+            sb.AppendLine(string.Format("LINK_BUDGET: {0}", ReportTask.BudgetLink));
+            sb.AppendLine(string.Format("LINK_ORGANIZATION: {0}", ReportTask.OrganizationLink));
+            sb.AppendLine(string.Format("Источник данных: {0}", DataSource == null ? null : DataSource.Id.ToString()));
+            return sb;
+        }
+
+        /// <summary>The statistics of the report: the rows of its open tables (of the table <c>TableLink</c> of the request when given).</summary>
+        public System.Text.StringBuilder GetReportStatisticsInfo(Allabex.Svod.Views.UI.Report.SavedForm.LoadReportInfoEventArgs args)
+        {
+            var sb = new System.Text.StringBuilder();
+            foreach (var table in GetReportTableModels())
+            {
+                if (table.TableDescription == null || (args != null && args.TableLink != 0 && table.TableDescription.TableLink != args.TableLink))
+                    continue;
+                sb.AppendLine(table.GetReportTableSummary().ToString());
+            }
+            return sb;
+        }
+
+        public SvodSaveResult StartCalculation(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, int savedFormLink)
+        {
+            throw new NotSupportedException("How the calculation (consolidation) of a saved form is run is shown in no file.");
+        }
+
+        public SvodSaveResult CopyReport()
+        {
+            throw new NotSupportedException("Which data of a saved form its copy takes is shown in no file.");
+        }
+
+        public void TryPrintReport(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, System.IO.Stream stream)
+        {
+            throw new NotSupportedException("The Excel format a report is printed in is shown in no file.");
+        }
+
+        public void TuneNewReport(object reportViewState)
+        {
+            throw new NotSupportedException("Which values of the attributes a new report takes is shown in no file.");
+        }
+
+        public Allabex.Svod.Utils.Validation.SavedFormValidateResult ValidateSavedForm(Allabex.Svod.Utils.Structures.Report.SavedForm.ReportValidateSettings settings)
+        {
+            throw new NotSupportedException("The rules a saved form is validated by are shown in no file.");
+        }
+
+        public void ShowTotal(DataTable options, int? printFormLink, int? tableLink)
+        {
+            throw new NotSupportedException("How the subtotals of a report are made is shown in no file.");
         }
 
         /// <summary>The data of the screen.</summary>

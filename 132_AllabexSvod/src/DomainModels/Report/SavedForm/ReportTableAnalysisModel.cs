@@ -33,6 +33,19 @@ namespace Allabex.Svod.DomainModels.Report.SavedForm
         /// <summary>The tables of the form.</summary>
         public List<TableDescription> Tables { get; set; }
 
+        public void Detail(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, int level, int rowLink)
+        {
+            throw new System.NotSupportedException("Where the rows of a consolidated report the analysis details a row into are read from is shown in no file.");
+        }
+
+        /// <summary>
+        /// Keeps the row or group the user picked as what the analysis is opened for, before the outcome is read anew: the
+        /// <see cref="AnalysisContext"/> the picks are written into is the model's identifier itself, so it holds them already.
+        /// </summary>
+        public void Store()
+        {
+        }
+
         /// <summary>The analysis found nothing.</summary>
         public bool IsAnalysisSuccess { get; set; }
     }

@@ -13,6 +13,12 @@ using Allabex.Svod.Utils.Structures.ReportStruct;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.SavedForm;
 using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.Utils.Structures.Report.SavedForm;
+using Allabex.Core.Collections;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.Dictionary.UniDict;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
+using Allabex.Svod.Utils.Presenters;
+using Allabex.Svod.Utils.Structures.Dictionary.SystemDictions;
 
 namespace Allabex.Svod.DomainModels.Report.SavedForm
 {
@@ -66,7 +72,7 @@ namespace Allabex.Svod.DomainModels.Report.SavedForm
         /// <summary>The date the report is filled on.</summary>
         public DateTime Date { get; set; }
 
-        public TableDescription TableDescription { get; set; }
+        public TableDescriptionCollection.TableDescription TableDescription { get; set; }
 
         /// <summary>The columns of the table.</summary>
         public List<ColumnDescription> Columns { get; set; }
@@ -162,7 +168,7 @@ namespace Allabex.Svod.DomainModels.Report.SavedForm
         /// (column, value) into their columns. <paramref name="sidewallTable"/> and <paramref name="groupTable"/> are the tables
         /// the sidewall and group rows come from; how their columns map to the row's is shown in no file, so they are not read.
         /// </summary>
-        public void ModifyReportRow(DataRow row, string columnKey, object value, DataTable sidewallTable, DataTable groupTable, Dictionary<string, string> autoValues)
+        public void ModifyReportRow(DataRow row, string columnKey, object value, object sidewallTable, object groupTable, Dictionary<string, string> autoValues)
         {
             var chosen = value as IDictionary<string, object>;
             if (chosen != null)
@@ -296,6 +302,282 @@ namespace Allabex.Svod.DomainModels.Report.SavedForm
         private static bool IsEmpty(object value)
         {
             return value == null || value == DBNull.Value || string.IsNullOrEmpty(value.ToString());
+        }
+
+        /// <summary>The rows of the dictionaries the table has read (by the link of the dictionary).</summary>
+        private readonly Dictionary<int, DataTable> m_dictionaries = new Dictionary<int, DataTable>();
+
+        /// <summary>The rules of the control sums of the table (null: not made or failed).</summary>
+        public object CheckSums { get; set; }
+
+        /// <summary>The column with the link <paramref name="columnLink"/> (null: there is none).</summary>
+        public ColumnDescription GetColumnDescription(int columnLink)
+        {
+            return Columns == null ? null : Columns.FirstOrDefault(c => c.ColumnLink == columnLink);
+        }
+
+        /// <summary>The group the user picked becomes the group the user works in.</summary>
+        public void SetDefaultGroup(Dictionary<string, object> selectedValue)
+        {
+            ActiveGroup = selectedValue == null ? null : new ReportTableGroup(selectedValue);
+        }
+
+        /// <summary>
+        /// The rows of the dictionary <paramref name="dictionLink"/> (kept once read); <paramref name="useDirty"/>: read
+        /// them anew, not the copy kept.
+        /// </summary>
+        public DataSet LoadUniDict(int dictionLink, bool useDirty = false)
+        {
+            if (useDirty)
+                m_dictionaries.Remove(dictionLink);
+            return UniDictModel.LoadDictionary(DataSource, m_dictionaries, dictionLink);
+        }
+
+        /// <summary>The rows of the dictionary of the groups of the table (null: the table has no groups).</summary>
+        public DataSet GetGroups(SidewallVisibleType visibleType)
+        {
+            return TableDescription != null && TableDescription.GroupDictionLink.HasValue ? LoadUniDict(TableDescription.GroupDictionLink.Value) : null;
+        }
+
+        /// <summary>The table of the groups of the table (null: the table has no groups).</summary>
+        public object LoadGroups(SidewallVisibleType visibleType)
+        {
+            var groups = GetGroups(visibleType);
+            return groups == null ? null : UniDictModel.GetDataTable(groups);
+        }
+
+        /// <summary>The rows of the dictionary of the sidewall of the table (null: the table has no sidewall dictionary).</summary>
+        public DataTable GetSidewallTable(SidewallVisibleType visibleType)
+        {
+            return TableDescription != null && TableDescription.SidewallDictionLink.HasValue
+                ? UniDictModel.GetDataTable(LoadUniDict(TableDescription.SidewallDictionLink.Value))
+                : null;
+        }
+
+        /// <summary>The sidewall of the table (see <see cref="GetSidewallTable"/>).</summary>
+        public object LoadSidewall(SidewallVisibleType visibleType)
+        {
+            return GetSidewallTable(visibleType);
+        }
+
+        /// <summary>The rows of the dictionaries the columns of the table take their values from, by the link of the dictionary.</summary>
+        public SerializableDictionary<int, DataSet> GetDictionariesForAutoValue()
+        {
+            var result = new SerializableDictionary<int, DataSet>();
+            if (Columns == null)
+                return result;
+            foreach (var dictionLink in Columns.Where(c => c.IsSelectableFromUniDict).Select(c => c.DictionLink.Value).Distinct())
+                result[dictionLink] = LoadUniDict(dictionLink);
+            return result;
+        }
+
+        /// <summary>
+        /// The automatic values (column, value) of the code in the column <paramref name="columnKey"/> of <paramref name="row"/>:
+        /// the link of the row of the column's dictionary (LINK_DICTION_ROW) that has the code; null when the column takes no
+        /// values from a dictionary or no row has the code. <paramref name="dictionaries"/> are the dictionaries already read
+        /// (by link; null: read them).
+        /// </summary>
+        public Dictionary<string, string> GetAutoValue(IBackgroundHandler bgHandler, DataRow row, object dictionaries, string columnKey)
+        {
+            var column = GetColumnDescription(columnKey);
+            if (column == null || !column.IsSelectableFromUniDict)
+                return null;
+            var known = dictionaries as IDictionary<int, DataSet>;
+            DataSet dictionary;
+            if (known == null || !known.TryGetValue(column.DictionLink.Value, out dictionary))
+                dictionary = LoadUniDict(column.DictionLink.Value);
+            var code = row[columnKey].ToString();
+            var found = UniDictModel.GetDataTable(dictionary).Rows.Cast<DataRow>().FirstOrDefault(r => string.Equals(r["code"].ToString(), code));
+            if (found == null)
+                return null;
+            return new Dictionary<string, string> { { LINK_DICTION_ROW, found["link_diction_row"].ToString() } };
+        }
+
+        /// <summary>The column of the table that holds the link of the row of the sidewall dictionary.</summary>
+        private const string LINK_DICTION_ROW = "LINK_DICTION_ROW";
+
+        /// <summary>
+        /// Writes the row <paramref name="selectedValue"/> picked from the dictionary of the sidewall column <paramref name="column"/>
+        /// into <paramref name="row"/>: its CODE into the column and its link into LINK_DICTION_ROW (when the table has it).
+        /// </summary>
+        public void ModifySidewallFromDictionary(DataRow row, Dictionary<string, object> selectedValue, ColumnDescription column, object fullSidewallTable, DictionaryList selectedValues)
+        {
+            Dictionary<string, string> autoValues = null;
+            object link;
+            if (row.Table.Columns.Contains(LINK_DICTION_ROW) && selectedValue.TryGetValue(LINK_DICTION_ROW, out link) && link != null)
+                autoValues = new Dictionary<string, string> { { LINK_DICTION_ROW, link.ToString() } };
+            ModifyReportRow(row, column.Key, selectedValue, fullSidewallTable, null, autoValues);
+        }
+
+        /// <summary>Writes the CODE of the first value picked from the dictionary of the data column <paramref name="column"/> into <paramref name="row"/>.</summary>
+        public void FillDataColumn(DataRow row, ColumnDescription column, DictionaryList selectedValues)
+        {
+            ModifyReportRow(row, column.Key, selectedValues.FirstOrDefault(), null, null, null);
+        }
+
+        /// <summary>Writes the code <paramref name="code"/> of the register of spending obligations into <paramref name="row"/>.</summary>
+        public void ModifyRRORowCode(DataRow row, string code, object sidewallTable)
+        {
+            ModifyReportRow(row, KsRROReportColumns.RRO_CODE, code, sidewallTable, null, null);
+        }
+
+        public void UpdateRRORowData(string level, string columnKey, DataTable actData, DataRow row, bool modify)
+        {
+            throw new NotSupportedException("Which columns of the register of spending obligations take the data of a normative act is shown in no file.");
+        }
+
+        /// <summary>
+        /// The columns of the dictionary of <paramref name="column"/> the picker shows, with their titles: the columns of the
+        /// table that take their values from the same dictionary (null: the column takes no values from a dictionary).
+        /// </summary>
+        public SerializableDictionary<string, string> GetColumnDictionaryVisualSchema(ColumnDescription column)
+        {
+            if (column == null || !column.DictionLink.HasValue || Columns == null)
+                return null;
+            var result = new SerializableDictionary<string, string>();
+            foreach (var c in Columns.Where(c => c.DictionLink == column.DictionLink))
+                result[c.Key] = c.Title;
+            return result;
+        }
+
+        /// <summary>The descriptions of the attributes of the task of the report, by their links.</summary>
+        public SerializableDictionary<int, AttributeDescription> GetAttributesDictionary()
+        {
+            return AttributeUtils.GetAttributesDictionary(ReportModel == null ? null : ReportModel.AttributesDictionary);
+        }
+
+        /// <summary>
+        /// The filters of the rows of the dictionary of <paramref name="column"/> a cell of <paramref name="row"/> may take. Which
+        /// attributes of the task limit a dictionary's rows is shown in no file, so no filter is made (all rows are offered).
+        /// </summary>
+        public List<string> GetColumnDictionaryFilters(IBackgroundHandler bgHandler, object attributes, ColumnDescription column, DataRow row)
+        {
+            return new List<string>();
+        }
+
+        /// <summary>The filter of the rows of <paramref name="dictionary"/> a cell of <paramref name="row"/> may take (see <see cref="GetColumnDictionaryFilters"/>).</summary>
+        public string GetUniDictTableFilter(IBackgroundHandler bgHandler, object attributes, DataTable dictionary, ColumnDescription column, DataRow row)
+        {
+            var filters = GetColumnDictionaryFilters(bgHandler, attributes, column, row);
+            return filters.Count == 0 ? null : string.Join(" AND ", filters);
+        }
+
+        /// <summary>Puts the column among the columns the user blocked for himself in the report.</summary>
+        public void AddSafeBlockedColumn(ReportModel2 reportModel, ColumnDescription column)
+        {
+            if (reportModel != null && !reportModel.SelfBlockedColumns.Contains(column.ColumnLink))
+                reportModel.SelfBlockedColumns.Add(column.ColumnLink);
+        }
+
+        /// <summary>Takes the column out of the columns the user blocked for himself in the report.</summary>
+        public void RemoveSelfBlockedColumn(ReportModel2 reportModel, ColumnDescription column)
+        {
+            if (reportModel != null)
+                reportModel.SelfBlockedColumns.Remove(column.ColumnLink);
+        }
+
+        /// <summary>
+        /// Writes the columns the user blocked for himself in the saved form (table tabSavedFormPermission of <paramref name="data"/>:
+        /// DEL 0 = blocked, 1 = not) through dbo.saved_form_column_permission_save (031 sql/saved_form_column_permission.sql), a row at a time.
+        /// </summary>
+        public SvodSaveResult SaveColumnPermissions(DataSet data, object denyMode)
+        {
+            SvodSaveResult result = null;
+            foreach (DataRow row in data.Tables["tabSavedFormPermission"].Rows)
+            {
+                result = SaveDataModel2.SaveDataAsync(DataSource, new SaveDataIdentifier2
+                {
+                    EntityID = "SAVED_FORM_COLUMN_PERMISSION",
+                    StoredProcedure = "dbo.saved_form_column_permission_save",
+                    StoredProcedureIntParams = new Allabex.Utilities.Serialization.SerializableDictionary<string, int?>
+                    {
+                        { "v_link_saved_form", SavedForm.LinkSavedForm },
+                        { "v_link_user", DataSource.ConnectionSettings.UserLink },
+                        { "v_link_col", Convert.ToInt32(row["LINK_COL"]) },
+                        { "v_del", Convert.ToInt32(row["DEL"]) }
+                    },
+                    StoredProcedureStringParams = new Allabex.Utilities.Serialization.SerializableDictionary<string, string>
+                    {
+                        { "v_deny_mode", denyMode == null ? null : denyMode.ToString() }
+                    }
+                }).GetAwaiter().GetResult();
+            }
+            return result ?? new SvodSaveResult();
+        }
+
+        /// <summary>Deletes the rows of the group <paramref name="groupLink"/> (LINK_DICTION_ROW_GROUP) from the table.</summary>
+        public void DeleteReportGroup(int groupLink)
+        {
+            if (ReportEditTable == null || !ReportEditTable.Columns.Contains("LINK_DICTION_ROW_GROUP"))
+                return;
+            foreach (var row in ReportEditTable.Select(string.Format("[LINK_DICTION_ROW_GROUP] = {0}", groupLink)))
+                row.Delete();
+        }
+
+        /// <summary>A summary of the table: its name, its columns and its rows.</summary>
+        public System.Text.StringBuilder GetReportTableSummary()
+        {
+            var sb = new System.Text.StringBuilder();
+            sb.AppendLine(string.Format("Таблица: {0}", TableDescription == null ? null : TableDescription.Name));
+            sb.AppendLine(string.Format("Колонок: {0}, колонок данных: {1}", Columns == null ? 0 : Columns.Count, DataColumns.Count));
+            sb.AppendLine(string.Format("Строк: {0}, заполненных: {1}",
+                ReportEditTable == null ? 0 : ReportEditTable.Rows.Cast<DataRow>().Count(r => r.RowState != DataRowState.Deleted), GetNotEmptyRows().Count));
+            return sb;
+        }
+
+        public void CreateCheckSums(IBackgroundHandler bgHandler)
+        {
+            throw new NotSupportedException("The rules of the control sums (the automatic recount) of a report table are shown in no file.");
+        }
+
+        public System.Text.StringBuilder CreateCellCallAnalyzeProtocol(object args)
+        {
+            throw new NotSupportedException("The rules of the control sums that recount a cell are shown in no file.");
+        }
+
+        public void LoadCellColors(IBackgroundHandler bgHandler)
+        {
+            throw new NotSupportedException("Where the colours of the cells of a report table are kept is shown in no file.");
+        }
+
+        public void SetSidewallVisibleMode(IBackgroundHandler bgHandler, object attributes)
+        {
+            throw new NotSupportedException("Which rows of the sidewall the attributes of the task show is shown in no file.");
+        }
+
+        public void PrepareGroupByCode(SerializableDictionary<string, object> parameters)
+        {
+            throw new NotSupportedException("How the rows of a report table are grouped by a part of their code is shown in no file.");
+        }
+
+        /// <summary>What and how a table is printed.</summary>
+        public class PrintTableContext
+        {
+            public PrintTableContext(ReportTableModel2 model)
+            {
+                Model = model;
+            }
+
+            public ReportTableModel2 Model { get; }
+
+            public bool IgnoreEmptyColumns { get; set; }
+
+            public System.IO.Stream Stream { get; set; }
+
+            public string Filter { get; set; }
+
+            public List<int> SavedRowLinks { get; set; }
+
+            public List<string> PrintColumns { get; set; }
+
+            public List<int> RowIndexes { get; set; }
+
+            public string Sort { get; set; }
+        }
+
+        public void TryPrintTable(IBackgroundHandler bgHandler, PrintTableContext context)
+        {
+            throw new NotSupportedException("The format of the print template of a report table is shown in no file.");
         }
 
         /// <summary>The data of the screen.</summary>

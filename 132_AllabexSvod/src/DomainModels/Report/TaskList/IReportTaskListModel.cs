@@ -26,6 +26,15 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
         /// <summary>The key the list's business-process context is kept under.</summary>
         ModelKey BpmsKey { get; }
 
+        /// <summary>The key the list's model is kept under (e.g. while a batch of its reports waits to be printed).</summary>
+        ModelKey Key { get; }
+
+        /// <summary>The print options of the batch of reports waiting to be printed.</summary>
+        DataTable PrintOptions { get; set; }
+
+        /// <summary>The reports of the batch waiting to be printed.</summary>
+        List<SavedFormPrintInfo> SavedForms { get; set; }
+
         /// <summary>The report a business process was last started for.</summary>
         ReportIdentifier BpmsReportIdentifier { get; set; }
 

@@ -38,6 +38,18 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
 
         public int BudgetHierarchyLink { get; set; }
 
+        public int? BudgetTypeLink { get; set; }
+
+        public string BudgetCode { get; set; }
+
+        public string BudgetName { get; set; }
+
+        public string OrganizationCode { get; set; }
+
+        public string OrganizationName { get; set; }
+
+        public string OrganizationNameShort { get; set; }
+
         public int OrganizationLink { get; set; }
 
         public int Year { get; set; }

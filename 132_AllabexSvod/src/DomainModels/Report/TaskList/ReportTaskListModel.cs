@@ -44,6 +44,12 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
 
         public ModelKey BpmsKey => new ModelKey(GetType(), DataSource, EntityID, m_identifier, "BPMS");
 
+        public ModelKey Key => new ModelKey(GetType(), DataSource, EntityID, m_identifier);
+
+        public DataTable PrintOptions { get; set; }
+
+        public List<SavedFormPrintInfo> SavedForms { get; set; }
+
         public ReportIdentifier BpmsReportIdentifier { get; set; }
 
         public DataTable Tasks { get; private set; }

@@ -16,5 +16,11 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.CheckSums
         public string FormName { get; set; }
 
         public string Order { get; set; }
+
+        /// <summary>The rule the new rule is copied from (null: none).</summary>
+        public int? CopyLink { get; set; }
+
+        /// <summary>The groups the new rule goes into.</summary>
+        public System.Collections.Generic.List<int> GroupLinks { get; set; }
     }
 }

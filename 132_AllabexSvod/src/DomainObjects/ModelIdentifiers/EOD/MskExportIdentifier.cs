@@ -19,6 +19,15 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.EOD
 
         public DateTime? DateFilter { get; }
 
+        /// <summary>Year of the reports exported (null: any).</summary>
+        public int? Year { get; set; }
+
+        /// <summary>Period of the reports exported (null: any).</summary>
+        public byte? Period { get; set; }
+
+        /// <summary>Organisations whose reports are exported (null: all).</summary>
+        public List<int> Organizations { get; set; }
+
         public string TaskName { get; set; }
 
         public string Schedule { get; set; }

@@ -41,7 +41,7 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Options
         public SavedFormOpenInfo SavedForm => SavedForms?.FirstOrDefault();
 
         /// <summary>The table whose group of rows or columns is printed.</summary>
-        public TableDescription ReportTableDescription { get; set; }
+        public Allabex.Svod.Utils.Structures.TableDescriptionCollection.TableDescription ReportTableDescription { get; set; }
 
         /// <summary>Links of the objects (forms, imported saved forms) the options are of.</summary>
         public List<int> TreeLinks { get; set; }

@@ -63,6 +63,30 @@ namespace Allabex.Svod.Utils.Structures.ReportStruct
         /// <summary>Why the column is closed for editing.</summary>
         public ColumnDescriptionDisableReason DisableReason { get; set; }
 
+        /// <summary>Where the values of the column are picked from (a universal or a system dictionary).</summary>
+        public ColumnDictionType ColumnDictionType { get; set; }
+
+        /// <summary>The column of the system dictionary <see cref="SystemDictionCode"/> whose values the column takes.</summary>
+        public string SystemDictionColName { get; set; }
+
+        /// <summary>Order of the dictionary's column the sidewall column shows.</summary>
+        public byte DictionColOrderSidewall { get; set; }
+
+        /// <summary>Order of the dictionary's column the data column (brick) shows.</summary>
+        public byte DictionColOrderBrick { get; set; }
+
+        /// <summary>Length of the text of the column.</summary>
+        public int Length { get; set; }
+
+        /// <summary>The column is related to the dictionary's column of another column.</summary>
+        public bool DictionRelation { get; set; }
+
+        /// <summary>The values are checked against the dictionary (null: never set).</summary>
+        public bool? DictionCheck { get; set; }
+
+        /// <summary>The description was changed and is not saved yet.</summary>
+        public bool HasChanges { get; set; }
+
         /// <summary>Takes the reason <paramref name="reason"/> off the reasons the column is closed for.</summary>
         public void RemoveDisableReason(ColumnDescriptionDisableReason reason)
         {

@@ -30,6 +30,9 @@ namespace Allabex.Svod.Utils.Structures.ReportStruct
         /// <summary>Link of the dictionary of the sidewall (null: the table has no sidewall dictionary).</summary>
         public int? SidewallDictionLink { get; set; }
 
+        /// <summary>The table was deleted from the form's structure (and is not saved yet).</summary>
+        public bool WasDeleted { get; set; }
+
         public List<ColumnDescription> Columns { get; set; }
     }
 }

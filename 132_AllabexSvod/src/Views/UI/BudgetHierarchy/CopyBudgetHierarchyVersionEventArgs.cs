@@ -5,8 +5,8 @@ namespace Allabex.Svod.Views.UI.BudgetHierarchy
     /// </summary>
     public class CopyBudgetHierarchyVersionEventArgs : EventArgs
     {
-        public object VersionIn { get; set; }
+        public int VersionIn { get; set; }
 
-        public object VersionOut { get; set; }
+        public int VersionOut { get; set; }
     }
 }

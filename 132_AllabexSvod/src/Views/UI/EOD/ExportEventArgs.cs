@@ -7,6 +7,6 @@ namespace Allabex.Svod.Views.UI.EOD
     {
         public object ExportFormat { get; set; }
 
-        public object SelectedRows { get; set; }
+        public System.Collections.Generic.IEnumerable<System.Data.DataRow> SelectedRows { get; set; }
     }
 }

@@ -14,7 +14,7 @@ namespace Allabex.Svod.Views.UI.EOD
         event ViewEventHandler<IShowListView, FileSelectEventArgs> FileSelect;
         event ViewEventHandler<IShowListView, ImportEventArgs> Import;
 
-        object ExtData { get; }
+        SerializableDictionary<int, DataSet> ExtData { get; }
 
         void StoreExtData(SerializableDictionary<int, DataSet> value);
     }

@@ -5,7 +5,7 @@ namespace Allabex.Svod.Views.UI.EOD
     /// </summary>
     public class ImportEventArgs : EventArgs
     {
-        public object SelectedRows { get; set; }
+        public System.Collections.Generic.IEnumerable<System.Data.DataRow> SelectedRows { get; set; }
 
         public object ExtData { get; set; }
     }

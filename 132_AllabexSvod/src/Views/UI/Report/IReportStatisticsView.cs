@@ -12,7 +12,7 @@ namespace Allabex.Svod.Views.UI.Report
         event ViewEventHandler<IReportStatisticsView, ViewEventArgs> ReloadStatistics;
         event ViewEventHandler<IReportStatisticsView, ViewEventArgs> UpdateStatistics;
 
-        object ChartData { get; }
+        System.Data.DataTable ChartData { get; }
         bool OrganizationDetalize { get; }
         StatMode StatMode { get; }
 

@@ -8,5 +8,8 @@ namespace Allabex.Svod.Views.ViewStates.Selection
     public class LoadBudgetTreeEventArgs : EventArgs
     {
         public DateTime Date { get; set; }
+
+        /// <summary>The tree of budgets and organisations loaded for <see cref="Date"/>.</summary>
+        public ITree<Allabex.Svod.DomainObjects.Items.BudgetHierarchyItem> Tree { get; set; }
     }
 }

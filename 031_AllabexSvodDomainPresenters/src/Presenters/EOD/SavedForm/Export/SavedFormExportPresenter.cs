@@ -17,6 +17,7 @@ using Allabex.Core.Multithreading;
 using System.Xml.Linq;
 using Allabex.Core.EOD.DomainControllers.Models;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
+using Allabex.Core.Views.Abstract.ViewContext;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Export
 {

@@ -8,6 +8,7 @@ using Allabex.Core.EOD.DomainControllers.Presenters;
 using Allabex.Core.Views.Events;
 using Allabex.Svod.Views.UI.EOD;
 using Allabex.Svod.DomainPresenters.Presenters.Report;
+using Allabex.Svod.DomainPresenters.Presenters.Report.TaskList;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Export
 {

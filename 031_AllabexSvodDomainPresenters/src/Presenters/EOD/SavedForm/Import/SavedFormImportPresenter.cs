@@ -26,6 +26,7 @@ using Allabex.Core.Controllers.Transports.Database;
 using Allabex.Svod.Utils;
 using Allabex.Svod.DomainModels.EOD.SavedForm.Export;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
+using Allabex.Core.Views.Abstract.ViewContext;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Import
 {

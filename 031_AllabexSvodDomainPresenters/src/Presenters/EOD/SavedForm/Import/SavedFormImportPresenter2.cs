@@ -48,6 +48,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Import
     using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.ReportCalculations;
     using Allabex.Svod.DomainObjects.ModelIdentifiers.Options;
     using Allabex.Utilities;
+    using Allabex.Svod.DomainPresenters.Presenters.Report.TaskList;
 
     /// <summary>
     ///  Презентор формы "Импорт отчетов"

@@ -55,7 +55,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Import
         {
             // The reload runs before the base close, while this presenter's data source is still
             // available.
-            Report.ReportTaskListPresenter.Reload(this.DataSource);
+            Report.TaskList.ReportTaskListPresenter.Reload(this.DataSource);
             base.OnClosed();
         }
     }

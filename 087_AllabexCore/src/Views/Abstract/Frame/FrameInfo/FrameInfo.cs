@@ -23,5 +23,24 @@ namespace Allabex.Core.Views.Abstract.Frame.FrameInfo
         /// Key of the frame's saved layout.
         /// </summary>
         public string Key { get; set; }
+
+        /// <summary>
+        /// Takes what <paramref name="other"/> sets (its values that are not null) over this frame's.
+        /// </summary>
+        public void MergeWith(FrameInfo other)
+        {
+            if (other == null)
+                return;
+            if (other.Text != null)
+                Text = other.Text;
+            if (other.Icon != null)
+                Icon = other.Icon;
+            if (other.Size != null)
+                Size = other.Size;
+            if (other.Closable != null)
+                Closable = other.Closable;
+            if (other.Key != null)
+                Key = other.Key;
+        }
     }
 }

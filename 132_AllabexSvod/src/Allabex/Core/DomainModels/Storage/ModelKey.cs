@@ -9,7 +9,7 @@ namespace Allabex.Core.DomainModels.Storage
     /// the entity it stands for, what it was opened for (its outcome identifier) and an additional part
     /// (e.g. the view context of the screen) that tells apart models opened for the same thing.
     /// </summary>
-    public class ModelKey
+    public class ModelKey : IModelKey
     {
         public ModelKey(Type modelType, DataSource dataSource, EntityIdentifier entityID, IOutcomeIdentifier outcomeID, object additionalKeyPart = null)
         {

@@ -50,6 +50,14 @@ namespace Allabex.Core.DomainModels.Storage
             return FindModelKeys<T>(match, entityID).FirstOrDefault();
         }
 
+        /// <summary>The first key <see cref="FindModelKeys{T}"/> finds, for asynchronous callers; null when none.</summary>
+        public static System.Threading.Tasks.Task<ModelKey> FindModelKeyAsync<T>(Predicate<ModelKey> match = null, string entityID = null,
+            System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken)) where T : class
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            return System.Threading.Tasks.Task.FromResult(FindModelKey<T>(match, entityID));
+        }
+
         /// <summary>The model of type <typeparamref name="T"/> kept under <paramref name="key"/>; null when none.</summary>
         public static T FindModel<T>(ModelKey key) where T : class
         {

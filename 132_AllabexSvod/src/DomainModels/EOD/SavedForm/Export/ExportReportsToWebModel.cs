@@ -15,6 +15,11 @@ namespace Allabex.Svod.DomainModels.EOD.SavedForm.Export
 
         public EntityIdentifier EntityID { get; set; }
 
+        public void ExportReports(Allabex.Core.Multithreading.IBackgroundHandler bgHandler)
+        {
+            throw new System.NotSupportedException("The protocol of the web server reports are sent to (an outside system) is shown in no file.");
+        }
+
         public ISaveResult Save(object saveParameters)
         {
             return new SvodSaveResult();

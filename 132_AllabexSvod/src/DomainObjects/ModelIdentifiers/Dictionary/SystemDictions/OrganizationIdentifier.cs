@@ -17,5 +17,11 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions
 
         /// <summary>The request to edit the organisation's requisites it was opened with (none: null).</summary>
         public int? RequestLink { get; set; }
+
+        /// <summary>The record of the register of budget-process participants the new organisation is made from (none: null).</summary>
+        public int? LinkRUBP { get; set; }
+
+        /// <summary>How the new organisation's code is made (with <see cref="LinkRUBP"/>).</summary>
+        public Allabex.Svod.Utils.Enums.OrganizationCodeCreationType CodeType { get; set; }
     }
 }

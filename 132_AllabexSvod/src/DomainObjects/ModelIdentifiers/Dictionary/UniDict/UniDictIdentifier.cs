@@ -10,5 +10,11 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.UniDict
     public class UniDictIdentifier : BaseDictionaryIdentifier
     {
         public int DictionLink { get; set; }
+
+        /// <summary>The budget the rows are picked for (the rows valid for it are shown).</summary>
+        public int BudgetLink { get; set; }
+
+        /// <summary>The organisation the rows are picked for (the rows valid for it are shown).</summary>
+        public int OrganizationLink { get; set; }
     }
 }

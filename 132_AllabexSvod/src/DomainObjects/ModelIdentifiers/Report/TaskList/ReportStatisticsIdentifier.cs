@@ -33,6 +33,12 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Report.TaskList
         /// <summary>Whether the statistics are broken down by organization.</summary>
         public bool OrganizationDetalize { get; set; }
 
+        /// <summary>The chosen organizations of the budget tree, as the statistics procedures take them.</summary>
+        public object GetBudgetTreeLinks()
+        {
+            return TreeLinks;
+        }
+
         public object Clone()
         {
             return MemberwiseClone();

@@ -53,5 +53,8 @@ namespace Allabex.Svod.Utils.Structures.Report.SavedForm
 
         /// <summary>Address the web client opens the saved form's file by.</summary>
         string WebUrl { get; set; }
+
+        /// <summary>File name the data of the saved form is stored under (empty: none).</summary>
+        string DataFileName { get; set; }
     }
 }

@@ -38,6 +38,12 @@ namespace Allabex.Svod.Utils.Structures.Report.SavedForm
         /// <summary>Link of the node of the tree of budgets and organisations the saved form is for (null: not known).</summary>
         public int? BudgetHierarchyLink { get; set; }
 
+        /// <summary>Identifier (guid) of the form version of the saved form to create.</summary>
+        public string FormId { get; set; }
+
+        /// <summary>Day the form of the saved form to create is in force from.</summary>
+        public System.DateTime? FormBeginDate { get; set; }
+
         private static int GetInt(System.Data.DataRow row, string column)
         {
             return row.Table.Columns.Contains(column) && !(row[column] is System.DBNull) ? System.Convert.ToInt32(row[column]) : 0;
@@ -92,6 +98,15 @@ namespace Allabex.Svod.Utils.Structures.Report.SavedForm
 
         /// <summary>Address the web client opens the saved form's file by.</summary>
         public string WebUrl { get; set; }
+
+        /// <summary>File name the data of the saved form is stored under (empty: none).</summary>
+        public string DataFileName { get; set; }
+
+        /// <summary>Link of the BPMS status of the saved form (0: its status is changed the ordinary way).</summary>
+        public int BpmsStatusLink { get; set; }
+
+        /// <summary>Link of the BPMS object of the saved form.</summary>
+        public int ObjectLink { get; set; }
 
         /// <summary>Link of the version of the saved form.</summary>
         public int VersionLink { get; set; }

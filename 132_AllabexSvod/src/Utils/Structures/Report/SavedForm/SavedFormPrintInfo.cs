@@ -43,6 +43,9 @@ namespace Allabex.Svod.Utils.Structures.Report.SavedForm
         /// <summary>Link of the print form (null: the default print form of the report form).</summary>
         public int? PrintFormLink { get; set; }
 
+        /// <summary>The code of the organisation is added to the name of the file of the print.</summary>
+        public bool AddOrganizationCodeToFileName { get; set; }
+
         /// <summary>File name of the print template.</summary>
         public string TemplateName { get; set; }
 

@@ -9,6 +9,6 @@ namespace Allabex.Svod.Views.UI.Dictionary.Abstract
 
         public int ActivateLink { get; set; }
 
-        public bool MultiSelect { get; set; }
+        public bool? MultiSelect { get; set; }
     }
 }

@@ -11,7 +11,7 @@ namespace Allabex.Svod.Views.UI.Dictionary.Abstract
 
         public object Container { get; set; }
 
-        public bool MultiSelect { get; set; }
+        public bool? MultiSelect { get; set; }
 
         public int HistoryLink { get; set; }
     }

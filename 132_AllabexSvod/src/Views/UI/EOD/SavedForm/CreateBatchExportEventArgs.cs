@@ -12,5 +12,8 @@ namespace Allabex.Svod.Views.UI.EOD.SavedForm
         public BatchExportSettings Settings { get; set; }
 
         public IEnumerable<int> FormLinks { get; set; }
+
+        /// <summary>The forms of the export.</summary>
+        public List<Allabex.Svod.Utils.Structures.ReportStruct.FormInfo> Forms { get; set; }
     }
 }

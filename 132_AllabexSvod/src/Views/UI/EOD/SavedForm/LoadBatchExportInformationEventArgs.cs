@@ -8,5 +8,8 @@ namespace Allabex.Svod.Views.UI.EOD.SavedForm
     public class LoadBatchExportInformationEventArgs : EventArgs
     {
         public List<int> FormLinks { get; set; }
+
+        /// <summary>The forms of the export.</summary>
+        public List<Allabex.Svod.Utils.Structures.ReportStruct.FormInfo> Forms { get; set; }
     }
 }

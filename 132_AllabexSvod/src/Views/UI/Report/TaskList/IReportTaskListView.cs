@@ -56,6 +56,12 @@ namespace Allabex.Svod.Views.UI.Report.TaskList
 
         /// <summary>The rows of the list the user checked.</summary>
         List<DataRow> GetCheckedRows();
+
+        /// <summary>The sort and filter of the grid <paramref name="gridName"/> to apply again after a reload (null: none).</summary>
+        Allabex.Core.Views.Objects.SortFilterChangedEventArgs GetLocalDBGridRefreshArguments(string gridName);
+
+        /// <summary>The sort and filter the grid <paramref name="gridName"/> asks of the local data of <paramref name="model"/> (null: none).</summary>
+        Allabex.Core.Views.Objects.SortFilterChangedEventArgs GetLocalDBSortFilterArgs(object model, string gridName);
         void OnOpenReportEvent();
         void ReloadCacheList();
         string SaveExcelClientData(DataTable dt, string excelClientFileName);

@@ -1,3 +1,6 @@
+using System;
+using Allabex.Core.Data;
+using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.Identifiers;
 using ViewContext = Allabex.Core.Views.Abstract.ViewContext.ViewContext;
 
@@ -44,6 +47,69 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
             var presenter = (T)DomainProvider.ResolvePresenter(typeof(T), parent, identifier, viewContext);
             presenter.RelationID = relationID;
             return presenter;
+        }
+
+        public static T ResolveSimplePresenter<T>(this object parent, string relationID, ViewContext viewContext) where T : SimplePresenter
+        {
+            return ResolveSimplePresenter<T>(parent, relationID, null, viewContext);
+        }
+
+        /// <summary>
+        /// The presenter <typeparamref name="T"/> a presenter (the parent) or a data source opens: a simple presenter as
+        /// <see cref="ResolveSimplePresenter{T}(object, string, IOutcomeIdentifier, ViewContext)"/> makes it; a presenter
+        /// of the older kind made for its entity (<paramref name="relationID"/>; null: the entity of its model) through
+        /// the <see cref="PresenterProvider"/>, over the data source of the parent.
+        /// </summary>
+        public static T ResolvePresenter<T>(this object parent, string relationID, IOutcomeIdentifier identifier, ViewContext viewContext) where T : class
+        {
+            if (typeof(SimplePresenter).IsAssignableFrom(typeof(T)))
+            {
+                var simplePresenter = DomainProvider.ResolvePresenter(typeof(T), parent, identifier, viewContext);
+                simplePresenter.RelationID = relationID;
+                return (T)(object)simplePresenter;
+            }
+            var dataSource = parent as DataSource ?? (parent as IPresenter)?.DataSource;
+            T presenter;
+            if (relationID == null)
+            {
+                presenter = PresenterProvider.ResolvePresenter<T>(dataSource);
+            }
+            else
+            {
+                presenter = (T)Activator.CreateInstance(typeof(T), relationID);
+                var property = typeof(T).GetProperty("DataSource");
+                if (dataSource != null && property != null && property.CanWrite)
+                    property.SetValue(presenter, dataSource, null);
+            }
+            var olderPresenter = presenter as Presenter;
+            if (olderPresenter != null && viewContext != null)
+                olderPresenter.ViewContext = viewContext;
+            return presenter;
+        }
+
+        public static T ResolvePresenter<T>(this object parent) where T : class
+        {
+            return ResolvePresenter<T>(parent, null, null, null);
+        }
+
+        public static T ResolvePresenter<T>(this object parent, string relationID) where T : class
+        {
+            return ResolvePresenter<T>(parent, relationID, null, null);
+        }
+
+        public static T ResolvePresenter<T>(this object parent, string relationID, ViewContext viewContext) where T : class
+        {
+            return ResolvePresenter<T>(parent, relationID, null, viewContext);
+        }
+
+        public static T ResolvePresenter<T>(this object parent, IOutcomeIdentifier identifier) where T : class
+        {
+            return ResolvePresenter<T>(parent, null, identifier, null);
+        }
+
+        public static T ResolvePresenter<T>(this object parent, IOutcomeIdentifier identifier, ViewContext viewContext) where T : class
+        {
+            return ResolvePresenter<T>(parent, null, identifier, viewContext);
         }
     }
 }
