@@ -103,3 +103,39 @@ begin
     return next c;
 end;
 $$;
+
+-- dbo.check_sums_change_rules(v_xdata): the new values of rules (RULES rows: link_rule and the columns to
+-- change, code, name, rule; a column a row lacks stays as it is), as CheckSumsModel.ChangeRules writes them.
+create or replace function dbo.check_sums_change_rules(v_xdata text default null)
+returns setof refcursor
+language plpgsql as $$
+declare
+    r xml;
+    c refcursor := 'result';
+begin
+    foreach r in array xpath('/*/RULES', v_xdata::xml) loop
+        update dbo.check_sum_rule
+           set code = coalesce((xpath('/*/code/text()', r))[1]::text, code),
+               name = coalesce((xpath('/*/name/text()', r))[1]::text, name),
+               rule = coalesce((xpath('/*/rule/text()', r))[1]::text, rule)
+         where link_rule = (xpath('/*/link_rule/text()', r))[1]::text::integer;
+    end loop;
+    open c for select 0 as error_id;
+    return next c;
+end;
+$$;
+
+-- dbo.check_sum_group_get(v_link_group): the group (its kind, form, code and name), as the spreadsheet
+-- editors of a group's rules (CheckSumsExcelEditModel, CheckSumsExcelEditRModel) read its form.
+create or replace function dbo.check_sum_group_get(v_link_group integer)
+returns setof refcursor
+language plpgsql as $$
+declare
+    c refcursor := 'group';
+begin
+    open c for select g.link_group, g.entity_id, g.link_form, g.code, g.name
+                 from dbo.check_sum_group g
+                where g.link_group = v_link_group;
+    return next c;
+end;
+$$;

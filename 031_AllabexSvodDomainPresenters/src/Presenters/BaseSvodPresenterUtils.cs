@@ -49,6 +49,7 @@ using Allabex.Svod.Views.UI;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.EOD;
 using System.Data;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary;
 
 namespace Allabex.Svod.DomainPresenters.Presenters
 {

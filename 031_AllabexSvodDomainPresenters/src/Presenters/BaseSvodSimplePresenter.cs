@@ -44,6 +44,8 @@ using Allabex.Svod.Views.UI.Report.SavedForm;
 namespace Allabex.Svod.DomainPresenters.Presenters
 {
   using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
+  using Allabex.Svod.DomainModels.Report.TaskList;
+  using Allabex.Svod.Utils.Structures.Report.SavedForm;
   /// <summary>
   ///   Defines the <see cref="BaseSvodSimplePresenter{TViewInterface,TModel}"/> type.
   /// </summary>
@@ -53,6 +55,33 @@ namespace Allabex.Svod.DomainPresenters.Presenters
     <TViewInterface, TModel> : SimplePresenter<TViewInterface, TModel>
     where TViewInterface : IView where TModel : ISimpleModel
   {
+    /// <summary>
+    ///   Презентер без модели (модель приходит при открытии).
+    /// </summary>
+    public BaseSvodSimplePresenter()
+    {
+    }
+
+    /// <summary>
+    ///   Презентер со своей моделью (окно приходит при открытии).
+    /// </summary>
+    public BaseSvodSimplePresenter(TModel model)
+      : base(model)
+    {
+    }
+
+    /// <summary>
+    ///   Результат (данные) модели презентера; null, если модель его не хранит.
+    /// </summary>
+    public IOutcome Outcome
+    {
+      get
+      {
+        var model = SimpleModel as IBaseModel;
+        return model == null ? null : model.Outcome;
+      }
+    }
+
     /// <summary>
     ///   Gets a value indicating whether в режиме отладки или нет.
     /// </summary>

@@ -8,6 +8,7 @@ using Allabex.Svod.DomainModels;
 using Allabex.Svod.Views.UI;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.User;
 using Allabex.Svod.DomainPresenters.Presenters.User;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Admin;
 
 namespace Allabex.Svod.DomainPresenters.Presenters
 {

@@ -10,6 +10,7 @@ using Allabex.Core.DomainControllers.Abstract.Events.CompleteEventArgs;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.Abstract.Frame;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.UniDict;
 
 namespace Allabex.Svod.DomainPresenters.Presenters
 {

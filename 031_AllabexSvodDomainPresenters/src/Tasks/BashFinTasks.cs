@@ -21,6 +21,7 @@ using Allabex.Svod.DomainModels;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.BudgetHierarchy;
 using Allabex.Svod.DomainModels.Options;
+using Allabex.Svod.DomainObjects.Items;
 using Allabex.Svod.DomainPresenters.Presenters;
 using Allabex.Svod.Utils.Enums;
 using Allabex.Svod.Utils.Structures.BudgetHierarchy;

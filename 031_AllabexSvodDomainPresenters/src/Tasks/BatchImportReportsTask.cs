@@ -25,6 +25,7 @@ using Allabex.Core.Utils;
 using Allabex.Core.Collections;
 using Allabex.Svod.Utils.Html;
 using Allabex.Svod.Utils.Structures.Report.SavedForm;
+using Allabex.Svod.DomainObjects.MetaData;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
 {

@@ -18,6 +18,7 @@ using Allabex.Svod.Utils.Utils;
 using Allabex.Utilities.Serialization;
 using Allabex.Webservice.Client;
 using Allabex.WCF.UploadService.Client;
+using Allabex.Core.Configuration;
 
 namespace Allabex.Svod.DomainPresenters.Tasks;
 

@@ -18,6 +18,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
     using Allabex.Svod.Utils.Utils;
     using Allabex.TaskSchedulerService.Common.Tasks;
     using Allabex.Utilities;
+    using Allabex.Svod.DomainModels.EOD;
 
     /// <summary>
     /// Загрузка отчетов из ЕПБС

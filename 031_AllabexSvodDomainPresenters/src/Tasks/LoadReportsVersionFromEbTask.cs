@@ -17,6 +17,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
     using Allabex.TaskSchedulerService.Common.Tasks;
     using Allabex.Utilities;
     using TriggerAttribute = Allabex.Core.DomainModels.TaskScheduler.TaskSchedulerAttribute;
+    using Allabex.Svod.DomainModels.EOD;
 
     [TriggerAttribute("LoadReportsVersionFromEB", "Проверка новых версий отчетов в ЕПБС", "Проверка новых версий отчетов в ЕПБС"
         , new Type[] { typeof(ScheduledTrigger) }, typeof(EBLoadReportSettings))]

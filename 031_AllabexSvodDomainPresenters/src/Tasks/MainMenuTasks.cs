@@ -48,6 +48,7 @@ using SvodMonitorPresenter = Allabex.Svod.DomainPresenters.Presenters.Admin.Svod
 using NavigatorTasks = Allabex.Svod.DomainPresenters.Tasks.NavigatorTasks;
 using SvodDBFilesTransferPresenter = Allabex.Svod.DomainPresenters.Presenters.Admin.SvodDBFilesTransferPresenter;
 using SvodOptionsPresenter = Allabex.Svod.DomainPresenters.Presenters.Options.SvodOptionsPresenter;
+using Allabex.Svod.DomainPresenters.Presenters;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
 {

@@ -27,6 +27,9 @@ using Allabex.Svod.Utils.Constants;
 using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Abstract.Frame.FrameInfo;
 using Allabex.Core.Views.Abstract.ViewContext;
+using Allabex.Svod.DomainModels;
+using Allabex.Svod.DomainPresenters.Presenters;
+using Allabex.Core.DomainControllers.Tasks.TaskSchedulerModels;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Allabex.Core.DomainControllers.Abstract;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainModels.Storage;

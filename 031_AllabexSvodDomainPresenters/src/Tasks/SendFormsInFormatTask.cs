@@ -21,6 +21,7 @@ using Allabex.Utilities;
 using PathHelper = Allabex.Core.Utils.PathHelper;
 using System.Collections.Concurrent;
 using System.Data;
+using Allabex.Svod.DomainModels.EOD.SavedForm;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
 {

@@ -107,6 +107,7 @@ using Allabex.Svod.DomainObjects.ModelIdentifiers;
 using Frame = Allabex.Core.Views.Abstract.Frame;
 using Html = Allabex.Svod.Utils.Html;
 using ResourceProvider = Allabex.Core.ResourceProvider;
+using StringHelper = Allabex.Core.Utils.StringHelper;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
 {

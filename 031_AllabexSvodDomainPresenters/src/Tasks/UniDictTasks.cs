@@ -244,8 +244,8 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                                                                                        BudgetLink      = link_budget_param ?? link_budget ?? 0,
                                                                                        OrganizationLink = link_organization_param ?? link_organization ?? 0,
                                                                                        BaseFilter = filter != null ? filter.ToString(" and ") : string.Empty,
-                                                                                       BaseTimeStamp = base_time_stamp,
-                                                                                       DeltaTimeStamp = delta_time_stamp,
+                                                                                       BaseTimeStamp = string.IsNullOrEmpty(base_time_stamp) ? (DateTime?)null : DateTime.Parse(base_time_stamp, System.Globalization.CultureInfo.InvariantCulture),
+                                                                                       DeltaTimeStamp = string.IsNullOrEmpty(delta_time_stamp) ? (DateTime?)null : DateTime.Parse(delta_time_stamp, System.Globalization.CultureInfo.InvariantCulture),
                                                                                        EntityTimeStamp = entity_time_stamp,
                                                                                        OverrideVisualSchema=visual_schema
                                                                                      }).BlockingViewContext(presenter.ViewContext)

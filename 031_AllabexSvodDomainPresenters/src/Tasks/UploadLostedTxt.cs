@@ -27,6 +27,7 @@ using PathHelper = Allabex.Core.Utils.PathHelper;
 using Allabex.Utilities.Serialization;
 using System.IO;
 using Allabex.Svod.DomainModels;
+using Allabex.Core.Configuration;
 
 namespace Allabex.Svod.DomainPresenters.Tasks;
 

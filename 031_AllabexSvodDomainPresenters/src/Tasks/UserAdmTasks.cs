@@ -24,6 +24,7 @@ using System;
 using System.Collections.Generic;
 using Allabex.Webservice.Lib.Client;
 using SvodTasks = Allabex.Svod.DomainModels.Tasks.Tasks;
+using Allabex.Core.DomainControllers.Abstract.Multithreading;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
 {

@@ -15,6 +15,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Core.Utils;
+using Allabex.Core.DomainModels.Abstract;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
 {

@@ -38,6 +38,12 @@ namespace Allabex.Svod.Utils
         /// <summary>Outside data sources are set up.</summary>
         public static bool HasExternalSources { get; set; }
 
+        /// <summary>The project (the kind of installation, e.g. "243н") the application runs for (set by its host at start-up).</summary>
+        public static string Project { get; set; }
+
+        /// <summary>The signing module the crypto services use (the option EDS_MODULE_TYPE, read before signing).</summary>
+        public static int CryptoServiceType { get; set; }
+
         /// <summary>The names the application gives its screens in the titles and messages.</summary>
         public static SvodLocalization Localization { get; } = new SvodLocalization();
 

@@ -21,6 +21,9 @@ namespace Allabex.Svod.Utils
         /// </summary>
         public int UserLink { get; set; }
 
+        /// <summary>The time stamp of the user's rights the rights' loads are made against (null: none).</summary>
+        public object UserTimeStamp { get; set; }
+
         public bool IsAdministrator { get; set; }
 
         /// <summary>

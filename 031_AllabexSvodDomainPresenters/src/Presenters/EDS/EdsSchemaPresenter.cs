@@ -17,6 +17,7 @@ using Allabex.Svod.Utils.Structures.Report.SavedForm;
 using Allabex.Svod.Utils.Types;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.EDS;
+using Allabex.Svod.Views.UI;
 using Allabex.Svod.Views.Undo;
 using Allabex.Svod.Views.ViewStates;
 using Allabex.Svod.DomainModels.EDS;

@@ -25,6 +25,8 @@ using Allabex.Svod.Views.UI.Dictionary;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.Options;
 using Allabex.Svod.Views.UI.Report.SavedForm;
+using Allabex.Core.DomainObjects.Settings;
+using Allabex.Core.Utils.PropertyBag;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Options
 {

@@ -34,6 +34,7 @@ using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Types;
 using Allabex.Core.Utils.Extensions;
+using Allabex.Core.Views;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.Objects;
 using Allabex.Core.Views.Results;

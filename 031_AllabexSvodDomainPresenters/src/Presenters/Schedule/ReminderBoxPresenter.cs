@@ -36,6 +36,7 @@ using Allabex.Svod.Views.UI.Signal;
 using Allabex.Webservice.Lib;
 using Allabex.Core.Views.ViewStates;
 using Allabex.Core.Views.Abstract.ViewContext;
+using Allabex.Core.Views.Abstract.Frame.FrameInfo;
 
 // ==================== Allabex.Svod.DomainPresenters.Presenters.Schedule ==================== //
 namespace Allabex.Svod.DomainPresenters.Presenters.Schedule

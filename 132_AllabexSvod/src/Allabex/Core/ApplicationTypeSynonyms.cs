@@ -2,7 +2,7 @@ namespace Allabex.Core
 {
     /// <summary>
     /// The other names the presenters give the application types (each the same type as the member it returns):
-    /// the web service is the web host, the client the desktop application.
+    /// the web service, the web application and the web client are the web host, the client the desktop application.
     /// </summary>
     public static class ApplicationTypeSynonyms
     {
@@ -10,6 +10,8 @@ namespace Allabex.Core
         {
             public static ApplicationType WebService => ApplicationType.Web;
             public static ApplicationType Client => ApplicationType.Windows;
+            public static ApplicationType WebApplication => ApplicationType.Web;
+            public static ApplicationType WebClient => ApplicationType.Web;
         }
     }
 }

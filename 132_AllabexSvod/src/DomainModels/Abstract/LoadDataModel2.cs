@@ -335,6 +335,161 @@ namespace Allabex.Svod.DomainModels.Abstract
             return ReadTable(contextProperties.DataSource, "dbo.get_rpn_sur_send_params", ("link", link), ("entity_id", entityId));
         }
 
+        /// <summary>The attributes of the form <paramref name="formLink"/> (dbo.report_form_attributes_get: LINK_FORM, LINK_ATTRIBUTE).</summary>
+        public static DataTable GetFormAttributes(IBackgroundHandler bgHandler, int formLink, LoadDataContext2 contextProperties)
+        {
+            return ReadTable(contextProperties.DataSource, "dbo.report_form_attributes_get", ("link_form", formLink));
+        }
+
+        /// <summary>
+        /// The code the BashFin service knows the organisation <paramref name="organizationLink"/> by in the node
+        /// <paramref name="budgetHierarchyLink"/> of the budget tree (dbo.get_bash_fin_code, 031 sql/tasks_load.sql); null: none.
+        /// </summary>
+        public static string GetBashFinCode(IBackgroundHandler bgHandler, int organizationLink, int budgetHierarchyLink, LoadDataContext2 contextProperties)
+        {
+            var table = ReadTable(contextProperties.DataSource, "dbo.get_bash_fin_code", ("link_organization", organizationLink), ("link_budget_hierarchy", budgetHierarchyLink));
+            return table.Rows.Count == 0 || table.Rows[0][0] is DBNull ? null : table.Rows[0][0].ToString();
+        }
+
+        /// <summary>The version of the dictionary cache the server holds now (dbo.get_actual_cache_version, 031 sql/tasks_load.sql); null: none.</summary>
+        public static string GetActualCacheVersion(IBackgroundHandler bgHandler, LoadDataContext2 contextProperties)
+        {
+            var table = ReadTable(contextProperties.DataSource, "dbo.get_actual_cache_version");
+            return table.Rows.Count == 0 || table.Rows[0][0] is DBNull ? null : table.Rows[0][0].ToString();
+        }
+
+        /// <summary>
+        /// The certificates assigned to the user <paramref name="userLink"/>: one table of their serial numbers
+        /// (dbo.get_user_certificates, 031 sql/tasks_load.sql).
+        /// </summary>
+        public static DataSet GetInfoCert(IBackgroundHandler bgHandler, int userLink, LoadDataContext2 contextProperties)
+        {
+            var result = new DataSet();
+            AddTable(result, ReadTable(contextProperties.DataSource, "dbo.get_user_certificates", ("link_user", userLink)), "CERTIFICATES");
+            return result;
+        }
+
+        /// <summary>
+        /// The user <paramref name="userLink"/> for the report on his signing: a table with the heading of the report
+        /// (dbo.get_user_eds_info) and a table of the serial numbers of his certificates (dbo.get_user_certificates;
+        /// both 031 sql/tasks_load.sql).
+        /// </summary>
+        public static DataSet GetUserInfoAndCert(IBackgroundHandler bgHandler, int userLink, LoadDataContext2 contextProperties)
+        {
+            var result = new DataSet();
+            AddTable(result, ReadTable(contextProperties.DataSource, "dbo.get_user_eds_info", ("link_user", userLink)), "USER");
+            AddTable(result, ReadTable(contextProperties.DataSource, "dbo.get_user_certificates", ("link_user", userLink)), "CERTIFICATES");
+            return result;
+        }
+
+        /// <summary>The user <paramref name="userLink"/> (the first table of dbo.get_user: his row with LOGIN).</summary>
+        public static DataTable GetUser(IBackgroundHandler bgHandler, int userLink, LoadDataContext2 contextProperties)
+        {
+            var data = s_proxy.GetDataSetAsync(contextProperties.DataSource, new Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract.LoadDataIdentifier
+            {
+                EntityID = "SVOD_USER",
+                StoredProcedure = "dbo.get_user",
+                StoredProcedureIntParams = new Allabex.Utilities.Serialization.SerializableDictionary<string, int?> { { "user_link", userLink } }
+            }).GetAwaiter().GetResult();
+            return data.Tables.Count > 0 ? data.Tables[0] : new DataTable();
+        }
+
+        /// <summary>
+        /// The organisation <paramref name="organizationLink"/> with its history: its row of the dictionary of organisations
+        /// and the table of its versions (dbo.get_organization_history_protocol, 031 sql/tasks_load.sql: NAME,
+        /// ORGANIZATION_TYPE, PPP, DATE, DATE2, NPA).
+        /// </summary>
+        public static DataSet GetDictOrganziationsFull(IBackgroundHandler bgHandler, int organizationLink, LoadDataContext2 contextProperties)
+        {
+            var result = new DataSet();
+            var organization = GetDictOrganizations(bgHandler, organizationLink, null, contextProperties);
+            AddTable(result, organization, "ORGANIZATION");
+            AddTable(result, ReadTable(contextProperties.DataSource, "dbo.get_organization_history_protocol", ("link_organization", organizationLink)), "HISTORY");
+            return result;
+        }
+
+        /// <summary>
+        /// The reorganisations the organisation <paramref name="organizationLink"/> took part in (dbo.get_organization_reorganization,
+        /// 031 sql/tasks_load.sql: FORM, NAME1, NAME2, DATE, NPA).
+        /// </summary>
+        public static DataTable GetOrganizationReorganization(IBackgroundHandler bgHandler, int organizationLink, LoadDataContext2 contextProperties)
+        {
+            return ReadTable(contextProperties.DataSource, "dbo.get_organization_reorganization", ("link_organization", organizationLink));
+        }
+
+        /// <summary>The server's verdict on the signature <paramref name="sign"/> of <paramref name="data"/> in the schema <paramref name="edsSchema"/>.</summary>
+        public static DataTable GetCheckEds(IBackgroundHandler bgHandler, int edsSchema, string data, string sign, LoadDataContext2 contextProperties)
+        {
+            throw new NotSupportedException("How the server checks a signature (its crypto provider) is shown in no file.");
+        }
+
+        /// <summary>The text of the procedure <paramref name="procedure"/> (as <see cref="LoadDataModel.GetProcedureContent"/> reads it; null: none such).</summary>
+        public static string GetProcedureContent(IBackgroundHandler bgHandler, string procedure, LoadDataContext2 contextProperties)
+        {
+            return LoadDataModel.GetProcedureContent(contextProperties.DataSource, procedure);
+        }
+
+        /// <summary>
+        /// Takes (<paramref name="isLock"/>) or drops the connected user's lock of the object <paramref name="link"/> of the kind
+        /// <paramref name="entityId"/> (dbo.set_object_lock).
+        /// </summary>
+        public static void SetObjectLock(IBackgroundHandler bgHandler, int link, bool isLock, string entityId, LoadDataContext2 contextProperties)
+        {
+            ReadTable(contextProperties.DataSource, "dbo.set_object_lock", ("link", link), ("is_lock", isLock), ("entity_id", entityId),
+                ("user_link", contextProperties.DataSource.ConnectionSettings.UserLink));
+        }
+
+        /// <summary>Drops the lock of the object <paramref name="link"/> of the kind <paramref name="entityId"/> (dbo.release_object_lock).</summary>
+        public static void ReleaseObjectLock(IBackgroundHandler bgHandler, int link, string entityId, LoadDataContext2 contextProperties)
+        {
+            ReadTable(contextProperties.DataSource, "dbo.release_object_lock", ("link", link), ("entity_id", entityId));
+        }
+
+        /// <summary>
+        /// The names the files of the saved reports <paramref name="savedFormLinks"/> are exported (TXT) and printed (XLS) under in a
+        /// batch export (dbo.get_saved_forms_batch_export_names, 031 sql/saved_form_batch_export.sql: LINK_SAVED_FORM, TXT, XLS).
+        /// </summary>
+        public static DataTable GetSavedFormsBatchExportNames(IBackgroundHandler bgHandler, List<int> savedFormLinks, LoadDataContext2 contextProperties)
+        {
+            return ReadTable(contextProperties.DataSource, "dbo.get_saved_forms_batch_export_names", ("links", string.Join(",", savedFormLinks)));
+        }
+
+        /// <summary>
+        /// The signed files of the saved reports <paramref name="savedFormLinks"/> (dbo.get_saved_forms_eds_info, 031
+        /// sql/saved_form_batch_export.sql: one row per signature: link_saved_form, eds_type (1 text, 2 pdf, 3 both), file_name_pdf,
+        /// file_name_txt, pdf_file_path, txt_file_path, pdf_file_sign_path, txt_file_sign_path, pdf_file_sign, txt_file_sign).
+        /// </summary>
+        public static DataTable GetSavedFormsEdsInfo(IBackgroundHandler bgHandler, List<int> savedFormLinks, LoadDataContext2 contextProperties)
+        {
+            return ReadTable(contextProperties.DataSource, "dbo.get_saved_forms_eds_info", ("links", string.Join(",", savedFormLinks)));
+        }
+
+        /// <summary>
+        /// The print templates of the form <paramref name="formLink"/> (dbo.get_form_print_templates, 031 sql/saved_form_batch_export.sql:
+        /// link_form, link_print_form, name, template_name).
+        /// </summary>
+        public static DataTable GetFormPrintTemplates(IBackgroundHandler bgHandler, int formLink, LoadDataContext2 contextProperties)
+        {
+            return ReadTable(contextProperties.DataSource, "dbo.get_form_print_templates", ("link_form", formLink));
+        }
+
+        /// <summary>Adds <paramref name="table"/> (taken out of the data set it was read in) to <paramref name="data"/> under <paramref name="name"/>.</summary>
+        private static void AddTable(DataSet data, DataTable table, string name)
+        {
+            table.DataSet?.Tables.Remove(table);
+            table.TableName = name;
+            data.Tables.Add(table);
+        }
+
+        /// <summary>
+        /// The rights the user has on the task of the saved report <paramref name="savedFormLink"/> (dbo.get_saved_form_task_rights,
+        /// 031 sql/saved_form_batch_export.sql: link_saved_form, link_task, is_read, is_print, is_export; no row: none).
+        /// </summary>
+        public static DataTable GetSavedFormTaskRights(IBackgroundHandler bgHandler, int savedFormLink, LoadDataContext2 contextProperties)
+        {
+            return ReadTable(contextProperties.DataSource, "dbo.get_saved_form_task_rights", ("link_saved_form", savedFormLink));
+        }
+
         private static DataTable ReadTable(DataSource dataSource, string procedure, params (string Name, object Value)[] arguments)
         {
             var commandArguments = new CommandArguments(dataSource);

@@ -79,6 +79,39 @@ namespace Allabex.Svod.DomainModels.Abstract
         }
 
         /// <summary>
+        /// Stores the numeric option <paramref name="code"/> (dbo.set_val): the user's own value of the user
+        /// <paramref name="userLink"/>, the common value when null. With <paramref name="overwrite"/> false a value
+        /// the user (or, without a user, the common setting) already has stays as it is.
+        /// </summary>
+        public static Allabex.Svod.Utils.Structures.SvodSaveResult SaveNumericOption(IBackgroundHandler bgHandler, DataSource dataSource, string code, decimal value, int? userLink, bool overwrite = true)
+        {
+            var arguments = new CommandArguments(dataSource);
+            var dbAccess = s_dbAccessProvider.ResolveDbAccess(arguments.DataSourceType);
+            var cObj = dbAccess.CreateParameter("cObj", code);
+            var cProp = dbAccess.CreateParameter("cProp", VALUE_PROPERTY);
+            var nUser = dbAccess.CreateParameter("nUser", userLink ?? -1);
+            if (!overwrite)
+            {
+                var existing = dbAccess.ExecuteScalar(arguments.ConnectionSettings, null, null, CommandType.Text,
+                    "select count(*) from dbo.sys_obj_settings where obj_code = " + dbAccess.GetParameterPlaceholder(cObj.ParameterName) +
+                    " and prop_code = " + dbAccess.GetParameterPlaceholder(cProp.ParameterName) + " and user_id = " + dbAccess.GetParameterPlaceholder(nUser.ParameterName), cObj, cProp, nUser);
+                if (System.Convert.ToInt64(existing) > 0)
+                    return new Allabex.Svod.Utils.Structures.SvodSaveResult();
+            }
+            var cValue = dbAccess.CreateParameter("cValue", value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            dbAccess.ExecuteNonQuery(arguments.ConnectionSettings, null, null, CommandType.Text,
+                "select dbo.set_val(" + dbAccess.GetParameterPlaceholder(cObj.ParameterName) + ", " + dbAccess.GetParameterPlaceholder(cProp.ParameterName) + ", " +
+                dbAccess.GetParameterPlaceholder(cValue.ParameterName) + ", " + dbAccess.GetParameterPlaceholder(nUser.ParameterName) + ")", cObj, cProp, cValue, nUser);
+            return new Allabex.Svod.Utils.Structures.SvodSaveResult();
+        }
+
+        /// <summary>Stores the numeric option <paramref name="code"/> (as <see cref="SaveNumericOption(IBackgroundHandler, DataSource, string, decimal, int?, bool)"/>).</summary>
+        public static Allabex.Svod.Utils.Structures.SvodSaveResult SaveNumericOption(DataSource dataSource, string code, decimal value, int? userLink, bool overwrite = true)
+        {
+            return SaveNumericOption(null, dataSource, code, value, userLink, overwrite);
+        }
+
+        /// <summary>
         /// Removes the options the users set themselves, so the common values apply to them again:
         /// of the user <paramref name="userLink"/> (null: of every user) and of the option
         /// <paramref name="code"/> (empty: of every option). The common values stay.

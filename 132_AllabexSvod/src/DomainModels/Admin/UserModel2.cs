@@ -31,6 +31,14 @@ namespace Allabex.Svod.DomainModels.Admin
         /// <summary>The user the model is opened for.</summary>
         public UserIdentifier OutcomeIdentifier { get; set; }
 
+        /// <summary>The settings of the user screen: the entity the user's records (files) are saved as.</summary>
+        public class UserSettings
+        {
+            public Allabex.Svod.Utils.Structures.Dictionary.SvodEntity SaveSchema { get; set; } = new Allabex.Svod.Utils.Structures.Dictionary.SvodEntity();
+        }
+
+        public UserSettings Settings { get; } = new UserSettings();
+
         private UserModel Model
         {
             get

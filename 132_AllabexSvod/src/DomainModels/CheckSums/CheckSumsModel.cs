@@ -6,6 +6,7 @@ using Allabex.Core.Data;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.Identifiers;
+using Allabex.Core.Multithreading;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.CheckSums;
@@ -148,6 +149,102 @@ namespace Allabex.Svod.DomainModels.CheckSums
             Outcome.Data.AcceptChanges();
             m_deletedGroups.Clear();
             return result;
+        }
+
+        /// <summary>The export mode of the list's rules: those of its form when it is limited to one, else its groups.</summary>
+        public CheckSumsExportMode Mode
+        {
+            get { return OutcomeIdentifier.FormLink.HasValue ? CheckSumsExportMode.forms : CheckSumsExportMode.groups; }
+        }
+
+        /// <summary>The rules <paramref name="links"/> of the list (table RULES: LINK_RULE, LINK_FORM, CODE, NAME, RULE), to edit them together.</summary>
+        public DataSet GetRulesData(List<int> links)
+        {
+            var rules = Outcome.Data.Tables[0].Clone();
+            rules.TableName = "RULES";
+            foreach (DataRow row in Outcome.Data.Tables[0].Rows)
+            {
+                if (row.RowState != DataRowState.Deleted && links.Contains(Convert.ToInt32(row["LINK_RULE"])))
+                    rules.ImportRow(row);
+            }
+            var data = new DataSet();
+            data.Tables.Add(rules);
+            return data;
+        }
+
+        /// <summary>
+        /// Writes the rules' new values (dbo.check_sums_change_rules): each row of <paramref name="changes"/> names the rule
+        /// (LINK_RULE) and holds the values of the columns to change (CODE, NAME, RULE; a column it lacks stays as it is).
+        /// </summary>
+        public void ChangeRules(IBackgroundHandler bgHandler, object data, DataTable changes)
+        {
+            var rules = changes.Copy();
+            rules.TableName = "RULES";
+            rules.AcceptChanges();
+            var saveData = new DataSet("CHECK_SUMS");
+            saveData.Tables.Add(rules);
+            SaveDataModel2.SaveDataAsync(DataSource, new SaveDataIdentifier2
+            {
+                EntityID = OutcomeIdentifier.EntityID,
+                StoredProcedure = "dbo.check_sums_change_rules",
+                SaveData = saveData
+            }).GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// Adds a copy of the group <paramref name="groupLink"/> to the list (a new, negative link) with the values
+        /// <paramref name="values"/> and the code <paramref name="code"/>, with its list of rules when <paramref name="copyRules"/>;
+        /// returns the new group's link (null when the group is not in the list). It is written with the list.
+        /// </summary>
+        public int? CopyGroup(int groupLink, DataRow values, object data, string code, bool copyRules)
+        {
+            var groups = Outcome.Data.Tables[1];
+            var source = groups.Select(string.Format("[LINK_GROUP] = {0}", groupLink)).FirstOrDefault();
+            if (source == null)
+                return null;
+            var row = groups.NewRow();
+            row.ItemArray = source.ItemArray;
+            var newLink = SvodConstants.GetFakeLink();
+            row["LINK_GROUP"] = newLink;
+            if (values != null)
+            {
+                foreach (DataColumn column in groups.Columns)
+                {
+                    if (!string.Equals(column.ColumnName, "LINK_GROUP", StringComparison.OrdinalIgnoreCase) && values.Table.Columns.Contains(column.ColumnName))
+                        row[column] = values[column.ColumnName];
+                }
+            }
+            row["CODE"] = (object)code ?? DBNull.Value;
+            groups.Rows.Add(row);
+            if (copyRules)
+            {
+                var groupRules = Outcome.Data.Tables[2];
+                foreach (var rule in groupRules.Select(string.Format("[LINK_GROUP] = {0}", groupLink)))
+                    groupRules.Rows.Add(newLink, rule["LINK_RULE"]);
+            }
+            return newLink;
+        }
+
+        /// <summary>
+        /// Puts the rules <paramref name="ruleLinks"/> into the group <paramref name="dropGroupLink"/>; unless they are copied
+        /// (<paramref name="isCopy"/>) they leave the other groups of the list. The list is then written (<see cref="Save"/>).
+        /// </summary>
+        public void TransferRules(IBackgroundHandler bgHandler, int[] ruleLinks, bool isSystem, bool isCopy, int dropGroupLink)
+        {
+            var rules = new List<int>(ruleLinks);
+            if (!isCopy)
+            {
+                foreach (DataRow row in Outcome.Data.Tables[1].Rows)
+                {
+                    if (row.RowState == DataRowState.Deleted)
+                        continue;
+                    var link = Convert.ToInt32(row["LINK_GROUP"]);
+                    if (link != dropGroupLink)
+                        ExcludeRulesFromGroup(link, rules);
+                }
+            }
+            IncludeRulesInGroup(dropGroupLink, rules);
+            Save(null);
         }
     }
 }

@@ -24,6 +24,24 @@ namespace Allabex.Svod.DomainModels.DataConvert
         /// <summary>The run of the conversion its results (the protocol, the templates converted) are kept under.</summary>
         public System.Guid Guid { get; set; }
 
+        /// <summary>The key the model's outcome is kept under while the screen is open.</summary>
+        public Allabex.Core.DomainModels.Storage.ModelKey Key => new Allabex.Core.DomainModels.Storage.ModelKey(GetType(), DataSource, EntityID, null);
+
+        /// <summary>The result of the conversion (among its tables DICTIONARY_FORMS: the forms converted).</summary>
+        public RelationalOutcome Outcome { get; set; }
+
+        /// <summary>Converts the data as <paramref name="description"/> says; what the conversion reads and writes is shown in no file.</summary>
+        public void Convert(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, object description)
+        {
+            throw new System.NotSupportedException("What the data conversion reads and writes is not known.");
+        }
+
+        /// <summary>Builds the report of the conversion run; its content is shown in no file.</summary>
+        public void ProcessConvertReport(Allabex.Core.Multithreading.IBackgroundHandler bgHandler)
+        {
+            throw new System.NotSupportedException("The report of the data conversion is not known.");
+        }
+
         public ISaveResult Save(object saveParameters)
         {
             return new SvodSaveResult();

@@ -78,6 +78,14 @@ namespace Allabex.Svod.DomainModels.Report
             return Identifier?.SavedFormStatusesLinks as List<int> ?? new List<int>();
         }
 
+        private DataTable m_statusesDictionary;
+
+        /// <summary>The dictionary of the statuses of reports (dbo.get_dict_saved_form_statuses), read once.</summary>
+        public DataTable StatusesDictionary => m_statusesDictionary ??= m_loadDataProxy.GetDataSetAsync(DataSource, new LoadDataIdentifier
+        {
+            StoredProcedure = "dbo.get_dict_saved_form_statuses"
+        }).GetAwaiter().GetResult().Tables[0];
+
         /// <summary>The total of the chart: the sum of its "Количество" column.</summary>
         public int GetRowCount(DataTable chartData, StatMode statMode)
         {

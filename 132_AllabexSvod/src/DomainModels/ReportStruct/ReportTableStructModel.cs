@@ -3,6 +3,7 @@ using System.Data;
 using System.Linq;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Data;
+using Allabex.Core.Data.DataSchema;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.Identifiers;
@@ -200,6 +201,45 @@ namespace Allabex.Svod.DomainModels.ReportStruct
                 StoredProcedure = "dbo.unidict_col_get",
                 StoredProcedureStringParams = new SerializableDictionary<string, string> { { "v_link_diction", dictionLink.ToString() } }
             }).GetAwaiter().GetResult();
+        }
+
+        /// <summary>The preview of the table (its data, sorted, filtered and marked in the grid); null until one is built.</summary>
+        public SchemableRelationalOutcome TablePreviewOutcome { get; set; }
+
+        /// <summary>Adds a data column to the column group <paramref name="groupIndex"/>; what the groups and the kinds of column are is shown in no file.</summary>
+        public void AddColumn(int groupIndex, object typeCol)
+        {
+            throw new NotSupportedException("Группы граф таблицы и виды граф не известны.");
+        }
+
+        /// <summary>Adds a column group; what the groups are is shown in no file.</summary>
+        public void AddGroup()
+        {
+            throw new NotSupportedException("Группы граф таблицы не известны.");
+        }
+
+        /// <summary>Splits the code column as the view's split result says; that result's form is shown in no file.</summary>
+        public void SplitCodeColumn(object splitResult)
+        {
+            throw new NotSupportedException("Разбиение графы кода не известно.");
+        }
+
+        /// <summary>Makes the code of the table's rows a single one; how the code columns change is shown in no file.</summary>
+        public void SwitchToSingleCode(IBackgroundHandler bgHandler, DataSource dataSource)
+        {
+            throw new NotSupportedException("Переход к простому коду строк не известен.");
+        }
+
+        /// <summary>Makes the code of the table's rows a composite one; how the code columns change is shown in no file.</summary>
+        public void SwitchToCompositeCode(IBackgroundHandler bgHandler, DataSource dataSource)
+        {
+            throw new NotSupportedException("Переход к составному коду строк не известен.");
+        }
+
+        /// <summary>Puts the autofill group picked into the table; where the table keeps its autofill groups is shown in no file.</summary>
+        public void ModifyAutoFillGroup(Allabex.Core.Collections.SerializableDictionary<string> row)
+        {
+            throw new NotSupportedException("Группы автозаполнения таблицы не известны.");
         }
 
         public ISaveResult Save(object saveParameters)

@@ -177,5 +177,14 @@ namespace Allabex.Svod.Utils.Utils
                 return allowNull ? null : string.Empty;
             return Convert.ToString(value);
         }
+
+        /// <summary>The row's values by column name, as they stand in the row.</summary>
+        public static Allabex.Core.Collections.SerializableDictionary<string, object> ToDictionary(this DataRow row)
+        {
+            var values = new Allabex.Core.Collections.SerializableDictionary<string, object>();
+            foreach (DataColumn column in row.Table.Columns)
+                values[column.ColumnName] = row[column];
+            return values;
+        }
     }
 }

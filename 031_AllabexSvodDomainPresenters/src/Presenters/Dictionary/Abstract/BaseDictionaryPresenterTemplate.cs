@@ -63,6 +63,27 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract
         private Timer m_openingTimer;
 
         /// <summary>
+        /// Список без своего загрузчика данных.
+        /// </summary>
+        public BaseDictionaryPresenterTemplate()
+        {
+        }
+
+        /// <summary>
+        /// Список со своим загрузчиком данных модели.
+        /// </summary>
+        /// <param name="loadDataProxy">Прокси</param>
+        public BaseDictionaryPresenterTemplate(Allabex.Svod.DomainModels.Abstract.LoadDataProxy loadDataProxy)
+        {
+            LoadDataProxy = loadDataProxy;
+        }
+
+        /// <summary>
+        /// Загрузчик данных модели, с которым создан список (null, если создан без него).
+        /// </summary>
+        protected Allabex.Svod.DomainModels.Abstract.LoadDataProxy LoadDataProxy { get; private set; }
+
+        /// <summary>
         /// Через этот метод элементу интерфейса можно передать, как на выбор (в ситуациях rq_select),
         /// откроется редактируемый справочник или кастомный вариант.
         /// </summary>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Allabex.Core;
 using Allabex.Core.Collections;
+using Allabex.Core.DomainControllers.Abstract;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Svod.Views.UI.Dictionary.Heat;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;

@@ -12,6 +12,7 @@ using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.Report.ReportStruct;
 using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
 using Allabex.Core.Data.Client;
+using Allabex.DbClient;
 using Allabex.Core.Views.Events;
 using Allabex.Svod.Utils.Enums;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.UniDict;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Core.Multithreading;
+using Allabex.Core.Utils;
 using Allabex.Core.Views.Enums;
 using Allabex.Core.Views.Modify;
 using Allabex.Svod.DomainModels.BudgetHierarchy;

@@ -28,6 +28,7 @@ using Allabex.Svod.DomainModels.Admin;
 using Allabex.Svod.DomainModels.EOD.SavedForm;
 using Allabex.Svod.DomainModels.Report.TaskList;
 using Allabex.Svod.DomainModels.Tasks;
+using Allabex.Svod.DomainObjects.Items;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.EOD.Export;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Options;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.TaskList;

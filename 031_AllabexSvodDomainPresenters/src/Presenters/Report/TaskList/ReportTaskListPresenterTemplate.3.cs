@@ -37,6 +37,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
     using Allabex.Svod.DomainPresenters.Tasks;
     using Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations;
     using Allabex.Svod.Utils.Structures;
+    using Allabex.Svod.DomainObjects.Adapters.Report.ReportCalculations;
 
     public partial class ReportTaskListPresenterTemplate<TView, TModel> : BaseDictionaryPresenterTemplate<TView, TModel>
                                                       where TView : IReportTaskListView

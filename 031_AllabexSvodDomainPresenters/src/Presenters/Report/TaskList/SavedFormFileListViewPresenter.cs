@@ -20,6 +20,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
     using Allabex.Svod.Views.UI.Dictionary.Abstract;
     using Allabex.Svod.Views.UI.Report.TaskList;
     using Allabex.Core.Data;
+    using Allabex.Svod.Utils.Enums;
 
     /// <summary>
     /// Presenter for the list of files attached to a saved form: downloads one file on request, or

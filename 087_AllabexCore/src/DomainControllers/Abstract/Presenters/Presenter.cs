@@ -20,7 +20,7 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
     /// A presenter of the older kind, made for one entity (<see cref="EntityID"/>) and driven only
     /// by the commands its view sends through <see cref="IView.CallHandler"/>; it has no model of its own.
     /// </summary>
-    public class Presenter : IPresenter
+    public class Presenter : IPresenter, IBasePresenter
     {
         public Presenter(string entityID)
         {

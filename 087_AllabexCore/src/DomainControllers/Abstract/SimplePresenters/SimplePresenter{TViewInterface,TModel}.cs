@@ -23,7 +23,7 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
     /// </summary>
     /// <typeparam name="TViewInterface">The interface of the view.</typeparam>
     /// <typeparam name="TModel">The model.</typeparam>
-    public class SimplePresenter<TViewInterface, TModel> : SimplePresenter, ISimplePresenter
+    public class SimplePresenter<TViewInterface, TModel> : SimplePresenter, ISimplePresenter, IBasePresenter
         where TViewInterface : IView
         where TModel : ISimpleModel
     {
@@ -40,6 +40,8 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
         }
 
         public TViewInterface View { get; private set; }
+
+        IView IBasePresenter.View => View;
 
         /// <summary>
         /// Raised when the presenter's model has been saved.

@@ -20,7 +20,7 @@ namespace Allabex.Core.Collections
         /// <summary>
         /// Sets the value under <paramref name="key"/>, replacing the one that stands there.
         /// </summary>
-        public static void AddOrReplace(IDictionary<string, object> dictionary, string key, object value)
+        public static void AddOrReplace(this IDictionary<string, object> dictionary, string key, object value)
         {
             dictionary[key] = value;
         }
@@ -35,6 +35,15 @@ namespace Allabex.Core.Collections
             if (dictionary != null && dictionary.TryGetValue(key, out value) && value is T)
                 return (T)value;
             return defaultValue;
+        }
+
+        /// <summary>
+        /// The value under <paramref name="key"/>; null when the key is not there.
+        /// </summary>
+        public static object GetDictionaryValue(this IDictionary<string, object> dictionary, string key)
+        {
+            object value;
+            return dictionary.TryGetValue(key, out value) ? value : null;
         }
     }
 }

@@ -13,5 +13,8 @@ namespace Allabex.Svod.DomainModels.Dictionary.UniDict
             : base(baseModelDeps, loadDataProxy)
         {
         }
+
+        /// <summary>The index of the column of the synchronised data that holds the rows' names.</summary>
+        public int СolNameIdx { get; set; }
     }
 }

@@ -5,6 +5,7 @@ using Allabex.Core.Data;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.Identifiers;
+using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.EOD.Export;
 using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.Utils.Structures.Report.SavedForm;
@@ -101,6 +102,83 @@ namespace Allabex.Svod.DomainModels.EOD.SavedForm
                 }
                 protocol.Rows.Add(messageType, formCode, step, message);
             }
+        }
+
+        /// <summary>Adds the exchange formats of the form to <see cref="FormsInfo"/> (KIND "EOD", LINK the format's number).</summary>
+        public void LoadEODFormats(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, FormInfo info)
+        {
+            var formats = LoadDataModel2.GetFormEodFormats(bgHandler, info.FormLink, new LoadDataContext2(DataSourcesMap.AllDataSources[info.DataSourceID], false));
+            foreach (DataRow row in formats.Tables[0].Rows)
+                AddFormsInfoRow(info, "EOD", Convert.ToInt32(row["type_format"]), row["name"], null);
+        }
+
+        /// <summary>Adds the print templates of the form to <see cref="FormsInfo"/> (KIND "PRINT", LINK the template's number).</summary>
+        public void LoadPrintTemplates(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, FormInfo info)
+        {
+            var templates = LoadDataModel2.GetFormPrintTemplates(bgHandler, info.FormLink, new LoadDataContext2(DataSourcesMap.AllDataSources[info.DataSourceID], false));
+            foreach (DataRow row in templates.Rows)
+                AddFormsInfoRow(info, "PRINT", Convert.ToInt32(row["link_print_form"]), row["name"], row["template_name"]);
+        }
+
+        /// <summary>The name of the print template <paramref name="printFormLink"/> of the form (loaded by <see cref="LoadPrintTemplates"/>; null: none).</summary>
+        public string GetTemplate(FormInfo info, int printFormLink)
+        {
+            if (FormsInfo == null)
+                return null;
+            var row = FormsInfo.Rows.Cast<DataRow>().FirstOrDefault(r => Convert.ToInt32(r["LINK_DATABASE"]) == info.DataSourceID
+                && Convert.ToInt32(r["LINK_FORM"]) == info.FormLink && Equals(r["KIND"], "PRINT") && Convert.ToInt32(r["LINK"]) == printFormLink);
+            return row == null || row["TEMPLATE_NAME"] is DBNull ? null : row["TEMPLATE_NAME"].ToString();
+        }
+
+        /// <summary>The row of the rights on the task of the saved report (IS_READ, IS_PRINT, IS_EXPORT; null: none).</summary>
+        public DataRow GetTaskRow(SavedFormOpenInfo info)
+        {
+            var rights = LoadDataModel2.GetSavedFormTaskRights(null, info.SavedFormLink, new LoadDataContext2(info.DataSource, false));
+            return rights.Rows.Count == 0 ? null : rights.Rows[0];
+        }
+
+        /// <summary>The node of the budget tree of the report of the description (null: none; the report is skipped).</summary>
+        public Allabex.Core.Tree.INode<Allabex.Svod.DomainObjects.Items.BudgetHierarchyItem> GetBudgetNode(DataRow savedFormDescription)
+        {
+            throw new NotSupportedException("Which version of the budget tree the batch export reads is shown in no file.");
+        }
+
+        /// <summary>
+        /// The folder the files of the report of the node <paramref name="node"/> are written to: <paramref name="rootDirectory"/>
+        /// itself, or (unless <paramref name="ignoreFolderStructure"/>) a folder per node of the tree from its top to the node,
+        /// named after the node's organisation (its budget's code when it has none); the folder is made.
+        /// </summary>
+        public string PrepareDirectory(Allabex.Core.Tree.INode<Allabex.Svod.DomainObjects.Items.BudgetHierarchyItem> node, string rootDirectory, bool ignoreFolderStructure)
+        {
+            var path = rootDirectory;
+            if (!ignoreFolderStructure)
+            {
+                var names = new System.Collections.Generic.List<string>();
+                for (var current = node; current != null && current.Data != null; current = current.Parent)
+                {
+                    var name = string.IsNullOrEmpty(current.Data.OrganizationName) ? current.Data.BudgetCode : current.Data.OrganizationName;
+                    names.Insert(0, string.Concat((name ?? current.Data.BudgetHierarchyLink.ToString()).Split(System.IO.Path.GetInvalidFileNameChars())).Trim());
+                }
+                foreach (var name in names)
+                    path = System.IO.Path.Combine(path, name);
+            }
+            System.IO.Directory.CreateDirectory(path);
+            return path;
+        }
+
+        private void AddFormsInfoRow(FormInfo info, string kind, int link, object name, object templateName)
+        {
+            if (FormsInfo == null)
+            {
+                FormsInfo = new DataTable("FORMS_INFO");
+                FormsInfo.Columns.Add("LINK_DATABASE", typeof(int));
+                FormsInfo.Columns.Add("LINK_FORM", typeof(int));
+                FormsInfo.Columns.Add("KIND", typeof(string));
+                FormsInfo.Columns.Add("LINK", typeof(int));
+                FormsInfo.Columns.Add("NAME", typeof(string));
+                FormsInfo.Columns.Add("TEMPLATE_NAME", typeof(string));
+            }
+            FormsInfo.Rows.Add(info.DataSourceID, info.FormLink, kind, link, name, templateName);
         }
 
         public ISaveResult Save(object saveParameters)

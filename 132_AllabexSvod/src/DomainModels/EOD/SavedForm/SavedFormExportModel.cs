@@ -57,8 +57,8 @@ namespace Allabex.Svod.DomainModels.EOD.SavedForm
         {
             public List<SavedFormOpenInfo> SavedForms { get; set; }
 
-            /// <summary>The code of the format of the files.</summary>
-            public byte ExportFormat { get; set; }
+            /// <summary>The format of the files.</summary>
+            public Allabex.Svod.Utils.Constants.SavedFormExportFormatType ExportFormat { get; set; }
 
             public bool PackToArchive { get; set; }
 

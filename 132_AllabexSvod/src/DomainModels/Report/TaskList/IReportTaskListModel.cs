@@ -44,8 +44,14 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
         /// <summary>All versions of the reports of the list.</summary>
         DataTable Versions { get; }
 
+        /// <summary>The dictionary of the statuses of reports with their kinds (see SavedFormStatusUtils).</summary>
+        DataTable Statuses { get; }
+
         /// <summary>Whether the forms that have no report yet are listed too.</summary>
         bool LoadNotCreatedSavedForms { get; set; }
+
+        /// <summary>The list's row of the version <paramref name="savedForm"/> names; null when the list lacks it.</summary>
+        DataRow GetSavedFormRow(ISavedFormInfo savedForm);
 
         /// <summary>Fills the given reports' form, task, status and rights from the list.</summary>
         void FillSavedForms(IEnumerable<ISavedFormInfo> savedForms);

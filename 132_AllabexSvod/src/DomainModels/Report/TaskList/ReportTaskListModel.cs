@@ -58,6 +58,14 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
 
         public bool LoadNotCreatedSavedForms { get; set; }
 
+        private DataTable m_statuses;
+
+        /// <summary>The dictionary of the statuses of reports with their kinds (dbo.get_saved_form_status_kinds), read once.</summary>
+        public DataTable Statuses => m_statuses ??= new LoadDataProxy().GetDataSetAsync(DataSource, new LoadDataIdentifier
+        {
+            StoredProcedure = "dbo.get_saved_form_status_kinds"
+        }).GetAwaiter().GetResult().Tables[0];
+
         /// <summary>Loads the versions of the reports of <paramref name="outcomeIdentifier"/> (null: of the identifier it holds).</summary>
         public override async Task ReloadAsync(IOutcomeIdentifier outcomeIdentifier, CancellationToken cancellationToken = default)
         {
@@ -175,6 +183,12 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
                     }
                 }).GetAwaiter().GetResult();
             }
+        }
+
+        /// <summary>The list's row of the version <paramref name="savedForm"/> names; null when the list lacks it.</summary>
+        public DataRow GetSavedFormRow(ISavedFormInfo savedForm)
+        {
+            return FindVersion(savedForm.SavedFormLink);
         }
 
         private DataRow FindVersion(int savedFormLink)

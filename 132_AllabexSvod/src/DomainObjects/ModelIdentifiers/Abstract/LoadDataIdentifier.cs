@@ -16,5 +16,11 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract
         public SerializableDictionary<string, int?> StoredProcedureIntParams { get; set; }
 
         public SerializableDictionary<string, string> StoredProcedureStringParams { get; set; }
+
+        /// <summary>The records (links) the screen opened with the identifier works on.</summary>
+        public System.Collections.Generic.List<int> Links { get; set; }
+
+        /// <summary>The schema of the outcome the screen shows (e.g. "SELECT").</summary>
+        public string OutcomeSchemaID { get; set; }
     }
 }

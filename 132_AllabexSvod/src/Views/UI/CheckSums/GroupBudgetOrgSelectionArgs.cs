@@ -7,6 +7,6 @@ namespace Allabex.Svod.Views.UI.CheckSums
     {
         public bool OnlyBudgets { get; set; }
 
-        public object Data { get; set; }
+        public System.Data.DataSet Data { get; set; }
     }
 }

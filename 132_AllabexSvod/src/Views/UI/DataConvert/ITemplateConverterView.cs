@@ -14,7 +14,7 @@ namespace Allabex.Svod.Views.UI.DataConvert
         event ViewEventHandler<ITemplateConverterView, EventArgs> ConvertTemplates;
 
         string BasFolderPath { get; }
-        object ConvertRows { get; }
+        System.Collections.Generic.IList<System.Data.DataRow> ConvertRows { get; }
         string SaveFolderPath { get; }
         bool SaveToDB { get; }
         string XltFolderPath { get; }

@@ -22,5 +22,8 @@ namespace Allabex.Svod.Views.UI.Planner
         void AfterLoadUserList(string entity, DataTable users);
         void BuildFormsTree(int? link);
         void OnChooseGroupKS(int? link);
+
+        /// <summary>Shows the results of the check of the task (<c>null</c>: none).</summary>
+        void AfterCheck(List<Allabex.Svod.Utils.Validation.ObjectValidateResult> results);
     }
 }

@@ -1,0 +1,16 @@
+-- The kind of each status of saved reports (after saved_form_batch_export.sql, which creates dbo.saved_form_status):
+-- which status is the one a report can still be edited in, the one it is sent to checking with, the approved one,
+-- and the one of deleted reports. Read by the report lists (SavedFormStatusUtils).
+alter table dbo.saved_form_status add column if not exists is_edited boolean not null default false;
+alter table dbo.saved_form_status add column if not exists is_checking boolean not null default false;
+alter table dbo.saved_form_status add column if not exists is_approved boolean not null default false;
+alter table dbo.saved_form_status add column if not exists is_deleted boolean not null default false;
+
+create or replace function dbo.get_saved_form_status_kinds()
+returns table (link_saved_form_status integer, code varchar, name varchar,
+               is_edited boolean, is_checking boolean, is_approved boolean, is_deleted boolean)
+language sql as $$
+    select s.link_saved_form_status, s.code, s.name, s.is_edited, s.is_checking, s.is_approved, s.is_deleted
+      from dbo.saved_form_status s
+     order by s.link_saved_form_status;
+$$;
