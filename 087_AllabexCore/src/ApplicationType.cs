@@ -22,6 +22,18 @@ namespace Allabex.Core
         ApplicationClient,
 
         /// <summary>The Windows Forms desktop client.</summary>
-        WinFormsClient
+        WinFormsClient,
+
+        /// <summary>The desktop client working through the application server (client-server mode).</summary>
+        ClientServer,
+
+        /// <summary>The application server (the screens are built from their templates only).</summary>
+        Server,
+
+        /// <summary>The mobile application.</summary>
+        Mobile,
+
+        /// <summary>The configurator of the exchange scripts (the import keeps its data after its view closes).</summary>
+        EipConfigurator
     }
 }

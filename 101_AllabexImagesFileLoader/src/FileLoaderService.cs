@@ -50,6 +50,8 @@ namespace Allabex.Images.FileLoader
                 ConnectionParams.Address.UserName = imagesSettings.WsAuthLogin;
                 ConnectionParams.Address.Password = imagesSettings.WsAuthPassw;
             }
+            if (imagesSettings is WebStorage.WebStorageImagesSettings webStorageSettings)
+                webStorageSettings.ConnectionParams = ConnectionParams;
             Credentials = new CredentialInfo { UserName = imagesSettings.UserPrefix };
             m_httpClient?.Dispose();
             m_httpClient = new HttpClient();

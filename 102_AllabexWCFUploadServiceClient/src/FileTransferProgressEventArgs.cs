@@ -7,5 +7,7 @@ namespace Allabex.WCF.UploadService.Client
     /// </summary>
     public class FileTransferProgressEventArgs : EventArgs
     {
+        /// <summary>How far the transfer is, in percent.</summary>
+        public int Percent { get; set; }
     }
 }

@@ -35,7 +35,49 @@ public class UploadService : IDisposable
         };
     }
 
+    /// <param name="connectionParams">Address (with login and password), timeout (seconds) and proxy of the service.</param>
+    /// <param name="bufferSize">Size of the buffer answers are read with.</param>
+    /// <param name="userAgent">The User-Agent the calls send (null or empty: none).</param>
+    /// <param name="keepAlive">Keep the connection open between calls.</param>
+    public UploadService(ConnectionParams connectionParams, int bufferSize, string userAgent, bool keepAlive)
+        : this(connectionParams, bufferSize, keepAlive)
+    {
+        if (!string.IsNullOrEmpty(userAgent))
+            m_httpClient.DefaultRequestHeaders.UserAgent.ParseAdd(userAgent);
+    }
+
     private const int ConnectionParamsDefaultTimeout = 60;
+
+    /// <summary>The user the files are kept for on the service (its name is the folder of his files).</summary>
+    public CredentialInfo Credentials { get; set; }
+
+    /// <summary>
+    /// Whether the service keeps the file <paramref name="fileLink"/> (api/FileExist: the link as the fileLink
+    /// parameter, the answer true or false).
+    /// </summary>
+    public bool FileExist(string fileLink)
+    {
+        return GetAsync<bool>("api/FileExist?fileLink=" + Uri.EscapeDataString(fileLink ?? string.Empty)).GetAwaiter().GetResult();
+    }
+
+    private async Task<T> GetAsync<T>(string pathAndQuery)
+    {
+        var address = ConnectionParams.Address;
+        var baseUri = new UriBuilder(address.Uri) { UserName = "", Password = "" }.Uri.ToString().TrimEnd('/');
+        using var request = new HttpRequestMessage(HttpMethod.Get, baseUri + "/" + pathAndQuery);
+        request.Headers.ConnectionClose = !m_keepAlive;
+        if (!string.IsNullOrEmpty(address.UserName))
+        {
+            var credentials = Uri.UnescapeDataString(address.UserName) + ":" + Uri.UnescapeDataString(address.Password ?? "");
+            request.Headers.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(credentials)));
+        }
+
+        using var response = await m_httpClient.SendAsync(request).ConfigureAwait(false);
+        var text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+        if (!response.IsSuccessStatusCode)
+            throw new HttpRequestException($"{ConnectionParams}: {(int)response.StatusCode} {text}", null, response.StatusCode);
+        return JsonSerializer.Deserialize<T>(text);
+    }
 
     public ConnectionParams ConnectionParams { get; }
 

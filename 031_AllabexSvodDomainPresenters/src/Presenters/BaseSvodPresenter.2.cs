@@ -218,7 +218,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters
             base.OnSaveFailed(sender, error);
             // The first background argument is expected to be the outcome info; a null result
             // tells the view the save did not complete.
-            var args = ((IBackgroundHandler)sender).Arguments[0];
+            var args = ((object[])((IBackgroundHandler)sender).Arguments)[0];
             var outcomeInfo = args as BaseViewableOutcomeInfo;
             if (outcomeInfo != null)
             {
@@ -238,7 +238,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters
         protected void OnPrintReport(IBaseSvodView sender, PrintReportEventArgs printArgs)
         {
             // Printing uses the presenter's DataSource for the report data.
-            BaseSvodPresenterUtils.OnPrintReport(DataSource, sender, printArgs);
+            BaseSvodPresenterUtils.OnPrintReport(DataSource, sender, printArgs, new Allabex.Core.Collections.SerializableDictionary<string>());
         }
         #endregion
 

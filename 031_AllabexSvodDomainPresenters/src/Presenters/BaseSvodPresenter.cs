@@ -182,7 +182,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters
             base.OnSaveFailed(sender, error);
             // The background handler's first argument is expected to be the outcome info being
             // saved; anything else is skipped without notifying the view.
-            var args = ((IBackgroundHandler)sender).Arguments[0];
+            var args = ((object[])((IBackgroundHandler)sender).Arguments)[0];
             var outcomeInfo = args as BaseViewableOutcomeInfo;
             if (outcomeInfo != null)
             {

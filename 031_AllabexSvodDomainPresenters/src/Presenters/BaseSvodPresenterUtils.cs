@@ -410,6 +410,21 @@ namespace Allabex.Svod.DomainPresenters.Presenters
         }
 
         /// <summary>
+        /// Attaches the writing of the view's actions into the system journal. Which actions of a view go into the
+        /// journal, and how, is shown in no part, so nothing is attached.
+        /// </summary>
+        public static void AddSystemJournalHandler(IView view)
+        {
+        }
+
+        /// <summary>
+        /// Detaches what <see cref="AddSystemJournalHandler"/> attached (nothing).
+        /// </summary>
+        public static void RemoveSystemJournalHandler(IView view)
+        {
+        }
+
+        /// <summary>
         /// Добавить обработчик события SaveButton_Click
         /// </summary>
         /// <param name="view"></param>

@@ -8,6 +8,7 @@ using Allabex.Svod.DomainModels;
 using Allabex.Svod.Views.UI;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.User;
 using Allabex.Svod.DomainPresenters.Presenters.User;
+using Allabex.Svod.DomainPresenters.Presenters.Admin;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Admin;
 
 namespace Allabex.Svod.DomainPresenters.Presenters
@@ -38,7 +39,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters
                 case "EDIT":
                     // Data must carry the user link at index 0 and the request link at index 1,
                     // both boxed ints, or the casts throw.
-                    DomainProvider.ResolvePresenter<UserPresenter>(
+                    DomainProvider.ResolvePresenter<UserPresenter2>(
                         SimpleModel.DataSource,
                         new UserIdentifier { UserLink = (int)((ViewEventArgs<object[]>)e).Data[0], RequestLink = (int)((ViewEventArgs<object[]>)e).Data[1] } //Идентификатор
                             ).BeginOpen();

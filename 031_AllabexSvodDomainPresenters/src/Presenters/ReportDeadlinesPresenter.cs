@@ -145,7 +145,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters
                 result = null;
                 return true;
             }).
-                OnCompleted(delegate { View.AfterLoadReportDeadlines(ds); }).
+                OnCompleted((OnCompletedCommand)delegate { View.AfterLoadReportDeadlines(ds); }).
                 OnFailed((s3, e3) =>
                              {
                                  Tasks.SaveAndShowSvodError("Ошибка при подготовке данных для отчета о сроках предоставления отчетности", e3);

@@ -6,6 +6,7 @@ using Allabex.Svod.Views.UI;
 using Allabex.Svod.DomainObjects.ModelIdentifiers;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary;
+using Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict;
 using Allabex.Core.DomainControllers.Abstract.Events.CompleteEventArgs;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.Views.Abstract.ViewContext;

@@ -373,7 +373,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                         {
                             EntityID = "SAVE_PLANNER_BATCH_IMPORT_LOG",
                             StoredProcedure = "RD_PLANNER_BATCH_IMPORT_LOG_SAVE",
-                            StoredProcedureStringParams = new SerializableDictionary<string, string>
+                            StoredProcedureStringParams = new Allabex.Utilities.Serialization.SerializableDictionary<string, string>
                                     {
                                         {"@vProtocol", protocolString}
                                     }

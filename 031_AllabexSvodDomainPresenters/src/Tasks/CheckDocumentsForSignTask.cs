@@ -25,16 +25,13 @@ namespace Allabex.Svod.DomainPresenters.Tasks
     public class CheckDocumentsForSignTask : SchedulerTask<TaskSchedulerServiceSettings>
     {
         private readonly LoadDataProxy m_loadDataProxy;
-        private readonly NavigatorTasks m_navigatorTasks;
         private readonly TaskScheduler m_taskScheduler;
 
         public CheckDocumentsForSignTask(SchedulerTaskDeps<TaskSchedulerServiceSettings> deps,
             LoadDataProxy loadDataProxy,
-            NavigatorTasks navigatorTasks, 
             TaskScheduler taskScheduler) : base(deps)
         {
             m_loadDataProxy = loadDataProxy;
-            m_navigatorTasks = navigatorTasks;
             m_taskScheduler = taskScheduler;
         }
         
@@ -67,7 +64,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
 
             if (dialogResult == ChooseBoxDialogResult.Yes)
             {
-                await m_navigatorTasks.OpenDocumentsForSignAsync(DataSource, cancellationToken);
+                await NavigatorTasks.OpenDocumentsForSignAsync(DataSource, cancellationToken);
             }
             
             // Cancel removes the scheduled task itself, so the prompt stops appearing until the

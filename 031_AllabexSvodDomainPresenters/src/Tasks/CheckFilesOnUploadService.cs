@@ -51,10 +51,10 @@ public class CheckFilesOnUploadService:SvodSchedulerTask<ServerJobSettings>
 
     public override async Task ExecuteTaskAsync(CancellationToken cancellationToken)
     {
-        var fileLoader = await m_imagesLoaderInitializer.ResolveFileLoaderAsync(cancellationToken).ConfigureAwait(false) as FileLoaderWeb;
+        var fileLoader = await m_imagesLoaderInitializer.ResolveFileLoaderAsync(cancellationToken).ConfigureAwait(false) as FileLoaderService;
         var settings = fileLoader.Settings as WebStorageImagesSettings;
         settings.Certificate = CustomSettings<SystemSettings, PlatformConfigSection>.Config.Certificate;
-        UploadService client = new UploadService(settings.ConnectionParams, 0x40000, m_userAgentProvider.UserAgent, false)
+        WCF.UploadService.Client.UploadService client = new WCF.UploadService.Client.UploadService(settings.ConnectionParams, 0x40000, m_userAgentProvider.UserAgent, false)
         {
             Credentials = fileLoader.Credentials
         };

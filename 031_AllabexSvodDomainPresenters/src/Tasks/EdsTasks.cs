@@ -20,6 +20,7 @@ using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Meta.DomainModels;
 using Allabex.Meta.DomainObjects;
 using Allabex.Meta.Images;
+using Allabex.Images.FileLoader.Settings;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Documents;
 using Allabex.Svod.DomainModels.Files;
@@ -861,7 +862,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                             EntityID = "MAIL_SEND",
                             StoredProcedure = "dbo.RO_MAIL_SEND",
                             StoredProcedureStringParams =
-                                new Core.Collections.SerializableDictionary<string, string>()
+                                new Allabex.Utilities.Serialization.SerializableDictionary<string, string>()
                                 {
                                     {"cEmail", email},
                                     {"cSubject", "Результат задачи мониторинга работы сервиса документов"},

@@ -45,7 +45,7 @@ using Allabex.Svod.Views.UI.RPN;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
 {
-    public static class FilesTasks
+    public partial class FilesTasks
     {
         [Task("Svod.OpenFile")]
         public static void OpenFile(ISimplePresenter presenter, int link)

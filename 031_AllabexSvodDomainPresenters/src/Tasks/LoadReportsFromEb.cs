@@ -57,7 +57,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
             
            // Each period is turned into the day after its end, e.g. a period ending 31 March gives
            // 1 April; the model is given these dates.
-           List<DateTime> periodsEnds = this.TaskSettings.Periods.AsEnumerable().Select(periodRow => DateUtils.GetPeriodEnd(DataSetUtils.GetValue<int>(periodRow, "PERIOD_TYPE"), DataSetUtils.GetValue<int>(periodRow, "PERIOD_NUMBER"), DataSetUtils.GetValue<int>(periodRow, "YEAR")).AddDays(1)).ToList();
+           List<DateTime> periodsEnds = this.TaskSettings.Periods.AsEnumerable().Select(periodRow => Allabex.Core.Utils.DateUtils.GetPeriodEnd(DataSetUtils.GetValue<int>(periodRow, "PERIOD_TYPE"), DataSetUtils.GetValue<int>(periodRow, "PERIOD_NUMBER"), DataSetUtils.GetValue<int>(periodRow, "YEAR")).AddDays(1)).ToList();
            // All periods are handed over in a single call, and its result becomes the task result.
            TaskState res = await ebudgetLoadModel.LoadReportsFromEBAsync(periodsEnds, EbudgetReportLoadType.Auto, cancellationToken).ConfigureAwait(false);
            this.TaskState.ResultText = res.ResultText;

@@ -6,6 +6,8 @@ namespace Allabex.Svod.DomainPresenters.Tasks
     using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;
+    using Allabex.Core;
+    using Allabex.Core.DomainModels.TaskScheduler;
     using Allabex.Core.DomainModels.Triggers;
     using Allabex.Svod.DomainModels.EOD.EBudget;
     using Allabex.Svod.DomainModels.Scheduler;
@@ -51,7 +53,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
             await ebudgetLoadModel.InitializeAsync(EbudgetReportLoadType.LinkOnly, cancellationToken).ConfigureAwait(false);
             DataSetUtils.UpdateField(ebudgetLoadModel.DataSet.Tables[0], "CHECKED", 0, 1);
 
-            List<DateTime> periodsEnds = TaskSettings.Periods.AsEnumerable().Select(periodRow => DateUtils.GetPeriodEnd(DataSetUtils.GetValue<int>(periodRow, "PERIOD_TYPE"), DataSetUtils.GetValue<int>(periodRow, "PERIOD_NUMBER"), DataSetUtils.GetValue<int>(periodRow, "YEAR")).AddDays(1)).ToList();
+            List<DateTime> periodsEnds = TaskSettings.Periods.AsEnumerable().Select(periodRow => Allabex.Core.Utils.DateUtils.GetPeriodEnd(DataSetUtils.GetValue<int>(periodRow, "PERIOD_TYPE"), DataSetUtils.GetValue<int>(periodRow, "PERIOD_NUMBER"), DataSetUtils.GetValue<int>(periodRow, "YEAR")).AddDays(1)).ToList();
             // Every row was just marked 1, so this list holds all rows; their OKTMO and registry
             // code drive one portal request each.
             List<DataRow> oktmoRows = ebudgetLoadModel.DataSet.Tables[0].Select().Where(row => row["CHECKED"].ConvertToInt() == 1).ToList();

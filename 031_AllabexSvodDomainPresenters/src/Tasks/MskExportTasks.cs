@@ -233,7 +233,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                 // other callers keep stale statuses.
                 var taskListPresenter = presenter as ReportTaskListPresenter;
                 if (taskListPresenter != null)
-                    await taskListPresenter.UpdateListFromServerAsync<ISavedFormInfo>(savedForms, cancellationToken);
+                    taskListPresenter.UpdateListFromServer(savedForms.Cast<object>().ToList());
             }
 			catch (System.Exception e)
 			{
@@ -336,7 +336,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                 // a failure there is reported as an export error.
                 var taskListPresenter = presenter as ReportTaskListPresenter;
                 if (taskListPresenter != null)
-                    await taskListPresenter.UpdateListFromServerAsync<ISavedFormInfo>(savedForms, cancellationToken);
+                    taskListPresenter.UpdateListFromServer(savedForms.Cast<object>().ToList());
 			}
 			catch (System.Exception e)
 			{

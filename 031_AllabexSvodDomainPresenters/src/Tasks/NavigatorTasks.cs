@@ -1145,6 +1145,15 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                 frameContext)).BeginOpen();
         }
 
+        /// <summary>
+        /// Opens the list of the documents waiting to be signed (the sign check task's answer Yes). Its screen
+        /// (DocumentsForSignPresenter) derives only from the async task list, which stays out of the build, so it refuses.
+        /// </summary>
+        public static System.Threading.Tasks.Task OpenDocumentsForSignAsync(DataSource dataSource, System.Threading.CancellationToken cancellationToken)
+        {
+            throw new NotSupportedException("The list of the documents waiting to be signed is not in the build: its screen derives only from the async task list, which stays out.");
+        }
+
         [Task("OpenDBSyncSettings")]
         public static void OpenDBSyncSettings(DataSource dataSource, ISimplePresenter presenter, string code, INode<INavigationItem> nodeItem)
         {

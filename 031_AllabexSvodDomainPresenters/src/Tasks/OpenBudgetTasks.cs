@@ -92,5 +92,14 @@ namespace Allabex.Svod.DomainPresenters.Tasks
         {
             throw new NotSupportedException(NotKnown);
         }
+
+        /// <summary>
+        /// The reports on <paramref name="date"/> of the organisations and budgets checked in
+        /// <paramref name="dataSet"/>; the answer is the load's protocol (HTML).
+        /// </summary>
+        public static string LoadReportsFromEB(Allabex.Core.Multithreading.IBackgroundHandler handler, DataSource dataSource, DateTime date, System.Data.DataSet dataSet)
+        {
+            throw new NotSupportedException(NotKnown);
+        }
     }
 }

@@ -120,7 +120,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
             // The model's data source map holds only this one source, so every form listed in the
             // identifier must belong to it.
             model.DataSourcesMap = new SvodDataSourcesMap();
-                                            model.DataSourcesMap.AllDataSources = new SerializableDictionary<int, DataSource>();
+                                            model.DataSourcesMap.AllDataSources = new Allabex.Utilities.Serialization.SerializableDictionary<int, DataSource>();
                                             model.DataSourcesMap.AllDataSources.Add(dataSource.Id, dataSource);
 
             // Build runs before the export folder is read, so a missing EXPORT_PATH is only
@@ -150,11 +150,11 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                 var paramz = new SavedFormExportModel.SavedFormsExportContext()
                                  {
                                      SavedForms = new List<SavedFormOpenInfo>() { item },
-                                     ExportFormat = 17,
+                                     ExportFormat = (SavedFormExportFormatType)17,
                                      PackToArchive = false,
                                      Path = path,
                                      RelativePath = "",
-                                     WithChildren = SaveFormChildExportMode.Never,
+                                     WithChildren = Allabex.Svod.Views.UI.SavedFormsWithChildren.Never,
                                      OneFile = false,
                                      ExportFiles =false
                                  };

@@ -209,7 +209,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks {
                     request.CookieContainer = cookies;
 
                     request.Method = "GET";
-                    request.Proxy = ServiceHelper.DefineProxy((ConnectionParams)null);
+                    request.Proxy = ServiceHelper.DefineProxy((Allabex.WCF.Common.ConnectionParams)null);
                     // Timeout is in milliseconds, so 3600000 is one hour for the whole response.
                     request.Timeout = 3600000;
 
@@ -337,7 +337,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks {
                     request.CookieContainer = cookies;
 
                     request.Method = "GET";
-                    request.Proxy = ServiceHelper.DefineProxy((ConnectionParams)null);
+                    request.Proxy = ServiceHelper.DefineProxy((Allabex.WCF.Common.ConnectionParams)null);
                     request.Timeout = 3600000;
 
                     string resultStr;

@@ -59,9 +59,9 @@ namespace Allabex.Svod.DomainPresenters.Tasks
             foreach (var source in sources)
             {
                 var fileLoader = await m_imagesLoaderInitializer.ResolveFileLoaderAsync(cancellationToken).ConfigureAwait(false);
-                // The loader is used as FileLoaderWeb for download, credentials and delete, so
+                // The loader is used as FileLoaderService for download, credentials and delete, so
                 // this job depends on the resolved loader being that type.
-                var fileLoaderWeb = fileLoader as FileLoaderWeb;
+                var fileLoaderWeb = fileLoader as FileLoaderService;
                 // TaskSettings.Command is passed as both query variants and must return
                 // link_saved_form and 86n_file_path columns.
                 var dataSet = await m_loadDataProxy.ExecuteQueryAsync(source.Value, TaskSettings.Command!, TaskSettings.Command!, cancellationToken).ConfigureAwait(false);
@@ -90,10 +90,10 @@ namespace Allabex.Svod.DomainPresenters.Tasks
 
                                 var exportContext = new SavedFormExportModel.SavedFormsExportContext
                                 {
-                                    SavedForms = new List<ISavedFormInfo>(1) { savedForm },
+                                    SavedForms = new List<SavedFormOpenInfo>(1) { savedForm },
                                     Path = currentUser.ExportTempPath ?? Path.GetTempPath(),
                                     RelativePath = currentUser.ExportOutputRelativePath,
-                                    ExportFormat = Constants.SavedFormExportFormatType.SbisXml,
+                                    ExportFormat = Allabex.Svod.Utils.Constants.SavedFormExportFormatType.SbisXml,
                                     ForEDS = true
                                 };
 

@@ -10,7 +10,7 @@ using Allabex.Core.Multithreading;
 using Allabex.Svod.DomainModels;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.EOD;
-using Allabex.Svod.DomainModels.EOD.SavedForm.SavedFormExportModel;
+using static Allabex.Svod.DomainModels.EOD.SavedForm.SavedFormExportModel;
 using Allabex.Svod.DomainModels.Scheduler;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.TaskList;
 using Allabex.Svod.Utils.Constants;
@@ -160,11 +160,11 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                     {
                         // A random-looking subfolder under the date keeps groups from colliding in
                         // the temp directory.
-                        var folder = Path.Combine(Path.GetTempPath(), onDate, Math.Abs(SvodConstants.GetFakeLink()).ToString());
+                        var groupFolder = Path.Combine(Path.GetTempPath(), onDate, Math.Abs(SvodConstants.GetFakeLink()).ToString());
                         // Every group starts with the organisation list file so it goes into each
                         // mailed archive.
-                        var files = !string.IsNullOrEmpty(fileDictionary) ? new ConcurrentBag<string>() { fileDictionary } : new ConcurrentBag<string>();
-                        groups.TryAdd((formCode, exportFormat), (folder, files));
+                        var groupFiles = !string.IsNullOrEmpty(fileDictionary) ? new ConcurrentBag<string>() { fileDictionary } : new ConcurrentBag<string>();
+                        groups.TryAdd((formCode, exportFormat), (groupFolder, groupFiles));
                     }
 
                     var (folder, files) = groups[(formCode, exportFormat)];
@@ -178,7 +178,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                         savedForm.DataSource = dataSource;
                         SavedFormsExportContext exportContext = new SavedFormsExportContext()
                         {
-                            SavedForms = new List<ISavedFormInfo>(1) { savedForm },
+                            SavedForms = new List<SavedFormOpenInfo>(1) { savedForm },
                             Path = folder,
                             ExportFormat = exportFormat
                         };

@@ -23,6 +23,7 @@ using Allabex.Svod.DomainModels.EOD;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
 using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.Utils.Utils;
+using Allabex.Utilities;
 using Allabex.Webservice.Client;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
@@ -172,9 +173,9 @@ namespace Allabex.Svod.DomainPresenters.Tasks
 
                                 // Arguments[1] is read after checking only Length > 0, matching
                                 // the two-element parameter layout built above.
-                                if (backHandler?.Arguments.Length > 0)
+                                if (((object[])backHandler?.Arguments)?.Length > 0)
                                 {
-                                    var arg = backHandler.Arguments[1];
+                                    var arg = ((object[])backHandler.Arguments)[1];
                                     if (arg is int)
                                     {
                                         var lnk = (int)arg;
@@ -219,7 +220,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
         /// O''Neil.
         /// </summary>
         private static void SaveProtocol(IBackgroundHandler bgHandler, DataSource dataSource,
-            ISessionContext sessionContext, int savedFormLink, string protocol, int state,
+            Allabex.DbClient.IDbSessionContext sessionContext, int savedFormLink, string protocol, int state,
             DateTime? startDate = null, DateTime? endDate = null)
         {
             var sql = "update a " +
@@ -239,7 +240,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
         /// and save mode 1.
         /// </summary>
         private static SvodSaveResult SaveCalcResults(IBackgroundHandler bgHandler, DataSource dataSource,
-            ISessionContext sessionContext, DataSet ds, int link)
+            Allabex.DbClient.IDbSessionContext sessionContext, DataSet ds, int link)
         {
             return SaveDataModel2.SaveData(bgHandler, dataSource, sessionContext, new SaveDataIdentifier2
             {
@@ -247,12 +248,12 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                 SaveData = ds,
                 StoredProcedure = "dbo.RN_CALC_SMETA",
                 StoredProcedureGuidParams =
-                    new SerializableDictionary<string, Guid?>
+                    new Allabex.Utilities.Serialization.SerializableDictionary<string, Guid?>
                     {
                         {"uGUID", Guid.NewGuid()}
                     },
                     StoredProcedureIntParams =
-                        new SerializableDictionary<string, int?>
+                        new Allabex.Utilities.Serialization.SerializableDictionary<string, int?>
                         {
                             {"iLINK_SAVED_FORM", link},
                             {"iModeSave", 1}

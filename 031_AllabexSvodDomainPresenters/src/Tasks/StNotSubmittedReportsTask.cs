@@ -56,7 +56,7 @@ public class StNotSubmittedReportsTask : SchedulerTask<TaskSchedulerServiceSetti
                     var notSubmittedReports = await _loadDataProxy.PlannigTasksAsync(DataSource, ct);
                     // The calendar appears only if at least one row has ISTATUS 0; the cast
                     // assumes that column always holds an int.
-                    return DataSetUtils.HasRows(notSubmittedReports, 0) && notSubmittedReports.Rows.Cast<DataRow>().Any(r => (int)r["ISTATUS"] == 0);
+                    return DataSetUtils.HasRows(notSubmittedReports) && notSubmittedReports.Rows.Cast<DataRow>().Any(r => (int)r["ISTATUS"] == 0);
                 }).RunInStatusBar("Проверка отчетов...");
 
                 if (hasData)

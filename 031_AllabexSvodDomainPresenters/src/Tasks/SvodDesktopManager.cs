@@ -100,7 +100,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                             // TryParse means a non-numeric link opens nothing and raises no error,
                             // unlike the Convert.ToInt32 branches.
                             if (int.TryParse(param[2].ToString(), out accessFormNumLink))
-                                SavedFormPresenter.TryOpenReportTemplate(m_dataSource, accessFormNumLink, null, null, null);
+                                ReportPresenter2.TryOpenReportTemplate(m_dataSource, accessFormNumLink, null, null, null);
                         }
                         break;
 

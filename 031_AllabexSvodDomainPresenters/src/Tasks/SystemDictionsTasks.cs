@@ -1918,7 +1918,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
             // missing option and returns.
             if (string.IsNullOrEmpty(folder))
             {
-                Loggers.Main.Debug("Не указано значение настройки \"" + ApplicationContext.Current.AppTitle + "\\Электронный обмен\\Путь для сохранения импортированных Excel-файлов");
+                Loggers.Main.Debug("Не указано значение настройки \"" + (ApplicationContext.Current as ApplicationContextState)?.AppTitle + "\\Электронный обмен\\Путь для сохранения импортированных Excel-файлов");
                 return;
             }
             

@@ -1005,7 +1005,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
 					{
 						ViewContext = view.ViewContext,
 						Outcome = dictModel.LocalDbOutcome,
-						View = view
+						View = (IBaseView)view
 					}, view.Caption, string.Empty, string.Empty, string.Empty, outcomeInfo.EntityID.Value, excelInterface);
 				}
 			}

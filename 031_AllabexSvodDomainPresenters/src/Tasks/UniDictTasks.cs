@@ -170,7 +170,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
 
                                     // A progressive open is used here, which differs from the
                                     // plain BeginOpen used in view mode.
-                                    DomainProvider.ResolvePresenter<UniDictEditPresenter>(dataSource, ident, context).BeginProgressiveOpen();
+                                    DomainProvider.ResolvePresenter<UniDictEditPresenter<UniDictEditModel>>(dataSource, ident, context).BeginProgressiveOpen();
                                 }
                             }).
                             OnFailed((s, e) =>

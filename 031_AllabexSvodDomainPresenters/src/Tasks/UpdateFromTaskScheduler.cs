@@ -190,7 +190,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
             var body = new StringBuilder();
             // The success flag defaults to false and every call passes no flag, so the body always
             // reports that the update finished with errors.
-            body.AppendLine($"Данное письмо сгенерировано программой {Core.Views.Configuration.CustomSettings<Core.Views.Configuration.SystemSettings, Core.Views.Configuration.PlatformConfigSection>.Config.UserApplicationName} {_appEnvironment.ApplicationVersion}.")
+            body.AppendLine($"Данное письмо сгенерировано программой {Core.Configuration.CustomSettings<Core.Configuration.SystemSettings, Core.Configuration.PlatformConfigSection>.Config.UserApplicationName} {_appEnvironment.ApplicationVersion}.")
                 .AppendLine()
                 .AppendLine("Серверное обновление выполнено " + (success ? "успешно." : "с ошибками."))
                 .AppendLine("Лог обновления во вложении.")

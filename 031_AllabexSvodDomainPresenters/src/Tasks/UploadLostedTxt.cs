@@ -57,7 +57,7 @@ public class UploadLostedTxt : SvodSchedulerTask<ServerJobSettings>
     {
         var fileLoader = await m_imagesLoaderInitializer.ResolveFileLoaderAsync(cancellationToken).ConfigureAwait(false);
 
-        var fileLoaderWeb = fileLoader as FileLoaderWeb;
+        var fileLoaderWeb = fileLoader as FileLoaderService;
         (fileLoaderWeb.Settings as WebStorageImagesSettings).Certificate = CustomSettings<SystemSettings, PlatformConfigSection>.Config.Certificate;
         var identifier = new LoadDataIdentifier {
             EntityID = "sign_test_1", 

@@ -1,3 +1,4 @@
+using Allabex.Core;
 using Allabex.Core.Configuration;
 using Allabex.Core.Data;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
@@ -142,7 +143,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                     )
                     .BGHandlerType(BGHandlerTypes.InBackgroundThread)
                     .OnCompleted(
-                        delegate
+                        (OnCompletedCommand)delegate
                         {
                             // An empty login means nothing was found for a positive link, and the
                             // editor is not opened.
@@ -274,7 +275,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                 )
                 .OnCompleted(
                     // Обновление словаря
-                    delegate
+                    (OnCompletedCommand)delegate
                     {
                         // Reload so the ended sessions disappear from the list.
                         presenter.BeginReload();
@@ -342,7 +343,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                     }
                 )
                 .OnCompleted(
-                    delegate
+                    (OnCompletedCommand)delegate
                     {
                         presenter.BeginReload();
                     }

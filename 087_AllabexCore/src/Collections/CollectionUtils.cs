@@ -11,7 +11,7 @@ namespace Allabex.Core.Collections
         /// <summary>
         /// Whether an item of the collection matches.
         /// </summary>
-        public static bool Contains<T>(IEnumerable<T> collection, Predicate<T> match)
+        public static bool Contains<T>(this IEnumerable<T> collection, Predicate<T> match)
         {
             foreach (var item in collection)
             {

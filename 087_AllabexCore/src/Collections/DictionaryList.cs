@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Allabex.Core.Collections
 {
@@ -14,6 +15,14 @@ namespace Allabex.Core.Collections
         public DictionaryList(IEnumerable<Dictionary<string, object>> rows)
             : base(rows)
         {
+        }
+
+        /// <summary>
+        /// The names of the fields the selected rows carry (each once, in the order they first appear).
+        /// </summary>
+        public IEnumerable<string> GetColumnNamesForSelect()
+        {
+            return this.Where(row => row != null).SelectMany(row => row.Keys).Distinct().ToList();
         }
 
         /// <summary>

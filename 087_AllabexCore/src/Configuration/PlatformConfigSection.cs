@@ -322,6 +322,15 @@ namespace Allabex.Core.Configuration
         }
 
         /// <summary>
+        /// The users sign in through the authorization service (the application server authorizes them).
+        /// </summary>
+        public virtual bool UseAppServerForAuthorization
+        {
+            get { return SettingsSection.Get("UseAppServerForAuthorization", false); }
+            set { SettingsSection.Set("UseAppServerForAuthorization", value); }
+        }
+
+        /// <summary>
         /// The application connects to the database itself, not through the application server.
         /// </summary>
         public virtual bool IsDirectWorking

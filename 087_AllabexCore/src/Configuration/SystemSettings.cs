@@ -109,5 +109,18 @@ namespace Allabex.Core.Configuration
         {
             get { return Config.IsNavigatorCaching; }
         }
+
+        /// <summary>
+        /// Where the shared cache is kept (<see cref="Allabex.Core.Configuration.CacheStorageType.None"/>: no shared cache).
+        /// </summary>
+        public CacheStorageType CacheStorageType
+        {
+            get { return Config.CacheStorageType; }
+        }
+
+        /// <summary>
+        /// Name of the product complex the user works in (the caption of the desktop alerts); null until the application sets it.
+        /// </summary>
+        public string ComplexName { get; set; }
     }
 }

@@ -28,6 +28,15 @@ namespace Allabex.Core.Data
         /// <summary>
         /// The application server answered with a version other than the application's own.
         /// </summary>
+        /// <summary>
+        /// Runs the command with the arguments as <see cref="ExecuteCommand{T}"/> does, for an operation the user may stop:
+        /// <paramref name="cancelToken"/> is the id of the background operation it runs in.
+        /// </summary>
+        public static T ExecuteCancellableCommand<T>(Guid cancelToken, Allabex.Core.ServiceHelper.DomainCommand<T> command, CommandArguments arguments)
+        {
+            return command(arguments);
+        }
+
         public static event EventHandler VersionMismatch;
 
         /// <summary>

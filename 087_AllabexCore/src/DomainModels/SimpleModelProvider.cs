@@ -23,6 +23,14 @@ namespace Allabex.Core.DomainModels
         }
 
         /// <summary>
+        /// A new model of <typeparamref name="T"/> (or of the class registered for it), with no parent.
+        /// </summary>
+        public static T ResolveModel<T>() where T : class
+        {
+            return ResolveModel<T>(null);
+        }
+
+        /// <summary>
         /// A new model of <typeparamref name="T"/> (or of the class registered for it); a
         /// model class with a constructor of one argument gets <paramref name="parent"/>.
         /// </summary>

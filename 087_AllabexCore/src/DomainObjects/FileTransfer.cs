@@ -9,5 +9,11 @@ namespace Allabex.Core.DomainObjects
     public class FileTransfer
     {
         public string Link { get; set; }
+
+        /// <summary>Link of the card of the electronic archive the file was put in.</summary>
+        public int EcardLink { get; set; }
+
+        /// <summary>Link of the document the file comes from.</summary>
+        public string DocLink { get; set; }
     }
 }

@@ -55,6 +55,11 @@ namespace Allabex.Core.Multithreading
         /// </summary>
         public int Id { get; private set; }
 
+        /// <summary>
+        /// The id the operation's long commands are cancelled by.
+        /// </summary>
+        public Guid CancelToken { get; } = Guid.NewGuid();
+
         public BGHandlerTypes HandlerType { get; private set; }
 
         public object Owner { get; private set; }

@@ -5,6 +5,15 @@ namespace Allabex.Core.Multithreading
     /// </summary>
     public class BackgroundHandlerContext
     {
+        public BackgroundHandlerContext()
+        {
+        }
+
+        public BackgroundHandlerContext(BGHandlerTypes bgHandlerType)
+        {
+            BGHandlerType = bgHandlerType;
+        }
+
         public BGHandlerTypes BGHandlerType { get; set; }
     }
 }

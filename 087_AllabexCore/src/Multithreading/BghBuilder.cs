@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Threading;
 using Allabex.Core.Views.Abstract.ViewContext;
@@ -21,6 +22,9 @@ namespace Allabex.Core.Multithreading
         private OnCompletedCommand m_completed;
         private OnFailedCommand m_failed;
         private ProgressChangedEventHandler m_progress;
+        private Action<object> m_terminated;
+        private Func<Exception, string> m_failMessageResolver;
+        private object[] m_arguments;
 
         protected BghBuilder(BackgroundCommand command, object owner)
         {
@@ -64,6 +68,12 @@ namespace Allabex.Core.Multithreading
             return new BghBuilder(Command(func), owner);
         }
 
+        /// <summary>A command whose result is what <paramref name="func"/> returns; the completion is told it.</summary>
+        public static BghBuilder<TResult> FromFunc<TResult>(Func<TResult> func, object owner = null)
+        {
+            return new BghBuilder<TResult>(func, owner);
+        }
+
         protected static BackgroundCommand Command(Action<IBackgroundHandler> action)
         {
             return (IBackgroundHandler bghandler, out object result, object[] arguments) =>
@@ -86,6 +96,15 @@ namespace Allabex.Core.Multithreading
                 result = func(bghandler);
                 return true;
             };
+        }
+
+        /// <summary>
+        /// The command runs with the owner in the first place of its arguments and <paramref name="arguments"/> after it
+        /// (the command reads them from index 1; null: the command runs with no arguments).
+        /// </summary>
+        protected void WithArguments(object[] arguments)
+        {
+            m_arguments = arguments;
         }
 
         public BghBuilder BGHandlerType(BGHandlerTypes handlerType)
@@ -111,6 +130,52 @@ namespace Allabex.Core.Multithreading
             return this;
         }
 
+        /// <summary>What to do when the command fails: the error.</summary>
+        public BghBuilder OnFailed(Action<Exception> failed)
+        {
+            return OnFailed((sender, error) => failed(error));
+        }
+
+        /// <summary>
+        /// What to do when the user has stopped the operation (it ends cancelled): the handler gets the
+        /// owner of the operation; its answer is not acted upon (see <see cref="TerminationType"/>).
+        /// </summary>
+        public BghBuilder OnTerminate(Func<object, TerminationType> terminated)
+        {
+            m_terminated += sender => terminated(sender);
+            return this;
+        }
+
+        /// <summary>
+        /// What to do when the user has stopped the operation (it ends cancelled): the handler gets the
+        /// owner of the operation; its answer is not acted upon.
+        /// </summary>
+        public BghBuilder OnTerminate(Func<object, bool> terminated)
+        {
+            m_terminated += sender => terminated(sender);
+            return this;
+        }
+
+        /// <summary>
+        /// What to do when the user has stopped the operation (it ends cancelled): the handler gets the
+        /// owner of the operation and <see cref="TerminateState.Terminated"/>.
+        /// </summary>
+        public BghBuilder OnTerminate(OnTerminateCommand terminated)
+        {
+            m_terminated += sender => terminated(sender, TerminateState.Terminated);
+            return this;
+        }
+
+        /// <summary>
+        /// The message the user is shown when the operation fails and no failure handler is set
+        /// (else the handler's own message).
+        /// </summary>
+        public BghBuilder FailMessageResolver(Func<Exception, string> resolver)
+        {
+            m_failMessageResolver = resolver;
+            return this;
+        }
+
         /// <summary>Progress of the operation: the percent, and its message as the user state.</summary>
         public BghBuilder OnProgress(ProgressChangedEventHandler progress)
         {
@@ -127,6 +192,12 @@ namespace Allabex.Core.Multithreading
         public IBackgroundHandler Build()
         {
             return Build(new BackgroundHandlerContext { BGHandlerType = m_handlerType }, null);
+        }
+
+        /// <summary>The handler of the command, of the kind of handler <paramref name="viewContext"/> asks for (no key).</summary>
+        public IBackgroundHandler Build(ViewContext viewContext)
+        {
+            return Build(viewContext, null);
         }
 
         public IBackgroundHandler Build(ViewContext viewContext, BackgroundHandlerKey key)
@@ -149,6 +220,8 @@ namespace Allabex.Core.Multithreading
                 OnCompletedCommand completed = (sender, state) =>
                 {
                     Release(key);
+                    if (state == CompleteState.Canceled && m_terminated != null)
+                        m_terminated(sender);
                     if (m_completed != null)
                         m_completed(sender, state);
                 };
@@ -161,9 +234,18 @@ namespace Allabex.Core.Multithreading
                         m_failed(sender, error);
                     };
                 }
+                else if (m_failMessageResolver != null)
+                {
+                    failed = (sender, error) =>
+                    {
+                        Release(key);
+                        Allabex.Core.Utils.ErrorHelper.ShowError(m_failMessageResolver(error), error);
+                    };
+                }
                 var handlerType = context == null || context.BGHandlerType == BGHandlerTypes.Default ? m_handlerType : context.BGHandlerType;
                 var handler = new BackgroundHandler(handlerType, m_owner, Interlocked.Increment(ref s_lastId),
-                    new BackgroundHelper(new BackgroundOperation(m_command)), completed, failed);
+                    new BackgroundHelper(new BackgroundOperation(m_command), m_arguments == null ? new object[0] : new[] { m_owner }.Concat(m_arguments).ToArray()),
+                    completed, failed);
                 if (m_progress != null)
                     handler.ProgressChanged += (sender, e) => m_progress(handler, new ProgressChangedEventArgs(handler.Progress, handler.Message));
                 if (key != null)

@@ -61,6 +61,11 @@ namespace Allabex.Core.Multithreading
         string Message { get; }
 
         /// <summary>
+        /// The id the operation's long commands are cancelled by (the server commands it runs are told it).
+        /// </summary>
+        System.Guid CancelToken { get; }
+
+        /// <summary>
         /// How far the operation has come, in percent.
         /// </summary>
         int Progress { get; }

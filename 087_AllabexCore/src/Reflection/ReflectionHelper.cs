@@ -27,6 +27,35 @@ namespace Allabex.Core.Reflection
             property.SetValue(instance, value, null);
         }
 
+        /// <summary>
+        /// Whether <paramref name="type"/> derives (at any depth) from a type made of the generic type
+        /// definition <paramref name="genericTypeDefinition"/>.
+        /// </summary>
+        public static bool IsSubclassOfGenericTypeDefinition(this Type type, Type genericTypeDefinition)
+        {
+            return FindGenericBase(genericTypeDefinition, type) != null;
+        }
+
+        /// <summary>
+        /// The generic argument at <paramref name="index"/> of the type made of <paramref name="genericTypeDefinition"/>
+        /// that <paramref name="type"/> derives from; null when it derives from none.
+        /// </summary>
+        public static Type GetGenericArgumentType(Type genericTypeDefinition, Type type, int index)
+        {
+            var genericBase = FindGenericBase(genericTypeDefinition, type);
+            return genericBase == null ? null : genericBase.GetGenericArguments()[index];
+        }
+
+        private static Type FindGenericBase(Type genericTypeDefinition, Type type)
+        {
+            for (var current = type == null ? null : type.BaseType; current != null; current = current.BaseType)
+            {
+                if (current.IsGenericType && current.GetGenericTypeDefinition() == genericTypeDefinition)
+                    return current;
+            }
+            return null;
+        }
+
 #if NETFRAMEWORK
         /// <summary>
         /// The image embedded in the assembly under the name (the resource's name without its extension,

@@ -3,10 +3,25 @@ using System;
 namespace Allabex.Core.Security
 {
     /// <summary>
-    /// What all crypto services share: warnings about certificates that run out.
+    /// What all crypto services share: warnings about certificates that run out; a service of a provider holds the
+    /// certificate it signs with and signs texts and files with it.
     /// </summary>
-    public static class BaseCryptoService
+    public abstract class BaseCryptoService : IDisposable
     {
+        /// <summary>The certificate the service signs with; null when none was chosen.</summary>
+        public abstract System.Security.Cryptography.X509Certificates.X509Certificate2 Certificate { get; }
+
+        /// <summary>The signature of <paramref name="text"/>.</summary>
+        public abstract string SignText(string text);
+
+        /// <summary>Signs the file <paramref name="fileName"/>; gives the file of the signature, made in <paramref name="directory"/>.</summary>
+        public abstract string SignFile(string fileName, string directory);
+
+        /// <summary>Lets go of the provider's resources.</summary>
+        public virtual void Dispose()
+        {
+        }
+
         /// <summary>
         /// A warning when the certificate (<paramref name="what"/>) has run out or runs out within
         /// <paramref name="daysBefore"/> days; null otherwise. A certificate that has run out is not

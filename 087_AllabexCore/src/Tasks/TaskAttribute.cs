@@ -33,6 +33,14 @@ namespace Allabex.Core.Tasks
         }
 
         /// <summary>
+        /// A task with its description (it does not start again while it runs).
+        /// </summary>
+        public TaskAttribute(string id, string name, string description)
+            : this(id, name, description, false)
+        {
+        }
+
+        /// <summary>
         /// A task with its description; <paramref name="isReentrant"/>: it may start again while it runs.
         /// </summary>
         public TaskAttribute(string id, string name, string description, bool isReentrant)

@@ -101,6 +101,12 @@ namespace Allabex.Core.Tree
             {
                 return new NodeTree<T>();
             }
+
+            /// <summary>A node standing alone (the one node of a new tree), its data to be set.</summary>
+            public INode<T> NewNode()
+            {
+                return NewTree().AddChild(default(T));
+            }
         }
 
         private class Children : IEnumerableCollectionPair<T>

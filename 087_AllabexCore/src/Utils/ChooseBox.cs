@@ -71,6 +71,10 @@ namespace Allabex.Core.Utils
                     results = new[] { ChooseBoxDialogResult.Yes, ChooseBoxDialogResult.No, ChooseBoxDialogResult.Cancel };
                     captions = "Да;Нет;Отмена";
                     break;
+                case ChooseBoxButtons.YesAndCancel:
+                    results = new[] { ChooseBoxDialogResult.Yes, ChooseBoxDialogResult.Cancel };
+                    captions = "Да;Отмена";
+                    break;
                 case ChooseBoxButtons.Close:
                     results = new[] { ChooseBoxDialogResult.Close };
                     captions = "Закрыть";

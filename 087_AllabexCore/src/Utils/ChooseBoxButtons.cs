@@ -16,6 +16,7 @@ namespace Allabex.Core.Utils
         YesNoCancel = 3,
         Close = 4,
         RetryCancel = 5,
-        AbortRetryIgnore = 6
+        AbortRetryIgnore = 6,
+        YesAndCancel = 7
     }
 }

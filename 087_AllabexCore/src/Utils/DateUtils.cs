@@ -12,6 +12,52 @@ namespace Allabex.Core.Utils
         private const string DBFormat = "yyyy-MM-dd HH:mm:ss.fff";
 
         /// <summary>
+        /// The last day of the reporting period of kind <paramref name="periodType"/>, number <paramref name="periodNumber"/>
+        /// in <paramref name="year"/>. Which kind each number of a period type stands for is shown in no part, so this refuses.
+        /// </summary>
+        public static DateTime GetPeriodEnd(int periodType, int periodNumber, int year)
+        {
+            throw new NotSupportedException("Which kind of reporting period each period type number stands for (and so where a period ends) is shown in no part.");
+        }
+
+        /// <summary>
+        /// The full name of the reporting period of kind <paramref name="periodType"/>, number <paramref name="periodNumber"/>
+        /// in <paramref name="year"/>. Which kind each number of a period type stands for is shown in no part, so this refuses.
+        /// </summary>
+        public static string GetPeriodFullName(int periodType, int periodNumber, int? year)
+        {
+            throw new NotSupportedException("Which kind of reporting period each period type number stands for (and so its name) is shown in no part.");
+        }
+
+        /// <summary>
+        /// The period type a form of the period types <paramref name="formPeriodTypes"/> (bits) is reported in when the
+        /// period of type <paramref name="periodType"/> is chosen. The kinds the numbers stand for are shown in no part, so this refuses.
+        /// </summary>
+        public static int GetPeriodType(byte formPeriodTypes, byte periodType)
+        {
+            throw new NotSupportedException("Which kind of reporting period each period type number stands for is shown in no part.");
+        }
+
+        /// <summary>
+        /// The number, in the period type of a form of the period types <paramref name="formPeriodTypes"/>, of the period
+        /// <paramref name="periodNumber"/> of type <paramref name="periodType"/>. The kinds are shown in no part, so this refuses.
+        /// </summary>
+        public static int GetCorrectPeriodNumber(byte formPeriodTypes, byte periodType, int periodNumber)
+        {
+            throw new NotSupportedException("Which kind of reporting period each period type number stands for is shown in no part.");
+        }
+
+        /// <summary>
+        /// Whether the form of the dictionary row <paramref name="formRow"/> is filled in the period
+        /// (<paramref name="year"/>, <paramref name="periodType"/>, <paramref name="periodNumber"/>).
+        /// Which periods a form takes is shown in no part, so it refuses.
+        /// </summary>
+        public static bool IsFormInPeriod(System.Data.DataRow formRow, int year, int periodType, int periodNumber)
+        {
+            throw new NotSupportedException("Which periods a report form is filled in is shown in no part.");
+        }
+
+        /// <summary>
         /// The date as database text, yyyy-MM-dd HH:mm:ss.fff.
         /// </summary>
         public static string ToDBFormatString(DateTime date)

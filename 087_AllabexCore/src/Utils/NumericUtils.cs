@@ -10,7 +10,7 @@ namespace Allabex.Core.Utils
         /// <summary>
         /// True for the integer and floating-point types and decimal (nullable ones too).
         /// </summary>
-        public static bool IsNumeric(Type type)
+        public static bool IsNumeric(this Type type)
         {
             if (type == null)
                 return false;

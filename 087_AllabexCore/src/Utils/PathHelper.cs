@@ -117,7 +117,7 @@ namespace Allabex.Core.Utils
         /// <summary>
         /// Deletes the file on a pool thread; a file that cannot be deleted (still open, say) stays.
         /// </summary>
-        public static void TryAsyncDeleteFile(string path)
+        public static void TryAsyncDeleteFile(this string path)
         {
             System.Threading.ThreadPool.QueueUserWorkItem(state =>
             {

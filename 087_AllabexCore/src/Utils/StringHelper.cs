@@ -67,6 +67,14 @@ namespace Allabex.Core.Utils
         }
 
         /// <summary>
+        /// The rest of the text from start (negative: counted from the end); empty where nothing is left.
+        /// </summary>
+        public static string SubString(this string str, int start)
+        {
+            return SubString(str, start, string.IsNullOrEmpty(str) ? 0 : str.Length);
+        }
+
+        /// <summary>
         /// Part of the text from start (negative: counted from the end) of len characters (negative: that
         /// many kept off the end); empty where nothing is left.
         /// </summary>

@@ -13,7 +13,7 @@ namespace Allabex.Svod.DomainModels
         /// <summary>
         /// Shows the progress (<paramref name="percent"/>) and the state text of a background operation.
         /// </summary>
-        public static void ShowBgState(IBackgroundHandler bgHandler, int percent, object state)
+        public static void ShowBgState(this IBackgroundHandler bgHandler, int percent, object state)
         {
             if (bgHandler == null)
                 return;
@@ -37,6 +37,15 @@ namespace Allabex.Svod.DomainModels
         }
 
         /// <summary>
+        /// How the system objects (options, dictionaries) are read for <paramref name="model"/>: the
+        /// loaders keep no cache (<see cref="Abstract.LoadDataContext"/>), so they are read anew.
+        /// </summary>
+        public static Allabex.Core.Data.CACHE_MODE SystemObjectsCacheMode(Allabex.Core.DomainModels.Abstract.ISimpleModel model)
+        {
+            return Allabex.Core.Data.CACHE_MODE.DontUse;
+        }
+
+        /// <summary>
         /// Takes away the text shown over the view while its operation ran.
         /// </summary>
         public static void HideFog(ViewContext viewContext)
@@ -52,6 +61,32 @@ namespace Allabex.Svod.DomainModels
         public static void LoadAndSaveFile(IBackgroundHandler bgHandler, Allabex.Core.Data.DataSource dataSource, Admin.SvodLoadFileArguments args)
         {
             new Admin.SvodFileLoader().LoadAndSaveFileAsync(dataSource, args, System.Threading.CancellationToken.None).GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// The plain text of the HTML <paramref name="html"/> (a protocol): its text without the tags, the entities decoded.
+        /// </summary>
+        public static string HtmlToText(string html)
+        {
+            if (string.IsNullOrEmpty(html))
+                return html;
+            var document = new HtmlAgilityPack.HtmlDocument();
+            document.LoadHtml(html);
+            return HtmlAgilityPack.HtmlEntity.DeEntitize(document.DocumentNode.InnerText);
+        }
+
+        /// <summary>
+        /// The HTML protocol an operation returned as a table: the pieces of its HTML column, row after row.
+        /// </summary>
+        public static System.Text.StringBuilder CreateHTML(System.Data.DataTable table)
+        {
+            var html = new System.Text.StringBuilder();
+            foreach (System.Data.DataRow row in table.Rows)
+            {
+                if (row.RowState != System.Data.DataRowState.Deleted && row["HTML"] != System.DBNull.Value)
+                    html.Append(row["HTML"]);
+            }
+            return html;
         }
     }
 }

@@ -19,5 +19,19 @@ namespace Allabex.Svod.DomainModels
             (model as ISvodStaticModel)?.Initialize(dataSource, identifier);
             return Task.FromResult(model);
         }
+
+        /// <summary>
+        /// The same, for a model that reads the entity named <paramref name="outcomeName"/> (the code of
+        /// its dictionary).
+        /// </summary>
+        public static Task<TModel> ResolveModelAsync<TModel>(DataSource dataSource, string outcomeName, IOutcomeIdentifier identifier, CancellationToken cancellationToken = default)
+            where TModel : class
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            var model = (TModel)ModelProvider.ResolveModel(typeof(TModel));
+            new Allabex.Core.DomainModels.Abstract.ModelProvider<TModel>(() => model).ResolveModel(dataSource, outcomeName, identifier, cancellationToken);
+            (model as ISvodStaticModel)?.Initialize(dataSource, identifier);
+            return Task.FromResult(model);
+        }
     }
 }

@@ -27,6 +27,15 @@ namespace Allabex.Svod.Utils
         public static bool IsTestMode { get; set; }
 
         /// <summary>
+        /// Whether the user <paramref name="userName"/> works in test mode: the application's test mode
+        /// (<see cref="IsTestMode"/>) holds for every user.
+        /// </summary>
+        public static bool GetIsTestMode(string userName)
+        {
+            return IsTestMode;
+        }
+
+        /// <summary>
         /// Users whose client is not updated are not let in, so a check of the client version at
         /// start is not needed.
         /// </summary>

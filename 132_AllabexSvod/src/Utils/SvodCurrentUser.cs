@@ -44,6 +44,11 @@ namespace Allabex.Svod.Utils
             get { return m_externalDataSources; }
         }
 
+        /// <summary>
+        /// The user's links in the external databases he works with, by the database's link.
+        /// </summary>
+        public Allabex.Core.Collections.SerializableDictionary<int, int> UserLinksInExternalDataBases { get; set; } = new Allabex.Core.Collections.SerializableDictionary<int, int>();
+
         public bool HasExternalDataSources
         {
             get { return m_externalDataSources.Count > 0; }

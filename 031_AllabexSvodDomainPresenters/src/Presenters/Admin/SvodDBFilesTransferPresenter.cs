@@ -12,6 +12,7 @@ using Allabex.Core.Views.Objects;
 using Allabex.Meta.DomainModels;
 using Allabex.Meta.DomainObjects;
 using Allabex.Meta.Images;
+using Allabex.Images.FileLoader.Settings;
 using Allabex.Svod.DomainModels;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Admin;
@@ -79,7 +80,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                         string query = "select __id, link_saved_form, link_file, organization_code, period_description from table1 where state = 0 ";
                         if (links != null && links.Count > 0)
                         {
-                            query += string.Format(" and __id in ({0}) ", links.ToString<int>(","));
+                            query += string.Format(" and __id in ({0}) ", Allabex.Utilities.StringHelper.ToString<int>(links, ","));
                         }
                         // One row per query; each processed row leaves state 0 so the next query
                         // returns the next pending row, and the loop ends when none remain or

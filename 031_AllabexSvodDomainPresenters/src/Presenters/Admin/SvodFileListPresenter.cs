@@ -66,7 +66,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                             SimpleModel.CreateNewFile(fileInfo);
                             var saveResultLocal = (SvodSaveResult)SimpleModel.Save(bgHandler);
                             if (saveResultLocal != null
-                                && saveResultLocal.ErrorID != ModelExceptionIdentifier.NONE)
+                                && saveResultLocal.ErrorID != SvodSaveResult.InternalErrors.NoErrors)
                             {
                                 // The first failed result is kept and the report tables of later
                                 // failures are merged into it, giving one combined error report.

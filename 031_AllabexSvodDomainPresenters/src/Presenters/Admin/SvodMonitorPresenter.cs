@@ -45,6 +45,7 @@ using Allabex.FileArchive.DomainObjects.OutcomeIdentifiers;
 using Allabex.Webservice.Lib;
 using System.Web;
 using Allabex.Svod.DomainModels.Scheduler;
+using Allabex.Core.AddinManager;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Admin
 {
@@ -83,7 +84,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                             var iMode = mode == "EXPORT_KSP" ? 2 : (mode == "EXPORT_GKU" ? 1 : 4);
                             var emailSettings = new RemoteMessagingSettings
                             {
-                                ConnectionSettings = DataSource.GetConnectionSettings(),
+                                ConnectionSettings = DataSource.ConnectionSettings,
                                 DecryptedPassword = DataSource.Connection.Password
                             };
                             SavedFormExportKSP.SendMailJurnal(bgHandler, emailSettings, iMode, beginDate, endDate);
@@ -94,7 +95,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                             })
                         .OnProgress((s4, e4) =>
                         {
-                            var text = TryGetProgressText(s4, e4);
+                            var text = TryGetProgressText(s4, e4, false);
                             if (!string.IsNullOrEmpty(text))
                             {
                                 // Only non-empty progress texts are forwarded, with the percentage
@@ -145,7 +146,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                                 Text = "Информация об выгрузке"
                             }
                         })
-                        .BeginOpen(ViewContext);
+                        .BeginOpen();
                     break;
 
                 #endregion Выгрузки в требуемую журнал-информацию
@@ -279,7 +280,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                             })
                             .OnProgress((s4, e4) =>
                             {
-                                var text = TryGetProgressText(s4, e4);
+                                var text = TryGetProgressText(s4, e4, false);
                                 if (!string.IsNullOrEmpty(text))
                                 {
                                     OnProgress(s4, new ProgressChangedEventArgs(0, text));

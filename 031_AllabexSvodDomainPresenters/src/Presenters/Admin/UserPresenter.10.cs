@@ -1,4 +1,5 @@
 #nullable enable
+using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.Core.Utils;

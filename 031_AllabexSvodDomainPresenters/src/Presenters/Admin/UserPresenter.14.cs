@@ -27,6 +27,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
 
         private async Task LoadColumnRightsAsync(CancellationToken cancellationToken) => await Model.LoadColumnsReadOnlyRightsAsync(cancellationToken);
 
+        private async Task LoadBPMSDivisionsAccessAsync(CancellationToken cancellationToken) => await Model.LoadBPMSDivisionsAsync(cancellationToken);
+
         /// <summary>Writes the changes of the user's file list.</summary>
         private async Task<SvodSaveResult> SaveFilesOnlyAsync(CancellationToken cancellationToken) => await Model.SaveFilesChangesAsync(cancellationToken);
 

@@ -234,7 +234,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                 if (Model.Rights != null && Model.Rights.Rows.Count == 0)
 				{
 					tree?.Rows.Clear();
-					await ChooseBox.ShowAsync("Нет доступных узлов для редактирования", "Внимание", cancellationToken: cancellationToken);
+					await ChooseBox.ShowAsync("Нет доступных узлов для редактирования", "Внимание", token: cancellationToken);
 				}
 
                 AddDataHandlers();

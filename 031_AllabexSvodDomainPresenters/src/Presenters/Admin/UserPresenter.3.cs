@@ -187,7 +187,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
             {
                 if (Model.StatusesAccess == null)
                 {
-                    await new TaskBuilder(fn: async (ct) => await Model.LoadStatusesAccessAsync(ct))
+                    await TaskBuilder.FromAsync(async (ct) => await Model.LoadStatusesAccessAsync(ct))
                         .RunInViewContext(ViewContext, "Загрузка прав на смену статусов...");
                 }
 
@@ -214,7 +214,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
             {
                 if (Model.DictAccess == null)
                 {
-                    await new TaskBuilder(fn: async (ct) => await Model.LoadDictionariesAccessAsync(ct))
+                    await TaskBuilder.FromAsync(async (ct) => await Model.LoadDictionariesAccessAsync(ct))
                     .RunInViewContext(ViewContext, "Загрузка прав на справочники...");
                 }
                 AddDataHandlers();
@@ -233,12 +233,12 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
             {
                 if (Model.BPMSDivisionsAccess == null)
                 {
-                    await new TaskBuilder(fn: async (ct) => await Model.LoadBPMSDivisionsAsync(ct))
+                    await TaskBuilder.FromAsync(async (ct) => await Model.LoadBPMSDivisionsAsync(ct))
                         .RunInViewContext(ViewContext, "Загрузка прав на смену статусов (БП)...");
                 }
                 // The schema is reapplied on every call, including when the data was already
                 // loaded.
-                Model.BPMSDivisionsRightsVisualSchema.ConfigureTableByEntity(Model.BPMSDivisionsAccess, false);
+                Svod.Utils.Structures.SvodEntityUtils.ConfigureTableByEntity(Model.BPMSDivisionsRightsVisualSchema, Model.BPMSDivisionsAccess);
 
                 await View.AfterBackgroundOperationAsync(args, cancellationToken);
             }
@@ -253,7 +253,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
             try
             {
                 // The codes from the event are passed to the model unchanged.
-                await new TaskBuilder(fn: async (ct) => await Model.AddGroupUsersFromExcelAsync(args.ObjectCodes, ct))
+                await TaskBuilder.FromAsync(async (ct) => await Model.AddGroupUsersFromExcelAsync(args.ObjectCodes, ct))
                     .RunInViewContext(ViewContext, "Добавление пользователей в группу...");
 
                 await View.AfterBackgroundOperationAsync(args, cancellationToken);

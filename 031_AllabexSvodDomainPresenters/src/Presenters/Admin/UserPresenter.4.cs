@@ -122,9 +122,9 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
 
                     // If one of the selected organisations is the one the row already has, the row
                     // keeps it. Otherwise the first selection replaces it.
-                    SerializableDictionary<string> forCurrentRow =
+                    SerializableDictionary<string> forCurrentRow = (SerializableDictionary<string>)(
                         selectedValues.Find(item => Equals(item["LINK_ORGANIZATION"], currentRow["LINK_ORGANIZATION"]))
-                        ?? selectedValues[0];
+                        ?? selectedValues[0]);
                     currentRow["LINK_ORGANIZATION"] = forCurrentRow["LINK_ORGANIZATION"];
                     currentRow["code_organization"] = forCurrentRow["ORGANIZATION_CODE"];
                     currentRow["name_organization"] = forCurrentRow["ORGANIZATION_NAME_SHORT"];
@@ -222,7 +222,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                 else if (Model.IsDeletedUser)
                 {
                     // After a permission save, a deleted user's screen is closed.
-                    await ((IView)View).CloseViewAsync(cancellationToken);
+                    await View.CloseViewAsync(cancellationToken);
                 }
             }
 
@@ -257,7 +257,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                 if (parentKey != null)
                 {
                     UserAdmPresenter parentPresenter = await PresenterProvider.GetOpenedPresenterAsync<UserAdmPresenter>(parentKey, cancellationToken);
-                    await parentPresenter.ReloadAsync(new ViewContextOverride { ViewShowMode = ViewShowMode.Background }, (IViewState)null, (IOutcomeIdentifier)null, (Action<IOutcomeIdentifier, IOutcomeIdentifier>)null, cancellationToken);
+                    parentPresenter.BeginReload(new ViewContext.OverrideProperties { ViewShowMode = ViewShowMode.Background }, null);
                 }
             }
 
@@ -278,7 +278,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                 if (requestListKey != null)
                 {
                     UserAdmPresenter requestListPresenter = await PresenterProvider.GetOpenedPresenterAsync<UserAdmPresenter>(requestListKey, cancellationToken);
-                    await requestListPresenter.ReloadAsync(new ViewContextOverride { ViewShowMode = ViewShowMode.Background }, (IViewState)null, (IOutcomeIdentifier)null, (Action<IOutcomeIdentifier, IOutcomeIdentifier>)null, cancellationToken);
+                    requestListPresenter.BeginReload(new ViewContext.OverrideProperties { ViewShowMode = ViewShowMode.Background }, null);
                 }
             }
         }

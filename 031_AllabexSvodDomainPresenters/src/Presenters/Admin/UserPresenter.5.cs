@@ -117,7 +117,7 @@ public partial class UserPresenter : BaseSvodPresenter<IUserView, UserModel>
         {
             // Any failure, including cancellation, is logged and shown here and not rethrown, so
             // it never leaves the event handler.
-            SaveAndShowError(DataSource, ex.Message, ex);
+            Svod.Utils.Utils.ExceptionUtils.SaveAndShowError(DataSource, ex.Message, ex);
         }
     }
     

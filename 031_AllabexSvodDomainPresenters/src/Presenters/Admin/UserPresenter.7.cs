@@ -107,7 +107,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
 
                 // This runs even when no load happened, so it relies on BPMSDivisionsAccess having
                 // been set by an earlier call or by the load just above.
-                Model.BPMSDivisionsRightsVisualSchema.ConfigureTableByEntity(Model.BPMSDivisionsAccess, false);
+                Svod.Utils.Structures.SvodEntityUtils.ConfigureTableByEntity(Model.BPMSDivisionsRightsVisualSchema, Model.BPMSDivisionsAccess);
                 await View.AfterBackgroundOperationAsync(args, cancellationToken);
 			}
 			catch (Exception ex)

@@ -194,7 +194,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                     }
                     else
                     {
-                        await ChooseBox.ShowAsync("Для данного пользователя нет истории активности", "Внимание", ChooseBoxButtons.OK, icon: ChooseIcons.Info, cancellationToken: cancellationToken);
+                        await ChooseBox.ShowAsync("Для данного пользователя нет истории активности", "Внимание", ChooseBoxButtons.OK, icon: ChooseIcons.Info, token: cancellationToken);
                     }
                     break;
                 case "accept_request":
@@ -205,7 +205,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                     {
                         Model.TabUser.SetModified();
                         Model.CurrentModifyAction = ModifyAction.Edit;
-                        await SaveAsync();
+                        await SaveAsync(null);
                     }
                     break;
                 case "reject_request":
@@ -213,7 +213,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                     if (Model.OutcomeIdentifier.RequestLink > 0)
                     {
                         Model.CurrentModifyAction = ModifyAction.Clear;
-                        await SaveAsync();
+                        await SaveAsync(null);
                     }
                     break;
                 case "set_admin_role":

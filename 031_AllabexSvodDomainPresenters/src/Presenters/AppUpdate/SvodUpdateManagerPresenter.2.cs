@@ -42,7 +42,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.AppUpdate
 			try
 			{
 				await TaskBuilder
-					.FromAsync(async delegate
+					.FromAsync(async delegate (CancellationToken ct)
 					{
 						await Model.AddClientFilesAsync(args.Item1, args.Item2, token);
 					})
@@ -64,7 +64,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.AppUpdate
 			try
 			{
 				await TaskBuilder
-					.FromAsync(async delegate
+					.FromAsync(async delegate (CancellationToken ct)
 					{
 						// The folder result is written back into the event args, so the raising
 						// view reads the updated number from Item1 once the await completes.
@@ -84,7 +84,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.AppUpdate
 		{
 			try
 			{
-				await TaskBuilder.FromAsync(async delegate
+				await TaskBuilder.FromAsync(async delegate (CancellationToken ct)
 				{
 					// Rows are picked by their ORDER column, from the given position up, and
 					// sorted by it, so saving resumes at that position and follows the order the
@@ -123,7 +123,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.AppUpdate
 		{
 			try
 			{
-				await TaskBuilder.FromAsync(async delegate
+				await TaskBuilder.FromAsync(async delegate (CancellationToken ct)
 				{
 					await Model.FillChangesAsync(token);
 				})

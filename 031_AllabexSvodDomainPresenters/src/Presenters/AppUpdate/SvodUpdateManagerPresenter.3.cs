@@ -57,7 +57,7 @@ public partial class SvodUpdateManagerPresenter : BaseSvodPresenter<ISvodUpdateM
 				await m_checkSumsPresenterRunner.SelectAsync(new WinSelectModifyingContext("CHECK_SUMS_DOCUMENT_INSIDE", this, modifyingContext.Current), base.DataSource, "CHECK_SUMS_DOCUMENT_INSIDE", checkSumsIdentifier, FrameType.ResultTabWindow, null, null, new SelectViewState(new SelectFindContext
 				{
 					MultiSelect = true
-				}), null, null, cancellationToken);
+				}), token: cancellationToken);
 				return;
 			}
 			if (relationID == "CHECK_SUMS_DOCUMENT_INSIDE")
@@ -66,10 +66,10 @@ public partial class SvodUpdateManagerPresenter : BaseSvodPresenter<ISvodUpdateM
 				// reading the flags below throws a NullReferenceException, which is not inside the
 				// try block.
 				ExportKSEventArgs exportKSEventArgs = modifyingContext.Current as ExportKSEventArgs;
-				List<int> exportLinks = selectedValues.Select((SerializableDictionary<string> i) => (int)i["LINK_FORM"]).ToList();
+				List<int> exportLinks = ((List<SerializableDictionary<string>>)selectedValues).Select((SerializableDictionary<string> i) => (int)i["LINK_FORM"]).ToList();
 				// Builds a comment such as "ВНКС: [F1_2024.01.05] Name, [F2_...] ...". Every row
 				// must have a non-null BEGIN_DATE, because the cast to DateTime fails otherwise.
-				string comment = "ВНКС: " + selectedValues.Aggregate(string.Empty, delegate(string acc, SerializableDictionary<string> i)
+				string comment = "ВНКС: " + ((List<SerializableDictionary<string>>)selectedValues).Aggregate(string.Empty, delegate(string acc, SerializableDictionary<string> i)
 				{
 					DateTime dateTime = (DateTime)i["BEGIN_DATE"];
 					string text = $"[{i["CODE"]}_{dateTime.Year}.{dateTime.Month:00}.{dateTime.Day:00}] {i["NAME"]}";
@@ -143,10 +143,10 @@ public partial class SvodUpdateManagerPresenter : BaseSvodPresenter<ISvodUpdateM
 			if (relationID == "CHECK_SUMS_BETWEEN_DOCUMENT")
 			{
 				ExportKSEventArgs exportKSEventArgs = modifyingContext.Current as ExportKSEventArgs;
-				List<int> exportLinks = selectedValues.Select((SerializableDictionary<string> i) => (int)i["LINK_GROUP"]).ToList();
+				List<int> exportLinks = ((List<SerializableDictionary<string>>)selectedValues).Select((SerializableDictionary<string> i) => (int)i["LINK_GROUP"]).ToList();
 				// Unlike the single-form rules, a group may have no BEGIN_DATE, and then the date
 				// part is left out of its tag.
-				string comment = "МДКС: " + selectedValues.Aggregate(string.Empty, delegate(string acc, SerializableDictionary<string> i)
+				string comment = "МДКС: " + ((List<SerializableDictionary<string>>)selectedValues).Aggregate(string.Empty, delegate(string acc, SerializableDictionary<string> i)
 				{
 					string text;
 					if (Allabex.Utilities.Utils.IsNullOrDBNull(i["BEGIN_DATE"]))
@@ -207,10 +207,10 @@ public partial class SvodUpdateManagerPresenter : BaseSvodPresenter<ISvodUpdateM
 			if (relationID == "UNIDICT_TREE")
 			{
 				ExportDictionaryEventArgs exportDictionaryEventArgs = modifyingContext.Current as ExportDictionaryEventArgs;
-				List<int> exportLinks = selectedValues.Select((SerializableDictionary<string> i) => (int)i["LINK_DICTION"]).ToList();
+				List<int> exportLinks = ((List<SerializableDictionary<string>>)selectedValues).Select((SerializableDictionary<string> i) => (int)i["LINK_DICTION"]).ToList();
 				// The label is plural only when more than one dictionary is selected; dictionary
 				// tags carry no date.
-				string comment = ((exportLinks.Count > 1) ? "Справочники: " : "Справочник: ") + selectedValues.Aggregate(string.Empty, (string acc, SerializableDictionary<string> i) => acc + ((acc.Length > 0) ? ", " : string.Empty) + $"[{i["CODE"]}] {i["NAME"]}");
+				string comment = ((exportLinks.Count > 1) ? "Справочники: " : "Справочник: ") + ((List<SerializableDictionary<string>>)selectedValues).Aggregate(string.Empty, (string acc, SerializableDictionary<string> i) => acc + ((acc.Length > 0) ? ", " : string.Empty) + $"[{i["CODE"]}] {i["NAME"]}");
 				UniDictExportIdentifier identifier = new UniDictExportIdentifier
 				{
 					DirectotyToSave = Path.GetTempPath(),
@@ -259,10 +259,10 @@ public partial class SvodUpdateManagerPresenter : BaseSvodPresenter<ISvodUpdateM
 			return;
 		}
 		ExportFormEventArgs exportFormEventArgs = modifyingContext.Current as ExportFormEventArgs;
-		List<int> formExportLinks = selectedValues.Select((SerializableDictionary<string> i) => (int)i["LINK_FORM"]).ToList();
+		List<int> formExportLinks = ((List<SerializableDictionary<string>>)selectedValues).Select((SerializableDictionary<string> i) => (int)i["LINK_FORM"]).ToList();
 		// Forms use the same date tag as the rules, written with a format string, and every
 		// selected form must have a BEGIN_DATE.
-		string formComment = ((formExportLinks.Count > 1) ? "Формы: " : "Форма: ") + selectedValues.Aggregate(string.Empty, delegate(string acc, SerializableDictionary<string> i)
+		string formComment = ((formExportLinks.Count > 1) ? "Формы: " : "Форма: ") + ((List<SerializableDictionary<string>>)selectedValues).Aggregate(string.Empty, delegate(string acc, SerializableDictionary<string> i)
 		{
 			DateTime beginDate = (DateTime)i["BEGIN_DATE"];
 			string text = $"[{i["CODE"]}_{beginDate:yyyy.MM.dd}] {i["NAME"]}";

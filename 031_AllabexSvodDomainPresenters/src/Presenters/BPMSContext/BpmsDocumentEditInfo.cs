@@ -45,7 +45,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.BPMSContext
             return new List<DocumentLink>() { new DocumentLink(DocumentIdentifier.SavedFormLink.ToString()) };
         }
 
-        public override List<string> GetCheckedLinks(string commandName, bool includeChanged, string fieldAlias, string fieldKey, ControlSchema2 control)
+        public override List<string> GetCheckedLinks(string commandName, bool includeChanged, string fieldAlias, string fieldKey, Allabex.Meta.DomainObjects.ControlSchema2 control)
         {
             return GetCheckedDocuments().Select(x => x.Link).ToList();
         }

@@ -72,7 +72,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.BPMSContext
 
         public abstract List<DocumentLink> GetCheckedDocuments();
 
-        public abstract List<string> GetCheckedLinks(string commandName, bool includeChanged, string fieldAlias, string fieldKey, ControlSchema2 control);
+        public abstract List<string> GetCheckedLinks(string commandName, bool includeChanged, string fieldAlias, string fieldKey, Allabex.Meta.DomainObjects.ControlSchema2 control);
 
         public abstract List<string[]> GetCheckedValues(List<string> links, string closeCode);
 
@@ -88,14 +88,14 @@ namespace Allabex.Svod.DomainPresenters.Presenters.BPMSContext
                 // assembly-qualified type name restores a presenter of the same class.
                 if (m_simpleItemPresenter == null)
                 {
-                    m_simpleItemPresenter = DomainProvider.ResolvePresenter(System.Type.GetType(PresenterType), m_datasource, null, OutcomeIdentifier, null, null);
+                    m_simpleItemPresenter = (ISimplePresenter)DomainProvider.ResolvePresenter(System.Type.GetType(PresenterType), m_datasource, OutcomeIdentifier);
                 }
 
                 // On the web client the view's outcome info is re-pointed to the model on every
                 // access, not only after re-creation.
                 if (SvodApplication.IsWebClient)
                 {
-                    m_simpleItemPresenter.View.OutcomeInfo = m_simpleItemPresenter.SimpleModel;
+                    m_simpleItemPresenter.View.OutcomeInfo = (Core.DomainModels.IOutcomeInfo)m_simpleItemPresenter.SimpleModel;
                 }
 
                 return m_simpleItemPresenter;

@@ -111,7 +111,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.BudgetHierarchy
         public override void OnReloaded(object sender, Core.DomainControllers.Abstract.Events.CompleteEventArgs.ReloadCompleteEventArgs args)
         {
             //обнуляем линк связи, чтобы оно не использовалось когда мы обновляем страницу руккой
-            ((BudgetHierarchyIdentifier)args.OutcomeInfo.OutcomeIdentifier).Link = null;
+            ((BudgetHierarchyIdentifier)((Core.DomainModels.Abstract.ISimpleModel)args.OutcomeInfo).OutcomeIdentifier).Link = null;
             base.OnReloaded(sender, args);
         }
     }

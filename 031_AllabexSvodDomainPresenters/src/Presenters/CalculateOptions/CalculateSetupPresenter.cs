@@ -37,7 +37,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.CalculateOptions
         /// <param name="container"></param>
         private void View_OpenTab(int tabNum, IHostContainer container)
         {
-            NestedViewContext viewContext = new NestedViewContext(container, null, null);
+            HostContainerContext viewContext = new HostContainerContext(container);
             switch (tabNum)
             {
                 case 0:

@@ -69,7 +69,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.CheckSums
             Allabex.Svod.Utils.Utils.ExceptionUtils.GetUserExceptionText(error, out str, out show);
             if (show)
             {
-                Allabex.Core.Utils.ChooseBox.ShowError(str.Trim(), "Внимание", null);
+                Allabex.Core.Utils.ChooseBox.ShowError(str.Trim(), "Внимание");
                 return;
             }
 

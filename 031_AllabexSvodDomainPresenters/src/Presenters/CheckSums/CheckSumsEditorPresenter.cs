@@ -283,7 +283,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.CheckSums
             Tasks.SaveAndShowSvodError("Возникла ошибка при сохранении", error);
         }
 
-        public override void OnSaved(object sender, CompleteEventArgs.SaveCompleteEventArgs args)
+        public override void OnSaved(object sender, Core.DomainControllers.Abstract.Events.CompleteEventArgs.SaveCompleteEventArgs args)
         {
             SvodSaveResult result = args.SaveResult as SvodSaveResult;
             // ErrorID 1 means the rule was saved but its calculation plan was not built; it is

@@ -37,7 +37,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.CheckSums
             // The list is reloaded only when it is already open and loaded; otherwise nothing
             // happens.
             if (presenter != null && presenter.View != null && presenter.SimpleModel != null && presenter.SimpleModel.Outcome != null)
-                presenter.BeginReload(new ViewContext.OverrideProperties { ViewShowMode = ViewContext.ViewShowMode.Normal });
+                presenter.BeginReload(new ViewContext.OverrideProperties { ViewShowMode = Allabex.Core.Views.Abstract.ViewContext.ViewShowMode.Normal });
 
 
 

@@ -48,7 +48,7 @@ public class CheckSumsMassEditRuleRowsPresenter(SvodPresenterDeps<ICheckSumsMass
         if (presenter is not null) // если окно открыто, то перезагружаем
         {
             // Activate brings the reloaded check window to the front.
-            await presenter.ReloadAsync(new ViewContextOverride { ViewShowMode = ViewContext.ViewShowMode.Activate }, cancellationToken: cancellationToken);
+            await presenter.ReloadAsync(new ViewContextOverride { ViewShowMode = Allabex.Core.Views.Abstract.ViewContext.ViewShowMode.Activate }, cancellationToken: cancellationToken);
         }
     }
 }

@@ -564,7 +564,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.CheckSums
                     .ToArray())
                     list.Rows.Add(values[0], values[1]);
 
-                var p = DomainResolvingMixin.ResolveSimplePresenter<DictionaryPresenter>(this, "DICTIONARY_BUDG", new DictionaryIdentifier { OutcomeSchemaID =  "SELECT" });
+                var p = DomainResolvingMixin.ResolveSimplePresenter<DictionaryPresenter>(this, "DICTIONARY_BUDG", new Core.DomainObjects.OutcomeIdentifiers.DictionaryIdentifier { OutcomeSchemaID =  "SELECT" });
                 // args.Data travels in the selection context, and OnValuesSelected modifies it
                 // under the relation ID "GroupBudget".
                 p.BeginSelect(new Core.DomainControllers.Abstract.Select.WinSelectModifyingContext("GroupBudget", this, sender.OutcomeInfo, args.Data), new BudgetDictionaryViewState { SelectedItems = list });             

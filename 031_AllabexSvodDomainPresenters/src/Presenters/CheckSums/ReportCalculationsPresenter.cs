@@ -379,7 +379,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.CheckSums
         /// Decides which follow-up a presenter gets after a calculation: TaskList for task-list
         /// models or any web service run, ImportList for the import model, Unknown otherwise.
         /// </summary>
-        private static DescriptorType GetDescriptorType(IOutcomeInfo outcomeInfo)
+        private static DescriptorType GetDescriptorType(object outcomeInfo)
         {
             // In the web service every presenter is treated as a task list, whatever its model, so
             // task-list follow-up steps run there too.

@@ -33,7 +33,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.DataConvert
 
 		void View_GoToExpertMode(ISvodDataConvertWizardView sender, OpenConvertExpertModeEventArgs args)
 		{
-			SvodDataConvertIdentifier expertModeIdentifier = new SvodDataConvertIdentifier() { Mode = DataConvertConstants.ExpertMode };
+			SvodDataConvertIdentifier expertModeIdentifier = new SvodDataConvertIdentifier() { Mode = DataConvertMode.ExpertMode };
 			// The wizard's view state is handed to the expert-mode presenter before this view
 			// closes, so the expert screen can pick up where the wizard stopped.
 			DomainProvider.ResolvePresenter<SvodDataConvertPresenter>(DataSource, expertModeIdentifier).BeginOpen(args.ViewState);

@@ -82,7 +82,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EDS
                 case "BUDGET_TREEREFRESH":
                     {
                         if (budgetHierarchyPresenter != null)
-                            budgetHierarchyPresenter.Refresh(new BudgetHierarchyViewState { SelectedItems = args.SelectedOrganisationsBugets });
+                            budgetHierarchyPresenter.BeginReload(new BudgetHierarchyViewState { SelectedItems = args.SelectedOrganisationsBugets });
                     }break;
                 case "FORM_LIST":
                     {

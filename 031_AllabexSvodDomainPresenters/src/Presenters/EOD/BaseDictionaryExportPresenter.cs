@@ -1,5 +1,6 @@
 using Allabex.Core.Multithreading;
 using Allabex.Core.Views.Multithreading;
+using Allabex.Core.Views.ViewStates;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.EOD;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.EOD;
@@ -19,6 +20,16 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD
         {
         }
 
+        /// <summary>The caption the view gets when it opens (null: the view's own).</summary>
+        public string ViewCaption { get; set; }
+
+        public override async Task OnOpened(IViewState viewState, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            await base.OnOpened(viewState, cancellationToken);
+            if (ViewCaption != null)
+                View.Caption = ViewCaption;
+        }
+
         public override async Task DoExportAsync(List<int> checkedItems, CancellationToken cancellationToken)
         {
             try
@@ -30,7 +41,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD
                 // through ExportOrg1CAsync, and any other ID falls back to ExportAsync, so a new
                 // dictionary needs an entry only if it must not use ExportAsync.
                 Func<List<int>, IProgress<ProgressInfo>, CancellationToken, Task<List<string>>> func =
-                    identifier.EntityID switch
+                    identifier.BaseDictionaryID switch
                     {
                         "DICTIONARY_UCHR" or
                         "DICTIONARY_BUDG" or

@@ -3,6 +3,7 @@ using Allabex.Core.Multithreading;
 using Allabex.Core.Utils;
 using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.EOD;
+using Allabex.Svod.DomainModels.Dictionary;
 using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Svod.DomainObjects.Utils;
 using Allabex.Svod.Utils.Structures;
@@ -42,7 +43,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD
             {
                 // The command returns no result; Export2 writes its files itself.
                 result = null;
-                SimpleModel.Export2(BgHandler, View.CheckedLinks);
+                SimpleModel.Export(BgHandler, View.CheckedLinks);
                 return true;
             });
             context.OnCompleted((s, e) =>
@@ -66,7 +67,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD
             context.OnFailed((s, e) =>
             {
                 EODUtils.ClearTempFolder();
-                Tasks.SaveAndShowSvodError(e.Message, e);
+                DomainModels.Tasks.Tasks.SaveAndShowSvodError(e.Message, e);
             });
             context.OnProgress(OnProgress);
 

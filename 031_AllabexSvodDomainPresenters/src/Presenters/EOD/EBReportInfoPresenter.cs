@@ -50,7 +50,7 @@ public class EBReportInfoPresenter : BaseDictionaryPresenter<IEbReportInfoView, 
     {
         try
         {
-            var refiModel = await SvodStaticModelProvider.ResolveModelAsync<ReportEdsFileInfoModel>(DataSource, OutcomeIdentifier, cancellationToken);
+            var refiModel = await SvodStaticModelProvider.ResolveModelAsync<ReportEdsFileInfoModel>(DataSource, Model.OutcomeIdentifier, cancellationToken);
 
             // The export runs in the view context with a progress caption, so the user sees a wait
             // message while files and signatures are written.
@@ -63,7 +63,7 @@ public class EBReportInfoPresenter : BaseDictionaryPresenter<IEbReportInfoView, 
             // checked.
             m_fileOpener.FileOpen(path);
 
-            if (exportResult.ExportResult != ValidateResult.Succeed)
+            if (exportResult.ExportResult != EdsExportResult.SUCCESS)
             {
                 var userInfo = await SvodUserAccessor.GetCurrentUserAsync(cancellationToken);
 

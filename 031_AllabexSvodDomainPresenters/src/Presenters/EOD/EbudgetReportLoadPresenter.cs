@@ -12,7 +12,6 @@ using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.EOD;
 using Allabex.Core.Collections;
-using BudgetHierarchyModel = Allabex.Svod.DomainModels.EOD.EBudget.BudgetHierarchyModel;
 using Allabex.Svod.DomainModels.EOD;
 using Allabex.Svod.DomainModels.Settings;
 using Allabex.Svod.Utils;

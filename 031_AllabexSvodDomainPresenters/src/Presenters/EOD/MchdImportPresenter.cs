@@ -40,7 +40,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD
                     string protocol = DataSetUtils.GetString(row, "MCHD_XML", false);
                     if (string.IsNullOrEmpty(protocol))
                     {
-                        TaskBuilder<string> taskBuilder = TaskBuilder.FromAsync<string>(
+                        ViewContextTask<string> taskBuilder = TaskBuilder.FromAsync<string>(
                             async ct => await LoadDataProxy.GetFullMchdXmlAsync(DataSource, link, ct)
                         );
                         try
@@ -78,7 +78,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD
                         }
                         // Reload runs only after a successful import, so a failed import leaves
                         // the current list as is.
-                        await ReloadAsync(token: token);
+                        await ReloadAsync(cancellationToken: token);
                     }
                     catch (Exception e)
                     {

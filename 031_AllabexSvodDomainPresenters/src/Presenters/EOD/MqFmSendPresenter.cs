@@ -6,6 +6,7 @@ using Allabex.Core.Multithreading;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.EOD;
+using Allabex.Svod.DomainModels.Scheduler;
 using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.BudgetHierarchy;
 using Allabex.Svod.DomainPresenters.Presenters.BudgetHierarchy;

@@ -45,7 +45,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD
 			// target directory.
 			BaseSvodExportIdentifier identifier = SimpleModel.OutcomeIdentifier;
 			BeginBackgroundCommand("Экспорт форм...",
-								   new BackgroundCommand(delegate(IBackgroundHandler bgHandler, out object result, object[] arguments)
+								   BghInViewContextBuilder.FromBackgroundCommand(delegate(IBackgroundHandler bgHandler, out object result, object[] arguments)
 								   {
 									   result = null;
 									   SimpleModel.Export2(bgHandler, View.CheckedLinks);

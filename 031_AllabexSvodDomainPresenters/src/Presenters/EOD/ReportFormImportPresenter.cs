@@ -47,7 +47,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD
 		private void ViewOnImport(IBaseSvodImportView sender, ViewEventArgs<string> args)
 		{
 			BeginBackgroundCommand("Импорт форм...",
-								   new BackgroundCommand(SimpleModel.Import).OnCompleted(delegate(object sender2, CompleteState completeState)
+								   BghInViewContextBuilder.FromBackgroundCommand(SimpleModel.Import).OnCompleted(delegate(object sender2, CompleteState completeState)
 								   {
 									   if (completeState == CompleteState.Completed)
 									   {
@@ -78,7 +78,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD
 		private void ViewOnNew(IBaseSvodImportView sender, ViewEventArgs<string> e)
 		{
 			BeginBackgroundCommand("Анализ файла...",
-								  new BackgroundCommand(SimpleModel.Analyze, e.Data).OnCompleted(delegate(object sender2, CompleteState completeState)
+								  BghInViewContextBuilder.FromBackgroundCommand((IBackgroundHandler h, out object r, object[] a) => SimpleModel.Analyze(h, out r, e.Data)).OnCompleted(delegate(object sender2, CompleteState completeState)
 								  {
 									  // The view is copied to a local and checked, since it may be
 									  // closed before the analysis finishes.

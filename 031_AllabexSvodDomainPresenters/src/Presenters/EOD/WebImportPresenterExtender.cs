@@ -49,7 +49,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD
         /// </summary>
         public void OnValuesSelected(object sender, DictionaryList selectedValues, BaseSelectModifyingContext modifyingContext, IOutcomeInfo outcomeInfo)
         {
-            ((ISelectedView) ((BaseViewableOutcomeInfo) outcomeInfo).View).Selected(sender, selectedValues, modifyingContext, outcomeInfo);
+            ((ISelectedView) ((BaseViewableOutcomeInfo) outcomeInfo).View).Selected(sender, selectedValues, modifyingContext, (Core.DomainModels.Abstract.ISimpleModel)outcomeInfo);
         }
 
         #endregion

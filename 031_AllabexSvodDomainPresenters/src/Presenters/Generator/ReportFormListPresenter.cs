@@ -206,7 +206,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Generator
                 // The prompt shows only when there is at least one such row and the user is an
                 // administrator. The admin check runs before the dialog, so other users never see
                 // it.
-                if (error.Length > 0 && SvodUserInfo.IsAdministrator && Allabex.Core.Utils.ChooseBox.Show("Вы собираетесь удалить данные, использующиеся в отчетах. Продолжить?",
+                if (error.Length > 0 && SvodApplication.CurrentUser.IsAdministrator && Allabex.Core.Utils.ChooseBox.Show("Вы собираетесь удалить данные, использующиеся в отчетах. Продолжить?",
                     "Внимание", Allabex.Core.Utils.ChooseBoxButtons.YesNo, Allabex.Core.Utils.ChooseIcons.Question) == Allabex.Core.Utils.ChooseBoxDialogResult.Yes)
                 {
                     this.SimpleModel.ForceDelete = true;

@@ -44,15 +44,6 @@ using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Svod.Views.UI.Dictionary;
 using Allabex.Svod.Views.ViewStates.ReportForm;
 using Allabex.Svod.Views.UI.Select;
-using DOClassification = Allabex.Svod.DomainObjects.Adapters.Dictionary.DOClassification;
-using DOEstimatedPercent = Allabex.Svod.DomainObjects.Adapters.Dictionary.DOEstimatedPercent;
-using DOGosProgramm = Allabex.Svod.DomainObjects.Adapters.Dictionary.DOGosProgramm;
-using DORegion = Allabex.Svod.DomainObjects.Adapters.Dictionary.DORegion;
-using DORegistry = Allabex.Svod.DomainObjects.Adapters.Dictionary.DORegistry;
-using DORegistryAward = Allabex.Svod.DomainObjects.Adapters.Dictionary.DORegistryAward;
-using DORegistrySummary = Allabex.Svod.DomainObjects.Adapters.Dictionary.DORegistrySummary;
-using DOTransfer = Allabex.Svod.DomainObjects.Adapters.Dictionary.DOTransfer;
-using DOUserAdm = Allabex.Svod.DomainObjects.Adapters.Admin.DOUserAdm;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Options
 {

@@ -129,7 +129,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Options
             var properties = (DictionaryList)selectedValues;
             // Only the first selected record is used; an empty selection would throw here.
             var selectedItem = properties[0]; // выбирается всегда одна запись - первая
-            var props = (PropertyTable)modifyingContext.Current;
+            var props = (PropertyBag)modifyingContext.Current;
 
             // считываем настройки
             foreach (PropertySpec prop in props.Properties)

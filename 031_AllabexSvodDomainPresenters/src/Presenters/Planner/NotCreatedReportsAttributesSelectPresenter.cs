@@ -20,7 +20,6 @@ using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.Utils.Structures.Dictionary.SystemDictions;
-using Allabex.Svod.Utils.Utils.DataSetUtils;
 using Allabex.Svod.Utils.Constants;
 using Allabex.Svod.DomainModels.Planner;
 using Allabex.Svod.Utils.Structures.Dictionary;

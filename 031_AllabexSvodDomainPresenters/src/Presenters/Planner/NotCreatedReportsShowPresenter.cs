@@ -45,7 +45,6 @@ using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm;
 using Allabex.Svod.DomainPresenters.Presenters.Report.TaskList;
 using Allabex.Svod.DomainPresenters.Tasks;
-using Allabex.Svod.Utils.Utils.DataSetUtils;
 using Allabex.Svod.DomainModels.Dictionary.Queries;
 using Allabex.Svod.Utils.Constants.SelectedRows;
 using Allabex.Svod.DomainPresenters.Presenters.Extraction;
@@ -194,7 +193,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Planner
                                        // FillSavedFormAttributesFromPlanner can build the
                                        // attribute edit table. Only its first row is copied back
                                        // onto the list's description.
-                                       var newReportDescr = new Allabex.Svod.DomainModels.Report.SavedForm.ReportModel.NewReportDescription()
+                                       var newReportDescr = new Allabex.Svod.DomainModels.Report.TaskList.NewReportDescription()
                                        {
                                            AttributeEditTable = null,
                                            AttributesDictionary = new AttributesDictionary(dictAttributes),

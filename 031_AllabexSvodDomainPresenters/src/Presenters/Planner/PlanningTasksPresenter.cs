@@ -60,7 +60,6 @@ using Allabex.Svod.Utils.Structures.Report.SavedForm.Sidebar;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.Utils.Versioning;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
-using Allabex.Svod.Utils.Utils.DataSetUtils;
 using Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm;
 using Allabex.Svod.Utils.QueryFilterPanel;
 using Allabex.Core.Data.DataRelationEntities;

@@ -47,8 +47,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.RPN
                 reportIdentifier.CopyLink = null;
                 // Period type 16 with today's day of year and year.
                 reportIdentifier.Period = new Period((byte)16, DateTime.Now.DayOfYear, DateTime.Now.Year);
-                reportIdentifier.BudgetLink = primaryRow.GetIntValue("LINK_BUDGET");
-                reportIdentifier.OrganizationLink = primaryRow.GetIntValue("LINK_ORGANIZATION");
+                reportIdentifier.BudgetLink = primaryRow.FieldInt("LINK_BUDGET");
+                reportIdentifier.OrganizationLink = primaryRow.FieldInt("LINK_ORGANIZATION");
             }
             else
             {
@@ -64,8 +64,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.RPN
 
                 // Only the saved form and task links are set here; the rest of the identifier is
                 // left at its defaults.
-                reportIdentifier.SavedFormLink = row.GetIntValue("LINK_SAVED_FORM");
-                reportIdentifier.TaskLink = row.GetIntValue("LINK_TASK");
+                reportIdentifier.SavedFormLink = row.FieldInt("LINK_SAVED_FORM");
+                reportIdentifier.TaskLink = row.FieldInt("LINK_TASK");
             }
 
             SavedFormTasks.OpenSavedFormInternal(DataSource, reportIdentifier

@@ -17,6 +17,7 @@ using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Report;
 using System.Data;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
+using Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report
 {
@@ -124,7 +125,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report
         {
             // Only the first selected dictionary row is used. An empty selection fails here before
             // anything is written.
-            SerializableDictionary<string> uniDictRow = selectedValues[0];
+            var uniDictRow = selectedValues[0];
             SerializableDictionary<string, object> context =
                 (SerializableDictionary<string, object>)modifyingContext.Current;
 
@@ -148,7 +149,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report
                 // attribute of this form that uses the same dictionary. A single pick then fills
                 // all of them. Without a dictionary link, only the matched attribute row is
                 // written.
-                if (!Utils.IsNullOrDBNullOrEmpty(linkDiction))
+                if (!Allabex.Core.Utils.Utils.IsNullOrDBNullOrEmpty(linkDiction))
                 {
                     // These are the attribute ids that belong to the form from the context. They
                     // restrict the widened set so attributes of other forms are left untouched.

@@ -50,6 +50,7 @@ using Allabex.Svod.DomainPresenters.Presenters.Dictionary.RegionsSvod;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.LinkUDData;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.ReportStruct;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict;
+using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Core.Chips.Archivers.Presenters;
 using Allabex.Core.Chips.Archivers.Views.Packs;
 using Allabex.Core.Chips.Archivers.Views.Modes;
@@ -73,7 +74,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.ReportStruct
                 case ReportStructDictionaryViewSelectRelations.FORM_LIST:
                     return new SelectablePresenterKey(typeof(ReportStructDictionaryPresenter));
                 case ReportStructDictionaryViewSelectRelations.CHECK_SUMS_SELECT:
-                    int link = Convert.ToInt32(selectingViewArgs.Current["LINK"]);
+                    int link = Convert.ToInt32(((IDictionary<string, object>)selectingViewArgs.Current)["LINK"]);
                     // The current row's LINK is passed as the form whose check rules are listed,
                     // and it is read again as the source form when the rules are copied.
                     return new SelectablePresenterKey(typeof(CheckSumsSelectPresenter), null, new CheckSumsSelectIdentifier { LinkForm = link }, null);
@@ -106,7 +107,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.ReportStruct
                     ReportStructTasks.SyncForms(this, 
                         args.ObjectLinks,
                         Convert.ToBoolean(args.GetAdditional<bool>("exportform", false)),
-                        Convert.ToByte(args.GetAdditional<int>("exportunidictmode", (int)ExportUnidictMode.ExportUNIDICT)),
+                        Convert.ToByte(args.GetAdditional<int>("exportunidictmode", (int)Allabex.Svod.Utils.Enums.ExportUniDictMode.ExportUNIDICT)),
                         Convert.ToBoolean(args.GetAdditional<bool>("exportks", false)),
                         Convert.ToBoolean(args.GetAdditional<bool>("exporteod", false)),
                         Convert.ToBoolean(args.GetAdditional<bool>("closeform", false)),
@@ -130,9 +131,9 @@ namespace Allabex.Svod.DomainPresenters.Presenters.ReportStruct
                     List<int> rules = selectedValues.Count > 0 ? selectedValues.Select(i => (int)i["LINK_RULE"]).ToList() : null;
                     // The destination comes from LINK_FORM and the source from LINK of the same
                     // row, so these two columns must name different forms.
-                    int destinationFormLink = Convert.ToInt32(modifyingContext.Current["LINK_FORM"]);
-                    string destinationFormName = modifyingContext.Current["NAME"].ToString();
-                    int sourceFormLink = Convert.ToInt32(modifyingContext.Current["LINK"]);
+                    int destinationFormLink = Convert.ToInt32(((IDictionary<string, object>)modifyingContext.Current)["LINK_FORM"]);
+                    string destinationFormName = ((IDictionary<string, object>)modifyingContext.Current)["NAME"].ToString();
+                    int sourceFormLink = Convert.ToInt32(((IDictionary<string, object>)modifyingContext.Current)["LINK"]);
                     CopyKSRules(destinationFormLink, destinationFormName, sourceFormLink, rules);
                     break;
             }
@@ -170,7 +171,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.ReportStruct
             this.SimpleModel.ForceDelete = false;
             base.OnSaved(sender, args);
             SvodSaveResult result = (SvodSaveResult)args.SaveResult;
-            if (result.ErrorID != SvodErrors.NoError && result.ReportOutputTable != null)
+            if (result.ErrorID != SvodSaveResult.InternalErrors.NoErrors && result.ReportOutputTable != null)
             {
                 // Error code -101 marks rows the save refused to delete because reports still use
                 // their data.
@@ -215,7 +216,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.ReportStruct
         }
         #endregion
 
-        public override Core.Views.Abstract.ViewContext.ViewContext.OverrideProperties GetViewContextOverride(Core.Storage.ViewContextIdentifier viewContextID,
+        public override Core.Views.Abstract.ViewContext.ViewContext.OverrideProperties GetViewContextOverride(Core.Views.Abstract.Frame.ViewContextIdentifier viewContextID,
             Core.DomainControllers.Abstract.Presenters.PresenterCommandType presenterCommandType)
         {
             var result = base.GetViewContextOverride(viewContextID, presenterCommandType);

@@ -55,6 +55,7 @@ using ExcelGenerator = Allabex.Svod.DomainModels.BlankConvertors.Excel.ExcelGene
 using Allabex.Core.Collections.Fields;
 using Allabex.Svod.DomainObjects.ModelIdentifiers;
 using Allabex.Core.DomainModels.BatchLoad;
+using Allabex.Core.Data.DataSchema;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainModels.Storage;
@@ -80,7 +81,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.ReportStruct
    SimpleModel.OutcomeIdentifier.FormLink);
                 if (modelKey == null)
                     return null;
-                return ResolveSimplePresenter<ReportStructPresenter>(modelKey.OutcomeID);
+                return this.ResolveSimplePresenter<ReportStructPresenter>(modelKey.OutcomeID);
             }
         }
         #endregion
@@ -288,7 +289,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.ReportStruct
                 case "UNIDICT_COLUMN_SELECT":
                     {
                         var column = (ColumnDescription)modifyingContext.Current;
-                        SerializableDictionary<string> row = selectedValues[0];
+                        SerializableDictionary<string> row = (SerializableDictionary<string>)selectedValues[0];
                         int dictionLink = Convert.ToInt32(row["LINK_DICTION"]);
                         // A positive LINK_DICTION means a universal dictionary column; zero or a
                         // negative value is treated as a system dictionary, which is identified by
@@ -327,7 +328,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.ReportStruct
                     }
                 case "COL":
                     {
-                        SerializableDictionary<string> row = selectedValues[0];
+                        SerializableDictionary<string> row = (SerializableDictionary<string>)selectedValues[0];
                         int dictionLink = Convert.ToInt32(row["LINK_DICTION"]);
                         SimpleModel.AddSidewallColumn(dictionLink, row);
                         break;
@@ -339,7 +340,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.ReportStruct
                     // A group column is added only if the table already has at least one group
                     // column; with none, the selection is ignored but the view is still notified
                     // below.
-                    if (ReportTableStructDataModel.GetGroupColumns(SimpleModel.TableDescription, SimpleModel.Columns, false).Count > 0)
+                    if (ReportTableStructModel.GetGroupColumns(SimpleModel.TableDescription, SimpleModel.Columns, false).Count > 0)
                         SimpleModel.AddGroupColumn(selectedValues[0]);
                     break;
                 case "SYSTEM_DICTION_COLUMN":
@@ -529,7 +530,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.ReportStruct
             // invoked with null; every other mode goes through a background command instead.
             if (e.Mode == CheckingMode.AllSelect || e.Mode == CheckingMode.AllDeselect)
             {
-                MarkDataTable(e.TableName, e.CheckedColumn, e.SelectedIds, e.Mode, e.ActiveRowCheckedValue, e.IsSorted);
+                MarkDataTable(e.TableName, e.CheckedColumn, e.SelectedIds.ToArray(), e.Mode, e.ActiveRowCheckedValue, e.IsSorted);
                 View.RefreshGrid(new RefreshGridState(e.SelectedIds, e.CheckedColumn, e.Mode == CheckingMode.AllSelect ? 1 : 0));
                 if (e.BatchCheckCallback != null)
                     e.BatchCheckCallback(null);
@@ -537,7 +538,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.ReportStruct
             else
             {
                 BeginBackgroundCommand(String.Format("Маркировка записей..."), BghInViewContextBuilder.FromBackgroundCommand(MarkDataTable,
-                    e.TableName, e.CheckedColumn, e.SelectedIds, e.Mode, e.ActiveRowCheckedValue, e.IsSorted, e.BatchCheckCallback).OnCompleted(MarkDataTableCompleted)
+                    e.TableName, e.CheckedColumn, e.SelectedIds.ToArray(), e.Mode, e.ActiveRowCheckedValue, e.IsSorted, e.BatchCheckCallback).OnCompleted(MarkDataTableCompleted)
                     .OnFailed((s, e2) => Tasks.Tasks.SaveAndShowSvodError("Ошибка при маркировке записей", e2))
                     .FailMessageResolver(error => "Ошибка при маркировке записей"),
                     new ViewContext.OverrideProperties { HostContainerStyle = new HostContainerStyle { ButtonsVisible = false } });

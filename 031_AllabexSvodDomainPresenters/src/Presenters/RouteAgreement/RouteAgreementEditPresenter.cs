@@ -262,7 +262,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.RouteAgreement
 						{
 							DataRow toRmvRow = toRmv[i];
 							var lnkLink = Allabex.Core.Utils.Utils.ConvertToInt(toRmvRow["LINK_ROUTE_AGREEMENT_FORM_TYPE_LINK"]);
-							if (this.OutcomeIdentifier.IsNewOutcome)
+							if (this.SimpleModel.OutcomeIdentifier.IsNewOutcome)
 							{
 								foreach (DataRow row in frmNastrPres.SimpleModel.NastrData.Select(string.Format("[{0}] = {1}", "LINK_ROUTE_AGREEMENT_FORM_TYPE_LINK", lnkLink)))
 								{
@@ -271,7 +271,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.RouteAgreement
 								}
 							}
 							toRmvRow.Delete();
-							if (this.OutcomeIdentifier.IsNewOutcome)
+							if (this.SimpleModel.OutcomeIdentifier.IsNewOutcome)
 							{
 								toRmvRow.AcceptChanges();
 							}
@@ -327,7 +327,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.RouteAgreement
 								continue;
 
 							var dictRow = ((DictionaryList)selectedValues)[(Int32)s];
-							Byte? dictonColOrder = attrDescr.DictionColOrder;
+							Byte? dictonColOrder = (Byte?)attrDescr.DictionColOrder;
 							// A column order of null or 0 reads the code column. Otherwise it
 							// reads the numbered column, for example order 2 reads "COL2".
 							formAttribute[SvodFields.VALUE_FIELD] = dictRow[dictonColOrder.GetValueOrDefault() == 0 ? SvodFields.CODE_FIELD : String.Format("COL{0}", attrDescr.DictionColOrder)];
@@ -344,7 +344,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.RouteAgreement
 				case "DICTIONARY_SAVED_FORM_STATUS":
 					// RouteDescription is expected to hold the route's single description row.
 					DataRow frmDescRow = this.SimpleModel.RouteDescription.Rows[0];
-					var statsVal = ((DictionaryList)selectedValues).Select(sv => sv[SvodFields.CODE_FIELD].ToString()).ToString(",");
+					var statsVal = Allabex.Utilities.StringHelper.ToString(((DictionaryList)selectedValues).Select(sv => sv[SvodFields.CODE_FIELD].ToString()), ",");
 					frmDescRow["STATUSES"] = statsVal;
 					((ISelectedView)this.View).Select(sender, selectedValues, modifyingContext, base.SimpleModel);
 					break;

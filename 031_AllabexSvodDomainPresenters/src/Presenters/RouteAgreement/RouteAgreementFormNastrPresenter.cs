@@ -27,7 +27,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.RouteAgreement
             switch (selectingViewArgs.RelationID)
             {
                 case UniDictSelectRelations.UNIDICT_SELECT:
-                    int linkTable = Convert.ToInt32(selectingViewArgs.Current["LINK_TABLE"]);
+                    int linkTable = Convert.ToInt32(((DataRow)selectingViewArgs.Current)["LINK_TABLE"]);
                     // Looks up the form table whose link matches the current row, so the picker
                     // shows that table's dictionary and the table's name in its title.
                     DataRow[] dataRows = SimpleModel.FormTables.Select(String.Format("[{0}] = {1}", UidctFormTablesTableConstants.LINK_TABLE_FIELD, linkTable));
@@ -63,7 +63,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.RouteAgreement
             switch (modifyingContext.RelationID)
             {
                 case UniDictSelectRelations.UNIDICT_SELECT:
-                    int linkTable = Convert.ToInt32(modifyingContext.Current["LINK_ROUTE_AGREEMENT_FORM_TYPE_LINK"]);
+                    int linkTable = Convert.ToInt32(((DataRow)modifyingContext.Current)["LINK_ROUTE_AGREEMENT_FORM_TYPE_LINK"]);
 
                     foreach (var selected in selectedValues)
                     {

@@ -10,7 +10,6 @@ using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Dictionary.Abstract;
 using Allabex.Svod.DomainModels.Schedule;
 using Allabex.Svod.DomainModels.Tasks;
-using Allabex.Svod.DomainModels.Tasks.Tasks;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.Utils.Utils;

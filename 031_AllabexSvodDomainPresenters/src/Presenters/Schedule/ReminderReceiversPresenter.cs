@@ -44,8 +44,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Schedule
                     // message state.
                     var uPresenter = this.ResolveSimplePresenter<UserListPresenter>(new HostContainerContext(context));
                     // Detach before attaching so reopening does not subscribe twice.
-                    uPresenter.Opened -= userPresenter_OutcomeOpened;
-                    uPresenter.Opened += userPresenter_OutcomeOpened;
+                    uPresenter.OutcomeOpened -= userPresenter_OutcomeOpened;
+                    uPresenter.OutcomeOpened += userPresenter_OutcomeOpened;
                     uPresenter.BeginOpen(new MessageViewState());
                     break;
                 case "LOAD_ENTITY2":

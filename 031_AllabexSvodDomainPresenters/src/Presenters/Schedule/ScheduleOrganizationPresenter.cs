@@ -64,8 +64,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Schedule
 
                     // Removing before adding keeps repeated LOAD_ENTITY calls from attaching the
                     // open handler more than once.
-                    dictionaryPresenter.Opened -= this.dictionaryPresenter_OutcomeOpened;
-                    dictionaryPresenter.Opened += this.dictionaryPresenter_OutcomeOpened;
+                    dictionaryPresenter.OutcomeOpened -= this.dictionaryPresenter_OutcomeOpened;
+                    dictionaryPresenter.OutcomeOpened += this.dictionaryPresenter_OutcomeOpened;
                     // The event name goes into the nested view state so the directory knows which
                     // request opened it.
                     dictionaryPresenter.BeginOpen(new NestedViewState(e.Event));

@@ -61,7 +61,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Selection
       // after BeginOpen has started and before disposal.
       using (BudgetHierarchyPresenter presenter = this.ResolvePresenter<BudgetHierarchyPresenter>())
       {
-        presenter.BeginOpen(context, new BudgetHierarchySelectionViewState(), new BudgetHierarchyIdentifier() {Mode = (int)BudgetHierarchyMode.MajorParts});
+        presenter.BeginOpen(context, new BudgetHierarchySelectionViewState(), new BudgetHierarchyIdentifier() {Mode = BudgetHierarchyMode.MajorParts});
         presenter.OutcomeOpened += (s1, e1) => sender.AfterTreeOpened();
       }
     }
@@ -73,12 +73,12 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Selection
     {
       DictionaryPresenter presenter = this.ResolveSimplePresenter<DictionaryPresenter>("DICTIONARY_BUDG",
                  new DictionaryIdentifier(),
-                 new NestedViewContext(args.Container));
+                 new HostContainerContext(args.Container));
 
       // The Opened handler is attached after BeginOpen, so AfterBudgetDictionaryOpened only runs
       // if opening completes after this line.
       presenter.BeginOpen(new BudgetHierarchySelectionViewState());
-      presenter.Opened += (s1, e1) => sender.AfterBudgetDictionaryOpened();
+      presenter.OutcomeOpened += (s1, e1) => sender.AfterBudgetDictionaryOpened();
     }
 
     /// <summary>
@@ -88,10 +88,10 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Selection
     {
       DictionaryPresenter presenter = this.ResolveSimplePresenter<DictionaryPresenter>("DICTIONARY_UCHR",
                  new DictionaryIdentifier(),
-                 new NestedViewContext(args.Container));
+                 new HostContainerContext(args.Container));
 
       presenter.BeginOpen(new BudgetHierarchySelectionViewState());
-      presenter.Opened += (s1, e1) => sender.AfterOrganizationDictionaryOpened();
+      presenter.OutcomeOpened += (s1, e1) => sender.AfterOrganizationDictionaryOpened();
     }
   }
 }

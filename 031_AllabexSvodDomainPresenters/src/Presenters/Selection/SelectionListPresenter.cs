@@ -67,7 +67,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Selection
                         // An already open result is reloaded in place, so the Excel flag must be
                         // passed on both paths or a reload would ignore the requested mode.
                         if (presenter.View.IsOpened)
-                            presenter.BeginReload(new SelectionResultViewState() {OpenInExcel = openInExcel}, identifier);
+                            presenter.BeginReload(new SelectionResultViewState() {OpenInExcel = openInExcel});
                         else
                             presenter.BeginOpen(new SelectionResultViewState() { OpenInExcel = openInExcel});
                     }

@@ -7,6 +7,7 @@ using Allabex.Svod.Views.UI.SystemJournal;
 using Allabex.Core.Data;
 using Allabex.Svod.DomainPresenters.Presenters.Options;
 using Allabex.Svod.DomainObjects.ModelIdentifiers;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Options;
 using Allabex.Core.Views.Abstract.HostContainer;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Svod.Utils;
@@ -56,7 +57,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.SystemJournal
         /// <summary>
         /// Обработчик перезагрузки представителя
         /// </summary>
-        public override void OnReloaded(object sender, CompleteEventArgs.ReloadCompleteEventArgs args)
+        public override void OnReloaded(object sender, Core.DomainControllers.Abstract.Events.CompleteEventArgs.ReloadCompleteEventArgs args)
         {
             base.OnReloaded(sender, args);
             // After a reload the handlers are attached again, presumably because the collections

@@ -60,7 +60,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.SystemJournal
         private void systemJournalView_OpenSettings(ISystemJournalView sender, OpenSystemJournalSettingsEventArgs args)
         {
             // Settings are opened under the "SYSTEM_JOURNAL" key.
-            BaseSvodPresenterUtils.OpenSettings(DataSource, "SYSTEM_JOURNAL");
+            Options.SvodOptionsPresenter.OpenSettings(DataSource, "SYSTEM_JOURNAL");
         }
 
         /// <summary>

@@ -198,7 +198,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.User
 		{
 			// CopyLink is passed along with the link, so the user form opens either on the user
 			// itself or as a copy of another user.
-			var userPresenter = this.DataSource.ResolvePresenter<UserPresenter>(new UserIdentifier()
+			var userPresenter = this.DataSource.ResolvePresenter<UserPresenter2>(new UserIdentifier()
 			{
 				UserLink = args.Link,
 				CopyLink = args.CopyLink

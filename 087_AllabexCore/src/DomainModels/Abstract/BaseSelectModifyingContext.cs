@@ -11,5 +11,8 @@ namespace Allabex.Core.DomainModels.Abstract
         public object Current { get; set; }
 
         public int RowIndex { get; set; }
+
+        /// <summary>How the picked values are taken (null: as they come).</summary>
+        public SelectAdapter Adapter { get; set; }
     }
 }

@@ -52,5 +52,12 @@ namespace Allabex.Core.DomainModels.MacroSystem
             var value = TryGetArgument(name);
             return value == null || value is DBNull ? null : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
         }
+
+        /// <summary>The argument of the name as a number; 0 when there is none.</summary>
+        public int TryGetIntArgument(string name)
+        {
+            var value = TryGetArgument(name);
+            return value == null || value is DBNull ? 0 : Convert.ToInt32(value, System.Globalization.CultureInfo.InvariantCulture);
+        }
     }
 }

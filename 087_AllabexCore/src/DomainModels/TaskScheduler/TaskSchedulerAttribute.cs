@@ -20,7 +20,8 @@ namespace Allabex.Core.DomainModels.TaskScheduler
         /// settings; the further flags as the task scheduler of the tasks provider has them.
         /// </summary>
         public TaskSchedulerAttribute(string taskIdentifier, string title, string description, Type[] supportTriggers, Type settingsType = null,
-            bool supportService = false, Type manualSettingsType = null, bool isReentrant = false, bool isSystem = false)
+            bool supportService = false, Type manualSettingsType = null, bool isReentrant = false, bool isSystem = false,
+            bool automationItem = false)
             : this(taskIdentifier, title)
         {
             Description = description;
@@ -30,6 +31,7 @@ namespace Allabex.Core.DomainModels.TaskScheduler
             ManualSettingsType = manualSettingsType;
             IsReentrant = isReentrant;
             IsSystem = isSystem;
+            AutomationItem = automationItem;
         }
 
         /// <summary>
@@ -81,5 +83,8 @@ namespace Allabex.Core.DomainModels.TaskScheduler
 
         /// <summary>Class of the task's own settings; null when the task has none.</summary>
         public Type CustomTaskType { get; set; }
+
+        /// <summary>The task is an item of the automation (run by the scheduler's service).</summary>
+        public bool AutomationItem { get; set; }
     }
 }

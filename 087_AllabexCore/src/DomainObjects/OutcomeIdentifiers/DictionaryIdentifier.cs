@@ -23,6 +23,11 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         public string PropCode { get; set; }
 
         /// <summary>
+        /// Code of the schema the dictionary is shown by (for example "SELECT": for a choice).
+        /// </summary>
+        public string OutcomeSchemaID { get; set; }
+
+        /// <summary>
         /// User the dictionary is opened for; 0 for the common one.
         /// </summary>
         public int User { get; set; }

@@ -22,9 +22,14 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         public string CMode { get; set; }
 
         /// <summary>
-        /// Links of the users to load; null loads every user.
+        /// Filters of the users and groups to load ("~FIELD=value"); null loads every user.
         /// </summary>
-        public List<int> FilteredLinks { get; set; }
+        public List<string> FilteredLinks { get; set; }
+
+        /// <summary>
+        /// Code of the schema the users and groups are shown by (for example "SELECT").
+        /// </summary>
+        public string OutcomeSchemaID { get; set; }
 
         public bool DoNotShowDisabledUsers { get; set; }
 

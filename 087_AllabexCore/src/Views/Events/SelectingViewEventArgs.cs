@@ -70,6 +70,17 @@ namespace Allabex.Core.Views.Events
                 m_args = new SelectingViewEventArgs(relationID, current);
             }
 
+            /// <summary>
+            /// The pick of a value for <paramref name="relationID"/> from <paramref name="current"/>, asked
+            /// for <paramref name="source"/> (the outcome info the view shows, or the model of its presenter).
+            /// </summary>
+            public Builder(object source, string relationID, object current)
+            {
+                m_args = new SelectingViewEventArgs(source as IOutcomeInfo, relationID, current);
+                m_args.RelationID = relationID;
+                m_args.Current = current;
+            }
+
             public Builder OutcomeIdentifier(Allabex.Core.Identifiers.IOutcomeIdentifier outcomeIdentifier)
             {
                 m_args.OutcomeIdentifier = outcomeIdentifier;

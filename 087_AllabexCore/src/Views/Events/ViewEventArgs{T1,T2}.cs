@@ -13,7 +13,7 @@ namespace Allabex.Core.Views.Events
             Item2 = item2;
         }
 
-        public T1 Item1 { get; private set; }
+        public T1 Item1 { get; set; }
 
         public T2 Item2 { get; private set; }
 

@@ -29,6 +29,15 @@ namespace Allabex.Core.Views.Multithreading
             return new ViewContextTask<TResult>(func);
         }
 
+        /// <summary>An operation with a result that tells its progress (<see cref="ViewContextTask{TResult}.Progress"/>).</summary>
+        public static ViewContextTask<TResult> FromAsync<TResult>(Func<IProgress<Allabex.Core.Multithreading.ProgressInfo>, CancellationToken, Task<TResult>> func)
+        {
+            ViewContextTask<TResult> task = null;
+            // the progress is the task's when it runs (none listens without one)
+            task = new ViewContextTask<TResult>(token => func(task.Progress ?? new Progress<Allabex.Core.Multithreading.ProgressInfo>(), token));
+            return task;
+        }
+
         /// <summary>An operation whose result is what <paramref name="func"/> returns; it runs on a pool thread.</summary>
         public static ViewContextTask<TResult> FromFunc<TResult>(Func<CancellationToken, TResult> func)
         {

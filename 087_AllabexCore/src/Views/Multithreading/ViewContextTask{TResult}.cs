@@ -18,6 +18,11 @@ namespace Allabex.Core.Views.Multithreading
 
         public CancellationTokenSource CancellationTokenSource { get; private set; }
 
+        /// <summary>
+        /// Where the operation tells its progress (the view's context while it runs in it); null: nowhere.
+        /// </summary>
+        public IProgress<Allabex.Core.Multithreading.ProgressInfo> Progress { get; set; }
+
         public ViewContextTask<TResult> WithCancellationTokenSource(CancellationTokenSource cancellationTokenSource)
         {
             CancellationTokenSource = cancellationTokenSource;

@@ -20,5 +20,10 @@ namespace Allabex.Core.Views.Objects
         /// The view that shows the outcome.
         /// </summary>
         public IBaseView View { get; set; }
+
+        /// <summary>
+        /// The context of the view that shows the outcome.
+        /// </summary>
+        public Allabex.Core.Views.Abstract.ViewContext.ViewContext ViewContext { get; set; }
     }
 }

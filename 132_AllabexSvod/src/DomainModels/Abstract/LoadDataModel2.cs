@@ -77,6 +77,16 @@ namespace Allabex.Svod.DomainModels.Abstract
         }
 
         /// <summary>
+        /// The data of the report of the reporting deadlines of the period (<paramref name="year"/>, <paramref name="periodType"/>,
+        /// <paramref name="periodNumber"/>) for the kinds of organisations chosen, in <paramref name="mode"/>.
+        /// </summary>
+        public static DataSet GetDataReportDeadlines(IBackgroundHandler bgHandler, int year, int periodType, int periodNumber,
+            bool isOgv, bool isVmo, bool isTgvf, bool isBudg, bool isBuh, string mode, LoadDataContext2 context)
+        {
+            throw new System.NotSupportedException("The procedure that gives the data of the report of the reporting deadlines is named in no file.");
+        }
+
+        /// <summary>
         /// Name of the print template of the GIS ZhKKh action <paramref name="entityId"/>.
         /// </summary>
         public static string GetGisZppTemplateName(IBackgroundHandler bgHandler, string entityId, LoadDataContext2 context)
@@ -110,6 +120,45 @@ namespace Allabex.Svod.DomainModels.Abstract
             var dbAccess = s_dbAccessProvider.ResolveDbAccess(arguments.DataSourceType);
             var text = arguments.DataSourceType == Allabex.DbClient.DataSourceTypes.Postgre ? queryPg : query;
             return dbAccess.ExecuteDataSet(arguments.ConnectionSettings, null, CommandType.Text, text, 0);
+        }
+
+        /// <summary>
+        /// The result sets of a query text as <see cref="ExecuteQuery(IBackgroundHandler, string, string, LoadDataContext2)"/>
+        /// gives them, on the connection of the caller's session.
+        /// </summary>
+        public static DataSet ExecuteQuery(IBackgroundHandler bgHandler, DataSource dataSource, Allabex.DbClient.IDbSessionContext sessionContext,
+            string query, string queryPg)
+        {
+            var settings = sessionContext.ConnectionSettings;
+            var dbAccess = s_dbAccessProvider.ResolveDbAccess(settings.DataSourceType);
+            var text = settings.DataSourceType == Allabex.DbClient.DataSourceTypes.Postgre ? queryPg : query;
+            return dbAccess.ExecuteDataSet(settings, null, CommandType.Text, text, 0);
+        }
+
+        /// <summary>The first table of what <paramref name="identifier"/> reads (<see cref="GetDataSet"/>); an empty table when it gives none.</summary>
+        public static DataTable GetDataTable(IBackgroundHandler bgHandler, Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract.LoadDataIdentifier2 identifier,
+            LoadDataContext2 context)
+        {
+            var data = GetDataSet(bgHandler, identifier, context);
+            return data != null && data.Tables.Count > 0 ? data.Tables[0] : new DataTable();
+        }
+
+        /// <summary>
+        /// The result sets of the stored procedure of <paramref name="identifier"/> called with its integer, string and
+        /// Guid arguments (as <see cref="SaveDataModel2.SaveDataAsync"/> calls a procedure, without data to save).
+        /// </summary>
+        public static DataSet GetDataSet(IBackgroundHandler bgHandler, Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract.LoadDataIdentifier2 identifier,
+            LoadDataContext2 context)
+        {
+            var saveIdentifier = new Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract.SaveDataIdentifier2
+            {
+                EntityID = identifier.EntityID,
+                StoredProcedure = identifier.StoredProcedure,
+                StoredProcedureIntParams = identifier.StoredProcedureIntParams,
+                StoredProcedureStringParams = identifier.StoredProcedureStringParams,
+                StoredProcedureGuidParams = identifier.StoredProcedureGuidParams
+            };
+            return SaveDataModel2.SaveDataAsync(context.DataSource, saveIdentifier).GetAwaiter().GetResult().OutputDataSet;
         }
 
         /// <summary>The versions of the tree of organisations and budgets (LINK_HISTORY, DATE, END_DATE).</summary>
@@ -265,6 +314,25 @@ namespace Allabex.Svod.DomainModels.Abstract
             var data = new DataSet();
             data.Tables.Add(ReadTable(contextProperties.DataSource, "dbo.get_form_eod_formats", ("link_form", formLink)).Copy());
             return data;
+        }
+
+        /// <summary>
+        /// The dictionaries of the BFT service the scheduled import takes, with the dates it takes them for (CODE,
+        /// BEGIN_DATE2, END_DATE2). Where the list is kept and how its dates are set are shown in no part, so it refuses.
+        /// </summary>
+        public static DataTable GetDictBFTDictions(IBackgroundHandler bgHandler, LoadDataContext2 contextProperties)
+        {
+            throw new System.NotSupportedException("The list of the BFT dictionaries to import and their dates is shown in no part.");
+        }
+
+        /// <summary>
+        /// The descriptions of the saved forms <paramref name="savedFormLinks"/> (dbo.get_saved_forms_description:
+        /// LINK_SAVED_FORM, LINK_SAVED_FORM_STATUS, FORM_CODE, ATTRIBUTE_LABEL, PERIOD_DESCRIPTION, BUDGET_NAME,
+        /// ORGANIZATION_CODE, ORGANIZATION_NAME_SHORT).
+        /// </summary>
+        public static DataTable GetSavedFormsDescription(IBackgroundHandler bgHandler, List<int> savedFormLinks, LoadDataContext2 contextProperties)
+        {
+            return ReadTable(contextProperties.DataSource, "dbo.get_saved_forms_description", ("links", string.Join(",", savedFormLinks)));
         }
 
         /// <summary>The dictionary of the statuses of saved reports (dbo.get_dict_saved_form_statuses: LINK_SAVED_FORM_STATUS, CODE, NAME).</summary>
@@ -473,6 +541,24 @@ namespace Allabex.Svod.DomainModels.Abstract
             return ReadTable(contextProperties.DataSource, "dbo.get_form_print_templates", ("link_form", formLink));
         }
 
+        /// <summary>
+        /// The saved reports waiting for the export to a folder: the active versions that have no export protocol yet
+        /// (dbo.get_saved_forms_for_export, 031 sql/saved_form_export_protocol.sql: LINK_SAVED_FORM).
+        /// </summary>
+        public static DataTable GetSavedFormsForExport(IBackgroundHandler bgHandler, LoadDataContext2 contextProperties)
+        {
+            return ReadTable(contextProperties.DataSource, "dbo.get_saved_forms_for_export");
+        }
+
+        /// <summary>
+        /// Keeps the protocol of the export of the saved report <paramref name="savedFormLink"/> (dbo.save_saved_form_export_protocol,
+        /// 031 sql/saved_form_export_protocol.sql); the report no longer waits for the export.
+        /// </summary>
+        public static void SaveSavedFormExportProtocol(IBackgroundHandler bgHandler, int savedFormLink, string protocol, LoadDataContext2 contextProperties)
+        {
+            ReadTable(contextProperties.DataSource, "dbo.save_saved_form_export_protocol", ("link_saved_form", savedFormLink), ("protocol", protocol));
+        }
+
         /// <summary>Adds <paramref name="table"/> (taken out of the data set it was read in) to <paramref name="data"/> under <paramref name="name"/>.</summary>
         private static void AddTable(DataSet data, DataTable table, string name)
         {
@@ -488,6 +574,98 @@ namespace Allabex.Svod.DomainModels.Abstract
         public static DataTable GetSavedFormTaskRights(IBackgroundHandler bgHandler, int savedFormLink, LoadDataContext2 contextProperties)
         {
             return ReadTable(contextProperties.DataSource, "dbo.get_saved_form_task_rights", ("link_saved_form", savedFormLink));
+        }
+
+        /// <summary>
+        /// The print options kept in the saved form <paramref name="savedFormLink"/> for its print form <paramref name="printFormLink"/>
+        /// (null: none).
+        /// </summary>
+        public static DataTable GetSavedFormPrintOptions(IBackgroundHandler bgHandler, int savedFormLink, int printFormLink, LoadDataContext2 contextProperties)
+        {
+            throw new System.NotSupportedException("Where and how the print options of a saved form are kept is shown in no part.");
+        }
+
+        /// <summary>
+        /// The structure of the form <paramref name="formLink"/> as the settings of a load from Excel read it (its tables and
+        /// columns; what <paramref name="option"/> changes is shown in no part).
+        /// </summary>
+        public static DataSet GetFormStructForExcelImport(IBackgroundHandler bgHandler, int formLink, bool option, LoadDataContext2 contextProperties)
+        {
+            throw new System.NotSupportedException("The structure of a form as the settings of a load from Excel read it is shown in no part.");
+        }
+
+        /// <summary>The structure of the form <paramref name="formLink"/> as its designer reads it (tables, rows and columns).</summary>
+        public static DataSet GetFormStructureForDesigner(IBackgroundHandler bgHandler, int formLink, LoadDataContext2 contextProperties)
+        {
+            throw new System.NotSupportedException("The structure of a form as its designer reads it is shown in no part.");
+        }
+
+        /// <summary>The users (LINK_USER) the local administrator <paramref name="userLink"/> administers.</summary>
+        public static DataTable GetChildUsersForLocalAdmin(IBackgroundHandler bgHandler, int userLink, LoadDataContext2 contextProperties)
+        {
+            throw new System.NotSupportedException("Which users a local administrator administers is shown in no part.");
+        }
+
+        /// <summary>
+        /// The users (LINK_USER) the user <paramref name="userLink"/> may give tasks of the planner to, by the tree of organisations and
+        /// budgets of the version <paramref name="historyLink"/>.
+        /// </summary>
+        public static DataTable GetDictUsersForPlanner(IBackgroundHandler bgHandler, int userLink, int historyLink, LoadDataContext2 contextProperties)
+        {
+            throw new System.NotSupportedException("Which users a user may give tasks of the planner to is shown in no part.");
+        }
+
+        /// <summary>The tables of the form <paramref name="formLink"/> and their columns.</summary>
+        public static DataSet GetFormTablesAndColumns(IBackgroundHandler bgHandler, int formLink, LoadDataContext2 contextProperties)
+        {
+            throw new System.NotSupportedException("How the tables and columns of a form are read is shown in no part.");
+        }
+
+        /// <summary>The script of the conversion settings of the form <paramref name="formLink"/>.</summary>
+        public static System.Text.StringBuilder LoadFormConvertScript(IBackgroundHandler bgHandler, int formLink, LoadDataContext2 contextProperties)
+        {
+            throw new System.NotSupportedException("The script of the conversion settings of a form is shown in no part.");
+        }
+
+        /// <summary>The export script of the selections <paramref name="selectionLinks"/>.</summary>
+        public static string GetSelectionExportScript(IBackgroundHandler bgHandler, List<int> selectionLinks, LoadDataContext2 contextProperties)
+        {
+            throw new System.NotSupportedException("The export script of selections is shown in no part.");
+        }
+
+        /// <summary>
+        /// The forms (LINK_FORM) the user <paramref name="userLink"/> holds a right on (dbo.get_user_form_access, rows with IS_PERMIT),
+        /// on the budget <paramref name="budgetLink"/> and the organisation <paramref name="organizationLink"/> (null: any),
+        /// the form <paramref name="formLink"/> only (null: all of them).
+        /// </summary>
+        public static DataTable GetFormActualRights(IBackgroundHandler bgHandler, int userLink, int? budgetLink, int? organizationLink, int? formLink,
+            LoadDataContext2 contextProperties)
+        {
+            var access = ReadTable(contextProperties.DataSource, "dbo.get_user_form_access",
+                ("user_link", userLink), ("budget_link", budgetLink), ("organization_link", organizationLink));
+            var rights = access.Clone();
+            foreach (DataRow row in access.Rows)
+            {
+                if (row["IS_PERMIT"] is bool permit && permit && (formLink == null || Convert.ToInt32(row["LINK_FORM"]) == formLink.Value))
+                    rights.ImportRow(row);
+            }
+            return rights;
+        }
+
+        /// <summary>
+        /// The approval sheet of the organisation <paramref name="organizationLink"/> for the period (<paramref name="year"/>,
+        /// <paramref name="periodType"/>, <paramref name="periodNumber"/>).
+        /// </summary>
+        public static Allabex.Svod.DomainObjects.RouteAgreementList GetOrganizationSignList(IBackgroundHandler bgHandler, int organizationLink, int year,
+            int periodType, int periodNumber, LoadDataContext2 contextProperties)
+        {
+            throw new System.NotSupportedException("What the approval sheet of an organisation holds and where it is read from is shown in no part.");
+        }
+
+        /// <summary>Removes the records of the system journal from <paramref name="startDate"/> to <paramref name="endDate"/>.</summary>
+        public static void CleanSystemJournal(IBackgroundHandler bgHandler, DateTime startDate, DateTime endDate, LoadDataContext2 contextProperties)
+        {
+            throw new System.NotSupportedException("Where the records of the system journal are kept is shown in no part.");
         }
 
         private static DataTable ReadTable(DataSource dataSource, string procedure, params (string Name, object Value)[] arguments)
@@ -512,6 +690,58 @@ namespace Allabex.Svod.DomainModels.Abstract
                 "select dbo.get_val(" + dbAccess.GetParameterPlaceholder(cObj.ParameterName) + ", " + dbAccess.GetParameterPlaceholder(cProp.ParameterName) + ", " +
                 dbAccess.GetParameterPlaceholder(nUser.ParameterName) + ")", cObj, cProp, nUser);
             return result == null || result is DBNull ? null : result.ToString();
+        }
+
+        /// <summary>The prefix (PREFIX) of the names of the export templates of the form <paramref name="formCode"/>.</summary>
+        public static DataTable GetFormExportTemplatePrefix(IBackgroundHandler bgHandler, string formCode, LoadDataContext2 contextProperties)
+        {
+            throw new NotSupportedException("Where the prefixes of the export templates of the forms are kept is shown in no part.");
+        }
+
+        /// <summary>Makes in the data base the structures (the tables of the data) of the report tables <paramref name="tableLinks"/>.</summary>
+        public static void GenerateReportTablesStructures(IBackgroundHandler bgHandler, List<int> tableLinks, LoadDataContext2 contextProperties)
+        {
+            throw new NotSupportedException("How the structures of the report tables are made in the data base is shown in no part.");
+        }
+
+        /// <summary>The versions of the hierarchies of the rows of the universal dictionary <paramref name="dictionLink"/> (LINK_HISTORY, DATE ...).</summary>
+        public static DataTable GetUniDictRowsHierarchyList(IBackgroundHandler bgHandler, DataSource dataSource, Allabex.DbClient.IDbSessionContext sessionContext, int dictionLink)
+        {
+            throw new NotSupportedException("Where the versions of the hierarchies of the rows of a universal dictionary are kept is shown in no part.");
+        }
+
+        /// <summary>The hierarchy of the rows of the universal dictionary <paramref name="dictionLink"/> in its version <paramref name="historyLink"/> of <paramref name="date"/>.</summary>
+        public static DataTable GetUniDictRowsHierarchy(IBackgroundHandler bgHandler, DataSource dataSource, Allabex.DbClient.IDbSessionContext sessionContext, int historyLink,
+            int dictionLink, DateTime date)
+        {
+            throw new NotSupportedException("Where the hierarchies of the rows of a universal dictionary are kept is shown in no part.");
+        }
+
+        /// <summary>The structure of the code (its parts) of the universal dictionary <paramref name="dictionLink"/>.</summary>
+        public static DataTable GetUniDictCodeStructure(IBackgroundHandler bgHandler, DataSource dataSource, Allabex.DbClient.IDbSessionContext sessionContext, int dictionLink)
+        {
+            throw new NotSupportedException("The structure of the code of a universal dictionary is shown in no part.");
+        }
+
+        /// <summary>The formulas the code and the name of a row of the universal dictionary <paramref name="dictionLink"/> are filled by.</summary>
+        public static DataTable GetUniDictAutoValue(IBackgroundHandler bgHandler, DataSource dataSource, Allabex.DbClient.IDbSessionContext sessionContext, int dictionLink)
+        {
+            throw new NotSupportedException("The formulas that fill the code and the name of the rows of a universal dictionary are shown in no part.");
+        }
+
+        /// <summary>The saved form <paramref name="savedFormLink"/> (dbo.get_saved_form_description; null: none).</summary>
+        public static DataRow GetSavedFormDescription(IBackgroundHandler bgHandler, int savedFormLink, LoadDataContext2 context)
+        {
+            return s_proxy.GetSavedFormDescriptionAsync(context.DataSource, savedFormLink).GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// The protocol (HTML) of the check of the intra-document control sums group <paramref name="groupLink"/> of the saved form
+        /// <paramref name="savedFormLink"/>; empty when the group was not checked. Where these protocols are kept is shown in no part.
+        /// </summary>
+        public static string GetSavedFormMDKSGroupProtocol(IBackgroundHandler bgHandler, int savedFormLink, int groupLink, LoadDataContext2 context)
+        {
+            throw new NotSupportedException("Where the protocols of the checks of the control sums groups (MDKS) of saved forms are kept is shown in no part.");
         }
     }
 }

@@ -166,6 +166,15 @@ namespace Allabex.Svod.DomainModels.Abstract
             return GetProcedureTableAsync(dataSource, "dbo.get_dict_budgets", ct, ("link_budget", linkBudget));
         }
 
+        /// <summary>
+        /// The dictionary of report forms (dbo.get_dict_forms: LINK_FORM, FORM_CODE, NAME, PERIOD_TYPE, BEGIN_DATE,
+        /// LIQUIDATION): the form <paramref name="formLink"/> or all of them (null).
+        /// </summary>
+        public Task<DataTable> GetDictFormsAsync(DataSource dataSource, int? formLink = null, CancellationToken ct = default)
+        {
+            return GetProcedureTableAsync(dataSource, "dbo.get_dict_forms", ct, ("link_form", formLink));
+        }
+
         /// <summary>The dictionary of the types of organisations (dbo.get_dict_org_types): the type <paramref name="linkOrgType"/> or all of them.</summary>
         public Task<DataTable> GetDictOrgTypesAsync(DataSource dataSource, int? linkOrgType = null, CancellationToken ct = default)
         {
@@ -212,7 +221,81 @@ namespace Allabex.Svod.DomainModels.Abstract
                 ("tree_links", treeLinks == null ? null : string.Join(",", treeLinks)), ("version_link", versionLink), ("user_link", userLink));
         }
 
-        private async Task<DataTable> GetProcedureTableAsync(DataSource dataSource, string procedure, CancellationToken cancellationToken, params (string Name, object Value)[] arguments)
+        /// <summary>
+        /// The full XML of the imported power of attorney (MCHD) <paramref name="link"/>, for the
+        /// list of the imported powers to show.
+        /// </summary>
+        public Task<string> GetFullMchdXmlAsync(DataSource dataSource, int link, CancellationToken cancellationToken = default)
+        {
+            throw new NotSupportedException("Where the imported powers of attorney (MCHD) and their XML are kept is shown in no part.");
+        }
+
+        /// <summary>The saved form <paramref name="savedFormLink"/> (dbo.get_saved_form_description; null: none).</summary>
+        public async Task<DataRow> GetSavedFormDescriptionAsync(DataSource dataSource, int savedFormLink, CancellationToken cancellationToken = default)
+        {
+            var table = await GetProcedureTableAsync(dataSource, "dbo.get_saved_form_description", cancellationToken, ("link_saved_form", savedFormLink)).ConfigureAwait(false);
+            return table.Rows.Count > 0 ? table.Rows[0] : null;
+        }
+
+        /// <summary>
+        /// The exchange format set for the signed file of the saved form <paramref name="savedFormLink"/> alone
+        /// (dbo.get_saved_form_special_exchange_format_for_eds, 031 sql/saved_form_export_protocol.sql); null: none is set.
+        /// </summary>
+        public async Task<int?> GetSavedFormSpecialExchangeFormatForEdsAsync(DataSource dataSource, int savedFormLink, CancellationToken cancellationToken = default)
+        {
+            var table = await GetProcedureTableAsync(dataSource, "dbo.get_saved_form_special_exchange_format_for_eds", cancellationToken,
+                ("link_saved_form", savedFormLink)).ConfigureAwait(false);
+            return table.Rows.Count > 0 && !(table.Rows[0][0] is DBNull) ? Convert.ToInt32(table.Rows[0][0]) : (int?)null;
+        }
+
+        /// <summary>
+        /// The exchange formats of the form <paramref name="formLink"/> (dbo.get_form_eod_formats, 031 sql/saved_form_batch_export.sql:
+        /// LINK_FORM, TYPE_FORMAT, NAME, IS_DISABLE) as the first table of a data set.
+        /// </summary>
+        public async Task<DataSet> GetFormEodFormatsAsync(DataSource dataSource, int formLink, CancellationToken cancellationToken = default)
+        {
+            var data = new DataSet();
+            data.Tables.Add((await GetProcedureTableAsync(dataSource, "dbo.get_form_eod_formats", cancellationToken, ("link_form", formLink)).ConfigureAwait(false)).Copy());
+            return data;
+        }
+
+        /// <summary>
+        /// What the job that mails the reports of forms in their exchange formats reads: <paramref name="mode"/> 0 its settings
+        /// (the message, the recipients, the organisations and the headers of their columns), 1 the reports to send on <paramref name="onDate"/>.
+        /// </summary>
+        public Task<DataSet> GetDataForExportFormAsync(DataSource dataSource, int mode, DateTime? onDate, CancellationToken cancellationToken = default)
+        {
+            throw new NotSupportedException("Where the mailing of the reports of forms in their exchange formats keeps its settings and which reports it sends is shown in no part.");
+        }
+
+        /// <summary>
+        /// Records a run of the import of the production calendar (dbo.msc_calendar_import_save): <paramref name="status"/>
+        /// 2 with the message read (<paramref name="data"/>), 3 with the error that stopped it.
+        /// </summary>
+        public Task MscCalendarAsync(DataSource dataSource, int status, string data, CancellationToken cancellationToken = default)
+        {
+            return GetProcedureTableAsync(dataSource, "dbo.msc_calendar_import_save", cancellationToken, ("status", status), ("data", data));
+        }
+
+        /// <summary>
+        /// The reports of the task <paramref name="taskCode"/> to create on a run of the job that forms reports by task.
+        /// Which reports of a task are due is shown in no part, so it refuses.
+        /// </summary>
+        public Task<DataSet> CheckReportsOnStartAsync(DataSource dataSource, string taskCode, CancellationToken cancellationToken = default)
+        {
+            throw new NotSupportedException("Which reports of the task " + taskCode + " are due for creation is shown in no part.");
+        }
+
+        /// <summary>
+        /// The reports of the accountant's calendar (the planner's tasks of the user with their state ISTATUS, 0: not submitted).
+        /// </summary>
+        public Task<DataTable> PlannigTasksAsync(DataSource dataSource, CancellationToken cancellationToken = default)
+        {
+            throw new NotSupportedException("Which reports the accountant's calendar lists and how their state is worked out is shown in no part.");
+        }
+
+        private async Task<DataTable> GetProcedureTableAsync(
+DataSource dataSource, string procedure, CancellationToken cancellationToken, params (string Name, object Value)[] arguments)
         {
             var commandArguments = new CommandArguments(dataSource);
             var dbAccess = m_dbAccessProvider.ResolveDbAccess(commandArguments.DataSourceType);

@@ -35,6 +35,15 @@ namespace Allabex.Svod.DomainModels.Abstract
         }
 
         /// <summary>
+        /// Synchronises by hand the saved forms of <paramref name="savedForms"/> (LINK_SAVED_FORM, STATUS) with the remote data base of
+        /// the profile <paramref name="syncProfileLink"/>; the run <paramref name="guid"/> leaves its progress messages.
+        /// </summary>
+        public static void StartManualDBSync(IBackgroundHandler bgHandler, DataSource dataSource, DataSet savedForms, int syncProfileLink, Guid guid)
+        {
+            throw new NotSupportedException("How the saved forms are synchronised with a remote data base is shown in no part.");
+        }
+
+        /// <summary>
         /// Keeps a message in the data base's store of errors (dbo.save_exception): its caption
         /// <paramref name="caption"/> and its text <paramref name="text"/>.
         /// </summary>
@@ -55,6 +64,19 @@ namespace Allabex.Svod.DomainModels.Abstract
         {
             SaveDataModel2.SaveDataAsync(dataSource, new SaveDataIdentifier2 { StoredProcedure = "dbo.save_egrul_sync_result", SaveData = data })
                 .GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// Creates the notices of the reports the schedules ask for that are past their date and
+        /// not created (dbo.save_notice_auto, notice_auto.sql), as <see cref="SaveDataProxy.SaveNoticeAutoAsync"/> does.
+        /// </summary>
+        public static Allabex.Svod.Utils.Structures.SvodSaveResult SaveNoticeAuto(IBackgroundHandler bgHandler, DataSource dataSource)
+        {
+            return SaveDataModel2.SaveDataAsync(dataSource, new SaveDataIdentifier2
+            {
+                EntityID = "SAVE_NOTICE_AUTO",
+                StoredProcedure = "dbo.save_notice_auto"
+            }).GetAwaiter().GetResult();
         }
 
         /// <summary>
@@ -148,6 +170,36 @@ namespace Allabex.Svod.DomainModels.Abstract
                 ClearUserOptions(null, dataSource, userLink, null);
         }
 
+        /// <summary>
+        /// Copies into the form <paramref name="destinationFormLink"/> the control-sum rules <paramref name="rules"/> of the form
+        /// <paramref name="sourceFormLink"/> (dbo.check_sum_rules_copy, 031 sql/check_sum_rules_copy.sql); no rules (null): nothing is copied.
+        /// </summary>
+        public static void CopyInsideKSRules(IBackgroundHandler bgHandler, DataSource dataSource, int sourceFormLink, int destinationFormLink, List<int> rules)
+        {
+            SaveDataModel2.SaveDataAsync(dataSource, new SaveDataIdentifier2
+            {
+                StoredProcedure = "dbo.check_sum_rules_copy",
+                StoredProcedureIntParams = new Allabex.Utilities.Serialization.SerializableDictionary<string, int?>
+                {
+                    { "link_form_source", sourceFormLink },
+                    { "link_form_destination", destinationFormLink }
+                },
+                StoredProcedureStringParams = new Allabex.Utilities.Serialization.SerializableDictionary<string, string>
+                {
+                    { "rules", rules == null ? null : string.Join(",", rules) }
+                }
+            }).GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// Merges in the reports the rows <paramref name="links"/> of a universal dictionary into its row <paramref name="linkTo"/>;
+        /// the output table of the result is the protocol of the merge (DESCRIPTION).
+        /// </summary>
+        public static Allabex.Svod.Utils.Structures.SvodSaveResult MergeUnidictRows(IBackgroundHandler bgHandler, DataSource dataSource, List<int> links, int linkTo)
+        {
+            throw new System.NotSupportedException("How the rows of a universal dictionary are merged in the reports is shown in no part.");
+        }
+
         /// <summary>The scripts (SQL Server and PostgreSQL) that bring the calculation rules of the groups <paramref name="links"/> into another database.</summary>
         public static void GetCalculateRuleExportScript(IBackgroundHandler bgHandler, DataSource dataSource, int[] links, out string msScript, out string pgScript)
         {
@@ -158,6 +210,46 @@ namespace Allabex.Svod.DomainModels.Abstract
         public static void GetCheckSumsMDKS125ExportScript(IBackgroundHandler bgHandler, DataSource dataSource, int[] links, out string msScript, out string pgScript)
         {
             throw new System.NotSupportedException("The form of the export scripts of the control sums of MDKS 125 is not known.");
+        }
+
+        /// <summary>
+        /// Keeps the result of the conversion of the templates of the form <paramref name="linkForm"/> in the run <paramref name="guid"/>
+        /// (<paramref name="errorID"/> 0 and no message: converted).
+        /// </summary>
+        public static void SaveFormConvertTemplateResult(IBackgroundHandler bgHandler, DataSource dataSource, int linkForm, int errorID, string message, System.Guid guid)
+        {
+            throw new System.NotSupportedException("Where the results of a data conversion are kept is shown in no part.");
+        }
+
+        /// <summary>
+        /// Sets each of <paramref name="savedForms"/> to its status <see cref="Allabex.Svod.DomainObjects.MetaData.SavedForm.SavedFormStatusLink"/>
+        /// (dbo.saved_form_status_save, 031 sql/saved_form_status_save.sql), stopping at the first that fails; the result of the last call.
+        /// </summary>
+        public static Allabex.Svod.Utils.Structures.SvodSaveResult SaveSavedFormStatuses(IBackgroundHandler bgHandler, DataSource dataSource,
+            List<Allabex.Svod.DomainObjects.MetaData.SavedForm> savedForms)
+        {
+            var result = new Allabex.Svod.Utils.Structures.SvodSaveResult();
+            foreach (var savedForm in savedForms)
+            {
+                result = SaveDataModel2.SaveDataAsync(dataSource, new SaveDataIdentifier2
+                {
+                    StoredProcedure = "dbo.saved_form_status_save",
+                    StoredProcedureIntParams = new Allabex.Utilities.Serialization.SerializableDictionary<string, int?>
+                    {
+                        { "v_link_saved_form", savedForm.LinkSavedForm },
+                        { "v_link_saved_form_status", savedForm.SavedFormStatusLink }
+                    }
+                }).GetAwaiter().GetResult();
+                if (result.ErrorID != 0)
+                    break;
+            }
+            return result;
+        }
+
+        /// <summary>Writes the files of saved forms <paramref name="data"/> (its table tabCellFile). How the files of a saved form are kept is shown in no part.</summary>
+        public static Allabex.Svod.Utils.Structures.SvodSaveResult SaveSavedFormFiles(DataSource dataSource, DataSet data)
+        {
+            throw new System.NotSupportedException("How the files of a saved form are kept is shown in no part.");
         }
     }
 }

@@ -15,12 +15,61 @@ namespace Allabex.Svod.DomainModels.Abstract
         private static readonly Allabex.DbClient.DbAccessProvider s_dbAccessProvider = new Allabex.DbClient.DbAccessProvider();
 
         /// <summary>
+        /// Calls the procedure as <see cref="SaveDataAsync"/> does, waiting for it (the background
+        /// handler of the caller is passed along and may be null).
+        /// </summary>
+        public static SvodSaveResult SaveData(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, SaveDataIdentifier2 identifier, DataSource dataSource)
+        {
+            return SaveDataAsync(dataSource, identifier).GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// Calls the procedure as <see cref="SaveDataAsync"/> does, on the connection of the caller's
+        /// session, waiting for it.
+        /// </summary>
+        public static SvodSaveResult SaveData(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, DataSource dataSource,
+            Allabex.DbClient.IDbSessionContext sessionContext, SaveDataIdentifier2 identifier)
+        {
+            return SaveOnSessionAsync(identifier, sessionContext).GetAwaiter().GetResult();
+        }
+
+        /// <summary>
         /// Calls the procedure; the result holds its name and the first table it returns (null when none).
         /// </summary>
-        public static async Task<SvodSaveResult> SaveDataAsync(DataSource dataSource, SaveDataIdentifier2 identifier, CancellationToken cancellationToken = default)
+        public static Task<SvodSaveResult> SaveDataAsync(DataSource dataSource, SaveDataIdentifier2 identifier, CancellationToken cancellationToken = default)
         {
-            var arguments = new CommandArguments(dataSource);
-            var dbAccess = s_dbAccessProvider.ResolveDbAccess(arguments.DataSourceType);
+            return SaveOnSessionAsync(identifier, new CommandArguments(dataSource), cancellationToken);
+        }
+
+        /// <summary>
+        /// Writes the link of the saved form <paramref name="savedFormLink"/> to its cards in the electronic archive
+        /// (dbo.saved_form_earchive_save; <paramref name="isFail"/>: the send to the archive failed), waiting for it.
+        /// </summary>
+        public static SvodSaveResult SaveEArchiveDocument(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, DataSource dataSource,
+            int savedFormLink, string earchiveLink, bool isFail)
+        {
+            return SaveDataAsync(dataSource, new SaveDataIdentifier2
+            {
+                EntityID = "SAVE_EARCHIVE_DOCUMENT",
+                StoredProcedure = "dbo.saved_form_earchive_save",
+                StoredProcedureIntParams = new() { { "link_saved_form", savedFormLink }, { "is_fail", isFail ? 1 : 0 } },
+                StoredProcedureStringParams = new() { { "earchive_link", earchiveLink } }
+            }).GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// Brings the tree of budgets and organisations in line with the directories just loaded from the
+        /// Electronic Budget's service.
+        /// </summary>
+        public static Task<SvodSaveResult> SyncBudgetTreeFromEBudgetServiceAsync(DataSource dataSource, CancellationToken cancellationToken = default)
+        {
+            throw new NotSupportedException("The synchronisation of the budget tree with the Electronic Budget's directories is shown in no part.");
+        }
+
+        private static async Task<SvodSaveResult> SaveOnSessionAsync(SaveDataIdentifier2 identifier,
+            Allabex.DbClient.IDbSessionContext sessionContext, CancellationToken cancellationToken = default)
+        {
+            var dbAccess = s_dbAccessProvider.ResolveDbAccess(sessionContext.ConnectionSettings.DataSourceType);
             var parameters = new List<DbParameter>();
             if (identifier.StoredProcedureIntParams != null)
             {
@@ -32,9 +81,14 @@ namespace Allabex.Svod.DomainModels.Abstract
                 foreach (var param in identifier.StoredProcedureStringParams)
                     parameters.Add(dbAccess.CreateParameter(param.Key, (object)param.Value ?? DBNull.Value));
             }
+            if (identifier.StoredProcedureGuidParams != null)
+            {
+                foreach (var param in identifier.StoredProcedureGuidParams)
+                    parameters.Add(dbAccess.CreateParameter(param.Key, param.Value.HasValue ? (object)param.Value.Value : DBNull.Value));
+            }
             if (identifier.SaveData != null)
                 parameters.Add(dbAccess.CreateParameter("xData", identifier.SaveData.GetXml()));
-            var data = await dbAccess.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, identifier.StoredProcedure, 0,
+            var data = await dbAccess.ExecuteDataSetAsync(sessionContext.ConnectionSettings, null, CommandType.StoredProcedure, identifier.StoredProcedure, 0,
                 cancellationToken, parameters.ToArray()).ConfigureAwait(false);
             return new SvodSaveResult
             {

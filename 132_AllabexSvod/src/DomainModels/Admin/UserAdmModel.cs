@@ -51,6 +51,16 @@ namespace Allabex.Svod.DomainModels.Admin
             return protocol.Length == 0 ? null : new HtmlResult(protocol.ToString());
         }
 
+        /// <summary>
+        /// <see cref="LockUsers(string, List{int}, CancellationToken)"/> for a background operation that
+        /// names its server commands by <paramref name="cancelToken"/>; nothing here cancels by that
+        /// token, so the run goes through all the users.
+        /// </summary>
+        public HtmlResult LockUsers(string operationCode, List<int> userLinks, Guid cancelToken)
+        {
+            return LockUsers(operationCode, userLinks, CancellationToken.None);
+        }
+
         /// <summary>Clears the rights of the users named (the kinds marked: budget tree, dictionaries, forms, statuses).</summary>
         public SvodSaveResult ClearUserRights(IBackgroundHandler backgroundHandler, List<int> userLinks, object clearBudgetTree, object clearDictions,
             object clearForms, object clearStatuses)

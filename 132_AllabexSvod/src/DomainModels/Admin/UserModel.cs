@@ -267,8 +267,8 @@ namespace Allabex.Svod.DomainModels.Admin
             BPMSDivisionsAccess = await LoadTableAsync("dbo.get_user_bpms_divisions", "BPMS_DIVISIONS_ACCESS", cancellationToken, ("user_link", LoadLink)).ConfigureAwait(false);
         }
 
-        /// <summary>Adds the group's row to the groups the user is in, if it is not there.</summary>
-        public void AddGroup(DataRow group)
+        /// <summary>Adds the group picked (its fields by name) to the groups the user is in, if it is not there.</summary>
+        public void AddGroup(IDictionary<string, object> group)
         {
             var link = group["LINK_GROUP"];
             if (TabUserGroups.Select($"[LINK_GROUP] = {link}").Length != 0)
@@ -276,7 +276,7 @@ namespace Allabex.Svod.DomainModels.Admin
             var row = TabUserGroups.NewRow();
             foreach (DataColumn column in TabUserGroups.Columns)
             {
-                if (group.Table.Columns.Contains(column.ColumnName))
+                if (group.ContainsKey(column.ColumnName))
                     row[column] = group[column.ColumnName];
             }
             if (TabUserGroups.Columns.Contains("LINK_USER"))

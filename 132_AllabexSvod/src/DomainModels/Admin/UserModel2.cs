@@ -102,7 +102,7 @@ namespace Allabex.Svod.DomainModels.Admin
 
         public DataTable Files => Model.Files;
 
-        public void AddGroup(DataRow group) => Model.AddGroup(group);
+        public void AddGroup(IDictionary<string, object> group) => Model.AddGroup(group);
 
         public void LoadFormAccess(IBackgroundHandler bgHandler, int? budgetLink = null, int? organizationLink = null)
             => Model.LoadFormAccessAsync(budgetLink, organizationLink).GetAwaiter().GetResult();

@@ -1,4 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using Allabex.Core.Data;
+using Allabex.Core.DomainObjects.Nodes;
+using Allabex.Core.Multithreading;
+using Allabex.Core.Tree;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainObjects.Items;
+using Allabex.Svod.Utils.Structures.BudgetHierarchy;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.Identifiers;
@@ -23,6 +33,125 @@ namespace Allabex.Svod.DomainModels.BudgetHierarchy
         public ISaveResult Save(object saveParameters)
         {
             return new SvodSaveResult();
+        }
+
+        /// <summary>
+        /// The tree of budgets and organisations the connected user may see in the version of the tree in force on
+        /// <paramref name="date"/> (dbo.get_budget_tree_for_user: a node whose parent the user may not see stands at the
+        /// top), with the version's link as the key (<paramref name="timeStamp"/>: the key of the tree the caller has;
+        /// the tree is read anew whatever it is). What the node settings change in the tree is shown in no part, so
+        /// <paramref name="settings"/> change nothing.
+        /// </summary>
+        public static KeyValuePair<object, ITree<BudgetHierarchyItem>> GetTree(IBackgroundHandler bgHandler, DataSource dataSource, DateTime date,
+            object timeStamp, LoadDataContext context = null, BudgetTreeNodeSettings settings = null)
+        {
+            var loadContext = new LoadDataContext2(dataSource, false);
+            var tree = NodeTree<BudgetHierarchyItem>.Provider.NewTree();
+            var versionLink = GetVersionLink(bgHandler, date, loadContext);
+            if (versionLink == null)
+                return new KeyValuePair<object, ITree<BudgetHierarchyItem>>(null, tree);
+            var nodes = LoadDataModel2.GetBudgetTreeForUser(bgHandler, versionLink.Value, loadContext);
+            var budgets = ByLink(LoadDataModel2.GetDictBudgets(bgHandler, null, loadContext), "link_budget");
+            var organizations = ByLink(LoadDataModel2.GetDictOrganizations(bgHandler, null, null, loadContext), "link_organization");
+            AddNodes(nodes, tree.AddChild, row =>
+            {
+                var budget = Find(budgets, row["link_budget"]);
+                var organization = Find(organizations, row["link_organization"]);
+                return new BudgetHierarchyItem
+                {
+                    BudgetHierarchyLink = Convert.ToInt32(row["link_budget_hierarchy"]),
+                    Type = (BudgetHierarchyItemType)Convert.ToInt32(row["type"]),
+                    BudgetLink = row["link_budget"] is DBNull ? (int?)null : Convert.ToInt32(row["link_budget"]),
+                    BudgetCode = budget == null ? null : budget["code"].ToString(),
+                    OrganizationLink = row["link_organization"] is DBNull ? 0 : Convert.ToInt32(row["link_organization"]),
+                    OrganizationName = organization == null ? null : organization["name"].ToString()
+                };
+            });
+            return new KeyValuePair<object, ITree<BudgetHierarchyItem>>(versionLink.Value, tree);
+        }
+
+        /// <summary>
+        /// The tree of budgets and organisations of the navigation: the nodes of <see cref="GetTree"/> for the context's date as
+        /// <see cref="BudgetTreeNodeItem"/>s; the types of organisations are left in the context. How the forms are put into
+        /// the tree is shown in no part, so a context that asks for them is refused.
+        /// </summary>
+        public static ITree<INavigationItem> BuildBudgetTree(IBackgroundHandler bgHandler, DataSource dataSource, BudgetTreeBuildContext context)
+        {
+            if (context.InsertFormsTree)
+                throw new NotSupportedException("How the forms are put into the tree of budgets and organisations is shown in no part.");
+            var loadContext = new LoadDataContext2(dataSource, false);
+            var orgTypes = LoadDataModel2.GetDictOrgTypes(bgHandler, null, loadContext);
+            context.OrganizationsTypes = orgTypes.Rows.Cast<DataRow>().ToDictionary(r => Convert.ToInt32(r[0]));
+            var tree = NodeTree<INavigationItem>.Provider.NewTree();
+            var versionLink = GetVersionLink(bgHandler, context.Date, loadContext);
+            if (versionLink == null)
+                return tree;
+            var nodes = LoadDataModel2.GetBudgetTreeForUser(bgHandler, versionLink.Value, loadContext);
+            var budgets = ByLink(LoadDataModel2.GetDictBudgets(bgHandler, null, loadContext), "link_budget");
+            var organizations = ByLink(LoadDataModel2.GetDictOrganizations(bgHandler, null, null, loadContext), "link_organization");
+            AddNodes(nodes, tree.AddChild, row =>
+            {
+                var budget = Find(budgets, row["link_budget"]);
+                var organization = Find(organizations, row["link_organization"]);
+                var isOrganization = Convert.ToInt32(row["type"]) == (int)BudgetHierarchyItemType.Organization;
+                var item = new BudgetTreeNodeItem
+                {
+                    NodeLink = Convert.ToInt32(row["link_budget_hierarchy"]),
+                    BudgetLink = row["link_budget"] is DBNull ? 0 : Convert.ToInt32(row["link_budget"]),
+                    BudgetCode = budget == null ? null : budget["code"].ToString(),
+                    BudgetName = budget == null ? null : budget["name"].ToString(),
+                    IsOrganizationNode = isOrganization,
+                    OrganizationLink = row["link_organization"] is DBNull ? 0 : Convert.ToInt32(row["link_organization"]),
+                    OrganizationName = organization == null ? null : organization["name"].ToString(),
+                    OrganizationTypeLink = row["link_org_type"] is DBNull ? 0 : Convert.ToInt32(row["link_org_type"])
+                };
+                item.Name = isOrganization ? item.OrganizationName : item.BudgetName;
+                return (INavigationItem)item;
+            });
+            return tree;
+        }
+
+        // the version of the tree in force on the date: the latest begun by then and not ended before it
+        private static int? GetVersionLink(IBackgroundHandler bgHandler, DateTime date, LoadDataContext2 loadContext)
+        {
+            var version = LoadDataModel2.GetBudgetTreeVersionsList(bgHandler, loadContext).Rows.Cast<DataRow>()
+                .Where(r => Convert.ToDateTime(r["date"]) <= date && (r["end_date"] is DBNull || Convert.ToDateTime(r["end_date"]) >= date.Date))
+                .OrderByDescending(r => Convert.ToDateTime(r["date"]))
+                .FirstOrDefault();
+            return version == null ? (int?)null : Convert.ToInt32(version["link_history"]);
+        }
+
+        private static Dictionary<int, DataRow> ByLink(DataTable table, string linkColumn)
+        {
+            var rows = new Dictionary<int, DataRow>();
+            foreach (DataRow row in table.Rows)
+                rows[Convert.ToInt32(row[linkColumn])] = row;
+            return rows;
+        }
+
+        private static DataRow Find(Dictionary<int, DataRow> rows, object link)
+        {
+            return link is DBNull || link == null ? null : rows.TryGetValue(Convert.ToInt32(link), out var row) ? row : null;
+        }
+
+        // the nodes under their parents in their order; a node whose parent is not among them stands at the top
+        private static void AddNodes<T>(DataTable nodes, Func<T, INode<T>> addTop, Func<DataRow, T> makeItem)
+        {
+            var rows = nodes.Rows.Cast<DataRow>().ToList();
+            var links = new HashSet<int>(rows.Select(r => Convert.ToInt32(r["link_budget_hierarchy"])));
+            var byParent = rows.ToLookup(r => r["link_parent"] is DBNull || !links.Contains(Convert.ToInt32(r["link_parent"]))
+                ? (int?)null
+                : Convert.ToInt32(r["link_parent"]));
+            AddChildren(byParent, null, addTop, makeItem);
+        }
+
+        private static void AddChildren<T>(ILookup<int?, DataRow> byParent, int? parent, Func<T, INode<T>> add, Func<DataRow, T> makeItem)
+        {
+            foreach (var row in byParent[parent].OrderBy(r => Convert.ToInt32(r["order"])))
+            {
+                var node = add(makeItem(row));
+                AddChildren(byParent, Convert.ToInt32(row["link_budget_hierarchy"]), node.AddChild, makeItem);
+            }
         }
     }
 }

@@ -36,7 +36,7 @@ namespace Allabex.Svod.DomainModels.BudgetHierarchy
         }
 
         /// <summary>The run of the current long operation the progress messages are read for.</summary>
-        public Guid? Guid { get; set; }
+        public Guid Guid { get; set; }
 
         /// <summary>The data source the progress messages of the long operations are read from.</summary>
         public DataSource ProgressDataSource => DataSource;

@@ -19,5 +19,17 @@ namespace Allabex.Svod.DomainModels.CalculateOptions
         {
             return new SvodSaveResult();
         }
+
+        /// <summary>The form the settings are for is changed to <paramref name="linkForm"/>.</summary>
+        public void SetFormLink(int linkForm)
+        {
+            throw new System.NotSupportedException("What the form of the calculation settings of a form changes is shown in no part.");
+        }
+
+        /// <summary>The row that refers to the saved settings is brought up to date.</summary>
+        public void ModifyRefRow()
+        {
+            throw new System.NotSupportedException("Which row refers to the calculation settings of a form is shown in no part.");
+        }
     }
 }

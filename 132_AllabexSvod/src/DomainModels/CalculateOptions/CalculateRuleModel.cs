@@ -19,5 +19,11 @@ namespace Allabex.Svod.DomainModels.CalculateOptions
         {
             return new SvodSaveResult();
         }
+
+        /// <summary>The group of the saved rule is brought up to date.</summary>
+        public void ModifyGroup()
+        {
+            throw new System.NotSupportedException("How a calculation rule's group follows the saved rule is shown in no part.");
+        }
     }
 }

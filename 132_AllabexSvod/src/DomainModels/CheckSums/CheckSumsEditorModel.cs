@@ -45,6 +45,42 @@ namespace Allabex.Svod.DomainModels.CheckSums
             return row != null;
         }
 
+        /// <summary>The rule being edited (its table tabRule and the tables of its parts).</summary>
+        public RelationalOutcome Outcome { get; set; }
+
+        /// <summary>Changes the item of the part <paramref name="part"/> of the rule to the term <paramref name="termDescription"/>.</summary>
+        public void ModifyPartItem(object part, string termDescription, object partItemColumns)
+        {
+            throw new NotSupportedException("How the parts of a control-sum rule are laid out is shown in no part.");
+        }
+
+        /// <summary>Deletes the items <paramref name="links"/> of the parts of the rule.</summary>
+        public void DeletePartItem(List<int> links)
+        {
+            throw new NotSupportedException("How the parts of a control-sum rule are laid out is shown in no part.");
+        }
+
+        /// <summary>Moves the item <paramref name="rowLink"/> of the rows of kind <paramref name="rowType"/> up by one.</summary>
+        public void MoveUp(byte rowType, int rowLink)
+        {
+            throw new NotSupportedException("How the parts of a control-sum rule are laid out is shown in no part.");
+        }
+
+        /// <summary>Moves the item <paramref name="rowLink"/> of the rows of kind <paramref name="rowType"/> down by one.</summary>
+        public void MoveDown(byte rowType, int rowLink)
+        {
+            throw new NotSupportedException("How the parts of a control-sum rule are laid out is shown in no part.");
+        }
+
+        /// <summary>
+        /// Copies the item <paramref name="rowLink"/> of the rows of kind <paramref name="rowType"/> into the part
+        /// <paramref name="part"/>, or (part null) with the sidewall row <paramref name="linkDictionRowSidewall"/>, <paramref name="codeSidewall"/>.
+        /// </summary>
+        public void CopyPartItem(object rowType, int rowLink, object part, int? linkDictionRowSidewall = null, object codeSidewall = null)
+        {
+            throw new NotSupportedException("How the parts of a control-sum rule are laid out is shown in no part.");
+        }
+
         public ISaveResult Save(object saveParameters)
         {
             return new SvodSaveResult();

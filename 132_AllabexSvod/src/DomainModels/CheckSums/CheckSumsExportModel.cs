@@ -32,6 +32,12 @@ namespace Allabex.Svod.DomainModels.CheckSums
             throw new NotSupportedException("The format of the exchange scripts of control-sum rules is not known.");
         }
 
+        /// <summary>Loads what the export of the identifier takes (on the calling thread, as <see cref="GetDataAsync"/>).</summary>
+        public void Build(IBackgroundHandler bgHandler)
+        {
+            throw new NotSupportedException("The format of the exchange scripts of control-sum rules is not known.");
+        }
+
         /// <summary>Loads what the export of the identifier takes.</summary>
         public System.Threading.Tasks.Task GetDataAsync(IProgress<ProgressInfo> progress, System.Threading.CancellationToken cancellationToken)
         {

@@ -15,6 +15,15 @@ namespace Allabex.Svod.DomainModels.DataConvert
 
         public EntityIdentifier EntityID { get; set; }
 
+        /// <summary>The conversion settings of the forms (table 0: the forms, by LINK_FORM).</summary>
+        public RelationalOutcome Outcome { get; set; }
+
+        /// <summary>Reads the conversion settings of the form <paramref name="formLink"/>.</summary>
+        public void LoadFormConvertDetails(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, int formLink)
+        {
+            throw new System.NotSupportedException("Where the conversion settings of a form are kept is shown in no part.");
+        }
+
         public ISaveResult Save(object saveParameters)
         {
             return new SvodSaveResult();

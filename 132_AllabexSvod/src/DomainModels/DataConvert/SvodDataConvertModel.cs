@@ -36,6 +36,12 @@ namespace Allabex.Svod.DomainModels.DataConvert
             throw new System.NotSupportedException("What the data conversion reads and writes is not known.");
         }
 
+        /// <summary>The data the view asks for with the event <paramref name="eventName"/>; what each event loads is shown in no file.</summary>
+        public System.Data.DataSet GetData(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, string eventName, object additional)
+        {
+            throw new System.NotSupportedException("What the data conversion loads for an event of its view is not known.");
+        }
+
         /// <summary>Builds the report of the conversion run; its content is shown in no file.</summary>
         public void ProcessConvertReport(Allabex.Core.Multithreading.IBackgroundHandler bgHandler)
         {

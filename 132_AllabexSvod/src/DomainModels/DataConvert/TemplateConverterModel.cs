@@ -39,6 +39,12 @@ namespace Allabex.Svod.DomainModels.DataConvert
 
         public EntityIdentifier EntityID { get; set; }
 
+        /// <summary>The records of the interpreter of the old templates (PRINT_XLT: the template, PRINT_BAS: its script).</summary>
+        public System.Data.DataTable SvodKSTemplateList
+        {
+            get { throw new System.NotSupportedException("Where the records of the interpreter of the old templates are kept is shown in no part."); }
+        }
+
         public ISaveResult Save(object saveParameters)
         {
             return new SvodSaveResult();

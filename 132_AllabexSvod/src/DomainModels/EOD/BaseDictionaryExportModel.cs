@@ -27,6 +27,24 @@ namespace Allabex.Svod.DomainModels.EOD
 
         IOutcomeIdentifier IAsyncModel.OutcomeIdentifier => OutcomeIdentifier;
 
+        /// <summary>The dictionary the export reads on the server (its extra parameters name the table read).</summary>
+        public BaseDictionaryExportIdentifier RemoteIdentifier { get; } = new BaseDictionaryExportIdentifier();
+
+        /// <summary>The dictionary the export reads in the local database (its extra parameters name the table read and its descriptions).</summary>
+        public BaseDictionaryExportIdentifier LocalDbIdentifier { get; } = new BaseDictionaryExportIdentifier();
+
+        /// <summary>The input parameters of the command that reads the local database.</summary>
+        public Dictionary<string, object> LocalDbCommandInputParameters { get; } = new Dictionary<string, object>();
+
+        /// <summary>
+        /// Rebuilds the local database's parameters and the descriptions of its tables ("TableDescriptions")
+        /// for the table <see cref="LocalDbIdentifier"/> names.
+        /// </summary>
+        public void UpdateLocalDbParametersAndTableDescriptions()
+        {
+            throw new NotSupportedException("The parameters and the table descriptions of the local database of a dictionary export are shown in no part.");
+        }
+
         /// <summary>The errors the last export met (empty when none).</summary>
         public string ErrorProtocol { get; private set; } = string.Empty;
 

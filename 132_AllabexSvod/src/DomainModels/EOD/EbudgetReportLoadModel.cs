@@ -1,7 +1,9 @@
 using System.Data;
 using Allabex.Core.DomainModels.Abstract;
+using Allabex.Core.DomainModels.TaskScheduler;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Dictionary.Abstract;
+using Allabex.Svod.Utils.Enums;
 
 namespace Allabex.Svod.DomainModels.EOD
 {
@@ -27,6 +29,48 @@ namespace Allabex.Svod.DomainModels.EOD
             var row = Data.NewRow();
             Data.Rows.Add(row);
             return row;
+        }
+
+        /// <summary>Reads the list (the organisations and budgets, the forms and their templates).</summary>
+        public Task BuildAsync(object buildParameters = null, CancellationToken cancellationToken = default)
+        {
+            return ReloadAsync(Identifier, cancellationToken);
+        }
+
+        /// <summary>
+        /// Prepares the list for a load of the kind <paramref name="loadType"/>. What the list holds for
+        /// each kind is shown in no part, so it refuses.
+        /// </summary>
+        public Task InitializeAsync(EbudgetReportLoadType loadType, CancellationToken cancellationToken = default)
+        {
+            throw new NotSupportedException("The preparation of the Electronic Budget load list (" + loadType + ") is shown in no part");
+        }
+
+        /// <summary>
+        /// Loads the reports of the rows checked for the periods ending the day before each of
+        /// <paramref name="periodsEnds"/>. The Electronic Budget's exchange is shown in no part, so it refuses.
+        /// </summary>
+        public Task<TaskState> LoadReportsFromEBAsync(List<DateTime> periodsEnds, EbudgetReportLoadType loadType, CancellationToken cancellationToken = default)
+        {
+            throw new NotSupportedException("The load of the reports from the Electronic Budget is shown in no part");
+        }
+
+        /// <summary>
+        /// Loads the new versions of the reports of the OKTMO and registry code for the period ending the day
+        /// before <paramref name="period"/>. The Electronic Budget's exchange is shown in no part, so it refuses.
+        /// </summary>
+        public Task<TaskState> LoadReportsVersionFromEBAsync(DateTime period, string oktmo, string codeReestr, CancellationToken cancellationToken = default)
+        {
+            throw new NotSupportedException("The load of the report versions from the Electronic Budget is shown in no part");
+        }
+
+        /// <summary>
+        /// Tells by mail of the versions loaded for the row's OKTMO and the period. Whom and what it sends is
+        /// shown in no part, so it refuses.
+        /// </summary>
+        public Task SendMailAsync(DataRow oktmoRow, DateTime period, CancellationToken cancellationToken = default)
+        {
+            throw new NotSupportedException("The mail about the report versions loaded from the Electronic Budget is shown in no part");
         }
     }
 }

@@ -20,7 +20,7 @@ namespace Allabex.Svod.DomainModels.EOD
         }
 
         /// <summary>Reads the documents of the SUFD files into the list.</summary>
-        public DataSet AnalyzeFiles(IBackgroundHandler bgHandler, string[] files)
+        public DataSet AnalyzeFiles(IBackgroundHandler bgHandler, List<string> files)
         {
             throw new NotSupportedException("The format of the SUFD files is not known.");
         }

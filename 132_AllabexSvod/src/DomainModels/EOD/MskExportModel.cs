@@ -39,10 +39,11 @@ namespace Allabex.Svod.DomainModels.EOD
             throw new NotSupportedException(NotKnown);
         }
 
-        /// <summary>The same, for callers that name the token ct.</summary>
-        public Task BuildAsync(CancellationToken ct)
+        /// <summary>The same, for callers that name the token ct and wait for a result (true: gathered).</summary>
+        public async Task<bool> BuildAsync(CancellationToken ct)
         {
-            return BuildAsync(null, ct);
+            await BuildAsync(null, ct);
+            return true;
         }
 
         /// <summary>Takes the export of <paramref name="identifier"/> instead.</summary>

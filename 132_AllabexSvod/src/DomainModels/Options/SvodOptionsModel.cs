@@ -1,11 +1,17 @@
+using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.Linq;
 using Allabex.Core.Data;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
+using Allabex.Core.DomainObjects.Adapters;
+using Allabex.Core.DomainObjects.Settings;
 using Allabex.Core.Identifiers;
 using Allabex.Core.Multithreading;
+using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.EOD;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
 using Allabex.Svod.Utils.Structures;
 
 namespace Allabex.Svod.DomainModels.Options
@@ -77,6 +83,85 @@ namespace Allabex.Svod.DomainModels.Options
         public void ReadUserOptions(IBackgroundHandler bgHandler, int linkUser)
         {
             ReadOptions(UserOptions, linkUser);
+        }
+
+        /// <summary>The system journal's modes (null until <see cref="ReadSystemJournalSettings(IBackgroundHandler)"/>).</summary>
+        public DataTable SystemJournalSettings { get; private set; }
+
+        /// <summary>The settings of the Meta objects read so far (<see cref="LoadMetaOptions"/>), by the object's code.</summary>
+        public Dictionary<string, PropertiesStructure> MetaOptions { get; } = new Dictionary<string, PropertiesStructure>();
+
+        /// <summary>
+        /// The settings of the Meta object <paramref name="code"/> with the values of the user <paramref name="userId"/>
+        /// (his own, else the common one, else the default; -1: the common ones), kept in <see cref="MetaOptions"/>.
+        /// </summary>
+        public PropertiesStructure LoadMetaOptions(IBackgroundHandler bgHandler, string code, int userId)
+        {
+            var adapter = new ObjSettingsAdapter(new AdapterContext(DataSource, s_dbAccessProvider));
+            var values = adapter.GetPropertiesAsync(new CommandArguments(DataSource), code, userId).GetAwaiter().GetResult();
+            var properties = new PropertiesStructure { ObjCode = code };
+            foreach (var item in values.Items)
+            {
+                ObjProperty property = item.Value;
+                property.ObjCode = code;
+                property.UserId = userId;
+                properties.Items[PropertiesStructure.GetKey(property)] = property;
+            }
+            MetaOptions[code] = properties;
+            return properties;
+        }
+
+        /// <summary>Reads the mail settings (the common options MAIL_*, as the mailer reads them) anew.</summary>
+        public void LoadMailSettings(IBackgroundHandler bgHandler)
+        {
+            ReadGlobalOptions(bgHandler);
+        }
+
+        /// <summary>Sends a test message with the mail settings saved; 0 when sent, else the error's code.</summary>
+        public int MailTestConnection(IBackgroundHandler bgHandler, string email, string subject, string body)
+        {
+            try
+            {
+                new Mailer(new OptionsLoader()).SendMailAsync(DataSource, email, subject, body, null).GetAwaiter().GetResult();
+                return 0;
+            }
+            catch (Exception e)
+            {
+                return e.HResult == 0 ? -1 : e.HResult;
+            }
+        }
+
+        /// <summary>Reads the system journal's modes (dbo.system_journal_mode_get).</summary>
+        public void ReadSystemJournalSettings(IBackgroundHandler bgHandler)
+        {
+            var table = new LoadDataProxy().GetDataTableAsync(DataSource, new LoadDataIdentifier { StoredProcedure = "dbo.system_journal_mode_get" }, default, true)
+                .GetAwaiter().GetResult();
+            table.TableName = "tabModes";
+            SystemJournalSettings = table;
+        }
+
+        /// <summary>Reads the visual options of the screen.</summary>
+        public void LoadVisualOptions(IBackgroundHandler bgHandler)
+        {
+            throw new NotSupportedException("Which options are the visual options of the options screen is shown in no part.");
+        }
+
+        /// <summary>Reads the options of the electronic signature of the reports.</summary>
+        public void LoadReportEdsOptions(IBackgroundHandler bgHandler)
+        {
+            throw new NotSupportedException("Which options are those of the electronic signature of the reports is shown in no part.");
+        }
+
+        /// <summary>Reads the settings of the calculation services.</summary>
+        public void LoadCalcServiceSettings(IBackgroundHandler bgHandler)
+        {
+            throw new NotSupportedException("Where the settings of the calculation services are kept is shown in no part.");
+        }
+
+        /// <summary>Reads what the editor of the system journal shows.</summary>
+        public void ReadSystemEditor(IBackgroundHandler bgHandler)
+        {
+            throw new NotSupportedException("What the options screen's editor of the system journal reads is shown in no part.");
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Data;
 using Allabex.Core.Data;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
+using Allabex.Core.DomainObjects.Settings;
 using Allabex.Core.Multithreading;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.EOD;
@@ -46,9 +47,6 @@ namespace Allabex.Svod.DomainModels.Options
         /// <summary>The users (LINK_USER, LOGIN) not deleted.</summary>
         public DataTable Users { get; private set; }
 
-        /// <summary>The system journal's modes (null until <see cref="ReadSystemJournalSettings"/>).</summary>
-        public DataTable SystemJournalSettings { get; private set; }
-
         /// <summary>Reads the common options and the users.</summary>
         public void Build(IBackgroundHandler bgHandler)
         {
@@ -72,24 +70,19 @@ namespace Allabex.Svod.DomainModels.Options
         /// <summary>Reads the system journal's modes.</summary>
         public void ReadSystemJournalSettings()
         {
-            var table = m_loadDataProxy.GetDataTableAsync(DataSource, new LoadDataIdentifier { StoredProcedure = "dbo.system_journal_mode_get" }, default, true)
-                .GetAwaiter().GetResult();
-            table.TableName = "tabModes";
-            SystemJournalSettings = table;
+            ReadSystemJournalSettings(null);
         }
 
         /// <summary>Sends a test message with the mail settings saved; 0 when sent, else the error's code.</summary>
         public int MailTestConnection(string email, string subject, string body)
         {
-            try
-            {
-                new Mailer(new OptionsLoader()).SendMailAsync(DataSource, email, subject, body, null).GetAwaiter().GetResult();
-                return 0;
-            }
-            catch (Exception e)
-            {
-                return e.HResult == 0 ? -1 : e.HResult;
-            }
+            return MailTestConnection(null, email, subject, body);
+        }
+
+        /// <summary>The settings of the Meta object <paramref name="code"/> with the values of the connected user.</summary>
+        public PropertiesStructure LoadMetaOptions(string code)
+        {
+            return LoadMetaOptions(null, code, DataSource.ConnectionSettings.UserLink);
         }
 
         /// <summary>Writes the changed options (visual ones too) and the changed journal modes.</summary>

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using Allabex.Core.Multithreading;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Dictionary.Abstract;
@@ -16,5 +19,19 @@ namespace Allabex.Svod.DomainModels.ReportStruct
 
         /// <summary>Delete the forms without asking.</summary>
         public bool ForceDelete { get; set; }
+
+        /// <summary>Prepares the list of the forms (dbo.get_dict_forms) for a screen that picks from it.</summary>
+        public static void ConfigureFormList(System.Data.DataTable forms)
+        {
+            throw new NotSupportedException("How the list of the forms is prepared for the screens that pick from it is shown in no part.");
+        }
+
+        /// <summary>
+        /// Makes the objects of the business processes for the forms <paramref name="formLinks"/>.
+        /// </summary>
+        public void CreateObjectBpms(IBackgroundHandler bgHandler, List<int> formLinks)
+        {
+            throw new NotSupportedException("How the objects of the business processes are made for the forms is shown in no part.");
+        }
     }
 }

@@ -18,7 +18,7 @@ namespace Allabex.Svod.DomainModels.ReportStruct
     /// print forms, the attributes of the form, its tables and columns, the fills, the budgets, the
     /// static cells, the autofill, the files, the formats) and the dictionary of the attributes.
     /// </summary>
-    public class ReportStructModel : ISimpleModel
+    public class ReportStructModel : ISimpleModel, Allabex.Core.DomainModels.IOutcomeInfo
     {
         public ReportStructModel()
         {
@@ -36,6 +36,15 @@ namespace Allabex.Svod.DomainModels.ReportStruct
 
         /// <summary>What the designer was opened for.</summary>
         public ReportStructIdentifier OutcomeIdentifier { get; set; }
+
+        /// <summary>What the model loaded, as a view shows it (the pickers of attributes read the identifier beside it).</summary>
+        public object Outcome { get; set; }
+
+        Allabex.Core.Identifiers.IOutcomeIdentifier Allabex.Core.DomainModels.IOutcomeInfo.OutcomeIdentifier
+        {
+            get { return OutcomeIdentifier; }
+            set { OutcomeIdentifier = (ReportStructIdentifier)value; }
+        }
 
         /// <summary>The form a new one is copied from (null once copied).</summary>
         public int? CopyLink { get; set; }
@@ -102,7 +111,7 @@ namespace Allabex.Svod.DomainModels.ReportStruct
         }
 
         /// <summary>Adds the attribute picked (LINK_ATTRIBUTE) to the attributes the tasks of the form are given by, once.</summary>
-        public void ModifyFormTaskAttribute(Allabex.Core.Collections.SerializableDictionary<string> attribute)
+        public void ModifyFormTaskAttribute(IDictionary<string, object> attribute)
         {
             var link = Convert.ToInt32(attribute["LINK_ATTRIBUTE"]);
             if (TabAttributeForm.Select(string.Format("[LINK_ATTRIBUTE] = {0}", link)).Length > 0)
@@ -112,6 +121,12 @@ namespace Allabex.Svod.DomainModels.ReportStruct
             if (TabAttributeForm.Columns.Contains("LINK_FORM") && TabForm != null && TabForm.Rows.Count > 0)
                 row["LINK_FORM"] = TabForm.Rows[0]["LINK_FORM"];
             TabAttributeForm.Rows.Add(row);
+        }
+
+        /// <summary>Puts the form into the group of forms <paramref name="group"/> the user picked.</summary>
+        public void ModifyFormGroup(IDictionary<string, object> group)
+        {
+            throw new System.NotSupportedException("How the designer keeps the groups of the form it edits is shown in no part.");
         }
 
         /// <summary>Marks the table <paramref name="tableLink"/> deleted from the form's structure.</summary>
@@ -130,9 +145,19 @@ namespace Allabex.Svod.DomainModels.ReportStruct
             throw new NotSupportedException("Формат хранения преобразованного печатного шаблона не известен.");
         }
 
+        /// <summary>
+        /// Copies the print templates of the form <paramref name="formLink"/> from <paramref name="dataSource"/> to
+        /// the databases <paramref name="targets"/>.
+        /// </summary>
+        public static void TrySyncTemplates(IBackgroundHandler bgHandler, int formLink, DataSource dataSource, List<DataSource> targets)
+        {
+            throw new NotSupportedException("The copying of a form's print templates between databases is shown in no part.");
+        }
+
         public ISaveResult Save(object saveParameters)
         {
             return new SvodSaveResult();
         }
     }
 }
+

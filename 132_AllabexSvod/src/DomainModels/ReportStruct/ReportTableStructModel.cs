@@ -21,7 +21,7 @@ namespace Allabex.Svod.DomainModels.ReportStruct
     /// The model of the structure of a table of a report form: what it was opened for, the description of
     /// the table and its columns.
     /// </summary>
-    public class ReportTableStructModel : ISimpleModel
+    public class ReportTableStructModel : ISimpleModel, Allabex.Core.DomainModels.IOutcomeInfo
     {
         public ReportTableStructModel()
         {
@@ -39,6 +39,15 @@ namespace Allabex.Svod.DomainModels.ReportStruct
 
         /// <summary>What the table structure was opened for.</summary>
         public ReportTableStructIdentifier OutcomeIdentifier { get; set; }
+
+        /// <summary>What the model loaded, as a view shows it (the pickers of attributes read the identifier beside it).</summary>
+        public object Outcome { get; set; }
+
+        Allabex.Core.Identifiers.IOutcomeIdentifier Allabex.Core.DomainModels.IOutcomeInfo.OutcomeIdentifier
+        {
+            get { return OutcomeIdentifier; }
+            set { OutcomeIdentifier = (ReportTableStructIdentifier)value; }
+        }
 
         public TableDescription TableDescription { get; set; }
 
@@ -121,8 +130,19 @@ namespace Allabex.Svod.DomainModels.ReportStruct
             Columns.Add(column);
         }
 
+        /// <summary>
+        /// The group columns (<see cref="ColumnDescription.IsGroup"/>) of <paramref name="columns"/>, the columns of the table
+        /// <paramref name="tableDescription"/>. What a true <paramref name="extended"/> would add is shown in no part, so only false is taken.
+        /// </summary>
+        public static List<ColumnDescription> GetGroupColumns(TableDescription tableDescription, List<ColumnDescription> columns, bool extended)
+        {
+            if (extended)
+                throw new NotSupportedException("Which further columns count as group columns is shown in no part.");
+            return columns.Where(c => c.IsGroup).ToList();
+        }
+
         /// <summary>Adds a group column showing the column picked of the group's dictionary.</summary>
-        public void AddGroupColumn(Allabex.Core.Collections.SerializableDictionary<string> row)
+        public void AddGroupColumn(System.Collections.Generic.IDictionary<string, object> row)
         {
             var column = NewColumn(false, true);
             column.DictionLink = TableDescription.GroupDictionLink;

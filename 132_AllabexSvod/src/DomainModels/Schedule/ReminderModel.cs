@@ -8,7 +8,7 @@ namespace Allabex.Svod.DomainModels.Schedule
     /// <summary>
     /// The model of a reminder (ReminderIdentifier): its outcome's tables are the reminder (Relation.REMINDERS) and its receivers (Relation.RECEIVERS).
     /// </summary>
-    public class ReminderModel : BaseModel, IAsyncModel
+    public class ReminderModel : BaseModel, IAsyncModel, IDisposable
     {
         public ReminderModel(BaseModelDeps baseModelDeps) : base(baseModelDeps)
         {
@@ -28,6 +28,17 @@ namespace Allabex.Svod.DomainModels.Schedule
         {
             cancellationToken.ThrowIfCancellationRequested();
             return Task.FromResult<ISaveResult>(new SvodSaveResult());
+        }
+
+        /// <summary>The reminder <paramref name="outcomeIdentifier"/> (its reminders and receivers tables, <see cref="Relation"/>).</summary>
+        public Allabex.Core.DomainModels.IOutcomeInfo GetOutcomeInfo(IOutcomeIdentifier outcomeIdentifier)
+        {
+            throw new NotSupportedException("Where the reminders and their receivers are kept is shown in no part.");
+        }
+
+        /// <summary>The model holds nothing to free.</summary>
+        public void Dispose()
+        {
         }
 
         /// <summary>The order of the tables of a reminder's outcome.</summary>

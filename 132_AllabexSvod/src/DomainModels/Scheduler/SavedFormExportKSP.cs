@@ -21,6 +21,30 @@ namespace Allabex.Svod.DomainModels.Scheduler
         }
 
         /// <summary>
+        /// Mails the journal as <see cref="SendMailJurnalAsync"/> does, for a background operation, over
+        /// the data base of <paramref name="settings"/> (its connection with the decrypted password).
+        /// </summary>
+        public static void SendMailJurnal(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, Allabex.Core.DomainObjects.RemoteMessagingSettings settings,
+            int mode, DateTime? beginDate, DateTime? endDate)
+        {
+            var dataSource = new DataSource(settings.ConnectionSettings);
+            dataSource.Connection.Password = settings.DecryptedPassword;
+            var dbAccessProvider = new Allabex.DbClient.DbAccessProvider();
+            new SavedFormExportKSP(dbAccessProvider, new Mailer(new Allabex.Svod.DomainModels.Options.OptionsLoader(dbAccessProvider)))
+                .SendMailJurnalAsync(dataSource, mode, beginDate, endDate).GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// Sends the reports of the organisations <paramref name="organizations"/> for the period
+        /// <paramref name="period"/> of <paramref name="year"/> to the financial management system's
+        /// queue; nonzero: the send failed.
+        /// </summary>
+        public static int SendMQFM(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, DataSource dataSource, int year, object period, object organizations)
+        {
+            throw new NotSupportedException("The protocol of the financial management system's queue (MQ FM) is shown in no part.");
+        }
+
+        /// <summary>
         /// Mails the journal of the mode <paramref name="mode"/> from <paramref name="beginDate"/> to
         /// <paramref name="endDate"/> (the current day without dates) to the recipients of its
         /// template and logs the message; a journal without records is not sent.

@@ -50,7 +50,7 @@ namespace Allabex.Svod.DomainObjects.Adapters
             if (!Enum.TryParse(await Get("STORAGE_TYPE").ConfigureAwait(false), true, out StorageTypes type) || !m_fileLoaders.TryGetValue(type, out var fileLoader))
                 return null;
 
-            var settings = type == StorageTypes.Grpc ? new GrpcStorageImagesSettings() : new ImagesSettings();
+            var settings = type == StorageTypes.Grpc ? (ImagesSettings)new GrpcStorageImagesSettings() : new Allabex.Images.FileLoader.WebStorage.WebStorageImagesSettings();
             settings.StorageAddress = await Get("STORAGE_ADDRESS").ConfigureAwait(false);
             settings.UserPrefix = await Get("USER_PREFIX").ConfigureAwait(false);
             settings.FileExtensions = await Get("FILE_EXTENSIONS").ConfigureAwait(false);

@@ -6,6 +6,18 @@ namespace Allabex.Svod.DomainObjects.MetaData
     /// </summary>
     public class SavedForm
     {
+        public SavedForm()
+        {
+        }
+
+        /// <summary>The saved form of its description row (dbo.get_saved_form_description).</summary>
+        public SavedForm(System.Data.DataRow row)
+        {
+            LinkSavedForm = System.Convert.ToInt32(row["link_saved_form"]);
+            LinkTask = System.Convert.ToInt32(row["link_task"]);
+            SavedFormStatusLink = System.Convert.ToInt32(row["link_saved_form_status"]);
+        }
+
         public int LinkSavedForm { get; set; }
 
         public int LinkTask { get; set; }

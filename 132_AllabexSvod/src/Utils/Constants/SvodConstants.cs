@@ -32,6 +32,16 @@ namespace Allabex.Svod.Utils.Constants
             }
         }
 
+        /// <summary>
+        /// Gives a new row (before it is added) the close code the screens find it by when its table
+        /// has the column ENTITY_CLOSE_CODE: the count of the table's rows (a table of 3 rows gives 3).
+        /// </summary>
+        public static void FillEntityCloseCode(System.Data.DataRow row)
+        {
+            if (row.Table.Columns.Contains("ENTITY_CLOSE_CODE"))
+                row["ENTITY_CLOSE_CODE"] = row.Table.Rows.Count;
+        }
+
         public const string LINK_DICTION = "LINK_DICTION";
 
         public const string LINK_DICTION_ROW = "LINK_DICTION_ROW";
@@ -63,6 +73,34 @@ namespace Allabex.Svod.Utils.Constants
         public static int GetFakeLink()
         {
             return Interlocked.Decrement(ref s_lastFakeLink);
+        }
+
+        /// <summary>The mode of a calculation the user starts himself (as the tests of the output forms name it); its value is shown in no part.</summary>
+        public static string CalculateManual
+        {
+            get { throw new System.NotSupportedException("The code of the manual calculation mode is shown in no part."); }
+        }
+
+        /// <summary>The kind of the file of a test of the svod's detail; its value is shown in no part.</summary>
+        public static Allabex.Svod.Utils.Enums.ExportFileType SVOD_DETAIL_TYPE_DEFAULT
+        {
+            get { throw new System.NotSupportedException("The kind of the file of the svod's detail is shown in no part."); }
+        }
+
+        /// <summary>What a server's result of a test writes in place of "BT/"; it is shown in no part.</summary>
+        public static string BTISHKA_STRING_UTF
+        {
+            get { throw new System.NotSupportedException("What a test's server result writes in place of \"BT/\" is shown in no part."); }
+        }
+
+        /// <summary>The outputs of a saved form as the tests of the output forms name them.</summary>
+        public static class SavedFormOutputTypes
+        {
+            /// <summary>The output of the check of the control sums; its code is shown in no part.</summary>
+            public static string Check
+            {
+                get { throw new System.NotSupportedException("The code of the output of the check of the control sums is shown in no part."); }
+            }
         }
     }
 }

@@ -6,5 +6,7 @@ namespace Allabex.Svod.Utils.Enums
     /// </summary>
     public enum ExportUniDictMode
     {
+        /// <summary>The universal dictionaries go out with the form (the mode the form list's sync takes when none is chosen).</summary>
+        ExportUNIDICT
     }
 }

@@ -19,6 +19,9 @@ namespace Allabex.Svod.Utils.Enums
         TemplateDepartmentUser,
         Founder,
         Template,
-        TemplateAdmin
+        TemplateAdmin,
+
+        /// <summary>A template of users opened for viewing only.</summary>
+        UserTemplateView
     }
 }

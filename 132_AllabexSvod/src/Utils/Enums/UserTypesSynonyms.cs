@@ -11,6 +11,7 @@ namespace Allabex.Svod.Utils.Enums
             public static UserTypes USER => UserTypes.User;
             public static UserTypes GROUP => UserTypes.Group;
             public static UserTypes USERTEMPLATE => UserTypes.UserTemplate;
+            public static UserTypes USERTEMPLATEVIEW => UserTypes.UserTemplateView;
         }
     }
 }

@@ -56,6 +56,32 @@ namespace Allabex.Svod.Utils.Html
             return html;
         }
 
+        /// <summary>
+        /// Only the table of the rows of <paramref name="data"/> (no page around it), to put into a protocol:
+        /// the columns of <paramref name="schema"/> (column name, header) in its order; the values are HTML already
+        /// (the callers break them into lines with &lt;br&gt;).
+        /// </summary>
+        public static StringBuilder GetOnlyTableProtocol(DataTable data, Dictionary<string, string> schema)
+        {
+            var html = new StringBuilder();
+            html.AppendLine("<table><tr>");
+            foreach (var column in schema)
+                html.Append("<th>").Append(WebUtility.HtmlEncode(column.Value)).Append("</th>");
+            html.AppendLine("</tr>");
+            if (data != null)
+            {
+                foreach (DataRow row in data.Rows)
+                {
+                    html.Append("<tr>");
+                    foreach (var column in schema)
+                        html.Append("<td>").Append(data.Columns.Contains(column.Key) ? Convert.ToString(row[column.Key]) : string.Empty).Append("</td>");
+                    html.AppendLine("</tr>");
+                }
+            }
+            html.AppendLine("</table>");
+            return html;
+        }
+
         /// <summary>A page with <paramref name="caption"/> and the ready HTML <paramref name="body"/>.</summary>
         public static StringBuilder GetHtmlProtocol(StringBuilder body, string caption)
         {
@@ -63,6 +89,12 @@ namespace Allabex.Svod.Utils.Html
             html.Append(body);
             html.Append(GetFooterPart());
             return html;
+        }
+
+        /// <summary>A page with <paramref name="caption"/> and the ready HTML <paramref name="body"/>.</summary>
+        public static StringBuilder GetHtmlProtocol(string body, string caption)
+        {
+            return GetHtmlProtocol(new StringBuilder(body), caption);
         }
     }
 }

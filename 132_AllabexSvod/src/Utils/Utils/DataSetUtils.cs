@@ -14,8 +14,8 @@ namespace Allabex.Svod.Utils.Utils
             return dataSet != null && dataSet.Tables.Count > tableIndex;
         }
 
-        /// <summary>The table <paramref name="tableIndex"/> of the data set.</summary>
-        public static DataTable GetTable(this DataSet dataSet, int tableIndex)
+        /// <summary>The table <paramref name="tableIndex"/> of the data set (the first by default).</summary>
+        public static DataTable GetTable(this DataSet dataSet, int tableIndex = 0)
         {
             return dataSet.Tables[tableIndex];
         }
@@ -121,7 +121,7 @@ namespace Allabex.Svod.Utils.Utils
         /// Copies into <paramref name="target"/> the values of the columns of <paramref name="source"/>
         /// the target also has, but for the columns in <paramref name="exceptColumns"/>.
         /// </summary>
-        public static void MergeRow(DataRow target, DataRow source, System.Collections.Generic.List<string> exceptColumns = null)
+        public static void MergeRow(this DataRow target, DataRow source, System.Collections.Generic.List<string> exceptColumns = null)
         {
             foreach (DataColumn column in source.Table.Columns)
             {
@@ -138,6 +138,16 @@ namespace Allabex.Svod.Utils.Utils
         {
             if (table != null && !table.Columns.Contains(columnName))
                 table.Columns.Add(columnName, type);
+        }
+
+        /// <summary>
+        /// Adds the column to the table with the value <paramref name="defaultValue"/> new rows take when it has none of that
+        /// name; a null table is left alone.
+        /// </summary>
+        public static void AddColumn(DataTable table, string columnName, Type type, object defaultValue)
+        {
+            if (table != null && !table.Columns.Contains(columnName))
+                table.Columns.Add(columnName, type).DefaultValue = defaultValue;
         }
 
         /// <summary>The row <paramref name="index"/> of the table (null: no table or no such row).</summary>
@@ -176,6 +186,15 @@ namespace Allabex.Svod.Utils.Utils
             if (value == null || value is DBNull)
                 return allowNull ? null : string.Empty;
             return Convert.ToString(value);
+        }
+
+        /// <summary>The row's values by column name (upper-cased when <paramref name="upperCaseKeys"/>), as they stand in the row.</summary>
+        public static Allabex.Core.Collections.SerializableDictionary<string, object> ToDictionary(this DataRow row, bool upperCaseKeys)
+        {
+            var values = new Allabex.Core.Collections.SerializableDictionary<string, object>();
+            foreach (DataColumn column in row.Table.Columns)
+                values[upperCaseKeys ? column.ColumnName.ToUpperInvariant() : column.ColumnName] = row[column];
+            return values;
         }
 
         /// <summary>The row's values by column name, as they stand in the row.</summary>

@@ -59,6 +59,62 @@ namespace Allabex.Svod.Utils.Utils
         }
 
         /// <summary>
+        /// The route to <paramref name="host"/> as <see cref="TracertAsync"/> gives it, for the hops
+        /// <paramref name="firstHop"/> to <paramref name="maxHops"/>, waiting <paramref name="timeout"/> ms for
+        /// each answer and asking a silent hop up to <paramref name="attempts"/> times; <paramref name="ip"/>:
+        /// the host's address (null when it cannot be resolved). The caller passes two flags and two further
+        /// values (true, false, null, null); what they stand for is shown in no file, so the route is traced
+        /// the same way whatever they are.
+        /// </summary>
+        public static string Tracert(string host, out string ip, int firstHop, int maxHops, int timeout, bool flag1, bool flag2,
+            int attempts, object value1, object value2)
+        {
+            var trace = new StringBuilder();
+            IPAddress address;
+            try
+            {
+                address = Dns.GetHostAddresses(host).First();
+            }
+            catch (Exception ex)
+            {
+                ip = null;
+                return $"Не удалось определить адрес {host}: {ex.Message}";
+            }
+
+            ip = address.ToString();
+            trace.AppendLine($"Трассировка маршрута к {host} [{address}]");
+            using var ping = new Ping();
+            var buffer = new byte[32];
+            for (var ttl = firstHop; ttl <= maxHops; ttl++)
+            {
+                PingReply reply = null;
+                try
+                {
+                    for (var attempt = 0; attempt < Math.Max(attempts, 1); attempt++)
+                    {
+                        reply = ping.Send(address, timeout, buffer, new PingOptions(ttl, true));
+                        if (reply.Status == IPStatus.Success || reply.Status == IPStatus.TtlExpired)
+                            break;
+                    }
+                }
+                catch (PingException ex)
+                {
+                    trace.AppendLine($"{ttl}\t{ex.InnerException?.Message ?? ex.Message}");
+                    break;
+                }
+
+                if (reply.Status == IPStatus.Success || reply.Status == IPStatus.TtlExpired)
+                    trace.AppendLine($"{ttl}\t{reply.Address}\t{reply.RoundtripTime} мс");
+                else
+                    trace.AppendLine($"{ttl}\t*");
+
+                if (reply.Status == IPStatus.Success)
+                    break;
+            }
+            return trace.ToString();
+        }
+
+        /// <summary>
         /// The response of <paramref name="request"/> (as <see cref="WebRequest.GetResponse"/> gives it).
         /// The callers pass <paramref name="flag"/> = true; what it stands for is shown in no file, so
         /// the response is got the same way either way.

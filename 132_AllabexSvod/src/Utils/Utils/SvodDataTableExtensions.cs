@@ -12,5 +12,24 @@ namespace Allabex.Svod.Utils.Utils
         {
             return table.Columns.Add(name, type);
         }
+
+        /// <summary>
+        /// Adds the column <paramref name="name"/> of <paramref name="type"/> to the table with <paramref name="value"/> in
+        /// every row (those it has and those added later).
+        /// </summary>
+        public static DataColumn AddColumn(this DataTable table, string name, Type type, object value)
+        {
+            var column = new DataColumn(name, type) { DefaultValue = value };
+            table.Columns.Add(column);
+            return column;
+        }
+
+        /// <summary>Adds the column <paramref name="name"/> of <paramref name="type"/> with the caption <paramref name="caption"/> to the table.</summary>
+        public static DataColumn AddColumn(this DataTable table, string name, string caption, Type type)
+        {
+            var column = table.Columns.Add(name, type);
+            column.Caption = caption;
+            return column;
+        }
     }
 }

@@ -6,6 +6,9 @@ namespace Allabex.Svod.Views.UI
     public enum SavedFormsWithChildren
     {
         /// <summary>The child reports but those of form QF101.</summary>
-        NoQF101
+        NoQF101,
+
+        /// <summary>No child reports.</summary>
+        Never
     }
 }

@@ -11,13 +11,13 @@ namespace Allabex.Svod.Views.ViewStates
         {
         }
 
-        public BudgetHierarchyViewState(int linkHistory)
+        public BudgetHierarchyViewState(int? linkHistory)
         {
             LinkHistory = linkHistory;
         }
 
         public object SelectedItems { get; set; }
 
-        public int LinkHistory { get; set; }
+        public int? LinkHistory { get; set; }
     }
 }

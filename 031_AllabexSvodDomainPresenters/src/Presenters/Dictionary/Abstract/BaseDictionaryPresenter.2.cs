@@ -90,7 +90,7 @@ public abstract class BaseDictionaryPresenter<TViewInterface, TModel, TDeps> : B
             // DateTime's default, marking the record as edited locally.
             currentRow["_VALID_FROM"] = DateTime.Now;
             currentRow["_VALID_TO"] = default(DateTime);
-            currentRow["_UPDATED_BY"] = AppEnvironment.Context.User.UniqueId;
+            currentRow["_UPDATED_BY"] = Allabex.Svod.Utils.SvodApplication.CurrentUser.GetUserLink(base.DataSource);
             currentRow["_UPDATE_DATE"] = default(DateTime);
             currentRow["_SENT_DATE"] = default(DateTime);
             // Maps each target column to the key it is read from in the first selected value. A
@@ -153,7 +153,7 @@ public abstract class BaseDictionaryPresenter<TViewInterface, TModel, TDeps> : B
         await ((BaseDictionaryPresenterDeps<TViewInterface, TModel>)base.Deps).BaseDictionaryExportPresenterRunner.OpenAndBuildAsync(base.DataSource, null, null, FrameType.Dialog, null, delegate (BaseDictionaryExportPresenter p)
         {
             string exportingDataTable = ((IListWithLocalDbView)(object)base.View).GetExportingDataTable();
-            if (!string.IsNullOrEmpty(exportingDataTable) && !string.Equals(exportingDataTable, DictProp.DefaultTableName))
+            if (!string.IsNullOrEmpty(exportingDataTable) && !string.Equals(exportingDataTable, base.Model.Data?.TableName))
             {
                 p.Model.RemoteIdentifier.AdditionalParameters.AddOrReplace("TableName", exportingDataTable);
                 p.Model.LocalDbIdentifier.AdditionalParameters.AddOrReplace("TableName", exportingDataTable);

@@ -3,13 +3,18 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract
     using System.Linq;
     using System.Timers;
 
+    using Allabex.Core.Data;
     using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
+    using Allabex.Core.DomainModels.Storage;
+    using Allabex.Core.Multithreading;
     using Allabex.Core.Views.Abstract.Frame;
     using Allabex.Core.Views.Abstract.ViewContext;
+    using Allabex.Core.Views.Objects;
     using Allabex.Svod.DomainModels.Dictionary.Abstract;
     using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary;
     using Allabex.Svod.DomainPresenters.Presenters.EOD;
     using Allabex.Svod.Views.UI.Abstract;
+    using Allabex.Svod.Views.UI.Dictionary.Abstract;
 
     /// <summary>
     /// The hooks of the list template that its heirs override: export and import of the list, the
@@ -62,11 +67,70 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract
         }
 
         /// <summary>
-        /// Whether the list is drawn part by part while it loads; heirs that draw so say true.
+        /// Whether the list is drawn part by part while it loads: when it was opened so (<see cref="BeginProgressiveOpen"/>);
+        /// heirs that always draw so say true.
         /// </summary>
         public virtual bool IsProgressiveDraw()
         {
-            return false;
+            return m_progressiveOpen;
+        }
+
+        private bool m_progressiveOpen;
+
+        /// <summary>
+        /// Opens the list as <c>BeginOpen</c> does (with <paramref name="viewState"/>), drawn part by part while it loads.
+        /// </summary>
+        public void BeginProgressiveOpen(Allabex.Core.Views.ViewStates.IViewState viewState = null)
+        {
+            m_progressiveOpen = true;
+            BeginOpen(viewState);
+        }
+
+        /// <summary>
+        /// The rows are marked: the grid is redrawn as <paramref name="refreshGridState"/> says and told through its callback.
+        /// </summary>
+        public virtual void MarkDataTableCompleted(BatchCheckedEventArgs e, RefreshGridState refreshGridState)
+        {
+            View.RefreshGrid(refreshGridState);
+            if (e.BatchCheckCallback != null)
+            {
+                e.BatchCheckCallback(null);
+            }
+        }
+
+        /// <summary>
+        /// The total the grid asked for is computed: a successful run hands it to the grid's request.
+        /// </summary>
+        private static void SummaryValueComplete(CompleteState completeState, SummaryValueRequestedEventArgs e, object summaryValue)
+        {
+            if (completeState == CompleteState.Success)
+            {
+                e.SummaryValue = summaryValue;
+            }
+        }
+
+        /// <summary>
+        /// Reloads the list of the entity over the data source when a screen shows it and its data is
+        /// loaded (a list never loaded stays as it is): it is shown as <paramref name="viewContext"/>
+        /// shows views (null: activated).
+        /// </summary>
+        public static void TryReloadOpenedPresenter<TPresenter, T1, T2>(DataSource dataSource, string entityId, ViewContext viewContext)
+            where TPresenter : BaseDictionaryPresenterTemplate<T2, T1>
+            where T1 : IDictionaryModel
+            where T2 : IBaseDictionaryView
+        {
+            var presenter = ModelSeeker.FindModelKeys<IDictionaryModel>(key => Equals(key.DataSource, dataSource), entityId)
+                .Select(DomainProvider.GetOpenedPresenter<TPresenter>)
+                .FirstOrDefault(p => p != null);
+            if (presenter == null || presenter.SimpleModel == null || presenter.Outcome == null)
+            {
+                return;
+            }
+
+            presenter.BeginReload(new ViewContext.OverrideProperties
+            {
+                ViewShowMode = viewContext != null ? viewContext.ViewShowMode : ViewShowMode.Activate
+            });
         }
     }
 }

@@ -35,6 +35,6 @@ public class PresenterReloader<TPresenter>(IUiSeeker<TPresenter> uiSeeker, IAppE
         // Reload happens only when the window's model has a loaded Outcome, so a window whose data
         // never loaded stays as it is.
         if (presenter?.Model?.Outcome != null) // перезагружаем только активное представление
-            await presenter.ReloadAsync(new ViewContextOverride { ViewShowMode = ViewContext.ViewShowMode.Activate }, cancellationToken: cancellationToken);
+            await presenter.ReloadAsync(new ViewContextOverride { ViewShowMode = ViewShowMode.Activate }, cancellationToken: cancellationToken);
     }
 }

@@ -49,7 +49,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Heat
             // through to the base handler.
             if (operationCode == "FIND_PRIKAZ")
             {
-                FrameContext subFrameContext = new FrameContext(FrameType.Form) { FrameInfo = new FrameInfo.FrameInfo() { Text = string.Format("Справочник приказов") } };
+                FrameContext subFrameContext = new FrameContext(FrameType.Form) { FrameInfo = new Allabex.Core.Views.Abstract.Frame.FrameInfo.FrameInfo() { Text = string.Format("Справочник приказов") } };
 
                 DictionaryHeatPrikazPresenter subPresenter = ((IBasePresenter)this).ResolveSimplePresenter<DictionaryHeatPrikazPresenter>(
                     new BaseDictionaryIdentifier(), subFrameContext);

@@ -110,7 +110,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Heat
                                 }
                                 else
                                 {
-                                    Allabex.Core.Utils.ChooseBox.Show("Не удалось найти отчет", "Внимание", Allabex.Core.Utils.ChooseBoxButtons.Close, Allabex.Core.Utils.ChooseIcons.Warn);
+                                    Allabex.Core.Utils.ChooseBox.Show("Не удалось найти отчет", "Внимание", Allabex.Core.Utils.ChooseBoxButtons.Close, Allabex.Core.Utils.ChooseIcons.Warning);
                                 }
                             }).OnFailed((s2, e2) =>
                             {

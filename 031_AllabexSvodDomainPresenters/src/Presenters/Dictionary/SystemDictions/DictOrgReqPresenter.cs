@@ -30,7 +30,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
 				case "ATTRIBUTE_UNIDICT_COLUMN":
 					// The column picker needs the row's dictionary link, so the row must already
 					// have LINK_DICTION set or the int cast throws.
-					return new SelectablePresenterKey(typeof(UniDictItemSelectPresenter), presenterName: "UNIDICT_SELECT", identifier: new UniDictItemSelectIdentifier { DictionLink = (int)((DataRow)selectingViewArgs.Current)["LINK_DICTION"], Date = new System.DateTime(2079, 6, 6) });
+					return new SelectablePresenterKey(typeof(UniDictItemSelectPresenter), relationID: "UNIDICT_SELECT", outcomeIdentifier: new UniDictItemSelectIdentifier { DictionLink = (int)((DataRow)selectingViewArgs.Current)["LINK_DICTION"], Date = new System.DateTime(2079, 6, 6) });
 			}
 			// Any other relation gets no picker.
 			return null;

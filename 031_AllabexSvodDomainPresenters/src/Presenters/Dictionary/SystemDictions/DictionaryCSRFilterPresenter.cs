@@ -55,7 +55,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
                         // The hierarchy picker opens on today's version with version switching
                         // enabled, in a modal frame, while the other pickers use default keys.
                         BudgetHierarchyIdentifier identifier = new() { Version = DateTime.Today, ShowVersions = true, OutcomeSchemaID = "SELECT" };
-                        return new SelectablePresenterKey(typeof(BudgetHierarchyPresenter), RelationID: "BUDGET_HIERARCHY", Identifier: identifier, FrameType: FrameType.Modal);
+                        return new SelectablePresenterKey(typeof(BudgetHierarchyPresenter), relationID: "BUDGET_HIERARCHY", outcomeIdentifier: identifier, frameType: FrameType.Modal);
                     }
 
                 case "DICTIONARY_BUDG":
@@ -237,7 +237,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
         public static async Task<SvodSaveResult> SynCsrFilterAsync(
             DataSource dataSource,
             string mode,
-            DataSet saveDs,
+            DataSet saveDs = null,
             CancellationToken cancellationToken = default)
         {
             // The mode string and the dataset are passed through unchanged; callers decide which

@@ -48,7 +48,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
                 if (currentRow != null)
                 {
                     // Only the first selected item counts; First throws on an empty selection.
-                    SerializableDictionary<string> selectedItem = selectedValues.First();
+                    SerializableDictionary<string> selectedItem = (SerializableDictionary<string>)selectedValues.First();
                     // The row is updated and saved only when both the code and the string value
                     // differ from the current ones; if either one already matches, nothing
                     // changes.

@@ -9,6 +9,7 @@ using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Views.Multithreading;
 using Allabex.Utilities;
+using Allabex.Core.Utils;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
 {

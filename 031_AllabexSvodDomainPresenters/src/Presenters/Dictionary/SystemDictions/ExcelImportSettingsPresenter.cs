@@ -115,7 +115,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
 								// added as null so the view always finds the key.
 								if (!row["LINK_FORM"].IsNullOrDBNullOrEmpty())
 								{
-									data = Svod.DomainModels.Abstract.LoadDataModel2.GetFormStructForExcelImport(bgHandler, (int)row["LINK_FORM"], false, new LoadDataContext2());
+									data = Svod.DomainModels.Abstract.LoadDataModel2.GetFormStructForExcelImport(bgHandler, (int)row["LINK_FORM"], false, new LoadDataContext2(DataSource));
 								}
 								// Add throws if DATA is already present, so the same args must not
 								// be reused for a second run.

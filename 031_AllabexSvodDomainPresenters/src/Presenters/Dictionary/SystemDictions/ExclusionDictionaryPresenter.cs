@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using Allabex.Core;
 using Allabex.Core.Collections;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.Select;

@@ -131,7 +131,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
                     // below changes no field, but Store at the end of this case still runs.
                     string dictionaryType = modifyingContext.Current.ToString();
                     // This case also reads only the first item. An empty selection throws.
-                    SerializableDictionary<string> selectedValueDict = selectedValues[0];
+                    SerializableDictionary<string> selectedValueDict = (SerializableDictionary<string>)selectedValues[0];
                     object linkOrganization = selectedValueDict["LINK_ORGANIZATION"];
                     object code = selectedValueDict["CODE"];
                     object name = selectedValueDict["NAME"];

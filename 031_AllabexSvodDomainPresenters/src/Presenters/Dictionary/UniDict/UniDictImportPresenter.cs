@@ -47,7 +47,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict
 
                         // A successful import is reported in the tree screen, which is then
                         // reloaded so it shows the imported dictionaries.
-                        var allSiPresenter = ResolveSimplePresenter<UniDictTreePresenter>();
+                        var allSiPresenter = this.ResolveSimplePresenter<UniDictTreePresenter>();
                         var allSiView = allSiPresenter.View;
 
                         if (allSiView != null)

@@ -339,7 +339,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict
             if (error is IndexOutOfRangeException)
             {
                 Tasks.SaveAndShowSvodError("Ошибка получения справочника. Возможно справочник был удален", error);
-                var bghiwc = sender as BackgroundHandlerInViewContext;
+                var bghiwc = sender as IBackgroundHandlerInViewContext;
                 if (bghiwc != null && SimpleModel != null && bghiwc.ViewContext != null)
                     bghiwc.ViewContext.Close();
                 return;

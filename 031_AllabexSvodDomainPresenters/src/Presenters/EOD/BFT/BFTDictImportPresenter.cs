@@ -51,7 +51,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.BFT
                     {
                         // Codes are quoted with ToDBAwareString before being joined into an IN
                         // filter; an empty list yields "[code] in ()".
-                        var rows = SimpleModel.Tree.Select(String.Format("[code] in ({0})", codes.Select(c=>StringHelper.ToDBAwareString(c)).ToString(',')))
+                        var rows = SimpleModel.Tree.Select(String.Format("[code] in ({0})", Allabex.Utilities.StringHelper.ToString(codes.Select(c=>StringHelper.ToDBAwareString(c)), ',')))
                             .ToList();
 
                         // All dictionaries in one sync share this id so their log entries belong

@@ -172,7 +172,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm
                         }
 
                         // Get Reports
-                        DataSet tmpReports = ReportTaskListModel<ReportTaskListIdentifier>.GetReportsInPeriods(bghandler, false, contexts, TaskListMode.EOD).Data;
+                        DataSet tmpReports = ReportTaskListModel.GetReportsInPeriods(bghandler, false, contexts, TaskListMode.EOD).Data;
 
                         // Получаем список всех форм
                         SimpleModel.Forms = SavedFormDataModel.GetFormsDictionary(
@@ -257,8 +257,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm
             var sources = rows
                 .Select(dr => new
                               {
-                                  linkSavedForm = DataSetUtils.GetIntValue(dr, SvodEntityUtils.LINK_SAVED_FORM),
-                                  ds = DataSetUtils.GetIntValue(dr, SvodEntityUtils.LINK_DATABASE)
+                                  linkSavedForm = DataSetUtils.GetValue<int>(dr, SvodEntityUtils.LINK_SAVED_FORM),
+                                  ds = DataSetUtils.GetValue<int>(dr, SvodEntityUtils.LINK_DATABASE)
                               })
                 .Where(sf => sf.linkSavedForm > 0)
                 .ToList();
@@ -277,7 +277,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm
                     foreach (DataRow dr in names.Rows)
                     {
                         DataRow row = reports.Select(String.Format("[{0}] = {1} AND [{2}] = {3}",
-                            SvodEntityUtils.LINK_SAVED_FORM, DataSetUtils.GetStringValue(dr, SvodEntityUtils.LINK_SAVED_FORM, true),
+                            SvodEntityUtils.LINK_SAVED_FORM, DataSetUtils.GetString(dr, SvodEntityUtils.LINK_SAVED_FORM, true),
                             SvodEntityUtils.LINK_DATABASE, dsLink)).FirstOrDefault();
 
                         if (row != null)
@@ -290,7 +290,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm
             }
             catch (Exception ex)
             {
-                Loggers.Main.Warn("PrepareCustomNames error", ex);
+                Loggers.Main.Warn("PrepareCustomNames error" + Environment.NewLine + ex);
             }
         }
 
@@ -568,13 +568,13 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm
                             {
                                 SavedForms = new List<SavedFormOpenInfo> { savedFormInfo },
                                 Path = path,
-                                ExportFormat = format,
+                                ExportFormat = (Svod.Utils.Constants.SavedFormExportFormatType)format,
                                 AddFileNumToFileName = true
                             };
                             var exportResult = SavedFormExportModel.ExportReport(bghandler, DataSource, cntxt);
 
                             //если передается название выгружаемого файла, то сначала проверяем его на пустоту, потому что mssql при обращении к файлу всегда возвращает массив
-                            var exportFileName = DataSetUtils.GetStringValue(context.SavedFormDescription, "EXPORT_FILE_NAME", true);
+                            var exportFileName = DataSetUtils.GetString(context.SavedFormDescription, "EXPORT_FILE_NAME", true);
                             if (!Core.Utils.Utils.IsDBNullOrEmpty(exportFileName) && exportResult.CreatedFiles != null)
                             {
                                 foreach (string tmpFile in exportResult.CreatedFiles)
@@ -671,10 +671,10 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm
 
                         try
                         {
-                            OnBasePrintReport(View, printArgs);
+                            OnBasePrintReport(View, printArgs, new SerializableDictionary<string>());
 
                             //если передается название выгружаемого печатного файла, то сначала проверяем его на пустоту, потому что mssql при обращении к файлу всегда возвращает массив
-                            var printFileName = DataSetUtils.GetStringValue(context.SavedFormDescription, "PRINT_FILE_NAME", true);
+                            var printFileName = DataSetUtils.GetString(context.SavedFormDescription, "PRINT_FILE_NAME", true);
                             if (!Core.Utils.Utils.IsDBNullOrEmpty(printFileName) && printArgs.SavedForms != null)
                             {
                                 foreach (SavedFormPrintInfo sf in printArgs.SavedForms.Where(sf => sf.ReportFiles != null))
@@ -986,7 +986,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm
 
             BeginBackgroundCommand(
                 "Удаление файлов...",
-                BghInViewContextBuilder.FromAction(delegate
+                BghInViewContextBuilder.FromAction(delegate()
                 {
                     foreach (string tmpFile in args.Pathes)
                     {
@@ -1036,7 +1036,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm
 
             BeginBackgroundCommand(
                 String.Format("Получение списка файлов {0}...", args.Path),
-                BghInViewContextBuilder.FromAction(delegate
+                BghInViewContextBuilder.FromAction(delegate()
                 {
                     var di = new DirectoryInfo(args.Path);
                     foreach (FileInfo file in di.GetFiles("*.*", SearchOption.AllDirectories))

@@ -28,7 +28,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm
         {
             switch (messageType)
             {
-                case Core.DomainControllers.Abstract.Presenters.BackgroundMessageType.Process:
+                case Core.DomainControllers.Abstract.Presenters.BackgroundMessageType.Processing:
                     return "Обработка";
             }
             return base.GetBackgroundMessage(messageType, error);

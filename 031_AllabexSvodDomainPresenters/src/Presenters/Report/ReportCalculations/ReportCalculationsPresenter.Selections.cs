@@ -35,8 +35,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations
                     {
                         return new SelectablePresenterKey(
                             presenterType: typeof(ReportCalculationsSettingsPresenter),
-                            entityID: "CHECK_KS",
-                            outcome: selectingViewArgs.OutcomeIdentifier,
+                            relationID: "CHECK_KS",
+                            outcomeIdentifier: selectingViewArgs.OutcomeIdentifier,
                             viewContext: new FrameContext(FrameType.SingleTab)
                             {
                                 FrameInfo = new FrameInfo

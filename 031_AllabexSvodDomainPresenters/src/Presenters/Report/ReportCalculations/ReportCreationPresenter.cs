@@ -254,7 +254,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations
                             // is what OnValuesSelected later reads to find the target row.
                             OnValuesSelecting(new SelectingViewEventArgs.Builder(
                                 relationID: "UNIDICT_SELECT",
-                                data: new SerializableDictionary<string, object>
+                                current: new SerializableDictionary<string, object>
                                 {
                                     { "LINK_ATTRIBUTE", attributeLink },
                                     {"DATA", args.Data},
@@ -267,7 +267,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations
                                     Date = SimpleModel.PeriodDate,
                                     BudgetLink = SimpleModel.Identifier.BudgetLink,
                                     OrganizationLink = SimpleModel.Identifier.OrganizationLink,
-                                    BaseFilter = filters.ToString(" OR ")
+                                    BaseFilter = Allabex.Utilities.StringHelper.ToString(filters, " OR ")
                                 })
                                 .BlockingViewContext(this.ViewContext)
                                 .Build());

@@ -23,6 +23,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations
     using Core.Views.UI.Extensions.GlobalButtonStrip;
     using Core.Views.UI.Extensions.StatusStrip;
 
+    using DomainModels;
     using DomainModels.Abstract;
     using DomainModels.Report.ReportCalculations;
 
@@ -157,7 +158,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations
                 {
                     // Guid.Parse throws if "GUID" is missing or malformed, so the context must be
                     // the one this presenter built.
-                    var guid = Guid.Parse(context["GUID"].ToString());
+                    var guid = Guid.Parse(context["GUID"].ToString()).ToString();
                     var attrLink = DictionaryHelper.GetIntValue(context, "LINK_ATTRIBUTE");
                     var dataRowIndex = DictionaryHelper.GetIntValue(context, "DATA_ROW_INDEX");
                     var table = SimpleModel.GetAttributeEditTable(guid);
@@ -287,7 +288,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations
                              {"DATA_ROW_INDEX", args.ListIndex},
                              {"GUID", args.FormGuid}
                          })
-                                 .OutcomeIdentifier(new UniDictItemSelectIdentifier { DictionLink = dictionLink, Date = SimpleModel.PeriodDate, BudgetLink = budgetLink, OrganizationLink = orgLink, BaseFilter = filters.ToString(" OR ") })
+                                 .OutcomeIdentifier(new UniDictItemSelectIdentifier { DictionLink = dictionLink, Date = SimpleModel.PeriodDate, BudgetLink = budgetLink, OrganizationLink = orgLink, BaseFilter = Allabex.Utilities.StringHelper.ToString(filters, " OR ") })
                                  .DataSource(dataSource)
                                  .BlockingViewContext(ViewContext).Build());
             }).OnFailed((s3, e3) =>

@@ -14,6 +14,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
     using Allabex.Svod.Views.UI.Report.SavedForm;
     using Allabex.Svod.Utils.Utils;
     using System;
+    using Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict;
 
     /// <summary>
     /// Presenter for starting a new reporting task: loads a form's attributes in the background the

@@ -26,7 +26,8 @@ using Allabex.Svod.DomainObjects.Items;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.SavedForm;
 using Allabex.Svod.DomainModels.Report.SavedForm;
 using Allabex.Svod.Utils.Constants;
-using UnidictSelectPresenter = Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDictItemSelectPresenter;
+using UnidictSelectPresenter = Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict.UniDictItemSelectPresenter;
+using ReportCalculationsPresenter = Allabex.Svod.DomainPresenters.Presenters.CheckSums.ReportCalculationsPresenter;
 using Allabex.Svod.DomainPresenters.Presenters.BudgetHierarchy;
 using Allabex.Svod.DomainPresenters.Presenters.CheckSums;
 using Allabex.Core;
@@ -399,7 +400,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
                     {
                         printArgs.PrintMode = PrintMode.Preview;
                     }
-                    OnPrintReport(printArgs, printOptionsContext);
+                    OnPrintReport(printArgs, new SerializableDictionary<string>(printOptionsContext));
                     break;
 
                 case "SHOW_PRINT_TOTAL_OPTIONS":

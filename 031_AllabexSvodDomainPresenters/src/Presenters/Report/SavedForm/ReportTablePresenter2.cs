@@ -74,6 +74,7 @@ using Allabex.Svod.Utils.Structures;
 
 using Allabex.Reports.DomainControllers;
 using Allabex.Smeta.SvodIntegration;
+using Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
 {
@@ -250,7 +251,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
                     View.AfterReportTableGroupOperation(new ObjectGroupOperationEventArgs(SimpleModel)
                     {
                         OperationCode = OptionsViewsRelations.SELECT_COLUMN_GROUPS,
-                        Additional = printOptionsModel.OptionsTable
+                        AdditionalValue = printOptionsModel.OptionsTable
                     });
                     break;
                 // The default branch covers every selection tied to a table cell.
@@ -1364,7 +1365,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
                             var bghandler = s2 as IBackgroundHandler;
                             if ((bghandler != null) && !bghandler.Result.IsNullOrDBNullOrEmpty())
                             {
-                                args.Additional = bghandler.Result.ToString();
+                                args.AdditionalValue = bghandler.Result.ToString();
                                 View.AfterReportTableGroupOperation(args);
                             }
                             break;

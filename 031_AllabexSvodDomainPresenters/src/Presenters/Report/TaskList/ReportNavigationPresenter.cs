@@ -845,7 +845,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
         {
             get
             {
-                ModelKey modelKey = ModelSeeker.FindModelKey<ReportStatisticsModel>(delegate(ModelKey key)
+                ModelKey modelKey = ModelSeeker.FindModelKey<Svod.DomainModels.Report.ReportStatisticsModel>(delegate(ModelKey key)
                 {
                     // The statistics model is recognised by "REPORT_SBOR_STAT"; unlike the static
                     // finders, the presenter is resolved in relation to this presenter.
@@ -860,7 +860,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
         /// Вид статистики
         /// </summary>
         /// <value>Список статистики.</value>
-        public IReportStatisticsView ReportStatisticsView
+        public Svod.Views.UI.Report.IReportStatisticsView ReportStatisticsView
         {
             get
             {

@@ -30,6 +30,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 {
     using Tasks = Allabex.Svod.DomainModels.Tasks.Tasks;
     using OverrideProperties = Allabex.Core.Views.Abstract.ViewContext.ViewContext.OverrideProperties;
+    using SavedForm = Allabex.Svod.DomainObjects.MetaData.SavedForm;
 
     public class ReportTaskListCheckPresenter : ReportTaskListPresenterTemplate<IReportTaskListCheckView, ReportTaskListCheckModel>
     {

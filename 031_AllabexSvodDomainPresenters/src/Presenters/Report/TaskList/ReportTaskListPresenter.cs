@@ -186,7 +186,7 @@ create table table3_backup as select * from table3;
                         return true;
                     },
                     new object[0]).OnCompleted(
-                    delegate { base.OnSaved(sender, args); }).OnFailed(
+                    delegate(object s2, CompleteState e2) { base.OnSaved(sender, args); }).OnFailed(
                     delegate(object s3, Exception e3)
                     {
                         Tasks.SaveAndShowSvodError("Ошибка при подготовке данных после сохранения", e3);

@@ -66,7 +66,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                                                      var presenter = DomainProvider.ResolvePresenter<ReportCalculateByMaskPresenter>(null,
                                                                                                                                      new ReportCalculateByMaskIdentifier
                                                                                                                                          {
-                                                                                                                                             SavedForms = formsToCalculate
+                                                                                                                                             SavedForms = formsToCalculate.ConvertAll<ISavedFormInfo>(sf => sf)
                                                                                                                                          },
                                                                                                                                      new FrameContext(FrameType.Dialog));
                                                      presenter.BeginOpen(null, null);
@@ -120,7 +120,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
             // index on Линк in the local database.
             LocalDbUtils.WriteTableToLocalBase(null, writeContext);
 
-            BackgroundCommand workCalcCommand = delegate
+            Action workCalcCommand = delegate
             {
                 foreach (var form in savedForms)
                 {
@@ -149,7 +149,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                 }
             };
 
-            BghInViewContextBuilder bgCommandBuilder = BghInViewContextBuilder.FromBackgroundCommand(workCalcCommand);
+            BghInViewContextBuilder bgCommandBuilder = BghInViewContextBuilder.FromAction(workCalcCommand);
 
             OnTerminateCommand OnTerminate = delegate(object s4, TerminateState e4)
             {
@@ -185,7 +185,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
         {
             string protocol = null;
 
-            BackgroundCommand workCalcCommand = delegate
+            Action workCalcCommand = delegate
             {
                 foreach (var form in savedForms)
                 {
@@ -218,7 +218,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                 }
             };
 
-            BghInViewContextBuilder bgCommandBuilder = BghInViewContextBuilder.FromBackgroundCommand(workCalcCommand);
+            BghInViewContextBuilder bgCommandBuilder = BghInViewContextBuilder.FromAction(workCalcCommand);
 
             OnCompletedCommand OnCompleted = delegate(object s2, CompleteState e2)
                                                  {
@@ -246,7 +246,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
         {
             string protocol = null;
 
-            BackgroundCommand workCalcCommand = delegate
+            Action workCalcCommand = delegate
             {
                 foreach (var form in savedForms)
                 {
@@ -283,7 +283,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
             };
 
 
-            BghInViewContextBuilder bgCommandBuilder = BghInViewContextBuilder.FromBackgroundCommand(workCalcCommand);
+            BghInViewContextBuilder bgCommandBuilder = BghInViewContextBuilder.FromAction(workCalcCommand);
 
             OnCompletedCommand OnCompleted = delegate(object s2, CompleteState e2)
                                                  {
@@ -385,8 +385,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                                                                                                   Year = base.SimpleModel.IdentifierExt.Periods[0].Year,
                                                                                                   PeriodType =
                                                                                                       (int)
-                                                                                                      base.SimpleModel.IdentifierExt.Periods[0].Type.
-                                                                                                          GetValueOrDefault((byte)PeriodType.Month),
+                                                                                                      (base.SimpleModel.IdentifierExt.Periods[0].Type ??
+                                                                                                          PeriodTypes.Month),
                                                                                                   PeriodNumber =
                                                                                                       base.SimpleModel.IdentifierExt.Periods[0].Number.
                                                                                                           GetValueOrDefault(1),
@@ -539,7 +539,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                 };
             }
 
-            presenter.BeginReload(properties, null, null);
+            presenter.BeginReload(properties, null);
         }
         #endregion
     }

@@ -46,7 +46,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
         public List<DocumentLink> GetCheckedLinks()
         {
             // A checked row whose link cell is null throws on ToString.
-            return View.GetCheckedRows().Select(r => new DocumentLink(r[SftFieldNames.LINK_SAVED_FORM].ToString())).ToList();
+            return View.GetCheckedRows().Select(r => new DocumentLink(r[SvodEntityUtils.LINK_SAVED_FORM].ToString())).ToList();
         }
 
         public DocumentLink GetActiveLink()

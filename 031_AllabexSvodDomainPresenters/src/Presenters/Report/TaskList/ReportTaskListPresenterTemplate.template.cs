@@ -104,7 +104,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                             if (keys.Any())
                             {
                                 Core.Utils.ErrorHelper.LogError(String.Format("Очистка хранилища для режима создание/свод (найдено ключей: {0})", keys.Count));
-                                keys.ForEach(ModelUtils.RemoveModelKeyFromStorage);
+                                keys.ForEach(ModelSeeker.Remove);
                             }
 
                             // OutcomeIdentifier must be a ReportCreationIdentifier here and in the
@@ -135,7 +135,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                         if (keys.Any())
                         {
                             Core.Utils.ErrorHelper.LogError(String.Format("Очистка хранилища для режима создание/свод (найдено ключей: {0})", keys.Count));
-                            keys.ForEach(ModelUtils.RemoveModelKeyFromStorage);
+                            keys.ForEach(ModelSeeker.Remove);
                         }
 
                         var icon = ResourceProvider.LoadIconFromImage(ReportCreationModel2.GetIcon((ReportCreationIdentifier)selectingViewArgs.OutcomeIdentifier));

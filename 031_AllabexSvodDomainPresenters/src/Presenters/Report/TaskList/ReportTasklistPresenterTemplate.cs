@@ -287,7 +287,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                                     forms = savedForms.Where(sf => sf.SavedFormLink > 0 && sf.IsWrite).ToList();
                                 }
                         ).OnCompleted(
-                                (s2, e2) => (new ReportCalculationsSupplier(this)).Run(forms, checkKSAfter)
+                                (s2, e2) => ReportCalculationsPresenter.CalculateResults(this, new SavedFormCalculationContext { CheckKS = checkKSAfter, SavedForms = forms.Select(sf => new SavedFormCheckKSInfo(sf)).ToList() })
                         ).OnFailed(
                                 (s3, e3) => Tasks.SaveAndShowSvodError("Ошибка при расчете итогов", e3)
                         ), 
@@ -319,7 +319,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                                     forms = savedForms.Where(sf => sf.SavedFormLink > 0 && sf.IsWrite).ToList();
                                 }
                         ).OnCompleted(
-                                (s2, e2) => ReportCalculationsPresenter.AutoFill(this, forms)
+                                (s2, e2) => ReportCalculationsPresenter.AutoFill(this, new SavedFormAutoFillContext { SavedForms = forms.Select(sf => new SavedFormCheckKSInfo(sf)).ToList() })
                         ).OnFailed(
                                 (s3, e3) => Tasks.SaveAndShowSvodError("Ошибка при автозаполнении", e3)
                         ),

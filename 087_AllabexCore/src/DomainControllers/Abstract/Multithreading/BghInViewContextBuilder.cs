@@ -19,6 +19,17 @@ namespace Allabex.Core.DomainControllers.Abstract.Multithreading
             return new BghInViewContextBuilder(command);
         }
 
+        /// <summary>
+        /// A command run with <paramref name="arguments"/>; they follow the owner's place in the handler's arguments, so the
+        /// command reads them from index 1.
+        /// </summary>
+        public static BghInViewContextBuilder FromBackgroundCommand(BackgroundCommand command, params object[] arguments)
+        {
+            var builder = new BghInViewContextBuilder(command);
+            builder.WithArguments(arguments);
+            return builder;
+        }
+
         public static BghInViewContextBuilder FromAction(Action<IBackgroundHandler> action)
         {
             return new BghInViewContextBuilder(Command(action));
@@ -51,6 +62,30 @@ namespace Allabex.Core.DomainControllers.Abstract.Multithreading
         public new BghInViewContextBuilder OnFailed(OnFailedCommand failed)
         {
             base.OnFailed(failed);
+            return this;
+        }
+
+        public new BghInViewContextBuilder OnTerminate(Func<object, TerminationType> terminated)
+        {
+            base.OnTerminate(terminated);
+            return this;
+        }
+
+        public new BghInViewContextBuilder OnTerminate(Func<object, bool> terminated)
+        {
+            base.OnTerminate(terminated);
+            return this;
+        }
+
+        public new BghInViewContextBuilder OnTerminate(OnTerminateCommand terminated)
+        {
+            base.OnTerminate(terminated);
+            return this;
+        }
+
+        public new BghInViewContextBuilder FailMessageResolver(Func<Exception, string> resolver)
+        {
+            base.FailMessageResolver(resolver);
             return this;
         }
 

@@ -23,7 +23,7 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
     /// (first loads), reloads, saves and updates its model and tells heirs each step through virtual
     /// hooks; a failed step goes to its *Failed hook.
     /// </summary>
-    public abstract class BaseAsyncPresenter<TView, TModel, TDeps> : BasePresenter<TView, TModel>
+    public abstract class BaseAsyncPresenter<TView, TModel, TDeps> : BasePresenter<TView, TModel>, IPresenter
         where TView : IView
         where TModel : IAsyncModel
         where TDeps : AsyncPresenterDeps<TView, TModel>

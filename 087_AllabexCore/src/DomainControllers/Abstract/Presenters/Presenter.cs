@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using Allabex.Core.Collections;
 using Allabex.Core.Data;
@@ -20,7 +21,7 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
     /// A presenter of the older kind, made for one entity (<see cref="EntityID"/>) and driven only
     /// by the commands its view sends through <see cref="IView.CallHandler"/>; it has no model of its own.
     /// </summary>
-    public class Presenter : IPresenter, IBasePresenter
+    public class Presenter : IPresenter, IBasePresenter, IDisposable
     {
         public Presenter(string entityID)
         {
@@ -45,6 +46,14 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
         public ViewContext ViewContext { get; set; }
 
         public DataSource DataSource { get; set; }
+
+        /// <summary>
+        /// The presenter holds nothing to free: its view stays open and listened to until it is closed
+        /// (<see cref="Close"/>), so a presenter let go of right after it has begun to open keeps its screen.
+        /// </summary>
+        public virtual void Dispose()
+        {
+        }
 
         /// <summary>
         /// Takes <paramref name="view"/> and listens to its commands.
@@ -93,6 +102,119 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
         /// <summary>The view of an outcome has been closed (<see cref="OnOutcomeClosed"/>).</summary>
         public event EventHandler<Allabex.Core.DomainModels.Events.OutcomeEventArgs> OutcomeClosed;
 
+        private readonly List<BaseViewableOutcomeInfo> m_outcomes = new List<BaseViewableOutcomeInfo>();
+
+        /// <summary>The outcomes the presenter has opened, each in its view, the first opened first.</summary>
+        public IEnumerable<BaseViewableOutcomeInfo> Outcomes
+        {
+            get { return m_outcomes.ToArray(); }
+        }
+
+        /// <summary>The outcome the presenter shows when it shows one only; null otherwise.</summary>
+        public BaseViewableOutcomeInfo SingleOutcomeInfo()
+        {
+            return m_outcomes.Count == 1 ? m_outcomes[0] : null;
+        }
+
+        public void BeginOpen(IOutcomeIdentifier outcomeIdentifier)
+        {
+            Open(null, null, outcomeIdentifier);
+        }
+
+        public void BeginOpen(ViewContext viewContext, IOutcomeIdentifier outcomeIdentifier)
+        {
+            Open(viewContext, null, outcomeIdentifier);
+        }
+
+        public void BeginOpen(ViewContext viewContext, IViewState viewState)
+        {
+            Open(viewContext, viewState, null);
+        }
+
+        public void BeginOpen(ViewContext viewContext, IViewState viewState, IOutcomeIdentifier outcomeIdentifier)
+        {
+            Open(viewContext, viewState, outcomeIdentifier);
+        }
+
+        /// <summary>
+        /// Opens the outcome <paramref name="outcomeIdentifier"/> in a new view of the presenter's view type
+        /// (<see cref="KnownViewTypeAttribute"/>) shown in <paramref name="viewContext"/> (null: the presenter's, else a new
+        /// one) as <see cref="GetViewContextOverride(IOutcomeIdentifier, ViewContextIdentifier)"/> changes it, in the state
+        /// <paramref name="viewState"/>.
+        /// </summary>
+        public virtual void Open(ViewContext viewContext, IViewState viewState, IOutcomeIdentifier outcomeIdentifier = null)
+        {
+            var context = viewContext ?? ViewContext ?? new ViewContext();
+            var frameContext = context as Allabex.Core.Views.Abstract.ViewContext.FrameContext;
+            var viewContextId = frameContext != null
+                ? new Allabex.Core.Views.Abstract.Frame.FrameContextIdentifier { FrameType = frameContext.FrameType }
+                : new Allabex.Core.Views.Abstract.Frame.ViewContextIdentifier();
+            var viewContextOverride = GetViewContextOverride(outcomeIdentifier, viewContextId);
+            if (viewContextOverride != null)
+                viewContextOverride.ApplyTo(context);
+            ViewContext = context;
+
+            var viewTypeAttribute = (KnownViewTypeAttribute)Attribute.GetCustomAttribute(GetType(), typeof(KnownViewTypeAttribute), true);
+            if (viewTypeAttribute == null)
+                throw new InvalidOperationException(string.Format("Презентер {0} не называет своего представления", GetType().Name));
+            var view = (IView)typeof(Allabex.Core.Views.ViewProvider).GetMethod("ResolveView").MakeGenericMethod(viewTypeAttribute.ViewType).Invoke(null, null);
+            var outcomeInfo = new BaseViewableOutcomeInfo { OutcomeIdentifier = outcomeIdentifier, DataSource = DataSource, View = view as IBaseView };
+            view.OutcomeInfo = outcomeInfo;
+            m_outcomes.Add(outcomeInfo);
+            Open(view);
+            view.LoadView(viewState);
+            view.ShowView(viewState);
+            OnOutcomeOpened(outcomeInfo, viewState);
+        }
+
+        /// <summary>
+        /// Reloads the view of <paramref name="outcomeInfo"/>, for <paramref name="outcomeIdentifier"/> when one is given
+        /// (null: the outcome's own), unless <see cref="OnOutcomeReloading"/> refuses.
+        /// </summary>
+        public void BeginReloadOutcome(BaseViewableOutcomeInfo outcomeInfo, IOutcomeIdentifier outcomeIdentifier = null)
+        {
+            if (!OnOutcomeReloading(outcomeInfo))
+                return;
+            if (outcomeIdentifier != null)
+                outcomeInfo.OutcomeIdentifier = outcomeIdentifier;
+            var args = new ReloadCompleteEventArgs { OutcomeInfo = outcomeInfo };
+            try
+            {
+                outcomeInfo.View.RefreshView(null);
+                args.CompleteState = Allabex.Core.Multithreading.CompleteState.Success;
+            }
+            catch (Exception e)
+            {
+                args.CompleteState = Allabex.Core.Multithreading.CompleteState.Failed;
+                ErrorHelper.LogError("Ошибка при обновлении представления", e);
+            }
+            OnOutcomeReloaded(this, args);
+        }
+
+        /// <summary>
+        /// What to change in the view context an outcome <paramref name="outcomeIdentifier"/> opens in (nothing by default).
+        /// </summary>
+        /// <summary>
+        /// Starts the operation <paramref name="builder"/> builds for the outcome <paramref name="outcomeInfo"/>: in the view context of
+        /// the outcome's view (else the presenter's), showing <paramref name="message"/>.
+        /// </summary>
+        public void BeginBackgroundCommandOutcome(IOutcomeInfo outcomeInfo, string message, Allabex.Core.Multithreading.BghBuilder builder)
+        {
+            var view = (outcomeInfo as BaseViewableOutcomeInfo)?.View;
+            builder.Build(view?.ViewContext ?? ViewContext, null).ExecuteOperation(message);
+        }
+
+        public virtual ViewContext.OverrideProperties GetViewContextOverride(IOutcomeIdentifier outcomeIdentifier, Allabex.Core.Views.Abstract.Frame.ViewContextIdentifier viewContextID)
+        {
+            return new ViewContext.OverrideProperties();
+        }
+
+        /// <summary>The key of the frame of the view of the outcome <paramref name="outcomeIdentifier"/> shown in the context <paramref name="viewContextID"/>.</summary>
+        protected Allabex.Core.Views.Abstract.Frame.FrameKey MakeFrameKey(IOutcomeIdentifier outcomeIdentifier, Allabex.Core.Views.Abstract.Frame.ViewContextIdentifier viewContextID)
+        {
+            return new Allabex.Core.Views.Abstract.Frame.FrameKey(0, EntityID == null ? null : new EntityIdentifier(EntityID), outcomeIdentifier, viewContextID);
+        }
+
         /// <summary>An outcome has been opened in its view.</summary>
         public virtual void OnOutcomeOpened(BaseViewableOutcomeInfo outcomeInfo, IViewState viewState)
         {
@@ -115,14 +237,26 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
         {
         }
 
+        /// <summary>An outcome is about to be saved (<see cref="OnOutcomeSaving"/>).</summary>
+        public event EventHandler<Allabex.Core.DomainModels.Events.OutcomeProcessingEventArgs> OutcomeSaving;
+
+        /// <summary>An outcome has been saved (<see cref="OnOutcomeSaved"/>).</summary>
+        public event EventHandler<Allabex.Core.DomainModels.Events.OutcomeProcessedEventArgs> OutcomeSaved;
+
         /// <summary>Before an outcome is saved; false cancels the save.</summary>
         public virtual bool OnOutcomeSaving(BaseViewableOutcomeInfo outcomeInfo)
         {
+            var saving = OutcomeSaving;
+            if (saving != null)
+                saving(this, new Allabex.Core.DomainModels.Events.OutcomeProcessingEventArgs(outcomeInfo));
             return true;
         }
 
         public virtual void OnOutcomeSaved(object sender, SaveCompleteEventArgs args)
         {
+            var saved = OutcomeSaved;
+            if (saved != null)
+                saved(this, new Allabex.Core.DomainModels.Events.OutcomeProcessedEventArgs(args.OutcomeInfo as IOutcomeInfo));
         }
 
         /// <summary>The view of an outcome has been closed.</summary>

@@ -51,6 +51,21 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
             s_importPresenterExtenderType = typeof(T);
         }
 
+        /// <summary>
+        /// The host's extender of the import presenter <paramref name="presenter"/>: a new object of the
+        /// class set by <see cref="RegisterImportPresenterExtender{T}"/>, given the presenter when it
+        /// takes one; null when the host set none or its class is no extender.
+        /// </summary>
+        public static Allabex.Core.DomainModels.IImportPresenterExtender ResolveImportPresenterExtender(object presenter)
+        {
+            var type = s_importPresenterExtenderType;
+            if (type == null)
+                return null;
+            var constructor = presenter == null ? null : Array.Find(type.GetConstructors(), c => c.GetParameters().Length == 1 && c.GetParameters()[0].ParameterType.IsInstanceOfType(presenter));
+            var extender = constructor != null ? constructor.Invoke(new[] { presenter }) : Activator.CreateInstance(type);
+            return extender as Allabex.Core.DomainModels.IImportPresenterExtender;
+        }
+
         private static void Register(Type type)
         {
             lock (s_presenters)

@@ -20,10 +20,22 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
 
         ViewContext ViewContext { get; }
 
-        /// <summary>Starts the operation <paramref name="builder"/> builds, in the presenter's view context, showing <paramref name="message"/>.</summary>
-        void BeginBackgroundCommand(string message, BghBuilder builder);
+        /// <summary>Starts the operation <paramref name="command"/> builds, in the presenter's view context, showing <paramref name="title"/>.</summary>
+        void BeginBackgroundCommand(string title, BghBuilder command);
+
+        /// <summary>
+        /// Starts the operation <paramref name="command"/> builds, in the presenter's view context changed by
+        /// <paramref name="viewContextOverride"/> (null: as it is), showing <paramref name="title"/>.
+        /// </summary>
+        void BeginBackgroundCommand(string title, BghBuilder command, ViewContext.OverrideProperties viewContextOverride);
 
         void BeginOpen();
+
+        /// <summary>
+        /// Starts opening the presenter with <paramref name="viewState"/>, its view context changed by
+        /// <paramref name="viewContextOverride"/> (null: kept).
+        /// </summary>
+        void BeginOpen(Allabex.Core.Views.ViewStates.IViewState viewState, ViewContext.OverrideProperties viewContextOverride);
 
         /// <summary>
         /// Loads the presenter's outcome again in the background; the handle is set when it has been reloaded.

@@ -4,6 +4,7 @@ using System.Threading;
 using Allabex.Core.Collections;
 using Allabex.Core.Data;
 using Allabex.Core.DomainControllers.Abstract.Events.CompleteEventArgs;
+using Allabex.Core.DomainModels;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.Multithreading;
@@ -23,7 +24,7 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
     /// </summary>
     /// <typeparam name="TViewInterface">The interface of the view.</typeparam>
     /// <typeparam name="TModel">The model.</typeparam>
-    public class SimplePresenter<TViewInterface, TModel> : SimplePresenter, ISimplePresenter, IBasePresenter
+    public class SimplePresenter<TViewInterface, TModel> : SimplePresenter, ISimplePresenter, IBasePresenter, IDisposable
         where TViewInterface : IView
         where TModel : ISimpleModel
     {
@@ -48,6 +49,19 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
         /// </summary>
         public event Action<ISimplePresenter, ISaveResult> Saved;
 
+        /// <summary>
+        /// The presenter holds nothing to free: its view stays open and listened to until it is closed,
+        /// so a presenter let go of right after it has begun to open keeps its screen.
+        /// </summary>
+        public virtual void Dispose()
+        {
+        }
+
+        /// <summary>
+        /// Raised when the view has been opened on the model (the model as the outcome of the arguments).
+        /// </summary>
+        public event EventHandler<Allabex.Core.DomainModels.Events.OutcomeEventArgs> OutcomeOpened;
+
         protected void FireSaved(ISaveResult saveResult)
         {
             var saved = Saved;
@@ -64,6 +78,11 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
             get { return SimpleModel != null ? SimpleModel.DataSource : Parent as DataSource; }
         }
 
+        /// <summary>
+        /// What the presenter's database calls work with: the connection settings of its data source.
+        /// </summary>
+        public Allabex.DbClient.IDbSessionContext SessionContext => new CommandArguments(DataSource);
+
         IView ISimplePresenter.View
         {
             get { return View; }
@@ -75,23 +94,23 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
         }
 
         /// <summary>
-        /// Starts the operation <paramref name="builder"/> builds, in the presenter's view context,
-        /// showing <paramref name="message"/>.
+        /// Starts the operation <paramref name="command"/> builds, in the presenter's view context,
+        /// showing <paramref name="title"/>.
         /// </summary>
-        public void BeginBackgroundCommand(string message, BghBuilder builder)
+        public void BeginBackgroundCommand(string title, BghBuilder command)
         {
-            builder.Build(ViewContext, null).ExecuteOperation(message);
+            command.Build(ViewContext, null).ExecuteOperation(title);
         }
 
         /// <summary>
-        /// Starts the operation <paramref name="builder"/> builds, in the presenter's view context changed
-        /// by <paramref name="viewContextOverride"/> (null: as it stands), showing <paramref name="message"/>.
+        /// Starts the operation <paramref name="command"/> builds, in the presenter's view context changed
+        /// by <paramref name="viewContextOverride"/> (null: as it stands), showing <paramref name="title"/>.
         /// </summary>
-        public void BeginBackgroundCommand(string message, BghBuilder builder, Allabex.Core.Views.Abstract.ViewContext.ViewContext.OverrideProperties viewContextOverride)
+        public void BeginBackgroundCommand(string title, BghBuilder command, Allabex.Core.Views.Abstract.ViewContext.ViewContext.OverrideProperties viewContextOverride)
         {
             if (viewContextOverride != null && ViewContext != null)
                 viewContextOverride.ApplyTo(ViewContext);
-            BeginBackgroundCommand(message, builder);
+            BeginBackgroundCommand(title, command);
         }
 
         /// <summary>
@@ -115,8 +134,20 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
                 OnBuildFailed(this, e);
                 return;
             }
-            view.ShowView(viewState);
-            OnOpened(viewState);
+            OnBuilt(this, new BuildCompleteEventArgs { CompleteState = CompleteState.Success, OutcomeInfo = model, ViewState = viewState });
+            var opened = OutcomeOpened;
+            if (opened != null)
+                opened(this, new Allabex.Core.DomainModels.Events.OutcomeEventArgs((object)model));
+        }
+
+        /// <summary>
+        /// The view is built (loaded): it is shown and the presenter is opened. An heir that must not
+        /// show the view (a pick made at once) does not call the base.
+        /// </summary>
+        public virtual void OnBuilt(object sender, BuildCompleteEventArgs args)
+        {
+            View.ShowView(args.ViewState);
+            OnOpened(args.ViewState);
         }
 
         /// <summary>Reloads the view with <paramref name="viewState"/>, unless <see cref="OnReloading"/> refuses.</summary>
@@ -157,8 +188,14 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
         }
 
         /// <summary>Closes the view.</summary>
+        /// <summary>Raised when the presenter's view is about to close (<see cref="Close"/>).</summary>
+        public event EventHandler<Allabex.Core.DomainModels.Events.OutcomeClosingEventArgs> Closing;
+
         public void Close()
         {
+            var closing = Closing;
+            if (closing != null)
+                closing(this, new Allabex.Core.DomainModels.Events.OutcomeClosingEventArgs());
             OnClosing();
             View.CallHandler -= DefaultViewUICallHandler;
             View.CloseView();
@@ -330,6 +367,34 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
                 viewContextOverride.ApplyTo(ViewContext);
             OpenViewState = viewState;
             BeginOpen();
+        }
+
+        /// <summary>
+        /// Updates what the presenter shows: its outcome identifier (and its model's, when that is another object) takes what
+        /// <paramref name="merger"/> makes of it and <paramref name="outcomeIdentifier"/> (none yet, or no merger: it becomes
+        /// <paramref name="outcomeIdentifier"/>), and the view is reloaded with <paramref name="viewState"/>.
+        /// </summary>
+        public EventWaitHandle BeginUpdate(IViewState viewState, Allabex.Core.Identifiers.IOutcomeIdentifier outcomeIdentifier,
+            Allabex.Core.Identifiers.IdentifierMerger merger)
+        {
+            var modelIdentifier = SimpleModel == null ? null : ((ISimpleModel)SimpleModel).OutcomeIdentifier;
+            if (Identifier == null || merger == null)
+            {
+                Identifier = outcomeIdentifier;
+            }
+            else
+            {
+                merger.Merge(Identifier, outcomeIdentifier);
+                if (modelIdentifier != null && !ReferenceEquals(modelIdentifier, Identifier))
+                    merger.Merge(modelIdentifier, outcomeIdentifier);
+            }
+            return BeginReload(viewState);
+        }
+
+        /// <summary>Updates what the presenter shows as <see cref="BeginUpdate(IViewState, Allabex.Core.Identifiers.IOutcomeIdentifier, Allabex.Core.Identifiers.IdentifierMerger)"/> does, its view state kept.</summary>
+        public EventWaitHandle BeginUpdate(Allabex.Core.Identifiers.IOutcomeIdentifier outcomeIdentifier, Allabex.Core.Identifiers.IdentifierMerger merger)
+        {
+            return BeginUpdate(null, outcomeIdentifier, merger);
         }
 
         public EventWaitHandle BeginReload()

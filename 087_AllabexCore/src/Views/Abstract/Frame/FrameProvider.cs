@@ -70,5 +70,18 @@ namespace Allabex.Core.Views.Abstract.Frame
             }
             return s_getViewFrameInfo == null ? null : s_getViewFrameInfo(viewType, frameKey, applyProfile);
         }
+
+        /// <summary>
+        /// A frame info of its own (the caller may change it) for a view of type <typeparamref name="TView"/> in the frame
+        /// <paramref name="frameKey"/>: a copy of the one <see cref="GetViewFrameInfo"/> gives with the saved layout, empty when none is known.
+        /// </summary>
+        public static FrameInfo.FrameInfo ResolveFrameInfo<TView>(FrameKey frameKey)
+        {
+            var frameInfo = new FrameInfo.FrameInfo();
+            var known = GetViewFrameInfo(typeof(TView), frameKey, true);
+            if (known != null)
+                frameInfo.MergeWith(known);
+            return frameInfo;
+        }
     }
 }

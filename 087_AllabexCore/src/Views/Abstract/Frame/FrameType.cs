@@ -161,6 +161,9 @@ namespace Allabex.Core.Views.Abstract.Frame
         UtilityControl,
 
         /// <summary>A window with a short header.</summary>
-        WindowShortHeader
+        WindowShortHeader,
+
+        /// <summary>A panel.</summary>
+        Panel
     }
 }

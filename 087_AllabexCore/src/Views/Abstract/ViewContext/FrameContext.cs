@@ -29,6 +29,26 @@ namespace Allabex.Core.Views.Abstract.ViewContext
         /// </summary>
         public IFrame Frame { get; set; }
 
+        private ViewContext.OverrideProperties m_override;
+
+        /// <summary>
+        /// What the screen changes in this context when it is shown in it (show mode, bringing to the foreground,
+        /// the frame's caption and icon): applied when set.
+        /// </summary>
+        public ViewContext.OverrideProperties Override
+        {
+            get { return m_override; }
+            set
+            {
+                m_override = value;
+                if (value == null)
+                    return;
+                value.ApplyTo(this);
+                if (value.FrameInfo != null)
+                    FrameInfo = value.FrameInfo;
+            }
+        }
+
         public override void Show()
         {
             if (Frame != null)

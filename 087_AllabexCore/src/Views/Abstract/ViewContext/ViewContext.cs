@@ -12,6 +12,9 @@ namespace Allabex.Core.Views.Abstract.ViewContext
             ViewShowMode = ViewShowMode.Show;
         }
 
+        /// <summary>The identity of the context (the view states of the views opened from it name their parent by it).</summary>
+        public System.Guid ID { get; } = System.Guid.NewGuid();
+
         public ViewShowMode ViewShowMode { get; set; }
 
         /// <summary>
@@ -57,6 +60,12 @@ namespace Allabex.Core.Views.Abstract.ViewContext
         /// </summary>
         public string Text { get; set; }
 
+        /// <summary>Takes away the text shown over the view while its operation ran (<see cref="Text"/>).</summary>
+        public virtual void Unfog()
+        {
+            Text = null;
+        }
+
         /// <summary>
         /// Brings the view to the front, unless it is to stay covered.
         /// </summary>
@@ -85,6 +94,11 @@ namespace Allabex.Core.Views.Abstract.ViewContext
         /// Whether the view's frame has been closed (the host sets it); a presenter then leaves the view alone.
         /// </summary>
         public bool IsDisposed { get; set; }
+
+        /// <summary>
+        /// Whether the view's frame has been set up and shown (the host sets it); until then a presenter does not refresh the view.
+        /// </summary>
+        public bool IsInitialized { get; set; }
 
         /// <summary>
         /// The host container the view is shown in (that of a <see cref="HostContainerContext"/>; null for other contexts).

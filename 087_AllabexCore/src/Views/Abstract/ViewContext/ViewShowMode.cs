@@ -52,6 +52,9 @@ namespace Allabex.Core.Views.Abstract.ViewContext
         InvisibleModeless,
 
         /// <summary>Shown at once, without animation.</summary>
-        Immediate
+        Immediate,
+
+        /// <summary>Shown in the host container the view already stands in.</summary>
+        Host
     }
 }

@@ -18,6 +18,22 @@ namespace Allabex.Core.Collections
         }
 
         /// <summary>
+        /// The value under <paramref name="key"/> as text (the key must be there; null for no value).
+        /// </summary>
+        public static string GetStringValue(this IDictionary<string, object> dictionary, string key)
+        {
+            return Convert.ToString(dictionary[key]);
+        }
+
+        /// <summary>
+        /// The value under <paramref name="key"/> as a byte (the key must be there).
+        /// </summary>
+        public static byte GetByteValue(this IDictionary<string, object> dictionary, string key)
+        {
+            return Convert.ToByte(dictionary[key]);
+        }
+
+        /// <summary>
         /// Sets the value under <paramref name="key"/>, replacing the one that stands there.
         /// </summary>
         public static void AddOrReplace(this IDictionary<string, object> dictionary, string key, object value)

@@ -41,6 +41,15 @@ namespace Allabex.Core.DomainModels
             }
 
             /// <summary>
+            /// A new model of type <typeparamref name="T"/> for the entity <paramref name="entityID"/> over the data source
+            /// <paramref name="parent"/> (made as <see cref="ResolveModel{T}(object, string, IOutcomeIdentifier)"/> makes it).
+            /// </summary>
+            public static T ResolveModel<T>(object parent, string entityID) where T : class
+            {
+                return ResolveModel<T>(parent, entityID, null);
+            }
+
+            /// <summary>
             /// A new model of type <typeparamref name="T"/> for the entity <paramref name="entityID"/> and the outcome
             /// <paramref name="identifier"/> over the data source <paramref name="parent"/>: the model's constructor
             /// with the most parameters that all take one of these values (by type, in this order) makes it; a model

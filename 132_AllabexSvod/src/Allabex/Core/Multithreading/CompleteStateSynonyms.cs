@@ -16,8 +16,10 @@ namespace Allabex.Core.Multithreading
             public static CompleteState Complite => CompleteState.Success;
             public static CompleteState CompletedOK => CompleteState.Success;
             public static CompleteState Succeeded => CompleteState.Success;
+            public static CompleteState Successfully => CompleteState.Success;
             public static CompleteState SUCCESS => CompleteState.Success;
             public static CompleteState CompleteWithoutError => CompleteState.Success;
+            public static CompleteState BACKGROUND_TASK_OK => CompleteState.Success;
             public static CompleteState Fail => CompleteState.Failed;
             public static CompleteState Error => CompleteState.Failed;
             public static CompleteState Cancel => CompleteState.Canceled;

@@ -12,5 +12,8 @@ namespace Allabex.Core.ReportGenerator
         void SendTaskToFileArchive(ReportTask task, string catalog, string cardType, string title);
 
         void SendSvodTasksToFileArchive(List<ReportTask> tasks, string catalog, string cardType, bool oneCard);
+
+        /// <summary>The report manager's window.</summary>
+        Allabex.Core.Views.UI.ReportManager.IReportManagerView View { get; }
     }
 }

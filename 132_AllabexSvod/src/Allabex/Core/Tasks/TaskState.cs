@@ -9,5 +9,8 @@ namespace Allabex.Core.Tasks
         public string ResultText { get; set; }
 
         public TaskResultType ResultType { get; set; }
+
+        /// <summary>The values the task hands back to its caller besides the text (e.g. the attributes of a message read).</summary>
+        public System.Collections.Generic.Dictionary<string, object> Arguments { get; set; }
     }
 }

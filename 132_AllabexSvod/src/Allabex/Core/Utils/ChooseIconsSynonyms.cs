@@ -9,6 +9,16 @@ namespace Allabex.Core.Utils
         {
             public static ChooseIcons Warn => ChooseIcons.Warning;
             public static ChooseIcons Critical => ChooseIcons.Error;
+            public static ChooseIcons OnlyIcon => ChooseIcons.Information;
+            public static ChooseIcons BalloonInfo => ChooseIcons.Information;
+            // the wrong-address warning that shows it elsewhere shows Error (the export to the web)
+            public static ChooseIcons Closed => ChooseIcons.Error;
+            public static ChooseIcons OK => ChooseIcons.Success;
+            // the boxes titled "Внимание" (the form designer's questions and notices)
+            public static ChooseIcons QuestionWarning => ChooseIcons.Warning;
+            public static ChooseIcons InformationWarning => ChooseIcons.Warning;
+            // the notice that the rules were copied (the form list)
+            public static ChooseIcons Pencil => ChooseIcons.Information;
         }
     }
 }

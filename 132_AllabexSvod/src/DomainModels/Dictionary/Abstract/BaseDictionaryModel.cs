@@ -92,6 +92,9 @@ namespace Allabex.Svod.DomainModels.Dictionary.Abstract
 
         public bool IsClosed { get; set; }
 
+        /// <summary>The title of the dictionary (its entity's, after the list is loaded).</summary>
+        public string Title => EntityDescription?.Title;
+
         /// <summary>The text added to the list's title (e.g. the parameters it is opened with).</summary>
         public string AdditionalTitle { get; set; }
 
@@ -219,6 +222,20 @@ namespace Allabex.Svod.DomainModels.Dictionary.Abstract
             if (keyColumn == null)
                 return null;
             return table.Rows.Cast<DataRow>().FirstOrDefault(r => r.RowState != DataRowState.Deleted && Equals(Convert.ToString(r[keyColumn]), link.ToString()));
+        }
+
+        /// <summary>
+        /// The record of the link in <paramref name="table"/> (by the table's key, else by its "link" column) that also meets
+        /// <paramref name="filter"/> (a further condition of DataTable.Select beginning with " AND "; empty: none); null when none does.
+        /// </summary>
+        public DataRow GetRecord(DataTable table, int link, string filter)
+        {
+            if (table == null)
+                return null;
+            var keyColumn = GetKeyColumn(table);
+            if (keyColumn == null)
+                return null;
+            return table.Select("[" + keyColumn + "] = " + link + (filter ?? string.Empty)).FirstOrDefault();
         }
 
         /// <summary>The column of a record's link: the entity's code column, else the table's key.</summary>

@@ -24,5 +24,17 @@ namespace Allabex.Svod.DomainModels.Dictionary.RRO
             : base(baseModelDeps, loadDataProxy)
         {
         }
+
+        /// <summary>The version of the register the user picked (null: none).</summary>
+        public int? SelectedHistoryLink { get; set; }
+
+        /// <summary>The tree of the register in the picked version (after <see cref="GetTree"/>; the view shows it).</summary>
+        public System.Data.DataTable Tree { get; set; }
+
+        /// <summary>The tree of the register in its version <paramref name="historyLink"/>.</summary>
+        public System.Data.DataTable GetTree(int? historyLink)
+        {
+            throw new System.NotSupportedException("How the tree of a register of expenditure obligations is built for a version is shown in no part.");
+        }
     }
 }

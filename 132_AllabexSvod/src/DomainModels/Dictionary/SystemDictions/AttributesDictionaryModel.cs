@@ -18,5 +18,11 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
 
         /// <summary>The rows of the universal dictionaries read for the screen, by their links (UniDictModel.LoadDictionary keeps them here).</summary>
         public System.Collections.Generic.Dictionary<int, System.Data.DataTable> Dictionaries { get; } = new System.Collections.Generic.Dictionary<int, System.Data.DataTable>();
+
+        /// <summary>Sets up the row <paramref name="row"/> of an attribute for its type of data (TYPE_DATA) once its source is picked.</summary>
+        public void TuneAttributeRow(System.Data.DataRow row)
+        {
+            throw new System.NotSupportedException("How the row of an attribute is set up for its type of data is shown in no part.");
+        }
     }
 }

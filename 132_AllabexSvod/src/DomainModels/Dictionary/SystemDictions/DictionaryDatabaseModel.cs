@@ -15,5 +15,16 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
             : base(baseModelDeps, loadDataProxy)
         {
         }
+
+        /// <summary>
+        /// The external databases of <paramref name="dataSource"/> (dbo.get_external_sources, as
+        /// <see cref="SvodDataSourcesMap.GetExternalSourcesAsync"/> gives them: reached with the settings of
+        /// <paramref name="connection"/>, the connection of <paramref name="dataSource"/>).
+        /// </summary>
+        public static List<Allabex.Core.Data.DataSource> GetExternalDataSourcesList(Allabex.Core.Multithreading.IBackgroundHandler bgHandler,
+            Allabex.Core.Data.DataSource dataSource, Allabex.DbClient.ConnectionSettings connection)
+        {
+            return SvodDataSourcesMap.GetExternalSourcesAsync(dataSource).GetAwaiter().GetResult().Sources;
+        }
     }
 }

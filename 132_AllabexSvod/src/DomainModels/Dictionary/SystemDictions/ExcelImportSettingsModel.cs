@@ -23,6 +23,27 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
         }
 
         /// <summary>The key the model is kept under while a job works with it.</summary>
+        /// <summary>
+        /// The messages the transformations of an import of Excel files under these settings left, each with the file it
+        /// is about (the key); the jobs add them to the protocol of each file.
+        /// </summary>
+        public List<KeyValuePair<string, string>> TransformLog { get; } = new List<KeyValuePair<string, string>>();
+
         public Allabex.Core.DomainModels.Storage.ModelKey Key => new Allabex.Core.DomainModels.Storage.ModelKey(GetType(), DataSource, EntityID, OutcomeIdentifier);
+
+        /// <summary>Whether a model of these settings is kept (<see cref="Store"/>) under <see cref="Key"/>.</summary>
+        public bool IsModelStored()
+        {
+            return Allabex.Core.DomainModels.Storage.OutcomeInfoStorage.GetInstance(Key).Get(Key) != null;
+        }
+
+        /// <summary>
+        /// Keeps the model (as the outcome of an outcome info) under <see cref="Key"/> in the outcome storage while the job works
+        /// with it; the job takes it out of that storage when it is done.
+        /// </summary>
+        public void Store()
+        {
+            Allabex.Core.DomainModels.Storage.OutcomeInfoStorage.Store(Key, new Allabex.Core.Views.Objects.BaseViewableOutcomeInfo { Outcome = this, DataSource = DataSource });
+        }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using Allabex.Core.Multithreading;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Dictionary.Abstract;
@@ -12,6 +14,12 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
         public FormPackageDictionaryModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
             : base(baseModelDeps, loadDataProxy)
         {
+        }
+
+        /// <summary>Writes the package of forms out as files into the folder <paramref name="directoryName"/>.</summary>
+        public void ExportPackage(IBackgroundHandler bgHandler, string directoryName)
+        {
+            throw new NotSupportedException("The files a package of forms is exported as are shown in no part.");
         }
     }
 }

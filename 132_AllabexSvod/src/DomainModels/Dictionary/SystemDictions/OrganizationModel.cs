@@ -35,6 +35,26 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
         /// <summary>The identifier the card was opened with.</summary>
         public OrganizationIdentifier OutcomeIdentifier => (OrganizationIdentifier)Identifier;
 
+        /// <summary>The link of the organisation of the card.</summary>
+        public int OrganizationLink => OutcomeIdentifier.Link;
+
+        /// <summary>Keeps the model under its key (its type, data source, entity and identifier) where the screens find it.</summary>
+        public void Store()
+        {
+            Allabex.Core.DomainModels.Storage.ModelSeeker.Store(
+                new Allabex.Core.DomainModels.Storage.ModelKey(GetType(), DataSource, EntityID, OutcomeIdentifier), this);
+        }
+
+        /// <summary>
+        /// Takes into the record the values <paramref name="data"/> of the register of participants of the budget process (UBP)
+        /// for the fields <paramref name="ubpFields"/> (<paramref name="createHistory"/>: the changed values are kept in the
+        /// history); the names of the fields that changed.
+        /// </summary>
+        public List<string> FillDataFromUbp(Allabex.Core.Collections.SerializableDictionary<string, object> data, List<string> ubpFields, bool createHistory)
+        {
+            throw new NotSupportedException("How the fields of the register of participants of the budget process (UBP) map onto the organisation's record is shown in no part.");
+        }
+
         /// <summary>The record of the organisation (after <see cref="BuildAsync"/>).</summary>
         public DataRow HeaderRow { get; private set; }
 

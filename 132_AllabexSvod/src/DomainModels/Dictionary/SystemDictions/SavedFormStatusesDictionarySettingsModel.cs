@@ -1,3 +1,4 @@
+using System;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Dictionary.Abstract;
@@ -12,6 +13,12 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
         public SavedFormStatusesDictionarySettingsModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
             : base(baseModelDeps, loadDataProxy)
         {
+        }
+
+        /// <summary>Checks the settings of the statuses of the saved forms before they are saved.</summary>
+        public Allabex.Svod.Utils.Validation.ObjectValidateResult Validate()
+        {
+            throw new NotSupportedException("What makes the settings of the statuses of the saved forms valid is shown in no part.");
         }
     }
 }

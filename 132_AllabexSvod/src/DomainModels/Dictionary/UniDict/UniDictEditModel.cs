@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.Linq;
 using Allabex.Core.DomainModels.Abstract;
+using Allabex.Core.Utils;
 using Allabex.Core.Multithreading;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.BudgetHierarchy;
@@ -68,6 +70,50 @@ namespace Allabex.Svod.DomainModels.Dictionary.UniDict
         public string GetRowsHierarchyTableName(int historyLink)
         {
             return "TabDictionRowHierarchy_" + historyLink.ToString(CultureInfo.InvariantCulture).Replace("-", "n");
+        }
+
+        /// <summary>
+        /// Writes the list of the universal dictionaries (LINK_DICTION, CODE, NAME_SHORT: the name) into the table dict_list of the
+        /// local database of the list, unless it is there already (the local scripts read the names of the dictionaries from it).
+        /// </summary>
+        public void TryLoadDictionList(IBackgroundHandler bgHandler)
+        {
+            var tables = LocalDbUtils.ExecuteLocalDbQuery(bgHandler, LocalDbOutcome.PagingFileName,
+                "select * from [sqlite_master] where [type]='table' and [name] = 'dict_list'");
+            if (tables.Tables.Count > 0 && tables.Tables[0].Rows.Count > 0)
+                return;
+            var list = LoadDataModel2.GetUniDictList(bgHandler, new LoadDataContext2(DataSource, false));
+            list.Columns["NAME"].ColumnName = "NAME_SHORT";
+            LocalDbUtils.WriteTableToLocalBase(bgHandler, new LocalDbTableWriteContext
+            {
+                Data = list,
+                LocalDbPath = LocalDbOutcome.PagingFileName,
+                TableName = "dict_list"
+            });
+        }
+
+        /// <summary>Adds the dictionary <paramref name="dictionary"/> the user picked as a part of the structure of the dictionary's code.</summary>
+        public void AddDictToCodeStructure(Dictionary<string, object> dictionary)
+        {
+            throw new NotSupportedException("The structure of the code of a universal dictionary is shown in no part.");
+        }
+
+        /// <summary>Builds the dictionary (its rows as they stand on the dictionary's date).</summary>
+        public void BuildDiction(IBackgroundHandler bgHandler)
+        {
+            throw new NotSupportedException("How a universal dictionary is built from its rows and their history is shown in no part.");
+        }
+
+        /// <summary>Gives the rows <paramref name="links"/> (row, version) the values <paramref name="data"/> at once.</summary>
+        public void GroupEdit(List<KeyValuePair<int, int?>> links, Allabex.Core.Collections.SerializableDictionary<string> data)
+        {
+            throw new NotSupportedException("How the rows of a universal dictionary and their versions are edited together is shown in no part.");
+        }
+
+        /// <summary>Closes the codes of the rows <paramref name="data"/>.</summary>
+        public void CloseCodes(IBackgroundHandler bgHandler, DataTable data)
+        {
+            throw new NotSupportedException("How the codes of a universal dictionary are closed is shown in no part.");
         }
 
         /// <summary>The description (row of <see cref="TabDictionRowHierarchyHistory"/>) of the version <paramref name="historyLink"/>; null: none.</summary>

@@ -27,6 +27,24 @@ namespace Allabex.Svod.DomainModels.Dictionary.UniDict
             throw new NotSupportedException("The file layout of an exported universal dictionary is not known");
         }
 
+        /// <summary>Loads what the export of the identifier takes (on the calling thread, as <see cref="GetDataAsync"/>).</summary>
+        public void Build(IBackgroundHandler backgroundHandler)
+        {
+            throw new NotSupportedException("The file layout of an exported universal dictionary is not known");
+        }
+
+        /// <summary>Loads what the export of the identifier takes.</summary>
+        public System.Threading.Tasks.Task GetDataAsync(IProgress<ProgressInfo> progress, System.Threading.CancellationToken cancellationToken)
+        {
+            throw new NotSupportedException("The file layout of an exported universal dictionary is not known");
+        }
+
+        /// <summary>Writes the dictionaries of the links to files; the names of the files written.</summary>
+        public System.Threading.Tasks.Task<List<string>> Export2Async(List<int> links, IProgress<ProgressInfo> progress, System.Threading.CancellationToken cancellationToken)
+        {
+            throw new NotSupportedException("The file layout of an exported universal dictionary is not known");
+        }
+
         /// <summary>An export keeps nothing to save.</summary>
         public ISaveResult Save(object saveParameters)
         {

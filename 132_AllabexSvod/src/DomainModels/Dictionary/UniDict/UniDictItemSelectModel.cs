@@ -18,6 +18,13 @@ namespace Allabex.Svod.DomainModels.Dictionary.UniDict
         /// <summary>The identifier the list is opened with.</summary>
         public new UniDictItemSelectIdentifier OutcomeIdentifier => Identifier as UniDictItemSelectIdentifier;
 
+        /// <summary>Keeps the model under its key (its type, data source, entity and the identifier it now has) where the screens find it.</summary>
+        public void Store()
+        {
+            Allabex.Core.DomainModels.Storage.ModelSeeker.Store(
+                new Allabex.Core.DomainModels.Storage.ModelKey(GetType(), DataSource, EntityID, OutcomeIdentifier), this);
+        }
+
         /// <summary>
         /// Forgets the rows of the dictionary <paramref name="dictionLink"/> kept on the client for the
         /// date, budget, organisation and data source given. The loaders keep no such cache (the rows

@@ -37,6 +37,27 @@ namespace Allabex.Svod.DomainModels.Dictionary.UniDict
             return data;
         }
 
+        /// <summary>
+        /// The rows of the dictionary <paramref name="dictionLink"/> as <see cref="LoadDictionary(IBackgroundHandler, DataSource, Dictionary{int, DataTable}, int)"/>
+        /// gives them, kept in <paramref name="dictionaries"/> (null: read anew and kept nowhere).
+        /// </summary>
+        public static DataSet GetData(IBackgroundHandler bgHandler, DataSource dataSource, int dictionLink, Dictionary<int, DataTable> dictionaries)
+        {
+            return LoadDictionary(bgHandler, dataSource, dictionaries ?? new Dictionary<int, DataTable>(), dictionLink);
+        }
+
+        /// <summary>
+        /// The rows of the dictionary <paramref name="dictionLink"/> as the overload without a filter gives them. A filter of the
+        /// dictionary's structure is shown in no part, so only none (null) is taken.
+        /// </summary>
+        public static DataSet LoadDictionary(IBackgroundHandler bgHandler, DataSource dataSource, Dictionary<int, DataTable> dictionaries, int dictionLink,
+            object structureFilter)
+        {
+            if (structureFilter != null)
+                throw new System.NotSupportedException("A filter of the structure of a universal dictionary is shown in no part.");
+            return LoadDictionary(bgHandler, dataSource, dictionaries, dictionLink);
+        }
+
         /// <summary>The rows of the dictionary <paramref name="dictionLink"/> (see the overload with a background handler).</summary>
         public static DataSet LoadDictionary(DataSource dataSource, Dictionary<int, DataTable> dictionaries, int dictionLink)
         {

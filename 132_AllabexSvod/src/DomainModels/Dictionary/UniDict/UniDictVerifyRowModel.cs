@@ -1,3 +1,5 @@
+using System;
+using Allabex.Core.Multithreading;
 using Allabex.Core.DomainControllers.Abstract;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Abstract;
@@ -14,6 +16,12 @@ namespace Allabex.Svod.DomainModels.Dictionary.UniDict
         public UniDictVerifyRowModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
             : base(baseModelDeps, loadDataProxy)
         {
+        }
+
+        /// <summary>Reads the rows of the universal dictionary <paramref name="dictionLink"/> that are checked on this screen.</summary>
+        public void GetUniDictRows(IBackgroundHandler bgHandler, int dictionLink)
+        {
+            throw new NotSupportedException("Which rows of a universal dictionary are checked, and how, is shown in no part.");
         }
     }
 }

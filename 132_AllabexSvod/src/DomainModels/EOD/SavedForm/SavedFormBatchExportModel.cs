@@ -22,6 +22,14 @@ namespace Allabex.Svod.DomainModels.EOD.SavedForm
     {
         public DataSource DataSource { get; set; }
 
+        private Allabex.Meta.Images.FileLoader m_fileLoader;
+
+        /// <summary>The loader of the documents storage of the model's data source (made when first asked for).</summary>
+        public Allabex.Meta.Images.FileLoader FileLoader
+        {
+            get { return m_fileLoader ?? (m_fileLoader = Allabex.Meta.Images.FileLoader.Get(DataSource)); }
+        }
+
         public EntityIdentifier EntityID { get; set; }
 
         /// <summary>The identifier the export was opened with (its period).</summary>

@@ -29,6 +29,12 @@ namespace Allabex.Svod.DomainModels.EOD.SavedForm
         /// <summary>The data sources the reports are read from.</summary>
         public SvodDataSourcesMap DataSourcesMap { get; set; }
 
+        /// <summary>Loads the list of the reports of the identifier (as <see cref="BaseDictionaryModel.Build"/>, without blocking).</summary>
+        public Task BuildAsync(object parameters = null, CancellationToken cancellationToken = default)
+        {
+            return ReloadAsync(Identifier, cancellationToken);
+        }
+
         /// <summary>The data of the reports and their children to export (an export done by parts).</summary>
         public DataSet GetSavedFormsExportData(IBackgroundHandler bgHandler, SavedFormsExportContext context)
         {
@@ -93,6 +99,19 @@ namespace Allabex.Svod.DomainModels.EOD.SavedForm
             public List<string> CreatedFiles { get; set; }
 
             public string ExportedFile { get; set; }
+
+            /// <summary>The documents made, one per report.</summary>
+            public List<ExportedDocument> ExportedDocuments { get; set; } = new List<ExportedDocument>();
+        }
+
+        /// <summary>A document an export made.</summary>
+        public class ExportedDocument
+        {
+            /// <summary>The file of the document.</summary>
+            public string FileName { get; set; }
+
+            /// <summary>What the document holds (its first row: ORGANIZATION_CODE, the organisation of the report).</summary>
+            public DataTable ExportInfo { get; set; }
         }
     }
 }

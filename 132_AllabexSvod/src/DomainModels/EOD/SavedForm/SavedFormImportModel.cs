@@ -66,6 +66,12 @@ namespace Allabex.Svod.DomainModels.EOD.SavedForm
         }
 
         /// <summary>The heading line of the protocol of an import step.</summary>
+        /// <summary>Imports the saved reports of the Excel file <paramref name="file"/> (<paramref name="tempDir"/>: the folder of the temporary files).</summary>
+        public static SavedFormImportResult ImportExcelFiles(DataSource dataSource, IBackgroundHandler bgHandler, string file, string tempDir)
+        {
+            throw new NotSupportedException("The format of the Excel files of saved reports is not known.");
+        }
+
         public static string ProtocolSource(IBackgroundHandler bgHandler)
         {
             throw new NotSupportedException("The form of the import protocol is not known.");

@@ -103,6 +103,15 @@ namespace Allabex.Svod.DomainModels.Report.ReportCalculations
             throw new System.NotSupportedException(CALCULATION_NOT_KNOWN);
         }
 
+        /// <summary>The protocol (HTML) of the last calculation <see cref="GetData"/> made.</summary>
+        public string FullProtocol { get; private set; }
+
+        /// <summary>Makes the calculation the model was opened for (a check of the control sums of its identifier) and keeps its protocol.</summary>
+        public void GetData()
+        {
+            throw new System.NotSupportedException(CALCULATION_NOT_KNOWN);
+        }
+
         /// <summary>Creates the saved forms of the rows <paramref name="dictList"/> (in the model's data source) and fills them.</summary>
         public SvodSaveResult CreateAndAutofill(DictionaryList dictList)
         {

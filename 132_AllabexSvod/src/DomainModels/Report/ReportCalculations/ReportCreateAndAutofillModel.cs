@@ -13,5 +13,8 @@ namespace Allabex.Svod.DomainModels.Report.ReportCalculations
             : base(baseModelDeps, loadDataProxy)
         {
         }
+
+        /// <summary>The data sources (by their link) the reports are created and autofilled from, as the screen picks them.</summary>
+        public Allabex.Core.Collections.SerializableDictionary<int, Allabex.Core.Data.DataSource> DataSources { get; set; }
     }
 }

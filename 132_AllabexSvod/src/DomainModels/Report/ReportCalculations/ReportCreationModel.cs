@@ -57,6 +57,58 @@ namespace Allabex.Svod.DomainModels.Report.ReportCalculations
             return m_attributeEditTables.TryGetValue(formLink, out table) ? table : null;
         }
 
+        /// <summary>
+        /// The table the attributes of the form <paramref name="formLink"/> are edited in among the tables of <paramref name="data"/>
+        /// (named as <see cref="Allabex.Svod.DomainModels.Report.SavedForm.ReportNewTaskModel.GetAttributeEditTableName"/> names it); null when it has none.
+        /// </summary>
+        public static DataTable GetAttributeEditTable(DataSet data, int formLink)
+        {
+            var name = Allabex.Svod.DomainModels.Report.SavedForm.ReportNewTaskModel.GetAttributeEditTableName(formLink);
+            return data != null && data.Tables.Contains(name) ? data.Tables[name] : null;
+        }
+
+        /// <summary>
+        /// The rows of the attribute tables the creation shows, by the name of the table
+        /// (<see cref="Allabex.Svod.Utils.Structures.Report.SavedForm.ReportAttributesManager.GetAttributeTableName"/>).
+        /// </summary>
+        public Dictionary<string, List<DataRow>> VisibleAttributeRows { get; } = new Dictionary<string, List<DataRow>>();
+
+        /// <summary>Whether the creation shows one row of the attributes of the form <paramref name="formLink"/>.</summary>
+        public bool IsOneRowVisible(int formLink)
+        {
+            List<DataRow> rows;
+            return VisibleAttributeRows.TryGetValue(Allabex.Svod.Utils.Structures.Report.SavedForm.ReportAttributesManager.GetAttributeTableName(formLink), out rows)
+                && rows.Count == 1;
+        }
+
+        /// <summary>The rows of the attributes of the form <paramref name="formLink"/> (one report each); null before they are loaded.</summary>
+        public List<DataRow> GetAttributeDataRows(int formLink)
+        {
+            var table = GetAttributeEditTable(formLink);
+            return table == null ? null : System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(System.Linq.Enumerable.Cast<DataRow>(table.Rows),
+                r => r.RowState != DataRowState.Deleted));
+        }
+
+        /// <summary>The form <paramref name="formLink"/> of the dictionary of report forms (dbo.get_dict_forms); null when there is none.</summary>
+        public DataRow GetFormRow(int formLink)
+        {
+            var forms = Allabex.Svod.DomainModels.Abstract.LoadDataModel2.GetDictForms(null, formLink,
+                new Allabex.Svod.DomainModels.Abstract.LoadDataContext2(DataSource));
+            return forms.Rows.Count > 0 ? forms.Rows[0] : null;
+        }
+
+        /// <summary>The name of the image of the window of the creation. Which image it shows is shown in no part.</summary>
+        public static string GetIcon(ReportCreationIdentifier identifier)
+        {
+            throw new System.NotSupportedException("Which image the window of the creation of reports shows is shown in no part.");
+        }
+
+        /// <summary>The title of the window of the creation. Which title it shows is shown in no part.</summary>
+        public static string GetTitle(ReportCreationIdentifier identifier)
+        {
+            throw new System.NotSupportedException("Which title the window of the creation of reports shows is shown in no part.");
+        }
+
         /// <summary>Loads the tables of the form.</summary>
         public void LoadFormTables(IBackgroundHandler bgHandler, int formLink)
         {

@@ -69,6 +69,18 @@ namespace Allabex.Svod.DomainModels.Report.ReportCalculations
             throw new System.NotSupportedException(LOAD_NOT_KNOWN);
         }
 
+        /// <summary>The name of the image of the window of the creation. Which image it shows is shown in no part.</summary>
+        public static string GetIcon(ReportCreationIdentifier identifier)
+        {
+            throw new System.NotSupportedException("Which image the window of the creation of reports shows is shown in no part.");
+        }
+
+        /// <summary>The title of the window of the creation. Which title it shows is shown in no part.</summary>
+        public static string GetTitle(ReportCreationIdentifier identifier)
+        {
+            throw new System.NotSupportedException("Which title the window of the creation of reports shows is shown in no part.");
+        }
+
         public ISaveResult Save(object saveParameters)
         {
             return new SvodSaveResult();

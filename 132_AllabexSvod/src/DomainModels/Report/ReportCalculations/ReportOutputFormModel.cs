@@ -46,6 +46,18 @@ namespace Allabex.Svod.DomainModels.Report.ReportCalculations
             throw new System.NotSupportedException(NOT_KNOWN);
         }
 
+        /// <summary>The values the output form can be filtered by, read in the background work <paramref name="bgHandler"/>.</summary>
+        public DataTable GetFilterData(Allabex.Core.Multithreading.IBackgroundHandler bgHandler)
+        {
+            return GetFilterData();
+        }
+
+        /// <summary>The result of the output form (see <see cref="GetResult(Stream)"/>), built in the background work <paramref name="bgHandler"/>.</summary>
+        public DataSet GetResult(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, Stream outputStream)
+        {
+            return GetResult(outputStream);
+        }
+
         public ISaveResult Save(object saveParameters)
         {
             return new SvodSaveResult();

@@ -18,5 +18,14 @@ namespace Allabex.Svod.DomainModels.Report.ReportCalculations
 
         /// <summary>What the check was opened for.</summary>
         public new ReportCalculationsIdentifier OutcomeIdentifier => ((BaseModel)this).Identifier as ReportCalculationsIdentifier;
+
+        /// <summary>
+        /// The message the running check left about how far it is (<paramref name="value"/>: the flag its timer passes).
+        /// Where a check of the control sums keeps its progress is shown in no part, so this refuses.
+        /// </summary>
+        public string GetBackGroundMessage(bool value)
+        {
+            throw new System.NotSupportedException("Where a check of the control sums keeps its progress is shown in no part.");
+        }
     }
 }

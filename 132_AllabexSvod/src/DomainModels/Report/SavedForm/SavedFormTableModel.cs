@@ -34,5 +34,17 @@ namespace Allabex.Svod.DomainModels.Report.SavedForm
 
         /// <summary>The table is a transform table (its rows are made from the sidewall and the groups).</summary>
         public bool IsTransformTable { get; set; }
+
+        /// <summary>
+        /// The filters (each a condition on the dictionary's rows) the dictionary filter <paramref name="dictFilter"/> of an attribute
+        /// or a column makes for a cell of <paramref name="row"/> of a saved form, with the attributes <paramref name="attributes"/>
+        /// and the values <paramref name="additionalParams"/> (PERIOD, LINK_ORGANIZATION, LINK_BUDGET, DATASOURCE) it may name.
+        /// How such a filter is written and evaluated is shown in no part, so this refuses.
+        /// </summary>
+        public static List<string> GetColumnDictionaryFilters(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, object savedFormModel, object tableModel,
+            System.Data.DataTable attributes, object dictFilter, System.Data.DataRow row, Dictionary<string, object> additionalParams = null)
+        {
+            throw new System.NotSupportedException("How the dictionary filter of an attribute is written and evaluated is shown in no part.");
+        }
     }
 }

@@ -29,6 +29,9 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
         /// <summary>The key the list's model is kept under (e.g. while a batch of its reports waits to be printed).</summary>
         ModelKey Key { get; }
 
+        /// <summary>Keeps the model under <see cref="Key"/> (e.g. while a batch of its reports waits to be printed).</summary>
+        void Store();
+
         /// <summary>The print options of the batch of reports waiting to be printed.</summary>
         DataTable PrintOptions { get; set; }
 
@@ -67,5 +70,44 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
 
         /// <summary>Makes the given versions the active versions of their reports.</summary>
         void RestoreReports(List<SavedFormOpenInfo> savedForms);
+
+        /// <summary>The reports the last hiding or showing of the reports not created yet changed (to be shown anew).</summary>
+        List<SavedFormOpenInfo> LastSavedFormsFilled { get; }
+
+        /// <summary>Hides the reports not created yet among <paramref name="rows"/>.</summary>
+        void HideNotCreatedSavedForms(List<DataRow> rows);
+
+        /// <summary>Shows again the reports not created yet among <paramref name="rows"/>.</summary>
+        void ShowNotCreatedSavedForms(List<DataRow> rows);
+
+        /// <summary>Copies the reports <paramref name="savedForms"/> to the period, budget and organization given (deleting the copied ones when asked).</summary>
+        void CopyReports(List<SavedFormOpenInfo> savedForms, Period period, int budgetLink, int organizationLink, bool deleteReports);
+
+        /// <summary>The protocol (HTML) of the last copying of reports; null when none was made.</summary>
+        string GetReportCopyProtocol();
+
+        /// <summary>Creates the saved form of the report <paramref name="identifier"/> before it is opened in <paramref name="viewContext"/>.</summary>
+        void CreateSavedForm(ReportIdentifier identifier, Allabex.Core.Views.Abstract.ViewContext.ViewContext viewContext, Allabex.Svod.Views.ViewStates.ReportViewState viewState);
+
+        /// <summary>The file of the data of the saved form <paramref name="savedFormLink"/> of the task <paramref name="taskLink"/>.</summary>
+        byte[] GetSavedFormDataFileBinary(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, int taskLink, int savedFormLink);
+
+        /// <summary>The connection to the data base of the list.</summary>
+        Allabex.DbClient.ConnectionSettings GetSvodConnection();
+
+        /// <summary>The statuses (their links) the user may set the reports to.</summary>
+        List<int> GetStatusesForSavedForm();
+
+        /// <summary>Sets the reports <paramref name="savedForms"/> to the status they were checked for.</summary>
+        Allabex.Svod.Utils.Structures.SvodSaveResult SetSavedFormStatus(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, List<SavedFormOpenInfo> savedForms);
+
+        /// <summary>Fills the context of the signing of reports <paramref name="context"/> with what is signed.</summary>
+        void FillSignContext(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, Allabex.Svod.Utils.Structures.EDS.EdsSavedFormSignContext context);
+
+        /// <summary>Keeps the signatures the signing <paramref name="signContext"/> made.</summary>
+        Allabex.Svod.Utils.Structures.SvodSaveResult SaveEds(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, Allabex.Svod.Utils.Structures.EDS.EdsSignContext signContext);
+
+        /// <summary>Marks the data of the reports the signing <paramref name="signContext"/> signed as signed.</summary>
+        void SignData(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, Allabex.Svod.Utils.Structures.EDS.EdsSignContext signContext);
     }
 }

@@ -78,5 +78,29 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
 
         /// <summary>The values of the form's attributes.</summary>
         public SerializableDictionary<string> Attributes { get; set; }
+
+        /// <summary>The period of the report (<see cref="PeriodType"/>, <see cref="PeriodNumber"/>, <see cref="Year"/>).</summary>
+        public Allabex.Svod.Utils.Structures.Report.SavedForm.Period Period
+        {
+            get { return new Allabex.Svod.Utils.Structures.Report.SavedForm.Period(PeriodType, PeriodNumber, Year); }
+            set
+            {
+                PeriodType = (byte)value.SafeType;
+                PeriodNumber = value.Number ?? 0;
+                Year = value.Year;
+            }
+        }
+
+        /// <summary>The table the values of the form's attributes are edited in (its first row: the report's).</summary>
+        public DataTable AttributeEditTable { get; set; }
+
+        /// <summary>The dictionary of the task attributes.</summary>
+        public Allabex.Svod.Utils.Structures.Dictionary.SystemDictions.AttributesDictionary AttributesDictionary { get; set; }
+
+        /// <summary>The manager of the task attributes of the form.</summary>
+        public Allabex.Svod.Utils.Structures.Dictionary.SystemDictions.FormAttributesManager AttributesManager { get; set; }
+
+        /// <summary>The statuses a report may take (by link: name).</summary>
+        public System.Collections.Generic.Dictionary<int, string> Statuses { get; set; }
     }
 }

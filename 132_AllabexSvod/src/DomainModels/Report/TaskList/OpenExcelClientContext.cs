@@ -20,5 +20,8 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
 
         /// <summary>The zoom of the opened sheets, in percent.</summary>
         public int Zoom { get; set; }
+
+        /// <summary>The document of the commands the client is given.</summary>
+        public Allabex.Svod.Utils.Reports.XmlBuilderContext XmlContext { get; } = new Allabex.Svod.Utils.Reports.XmlBuilderContext();
     }
 }

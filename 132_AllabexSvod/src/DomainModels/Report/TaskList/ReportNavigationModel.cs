@@ -44,6 +44,12 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
         /// <summary>The user's settings of the navigation.</summary>
         public ReportNavigationSettings Settings { get; set; } = new ReportNavigationSettings();
 
+        /// <summary>The selections as the tree of the navigation shows them (in the selection mode, in place of the forms).</summary>
+        public ITree<Allabex.Core.DomainObjects.Nodes.INavigationItem> LoadSelections(IBackgroundHandler backgroundHandler)
+        {
+            throw new NotSupportedException("How the selections are laid out as the tree of the report navigation is shown in no part.");
+        }
+
         /// <summary>Replaces the identifier (the next reload works with the new mode).</summary>
         /// <summary>
         /// The hierarchy of the groups of report forms (dbo.report_group_tree_get: link_group, link_parent,

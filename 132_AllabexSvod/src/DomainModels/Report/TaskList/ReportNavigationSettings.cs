@@ -9,7 +9,7 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
         public bool? AutoUpdateReportList { get; set; }
 
         /// <summary>How the nodes of the budget tree are shown.</summary>
-        public object TreeNodeSettings { get; set; }
+        public Allabex.Svod.Utils.Structures.BudgetHierarchy.BudgetTreeNodeSettings TreeNodeSettings { get; set; }
 
         /// <summary>How the forms filter is shown (a simple tree or grouped).</summary>
         public Allabex.Svod.Utils.Enums.SavedFormFormFilterViewMode FormsTreeViewMode { get; set; }

@@ -31,6 +31,18 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
 
         private ReportTaskListIdentifier m_identifier;
 
+        /// <summary>
+        /// The reports of several data bases (<paramref name="contexts"/>: each with its period, forms
+        /// and nodes of the tree) in one list for <paramref name="mode"/>, with the reports not created
+        /// yet when <paramref name="loadNotCreatedSavedForms"/> is set. Which reports the list of the
+        /// exchange takes (the ones not created, the deleted ones) is shown in no part, so it refuses.
+        /// </summary>
+        public static Allabex.Core.Data.RelationalOutcome GetReportsInPeriods(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, bool loadNotCreatedSavedForms,
+            List<SavedFormListLoadContext> contexts, TaskListMode mode)
+        {
+            throw new NotSupportedException("The list of the reports of several data bases for the exchange (the reports not created, the deleted ones) is shown in no part.");
+        }
+
         public ReportTaskListModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
             : base(baseModelDeps, loadDataProxy)
         {
@@ -45,6 +57,12 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
         public ModelKey BpmsKey => new ModelKey(GetType(), DataSource, EntityID, m_identifier, "BPMS");
 
         public ModelKey Key => new ModelKey(GetType(), DataSource, EntityID, m_identifier);
+
+        /// <summary>Keeps the model under <see cref="Key"/> (e.g. while a batch of its reports waits to be printed).</summary>
+        public void Store()
+        {
+            ModelSeeker.Store(Key, this);
+        }
 
         public DataTable PrintOptions { get; set; }
 
@@ -183,6 +201,87 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
                     }
                 }).GetAwaiter().GetResult();
             }
+        }
+
+        /// <summary>Drops every change of the versions of the list not written yet.</summary>
+        public void FullReject()
+        {
+            Versions?.RejectChanges();
+        }
+
+        /// <summary>The reports the last hiding or showing of the reports not created yet changed (to be shown anew).</summary>
+        public List<SavedFormOpenInfo> LastSavedFormsFilled { get; } = new List<SavedFormOpenInfo>();
+
+        /// <summary>Hides the reports not created yet among <paramref name="rows"/>. Where the hidden reports are kept is shown in no part.</summary>
+        public void HideNotCreatedSavedForms(List<DataRow> rows)
+        {
+            throw new NotSupportedException("Where the hidden reports not created yet are kept is shown in no part.");
+        }
+
+        /// <summary>Shows again the reports not created yet among <paramref name="rows"/>. Where the hidden reports are kept is shown in no part.</summary>
+        public void ShowNotCreatedSavedForms(List<DataRow> rows)
+        {
+            throw new NotSupportedException("Where the hidden reports not created yet are kept is shown in no part.");
+        }
+
+        /// <summary>Copies the reports <paramref name="savedForms"/> to the period, budget and organization given. How reports are copied is shown in no part.</summary>
+        public void CopyReports(List<SavedFormOpenInfo> savedForms, Period period, int budgetLink, int organizationLink, bool deleteReports)
+        {
+            throw new NotSupportedException("How reports are copied to another period, budget or organization is shown in no part.");
+        }
+
+        /// <summary>The protocol (HTML) of the last copying of reports; null: none was made (<see cref="CopyReports"/> refuses).</summary>
+        public string GetReportCopyProtocol()
+        {
+            return null;
+        }
+
+        /// <summary>Creates the saved form of the report <paramref name="identifier"/>. How a saved form is created is shown in no part.</summary>
+        public void CreateSavedForm(ReportIdentifier identifier, Allabex.Core.Views.Abstract.ViewContext.ViewContext viewContext, Allabex.Svod.Views.ViewStates.ReportViewState viewState)
+        {
+            throw new NotSupportedException("How a saved form is created for a task is shown in no part.");
+        }
+
+        /// <summary>The file of the data of the saved form. Where it is kept and in what format is shown in no part.</summary>
+        public byte[] GetSavedFormDataFileBinary(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, int taskLink, int savedFormLink)
+        {
+            throw new NotSupportedException("Where the data file of a saved form is kept and in what format is shown in no part.");
+        }
+
+        /// <summary>The connection to the data base of the list (its data source's).</summary>
+        public Allabex.DbClient.ConnectionSettings GetSvodConnection()
+        {
+            return DataSource?.ConnectionSettings;
+        }
+
+        /// <summary>The statuses the user may set the reports to. The user's rights on statuses are shown in no part.</summary>
+        public List<int> GetStatusesForSavedForm()
+        {
+            throw new NotSupportedException("The user's rights on the statuses of reports are shown in no part.");
+        }
+
+        /// <summary>Sets the reports to the status they were checked for. Which status that is (it is not passed) is shown in no part.</summary>
+        public Allabex.Svod.Utils.Structures.SvodSaveResult SetSavedFormStatus(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, List<SavedFormOpenInfo> savedForms)
+        {
+            throw new NotSupportedException("Which status the checked reports are set to is shown in no part.");
+        }
+
+        /// <summary>Fills the context of the signing of reports. The signing of reports is shown in no part.</summary>
+        public void FillSignContext(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, Allabex.Svod.Utils.Structures.EDS.EdsSavedFormSignContext context)
+        {
+            throw new NotSupportedException("The signing of reports is shown in no part.");
+        }
+
+        /// <summary>Keeps the signatures of a signing. The signing of reports is shown in no part.</summary>
+        public Allabex.Svod.Utils.Structures.SvodSaveResult SaveEds(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, Allabex.Svod.Utils.Structures.EDS.EdsSignContext signContext)
+        {
+            throw new NotSupportedException("The signing of reports is shown in no part.");
+        }
+
+        /// <summary>Marks the signed data as signed. The signing of reports is shown in no part.</summary>
+        public void SignData(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, Allabex.Svod.Utils.Structures.EDS.EdsSignContext signContext)
+        {
+            throw new NotSupportedException("The signing of reports is shown in no part.");
         }
 
         /// <summary>The list's row of the version <paramref name="savedForm"/> names; null when the list lacks it.</summary>

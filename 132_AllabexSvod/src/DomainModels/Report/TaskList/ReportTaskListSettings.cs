@@ -27,5 +27,8 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
 
         /// <summary>How two reports of the list are compared.</summary>
         public SavedFormCompareMode CompareMode { get; set; }
+
+        /// <summary>What a change of the status of reports does when not all their attached files are signed.</summary>
+        public ReportsWithNotSignedFilesStatusChangeAction ReportsWithNotSignedFilesStatusChangeAction { get; set; }
     }
 }

@@ -6,7 +6,7 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract
     /// What to load through a stored procedure: the procedure and its integer and string arguments
     /// (by the names of the procedure's parameters); the entity names the load.
     /// </summary>
-    public class LoadDataIdentifier
+    public class LoadDataIdentifier : Allabex.Core.Identifiers.IOutcomeIdentifier
     {
         public string EntityID { get; set; }
 
@@ -16,6 +16,8 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract
         public SerializableDictionary<string, int?> StoredProcedureIntParams { get; set; }
 
         public SerializableDictionary<string, string> StoredProcedureStringParams { get; set; }
+
+        public SerializableDictionary<string, System.Guid?> StoredProcedureGuidParams { get; set; }
 
         /// <summary>The records (links) the screen opened with the identifier works on.</summary>
         public System.Collections.Generic.List<int> Links { get; set; }

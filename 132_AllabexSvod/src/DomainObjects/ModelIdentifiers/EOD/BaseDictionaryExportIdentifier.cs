@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Allabex.Core.Collections;
 
 namespace Allabex.Svod.DomainObjects.ModelIdentifiers.EOD
 {
@@ -19,5 +20,8 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.EOD
         }
 
         public string BaseDictionaryID { get; set; }
+
+        /// <summary>The extra parameters of the read (the table read: "TableName", its descriptions: "TableDescriptions").</summary>
+        public SerializableDictionary<string, object> AdditionalParameters { get; set; } = new SerializableDictionary<string, object>();
     }
 }

@@ -24,6 +24,12 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Options
             FormLink = formLink;
         }
 
+        /// <param name="tableLink">Link of the table of the report printed alone (null: several reports, or none named).</param>
+        public PrintOptionsIdentifier(int? tableLink)
+        {
+            TableLink = tableLink;
+        }
+
         public PrintOptionsIdentifier(List<SavedFormOpenInfo> savedForms)
         {
             SavedForms = savedForms;
@@ -33,6 +39,9 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Options
 
         /// <summary>Link of the form (or of the print form) the options are of.</summary>
         public int FormLink { get; set; }
+
+        /// <summary>Link of the table of the report printed alone (null: not named).</summary>
+        public int? TableLink { get; set; }
 
         /// <summary>The saved forms the options are of.</summary>
         public List<SavedFormOpenInfo> SavedForms { get; set; }

@@ -10,5 +10,8 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.RouteAgreement
         public int RouteAgreementLink { get; set; }
 
         public int? CopyLink { get; set; }
+
+        /// <summary>The route is not stored yet (its link is negative).</summary>
+        public bool IsNewOutcome => RouteAgreementLink < 0;
     }
 }

@@ -32,6 +32,14 @@ namespace Allabex.Svod.Utils.Structures.Dictionary
         public bool CheckDictionPermisssion { get; set; }
 
         /// <summary>
+        /// The toolbar of the entity's list (its buttons under the root, each with its command code and caption), as the
+        /// host that shows the list builds it; empty until the host fills it.
+        /// </summary>
+        [XmlIgnore]
+        public Allabex.Core.Tree.INode<Allabex.Core.DomainObjects.Nodes.ToolbarNode> ToolbarsManager { get; } =
+            Allabex.Core.Tree.NodeTree<Allabex.Core.DomainObjects.Nodes.ToolbarNode>.Provider.NewTree().Root;
+
+        /// <summary>
         /// The empty data set the entity's records are saved in; the entity's save schema (its tables and
         /// columns) is shown nowhere, so it is not made.
         /// </summary>

@@ -19,7 +19,7 @@ namespace Allabex.Svod.Views.UI.Abstract
     /// items on the desktop, to save, to run a task and to take signed data; it shows protocols and the
     /// signing dialog.
     /// </summary>
-    public interface IBaseSvodView : IView
+    public interface IBaseSvodView : IView, IShowProtocol
     {
         event AsyncViewEventHandler<IBaseSvodView, ObjectGroupOperationEventArgs> OpenUserSettingsAsync;
 
@@ -83,6 +83,12 @@ namespace Allabex.Svod.Views.UI.Abstract
         void ShowHtmlProtocol(string protocol);
 
         void ShowHtmlProtocol(string protocol, string caption);
+
+        /// <summary>
+        /// Shows the protocol with its caption; <paramref name="value"/> is the flag the report views take with it
+        /// (see IReportView); a view that has no use of it shows the protocol as <see cref="ShowHtmlProtocol(string, string)"/> does.
+        /// </summary>
+        void ShowHtmlProtocol(string protocol, string caption, bool value) => ShowHtmlProtocol(protocol, caption);
 
         /// <summary>Whether the view holds changes not saved yet.</summary>
         bool HaveChanges { get; }

@@ -13,14 +13,14 @@ namespace Allabex.Svod.Views.UI.Abstract
     /// </summary>
     public interface ISavedFormImportView : IBaseDoImportView, IBaseSvodView, ISelectedView, IShowProtocol
     {
-        event ViewEventHandler<ISavedFormImportView, SavedFormsOperationEventArgs> CheckInsideKS;
-        event ViewEventHandler<ISavedFormImportView, EventArgs> GetProgressMessage;
+        event ViewEventHandler<ISavedFormImportView, Allabex.Svod.Views.UI.Report.SavedForm.CheckInsideRulesEventArgs> CheckInsideKS;
+        event ViewEventHandler<ISavedFormImportView, ViewEventArgs> GetProgressMessage;
         event ViewEventHandler<ISavedFormImportView, OpenReportProtocolEventArgs> OpenProtocol;
         event ViewEventHandler<ISavedFormImportView, OpenReportEventArgs> OpenReport;
         event ViewEventHandler<ISavedFormImportView, ObjectGroupOperationEventArgs> SelectFormAttributes;
 
         IEnumerable<int> CheckedRows { get; }
-        object TempDir { get; }
+        string TempDir { get; }
 
         void AfterPrepare(List<int> savedFormLinks);
         void OnImportFinished();

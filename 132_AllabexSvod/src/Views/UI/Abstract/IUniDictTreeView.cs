@@ -9,6 +9,9 @@ namespace Allabex.Svod.Views.UI.Abstract
     /// </summary>
     public interface IUniDictTreeView : IShowProtocol, IBaseExportView, IBaseImportView, IDataActualizationView
     {
+        /// <summary>Shows the protocol (HTML) of an operation on the dictionaries (an import).</summary>
+        void ShowHtmlProtocol(string protocol);
+
         event ViewEventHandler<IUniDictTreeView, ObjectGroupOperationEventArgs> BackgroundOperation;
         event ViewEventHandler<IUniDictTreeView, System.EventArgs> ClearCache;
         event ViewEventHandler<IUniDictTreeView, System.EventArgs> ClearCacheFull;

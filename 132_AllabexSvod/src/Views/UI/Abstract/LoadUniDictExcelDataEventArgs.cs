@@ -9,6 +9,6 @@ namespace Allabex.Svod.Views.UI.Abstract
     {
         public DataTable ExcelData { get; set; }
 
-        public object Options { get; set; }
+        public UniDictExcelLoadOptions Options { get; set; }
     }
 }

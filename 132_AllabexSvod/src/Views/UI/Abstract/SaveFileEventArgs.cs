@@ -7,7 +7,7 @@ namespace Allabex.Svod.Views.UI.Abstract
     /// </summary>
     public class SaveFileEventArgs : EventArgs
     {
-        public IEnumerable<string> FilePathes { get; set; }
+        public List<string> FilePathes { get; set; }
 
         public List<int> SuccesfullySavedFileLinks { get; set; }
     }

@@ -9,6 +9,6 @@ namespace Allabex.Svod.Views.UI.CheckSums
 
         public int RuleLink { get; set; }
 
-        public object Order { get; set; }
+        public string Order { get; set; }
     }
 }

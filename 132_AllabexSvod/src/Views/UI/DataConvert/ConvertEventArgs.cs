@@ -5,6 +5,6 @@ namespace Allabex.Svod.Views.UI.DataConvert
     /// </summary>
     public class ConvertEventArgs : EventArgs
     {
-        public string Description { get; set; }
+        public DataConvertDescription Description { get; set; }
     }
 }

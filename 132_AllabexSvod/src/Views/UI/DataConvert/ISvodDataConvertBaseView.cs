@@ -13,5 +13,8 @@ namespace Allabex.Svod.Views.UI.DataConvert
 
         /// <summary>The user asks to open the protocol of a conversion.</summary>
         event ViewEventHandler<ISvodDataConvertBaseView, OpenProtocolEventArgs> OpenProtocol;
+
+        /// <summary>Stops the timer that shows the progress of a conversion.</summary>
+        void DisposeTimer();
     }
 }

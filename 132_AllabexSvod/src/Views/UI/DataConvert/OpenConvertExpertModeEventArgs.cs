@@ -5,6 +5,6 @@ namespace Allabex.Svod.Views.UI.DataConvert
     /// </summary>
     public class OpenConvertExpertModeEventArgs : EventArgs
     {
-        public object ViewState { get; set; }
+        public Allabex.Core.Views.ViewStates.IViewState ViewState { get; set; }
     }
 }

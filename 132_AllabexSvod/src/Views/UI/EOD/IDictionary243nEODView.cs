@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Data;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 
@@ -8,6 +10,6 @@ namespace Allabex.Svod.Views.UI.EOD
     /// </summary>
     public interface IDictionary243nEODView : IBaseDictionaryView, ISelectedView
     {
-        object GetCheckedRows(bool value);
+        List<DataRow> GetCheckedRows(bool value);
     }
 }

@@ -9,7 +9,7 @@ namespace Allabex.Svod.Views.UI.User
     {
         public string OperationCode { get; set; }
 
-        public object Columns { get; set; }
+        public List<string> Columns { get; set; }
 
         public object Value { get; set; }
 

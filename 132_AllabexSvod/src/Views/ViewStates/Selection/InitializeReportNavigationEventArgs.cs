@@ -9,7 +9,7 @@ namespace Allabex.Svod.Views.ViewStates.Selection
 
         public bool LoadBudgetTree { get; set; }
 
-        public object ProfileSettings { get; set; }
+        public ReportNavigationProfileSettings ProfileSettings { get; set; }
 
         public bool LoadFormsTree { get; set; }
     }

@@ -38,5 +38,14 @@ namespace Allabex.Webservice.Lib.Client
                 Credentials = new NetworkCredential(config.ProxyLogin, config.ProxyPassword)
             };
         }
+
+        /// <summary>
+        /// Imports the users of the authorization service into the database <paramref name="dataBase"/> on
+        /// <paramref name="server"/>, signed in as <paramref name="userName"/>.
+        /// </summary>
+        public static void ImportUsers(string userName, string password, Allabex.DbClient.DataSourceTypes dataSourceType, string server, string dataBase)
+        {
+            throw new System.NotSupportedException("The import of users from the authorization service is shown in no part.");
+        }
     }
 }

@@ -59,7 +59,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Export
                         ChooseBox.Show("Ошибка в адресе. Проверьте правильность ввода адреса", "Внимание",
                             ChooseBoxButtons.Ok, ChooseIcons.Error);
                         var viewContext = s as IBackgroundHandlerInViewContext;
-                        ModelUtils.HideFog(viewContext);
+                        ModelUtils.HideFog(viewContext?.ViewContext);
                     }
                     else
                     {

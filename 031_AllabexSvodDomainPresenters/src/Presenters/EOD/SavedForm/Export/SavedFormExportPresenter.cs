@@ -79,7 +79,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Export
                 {
                     if (container.BackgroundHandler.IsBusy)
                     {
-                        container.BackgroundHandler.CancelOperation(true);
+                        container.BackgroundHandler.CancelOperation();
                     }
                 }
                 container.Reset();

@@ -136,7 +136,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Export
         private void timer_Elapsed(object sender, ElapsedEventArgs e)
         {
             System.Timers.Timer timer = (System.Timers.Timer)sender;
-            BaseSvodPresenterUtils.ShowProgressMessageByTimer(timer, this, KillTimer, SimpleModel.Identifier.Guid);
+            BaseSvodPresenterUtils.ShowProgressMessageByTimer(timer, this, DataSource, KillTimer, SimpleModel.Identifier.Guid);
         }
 
         private void KillTimer(System.Timers.Timer timer)

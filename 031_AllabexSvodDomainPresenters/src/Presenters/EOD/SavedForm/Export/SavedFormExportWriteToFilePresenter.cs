@@ -44,7 +44,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Export
             // Unlike the import save step, the task list reload here requests the Host show mode
             // explicitly.
             ReportTaskListPresenter.Reload
-             (this.DataSource, Core.Views.Abstract.ViewShowMode.Host);
+             (this.DataSource, Core.Views.Abstract.ViewContext.ViewShowMode.Host);
 
             base.OnClosed();
         }

@@ -44,7 +44,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Import
         /// </summary>
         public SavedFormImportPresenter(SavedFormImportModel model) : base(model) { m_importPresenterExtender = PresenterProvider.ResolveImportPresenterExtender(this); }
 
-        public override PresenterKey GetSelectablePresenterKey(SelectingViewEventArgs selectingViewArgs)
+        public override Core.DomainControllers.Abstract.Select.SelectablePresenterKey GetSelectablePresenterKey(SelectingViewEventArgs selectingViewArgs)
         {
             // Throws if no extender was resolved.
             return m_importPresenterExtender.GetSelectablePresenterKey(SimpleModel, selectingViewArgs.RelationID);
@@ -102,7 +102,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Import
                 {
                     if (container.BackgroundHandler.IsBusy)
                     {
-                        container.BackgroundHandler.CancelOperation(true);
+                        container.BackgroundHandler.CancelOperation();
                     }
                 }
                 container.Reset();

@@ -216,7 +216,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Import
                         // Tells the check after BeginBackgroundCommand that the handler has run.
                         executed = true;
                         Loggers.Main.Info($"UpdateImportRights BeginBackgroundCommand started");
-                        this.DoUpdateImportRights(value, rowIndexes);
+                        this.DoUpdateImportRights((SerializableDictionary<string>)value, rowIndexes);
                         return true;
                     }).OnCompleted((s, e) =>
                     {

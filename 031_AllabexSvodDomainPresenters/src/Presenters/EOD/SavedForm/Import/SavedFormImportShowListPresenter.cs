@@ -74,9 +74,9 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Import
 
         /// <summary>
         /// Hands the outcome to the import presenter and starts its next step in the host container
-        /// of the given outcome's context.
+        /// of this step's view context.
         /// </summary>
-        private void DoNextBrick(EodOutcome eodOutcome, BaseOutcomeInfo outcomeInfo)
+        private void DoNextBrick(EodOutcome eodOutcome, SavedFormImportShowListModel outcomeInfo)
         {
             var importPresenter = this.ResolveSimplePresenter<SavedFormImportPresenter>();
 
@@ -86,7 +86,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Import
             {
                 Model.Outcome = eodOutcome;
 
-                importPresenter.DoNextBrick(outcomeInfo.Context.HostContainer,
+                importPresenter.DoNextBrick(ViewContext.HostContainer,
                     new Core.Views.Events.EOD.ProcessBrickEventArgs());                
             }
         }
@@ -108,7 +108,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Import
                     .OnProgress(OnProgress));
         }
 
-        public override PresenterKey GetSelectablePresenterKey(SelectingViewEventArgs selectingViewArgs)
+        public override Core.DomainControllers.Abstract.Select.SelectablePresenterKey GetSelectablePresenterKey(SelectingViewEventArgs selectingViewArgs)
         {
             switch (selectingViewArgs.RelationID)
             {

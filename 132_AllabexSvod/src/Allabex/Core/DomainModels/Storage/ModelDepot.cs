@@ -12,7 +12,7 @@ namespace Allabex.Core.DomainModels.Storage
         public Task PutAsync(ModelKey key, object model, object owner, CancellationToken cancellationToken = default)
         {
             cancellationToken.ThrowIfCancellationRequested();
-            ModelSeeker.Store(key, model);
+            ModelSeeker.Store(key, model, owner);
             return Task.CompletedTask;
         }
 

@@ -30,5 +30,18 @@ namespace Allabex.Core.DomainObjects.ReportManager
         /// Link of the document printed.
         /// </summary>
         public object DocLink { get; set; }
+
+        /// <summary>
+        /// Stage the task has reached.
+        /// </summary>
+        public ReportTaskPingEnum ProgressType { get; set; }
+
+        /// <summary>
+        /// Identifier of the task (that of its parameters).
+        /// </summary>
+        public Guid GetTaskId()
+        {
+            return ReportBaseParameters.TaskId;
+        }
     }
 }

@@ -25,5 +25,8 @@ namespace Allabex.Core.DomainObjects.ReportManager
         public string OutputDir { get; set; }
 
         public object[] Params { get; set; }
+
+        /// <summary>The viewer that shows the printed report (see <see cref="ViewerPrintFormat.Viewer"/>).</summary>
+        public string Viewer { get; set; }
     }
 }

@@ -13,5 +13,8 @@ namespace Allabex.Core.EOD.Models
         public List<IRelationalOutcomeSet> List { get; set; }
 
         public TransformDirection Direction { get; set; }
+
+        /// <summary>The tables the steps read from the documents (by entity, e.g. DICTIONARY_BUDG).</summary>
+        public System.Data.DataSet Data { get; set; }
     }
 }

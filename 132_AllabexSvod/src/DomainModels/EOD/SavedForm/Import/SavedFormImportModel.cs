@@ -9,7 +9,7 @@ namespace Allabex.Svod.DomainModels.EOD.SavedForm.Import
     /// <summary>
     /// The model of the import of saved reports (script steps).
     /// </summary>
-    public class SavedFormImportModel : ISimpleModel
+    public class SavedFormImportModel : ISimpleModel, Allabex.Core.DomainModels.IOutcomeInfo
     {
         public DataSource DataSource { get; set; }
 
@@ -26,6 +26,13 @@ namespace Allabex.Svod.DomainModels.EOD.SavedForm.Import
 
         /// <summary>The documents the steps work on.</summary>
         public Allabex.Core.EOD.Models.EodOutcome Outcome { get; set; }
+
+        /// <summary>The outcome info the import's extender is given: the documents of the run.</summary>
+        object Allabex.Core.DomainModels.IOutcomeInfo.Outcome
+        {
+            get { return Outcome; }
+            set { Outcome = (Allabex.Core.EOD.Models.EodOutcome)value; }
+        }
 
         /// <summary>Lets go of what the run left: the documents and the step reached.</summary>
         public void CleanUp()

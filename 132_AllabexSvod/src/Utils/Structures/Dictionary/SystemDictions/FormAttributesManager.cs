@@ -21,6 +21,9 @@ namespace Allabex.Svod.Utils.Structures.Dictionary.SystemDictions
         /// <summary>The descriptions of the attributes by their links.</summary>
         public SerializableDictionary<int, AttributeDescription> AttributesDictionary { get; }
 
+        /// <summary>The attributes the form's tasks are given by, by their links (filled as the form's attributes are loaded).</summary>
+        public SerializableDictionary<int, TaskAttribute> TaskAttributes { get; } = new SerializableDictionary<int, TaskAttribute>();
+
         /// <summary>
         /// Sets the attribute <paramref name="attributeLink"/> of <paramref name="row"/> to the picked record
         /// <paramref name="values"/>: the value of the dictionary's column of the attribute (its order 0 or

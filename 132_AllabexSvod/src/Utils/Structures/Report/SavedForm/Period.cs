@@ -40,6 +40,9 @@ namespace Allabex.Svod.Utils.Structures.Report.SavedForm
         /// <summary>Number of the period, 0 when not set.</summary>
         public int SafeNumber => Number ?? 0;
 
+        /// <summary>The last day of the period (as <see cref="Allabex.Core.Utils.DateUtils.GetPeriodEnd"/> gives it).</summary>
+        public DateTime EndDate => Allabex.Core.Utils.DateUtils.GetPeriodEnd(SafeType, SafeNumber, Year);
+
         /// <summary>The given periods without repeats (the same year, type, number and "all periods" mark), in their order; null stays null.</summary>
         public static List<Period> GetDistinctPeriods(IEnumerable<Period> periods)
         {

@@ -69,6 +69,15 @@ namespace Allabex.Svod.Utils.Structures.Report.SavedForm
         /// <summary>Code of the report form.</summary>
         public string FormCode { get; set; }
 
+        /// <summary>The name of the territory (SOATO) of the saved form's organisation, as a list shows it.</summary>
+        public string SOATOName { get; set; }
+
+        /// <summary>The name of the row (the organisation) of the saved form, as a list shows it.</summary>
+        public string RowName { get; set; }
+
+        /// <summary>The name of the column (the form) of the saved form, as a list shows it.</summary>
+        public string ColumnName { get; set; }
+
         /// <summary>Id of the data source of the saved form (0 when no data source is set).</summary>
         public int DataSourceID => DataSource == null ? 0 : DataSource.Id;
 
@@ -128,5 +137,8 @@ namespace Allabex.Svod.Utils.Structures.Report.SavedForm
 
         /// <summary>Number of the period of the task within its year.</summary>
         public int PeriodNumber { get; set; }
+
+        /// <summary>The period of the task (of <see cref="PeriodType"/>, <see cref="PeriodNumber"/> and <see cref="PeriodYear"/>).</summary>
+        public Period Period => new Period(PeriodType, PeriodNumber, PeriodYear);
     }
 }

@@ -40,6 +40,32 @@ namespace Allabex.Svod.Utils.Structures.Report.SavedForm
             PeriodNumber = savedForm.PeriodNumber;
         }
 
+        /// <summary>
+        /// The saved form <paramref name="savedForm"/> to print or sign; of a saved form known only by
+        /// <see cref="ISavedFormInfo"/> the fields it has are copied.
+        /// </summary>
+        public SavedFormPrintInfo(ISavedFormInfo savedForm)
+            : this(savedForm as SavedFormOpenInfo ?? new SavedFormOpenInfo
+            {
+                SavedFormLink = savedForm.SavedFormLink,
+                DataSource = savedForm.DataSource,
+                TaskLink = savedForm.TaskLink,
+                FormLink = savedForm.FormLink,
+                FormCode = savedForm.FormCode,
+                IsRead = savedForm.IsRead,
+                IsWrite = savedForm.IsWrite,
+                IsPrint = savedForm.IsPrint,
+                IsCheck = savedForm.IsCheck,
+                IsSigned = savedForm.IsSigned,
+                SavedFormStatusLink = savedForm.SavedFormStatusLink,
+                ExcelClientFileName = savedForm.ExcelClientFileName,
+                ExcelClientTempFile = savedForm.ExcelClientTempFile,
+                WebUrl = savedForm.WebUrl,
+                DataFileName = savedForm.DataFileName
+            })
+        {
+        }
+
         /// <summary>Link of the print form (null: the default print form of the report form).</summary>
         public int? PrintFormLink { get; set; }
 

@@ -19,6 +19,6 @@ namespace Allabex.Svod.Views.UI.Dictionary.Abstract
 
         public object FilterValues { get; set; }
 
-        public object Values { get; set; }
+        public List<object> Values { get; set; }
     }
 }

@@ -11,7 +11,9 @@ namespace Allabex.Svod.Views.UI.Dictionary.Abstract
 
         void AfterBackgroundOperation(ObjectGroupOperationEventArgs args);
         void BindData();
-        object GetValuesFromCheckedRows(object parameter);
+        /// <summary>The values of the column <paramref name="parameter"/> in the checked rows.</summary>
+        System.Collections.Generic.List<object> GetValuesFromCheckedRows(object parameter);
+
         void PaintGrid();
         void UnBindData();
         void UpdateGridStatusBar();

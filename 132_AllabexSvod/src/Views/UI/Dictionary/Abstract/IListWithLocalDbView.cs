@@ -10,6 +10,12 @@ namespace Allabex.Svod.Views.UI.Dictionary.Abstract
     {
         event EventHandler<BatchCheckedEventArgs> GridChecked;
 
+        /// <summary>The user filtered the grid (or cleared its filter).</summary>
+        event EventHandler<SortFilterChangedEventArgs> FilterChanged;
+
+        /// <summary>The user sorted the grid.</summary>
+        event EventHandler<SortFilterChangedEventArgs> SortChanged;
+
         object GridHelper { get; }
 
         string GetExportingDataTable();

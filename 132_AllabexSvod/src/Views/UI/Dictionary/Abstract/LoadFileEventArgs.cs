@@ -22,5 +22,8 @@ namespace Allabex.Svod.Views.UI.Dictionary.Abstract
 
         /// <summary>The file asked for, as one description.</summary>
         public LoadFileDescription File { get; set; }
+
+        /// <summary>The files asked for (several at once), each as one description.</summary>
+        public List<LoadFileDescription> Files { get; set; }
     }
 }

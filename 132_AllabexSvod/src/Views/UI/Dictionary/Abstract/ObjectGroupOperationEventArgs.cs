@@ -61,5 +61,16 @@ namespace Allabex.Svod.Views.UI.Dictionary.Abstract
 
             Additional[key] = value;
         }
+
+        /// <summary>The one value the operation gives back to its view as a whole (<see cref="SetAdditional(object)"/>; null: none).</summary>
+        public object AdditionalValue { get; set; }
+
+        /// <summary>
+        /// Sets the one value the operation gives back to its view as a whole (e.g. the list it loaded for the view).
+        /// </summary>
+        public void SetAdditional(object value)
+        {
+            AdditionalValue = value;
+        }
     }
 }

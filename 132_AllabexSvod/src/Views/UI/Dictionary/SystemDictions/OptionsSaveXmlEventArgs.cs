@@ -5,6 +5,7 @@ namespace Allabex.Svod.Views.UI.Dictionary.SystemDictions
     /// </summary>
     public class OptionsSaveXmlEventArgs : EventArgs
     {
-        public object Opt { get; set; }
+        /// <summary>The options as XML text (as <c>OpenOptions</c> gave them and the user changed them).</summary>
+        public string Opt { get; set; }
     }
 }

@@ -7,7 +7,7 @@ namespace Allabex.Svod.Views.UI.EOD.SavedForm
     /// <summary>
     /// View of the saved form batch export screen: the events its presenter handles and what the presenter shows on it.
     /// </summary>
-    public interface ISavedFormBatchExportView : IView
+    public interface ISavedFormBatchExportView : Allabex.Svod.Views.UI.Abstract.IBaseSvodView
     {
         event ViewEventHandler<ISavedFormBatchExportView, CreateBatchExportEventArgs> CreateBatchExport;
         event ViewEventHandler<ISavedFormBatchExportView, DeleteFilesEventArgs> DeleteFiles;

@@ -13,6 +13,6 @@ namespace Allabex.Svod.Views.UI.Report.ReportCalculations
 
         public int FormLink { get; set; }
 
-        public object BudgetHierarchyItem { get; set; }
+        public Allabex.Svod.DomainObjects.Items.BudgetHierarchyItem BudgetHierarchyItem { get; set; }
     }
 }

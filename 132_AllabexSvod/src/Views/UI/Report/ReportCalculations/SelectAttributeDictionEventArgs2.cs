@@ -9,7 +9,7 @@ namespace Allabex.Svod.Views.UI.Report.ReportCalculations
 
         public string FormGuid { get; set; }
 
-        public object BudgetHierarchyItem { get; set; }
+        public Allabex.Svod.DomainObjects.Items.BudgetHierarchyItem BudgetHierarchyItem { get; set; }
 
         public object Data { get; set; }
 

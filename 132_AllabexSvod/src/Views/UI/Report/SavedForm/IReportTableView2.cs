@@ -77,5 +77,8 @@ namespace Allabex.Svod.Views.UI.Report.SavedForm
         void TryShowCellInfo();
         void TryShowTableInfo();
         void TryShowTableOpenInfo();
+
+        /// <summary>Takes the option another table of the report shares with it (the user changed it there).</summary>
+        void SetSharedOption(SharedTableOptionChangeEventArgs args);
     }
 }

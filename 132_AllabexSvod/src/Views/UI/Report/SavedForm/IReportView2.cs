@@ -11,7 +11,7 @@ namespace Allabex.Svod.Views.UI.Report.SavedForm
     /// <summary>
     /// View of the report 2 screen: the events its presenter handles and what the presenter shows on it.
     /// </summary>
-    public interface IReportView2 : IBaseSvodView, IDataActualizationView, IShowProtocol, IActivateSaveButton
+    public interface IReportView2 : IBaseSvodView, IDataActualizationView, IShowProtocol, IActivateSaveButton, ICheckSumsCalculationShowProtocol
     {
         event ViewEventHandler<IReportView2, CalculateResultsEventArgs> CalculateResults;
         event ViewEventHandler<IReportView2, CalculateTableResultsEventArgs> CalculateTableResults;
@@ -58,7 +58,6 @@ namespace Allabex.Svod.Views.UI.Report.SavedForm
         object OnCalculateCompleted(SvodSaveResult saveResultnewSvodSaveResult);
         object OnNoteSaved();
         void ReportCopied();
-        void ShowCheckSumsCalculationProtocol(DataTable autoFillResult);
         void ShowExportToEAISProtocol(DataTable dt);
         void StartGroupOperations();
     }

@@ -29,9 +29,10 @@ namespace Allabex.Svod.Views.UI.Report.TaskList
         event ViewEventHandler<IReportNavigationView, OpenUsersListEventArgs> OpenUsersList;
 
         bool IsTaskListParamsChanged { get; set; }
-        object SettingsFromProfile { get; }
+        ReportNavigationProfileSettings SettingsFromProfile { get; }
 
         void ActivateBudgetTree();
+        void AfterBuildView(object profileSettings, object budgetHistoryList, object budgetTree, object formsTree);
         void ActivateNodeWithLink(int nodeLink);
         void Animate(bool value, bool value2);
         object ClearAllFilters();
@@ -40,5 +41,8 @@ namespace Allabex.Svod.Views.UI.Report.TaskList
         ReportFilterViewState GetFilterViewState();
         void TryCorrectionOrganizations(Dictionary<int, DataRow> dictOrganizations);
         void UnFreeze();
+
+        /// <summary>Shows the approval sheet of an organisation.</summary>
+        void ShowRouteList(Allabex.Svod.DomainObjects.RouteAgreementList list);
     }
 }

@@ -13,5 +13,11 @@ namespace Allabex.Svod.Views.UI.Report.TaskList
         void AfterBackgroundOperation(SavedFormsOperationEventArgs args);
         void BindData();
         object UnBindData();
+
+        /// <summary>
+        /// Asks the user to confirm the operation <paramref name="operationCode"/> on <paramref name="savedForms"/> with
+        /// <paramref name="message"/>; confirmed, the view starts it again with <paramref name="additional"/>.
+        /// </summary>
+        void ConfirmOperation(string operationCode, string message, List<SavedFormOpenInfo> savedForms, SerializableDictionary<string> additional);
     }
 }

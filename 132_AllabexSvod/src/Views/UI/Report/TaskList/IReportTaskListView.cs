@@ -57,6 +57,15 @@ namespace Allabex.Svod.Views.UI.Report.TaskList
         /// <summary>The rows of the list the user checked.</summary>
         List<DataRow> GetCheckedRows();
 
+        /// <summary>The checked rows of the list; <paramref name="value"/> as the other lists of checked rows take it.</summary>
+        List<DataRow> GetCheckedRows(bool value);
+
+        /// <summary>Shows the screen of the work of kind <paramref name="workType"/> the view waits for.</summary>
+        void ShowHideBackgroundWorkScreen(BackgroundWorkType workType);
+
+        /// <summary>Shows the message <paramref name="message"/> under <paramref name="caption"/> in a box with the buttons and the icon given.</summary>
+        void ShowMessageBox(string message, string caption, Allabex.Core.Utils.ChooseBoxButtons buttons, Allabex.Core.Utils.ChooseIcons icon);
+
         /// <summary>The sort and filter of the grid <paramref name="gridName"/> to apply again after a reload (null: none).</summary>
         Allabex.Core.Views.Objects.SortFilterChangedEventArgs GetLocalDBGridRefreshArguments(string gridName);
 

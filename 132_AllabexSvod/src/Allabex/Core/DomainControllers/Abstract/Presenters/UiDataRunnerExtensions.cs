@@ -18,30 +18,41 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
     public static class UiDataRunnerExtensions
     {
         /// <summary>
-        /// Makes the presenter, opens it in a frame of <paramref name="frameType"/> (or in the frame kind and
-        /// caption of <paramref name="viewContext"/>) with the changes of <paramref name="overrideProperties"/>
-        /// and <paramref name="viewContextOverride"/>, and builds it for <paramref name="identifier"/>. The runner
+        /// Makes the presenter, opens it in a frame of <paramref name="frameType"/> with the changes of
+        /// <paramref name="overrideProperties"/>, <paramref name="viewContextOverride"/> and <paramref name="viewContext"/>
+        /// (the last given wins), and builds it for <paramref name="identifier"/>. The runner
         /// makes a new presenter for each call, so the outcome is loaded anew whatever <paramref name="loadMode"/> asks.
         /// </summary>
         public static Task<TPresenter> OpenAndBuildAsync<TPresenter>(this UiDataRunner<TPresenter> runner, DataSource dataSource,
             string dataSourceId = null, IOutcomeIdentifier identifier = null, FrameType frameType = FrameType.Normal,
             ViewContextOverride overrideProperties = null, Action<TPresenter> configure = null, IViewState viewState = null,
-            ViewContextOverride viewContextOverride = null, LoadOutcomeMode? loadMode = null, ViewContext viewContext = null,
+            ViewContextOverride viewContextOverride = null, LoadOutcomeMode? loadMode = null, ViewContextOverride viewContext = null,
             CancellationToken cancellationToken = default(CancellationToken)) where TPresenter : class
         {
-            var contextOverride = Merge(overrideProperties, viewContextOverride);
-            if (viewContext != null)
-            {
-                var frameContext = viewContext as FrameContext;
-                if (frameContext != null)
-                    frameType = frameContext.FrameType;
-                contextOverride = Merge(new ViewContextOverride
-                {
-                    ViewShowMode = viewContext.ViewShowMode,
-                    FrameInfo = frameContext == null ? null : frameContext.FrameInfo
-                }, contextOverride);
-            }
+            var contextOverride = Merge(Merge(overrideProperties, viewContextOverride), viewContext);
             return runner.OpenAndBuildAsync(dataSource, dataSourceId, identifier, frameType, contextOverride, configure, viewState, cancellationToken);
+        }
+
+        /// <summary>
+        /// Makes the presenter, opens it in a frame of <paramref name="frameType"/> with the changes of
+        /// <paramref name="viewContextOverride"/> and builds it for <paramref name="outcomeIdentifier"/>, as
+        /// <see cref="UiDataRunner{TPresenter}.OpenAndBuildAsync"/> does.
+        /// </summary>
+        public static Task<TPresenter> OpenAndBuildAsync<TPresenter>(this UiDataRunner<TPresenter> runner, DataSource dataSource,
+            IOutcomeIdentifier outcomeIdentifier, FrameType frameType = FrameType.Normal, ViewContextOverride viewContextOverride = null,
+            CancellationToken cancellationToken = default(CancellationToken)) where TPresenter : class
+        {
+            return runner.OpenAndBuildAsync(dataSource, null, outcomeIdentifier, frameType, viewContextOverride, null, null, cancellationToken);
+        }
+
+        /// <summary>
+        /// Makes the presenter and opens it in a frame of <paramref name="targetState"/> (no outcome), as
+        /// <see cref="UiDataRunner{TPresenter}.OpenAndBuildAsync"/> does.
+        /// </summary>
+        public static Task<TPresenter> OpenAndBuildAsync<TPresenter>(this UiDataRunner<TPresenter> runner, DataSource dataSource,
+            FrameType targetState, CancellationToken cancellationToken = default(CancellationToken)) where TPresenter : class
+        {
+            return runner.OpenAndBuildAsync(dataSource, null, null, targetState, null, null, null, cancellationToken);
         }
 
         // the second's values win over the first's

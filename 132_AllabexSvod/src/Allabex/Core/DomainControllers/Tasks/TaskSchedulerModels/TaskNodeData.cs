@@ -6,5 +6,16 @@ namespace Allabex.Core.DomainControllers.Tasks.TaskSchedulerModels
     /// </summary>
     public class TaskNodeData : Allabex.TaskSchedulerService.Common.Tasks.TaskNodeData
     {
+        public TaskNodeData()
+        {
+        }
+
+        /// <summary>The node of the task <paramref name="taskId"/> under <paramref name="name"/>, started by <paramref name="triggers"/>.</summary>
+        public TaskNodeData(string taskId, string name, string description,
+            System.Collections.Generic.List<Allabex.TaskSchedulerService.Common.Tasks.ITrigger> triggers,
+            System.Collections.Generic.List<Allabex.TaskSchedulerService.Common.Tasks.ITrigger> triggerFilter)
+            : base(taskId, name, description, triggers, triggerFilter)
+        {
+        }
     }
 }

@@ -14,5 +14,11 @@ namespace Allabex.Core.DomainObjects.ReportManager.TaskArguments
         public bool EmptyReportPrint { get; set; }
 
         public PrintData PrintDataSets { get; set; } = new PrintData();
+
+        /// <summary>
+        /// The local data base the data of the print is read from (null: the data sets of
+        /// <see cref="PrintDataSets"/>).
+        /// </summary>
+        public PrintDataLocal DataLocal { get; set; }
     }
 }
