@@ -55,3 +55,6 @@ language sql as $$
      where t.link_form = v_link_form
      order by t.code, t.link_table;
 $$;
+
+comment on column dbo.svod_attribute.type_attribute is
+    'the kind of the attribute (132 Allabex.Svod.DomainModels.Report.AttributeTypes): 0 none of the two, 1 a list of values (the value is the dictionary column), 2 a reference list (the dictionary code with the picked row''s link)';

@@ -14,3 +14,12 @@ language sql as $$
       from dbo.saved_form_status s
      order by s.link_saved_form_status;
 $$;
+
+-- The standard statuses by their fixed links (132 Allabex.Svod.Utils.Enums.StandardSavedFormStatus, which the report
+-- list compares with these links): a report is planned and worked on (edited), sent to checking, then accepted.
+insert into dbo.saved_form_status (link_saved_form_status, code, name, is_edited, is_checking, is_approved)
+values (1, 'PLAN', 'План', true, false, false),
+       (2, 'IN_PROGRESS', 'В работе', true, false, false),
+       (3, 'SENDED', 'Отправлен', false, true, false),
+       (4, 'ACCEPTED', 'Принят', false, false, true)
+on conflict (link_saved_form_status) do nothing;

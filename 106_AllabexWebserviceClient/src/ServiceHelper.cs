@@ -50,4 +50,14 @@ public class ServiceHelper
         return appService.PostAsync<int>("ChangeUserCertificate", new { login, passwordHash, userName, serialNumber, issuer })
             .GetAwaiter().GetResult();
     }
+
+    /// <summary>
+    /// Signs in to the business process service <paramref name="service"/> (the database <paramref name="dataBase"/> on
+    /// <paramref name="server"/>, as <paramref name="login"/>) and runs the macro of <paramref name="requestXml"/>; the answer (XML).
+    /// </summary>
+    public static string ExecuteMacroSignIn(Allabex.DbClient.ConnectionSettings connection, string service, string server, string dataBase,
+        string domain, string login, string password, string requestXml)
+    {
+        throw new NotSupportedException("The sign-in to the business process service and its call of a macro are shown in no part.");
+    }
 }

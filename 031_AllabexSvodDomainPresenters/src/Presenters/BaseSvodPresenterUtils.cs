@@ -511,6 +511,30 @@ namespace Allabex.Svod.DomainPresenters.Presenters
         }
 
         #region Загрузка файлов на клиент из базы
+        /// <summary>
+        /// Loads the file the view asks for (<paramref name="args"/>) to the client: its body, which <paramref name="getFile"/>
+        /// gives, is written to the path the view chose and the file is opened.
+        /// </summary>
+        public static void LoadFile(ISimplePresenter presenter, IBaseSvodView view, Allabex.Svod.Views.UI.Dictionary.Abstract.LoadFileEventArgs args,
+            Func<IBackgroundHandler, Allabex.Svod.Views.UI.Dictionary.Abstract.LoadFileEventArgs, byte[]> getFile)
+        {
+            presenter.BeginBackgroundCommand(string.Format("Загрузка файла '{0}'...", args.FileName),
+                BghInViewContextBuilder.FromBackgroundCommand(
+                    (IBackgroundHandler bgHandler, out object result, object[] parameters) =>
+                        {
+                            result = null;
+                            File.WriteAllBytes(args.PathToSave, getFile(bgHandler, args));
+                            return true;
+                        })
+                    .OnCompleted((s2, e2) =>
+                        {
+                            if (e2 == CompleteState.Success)
+                                view.OpenUserFile(args.PathToSave);
+                        })
+                    .OnFailed((s3, e3) => Tasks.SaveAndShowSvodError("Ошибка при загрузке файла", e3)),
+                null);
+        }
+
 
         /// <summary>
         /// Общий метод загрузки файла на клиента - запускается из всех представлений очень похожим образом

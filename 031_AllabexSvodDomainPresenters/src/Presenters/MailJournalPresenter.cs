@@ -9,7 +9,6 @@ using Allabex.Svod.DomainModels;
 using Allabex.Svod.Views.UI;
 using Allabex.Core.Multithreading;
 using Allabex.Svod.Views.Events;
-using Allabex.Svod.DomainObjects.SaveResults;
 using Allabex.Svod.Views.ViewStates;
 using Allabex.Svod.DomainObjects.ModelIdentifiers;
 using Allabex.Core.Identifiers;
@@ -17,14 +16,10 @@ using Allabex.Svod.DomainPresenters.Presenters.Dictionary;
 using Allabex.Svod.Utils;
 using Allabex.Svod.DomainModels.Dictionary;
 using Allabex.Svod.Utils.Constants;
-using Allabex.Svod.DomainModels.Documents;
-using Allabex.Svod.Views.ViewStates.Document;
 using Allabex.Svod.DomainObjects;
 using Allabex.Svod.DomainPresenters.Presenters;
 using Allabex.Core.Views.UI.Abstract;
-using Allabex.Svod.DomainPresenters.ReferenceHandlers;
 using Allabex.Core.Utils;
-using Allabex.Core.Views.Abstract.ViewContext.ViewFilling;
 
 namespace Allabex.Svod.DomainPresenters.Presenters
 {

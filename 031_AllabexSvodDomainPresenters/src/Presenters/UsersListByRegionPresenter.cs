@@ -1,6 +1,4 @@
 using Allabex.Core.DomainModels.Abstract;
-using Allabex.Core.Views.Dialogs.Constants;
-using Allabex.Core.Views.DomainViews.Dictionary.Events.EventArgs;
 using Allabex.Svod.DomainModels;
 using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Svod.DomainObjects;

@@ -14,7 +14,6 @@ using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.Logging;
 using Allabex.Core.Multithreading;
-using Allabex.Core.Services;
 using Allabex.Core.Tasks;
 using Allabex.Core.Tree;
 using Allabex.Core.Utils;

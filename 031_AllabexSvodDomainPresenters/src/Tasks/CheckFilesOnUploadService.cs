@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Allabex.Core.DomainModels.TaskScheduler;
 using Allabex.Core.DomainModels.Triggers;
 using Allabex.Core.DomainObjects;
-using Allabex.Core.Views.Configuration;
 using Allabex.Images.FileLoader;
 using Allabex.Images.FileLoader.Settings;
 using Allabex.Images.FileLoader.WebStorage;

@@ -1,15 +1,9 @@
 using Allabex.Core.Data;
 using Allabex.Core.DomainControllers.Abstract;
-using Allabex.Core.Schema.XmlSchemaObjects;
-using Allabex.Core.Schema.XmlSchemaObjects.Dictionary;
-using Allabex.Core.Schema.XmlSchemaObjects.Metadata;
-using Allabex.Core.Schema.XmlSchemaObjects.Processing;
 using Allabex.Core.Tasks;
 using Allabex.Core.Views.Abstract;
 using Allabex.Svod.DomainModels;
-using Allabex.Svod.DomainObjects.Dictionary;
 using Allabex.Svod.Views.UI.Options;
-using Allabex.Core.Schema.Output;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary;
 using Allabex.Svod.DomainPresenters.Presenters.Options;
 

@@ -8,9 +8,7 @@ using System.Text;
 using Allabex.Core;
 using Allabex.Core.Data;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
-using Allabex.Core.DomainControllers.Interfaces.Validation;
 using Allabex.Core.DomainObjects;
-using Allabex.Core.Handbooks;
 using Allabex.Core.Logging;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Security;
@@ -22,19 +20,13 @@ using Allabex.Meta.DomainObjects;
 using Allabex.Meta.Images;
 using Allabex.Images.FileLoader.Settings;
 using Allabex.Svod.DomainModels.Abstract;
-using Allabex.Svod.DomainModels.Documents;
-using Allabex.Svod.DomainModels.Files;
 using Allabex.Svod.DomainModels.Options;
-using Allabex.Svod.DomainObjects.Documents;
 using Allabex.Svod.DomainObjects.ModelIdentifiers;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
-using Allabex.Svod.DomainObjects.Options;
 using Allabex.Svod.Utils;
 using Allabex.Svod.Utils.Constants;
 using Allabex.Svod.Utils.Enums;
-using Allabex.Svod.Utils.Resources;
 using Allabex.Svod.Utils.Settings.EDS;
-using Allabex.Svod.Utils.Structures.Documents;
 using Allabex.Svod.Utils.Structures.EDS;
 using Allabex.Svod.Utils.Structures.Options;
 using Allabex.Svod.Utils.Utils;
@@ -49,8 +41,6 @@ using Allabex.Core.Configuration;
 using System.Diagnostics;
 using Allabex.Svod.DomainModels;
 using Allabex.Core.Utils;
-using Allabex.Core.DataInterface.Exceptions;
-using Allabex.Core.Views.Interfaces;
 
 namespace Allabex.Svod.DomainPresenters.Tasks
 {

@@ -9,7 +9,6 @@ namespace Allabex.Svod.DomainPresenters.Tasks
     using Allabex.Core;
     using Allabex.Core.DomainModels.TaskScheduler;
     using Allabex.Core.DomainModels.Triggers;
-    using Allabex.Svod.DomainModels.EOD.EBudget;
     using Allabex.Svod.DomainModels.Scheduler;
     using Allabex.Svod.DomainModels;
     using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;

@@ -18,7 +18,6 @@ using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainModels.MacroSystem;
 using Allabex.Core.Identifiers;
 using Allabex.Core.Multithreading;
-using Allabex.Core.Services;
 using Allabex.Core.Tasks;
 using Allabex.Core.Utils;
 using Allabex.Core.Views.Abstract.Frame;

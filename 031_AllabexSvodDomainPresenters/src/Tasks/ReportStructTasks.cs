@@ -14,7 +14,6 @@ using Allabex.Svod.Utils;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.ReportStruct;
 using Allabex.Svod.DomainPresenters.Presenters;
 using Allabex.Core.Utils;
-using Allabex.Shared.Locks;
 using Allabex.Svod.DomainModels;
 using System.Linq;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions;

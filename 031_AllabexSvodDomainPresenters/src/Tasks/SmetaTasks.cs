@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Core.Collections;
 using Allabex.Core.Data;
-using Allabex.Core.DataOperation;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.BPMS;
@@ -15,7 +14,6 @@ using Allabex.Core.Multithreading;
 using Allabex.Core.Serialization;
 using Allabex.Core.Tasks;
 using Allabex.Core.Utils;
-using Allabex.Core.Utils.Helper;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Svod.DomainModels;
 using Allabex.Svod.DomainModels.Abstract;
@@ -80,7 +78,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                             var savedFormLink = (int)parameters[1];
                             commandResult = null;
 
-                            var calcResult = SimpleModelProvider.ResolveModel<LoadDataModel2>(dataSource)
+                            var calcResult = LoadDataModel2
                                 .CalculateSavedForm3Async(dataSource, savedFormLink).GetAwaiter().GetResult();
                             var model = calcResult as DataSet;
 

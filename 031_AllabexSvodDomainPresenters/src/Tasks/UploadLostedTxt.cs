@@ -7,7 +7,6 @@ using Allabex.Core.DomainModels.TaskScheduler;
 using Allabex.Core.DomainModels.Triggers;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.Multithreading;
-using Allabex.Core.Views.Configuration;
 using Allabex.Images.FileLoader;
 using Allabex.Images.FileLoader.Settings;
 using Allabex.Images.FileLoader.WebStorage;

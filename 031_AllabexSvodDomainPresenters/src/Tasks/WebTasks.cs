@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Allabex.Core.Configuration;
 using Allabex.Core.Data;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
-using Allabex.Core.DomainObjects.Tasks;
 using Allabex.Core.ResourceProvider;
 using Allabex.Core.Tasks;
 using Allabex.Core.Utils;

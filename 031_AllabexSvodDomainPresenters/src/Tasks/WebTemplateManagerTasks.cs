@@ -1,4 +1,4 @@
-using Allabex.Core.ApplicationContext;
+using static Allabex.Core.ApplicationContext;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.Logging;
 using Allabex.Core.Multithreading;
@@ -7,8 +7,6 @@ using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Reports.DomainControllers;
 using Allabex.Reports.DomainModels;
 using Allabex.Reports.DomainObjects.OutcomeIdentifiers;
-using Allabex.Reports.View;
-using Allabex.Services.Common.ExtensionPoints;
 using Allabex.Svod.Utils;
 using Allabex.Svod.Utils.Utils;
 using System;
@@ -70,7 +68,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
             // Assumes a current user exists; a null user is not checked here.
             if (!curUser.IsAdministrator)
             {
-                await ChooseBox.ShowAsync(LocalizableResources.TemplateManagerTask_Для_редактирования_шаблона_необходимы_права_администратора, cancellationToken: cancellationToken);
+                await ChooseBox.ShowAsync(LocalizableResources.TemplateManagerTask_Для_редактирования_шаблона_необходимы_права_администратора, token: cancellationToken);
                 return false;
             }
             return true;

@@ -222,8 +222,9 @@ namespace Allabex.Core.Multithreading
                     Release(key);
                     if (state == CompleteState.Canceled && m_terminated != null)
                         m_terminated(sender);
+                    // the completion is told the handler (its Result, Arguments), as the presenters read it
                     if (m_completed != null)
-                        m_completed(sender, state);
+                        m_completed(BackgroundHandler.Completing ?? sender, state);
                 };
                 OnFailedCommand failed = null;
                 if (m_failed != null)
@@ -231,7 +232,7 @@ namespace Allabex.Core.Multithreading
                     failed = (sender, error) =>
                     {
                         Release(key);
-                        m_failed(sender, error);
+                        m_failed(BackgroundHandler.Completing ?? sender, error);
                     };
                 }
                 else if (m_failMessageResolver != null)

@@ -7,5 +7,8 @@ namespace Allabex.Meta.Views
     {
         /// <summary>Switches the list between its flat and its tree (hierarchy) display.</summary>
         void SwitchMode();
+
+        /// <summary>Shows the protocol <paramref name="htmlResult"/> under <paramref name="caption"/> beside the list (the user may go on past it when <paramref name="allowIgnoring"/>).</summary>
+        Allabex.Core.Views.IHtmlProtocol ShowProtocol(string caption, Allabex.Core.DomainObjects.HtmlResult htmlResult, bool allowIgnoring = false);
     }
 }

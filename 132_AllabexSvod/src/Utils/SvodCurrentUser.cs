@@ -65,6 +65,17 @@ namespace Allabex.Svod.Utils
             return dataSource.ConnectionSettings.UserLink;
         }
 
+        /// <summary>The user's account (his login name).</summary>
+        public string Account { get; set; }
+
+        /// <summary>
+        /// Whether the user has the grant numbered <paramref name="grant"/> (e.g. "136" to remove signatures).
+        /// </summary>
+        public bool HasGrants(string grant)
+        {
+            throw new System.NotSupportedException("The user's grants by number are shown in no part");
+        }
+
         public void ClearExternalDataSourceCache()
         {
             m_externalDataSources.Clear();

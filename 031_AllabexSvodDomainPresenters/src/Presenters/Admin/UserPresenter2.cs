@@ -32,7 +32,6 @@ using Allabex.Svod.Utils;
 using Allabex.Svod.Utils.Constants;
 using Allabex.Svod.Utils.Enums;
 using Allabex.Svod.Utils.Html;
-using Allabex.Svod.Utils.Localization;
 using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.Utils.Structures.Dictionary;
 using Allabex.Svod.Views.UI.Abstract;

@@ -5,7 +5,6 @@ using Allabex.Core.Collections;
 using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.Events;
-using Allabex.Core.Views.Interfaces.Model;
 using Allabex.Svod.DomainModels.Admin;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.Admin;

@@ -3,21 +3,17 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Core.Data;
-using Allabex.Core.Data.Util;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Core.DomainModels.Storage;
-using Allabex.Core.DomainObjects.SelectContexts;
 using Allabex.Core.Identifiers;
 using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Abstract.ViewContext;
-using Allabex.Core.Views.Controls.DevExpressEditors.Abstract.ViewContext;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.Multithreading;
 using Allabex.Core.Views.ViewStates;
 using Allabex.Svod.DomainModels.AppUpdate;
-using Allabex.Svod.DomainObjects.ModelIdentifiers.Accounts.Users;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.CheckSums;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.ReportStruct;
@@ -27,7 +23,6 @@ using Allabex.Svod.DomainPresenters.Presenters.ReportStruct;
 using Allabex.Svod.Utils.Constants;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.Views.UI.AppUpdate;
-using QueryDescriptors;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.AppUpdate
 {

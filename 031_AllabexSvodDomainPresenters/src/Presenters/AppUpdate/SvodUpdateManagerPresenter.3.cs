@@ -9,7 +9,6 @@ using Allabex.Core.Collections;
 using Allabex.Core.Data;
 using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Core.DomainModels.Abstract;
-using Allabex.Core.DomainObjects.SelectContexts;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Abstract.ViewContext;

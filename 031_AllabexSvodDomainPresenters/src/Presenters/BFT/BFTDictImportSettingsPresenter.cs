@@ -1,9 +1,6 @@
 using Allabex.Svod.Views.UI.BFT;
 using Allabex.Svod.DomainModels.BFT;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
-using Allabex.Core.DomainObjects.Abstract.BusinessEntity;
-using Allabex.Core.DomainObjects.Reference;
-using Allabex.Core.DomainObjects.Status;
 using Allabex.Core.Tasks;
 using Allabex.Core.Utils;
 using Allabex.Svod.Utils.Settings.BFT;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
-using Allabex.Core.DomainModels.LeapControl2;
 using Allabex.Meta.DomainObjects;
 using Allabex.Svod.DomainModels.Report.SavedForm;
 using Allabex.Svod.DomainModels.Report.TaskList;

@@ -5,8 +5,6 @@ namespace Allabex.Svod.DomainPresenters.Presenters.BudgetHierarchy
     using Allabex.Core.Multithreading;
     using Allabex.Core.Views.Abstract.ViewContext;
     using Allabex.Core.Views.Events;
-    using Allabex.Svod.DomainControllers.Abstract.Presenters;
-    using Allabex.Svod.DomainObjects.SaveResults;
     using Allabex.Svod.Views.UI;
     using Allabex.Svod.Views.UI.Abstract;
     using Allabex.Svod.Views.UI.BudgetHierarchy;

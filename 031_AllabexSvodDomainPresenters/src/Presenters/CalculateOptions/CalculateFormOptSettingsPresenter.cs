@@ -10,7 +10,6 @@ using Allabex.Svod.DomainModels.CalculateOptions;
 using Allabex.Svod.DomainPresenters.Presenters.ReportStruct;
 using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.Views.UI.CalculateOptions;
-using Allabex.Core.DomainModels.Data;
 using System.Data;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.CalculateOptions

@@ -5,7 +5,6 @@ using Allabex.Core.Collections;
 using Allabex.Core.DomainControllers.Abstract.Events.CompleteEventArgs;
 using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Core.DomainModels.Abstract;
-using Allabex.Core.DomainModels.Data;
 using Allabex.Core.Exceptions;
 using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.CalculateOptions;
@@ -16,7 +15,6 @@ using Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict;
 using Allabex.Svod.DomainPresenters.Presenters.ReportStruct;
 using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.Views.UI.CalculateOptions;
-using Allabex.Svod.Views.UI.SystemDictions;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.CalculateOptions
 {

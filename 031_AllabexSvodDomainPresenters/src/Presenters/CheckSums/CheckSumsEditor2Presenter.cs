@@ -8,8 +8,6 @@ using Allabex.Core.Exceptions;
 using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict;
 using Allabex.Core.DomainControllers.Abstract.Events.CompleteEventArgs;
-using Allabex.Svod.DomainModels.Calculate;
-using Allabex.Core.Tools.References;
 using Allabex.Core.Utils;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.Utils.Structures;

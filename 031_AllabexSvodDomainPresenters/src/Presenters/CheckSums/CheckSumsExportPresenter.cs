@@ -4,7 +4,6 @@ using Allabex.Core.Utils;
 using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.CheckSums;
 using Allabex.Svod.DomainModels.Tasks;
-using Allabex.Svod.DomainObjects.Adapters.CheckSums;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.CheckSums;
 using Allabex.Svod.DomainObjects.Utils;
 using Allabex.Svod.Views.UI.Abstract;

@@ -3,14 +3,10 @@ using System.Collections.Generic;
 using System.Data;
 using Allabex.Core;
 using Allabex.Core.Collections;
-using Allabex.Core.DatabaseUtils;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
-using Allabex.Core.DomainControllers.Abstract.UserCommands;
-using Allabex.Core.DomainControllers.Views;
 using Allabex.Core.DomainModels;
 using Allabex.Core.Identifiers;
-using Allabex.Core.Log;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Utils;
 using Allabex.Core.Views;
@@ -18,20 +14,15 @@ using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.ViewStates;
 using Allabex.Svod.DomainModels;
 using Allabex.Svod.DomainModels.CheckSums;
-using Allabex.Svod.DomainModels.Reports2;
-using Allabex.Svod.DomainModels.Tematic;
 using Allabex.Svod.DomainModels.Report.SavedForm;
-using Allabex.Svod.DomainObjects.IntegrationEntities;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.CheckSums;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report;
-using Allabex.Svod.DomainObjects.SaveResults;
 using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.DomainPresenters.Presenters.Report;
 using Allabex.Svod.Utils;
 using Allabex.Svod.Views.UI;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.CheckSums;
-using Allabex.CellConvert.Components.DataElements;
 using Allabex.Svod.DomainModels.Report.TaskList;
 using Allabex.Svod.DomainModels.EOD.SavedForm.Import;
 using Allabex.Svod.Views.UI.Report;
@@ -39,7 +30,6 @@ using Allabex.Svod.Views.UI.Dictionary;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.ViewStates;
 using Allabex.Webservice.Lib;
-using Allabex.Core.Utils.CommandSets;
 using Allabex.Svod.DomainModels.Report.ReportCalculations;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.ReportCalculations;
 using Allabex.Svod.DomainObjects.Adapters.Report.ReportCalculations;
@@ -115,7 +105,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.CheckSums
                                 if (checkKs)
                                 {
                                     if (presenter is ReportTaskListPresenter)
-                                        ((ReportTaskListPresenter)(presenter)).OnGroupOperation((IReportTaskListView)presenter.View, new ObjectGroupOperationEventArgs(presenter.SimpleModel) { ObjectLinks = savedFormLinks, OperationCode = LogicalCheckIndents.CHECK_SUMS_DOCUMENT_INSIDE });
+                                        ((ReportTaskListPresenter)(presenter)).BackgroundOperation(new ObjectGroupOperationEventArgs(presenter.SimpleModel) { ObjectLinks = savedFormLinks, OperationCode = LogicalCheckIndents.CHECK_SUMS_DOCUMENT_INSIDE });
                                 }
                                 else
                                 {

@@ -7,25 +7,18 @@ using System.Linq;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainModels.Storage;
-using Allabex.Core.DomainModels.Tasks;
 using Allabex.Core.Identifiers;
 using Allabex.Core.Multithreading;
-using Allabex.Core.Plugins.MultireportHtmlExporters;
 using Allabex.Core.Utils;
 using Allabex.Core.Views.Events;
-using Allabex.Svod.DomainControllers.Common;
 using Allabex.Svod.DomainModels;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.DataConvert;
-using Allabex.Svod.DomainModels.Helpers;
 using Allabex.Svod.DomainModels.ReportStruct;
 using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Svod.DomainObjects;
 using Allabex.Svod.DomainObjects.ModelIdentifiers;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.DataConvert;
-using Allabex.Svod.Utils.ConvertDocumentation;
-using Allabex.Svod.Utils.Helpers;
-using Allabex.Svod.Utils.ViewMessages;
 using Allabex.Svod.Views.UI.DataConvert;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.DataConvert

@@ -21,11 +21,8 @@ using Allabex.Svod.Utils.Utils;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Views.Abstract.ViewContext;
-using Allabex.Core.MessageService;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
-using Allabex.Core.DomainObjects.Users;
 using Allabex.Core.Views.ViewStates;
-using Allabex.Core.Validation;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.DataConvert
 {

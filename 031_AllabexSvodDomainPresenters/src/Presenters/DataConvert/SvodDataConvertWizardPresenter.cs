@@ -3,7 +3,6 @@ using Allabex.Svod.DomainObjects.ModelIdentifiers.DataConvert;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.Multithreading;
 using Allabex.Svod.Utils.Constants;
-using Allabex.Core.DomainObjects.Constants;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.Abstract;

@@ -11,7 +11,6 @@ using Allabex.Core.Views;
 using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.Dictionary;
 using Allabex.Svod.Views.UI.Dictionary;
-using Allabex.Svod.Views.Descriptors;
 using Allabex.Svod.Utils;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary

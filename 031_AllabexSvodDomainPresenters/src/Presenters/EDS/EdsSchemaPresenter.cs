@@ -1,27 +1,20 @@
 using Allabex;
-using Allabex.Core.DomainControllers.Abstract.Credentials;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Views;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Svod.DomainModels.Dictionary.Abstract;
 using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
-using Allabex.Svod.DomainModels.EDS.BudgetStruct;
-using Allabex.Svod.DomainModels.EDS.FormListStruct;
-using Allabex.Svod.DomainModels.NetSvod;
 using Allabex.Svod.DomainPresenters.Presenters.BudgetHierarchy;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions;
-using Allabex.Svod.DomainPresenters.Presenters.EDS.Templateview;
 using Allabex.Svod.Utils.Structures.Report.SavedForm;
 using Allabex.Svod.Utils.Types;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.EDS;
 using Allabex.Svod.Views.UI;
-using Allabex.Svod.Views.Undo;
 using Allabex.Svod.Views.ViewStates;
 using Allabex.Svod.DomainModels.EDS;
-using Allabex.FileArchive.DomainObjects.Article;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EDS
 {

@@ -1,5 +1,4 @@
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
-using Allabex.Svod.DomainPresenters.Presenters.EDS.Templateview;
 using Allabex.Svod.Views.UI.EDS;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EDS

@@ -5,7 +5,6 @@ using Allabex.Svod.DomainModels;
 using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Svod.DomainModels.EDS;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
-using Allabex.Svod.DomainPresenters.Presenters.EDS.Templateview;
 using Allabex.Svod.Utils.Structures.Report.SavedForm;
 using System;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using Allabex.Svod.DomainModels.EDS;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.Utils;
 using Allabex.Svod.Utils.Enums;
-using Allabex.Svod.Utils.Extensions;
 using Allabex.Svod.Utils.Structures.Report.SavedForm;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.Views.UI;

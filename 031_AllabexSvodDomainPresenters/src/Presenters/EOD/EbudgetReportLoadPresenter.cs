@@ -3,7 +3,6 @@ using System.Data;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Views.Events;
-using Allabex.Svod.DomainModels.Dictionary.BudgetHierarchy;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.BudgetHierarchy;
 using Allabex.Svod.DomainPresenters.Presenters.BudgetHierarchy;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
@@ -13,11 +12,8 @@ using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.EOD;
 using Allabex.Core.Collections;
 using Allabex.Svod.DomainModels.EOD;
-using Allabex.Svod.DomainModels.Settings;
 using Allabex.Svod.Utils;
 using Allabex.Svod.DomainModels.Tasks;
-using Allabex.Svod.DomainModels.EOD.EBudget;
-using Allabex.Core.Collections.BaseDictionaryRoot;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using Allabex.Core.Collections;
-using Allabex.Core.ConfigurationController.DomainObjects.Identifiers.SystemDictions.RelationItems.SystemDictions;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;

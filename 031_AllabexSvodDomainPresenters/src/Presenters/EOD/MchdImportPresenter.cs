@@ -1,5 +1,3 @@
-using Allabex.Core.DataAccess;
-using Allabex.Core.DataAccess.Interfaces;
 using Allabex.Svod.DomainModels.EOD;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.Utils.Utils;

@@ -17,7 +17,6 @@ using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.EOD;
 using Allabex.Core.Collections;
-using Allabex.Core.Views.Abstract.Grid;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD
 {

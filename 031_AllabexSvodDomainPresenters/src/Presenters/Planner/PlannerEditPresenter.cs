@@ -17,13 +17,11 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Planner
     using Allabex.Svod.DomainModels.Abstract;
     using Allabex.Svod.DomainModels.BudgetHierarchy;
     using Allabex.Svod.DomainModels.Dictionary.Abstract;
-    using Allabex.Svod.DomainModels.Dictionary.Planner;
     using Allabex.Svod.DomainModels.Planner;
     using Allabex.Svod.DomainModels.Tasks;
     using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
     using Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions;
     using Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict;
-    using Allabex.Svod.DomainPresenters.Utils;
     using Allabex.Svod.Utils;
     using Allabex.Svod.Utils.Constants;
     using Allabex.Svod.Utils.Structures;

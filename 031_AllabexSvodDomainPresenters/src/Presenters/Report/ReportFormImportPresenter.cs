@@ -7,7 +7,6 @@ using Allabex.Svod.DomainModels.Report;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.EOD;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary;
 using Allabex.Svod.Views.UI.Report;
-using Allabex.Svod.DomainObjects.SaveResults;
 using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.DomainObjects.Utils;
 using Allabex.Svod.Views.UI.Abstract;
@@ -45,7 +44,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report
                                       }
                                       // Reloads the REPORT_GENERATOR dictionary so the imported
                                       // forms appear there before this view closes.
-                                      BaseDictionaryPresenterTemplate<IBaseDictionaryView2, BaseDictionaryModel2>.TryReloadOpenedPresenter(DataSource, "REPORT_GENERATOR");
+                                      Dictionary.Abstract.BaseDictionaryPresenterTemplate<IBaseDictionaryView2, BaseDictionaryModel2>.TryReloadOpenedPresenter(DataSource, "REPORT_GENERATOR");
                                       // Reached only on success with ErrorID 0; any other result
                                       // keeps the form open.
                                       View.CloseView();

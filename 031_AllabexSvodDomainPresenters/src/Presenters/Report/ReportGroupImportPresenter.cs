@@ -3,7 +3,6 @@ using Allabex.Core.Multithreading;
 using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.Report;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.EOD;
-using Allabex.Svod.DomainObjects.SaveResults;
 using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.DomainObjects.Utils;
 using Allabex.Svod.Views.UI.Abstract;

@@ -1,5 +1,4 @@
 using System;
-using Allabex.Core.DataAccess;
 using Allabex.Core.Utils;
 using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.ReportStruct;
@@ -8,9 +7,6 @@ using Allabex.Svod.Utils.Enums;
 using Allabex.Svod.Views.UI.ReportStruct;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary;
 using Allabex.Svod.Views.UI.Dictionary;
-using Allabex.Svod.DomainModels.Masterdata;
-using Allabex.Svod.DomainControllers.Presenters.Masterdata;
-using Allabex.Svod.Views.UI.Tree;
 using Allabex.Svod.Views.UI.Abstract;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.ReportStruct

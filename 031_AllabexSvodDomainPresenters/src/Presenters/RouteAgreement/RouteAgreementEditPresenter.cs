@@ -29,7 +29,6 @@ using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.RouteAgreement;
 using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Abstract.Frame.FrameInfo;
-using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Dictionaries;
 using Allabex.Svod.Utils;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.RouteAgreement

@@ -2,7 +2,6 @@ using Allabex.Svod.Views.UI.Schedule;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.DomainControllers.Models;
 using Allabex.Svod.DomainModels.Schedule;
-using Allabex.Svod.Views.Descriptors;
 using System.Data;
 using Allabex.Core.Views.Abstract;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary;

@@ -14,13 +14,11 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Schedule
     using Allabex.Svod.DomainObjects.ModelIdentifiers.Schedule;
     using Allabex.Svod.Views.UI.Abstract;
     using Allabex.Svod.Views.UI.Schedule;
-    using Allabex.Core.Views.Identifiers;
     using Allabex.Core.Views;
     using Allabex.Svod.Utils;
     using Allabex.Core.Views.Abstract;
     using Allabex.Core.DomainControllers.Abstract.Events;
     using Allabex.Svod.Views.ViewStates;
-    using Allabex.Svod.Utils.Observers;
 
     /// <summary>
     ///     Обработчик вызовов от формы планировщика ("Планирование ГП и КПД").

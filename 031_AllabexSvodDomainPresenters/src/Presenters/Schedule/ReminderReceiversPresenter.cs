@@ -2,7 +2,6 @@ using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Svod.Views.UI.Schedule;
 using Allabex.Core.DomainModels;
 using Allabex.Core.DomainControllers.Abstract;
-using Microsoft.Practices.Unity;
 using Allabex.Core.Views;
 using Allabex.Core.Views.Objects;
 using Allabex.Core.Views.Events;

@@ -12,7 +12,6 @@ using Allabex.Core.Views.ViewStates;
 using Allabex.Core.DomainModels;
 using Allabex.Core.Collections;
 using Allabex.Core.DomainControllers.Abstract.Events.CompleteEventArgs;
-using Allabex.Svod.DomainObjects.SaveResults;
 using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary;
 using Allabex.Core.Views.Events;
@@ -193,7 +192,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Schedule
             // Open dictionary presenters for the same entity are reloaded only when the save
             // returned error 0.
             if (saveResult != null && saveResult.ErrorID == 0)
-                BaseDictionaryPresenterTemplate<IBaseDictionaryView2, DomainModels.Dictionary.BaseDictionaryModel2>.TryReloadOpenedPresenter(DataSource, SimpleModel.EntityID.Value);
+                Dictionary.Abstract.BaseDictionaryPresenterTemplate<IBaseDictionaryView2, DomainModels.Dictionary.BaseDictionaryModel2>.TryReloadOpenedPresenter(DataSource, SimpleModel.EntityID.Value);
 
             base.OnSaved(sender, args);
         }

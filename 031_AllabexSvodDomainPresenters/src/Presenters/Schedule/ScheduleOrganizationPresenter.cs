@@ -1,7 +1,6 @@
 namespace Allabex.Svod.DomainPresenters.Presenters.Schedule
 {
     using Allabex.Core.DomainControllers.Abstract.Presenters;
-    using Allabex.Core.DomainControllers.ViewCallHandlers;
     using Allabex.Core.Views;
     using Allabex.Core.Views.Events;
     using Allabex.Svod.DomainObjects.ModelIdentifiers.Schedule;
@@ -12,7 +11,6 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Schedule
     using Allabex.Core.DomainControllers.Abstract;
     using Allabex.Core.Views.Abstract;
     using Allabex.Core.DomainModels.Events;
-    using Allabex.Core.Views.EventHandlers;
 
     /// <summary>
     /// Обработчик вызовов от представления "Календарь сдачи отчетности"

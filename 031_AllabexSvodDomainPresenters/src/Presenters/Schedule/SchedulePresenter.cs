@@ -1,13 +1,11 @@
 namespace Allabex.Svod.DomainPresenters.Presenters.Schedule
 {
     using Allabex.Core.DomainControllers.Abstract.Presenters;
-    using Allabex.Core.DomainControllers.ViewCallHandlers;
     using Allabex.Core.DomainModels;
     using Allabex.Core.Identifiers;
     using Allabex.Core.Views;
     using Allabex.Core.Views.Abstract;
     using Allabex.Core.Views.Events;
-    using Allabex.Core.Views.Identifiers;
     using Allabex.Core.Views.Objects;
     using Allabex.Svod.DomainModels.Schedule;
     using Allabex.Svod.DomainObjects.ModelIdentifiers.Schedule;

@@ -9,7 +9,6 @@ using Allabex.Core.Views.ViewStates;
 using Allabex.Svod.DomainModels.Selection;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.BudgetHierarchy;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary;
-using Allabex.Svod.DomainObjects.Regulated.Selection;
 using Allabex.Svod.DomainPresenters.Presenters.BudgetHierarchy;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary;
 using Allabex.Svod.Views;

@@ -1,7 +1,6 @@
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Svod.DomainModels.BudgetHierarchy;
 using Allabex.Svod.DomainModels.Selection;
-using Allabex.Svod.DomainObjects.Dictionary;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.Views.UI.BudgetHierarchy;

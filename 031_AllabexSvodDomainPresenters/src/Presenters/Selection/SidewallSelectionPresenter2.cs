@@ -10,12 +10,10 @@ using Allabex.Core.Views;
 using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.Selection;
 using Allabex.Svod.Views.UI.Selection;
-using Allabex.Svod.Views.Descriptors;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report;
 using Allabex.Svod.DomainModels.Dictionary;
 using Allabex.Svod.Views.UI.Selection.Sidewall;
 using Allabex.Core.DomainControllers.Abstract.Events.CompleteEventArgs;
-using Allabex.Svod.DomainObjects.Argument;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Selection
 {

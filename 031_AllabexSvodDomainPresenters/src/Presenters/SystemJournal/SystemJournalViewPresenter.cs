@@ -6,14 +6,11 @@ namespace Allabex.Svod.DomainPresenters.Presenters.SystemJournal
     using Allabex.Core.Multithreading;
     using Allabex.Core.Utils;
     using Allabex.Core.Views.Events;
-    using Allabex.Svod.DomainModels.AccreditationOrDocumentary.AccreditationOrDocumentaryStructure;
-    using Allabex.Svod.DomainModels.KStructure;
     using Allabex.Svod.DomainModels.ReportStruct;
     using Allabex.Svod.DomainModels.SystemJournal;
     using Allabex.Svod.DomainModels.Tasks;
     using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
     using Allabex.Svod.Utils;
-    using Allabex.Svod.Views.DocumentOperations.DocumentSave;
     using Allabex.Svod.Views.UI.Dictionary.Abstract;
     using Allabex.Svod.Views.UI.SystemJournal;
 

@@ -1,18 +1,12 @@
 using System;
 using System.Data;
 using System.Linq;
-using Allabex.Core.Database;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Utils;
 using Allabex.Core.Views.Events;
-using Allabex.Svod.Base;
-using Allabex.Svod.Controls.Models;
-using Allabex.Svod.DomainControllers;
-using Allabex.Svod.DomainControllers.Abstract;
 using Allabex.Svod.DomainModels.User;
-using Allabex.Svod.Views.Abstract.Controls;
 using Allabex.Svod.Views.UI.User;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.User

@@ -13,7 +13,6 @@ using Allabex.Svod.DomainModels;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.User;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.User;
-using Allabex.Svod.DomainObjects.SaveResults;
 using Allabex.Svod.Views.UI;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Dictionary;

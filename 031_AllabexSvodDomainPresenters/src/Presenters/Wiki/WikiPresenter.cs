@@ -9,14 +9,11 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Wiki
     using Allabex.Core.Multithreading;
     using Allabex.Core.Utils;
     using Allabex.Core.Views.Events;
-    using Allabex.Svod.DomainModels.AccreditationOrDocumentary.AccreditationOrDocumentaryStructure;
     using Allabex.Svod.DomainModels.Wiki;
-    using Allabex.Svod.DomainModels.KStructure;
     using Allabex.Svod.DomainModels.ReportStruct;
     using Allabex.Svod.DomainModels.Tasks;
     using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
     using Allabex.Svod.Utils;
-    using Allabex.Svod.Views.DocumentOperations.DocumentSave;
     using Allabex.Svod.Views.UI.Dictionary.Abstract;
     using Allabex.Svod.Views.UI.Wiki;
 

@@ -33,6 +33,19 @@ namespace Allabex.Core.DomainModels.Abstract
         /// </summary>
         public object Identifier { get; private set; }
 
+        /// <summary>
+        /// The outcome the model holds when <paramref name="outcomeIdentifier"/> is the identifier it works on; null otherwise.
+        /// </summary>
+        public virtual IOutcomeInfo this[IOutcomeIdentifier outcomeIdentifier]
+        {
+            get
+            {
+                return Outcome != null && Equals(Identifier, outcomeIdentifier)
+                    ? new Allabex.Core.Views.Objects.BaseViewableOutcomeInfo { Outcome = Outcome, OutcomeIdentifier = outcomeIdentifier, DataSource = DataSource }
+                    : null;
+            }
+        }
+
         private EntityIdentifier m_entityID;
 
         /// <summary>

@@ -19,5 +19,10 @@ namespace Allabex.Core.DomainModels.Abstract
         /// The entity (kind of object) the model works on; null when not given.
         /// </summary>
         EntityIdentifier EntityID { get; }
+
+        /// <summary>
+        /// The outcome the model holds for <paramref name="outcomeIdentifier"/>; null when it holds none.
+        /// </summary>
+        IOutcomeInfo this[IOutcomeIdentifier outcomeIdentifier] { get; }
     }
 }

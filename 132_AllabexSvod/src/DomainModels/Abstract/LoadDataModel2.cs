@@ -559,6 +559,15 @@ namespace Allabex.Svod.DomainModels.Abstract
             ReadTable(contextProperties.DataSource, "dbo.save_saved_form_export_protocol", ("link_saved_form", savedFormLink), ("protocol", protocol));
         }
 
+        /// <summary>
+        /// Calculates the saved report <paramref name="savedFormLink"/> for the exchange with the estimates service: the data set of
+        /// the calculation, else the text of why it failed. The calculation of a report is shown in no part, so this refuses.
+        /// </summary>
+        public static Task<object> CalculateSavedForm3Async(DataSource dataSource, int savedFormLink)
+        {
+            throw new NotSupportedException("The calculation of a saved report for the exchange with the estimates service is shown in no part.");
+        }
+
         /// <summary>Adds <paramref name="table"/> (taken out of the data set it was read in) to <paramref name="data"/> under <paramref name="name"/>.</summary>
         private static void AddTable(DataSet data, DataTable table, string name)
         {

@@ -45,7 +45,8 @@ namespace Allabex.Svod.DomainModels.Abstract
                 foreach (var param in identifier.StoredProcedureStringParams)
                     parameters.Add(dbAccess.CreateParameter(param.Key, (object)param.Value ?? DBNull.Value));
             }
-            return await dbAccess.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, identifier.StoredProcedure, 0,
+            // 1: the procedure may give its result sets as cursors (PostgreSQL reads them in a transaction of the call)
+            return await dbAccess.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, identifier.StoredProcedure, 1,
                 cancellationToken, parameters.ToArray()).ConfigureAwait(false);
         }
 

@@ -88,7 +88,8 @@ namespace Allabex.Svod.DomainModels.Abstract
             }
             if (identifier.SaveData != null)
                 parameters.Add(dbAccess.CreateParameter("xData", identifier.SaveData.GetXml()));
-            var data = await dbAccess.ExecuteDataSetAsync(sessionContext.ConnectionSettings, null, CommandType.StoredProcedure, identifier.StoredProcedure, 0,
+            // 1: the procedure may give its result sets as cursors (PostgreSQL reads them in a transaction of the call)
+            var data = await dbAccess.ExecuteDataSetAsync(sessionContext.ConnectionSettings, null, CommandType.StoredProcedure, identifier.StoredProcedure, 1,
                 cancellationToken, parameters.ToArray()).ConfigureAwait(false);
             return new SvodSaveResult
             {

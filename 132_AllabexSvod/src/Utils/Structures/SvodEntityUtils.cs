@@ -12,6 +12,9 @@ namespace Allabex.Svod.Utils.Structures
     {
         public const string LINK_SAVED_FORM = "LINK_SAVED_FORM";
 
+        /// <summary>The column of a created report's result text (the protocol of the creation of reports reads it).</summary>
+        public const string SAVED_FORM_OTCHET = "SAVED_FORM_OTCHET";
+
         public const string LINK_FORM = "LINK_FORM";
 
         public const string LINK_TASK = "LINK_TASK";

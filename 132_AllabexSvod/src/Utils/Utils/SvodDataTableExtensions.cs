@@ -24,9 +24,20 @@ namespace Allabex.Svod.Utils.Utils
             return column;
         }
 
-        /// <summary>Adds the column <paramref name="name"/> of <paramref name="type"/> with the caption <paramref name="caption"/> to the table.</summary>
+        /// <summary>Adds a row of <paramref name="values"/> (in the order of the columns) to the table.</summary>
+        public static DataRow AddRow(this DataTable table, params object[] values)
+        {
+            return table.Rows.Add(values);
+        }
+
+        /// <summary>
+        /// Adds the column <paramref name="name"/> of <paramref name="type"/> with the caption <paramref name="caption"/> to the table
+        /// when it has none of that name (else gives the one it has).
+        /// </summary>
         public static DataColumn AddColumn(this DataTable table, string name, string caption, Type type)
         {
+            if (table.Columns.Contains(name))
+                return table.Columns[name];
             var column = table.Columns.Add(name, type);
             column.Caption = caption;
             return column;

@@ -110,6 +110,16 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract
         }
 
         /// <summary>
+        /// Reloads the open list of the entity <paramref name="entityId"/> on <paramref name="dataSource"/> shown by a presenter of this
+        /// template's type, as <see cref="TryReloadOpenedPresenter{TPresenter, T1, T2}(DataSource, string, ViewContext)"/> does; nothing
+        /// when none is open.
+        /// </summary>
+        public static void TryReloadOpenedPresenter(DataSource dataSource, string entityId)
+        {
+            TryReloadOpenedPresenter<BaseDictionaryPresenterTemplate<TViewInterface, TModel>, TModel, TViewInterface>(dataSource, entityId, (ViewContext)null);
+        }
+
+        /// <summary>
         /// Reloads the list of the entity over the data source when a screen shows it and its data is
         /// loaded (a list never loaded stays as it is): it is shown as <paramref name="viewContext"/>
         /// shows views (null: activated).
@@ -131,6 +141,23 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract
             {
                 ViewShowMode = viewContext != null ? viewContext.ViewShowMode : ViewShowMode.Activate
             });
+        }
+
+        /// <summary>
+        /// Hands the values <paramref name="selectedValues"/> picked on this screen to the screen that asked for them
+        /// (the relation of <paramref name="modifyingContext"/>).
+        /// </summary>
+        protected void DoSelected(Allabex.Core.DomainModels.Abstract.BaseSelectModifyingContext modifyingContext, Allabex.Core.Collections.DictionaryList selectedValues)
+        {
+            throw new System.NotSupportedException("How a screen hands its picked values to the screen that asked for them is shown in no part");
+        }
+
+        /// <summary>
+        /// Takes the screen away from the open screens (it closes).
+        /// </summary>
+        protected void RemoveFromOutcomes()
+        {
+            Close();
         }
     }
 }

@@ -15,7 +15,6 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract
     using Allabex.Core.DomainControllers.Abstract.Presenters;
     using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
     using Allabex.Core.DomainControllers.Abstract.Select;
-    using Allabex.Core.DomainModels.BatchLoad;
     using Allabex.Core.DomainObjects;
     using Allabex.Core.Multithreading;
     using static Allabex.Core.Multithreading.SynchronizationContexts;
@@ -27,7 +26,6 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract
     using Allabex.Core.Views.Abstract.ViewContext;
     using Allabex.Core.Views.Events;
     using Allabex.Core.Views.Objects;
-    using Allabex.Core.Views.Objects.SpecialColumns;
     using Allabex.Core.Views.ViewStates;
     using Allabex.Svod.DomainModels;
     using Allabex.Svod.DomainModels.Dictionary.Abstract;

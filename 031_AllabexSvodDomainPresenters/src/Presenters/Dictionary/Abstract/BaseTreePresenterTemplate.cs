@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Allabex.Core.DomainModels.Storage;
 using Allabex.Svod.DomainModels.Dictionary.Abstract;
 using Allabex.Core.DomainModels.Abstract;
-using Allabex.Core.DomainPresenters;
 using Allabex.Core.Identifiers;
 using Allabex.Svod.Utils.Interfaces.Dictionary;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Allabex.Core.DomainControllers.Abstract.Events;
-using Allabex.Core.DomainControllers.Abstract.Identifiers;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.Multithreading;

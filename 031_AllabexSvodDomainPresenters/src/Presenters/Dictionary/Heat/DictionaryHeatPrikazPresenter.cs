@@ -20,7 +20,6 @@ using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.Views.Abstract.Frame.FrameInfo;
 using Allabex.Core.Views.Abstract.Frame;
-using Allabex.Svod.Views.Events.Dictionary;
 
 
 

@@ -18,7 +18,6 @@ using Allabex.Svod.Views.Events;
 using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.Events.CompleteEventArgs;
-using Allabex.Svod.Views.Events.Dictionary;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 
 
@@ -26,7 +25,6 @@ using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.Abstract.Frame.FrameInfo;
 using Allabex.Core.Views.Abstract.Frame;
-using Allabex.ApplicationUpdateEx.DomainModels.Updater.Process;
 
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Heat

@@ -13,7 +13,6 @@ using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Svod.DomainPresenters.Tasks;
 using Allabex.Core.DomainControllers.Abstract.Events;
 using Allabex.Svod.DomainModels.Tasks;
-using Allabex.Core.DomainControllers.Abstract.Identifiers;
 using Allabex.Svod.DomainModels.Dictionary.Abstract;
 using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;

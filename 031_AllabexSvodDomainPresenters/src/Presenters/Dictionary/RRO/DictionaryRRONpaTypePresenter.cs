@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Allabex.Core.Collections;
-using Allabex.Core.DomainControllers.Abstract.DataBindings;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects;
@@ -10,7 +9,6 @@ using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.RRO;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.DomainPresenters.Tasks;
-using Allabex.Svod.DomainPresenters.Tasks.EOD;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.Dictionary.RRO;
 using Allabex.Core.Views.Abstract.ViewContext;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Allabex.Core.Collections;
-using Allabex.Core.DomainControllers.Abstract.DataBindings;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.DomainModels.Abstract;
@@ -16,7 +15,6 @@ using Allabex.Svod.Views.UI.Dictionary.RRO;
 using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.EOD;
-using Allabex.Svod.DomainPresenters.Tasks.EOD;
 using Allabex.Svod.DomainPresenters.Presenters.EOD;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Multithreading;

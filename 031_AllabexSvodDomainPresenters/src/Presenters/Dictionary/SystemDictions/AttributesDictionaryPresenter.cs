@@ -17,7 +17,6 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
     using Allabex.Core.Views.Abstract.ViewContext;
     using Allabex.Core.Views.Events;
     using Allabex.Core.Views.ViewStates;
-    using Allabex.Svod.DomainControllers.Abstract.Multithreading;
     using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
     using Allabex.Svod.DomainModels.Dictionary.UniDict;
     using Allabex.Svod.DomainModels.Tasks;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Allabex.Core.Collections;
-using Allabex.Core.Extentions;
 using Allabex.Core.Utils;
 using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.Dictionary.SystemDictions;

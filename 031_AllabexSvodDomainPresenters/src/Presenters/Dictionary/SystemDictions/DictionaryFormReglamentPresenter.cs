@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using Allabex.Core.Collections;
 using Allabex.Core.DomainControllers.Abstract.Select;
-using Allabex.Core.Extentions;
 using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.Events;

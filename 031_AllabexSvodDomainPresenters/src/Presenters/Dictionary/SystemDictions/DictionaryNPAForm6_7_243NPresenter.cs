@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Allabex.Core.DomainControllers.Abstract;
-using Allabex.Core.DomainControllers.Abstract.Chips.ActionChips;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
@@ -16,8 +15,6 @@ using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Core.Collections;
 using System.Data;
-using Svod.DictionaryReportStruct.Presenters;
-using Allabex.Svod.Views.UI.ATCodes;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
 {

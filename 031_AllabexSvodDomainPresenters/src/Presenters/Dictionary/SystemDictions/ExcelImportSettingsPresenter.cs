@@ -1,5 +1,4 @@
 using Allabex.Core.Collections;
-using Allabex.Core.Compress;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Core.Multithreading;
@@ -11,7 +10,6 @@ using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
 using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.BudgetHierarchy;
-using Allabex.Svod.DomainObjects.Versions.Dictionary.SystemDictions;
 using Allabex.Svod.DomainPresenters.Presenters.BudgetHierarchy;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.DomainPresenters.Presenters.ReportStruct;

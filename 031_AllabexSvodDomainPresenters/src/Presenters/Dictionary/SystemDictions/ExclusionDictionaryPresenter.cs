@@ -15,8 +15,6 @@ using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
 using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.BudgetHierarchy;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;
-using Allabex.Svod.DomainObjects.Reflects.Dictionary.SystemDictions;
-using Allabex.Svod.DomainObjects.Versions.Dictionary.SystemDictions;
 using Allabex.Svod.DomainPresenters.Presenters.BudgetHierarchy;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.DomainPresenters.Presenters.ReportStruct;

@@ -3,7 +3,6 @@ using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.Identifiers;
-using Allabex.Core.Views.Data;
 using Allabex.Core.Views.Multithreading;
 using Allabex.Svod.DomainModels.Dictionary.Abstract;
 using Allabex.Svod.DomainModels.Dictionary.SystemDictions;

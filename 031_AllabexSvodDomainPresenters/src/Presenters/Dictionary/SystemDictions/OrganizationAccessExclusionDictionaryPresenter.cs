@@ -8,8 +8,6 @@ using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
 using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;
-using Allabex.Svod.DomainObjects.Reflects.Dictionary.SystemDictions;
-using Allabex.Svod.DomainObjects.Versions.Dictionary.SystemDictions;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.DomainPresenters.Presenters.ReportStruct;
 using Allabex.Svod.Views;

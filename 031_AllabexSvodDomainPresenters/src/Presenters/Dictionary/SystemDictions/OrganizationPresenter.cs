@@ -13,7 +13,6 @@ using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.Dictionary.Abstract;
 using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
-using Allabex.Svod.DomainModels.Storage;
 using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Svod.DomainModels.Utils;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;

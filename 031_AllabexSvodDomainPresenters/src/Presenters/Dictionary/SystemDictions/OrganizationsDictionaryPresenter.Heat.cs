@@ -17,7 +17,6 @@ using Allabex.Svod.Views.UI.Dictionary.Heat;
 using Allabex.Svod.Views.ViewStates;
 using Allabex.Svod.Views.UI.Dictionary.SystemDictions;
 using Allabex.Core.Collections;
-using Allabex.Core.Chips.Primitives.Specialized;
 using Allabex.Core.Views.Events;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainControllers.Abstract.Events.CompleteEventArgs;

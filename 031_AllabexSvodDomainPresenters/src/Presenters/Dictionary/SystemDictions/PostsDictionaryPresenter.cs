@@ -5,7 +5,6 @@ using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.Dictionary.SystemDictions;
 using Allabex.Svod.Utils;
 using Allabex.Core.Utils;
-using Allabex.Core.Chips.Primitives.Specialized;
 using Allabex.Core.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.Views.Abstract.ViewContext;

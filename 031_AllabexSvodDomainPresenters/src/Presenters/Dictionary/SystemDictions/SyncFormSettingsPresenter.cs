@@ -13,7 +13,6 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
     using Allabex.Core.Views.Abstract.Frame.FrameInfo;
     using Allabex.Core.Views.Abstract.ViewContext;
     using Allabex.Core.Views.ViewStates;
-    using Allabex.Svod.DomainControllers.Abstract.Multithreading;
     using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
     using Allabex.Svod.DomainModels.Tasks;
     using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;

@@ -8,8 +8,6 @@ using Allabex.Svod.DomainModels.Dictionary.UniDict;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.UniDict;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
-using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Uni;
-using Allabex.Svod.Utils.CurrentDbContext;
 using Allabex.Svod.Views.UI.Dictionary.UniDict;
 
 #endregion

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
-using Allabex.Svod.CommonObjects.Utils;
 using Allabex.Svod.DomainModels.Dictionary.UniDict;
 using Allabex.Svod.Views.UI.Dictionary.UniDict;
 using Allabex.Core.DomainControllers.Abstract;

@@ -3,7 +3,6 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary._86N
   using Allabex.Core.DomainControllers.Abstract.Multithreading;
   using Allabex.Core.Multithreading;
   using Allabex.Core.Utils;
-  using Allabex.Core.Views.Abstract.EditLinks;
   using Allabex.Core.Views.Events;
   using Allabex.Svod.DomainModels.Dictionary._86N;
   using Allabex.Svod.DomainModels.Dictionary.SystemDictions;

@@ -13,7 +13,6 @@ using Allabex.Svod.DomainModels.Tasks;
 using System.Threading.Tasks;
 using Allabex.Core.Utils;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;
-using Allabex.Core.Views.Multithreading.BackgroundTasks;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD.BFT
 {

@@ -14,7 +14,6 @@ using Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Import;
 using Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm;
 using Allabex.Svod.Views.UI.EOD;
 using Allabex.Core.DomainObjects;
-using Allabex.Svod.DomainObjects.Outcomes;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.Abstract.Frame;

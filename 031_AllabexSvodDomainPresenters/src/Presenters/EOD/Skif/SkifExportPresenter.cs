@@ -1,7 +1,6 @@
 using System.Text;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.Multithreading;
-using Allabex.Core.Multithreading.Utils;
 using Allabex.Core.Utils;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.EOD.Skif;

@@ -1,16 +1,13 @@
 using Allabex.Core.Multithreading;
 using Allabex.Core.Views.Abstract.ViewContext;
-using Allabex.Svod.DomainModels.Constants;
 using Allabex.Svod.DomainPresenters.Presenters.Report.TaskList;
 using Allabex.Svod.Utils;
-using Allabex.Svod.Views.UI.Extensions.Selectable;
 using Allabex.Svod.Views.UI.Report.TaskList;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations
 {
     #region Using
 
-    using Abstract;
 
     using Core.DomainControllers.Abstract.Multithreading;
     using Core.DomainControllers.Abstract.Select;
@@ -18,8 +15,6 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations
     using Core.DomainModels.Abstract;
 	using Core.Utils;
     using Core.Views.Events;
-    using Core.Views.UI.Extensions.GlobalButtonStrip;
-    using Core.Views.UI.Extensions.StatusStrip;
 
     using DomainModels.Abstract;
     using DomainModels.Report.ReportCalculations;
@@ -30,7 +25,6 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations
     using DomainModels.Tasks;
 
     using Views.UI.Abstract;
-    using Views.UI.ProgressPresenter;
     using Views.UI.Report.ReportCalculations;
 
     #endregion

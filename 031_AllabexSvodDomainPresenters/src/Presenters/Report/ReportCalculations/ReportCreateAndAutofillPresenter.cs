@@ -5,7 +5,6 @@ using Allabex.Svod.DomainModels.Report.ReportCalculations;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions;
-using Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions.References;
 using Allabex.Svod.Utils;
 using Allabex.Svod.Utils.Structures.Report.SavedForm;
 using Allabex.Svod.Views.UI.Abstract;
@@ -13,10 +12,7 @@ using Allabex.Svod.Views.UI.Dictionary.SystemDictions;
 using Allabex.Svod.Views.UI.Report.ReportCalculations;
 using Allabex.Svod.Views.UI.Report.SavedForm;
 using Allabex.Core.DomainControllers.Abstract;
-using System.Web.Compilation;
 using System.Web;
-using System.Web.Hosting;
-using Allabex.Core.Logs;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations
 {

@@ -20,15 +20,11 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations
     using Core.Views.Abstract.ViewContext;
     using Core.Views.Events;
     using Core.Views.Multithreading;
-    using Core.Views.UI.Extensions.GlobalButtonStrip;
-    using Core.Views.UI.Extensions.StatusStrip;
 
     using DomainModels;
     using DomainModels.Abstract;
     using DomainModels.Report.ReportCalculations;
 
-    using Presenters.Report.ReportFormula;
-    using Presenters.Utils;
 
     using Utils;
     using Utils.Html;
@@ -40,7 +36,6 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations
     using DomainModels.Utils;
 
     using Utils.Structures.Report.SavedForm;
-    using DomainModels.Dictionary.Dict;
     using DomainObjects.ModelIdentifiers.Dictionary.UniDict;
     using Core.Data;
     using DomainModels.Tasks;

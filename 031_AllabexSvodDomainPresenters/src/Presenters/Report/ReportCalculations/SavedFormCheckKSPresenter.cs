@@ -1,11 +1,9 @@
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Svod.DomainModels.Report.ReportCalculations;
-using Allabex.Svod.DomainObjects.Identifiers.Csv;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.ReportCalculations;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.DomainPresenters.Presenters.Report.TaskList;
 using Allabex.Svod.Utils;
-using Allabex.Svod.Utils.CrossUtils;
 using Allabex.Svod.Utils.Enums;
 using Allabex.Svod.Utils.Structures.Report.SavedForm;
 using Allabex.Svod.Utils.Utils;
@@ -24,7 +22,6 @@ using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Abstract.Frame.FrameInfo;
 using Allabex.Core.ResourceProvider;
-using Allabex.Core.Architecture.DataTableSettings;
 using Allabex.Core.DomainControllers.Abstract;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations

@@ -3,7 +3,6 @@ using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Svod.DomainModels.Report.ReportCalculations;
 using Allabex.Svod.DomainModels.Report.TaskList;
 using Allabex.Svod.DomainObjects.Adapters.Report.ReportCalculations;
-using Allabex.Svod.DomainObjects.Identifiers.Csv;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.ReportCalculations;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm;

@@ -1,6 +1,5 @@
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Report.ReportCalculations;
-using Allabex.Svod.DomainObjects.Identifiers.Csv;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.Utils.Html;
 using Allabex.Svod.Utils;

@@ -6,7 +6,6 @@ using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.Multithreading;
 using Allabex.Svod.DomainModels.Abstract;
-using Allabex.Svod.DomainModels.DictionaryModels;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Utils.Utils;
 

@@ -13,7 +13,6 @@ using Allabex.Svod.DomainObjects.ModelIdentifiers;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.BudgetHierarchy;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary;
-using Allabex.Svod.DomainObjects.SaveResults;
 using Allabex.Svod.Utils;
 using Allabex.Svod.Utils.Structures;
 using Allabex.Svod.Utils.Utils;
@@ -50,13 +49,11 @@ using Allabex.Core.Views.ViewStates;
 using Allabex.Svod.DomainModels.CheckSums;
 using Allabex.Svod.DomainModels.Report;
 using Allabex.Svod.DomainObjects.MetaData;
-using Allabex.Svod.DomainObjects.Options;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary;
 using Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Export;
 using Allabex.Svod.DomainPresenters.Presenters.Options;
 using Allabex.Svod.DomainPresenters.Presenters.Report.ReportCalculations;
 using Allabex.Svod.Views.Events;
-using Allabex.Svod.Views.Events.CheckSums;
 using Allabex.Svod.Views.Events.Report;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.CheckSums;
@@ -1621,6 +1618,14 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
                     ), new object[0]).
                     OnCompleted((s2, e2) => View.AfterLoadSavedFormFiles()).
                     OnFailed((s3, e3) => ErrorHelper.ShowAndLogError(e3.Message, e3)));
+        }
+
+        /// <summary>
+        /// The user asks to renew the lock of the report he works on.
+        /// </summary>
+        private void View_UpdateReportLock(IReportView2 sender, ViewEventArgs args)
+        {
+            throw new NotSupportedException("The lock of a saved report is shown in no part");
         }
 
         /// <summary>

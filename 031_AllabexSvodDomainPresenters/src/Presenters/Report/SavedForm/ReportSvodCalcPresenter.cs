@@ -4,16 +4,10 @@ using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainModels;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.Multithreading;
-using Allabex.Core.PresentationAPI;
 using Allabex.Core.Utils;
 using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.Report.SavedForm;
-using Allabex.Svod.DomainObjects.SaveResults;
-using Allabex.Svod.Utils.DataBaseUtils;
-using Allabex.Svod.Views.Common;
 
-using Allabex.Core.DomainControllers.Abstract.Commands;
-using Allabex.Svod.DomainObjects.Exceptions;
 using Allabex.Svod.Views.UI.Report.SavedForm;
 using Allabex.Svod.Views.UI;
 using System;

@@ -8,9 +8,8 @@ using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.Multithreading;
-using Allabex.Core.Multithreading.SynchronizationContexts;
+using static Allabex.Core.Multithreading.SynchronizationContexts;
 using Allabex.Core.Utils;
-using Allabex.Core.Validators;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.ViewStates;
@@ -187,7 +186,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
                     var printTable = (DataTable) null;
                     List<string> visibleColumns = null;
                     
-                    var modelGridSettings = ((IBaseDictionaryViewInheritable) View).GridSettings;
+                    var modelGridSettings = ((IBaseDictionaryViewInheritable) View).GridSettings as Allabex.Core.DomainObjects.Settings.GridSettings;
                     // Without grid settings or bands, visibleColumns stays null and is passed on
                     // as null. Otherwise it holds the upper-cased keys of the visible columns of
                     // the first band only.

@@ -11,48 +11,29 @@ using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainControllers.Abstract.Select;
 using Allabex.Core.Collections;
-using Allabex.Core.Controls;
 using Allabex.Core.Data;
 using Allabex.Core.Utils;
 using Allabex.Core.Multithreading;
 using Allabex.Core.DomainModels;
-using Allabex.Core.DomainModels.Multithreading;
 using Allabex.Core.DomainModels.Storage;
-using Allabex.Core.Controls.Actions;
-using Allabex.Core.Controls.Actions.ActionItems;
-using Allabex.Core.Controls.UploadMethods;
 using Allabex.Core.Identifiers;
 using Allabex.Core.Views.Abstract.ViewContext;
-using Allabex.Core.Views.UI.TabContainers;
-using Allabex.Core.Views.UI.Abstract.EventArguments;
 using Allabex.Core.Views.Events;
 
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainObjects;
 using Allabex.Svod.DomainObjects.MetaData;
-using Allabex.Svod.DomainObjects.MetaData.Sidewall;
 using Allabex.Svod.DomainObjects.ModelIdentifiers;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.SavedForm;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary;
-using Allabex.Svod.DomainObjects.DataTransferObjects.Dictionary;
 using Allabex.Svod.DomainObjects.Items;
-using Allabex.Svod.DomainObjects.Permissions;
-using Allabex.Svod.DomainObjects.SaveResults;
-using Allabex.Svod.DomainPresenters.Presenters.Abstract;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary;
 using Allabex.Svod.DomainPresenters.Presenters.Options;
-using Allabex.Svod.DomainPresenters.Presenters.Special;
-using Allabex.Svod.DomainObjects.DataTransferObjects;
 using Allabex.Svod.DomainModels.Report.SavedForm;
 using Allabex.Svod.DomainModels.Dictionary;
 using Allabex.Svod.DomainModels.Dictionary.UniDict;
 using Allabex.Svod.DomainModels.Options;
-using Allabex.Svod.DomainModels.Special;
-using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.RROJournal;
-using Allabex.Svod.DomainModels.History;
-using Allabex.Svod.DomainObjects.ModelIdentifiers.CustomResponses;
 using Allabex.Svod.Views.UI.Abstract;
-using Allabex.Svod.Views.UI.Abstract.KSView;
 using Allabex.Svod.Views.UI.Report.SavedForm;
 using Allabex.Svod.Views.UI.Dictionary;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
@@ -69,7 +50,6 @@ using Allabex.Svod.Views.UI;
 using Allabex.Svod.Utils;
 using Allabex.Svod.Utils.Utils;
 using Allabex.Svod.Utils.Presenters;
-using Allabex.Svod.Utils.DataSetFilters;
 using Allabex.Svod.Utils.Structures;
 
 using Allabex.Reports.DomainControllers;
@@ -841,7 +821,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
                 reportView.StartGroupOperations();
             }
             View.BeforeGroupOperations();
-            BeginBackgroundCommand(
+            this.BeginBackgroundCommand(
                     "Пересчет документа...",
                     new BackgroundHandlerInViewContextBuilder(
                     (IBackgroundHandler bghandler2, out object result2, object[] args2) =>
@@ -1018,7 +998,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
             }
             View.BeforeGroupOperations();
 
-            BeginBackgroundCommand(
+            this.BeginBackgroundCommand(
                     "Пересчет документа...",
                     new BackgroundHandlerInViewContextBuilder(
                     (IBackgroundHandler bghandler2, out object result2, object[] args2) =>
@@ -1705,7 +1685,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
                 {
                     // Both completion and failure close the group-operation bracket. Without that,
                     // the report view would stay in group-operation mode after an exception.
-                    BeginBackgroundCommand(
+                    this.BeginBackgroundCommand(
                             "Пересчет документа...",
                             new BackgroundHandlerInViewContextBuilder(
                             (IBackgroundHandler bghandler2, out object result2, object[] args2) =>

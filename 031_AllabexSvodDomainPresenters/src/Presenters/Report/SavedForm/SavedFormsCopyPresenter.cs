@@ -1,5 +1,4 @@
 using Allabex.Svod.DomainModels.Report.SavedForm;
-using Allabex.Svod.Utils.Structures.EditingObjects;
 using Allabex.Svod.Views.UI.Report.SavedForm;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm

@@ -7,7 +7,6 @@ using Allabex.Core.Views.ViewStates;
 using Allabex.Svod.DomainModels.Report.TaskList;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.ReportCalculations;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.TaskList;
-using Allabex.Svod.DomainPresenters.Presenters.Intermediate.ToBackgroundPeriod;
 using Allabex.Svod.Utils.Enums;
 using Allabex.Svod.Views.UI.Report.TaskList;
 

@@ -401,7 +401,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 
                                         // A cancelled reload marks the parameters as changed, so
                                         // the view knows the list no longer matches the filter.
-                                        if (reloadResult != BackgroundCommandResult.Canceled)
+                                        if (reloadResult != CompleteState.Canceled)
                                         {
                                             View.IsTaskListParamsChanged = false;
                                         }
@@ -466,7 +466,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                                     //  обновление перечня отчетов
                                     var reloadResult = eArcpresenter.BeginReload(viewState);
 
-                                    if (reloadResult != BackgroundCommandResult.Canceled)
+                                    if (reloadResult != CompleteState.Canceled)
                                     {
                                         View.IsTaskListParamsChanged = false;
                                     }

@@ -7,7 +7,6 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
     using Allabex.Core.Identifiers;
     using Allabex.Core.Multithreading;
     using Allabex.Core.Plugins;
-    using Allabex.Core.Services;
     using Allabex.Core.Utils;
     using Allabex.Core.Views.Abstract.ViewContext;
     using Allabex.Core.Views.Events;
@@ -84,7 +83,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                                                             // The filled event is raised before the list is
                                                             // rebuilt from LastSavedFormsFilled, which the
                                                             // background command has just refreshed.
-                                                            Model.RaiseSavedFormsFilled();
+                                                            SimpleModel.RaiseSavedFormsFilled();
                                                             UpdateListFromServer(SimpleModel.LastSavedFormsFilled);
                                                         }).
                                         OnFailed(
@@ -99,7 +98,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                                        s => SimpleModel.ShowNotCreatedSavedForms(View.GetCheckedRows())).
                                         OnCompleted((s2, e2) =>
                                                         {
-                                                            Model.RaiseSavedFormsFilled();
+                                                            SimpleModel.RaiseSavedFormsFilled();
                                                             UpdateListFromServer(SimpleModel.LastSavedFormsFilled);
                                                         }).
                                         OnFailed(
@@ -217,7 +216,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                     BghInViewContextBuilder.FromBackgroundCommand(
                         s => SimpleModel.CreateSavedForm(reportIdentifier, viewContext, viewState)).
                          OnCompleted(
-                             (s2, e2) => Tasks.OpenSavedForm(
+                             (s2, e2) => SavedFormTasks.OpenSavedFormInternal(
                                 SimpleModel.DataSource, reportIdentifier,
                                 viewContext, viewState)).
                          OnFailed(
@@ -347,8 +346,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                                 row.GetBudgetString(),
                                 row.GetOrganizationString(),
                                 attributes != null ? attributes[SvodFieldNames.T13SPRFIELDLABELS.LABEL].ToString() : string.Empty,
-                                row.Table.Columns.Contains(SftFieldNames.LINK_SAVED_FORM) ? row[SftFieldNames.LINK_SAVED_FORM].ToString() : string.Empty,
-                                row.Table.Columns.Contains(SftFieldNames.SAVED_FORM_OTCHET) ? row[SftFieldNames.SAVED_FORM_OTCHET].ToString() : string.Empty);
+                                row.Table.Columns.Contains(SvodEntityUtils.LINK_SAVED_FORM) ? row[SvodEntityUtils.LINK_SAVED_FORM].ToString() : string.Empty,
+                                row.Table.Columns.Contains(SvodEntityUtils.SAVED_FORM_OTCHET) ? row[SvodEntityUtils.SAVED_FORM_OTCHET].ToString() : string.Empty);
                         });
                     }).
                      OnCompleted((s2, e2) =>
@@ -357,7 +356,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                                          // selected row only.
                                          if ((bool)selectedValues[0][ReportTaskList.CollectionDictionaryListKeys.SHOW_PROTOCOL])
                                          {
-                                             Model.RaiseMessageViewRequest(protocol, View.CreateSavedForm.Title,
+                                             SimpleModel.RaiseMessageViewRequest(protocol, View.CreateSavedForm.Title,
                                                            CreateSavedFormsProtocolCellWriter);
                                          }
                                      }).OnFailed(
@@ -496,8 +495,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                                 // htmlProtocol is always null when this runs, so the protocol is
                                 // always fetched from the model.
                                 htmlProtocol = htmlProtocol ?? SimpleModel.GetReportCopyProtocol();
-                                Model.RaiseDataReceived(htmlProtocol);
-                                Model.RaisePanelLoaded(false);
+                                SimpleModel.RaiseDataReceived(htmlProtocol);
+                                SimpleModel.RaisePanelLoaded(false);
                             }).
                     OnFailed(
                         (s2, e2) =>

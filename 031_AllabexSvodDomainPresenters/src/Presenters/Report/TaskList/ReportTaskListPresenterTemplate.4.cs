@@ -166,7 +166,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                     catch (Exception error)
                     {
                         errorCounter++;
-                        ExceptionHandler.Publish(error);
+                        ErrorHelper.LogError("Формирование файлов", error);
                     }
                 }
 
@@ -368,7 +368,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                     // Add throws if a key is already present, so args must not already hold these
                     // keys.
                     args.Additional.Add("TRANSFER_VARIANTS", transferVariantes);
-                    args.Additional.Add("CURRENT_ACCOUNT", SvodApplication.User.Account);
+                    args.Additional.Add("CURRENT_ACCOUNT", SvodApplication.CurrentUser.Account);
 
                     OnTreeEdit(args);
                 })
@@ -695,7 +695,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                         {
                             // The grant decides both what EdsBeforeUnsign may do and whether
                             // inactive versions may be deleted afterwards.
-                            var grantUnsign = SvodApplication.User.HasGrants("136");
+                            var grantUnsign = SvodApplication.CurrentUser.HasGrants("136");
                             res = SimpleModel.EdsBeforeUnsign(bgh, formsToUnsign, grantUnsign);
                             canDelete = grantUnsign;
                         })
@@ -719,7 +719,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                         {
                             // Without grant "4" the user is told that only manual saving is
                             // available, and the view is switched to that mode.
-                            if (SvodApplication.User.HasGrants("4"))
+                            if (SvodApplication.CurrentUser.HasGrants("4"))
                                 View.ShowMessageBox(message, this.ViewTitle, ChooseBoxButtons.Ok, ChooseIcons.Information);
                             else
                             {

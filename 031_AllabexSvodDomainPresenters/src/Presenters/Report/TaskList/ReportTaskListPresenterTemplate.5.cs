@@ -15,6 +15,14 @@ using Allabex.Svod.DomainModels.Tasks;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.Utils.Structures.Report.SavedForm;
 using Allabex.Svod.Views.UI.Report.TaskList;
+using Allabex.Core.Collections;
+using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
+using Allabex.Core.Views.Abstract.Frame;
+using Allabex.Core.Views.Abstract.ViewContext;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.EOD.Export;
+using Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm;
+using Allabex.Svod.Utils.Structures;
+using Allabex.Svod.Views.ViewStates;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 {
@@ -188,6 +196,90 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// The name of the data file of the report of the task <paramref name="taskLink"/> in the data
+		/// source <paramref name="dataSourceId"/> when the report keeps none of its own.
+		/// </summary>
+		private string GetObjectName(int taskLink, int dataSourceId)
+		{
+			throw new System.NotSupportedException("The name of a report's data file made from its task and data source is shown in no part");
+		}
+
+		/// <summary>
+		/// The title of the list's frame (the caption of its message boxes).
+		/// </summary>
+		private string ViewTitle
+		{
+			get { return ViewContext is FrameContext frameContext && frameContext.FrameInfo != null ? frameContext.FrameInfo.Text : null; }
+		}
+
+		/// <summary>
+		/// Whether the versions of the reports <paramref name="savedForms"/> that are not active are to be deleted
+		/// after their signatures were removed.
+		/// </summary>
+		private bool CheckForDeleteNotActive(List<SavedFormOpenInfo> savedForms)
+		{
+			throw new System.NotSupportedException("When the versions that are not active are deleted after an unsigning is shown in no part");
+		}
+
+		/// <summary>
+		/// Loads the list anew (after its reports were deleted or their statuses changed).
+		/// </summary>
+		private void BeginLoading()
+		{
+			BeginReload();
+		}
+
+		/// <summary>
+		/// Opens the editor of the statuses of the reports of <paramref name="args"/> (the statuses to move
+		/// to are in its TRANSFER_VARIANTS, the user's account in CURRENT_ACCOUNT).
+		/// </summary>
+		private void OnTreeEdit(SavedFormsOperationEventArgs args)
+		{
+			throw new System.NotSupportedException("The editor of the statuses of reports is shown in no part");
+		}
+
+		/// <summary>
+		/// Brings the data of the reports <paramref name="docs"/> changed on the server to the client.
+		/// </summary>
+		private void DownloadChangedData(List<SavedFormOpenInfo> docs, bool value)
+		{
+			throw new System.NotSupportedException("The download of the changed data of reports is shown in no part");
+		}
+
+		/// <summary>
+		/// Adds to the messages of the reports that could not be processed the text of their status and the
+		/// status to move them to.
+		/// </summary>
+		private void AddInfoForMessages(List<Err> messages, string statusText, string transferText)
+		{
+			throw new System.NotSupportedException("The additions to the protocol messages of reports are shown in no part");
+		}
+
+		/// <summary>
+		/// Opens the batch export of the reports for the one period the list shows; with none or several
+		/// periods asks to choose one.
+		/// </summary>
+		private void OnBatchExport()
+		{
+			var outcomeIdentifier = SimpleModel.OutcomeIdentifier;
+			if (outcomeIdentifier != null && outcomeIdentifier.Periods != null && outcomeIdentifier.Periods.Count == 1)
+			{
+				var viewState = new SavedFormBatchExportViewState
+				{
+					BudgetHierarchyLinks = new SerializableDictionary<int, List<int?>>(),
+					FormLinks = new List<int>()
+				};
+				var identifier = new SavedFormBatchExportIdentifier
+				{
+					Period = outcomeIdentifier.Periods[0]
+				};
+				this.ResolveSimplePresenter<SavedFormBatchExportPresenter>(identifier, new FrameContext(FrameType.Child)).BeginOpen(viewState);
+				return;
+			}
+			ChooseBox.Show("Выберите один период", "Внимание", ChooseBoxButtons.OK, ChooseIcons.Warning);
 		}
 	}
 }

@@ -35,12 +35,14 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
 
         public IView View { get; private set; }
 
+        private PresenterOutcomesModel m_outcomesModel;
+
         /// <summary>
-        /// None: this presenter works without a model.
+        /// The presenter has no model of its own: the outcomes it shows, each by its identifier (<see cref="PresenterOutcomesModel"/>).
         /// </summary>
         public virtual IBaseModel Model
         {
-            get { return null; }
+            get { return m_outcomesModel ?? (m_outcomesModel = new PresenterOutcomesModel(this)); }
         }
 
         public ViewContext ViewContext { get; set; }

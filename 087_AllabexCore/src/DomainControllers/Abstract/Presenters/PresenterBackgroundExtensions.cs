@@ -15,5 +15,17 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
         {
             command.Build(presenter.ViewContext, null).ExecuteOperation(title);
         }
+
+        /// <summary>
+        /// Starts the operation as <see cref="BeginBackgroundCommand(IPresenter, string, BghBuilder)"/> does, the presenter's
+        /// view context first changed by <paramref name="viewContextOverride"/> (null: kept).
+        /// </summary>
+        public static void BeginBackgroundCommand(this IPresenter presenter, string title, BghBuilder command,
+            Allabex.Core.Views.Abstract.ViewContext.ViewContextOverride viewContextOverride)
+        {
+            if (viewContextOverride != null && presenter.ViewContext != null)
+                viewContextOverride.ApplyTo(presenter.ViewContext);
+            presenter.BeginBackgroundCommand(title, command);
+        }
     }
 }

@@ -157,6 +157,18 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
         }
 
         /// <summary>
+        /// A new presenter of the class <paramref name="presenterType"/> (a <see cref="Presenter"/>) made for the entity
+        /// <paramref name="entityID"/>, working on <paramref name="dataSource"/> (null: the application's own).
+        /// </summary>
+        public static Presenter ResolvePresenter(Type presenterType, Allabex.Core.Data.DataSource dataSource, string entityID)
+        {
+            var presenter = (Presenter)Activator.CreateInstance(presenterType, entityID);
+            if (dataSource != null)
+                presenter.DataSource = dataSource;
+            return presenter;
+        }
+
+        /// <summary>
         /// Sets how the host extends each presenter it opens.
         /// </summary>
         public static void RegisterPresenterExtender(Func<object, IPresenterExtender> extenderFactory)

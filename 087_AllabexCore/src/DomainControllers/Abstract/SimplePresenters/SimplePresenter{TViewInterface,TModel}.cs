@@ -150,11 +150,14 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
             OnOpened(args.ViewState);
         }
 
-        /// <summary>Reloads the view with <paramref name="viewState"/>, unless <see cref="OnReloading"/> refuses.</summary>
-        public void Reload(IViewState viewState)
+        /// <summary>
+        /// Reloads the view with <paramref name="viewState"/>, unless <see cref="OnReloading"/> refuses; gives how it went
+        /// (Canceled: refused).
+        /// </summary>
+        public CompleteState Reload(IViewState viewState)
         {
             if (!OnReloading())
-                return;
+                return CompleteState.Canceled;
             var args = new ReloadCompleteEventArgs { OutcomeInfo = SimpleModel, ViewState = viewState };
             try
             {
@@ -167,6 +170,7 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
                 ErrorHelper.LogError("Ошибка при обновлении представления", e);
             }
             OnReloaded(this, args);
+            return args.CompleteState;
         }
 
         /// <summary>Saves the model, unless <see cref="OnSaving"/> refuses.</summary>
@@ -388,7 +392,7 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
                 if (modelIdentifier != null && !ReferenceEquals(modelIdentifier, Identifier))
                     merger.Merge(modelIdentifier, outcomeIdentifier);
             }
-            return BeginReload(viewState);
+            return BeginReload(null, viewState);
         }
 
         /// <summary>Updates what the presenter shows as <see cref="BeginUpdate(IViewState, Allabex.Core.Identifiers.IOutcomeIdentifier, Allabex.Core.Identifiers.IdentifierMerger)"/> does, its view state kept.</summary>
@@ -402,9 +406,10 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
             return BeginReload(null, null);
         }
 
-        public EventWaitHandle BeginReload(IViewState viewState)
+        /// <summary>Reloads the view with <paramref name="viewState"/>; gives how the reload went (Canceled: the presenter refused it).</summary>
+        public CompleteState BeginReload(IViewState viewState)
         {
-            return BeginReload(null, viewState);
+            return Reload(viewState);
         }
 
         public EventWaitHandle BeginReload(Allabex.Core.Views.Abstract.ViewContext.ViewContext.OverrideProperties viewContextOverride)

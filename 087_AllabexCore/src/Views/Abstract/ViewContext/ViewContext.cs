@@ -91,6 +91,18 @@ namespace Allabex.Core.Views.Abstract.ViewContext
         public IBackgroundHandler BackgroundHandler { get; set; }
 
         /// <summary>
+        /// The operation of the context is over (<paramref name="error"/>: how it failed; <paramref name="cancelled"/>: it was
+        /// stopped): the context forgets its handler and its host container lets go of it.
+        /// </summary>
+        public void ResetBackgroundHandler(System.Exception error, bool cancelled)
+        {
+            BackgroundHandler = null;
+            var hostContainer = HostContainer;
+            if (hostContainer != null)
+                hostContainer.ResetBackgroundHandler(error, cancelled);
+        }
+
+        /// <summary>
         /// Whether the view's frame has been closed (the host sets it); a presenter then leaves the view alone.
         /// </summary>
         public bool IsDisposed { get; set; }

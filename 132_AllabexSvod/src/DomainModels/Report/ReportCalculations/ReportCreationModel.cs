@@ -125,5 +125,28 @@ namespace Allabex.Svod.DomainModels.Report.ReportCalculations
         {
             return new SvodSaveResult();
         }
+
+        /// <summary>
+        /// A saved report's row for the report of the form <paramref name="formLink"/> to be created for the period,
+        /// budget and organization given (<paramref name="suffix"/> tells apart the reports of one form's attribute rows).
+        /// </summary>
+        public Allabex.Svod.DomainObjects.Adapters.Report.ReportCalculations.MainSavedFormsRow CreateSavedFormRow(
+            Allabex.Svod.Utils.Structures.Report.SavedForm.Period period, int budgetLink, int organizationLink, int formLink, bool value, string suffix)
+        {
+            throw new System.NotSupportedException("The making of a saved report's row for its creation is shown in no part");
+        }
+
+        /// <summary>Creates the reports of the rows <paramref name="rows"/>, handing each created row to <paramref name="processRow"/>.</summary>
+        public void ProcessMainSavedFormRows(IEnumerable<Allabex.Svod.DomainObjects.Adapters.Report.ReportCalculations.MainSavedFormsRow> rows,
+            System.Action<Allabex.Svod.DomainObjects.Adapters.Report.ReportCalculations.MainSavedFormsRow> processRow)
+        {
+            throw new System.NotSupportedException("The creation of the reports of saved reports' rows is shown in no part");
+        }
+
+        /// <summary>Creates the report of the row <paramref name="row"/>; the view state it opens with (its form code and attributes).</summary>
+        public Allabex.Svod.Views.ViewStates.ReportViewState CreateReport(Allabex.Svod.DomainObjects.Adapters.Report.ReportCalculations.MainSavedFormsRow row)
+        {
+            throw new System.NotSupportedException("The creation of the report of a saved report's row is shown in no part");
+        }
     }
 }

@@ -29,6 +29,18 @@ namespace Allabex.Svod.DomainModels.Report.SavedForm
             Identifier = identifier;
         }
 
+        /// <summary>The codes of the options that give the user's access to a report (read before the report's information is shown).</summary>
+        public static System.Collections.Generic.List<string> OPTION_CODES
+        {
+            get { throw new System.NotSupportedException("The codes of the options of the access to a report are shown in no part"); }
+        }
+
+        /// <summary>The body of the file of the report the view asks to load (<paramref name="args"/>).</summary>
+        public byte[] GetFile(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, Allabex.Svod.Views.UI.Dictionary.Abstract.LoadFileEventArgs args)
+        {
+            throw new System.NotSupportedException("Where the files of a saved report are kept is shown in no part");
+        }
+
         public DataSource DataSource { get; set; }
 
         public EntityIdentifier EntityID { get; set; }

@@ -48,5 +48,17 @@ namespace Allabex.Svod.DomainModels.Report.SavedForm
 
         /// <summary>The analysis found nothing.</summary>
         public bool IsAnalysisSuccess { get; set; }
+
+        /// <summary>How the analysis is laid out on its Excel sheet under <paramref name="title"/>, with the columns <paramref name="visibleColumns"/> (null: all) and the print options <paramref name="options"/>.</summary>
+        public Allabex.Svod.Utils.Utils.OfficeUtils.TableSheetProperties GetSheetProperties(string title, DataTable options, List<string> visibleColumns)
+        {
+            throw new System.NotSupportedException("The layout of the analysis' Excel sheet is shown in no part");
+        }
+
+        /// <summary>The table of the analysis to print with the options <paramref name="options"/> on a sheet laid out by <paramref name="sheetProperties"/>.</summary>
+        public DataTable GetPrintTable(DataTable options, Allabex.Svod.Utils.Utils.OfficeUtils.TableSheetProperties sheetProperties)
+        {
+            throw new System.NotSupportedException("The table of the analysis to print is shown in no part");
+        }
     }
 }

@@ -109,5 +109,29 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
 
         /// <summary>Marks the data of the reports the signing <paramref name="signContext"/> signed as signed.</summary>
         void SignData(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, Allabex.Svod.Utils.Structures.EDS.EdsSignContext signContext);
+
+        /// <summary>The statuses the report <paramref name="savedFormLink"/> of the task may be moved to from its current one.</summary>
+        SavedFormStatusTransferVariants GetSavedFormStatuses(int taskLink, int savedFormLink);
+
+        /// <summary>The reports of <paramref name="savedForms"/> that cannot be moved to the status <paramref name="statusTo"/> (none: all can).</summary>
+        List<SavedFormStatus> GetSavedFormChangeStatusResult(List<SavedFormOpenInfo> savedForms, int statusTo);
+
+        /// <summary>Prepares the removal of the signatures of the reports; the messages of the reports that cannot be unsigned (null: all can).</summary>
+        /// <summary>Tells the list's watchers that its reports were filled anew (see <see cref="LastSavedFormsFilled"/>).</summary>
+        void RaiseSavedFormsFilled();
+
+        /// <summary>Tells the list's watchers that the protocol (HTML) <paramref name="htmlProtocol"/> was received.</summary>
+        void RaiseDataReceived(string htmlProtocol);
+
+        /// <summary>
+        /// Asks the list's watchers to show the table <paramref name="protocol"/> under <paramref name="title"/>, its cells
+        /// written by <paramref name="cellWriter"/> where it writes them (true) and as they stand elsewhere.
+        /// </summary>
+        void RaiseMessageViewRequest(DataTable protocol, string title, System.Func<System.Text.StringBuilder, string, object, bool> cellWriter);
+
+        /// <summary>Tells the list's watchers whether its panel is loaded.</summary>
+        void RaisePanelLoaded(bool loaded);
+
+        List<Allabex.Svod.Utils.Structures.Err> EdsBeforeUnsign(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, List<SavedFormOpenInfo> savedForms, bool grantUnsign);
     }
 }

@@ -24,7 +24,7 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
     /// link_saved_form_status, is_active and the user's rights), and of them the active versions
     /// (<see cref="Tasks"/>).
     /// </summary>
-    public class ReportTaskListModel : BaseDictionaryModel, IReportTaskListModel
+    public class ReportTaskListModel : BaseDictionaryModel, IReportTaskListModel, Allabex.Core.DomainModels.IOutcomeInfo
     {
         /// <summary>Tail of the messages that refuse an operation on reports not created yet.</summary>
         public const string MSG_NOT_CREATED_SAVED_FORM = ".\nСначала создайте отчет (отчет в списке без сохраненной версии).";
@@ -49,6 +49,25 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
         }
 
         public new ReportTaskListIdentifier OutcomeIdentifier => m_identifier;
+
+        /// <summary>The list as the report screens show it: the versions loaded, for the identifier it holds.</summary>
+        object Allabex.Core.DomainModels.IOutcomeInfo.Outcome
+        {
+            get { return Outcome; }
+            set { Outcome = (Allabex.Core.Data.IOutcome)value; }
+        }
+
+        IOutcomeIdentifier Allabex.Core.DomainModels.IOutcomeInfo.OutcomeIdentifier
+        {
+            get { return m_identifier; }
+            set { m_identifier = (ReportTaskListIdentifier)value; }
+        }
+
+        Allabex.Core.Data.DataSource Allabex.Core.DomainModels.IOutcomeInfo.DataSource
+        {
+            get { return DataSource; }
+            set { throw new NotSupportedException("The data source of the report list is the one its model was made for."); }
+        }
 
         public ReportTaskListIdentifier IdentifierExt => m_identifier;
 
@@ -282,6 +301,41 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
         public void SignData(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, Allabex.Svod.Utils.Structures.EDS.EdsSignContext signContext)
         {
             throw new NotSupportedException("The signing of reports is shown in no part.");
+        }
+
+        public SavedFormStatusTransferVariants GetSavedFormStatuses(int taskLink, int savedFormLink)
+        {
+            throw new NotSupportedException("Which statuses a report may be moved to from its current one is shown in no part.");
+        }
+
+        public List<SavedFormStatus> GetSavedFormChangeStatusResult(List<SavedFormOpenInfo> savedForms, int statusTo)
+        {
+            throw new NotSupportedException("Which reports may not be moved to a status is shown in no part.");
+        }
+
+        public void RaiseSavedFormsFilled()
+        {
+            throw new NotSupportedException("Who watches the filling of the list's reports is shown in no part (the model has no such event).");
+        }
+
+        public void RaiseDataReceived(string htmlProtocol)
+        {
+            throw new NotSupportedException("Who watches the protocols the list receives is shown in no part (the model has no such event).");
+        }
+
+        public void RaiseMessageViewRequest(DataTable protocol, string title, System.Func<System.Text.StringBuilder, string, object, bool> cellWriter)
+        {
+            throw new NotSupportedException("Who shows the tables the list asks to show is shown in no part (the model has no such event).");
+        }
+
+        public void RaisePanelLoaded(bool loaded)
+        {
+            throw new NotSupportedException("Who watches the loading of the list's panel is shown in no part (the model has no such event).");
+        }
+
+        public List<Allabex.Svod.Utils.Structures.Err> EdsBeforeUnsign(Allabex.Core.Multithreading.IBackgroundHandler bgHandler, List<SavedFormOpenInfo> savedForms, bool grantUnsign)
+        {
+            throw new NotSupportedException("The removal of the signatures of reports is shown in no part.");
         }
 
         /// <summary>The list's row of the version <paramref name="savedForm"/> names; null when the list lacks it.</summary>

@@ -10,7 +10,6 @@ using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.EOD.SavedForm.Export;
-using Allabex.Svod.DomainObjects.ModelIdentifiers.EOD.SavedForm.Export;
 using Allabex.Svod.Views.UI.EOD;
 using System;
 using Allabex.Core.Views.Multithreading;

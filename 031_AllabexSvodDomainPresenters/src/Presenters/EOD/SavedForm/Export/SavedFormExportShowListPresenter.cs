@@ -2,20 +2,15 @@ using Allabex.Core.DomainControllers.Abstract;
 using Allabex.Core.EOD.DomainControllers.Presenters;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Utils;
-using Allabex.Core.Utils.Threading;
 using Allabex.Core.Views.Abstract;
 using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.EOD.SavedForm.Export;
-using Allabex.Svod.DomainPresenters.Resources;
 using Allabex.Svod.Utils;
 using Allabex.Svod.Views.UI.EOD;
 using System;
 using System.Linq;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.Views;
-using Allabex.Core.Assemblies.DataModel;
-using Allabex.Core.Utils.Database;
-using Allabex.Core.Properties;
 using Allabex.Svod.Utils.Constants;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Export

@@ -5,7 +5,6 @@ using Allabex.Core.DomainControllers.Abstract;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.DomainObjects.EOD.ExchangeAdapters;
-using Allabex.Core.DomainObjects.Utils.Days;
 using Allabex.Core.Multithreading;
 using Allabex.Core.Utils;
 using Allabex.Core.Views.Events;

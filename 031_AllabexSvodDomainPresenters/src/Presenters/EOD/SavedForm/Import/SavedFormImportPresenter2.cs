@@ -37,7 +37,6 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Import
     using Allabex.Svod.DomainPresenters.Presenters.Report;
     using Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm;
     using Allabex.Svod.Utils;
-    using Allabex.Svod.Views.SelectContexts;
     using Allabex.Svod.Views.UI;
     using Allabex.Svod.Views.UI.Abstract;
     using Allabex.Svod.Views.UI.EOD;

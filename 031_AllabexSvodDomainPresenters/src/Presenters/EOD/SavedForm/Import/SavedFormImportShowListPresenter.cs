@@ -16,7 +16,6 @@ using Allabex.Core.Views.Events.EOD;
 using Allabex.Svod.DomainModels.Report;
 using Allabex.Svod.Views.UI.EOD;
 using Allabex.Svod.DomainModels.EOD.SavedForm.Import;
-using Allabex.Svod.DomainModels.EOD.ExportedObject;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Import
 {

@@ -22,5 +22,11 @@ namespace Allabex.Core.DomainControllers.Models
         /// Saves the outcome of <paramref name="outcomeInfo"/>; the answer tells how it went.
         /// </summary>
         public abstract ISaveResult SaveOutcome(IOutcomeInfo outcomeInfo);
+
+        /// <summary>None: the model keeps no outcomes by their identifier.</summary>
+        public IOutcomeInfo this[IOutcomeIdentifier outcomeIdentifier]
+        {
+            get { return null; }
+        }
     }
 }

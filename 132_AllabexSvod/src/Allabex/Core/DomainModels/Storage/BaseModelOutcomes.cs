@@ -13,13 +13,17 @@ namespace Allabex.Core.DomainModels.Storage
         extension(IBaseModel model)
         {
             /// <summary>
-            /// The keys of the outcomes the model holds: that of the identifier it works on (<see cref="BaseModel.Identifier"/>); none
-            /// when it works on none (or there is no model).
+            /// The keys of the outcomes the model holds: those a presenter of the older kind shows (its
+            /// <see cref="Allabex.Core.DomainControllers.Abstract.Presenters.PresenterOutcomesModel"/>), else that of the identifier the
+            /// model works on (<see cref="BaseModel.Identifier"/>); none when it works on none (or there is no model).
             /// </summary>
             public IEnumerable<ModelOutcomeInfoKey> OutcomeKeys
             {
                 get
                 {
+                    var presenterOutcomes = model as Allabex.Core.DomainControllers.Abstract.Presenters.PresenterOutcomesModel;
+                    if (presenterOutcomes != null)
+                        return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(presenterOutcomes.OutcomeIdentifiers, id => new ModelOutcomeInfoKey(id)));
                     var identifier = (model as BaseModel)?.Identifier as IOutcomeIdentifier;
                     return identifier == null ? Array.Empty<ModelOutcomeInfoKey>() : new[] { new ModelOutcomeInfoKey(identifier) };
                 }

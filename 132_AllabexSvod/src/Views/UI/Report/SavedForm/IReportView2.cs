@@ -17,6 +17,9 @@ namespace Allabex.Svod.Views.UI.Report.SavedForm
         event ViewEventHandler<IReportView2, CalculateTableResultsEventArgs> CalculateTableResults;
         event ViewEventHandler<IReportView2, ViewEventArgs> CheckInsideKS;
         event ViewEventHandler<IReportView2, CheckSumsTableProtocolEventArgs> CheckTableInsideKS;
+
+        /// <summary>The user asks to renew the lock of the report he works on.</summary>
+        event ViewEventHandler<IReportView2, ViewEventArgs> UpdateReportLock;
         event ViewEventHandler<IReportView2, CopyReportDataEventArgs> Copy;
         event ViewEventHandler<IReportView2, ObjectGroupOperationEventArgs> GroupOperation;
         event ViewEventHandler<IReportView2, ViewEventArgs> LastSvod;

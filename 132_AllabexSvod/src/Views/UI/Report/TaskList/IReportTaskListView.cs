@@ -75,5 +75,14 @@ namespace Allabex.Svod.Views.UI.Report.TaskList
         void ReloadCacheList();
         string SaveExcelClientData(DataTable dt, string excelClientFileName);
         void ShowWarningMessage(object warning);
+
+        /// <summary>Shows the protocol of messages (or of reports) <paramref name="messages"/> under <paramref name="caption"/>.</summary>
+        void ShowProtocol(string caption, System.Collections.IEnumerable messages);
+
+        /// <summary>The view's command that creates reports (its title heads the protocol of the creation).</summary>
+        TaskListCommandInfo CreateSavedForm { get; }
+
+        /// <summary>Switches the saving of the list's reports to manual saving (or back).</summary>
+        void EditManuallyCustomSave(bool value, bool value2);
     }
 }
