@@ -9,11 +9,13 @@ alter table dbo.svod_user add column if not exists menu_blocked boolean not null
 alter table dbo.svod_user add column if not exists user_blocked boolean not null default false;
 alter table dbo.svod_user add column if not exists login_blocked boolean not null default false;
 
--- blocks or restores one user as the operation's code says; returns the protocol line (login, what was done)
+-- blocks or restores one user as the operation's code says (USER_LIST_BLOCK_USER of UserAdmPresenter or
+-- BLOCK_USER of UserListPresenter: the same); returns the protocol line (login, what was done)
 create or replace function dbo.lock_users(v_user_link integer, v_operation_code varchar)
 returns table (login varchar, result text)
 language plpgsql as $$
 begin
+    v_operation_code := 'USER_LIST_' || regexp_replace(v_operation_code, '^USER_LIST_', '');
     if v_operation_code = 'USER_LIST_BLOCK_MENU' then
         update dbo.svod_user u set menu_blocked = true where u.link = v_user_link;
     elsif v_operation_code = 'USER_LIST_BLOCK_USER' then

@@ -18,11 +18,18 @@ namespace Allabex.MonoViews.Tests
     {
         private static Dictionary<string, object> s_opened;
 
+        // the editors name the tasks' parameters (TaskInfo.Execute over a dictionary)
         [Task("Budget.Automat.Open")]
-        private static void OpenAutomat(Dictionary<string, object> parameters) { s_opened = parameters; }
+        private static void OpenAutomat(string code, string name, string docCode, object parentIdentifier, object propDesc)
+        {
+            s_opened = new Dictionary<string, object> { { "code", code }, { "name", name }, { "docCode", docCode }, { "parentIdentifier", parentIdentifier }, { "propDesc", propDesc } };
+        }
 
         [Task("Core.Settings.CalendarEditor")]
-        private static void OpenCalendar(Dictionary<string, object> parameters) { s_opened = parameters; }
+        private static void OpenCalendar(object propDesc, DateTime date, Point location)
+        {
+            s_opened = new Dictionary<string, object> { { "propDesc", propDesc }, { "date", date }, { "location", location } };
+        }
 
         private class Context : ITypeDescriptorContext, IServiceProvider, IWindowsFormsEditorService
         {

@@ -6,15 +6,19 @@ using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Admin;
 using Allabex.Svod.DomainModels.CheckSums;
 using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
+using Allabex.Svod.DomainModels.Planner;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.CheckSums;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Planner;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;
 using Allabex.Svod.DomainPresenters.Presenters.Admin;
 using Allabex.Svod.DomainPresenters.Presenters.CheckSums;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions;
+using Allabex.Svod.DomainPresenters.Presenters.Planner;
 using Allabex.Svod.Views.UI.Admin;
 using Allabex.Svod.Views.UI.CheckSums;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.Dictionary.SystemDictions;
+using Allabex.Svod.Views.UI.Planner;
 using Xunit;
 
 namespace Allabex.Svod.Tests
@@ -158,6 +162,29 @@ namespace Allabex.Svod.Tests
             Assert.Equal(new[] { "501|ivanov", "502|petrov" },
                 await m_db.QueryAsync("select link_user || '|' || loginame from dbo.dictionary_database_user where link_database = 701 order by link_user"));
             Assert.Contains(calls.Calls, c => c.Name == "SetEditState" && (bool)c.Args[0]);
+        }
+
+        [Fact]
+        public async Task Planner_CheckBeforeSaveNamesTheFormsWithAnAttributeLeftEmpty()
+        {
+            await LoadAsync("base_dictionary.sql", "planner.sql", "planner_edit.sql");
+            await m_db.ExecuteAsync(@"insert into dbo.timing (link_timing, name) values (801, 'Квартальная отчетность');
+                insert into dbo.timing_form (link_timing_form, link_timing, link_form) values (811, 801, 7), (812, 801, 8);
+                insert into dbo.timing_form_attribute (link_timing_form, link_attribute, value) values (811, 21, 'да'), (812, 21, null), (812, 22, '')");
+            SynchronizationContext.SetSynchronizationContext(null);
+            var model = new PlannerEditModel { DataSource = m_db.DataSource, OutcomeIdentifier = new PlannerEditIdentifier { ScheduleLink = 801 } };
+            model.Build(null);
+            var presenter = DomainProvider.ResolvePresenter<PlannerEditPresenter>(m_db.DataSource, model.OutcomeIdentifier);
+            var view = CycleView.Create<IPlannerEditView>(out var calls);
+            presenter.Open(view, model, null);
+
+            calls.Raise("CheckBeforeSave", new Core.Views.Events.ViewEventArgs());
+
+            var results = (List<Allabex.Svod.Utils.Validation.ObjectValidateResult>)Assert.Single(calls.Calls, c => c.Name == "AfterCheck").Args[0];
+            Assert.True(results[0].IsValid);
+            var form = Assert.Single(results.Skip(1));
+            Assert.False(form.IsValid);
+            Assert.Equal(new[] { "Форма 8: не задано значение атрибута 21.", "Форма 8: не задано значение атрибута 22." }, form.Messages);
         }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace Allabex.Core.Tasks
@@ -37,6 +39,22 @@ namespace Allabex.Core.Tasks
             {
                 throw ex.InnerException ?? ex;
             }
+        }
+
+        /// <summary>
+        /// Runs the task with the named arguments: a key names a parameter of the task's method (the case
+        /// is ignored, keys naming no parameter are left out); a parameter not named gets its default.
+        /// </summary>
+        public object Execute(IDictionary<string, object> arguments)
+        {
+            var parameters = Method.GetParameters();
+            var values = new object[parameters.Length];
+            foreach (var parameter in parameters)
+            {
+                var key = arguments == null ? null : arguments.Keys.FirstOrDefault(k => string.Equals(k, parameter.Name, StringComparison.OrdinalIgnoreCase));
+                values[parameter.Position] = key != null ? arguments[key] : parameter.HasDefaultValue ? parameter.DefaultValue : null;
+            }
+            return Execute(values);
         }
     }
 }

@@ -68,5 +68,13 @@ namespace Allabex.Core.Tasks
         {
             return s_tasks[taskName].Execute(arguments);
         }
+
+        /// <summary>
+        /// Runs the task of the identifier with the named arguments (see <see cref="TaskInfo.Execute(System.Collections.Generic.IDictionary{string, object})"/>).
+        /// </summary>
+        public static object Execute(string taskName, System.Collections.Generic.IDictionary<string, object> arguments)
+        {
+            return s_tasks[taskName].Execute(arguments);
+        }
     }
 }

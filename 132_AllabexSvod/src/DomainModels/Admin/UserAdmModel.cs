@@ -107,6 +107,7 @@ namespace Allabex.Svod.DomainModels.Admin
             {
                 ErrorID = table.Rows.Count > 0 ? 1 : 0,
                 ReportOutputTable = table.Rows.Count > 0 ? table : null,
+                OutputDataSet = table.DataSet ?? new DataSet { Tables = { table } },
                 StoredProcedureName = procedure
             };
         }

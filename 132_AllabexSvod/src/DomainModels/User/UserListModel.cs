@@ -23,10 +23,10 @@ namespace Allabex.Svod.DomainModels.User
         /// <summary>The identifier of the last load of the list.</summary>
         public BaseDictionaryIdentifier LoadCommandArguments => OutcomeIdentifier;
 
-        /// <summary>Deletes the users picked.</summary>
-        public SvodSaveResult DeleteUsers(List<int> userLinks)
+        /// <summary>Deletes the users picked; the result sets of the delete (the users not deleted: login, error).</summary>
+        public System.Data.DataSet DeleteUsers(List<int> userLinks)
         {
-            return DeleteUsers(null, userLinks, Guid.NewGuid());
+            return DeleteUsers(null, userLinks, Guid.NewGuid()).OutputDataSet;
         }
 
         /// <summary>Clears the rights of the users the arguments name, of the kinds marked.</summary>

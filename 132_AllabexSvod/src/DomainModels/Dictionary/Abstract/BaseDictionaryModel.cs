@@ -53,7 +53,7 @@ namespace Allabex.Svod.DomainModels.Dictionary.Abstract
         public new BaseDictionaryIdentifier Identifier => m_identifier ?? base.Identifier as BaseDictionaryIdentifier;
 
         /// <summary>Replaces the identifier (the next reload works with the new one).</summary>
-        public void ModifyOutcomeIdentifier(IOutcomeIdentifier identifier)
+        public virtual void ModifyOutcomeIdentifier(IOutcomeIdentifier identifier)
         {
             m_identifier = (BaseDictionaryIdentifier)identifier;
         }

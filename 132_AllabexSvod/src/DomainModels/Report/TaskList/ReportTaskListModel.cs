@@ -71,6 +71,9 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
 
         public ReportTaskListIdentifier IdentifierExt => m_identifier;
 
+        /// <summary>Replaces the list's identifier (the navigation's period; the next reload works with it).</summary>
+        public override void ModifyOutcomeIdentifier(IOutcomeIdentifier identifier) => m_identifier = (ReportTaskListIdentifier)identifier;
+
         public ReportTaskListSettings Settings { get; set; } = new ReportTaskListSettings();
 
         public ModelKey BpmsKey => new ModelKey(GetType(), DataSource, EntityID, m_identifier, "BPMS");
@@ -108,6 +111,7 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
         {
             if (outcomeIdentifier is ReportTaskListIdentifier identifier)
                 m_identifier = identifier;
+            m_identifier ??= ((BaseModel)this).Identifier as ReportTaskListIdentifier;
             await base.ReloadAsync(outcomeIdentifier, cancellationToken).ConfigureAwait(false);
             Tasks = Versions == null ? null : Versions.Clone();
             if (Tasks != null)
