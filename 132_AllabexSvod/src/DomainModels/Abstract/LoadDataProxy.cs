@@ -46,8 +46,13 @@ namespace Allabex.Svod.DomainModels.Abstract
                     parameters.Add(dbAccess.CreateParameter(param.Key, (object)param.Value ?? DBNull.Value));
             }
             // 1: the procedure may give its result sets as cursors (PostgreSQL reads them in a transaction of the call)
-            return await dbAccess.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, identifier.StoredProcedure, 1,
+            var data = await dbAccess.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, identifier.StoredProcedure, 1,
                 cancellationToken, parameters.ToArray()).ConfigureAwait(false);
+            // the screens edit the rows they read, while a function's result comes with read-only columns
+            foreach (DataTable table in data.Tables)
+                foreach (DataColumn column in table.Columns)
+                    column.ReadOnly = false;
+            return data;
         }
 
         /// <summary>

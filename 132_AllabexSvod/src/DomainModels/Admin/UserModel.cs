@@ -276,8 +276,9 @@ namespace Allabex.Svod.DomainModels.Admin
             var row = TabUserGroups.NewRow();
             foreach (DataColumn column in TabUserGroups.Columns)
             {
-                if (group.ContainsKey(column.ColumnName))
-                    row[column] = group[column.ColumnName];
+                var key = group.Keys.FirstOrDefault(k => string.Equals(k, column.ColumnName, StringComparison.OrdinalIgnoreCase));
+                if (key != null)
+                    row[column] = group[key];
             }
             if (TabUserGroups.Columns.Contains("LINK_USER"))
                 row["LINK_USER"] = OutcomeIdentifier.UserLink;

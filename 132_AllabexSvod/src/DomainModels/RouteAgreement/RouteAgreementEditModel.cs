@@ -103,6 +103,9 @@ namespace Allabex.Svod.DomainModels.RouteAgreement
                 identifier.StoredProcedureIntParams = new SerializableDictionary<string, int?> { { "v_link_route_agreement", link } };
             var table = m_loadDataProxy.GetDataTableAsync(DataSource, identifier, default, true).GetAwaiter().GetResult();
             table.TableName = tableName;
+            // the screen edits the rows read (the description's curator and statuses among them)
+            foreach (DataColumn column in table.Columns)
+                column.ReadOnly = false;
             return table;
         }
 

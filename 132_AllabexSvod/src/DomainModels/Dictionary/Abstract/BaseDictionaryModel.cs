@@ -188,6 +188,12 @@ namespace Allabex.Svod.DomainModels.Dictionary.Abstract
         protected async Task<ISaveResult> SaveRecordsAsync(DataTable records, CancellationToken cancellationToken = default)
         {
             records.TableName = "tabBaseDictionary";
+            // a record added on the screen belongs to the dictionary's entity (the procedure reads it from the record)
+            var entityColumn = records.Columns.Cast<DataColumn>().FirstOrDefault(c => string.Equals(c.ColumnName, "entity_id", StringComparison.OrdinalIgnoreCase));
+            if (entityColumn != null && EntityID != null)
+                foreach (DataRow row in records.Rows)
+                    if (row.RowState != DataRowState.Deleted && row.IsNull(entityColumn))
+                        row[entityColumn] = EntityID.Value;
             var result = await SaveDataModel2.SaveDataAsync(DictionaryDataSource, new SaveDataIdentifier2
             {
                 EntityID = EntityID?.Value,
