@@ -61,13 +61,13 @@ begin
                     columns link integer path 'link', entity_id varchar path 'entity_id', code varchar path 'code', name varchar path 'name',
                             date_begin timestamp path 'date_begin', date_end timestamp path 'date_end') x
      where r.link = x.link
-        or (x.link is null and r.entity_id = x.entity_id and r.code = x.code and r.date_begin is not distinct from x.date_begin);
+        or ((x.link is null or x.link <= 0) and r.entity_id = x.entity_id and r.code = x.code and r.date_begin is not distinct from x.date_begin);
     insert into dbo.base_dictionary_row (entity_id, code, name, date_begin, date_end)
     select x.entity_id, x.code, x.name, x.date_begin, x.date_end
       from xmltable('//tabBaseDictionary' passing xmlparse(document v_xdata)
                     columns link integer path 'link', entity_id varchar path 'entity_id', code varchar path 'code', name varchar path 'name',
                             date_begin timestamp path 'date_begin', date_end timestamp path 'date_end') x
-     where x.link is null
+     where (x.link is null or x.link <= 0)
        and not exists (select 1 from dbo.base_dictionary_row r
                         where r.entity_id = x.entity_id and r.code = x.code and r.date_begin is not distinct from x.date_begin);
 end;

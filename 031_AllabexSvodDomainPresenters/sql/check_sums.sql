@@ -9,6 +9,8 @@
 --     with null), the groups and the rules of the groups of the kind and the form (all forms with null);
 --   dbo.check_sums_save(v_xdata): writes the groups (GROUPS; a new one: link not positive), replaces the
 --     list of rules of each group written with that of GROUP_RULES and deletes the groups of DELETED_GROUPS.
+-- The columns of the rows are read under both names the data sets give them: lower case as read here, upper case
+-- as the screens name them (LINK_RULE, CODE, ...).
 create schema if not exists dbo;
 
 create table if not exists dbo.check_sum_rule (
@@ -67,38 +69,34 @@ create or replace function dbo.check_sums_save(v_xdata text default null, v_enti
 returns setof refcursor
 language plpgsql as $$
 declare
-    r xml;
-    v_old integer;
+    g record;
     v_link integer;
     c refcursor := 'result';
 begin
     create temp table if not exists check_sum_group_map (old_link integer, new_link integer) on commit drop;
-    foreach r in array xpath('/*/DELETED_GROUPS', v_xdata::xml) loop
-        delete from dbo.check_sum_group where link_group = (xpath('/*/link_group/text()', r))[1]::text::integer;
-    end loop;
-    foreach r in array xpath('/*/GROUPS', v_xdata::xml) loop
-        v_old := (xpath('/*/link_group/text()', r))[1]::text::integer;
-        if coalesce(v_old, -1) <= 0 then
+    delete from dbo.check_sum_group
+     where link_group in (select x.link_group
+                            from xmltable('/*/DELETED_GROUPS' passing xmlparse(document v_xdata) columns link_group integer path 'link_group|LINK_GROUP') x);
+    for g in select x.* from xmltable('/*/GROUPS' passing xmlparse(document v_xdata)
+                                      columns link_group integer path 'link_group|LINK_GROUP', link_form integer path 'link_form|LINK_FORM',
+                                              code text path 'code|CODE', name text path 'name|NAME') x loop
+        if coalesce(g.link_group, -1) <= 0 then
             insert into dbo.check_sum_group (entity_id, link_form, code, name)
-                values (v_entity_id, (xpath('/*/link_form/text()', r))[1]::text::integer,
-                        (xpath('/*/code/text()', r))[1]::text, (xpath('/*/name/text()', r))[1]::text)
+                values (v_entity_id, g.link_form, g.code, g.name)
                 returning link_group into v_link;
         else
-            update dbo.check_sum_group
-               set code = (xpath('/*/code/text()', r))[1]::text, name = (xpath('/*/name/text()', r))[1]::text
-             where link_group = v_old;
-            v_link := v_old;
+            update dbo.check_sum_group set code = g.code, name = g.name where link_group = g.link_group;
+            v_link := g.link_group;
         end if;
-        insert into check_sum_group_map values (v_old, v_link);
+        insert into check_sum_group_map values (g.link_group, v_link);
         delete from dbo.check_sum_group_rule where link_group = v_link;
     end loop;
-    foreach r in array xpath('/*/GROUP_RULES', v_xdata::xml) loop
-        insert into dbo.check_sum_group_rule (link_group, link_rule)
-            select m.new_link, (xpath('/*/link_rule/text()', r))[1]::text::integer
-              from check_sum_group_map m
-             where m.old_link = (xpath('/*/link_group/text()', r))[1]::text::integer
-            on conflict do nothing;
-    end loop;
+    insert into dbo.check_sum_group_rule (link_group, link_rule)
+        select m.new_link, x.link_rule
+          from xmltable('/*/GROUP_RULES' passing xmlparse(document v_xdata)
+                        columns link_group integer path 'link_group|LINK_GROUP', link_rule integer path 'link_rule|LINK_RULE') x
+          join check_sum_group_map m on m.old_link = x.link_group
+        on conflict do nothing;
     open c for select 0 as error_id;
     return next c;
 end;
@@ -110,16 +108,14 @@ create or replace function dbo.check_sums_change_rules(v_xdata text default null
 returns setof refcursor
 language plpgsql as $$
 declare
-    r xml;
     c refcursor := 'result';
 begin
-    foreach r in array xpath('/*/RULES', v_xdata::xml) loop
-        update dbo.check_sum_rule
-           set code = coalesce((xpath('/*/code/text()', r))[1]::text, code),
-               name = coalesce((xpath('/*/name/text()', r))[1]::text, name),
-               rule = coalesce((xpath('/*/rule/text()', r))[1]::text, rule)
-         where link_rule = (xpath('/*/link_rule/text()', r))[1]::text::integer;
-    end loop;
+    update dbo.check_sum_rule r
+       set code = coalesce(x.code, r.code), name = coalesce(x.name, r.name), rule = coalesce(x.rule, r.rule)
+      from xmltable('/*/RULES' passing xmlparse(document v_xdata)
+                    columns link_rule integer path 'link_rule|LINK_RULE', code text path 'code|CODE', name text path 'name|NAME',
+                            rule text path 'rule|RULE') x
+     where r.link_rule = x.link_rule;
     open c for select 0 as error_id;
     return next c;
 end;

@@ -17,6 +17,7 @@ create table if not exists dbo.db_sync_profile (
 create table if not exists dbo.db_sync_profile_form (
     link_sync_profile integer not null,
     code_form         varchar(100) not null,
+    name              varchar(1000),
     primary key (link_sync_profile, code_form)
 );
 
@@ -31,6 +32,9 @@ create table if not exists dbo.db_sync_profile_period (
 create table if not exists dbo.db_sync_profile_unidict (
     link_sync_profile integer not null,
     link_diction      integer not null,
+    code              varchar(100),
+    name              varchar(1000),
+    name_short        varchar(500),
     primary key (link_sync_profile, link_diction)
 );
 
@@ -53,11 +57,11 @@ declare
 begin
     open c_description for select p.link_sync_profile, p.name, p.server, p.database_name, p.login, p.password from dbo.db_sync_profile p where p.link_sync_profile = v_sync_profile_link;
     return next c_description;
-    open c_forms for select f.link_sync_profile, f.code_form from dbo.db_sync_profile_form f where f.link_sync_profile = v_sync_profile_link order by f.code_form;
+    open c_forms for select f.link_sync_profile, f.code_form, f.name from dbo.db_sync_profile_form f where f.link_sync_profile = v_sync_profile_link order by f.code_form;
     return next c_forms;
     open c_periods for select p.link_sync_profile, p."year", p.period_type, p.period_number from dbo.db_sync_profile_period p where p.link_sync_profile = v_sync_profile_link;
     return next c_periods;
-    open c_unidicts for select u.link_sync_profile, u.link_diction from dbo.db_sync_profile_unidict u where u.link_sync_profile = v_sync_profile_link;
+    open c_unidicts for select u.link_sync_profile, u.link_diction, u.code, u.name, u.name_short from dbo.db_sync_profile_unidict u where u.link_sync_profile = v_sync_profile_link;
     return next c_unidicts;
     open c_tree for select o.link_sync_profile, o.link_budget, o.link_organization from dbo.db_sync_profile_org o where o.link_sync_profile = v_sync_profile_link;
     return next c_tree;
@@ -75,15 +79,16 @@ begin
     from xmltable('//DESCRIPTION' passing x columns name varchar path 'name', server varchar path 'server', database_name varchar path 'database_name',
         login varchar path 'login', password varchar path 'password') t
     where p.link_sync_profile = v_sync_profile_link;
-    insert into dbo.db_sync_profile_form (link_sync_profile, code_form)
-    select v_sync_profile_link, t.code_form from xmltable('//FORMS' passing x columns code_form varchar path 'code_form') t
+    insert into dbo.db_sync_profile_form (link_sync_profile, code_form, name)
+    select v_sync_profile_link, t.code_form, t.name from xmltable('//FORMS' passing x columns code_form varchar path 'code_form', name varchar path 'name') t
     on conflict do nothing;
     insert into dbo.db_sync_profile_period (link_sync_profile, "year", period_type, period_number)
     select v_sync_profile_link, t."year", coalesce(t.period_type, 0), coalesce(t.period_number, 0)
     from xmltable('//PERIODS' passing x columns "year" integer path 'year', period_type integer path 'period_type', period_number integer path 'period_number') t
     on conflict do nothing;
-    insert into dbo.db_sync_profile_unidict (link_sync_profile, link_diction)
-    select v_sync_profile_link, t.link_diction from xmltable('//UNIDICTS' passing x columns link_diction integer path 'link_diction') t
+    insert into dbo.db_sync_profile_unidict (link_sync_profile, link_diction, code, name, name_short)
+    select v_sync_profile_link, t.link_diction, t.code, t.name, t.name_short from xmltable('//UNIDICTS' passing x
+        columns link_diction integer path 'link_diction', code varchar path 'code', name varchar path 'name', name_short varchar path 'name_short') t
     on conflict do nothing;
     insert into dbo.db_sync_profile_org (link_sync_profile, link_budget, link_organization)
     select v_sync_profile_link, t.link_budget, t.link_organization

@@ -8,9 +8,21 @@ create schema if not exists dbo;
 
 create table if not exists dbo.timing (
     link_timing serial primary key,
+    code        varchar(100),
     name        varchar(500),
     note        text
 );
+
+-- the list of the tasks of the planner (132's PlannerListModel: the rows by LINK_TIMING with their CODE and
+-- NAME); only the tasks of v_links (comma separated) when given
+create or replace function dbo.planner_list_get(v_links text default null)
+returns table (link_timing integer, code varchar, name varchar, note text)
+language sql as $$
+    select t.link_timing, t.code, t.name, t.note
+      from dbo.timing t
+     where v_links is null or t.link_timing = any (string_to_array(v_links, ',')::integer[])
+     order by t.code, t.link_timing;
+$$;
 
 create table if not exists dbo.timing_period (
     link_timing   integer not null,

@@ -5,9 +5,32 @@
 --   dbo.regulations_date_form, dbo.regulations_date_form_attribute, dbo.regulations_date_ppp: the three lists;
 --   dbo.regulations_date_forms_get, dbo.regulations_date_form_attributes_get, dbo.regulations_date_ppp_get: read them;
 --   dbo.regulations_date_details_save(v_xdata): writes the changed rows (the data set's XML: tables tabForms,
---     tabFormAttributes, tabPPP, column row_state Added/Modified/Deleted: a deleted row is removed, the others are written over). A form row keeps the link it was added under
+--     tabFormAttributes, tabPPP, tabBaseDictionary, column row_state Added/Modified/Deleted: a deleted row is removed, the others are written over). A form row keeps the link it was added under
 --     (form_row_link), which ties its attributes to it.
+--   dbo.regulations_date: the columns of a record of its own (the record is a row of dbo.base_dictionary_row,
+--     base_dictionary.sql: run it first): the summary of its forms (form_list), the PPP codes (ppp), the types of
+--     organisations (org_type) and the codes of budgets (budget_code) the screen puts on it;
+--   dbo.regulations_date_get(v_entity_id, v_date, v_links): the records (dbo.base_dictionary_get) with those columns;
+--     dbo.regulations_date_details_save writes them from the changed records (table tabBaseDictionary, by link).
 create schema if not exists dbo;
+
+create table if not exists dbo.regulations_date (
+    link        integer primary key,
+    form_list   varchar(4000),
+    ppp         varchar(4000),
+    org_type    varchar(4000),
+    budget_code varchar(4000)
+);
+
+create or replace function dbo.regulations_date_get(v_entity_id text, v_date text default null, v_links text default null)
+returns table (link integer, entity_id varchar, code varchar, name varchar, date_begin timestamp, date_end timestamp,
+               form_list varchar, ppp varchar, org_type varchar, budget_code varchar)
+language sql as $$
+    select b.link, b.entity_id, b.code, b.name, b.date_begin, b.date_end, d.form_list, d.ppp, d.org_type, d.budget_code
+      from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
+      left join dbo.regulations_date d on d.link = b.link
+     order by b.code, b.link;
+$$;
 
 create table if not exists dbo.regulations_date_form (
     form_row_link integer primary key,
@@ -105,5 +128,17 @@ begin
                     link_budget integer path 'link_budget', code varchar path 'code', row_state text path 'row_state') t
      where t.row_state in ('Added', 'Modified')
     on conflict (link_up, link_organization, link_budget) do update set code = excluded.code;
+    -- the records' own columns
+    delete from dbo.regulations_date d
+     using xmltable('//tabBaseDictionary' passing x columns link integer path 'link', row_state text path 'row_state') t
+     where d.link = t.link and t.row_state = 'Deleted';
+    insert into dbo.regulations_date (link, form_list, ppp, org_type, budget_code)
+    select t.link, t.form_list, t.ppp, t.org_type, t.budget_code
+      from xmltable('//tabBaseDictionary' passing x columns link integer path 'link', form_list varchar path 'form_list',
+                    ppp varchar path 'ppp', org_type varchar path 'org_type', budget_code varchar path 'budget_code',
+                    row_state text path 'row_state') t
+     where t.row_state in ('Added', 'Modified') and t.link is not null
+    on conflict (link) do update
+       set form_list = excluded.form_list, ppp = excluded.ppp, org_type = excluded.org_type, budget_code = excluded.budget_code;
 end;
 $$;

@@ -28,3 +28,11 @@ begin
     end if;
 end;
 $$;
+
+-- The columns the user blocked for himself in the saved form (132 LoadDataModel.GetSavedFormMyDeniedColumns).
+create or replace function dbo.saved_form_column_permission_get(v_link_saved_form integer, v_link_user integer)
+returns table (link_col integer, deny_mode varchar)
+language sql as $$
+    select p.link_col, p.deny_mode from dbo.saved_form_column_permission p
+     where p.link_saved_form = v_link_saved_form and p.link_user = v_link_user;
+$$;

@@ -774,6 +774,7 @@ namespace Allabex.WCF.UploadService
                                             if (fileInfo.Exists)
                                                 fileInfo.Attributes = FileAttributes.Normal;
                                             newThumb.SaveToFile(fileInfo.FullName);
+                                            fileInfo.Refresh();
                                             fileInfo.Attributes = fileInfo.Attributes.Add(FileAttributes.Hidden);
                                         }
                                         res = newThumb;

@@ -163,8 +163,7 @@ namespace Allabex.Svod.Tests
                 var identifier = new BaseDictionaryIdentifier();
                 var model = new ModelProvider<Allabex.Svod.DomainModels.Generator.ReportFormListModel>(() => new Allabex.Svod.DomainModels.Generator.ReportFormListModel(new BaseModelDeps(), new LoadDataProxy())).ResolveModel(m_db.DataSource, identifier);
                 model.Build(null);
-                // made over its model as DomainProvider.ResolvePresenter(Type, ...) would, had 087's ModelProvider.ResolveModel(Type) a way to
-                // make a model whose constructor takes its dependencies
+                // made over its model as DomainProvider.ResolvePresenter(Type, ...) makes it
                 var presenter = new ReportFormListPresenter(model) { Parent = m_db.DataSource, Identifier = identifier, ViewContext = new Allabex.Core.Views.Abstract.ViewContext.ViewContext() };
                 presenter.Open(CycleView.Create<IReportFormListTestView>(out _), model, null);
                 Assert.Equal(3, model.Data.Rows.Count);

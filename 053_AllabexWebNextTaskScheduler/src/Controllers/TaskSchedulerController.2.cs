@@ -26,7 +26,7 @@ namespace Allabex.WebNext.TaskScheduler.Controllers;
 
 public partial class TaskSchedulerController : BaseAdapterController<RemoteTaskSchedulerAdapter>
 {
-    public async Task<ActionResult<List<TaskData>>> ImportTasks([FromBody] LoadTaskParametersRequestDto requestDto, IFormFile fileContent, CancellationToken cancellationToken)
+    public async Task<ActionResult<List<TaskData>>> ImportTasks([FromForm] LoadTaskParametersRequestDto requestDto, IFormFile fileContent, CancellationToken cancellationToken)
     {
         if (!ModelState.IsValid)
             return ModelStateError();

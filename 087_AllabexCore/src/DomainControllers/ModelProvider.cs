@@ -61,7 +61,8 @@ namespace Allabex.Core.DomainControllers
 
         /// <summary>
         /// A new model for the model type: of a registered class derived from it, else of the type
-        /// itself.
+        /// itself; a class with no parameterless constructor is made, as the container makes it, with
+        /// each parameter of its constructor (its dependencies) made the same way.
         /// </summary>
         public static object ResolveModel(Type modelType)
         {
@@ -76,7 +77,11 @@ namespace Allabex.Core.DomainControllers
             }
             if (found.Count > 1 && !ResolveFirstModel)
                 throw new InvalidOperationException(string.Format("Найдено несколько моделей типа {0}", modelType.Name));
-            return Activator.CreateInstance(found.Count > 0 ? found[0] : modelType, true);
+            var modelClass = found.Count > 0 ? found[0] : modelType;
+            var constructors = modelClass.GetConstructors();
+            if (constructors.Length == 0 || Array.Exists(constructors, c => c.GetParameters().Length == 0))
+                return Activator.CreateInstance(modelClass, true);
+            return constructors[0].Invoke(Array.ConvertAll(constructors[0].GetParameters(), p => ResolveModel(p.ParameterType)));
         }
     }
 }

@@ -50,7 +50,7 @@ namespace Allabex.Core.DomainModels.Abstract
 
         /// <summary>
         /// The entity (kind of object) the model works on: the one set, else the one named by the
-        /// model class's <see cref="Allabex.Core.DomainControllers.Abstract.KnownEntityIDAttribute"/>; null when neither.
+        /// model class's <see cref="Allabex.Core.DomainControllers.Abstract.KnownEntityIDAttribute"/> (when it names one); null when neither.
         /// </summary>
         public EntityIdentifier EntityID
         {
@@ -58,9 +58,10 @@ namespace Allabex.Core.DomainModels.Abstract
             {
                 if (m_entityID == null)
                 {
-                    var attribute = (Allabex.Core.DomainControllers.Abstract.KnownEntityIDAttribute)System.Attribute.GetCustomAttribute(GetType(), typeof(Allabex.Core.DomainControllers.Abstract.KnownEntityIDAttribute));
-                    if (attribute != null)
-                        m_entityID = new EntityIdentifier(attribute.EntityID);
+                    // a class of several entities names none of them: its entity is the one set
+                    var attributes = System.Attribute.GetCustomAttributes(GetType(), typeof(Allabex.Core.DomainControllers.Abstract.KnownEntityIDAttribute));
+                    if (attributes.Length == 1)
+                        m_entityID = new EntityIdentifier(((Allabex.Core.DomainControllers.Abstract.KnownEntityIDAttribute)attributes[0]).EntityID);
                 }
                 return m_entityID;
             }

@@ -199,9 +199,14 @@ namespace Allabex.Svod.DomainModels.Abstract
             throw new NotSupportedException("The columns of the rights on the hierarchy of a form are shown in no file.");
         }
 
+        /// <summary>
+        /// The columns the connected user blocked for himself in the saved form, as <c>ReportTableModel2.SaveColumnPermissions</c>
+        /// writes them (dbo.saved_form_column_permission_get: LINK_COL, DENY_MODE).
+        /// </summary>
         public static DataTable GetSavedFormMyDeniedColumns(DataSource dataSource, int savedFormLink, LoadDataContext context)
         {
-            throw new NotSupportedException("How the columns denied to the user in a saved form are found is shown in no file.");
+            return ReadTable(dataSource, "dbo.saved_form_column_permission_get", ("link_saved_form", savedFormLink),
+                ("link_user", dataSource.ConnectionSettings.UserLink));
         }
 
         public static DataTable GetSavedFormFileList(DataSource dataSource, int savedFormLink, LoadDataContext context)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Threading;
@@ -17,8 +18,8 @@ namespace Allabex.Svod.DomainModels.Planner
     /// The model of the list of the tasks of the planner (timings): the tasks (the records of its
     /// entity) and the forms, with the values of their attributes, the user sets up to add to the
     /// tasks picked (<see cref="Forms"/>, <see cref="FormAttributes"/>: held here until they are
-    /// added), and the dictionary of the attributes (entity DICTIONARY_ATTRIBUTE, read by
-    /// dbo.base_dictionary_get).
+    /// added), and the dictionary of the attributes (dbo.report_svod_attributes_get). The tasks are read by
+    /// dbo.planner_list_get (LINK_TIMING, CODE, NAME, NOTE).
     /// </summary>
     public class PlannerListModel : BaseDictionaryModel
     {
@@ -59,6 +60,17 @@ namespace Allabex.Svod.DomainModels.Planner
         /// <summary>The dictionary of the attributes (null until read).</summary>
         public DataTable AttributesDictionary { get; private set; }
 
+        /// <summary>The read of the tasks (of the links given, else all): dbo.planner_list_get.</summary>
+        protected override LoadDataIdentifier CreateLoadIdentifier(IEnumerable<int> links)
+        {
+            return new LoadDataIdentifier
+            {
+                EntityID = EntityID?.Value,
+                StoredProcedure = "dbo.planner_list_get",
+                StoredProcedureStringParams = new SerializableDictionary<string, string> { { "v_links", links == null ? null : string.Join(",", links) } }
+            };
+        }
+
         /// <summary>Reads the dictionary of the attributes (once).</summary>
         public void ReadAttributesDictionary(IBackgroundHandler backgroundHandler)
         {
@@ -67,8 +79,7 @@ namespace Allabex.Svod.DomainModels.Planner
             AttributesDictionary = m_loadDataProxy.GetDataTableAsync(DictionaryDataSource, new LoadDataIdentifier
             {
                 EntityID = "DICTIONARY_ATTRIBUTE",
-                StoredProcedure = "dbo.base_dictionary_get",
-                StoredProcedureStringParams = new SerializableDictionary<string, string> { { "v_entity_id", "DICTIONARY_ATTRIBUTE" }, { "v_date", null }, { "v_links", null } }
+                StoredProcedure = "dbo.report_svod_attributes_get"
             }, CancellationToken.None).GetAwaiter().GetResult();
         }
 

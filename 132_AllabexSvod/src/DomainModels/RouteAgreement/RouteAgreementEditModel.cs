@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using Allabex.Core.DomainControllers.Abstract;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.Multithreading;
@@ -21,8 +22,10 @@ namespace Allabex.Svod.DomainModels.RouteAgreement
     /// dbo.route_agreement_forms_get, dbo.route_agreement_form_attributes_get,
     /// dbo.route_agreement_form_types_get, dbo.route_agreement_form_type_objects_get,
     /// dbo.route_agreement_budgets_get; the attributes from dbo.report_svod_attributes_get); the whole
-    /// route is written back through dbo.route_agreement_save (the data as XML).
+    /// route is written back through dbo.route_agreement_save (the data as XML). Its entity is the routes'
+    /// list (ROUTE_AGREEMENT), which a saved route reloads: the commands open the route with its link only.
     /// </summary>
+    [KnownEntityID("ROUTE_AGREEMENT")]
     public class RouteAgreementEditModel : BaseModel, ISimpleModel
     {
         private readonly LoadDataProxy m_loadDataProxy;

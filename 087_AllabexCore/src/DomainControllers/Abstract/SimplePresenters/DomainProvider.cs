@@ -37,9 +37,23 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
             }
         }
 
+        /// <summary>
+        /// The presenter of type <typeparamref name="T"/> that shows <paramref name="identifier"/> over the data source
+        /// <paramref name="parent"/> (its screen open, <see cref="Allabex.Core.DomainModels.Storage.ModelSeeker"/> keeping its model
+        /// with it); else a new one with its parent, identifier and view context.
+        /// </summary>
         public static T ResolvePresenter<T>(object parent, IOutcomeIdentifier identifier = null, ViewContext viewContext = null)
             where T : SimplePresenter, new()
         {
+            var dataSource = parent as Allabex.Core.Data.DataSource;
+            if (dataSource != null && identifier != null)
+            {
+                var opened = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Select(
+                    Allabex.Core.DomainModels.Storage.ModelSeeker.FindModelKeys<object>(key => Equals(key.DataSource, dataSource) && Equals(key.OutcomeID, identifier)),
+                    Allabex.Core.DomainModels.Storage.ModelSeeker.FindOwner<T>), p => p != null);
+                if (opened != null)
+                    return opened;
+            }
             var presenter = new T
             {
                 Parent = parent,

@@ -134,6 +134,12 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
                 OnBuildFailed(this, e);
                 return;
             }
+            // the view is shown in its context; the model is kept with this presenter as the one showing it until the view closes
+            if (ViewContext != null)
+                ViewContext.IsInitialized = true;
+            if (model != null)
+                Allabex.Core.DomainModels.Storage.ModelSeeker.Store(new Allabex.Core.DomainModels.Storage.ModelKey(model.GetType(), ((ISimpleModel)model).DataSource,
+                    ((ISimpleModel)model).EntityID, ((ISimpleModel)model).OutcomeIdentifier), model, this);
             OnBuilt(this, new BuildCompleteEventArgs { CompleteState = CompleteState.Success, OutcomeInfo = model, ViewState = viewState });
             var opened = OutcomeOpened;
             if (opened != null)
@@ -151,7 +157,8 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
         }
 
         /// <summary>
-        /// Reloads the view with <paramref name="viewState"/>, unless <see cref="OnReloading"/> refuses; gives how it went
+        /// Reloads the view with <paramref name="viewState"/>, unless <see cref="OnReloading"/> refuses: a model that loads its data
+        /// (<see cref="IAsyncModel"/>) reads it again for what it holds now, then the view is refreshed; gives how it went
         /// (Canceled: refused).
         /// </summary>
         public CompleteState Reload(IViewState viewState)
@@ -161,6 +168,8 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
             var args = new ReloadCompleteEventArgs { OutcomeInfo = SimpleModel, ViewState = viewState };
             try
             {
+                if (SimpleModel is IAsyncModel asyncModel)
+                    asyncModel.ReloadAsync(null).GetAwaiter().GetResult();
                 View.RefreshView(viewState);
                 args.CompleteState = CompleteState.Success;
             }
@@ -243,10 +252,12 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
         {
         }
 
-        /// <summary>The view is closed: its events are let go.</summary>
+        /// <summary>The view is closed: its events are let go, and its model is no longer kept with this presenter.</summary>
         public virtual void OnClosed()
         {
             UnsubscribeFromViewEvents();
+            foreach (var key in Allabex.Core.DomainModels.Storage.ModelSeeker.FindModelKeys<object>(k => ReferenceEquals(Allabex.Core.DomainModels.Storage.ModelSeeker.FindOwner<object>(k), this)))
+                Allabex.Core.DomainModels.Storage.ModelSeeker.Remove(key);
         }
 
         protected virtual void OnBuildFailed(object sender, Exception error)

@@ -108,7 +108,7 @@ namespace Allabex.Core.Views.Abstract.ViewContext
         public bool IsDisposed { get; set; }
 
         /// <summary>
-        /// Whether the view's frame has been set up and shown (the host sets it); until then a presenter does not refresh the view.
+        /// Whether the view's frame has been set up and shown (its presenter opens the view in it); until then a presenter does not refresh the view.
         /// </summary>
         public bool IsInitialized { get; set; }
 

@@ -184,7 +184,10 @@ namespace Allabex.Svod.DomainModels.Dictionary.Abstract
             return result;
         }
 
-        /// <summary>Writes the records of the table (dbo.base_dictionary_save, table tabBaseDictionary).</summary>
+        /// <summary>The procedure the changed records are written through (the records of a dictionary with columns of its own: its own).</summary>
+        protected virtual string SaveProcedure => "dbo.base_dictionary_save";
+
+        /// <summary>Writes the records of the table (<see cref="SaveProcedure"/>, table tabBaseDictionary).</summary>
         protected async Task<ISaveResult> SaveRecordsAsync(DataTable records, CancellationToken cancellationToken = default)
         {
             records.TableName = "tabBaseDictionary";
@@ -197,7 +200,7 @@ namespace Allabex.Svod.DomainModels.Dictionary.Abstract
             var result = await SaveDataModel2.SaveDataAsync(DictionaryDataSource, new SaveDataIdentifier2
             {
                 EntityID = EntityID?.Value,
-                StoredProcedure = "dbo.base_dictionary_save",
+                StoredProcedure = SaveProcedure,
                 SaveData = new DataSet { Tables = { records } }
             }, cancellationToken).ConfigureAwait(false);
             return result;

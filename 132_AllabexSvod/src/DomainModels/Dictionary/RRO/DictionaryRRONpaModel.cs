@@ -9,7 +9,7 @@ using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
 namespace Allabex.Svod.DomainModels.Dictionary.RRO
 {
     /// <summary>
-    /// The list of the regulatory acts of the registers of expenditure obligations (entities DICTIONARY_RRO_NPA_ZATO, DICTIONARY_RRO_FED_NPA, DICTIONARY_RRO_SUB_NPA, DICTIONARY_RRO_MO_NPA): the records of the base dictionary list.
+    /// The list of the regulatory acts of the registers of expenditure obligations (entities DICTIONARY_RRO_NPA_ZATO, DICTIONARY_RRO_FED_NPA, DICTIONARY_RRO_SUB_NPA, DICTIONARY_RRO_MO_NPA): the records of the base dictionary list with the organisations of the acts (dbo.rro_npa_get).
     /// </summary>
     [KnownEntityID("DICTIONARY_RRO_NPA_ZATO")]
     [KnownEntityID("DICTIONARY_RRO_FED_NPA")]
@@ -29,6 +29,14 @@ namespace Allabex.Svod.DomainModels.Dictionary.RRO
 
         /// <summary>The records of the acts (LINK_DICTION_ROW_HISTORY, LINK_ORGANIZATION, ORG_NAME ...).</summary>
         public DataTable DataTable => Data;
+
+        /// <summary>The read of the acts with the columns of their organisations (LINK_DICTION_ROW_HISTORY, LINK_ORGANIZATION, ORG_NAME): dbo.rro_npa_get.</summary>
+        protected override LoadDataIdentifier CreateLoadIdentifier(System.Collections.Generic.IEnumerable<int> links)
+        {
+            var identifier = base.CreateLoadIdentifier(links);
+            identifier.StoredProcedure = "dbo.rro_npa_get";
+            return identifier;
+        }
 
         /// <summary>The name of the organisation <paramref name="organizationLink"/> (dbo.get_dict_organizations; none: null).</summary>
         public string GetOrganizationName(int organizationLink)

@@ -15,7 +15,8 @@ using Allabex.Utilities.Serialization;
 namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
 {
     /// <summary>
-    /// The list of the filters of the expenditure codes (CSR) (the entity it is opened with): the records of the base dictionary list,
+    /// The list of the filters of the expenditure codes (CSR) (the entity it is opened with): the records of the base dictionary list
+    /// with their own columns FORM_CODE, ORGANIZATION, BUDGET (dbo.csr_filter_get, written by dbo.csr_filter_save),
     /// with the organisations (<see cref="Organizations"/>, dbo.csr_filter_organizations_get) and the budgets (<see cref="Budgets"/>,
     /// dbo.csr_filter_budgets_get) each filter applies to; their changes are written back through dbo.csr_filter_links_save (the
     /// changed rows as XML). The first column of both holds the filter's link and is named as the records name it (<see cref="BaseDictionaryModel.CloseCode"/>).
@@ -103,5 +104,16 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
             Budgets.AcceptChanges();
             return result;
         }
+
+        /// <summary>The read of the records with their own columns (FORM_CODE, ORGANIZATION, BUDGET): dbo.csr_filter_get.</summary>
+        protected override LoadDataIdentifier CreateLoadIdentifier(IEnumerable<int> links)
+        {
+            var identifier = base.CreateLoadIdentifier(links);
+            identifier.StoredProcedure = "dbo.csr_filter_get";
+            return identifier;
+        }
+
+        /// <summary>The records are written with their own columns: dbo.csr_filter_save.</summary>
+        protected override string SaveProcedure => "dbo.csr_filter_save";
     }
 }

@@ -18,10 +18,11 @@ using Allabex.Utilities.Serialization;
 namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
 {
     /// <summary>
-    /// The list of the dates of the regulations of the forms (entity DICTIONARY_REGULATIONS_DATE): the records of the base dictionary list,
-    /// with, for each record (LINK_UP), the forms it applies to (<see cref="Forms"/>, dbo.regulations_date_forms_get), the values of
-    /// the attributes of those forms (<see cref="FormAttributes"/>, dbo.regulations_date_form_attributes_get) and the PPP codes of its
-    /// organisations (<see cref="PPPCodes"/>, dbo.regulations_date_ppp_get); the three are written back through
+    /// The list of the dates of the regulations of the forms (entity DICTIONARY_REGULATIONS_DATE): the records of the base dictionary list
+    /// with their own columns FORM_LIST, PPP, ORG_TYPE, BUDGET_CODE (dbo.regulations_date_get), with, for each record (LINK_UP),
+    /// the forms it applies to (<see cref="Forms"/>, dbo.regulations_date_forms_get), the values of the attributes of those forms
+    /// (<see cref="FormAttributes"/>, dbo.regulations_date_form_attributes_get) and the PPP codes of its organisations
+    /// (<see cref="PPPCodes"/>, dbo.regulations_date_ppp_get); the three and the records' own columns are written back through
     /// dbo.regulations_date_details_save (the changed rows as XML). The attributes come from dbo.report_svod_attributes_get.
     /// </summary>
     [KnownEntityID("DICTIONARY_REGULATIONS_DATE")]
@@ -62,6 +63,14 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
             FormAttributes = await ReadAsync("dbo.regulations_date_form_attributes_get", "tabFormAttributes", cancellationToken).ConfigureAwait(false);
             PPPCodes = await ReadAsync("dbo.regulations_date_ppp_get", "tabPPP", cancellationToken).ConfigureAwait(false);
             AttributesDictionary = await ReadAsync("dbo.report_svod_attributes_get", "tabAttributes", cancellationToken).ConfigureAwait(false);
+        }
+
+        /// <summary>The read of the records with their own columns (FORM_LIST, PPP, ORG_TYPE, BUDGET_CODE): dbo.regulations_date_get.</summary>
+        protected override LoadDataIdentifier CreateLoadIdentifier(IEnumerable<int> links)
+        {
+            var identifier = base.CreateLoadIdentifier(links);
+            identifier.StoredProcedure = "dbo.regulations_date_get";
+            return identifier;
         }
 
         private async Task<DataTable> ReadAsync(string procedure, string tableName, CancellationToken cancellationToken)
@@ -136,17 +145,22 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
                     : string.Format("{0} ({1})", f["CODE"], f["ATTRIBUTES"])));
         }
 
-        /// <summary>Writes the records, then the changed forms, attributes and PPP codes (dbo.regulations_date_details_save).</summary>
+        /// <summary>
+        /// Writes the records, then the changed forms, attributes and PPP codes and the records' own columns
+        /// (dbo.regulations_date_details_save).
+        /// </summary>
         public override async Task<ISaveResult> SaveAsync(object saveParameters, CancellationToken cancellationToken = default)
         {
             foreach (var row in CurrentEditableRows.Where(r => r.RowState != DataRowState.Detached && r.RowState != DataRowState.Deleted))
                 row.EndEdit();
+            var records = Data?.GetChanges() ?? new DataTable();
+            records.TableName = "tabBaseDictionary";
             var result = await base.SaveAsync(saveParameters, cancellationToken).ConfigureAwait(false);
             if (result.ErrorID != 0 || Forms == null)
                 return result;
 
             var changes = new DataSet("RegulationsDate");
-            foreach (var table in new[] { Forms, FormAttributes, PPPCodes })
+            foreach (var table in new[] { Forms, FormAttributes, PPPCodes, records })
             {
                 var changed = table.GetChanges() ?? table.Clone();
                 foreach (DataColumn column in changed.Columns)

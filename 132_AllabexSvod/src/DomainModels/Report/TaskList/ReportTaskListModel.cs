@@ -71,8 +71,22 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
 
         public ReportTaskListIdentifier IdentifierExt => m_identifier;
 
-        /// <summary>Replaces the list's identifier (the navigation's period; the next reload works with it).</summary>
-        public override void ModifyOutcomeIdentifier(IOutcomeIdentifier identifier) => m_identifier = (ReportTaskListIdentifier)identifier;
+        /// <summary>
+        /// Replaces the list's identifier (the navigation's period; the next reload works with it); a list kept under its
+        /// <see cref="Key"/> (its screen open) is kept under the new key, with the one that keeps it.
+        /// </summary>
+        public override void ModifyOutcomeIdentifier(IOutcomeIdentifier identifier)
+        {
+            var key = Key;
+            var kept = ReferenceEquals(ModelSeeker.FindModel<object>(key), this);
+            var owner = ModelSeeker.FindOwner<object>(key);
+            m_identifier = (ReportTaskListIdentifier)identifier;
+            if (kept)
+            {
+                ModelSeeker.Remove(key);
+                ModelSeeker.Store(Key, this, owner);
+            }
+        }
 
         public ReportTaskListSettings Settings { get; set; } = new ReportTaskListSettings();
 
@@ -110,7 +124,7 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
         public override async Task ReloadAsync(IOutcomeIdentifier outcomeIdentifier, CancellationToken cancellationToken = default)
         {
             if (outcomeIdentifier is ReportTaskListIdentifier identifier)
-                m_identifier = identifier;
+                ModifyOutcomeIdentifier(identifier);
             m_identifier ??= ((BaseModel)this).Identifier as ReportTaskListIdentifier;
             await base.ReloadAsync(outcomeIdentifier, cancellationToken).ConfigureAwait(false);
             Tasks = Versions == null ? null : Versions.Clone();

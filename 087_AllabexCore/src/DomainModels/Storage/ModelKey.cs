@@ -49,7 +49,14 @@ namespace Allabex.Core.DomainModels.Storage
 
         public override int GetHashCode()
         {
-            return HashCode.Combine(ModelType, DataSource, EntityID, OutcomeID, AdditionalKeyPart);
+            unchecked
+            {
+                var hash = ModelType == null ? 0 : ModelType.GetHashCode();
+                hash = hash * 31 + (DataSource == null ? 0 : DataSource.GetHashCode());
+                hash = hash * 31 + (EntityID == null ? 0 : EntityID.GetHashCode());
+                hash = hash * 31 + (OutcomeID == null ? 0 : OutcomeID.GetHashCode());
+                return hash * 31 + (AdditionalKeyPart == null ? 0 : AdditionalKeyPart.GetHashCode());
+            }
         }
     }
 }

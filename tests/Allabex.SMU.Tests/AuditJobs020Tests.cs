@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using Allabex.SMU.Utils.Extensions;
+using Xunit;
+
+namespace Allabex.SMU.Tests
+{
+    /// <summary>
+    /// The SMU utilities' (020) compression, file digest and detached file signature, which no other test ran.
+    /// </summary>
+    public class AuditJobs020Tests
+    {
+        [Fact]
+        public async Task PackedText_IsGzipAndUnpacksToTheSameText()
+        {
+            const string text = "Выписка из ЕГРН, запрос 42";
+
+            var packed = await text.PackToArrayAsync();
+
+            Assert.Equal(new byte[] { 0x1f, 0x8b }, new[] { packed[0], packed[1] });
+            Assert.Equal(text, await packed.UnpackToStringAsync());
+        }
+
+        [Fact]
+        public void Md5OfAFile_IsItsUppercaseHexDigest()
+        {
+            var file = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(file, "abc");
+
+                Assert.Equal("900150983CD24FB0D6963F7D28E17F72", CryptographyExtension.GetMD5String(file));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void SignFile_WritesADetachedSignatureOfTheFileBeside()
+        {
+            var file = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(file, "Заявление 42");
+                var certificate = TestCertificate.Create();
+
+                var sigFile = CryptographyExtension.SignFile(file, certificate);
+
+                Assert.Equal(file + ".sig", sigFile);
+                var cms = new System.Security.Cryptography.Pkcs.SignedCms(new System.Security.Cryptography.Pkcs.ContentInfo(File.ReadAllBytes(file)), true);
+                cms.Decode(File.ReadAllBytes(sigFile));
+                cms.CheckSignature(true);
+                Assert.Equal(certificate.Thumbprint, cms.SignerInfos[0].Certificate.Thumbprint);
+                File.AppendAllText(file, "!");
+                var altered = new System.Security.Cryptography.Pkcs.SignedCms(new System.Security.Cryptography.Pkcs.ContentInfo(File.ReadAllBytes(file)), true);
+                altered.Decode(File.ReadAllBytes(sigFile));
+                Assert.ThrowsAny<System.Security.Cryptography.CryptographicException>(() => altered.CheckSignature(true));
+            }
+            finally
+            {
+                File.Delete(file);
+                File.Delete(file + ".sig");
+            }
+        }
+    }
+}

@@ -1,0 +1,135 @@
+using System.Data;
+using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
+using Allabex.Core.Utils;
+using Allabex.Core.Views.Events;
+using Allabex.Svod.DomainModels.Report.SavedForm;
+using Allabex.Svod.DomainObjects.MetaData;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.SavedForm;
+using Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm;
+using Allabex.Svod.Utils.Structures;
+using Allabex.Svod.Utils.Structures.ReportStruct;
+using Allabex.Svod.Views.UI.Report.SavedForm;
+using Xunit;
+
+namespace Allabex.Svod.Tests
+{
+    /// <summary>
+    /// The read-backs of what another member of ours writes, through 031's presenters opened with a view
+    /// over the schema their models read (031/sql).
+    /// </summary>
+    [Collection("CycleChooseBox")]
+    public class CycleReadBackTests : IClassFixture<SvodDatabase>, IDisposable
+    {
+        readonly SvodDatabase m_db;
+        readonly Box m_box = new Box();
+        readonly Allabex.Core.ApplicationContext m_context = Allabex.Core.ApplicationContext.Current;
+
+        public CycleReadBackTests(SvodDatabase db)
+        {
+            m_db = db;
+            ChooseBox.Init(m_box);
+        }
+
+        public void Dispose()
+        {
+            ChooseBox.Init(null);
+            Allabex.Core.ApplicationContext.Current = m_context;
+        }
+
+        /// <summary>The desktop client the table screen runs in (the table looks its report screen up there).</summary>
+        sealed class ClientContext : Allabex.Core.ApplicationContext
+        {
+            public override Allabex.Core.ApplicationType ApplicationType => Allabex.Core.ApplicationType.Windows;
+        }
+
+        sealed class Box : IChooseBox
+        {
+            public readonly List<(string Caption, string Text)> Shown = new();
+            public int Show(string text, string caption, ChooseIcons icon, string defaultButton, params string[] arrayButtons) => Show(text, caption, icon, "", 1);
+            public int Show(string text, string caption, ChooseIcons icon, string buttons, int defaultButton) { Shown.Add((caption, text)); return 1; }
+        }
+
+        async Task LoadAsync(params string[] scripts)
+        {
+            foreach (var script in scripts)
+                await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
+        }
+
+        /// <summary>
+        /// The table 71 of the saved form 9012 (task 901) open on its screen with the data columns <paramref name="columns"/>;
+        /// the report screen's columns denied at the report level are <paramref name="reportDeniedColumns"/>.
+        /// </summary>
+        CycleView OpenTable(List<ColumnDescription> columns, params int[] reportDeniedColumns)
+        {
+            SynchronizationContext.SetSynchronizationContext(null);
+            Allabex.Core.ApplicationContext.Current = new ClientContext();
+            var identifier = new ReportTableIdentifier2 { SavedFormLink = 9012, TableLink = 71 };
+            var reportModel = new ReportModel2(new ReportIdentifier2 { SavedFormLink = 9012, TaskLink = 901 }) { DeniedColumns = new DataTable() };
+            reportModel.DeniedColumns.Columns.Add("LINK_COL", typeof(int));
+            foreach (var link in reportDeniedColumns)
+                reportModel.DeniedColumns.Rows.Add(link);
+            var model = new ReportTableModel2(identifier)
+            {
+                DataSource = m_db.DataSource,
+                ReportTask = new ReportTask { TaskLink = 901, FormCode = "F0503117" },
+                SavedForm = new Allabex.Svod.DomainObjects.MetaData.SavedForm { LinkSavedForm = 9012, LinkTask = 901 },
+                ReportModel = reportModel,
+                TableDescription = new TableDescriptionCollection.TableDescription { TableLink = 71, Name = "Доходы" },
+                Columns = columns,
+                ReportEditTable = new DataTable("tabReport")
+            };
+            var presenter = DomainProvider.ResolvePresenter<ReportTablePresenter2>(m_db.DataSource, identifier);
+            presenter.Open(CycleView.Create<IReportTableView2>(out var calls), model, null);
+            return calls;
+        }
+
+        static IEnumerable<string> LoadedRights(CycleView calls) =>
+            ((DataTable)Assert.Single(calls.Calls, c => c.Name == "AfterLoadColumnRights").Args[0])
+                .Rows.Cast<DataRow>().Select(r => r["LINK_COL"] + "|" + r["CHECKED"] + "|" + r["NAME"]);
+
+        [Fact]
+        public async Task ReportTable_ColumnRightsLoadedAgainAreCheckedForTheColumnsTheUserSavedAsBlocked()
+        {
+            await LoadAsync("saved_form_column_permission.sql");
+            m_db.DataSource.ConnectionSettings.UserLink = 501;
+            // another user's block of the column 704 is not the connected user's
+            await m_db.ExecuteAsync(@"delete from dbo.saved_form_column_permission;
+                insert into dbo.saved_form_column_permission values (9012, 502, 704, 'READ')");
+            var calls = OpenTable(new List<ColumnDescription>
+            {
+                new ColumnDescription { Key = "COL3", ColumnLink = 703, Name = "План", IsData = true, Order = 1 },
+                new ColumnDescription { Key = "COL4", ColumnLink = 704, Name = "Факт", IsData = true, Order = 2 }
+            });
+            var rights = new DataTable();
+            rights.Columns.Add("CHECKED", typeof(bool));
+            rights.Columns.Add("LINK_COL", typeof(int));
+            rights.Rows.Add(true, 703);
+            rights.Rows.Add(false, 704);
+            calls.Raise("SaveColumnRights", new SaveColumRightsEventArgs { Rights = rights, DenyMode = "READ" });
+
+            calls.Raise("LoadColumnRights", new ViewEventArgs());
+
+            Assert.Empty(m_box.Shown);
+            Assert.Equal(new[] { "703|True|План", "704|False|Факт" }, LoadedRights(calls));
+        }
+
+        [Fact]
+        public async Task ReportTable_ColumnRightsOfferNeitherTheColumnsDeniedForTheReportNorThoseBlockedByRights()
+        {
+            await LoadAsync("saved_form_column_permission.sql");
+            m_db.DataSource.ConnectionSettings.UserLink = 501;
+            await m_db.ExecuteAsync("delete from dbo.saved_form_column_permission");
+            var calls = OpenTable(new List<ColumnDescription>
+            {
+                new ColumnDescription { Key = "COL5", ColumnLink = 705, Name = "Остаток", IsData = true, Order = 3, IsBlockedByRights = true },
+                new ColumnDescription { Key = "COL4", ColumnLink = 704, Name = "Факт", IsData = true, Order = 2 },
+                new ColumnDescription { Key = "COL3", ColumnLink = 703, Name = "План", IsData = true, Order = 1 }
+            }, 704);
+
+            calls.Raise("LoadColumnRights", new ViewEventArgs());
+
+            Assert.Empty(m_box.Shown);
+            Assert.Equal(new[] { "703|False|План" }, LoadedRights(calls));
+        }
+    }
+}

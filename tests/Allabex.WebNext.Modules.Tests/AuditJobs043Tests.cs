@@ -1,0 +1,62 @@
+using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json.Linq;
+
+namespace Allabex.WebNext.Modules.Tests;
+
+/// <summary>
+/// The bug tracker's (043) look-ups that no other test ran, against the tracker stand-in: products, one product's
+/// components and versions, users, and the default assignee of a component.
+/// </summary>
+public class AuditJobs043Tests : IAsyncLifetime
+{
+    private WebApplication m_tracker;
+    private TestHost m_host;
+
+    public async Task InitializeAsync()
+    {
+        m_tracker = BugzillaStub.BugzillaServer.Create(["--urls", "http://127.0.0.1:0"]);
+        await m_tracker.StartAsync();
+        m_host = await TestHost.StartAsync(null, "--BugzillaService:Url=" + m_tracker.Urls.First());
+    }
+
+    public async Task DisposeAsync()
+    {
+        await m_host.DisposeAsync();
+        await m_tracker.DisposeAsync();
+    }
+
+    [Fact]
+    public async Task Products_of_the_tracker_are_listed()
+    {
+        var products = JObject.Parse(await m_host.PostAsync("Bugzilla/GetBugzillaProducts", "{}"))["products"]!;
+
+        Assert.Equal([(1, "Бюджет"), (2, "Госзакупки")], products.Select(p => ((int)p["id"], (string)p["name"])));
+    }
+
+    [Fact]
+    public async Task Product_gives_its_components_versions_and_milestones()
+    {
+        var cvm = JObject.Parse(await m_host.PostAsync("Bugzilla/GetProductCvm", """{"id":1}"""));
+
+        Assert.Equal(["Web-клиент", "Отчеты"], cvm["components"]!.Select(c => (string)c["name"]));
+        Assert.Equal(["25.01", "25.02"], cvm["versions"]!.Values<string>());
+        Assert.Equal(["2025"], cvm["milestones"]!.Values<string>());
+    }
+
+    [Fact]
+    public async Task Users_of_the_tracker_are_listed()
+    {
+        var users = JObject.Parse(await m_host.PostAsync("Bugzilla/GetBugzillaUsers", "{}"))["users"]!;
+
+        Assert.Contains(users, u => (int)u["user_id"] == 100 && (string)u["login_name"] == "ivanov@corp.example" && (string)u["extern_id"] == "S-1-100");
+        Assert.Equal(4, users.Count());
+    }
+
+    [Fact]
+    public async Task Default_assignee_is_the_initial_owner_of_the_component()
+    {
+        var user = JObject.Parse(await m_host.PostAsync("Bugzilla/GetComponentDefaultAssignee", """{"productId":1,"componentId":11}"""));
+
+        Assert.Equal((101, "Петров П.П."), ((int)user["user_id"], (string)user["real_name"]));
+    }
+}
