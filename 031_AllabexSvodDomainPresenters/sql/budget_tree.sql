@@ -38,10 +38,11 @@ create table if not exists dbo.budget_hierarchy (
     link_organization     integer
 );
 
+-- the days of the versions as timestamps: the screens read DATE and END_DATE as DateTime
 create or replace function dbo.get_budget_tree_versions()
-returns table (link_history integer, date date, end_date date)
+returns table (link_history integer, date timestamp, end_date timestamp)
 language sql as $$
-    select h.link_history, h.date, h.end_date from dbo.budget_tree_history h order by h.date;
+    select h.link_history, h.date::timestamp, h.end_date::timestamp from dbo.budget_tree_history h order by h.date;
 $$;
 
 create or replace function dbo.get_dict_budgets(v_link_budget integer default null)

@@ -19,6 +19,16 @@
 --   dbo.selection_list: the selections (SVOD_LIST_SELECTION, SelectionListPresenter): the user who owns each (link_user); the
 --     list (dbo.selection_list_get only: the screen writes no column of its own) gives the record's link as LINK_SELECT, the
 --     link of the selection the screen runs and the pickers take.
+--   dbo.heat_rel_calc_org: the links of the heat calculations to the organisations (HEAT_REL_CALC_ORG): the calculation and the
+--     organisation picked (link, code, name; the tariff of the calculation) and the dates the link is in force (begin_date, end_date).
+--   dbo.form_reglament: the regulations of the forms (SVOD_DICT_FORM_REGLAMENT): form_code, link_organization, organization,
+--     link_budget, budget.
+--   dbo.heat_calc: the calculations of the heat tariffs (DICTIONARY_HEAT_CALC): the tariff, the organisation, the municipality picked.
+--   dbo.heat_rel_calc_mo: the links of the heat calculations to the municipalities (HEAT_REL_CALC_MO): the calculation, the municipality.
+--   dbo.heat_prikaz_chain: the chains of the heat orders (DICTIONARY_HEAT_PRIKAZ_CHAIN): the new and the old order picked.
+--   dbo.heat_prikaz_list_get only (DICTIONARY_HEAT_PRIKAZ): the number of the order (heat.sql's dbo.heat_prikaz).
+--   dbo.npa_form_6_7: the acts of the forms 6 and 7 (DICTIONARY_NPA_FORM_6_7): npa_type, npa_type_string.
+--   dbo.dict_org_req: the requisites of the organisations (DICTIONARY_ORG_REQ): type_data, link_diction, diction_col_order.
 create schema if not exists dbo;
 
 create or replace function dbo.base_dictionary_record_save(v_link integer, v_entity_id text, v_code text, v_name text,
@@ -302,4 +312,323 @@ language sql as $$
       from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
       left join dbo.selection_list d on d.link = b.link
      order by b.code, b.link;
+$$;
+
+-- the links of the heat calculations to the organisations (HEAT_REL_CALC_ORG, DictionaryHeatRelCalcOrgPresenter; the search of
+-- the organisation of a calculation in DictionaryHeatCalcPresenter reads the links in force: begin_date <= now <= end_date)
+create table if not exists dbo.heat_rel_calc_org (
+    link              integer primary key,
+    link_calc         integer,
+    code_calc         varchar(100),
+    code_tarif        varchar(100),
+    name_calc         varchar(1000),
+    link_organization integer,
+    code_organization varchar(100),
+    name_organization varchar(1000),
+    begin_date        timestamp,
+    end_date          timestamp
+);
+
+create or replace function dbo.heat_rel_calc_org_get(v_entity_id text, v_date text default null, v_links text default null)
+returns table (link integer, entity_id varchar, code varchar, name varchar, date_begin timestamp, date_end timestamp,
+               link_calc integer, code_calc varchar, code_tarif varchar, name_calc varchar, link_organization integer,
+               code_organization varchar, name_organization varchar, begin_date timestamp, end_date timestamp)
+language sql as $$
+    select b.link, b.entity_id, b.code, b.name, b.date_begin, b.date_end, d.link_calc, d.code_calc, d.code_tarif, d.name_calc,
+           d.link_organization, d.code_organization, d.name_organization, d.begin_date, d.end_date
+      from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
+      left join dbo.heat_rel_calc_org d on d.link = b.link
+     order by b.code, b.link;
+$$;
+
+create or replace function dbo.heat_rel_calc_org_save(v_xdata text)
+returns void
+language plpgsql as $$
+declare
+    r record;
+begin
+    for r in select * from xmltable('//tabBaseDictionary' passing xmlparse(document v_xdata)
+                    columns link integer path 'link', entity_id varchar path 'entity_id', code varchar path 'code', name varchar path 'name',
+                            date_begin timestamp path 'date_begin', date_end timestamp path 'date_end',
+                            link_calc integer path 'link_calc', code_calc varchar path 'code_calc', code_tarif varchar path 'code_tarif',
+                            name_calc varchar path 'name_calc', link_organization integer path 'link_organization',
+                            code_organization varchar path 'code_organization', name_organization varchar path 'name_organization',
+                            begin_date timestamp path 'begin_date', end_date timestamp path 'end_date') loop
+        insert into dbo.heat_rel_calc_org (link, link_calc, code_calc, code_tarif, name_calc, link_organization, code_organization,
+                                           name_organization, begin_date, end_date)
+        values (dbo.base_dictionary_record_save(r.link, r.entity_id, r.code, r.name, r.date_begin, r.date_end), r.link_calc, r.code_calc,
+                r.code_tarif, r.name_calc, r.link_organization, r.code_organization, r.name_organization, r.begin_date, r.end_date)
+        on conflict (link) do update set link_calc = excluded.link_calc, code_calc = excluded.code_calc, code_tarif = excluded.code_tarif,
+            name_calc = excluded.name_calc, link_organization = excluded.link_organization, code_organization = excluded.code_organization,
+            name_organization = excluded.name_organization, begin_date = excluded.begin_date, end_date = excluded.end_date;
+    end loop;
+end;
+$$;
+
+-- the regulations of the forms (SVOD_DICT_FORM_REGLAMENT, DictionaryFormReglamentPresenter): the form picked (its code) and the
+-- organisation and budget picked from the budget tree (their links and the texts "code - name" the screen shows)
+create table if not exists dbo.form_reglament (
+    link              integer primary key,
+    form_code         varchar(100),
+    link_organization integer,
+    organization      varchar(1000),
+    link_budget       integer,
+    budget            varchar(1000)
+);
+
+create or replace function dbo.form_reglament_get(v_entity_id text, v_date text default null, v_links text default null)
+returns table (link integer, entity_id varchar, code varchar, name varchar, date_begin timestamp, date_end timestamp,
+               form_code varchar, link_organization integer, organization varchar, link_budget integer, budget varchar)
+language sql as $$
+    select b.link, b.entity_id, b.code, b.name, b.date_begin, b.date_end, d.form_code, d.link_organization, d.organization,
+           d.link_budget, d.budget
+      from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
+      left join dbo.form_reglament d on d.link = b.link
+     order by b.code, b.link;
+$$;
+
+create or replace function dbo.form_reglament_save(v_xdata text)
+returns void
+language plpgsql as $$
+declare
+    r record;
+begin
+    for r in select * from xmltable('//tabBaseDictionary' passing xmlparse(document v_xdata)
+                    columns link integer path 'link', entity_id varchar path 'entity_id', code varchar path 'code', name varchar path 'name',
+                            date_begin timestamp path 'date_begin', date_end timestamp path 'date_end',
+                            form_code varchar path 'form_code', link_organization integer path 'link_organization',
+                            organization varchar path 'organization', link_budget integer path 'link_budget', budget varchar path 'budget') loop
+        insert into dbo.form_reglament (link, form_code, link_organization, organization, link_budget, budget)
+        values (dbo.base_dictionary_record_save(r.link, r.entity_id, r.code, r.name, r.date_begin, r.date_end), r.form_code,
+                r.link_organization, r.organization, r.link_budget, r.budget)
+        on conflict (link) do update set form_code = excluded.form_code, link_organization = excluded.link_organization,
+            organization = excluded.organization, link_budget = excluded.link_budget, budget = excluded.budget;
+    end loop;
+end;
+$$;
+
+-- the calculations of the heat tariffs (DICTIONARY_HEAT_CALC, DictionaryHeatCalcPresenter): the tariff, the organisation and the
+-- municipality picked for each (link, code; the organisation's INN and name, the municipality's name)
+create table if not exists dbo.heat_calc (
+    link              integer primary key,
+    link_tarif        integer,
+    code_tarif        varchar(100),
+    link_organization integer,
+    code_org          varchar(100),
+    inn               varchar(12),
+    name_org          varchar(1000),
+    link_mo           integer,
+    code_mo           varchar(100),
+    name_mo           varchar(1000)
+);
+
+create or replace function dbo.heat_calc_get(v_entity_id text, v_date text default null, v_links text default null)
+returns table (link integer, entity_id varchar, code varchar, name varchar, date_begin timestamp, date_end timestamp,
+               link_tarif integer, code_tarif varchar, link_organization integer, code_org varchar, inn varchar, name_org varchar,
+               link_mo integer, code_mo varchar, name_mo varchar)
+language sql as $$
+    select b.link, b.entity_id, b.code, b.name, b.date_begin, b.date_end, d.link_tarif, d.code_tarif, d.link_organization, d.code_org,
+           d.inn, d.name_org, d.link_mo, d.code_mo, d.name_mo
+      from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
+      left join dbo.heat_calc d on d.link = b.link
+     order by b.code, b.link;
+$$;
+
+create or replace function dbo.heat_calc_save(v_xdata text)
+returns void
+language plpgsql as $$
+declare
+    r record;
+begin
+    for r in select * from xmltable('//tabBaseDictionary' passing xmlparse(document v_xdata)
+                    columns link integer path 'link', entity_id varchar path 'entity_id', code varchar path 'code', name varchar path 'name',
+                            date_begin timestamp path 'date_begin', date_end timestamp path 'date_end',
+                            link_tarif integer path 'link_tarif', code_tarif varchar path 'code_tarif', link_organization integer path 'link_organization',
+                            code_org varchar path 'code_org', inn varchar path 'inn', name_org varchar path 'name_org',
+                            link_mo integer path 'link_mo', code_mo varchar path 'code_mo', name_mo varchar path 'name_mo') loop
+        insert into dbo.heat_calc (link, link_tarif, code_tarif, link_organization, code_org, inn, name_org, link_mo, code_mo, name_mo)
+        values (dbo.base_dictionary_record_save(r.link, r.entity_id, r.code, r.name, r.date_begin, r.date_end), r.link_tarif, r.code_tarif,
+                r.link_organization, r.code_org, r.inn, r.name_org, r.link_mo, r.code_mo, r.name_mo)
+        on conflict (link) do update set link_tarif = excluded.link_tarif, code_tarif = excluded.code_tarif,
+            link_organization = excluded.link_organization, code_org = excluded.code_org, inn = excluded.inn, name_org = excluded.name_org,
+            link_mo = excluded.link_mo, code_mo = excluded.code_mo, name_mo = excluded.name_mo;
+    end loop;
+end;
+$$;
+
+-- the links of the heat calculations to the municipalities (HEAT_REL_CALC_MO, DictionaryHeatRelCalcMOPresenter): the calculation
+-- picked (link, code, name; its tariff) and the municipality picked (link, code, name)
+create table if not exists dbo.heat_rel_calc_mo (
+    link       integer primary key,
+    link_calc  integer,
+    code_calc  varchar(100),
+    code_tarif varchar(100),
+    name_calc  varchar(1000),
+    link_mo    integer,
+    code_mo    varchar(100),
+    name_mo    varchar(1000)
+);
+
+create or replace function dbo.heat_rel_calc_mo_get(v_entity_id text, v_date text default null, v_links text default null)
+returns table (link integer, entity_id varchar, code varchar, name varchar, date_begin timestamp, date_end timestamp,
+               link_calc integer, code_calc varchar, code_tarif varchar, name_calc varchar, link_mo integer, code_mo varchar, name_mo varchar)
+language sql as $$
+    select b.link, b.entity_id, b.code, b.name, b.date_begin, b.date_end, d.link_calc, d.code_calc, d.code_tarif, d.name_calc,
+           d.link_mo, d.code_mo, d.name_mo
+      from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
+      left join dbo.heat_rel_calc_mo d on d.link = b.link
+     order by b.code, b.link;
+$$;
+
+create or replace function dbo.heat_rel_calc_mo_save(v_xdata text)
+returns void
+language plpgsql as $$
+declare
+    r record;
+begin
+    for r in select * from xmltable('//tabBaseDictionary' passing xmlparse(document v_xdata)
+                    columns link integer path 'link', entity_id varchar path 'entity_id', code varchar path 'code', name varchar path 'name',
+                            date_begin timestamp path 'date_begin', date_end timestamp path 'date_end',
+                            link_calc integer path 'link_calc', code_calc varchar path 'code_calc', code_tarif varchar path 'code_tarif',
+                            name_calc varchar path 'name_calc', link_mo integer path 'link_mo', code_mo varchar path 'code_mo',
+                            name_mo varchar path 'name_mo') loop
+        insert into dbo.heat_rel_calc_mo (link, link_calc, code_calc, code_tarif, name_calc, link_mo, code_mo, name_mo)
+        values (dbo.base_dictionary_record_save(r.link, r.entity_id, r.code, r.name, r.date_begin, r.date_end), r.link_calc, r.code_calc,
+                r.code_tarif, r.name_calc, r.link_mo, r.code_mo, r.name_mo)
+        on conflict (link) do update set link_calc = excluded.link_calc, code_calc = excluded.code_calc, code_tarif = excluded.code_tarif,
+            name_calc = excluded.name_calc, link_mo = excluded.link_mo, code_mo = excluded.code_mo, name_mo = excluded.name_mo;
+    end loop;
+end;
+$$;
+
+-- the chains of the heat orders (DICTIONARY_HEAT_PRIKAZ_CHAIN, DictionaryHeatPrikazChainPresenter): the new order and the old one
+-- picked (link, number, date)
+create table if not exists dbo.heat_prikaz_chain (
+    link            integer primary key,
+    link_prikaz_new integer,
+    number_new      varchar(100),
+    date_new        timestamp,
+    link_prikaz_old integer,
+    number_old      varchar(100),
+    date_old        timestamp
+);
+
+create or replace function dbo.heat_prikaz_chain_get(v_entity_id text, v_date text default null, v_links text default null)
+returns table (link integer, entity_id varchar, code varchar, name varchar, date_begin timestamp, date_end timestamp,
+               link_prikaz_new integer, number_new varchar, date_new timestamp, link_prikaz_old integer, number_old varchar, date_old timestamp)
+language sql as $$
+    select b.link, b.entity_id, b.code, b.name, b.date_begin, b.date_end, d.link_prikaz_new, d.number_new, d.date_new,
+           d.link_prikaz_old, d.number_old, d.date_old
+      from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
+      left join dbo.heat_prikaz_chain d on d.link = b.link
+     order by b.code, b.link;
+$$;
+
+create or replace function dbo.heat_prikaz_chain_save(v_xdata text)
+returns void
+language plpgsql as $$
+declare
+    r record;
+begin
+    for r in select * from xmltable('//tabBaseDictionary' passing xmlparse(document v_xdata)
+                    columns link integer path 'link', entity_id varchar path 'entity_id', code varchar path 'code', name varchar path 'name',
+                            date_begin timestamp path 'date_begin', date_end timestamp path 'date_end',
+                            link_prikaz_new integer path 'link_prikaz_new', number_new varchar path 'number_new', date_new timestamp path 'date_new',
+                            link_prikaz_old integer path 'link_prikaz_old', number_old varchar path 'number_old', date_old timestamp path 'date_old') loop
+        insert into dbo.heat_prikaz_chain (link, link_prikaz_new, number_new, date_new, link_prikaz_old, number_old, date_old)
+        values (dbo.base_dictionary_record_save(r.link, r.entity_id, r.code, r.name, r.date_begin, r.date_end), r.link_prikaz_new,
+                r.number_new, r.date_new, r.link_prikaz_old, r.number_old, r.date_old)
+        on conflict (link) do update set link_prikaz_new = excluded.link_prikaz_new, number_new = excluded.number_new,
+            date_new = excluded.date_new, link_prikaz_old = excluded.link_prikaz_old, number_old = excluded.number_old,
+            date_old = excluded.date_old;
+    end loop;
+end;
+$$;
+
+-- the heat orders (DICTIONARY_HEAT_PRIKAZ, DictionaryHeatPrikazPresenter): the number of the order of the record's link, as its
+-- card keeps it (heat.sql's dbo.heat_prikaz; read when the list is, so plpgsql); the card writes the order, the list no column
+create or replace function dbo.heat_prikaz_list_get(v_entity_id text, v_date text default null, v_links text default null)
+returns table (link integer, entity_id varchar, code varchar, name varchar, date_begin timestamp, date_end timestamp, number varchar)
+language plpgsql as $$
+begin
+    return query
+    select b.link, b.entity_id, b.code, b.name, b.date_begin, b.date_end, p.number
+      from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
+      left join dbo.heat_prikaz p on p.link_prikaz = b.link
+     order by b.code, b.link;
+end;
+$$;
+
+-- the regulatory acts of the forms 6 and 7 (DICTIONARY_NPA_FORM_6_7, DictionaryNPAForm_6_7_Presenter): the type of the act picked
+-- from the universal dictionary (its code and its text)
+create table if not exists dbo.npa_form_6_7 (
+    link            integer primary key,
+    npa_type        varchar(100),
+    npa_type_string varchar(1000)
+);
+
+create or replace function dbo.npa_form_6_7_get(v_entity_id text, v_date text default null, v_links text default null)
+returns table (link integer, entity_id varchar, code varchar, name varchar, date_begin timestamp, date_end timestamp,
+               npa_type varchar, npa_type_string varchar)
+language sql as $$
+    select b.link, b.entity_id, b.code, b.name, b.date_begin, b.date_end, d.npa_type, d.npa_type_string
+      from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
+      left join dbo.npa_form_6_7 d on d.link = b.link
+     order by b.code, b.link;
+$$;
+
+create or replace function dbo.npa_form_6_7_save(v_xdata text)
+returns void
+language plpgsql as $$
+declare
+    r record;
+begin
+    for r in select * from xmltable('//tabBaseDictionary' passing xmlparse(document v_xdata)
+                    columns link integer path 'link', entity_id varchar path 'entity_id', code varchar path 'code', name varchar path 'name',
+                            date_begin timestamp path 'date_begin', date_end timestamp path 'date_end',
+                            npa_type varchar path 'npa_type', npa_type_string varchar path 'npa_type_string') loop
+        insert into dbo.npa_form_6_7 (link, npa_type, npa_type_string)
+        values (dbo.base_dictionary_record_save(r.link, r.entity_id, r.code, r.name, r.date_begin, r.date_end), r.npa_type, r.npa_type_string)
+        on conflict (link) do update set npa_type = excluded.npa_type, npa_type_string = excluded.npa_type_string;
+    end loop;
+end;
+$$;
+
+-- the requisites of the organisations (DICTIONARY_ORG_REQ, DictOrgReqPresenter): the type of the data, the universal dictionary
+-- picked and its column
+create table if not exists dbo.dict_org_req (
+    link              integer primary key,
+    type_data         integer,
+    link_diction      integer,
+    diction_col_order smallint
+);
+
+create or replace function dbo.dict_org_req_get(v_entity_id text, v_date text default null, v_links text default null)
+returns table (link integer, entity_id varchar, code varchar, name varchar, date_begin timestamp, date_end timestamp,
+               type_data integer, link_diction integer, diction_col_order smallint)
+language sql as $$
+    select b.link, b.entity_id, b.code, b.name, b.date_begin, b.date_end, d.type_data, d.link_diction, d.diction_col_order
+      from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
+      left join dbo.dict_org_req d on d.link = b.link
+     order by b.code, b.link;
+$$;
+
+create or replace function dbo.dict_org_req_save(v_xdata text)
+returns void
+language plpgsql as $$
+declare
+    r record;
+begin
+    for r in select * from xmltable('//tabBaseDictionary' passing xmlparse(document v_xdata)
+                    columns link integer path 'link', entity_id varchar path 'entity_id', code varchar path 'code', name varchar path 'name',
+                            date_begin timestamp path 'date_begin', date_end timestamp path 'date_end',
+                            type_data integer path 'type_data', link_diction integer path 'link_diction',
+                            diction_col_order smallint path 'diction_col_order') loop
+        insert into dbo.dict_org_req (link, type_data, link_diction, diction_col_order)
+        values (dbo.base_dictionary_record_save(r.link, r.entity_id, r.code, r.name, r.date_begin, r.date_end), r.type_data,
+                r.link_diction, r.diction_col_order)
+        on conflict (link) do update set type_data = excluded.type_data, link_diction = excluded.link_diction,
+            diction_col_order = excluded.diction_col_order;
+    end loop;
+end;
 $$;

@@ -1,7 +1,8 @@
 -- Synchronisation of the organisations with the legal-entity register (EGRUL), as the scheduled job
 -- SyncOrgsWithEGRUL calls it (PostgreSQL: the arguments are named v_<name of the caller's parameter>):
 --   dbo.get_dict_organizations: the dictionary of organisations (LoadDataProxy.GetDictOrganizationsAsync):
---     the organisation v_link_organization or all of them, those not closed on v_date (any: null);
+--     the organisation v_link_organization or all of them, those not closed on v_date (any: null), with the codes and
+--     dates the menu command Svod.ShowBudgetTreeNodeInfo shows (code_oktmo, kbp, code_okved, begin_date, end_date);
 --   dbo.organization_save: writes the record of an organisation (OrganizationModel.SaveAsync; v_xdata:
 --     the XML of the data set, table tabOrganization);
 --   dbo.save_egrul_sync_result: writes the protocol of the synchronisation (v_xdata: the XML of the
@@ -13,11 +14,21 @@ alter table dbo.organization add column if not exists name_short     varchar(500
 alter table dbo.organization add column if not exists ogrn           varchar(15);
 alter table dbo.organization add column if not exists is_check_egrul integer not null default 0;
 alter table dbo.organization add column if not exists date_end       timestamp;
+alter table dbo.organization add column if not exists date_begin     timestamp;
+alter table dbo.organization add column if not exists code_oktmo     varchar(11);
+alter table dbo.organization add column if not exists kbp            varchar(20);
+alter table dbo.organization add column if not exists code_okved     varchar(20);
+alter table dbo.organization add column if not exists link_org_type  integer;
 
+drop function if exists dbo.get_dict_organizations(integer, timestamp);
 create or replace function dbo.get_dict_organizations(v_link_organization integer default null, v_date timestamp default null)
-returns setof dbo.organization
+returns table (link_organization integer, code varchar, name varchar, inn varchar, kpp varchar, code_eb varchar, is_check_rubp integer,
+               name_short varchar, ogrn varchar, is_check_egrul integer, date_end timestamp, link_org_type integer,
+               code_oktmo varchar, kbp varchar, code_okved varchar, begin_date timestamp, end_date timestamp)
 language sql as $$
-    select o.* from dbo.organization o
+    select o.link_organization, o.code, o.name, o.inn, o.kpp, o.code_eb, o.is_check_rubp, o.name_short, o.ogrn, o.is_check_egrul,
+           o.date_end, o.link_org_type, o.code_oktmo, o.kbp, o.code_okved, o.date_begin, o.date_end
+      from dbo.organization o
      where (v_link_organization is null or o.link_organization = v_link_organization)
        and (v_date is null or o.date_end is null or o.date_end > v_date)
      order by o.code;

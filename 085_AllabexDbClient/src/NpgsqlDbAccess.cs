@@ -115,7 +115,7 @@ namespace Allabex.DbClient
 
         /// <summary>
         /// A stored procedure becomes "select * from name(arg => @arg, ...)" over the input and
-        /// input-output parameters.
+        /// input-output parameters; a name quoted the SQL Server way (dbo.[NAME]) is the same name unquoted.
         /// </summary>
         protected override DbCommand PrepareCommand(ConnectionSettings connectionSettings, DbConnection dbConnection, DbTransaction transaction,
             CommandType commandType, string commandText, DbParameter[] parameters)
@@ -127,7 +127,7 @@ namespace Allabex.DbClient
                 .Where(p => p.Direction == ParameterDirection.Input || p.Direction == ParameterDirection.InputOutput)
                 .ToArray();
             var arguments = string.Join(", ", inputs.Select(p => $"{p.ParameterName} => {GetParameterPlaceholder(p.ParameterName)}"));
-            var text = $"select * from {commandText}({arguments})";
+            var text = $"select * from {commandText.Replace("[", "").Replace("]", "")}({arguments})";
             return base.PrepareCommand(connectionSettings, dbConnection, transaction, CommandType.Text, text, inputs);
         }
 

@@ -21,18 +21,8 @@ namespace Allabex.Svod.Tests
 {
     /// <summary>The administration screens of 031: the user screen, the update manager and the system journal's editor.</summary>
     [Collection("CycleChooseBox")]
-    public class CycleAdminTests : IClassFixture<SvodDatabase>
+    public class CycleAdminTests(SvodDatabase db) : CycleScreens(db, answers: false)
     {
-        readonly SvodDatabase m_db;
-
-        public CycleAdminTests(SvodDatabase db) => m_db = db;
-
-        async Task LoadAsync(params string[] scripts)
-        {
-            foreach (var script in scripts)
-                await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
-        }
-
         /// <summary>The user screen (UserPresenter2) opened for <paramref name="identifier"/>, as Svod.OpenUser opens it.</summary>
         (UserPresenter2 Presenter, UserModel2 Model, CycleView Calls) OpenUser(UserIdentifier identifier)
         {

@@ -2,7 +2,6 @@ using System.Data;
 using Allabex.Core.Collections;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainModels.Abstract;
-using Allabex.Core.Utils;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.CheckSums;
 using Allabex.Svod.DomainModels.ReportStruct;
@@ -23,32 +22,8 @@ namespace Allabex.Svod.Tests
     /// over 031/sql/check_sums.sql and check_sum_rules_copy.sql.
     /// </summary>
     [Collection("CycleChooseBox")]
-    public class CycleCheckSumsTests : IClassFixture<SvodDatabase>, IDisposable
+    public class CycleCheckSumsTests(SvodDatabase db) : CycleScreens(db)
     {
-        readonly SvodDatabase m_db;
-        readonly Box m_box = new Box();
-
-        public CycleCheckSumsTests(SvodDatabase db)
-        {
-            m_db = db;
-            ChooseBox.Init(m_box);
-        }
-
-        public void Dispose() => ChooseBox.Init(null);
-
-        sealed class Box : IChooseBox
-        {
-            public readonly List<(string Caption, string Text)> Shown = new();
-            public int Show(string text, string caption, ChooseIcons icon, string defaultButton, params string[] arrayButtons) => Show(text, caption, icon, "", 1);
-            public int Show(string text, string caption, ChooseIcons icon, string buttons, int defaultButton) { Shown.Add((caption, text)); return 1; }
-        }
-
-        async Task LoadAsync(params string[] scripts)
-        {
-            foreach (var script in scripts)
-                await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
-        }
-
         /// <summary>The list of the rules between documents with three rules, groups 910 (rules 901, 902) and 911 (rule 903).</summary>
         async Task<(CheckSumsPresenter Presenter, CycleView Calls)> OpenCheckSumsAsync()
         {

@@ -4,7 +4,6 @@ using Allabex.Core.Collections;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainModels.Abstract;
-using Allabex.Core.Utils;
 using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Dictionary.RRO;
@@ -33,31 +32,8 @@ namespace Allabex.Svod.Tests
     /// rro_npa.sql): opened as the program opens them, a value picked as the screen's code does, saved, and the database checked.
     /// </summary>
     [Collection("CycleChooseBox")]
-    public class CycleDictionaryColumnsTests : IClassFixture<SvodDatabase>, IDisposable
+    public class CycleDictionaryColumnsTests(SvodDatabase db) : CycleScreens(db)
     {
-        readonly SvodDatabase m_db;
-        readonly Box m_box = new Box();
-        readonly SvodCurrentUser m_user = SvodApplication.CurrentUser;
-
-        public CycleDictionaryColumnsTests(SvodDatabase db)
-        {
-            m_db = db;
-            ChooseBox.Init(m_box);
-        }
-
-        public void Dispose()
-        {
-            ChooseBox.Init(null);
-            SvodApplication.CurrentUser = m_user;
-        }
-
-        sealed class Box : IChooseBox
-        {
-            public readonly List<(string Caption, string Text)> Shown = new();
-            public int Show(string text, string caption, ChooseIcons icon, string defaultButton, params string[] arrayButtons) => Show(text, caption, icon, "", 1);
-            public int Show(string text, string caption, ChooseIcons icon, string buttons, int defaultButton) { Shown.Add((caption, text)); return 1; }
-        }
-
         /// <summary>The view of the EOD sources as the program's view is: a list that is told of the values picked.</summary>
         public interface IEODSourcesSelectedView : IEODSourcesDictionaryView, ISelectedView
         {
@@ -72,12 +48,6 @@ namespace Allabex.Svod.Tests
             {
                 return method.Name == "GetCheckedRows" ? Checked : base.Invoke(method, args);
             }
-        }
-
-        async Task LoadAsync(params string[] scripts)
-        {
-            foreach (var script in scripts)
-                await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
         }
 
         /// <summary>The records of <paramref name="entity"/> (link, code, name), after the entity's records and their own columns are cleared.</summary>

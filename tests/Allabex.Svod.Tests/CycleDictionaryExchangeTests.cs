@@ -2,7 +2,6 @@ using System.Data;
 using Allabex.Core.Collections;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainModels.Abstract;
-using Allabex.Core.Utils;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
@@ -23,53 +22,8 @@ namespace Allabex.Svod.Tests
     /// schema their models read (031/sql).
     /// </summary>
     [Collection("CycleChooseBox")]
-    public class CycleDictionaryExchangeTests : IClassFixture<SvodDatabase>, IDisposable
+    public class CycleDictionaryExchangeTests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
     {
-        readonly SvodDatabase m_db;
-        readonly List<SimplePresenter> m_opened = new();
-        readonly Box m_box = new Box();
-
-        public CycleDictionaryExchangeTests(SvodDatabase db)
-        {
-            m_db = db;
-            ChooseBox.Init(m_box);
-            // the host's extender: the presenters the commands open are kept, not shown
-            DomainProvider.RegisterSimplePresenterExtender(presenter => new Opening(presenter, m_opened));
-        }
-
-        public void Dispose()
-        {
-            DomainProvider.RegisterSimplePresenterExtender(null);
-            ChooseBox.Init(null);
-        }
-
-        sealed class Box : IChooseBox
-        {
-            public readonly List<(string Caption, string Text)> Shown = new();
-            public int Show(string text, string caption, ChooseIcons icon, string defaultButton, params string[] arrayButtons) => Show(text, caption, icon, "", 1);
-            public int Show(string text, string caption, ChooseIcons icon, string buttons, int defaultButton) { Shown.Add((caption, text)); return 1; }
-        }
-
-        sealed class Opening : ISimplePresenterExtender
-        {
-            readonly SimplePresenter m_presenter;
-            readonly List<SimplePresenter> m_opened;
-
-            public Opening(SimplePresenter presenter, List<SimplePresenter> opened)
-            {
-                m_presenter = presenter;
-                m_opened = opened;
-            }
-
-            public void BeginOpen() => m_opened.Add(m_presenter);
-        }
-
-        async Task LoadAsync(params string[] scripts)
-        {
-            foreach (var script in scripts)
-                await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
-        }
-
         [Fact]
         public async Task OpenUniDict_OpensTheDictionaryForViewingInATabUnderTheNameReadFromTheDatabase()
         {

@@ -1,7 +1,6 @@
 using Allabex.Core.Collections;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainModels.Abstract;
-using Allabex.Core.Utils;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
 using Allabex.Svod.DomainModels.Dictionary.UniDict;
@@ -22,32 +21,8 @@ namespace Allabex.Svod.Tests
     /// schema their models read (031/sql).
     /// </summary>
     [Collection("CycleChooseBox")]
-    public class CycleDictionaryTests : IClassFixture<SvodDatabase>, IDisposable
+    public class CycleDictionaryTests(SvodDatabase db) : CycleScreens(db)
     {
-        readonly SvodDatabase m_db;
-        readonly Box m_box = new Box();
-
-        public CycleDictionaryTests(SvodDatabase db)
-        {
-            m_db = db;
-            ChooseBox.Init(m_box);
-        }
-
-        public void Dispose() => ChooseBox.Init(null);
-
-        sealed class Box : IChooseBox
-        {
-            public readonly List<(string Caption, string Text)> Shown = new();
-            public int Show(string text, string caption, ChooseIcons icon, string defaultButton, params string[] arrayButtons) => Show(text, caption, icon, "", 1);
-            public int Show(string text, string caption, ChooseIcons icon, string buttons, int defaultButton) { Shown.Add((caption, text)); return 1; }
-        }
-
-        async Task LoadAsync(params string[] scripts)
-        {
-            foreach (var script in scripts)
-                await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
-        }
-
         [Fact]
         public async Task UniDictTree_DeletesTheDictionariesPickedAndReadsTheTreeAgain()
         {

@@ -1,6 +1,5 @@
 using System.Data;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
-using Allabex.Core.Utils;
 using Allabex.Svod.DomainModels;
 using Allabex.Svod.DomainModels.BudgetHierarchy;
 using Allabex.Svod.DomainModels.EOD.SavedForm;
@@ -19,31 +18,12 @@ namespace Allabex.Svod.Tests
     /// batch export of saved reports (SavedFormBatchExportPresenter) over saved_form_batch_export.sql.
     /// </summary>
     [Collection("CycleChooseBox")]
-    public class CycleEodTests : IClassFixture<SvodDatabase>, IDisposable
+    public class CycleEodTests(SvodDatabase db) : CycleScreens(db)
     {
-        readonly SvodDatabase m_db;
-        readonly Box m_box = new Box();
-
-        public CycleEodTests(SvodDatabase db)
-        {
-            m_db = db;
-            ChooseBox.Init(m_box);
-        }
-
-        public void Dispose() => ChooseBox.Init(null);
-
-        sealed class Box : IChooseBox
-        {
-            public readonly List<(string Caption, string Text)> Shown = new();
-            public int Show(string text, string caption, ChooseIcons icon, string defaultButton, params string[] arrayButtons) => Show(text, caption, icon, "", 1);
-            public int Show(string text, string caption, ChooseIcons icon, string buttons, int defaultButton) { Shown.Add((caption, text)); return 1; }
-        }
-
         /// <summary>The tree: version 801 (from 1 Jan 2026) with the budget 1 and its organisation 301 under it, version 802 (from 1 Mar 2026) with the budget alone.</summary>
         async Task LoadTreeAsync()
         {
-            foreach (var script in new[] { "org_rubp.sql", "user_admin.sql", "budget_tree.sql", "budget_tree_organizations.sql" })
-                await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
+            await LoadAsync("org_rubp.sql", "user_admin.sql", "budget_tree.sql", "budget_tree_organizations.sql");
             await m_db.ExecuteAsync(@"delete from dbo.budget_hierarchy; delete from dbo.budget_tree_history; delete from dbo.budget; delete from dbo.organization;
                 delete from dbo.svod_user_org_access; delete from dbo.svod_user;
                 insert into dbo.budget (link_budget, code, name) values (1, '01', 'Областной бюджет');
@@ -152,8 +132,7 @@ namespace Allabex.Svod.Tests
         [Fact]
         public async Task BatchExport_LoadingInformationReadsTheFormatsAndTemplatesOfTheForms()
         {
-            foreach (var script in new[] { "base_dictionary.sql", "report_task_list.sql", "saved_form_batch_export.sql" })
-                await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
+            await LoadAsync("base_dictionary.sql", "report_task_list.sql", "saved_form_batch_export.sql");
             await m_db.ExecuteAsync(@"delete from dbo.form_eod_format; delete from dbo.form_print_template;
                 insert into dbo.form_eod_format (link_form, type_format, name) values (31, 2, 'Текстовый'), (32, 5, 'XML');
                 insert into dbo.form_print_template (link_form, link_print_form, name, template_name) values (31, 7, 'Печатная', 'f31.xlsx')");

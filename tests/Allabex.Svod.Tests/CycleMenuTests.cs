@@ -1,7 +1,6 @@
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.DomainModels.Abstract;
-using Allabex.Core.Utils;
 using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.UI.Abstract;
@@ -21,53 +20,8 @@ namespace Allabex.Svod.Tests
 {
     /// <summary>The menu commands of 031 that open screens (Tasks/SystemDictionsTasks.cs, Tasks/NavigatorTasks.cs, Tasks/StatusBarTasks.cs), as the menu calls them.</summary>
     [Collection("CycleChooseBox")]
-    public class CycleMenuTests : IClassFixture<SvodDatabase>, IDisposable
+    public class CycleMenuTests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
     {
-        readonly SvodDatabase m_db;
-        readonly List<SimplePresenter> m_opened = new();
-        readonly Box m_box = new Box();
-
-        public CycleMenuTests(SvodDatabase db)
-        {
-            m_db = db;
-            ChooseBox.Init(m_box);
-            // the host's extender: the presenters the commands open are kept, not shown
-            DomainProvider.RegisterSimplePresenterExtender(presenter => new Opening(presenter, m_opened));
-        }
-
-        public void Dispose()
-        {
-            DomainProvider.RegisterSimplePresenterExtender(null);
-            ChooseBox.Init(null);
-        }
-
-        sealed class Box : IChooseBox
-        {
-            public readonly List<(string Caption, string Text)> Shown = new();
-            public int Show(string text, string caption, ChooseIcons icon, string defaultButton, params string[] arrayButtons) => Show(text, caption, icon, "", 1);
-            public int Show(string text, string caption, ChooseIcons icon, string buttons, int defaultButton) { Shown.Add((caption, text)); return 1; }
-        }
-
-        sealed class Opening : ISimplePresenterExtender
-        {
-            readonly SimplePresenter m_presenter;
-            readonly List<SimplePresenter> m_opened;
-
-            public Opening(SimplePresenter presenter, List<SimplePresenter> opened)
-            {
-                m_presenter = presenter;
-                m_opened = opened;
-            }
-
-            public void BeginOpen() => m_opened.Add(m_presenter);
-        }
-
-        async Task LoadAsync(params string[] scripts)
-        {
-            foreach (var script in scripts)
-                await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
-        }
-
         // the readers of the names of the routes and schedules (load_data.sql) over the tables they read
         Task LoadReadersAsync() => LoadAsync("unidict.sql", "base_dictionary.sql", "planner.sql", "route_agreement.sql", "report_task_list.sql", "report_svod_settings.sql", "load_data.sql");
 

@@ -2,7 +2,6 @@ using System.Data;
 using Allabex.Core.Collections;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainModels.Abstract;
-using Allabex.Core.Utils;
 using Allabex.Core.Views.UI.Abstract;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Dictionary.Heat;
@@ -35,32 +34,8 @@ namespace Allabex.Svod.Tests
     /// of the databases and the user's numeric options.
     /// </summary>
     [Collection("CycleChooseBox")]
-    public class CycleMiscScreensTests : IClassFixture<SvodDatabase>, IDisposable
+    public class CycleMiscScreensTests(SvodDatabase db) : CycleScreens(db)
     {
-        readonly SvodDatabase m_db;
-        readonly Box m_box = new Box();
-
-        public CycleMiscScreensTests(SvodDatabase db)
-        {
-            m_db = db;
-            ChooseBox.Init(m_box);
-        }
-
-        public void Dispose() => ChooseBox.Init(null);
-
-        sealed class Box : IChooseBox
-        {
-            public readonly List<(string Caption, string Text)> Shown = new();
-            public int Show(string text, string caption, ChooseIcons icon, string defaultButton, params string[] arrayButtons) => Show(text, caption, icon, "", 1);
-            public int Show(string text, string caption, ChooseIcons icon, string buttons, int defaultButton) { Shown.Add((caption, text)); return 1; }
-        }
-
-        async Task LoadAsync(params string[] scripts)
-        {
-            foreach (var script in scripts)
-                await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
-        }
-
         static string TempFile(string name, byte[] content)
         {
             var directory = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));

@@ -3,7 +3,6 @@ using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainModels.Storage;
 using Allabex.Core.Multithreading;
-using Allabex.Core.Utils;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Report.TaskList;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Report.TaskList;
@@ -37,34 +36,15 @@ namespace Allabex.Svod.Tests
     /// over 031's report_task_list.sql.
     /// </summary>
     [Collection("CycleChooseBox")]
-    public class CycleNavigationTests : IClassFixture<SvodDatabase>, IDisposable
+    public class CycleNavigationTests(SvodDatabase db) : CycleScreens(db)
     {
-        readonly SvodDatabase m_db;
-        readonly Box m_box = new Box();
-
-        public CycleNavigationTests(SvodDatabase db)
-        {
-            m_db = db;
-            ChooseBox.Init(m_box);
-        }
-
-        public void Dispose() => ChooseBox.Init(null);
-
-        sealed class Box : IChooseBox
-        {
-            public readonly List<(string Caption, string Text)> Shown = new();
-            public int Show(string text, string caption, ChooseIcons icon, string defaultButton, params string[] arrayButtons) => Show(text, caption, icon, "", 1);
-            public int Show(string text, string caption, ChooseIcons icon, string buttons, int defaultButton) { Shown.Add((caption, text)); return 1; }
-        }
-
         /// <summary>
         /// The navigation of the reports as the menu opens it and the list of 2026 quarter 1 open, over the reports: task 901
         /// in two versions in quarter 1, task 902 in quarter 2.
         /// </summary>
         async Task<(ReportNavigationPresenter Navigation, CycleView NavigationCalls, ReportTaskListPresenter List, CycleView ListCalls)> OpenAsync()
         {
-            foreach (var script in new[] { "base_dictionary.sql", "report_task_list.sql" })
-                await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
+            await LoadAsync("base_dictionary.sql", "report_task_list.sql");
             await m_db.ExecuteAsync(@"delete from dbo.saved_form;
                 insert into dbo.saved_form (link_saved_form, link_task, link_form, form_code, ""year"", period_type, period_number, is_active) values
                     (9011, 901, 31, 'F0503117', 2026, 2, 1, false), (9012, 901, 31, 'F0503117', 2026, 2, 1, true),

@@ -24,18 +24,8 @@ namespace Allabex.Svod.Tests
     /// control-sum rules written with the column names the screens give them (check_sums.sql).
     /// </summary>
     [Collection("CycleChooseBox")]
-    public class CyclePlannerRegulationsTests : IClassFixture<SvodDatabase>
+    public class CyclePlannerRegulationsTests(SvodDatabase db) : CycleScreens(db, answers: false)
     {
-        readonly SvodDatabase m_db;
-
-        public CyclePlannerRegulationsTests(SvodDatabase db) => m_db = db;
-
-        async Task LoadAsync(params string[] scripts)
-        {
-            foreach (var script in scripts)
-                await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
-        }
-
         [Fact]
         public async Task PlannerList_ShowsTheTasksWithTheirLinkTiming()
         {

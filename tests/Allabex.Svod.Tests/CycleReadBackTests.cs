@@ -1,6 +1,5 @@
 using System.Data;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
-using Allabex.Core.Utils;
 using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.Report.SavedForm;
 using Allabex.Svod.DomainObjects.MetaData;
@@ -18,68 +17,19 @@ namespace Allabex.Svod.Tests
     /// over the schema their models read (031/sql).
     /// </summary>
     [Collection("CycleChooseBox")]
-    public class CycleReadBackTests : IClassFixture<SvodDatabase>, IDisposable
+    public class CycleReadBackTests(SvodDatabase db) : CycleScreens(db)
     {
-        readonly SvodDatabase m_db;
-        readonly Box m_box = new Box();
-        readonly Allabex.Core.ApplicationContext m_context = Allabex.Core.ApplicationContext.Current;
-
-        public CycleReadBackTests(SvodDatabase db)
-        {
-            m_db = db;
-            ChooseBox.Init(m_box);
-        }
-
-        public void Dispose()
-        {
-            ChooseBox.Init(null);
-            Allabex.Core.ApplicationContext.Current = m_context;
-        }
-
-        /// <summary>The desktop client the table screen runs in (the table looks its report screen up there).</summary>
-        sealed class ClientContext : Allabex.Core.ApplicationContext
-        {
-            public override Allabex.Core.ApplicationType ApplicationType => Allabex.Core.ApplicationType.Windows;
-        }
-
-        sealed class Box : IChooseBox
-        {
-            public readonly List<(string Caption, string Text)> Shown = new();
-            public int Show(string text, string caption, ChooseIcons icon, string defaultButton, params string[] arrayButtons) => Show(text, caption, icon, "", 1);
-            public int Show(string text, string caption, ChooseIcons icon, string buttons, int defaultButton) { Shown.Add((caption, text)); return 1; }
-        }
-
-        async Task LoadAsync(params string[] scripts)
-        {
-            foreach (var script in scripts)
-                await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
-        }
-
         /// <summary>
         /// The table 71 of the saved form 9012 (task 901) open on its screen with the data columns <paramref name="columns"/>;
         /// the report screen's columns denied at the report level are <paramref name="reportDeniedColumns"/>.
         /// </summary>
         CycleView OpenTable(List<ColumnDescription> columns, params int[] reportDeniedColumns)
         {
-            SynchronizationContext.SetSynchronizationContext(null);
-            Allabex.Core.ApplicationContext.Current = new ClientContext();
-            var identifier = new ReportTableIdentifier2 { SavedFormLink = 9012, TableLink = 71 };
             var reportModel = new ReportModel2(new ReportIdentifier2 { SavedFormLink = 9012, TaskLink = 901 }) { DeniedColumns = new DataTable() };
             reportModel.DeniedColumns.Columns.Add("LINK_COL", typeof(int));
             foreach (var link in reportDeniedColumns)
                 reportModel.DeniedColumns.Rows.Add(link);
-            var model = new ReportTableModel2(identifier)
-            {
-                DataSource = m_db.DataSource,
-                ReportTask = new ReportTask { TaskLink = 901, FormCode = "F0503117" },
-                SavedForm = new Allabex.Svod.DomainObjects.MetaData.SavedForm { LinkSavedForm = 9012, LinkTask = 901 },
-                ReportModel = reportModel,
-                TableDescription = new TableDescriptionCollection.TableDescription { TableLink = 71, Name = "Доходы" },
-                Columns = columns,
-                ReportEditTable = new DataTable("tabReport")
-            };
-            var presenter = DomainProvider.ResolvePresenter<ReportTablePresenter2>(m_db.DataSource, identifier);
-            presenter.Open(CycleView.Create<IReportTableView2>(out var calls), model, null);
+            OpenReportTable(reportModel, new TableDescriptionCollection.TableDescription { TableLink = 71, Name = "Доходы" }, columns, new DataTable("tabReport"), out _, out var calls);
             return calls;
         }
 

@@ -1,6 +1,5 @@
 using System.Data;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
-using Allabex.Core.Utils;
 using Allabex.Svod.DomainModels.Report.ReportCalculations;
 using Allabex.Svod.DomainModels.Report.SavedForm;
 using Allabex.Svod.DomainObjects.MetaData;
@@ -25,44 +24,8 @@ namespace Allabex.Svod.Tests
     /// Presenters/Report/ReportCalculations) opened with a view, over the schema their models read (031/sql).
     /// </summary>
     [Collection("CycleChooseBox")]
-    public class CycleReportEditorTests : IClassFixture<SvodDatabase>, IDisposable
+    public class CycleReportEditorTests(SvodDatabase db) : CycleScreens(db)
     {
-        readonly SvodDatabase m_db;
-        readonly Box m_box = new Box();
-
-        public CycleReportEditorTests(SvodDatabase db)
-        {
-            m_db = db;
-            ChooseBox.Init(m_box);
-        }
-
-        readonly Allabex.Core.ApplicationContext m_context = Allabex.Core.ApplicationContext.Current;
-
-        public void Dispose()
-        {
-            ChooseBox.Init(null);
-            Allabex.Core.ApplicationContext.Current = m_context;
-        }
-
-        /// <summary>The desktop client the table screen runs in (the table looks its report screen up there; a host sets it).</summary>
-        sealed class ClientContext : Allabex.Core.ApplicationContext
-        {
-            public override Allabex.Core.ApplicationType ApplicationType => Allabex.Core.ApplicationType.Windows;
-        }
-
-        sealed class Box : IChooseBox
-        {
-            public readonly List<(string Caption, string Text)> Shown = new();
-            public int Show(string text, string caption, ChooseIcons icon, string defaultButton, params string[] arrayButtons) => Show(text, caption, icon, "", 1);
-            public int Show(string text, string caption, ChooseIcons icon, string buttons, int defaultButton) { Shown.Add((caption, text)); return 1; }
-        }
-
-        async Task LoadAsync(params string[] scripts)
-        {
-            foreach (var script in scripts)
-                await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
-        }
-
         /// <summary>
         /// The table 71 of the saved form 9012 (task 901) open on its screen, its rows as the report screen hands
         /// them to it: the sidewall code column CODE_STR (from the dictionary 1101) and the data columns COL3, COL4;
@@ -70,9 +33,6 @@ namespace Allabex.Svod.Tests
         /// </summary>
         ReportTablePresenter2 OpenTable(out ReportTableModel2 model, out CycleView calls)
         {
-            SynchronizationContext.SetSynchronizationContext(null);
-            Allabex.Core.ApplicationContext.Current = new ClientContext();
-            var identifier = new ReportTableIdentifier2 { SavedFormLink = 9012, TableLink = 71 };
             var data = new DataTable("tabReport");
             data.Columns.Add("LINK_SAVED_ROW", typeof(int));
             data.Columns.Add("LINK_DICTION_ROW", typeof(int));
@@ -83,24 +43,14 @@ namespace Allabex.Svod.Tests
             data.Rows.Add(2, null, null, 20.6m, 3m);
             data.Rows.Add(3, null, null, 30m, 1.2m);
             data.AcceptChanges();
-            model = new ReportTableModel2(identifier)
-            {
-                DataSource = m_db.DataSource,
-                ReportTask = new ReportTask { TaskLink = 901, FormCode = "F0503117" },
-                SavedForm = new Allabex.Svod.DomainObjects.MetaData.SavedForm { LinkSavedForm = 9012, LinkTask = 901 },
-                ReportModel = new ReportModel2(new ReportIdentifier2 { SavedFormLink = 9012, TaskLink = 901 }),
-                TableDescription = new TableDescriptionCollection.TableDescription { TableLink = 71, Name = "Доходы", SidewallDictionLink = 1101 },
-                Columns = new List<ColumnDescription>
+            return OpenReportTable(new ReportModel2(new ReportIdentifier2 { SavedFormLink = 9012, TaskLink = 901 }),
+                new TableDescriptionCollection.TableDescription { TableLink = 71, Name = "Доходы", SidewallDictionLink = 1101 },
+                new List<ColumnDescription>
                 {
                     new ColumnDescription { Key = "CODE_STR", ColumnLink = 701, Name = "Код строки", IsSidewall = true, IsCode = true, DictionLink = 1101 },
                     new ColumnDescription { Key = "COL3", ColumnLink = 703, Name = "План", IsData = true, Order = 1 },
                     new ColumnDescription { Key = "COL4", ColumnLink = 704, Name = "Факт", IsData = true, Order = 2 }
-                },
-                ReportEditTable = data
-            };
-            var presenter = DomainProvider.ResolvePresenter<ReportTablePresenter2>(m_db.DataSource, identifier);
-            presenter.Open(CycleView.Create<IReportTableView2>(out calls), model, null);
-            return presenter;
+                }, data, out model, out calls);
         }
 
         [Fact]

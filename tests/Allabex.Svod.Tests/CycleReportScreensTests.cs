@@ -1,7 +1,6 @@
 using System.Data;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainModels.Abstract;
-using Allabex.Core.Utils;
 using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Report;
@@ -27,26 +26,8 @@ namespace Allabex.Svod.Tests
     /// over 031's report_task_list.sql, report_navigation.sql and report_statistics.sql.
     /// </summary>
     [Collection("CycleChooseBox")]
-    public class CycleReportScreensTests : IClassFixture<SvodDatabase>, IDisposable
+    public class CycleReportScreensTests(SvodDatabase db) : CycleScreens(db)
     {
-        readonly SvodDatabase m_db;
-        readonly Box m_box = new Box();
-
-        public CycleReportScreensTests(SvodDatabase db)
-        {
-            m_db = db;
-            ChooseBox.Init(m_box);
-        }
-
-        public void Dispose() => ChooseBox.Init(null);
-
-        sealed class Box : IChooseBox
-        {
-            public readonly List<(string Caption, string Text)> Shown = new();
-            public int Show(string text, string caption, ChooseIcons icon, string defaultButton, params string[] arrayButtons) => Show(text, caption, icon, "", 1);
-            public int Show(string text, string caption, ChooseIcons icon, string buttons, int defaultButton) { Shown.Add((caption, text)); return 1; }
-        }
-
         /// <summary>The statistics' view whose mode and chart the test sets (the screen's own view only reads them).</summary>
         public interface IStatisticsTestView : IReportStatisticsView
         {
@@ -56,12 +37,6 @@ namespace Allabex.Svod.Tests
         /// <summary>The form list's view, an export and import view as well (the presenter listens to them).</summary>
         public interface IReportFormListTestView : IReportFormListView, Allabex.Svod.Views.UI.Abstract.IBaseExportView, Allabex.Svod.Views.UI.Abstract.IBaseImportView
         {
-        }
-
-        async Task LoadAsync(params string[] scripts)
-        {
-            foreach (var script in scripts)
-                await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
         }
 
         /// <summary>The reports: task 901 (form 31) in two versions in 2026 quarter 1, task 902 (form 31) in quarter 2, task 903 (form 32) in quarter 1.</summary>

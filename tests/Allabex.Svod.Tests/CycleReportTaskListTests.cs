@@ -1,7 +1,6 @@
 using System.Data;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainModels.Abstract;
-using Allabex.Core.Utils;
 using Allabex.Core.Views.UI.Abstract;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Report.TaskList;
@@ -15,32 +14,13 @@ namespace Allabex.Svod.Tests
 {
     /// <summary>The report list of 031 (Report/TaskList/ReportTaskListPresenter) opened with a view, over 031's report_task_list.sql.</summary>
     [Collection("CycleChooseBox")]
-    public class CycleReportTaskListTests : IClassFixture<SvodDatabase>, IDisposable
+    public class CycleReportTaskListTests(SvodDatabase db) : CycleScreens(db)
     {
-        readonly SvodDatabase m_db;
-        readonly Box m_box = new Box();
-
-        public CycleReportTaskListTests(SvodDatabase db)
-        {
-            m_db = db;
-            ChooseBox.Init(m_box);
-        }
-
-        public void Dispose() => ChooseBox.Init(null);
-
-        sealed class Box : IChooseBox
-        {
-            public readonly List<(string Caption, string Text)> Shown = new();
-            public int Show(string text, string caption, ChooseIcons icon, string defaultButton, params string[] arrayButtons) => Show(text, caption, icon, "", 1);
-            public int Show(string text, string caption, ChooseIcons icon, string buttons, int defaultButton) { Shown.Add((caption, text)); return 1; }
-        }
-
         /// <summary>The task list of the period 2026, quarter 1 (type 2), over the reports: two versions of task 901 in that period, one of task 902 in the next.</summary>
         async Task<(ReportTaskListPresenter Presenter, CycleView Calls)> OpenAsync()
         {
             // the description of the list's entity (dbo.svod_entity_get) and the versions of the reports
-            foreach (var script in new[] { "base_dictionary.sql", "report_task_list.sql" })
-                await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
+            await LoadAsync("base_dictionary.sql", "report_task_list.sql");
             await m_db.ExecuteAsync(@"delete from dbo.saved_form;
                 insert into dbo.saved_form (link_saved_form, link_task, link_form, form_code, ""year"", period_type, period_number, is_active) values
                     (9011, 901, 31, 'F0503117', 2026, 2, 1, false), (9012, 901, 31, 'F0503117', 2026, 2, 1, true),

@@ -2,7 +2,6 @@ using System.Data;
 using Allabex.Core.DomainControllers;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainModels.Abstract;
-using Allabex.Core.Utils;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Dictionary.Abstract;
 using Allabex.Svod.DomainModels.Generator;
@@ -29,32 +28,8 @@ namespace Allabex.Svod.Tests
     /// dependencies (the report form list, the e-archive) made through DomainProvider, over 031/sql.
     /// </summary>
     [Collection("CycleChooseBox")]
-    public class CycleRouteFormListTests : IClassFixture<SvodDatabase>, IDisposable
+    public class CycleRouteFormListTests(SvodDatabase db) : CycleScreens(db)
     {
-        readonly SvodDatabase m_db;
-        readonly Box m_box = new Box();
-
-        public CycleRouteFormListTests(SvodDatabase db)
-        {
-            m_db = db;
-            ChooseBox.Init(m_box);
-        }
-
-        public void Dispose() => ChooseBox.Init(null);
-
-        sealed class Box : IChooseBox
-        {
-            public readonly List<(string Caption, string Text)> Shown = new();
-            public int Show(string text, string caption, ChooseIcons icon, string defaultButton, params string[] arrayButtons) => Show(text, caption, icon, "", 1);
-            public int Show(string text, string caption, ChooseIcons icon, string buttons, int defaultButton) { Shown.Add((caption, text)); return 1; }
-        }
-
-        async Task LoadAsync(params string[] scripts)
-        {
-            foreach (var script in scripts)
-                await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
-        }
-
         /// <summary>A model of <typeparamref name="T"/> made by 087's ModelProvider (the container's way, with its dependencies) over the data base.</summary>
         T ResolveModel<T>(object identifier) where T : class =>
             new ModelProvider<T>(() => (T)ModelProvider.ResolveModel(typeof(T))).ResolveModel(m_db.DataSource, null, identifier);

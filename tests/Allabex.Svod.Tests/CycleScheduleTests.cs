@@ -24,18 +24,8 @@ namespace Allabex.Svod.Tests
 {
     /// <summary>The planning, news and route agreement screens of 031 opened with a view, over 031/sql.</summary>
     [Collection("CycleChooseBox")]
-    public class CycleScheduleTests : IClassFixture<SvodDatabase>
+    public class CycleScheduleTests(SvodDatabase db) : CycleScreens(db, answers: false)
     {
-        readonly SvodDatabase m_db;
-
-        public CycleScheduleTests(SvodDatabase db) => m_db = db;
-
-        async Task LoadAsync(params string[] scripts)
-        {
-            foreach (var script in scripts)
-                await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
-        }
-
         [Fact]
         public async Task NotCreatedReports_CreateAllMakesTheMissingReportsOfTheScheduleAndShowsTheProtocol()
         {

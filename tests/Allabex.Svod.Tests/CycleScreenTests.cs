@@ -1,7 +1,6 @@
 using System.Reflection;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainModels.Abstract;
-using Allabex.Core.Utils;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Admin;
 using Allabex.Svod.DomainModels.CheckSums;
@@ -76,18 +75,8 @@ namespace Allabex.Svod.Tests
 
     /// <summary>The screens of 031 opened with a view, over the schema their models read (031/sql).</summary>
     [Collection("CycleChooseBox")]
-    public class CycleScreenTests : IClassFixture<SvodDatabase>
+    public class CycleScreenTests(SvodDatabase db) : CycleScreens(db, answers: false)
     {
-        readonly SvodDatabase m_db;
-
-        public CycleScreenTests(SvodDatabase db) => m_db = db;
-
-        async Task LoadAsync(params string[] scripts)
-        {
-            foreach (var script in scripts)
-                await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
-        }
-
         [Fact]
         public async Task UserAdmin_BlocksTheUsersPickedAndShowsTheProtocol()
         {

@@ -1,7 +1,6 @@
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainModels.Storage;
-using Allabex.Core.Utils;
 using Allabex.Core.Views.UI.Abstract;
 using Allabex.Svod.DomainPresenters.Tasks;
 using Allabex.Svod.Utils.Structures.Dictionary;
@@ -18,32 +17,10 @@ namespace Allabex.Svod.Tests
 
     /// <summary>The menu commands of 031 (Tasks/Tasks.cs, Tasks/MainMenuTasks.cs) as the menu calls them.</summary>
     [Collection("CycleChooseBox")]
-    public class CycleTaskTests : IClassFixture<SvodDatabase>, IDisposable
+    public class CycleTaskTests(SvodDatabase db) : CycleScreens(db)
     {
-        readonly SvodDatabase m_db;
-        readonly Box m_box = new Box();
-
-        public CycleTaskTests(SvodDatabase db)
-        {
-            m_db = db;
-            ChooseBox.Init(m_box);
-        }
-
-        public void Dispose() => ChooseBox.Init(null);
-
-        /// <summary>Answers every question with the button <see cref="Answer"/> (1: the first) and keeps the texts.</summary>
-        sealed class Box : IChooseBox
-        {
-            public int Answer = 1;
-            public readonly List<(string Caption, string Text)> Shown = new();
-            public int Show(string text, string caption, ChooseIcons icon, string defaultButton, params string[] arrayButtons) => Show(text, caption, icon, "", 1);
-            public int Show(string text, string caption, ChooseIcons icon, string buttons, int defaultButton) { Shown.Add((caption, text)); return Answer; }
-        }
-
         // each test runs the background operations of the tasks on its own thread (no UI context):
         // SynchronizationContext.SetSynchronizationContext(null) before the task
-
-        async Task LoadAsync(string script) => await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
 
         // a presenter of the data source, as the screens that call the tasks give theirs
         ISimplePresenter Presenter() => DomainProvider.ResolvePresenter<SimplePresenter<IView, ISimpleModel>>(m_db.DataSource);

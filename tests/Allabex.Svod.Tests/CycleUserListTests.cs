@@ -18,18 +18,8 @@ namespace Allabex.Svod.Tests
 {
     /// <summary>The lists of the users (031's UserAdmPresenter and UserListPresenter): their task menu and group operations.</summary>
     [Collection("CycleChooseBox")]
-    public class CycleUserListTests : IClassFixture<SvodDatabase>
+    public class CycleUserListTests(SvodDatabase db) : CycleScreens(db, answers: false)
     {
-        readonly SvodDatabase m_db;
-
-        public CycleUserListTests(SvodDatabase db) => m_db = db;
-
-        async Task LoadAsync(params string[] scripts)
-        {
-            foreach (var script in scripts)
-                await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, script)));
-        }
-
         static (object Presenter, string Code, int Count)? s_menuTask;
 
         // a task of the screen's task menu: its parameters are named by the menu's arguments

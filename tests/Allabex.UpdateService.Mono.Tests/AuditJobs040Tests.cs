@@ -6,7 +6,6 @@ using System.IO;
 using Allabex.WCF.Common;
 using upload::Allabex.WCF.UploadService;
 using upload::Allabex.WCF.UploadService.Common;
-using upload::Allabex.WCF.UploadService.Configuration;
 using Xunit;
 using UploadServiceClient = upload::Allabex.WCF.UploadService.Client.UploadService;
 
@@ -16,25 +15,8 @@ namespace Allabex.UpdateService.Mono.Tests
     /// The WCF upload service's (040) thumbnail of a stored picture, which no other test ran: made on the first
     /// request, within the size asked, keeping the picture's proportions.
     /// </summary>
-    public class AuditJobs040Tests : IDisposable
+    public partial class WcfUploadServiceTests
     {
-        private static readonly string Root = Path.Combine(Path.GetTempPath(), "us040t-" + Guid.NewGuid().ToString("N"));
-
-        public AuditJobs040Tests()
-        {
-            Directory.CreateDirectory(Root);
-            UploadServiceSettings.Initialize(Allabex.WCF.Common.Configuration.ConfigurationSettingsBase.GetExeConfiguration(Path.Combine(Root, "service.config")));
-            UploadServiceSettings.Current.UploadsDir = Path.Combine(Root, "Uploads");
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(Root, true);
-            var uploads = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ServerConstants.DefaultUploadsDirName);
-            if (Directory.Exists(uploads))
-                Directory.Delete(uploads, true);
-        }
-
         [Fact]
         public void Thumbnail_OfAStoredPicture_FitsTheSizeAndKeepsTheProportions()
         {

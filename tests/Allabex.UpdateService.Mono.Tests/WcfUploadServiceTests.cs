@@ -15,7 +15,7 @@ namespace Allabex.UpdateService.Mono.Tests
     /// The WCF upload service (040) storing in a folder, opened by its server shell on the App.config
     /// endpoint and called through ExecuteMethod by its own forwarding client.
     /// </summary>
-    public class WcfUploadServiceTests : IDisposable
+    public partial class WcfUploadServiceTests : IDisposable
     {
         private static readonly string Root = Path.Combine(Path.GetTempPath(), "us040-" + Guid.NewGuid().ToString("N"));
 

@@ -1,4 +1,3 @@
-using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
 
 namespace Allabex.WebNext.Modules.Tests;
@@ -7,24 +6,8 @@ namespace Allabex.WebNext.Modules.Tests;
 /// The bug tracker's (043) look-ups that no other test ran, against the tracker stand-in: products, one product's
 /// components and versions, users, and the default assignee of a component.
 /// </summary>
-public class AuditJobs043Tests : IAsyncLifetime
+public partial class BugzillaControllerTests
 {
-    private WebApplication m_tracker;
-    private TestHost m_host;
-
-    public async Task InitializeAsync()
-    {
-        m_tracker = BugzillaStub.BugzillaServer.Create(["--urls", "http://127.0.0.1:0"]);
-        await m_tracker.StartAsync();
-        m_host = await TestHost.StartAsync(null, "--BugzillaService:Url=" + m_tracker.Urls.First());
-    }
-
-    public async Task DisposeAsync()
-    {
-        await m_host.DisposeAsync();
-        await m_tracker.DisposeAsync();
-    }
-
     [Fact]
     public async Task Products_of_the_tracker_are_listed()
     {

@@ -6,9 +6,7 @@ using Allabex.DbClient;
 using Allabex.DbClient.Configuration;
 using Allabex.Services.Common.SslPolicy;
 using Allabex.WebNext.Crypto.WebSigner;
-using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
-using Npgsql;
 
 namespace Allabex.WebNext.Modules.Tests;
 
@@ -18,33 +16,8 @@ namespace Allabex.WebNext.Modules.Tests;
 /// (Sign/DssHash), the signing of a package of texts (Sign/DssSignPackage), and the enhancement of a signature
 /// with a time stamp (Sign/DssEnhance).
 /// </summary>
-public class AuditJobs046Tests : IAsyncLifetime
+public partial class SignTests
 {
-    private WebApplication m_dss;
-    private TestDatabase m_db;
-
-    public async Task InitializeAsync()
-    {
-        Encoding.RegisterProvider(CodePagesEncodingProvider.Instance); // as the hosts do at start
-        m_dss = DssServerStub.DssServer.Create(["--Users", "ivanov:secret", "--Client", "webnext:s1"]);
-        m_dss.Urls.Add("http://127.0.0.1:0");
-        await m_dss.StartAsync();
-        m_db = await TestDatabase.CreateAsync("046_AllabexWebNext/sql/sign.sql");
-        await m_db.ExecuteAsync("""
-            select dbo.set_val('NASTR_DSS_AUTH_URL', 'CHAR_VALUE', @dss || '/oauth/token');
-            select dbo.set_val('NASTR_DSS_SIGN_URL', 'CHAR_VALUE', @dss || '/api');
-            select dbo.set_val('NASTR_DSS_CLIENT_ID', 'CHAR_VALUE', 'webnext');
-            select dbo.set_val('NASTR_DSS_CLIENT_SECRET', 'CHAR_VALUE', 's1');
-            select dbo.set_val('NASTR_SERVICE_EDS', 'CHAR_VALUE', @dss);
-            """, new NpgsqlParameter("dss", m_dss.Urls.First()));
-    }
-
-    public async Task DisposeAsync()
-    {
-        await m_db.DisposeAsync();
-        await m_dss.StopAsync();
-    }
-
     [Fact]
     public async Task DssClearAuth_signs_the_user_out_of_DSS()
     {

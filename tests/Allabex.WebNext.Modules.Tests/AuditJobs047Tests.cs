@@ -1,6 +1,5 @@
 using System.Text;
 using Newtonsoft.Json.Linq;
-using Npgsql;
 
 namespace Allabex.WebNext.Modules.Tests;
 
@@ -8,30 +7,8 @@ namespace Allabex.WebNext.Modules.Tests;
 /// The EOD export's (047) cancel, which no other test ran: an export waiting for signatures is broken off, its
 /// temporary files are removed and the signatures sent later export nothing.
 /// </summary>
-public class AuditJobs047Tests : IAsyncLifetime
+public partial class EodTests
 {
-    private readonly string m_root = Directory.CreateTempSubdirectory("eod").FullName;
-    private TestDatabase m_db;
-    private TestHost m_host;
-
-    public async Task InitializeAsync()
-    {
-        m_db = await TestDatabase.CreateAsync("047_AllabexWebNextEOD/sql/eod.sql");
-        await m_db.ExecuteAsync("""
-            insert into dbo.eod_protocols values ('EXS', 'ACT', 1, 'Выгрузка с подписью', '{link}.xml', null, null, true, 'ka=UC1;zkAll=K1');
-            insert into dbo.eod_documents values ('ACT', '7', '<act n="7"/>');
-            insert into dbo.sys_obj_settings values ('NASTR_EOD_EXPORT_DIR', 'CHAR_VALUE', -1, @dir);
-            """, new NpgsqlParameter("dir", Path.Combine(m_root, "out")));
-        m_host = await TestHost.StartAsync(m_db, "--EOD:Root=" + m_root);
-    }
-
-    public async Task DisposeAsync()
-    {
-        await m_host.DisposeAsync();
-        await m_db.DisposeAsync();
-        Directory.Delete(m_root, true);
-    }
-
     [Fact]
     public async Task CancelExport_breaks_off_the_waiting_export()
     {

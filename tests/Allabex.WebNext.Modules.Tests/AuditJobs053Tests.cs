@@ -1,7 +1,5 @@
-using Allabex.TaskSchedulerService.Common.Responses;
 using Allabex.TaskSchedulerService.Common.Tasks;
 using Microsoft.AspNetCore.Builder;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Allabex.WebNext.Modules.Tests;
@@ -13,9 +11,8 @@ namespace Allabex.WebNext.Modules.Tests;
 /// </summary>
 public class AuditJobs053Tests : IAsyncLifetime
 {
-    private readonly string m_tree = Path.GetTempFileName();
+    private TaskSchedulerSite m_site;
     private WebApplication m_service;
-    private TestDatabase m_db;
     private TestHost m_host;
 
     public async Task InitializeAsync()
@@ -23,22 +20,12 @@ public class AuditJobs053Tests : IAsyncLifetime
         var night = new CategoryNodeData("Ночные", [], false, []) { Link = 10 };
         var day = new CategoryNodeData("Дневные", [], false, []) { Link = 20 };
         var task = new TaskNodeData("EXPORT", "Выгрузка", "Выгрузка за день", [], []) { Link = 11, ParentLink = 10, AllowPerformTask = true, TaskSettings = new DataSourceTaskSettings() };
-        File.WriteAllText(m_tree, JsonConvert.SerializeObject(new TaskSchedulerTreeOutcome { Nodes = [night, day, task] },
-            new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.All }));
-        m_service = TaskSchedulerServiceStub.TaskSchedulerServer.Create(["--urls", "http://127.0.0.1:0", "--Tree", m_tree]);
-        await m_service.StartAsync();
-        m_db = await TestDatabase.CreateAsync();
-        m_host = await TestHost.StartAsync(m_db, "--TaskScheduler:Url=" + m_service.Urls.First());
+        m_site = await TaskSchedulerSite.StartAsync(night, day, task);
+        (m_service, m_host) = (m_site.Service, m_site.Host);
         Assert.Equal("true", await m_host.PostAsync("TaskScheduler/Authenticate", """{"Login":"admin","Password":"admin"}"""));
     }
 
-    public async Task DisposeAsync()
-    {
-        await m_host.DisposeAsync();
-        await m_service.DisposeAsync();
-        await m_db.DisposeAsync();
-        File.Delete(m_tree);
-    }
+    public async Task DisposeAsync() => await m_site.DisposeAsync();
 
     private async Task<string[]> TaskIds(int category) =>
         JArray.Parse(await m_host.PostAsync("TaskScheduler/GetCategoryTasks", $$"""{"CategoryLink":{{category}}}""")).Select(t => (string)t["taskId"]).ToArray();

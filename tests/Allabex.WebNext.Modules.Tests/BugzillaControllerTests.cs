@@ -3,7 +3,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Allabex.WebNext.Modules.Tests;
 
-public class BugzillaControllerTests : IAsyncLifetime
+public partial class BugzillaControllerTests : IAsyncLifetime
 {
     private WebApplication m_tracker;
     private TestHost m_host;

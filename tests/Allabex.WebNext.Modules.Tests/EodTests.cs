@@ -8,7 +8,7 @@ using Npgsql;
 
 namespace Allabex.WebNext.Modules.Tests;
 
-public class EodTests : IAsyncLifetime
+public partial class EodTests : IAsyncLifetime
 {
     private readonly string m_root = Directory.CreateTempSubdirectory("eod").FullName;
     private TestDatabase m_db;

@@ -17,7 +17,7 @@ using Npgsql;
 
 namespace Allabex.WebNext.Modules.Tests;
 
-public class SignTests : IAsyncLifetime
+public partial class SignTests : IAsyncLifetime
 {
     private WebApplication m_dss;
     private TestDatabase m_db;

@@ -1,38 +1,22 @@
-using Allabex.TaskSchedulerService.Common.Responses;
 using Allabex.TaskSchedulerService.Common.Tasks;
-using Microsoft.AspNetCore.Builder;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Allabex.WebNext.Modules.Tests;
 
 public class TaskSchedulerTests : IAsyncLifetime
 {
-    private readonly string m_tree = Path.GetTempFileName();
-    private WebApplication m_service;
-    private TestDatabase m_db;
+    private TaskSchedulerSite m_site;
     private TestHost m_host;
 
     public async Task InitializeAsync()
     {
         var category = new CategoryNodeData("Ночные", [], false, []) { Link = 10 };
         var task = new TaskNodeData("EXPORT", "Выгрузка", "Выгрузка за день", [], []) { Link = 11, ParentLink = 10, AllowPerformTask = true, TaskSettings = new DataSourceTaskSettings() };
-        File.WriteAllText(m_tree, JsonConvert.SerializeObject(new TaskSchedulerTreeOutcome { Nodes = [category, task] },
-            new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.All }));
-        m_service = TaskSchedulerServiceStub.TaskSchedulerServer.Create(["--urls", "http://127.0.0.1:0", "--Tree", m_tree]);
-        await m_service.StartAsync();
-        // The session's data source carries the access token of a task run by hand.
-        m_db = await TestDatabase.CreateAsync();
-        m_host = await TestHost.StartAsync(m_db, "--TaskScheduler:Url=" + m_service.Urls.First());
+        m_site = await TaskSchedulerSite.StartAsync(category, task);
+        m_host = m_site.Host;
     }
 
-    public async Task DisposeAsync()
-    {
-        await m_host.DisposeAsync();
-        await m_service.DisposeAsync();
-        await m_db.DisposeAsync();
-        File.Delete(m_tree);
-    }
+    public async Task DisposeAsync() => await m_site.DisposeAsync();
 
     [Fact]
     public async Task Signed_in_user_loads_categories_and_tasks_and_runs_a_task()

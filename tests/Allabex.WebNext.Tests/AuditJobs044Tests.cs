@@ -6,30 +6,19 @@ namespace Allabex.WebNext.Tests;
 /// The chatbot's (044) rating of an answer, which no other test ran: the rate reaches the bot and stays with
 /// the message of the chat.
 /// </summary>
-public class AuditJobs044Tests
+public partial class ChatBotTests
 {
     [Fact]
     public async Task Answer_is_rated_useful()
     {
-        var bot = ChatbotStub.ChatbotServer.Create([]);
-        bot.Urls.Add("http://127.0.0.1:0");
-        await bot.StartAsync();
-        try
-        {
-            await using var host = await TestHost.StartAsync("--ChatBot:Url=" + bot.Urls.First(), "--ChatBot:Enabled=true");
-            var chat = JObject.Parse(await host.Client.GetStringAsync("ChatBot/CreateChatChatBot?name=help&chatBotName=kb"));
-            await (await host.Client.GetAsync($"ChatBot/SendMessageStream?chatId={chat["id"]}&query=Как распечатать документ&chatBotName=kb")).Content.ReadAsStringAsync();
-            var queryId = (int)JObject.Parse(await host.Client.GetStringAsync($"ChatBot/GetChatChatBot?chatId={chat["id"]}&pageNumber=1&chatBotName=kb"))["messages"]![0]!["queryId"];
+        var chat = JObject.Parse(await m_host.Client.GetStringAsync("ChatBot/CreateChatChatBot?name=help&chatBotName=kb"));
+        await (await m_host.Client.GetAsync($"ChatBot/SendMessageStream?chatId={chat["id"]}&query=Как распечатать документ&chatBotName=kb")).Content.ReadAsStringAsync();
+        var queryId = (int)JObject.Parse(await m_host.Client.GetStringAsync($"ChatBot/GetChatChatBot?chatId={chat["id"]}&pageNumber=1&chatBotName=kb"))["messages"]![0]!["queryId"];
 
-            var rated = JObject.Parse(await host.Client.GetStringAsync($"ChatBot/PostUsefulRate?queryId={queryId}&usefulRate=true&chatBotName=kb"));
+        var rated = JObject.Parse(await m_host.Client.GetStringAsync($"ChatBot/PostUsefulRate?queryId={queryId}&usefulRate=true&chatBotName=kb"));
 
-            Assert.True((bool)rated["usefulRate"]);
-            var page = JObject.Parse(await host.Client.GetStringAsync($"ChatBot/GetChatChatBot?chatId={chat["id"]}&pageNumber=1&chatBotName=kb"));
-            Assert.True((bool)page["messages"]![0]!["usefulRate"]);
-        }
-        finally
-        {
-            await bot.StopAsync();
-        }
+        Assert.True((bool)rated["usefulRate"]);
+        var page = JObject.Parse(await m_host.Client.GetStringAsync($"ChatBot/GetChatChatBot?chatId={chat["id"]}&pageNumber=1&chatBotName=kb"));
+        Assert.True((bool)page["messages"]![0]!["usefulRate"]);
     }
 }

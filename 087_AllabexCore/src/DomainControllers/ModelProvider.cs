@@ -62,10 +62,15 @@ namespace Allabex.Core.DomainControllers
         /// <summary>
         /// A new model for the model type: of a registered class derived from it, else of the type
         /// itself; a class with no parameterless constructor is made, as the container makes it, with
-        /// each parameter of its constructor (its dependencies) made the same way.
+        /// each parameter of its constructor (its dependencies) made the same way; a factory of a dependency
+        /// (<see cref="Func{TResult}"/>, as the container gives it) makes one the same way at each call.
         /// </summary>
         public static object ResolveModel(Type modelType)
         {
+            if (modelType.IsGenericType && modelType.GetGenericTypeDefinition() == typeof(Func<>))
+                return System.Linq.Expressions.Expression.Lambda(modelType, System.Linq.Expressions.Expression.Convert(System.Linq.Expressions.Expression.Call(
+                    typeof(ModelProvider).GetMethod(nameof(ResolveModel), new[] { typeof(Type) }), System.Linq.Expressions.Expression.Constant(modelType.GetGenericArguments()[0])),
+                    modelType.GetGenericArguments()[0])).Compile();
             var found = new List<Type>();
             lock (s_models)
             {

@@ -292,7 +292,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Planner
             // The base handler runs in every case.
             if (res != null && res.ErrorID == 0)
             {
-                BaseDictionaryPresenterTemplate<IBaseDictionaryView, BaseDictionaryModel>.TryReloadOpenedPresenter<BaseDictionaryPresenter, BaseDictionaryModel, IBaseDictionaryView>(
+                BaseDictionaryPresenterTemplate<IBaseDictionaryView, BaseDictionaryModel>.TryReloadOpenedPresenter<PlannerListPresenter, PlannerListModel, IPlannerListView>(
                     DataSource, 
                     SimpleModel.EntityID.Value);
             }

@@ -206,12 +206,15 @@ namespace Allabex.Core.DomainObjects.Adapters
 
         /// <summary>
         /// Creates a temporary table of the columns (given as "name type") on the connection and gives
-        /// its name on the adapter's kind of server.
+        /// its name on the adapter's kind of server; SQL Server's "bit" column is a boolean on the others.
         /// </summary>
         protected async System.Threading.Tasks.Task<string> CreateTempTableAsync(string tableName, System.Data.Common.DbConnection connection, System.Data.Common.DbTransaction transaction,
             string[] columns, System.Threading.CancellationToken cancellationToken = default)
         {
             var name = Allabex.DbClient.DbUtilities.GetDbTempTableName(tableName, DataSource.DataSourceType);
+            if (DataSource.DataSourceType != Allabex.DbClient.DataSourceTypes.MSSQL)
+                columns = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(columns, column =>
+                    System.Text.RegularExpressions.Regex.Replace(column, @"\s+bit\s*$", " boolean", System.Text.RegularExpressions.RegexOptions.IgnoreCase)));
             var text = DataSource.DataSourceType == Allabex.DbClient.DataSourceTypes.MSSQL
                 ? $"create table {name} ({string.Join(", ", columns)})"
                 : $"create temp table {name} ({string.Join(", ", columns)})";

@@ -14,10 +14,10 @@ namespace Allabex.Core.Views.Events
         }
 
         /// <summary>
-        /// The command <paramref name="eventName"/> of the view about <paramref name="data"/>.
+        /// The command <paramref name="eventName"/> of the view about <paramref name="data"/> (an array: the command's arguments).
         /// </summary>
         public ViewEventArgs(string eventName, T data)
-            : base(eventName, data)
+            : base(eventName, data as object[] ?? new object[] { data })
         {
             Data = data;
         }

@@ -58,18 +58,17 @@ namespace Allabex.Svod.DomainModels.Admin
             return table.Rows.Count > 0 ? table.Rows[0] : null;
         }
 
-        /// <summary>Writes the content of the latest file of the name to <paramref name="savePath"/> (nothing when there is none).</summary>
+        /// <summary>Writes the content of the latest file of the name into the folder <paramref name="savePath"/> under that name (nothing when there is none).</summary>
         public static void LoadAndSaveFile(IBackgroundHandler backgroundHandler, ISimpleModel outcomeInfo, string savePath, string fileName)
         {
             var table = Load(outcomeInfo, "dbo.svod_file_get", fileName);
             if (table.Rows.Count == 0 || !(table.Rows[0]["content"] is byte[] content))
                 return;
-            var directory = Path.GetDirectoryName(savePath);
-            if (!string.IsNullOrEmpty(directory))
-                Directory.CreateDirectory(directory);
-            File.WriteAllBytes(savePath, content);
+            Directory.CreateDirectory(savePath);
+            var filePath = Path.Combine(savePath, fileName);
+            File.WriteAllBytes(filePath, content);
             if (table.Rows[0]["file_date"] is DateTime fileDate)
-                File.SetLastWriteTime(savePath, fileDate);
+                File.SetLastWriteTime(filePath, fileDate);
         }
 
         private static DataTable Load(ISimpleModel outcomeInfo, string procedure, string fileName)

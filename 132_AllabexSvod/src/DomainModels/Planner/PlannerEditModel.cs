@@ -31,7 +31,8 @@ namespace Allabex.Svod.DomainModels.Planner
 
         public DataSource DataSource { get; set; }
 
-        public EntityIdentifier EntityID { get; set; }
+        /// <summary>The entity of the task's list (PLANNER, as the planner list makes the model), which a saved task reloads.</summary>
+        public EntityIdentifier EntityID { get; set; } = new EntityIdentifier("PLANNER");
 
         public PlannerEditIdentifier OutcomeIdentifier { get; set; }
 

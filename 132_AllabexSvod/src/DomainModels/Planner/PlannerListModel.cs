@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Threading;
+using Allabex.Core.DomainControllers.Abstract;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.Multithreading;
 using Allabex.Svod.DomainModels.Abstract;
@@ -19,8 +20,10 @@ namespace Allabex.Svod.DomainModels.Planner
     /// entity) and the forms, with the values of their attributes, the user sets up to add to the
     /// tasks picked (<see cref="Forms"/>, <see cref="FormAttributes"/>: held here until they are
     /// added), and the dictionary of the attributes (dbo.report_svod_attributes_get). The tasks are read by
-    /// dbo.planner_list_get (LINK_TIMING, CODE, NAME, NOTE).
+    /// dbo.planner_list_get (LINK_TIMING, CODE, NAME, NOTE). Its entity is the planner's (PLANNER, the code the navigator
+    /// opens the list for), which a saved task reloads.
     /// </summary>
+    [KnownEntityID("PLANNER")]
     public class PlannerListModel : BaseDictionaryModel
     {
         /// <summary>The column of a form that shows the values of its attributes.</summary>

@@ -22,7 +22,8 @@ namespace Allabex.Svod.DomainModels.Report
     {
         public DataSource DataSource { get; set; }
 
-        public EntityIdentifier EntityID { get; set; }
+        /// <summary>The entity of the statistics (REPORT_SBOR_STAT), by which the navigation finds the statistics open.</summary>
+        public EntityIdentifier EntityID { get; set; } = new EntityIdentifier("REPORT_SBOR_STAT");
 
         /// <summary>The identifier the statistics are counted for.</summary>
         public ReportStatisticsIdentifier OutcomeIdentifier { get; private set; }

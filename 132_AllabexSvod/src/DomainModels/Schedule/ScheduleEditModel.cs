@@ -22,7 +22,8 @@ namespace Allabex.Svod.DomainModels.Schedule
 
         public DataSource DataSource { get; set; }
 
-        public EntityIdentifier EntityID { get; set; }
+        /// <summary>The entity of the list of the timings it saves (the planner's, PLANNER), named to the reload of that list after a save.</summary>
+        public EntityIdentifier EntityID { get; set; } = new EntityIdentifier("PLANNER");
 
         public ScheduleEditIdentifier Identifier { get; set; }
 

@@ -121,6 +121,8 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
 
         public static SimplePresenter ResolvePresenter(Type presenterType, object parent, IOutcomeIdentifier identifier = null, ViewContext viewContext = null)
         {
+            // the presenter holds its model, made over the parent's data source for the identifier
+            var dataSource = parent as Allabex.Core.Data.DataSource ?? (parent as ISimplePresenter)?.DataSource;
             SimplePresenter presenter;
             var constructor = presenterType.GetConstructor(Type.EmptyTypes);
             if (constructor != null)
@@ -132,8 +134,11 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
                 constructor = System.Linq.Enumerable.FirstOrDefault(presenterType.GetConstructors(), c => c.GetParameters().Length == 1);
                 if (constructor == null)
                     throw new InvalidOperationException(string.Format("Представитель {0} не создаётся ни без параметров, ни по модели", presenterType.Name));
-                presenter = (SimplePresenter)constructor.Invoke(new[] { ModelProvider.ResolveModel(constructor.GetParameters()[0].ParameterType) });
+                var model = ModelProvider.ResolveModel(constructor.GetParameters()[0].ParameterType);
+                (model as Allabex.Core.DomainModels.Abstract.BaseModel)?.Initialize(dataSource, null, identifier);
+                presenter = (SimplePresenter)constructor.Invoke(new[] { model });
             }
+            presenter.ResolveModel(dataSource, identifier);
             presenter.Parent = parent;
             presenter.Identifier = identifier;
             presenter.ViewContext = viewContext ?? new ViewContext();

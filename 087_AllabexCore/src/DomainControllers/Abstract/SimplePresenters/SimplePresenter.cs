@@ -68,5 +68,13 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
         {
             SimpleModel.Result = result;
         }
+
+        /// <summary>
+        /// A presenter made without its model (by <see cref="DomainProvider"/>) gets the model it works on, made over
+        /// <paramref name="dataSource"/> for <paramref name="identifier"/>; this one works on none.
+        /// </summary>
+        internal virtual void ResolveModel(Allabex.Core.Data.DataSource dataSource, IOutcomeIdentifier identifier)
+        {
+        }
     }
 }

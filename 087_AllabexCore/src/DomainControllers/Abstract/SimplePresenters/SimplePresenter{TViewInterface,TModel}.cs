@@ -72,6 +72,24 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
         /// <summary>The model of the presenter.</summary>
         public new TModel SimpleModel { get; private set; }
 
+        /// <summary>
+        /// A presenter made without its model gets the model its class names (<see cref="KnownModelTypeAttribute"/>, else
+        /// <typeparamref name="TModel"/>), made by <see cref="ModelProvider"/> over <paramref name="dataSource"/> for
+        /// <paramref name="identifier"/>, as its callers read it before its view opens (its key, its outcome); the view
+        /// opens on it. A model of another kind than <see cref="BaseModel"/> is left to the host.
+        /// </summary>
+        internal override void ResolveModel(DataSource dataSource, Allabex.Core.Identifiers.IOutcomeIdentifier identifier)
+        {
+            var attribute = (KnownModelTypeAttribute)Attribute.GetCustomAttribute(GetType(), typeof(KnownModelTypeAttribute), true);
+            var modelType = attribute != null ? attribute.ModelType : typeof(TModel);
+            if (SimpleModel != null || !typeof(BaseModel).IsAssignableFrom(modelType) || !typeof(TModel).IsAssignableFrom(modelType)
+                || (modelType.IsAbstract && !ModelProvider.IsRegistered(modelType)))
+                return;
+            var model = (BaseModel)ModelProvider.ResolveModel(modelType);
+            model.Initialize(dataSource, null, identifier);
+            SimpleModel = (TModel)(object)model;
+        }
+
         /// <summary>The data source of the model (before there is one: the parent, if it is a data source).</summary>
         public DataSource DataSource
         {

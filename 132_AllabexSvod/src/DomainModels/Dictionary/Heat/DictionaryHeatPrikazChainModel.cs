@@ -15,5 +15,16 @@ namespace Allabex.Svod.DomainModels.Dictionary.Heat
             : base(baseModelDeps, loadDataProxy)
         {
         }
+
+        /// <summary>The read of the records with their own columns (the new and the old order picked): dbo.heat_prikaz_chain_get.</summary>
+        protected override Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract.LoadDataIdentifier CreateLoadIdentifier(System.Collections.Generic.IEnumerable<int> links)
+        {
+            var identifier = base.CreateLoadIdentifier(links);
+            identifier.StoredProcedure = "dbo.heat_prikaz_chain_get";
+            return identifier;
+        }
+
+        /// <summary>The records are written with their own columns: dbo.heat_prikaz_chain_save.</summary>
+        protected override string SaveProcedure => "dbo.heat_prikaz_chain_save";
     }
 }

@@ -15,5 +15,16 @@ namespace Allabex.Svod.DomainModels.Dictionary.Heat
             : base(baseModelDeps, loadDataProxy)
         {
         }
+
+        /// <summary>The read of the records with their own columns (the calculation and the municipality picked): dbo.heat_rel_calc_mo_get.</summary>
+        protected override Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract.LoadDataIdentifier CreateLoadIdentifier(System.Collections.Generic.IEnumerable<int> links)
+        {
+            var identifier = base.CreateLoadIdentifier(links);
+            identifier.StoredProcedure = "dbo.heat_rel_calc_mo_get";
+            return identifier;
+        }
+
+        /// <summary>The records are written with their own columns: dbo.heat_rel_calc_mo_save.</summary>
+        protected override string SaveProcedure => "dbo.heat_rel_calc_mo_save";
     }
 }

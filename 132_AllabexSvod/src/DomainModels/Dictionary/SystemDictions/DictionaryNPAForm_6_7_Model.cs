@@ -22,6 +22,17 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
         {
         }
 
+        /// <summary>The read of the records with their own columns (the type of the act picked): dbo.npa_form_6_7_get.</summary>
+        protected override Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract.LoadDataIdentifier CreateLoadIdentifier(System.Collections.Generic.IEnumerable<int> links)
+        {
+            var identifier = base.CreateLoadIdentifier(links);
+            identifier.StoredProcedure = "dbo.npa_form_6_7_get";
+            return identifier;
+        }
+
+        /// <summary>The records are written with their own columns: dbo.npa_form_6_7_save.</summary>
+        protected override string SaveProcedure => "dbo.npa_form_6_7_save";
+
         /// <summary>Writes the one record (its changes) right away.</summary>
         public void SaveItem(DataRow row)
         {

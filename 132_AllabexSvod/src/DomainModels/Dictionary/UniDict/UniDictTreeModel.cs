@@ -15,6 +15,7 @@ namespace Allabex.Svod.DomainModels.Dictionary.UniDict
     /// The tree of the universal dictionaries (dbo.unidict_tree_get: the dictionaries, one row each);
     /// dictionaries deleted from it are deleted on save (dbo.unidict_delete, their links as a list).
     /// </summary>
+    [Allabex.Core.DomainControllers.Abstract.KnownEntityID("UNIDICT_TREE")]
     public class UniDictTreeModel : BaseModel, ISimpleModel
     {
         private readonly LoadDataProxy m_loadDataProxy;

@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Allabex.Core.DomainControllers.Abstract;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainModels.Storage;
 using Allabex.Core.Identifiers;
@@ -22,8 +23,9 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
     /// The report list: the versions of the reports of the periods the navigation chose
     /// (dbo.report_task_list_get, one row per version: link_saved_form, link_task, link_form, form_code,
     /// link_saved_form_status, is_active and the user's rights), and of them the active versions
-    /// (<see cref="Tasks"/>).
+    /// (<see cref="Tasks"/>). Its entity is the report list's (TASK_LIST), by which the navigation finds the list open.
     /// </summary>
+    [KnownEntityID("TASK_LIST")]
     public class ReportTaskListModel : BaseDictionaryModel, IReportTaskListModel, Allabex.Core.DomainModels.IOutcomeInfo
     {
         /// <summary>Tail of the messages that refuse an operation on reports not created yet.</summary>

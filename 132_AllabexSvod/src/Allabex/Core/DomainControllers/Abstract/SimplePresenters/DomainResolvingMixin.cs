@@ -1,6 +1,7 @@
 using System;
 using Allabex.Core.Data;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
+using Allabex.Core.DomainModels.Storage;
 using Allabex.Core.Identifiers;
 using ViewContext = Allabex.Core.Views.Abstract.ViewContext.ViewContext;
 
@@ -42,8 +43,18 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
             return ResolveSimplePresenter<T>(parent, relationID, identifier, null);
         }
 
+        /// <summary>
+        /// The presenter of type <typeparamref name="T"/> whose screen shows <paramref name="identifier"/> over the data source of
+        /// <paramref name="parent"/> (the parent itself, or the data source of a presenter), as <see cref="DomainProvider"/> gives
+        /// it; else a new one for the relation, identifier and view context.
+        /// </summary>
         public static T ResolveSimplePresenter<T>(this object parent, string relationID, IOutcomeIdentifier identifier, ViewContext viewContext) where T : SimplePresenter
         {
+            var dataSource = parent as DataSource ?? (parent as ISimplePresenter)?.DataSource;
+            var opened = dataSource == null || identifier == null ? null : System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Select(
+                ModelSeeker.FindModelKeys<object>(key => Equals(key.DataSource, dataSource) && Equals(key.OutcomeID, identifier)), ModelSeeker.FindOwner<T>), p => p != null);
+            if (opened != null)
+                return opened;
             var presenter = (T)DomainProvider.ResolvePresenter(typeof(T), parent, identifier, viewContext);
             presenter.RelationID = relationID;
             return presenter;
