@@ -27,6 +27,7 @@
 --   dbo.heat_rel_calc_mo: the links of the heat calculations to the municipalities (HEAT_REL_CALC_MO): the calculation, the municipality.
 --   dbo.heat_prikaz_chain: the chains of the heat orders (DICTIONARY_HEAT_PRIKAZ_CHAIN): the new and the old order picked.
 --   dbo.heat_prikaz_list_get only (DICTIONARY_HEAT_PRIKAZ): the number of the order (heat.sql's dbo.heat_prikaz).
+--   dbo.heat_protocol_list_get only (SVOD_HEAT_PROTOCOL): the number of the protocol (heat.sql's dbo.heat_protocol).
 --   dbo.npa_form_6_7: the acts of the forms 6 and 7 (DICTIONARY_NPA_FORM_6_7): npa_type, npa_type_string.
 --   dbo.dict_org_req: the requisites of the organisations (DICTIONARY_ORG_REQ): type_data, link_diction, diction_col_order.
 create schema if not exists dbo;
@@ -555,6 +556,20 @@ begin
     select b.link, b.entity_id, b.code, b.name, b.date_begin, b.date_end, p.number
       from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
       left join dbo.heat_prikaz p on p.link_prikaz = b.link
+     order by b.code, b.link;
+end;
+$$;
+
+-- the heat protocols (SVOD_HEAT_PROTOCOL, DictionaryHeatProtocolPresenter): the number of the protocol of the record's link, as its
+-- card keeps it (heat.sql's dbo.heat_protocol), read as the orders' number is
+create or replace function dbo.heat_protocol_list_get(v_entity_id text, v_date text default null, v_links text default null)
+returns table (link integer, entity_id varchar, code varchar, name varchar, date_begin timestamp, date_end timestamp, number varchar)
+language plpgsql as $$
+begin
+    return query
+    select b.link, b.entity_id, b.code, b.name, b.date_begin, b.date_end, p.number
+      from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
+      left join dbo.heat_protocol p on p.link_protocol = b.link
      order by b.code, b.link;
 end;
 $$;

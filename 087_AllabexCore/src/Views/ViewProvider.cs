@@ -81,6 +81,15 @@ namespace Allabex.Core.Views
         }
 
         /// <summary>
+        /// Whether a view (an object or a class) is registered for the interface <paramref name="viewType"/>.
+        /// </summary>
+        public static bool IsRegistered(Type viewType)
+        {
+            lock (s_viewTypes)
+                return s_views.ContainsKey(viewType) || s_viewTypes.ContainsKey(viewType);
+        }
+
+        /// <summary>
         /// Sets how the user interface tells how a view is framed (window, dialog, tab).
         /// </summary>
         public static void RegisterGetViewFrameInfo(Func<object, object> getViewFrameInfo)

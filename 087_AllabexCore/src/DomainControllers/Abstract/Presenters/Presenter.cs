@@ -141,12 +141,12 @@ namespace Allabex.Core.DomainControllers.Abstract.Presenters
         /// <summary>
         /// Opens the outcome <paramref name="outcomeIdentifier"/> in a new view of the presenter's view type
         /// (<see cref="KnownViewTypeAttribute"/>) shown in <paramref name="viewContext"/> (null: the presenter's, else a new
-        /// one) as <see cref="GetViewContextOverride(IOutcomeIdentifier, ViewContextIdentifier)"/> changes it, in the state
+        /// frame of its own) as <see cref="GetViewContextOverride(IOutcomeIdentifier, ViewContextIdentifier)"/> changes it, in the state
         /// <paramref name="viewState"/>.
         /// </summary>
         public virtual void Open(ViewContext viewContext, IViewState viewState, IOutcomeIdentifier outcomeIdentifier = null)
         {
-            var context = viewContext ?? ViewContext ?? new ViewContext();
+            var context = viewContext ?? ViewContext ?? new Allabex.Core.Views.Abstract.ViewContext.FrameContext();
             var frameContext = context as Allabex.Core.Views.Abstract.ViewContext.FrameContext;
             var viewContextId = frameContext != null
                 ? new Allabex.Core.Views.Abstract.Frame.FrameContextIdentifier { FrameType = frameContext.FrameType }

@@ -76,10 +76,14 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
         /// A presenter made without its model gets the model its class names (<see cref="KnownModelTypeAttribute"/>, else
         /// <typeparamref name="TModel"/>), made by <see cref="ModelProvider"/> over <paramref name="dataSource"/> for
         /// <paramref name="identifier"/>, as its callers read it before its view opens (its key, its outcome); the view
-        /// opens on it. A model of another kind than <see cref="BaseModel"/> is left to the host.
+        /// opens on it. A model of another kind than <see cref="BaseModel"/> is left to the host. Its view is made then too
+        /// (the view the host registered for <typeparamref name="TViewInterface"/>; none registered: none until it opens), as
+        /// its callers read it before it opens (whether it is opened).
         /// </summary>
         internal override void ResolveModel(DataSource dataSource, Allabex.Core.Identifiers.IOutcomeIdentifier identifier)
         {
+            if (View == null && Allabex.Core.Views.ViewProvider.IsRegistered(typeof(TViewInterface)))
+                View = Allabex.Core.Views.ViewProvider.ResolveView<TViewInterface>();
             var attribute = (KnownModelTypeAttribute)Attribute.GetCustomAttribute(GetType(), typeof(KnownModelTypeAttribute), true);
             var modelType = attribute != null ? attribute.ModelType : typeof(TModel);
             if (SimpleModel != null || !typeof(BaseModel).IsAssignableFrom(modelType) || !typeof(TModel).IsAssignableFrom(modelType)

@@ -152,6 +152,9 @@ namespace Allabex.Core.Views.Abstract.ViewContext
                     viewContext.ViewShowMode = ViewShowMode.Value;
                 if (SuppressBringToForegroundMode.HasValue)
                     viewContext.SuppressBringToForegroundMode = SuppressBringToForegroundMode.Value != Allabex.Core.Views.Abstract.ViewContext.SuppressBringToForegroundMode.None;
+                var frameContext = viewContext as FrameContext;
+                if (FrameInfo != null && frameContext != null)
+                    frameContext.FrameInfo = FrameInfo;
             }
         }
     }

@@ -104,9 +104,12 @@ namespace Allabex.Svod.DomainModels.Dictionary.Abstract
         {
             if (outcomeIdentifier is BaseDictionaryIdentifier identifier)
                 m_identifier = identifier;
-            // A list opened by its entity's code (the outcome name) reads that entity.
+            // A list opened by its entity's code (the outcome name, else the first of the identifier's object codes, as the
+            // navigator hands the code to the screens several codes share) reads that entity.
             if (EntityID == null && !string.IsNullOrEmpty(OutcomeName))
                 EntityID = new EntityIdentifier(OutcomeName);
+            else if (EntityID == null && Identifier?.ObjectCodes?.Count > 0)
+                EntityID = new EntityIdentifier(Identifier.ObjectCodes[0]);
             BatchLoadCancellationTokenSource?.Dispose();
             BatchLoadCancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
             var token = BatchLoadCancellationTokenSource.Token;

@@ -15,5 +15,13 @@ namespace Allabex.Svod.DomainModels.Dictionary.Heat
             : base(baseModelDeps, loadDataProxy)
         {
         }
+
+        /// <summary>The read of the records with their own columns (the number of the protocol): dbo.heat_protocol_list_get.</summary>
+        protected override Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract.LoadDataIdentifier CreateLoadIdentifier(System.Collections.Generic.IEnumerable<int> links)
+        {
+            var identifier = base.CreateLoadIdentifier(links);
+            identifier.StoredProcedure = "dbo.heat_protocol_list_get";
+            return identifier;
+        }
     }
 }

@@ -8,5 +8,15 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.Selection
     public class SelectionResultIdentifier : IOutcomeIdentifier
     {
         public int SelectionLink { get; set; }
+
+        public override bool Equals(object obj)
+        {
+            return obj is SelectionResultIdentifier other && other.SelectionLink == SelectionLink;
+        }
+
+        public override int GetHashCode()
+        {
+            return SelectionLink.GetHashCode();
+        }
     }
 }
