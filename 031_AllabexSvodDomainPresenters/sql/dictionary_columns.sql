@@ -30,6 +30,8 @@
 --   dbo.heat_protocol_list_get only (SVOD_HEAT_PROTOCOL): the number of the protocol (heat.sql's dbo.heat_protocol).
 --   dbo.npa_form_6_7: the acts of the forms 6 and 7 (DICTIONARY_NPA_FORM_6_7): npa_type, npa_type_string.
 --   dbo.dict_org_req: the requisites of the organisations (DICTIONARY_ORG_REQ): type_data, link_diction, diction_col_order.
+--   dbo.sync_form_settings: the settings of the synchronisation of the forms (SYNC_FORM_SETTINGS): is_new (1: a form the
+--     synchronisation found that is not set up yet; dbo.sync_form_settings_get only: the screen writes no column of its own).
 create schema if not exists dbo;
 
 create or replace function dbo.base_dictionary_record_save(v_link integer, v_entity_id text, v_code text, v_name text,
@@ -646,4 +648,19 @@ begin
             diction_col_order = excluded.diction_col_order;
     end loop;
 end;
+$$;
+
+-- the settings of the synchronisation of the forms
+create table if not exists dbo.sync_form_settings (
+    link   integer primary key,
+    is_new integer not null default 0
+);
+
+create or replace function dbo.sync_form_settings_get(v_entity_id text, v_date text default null, v_links text default null)
+returns table (link integer, entity_id varchar, code varchar, name varchar, date_begin timestamp, date_end timestamp, is_new integer)
+language sql as $$
+    select b.link, b.entity_id, b.code, b.name, b.date_begin, b.date_end, coalesce(d.is_new, 0)
+      from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
+      left join dbo.sync_form_settings d on d.link = b.link
+     order by b.code, b.link;
 $$;

@@ -5,6 +5,7 @@
 --     one row per session: its process and whether it ended.
 create schema if not exists dbo;
 
+drop function if exists dbo.kill_user(text);
 create or replace function dbo.kill_user(v_login text)
 returns table (pid integer, terminated boolean)
 language sql as $$

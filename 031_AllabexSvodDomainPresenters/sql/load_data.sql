@@ -77,6 +77,7 @@ language sql as $$
      order by a.usename, a.backend_start;
 $$;
 
+drop function if exists dbo.kill_user(text);
 create or replace function dbo.kill_user(v_login text)
 returns integer
 language sql as $$

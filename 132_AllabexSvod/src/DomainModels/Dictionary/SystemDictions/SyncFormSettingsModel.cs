@@ -2,6 +2,7 @@ using Allabex.Core.DomainControllers.Abstract;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Dictionary.Abstract;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract;
 
 namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
 {
@@ -14,6 +15,14 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
         public SyncFormSettingsModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
             : base(baseModelDeps, loadDataProxy)
         {
+        }
+
+        /// <summary>The read of the records with their own column (IS_NEW): dbo.sync_form_settings_get.</summary>
+        protected override LoadDataIdentifier CreateLoadIdentifier(System.Collections.Generic.IEnumerable<int> links)
+        {
+            var identifier = base.CreateLoadIdentifier(links);
+            identifier.StoredProcedure = "dbo.sync_form_settings_get";
+            return identifier;
         }
 
         /// <summary>The synchronisation is run by the task scheduler, not from the screen.</summary>

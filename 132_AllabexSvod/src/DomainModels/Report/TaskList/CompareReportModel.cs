@@ -9,16 +9,19 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
 {
     /// <summary>
     /// The model of the comparison of reports: the report list identifier (periods, forms,
-    /// organizations in the compare mode) its navigation and its report list are opened with.
+    /// organizations in the compare mode) its navigation and its report list are opened with, the model's
+    /// identifier; the navigation finds it by its entity.
     /// </summary>
-    public class CompareReportModel : ISimpleModel
+    [Allabex.Core.DomainControllers.Abstract.KnownEntityID("CompareReportModel")]
+    public class CompareReportModel : BaseModel, ISimpleModel
     {
-        public DataSource DataSource { get; set; }
-
-        public EntityIdentifier EntityID { get; set; }
+        public CompareReportModel(BaseModelDeps baseModelDeps)
+            : base(baseModelDeps)
+        {
+        }
 
         /// <summary>The identifier the compared report list is opened with.</summary>
-        public ReportTaskListIdentifier IdentifierExt { get; set; }
+        public ReportTaskListIdentifier IdentifierExt => Identifier as ReportTaskListIdentifier;
 
         public ISaveResult Save(object saveParameters)
         {

@@ -13,7 +13,7 @@ namespace Allabex.Svod.Views.UI.Admin
     /// <summary>
     /// View of the user screen: the events its presenter handles and what the presenter shows on it.
     /// </summary>
-    public interface IUserView : IBaseSvodView, IDataActualizationView
+    public interface IUserView : IBaseSvodView, IDataActualizationView, IActivateSaveButton
     {
         event ViewEventHandler<IUserView, SavingViewEventArgs> ApproveEditRequest;
         event AsyncViewEventHandler<IUserView, ObjectGroupOperationEventArgs> BackgroundOperationAsync;
