@@ -55,6 +55,8 @@ language plpgsql as $$ begin
   raise notice 'news saved';
   return 0;
 end $$;
+-- a news item's attached file (NewsAdapter.GetFileDataAsync reads DATA by LINK_NEWS and LINK_FILE)
+create table dbo.R_NEWS_FILE (link_news int not null, link_file int not null, data bytea);
 create function dbo.RA_OUTPUT_SELECT(v_uguid uuid) returns table (message varchar)
 language sql as $$ select message from dbo.RA_OUTPUT where uguid = v_uguid $$;
 

@@ -32,6 +32,21 @@
 --   dbo.dict_org_req: the requisites of the organisations (DICTIONARY_ORG_REQ): type_data, link_diction, diction_col_order.
 --   dbo.sync_form_settings: the settings of the synchronisation of the forms (SYNC_FORM_SETTINGS): is_new (1: a form the
 --     synchronisation found that is not set up yet; dbo.sync_form_settings_get only: the screen writes no column of its own).
+--   dbo.users_for_unlock_cells: the users who may unlock the cells of forms (USERS_FOR_UNLOCK_CELLS): link_user, loginame, fio.
+--   dbo.excel_import_settings: the settings of the imports from Excel (EXCEL_IMPORT_SETTINGS): the folder read (path), the form
+--     (link_form, form_code, begin_date, end_date), the organisation and the budget picked (links and the texts shown).
+--   dbo.dictionary_reorganization: the reorganisations (DICTIONARY_REORGANIZATION): the organisation picked (link_organization,
+--     name_short, inn; its code and name are the record's).
+--   dbo.dictionary_243n_eod: the exchange of the forms of order 243n (SVOD_243N_EOD): form_code, link_organization, organization,
+--     link_budget, budget.
+--   dbo.eod_mskearc_form: the forms sent to the electronic archive (SVOD_EOD_MSKEARC_FORM): form_code, the nomenclature item
+--     picked (num_code, pid).
+--   dbo.heat_version: the versions of the heat tariffs (HEAT_VERSION): the tariff and the variant picked (link_tarif, code_tarif,
+--     link_variant, code_variant).
+--   dbo.heat_task_prikaz: the tasks of the heat orders (DICTIONARY_HEAT_TASK_PRIKAZ): the report's task (link_task) and the order
+--     picked (link_prikaz, number, "date") with the dates the task is in force (begin_date, end_date).
+--   dbo.eb_dict_reports: the organisations and budgets whose reports are loaded from the Electronic Budget (EB_DICT_REPORTS):
+--     link_organization, organization, link_budget, budget, budget_code, kbp, vb.
 create schema if not exists dbo;
 
 create or replace function dbo.base_dictionary_record_save(v_link integer, v_entity_id text, v_code text, v_name text,
@@ -663,4 +678,330 @@ language sql as $$
       from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
       left join dbo.sync_form_settings d on d.link = b.link
      order by b.code, b.link;
+$$;
+
+-- the users who may unlock the cells of forms
+create table if not exists dbo.users_for_unlock_cells (
+    link      integer primary key,
+    link_user integer,
+    loginame  varchar(200),
+    fio       varchar(1000)
+);
+
+create or replace function dbo.users_for_unlock_cells_get(v_entity_id text, v_date text default null, v_links text default null)
+returns table (link integer, entity_id varchar, code varchar, name varchar, date_begin timestamp, date_end timestamp,
+               link_user integer, loginame varchar, fio varchar)
+language sql as $$
+    select b.link, b.entity_id, b.code, b.name, b.date_begin, b.date_end, d.link_user, d.loginame, d.fio
+      from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
+      left join dbo.users_for_unlock_cells d on d.link = b.link
+     order by b.code, b.link;
+$$;
+
+create or replace function dbo.users_for_unlock_cells_save(v_xdata text)
+returns void
+language plpgsql as $$
+declare
+    r record;
+begin
+    for r in select * from xmltable('//tabBaseDictionary' passing xmlparse(document v_xdata)
+                    columns link integer path 'link', entity_id varchar path 'entity_id', code varchar path 'code', name varchar path 'name',
+                            date_begin timestamp path 'date_begin', date_end timestamp path 'date_end',
+                            link_user integer path 'link_user', loginame varchar path 'loginame', fio varchar path 'fio') loop
+        insert into dbo.users_for_unlock_cells (link, link_user, loginame, fio)
+        values (dbo.base_dictionary_record_save(r.link, r.entity_id, r.code, r.name, r.date_begin, r.date_end), r.link_user,
+                r.loginame, r.fio)
+        on conflict (link) do update set link_user = excluded.link_user, loginame = excluded.loginame, fio = excluded.fio;
+    end loop;
+end;
+$$;
+
+-- the settings of the imports from Excel
+create table if not exists dbo.excel_import_settings (
+    link              integer primary key,
+    path              varchar(1000),
+    link_form         integer,
+    form_code         varchar(100),
+    begin_date        timestamp,
+    end_date          timestamp,
+    link_organization integer,
+    organization      varchar(1000),
+    link_budget       integer,
+    budget            varchar(1000)
+);
+
+create or replace function dbo.excel_import_settings_get(v_entity_id text, v_date text default null, v_links text default null)
+returns table (link integer, entity_id varchar, code varchar, name varchar, date_begin timestamp, date_end timestamp,
+               path varchar, link_form integer, form_code varchar, begin_date timestamp, end_date timestamp,
+               link_organization integer, organization varchar, link_budget integer, budget varchar)
+language sql as $$
+    select b.link, b.entity_id, b.code, b.name, b.date_begin, b.date_end, d.path, d.link_form, d.form_code, d.begin_date,
+           d.end_date, d.link_organization, d.organization, d.link_budget, d.budget
+      from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
+      left join dbo.excel_import_settings d on d.link = b.link
+     order by b.code, b.link;
+$$;
+
+create or replace function dbo.excel_import_settings_save(v_xdata text)
+returns void
+language plpgsql as $$
+declare
+    r record;
+begin
+    for r in select * from xmltable('//tabBaseDictionary' passing xmlparse(document v_xdata)
+                    columns link integer path 'link', entity_id varchar path 'entity_id', code varchar path 'code', name varchar path 'name',
+                            date_begin timestamp path 'date_begin', date_end timestamp path 'date_end', path varchar path 'path',
+                            link_form integer path 'link_form', form_code varchar path 'form_code', begin_date timestamp path 'begin_date',
+                            end_date timestamp path 'end_date', link_organization integer path 'link_organization',
+                            organization varchar path 'organization', link_budget integer path 'link_budget', budget varchar path 'budget') loop
+        insert into dbo.excel_import_settings (link, path, link_form, form_code, begin_date, end_date, link_organization, organization,
+                                               link_budget, budget)
+        values (dbo.base_dictionary_record_save(r.link, r.entity_id, r.code, r.name, r.date_begin, r.date_end), r.path, r.link_form,
+                r.form_code, r.begin_date, r.end_date, r.link_organization, r.organization, r.link_budget, r.budget)
+        on conflict (link) do update set path = excluded.path, link_form = excluded.link_form, form_code = excluded.form_code,
+            begin_date = excluded.begin_date, end_date = excluded.end_date, link_organization = excluded.link_organization,
+            organization = excluded.organization, link_budget = excluded.link_budget, budget = excluded.budget;
+    end loop;
+end;
+$$;
+
+-- the reorganisations of the organisations
+create table if not exists dbo.dictionary_reorganization (
+    link              integer primary key,
+    link_organization integer,
+    name_short        varchar(1000),
+    inn               varchar(20)
+);
+
+create or replace function dbo.dictionary_reorganization_get(v_entity_id text, v_date text default null, v_links text default null)
+returns table (link integer, entity_id varchar, code varchar, name varchar, date_begin timestamp, date_end timestamp,
+               link_organization integer, name_short varchar, inn varchar)
+language sql as $$
+    select b.link, b.entity_id, b.code, b.name, b.date_begin, b.date_end, d.link_organization, d.name_short, d.inn
+      from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
+      left join dbo.dictionary_reorganization d on d.link = b.link
+     order by b.code, b.link;
+$$;
+
+create or replace function dbo.dictionary_reorganization_save(v_xdata text)
+returns void
+language plpgsql as $$
+declare
+    r record;
+begin
+    for r in select * from xmltable('//tabBaseDictionary' passing xmlparse(document v_xdata)
+                    columns link integer path 'link', entity_id varchar path 'entity_id', code varchar path 'code', name varchar path 'name',
+                            date_begin timestamp path 'date_begin', date_end timestamp path 'date_end',
+                            link_organization integer path 'link_organization', name_short varchar path 'name_short', inn varchar path 'inn') loop
+        insert into dbo.dictionary_reorganization (link, link_organization, name_short, inn)
+        values (dbo.base_dictionary_record_save(r.link, r.entity_id, r.code, r.name, r.date_begin, r.date_end), r.link_organization,
+                r.name_short, r.inn)
+        on conflict (link) do update set link_organization = excluded.link_organization, name_short = excluded.name_short,
+            inn = excluded.inn;
+    end loop;
+end;
+$$;
+
+-- the exchange of the forms of order 243n
+create table if not exists dbo.dictionary_243n_eod (
+    link              integer primary key,
+    form_code         varchar(100),
+    link_organization integer,
+    organization      varchar(1000),
+    link_budget       integer,
+    budget            varchar(1000)
+);
+
+create or replace function dbo.dictionary_243n_eod_get(v_entity_id text, v_date text default null, v_links text default null)
+returns table (link integer, entity_id varchar, code varchar, name varchar, date_begin timestamp, date_end timestamp,
+               form_code varchar, link_organization integer, organization varchar, link_budget integer, budget varchar)
+language sql as $$
+    select b.link, b.entity_id, b.code, b.name, b.date_begin, b.date_end, d.form_code, d.link_organization, d.organization,
+           d.link_budget, d.budget
+      from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
+      left join dbo.dictionary_243n_eod d on d.link = b.link
+     order by b.code, b.link;
+$$;
+
+create or replace function dbo.dictionary_243n_eod_save(v_xdata text)
+returns void
+language plpgsql as $$
+declare
+    r record;
+begin
+    for r in select * from xmltable('//tabBaseDictionary' passing xmlparse(document v_xdata)
+                    columns link integer path 'link', entity_id varchar path 'entity_id', code varchar path 'code', name varchar path 'name',
+                            date_begin timestamp path 'date_begin', date_end timestamp path 'date_end', form_code varchar path 'form_code',
+                            link_organization integer path 'link_organization', organization varchar path 'organization',
+                            link_budget integer path 'link_budget', budget varchar path 'budget') loop
+        insert into dbo.dictionary_243n_eod (link, form_code, link_organization, organization, link_budget, budget)
+        values (dbo.base_dictionary_record_save(r.link, r.entity_id, r.code, r.name, r.date_begin, r.date_end), r.form_code,
+                r.link_organization, r.organization, r.link_budget, r.budget)
+        on conflict (link) do update set form_code = excluded.form_code, link_organization = excluded.link_organization,
+            organization = excluded.organization, link_budget = excluded.link_budget, budget = excluded.budget;
+    end loop;
+end;
+$$;
+
+-- the forms sent to the electronic archive
+create table if not exists dbo.eod_mskearc_form (
+    link      integer primary key,
+    form_code varchar(100),
+    num_code  varchar(100),
+    pid       varchar(100)
+);
+
+create or replace function dbo.eod_mskearc_form_get(v_entity_id text, v_date text default null, v_links text default null)
+returns table (link integer, entity_id varchar, code varchar, name varchar, date_begin timestamp, date_end timestamp,
+               form_code varchar, num_code varchar, pid varchar)
+language sql as $$
+    select b.link, b.entity_id, b.code, b.name, b.date_begin, b.date_end, d.form_code, d.num_code, d.pid
+      from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
+      left join dbo.eod_mskearc_form d on d.link = b.link
+     order by b.code, b.link;
+$$;
+
+create or replace function dbo.eod_mskearc_form_save(v_xdata text)
+returns void
+language plpgsql as $$
+declare
+    r record;
+begin
+    for r in select * from xmltable('//tabBaseDictionary' passing xmlparse(document v_xdata)
+                    columns link integer path 'link', entity_id varchar path 'entity_id', code varchar path 'code', name varchar path 'name',
+                            date_begin timestamp path 'date_begin', date_end timestamp path 'date_end', form_code varchar path 'form_code',
+                            num_code varchar path 'num_code', pid varchar path 'pid') loop
+        insert into dbo.eod_mskearc_form (link, form_code, num_code, pid)
+        values (dbo.base_dictionary_record_save(r.link, r.entity_id, r.code, r.name, r.date_begin, r.date_end), r.form_code,
+                r.num_code, r.pid)
+        on conflict (link) do update set form_code = excluded.form_code, num_code = excluded.num_code, pid = excluded.pid;
+    end loop;
+end;
+$$;
+
+-- the versions of the heat tariffs
+create table if not exists dbo.heat_version (
+    link         integer primary key,
+    link_tarif   integer,
+    code_tarif   varchar(100),
+    link_variant integer,
+    code_variant varchar(100)
+);
+
+create or replace function dbo.heat_version_get(v_entity_id text, v_date text default null, v_links text default null)
+returns table (link integer, entity_id varchar, code varchar, name varchar, date_begin timestamp, date_end timestamp,
+               link_tarif integer, code_tarif varchar, link_variant integer, code_variant varchar)
+language sql as $$
+    select b.link, b.entity_id, b.code, b.name, b.date_begin, b.date_end, d.link_tarif, d.code_tarif, d.link_variant, d.code_variant
+      from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
+      left join dbo.heat_version d on d.link = b.link
+     order by b.code, b.link;
+$$;
+
+create or replace function dbo.heat_version_save(v_xdata text)
+returns void
+language plpgsql as $$
+declare
+    r record;
+begin
+    for r in select * from xmltable('//tabBaseDictionary' passing xmlparse(document v_xdata)
+                    columns link integer path 'link', entity_id varchar path 'entity_id', code varchar path 'code', name varchar path 'name',
+                            date_begin timestamp path 'date_begin', date_end timestamp path 'date_end', link_tarif integer path 'link_tarif',
+                            code_tarif varchar path 'code_tarif', link_variant integer path 'link_variant',
+                            code_variant varchar path 'code_variant') loop
+        insert into dbo.heat_version (link, link_tarif, code_tarif, link_variant, code_variant)
+        values (dbo.base_dictionary_record_save(r.link, r.entity_id, r.code, r.name, r.date_begin, r.date_end), r.link_tarif,
+                r.code_tarif, r.link_variant, r.code_variant)
+        on conflict (link) do update set link_tarif = excluded.link_tarif, code_tarif = excluded.code_tarif,
+            link_variant = excluded.link_variant, code_variant = excluded.code_variant;
+    end loop;
+end;
+$$;
+
+-- the tasks of the heat orders
+create table if not exists dbo.heat_task_prikaz (
+    link        integer primary key,
+    link_task   integer,
+    link_prikaz integer,
+    number      varchar(100),
+    "date"      timestamp,
+    begin_date  timestamp,
+    end_date    timestamp
+);
+
+create or replace function dbo.heat_task_prikaz_get(v_entity_id text, v_date text default null, v_links text default null)
+returns table (link integer, entity_id varchar, code varchar, name varchar, date_begin timestamp, date_end timestamp,
+               link_task integer, link_prikaz integer, number varchar, "date" timestamp, begin_date timestamp, end_date timestamp)
+language sql as $$
+    select b.link, b.entity_id, b.code, b.name, b.date_begin, b.date_end, d.link_task, d.link_prikaz, d.number, d."date",
+           d.begin_date, d.end_date
+      from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
+      left join dbo.heat_task_prikaz d on d.link = b.link
+     order by b.code, b.link;
+$$;
+
+create or replace function dbo.heat_task_prikaz_save(v_xdata text)
+returns void
+language plpgsql as $$
+declare
+    r record;
+begin
+    for r in select * from xmltable('//tabBaseDictionary' passing xmlparse(document v_xdata)
+                    columns link integer path 'link', entity_id varchar path 'entity_id', code varchar path 'code', name varchar path 'name',
+                            date_begin timestamp path 'date_begin', date_end timestamp path 'date_end', link_task integer path 'link_task',
+                            link_prikaz integer path 'link_prikaz', number varchar path 'number', "date" timestamp path 'date',
+                            begin_date timestamp path 'begin_date', end_date timestamp path 'end_date') loop
+        insert into dbo.heat_task_prikaz (link, link_task, link_prikaz, number, "date", begin_date, end_date)
+        values (dbo.base_dictionary_record_save(r.link, r.entity_id, r.code, r.name, r.date_begin, r.date_end), r.link_task,
+                r.link_prikaz, r.number, r."date", r.begin_date, r.end_date)
+        on conflict (link) do update set link_task = excluded.link_task, link_prikaz = excluded.link_prikaz, number = excluded.number,
+            "date" = excluded."date", begin_date = excluded.begin_date, end_date = excluded.end_date;
+    end loop;
+end;
+$$;
+
+-- the organisations and budgets whose reports are loaded from the Electronic Budget
+create table if not exists dbo.eb_dict_reports (
+    link              integer primary key,
+    link_organization integer,
+    organization      varchar(1000),
+    link_budget       integer,
+    budget            varchar(1000),
+    budget_code       varchar(100),
+    kbp               varchar(100),
+    vb                varchar(100)
+);
+
+create or replace function dbo.eb_dict_reports_get(v_entity_id text, v_date text default null, v_links text default null)
+returns table (link integer, entity_id varchar, code varchar, name varchar, date_begin timestamp, date_end timestamp,
+               link_organization integer, organization varchar, link_budget integer, budget varchar, budget_code varchar,
+               kbp varchar, vb varchar)
+language sql as $$
+    select b.link, b.entity_id, b.code, b.name, b.date_begin, b.date_end, d.link_organization, d.organization, d.link_budget,
+           d.budget, d.budget_code, d.kbp, d.vb
+      from dbo.base_dictionary_get(v_entity_id, v_date, v_links) b
+      left join dbo.eb_dict_reports d on d.link = b.link
+     order by b.code, b.link;
+$$;
+
+create or replace function dbo.eb_dict_reports_save(v_xdata text)
+returns void
+language plpgsql as $$
+declare
+    r record;
+begin
+    for r in select * from xmltable('//tabBaseDictionary' passing xmlparse(document v_xdata)
+                    columns link integer path 'link', entity_id varchar path 'entity_id', code varchar path 'code', name varchar path 'name',
+                            date_begin timestamp path 'date_begin', date_end timestamp path 'date_end',
+                            link_organization integer path 'link_organization', organization varchar path 'organization',
+                            link_budget integer path 'link_budget', budget varchar path 'budget', budget_code varchar path 'budget_code',
+                            kbp varchar path 'kbp', vb varchar path 'vb') loop
+        insert into dbo.eb_dict_reports (link, link_organization, organization, link_budget, budget, budget_code, kbp, vb)
+        values (dbo.base_dictionary_record_save(r.link, r.entity_id, r.code, r.name, r.date_begin, r.date_end), r.link_organization,
+                r.organization, r.link_budget, r.budget, r.budget_code, r.kbp, r.vb)
+        on conflict (link) do update set link_organization = excluded.link_organization, organization = excluded.organization,
+            link_budget = excluded.link_budget, budget = excluded.budget, budget_code = excluded.budget_code, kbp = excluded.kbp,
+            vb = excluded.vb;
+    end loop;
+end;
 $$;

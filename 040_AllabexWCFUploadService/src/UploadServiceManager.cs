@@ -711,6 +711,7 @@ namespace Allabex.WCF.UploadService
                             if (info.Exists)
                                 info.Attributes = FileAttributes.Normal;
                             thumb.SaveToFile(tumbPath);
+                            info.Refresh();
                             info.Attributes = info.Attributes.Add(FileAttributes.Hidden);
                         }
                         return true;

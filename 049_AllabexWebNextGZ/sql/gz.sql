@@ -370,3 +370,31 @@ $$;
 create or replace function dbo.gzw_widget_tasks_by_filter_remove_filter(v_nfilterlink integer, v_nwidgetlink integer) returns void language sql as $$
     delete from dbo.gz_widget_task_filters where link = v_nfilterlink and widget_link = v_nwidgetlink;
 $$;
+
+-- The date nKol days after dtDate (GzDocument/GetNewDate, GetBetweenDays); no file shows what the flags choose: they are taken, not read.
+create or replace function gzw_get_order_date(v_dtdate timestamp default null, v_nkol integer default 0, v_nflag integer default null,
+    v_nflag2 integer default null, v_rid uuid default null) returns date language sql stable as $$
+    select (v_dtdate + make_interval(days => coalesce(v_nkol, 0)))::date;
+$$;
+
+-- The working days (Monday to Friday) after dtDate up to dtDate2 (GzDocument/GetDaysWithoutWknd).
+create or replace function gzw_get_day_beetwen(v_dtdate timestamp default null, v_dtdate2 timestamp default null, v_nflag integer default null,
+    v_rid uuid default null) returns integer language sql stable as $$
+    select count(*)::integer from generate_series(v_dtdate::date + 1, v_dtdate2::date, interval '1 day') d where extract(isodow from d) < 6;
+$$;
+
+-- A document's discussion (Gz/SetDiscussionMessage): the message is added, the messages after nLastLink come back.
+create table if not exists dbo.gz_discussion_messages (link serial primary key, obj_code varchar(50) not null, doc_link integer not null,
+    message text not null, created timestamp not null default now());
+create or replace function dbo.gzw_set_discussion_message(v_cobject text, v_cmess text, v_nlink integer, v_nlastlink integer default null)
+returns table (link integer, message text, created timestamp) language sql as $$
+    insert into dbo.gz_discussion_messages (obj_code, doc_link, message) values (v_cobject, v_nlink, v_cmess);
+    select m.link, m.message, m.created from dbo.gz_discussion_messages m
+    where m.obj_code = v_cobject and m.doc_link = v_nlink and m.link > coalesce(v_nlastlink, 0) order by m.link;
+$$;
+
+-- The queue of saves to FTP (Gz/SaveDocumentsToFtp), with the image set of a primary image.
+create table if not exists dbo.gz_save_to_ftp_tasks (link serial primary key, images_link integer, created timestamp not null default now());
+create or replace function gzw_add_save_to_ftp_tasks(v_nimageslink integer default null) returns void language sql as $$
+    insert into dbo.gz_save_to_ftp_tasks (images_link) values (v_nimageslink);
+$$;

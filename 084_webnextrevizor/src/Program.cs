@@ -151,6 +151,9 @@ namespace webnext_revizor
             // The web core's list engine, which the modules' print providers (tree and list printing) and
             // list operations open their lists with: the lists of this host are kept in the core's list cache.
             builder.RegisterGeneric(typeof(ListCacheListProvider<,,>)).As(typeof(Allabex.Core.WebNext.Models.List.ListProvider<,,>));
+            // 050's cleaner of the list cache, on the schedule of the section "ListCache" (Interval, DailyAtHourAndMinute), with the scheduler it asks for.
+            builder.RegisterType<Allabex.WebNext.istCache.Services.ListCacheCleaner>().As<IHostedService>().SingleInstance();
+            builder.RegisterType<Allabex.WorkScheduler.DailySchedulerService>().As<Allabex.WorkScheduler.ISchedulerService>();
             // The attachments storage of the session, of the kind the section "ImagesSettings" is for: the
             // gRPC file storage for gRPC settings (with the AccessToken of its calls), else the upload
             // service; the web core's images list provider initializes it from the section. The upload

@@ -1,3 +1,4 @@
+using System.Text;
 using Microsoft.AspNetCore.Builder;
 
 namespace Allabex.Core.WebNext;
@@ -18,6 +19,8 @@ public abstract class BaseWebAppBuilder
     /// </summary>
     public static TBuilder CreateBuilder<TBuilder>(string[] args) where TBuilder : BaseWebAppBuilder, new()
     {
+        // the code pages (Windows-1251) the modules read and write text in, as the old generation's start registers them
+        Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
         return new TBuilder { Args = args ?? [] };
     }
 

@@ -68,6 +68,27 @@ public class EvaluationTests
         Assert.Same(FunctionDescription.Empty, manager.GetFunctionDescription("NoSuch"));
     }
 
+    // a user constant is read from the host's answer to dbo.get_user_data, by the column of its key
+    [Fact]
+    public void UserConstantIsAnsweredByTheHostsQuery()
+    {
+        var manager = new EvaluationManager();
+        string query = null;
+        manager.QueryExecuting += (_, args) =>
+        {
+            query = args.Query;
+            args.Table = new System.Data.DataTable();
+            args.Table.Columns.Add("uid");
+            args.Table.Columns.Add("fio");
+            args.Table.Rows.Add("7", "Иванов И.И.");
+        };
+        var expression = manager.ResolveExpression(Server("#Пользователь.ФИО"), Model);
+        expression.Calculate(new Dictionary<IEvalArgument, IEvalArgumentValue>(), out var error, out var value);
+        Assert.Null(error);
+        Assert.Equal("Иванов И.И.", value);
+        Assert.Equal("EXEC dbo.get_user_data", query);
+    }
+
     private sealed class Columns : ISimpleValueProvider
     {
         public object GetValue(string key) => key == Price.Key ? Price.AttributeItem.FieldName : null;

@@ -56,6 +56,8 @@ namespace Allabex.MonoViews.Tests
             Run(m_db, File.ReadAllText(Path.Combine(bin.Parent.Parent.Parent.Parent.Parent.FullName, "087_AllabexCore", "sql", "main_menu.sql")));
             // the navigator the main window opens too (none of its nodes for the user)
             Run(m_db, File.ReadAllText(Path.Combine(bin.Parent.Parent.Parent.Parent.Parent.FullName, "087_AllabexCore", "sql", "navigator.sql")));
+            // and the user's settings its business period is read from
+            Run(m_db, File.ReadAllText(Path.Combine(bin.Parent.Parent.Parent.Parent.Parent.FullName, "045_AllabexWebNextCore", "sql", "user_settings.sql")));
         }
 
         public void Dispose()

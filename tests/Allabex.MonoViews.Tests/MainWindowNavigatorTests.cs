@@ -59,7 +59,8 @@ namespace Allabex.MonoViews.Tests
             Run("postgres", "create database " + m_db);
             var bin = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
             var sql = Path.Combine(bin.Parent.Parent.Parent.Parent.Parent.FullName, "087_AllabexCore", "sql");
-            Run(m_db, File.ReadAllText(Path.Combine(sql, "main_menu.sql")) + File.ReadAllText(Path.Combine(sql, "navigator.sql")));
+            Run(m_db, File.ReadAllText(Path.Combine(sql, "main_menu.sql")) + File.ReadAllText(Path.Combine(sql, "navigator.sql"))
+                + File.ReadAllText(Path.Combine(sql, "..", "..", "045_AllabexWebNextCore", "sql", "user_settings.sql")));
             // a folder with a document list, a node of another complex, a node without the user's right
             Run(m_db, "insert into dbo.navigator_nodes (link, self_link, code, name, node_stype, is_fold, complex_mask, orders) values"
                 + " ('1', null, 'DOCS', 'Документы', 'NODE_FOLDER', true, 0, 1), ('2', '1', 'PAYMENTS', 'Платежи', 'NODE_DOC', false, 0, 1),"

@@ -55,6 +55,7 @@ namespace Allabex.MonoViews.Tests
             var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).Parent.Parent.Parent.Parent.Parent.FullName;
             Run(m_db, File.ReadAllText(Path.Combine(root, "087_AllabexCore", "sql", "main_menu.sql")));
             Run(m_db, File.ReadAllText(Path.Combine(root, "087_AllabexCore", "sql", "navigator.sql")));
+            Run(m_db, File.ReadAllText(Path.Combine(root, "045_AllabexWebNextCore", "sql", "user_settings.sql")));
             File.WriteAllText(m_config, "<configuration />");
             // the user's saved settings: offline mode
             File.WriteAllText(m_saved, "<ArrayOfString><string>IsOffline</string><string>True</string></ArrayOfString>");

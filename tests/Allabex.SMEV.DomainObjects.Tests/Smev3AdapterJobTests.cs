@@ -12,6 +12,8 @@ using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.EGRUL;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.IDERN;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.INN;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.ZPVIPEGR;
+using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.NDFL3;
+using Allabex.SMEV.DomainModels.Smev3.Adapter.FNS.ZADORG;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.MSTR;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.MVD;
 using Allabex.SMEV.DomainModels.Smev3.Adapter.PFR;
@@ -94,9 +96,19 @@ public sealed class Smev3AdapterJobTests : IDisposable
         Assert.Equal((int)Smev3State.NotSend, OutRequest("last_state"));
     }
 
-    /// <summary>
-    /// (The request itself waits on 016's XSD of the MVD registration messages.)
-    /// </summary>
+    [Fact]
+    public async Task MvdLivingPlace_RequestByPassportIsStored()
+    {
+        EditObject("mvd_living", string.Format(MvdPerson, 1));
+
+        var outData = await SendAsync(new MvdGismuExportLivingPlaceRegistrationAdapter(_deps), "mvd_living");
+
+        Assert.False(outData.HasErrors, string.Join("; ", outData.Errors));
+        var content = (string)OutRequest("message_primary_content")!;
+        Assert.Contains("livingPlaceRegistrationRequest", content);
+        Assert.Contains("2417602575411976106", content);
+    }
+
     [Fact]
     public async Task MvdStayingPlace_UnknownDocumentTypeGoesToProtocol()
     {
@@ -300,5 +312,71 @@ public sealed class Smev3AdapterJobTests : IDisposable
             "select {0} as link_in_request, 'stoveheating_v1_0_0' as in_req_info_type_code, 0 as rejection_type");
 
         Assert.Contains(outData.Errors, error => error.Contains("StoveHeating_v1_0_0"));
+    }
+    [Fact]
+    public async Task InnSingular_RequestOfPersonForOrganisationIsStored()
+    {
+        EditObject("msu_inn_fl", "select 'ООО Ромашка' as ulname, '1027700132195' as ulogrn, '7702070139' as ulinn, 'Иванов' as fm, 'Иван' as im, null as ot," +
+            " '21' as doctype, '45 10' as docser, '123456' as docnum, null as docdate, null as docwhom, null as docwhomcode, timestamp '1980-01-02' as birthdate, null as birthplace");
+
+        var outData = await SendAsync(new InnSingularAdapter(_deps), "msu_inn_fl");
+
+        Assert.False(outData.HasErrors, string.Join("; ", outData.Errors));
+        Assert.Contains("Иванов", (string)OutRequest("message_primary_content")!);
+    }
+
+    /// <summary>
+    /// Without an INN the person goes by document and birth date.
+    /// </summary>
+    [Fact]
+    public async Task Ndfl3_IncomeRequestOfPersonByDocumentIsStored()
+    {
+        EditObject("fns_ndfl3", "select '2023' as year, 'Иванов' as fm, 'Иван' as im, null as ot, null as inn, '21' as doc_type, '45 10' as doc_ser," +
+            " '123456' as doc_num, timestamp '1980-01-02' as birth_date");
+
+        var outData = await SendAsync(new Ndfl3Adapter(_deps), "fns_ndfl3");
+
+        Assert.False(outData.HasErrors, string.Join("; ", outData.Errors));
+        var content = (string)OutRequest("message_primary_content")!;
+        Assert.Contains("2023", content);
+        Assert.Contains("45 10 123456", content);
+    }
+
+    [Fact]
+    public async Task Zadorg_DebtRequestOfOrganisationIsStored()
+    {
+        EditObject("fns_get_debts", "select '7702070139' as inn");
+
+        var outData = await SendAsync(new ZadorgAdapter(_deps), "fns_get_debts");
+
+        Assert.False(outData.HasErrors, string.Join("; ", outData.Errors));
+        Assert.Contains("7702070139", (string)OutRequest("message_primary_content")!);
+    }
+
+    /// <summary>
+    /// Without a passport number the request goes by the person's data.
+    /// </summary>
+    [Fact]
+    public async Task MvdPassportFull_RequestByPersonDataIsStored()
+    {
+        EditObject("mvd_pass_full", "select null as doc_ser, null as doc_num, null as doc_issue_date, 'Петров' as fm, 'Пётр' as im, null as ot," +
+            " timestamp '1990-05-06' as birth_date, '11223344595' as snils, null as inn");
+
+        var outData = await SendAsync(new MvdGismuEsflPassportFullByPersonDocAdapter(_deps), "mvd_pass_full");
+
+        Assert.False(outData.HasErrors, string.Join("; ", outData.Errors));
+        Assert.Contains("Петров", (string)OutRequest("message_primary_content")!);
+    }
+
+    [Fact]
+    public async Task ExtractSnils_RequestByPassportIsStored()
+    {
+        EditObject("pfr_snils_ad", "select 'Сидоров' as fm, 'Семён' as im, null as ot, timestamp '1970-03-04' as birthdate, 1 as sex_n, '4510' as doc_ser," +
+            " '123456' as doc_num, timestamp '2015-01-01' as doc_issue_date, 'ОВД' as doc_issuer");
+
+        var outData = await SendAsync(new ExtractSnilsByAdditionalDataAdapter(_deps), "pfr_snils_ad");
+
+        Assert.False(outData.HasErrors, string.Join("; ", outData.Errors));
+        Assert.Contains("Сидоров", (string)OutRequest("message_primary_content")!);
     }
 }

@@ -83,6 +83,16 @@ public class AdapterTests : IClassFixture<SmetaDatabase>
             "select string_agg(link_news||':'||link_user||':'||is_actual||':'||is_old, ',' order by link_user, link_news) from dbo.R_NEWS_USER"));
     }
 
+    // NewsAdapter: an attached file's content by the news and file links; none for another file.
+    [Fact]
+    public async Task NewsFileContent()
+    {
+        await m_db.ExecuteAsync("insert into dbo.R_NEWS_FILE values (4, 1, 'abc'::bytea)");
+        var adapter = new Allabex.Smeta.DomainObjects.Adapters.News.NewsAdapter(m_db.Context);
+        Assert.Equal("abc"u8.ToArray(), (await adapter.GetFileDataAsync(4, 1)).Value);
+        Assert.Null((await adapter.GetFileDataAsync(4, 2)).Value);
+    }
+
     // Identifiers: key components (a list's document code too) decide equality; a repeated argument keeps its later value.
     [Fact]
     public void IdentifierKeysAndArguments()

@@ -70,4 +70,24 @@ public class SmetaDocumentEditTests : IClassFixture<SmetaDatabase>
         Assert.Equal("T-1", row["num"]);
         Assert.Equal(12.5m, row["summa"]);
     }
+    // A process with a protocol: its procedure in mode "init" gives the protocol's link, in mode "end" the protocol shown as HTML.
+    [Fact]
+    public async Task ProcessProtocolIsLinkedThenShown()
+    {
+        var adapter = await AdapterAsync();
+        await m_db.ExecuteAsync("""
+            create or replace function dbo.test_process(v_idep varchar, v_cmode varchar) returns table (v_ilinkprotokol int) language sql as $$ select 17 where v_cmode = 'init' $$;
+            create or replace function dbo.test_process(v_idep varchar, v_cmode varchar, v_ilinkprotokol int) returns table (message text)
+              language sql as $$ select 'Подразделение ' || v_idep || ', протокол ' || v_ilinkprotokol || ': ' || v_cmode $$;
+            """);
+        var parameters = new Allabex.Core.Collections.SerializableStringDictionary();
+        parameters.Add("iDep", "3");
+
+        var init = await adapter.GetTableDataProcessAsync(parameters, "dbo.test_process");
+        var link = (int)init.Value.Tables["PROTOCOL"].Rows[0]["LINK"];
+        var protocol = await adapter.GetProtocolAsync(parameters, "dbo.test_process", link);
+
+        Assert.Equal(17, link);
+        Assert.Contains("Подразделение 3, протокол 17: end", protocol.HtmlCode);
+    }
 }

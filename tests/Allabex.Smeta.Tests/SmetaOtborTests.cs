@@ -24,12 +24,18 @@ public class SmetaOtborTests : IClassFixture<SmetaDatabase>
         return arguments;
     }
 
+    private async Task LoadSchemaAsync()
+    {
+        if (await m_db.ScalarAsync("select to_regclass('dbo.user_otbor')::text") is DBNull)
+            await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, "smeta_otbor.sql")));
+    }
+
     // A journal's selection variant is made from a template, its selection rows and records saved through
     // the session temp tables, loaded back as VARIANT/OTBOR/RECORD, and deleted (sql/smeta_otbor.sql).
     [Fact]
     public async Task JournalSelectionIsCreatedSavedLoadedAndDeleted()
     {
-        await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, "smeta_otbor.sql")));
+        await LoadSchemaAsync();
         var adapter = new SmetaOtborAdapter(m_db.Context);
 
         var link = (int)adapter.CreateUserOtbor(Args(0, 7, "my selection", "JURN", 1)).Value.Tables[0].Rows[0]["link"];
@@ -51,5 +57,20 @@ public class SmetaOtborTests : IClassFixture<SmetaDatabase>
         Assert.Equal(0L, await m_db.ScalarAsync("select count(*) from dbo.user_otbor_row"));
         // A call with fewer arguments than it reads is refused.
         Assert.Throws<ArgumentException>(() => adapter.GetUserOtbor(Args(7, link)));
+    }
+    // An account state's status-line fields are saved through the session temp table and read back by the selection's link.
+    [Fact]
+    public async Task StatusLineFieldsAreSavedAndReadBack()
+    {
+        await LoadSchemaAsync();
+        var adapter = new SmetaOtborAdapter(m_db.Context);
+        var fields = new DataTable();
+        fields.Columns.Add("FIELD_CODE", typeof(string));
+        fields.Rows.Add("SUMMA");
+        var schema = new TableSchemaCollection { new TableSchema("FIELDS_NASTR") { ["FIELD_CODE"] = new ColumnSchema("FIELD_CODE") } };
+
+        adapter.SaveFieldNastr(Args(fields, schema, 5));
+
+        Assert.Contains("SUMMA", Assert.Single(adapter.GetFieldsNastr(Args(5)).Value.Tables[0].Rows.Cast<DataRow>())[0].ToString());
     }
 }

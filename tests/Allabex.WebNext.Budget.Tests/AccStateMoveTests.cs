@@ -43,5 +43,10 @@ public class AccStateMoveTests
 
         Assert.Equal(1, (int)list["totalCount"]);
         Assert.Equal(("2", 40m), ((string)Rows(list)[0]["doc_number"], (decimal)Rows(list)[0]["amount"]));
+
+        // The direct form reads the same movements at once from the identifier's parameters.
+        var direct = await host.PostJsonAsync("/AccStateMoveCtrl/AccStateMoveCtrlDirect",
+            new { identifier = new { SpParameters = new Dictionary<string, string> { ["nLink"] = "10", ["nDocLink"] = "30", ["dDate"] = "2024-03-31" } } });
+        Assert.Equal([40m], ((JObject)direct["data"]).Properties().First().Value.Select(row => (decimal)row["amount"]));
     }
 }

@@ -39,6 +39,10 @@ public class LockedDayTests
         var users = await host.PostJsonAsync("/LockedDay/GetUsersData?link=10&selectedDate=06.03.2024");
         Assert.Equal([false, true], users.Select(user => (bool)user["opened"]));
         Assert.Equal(2L, await host.ScalarAsync("select count(*) from budget.locked_days where user_id = 8 and not locked"));
+
+        // One day, the one chosen on the calendar.
+        Assert.True((bool)(await host.PostJsonAsync("/LockedDay/SaveLockedDayForUsers", new { link = "10", selectedDate = "2024-03-07", mode = "ALL", uids = new[] { "8" } }))["result"]);
+        Assert.Equal(3L, await host.ScalarAsync("select count(*) from budget.locked_days where user_id = 8 and not locked"));
     }
 
     [Fact]

@@ -31,24 +31,18 @@ public class WebControllersTests
     public async Task WidgetOfAccountsShowsTheCountOfSelectedAccounts()
     {
         await using var db = await ScratchPostgres.CreateAsync();
-        await db.RunAsync("""
-            create schema dbo;
-            create table dbo.widgets (link int, title text);
-            insert into dbo.widgets values (7, 'Accounts');
-            create function dbo.wi_show(v_nlink text) returns setof refcursor language plpgsql as $$
-            declare c0 refcursor := 'c0'; c1 refcursor := 'c1'; c2 refcursor := 'c2'; c3 refcursor := 'c3';
-            begin
-              open c0 for select title as "Title" from dbo.widgets where link = v_nlink::int; return next c0;
-              open c1 for select 1 as link; return next c1;
-              open c2 for select 1 as val; return next c2;
-              open c3 for select '40101' as caccount union all select '40102'; return next c3;
-            end $$;
+        await db.RunAsync(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../045_AllabexWebNextCore/sql/widgets.sql")) + """
+            insert into dbo.wi_widgets values (7, 'Accounts'), (8, 'No variant');
+            insert into dbo.wi_variants values (7, 1);
+            insert into dbo.wi_data values (7, 'dateBegin', '2026-01-01');
+            insert into dbo.wi_accounts values (7, '40101'), (7, '40102');
             """);
         var controller = new WidgetController(new AdapterProxy<DesktopTreeAdapter>(() => new DesktopTreeAdapter(Context())), NullLoggerFactory.Instance, Session(db));
 
         var result = (await controller.LoadOutcome(new WidgetSqueryRequestDto { widgetSquery = new WidgetSquery { Link = "7" } }, default)).Value;
 
         Assert.Equal("Accounts (Отобрано счетов: 2)", ((System.Data.DataSet)result.Data).Tables[0].Rows[0]["Title"]);
+        Assert.Equal("Вариант не найден", (await controller.LoadOutcome(new WidgetSqueryRequestDto { widgetSquery = new WidgetSquery { Link = "8" } }, default)).Value.HtmlBody);
         Assert.IsType<BadRequestResult>((await controller.LoadOutcome(new WidgetSqueryRequestDto(), default)).Result);
     }
 

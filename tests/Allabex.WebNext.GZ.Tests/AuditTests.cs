@@ -12,9 +12,8 @@ public class AuditTests
     [Fact]
     public async Task WidgetSettings_AreReadThroughTheDesktopAdapter()
     {
-        await using var host = await TorgiHost.StartAsync("""
-            create function dbo.wi_show(v_nlink text) returns setof refcursor language plpgsql as $$
-            declare c0 refcursor := 'c0'; begin open c0 for select 'Закупки ' || v_nlink as title; return next c0; end $$;
+        await using var host = await TorgiHost.StartAsync(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../045_AllabexWebNextCore/sql/widgets.sql")) + """
+            insert into dbo.wi_widgets values (7, 'Закупки 7'); insert into dbo.wi_variants values (7, 1);
             """);
 
         var (status, text) = await host.PostAsync("/GzWidget/LoadSettings", new { widgetSquery = new { Link = "7" } });

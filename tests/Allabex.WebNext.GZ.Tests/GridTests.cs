@@ -76,4 +76,28 @@ public class GridTests
         Directory.Delete(folder, true);
         Assert.Equal("Неверный файл. Разрешенные типы файлов: xlsx, csv, txt", (string)JObject.Parse(text)["errors"]);
     }
+
+    [Fact]
+    public async Task SimpleExport_WritesTheRowsSent_AndDictionaryValuesAreTheFieldsFilters()
+    {
+        await using var host = await TorgiHost.StartAsync("""
+            insert into dbo.sys_obj_settings (obj_code, prop_code, value) values ('GZ_CONTRACT', 'NASTR_GRID_IMPORT',
+                '<Settings><S Alias="items"><Fields><Field><Name>OKEI</Name><Dictionary><ObjectCode>OKEI</ObjectCode><ParamValues>796</ParamValues></Dictionary></Field>
+                   <Field><Name>qty</Name></Field></Fields></S></Settings>');
+            """);
+
+        var (status, text) = await host.PostAsync("/Grid/GridSimpleExport", new
+        {
+            table = new { name = "items", title = "Позиции", columns = new[] { new { name = "name", title = "Наименование" } } },
+            data = new[] { new { name = "Бумага" } },
+        });
+        Assert.Equal(200, status);
+        var file = Path.Combine(PathProvider.GetUserPhysicalUploads(host.Session), (string)JObject.Parse(text)["filename"]);
+        using (var document = SpreadsheetDocument.Open(file, false))
+            Assert.Equal([["Наименование"], ["Бумага"]], document.WorkbookPart!.WorksheetParts.First().Worksheet.Descendants<Row>().Select(r => r.Elements<Cell>().Select(c => c.InnerText).ToArray()).ToArray());
+        File.Delete(file);
+
+        (status, text) = await host.PostAsync("/Grid/DictionaryValues", new { objectCode = "GZ_CONTRACT", alias = "items" });
+        Assert.Equal((200, """{"okei":"796"}"""), (status, text));
+    }
 }

@@ -77,6 +77,27 @@ public class GzJobsTests
     }
 
     [Fact]
+    public async Task DocumentData_IsControlledWithoutSaving_AndFinalizedByTheObjectsProcedure()
+    {
+        await using var host = await TorgiHost.StartAsync(Contracts + """
+            create function dbo.gz_contract_finalize(v_rid text) returns text language sql as $$ update dbo.gz_contracts set num = v_rid returning num $$;
+            update dbo.sys_objects set finalize_proc = 'dbo.gz_contract_finalize' where obj_code = 'GZ_CONTRACT';
+            """);
+        var rid = Guid.NewGuid();
+
+        var (status, text) = await host.PostAsync("/DocumentData/ControlData", new
+        {
+            documentSaveIdentifier = new { ObjectCode = "GZ_CONTRACT", Link = "1", DocumentEditOutcome = new { Data = new { contract = new[] { new { link = 1, num = "A-2", amount = 0 } } } } }
+        });
+        Assert.Equal((200, 2), (status, (int)JObject.Parse(text)["result"]));
+        Assert.Equal("A-1", await host.Database.ScalarAsync("select num from dbo.gz_contracts where link = 1"));
+
+        (status, _) = await host.PostAsync("/DocumentData/SaveDataFinally", new { documentSaveIdentifier = new { ObjectCode = "GZ_CONTRACT", Link = "1", FilterData = new { Rid = rid } } });
+        Assert.Equal(200, status);
+        Assert.Equal(rid.ToString(), await host.Database.ScalarAsync("select num from dbo.gz_contracts where link = 1"));
+    }
+
+    [Fact]
     public async Task DocumentData_IsSavedAsALongTask_WhoseResultIsPolled()
     {
         await using var host = await TorgiHost.StartAsync(Contracts);

@@ -42,4 +42,13 @@ public partial class BugzillaControllerTests
 
         Assert.Equal((101, "Петров П.П."), ((int)user["user_id"], (string)user["real_name"]));
     }
+
+    [Fact]
+    public async Task Access_users_and_the_reporter_of_the_session_come_from_the_tracker()
+    {
+        Assert.True((bool)JObject.Parse(await m_host.PostAsync("Bugzilla/CheckAccess", "{}"))["hasAccess"]);
+        Assert.True((bool)JObject.Parse(await m_host.PostAsync("BugSettings/CheckAccess", "{}"))["hasAccess"]);
+        Assert.Equal(4, JArray.Parse(await m_host.PostAsync("Bugzilla/GetUsers", "{}")).Count);
+        Assert.Equal("100", await m_host.PostAsync("Bugzilla/GetReporter", "{}"));
+    }
 }

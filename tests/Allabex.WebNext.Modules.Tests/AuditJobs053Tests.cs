@@ -59,6 +59,22 @@ public class AuditJobs053Tests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task A_task_saved_on_the_page_moves_and_a_removed_category_leaves_the_refreshed_list()
+    {
+        var parameters = JObject.Parse(await m_host.PostAsync("TaskScheduler/LoadTaskParameters", """{"CategoryLink":10,"TaskLink":11}"""));
+        Assert.Equal("true", await m_host.PostAsync("TaskScheduler/RemoteAddOrUpdateNodeData",
+            """{"ParentLink":20,"Nodes":[{"link":11,"taskId":"EXPORT","name":"Выгрузка","description":"За неделю","allowPerformTask":true,"triggersData":[]}]}"""));
+        await m_host.PostAsync("TaskScheduler/RemoveCategory", """{"Links":[10]}""");
+        var categories = JObject.Parse(await m_host.PostAsync("TaskScheduler/RefreshCategories", "{}"));
+
+        Assert.NotNull(parameters.GetValue("ConnectionSettings", StringComparison.OrdinalIgnoreCase));
+        // Read from the scheduler: the saved task id has no registered settings type, so the host's task list cannot show it.
+        Assert.Equal(("За неделю", 20), (await SchedulerNodes()).Where(n => (string)n["TaskID"] == "EXPORT").Select(n => ((string)n["Description"], (int)n["ParentLink"])).Single());
+        Assert.Equal(["Дневные"], categories["categories"]!.Select(c => (string)c["text"]));
+        Assert.Empty(JArray.Parse(await m_host.PostAsync("TaskScheduler/GetScheduledTasks", "{}")));
+    }
+
+    [Fact]
     public async Task LoadTask_gives_the_task_of_the_category()
     {
         var task = JObject.Parse(await m_host.PostAsync("TaskScheduler/LoadTask", """{"CategoryLink":10,"TaskLink":11}"""));
@@ -94,10 +110,17 @@ public class AuditJobs053Tests : IAsyncLifetime
 
         Assert.True(response.IsSuccessStatusCode, await response.Content.ReadAsStringAsync());
         Assert.Equal(("EXPORT", "Выгрузка"), ((string)JArray.Parse(await response.Content.ReadAsStringAsync())[0]!["taskId"], (string)JArray.Parse(await response.Content.ReadAsStringAsync())[0]!["name"]));
+        Assert.Equal([10, 20], (await SchedulerNodes()).Where(n => (string)n["TaskID"] == "EXPORT").Select(n => (int)n["ParentLink"]).Order());
+    }
+
+    /// <summary>
+    /// The nodes as the scheduler itself keeps them.
+    /// </summary>
+    private async Task<JToken> SchedulerNodes()
+    {
         using var scheduler = new HttpClient { BaseAddress = new Uri(m_service.Urls.First()) };
         var token = JObject.Parse(await (await scheduler.PostAsync("/api/auth/token", new StringContent("""{"login":"admin","password":"admin"}""", System.Text.Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync());
         scheduler.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", (string)token["AccessToken"]);
-        var nodes = JObject.Parse(await scheduler.GetStringAsync("/api/tree"))["Nodes"]!["$values"]!;
-        Assert.Equal([10, 20], nodes.Where(n => (string)n["TaskID"] == "EXPORT").Select(n => (int)n["ParentLink"]).Order());
+        return JObject.Parse(await scheduler.GetStringAsync("/api/tree"))["Nodes"]!["$values"]!;
     }
 }

@@ -662,6 +662,26 @@ public sealed partial class ProgramTests : IDisposable
     }, "--SystemSettings:Settings:AdminCPLogin=admin", "--SystemSettings:Settings:AdminCPPassword=cp-secret", "--SystemSettings:Settings:AdminCPAllowedIP=127.0.0.1");
 
     /// <summary>
+    /// The news shown before sign-in (News/GetNews) come from the news service of the settings.
+    /// </summary>
+    [Fact]
+    public async Task NewsBeforeSignInComeFromTheNewsService()
+    {
+        await using var service = Microsoft.AspNetCore.Builder.WebApplication.CreateBuilder(new[] { "--urls=http://127.0.0.1:0" }).Build();
+        Microsoft.AspNetCore.Builder.EndpointRouteBuilderExtensions.MapGet(service, "/news/api/events", () => new[] { new { Id = 1, Name = "Version 3.2" } });
+        await service.StartAsync();
+
+        await WithAppDatabase("", async (client, _) =>
+        {
+            var news = await client.GetStringAsync("News/GetNews");
+
+            Assert.Contains("\"success\":true", news);
+            Assert.Contains("Version 3.2", news);
+        }, "--NewsService:Url=" + service.Urls.First() + "/news/");
+        await service.StopAsync();
+    }
+
+    /// <summary>
     /// The search of documents (045/sql/doc_filter.sql): the form's rows of an object, and the text of the conditions
     /// filled in (a row left empty gives no line).
     /// </summary>

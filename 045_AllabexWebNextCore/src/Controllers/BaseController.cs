@@ -67,7 +67,7 @@ namespace Allabex.WebNext.Core.Controllers
         /// Logs the exception with the text and builds its report: the text is shown to the user
         /// and the exception's message added to it.
         /// </summary>
-        protected Task<ErrorInfo> CreateAndLogError(Exception exception, string text, string recommendation)
+        protected Task<ErrorInfo> CreateAndLogError(Exception exception, string text, string recommendation = null)
         {
             Logger.LogError(exception, text);
 

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.Json.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
+using Allabex.Core.Common.Application;
 using Allabex.Core.Configuration;
 using Allabex.Core.Data;
 using Allabex.Core.DomainObjects;
@@ -14,6 +15,7 @@ using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainModels;
 using Allabex.DbClient;
 using Allabex.DbClient.Configuration;
+using Allabex.MailService.Common.Enums;
 using Allabex.NewsService.Common.Enums;
 using Allabex.NewsService.Common.Models;
 using Allabex.WebNext.Core.Dto;
@@ -38,13 +40,13 @@ namespace Allabex.WebNext.Core.Controllers
         /// <param name="userSessionAccessor">accessor сессии пользователя</param>
         /// <param name="modelNewsProvider">model provider новостей</param>
         /// <param name="mailGroupAdapter">адаптер списка событий</param>
-        /// <param name="sqlClientSettings">настройки клиента</param>
-        public NewsController(ILoggerFactory loggerFactory, IUserSessionAccessor userSessionAccessor, ModelProvider<NewsModel> modelNewsProvider, MailGroupAdapter mailGroupAdapter, SqlClientSettings sqlClientSettings) : 
+        /// <param name="sqlSettingsFactory">настройки клиента (профиль приложения по умолчанию)</param>
+        public NewsController(ILoggerFactory loggerFactory, IUserSessionAccessor userSessionAccessor, ModelProvider<NewsModel> modelNewsProvider, MailGroupAdapter mailGroupAdapter, Func<string, SqlClientSettings> sqlSettingsFactory) : 
             base(loggerFactory, userSessionAccessor)
         {
             m_modelNewsProvider = modelNewsProvider;
             m_mailGroupAdapter = mailGroupAdapter;
-            m_sqlClientSettings = sqlClientSettings;
+            m_sqlClientSettings = sqlSettingsFactory.GetSqlSettings();
         }
 
         /// <summary>
@@ -121,20 +123,16 @@ namespace Allabex.WebNext.Core.Controllers
             // credentials are replaced.
             connectionSettings.UserHostAddress = LoginHelper.GetRemoteIP(this.HttpContext, false);
 
-            var parameters = new CommandArguments(connectionSettings, null);
-            parameters.LicensingMode = LicensingMode.None;
-            // These two arguments are passed as they stand to LoadDataAsync through DomainProxy.
+            var parameters = new CommandArguments(connectionSettings, null, LicensingMode.None);
+            // These two arguments are passed as they stand to LoadOutcomeAsync.
             parameters.Arguments = new object[] { 1L, null };
 
-            var group = new MailGroupOutcome();
-            var result = await DomainProxy.ExecuteAsync(m_mailGroupAdapter.LoadDataAsync, parameters);
-            // The loaded data is unpacked into group, whose Messages list is read below.
-            this.m_mailGroupAdapter.BuildMailGroupOutcome(parameters, group, result.Data);
+            var group = await m_mailGroupAdapter.LoadOutcomeAsync(parameters);
 
-            // Only Know-type mail becomes news, newest first. Each item has StartDate and EndDate
+            // Only the news account's mail (MessageEmail) becomes news, newest first. Each item has StartDate and EndDate
             // both equal to the mail date, and it is a priority item only when the mail state is
             // Important.
-            return group.Messages.FindAll(msg => msg.Type == MailType.Know)
+            return group.Messages.FindAll(msg => msg.Type == EmailType.MessageEmail)
                 .OrderByDescending(m => m.Date)
                 .Select(m => new EventsModel
                 {

@@ -20,6 +20,8 @@ public static class HostBuilderCore
             ContentRootPath = AppContext.BaseDirectory
         });
         builder.Host.UseServiceProviderFactory(new AutofacServiceProviderFactory());
+        // Folder the front-end application is served from (setting "webroot"), as the web core's builder sets it.
+        Allabex.Core.BaseServiceContext.WebRootPath = builder.Environment.WebRootPath;
         return builder;
     }
 }

@@ -18,7 +18,7 @@ namespace Allabex.WebNext.TaskScheduler.Controllers
 		/// <summary>
 		/// Returns a model-state error for invalid input without contacting the scheduler.
 		/// </summary>
-		public async Task<IActionResult> RemoveCategory(ChangeCategoryRequestDto requestDto, CancellationToken cancellationToken)
+		public async Task<IActionResult> RemoveCategory([FromBody] ChangeCategoryRequestDto requestDto, CancellationToken cancellationToken)
 		{
 			IActionResult result;
 

@@ -361,6 +361,12 @@ namespace Allabex.Core.MonoControls.ToolBar
             get { return this.m_widget; }
         }
 
+        // The combo's own props take the slot after the base class's.
+        protected override int ExtraSharedPropsCount
+        {
+            get { return base.ExtraSharedPropsCount + 1; }
+        }
+
         // The extra shared props are instantiated on first access.
         private ComboBoxTool.ComboBoxToolExtraSharedProps ExtraSharedProps
         {
@@ -436,10 +442,12 @@ namespace Allabex.Core.MonoControls.ToolBar
                     {
                         string newVal = this.ValueList.GetText(value, ref index);
 
-                        // Text is only updated when the found index lies inside the item list; an
-                        // index out of range leaves the text unchanged.
+                        // Text is updated when the found index lies inside the item list; a value
+                        // the list does not hold shows as its own text only where the user may type.
                         if (index >= 0 && index < this.ValueList.ValueListItems.Count)
                             this.InternalSetText(newVal);
+                        else if (this.DropDownStyle == MonoDropDownStyle.DropDown)
+                            this.InternalSetText(value?.ToString());
                     }
                     else
                     {

@@ -6,7 +6,7 @@ using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Menu;
 using Allabex.Core.MonoControls.ToolBar;
-using Allabex.Core.Multithreading.SynchronizationContexts;
+using static Allabex.Core.Multithreading.SynchronizationContexts;
 using Allabex.Core.MonoViews;
 using Allabex.Core.MonoViews.UI;
 using Allabex.Core.MonoViews.UIBuilders;
@@ -15,8 +15,12 @@ using Allabex.Core.Utils;
 using Allabex.Core.Views.Abstract.ViewContext;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.Events.EventHandlers;
+using Allabex.Core.Views.ViewStates;
 using Allabex.Meta.DomainObjects;
 using Allabex.Meta.Views;
+using ToolKeyPressEventArgs = Allabex.Core.MonoControls.ToolBar.ToolKeyPressEventArgs;
+using BusinessPeriodOutcome = Allabex.Core.DomainObjects.BusinessPeriodOutcome;
+using SelectListPeriod = Allabex.Core.DomainObjects.SelectListPeriod;
 
 namespace Allabex.Meta.MonoViews.UI
 {
@@ -85,6 +89,26 @@ namespace Allabex.Meta.MonoViews.UI
             set { m_outcomeInfo = value; }
         }
 
+        public string Caption { get; set; }
+
+        // The toolbar is on the main window from the start: loading the view draws the period.
+        public void LoadView(IViewState viewState)
+        {
+            Draw();
+        }
+
+        public void ShowView(IViewState viewState)
+        {
+        }
+
+        public void RefreshView(IViewState viewState)
+        {
+        }
+
+        public void CloseView()
+        {
+        }
+
         public event EventHandler<EventArgs> BusinessPeriodSave;
         public event EventHandler<ShowCalendarEventArgs> ShowCalendar;
 
@@ -110,7 +134,7 @@ namespace Allabex.Meta.MonoViews.UI
             {
                 Code = "BPERIOD_DATE1",
                 PluginName = "Meta.BusinessPeriod.ComboHandler",
-                NodeStyle = UINodeStyle.Combo
+                NodeStyle = UINodeStyle.ComboBox
             };
             tree.AddChild(node);
 
@@ -126,7 +150,7 @@ namespace Allabex.Meta.MonoViews.UI
             {
                 Code = "BPERIOD_DATE2",
                 PluginName = "Meta.BusinessPeriod.ComboHandler",
-                NodeStyle = UINodeStyle.Combo
+                NodeStyle = UINodeStyle.ComboBox
             };
             tree.AddChild(node);
 
@@ -142,7 +166,7 @@ namespace Allabex.Meta.MonoViews.UI
             {
                 Code = "BPERIOD_DATE3",
                 PluginName = "Meta.BusinessPeriod.ComboHandler",
-                NodeStyle = UINodeStyle.Combo
+                NodeStyle = UINodeStyle.ComboBox
             };
             tree.AddChild(node);
 

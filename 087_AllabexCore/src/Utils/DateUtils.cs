@@ -87,5 +87,15 @@ namespace Allabex.Core.Utils
             }
             return date;
         }
+
+        /// <summary>
+        /// Typed date text in the current culture's short form (e.g. "5.3.2024" is "05.03.2024" where
+        /// that form is dd.MM.yyyy); text that is no date comes back unchanged.
+        /// </summary>
+        public static string CorrectDateString(string date)
+        {
+            DateTime result;
+            return DateTime.TryParse(date, CultureInfo.CurrentCulture, DateTimeStyles.AllowWhiteSpaces, out result) ? result.ToShortDateString() : date;
+        }
     }
 }

@@ -327,8 +327,8 @@ namespace Allabex.WebNext.GZ.Models.Adapters
             DbConnection connect = await GetOpenConnectionAsync(cancellationToken);
             try
             {
-                // Extra parameters are staged only when the dictionary has entries. Otherwise
-                // pPRid stays null and that null is still added to the parameter list.
+                // Extra parameters are staged only when the dictionary has entries; otherwise
+                // pPRid stays null and is not sent.
                 if (objParameters?.Dictionary is not null && objParameters.Dictionary.Count > 0)
                 {
                     pPRid = Param("rid", Guid.Empty);
@@ -350,7 +350,8 @@ namespace Allabex.WebNext.GZ.Models.Adapters
                     if (flag2.HasValue)
                         pars.Add(Param("nFlag2", flag2));
 
-                    pars.Add(pPRid);
+                    if (pPRid != null)
+                        pars.Add(pPRid);
 
                     return await ExecuteScalarAsync(connect, null, CommandType.StoredProcedure, "GZW_GET_ORDER_DATE",
                         cancellationToken, pars.ToArray());
@@ -404,7 +405,8 @@ namespace Allabex.WebNext.GZ.Models.Adapters
                     // rather than sent as null.
                     pars.Add(Param("nFlag", flag));
 
-                    pars.Add(pPRid);
+                    if (pPRid != null)
+                        pars.Add(pPRid);
 
                     return await ExecuteScalarAsync(connect, null, CommandType.StoredProcedure, "GZW_GET_DAY_BEETWEN",
                         cancellationToken, pars.ToArray());

@@ -9,14 +9,25 @@ namespace Allabex.Svod.DomainModels.EOD
 {
     /// <summary>
     /// The model of the list of the organisations and budgets whose reports are loaded from the
-    /// Electronic Budget: the records of its entity.
+    /// Electronic Budget: the records of its entity (EB_DICT_REPORTS, the navigator's code: it opens the list by no entity) with
+    /// the organisation and the budget picked for each (dbo.eb_dict_reports_get, written by dbo.eb_dict_reports_save).
     /// </summary>
+    [Allabex.Core.DomainControllers.Abstract.KnownEntityID("EB_DICT_REPORTS")]
     public class EbudgetReportLoadModel : BaseDictionaryModel
     {
         public EbudgetReportLoadModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
             : base(baseModelDeps, loadDataProxy)
         {
         }
+
+        protected override Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract.LoadDataIdentifier CreateLoadIdentifier(IEnumerable<int> links)
+        {
+            var identifier = base.CreateLoadIdentifier(links);
+            identifier.StoredProcedure = "dbo.eb_dict_reports_get";
+            return identifier;
+        }
+
+        protected override string SaveProcedure => "dbo.eb_dict_reports_save";
 
         /// <summary>The records read (the data set of the list).</summary>
         public DataSet DataSet => LocalDbOutcome?.Data;

@@ -11,10 +11,11 @@ using Allabex.Utilities.Serialization;
 namespace Allabex.Svod.DomainModels.RPN
 {
     /// <summary>
-    /// The list of the notices (the entity it is opened with): the records of the base dictionary
-    /// list, with the details of a new notice (dbo.notice_list_details_get) and the description of the
+    /// The list of the notices (entity RPN_NOTICE_LIST, the navigator's code: it opens the list by no entity): the records of
+    /// the base dictionary list, with the details of a new notice (dbo.notice_list_details_get) and the description of the
     /// notices' primary form (dbo.notice_list_primary_form_get: its values by name).
     /// </summary>
+    [Allabex.Core.DomainControllers.Abstract.KnownEntityID("RPN_NOTICE_LIST")]
     public class NoticeListModel : BaseDictionaryModel
     {
         private readonly LoadDataProxy m_loadDataProxy;

@@ -8,13 +8,22 @@ using Allabex.Svod.DomainModels.Dictionary.Abstract;
 namespace Allabex.Svod.DomainModels.ReportStruct
 {
     /// <summary>
-    /// The model of the dictionary of the report forms (the report generator): the list of the records of its entity.
+    /// The model of the dictionary of the report forms (the report generator, entity REPORT_GENERATOR: the screens that pick a
+    /// form open it by no entity): the forms (dbo.report_generator_get).
     /// </summary>
+    [Allabex.Core.DomainControllers.Abstract.KnownEntityID("REPORT_GENERATOR")]
     public class ReportStructDictionaryModel : BaseDictionaryModel
     {
         public ReportStructDictionaryModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
             : base(baseModelDeps, loadDataProxy)
         {
+        }
+
+        protected override Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract.LoadDataIdentifier CreateLoadIdentifier(IEnumerable<int> links)
+        {
+            var identifier = base.CreateLoadIdentifier(links);
+            identifier.StoredProcedure = "dbo.report_generator_get";
+            return identifier;
         }
 
         /// <summary>Delete the forms without asking.</summary>

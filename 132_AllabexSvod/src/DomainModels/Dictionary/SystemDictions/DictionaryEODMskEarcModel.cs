@@ -6,7 +6,9 @@ using Allabex.Svod.DomainModels.Dictionary.Abstract;
 namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
 {
     /// <summary>
-    /// The list of the forms sent to the electronic archive (entity SVOD_EOD_MSKEARC_FORM): the records of the base dictionary list.
+    /// The list of the forms sent to the electronic archive (entity SVOD_EOD_MSKEARC_FORM): the records of the base dictionary list
+    /// with the form and the archive's nomenclature item picked for each (FORM_CODE, NUM_CODE, PID; dbo.eod_mskearc_form_get,
+    /// written by dbo.eod_mskearc_form_save).
     /// </summary>
     [KnownEntityID("SVOD_EOD_MSKEARC_FORM")]
     public class DictionaryEODMskEarcModel : BaseDictionaryModel
@@ -15,5 +17,14 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
             : base(baseModelDeps, loadDataProxy)
         {
         }
+
+        protected override Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract.LoadDataIdentifier CreateLoadIdentifier(System.Collections.Generic.IEnumerable<int> links)
+        {
+            var identifier = base.CreateLoadIdentifier(links);
+            identifier.StoredProcedure = "dbo.eod_mskearc_form_get";
+            return identifier;
+        }
+
+        protected override string SaveProcedure => "dbo.eod_mskearc_form_save";
     }
 }

@@ -6,7 +6,8 @@ using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.UniDict;
 namespace Allabex.Svod.DomainModels.Dictionary.UniDict
 {
     /// <summary>
-    /// The list of the rows of a universal dictionary to pick from (the entity it is opened with): the records of the base dictionary list.
+    /// The list of the rows of a universal dictionary to pick from: the rows of the dictionary the identifier names
+    /// (dbo.unidict_row_get), else the records of the base dictionary list of the entity it is opened with.
     /// </summary>
     public class UniDictItemSelectModel : BaseDictionaryModel
     {
@@ -17,6 +18,17 @@ namespace Allabex.Svod.DomainModels.Dictionary.UniDict
 
         /// <summary>The identifier the list is opened with.</summary>
         public new UniDictItemSelectIdentifier OutcomeIdentifier => Identifier as UniDictItemSelectIdentifier;
+
+        protected override Allabex.Svod.DomainObjects.ModelIdentifiers.Abstract.LoadDataIdentifier CreateLoadIdentifier(System.Collections.Generic.IEnumerable<int> links)
+        {
+            var identifier = base.CreateLoadIdentifier(links);
+            if (OutcomeIdentifier != null && OutcomeIdentifier.DictionLink > 0)
+            {
+                identifier.StoredProcedure = "dbo.unidict_row_get";
+                identifier.StoredProcedureStringParams = new Allabex.Utilities.Serialization.SerializableDictionary<string, string> { { "v_link_diction", OutcomeIdentifier.DictionLink.ToString() } };
+            }
+            return identifier;
+        }
 
         /// <summary>Keeps the model under its key (its type, data source, entity and the identifier it now has) where the screens find it.</summary>
         public void Store()

@@ -1,0 +1,127 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Allabex.Core.Configuration;
+using Allabex.Core.Data;
+using Allabex.Core.DomainControllers;
+using Allabex.Core.MonoControls.ToolBar;
+using Allabex.Core.MonoViews;
+using Allabex.Core.MonoViews.Forms;
+using Allabex.Core.Personalization;
+using Allabex.DbClient;
+using Allabex.Meta.DomainModels.BusinessPeriodModel;
+using Npgsql;
+using Xunit;
+
+namespace Allabex.MonoViews.Tests
+{
+    // The working business period on the main window's toolbar (072 BusinessPeriodView), which the budget
+    // add-in opens when the main menu has opened: it shows the user's BUSINESS_PERIOD settings (045
+    // sql/user_settings.sql in a database of its own) and saves a working date the user enters.
+    [Collection("start")]
+    public class MetaBusinessPeriodTests : IDisposable
+    {
+        private static readonly string Host = Environment.GetEnvironmentVariable("PGHOST") ?? "127.0.0.1";
+        private static readonly string User = Environment.GetEnvironmentVariable("PGUSER") ?? "postgres";
+        private static readonly string Password = Environment.GetEnvironmentVariable("PGPASSWORD") ?? "postgres";
+        private readonly string m_db = "business_period_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        private readonly string m_config = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        private readonly string[] m_profiles = ListProfiles();
+        private readonly AddinRegistryFixture m_registry;
+
+        private static string[] ListProfiles()
+        {
+            var path = Profile<object>.ProfilePath;
+            return Directory.Exists(path) ? Directory.GetFiles(path) : new string[0];
+        }
+
+        private static object Run(string db, string sql)
+        {
+            var builder = new NpgsqlConnectionStringBuilder { Host = Host, Database = db, Username = User, Password = Password, Pooling = false };
+            using (var connection = new NpgsqlConnection(builder.ConnectionString))
+            using (var command = new NpgsqlCommand(sql, connection))
+            {
+                connection.Open();
+                return command.ExecuteScalar();
+            }
+        }
+
+        public MetaBusinessPeriodTests(AddinRegistryFixture registry)
+        {
+            m_registry = registry;
+            Run("postgres", "create database " + m_db);
+            var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).Parent.Parent.Parent.Parent.Parent.FullName;
+            Run(m_db, File.ReadAllText(Path.Combine(root, "087_AllabexCore", "sql", "main_menu.sql")) + File.ReadAllText(Path.Combine(root, "087_AllabexCore", "sql", "navigator.sql"))
+                + File.ReadAllText(Path.Combine(root, "045_AllabexWebNextCore", "sql", "user_settings.sql")));
+            Run(m_db, "insert into dbo.sys_obj_settings values ('BUSINESS_PERIOD', 'BEGIN_DATE', -1, '2024-01-01'),"
+                + " ('BUSINESS_PERIOD', 'END_DATE', -1, '2024-06-30'), ('BUSINESS_PERIOD', 'CURRENT_DATE', -1, '2024-03-01')");
+        }
+
+        public void Dispose()
+        {
+            NpgsqlConnection.ClearAllPools();
+            Run("postgres", "drop database if exists " + m_db + " with (force)");
+            File.Delete(m_config);
+            foreach (var file in ListProfiles().Except(m_profiles))
+                File.Delete(file);
+        }
+
+        private class SignedInApplication : MonoApplication<SystemSettings, PlatformConfigSection>
+        {
+            public string ConfigPath;
+            public string RegistryPath;
+            public string Database;
+
+            protected override string ConfigurationFile { get { return ConfigPath; } }
+
+            protected override string AddinRegistryPath { get { return RegistryPath; } }
+
+            protected override void InitUpdate() { }
+
+            protected override void Authenticate()
+            {
+                var settings = ApplicationContext.ConnectionSettings;
+                settings.DataSourceType = DataSourceTypes.Postgre;
+                settings.Server = Host;
+                settings.DataBase = Database;
+                settings.UserName = User;
+                settings.Password = Password;
+                ApplicationState.IsAuthenticated = true;
+            }
+        }
+
+        [Fact]
+        public void MainWindowShowsTheBusinessPeriodAndSavesAnEnteredWorkingDate()
+        {
+            var application = SmartApplication.Create<SignedInApplication>();
+            application.ConfigPath = m_config;
+            application.RegistryPath = m_registry.Path;
+            application.Database = m_db;
+            Assert.True(application.Init());
+            string[] shown = null;
+            var tries = 0;
+            GLib.Timeout.Add(500, () =>
+            {
+                var utm = CommonUI.ToolbarsManager;
+                if (utm?.Toolbars.Exists("BUSINESS_PERIOD") != true && ++tries < 60) return true;
+                var tools = utm.Toolbars["BUSINESS_PERIOD"].Tools;
+                shown = new[] { 1, 3, 5 }.Select(i => ((ComboBoxTool)tools[i]).Value.ToString()).ToArray();
+                // the working date typed in and its box left
+                var current = (ComboBoxTool)tools[1];
+                current.Value = new DateTime(2024, 4, 10).ToShortDateString();
+                typeof(ToolBase).GetMethod("OnBeforeToolExitEditMode", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(current, new object[] { new BeforeToolExitEditModeEventArgs(current, false, false) });
+                typeof(ToolbarsManager).GetMethod("FireEvent", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(utm, new object[] { ToolbarEventIds.ToolClick, new ToolClickEventArgs(utm.Tools["MENU_FILE_EXIT"]) });
+                return false;
+            });
+
+            application.Run<MainForm>();
+
+            Assert.Equal(new[] { new DateTime(2024, 3, 1), new DateTime(2024, 1, 1), new DateTime(2024, 6, 30) }.Select(d => d.ToShortDateString()), shown);
+            Assert.Equal("2024-04-10", Run(m_db, "select dbo.get_val('BUSINESS_PERIOD', 'CURRENT_DATE', 0)"));
+            Assert.Equal(new DateTime(2024, 4, 10), BusinessPeriod.CurrentDate);
+        }
+    }
+}
