@@ -547,6 +547,24 @@ begin
 end;
 $$;
 
+-- FNS ZPVIPEGR responses: the request id and the document kind of each response.
+create table dbo.fns_zpvipegr_resp
+(
+    link_in_resp integer not null,
+    doc_id       text,
+    doc_type     integer
+);
+
+-- Saves a ZPVIPEGR response from the caller's temp table tmp_zpvipegr_response.
+create function dbo.FNS_ZPVIPEGR_RESP_SAVE() returns void
+language plpgsql as $$
+begin
+    insert into dbo.fns_zpvipegr_resp (link_in_resp, doc_id, doc_type)
+    select r.link_in_resp, r.doc_id, r.doc_type
+    from tmp_zpvipegr_response as r;
+end;
+$$;
+
 -- FNS IDERN responses: the head and the ERN id of each document of the request.
 create table dbo.fns_idern_response
 (
@@ -650,6 +668,70 @@ begin
 end;
 $$;
 
+-- Rostelekom property register extract requests (the provider side): the head of each request and
+-- its additional information and document links.
+create table dbo.extract_property_register_request
+(
+    link_in_req        integer not null,
+    oktmo              text,
+    delegate_info      integer,
+    request_date       timestamp,
+    user_type          integer,
+    order_id           bigint,
+    order_status_code  text,
+    org_brief          boolean,
+    target_id          text,
+    target_name        text,
+    department_id      text,
+    department_name    text,
+    okato              text,
+    kpoa03             integer,
+    kpoa04             integer,
+    kpoa05             integer,
+    kpoa06             integer,
+    paper_doc_required boolean,
+    field_radio        integer,
+    competent_org_id   text,
+    competent_org_name text
+);
+
+create table dbo.extract_property_register_add_info
+(
+    link_in_req integer not null,
+    info        text
+);
+
+create table dbo.extract_property_register_doc
+(
+    link_in_req integer not null,
+    type        integer,
+    doc_code    text,
+    doc_name    text,
+    url         text,
+    mime_type   text
+);
+
+-- Saves the requests from the caller's temp tables tmp_epr_request_save, tmp_erp_add_info_save and
+-- tmp_erp_doc_info_save (tmp_erp_pers_doc_save comes empty).
+create function dbo.extract_property_register_request_save() returns void
+language plpgsql as $$
+begin
+    insert into dbo.extract_property_register_request (link_in_req, oktmo, delegate_info, request_date, user_type,
+        order_id, order_status_code, org_brief, target_id, target_name, department_id, department_name, okato,
+        kpoa03, kpoa04, kpoa05, kpoa06, paper_doc_required, field_radio, competent_org_id, competent_org_name)
+    select h.link_in_req, h.oktmo, h.delegate_info, h."current_date", h.user_type, h.order_id, h.order_status_code,
+        h.org_brief, h.target_id, h.target_name, h.department_id, h.department_name, h.okato, h.kpoa03, h.kpoa04,
+        h.kpoa05, h.kpoa06, h.paper_doc_required, h.field_radio, h.competent_org_id, h.competent_org_name
+    from tmp_epr_request_save as h;
+
+    insert into dbo.extract_property_register_add_info (link_in_req, info)
+    select a.link_in_req, a.info from tmp_erp_add_info_save as a;
+
+    insert into dbo.extract_property_register_doc (link_in_req, type, doc_code, doc_name, url, mime_type)
+    select d.link_in_req, d.type, d.doc_code, d.doc_name, d.url, d.mime_type from tmp_erp_doc_info_save as d;
+end;
+$$;
+
 -- Issuance documents requests (the provider side, version 2.0.1): the head of each request (portal
 -- order, declarant type and name, requested document type). The address, document and attachment
 -- rows the handler also passes (tmp_ids_adr, tmp_ids_docs, tmp_ids_attach, tmp_ids_db, tmp_ids_db_docs)
@@ -681,6 +763,36 @@ begin
     select h.link_in_req, h.env, h.isc, h.oktmo, h.elk_order_num, h.statement_date, h.service_code,
         h.target_code, h.decl_type, h.decl_fm, h.decl_im, h.decl_ot, h.req_doc_type_code, h.req_doc_type_name
     from tmp_ids_head as h;
+end;
+$$;
+
+-- Cancels and messages of the portal about an order of an issuance request: v_result is 0 when a
+-- request of the order is stored (the event is kept), otherwise 1.
+create table dbo.pgu_order_event
+(
+    link_in_req integer not null,
+    order_id    bigint  not null,
+    kind        text    not null,
+    text        text
+);
+
+create function dbo.pgu_order_cancel(v_linkinreq integer, v_orderid bigint, v_reason text, out v_result integer)
+language plpgsql as $$
+begin
+    v_result := case when exists (select 1 from dbo.pgu_ids_request where elk_order_num = v_orderid) then 0 else 1 end;
+    if v_result = 0 then
+        insert into dbo.pgu_order_event (link_in_req, order_id, kind, text) values (v_linkinreq, v_orderid, 'cancel', v_reason);
+    end if;
+end;
+$$;
+
+create function dbo.pgu_order_message(v_linkinreq integer, v_orderid bigint, v_text text, out v_result integer)
+language plpgsql as $$
+begin
+    v_result := case when exists (select 1 from dbo.pgu_ids_request where elk_order_num = v_orderid) then 0 else 1 end;
+    if v_result = 0 then
+        insert into dbo.pgu_order_event (link_in_req, order_id, kind, text) values (v_linkinreq, v_orderid, 'message', v_text);
+    end if;
 end;
 $$;
 

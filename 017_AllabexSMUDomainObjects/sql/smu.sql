@@ -3,6 +3,8 @@
 -- system tables that hand lists to queries (dbo.sys_links, dbo.sys_values), and the SMEV 3 transport's
 -- messages in and out with their attachments, states and marks (dbo.r_smev3_*).
 -- Also the documents of a request (dbo.r_come_doc, dbo.r_come_doc_edit) with the object numbers (dbo.sys_obj, dbo.obj_id).
+-- And the states of a request (dbo.r_type, dbo.r_state, dbo.set_come_state) with its adapter type (dbo.r_come_dict)
+-- and its adapter record (dbo.r_adapter with dbo.SmevVersion, dbo.Smev3Mode).
 -- Run it once in an empty database: psql -d DB -f smu.sql
 
 create schema if not exists dbo;
@@ -430,3 +432,56 @@ language sql stable as $$
     where d.link_up = v_linkcome and d.object = dbo.obj_id(v_doctype)
     order by d.link;
 $$;
+
+-- The states of a request (ComeAdapter): the state names (dbo.r_type), the states a request went through
+-- (dbo.r_state) and the request's adapter type (dbo.r_come_dict over dbo.MsuAdapterType); the code's names.
+create table dbo.r_type
+(
+    link serial primary key,
+    name text not null unique
+);
+
+create table dbo.r_state
+(
+    come    integer not null,
+    req_typ integer references dbo.r_type (link),
+    date    timestamptz not null default now()
+);
+
+create table dbo.MsuAdapterType
+(
+    link serial primary key,
+    code text not null unique
+);
+
+create table dbo.r_come_dict
+(
+    come      integer primary key,
+    come_dict integer references dbo.MsuAdapterType (link)
+);
+
+-- Gives the request the state of that name (as ComeAdapter.ComeIsSended's text does).
+create function dbo.set_come_state(v_comelink integer, v_state text) returns void
+language sql as $$
+    insert into dbo.r_state (come, req_typ, date) select v_comelink, (select link from dbo.r_type where name = v_state), now();
+$$;
+
+-- A request's adapter record with its SMEV version and SMEV 3 mode (AdapterAdapter.SendLastRequest); the code's names.
+create table dbo.SmevVersion
+(
+    link    serial primary key,
+    version text not null
+);
+
+create table dbo.Smev3Mode
+(
+    link serial primary key,
+    mode integer not null
+);
+
+create table dbo.r_adapter
+(
+    link        integer primary key,
+    smev_version integer references dbo.SmevVersion (link),
+    smev_3_mode  integer references dbo.Smev3Mode (link)
+);

@@ -218,7 +218,7 @@ namespace Allabex.SMU.Smev
 
           var info = new FileInfo(file.FileName);
 
-          client.PutFile(FtpTimeout, file.UUID, info.FullName);
+          client.PutFile(FtpTimeout, file.UUID + "/" + info.Name, info.FullName);
         }
 
         client.Disconnect(FtpTimeout);

@@ -6,7 +6,8 @@
 create schema if not exists dbo;
 
 -- the exchange (EOD) formats a form is exported in: TYPE_FORMAT is the format's number
--- (Allabex.Svod.Utils.Constants.SavedFormExportFormatType / EodFormat), IS_DISABLE 1: not offered
+-- (Allabex.Svod.Utils.Constants.SavedFormExportFormatType / EodFormat), IS_DISABLE 1: not offered; the batch export's
+-- settings list each format with the description of its record (link, code, date, engine and object types, export, note)
 create table if not exists dbo.form_eod_format (
     link_form   integer not null,
     type_format smallint not null,
@@ -14,6 +15,13 @@ create table if not exists dbo.form_eod_format (
     is_disable  smallint not null default 0,
     primary key (link_form, type_format)
 );
+alter table dbo.form_eod_format add column if not exists link_exchange_format integer;
+alter table dbo.form_eod_format add column if not exists code varchar(100);
+alter table dbo.form_eod_format add column if not exists begin_date timestamp;
+alter table dbo.form_eod_format add column if not exists type_engine smallint;
+alter table dbo.form_eod_format add column if not exists type_object smallint;
+alter table dbo.form_eod_format add column if not exists is_export boolean not null default true;
+alter table dbo.form_eod_format add column if not exists note varchar(1000);
 
 -- the statuses of saved reports
 create table if not exists dbo.saved_form_status (
@@ -22,10 +30,13 @@ create table if not exists dbo.saved_form_status (
     name                   varchar(200) not null
 );
 
-create or replace function dbo.get_form_eod_formats(v_link_form integer)
-returns table (link_form integer, type_format smallint, name varchar, is_disable smallint)
+drop function if exists dbo.get_form_eod_formats(integer);
+create function dbo.get_form_eod_formats(v_link_form integer)
+returns table (link_form integer, type_format smallint, name varchar, is_disable smallint, link_exchange_format integer, code varchar,
+               begin_date timestamp, type_engine smallint, type_object smallint, is_export boolean, note varchar)
 language sql as $$
-    select f.link_form, f.type_format, f.name, f.is_disable
+    select f.link_form, f.type_format, f.name, f.is_disable, f.link_exchange_format, f.code, f.begin_date, f.type_engine,
+           f.type_object, f.is_export, f.note
       from dbo.form_eod_format f
      where f.link_form = v_link_form
      order by f.type_format;

@@ -5,7 +5,9 @@
 --   dbo.unidict: the universal dictionaries (link, code, name);
 --   dbo.unidict_link_get: the link of the dictionary of the code v_code;
 --   dbo.unidict_tree_get: the dictionaries of the tree of the universal dictionaries (UniDictTreeModel);
---   dbo.unidict_delete: deletes the dictionaries of the links v_links (comma separated).
+--   dbo.unidict_delete: deletes the dictionaries of the links v_links (comma separated);
+--   dbo.unidict_list_get: the dictionaries as the records of a generic list (the pick of a dictionary, UniDictTreeModel2;
+--     the link is the dictionary's).
 create schema if not exists dbo;
 
 create table if not exists dbo.unidict (
@@ -24,6 +26,15 @@ create or replace function dbo.unidict_tree_get()
 returns table (link_diction integer, code varchar, name varchar)
 language sql as $$
     select d.link_diction, d.code, d.name from dbo.unidict d order by d.code;
+$$;
+
+create or replace function dbo.unidict_list_get(v_entity_id text, v_date text default null, v_links text default null)
+returns table (link integer, entity_id varchar, code varchar, name varchar, date_begin timestamp, date_end timestamp, link_diction integer)
+language sql as $$
+    select d.link_diction, v_entity_id::varchar, d.code, d.name, null::timestamp, null::timestamp, d.link_diction
+      from dbo.unidict d
+     where v_links is null or d.link_diction = any (string_to_array(v_links, ',')::integer[])
+     order by d.code;
 $$;
 
 create or replace function dbo.unidict_delete(v_links text)

@@ -22,8 +22,8 @@ namespace Allabex.WebNext.Core
         public ErrorLogFinder WithDate(DateTime? date)
         {
             _errorDate = date;
-            // Logs live in a "logs" folder beside the startup directory, under its parent; the
-            // startup path itself is used when there is no parent.
+            // Logs live in a "logs" folder of the startup directory: its path ends with a separator,
+            // so its "parent" is the directory itself.
             var appRootDir = Directory.GetParent(ApplicationContext.Current.StartupPath)?.FullName ?? ApplicationContext.Current.StartupPath;
 
             // The file name follows the daily pattern, e.g. 31 Dec 2024 gives "log-20241231.txt".

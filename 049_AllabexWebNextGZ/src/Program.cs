@@ -163,6 +163,7 @@ namespace Allabex.WebNext.GZ
             Allabex.WebNext.Core.WebStartup.ModuleRegistrationsCore.RegisterNotifications(builder);
             builder.RegisterType<Allabex.WebNext.Core.ServicesLong.LongTaskRunner>().As<Allabex.WebNext.Core.ServicesLong.ILongTaskRunner>().SingleInstance();
             builder.RegisterType<Allabex.WebNext.Core.Services.StampGenerator.DefaultStampGenerator>().As<Allabex.WebNext.Core.Services.StampGenerator.IStampGenerator>().SingleInstance().PreserveExistingDefaults();
+            builder.RegisterType<Allabex.WebNext.Core.Services.CaptchaGenerator.DefaultCaptchaGenerator>().As<Allabex.WebNext.Core.Services.CaptchaGenerator.ICaptchaGenerator>().SingleInstance().PreserveExistingDefaults();
         }
 
         protected override void Configure(IApplicationBuilder app, IWebHostEnvironment env)

@@ -220,6 +220,7 @@ namespace Allabex.Core.MonoViews
             base.RegisterFrameTypes();
 
             FrameProvider.RegisterFrameType<ModelessFrame>(FrameType.Modeless);
+            FrameProvider.RegisterFrameType<ModelessFrame>(FrameType.Form);
             FrameProvider.RegisterFrameType<MDIFrame>(FrameType.Mdi);
             FrameProvider.RegisterFrameType<ModalFrame>(FrameType.Modal);
             FrameProvider.RegisterFrameType<GroupFrame>(FrameType.Group);

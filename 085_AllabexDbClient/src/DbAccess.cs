@@ -206,8 +206,15 @@ namespace Allabex.DbClient
         protected virtual DbCommand PrepareCommand(ConnectionSettings connectionSettings, DbConnection dbConnection, DbTransaction transaction,
             CommandType commandType, string commandText, DbParameter[] parameters)
         {
-            return CreateCommand(dbConnection, transaction, commandType, commandText, connectionSettings?.CommandTimeout ?? 0, parameters);
+            var command = CreateCommand(dbConnection, transaction, commandType, commandText, connectionSettings?.CommandTimeout ?? 0, parameters);
+            BeforeExecuteCommand?.Invoke(command, connectionSettings);
+            return command;
         }
+
+        /// <summary>
+        /// Raised with each command about to run and its connection settings (the SQL trace follows it).
+        /// </summary>
+        public static event Action<DbCommand, ConnectionSettings> BeforeExecuteCommand;
 
         /// <summary>
         /// Reads the output parameters from the current row of the reader, for servers that return
@@ -478,7 +485,7 @@ namespace Allabex.DbClient
             DataTable table, CancellationToken cancellationToken = default)
         {
             var columns = table.Columns.Cast<DataColumn>()
-                .Select(column => column.ColumnName + " " + GetColumnType(column.DataType))
+                .Select(column => QuoteColumnName(column.ColumnName) + " " + GetColumnType(column.DataType))
                 .ToArray();
             var tempName = await CreateTempTableAsync(table.TableName, connectionSettings, dbConnection, transaction, columns, cancellationToken).ConfigureAwait(false);
             await WriteToServerAsync(connectionSettings, dbConnection, transaction, table, tempName, cancellationToken).ConfigureAwait(false);
@@ -497,7 +504,7 @@ namespace Allabex.DbClient
             {
                 if (row.RowState == DataRowState.Deleted) continue;
                 var parameters = columns.Select((column, i) => CreateParameter("p" + i, row[column])).ToArray();
-                var text = $"insert into {tableName} ({string.Join(", ", columns.Select(c => c.ColumnName))}) values ({string.Join(", ", parameters.Select(p => GetParameterPlaceholder(p.ParameterName)))})";
+                var text = $"insert into {tableName} ({string.Join(", ", columns.Select(c => QuoteColumnName(c.ColumnName)))}) values ({string.Join(", ", parameters.Select(p => GetParameterPlaceholder(p.ParameterName)))})";
                 await ExecuteNonQueryAsync(connectionSettings, dbConnection, transaction, CommandType.Text, text, cancellationToken, parameters).ConfigureAwait(false);
             }
         }
@@ -523,6 +530,11 @@ namespace Allabex.DbClient
                 await ExecuteNonQueryAsync(connectionSettings, dbConnection, transaction, CommandType.Text, text, cancellationToken).ConfigureAwait(false);
             }
         }
+
+        /// <summary>
+        /// A column name of a temporary table as the server reads it (a name such as current_date may be a keyword).
+        /// </summary>
+        protected virtual string QuoteColumnName(string name) => name;
 
         protected virtual string GetDropTempTableText(string tempName)
         {

@@ -82,6 +82,9 @@ namespace Allabex.DbClient
             return $"create temp table {tempName} ({string.Join(", ", columns)});";
         }
 
+        // Quoted in lower case, as an unquoted name folds to it.
+        protected override string QuoteColumnName(string name) => "\"" + name.ToLowerInvariant() + "\"";
+
         protected override string GetColumnType(Type type)
         {
             type = Nullable.GetUnderlyingType(type) ?? type;

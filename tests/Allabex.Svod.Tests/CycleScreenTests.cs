@@ -100,6 +100,24 @@ namespace Allabex.Svod.Tests
             Assert.Contains(calls.Calls, c => c.Name == "RefreshView");
         }
 
+        [Fact]
+        public async Task UserTemplates_ASaveWithNothingChangedIsReportedToTheList()
+        {
+            await LoadAsync("base_dictionary.sql", "user_admin.sql", "user_admin_list.sql");
+            SynchronizationContext.SetSynchronizationContext(null);
+            var identifier = new BaseDictionaryIdentifier();
+            var model = new ModelProvider<UserAdmModel>(() => new UserAdmModel(new BaseModelDeps(), new LoadDataProxy())).ResolveModel(m_db.DataSource, "SVOD_USER_TEMPLATE_LIST", identifier);
+            await model.ReloadAsync(identifier);
+            var presenter = DomainProvider.ResolvePresenter<UserAdmPresenter>(m_db.DataSource, "SVOD_USER_TEMPLATE_LIST", identifier);
+            presenter.Open(CycleView.Create<IUserAdmView>(out var calls), model, null);
+
+            // the host's save command
+            presenter.Save(null);
+
+            var saved = Assert.Single(calls.Calls, c => c.Name == "OnOutcomeSaved");
+            Assert.Equal(0, ((Allabex.Svod.Utils.Structures.SvodSaveResult)saved.Args[0]).ErrorID);
+        }
+
         /// <summary>The check sums' view, an import view as well (the presenter listens to its import).</summary>
         public interface ICheckSumsImportView : ICheckSumsView, Allabex.Svod.Views.UI.Abstract.IBaseImportView
         {

@@ -3,16 +3,20 @@ using Allabex.Core.Collections;
 using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.Utils;
+using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.Abstract;
+using Allabex.Svod.DomainModels.BudgetHierarchy;
 using Allabex.Svod.DomainModels.Dictionary;
 using Allabex.Svod.DomainModels.Dictionary.Heat;
 using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;
+using Allabex.Svod.DomainPresenters.Presenters.BudgetHierarchy;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Heat;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions;
 using Allabex.Svod.Views.UI.Abstract;
+using Allabex.Svod.Views.UI.BudgetHierarchy;
 using Allabex.Svod.Views.UI.Dictionary;
 using Allabex.Svod.Views.UI.Dictionary.Abstract;
 using Allabex.Svod.Views.UI.Dictionary.Heat;
@@ -155,6 +159,49 @@ namespace Allabex.Svod.Tests
                 await m_db.QueryAsync(@"select r.name || '|' || d.form_code || '|' || d.link_organization || '|' || d.organization || '|' || d.link_budget || '|' || d.budget
                     from dbo.base_dictionary_row r join dbo.form_reglament d on d.link = r.link where r.entity_id = 'SVOD_DICT_FORM_REGLAMENT' order by d.link_organization"));
             Assert.Contains(calls.Calls, c => c.Name == "Select");
+        }
+
+        [Fact]
+        public async Task FormReglament_TheBudgetHierarchyPickListsTheTreeOfTheVersionAskedAndTheNodePickedIsSaved()
+        {
+            await LoadAsync("base_dictionary.sql", "dictionary_columns.sql", "org_rubp.sql", "org_egrul.sql", "user_admin.sql", "budget_tree.sql");
+            await m_db.ExecuteAsync(@"delete from dbo.form_reglament; delete from dbo.base_dictionary_row where entity_id = 'SVOD_DICT_FORM_REGLAMENT';
+                insert into dbo.base_dictionary_row (link, entity_id, code, name) values (3921, 'SVOD_DICT_FORM_REGLAMENT', '1', 'Годовая');
+                insert into dbo.form_reglament (link, form_code) values (3921, '0503737');
+                delete from dbo.budget_hierarchy; delete from dbo.budget_tree_history; delete from dbo.budget where link_budget = 39;
+                delete from dbo.organization where link_organization in (3931, 3932);
+                insert into dbo.budget (link_budget, code, name) values (39, '03', 'Бюджет города');
+                insert into dbo.organization (link_organization, code, name, name_short) values (3931, '031', 'Школа № 31', 'Школа 31'), (3932, '032', 'Школа № 32', 'Школа 32');
+                insert into dbo.budget_tree_history (link_history, date) values (3941, '2020-01-01'), (3942, '2021-01-01');
+                insert into dbo.budget_hierarchy (link_budget_hierarchy, link_history, link_parent, ""order"", type, link_budget, link_organization) values
+                    (39411, 3941, null, 0, 0, 39, null), (39412, 3941, 39411, 0, 1, 39, 3931), (39421, 3942, null, 0, 0, 39, null), (39422, 3942, 39421, 0, 1, 39, 3932)");
+            SynchronizationContext.SetSynchronizationContext(null);
+            var identifier = new BaseDictionaryIdentifier();
+            var model = new ModelProvider<DictionaryFormReglamentModel>(() => new DictionaryFormReglamentModel(new BaseModelDeps(), new LoadDataProxy())).ResolveModel(m_db.DataSource, "SVOD_DICT_FORM_REGLAMENT", identifier);
+            await model.ReloadAsync(identifier);
+            var presenter = DomainProvider.ResolvePresenter<DictionaryFormReglamentPresenter>(m_db.DataSource, "SVOD_DICT_FORM_REGLAMENT", identifier);
+            var view = CycleView.Create<IDictionaryFormReglamentView>(out _);
+            presenter.Open(view, model, null);
+
+            // the pick opens the tree on the model made for it; the host reads it (today's version: 3942) and opens its view
+            presenter.OnValuesSelecting(new SelectingViewEventArgs("BUDGET_HIERARCHY", null));
+            var picker = Assert.IsType<BudgetHierarchyPresenter>(Assert.Single(m_opened));
+            var tree = Assert.IsType<BudgetHierarchyModel>(picker.SimpleModel);
+            await tree.ReloadAsync(picker.Identifier);
+            picker.Open(CycleView.Create<IBudgetHierarchyView>(out var pickerCalls), tree, null);
+            Assert.Equal(new[] { "39421", "39422" }, tree.Outcome.Data.Tables[0].Rows.Cast<DataRow>().Select(r => r["LINK_BUDGET_HIERARCHY"].ToString()));
+
+            // the view asks for the tree of 1 June 2020 (version 3941); its school is picked
+            pickerCalls.Raise("LoadBudgetTree", new OpenBudgetHierarchyTreeEventArgs { Version = new DateTime(2020, 6, 1) });
+            var node = tree.Outcome.Data.Tables[0].Rows.Cast<DataRow>().Single(r => r["LINK_ORGANIZATION"] is int);
+            var picked = new SerializableDictionary<string>();
+            foreach (DataColumn column in node.Table.Columns)
+                picked[column.ColumnName.ToUpperInvariant()] = node[column];
+            presenter.OnValuesSelected(view, new DictionaryList { picked }, new BaseSelectModifyingContext { RelationID = "BUDGET_HIERARCHY", Current = 3921 });
+            presenter.Save(null);
+
+            Assert.Equal(new[] { "3931|031 - Школа 31|39|03 - Бюджет города" },
+                await m_db.QueryAsync("select link_organization || '|' || organization || '|' || link_budget || '|' || budget from dbo.form_reglament where link = 3921"));
         }
 
         /// <summary>The calculations of the heat tariffs opened, with the links of the calculations to the organisations of 3801 (in force) and 3802 (ended).</summary>

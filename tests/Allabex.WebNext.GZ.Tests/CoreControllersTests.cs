@@ -131,4 +131,17 @@ public class CoreControllersTests
         Assert.Contains("\"success\":true", signedIn);
         Assert.Contains("\"path\":\"SystemSettings:Settings\"", config);
     }
+
+    /// <summary>
+    /// The core's captcha before sign-in is served with the core's generator registered.
+    /// </summary>
+    [Fact]
+    public async Task CoreCaptcha_IsDrawnForTheLogin()
+    {
+        await using var host = await TorgiHost.StartAsync();
+
+        var response = await host.Client.PostAsync("/Captcha/GetCaptcha", new StringContent("{\"Login\":\"ivanov\"}", System.Text.Encoding.UTF8, "application/json"));
+
+        Assert.Equal("image/jpg", response.Content.Headers.ContentType?.MediaType);
+    }
 }

@@ -31,8 +31,13 @@ public sealed partial class ProgramTests
                 + " grant select on all tables in schema dbo to public", async (client, name) =>
             {
                 await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
-                var cache = JsonNode.Parse(await (await client.PostAsJsonAsync("BPMSDictionary/Init", new { identifier = new { ObjectCode = "CITIES" } })).Content.ReadAsStringAsync())!["idCache"]!.GetValue<string>();
-                var page = await (await client.PostAsJsonAsync("BPMSDictionary/Load", new { cache, start = 0, limit = 2 })).Content.ReadAsStringAsync();
+                string cache = null, page = "";
+                // a clean that runs while a list is being opened may take its new cache (the clean runs every second here)
+                for (var i = 0; i < 3 && !page.Contains("Псков"); i++)
+                {
+                    cache = JsonNode.Parse(await (await client.PostAsJsonAsync("BPMSDictionary/Init", new { identifier = new { ObjectCode = "CITIES" } })).Content.ReadAsStringAsync())!["idCache"]?.GetValue<string>();
+                    page = await (await client.PostAsJsonAsync("BPMSDictionary/Load", new { cache, start = 0, limit = 2 })).Content.ReadAsStringAsync();
+                }
                 var gone = page;
                 for (var i = 0; i < 60 && gone.Contains("Псков"); i++)
                 {

@@ -1023,14 +1023,14 @@ namespace Allabex.Svod.DomainPresenters.Tasks
         [Task("OpenOptionsExportXml")]
         public static void OpenOptionsExportXml(DataSource dataSource, string code, INode<INavigationItem> nodeItem)
         {
-            var presenter = (OptionsExportXmlPresenter)DomainProvider.ResolvePresenter<OptionsExportXmlPresenter>(dataSource);
+            var presenter = (OptionsExportXmlPresenter)DomainProvider.ResolvePresenter<OptionsExportXmlPresenter>(dataSource, code);
             presenter.BeginOpen();
         }
 
         [Task("OpenDictionaryOrg1C")]
         public static void OpenDictionaryOrg1C(DataSource dataSource, string code, INode<INavigationItem> nodeItem)
         {
-            var presenter = (DictionaryOrg1CPresenter)DomainProvider.ResolvePresenter<DictionaryOrg1CPresenter>(dataSource);
+            var presenter = (DictionaryOrg1CPresenter)DomainProvider.ResolvePresenter<DictionaryOrg1CPresenter>(dataSource, code);
             presenter.BeginOpen();
         }
 

@@ -163,6 +163,8 @@ namespace Allabex.WebNext.ListCache.Services
 
             /* Удаляем служебную колонку идентификатора записи */
 
+            // The cache table read back keys its rows by this column: the key goes with it.
+            outcome.Data.Tables[0].PrimaryKey = null;
             if (outcome.Data.Tables[0].Columns.Contains(CacheAdapter.ColumnId))
                 outcome.Data.Tables[0].Columns.Remove(CacheAdapter.ColumnId);
 

@@ -16,6 +16,7 @@ public class DocumentProviderModule : Module
         builder.RegisterGeneric(typeof(DocListLoaderModel<,,>));
 
         builder.RegisterType<DocumentListAdapter>();
+        builder.RegisterType<KsIdListAdapter>();
         builder.RegisterType<Allabex.Core.DomainObjects.Adapters.BPMS.BPMSDocumentListAdapter>();
         builder.RegisterType<DocumentSettingsAdapter>();
         builder.RegisterType<DocumentEditAdapter>();

@@ -62,6 +62,8 @@ public class DbmsAuthManager : IAuthManager
 
     public Task<AuthResultDto> SignInAsync(HttpContext httpContext, UserSession userSession, AuthorizeInfoRequestDto authorizeInfoRequest, AuthorizationType authorizationType = AuthorizationType.NOTDEFINED, CancellationToken cancellationToken = default)
     {
+        if (authorizationType == AuthorizationType.WindowsAuthentication)
+            throw new BadHttpRequestException("Not Allowed");
         var sqlClientSettings = m_sqlSettingsFactory(authorizeInfoRequest.Profile);
         if (sqlClientSettings == null)
         {

@@ -1,4 +1,5 @@
 using System;
+using Allabex.DbClient;
 
 namespace Allabex.Core.Data.Client
 {
@@ -7,6 +8,19 @@ namespace Allabex.Core.Data.Client
     /// </summary>
     public static partial class DataProvider
     {
+        static DataProvider()
+        {
+            // The commands run through Allabex.DbClient, which cannot see this class: its hook is handed on here.
+            DbAccess.BeforeExecuteCommand += (command, settings) =>
+            {
+                if (BeforeExecuteQuery != null)
+                    OnBeforeExecuteQuery(null, new BaseQueryEventArgs(command.CommandText)
+                    {
+                        Server = settings?.Server, DataBase = settings?.DataBase, UserName = settings?.UserName, AppName = settings?.AppName
+                    });
+            };
+        }
+
         /// <summary>
         /// Raised before a query is run (on the thread that runs it).
         /// </summary>

@@ -5,5 +5,10 @@ namespace Allabex.Core.DomainObjects.Adapters
     /// </summary>
     public class KsIdListAdapter : DocumentListAdapter
     {
+#if !NETFRAMEWORK
+        public KsIdListAdapter(Abstract.Adapters.IAdapterContext context, DocumentSettingsAdapter documentSettingsAdapter) : base(context, documentSettingsAdapter)
+        {
+        }
+#endif
     }
 }

@@ -684,7 +684,8 @@ namespace Allabex.Svod.DomainModels.Abstract
             var parameters = new System.Data.Common.DbParameter[arguments.Length];
             for (var i = 0; i < arguments.Length; i++)
                 parameters[i] = dbAccess.CreateParameter(arguments[i].Name, arguments[i].Value ?? DBNull.Value);
-            var data = dbAccess.ExecuteDataSet(commandArguments.ConnectionSettings, null, CommandType.StoredProcedure, procedure, 0, parameters);
+            // a function may give its rows as a cursor (dbo.get_user_form_access): it is read in the call's transaction
+            var data = dbAccess.ExecuteDataSet(commandArguments.ConnectionSettings, null, CommandType.StoredProcedure, procedure, 1, parameters);
             return data.Tables.Count > 0 ? data.Tables[0] : new DataTable();
         }
 

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Allabex.Core.Data;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.Multithreading;
@@ -13,6 +15,7 @@ using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.Identifiers;
 using Allabex.Svod.Utils.Structures;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.BudgetHierarchy;
 
 namespace Allabex.Svod.DomainModels.BudgetHierarchy
 {
@@ -21,18 +24,55 @@ namespace Allabex.Svod.DomainModels.BudgetHierarchy
     /// budgets: its outcome is the tree of the version shown with the list of the tree's versions.
     /// Nothing is saved through it.
     /// </summary>
-    public class BudgetHierarchyModel : ISimpleModel
+    public class BudgetHierarchyModel : BaseModel, IAsyncModel, ISimpleModel
     {
-        public DataSource DataSource { get; set; }
+        private readonly LoadDataProxy m_loadDataProxy;
 
-        public EntityIdentifier EntityID { get; set; }
+        public BudgetHierarchyModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)
+            : base(baseModelDeps)
+        {
+            m_loadDataProxy = loadDataProxy;
+        }
 
         /// <summary>The tree of the version shown and the list of versions.</summary>
-        public BudgetHierarchyOutcome Outcome { get; set; }
+        public new BudgetHierarchyOutcome Outcome
+        {
+            get => (BudgetHierarchyOutcome)base.Outcome;
+            set => base.Outcome = value;
+        }
+
+        /// <summary>The <see cref="BudgetHierarchyIdentifier"/> of the tree read (null before it is read).</summary>
+        public IOutcomeIdentifier OutcomeIdentifier { get; private set; }
+
+        /// <summary>
+        /// Reads the versions of the tree (<see cref="BudgetHierarchyOutcome.HistoryTable"/>, by date) and all the nodes of the
+        /// version of <paramref name="outcomeIdentifier"/> (null: the one read before): its Link, else the version in force
+        /// on its Version (today: none), as the editor reads them (dbo.get_budget_tree_for_admin), named as
+        /// <see cref="BudgetHierarchyModel2.ConfigureVersionsTable(DataTable, DataTable, DataTable, DataTable)"/> names them.
+        /// </summary>
+        public async Task ReloadAsync(IOutcomeIdentifier outcomeIdentifier, CancellationToken cancellationToken = default)
+        {
+            if (outcomeIdentifier != null)
+                OutcomeIdentifier = outcomeIdentifier;
+            var identifier = OutcomeIdentifier as BudgetHierarchyIdentifier;
+            var versions = await m_loadDataProxy.GetBudgetTreeVersionsListAsync(DataSource, cancellationToken).ConfigureAwait(false);
+            var versionLink = identifier?.Link ?? BudgetHierarchyModel2.GetHistoryLink(versions, identifier?.Version ?? DateTime.Today);
+            var nodes = (await m_loadDataProxy.GetBudgetTreeForAdminAsync(DataSource, versionLink, cancellationToken).ConfigureAwait(false)).Copy();
+            BudgetHierarchyModel2.ConfigureVersionsTable(nodes,
+                await m_loadDataProxy.GetDictBudgetsAsync(DataSource, null, cancellationToken).ConfigureAwait(false),
+                await m_loadDataProxy.GetDictOrganizationsAsync(DataSource, null, null, cancellationToken).ConfigureAwait(false),
+                await m_loadDataProxy.GetDictOrgTypesAsync(DataSource, null, cancellationToken).ConfigureAwait(false));
+            Outcome = new BudgetHierarchyOutcome { Data = new DataSet { Tables = { nodes } }, HistoryTable = versions };
+        }
 
         public ISaveResult Save(object saveParameters)
         {
             return new SvodSaveResult();
+        }
+
+        public Task<ISaveResult> SaveAsync(object saveParameters, CancellationToken cancellationToken = default)
+        {
+            return Task.FromResult(Save(saveParameters));
         }
 
         /// <summary>

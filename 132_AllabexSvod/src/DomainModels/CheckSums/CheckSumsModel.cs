@@ -30,6 +30,9 @@ namespace Allabex.Svod.DomainModels.CheckSums
         /// <summary>The list opened: the kind of the rules (EntityID) and the form they are limited to.</summary>
         public CheckSumsIdentifier OutcomeIdentifier { get; set; }
 
+        /// <summary>The kind of the rules: the identifier's, else the model's entity (the openers name it as the relation only).</summary>
+        string Entity => OutcomeIdentifier.EntityID ?? EntityID?.Value;
+
         /// <summary>
         /// The rules (table 0: LINK_RULE, LINK_FORM, CODE, NAME, RULE), the groups (table 1: LINK_GROUP, LINK_FORM,
         /// CODE, NAME) and the rules of the groups (table 2: LINK_GROUP, LINK_RULE), after <see cref="ReadRules"/>.
@@ -41,10 +44,10 @@ namespace Allabex.Svod.DomainModels.CheckSums
         {
             var data = new LoadDataProxy().GetDataSetAsync(DataSource, new LoadDataIdentifier
             {
-                EntityID = OutcomeIdentifier.EntityID,
+                EntityID = Entity,
                 StoredProcedure = "dbo.check_sums_get",
                 StoredProcedureIntParams = new SerializableDictionary<string, int?> { { "v_link_form", OutcomeIdentifier.FormLink }, { "v_link_group", groupLink } },
-                StoredProcedureStringParams = new SerializableDictionary<string, string> { { "v_entity_id", OutcomeIdentifier.EntityID } }
+                StoredProcedureStringParams = new SerializableDictionary<string, string> { { "v_entity_id", Entity } }
             }).GetAwaiter().GetResult();
             data.Tables[0].TableName = "RULES";
             data.Tables[1].TableName = "GROUPS";
@@ -141,9 +144,9 @@ namespace Allabex.Svod.DomainModels.CheckSums
             data.Tables.Add(deletedGroups);
             var result = SaveDataModel2.SaveDataAsync(DataSource, new SaveDataIdentifier2
             {
-                EntityID = OutcomeIdentifier.EntityID,
+                EntityID = Entity,
                 StoredProcedure = "dbo.check_sums_save",
-                StoredProcedureStringParams = new SerializableDictionary<string, string> { { "v_entity_id", OutcomeIdentifier.EntityID } },
+                StoredProcedureStringParams = new SerializableDictionary<string, string> { { "v_entity_id", Entity } },
                 SaveData = data
             }).GetAwaiter().GetResult();
             Outcome.Data.AcceptChanges();
@@ -185,7 +188,7 @@ namespace Allabex.Svod.DomainModels.CheckSums
             saveData.Tables.Add(rules);
             SaveDataModel2.SaveDataAsync(DataSource, new SaveDataIdentifier2
             {
-                EntityID = OutcomeIdentifier.EntityID,
+                EntityID = Entity,
                 StoredProcedure = "dbo.check_sums_change_rules",
                 SaveData = saveData
             }).GetAwaiter().GetResult();

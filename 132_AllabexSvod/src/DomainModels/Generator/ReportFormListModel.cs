@@ -43,7 +43,7 @@ namespace Allabex.Svod.DomainModels.Generator
         {
             var deleted = Data?.Select(null, null, DataViewRowState.Deleted) ?? new DataRow[0];
             if (deleted.Length == 0)
-                return new Allabex.Core.DomainObjects.SaveResult(false);
+                return new Allabex.Svod.Utils.Structures.SvodSaveResult(); // ReportFormListPresenter.OnSaved reads the result as SvodSaveResult
             var links = string.Join(",", deleted.Select(r => Convert.ToString(r["link_form", DataRowVersion.Original])));
             var result = await SaveDataModel2.SaveDataAsync(DictionaryDataSource, new SaveDataIdentifier2
             {

@@ -108,7 +108,7 @@ namespace Allabex.SqlAdministrator.WinViews
 		}
 
 		/// <summary>
-		/// Same upward walk as GetNodeServer, stopping at a Database or PostgreSqlDatabase node. A
+		/// Same upward walk as GetNodeServer, stopping at a Database (DataBase) or PostgreSqlDatabase node. A
 		/// server-level node (Server, Login, Job) is not listed and so returns an empty string
 		/// rather than climbing.
 		/// </summary>
@@ -120,11 +120,18 @@ namespace Allabex.SqlAdministrator.WinViews
 			switch (leaf.SqlAdminNodeType)
 			{
 				case SqlAdminNodeType.Database:
+				case SqlAdminNodeType.DataBase:
 					return leaf.Name;
 
 				case SqlAdminNodeType.PostgreSqlDatabase:
 					return leaf.Name;
 
+				case SqlAdminNodeType.SqlBaseContainer:
+				case SqlAdminNodeType.Users:
+				case SqlAdminNodeType.Logins:
+				case SqlAdminNodeType.ReportServers:
+				case SqlAdminNodeType.MessagingServers:
+				case SqlAdminNodeType.PrimaryStore:
 				case SqlAdminNodeType.Category:
 				case SqlAdminNodeType.DbCategory:
 				case SqlAdminNodeType.DbTable:

@@ -406,7 +406,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                                      // A copy needs both read and write rights on the source form.
                                      if (savedForm.IsRead && savedForm.IsWrite)
                                      {
-                                         var viewContext = new FrameContext { FrameInfo = { Text = string.Format("Форма: {0}", savedForm.FormCode) } };
+                                         var viewContext = new FrameContext { FrameInfo = new Allabex.Core.Views.Abstract.Frame.FrameInfo.FrameInfo { Text = string.Format("Форма: {0}", savedForm.FormCode) } };
                                          // The new report gets a fake link of its own, and
                                          // CopyLink points at the source report that its data is
                                          // copied from.

@@ -41,7 +41,7 @@ namespace Allabex.Core.Views.Abstract.Frame
         /// <summary>A tab page inside another view.</summary>
         Tab,
 
-        /// <summary>A form hosted by another view's frame.</summary>
+        /// <summary>A form in a window of its own beside the main window (the SQL trace, a record edit form).</summary>
         Form,
 
         /// <summary>A view without a window of its own (its presenter works in the background).</summary>

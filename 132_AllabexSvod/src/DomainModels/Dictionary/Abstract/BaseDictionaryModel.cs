@@ -180,7 +180,7 @@ namespace Allabex.Svod.DomainModels.Dictionary.Abstract
         {
             var changes = Data?.GetChanges();
             if (changes == null)
-                return new Allabex.Core.DomainObjects.SaveResult(false);
+                return new Allabex.Svod.Utils.Structures.SvodSaveResult(); // the Svod presenters read a save's result as SvodSaveResult
             var result = await SaveRecordsAsync(changes, cancellationToken).ConfigureAwait(false);
             if (result.ErrorID == 0)
                 Data.AcceptChanges();

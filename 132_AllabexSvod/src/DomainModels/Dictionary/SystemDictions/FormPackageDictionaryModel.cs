@@ -1,5 +1,6 @@
 using System;
 using Allabex.Core.Multithreading;
+using Allabex.Core.DomainControllers.Abstract;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Dictionary.Abstract;
@@ -7,8 +8,10 @@ using Allabex.Svod.DomainModels.Dictionary.Abstract;
 namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
 {
     /// <summary>
-    /// The list of the packages of the forms (the entity it is opened with): the records of the base dictionary list.
+    /// The list of the packages of the forms: the records of the base dictionary list. The navigator opens it by no
+    /// entity, so the model names its own (the navigator's code).
     /// </summary>
+    [KnownEntityID("DICTIONARY_FORM_PACKAGE")]
     public class FormPackageDictionaryModel : BaseDictionaryModel
     {
         public FormPackageDictionaryModel(BaseModelDeps baseModelDeps, LoadDataProxy loadDataProxy)

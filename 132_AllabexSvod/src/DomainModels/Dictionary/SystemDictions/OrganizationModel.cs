@@ -85,6 +85,8 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
             if (table.Rows.Count == 0)
                 throw new SoftException($"Организация {link} не найдена");
             HeaderRow = table.Rows[0];
+            // the record is the card's outcome: the answer to an edit request marks it changed before the save
+            Outcome = new RelationalOutcome { Data = table.DataSet ?? new DataSet { Tables = { table } } };
             ReqTable = await LoadOrganizationTableAsync("dbo.get_organization_req", link, cancellationToken).ConfigureAwait(false);
             HistoryTable = await LoadOrganizationTableAsync("dbo.get_organization_history", link, cancellationToken).ConfigureAwait(false);
         }

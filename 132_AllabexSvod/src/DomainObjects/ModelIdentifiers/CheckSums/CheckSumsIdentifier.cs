@@ -29,5 +29,16 @@ namespace Allabex.Svod.DomainObjects.ModelIdentifiers.CheckSums
         public int? FormLink { get; set; }
 
         public int? FormLinkMDKS { get; set; }
+
+        /// <summary>The same list: the rules of the same forms (whatever its caption; the open list an edit of its rules reloads).</summary>
+        public override bool Equals(object obj)
+        {
+            return obj is CheckSumsIdentifier other && other.FormLink == FormLink && other.FormLinkMDKS == FormLinkMDKS;
+        }
+
+        public override int GetHashCode()
+        {
+            return (FormLink, FormLinkMDKS).GetHashCode();
+        }
     }
 }

@@ -16,6 +16,9 @@ public static class ChatBotExtender
     /// </summary>
     public static IServiceCollection AddHttpChatBotServiceClient(this IServiceCollection services, IConfiguration configuration)
     {
+        // 041's start (AddChatbot) and 049's both call this: the settings are bound once, or their lists come twice
+        if (System.Linq.Enumerable.Any(services, d => d.ServiceType == typeof(ChatBotAdapter)))
+            return services;
         var section = configuration.GetSection(ChatBotSettings.NAME);
         services.Configure<ChatBotSettings>(section);
         var url = section.Get<ChatBotSettings>()?.Url;
