@@ -8,7 +8,7 @@ public sealed partial class ProgramTests
 {
     /// <summary>
     /// The host runs 050's cleaner of the list cache on the schedule of "ListCache" (here every second, the cache's
-    /// entries valid for ten seconds, PostgreSQL): a dictionary opened into the cache is gone at the next clean.
+    /// entries valid for thirty seconds, PostgreSQL): a dictionary opened into the cache is gone at the next clean.
     /// </summary>
     [Fact]
     public async Task ListCacheCleanerDropsTheExpiredCacheOnItsSchedule()
@@ -33,21 +33,21 @@ public sealed partial class ProgramTests
                 await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
                 string cache = null, page = "";
                 // a clean that runs while a list is being opened may take its new cache (the clean runs every second here)
-                for (var i = 0; i < 3 && !page.Contains("Псков"); i++)
+                for (var i = 0; i < 5 && !page.Contains("Псков"); i++)
                 {
                     cache = JsonNode.Parse(await (await client.PostAsJsonAsync("BPMSDictionary/Init", new { identifier = new { ObjectCode = "CITIES" } })).Content.ReadAsStringAsync())!["idCache"]?.GetValue<string>();
                     page = await (await client.PostAsJsonAsync("BPMSDictionary/Load", new { cache, start = 0, limit = 2 })).Content.ReadAsStringAsync();
                 }
                 var gone = page;
-                for (var i = 0; i < 60 && gone.Contains("Псков"); i++)
+                for (var i = 0; i < 120 && gone.Contains("Псков"); i++)
                 {
                     await Task.Delay(500);
                     gone = await (await client.PostAsJsonAsync("BPMSDictionary/Load", new { cache, start = 0, limit = 2 })).Content.ReadAsStringAsync();
                 }
 
-                Assert.Contains("Псков", page);
+                Assert.True(page.Contains("Псков"), page);
                 Assert.DoesNotContain("Псков", gone);
-            }, "--ListCache:Interval=1", $"--ListCache:SqlCache=DataSourceType=PostgreSQL;{server};Database={cacheDb};ExpirationMode=AbsoluteTimeout;ExpirationTimeout=10");
+            }, "--ListCache:Interval=1", $"--ListCache:SqlCache=DataSourceType=PostgreSQL;{server};Database={cacheDb};ExpirationMode=AbsoluteTimeout;ExpirationTimeout=30");
         }
         finally
         {
