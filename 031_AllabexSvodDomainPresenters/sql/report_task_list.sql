@@ -4,7 +4,8 @@
 --     period; one version of a task is the active one) with the rights the user has on them;
 --   dbo.report_task_list_get: the versions of the reports of the periods v_periods (comma separated
 --     "year-period type-period number"; all without it), only the versions of v_links (comma separated)
---     when given.
+--     when given, only the forms of the codes v_forms (comma separated) and the organisations and budgets of
+--     v_tree (comma separated "organisation:budget", "organisation:" for none) when given.
 create schema if not exists dbo;
 
 create table if not exists dbo.saved_form (
@@ -26,7 +27,9 @@ create table if not exists dbo.saved_form (
     is_signed              boolean not null default false
 );
 
-create or replace function dbo.report_task_list_get(v_periods text default null, v_links text default null)
+drop function if exists dbo.report_task_list_get(text, text);
+create or replace function dbo.report_task_list_get(v_periods text default null, v_links text default null, v_forms text default null,
+                                                    v_tree text default null)
 returns table (link_saved_form integer, link_task integer, link_form integer, form_code varchar, link_organization integer,
                link_budget integer, "year" integer, period_type integer, period_number integer, link_saved_form_status integer,
                is_active boolean, is_read boolean, is_write boolean, is_print boolean, is_check boolean, is_signed boolean)
@@ -38,6 +41,8 @@ language sql as $$
      where (v_periods is null
             or (s."year" || '-' || s.period_type || '-' || s.period_number) = any (string_to_array(v_periods, ',')))
        and (v_links is null or s.link_saved_form = any (string_to_array(v_links, ',')::integer[]))
+       and (v_forms is null or s.form_code = any (string_to_array(v_forms, ',')))
+       and (v_tree is null or (s.link_organization || ':' || coalesce(s.link_budget::text, '')) = any (string_to_array(v_tree, ',')))
      order by s.form_code, s.link_task, s.link_saved_form;
 $$;
 

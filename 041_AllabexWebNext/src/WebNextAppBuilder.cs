@@ -69,6 +69,7 @@ public class WebNextAppBuilder : WebAppBuilder
         // One shared CryptoProDssService for the whole container lifetime.
         builder.RegisterType<CryptoProDssService>().AsSelf().SingleInstance();
         builder.RegisterType<SignDataProviderCore>().As<ISignDataProvider>();
+        builder.RegisterType<Allabex.Core.DomainObjects.Adapters.SignAdapter>();
 
         builder.RegisterType<AuthorizationServiceClient>().As<IAuthorizationServiceClient>().SingleInstance();
         // Resolved by the key "scim", so lookups must use that exact string.

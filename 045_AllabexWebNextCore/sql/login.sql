@@ -6,7 +6,7 @@ create schema if not exists dbo;
 grant usage on schema dbo to public;
 
 -- The users of the application: the database role each signs in as and what they may do
--- (user_type: flags of UserTypes, 8 database manager, 16 customer, 32 developer, 64 provider).
+-- (user_type: flags of UserTypes, 1 administrator, 8 database manager, 16 customer, 32 developer, 64 provider).
 create table if not exists dbo.sys_users (
     id               serial primary key,
     link             integer not null default 0,
@@ -76,4 +76,10 @@ create or replace function dbo.project_class()
 returns table (complex_id integer, complex_name varchar, complex_version varchar, db_version varchar)
 language sql stable security definer as $$
     select complex_id, complex_name, complex_version, db_version from dbo.sys_project_class limit 1
+$$;
+
+-- The id of the user of the role (CPanel's news account: its news are mail to that id).
+create or replace function dbo.user_id(v_login varchar)
+returns integer language sql stable security definer as $$
+    select id from dbo.sys_users where login = v_login
 $$;

@@ -153,12 +153,13 @@ namespace Allabex.WebNext.Core
         }
 
         /// <summary>
-        /// Takes who the user is (as the database told at sign-in) and the user's service accounts.
+        /// Takes who the user is (as the database told at sign-in; an administrator by the user type's flag) and the user's service accounts.
         /// </summary>
         public void UpdateSessionParameters(UserInfo userInfo, AccountsDto accounts)
         {
             Id = userInfo.Id;
             Name = userInfo.Name ?? Name;
+            IsAdmin = userInfo.UserType.HasFlag(UserTypes.Administrator);
             UserLastEntry = userInfo.LastEntry;
             if (ConnectionSettings != null)
             {

@@ -97,6 +97,9 @@ namespace Allabex.WebNext.GZ
             services.AddTransient<Allabex.Core.DomainObjects.Adapters.RegistrationAdapter>();
             services.AddTransient<Allabex.Core.DomainObjects.Adapters.ObjectsAdapter>();
             services.AddTransient<Allabex.Core.DomainObjects.Adapters.BatchReplacementAdapter>();
+            // Its users' tree (UsersGroups, UsersTreeList) and a module record's protocol (NrdLog).
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.UsersGroupsTreeAdapter>();
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.NrdLogAdapter>();
             // The desktop widgets' settings (GzWidget/LoadSettings).
             services.AddTransient<Allabex.Core.DomainObjects.Adapters.Desktop.DesktopTreeAdapter>();
             // Its control panel (CPanel): its platform settings (the "SystemSettings" section: the panel's login, password and allowed
@@ -151,6 +154,8 @@ namespace Allabex.WebNext.GZ
             // That core's sign-in by password (its session controller's IAuthManager) with the models and the
             // list cache its sign-in manager needs, its startup notifications and its long tasks, as its hosts register them.
             builder.RegisterModule(new Allabex.WebNext.Core.Managers.AuthProviderModule());
+            // Its user avatar (UserAvatar/GetUserAvatar), as its own start registers it.
+            builder.RegisterModule(new Allabex.WebNext.Core.ServiceModuleRegistration.UserProviderModule());
             builder.RegisterModule(new Allabex.Core.ModelRegistrations.ModelModule(context.Configuration));
             builder.RegisterModule(new Allabex.WebNext.Core.ServiceModuleRegistration.ListStorageModule(context.Configuration));
             // That core's lists (its list controllers) with the loader of their rows, as its own start registers them (ModuleRegistrationsCore).
@@ -161,6 +166,8 @@ namespace Allabex.WebNext.GZ
             builder.RegisterType<Allabex.WebNext.ListCache.DbAccess.ListCacheSQLiteAdapter>();
             builder.RegisterType<Allabex.WebNext.Core.LoginManager>().As<Allabex.WebNext.Core.Models.Login.ILoginManager>().AsSelf().SingleInstance();
             Allabex.WebNext.Core.WebStartup.ModuleRegistrationsCore.RegisterNotifications(builder);
+            // The proxy of the signing controllers' outgoing requests (046), as that core's start registers it.
+            Allabex.WebNext.Core.WebStartup.ModuleRegistrationsCore.RegisterProxyProvider(builder);
             builder.RegisterType<Allabex.WebNext.Core.ServicesLong.LongTaskRunner>().As<Allabex.WebNext.Core.ServicesLong.ILongTaskRunner>().SingleInstance();
             builder.RegisterType<Allabex.WebNext.Core.Services.StampGenerator.DefaultStampGenerator>().As<Allabex.WebNext.Core.Services.StampGenerator.IStampGenerator>().SingleInstance().PreserveExistingDefaults();
             builder.RegisterType<Allabex.WebNext.Core.Services.CaptchaGenerator.DefaultCaptchaGenerator>().As<Allabex.WebNext.Core.Services.CaptchaGenerator.ICaptchaGenerator>().SingleInstance().PreserveExistingDefaults();

@@ -637,13 +637,15 @@ namespace Allabex.Core.MonoViews
 
         /// <summary>
         /// The navigator: the user's nodes, read from the main database after sign-in, in a group
-        /// of the explorer bar; the add-ins are told when it opens. A failure is shown and logged.
+        /// of the explorer bar; the add-ins are told when it opens and when it is read again. A failure is shown and logged.
         /// </summary>
         private void OpenNavigator()
         {
             var presenter = NavigatorPresenter.GetInstance();
             presenter.Opening += OnNavigatorOpening;
             presenter.Opened += OnNavigatorOpened;
+            presenter.Updated -= OnNavigatorUpdated;
+            presenter.Updated += OnNavigatorUpdated;
             try
             {
                 var frameContext = new Views.Abstract.ViewContext.FrameContext(FrameType.Group)

@@ -76,7 +76,8 @@ namespace Allabex.DWH2.Evaluation
                     try
                     {
                         var fnc = new Functions(_tree);
-                        obj = fnc.Getuserdata(arg.Key);
+                        // The text of the user data takes the constant's type (a number for USER_ID).
+                        obj = Convert.ChangeType(fnc.Getuserdata(arg.Key), arg.Type.DisplayType, System.Globalization.CultureInfo.InvariantCulture);
                         return true;
                     }
 

@@ -165,11 +165,14 @@ namespace Allabex.SqlAdministrator.DomainObjects
             return Query("master", "select name from sys.server_principals where is_srvrolemember('sysadmin', name) = 1 order by name");
         }
 
+        /// <summary>
+        /// The sessions in the database, in the column order FormDataBaseProcessesInfo reads them.
+        /// </summary>
         public DataTable GetDataBaseProcessesInfo(CommandArguments arguments)
         {
             return QueryTable("master",
-                "select spid, rtrim(loginame) as loginame, rtrim(hostname) as hostname, rtrim(program_name) as program_name, " +
-                "rtrim(status) as status, rtrim(cmd) as cmd, login_time, last_batch from master..sysprocesses where dbid = db_id(@p0) order by spid",
+                "select spid, blocked, open_tran, cpu, db_name(dbid) as dbname, rtrim(loginame) as loginame, rtrim(hostname) as hostname, " +
+                "rtrim(status) as status, rtrim(cmd) as cmd, rtrim(program_name) as program_name from master..sysprocesses where dbid = db_id(@p0) order by spid",
                 StringArg(arguments, 0));
         }
 
@@ -190,15 +193,17 @@ namespace Allabex.SqlAdministrator.DomainObjects
         }
 
         /// <summary>
-        /// Folders (mode "folders") or files of a folder of the server, the folder being the
-        /// second argument; the drives of the server when it is empty.
+        /// The drives of the server ("name": "C:\") when the folder (second argument) is empty, else
+        /// the folders and files of the folder ("subdirectory", "is_file"), as FormServerFolder reads them.
         /// </summary>
         public DataSet GetAvailableFolder(CommandArguments arguments)
         {
             var path = StringArg(arguments, 1);
             if (string.IsNullOrEmpty(path))
-                return Query("master", "exec master.sys.xp_fixeddrives");
-            return Query("master", "exec master.sys.xp_dirtree @p0, 1, @p1", path, StringArg(arguments, 0) == "folders" ? 0 : 1);
+                return Query("master", "declare @d table (drive nvarchar(4), free int); insert @d exec master.sys.xp_fixeddrives; " +
+                    "select drive + N':\\' as name from @d order by drive");
+            return Query("master", "declare @t table (subdirectory nvarchar(4000), depth int, is_file int); " +
+                "insert @t exec master.sys.xp_dirtree @p0, 1, 1; select subdirectory, is_file from @t order by is_file, subdirectory", path);
         }
 
         /// <summary>
@@ -325,10 +330,13 @@ namespace Allabex.SqlAdministrator.DomainObjects
             return true;
         }
 
+        /// <summary>
+        /// The tables of the database as the table dialogs list them: the tick (0), then the name.
+        /// </summary>
         public DataTable GetDataBaseTable(CommandArguments arguments)
         {
             return QueryTable(StringArg(arguments, 0),
-                "select s.name + '.' + t.name as name, s.name as [schema], t.name as [table] from sys.tables t join sys.schemas s on s.schema_id = t.schema_id order by s.name, t.name");
+                "select 0 as [checked], s.name + '.' + t.name as name from sys.tables t join sys.schemas s on s.schema_id = t.schema_id order by s.name, t.name");
         }
 
         public InfoResult CheckDataBase(CommandArguments arguments)
@@ -430,7 +438,7 @@ namespace Allabex.SqlAdministrator.DomainObjects
         private static DataSet Backups(string dbName, int number)
         {
             return Query("msdb",
-                "select top (@p1) b.backup_start_date, b.backup_finish_date, b.type, b.backup_size, m.physical_device_name " +
+                "select top (@p1) b.backup_start_date, b.backup_finish_date, b.type, b.backup_size as backup_size_c, m.physical_device_name " +
                 "from msdb.dbo.backupset b join msdb.dbo.backupmediafamily m on m.media_set_id = b.media_set_id " +
                 "where b.database_name = @p0 order by b.backup_finish_date desc", dbName, number);
         }
@@ -514,7 +522,11 @@ namespace Allabex.SqlAdministrator.DomainObjects
 
         public DataSet GetJob(CommandArguments arguments)
         {
-            return Query("msdb", "exec msdb.dbo.sp_help_job @job_id = @p0", new Guid(StringArg(arguments, 0)));
+            var job = Query("msdb", "exec msdb.dbo.sp_help_job @job_id = @p0", new Guid(StringArg(arguments, 0)));
+            // FormAddEditJob reads the step's command as "cmd".
+            if (job.Tables.Count > 1 && job.Tables[1].Columns.Contains("command"))
+                job.Tables[1].Columns["command"].ColumnName = "cmd";
+            return job;
         }
 
         public object CreateJob(CommandArguments arguments)

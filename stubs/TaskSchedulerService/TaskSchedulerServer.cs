@@ -6,7 +6,7 @@
 //   POST api/nodes        SaveNodesDataRequest -> adds new nodes, replaces nodes by link
 //   POST api/nodes/remove [links]          -> removes the nodes and their children
 //   POST api/nodes/category ChangeCategoryRequest -> moves the nodes
-//   POST api/triggers/add|remove TriggerRequest -> adds/replaces or removes a trigger of a node
+//   POST api/triggers/add|remove TriggerRequest -> adds/replaces or removes a trigger of a node (by index, else the same trigger)
 //   POST api/tasks/{link}/perform          -> runs the task: sets its last run time and result, logs it
 //   GET  api/tasks/scheduled               -> codes of the tasks the service runs (setting Tasks, comma-separated)
 //   GET  api/events, POST api/events/clean?taskLink= -> the event log
@@ -118,7 +118,10 @@ public static class TaskSchedulerServer
                 var node = nodes.FirstOrDefault(n => n.Link == trigger.NodeLink);
                 if (node == null)
                     return Results.NotFound("Узел не найден");
-                if (operation == "remove")
+                // A negative index (053 sends -1 for a deleted trigger) names the trigger by itself.
+                if (operation == "remove" && trigger.TriggerIndex < 0)
+                    node.Triggers.RemoveAt(node.Triggers.Cast<object>().ToList().FindIndex(t => JsonConvert.SerializeObject(t, Typed) == JsonConvert.SerializeObject(trigger.Trigger, Typed)));
+                else if (operation == "remove")
                     node.Triggers.RemoveAt(trigger.TriggerIndex);
                 else if (trigger.Create || trigger.TriggerIndex < 0 || trigger.TriggerIndex >= node.Triggers.Count)
                     node.Triggers.Add(trigger.Trigger);

@@ -87,6 +87,9 @@ public class EvaluationTests
         Assert.Null(error);
         Assert.Equal("Иванов И.И.", value);
         Assert.Equal("EXEC dbo.get_user_data", query);
+        // the user id constant is a number
+        manager.ResolveExpression(Server("#Пользователь.ID + 1"), Model).Calculate(new Dictionary<IEvalArgument, IEvalArgumentValue>(), out error, out value);
+        Assert.Equal(8.0, value);
     }
 
     private sealed class Columns : ISimpleValueProvider

@@ -25,6 +25,7 @@ sealed class FakeIdentityService : IAsyncDisposable
     public readonly ConcurrentDictionary<string, User> Users = new();
     public readonly ConcurrentDictionary<string, string> Passwords = new();
     public readonly ConcurrentQueue<UsersUpdateDto> Updates = new();
+    public readonly ConcurrentQueue<UsersBlockDto> Blocks = new();
     public string Url;
     WebApplication m_app;
 
@@ -70,6 +71,12 @@ sealed class FakeIdentityService : IAsyncDisposable
             Updates.Enqueue(dto);
             return Json(dto.Users.Select(u => new UserUpdateStatusDto
                 { UserName = u.UserName, Status = Users.ContainsKey(u.UserName) ? UserUpdateStatus.Success : UserUpdateStatus.NotFound }).ToList());
+        });
+        app.MapPost("/localapi/users/block", async (HttpContext ctx) =>
+        {
+            var dto = await Body<UsersBlockDto>(ctx);
+            Blocks.Enqueue(dto);
+            return Json(dto.UserNames.Select(u => new UsersBlockStatusDto { UserName = u, Status = Users.ContainsKey(u) ? UserUpdateStatus.Success : UserUpdateStatus.NotFound }).ToList());
         });
         app.MapPost("/localapi/users/delete", async (HttpContext ctx) =>
         {

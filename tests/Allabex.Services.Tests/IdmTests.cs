@@ -54,6 +54,19 @@ public class IdmTests(IdmFixture f) : IClassFixture<IdmFixture>
     }
 
     [Fact]
+    public async Task PoolEventsUpdateBlockAndUnblockTheAccount()
+    {
+        await f.ProcessAsync("create_user", "kozlov");
+        Assert.Equal((200, null), await f.ProcessAsync("update_user", "kozlov"));
+        Assert.Equal((200, null), await f.ProcessAsync("block_user", "kozlov"));
+        Assert.Equal((200, null), await f.ProcessAsync("unblock_user", "kozlov"));
+
+        var update = f.Id.Updates.Single(u => u.Users.Any(x => x.UserName == "kozlov"));
+        Assert.Equal((UpdateType.UserData, "Иванов"), (update.UpdateType, update.Users.Single().LastName));
+        Assert.Equal([true, false], f.Id.Blocks.Where(b => b.UserNames.Contains("kozlov")).Select(b => b.Blocked));
+    }
+
+    [Fact]
     public async Task GetStatusCountsThePoolEvents()
     {
         await f.ProcessAsync("delete_user", "nobody");

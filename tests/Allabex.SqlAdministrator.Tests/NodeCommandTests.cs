@@ -97,6 +97,8 @@ namespace Allabex.SqlAdministrator.Tests
         [Theory]
         [InlineData("Ssas", "Свойства", null, "AMO")]
         [InlineData("Ssas", "Восстановить базу данных", "FormSSASRestoreDB", null)]
+        [InlineData("SsasDatabase", "Резервная копия", "FormSSASBackupDB", null)]
+        [InlineData("Ssas", "Сетевая утилита сервера", null, "Ошибка запуска svrnetcn.exe: Cannot find")]
         [InlineData("Instance", "Свойства сервера", null, Server)]
         [InlineData("SqlBasesFolder", "Создать базу данных", "FormCreateBase", null)]
         [InlineData("SqlBasesFolder", "Подключить базу данных", "FormAttachBase", Server)]

@@ -42,7 +42,8 @@ namespace Allabex.Svod.Tests
             var view = CycleView.Create<INotCreatedReportsShowView>(out var calls);
             presenter.Open(view, model, null);
 
-            presenter.BackgroundOperation(new ObjectGroupOperationEventArgs { OperationCode = "CREATE_ALL_REPORTS", ObjectLinks = new List<int>() });
+            // the list's command, as its view raises it
+            calls.Raise("BackgroundOperation", new ObjectGroupOperationEventArgs { OperationCode = "CREATE_ALL_REPORTS", ObjectLinks = new List<int>() });
 
             // the organisation 301 had its report already; only 302's is made
             Assert.Equal(new[] { "301|2026|2|1", "302|2026|2|1" },

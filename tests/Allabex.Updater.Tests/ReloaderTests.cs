@@ -34,5 +34,26 @@ namespace Allabex.Updater.Tests
 				Directory.Delete(Path.Combine(Path.GetDirectoryName(typeof(Allabex.Reload.Program).Assembly.Location), AppUpdateConstants.BackupFolderName), true);
 			}
 		}
+
+		[Fact]
+		public void Reloader_PutsTheOldVersionBackWhenAFileCannotBeCopied()
+		{
+			using (var dir = new TempDir())
+			{
+				dir.Write("update/App.exe", "new");
+				dir.Write("update/lib/a.dll", "new dll");
+				dir.Write("app/App.exe", "old");
+				// a folder stands where a new file goes, so the copy fails
+				Directory.CreateDirectory(Path.Combine(dir.Path, "app", "lib", "a.dll"));
+				Allabex.Core.MonoControls.Threading.GtkSynchronizationContext.MainThreadSynchronizationContext = new System.Threading.SynchronizationContext();
+
+				var error = Assert.Throws<System.Exception>(() => Allabex.Reload.Program.Reload(new ReloaderParams(new AppInfo(Path.Combine(dir.Path, "app", "App.exe")))
+					{ UpdateFilesDir = Path.Combine(dir.Path, "update"), UpdateVersion = "1.2.0.0" }));
+
+				Assert.Equal("Ошибка копирования файлов версии 1.2.0.0.", error.Message);
+				Assert.Equal("old", File.ReadAllText(Path.Combine(dir.Path, "app", "App.exe")));
+				Directory.Delete(Path.Combine(Path.GetDirectoryName(typeof(Allabex.Reload.Program).Assembly.Location), AppUpdateConstants.BackupFolderName), true);
+			}
+		}
 	}
 }

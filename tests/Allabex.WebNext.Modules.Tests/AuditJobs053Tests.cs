@@ -68,7 +68,7 @@ public class AuditJobs053Tests : IAsyncLifetime
         var categories = JObject.Parse(await m_host.PostAsync("TaskScheduler/RefreshCategories", "{}"));
 
         Assert.NotNull(parameters.GetValue("ConnectionSettings", StringComparison.OrdinalIgnoreCase));
-        // Read from the scheduler: the saved task id has no registered settings type, so the host's task list cannot show it.
+        // Read from the scheduler: the saved task id has no registered settings type, so its settings are not kept.
         Assert.Equal(("За неделю", 20), (await SchedulerNodes()).Where(n => (string)n["TaskID"] == "EXPORT").Select(n => ((string)n["Description"], (int)n["ParentLink"])).Single());
         Assert.Equal(["Дневные"], categories["categories"]!.Select(c => (string)c["text"]));
         Assert.Empty(JArray.Parse(await m_host.PostAsync("TaskScheduler/GetScheduledTasks", "{}")));
@@ -98,7 +98,7 @@ public class AuditJobs053Tests : IAsyncLifetime
     /// <summary>
     /// A file the export made is imported into the other category: the scheduler gets a new task of the file's
     /// task under that category (read from the scheduler itself: the settings of a task id that no scheduler
-    /// task type registers are not kept, so the category's task list of the host cannot show it).
+    /// task type registers are not kept).
     /// </summary>
     [Fact]
     public async Task ImportTasks_adds_the_tasks_of_a_file_to_the_category()

@@ -35,6 +35,23 @@ public class TaskSchedulerTests : IAsyncLifetime
         Assert.Equal(["Задача запущена", "Задача завершена"], log.Select(e => (string)e["action"]));
     }
 
+    /// <summary>
+    /// A trigger saved with a new task and then saved with the state Delete is gone (053 names it by itself, index -1).
+    /// </summary>
+    [Fact]
+    public async Task A_trigger_saved_as_deleted_leaves_the_task()
+    {
+        await m_host.PostAsync("TaskScheduler/Authenticate", """{"Login":"admin","Password":"admin"}""");
+        string Save(bool create, string state) => $$$"""{"ParentLink":10,"IsCreate":{{{(create ? "true" : "false")}}},"Nodes":[{"link":12,"taskId":"NIGHT","name":"Отчет","triggersData":[{"Trigger":{"Type":"Allabex.Core.DomainModels.Triggers.IntervalTrigger, Allabex.TaskSchedulerService.Common","Settings":{"Interval":60}{{{state}}}}}]}]}""";
+        async Task<int> Triggers() => JArray.Parse(await m_host.PostAsync("TaskScheduler/GetCategoryTasks", """{"CategoryLink":10}""")).Single(t => (int)t["link"] == 12)["triggersData"]!.Count();
+
+        await m_host.PostAsync("TaskScheduler/RemoteAddOrUpdateNodeData", Save(true, ""));
+        var before = await Triggers();
+        var deleted = await m_host.PostAsync("TaskScheduler/RemoteAddOrUpdateNodeData", Save(false, ",\"lastState\":2"));
+
+        Assert.Equal((1, "true", 0), (before, deleted, await Triggers()));
+    }
+
     [Fact]
     public async Task A_refused_sign_in_answers_with_the_services_code_and_the_stored_login_keeps_being_refused()
     {

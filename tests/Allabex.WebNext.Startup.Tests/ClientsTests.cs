@@ -131,21 +131,23 @@ public class ClientsTests
         public string SourceDocument { get; set; }
     }
 
+    private static MailManager Manager(Listeners.TestDatabase db, int id, string name)
+    {
+        WebApplicationContext.Current = new WebApplicationContext();
+        var provider = new DbAccessProvider();
+        IProxy<T> Proxy<T>(Func<IAdapterContext, T> make) => new AdapterProxy<T>(() => make(new AdapterContext(null, provider)));
+        var session = new UserSession { ClientId = "c" + id, Id = id, Name = name, ConnectionSettings = provider.ResolveDbAccess(DataSourceTypes.PostgreSql).BuildConnectionSettings(db.Builder.ConnectionString) };
+        session.ConnectionSettings.UserId = id;
+        session.SetMainDataSource();
+        return new MailManager(Proxy(c => new SettingsAdapter(c)), null, new Accessor { UserSession = session }, NullLoggerFactory.Instance, new DefaultStampGenerator(),
+            Proxy(c => new MailGroupAdapter(c)), Proxy(c => new MailDbInfoAdapter(c)), Proxy(c => new MailListAdapter(c)), Proxy(c => new MailEditAdapter(c)));
+    }
+
     [Fact]
     public async Task InternalMailReachesItsRecipientOnly()
     {
         using var db = new Listeners.TestDatabase(File.ReadAllText(RepoFile("087_AllabexCore/sql/mail.sql")));
-        WebApplicationContext.Current = new WebApplicationContext();
-        var provider = new DbAccessProvider();
-        IProxy<T> Proxy<T>(Func<IAdapterContext, T> make) => new AdapterProxy<T>(() => make(new AdapterContext(null, provider)));
-        MailManager Manager(int id, string name)
-        {
-            var session = new UserSession { ClientId = "c" + id, Id = id, Name = name, ConnectionSettings = provider.ResolveDbAccess(DataSourceTypes.PostgreSql).BuildConnectionSettings(db.Builder.ConnectionString) };
-            session.ConnectionSettings.UserId = id;
-            session.SetMainDataSource();
-            return new MailManager(Proxy(c => new SettingsAdapter(c)), null, new Accessor { UserSession = session }, NullLoggerFactory.Instance, new DefaultStampGenerator(),
-                Proxy(c => new MailGroupAdapter(c)), Proxy(c => new MailDbInfoAdapter(c)), Proxy(c => new MailListAdapter(c)), Proxy(c => new MailEditAdapter(c)));
-        }
+        MailManager Manager(int id, string name) => ClientsTests.Manager(db, id, name);
 
         await Manager(1, "Ivanov").SendMailAsync("-1", "Plan", "Text", "1", Array.Empty<string>(), null, new[] { 2 }, "Petrov");
 
@@ -155,5 +157,22 @@ public class ClientsTests
         var selected = await recipient.MailSelectedAsync(mail.ID, "1", false);
         Assert.Equal((0, "Text"), (selected.MailBox.NotReadInbox, selected.MailData.TextBody));
         Assert.Null(await Manager(3, "Sidorov").GetMailDataAsync(mail.ID));
+    }
+
+    // The signature sent with a message is checked when the recipient opens it: against the message as stored.
+    [Fact]
+    public async Task SignedMailIsCheckedAgainstTheStoredMessage()
+    {
+        using var db = new Listeners.TestDatabase(File.ReadAllText(RepoFile("087_AllabexCore/sql/mail.sql")));
+        var file = Path.GetTempFileName();
+        File.WriteAllText(file, "act");
+        await Manager(db, 1, "Ivanov").SendMailAsync("-1", "Act", "Text", "1", new[] { file }, null, new[] { 2 }, "Petrov",
+            signInfo: new Allabex.WebNext.Core.Dto.MailSignInfo { Signature = "c2ln", Serial = "01", NotBefore = "2024-01-01", NotAfter = "2025-01-01" });
+        var recipient = Manager(db, 2, "Petrov");
+        var id = (await recipient.LoadDataAsync()).Mgo.Messages.Single().ID;
+
+        Assert.Equal(MailSignStatus.IsCorrect, (await recipient.GetMailDataAsync(id)).SignMailInfo.SignStatus);
+        db.Scalar("update dbo.mail_messages set body = 'Changed'");
+        Assert.Equal(MailSignStatus.IsNotCorrect, (await recipient.GetMailDataAsync(id)).SignMailInfo.SignStatus);
     }
 }

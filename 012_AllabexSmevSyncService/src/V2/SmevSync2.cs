@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -88,7 +87,7 @@ namespace Allabex.Smev.Sync.Service.V2
     {
         #region Unprocessed
 
-        private static readonly ConcurrentBag<Come> UnprocessedData = new ConcurrentBag<Come>();
+        private static readonly List<Come> UnprocessedData = new List<Come>();
 
         /// <summary>
         /// New entries are filtered by link alone, checked against both bags. A link already queued
@@ -112,7 +111,7 @@ namespace Allabex.Smev.Sync.Service.V2
         public static IEnumerable<IGrouping<string, Come>> GetUnprocessedComesByType()
         {
             lock (SyncRoot)
-                return UnprocessedData.GroupBy(come => come.Type, come => come);
+                return UnprocessedData.GroupBy(come => come.Type, come => come).ToList();
         }
 
         /// <summary>
@@ -129,11 +128,7 @@ namespace Allabex.Smev.Sync.Service.V2
                      .ForEach(ProcessedData.Add);
 
                 comes.Where(come => UnprocessedData.Contains(come))
-                    .ForEach(come =>
-                                 {
-                                     Come outItem;
-                                     UnprocessedData.TryTake(out outItem);
-                                 });
+                    .ForEach(come => UnprocessedData.Remove(come));
             }
         }
 
@@ -141,7 +136,7 @@ namespace Allabex.Smev.Sync.Service.V2
 
         #region Processed
 
-        private static readonly ConcurrentBag<Come> ProcessedData = new ConcurrentBag<Come>();
+        private static readonly List<Come> ProcessedData = new List<Come>();
 
         public static int ProcessedDataCount(Func<Come, bool> predicate)
         {
@@ -154,11 +149,7 @@ namespace Allabex.Smev.Sync.Service.V2
             lock (SyncRoot)
             {
                 comes.Where(come => ProcessedData.Contains(come))
-                    .ForEach(come =>
-                                 {
-                                     Come outItem;
-                                     ProcessedData.TryTake(out outItem);
-                                 });
+                    .ForEach(come => ProcessedData.Remove(come));
             }
         }
         #endregion

@@ -535,6 +535,7 @@ namespace Allabex.WebNext.Core.Controllers
                         Theme = requestDto.theme,
                         Body = requestDto.body,
                         TextBody = requestDto.body,
+                        Type = EmailType.MessageEmail,
                         State = string.IsNullOrEmpty(requestDto.state) ? MailState.New : (MailState)Enum.Parse(typeof(MailState), requestDto.state),
                         ID = string.IsNullOrEmpty(requestDto.id) ? -1 : int.Parse(requestDto.id),
                         SendTo = new List<MailUserInfoDto>(1)

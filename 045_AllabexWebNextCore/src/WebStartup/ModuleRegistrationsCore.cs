@@ -73,13 +73,7 @@ namespace Allabex.WebNext.Core.WebStartup
             m_containerBuilder.RegisterType<MailProvider>().As<IMailProvider>().InstancePerLifetimeScope();
             m_containerBuilder.RegisterType<MaketSearchProvider>().As<IMaketSearchProvider>().InstancePerLifetimeScope();
             m_containerBuilder.RegisterType<ImagesLoaderProvider>().AsSelf().InstancePerLifetimeScope();
-            // The proxy of outgoing requests (signing, schema services), from the platform settings as they stand at each request.
-            m_containerBuilder.Register(c => new Allabex.Services.Common.Proxy.ProxyProvider(() => new Allabex.Services.Common.Proxy.ProxySettings
-            {
-                UseProxy = Allabex.Core.Configuration.CustomSettings.Config.UseProxy, UseDefaultProxy = Allabex.Core.Configuration.CustomSettings.Config.UseDefaultProxy,
-                Server = Allabex.Core.Configuration.CustomSettings.Config.ProxyServer, Login = Allabex.Core.Configuration.CustomSettings.Config.ProxyLogin,
-                Password = Allabex.Core.Configuration.CustomSettings.Config.ProxyPassword
-            })).SingleInstance();
+            RegisterProxyProvider(m_containerBuilder);
 
             m_containerBuilder.RegisterModule(new AuthProviderModule());
             m_containerBuilder.RegisterModule(new ImagesProviderModule());
@@ -108,6 +102,19 @@ namespace Allabex.WebNext.Core.WebStartup
             // The application service's client (the certificates administration registers certificates at the authorization service).
             m_containerBuilder.RegisterType<Allabex.Webservice.Client.ServiceHelper>().AsSelf().PreserveExistingDefaults();
             RegisterNotifications(m_containerBuilder);
+        }
+
+        /// <summary>
+        /// The proxy of outgoing requests (signing, schema services), from the platform settings as they stand at each request.
+        /// </summary>
+        public static void RegisterProxyProvider(ContainerBuilder builder)
+        {
+            builder.Register(c => new Allabex.Services.Common.Proxy.ProxyProvider(() => new Allabex.Services.Common.Proxy.ProxySettings
+            {
+                UseProxy = Allabex.Core.Configuration.CustomSettings.Config.UseProxy, UseDefaultProxy = Allabex.Core.Configuration.CustomSettings.Config.UseDefaultProxy,
+                Server = Allabex.Core.Configuration.CustomSettings.Config.ProxyServer, Login = Allabex.Core.Configuration.CustomSettings.Config.ProxyLogin,
+                Password = Allabex.Core.Configuration.CustomSettings.Config.ProxyPassword
+            })).SingleInstance();
         }
 
         /// <summary>

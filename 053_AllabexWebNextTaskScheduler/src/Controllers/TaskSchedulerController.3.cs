@@ -217,7 +217,7 @@ namespace Allabex.WebNext.TaskScheduler.Controllers
                         TaskSchedulerHelper.GetResultLastExecutionAsString(taskNodeData.LastResult),
                     taskId = taskNodeData.TaskID,
                     triggersData = triggersData,
-                    settings = taskNodeData.TaskSettings.GetSettings()
+                    settings = taskNodeData.TaskSettings?.GetSettings()
                 };
 
                 tasksData.Add(taskData);

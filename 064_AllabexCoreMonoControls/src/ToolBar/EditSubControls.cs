@@ -1004,6 +1004,10 @@ namespace Allabex.Core.MonoControls.ToolBar
 							this.OnToolKeyDown(e as ToolKeyEventArgs);
 							break;
 
+						case ToolbarEventIds.ToolValueChanged:
+							((ToolEventArgs)e).Tool.OnToolValueChanged((ToolEventArgs)e);
+							break;
+
 
 
 						case ToolbarEventIds.BeforeToolbarListDropdown:

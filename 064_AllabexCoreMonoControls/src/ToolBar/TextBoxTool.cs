@@ -21,6 +21,7 @@ namespace Allabex.Core.MonoControls.ToolBar
             m_controleditor.CanFocus = true;
             m_controleditor.Name = "m_controleditor";
             m_controleditor.KeyPressEvent += ControleditorKeyPressEvent;
+            m_controleditor.Changed += (sender, e) => { if (m_owner.ToolbarsManager != null) m_owner.ToolbarsManager.FireEvent(ToolbarEventIds.ToolValueChanged, new ToolEventArgs(m_owner)); };
 
             // Packed with expand and fill so the entry takes the container space beside the label.
             AddWidget(m_controleditor, true, true, 0);

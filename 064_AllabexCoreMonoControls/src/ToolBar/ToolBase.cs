@@ -584,6 +584,16 @@ namespace Allabex.Core.MonoControls.ToolBar
 			handler.Invoke(this, e);
 		}
 
+		protected internal virtual void OnToolValueChanged(ToolEventArgs e)
+		{
+			if (this.SharedProps == null || !this.SharedProps.HasEvents)
+				return;
+
+			ToolEventHandler handler = (ToolEventHandler)this.SharedProps.Events[TOOLEVENT_TOOLVALUECHANGED];
+			if (handler != null)
+				handler.Invoke(this, e);
+		}
+
 		protected internal virtual void OnToolKeyDown(ToolKeyEventArgs e)
 		{
 			if (e == null)

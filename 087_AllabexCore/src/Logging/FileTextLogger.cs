@@ -26,6 +26,12 @@ namespace Allabex.Core.Logging
         {
             get { return NLog.LogManager.GetLogger(Name); }
         }
+
+        /// <summary>
+        /// Set for a logger made with <see cref="Loggers.CreateLogger{TLogManager}"/>: its messages go through
+        /// NLog (to that file, from that level on) instead of the day's file.
+        /// </summary>
+        public bool ThroughNLog { get; set; }
 #endif
 
         public void Debug(string message) { Write("DEBUG", message, null); }
@@ -46,6 +52,13 @@ namespace Allabex.Core.Logging
             if (exception != null)
                 text.AppendLine().Append(exception);
             System.Diagnostics.Trace.WriteLine(text.ToString());
+#if NETFRAMEWORK
+            if (ThroughNLog)
+            {
+                NLogger.Log(new NLog.LogEventInfo(NLog.LogLevel.FromString(level), Name, null, message, null, exception));
+                return;
+            }
+#endif
             lock (s_lock)
             {
                 Directory.CreateDirectory(Loggers.LogDirectory);

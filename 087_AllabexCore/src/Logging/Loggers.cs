@@ -95,7 +95,9 @@ namespace Allabex.Core.Logging
         public static ITextLogger CreateLogger<TLogManager>(string name, string fileName, LogLevel minLevel, int maxArchiveFiles)
             where TLogManager : NLogLogging.NLogManager
         {
-            return CreateLogger(name, fileName, NLog.LogLevel.FromOrdinal((int)minLevel), maxArchiveFiles);
+            var logger = CreateLogger(name, fileName, NLog.LogLevel.FromOrdinal((int)minLevel), maxArchiveFiles);
+            ((FileTextLogger)logger).ThroughNLog = true;
+            return logger;
         }
 #endif
     }

@@ -68,7 +68,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EDS
                         // tab keep the existing tree and its selection.
                         if (budgetHierarchyPresenter == null)
                         {
-                            budgetHierarchyPresenter = this.ResolveSimplePresenter<BudgetHierarchyPresenter>(args.Container);
+                            budgetHierarchyPresenter = this.ResolveSimplePresenter<BudgetHierarchyPresenter>(new HostContainerContext(args.Container));
                             budgetHierarchyPresenter.BeginOpen(new BudgetHierarchyViewState { SelectedItems = args.SelectedOrganisationsBugets });
                         }
                     } break;
@@ -81,7 +81,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EDS
                     {
                         // Unlike the budget tree, this presenter is not kept, so every FORM_LIST
                         // load resolves and opens a new one.
-                        this.ResolveSimplePresenter<ReportStructGroupsDictionaryPresenter>(args.Container).BeginOpen(new FormListViewState { SelectedItems = args.SelectedForms });
+                        this.ResolveSimplePresenter<ReportStructGroupsDictionaryPresenter>(new HostContainerContext(args.Container)).BeginOpen(new FormListViewState { SelectedItems = args.SelectedForms });
                     } break;
                 default:
                     break;

@@ -5,11 +5,13 @@ using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainModels.Events;
 using Allabex.Core.DomainObjects.Abstract;
 using Allabex.Core.DomainObjects.Nodes;
+using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.Core.Plugins;
 using Allabex.Core.Tree;
 using Allabex.Core.Views.Abstract;
 using Allabex.Core.Views.Events;
 using Allabex.Core.Views.UI;
+using Allabex.Core.Views.UI.Abstract;
 using Allabex.DbClient;
 
 namespace Allabex.Core.DomainControllers.Presenters
@@ -59,6 +61,11 @@ namespace Allabex.Core.DomainControllers.Presenters
         public event EventHandler<OutcomeOpenedEventArgs> Opened;
 
         /// <summary>
+        /// The navigator has been read again (the view's «Обновить»; the add-ins append their branches again).
+        /// </summary>
+        public event EventHandler Updated;
+
+        /// <summary>
         /// The data source the navigator's nodes come from.
         /// </summary>
         public DataSource DataSource { get; private set; }
@@ -86,6 +93,7 @@ namespace Allabex.Core.DomainControllers.Presenters
             var outcome = new TreeOutcome<INavigationItem> { Tree = Tree };
             View = view;
             View.NodeOpen += OnNodeOpen;
+            View.ViewOutcomeEvent += OnViewOutcome;
             View.OutcomeInfo = new NavigatorModel { Outcome = outcome, SourceID = dataSource == null ? null : dataSource.Id.ToString() };
             DesktopViewExtender.Open(View, viewContext);
 
@@ -95,6 +103,35 @@ namespace Allabex.Core.DomainControllers.Presenters
                 opened(this, new OutcomeOpenedEventArgs(outcome));
                 View.RefreshView(null);
             }
+        }
+
+        /// <summary>
+        /// The view asks to reload: the user's nodes are read again from the navigator's data source,
+        /// the add-ins told and the view redrawn (a failure is shown and logged, the nodes stay).
+        /// </summary>
+        private void OnViewOutcome(IBaseView sender, ViewEventArgs e)
+        {
+            if (!(e is ReloadingViewEventArgs))
+                return;
+            NavigationTreeOutcome navigator;
+            try
+            {
+                var settings = ApplicationContext.Current.ConnectionSettings;
+                var adapter = new NavigatorAdapter(new AdapterContext(DataSource, new DbAccessProvider()));
+                navigator = adapter.LoadOutcomeAsync(new CommandArguments(DataSource), new NavigatorIdentifier(settings.ComplexMask, settings.UserName))
+                    .GetAwaiter().GetResult();
+            }
+            catch (Exception ex)
+            {
+                Utils.ErrorHelper.ShowAndLogError("Ошибка при загрузке навигатора", ex);
+                return;
+            }
+            Tree.Clear();
+            AppendBranch(null, navigator.Tree);
+            var updated = Updated;
+            if (updated != null)
+                updated(this, EventArgs.Empty);
+            View.RefreshView(null);
         }
 
         /// <summary>

@@ -33,6 +33,9 @@ namespace Allabex.Svod.DomainModels.CheckSums
         /// <summary>The kind of the rules: the identifier's, else the model's entity (the openers name it as the relation only).</summary>
         string Entity => OutcomeIdentifier.EntityID ?? EntityID?.Value;
 
+        /// <summary>The form the list is limited to: the form's, else the form the rules between documents are of (the MDKS menu names it so).</summary>
+        int? FormLink => OutcomeIdentifier.FormLink ?? OutcomeIdentifier.FormLinkMDKS;
+
         /// <summary>
         /// The rules (table 0: LINK_RULE, LINK_FORM, CODE, NAME, RULE), the groups (table 1: LINK_GROUP, LINK_FORM,
         /// CODE, NAME) and the rules of the groups (table 2: LINK_GROUP, LINK_RULE), after <see cref="ReadRules"/>.
@@ -46,7 +49,7 @@ namespace Allabex.Svod.DomainModels.CheckSums
             {
                 EntityID = Entity,
                 StoredProcedure = "dbo.check_sums_get",
-                StoredProcedureIntParams = new SerializableDictionary<string, int?> { { "v_link_form", OutcomeIdentifier.FormLink }, { "v_link_group", groupLink } },
+                StoredProcedureIntParams = new SerializableDictionary<string, int?> { { "v_link_form", FormLink }, { "v_link_group", groupLink } },
                 StoredProcedureStringParams = new SerializableDictionary<string, string> { { "v_entity_id", Entity } }
             }).GetAwaiter().GetResult();
             data.Tables[0].TableName = "RULES";
@@ -92,7 +95,7 @@ namespace Allabex.Svod.DomainModels.CheckSums
             {
                 row = groups.NewRow();
                 row["LINK_GROUP"] = SvodConstants.GetFakeLink();
-                row["LINK_FORM"] = (object)OutcomeIdentifier.FormLink ?? DBNull.Value;
+                row["LINK_FORM"] = (object)FormLink ?? DBNull.Value;
                 groups.Rows.Add(row);
             }
             if (values == null)

@@ -7,7 +7,7 @@ namespace Allabex.Svod.Views.UI
     {
         public string ItemName { get; set; }
 
-        public string Container { get; set; }
+        public object Container { get; set; }
 
         public object SelectedOrganisationsBugets { get; set; }
 

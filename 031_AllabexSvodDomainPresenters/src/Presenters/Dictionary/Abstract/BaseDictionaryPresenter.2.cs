@@ -112,6 +112,20 @@ public abstract class BaseDictionaryPresenter<TViewInterface, TModel, TDeps> : B
         await base.OnValuesSelectedAsync(sender, selectedValues, modifyingContext, cancellationToken);
     }
 
+    protected override void SubscribeToViewEvents()
+    {
+        base.SubscribeToViewEvents();
+        View.EditRecordAsync += View_EditRecordAsync;
+        View.BackgroundOperationAsync += OnBackgroundOperationAsync;
+    }
+
+    protected override void UnsubscribeFromViewEvents()
+    {
+        View.EditRecordAsync -= View_EditRecordAsync;
+        View.BackgroundOperationAsync -= OnBackgroundOperationAsync;
+        base.UnsubscribeFromViewEvents();
+    }
+
     private async Task View_EditRecordAsync(IBaseDictionaryView sender, EditBaseDictionaryEntityArgs args, CancellationToken token)
     {
         await TryEditRecordAsync(args, token);

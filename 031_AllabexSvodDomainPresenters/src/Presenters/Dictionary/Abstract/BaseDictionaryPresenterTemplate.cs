@@ -117,6 +117,20 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract
             return null;
         }
 
+        public override void SubscribeToViewEvents()
+        {
+            base.SubscribeToViewEvents();
+            View.EditRecord += View_EditRecord;
+            View.BackgroundOperation += OnBackgroundOperation;
+        }
+
+        public override void UnsubscribeFromViewEvents()
+        {
+            View.EditRecord -= View_EditRecord;
+            View.BackgroundOperation -= OnBackgroundOperation;
+            base.UnsubscribeFromViewEvents();
+        }
+
         /// <summary>
         /// Редактирование записи.
         /// </summary>

@@ -52,10 +52,16 @@ namespace Allabex.Core.DomainObjects.Adapters.MailManager
         public async Task<QueryResult> RemoveMailAsync(CommandArguments arguments, List<MailData> mails, EmailType type, CancellationToken cancellationToken = default)
         {
             var dbAccess = GetDbAccess(arguments);
+            // Without a user id (the news account's connection, CPanel/DeleteNews) the user of the connection's login, as the mailbox reads it.
+            var userId = arguments.ConnectionSettings.UserId;
+            var pLogin = dbAccess.CreateParameter("login", arguments.ConnectionSettings.UserName ?? string.Empty);
+            if (userId == 0 && await dbAccess.ExecuteScalarAsync(arguments.ConnectionSettings, null, null, CommandType.Text,
+                    $"select dbo.user_id({Ph(dbAccess, pLogin)})", cancellationToken, pLogin).ConfigureAwait(false) is int loginId)
+                userId = loginId;
             foreach (var mail in mails)
             {
                 var pId = dbAccess.CreateParameter("id", mail.ID);
-                var pUser = dbAccess.CreateParameter("uid", arguments.ConnectionSettings.UserId);
+                var pUser = dbAccess.CreateParameter("uid", userId);
                 var text = type == EmailType.Income
                     ? $"update dbo.mail_addressees set deleted = true where addressee_type = 1 and mail_id = {Ph(dbAccess, pId)} and uid = {Ph(dbAccess, pUser)}"
                     : $"delete from dbo.mail_messages where id = {Ph(dbAccess, pId)} and exists (select 1 from dbo.mail_addressees a where a.mail_id = dbo.mail_messages.id and a.addressee_type = 0 and a.uid = {Ph(dbAccess, pUser)})";

@@ -138,7 +138,7 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
             }
         }
 
-        /// <summary>The read of the versions of the reports of the identifier's periods (all when it names none).</summary>
+        /// <summary>The read of the versions of the reports of the identifier's periods (all when it names none) and forms, organisations and budgets (the navigation's filters; all without one).</summary>
         protected override LoadDataIdentifier CreateLoadIdentifier(IEnumerable<int> links)
         {
             var periods = m_identifier?.Periods != null && m_identifier.Periods.Count > 0
@@ -153,7 +153,10 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
                 StoredProcedureStringParams = new SerializableDictionary<string, string>
                 {
                     { "v_periods", periods },
-                    { "v_links", links == null ? null : string.Join(",", links) }
+                    { "v_links", links == null ? null : string.Join(",", links) },
+                    { "v_forms", m_identifier?.FormsCodes is IEnumerable<string> forms && forms.Any() ? string.Join(",", forms) : null },
+                    { "v_tree", m_identifier?.TreeLinks is Dictionary<int, List<int?>> tree && tree.Count > 0
+                        ? string.Join(",", tree.SelectMany(org => org.Value.DefaultIfEmpty(), (org, budget) => org.Key + ":" + budget)) : null }
                 }
             };
         }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading;
+using Allabex.Core.Views.Events;
 using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.Dictionary;
 
@@ -10,6 +11,16 @@ namespace Allabex.Svod.Views.UI.Dictionary.Abstract
     /// </summary>
     public interface IBaseDictionaryView : IListWithLocalDbView, IBaseSvodView, IBaseDictionaryViewInheritable, IShowProtocol
     {
+        /// <summary>A record is to be edited (the desktop lists; the async ones raise <see cref="EditRecordAsync"/>).</summary>
+        event ViewEventHandler<IBaseDictionaryView, EditBaseDictionaryEntityArgs> EditRecord;
+
+        /// <summary>An operation on the records checked is to run (the desktop lists; the async ones raise <see cref="BackgroundOperationAsync"/>).</summary>
+        event ViewEventHandler<IBaseDictionaryView, ObjectGroupOperationEventArgs> BackgroundOperation;
+
+        event AsyncViewEventHandler<IBaseDictionaryView, EditBaseDictionaryEntityArgs> EditRecordAsync;
+
+        event AsyncViewEventHandler<IBaseDictionaryView, ObjectGroupOperationEventArgs> BackgroundOperationAsync;
+
         /// <summary>Draws the stage of opening the list of the model.</summary>
         void ProgressDraw(object model, ProgressState state);
 
