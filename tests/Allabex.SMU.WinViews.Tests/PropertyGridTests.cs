@@ -25,6 +25,9 @@ namespace Allabex.SMU.WinViews.Tests
         [Task("Msu.getDictProp")]
         private static void GetDictProp(MacroSequence macro) { s_macro = macro; }
 
+        [Task("MSU.HistOpen")]
+        private static void HistOpen(MacroSequence macro) { s_macro = macro; }
+
         private class Context : ITypeDescriptorContext, IWindowsFormsEditorService
         {
             public Context(PropertyDescriptor descriptor) { PropertyDescriptor = descriptor; }
@@ -102,6 +105,34 @@ namespace Allabex.SMU.WinViews.Tests
                 Assert.Same(outcomeInfo, s_macro.TryGetArgument("OutcomeInf"));
                 Assert.Equal("Bank", ((DictionaryArguments)s_macro.TryGetArgument(MacroSequenceArguments.SimpleDictionary)).DictionaryName);
             }
+        }
+
+        // A historical parameter's editor opens the history of the document's row (its "link") for that parameter.
+        [Fact]
+        public void HistEditorOpensTheHistoryOfTheParameterOfTheDocument()
+        {
+            TaskProvider.RegisterTasks(typeof(PropertyGridTests));
+            var table = new DataTable();
+            foreach (var column in new[] { "Type", "name", "category", "description", "dict_code", "param_link", "readonly" })
+                table.Columns.Add(column);
+            table.Columns.Add("dict_link", typeof(int));
+            table.Columns.Add("is_historical", typeof(int));
+            table.Rows.Add("numeric", "Rate", "Main", "", "", "3", "0", null, 1);
+            var data = new DataSet();
+            data.Tables.Add("doc").Columns.Add("link", typeof(int));
+            data.Tables[0].Rows.Add(12);
+            var outcomeInfo = new DocumentEditOutcomeInfo { Outcome = new DocumentEditOutcome { Data = data },
+                DocumentSchema = new Allabex.Meta.DomainObjects.DocumentSchemaOutcome2 { ObjectCode = "MSU_OBJC", ControlSchemas = new Allabex.Meta.DomainObjects.ControlSchemasDictionary() } };
+            var bag = new SmuSortablePropertyBag { Tag = outcomeInfo };
+            bag.Properties.Add(new PropertySpec("Rate", typeof(string), "Main", null, null) { Property = new SmuObjDiscr(table.Rows[0]) });
+            var descriptor = TypeDescriptor.GetProperties(bag)[0];
+            s_macro = null;
+
+            Assert.Equal("old", new SmuHistTypeEditor().EditValue(new Context(descriptor), new Context(descriptor), "old"));
+            Assert.Equal("MSU_OBJC_PR_HIST", s_macro.TryGetStringArgument("cObjCode"));
+            Assert.Equal("MSU_OBJC", s_macro.TryGetStringArgument("cDocCode"));
+            Assert.Equal(new object[] { 12, 3 }, (object[])s_macro.TryGetArgument("ParamValues"));
+            Assert.Same(outcomeInfo, s_macro.TryGetArgument("PropGridOutcomeInfo"));
         }
     }
 }

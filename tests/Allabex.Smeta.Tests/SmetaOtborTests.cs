@@ -7,7 +7,7 @@ using Allabex.Smeta.DomainObjects.OutcomeIdentifiers;
 
 namespace Allabex.Smeta.Tests;
 
-public class SmetaOtborTests : IClassFixture<SmetaDatabase>
+public partial class SmetaOtborTests : IClassFixture<SmetaDatabase>
 {
     private readonly SmetaDatabase m_db;
 

@@ -147,6 +147,7 @@ namespace Allabex.Svod.Tests
             // on Yes the rules of the form copied are offered to pick
             var picker = Assert.IsType<CheckSumsSelectPresenter>(Assert.Single(m_opened));
             Assert.Equal(31, ((CheckSumsSelectIdentifier)picker.Identifier).LinkForm);
+            Assert.Equal(new[] { "1701|k1", "1702|k2" }, picker.SimpleModel.Rules.Rows.Cast<DataRow>().Select(r => r["LINK_RULE"] + "|" + r["CODE"]));
             Assert.Null(model.CopyLink);
 
             // the picker gives back the rule picked with the selection the designer began

@@ -10,7 +10,7 @@ namespace Allabex.WebNext.DbAdmin.Tests;
 /// </summary>
 public class DbListAdminTests
 {
-    private static readonly string Server = $"Host={Env("PGHOST", "127.0.0.1")};Username={Env("PGUSER", "postgres")};Password={Env("PGPASSWORD", "postgres")}";
+    private static readonly string Server = $"Host={Env("PGHOST", "127.0.0.1")};Username={Env("PGUSER", "postgres")};Password={Env("PGPASSWORD", "postgres")};Pooling=false";
 
     private static string Env(string name, string fallback) => Environment.GetEnvironmentVariable(name) ?? fallback;
 
@@ -64,7 +64,10 @@ public class DbListAdminTests
     public async Task A_database_is_renamed_deleted_and_backed_up_and_the_mail_server_switched_on() => await WithDatabaseAsync(async (name, node, post) =>
     {
         await ScalarAsync("postgres", $"create database {name}_x");
+        // The application reads each database it then renames and deletes (its idle connections to them stay pooled).
+        await post("ReadDatabaseProperty", new { node = new { INode = new { DbName = name + "_x", SqlAdminNodeType = "SqlServerDb" } } });
         await post("RenameDatabase", new { dbName = name + "_x", newDbName = name + "_r" });
+        await post("ReadDatabaseProperty", new { node = new { INode = new { DbName = name + "_r", SqlAdminNodeType = "SqlServerDb" } } });
         Assert.Equal(1L, await ScalarAsync("postgres", $"select count(*) from pg_database where datname = '{name}_r'"));
         await post("DeleteDatabase", new { dbName = name + "_r" });
         Assert.Equal(0L, await ScalarAsync("postgres", $"select count(*) from pg_database where datname like '{name}\\_%'"));
@@ -103,5 +106,29 @@ public class DbListAdminTests
 
         await ScalarAsync(name, "create function dbo.f1() returns int language sql as 'select 1'");
         Assert.Equal(name + "_objects", (string)JObject.Parse(await post("GetSoftwareObjects", new { dbSessionKey = (string)branch["dbSessionKey"], dbName = name }))["archiveName"]);
+        Assert.StartsWith("PK", await post("../SqlFile/DownloadSoftwareObjects", new { fileName = name + "_objects" }));
+    });
+
+    [Fact]
+    public async Task A_database_the_application_reads_is_copied_once_no_copy_of_its_name_exists() => await WithDatabaseAsync(async (name, node, post) =>
+    {
+        var copy = new { node, dbName = name + "_x", files = new Dictionary<string, string>() };
+        Assert.False((bool)JObject.Parse(await post("CheckFilesExists", new { files = new Dictionary<string, long> { [name + "_x"] = 1 } }))["isFileExist"]);
+        await post("ReadDatabaseProperty", new { node });
+        Assert.Equal(0, (int)JObject.Parse(await post("CopyDataBase", copy))["errorID"]);
+        Assert.True((bool)JObject.Parse(await post("CheckFilesExists", new { files = new Dictionary<string, long> { [name + "_x"] = 1 } }))["isFileExist"]);
+    });
+
+    [Fact]
+    public async Task A_primary_documents_server_is_made_gets_the_users_and_is_deleted() => await WithDatabaseAsync(async (name, node, post) =>
+    {
+        await ScalarAsync(name, "create table dbo.users (link integer primary key, name varchar(250) not null, is_group boolean not null, disabled boolean not null);" +
+            "insert into dbo.users values (1, 'admins', true, false), (2, 'ivanov', false, false)");
+        await post("CreatePrimaryDocumentsServer", new { node, createConfig = new { mode = 0, primaryDocumentServerName = name + "_x" } });
+        Assert.Equal(0, (int)JObject.Parse(await post("SyncUsersPrimaryDocumentServer", new { node }))["errorID"]);
+        Assert.Equal("ivanov", await ScalarAsync(name + "_x", "select string_agg(name, ',') from dbo.users"));
+
+        Assert.Equal(0, (int)JObject.Parse(await post("DeletePrimaryDocumentsServer", new { node }))["errorID"]);
+        Assert.Equal(0L, await ScalarAsync("postgres", $"select count(*) from pg_database where datname = '{name}_x'"));
     });
 }

@@ -49,6 +49,12 @@ namespace Allabex.DbAdmin.DomainModels
 
         private static string Quote(string name) => "\"" + name.Replace("\"", "\"\"") + "\"";
 
+        /// <summary>
+        /// Closes this application's idle pooled connections to the database, which would otherwise keep
+        /// it "accessed by other users" for a rename, copy or drop.
+        /// </summary>
+        private void ReleasePool(string dataBase) => Npgsql.NpgsqlConnection.ClearPool(new Npgsql.NpgsqlConnection(DbAccess.GetConnectionString(ConnectionTo(dataBase))));
+
         private static SqlAdminNavigationItem Item(INode<INavigationItem> node) => node?.Data as SqlAdminNavigationItem;
 
         /// <summary>
@@ -238,12 +244,14 @@ namespace Allabex.DbAdmin.DomainModels
 
         public Task<SaveResult> RenameDatabaseAsync(string dbName, string newDbName, CancellationToken cancellationToken)
         {
+            ReleasePool(dbName);
             return SaveAsync(() => ExecuteAsync(MasterConnection, $"alter database {Quote(dbName)} rename to {Quote(newDbName)}", cancellationToken));
         }
 
         public Task<SaveResult> DeleteDatabaseAsync(string dbName, IProgress<ProgressInfo> progress, CancellationToken cancellationToken)
         {
             progress?.Report(new ProgressInfo("Удаление базы данных " + dbName));
+            ReleasePool(dbName);
             return SaveAsync(() => ExecuteAsync(MasterConnection, $"drop database {Quote(dbName)}", cancellationToken));
         }
 
@@ -463,6 +471,7 @@ namespace Allabex.DbAdmin.DomainModels
         {
             var source = GetDatabase(node);
             progress?.Report(new ProgressInfo($"Копирование базы данных {source} в {dbName}") { Percent = 0 });
+            ReleasePool(source);
             var result = await SaveAsync(() => ExecuteAsync(MasterConnection, $"create database {Quote(dbName)} template {Quote(source)}", cancellationToken)).ConfigureAwait(false);
             progress?.Report(new ProgressInfo("Копирование завершено") { Percent = 100 });
             return result;
@@ -656,7 +665,10 @@ namespace Allabex.DbAdmin.DomainModels
             await ExecuteAsync(MainConnection, "delete from dbo.primary_documents_servers where app_db_name = @v_db", cancellationToken,
                 DbAccess.CreateParameter("@v_db", GetDatabase(node))).ConfigureAwait(false);
             if (string.IsNullOrEmpty(row["server_name"] as string))
+            {
+                ReleasePool(Convert.ToString(row["db_name"]));
                 await ExecuteAsync(MasterConnection, $"drop database {Quote(Convert.ToString(row["db_name"]))}", cancellationToken).ConfigureAwait(false);
+            }
             return true;
         }
 
