@@ -31,7 +31,7 @@ namespace Allabex.MonoViews.Tests
             s_opened = new Dictionary<string, object> { { "propDesc", propDesc }, { "date", date }, { "location", location } };
         }
 
-        private class Context : ITypeDescriptorContext, IServiceProvider, IWindowsFormsEditorService
+        internal class Context : ITypeDescriptorContext, IServiceProvider, IWindowsFormsEditorService
         {
             public Context(PropertyDescriptor descriptor) { PropertyDescriptor = descriptor; }
             public PropertyDescriptor PropertyDescriptor { get; private set; }

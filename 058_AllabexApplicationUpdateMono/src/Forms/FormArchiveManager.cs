@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Text;
@@ -44,6 +45,7 @@ namespace Allabex.ApplicationUpdate.Mono.Forms
 		private IContainer components = null;
 
 		private string m_archivePath;
+		private List<ArchiveInfo> m_archives;
 
 		private FormArchiveManager()
 		{
@@ -73,7 +75,7 @@ namespace Allabex.ApplicationUpdate.Mono.Forms
 
 		private ArchiveInfo CurrentArchive
 		{
-			get { return (ArchiveInfo)(gridArchive.DataSource); }
+			get { return gridArchive.ActiveRow == null ? null : m_archives[gridArchive.ActiveRow.Index]; }
 		}
 
 		private void FormArchiveManager_Load(object sender, EventArgs e)
@@ -82,7 +84,18 @@ namespace Allabex.ApplicationUpdate.Mono.Forms
 
 			// Archive folders are matched by the host executable's file name, so each one must
 			// contain an executable with that same name.
-			gridArchive.DataSource = GetArchiveInfoList(this.ArchivePath, Path.GetFileName(AppHostInfo.ExecutableFile));
+			// The grid binds a table (rows it can read), and its columns exist once it is bound.
+			m_archives = GetArchiveInfoList(this.ArchivePath, Path.GetFileName(AppHostInfo.ExecutableFile));
+			var table = new DataTable();
+			table.Columns.Add("Name");
+			table.Columns.Add("CreationDate", typeof(DateTime));
+			foreach (ArchiveInfo archive in m_archives)
+				table.Rows.Add(archive.Name, (object)archive.CreationDate ?? DBNull.Value);
+			gridArchive.DataSource = table;
+			this.dataGridViewTextBoxColumn1 = gridArchive.Columns["Name"];
+			this.dataGridViewTextBoxColumn1.Header.Caption = "Версия";
+			this.CreationDate = gridArchive.Columns["CreationDate"];
+			this.CreationDate.Header.Caption = "Дата";
 		}
 
 		private void btnRun_Click(object sender, EventArgs e)
@@ -518,8 +531,6 @@ namespace Allabex.ApplicationUpdate.Mono.Forms
 			this.gridArchive.Name = "gridArchive";
 			this.gridArchive.Size = new Size(387, 188);
 			this.gridArchive.MouseDoubleClick += new MonoMouseEventHandler(this.gridArchive_CellMouseDoubleClick);
-			this.dataGridViewTextBoxColumn1 = gridArchive.Columns.Add("Name", "Версия");
-			this.CreationDate = gridArchive.Columns.Add("CreationDate", "Дата");
 			// 
 			// btnRun
 			// 
