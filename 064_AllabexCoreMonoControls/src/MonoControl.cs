@@ -30,6 +30,7 @@ namespace Allabex.Core.MonoControls {
         private ISite m_site;
         private EventHandlerList m_events;
         private bool m_created;
+        private bool m_handleCreated;
         private readonly MonoPropertyStore m_propertyStore;
         private int m_tabIndex;
         private MonoCreateParams m_createParams;
@@ -3104,7 +3105,11 @@ namespace Allabex.Core.MonoControls {
                 }
             }
             // Children are created before their parent, so OnCreateControl in a parent can rely on
-            // its children being created.
+            // its children being created; as in WinForms, HandleCreated comes (once) before it.
+            if (!m_handleCreated) {
+                m_handleCreated = true;
+                OnHandleCreated(EventArgs.Empty);
+            }
             OnCreateControl();
         }
 

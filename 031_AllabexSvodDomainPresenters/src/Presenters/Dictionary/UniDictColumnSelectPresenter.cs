@@ -3,6 +3,7 @@ using Allabex.Core.DomainControllers.Abstract.Events.CompleteEventArgs;
 using Allabex.Core.DomainControllers.Abstract.Multithreading;
 using Allabex.Core.DomainControllers.Abstract.Presenters;
 using Allabex.Core.DomainControllers.Models;
+using Allabex.Core.DomainModels.Storage;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.Identifiers;
 using Allabex.Core.Multithreading;
@@ -24,9 +25,9 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary
         : BaseSvodPresenter
 	{
 	    /// <summary>
-	    /// Model is cast on every access. It fails if the bound model is of any other type.
+	    /// A new model of the choice over the presenter's data source (the presenter's own Model is the outcomes it shows).
 	    /// </summary>
-	    private UniDictColumnSelectModel UniDictColumnSelectModel { get { return (UniDictColumnSelectModel)Model; } }
+	    private UniDictColumnSelectModel UniDictColumnSelectModel { get { return Model.ResolveModel<UniDictColumnSelectModel>(); } }
 
 	    public UniDictColumnSelectPresenter(string entityID)
             : base(entityID)

@@ -336,6 +336,12 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
             var viewContext = key.ViewContext ?? new Allabex.Core.Views.Abstract.ViewContext.FrameContext(key.FrameType);
             if (key.ViewContextOverride != null)
                 key.ViewContextOverride.ApplyTo(viewContext);
+            // a picker of the older kind is made for its relation and opens its own view
+            if (typeof(Presenter).IsAssignableFrom(key.PresenterType))
+            {
+                PresenterProvider.ResolvePresenter(key.PresenterType, DataSource, key.RelationID ?? args.RelationID).BeginOpen(viewContext, key.OutcomeIdentifier ?? args.OutcomeIdentifier);
+                return;
+            }
             var presenter = DomainProvider.ResolvePresenter(key.PresenterType, DataSource, key.OutcomeIdentifier ?? args.OutcomeIdentifier, viewContext);
             presenter.RelationID = key.RelationID ?? args.RelationID;
             presenter.BeginOpen();
