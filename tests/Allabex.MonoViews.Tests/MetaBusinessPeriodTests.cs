@@ -5,6 +5,7 @@ using System.Reflection;
 using Allabex.Core.Configuration;
 using Allabex.Core.Data;
 using Allabex.Core.DomainControllers;
+using Allabex.Core.MonoControls.Grid.Renderers;
 using Allabex.Core.MonoControls.ToolBar;
 using Allabex.Core.MonoViews;
 using Allabex.Core.MonoViews.Forms;
@@ -18,7 +19,8 @@ namespace Allabex.MonoViews.Tests
 {
     // The working business period on the main window's toolbar (072 BusinessPeriodView), which the budget
     // add-in opens when the main menu has opened: it shows the user's BUSINESS_PERIOD settings (045
-    // sql/user_settings.sql in a database of its own) and saves a working date the user enters.
+    // sql/user_settings.sql in a database of its own), puts a day picked in its calendar into the box and
+    // saves a working date the user enters.
     [Collection("start")]
     public class MetaBusinessPeriodTests : IDisposable
     {
@@ -100,6 +102,7 @@ namespace Allabex.MonoViews.Tests
             application.Database = m_db;
             Assert.True(application.Init());
             string[] shown = null;
+            string picked = null;
             var tries = 0;
             GLib.Timeout.Add(500, () =>
             {
@@ -107,19 +110,27 @@ namespace Allabex.MonoViews.Tests
                 if (utm?.Toolbars.Exists("BUSINESS_PERIOD") != true && ++tries < 60) return true;
                 var tools = utm.Toolbars["BUSINESS_PERIOD"].Tools;
                 shown = new[] { 1, 3, 5 }.Select(i => ((ComboBoxTool)tools[i]).Value.ToString()).ToArray();
-                // the working date typed in and its box left
                 var current = (ComboBoxTool)tools[1];
+                // the working date's drop-down opens the calendar (065's task); a picked day goes into the box
+                var before = Gtk.Window.ListToplevels();
+                var fire = typeof(ToolbarsManager).GetMethod("FireEvent", BindingFlags.NonPublic | BindingFlags.Instance);
+                fire.Invoke(utm, new object[] { ToolbarEventIds.BeforeToolDropdown, new BeforeToolDropdownEventArgs(current, null) });
+                var calendar = Gtk.Window.ListToplevels().OfType<FormCalendar>().SingleOrDefault(w => Array.IndexOf(before, w) < 0);
+                calendar?.Calendar.SelectDay(20);
+                picked = current.Value.ToString();
+                calendar?.PopDown();
+                // the working date typed in and its box left
                 current.Value = new DateTime(2024, 4, 10).ToShortDateString();
                 typeof(ToolBase).GetMethod("OnBeforeToolExitEditMode", BindingFlags.NonPublic | BindingFlags.Instance)
                     .Invoke(current, new object[] { new BeforeToolExitEditModeEventArgs(current, false, false) });
-                typeof(ToolbarsManager).GetMethod("FireEvent", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(utm, new object[] { ToolbarEventIds.ToolClick, new ToolClickEventArgs(utm.Tools["MENU_FILE_EXIT"]) });
+                fire.Invoke(utm, new object[] { ToolbarEventIds.ToolClick, new ToolClickEventArgs(utm.Tools["MENU_FILE_EXIT"]) });
                 return false;
             });
 
             application.Run<MainForm>();
 
             Assert.Equal(new[] { new DateTime(2024, 3, 1), new DateTime(2024, 1, 1), new DateTime(2024, 6, 30) }.Select(d => d.ToShortDateString()), shown);
+            Assert.Equal(new DateTime(2024, 3, 20).ToShortDateString(), picked);
             Assert.Equal("2024-04-10", Run(m_db, "select dbo.get_val('BUSINESS_PERIOD', 'CURRENT_DATE', 0)"));
             Assert.Equal(new DateTime(2024, 4, 10), BusinessPeriod.CurrentDate);
         }

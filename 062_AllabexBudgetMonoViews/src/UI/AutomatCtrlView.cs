@@ -131,6 +131,8 @@ public class AutomatCtrlView : DocumentTreeView, IAutomatCtrlView
 		// the window exists.
 		_mainTree1.AfterCheck += OnMainTree1AfterCheck;
 		_mainTree2.AfterCheck += OnMainTree2AfterCheck;
+		_mainTree1.NodeActivated += OnMainTree1AfterActivate;
+		_mainTree2.NodeActivated += OnMainTree2AfterActivate;
 	}
 
 	/// <summary>
@@ -280,6 +282,8 @@ public class AutomatCtrlView : DocumentTreeView, IAutomatCtrlView
 		m_сontextMenuView.Dispose();
 		_mainTree1.AfterCheck -= OnMainTree1AfterCheck;
 		_mainTree2.AfterCheck -= OnMainTree2AfterCheck;
+		_mainTree1.NodeActivated -= OnMainTree1AfterActivate;
+		_mainTree2.NodeActivated -= OnMainTree2AfterActivate;
 	}
 
 	private void OnTabIndexChanged(object sender, EventArgs e)

@@ -210,6 +210,7 @@ namespace Allabex.Budget.MonoViews.UI
 			// must exist before OnLoad runs, otherwise SearchToolbar would still be null.
 			this.SearchToolbar = new SearchToolbar(_mainTree.Parent, utmTree, this._mainTree, false);
 			_mainTree.AfterCheck += OnMainTreeAfterCheck;
+			_mainTree.NodeActivated += OnMainTreeAfterActivate;
 
 		}
 
@@ -1071,6 +1072,7 @@ namespace Allabex.Budget.MonoViews.UI
 			this.uceCpp.Size = new System.Drawing.Size(214, 17);
 			this.uceCpp.TabIndex = 9;
 			this.uceCpp.Text = "Использовать текстовое выражение";
+			this.uceCpp.CheckedChanged += new System.EventHandler(this.OnCppCheckedChanged);
 			// 
 			// ucmbCpp
 			// 
@@ -1106,6 +1108,7 @@ namespace Allabex.Budget.MonoViews.UI
 			this.uceInn.Size = new System.Drawing.Size(214, 17);
 			this.uceInn.TabIndex = 6;
 			this.uceInn.Text = "Использовать текстовое выражение";
+			this.uceInn.CheckedChanged += new System.EventHandler(this.OnInnCheckedChanged);
 			// 
 			// ucmbInn
 			// 

@@ -463,6 +463,7 @@ namespace Allabex.Budget.MonoViews.UI
 			this.utRelation.TabIndex = 4;
 			this.utRelation.DoubleClick += new System.EventHandler(this.utRelation_DoubleClick);
 			this.utRelation.AfterCheck += new AfterNodeCheckEventHandler(this.utRelation_AfterCheck);
+			this.utRelation.NodeActivated += new NodeActivatedEventHandler(this.utRelation_AfterActivate);
 			// 
 			// DocumentRelationView
 			// 

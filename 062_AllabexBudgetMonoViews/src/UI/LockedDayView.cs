@@ -394,6 +394,7 @@ namespace Allabex.Budget.MonoViews.UI
 
                 com.Items.AddRange(items.ToArray());
                 com.SelectedIndex = 0;
+                com.SelectionChanged += ComboOnSelectionChanged; // once it has its levels: the handler reads every day's level
             }
         }
 
@@ -1303,6 +1304,7 @@ namespace Allabex.Budget.MonoViews.UI
 			tabControl.SharedControlsPage = ultraTabSharedControlsPage1;
 			tabControl.Size = new System.Drawing.Size(647, 435);
 			tabControl.TabIndex = 0;
+			tabControl.ActiveTabChanged += TabControlActiveTabChanged;
 			accountTab.TabPage = ultraTabPageControl1;
 			accountTab.Text = "Счет бюджета";
 			accountAllTab.TabPage = ultraTabPageControl2;

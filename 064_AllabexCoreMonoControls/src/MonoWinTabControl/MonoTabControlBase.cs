@@ -387,11 +387,14 @@ namespace Allabex.Core.MonoControls.MonoWinTabControl
 				}
 				else if (value != this.m_activeTab)
 				{
+					MonoTab previous = this.m_activeTab;
 					foreach (MonoTab tab in this.Tabs)
 						tab.DeactivateWidgets();
 
 					this.m_activeTab = value;
 					this.m_activeTab.ActivateWidgets();
+					this.OnActiveTabChanged(new ActiveTabChangedEventArgs(value, previous));
+					this.OnSelectedTabChanged(new SelectedTabChangedEventArgs(value, previous));
 				}
 			}
 		}
@@ -2170,7 +2173,12 @@ namespace Allabex.Core.MonoControls.MonoWinTabControl
 		/// Raises the ActiveTabChanged event.
 		/// </summary>
 		/// <param name="e">An ActiveTabChangedEventArgs object that contains the event data.</param>
-		protected virtual void OnActiveTabChanged(ActiveTabChangedEventArgs e) { }
+		protected virtual void OnActiveTabChanged(ActiveTabChangedEventArgs e)
+		{
+			ActiveTabChangedEventHandler handler = (ActiveTabChangedEventHandler)this.Events[EVENT_ACTIVETABCHANGED];
+			if (handler != null)
+				handler(this, e);
+		}
 		//
 
 		#endregion OnActiveTabChanged
@@ -2239,7 +2247,12 @@ namespace Allabex.Core.MonoControls.MonoWinTabControl
 		/// Raises the SelectedTabChanged event. 
 		/// </summary>
 		/// <param name="e">An SelectedTabChangedEventArgs object that contains the event data.</param>
-		protected virtual void OnSelectedTabChanged(SelectedTabChangedEventArgs e) { }
+		protected virtual void OnSelectedTabChanged(SelectedTabChangedEventArgs e)
+		{
+			SelectedTabChangedEventHandler handler = (SelectedTabChangedEventHandler)this.Events[EVENT_SELECTEDTABCHANGED];
+			if (handler != null)
+				handler(this, e);
+		}
 		//
 
 		#endregion OnSelectedTabChanged/OnSelectedTabChanging

@@ -21,6 +21,10 @@ namespace Allabex.Core.MonoViews.Tasks
             return ShowCalendar(date, location, picked => propDesc.SetValue(null, picked));
         }
 
+        /// <summary>
+        /// Calendar of a view's date box (072's business period toolbar): each picked day is handed on.
+        /// </summary>
+        [Task("Core.Calendar.ShowCalendar")]
         public static FormCalendar ShowCalendar(DateTime date, Point location, Action<DateTime> picked)
         {
             var form = new FormCalendar();

@@ -11,6 +11,9 @@ namespace Allabex.Meta.Views
     {
         event EventHandler<EventArgs> BusinessPeriodSave;
 
+        /// <summary>A date box asks for its calendar.</summary>
+        event EventHandler<ShowCalendarEventArgs> ShowCalendar;
+
         /// <summary>Shows the period the outcome holds now.</summary>
         void UpdateBusinessPeriod(bool setPeriod);
 

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Globalization;
 using Allabex.Core;
 using Allabex.Core.Data;
@@ -6,6 +7,7 @@ using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.Multithreading;
+using Allabex.Core.Tasks;
 using Allabex.Core.Views;
 using Allabex.Core.Views.Objects;
 using Allabex.Meta.DomainModels.BusinessPeriodModel;
@@ -63,7 +65,15 @@ namespace Allabex.Meta.DomainControllers.Presenters
             m_view = ViewProvider.ResolveView<IBusinessPeriodView>();
             m_view.OutcomeInfo = new BaseViewableOutcomeInfo { Outcome = result, OutcomeIdentifier = Identifier, DataSource = SourceOf() };
             m_view.BusinessPeriodSave += OnBusinessPeriodSave;
+            m_view.ShowCalendar += OnShowCalendar;
             m_view.LoadView(null);
+        }
+
+        // The desktop's calendar opens at the box's date; the picked day goes into the box.
+        private void OnShowCalendar(object sender, ShowCalendarEventArgs e)
+        {
+            Action<DateTime> picked = date => m_view.SetDate(e.Source, date);
+            TaskProvider.Execute("Core.Calendar.ShowCalendar", e.Date, new Point(e.X, e.Y), picked);
         }
 
         private void OnBusinessPeriodSave(object sender, EventArgs e)

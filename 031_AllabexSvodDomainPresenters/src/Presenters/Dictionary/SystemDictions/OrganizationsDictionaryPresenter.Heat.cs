@@ -149,8 +149,9 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
                 if (UnauthorizedDelite.Count > 0)
                 {
                     // Builds a filter such as "[LINK_ORGANIZATION] IN (5,7)" from the remaining
-                    // links.
-                    DataRow[] org = ((RelationalOutcome)(SimpleModel.Outcome)).Data.Tables[0].Select(string.Format("[{0}] IN ({1})", "LINK_ORGANIZATION", StringHelper.ToString<int>(UnauthorizedDelite, ',')));
+                    // links (the list read as a base dictionary keeps them in "link", as the model's save reads them).
+                    DataTable list = ((RelationalOutcome)(SimpleModel.Outcome)).Data.Tables[0];
+                    DataRow[] org = list.Select(string.Format("[{0}] IN ({1})", list.Columns.Contains("LINK_ORGANIZATION") ? "LINK_ORGANIZATION" : "link", StringHelper.ToString<int>(UnauthorizedDelite, ',')));
 
                     if (org.Count() > 0)
                     {
