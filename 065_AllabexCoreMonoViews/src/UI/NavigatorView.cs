@@ -354,6 +354,7 @@ namespace Allabex.Core.MonoViews.UI
             MainTree.SelectionDragStart += MainTree_SelectionDragStart;
             MainTree.DragOver += MainTree_DragOver;
             MainTree.DragDrop += MainTree_DragDrop;
+            MainTree.NodeActivated += MainTree_AfterActivate;
         }
 
         private void MainTree_SelectionDragStart(object sender, EventArgs e)
