@@ -293,7 +293,8 @@ $$;
 
 -- The print form's data XML of the record (no row when the document has no form of the kind). In mode
 -- CONTROL: the forms of all the records of _cLinks (link, code_file, xml), then the protocol of the records
--- (link, result).
+-- (link, result). In mode MULTI_DOC_GEN_DECLARED_IN_SCRIPT: the documents to make (DocumentationGenerator's SysStruct
+-- as XML), here each form of the document (of the kind, if given) for each record of _cLinks, one file each (our reading).
 create or replace function gzw_select_doc_type(v__ncreditlink integer, v__ccodefile text default null, v__cmode text default null, v__clinks text default null,
     v__cdoccode text default null, v_ntemplatelink integer default 0, v__cparamnames text default null, v__cparamvalues text default null)
 returns setof refcursor language plpgsql as $$
@@ -308,6 +309,14 @@ begin
             then 'Нет печатной формы' else 'Печатная форма сформирована' end as result
             from unnest(string_to_array(v__clinks, ',')::integer[]) l (link);
         return next c_protocol;
+    elsif v__cmode = 'MULTI_DOC_GEN_DECLARED_IN_SCRIPT' then
+        open c_forms for select xmlelement(name struct, xmlelement(name docs, xmlagg(xmlelement(name "DocumentObject",
+                xmlelement(name link, l.link), xmlelement(name "codeFile", f.code_file), xmlelement(name "docCode", f.doc_code),
+                xmlelement(name "fileName", f.template), xmlelement(name "outerName", f.file_name)) order by l.ord, f.code_file)),
+                xmlelement(name "multiDocInOne", 'false'), xmlelement(name "stopWork", 'false'))::text
+            from unnest(string_to_array(v__clinks, ',')::integer[]) with ordinality l (link, ord)
+            join dbo.gz_print_forms f on f.doc_code = v__cdoccode and (v__ccodefile is null or f.code_file = v__ccodefile);
+        return next c_forms;
     else
         open c_forms for select x.xml from (select dbo.gz_print_form_xml(v__ncreditlink, v__ccodefile, v__cdoccode, v_ntemplatelink) as xml) x where x.xml is not null;
         return next c_forms;

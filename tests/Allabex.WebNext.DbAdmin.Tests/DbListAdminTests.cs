@@ -131,4 +131,39 @@ public class DbListAdminTests
         Assert.Equal(0, (int)JObject.Parse(await post("DeletePrimaryDocumentsServer", new { node }))["errorID"]);
         Assert.Equal(0L, await ScalarAsync("postgres", $"select count(*) from pg_database where datname = '{name}_x'"));
     });
+
+    [Fact]
+    public async Task The_common_login_reaches_the_database_the_update_log_is_read_and_a_mail_profile_deleted() => await WithDatabaseAsync(async (name, node, post) =>
+    {
+        var login = name + "_login";
+        Assert.Equal(0, (int)JObject.Parse(await post("SetKsIdAuth", new { node, login, password = "p1" }))["errorID"]);
+        await using (var common = new Npgsql.NpgsqlConnection($"Host={Env("PGHOST", "127.0.0.1")};Username={login};Password=p1;Database={name};Pooling=false"))
+            await common.OpenAsync();
+        await ScalarAsync("postgres", $"revoke connect on database {name} from {login}; drop role {login}");
+
+        await ScalarAsync(name, "insert into dbo.db_update_log (update_guid, kind, message) values ('g1', 'a', '<done>'), ('g1', 'b', 'b'), ('g2', 'a', 'c');" +
+            "insert into dbo.mail_profiles values ('mail1')");
+        Assert.Equal("<p>&lt;done&gt;</p>", (string)JObject.Parse(await post("GetDbUpdateInfo", new { mode = "a", guid = "g1" }))["htmlCode"]);
+        var profile = new { node = new { INode = new { Name = "mail1", SqlAdminNodeType = "SqlServerMessageServer" } } };
+        Assert.Equal((0, 1), ((int)JObject.Parse(await post("DeleteMailProfile", profile))["errorID"], (int)JObject.Parse(await post("DeleteMailProfile", profile))["errorID"]));
+    });
+
+    /// <summary>
+    /// A session on the server's system database (PostgreSQL's "postgres") keeps its data source under the key its load
+    /// gives; the tree is loaded again by that key, and a key nothing was kept under is an expired session.
+    /// </summary>
+    [Fact]
+    public async Task A_session_on_the_servers_system_database_loads_its_tree_again_by_its_key()
+    {
+        await using var app = await DbAdminHost.StartAsync(new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql, Server = Env("PGHOST", "127.0.0.1"),
+            DataBase = "postgres", UserName = Env("PGUSER", "postgres"), Password = Env("PGPASSWORD", "postgres") });
+        async Task<HttpResponseMessage> Post(string action, object request) => await app.Client.PostAsync("DbList/" + action,
+            new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(request), System.Text.Encoding.UTF8, "application/json"));
+
+        var key = (string)JObject.Parse(await (await Post("Load", new { })).Content.ReadAsStringAsync())["key"];
+        Assert.False(string.IsNullOrEmpty(key));
+        var again = JObject.Parse(await (await Post("LoadByKey", new { key })).Content.ReadAsStringAsync());
+        Assert.Contains(again["tree"], n => (string)n["text"] == "postgres");
+        Assert.False((await Post("LoadByKey", new { key = Guid.NewGuid().ToString() })).IsSuccessStatusCode);
+    }
 }

@@ -57,9 +57,10 @@ namespace Allabex.WebNext.DbAdmin.Models
         public async Task<SqlAdminLoadDto> Load(IProgress<ProgressInfo> progress, CancellationToken cancellationToken)
         {
             // A session opened on a concrete database uses the key already held in DataSourceKey.
-            // Only a "master" session stores its data source under a newly created key, which is
-            // returned to the client in the load result.
-            if (!UserSession.DataBase.Equals("master"))
+            // Only a session on the server's system database ("master", PostgreSQL's "postgres")
+            // stores its data source under a newly created key, which is returned to the client in
+            // the load result.
+            if (!UserSession.DataBase.Equals(Allabex.Core.Data.Client.DataProvider.GetMasterDatabase(UserSession.ConnectionSettings.DataSourceType)))
             {
                 return await LoadInner(UserSession, progress, cancellationToken);
             }

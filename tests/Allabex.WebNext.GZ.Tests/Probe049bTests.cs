@@ -1,0 +1,30 @@
+using Newtonsoft.Json.Linq;
+
+namespace Allabex.WebNext.GZ.Tests;
+
+/// <summary>
+/// Jobs of the program's host tried again: print forms declared by the document's procedure.
+/// </summary>
+public class Probe049bTests
+{
+    /// <summary>
+    /// In the mode MULTI_DOC_GEN_DECLARED_IN_SCRIPT the procedure declares the documents to make (each form of the document), and each is made.
+    /// </summary>
+    [Fact]
+    public async Task GenerateDocumentationToWord_InDeclaredMode_MakesEachDeclaredForm()
+    {
+        await using var host = await TorgiHost.StartAsync("""
+            insert into dbo.gz_print_forms values ('CONTRACT', 'GZ_CONTRACT', 'contract-template', 'Договор', false), ('ACT', 'GZ_CONTRACT', 'act-template', 'Акт', false);
+            insert into dbo.gz_doc_fields_data values ('GZ_CONTRACT', 7, '{"num": "A-7"}');
+            """);
+        await GzJobsTests.SaveTemplateAsync(host, "contract-template.dotx", "Договор № «num»");
+        await GzJobsTests.SaveTemplateAsync(host, "act-template.dotx", "Акт к договору № «num»");
+
+        var (status, text) = await host.PostAsync("/GzDocument/GenerateDocumentationToWord",
+            new { identifier = new { linkList = new[] { 7 }, documentCode = "GZ_CONTRACT", extension = ".docx", generateMode = "MULTI_DOC_GEN_DECLARED_IN_SCRIPT" } });
+
+        Assert.True(status == 200, text);
+        var files = (JObject)JObject.Parse(text).GetValue("files", StringComparison.OrdinalIgnoreCase)!;
+        Assert.Equal(["Акт(1).docx", "Договор(1).docx"], files.Properties().Select(file => file.Name));
+    }
+}
