@@ -78,8 +78,9 @@ namespace Allabex.Smev.Sync.Service
             }
             finally
             {
-                // Запуск таймера.
-                _timer.Enabled = true;
+                // Запуск таймера (after Dispose the timer is null and is not re-armed).
+                if (_timer != null)
+                    _timer.Enabled = true;
 
                 Monitor.Exit(_lock);
             }

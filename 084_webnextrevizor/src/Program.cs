@@ -151,6 +151,8 @@ namespace webnext_revizor
             // The web core's list engine, which the modules' print providers (tree and list printing) and
             // list operations open their lists with: the lists of this host are kept in the core's list cache.
             builder.RegisterGeneric(typeof(ListCacheListProvider<,,>)).As(typeof(Allabex.Core.WebNext.Models.List.ListProvider<,,>));
+            // The users' tree of the core's UsersGroups and UsersTreeList (no adapter, so not made unregistered).
+            builder.RegisterType<Allabex.Core.DomainObjects.Adapters.UsersGroupsTreeAdapter>().AsSelf();
             // 050's cleaner of the list cache, on the schedule of the section "ListCache" (Interval, DailyAtHourAndMinute), with the scheduler it asks for.
             builder.RegisterType<Allabex.WebNext.istCache.Services.ListCacheCleaner>().As<IHostedService>().SingleInstance();
             builder.RegisterType<Allabex.WorkScheduler.DailySchedulerService>().As<Allabex.WorkScheduler.ISchedulerService>();

@@ -251,7 +251,7 @@ public class ListCacheSQLiteAdapter : CacheSQLiteBaseAdapter, IListCacheSQLiteAd
         string selectedColumns = "t.*";
         if (columns is not null)
         {
-            string[] filteredColumns = columns.Where(c => tableInfo.Columns.Contains(c)).Select(c => "t.[" + c + "]").ToArray();
+            string[] filteredColumns = columns.Where(c => c != null && tableInfo.Columns.Contains(c)).Select(c => "t.[" + c + "]").ToArray();
             selectedColumns = $"t.{COLUMN_ID}, " + string.Join(", ", filteredColumns);
         }
         

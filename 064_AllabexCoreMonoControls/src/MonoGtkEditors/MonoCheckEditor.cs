@@ -308,6 +308,9 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
                     return;
 
                 this.checkedValue = value;
+                // The box shows the value (a bound cell's): true or 1 (as the toggle gives) checks it.
+                var text = Convert.ToString(value);
+                this.Checked = text == "1" || string.Equals(text, bool.TrueString, StringComparison.OrdinalIgnoreCase);
             }
         }
 

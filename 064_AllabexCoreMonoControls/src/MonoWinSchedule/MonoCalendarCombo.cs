@@ -26,6 +26,7 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
             // Each '#' takes one digit, so the mask holds a date such as 05.03.2024 in day, month,
             // year order.
             m_dateTimeEditorWidget.Entry.Mask = @"##.##.####";
+            m_dateTimeEditorWidget.Entry.TextChanged += OnEntryTextChanged;
 
             this.Add(m_dateTimeEditorWidget);
         }
@@ -109,9 +110,9 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
                 {
                     m_value = value;
                     // A non-DateTime value, null included, shows today's date in the entry.
-                    this.m_dateTimeEditorWidget.Entry.Text = GetDate(m_value is DateTime ? (DateTime)m_value : DateTime.Now);
-                    // This overwrites the entry text just set with m_value.ToString(), and it
-                    // throws when m_value is null.
+                    InternalSetText(GetDate(m_value is DateTime ? (DateTime)m_value : DateTime.Now));
+                    // This overwrites the entry text just set with m_value.ToString(); a null value
+                    // keeps it.
                     UpDateComboTextFromValue();
                     FireEvent(CalendarComboEventIds.ValueChanged, System.EventArgs.Empty);
                 }
@@ -149,8 +150,9 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
         }
         private void UpDateComboTextFromValue()
         {
-            // Requires a non-null m_value; the Format setter reaches this even when Value has
-            // never been set.
+            // The Format setter reaches this before any Value is set: with no value the text stays.
+            if (this.m_value == null)
+                return;
             this.InternalSetText(this.m_value.ToString());
             this.m_dateTimeEditorWidget.QueueDraw();
         }
@@ -374,7 +376,24 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 
         void InternalSetText(string newText)
         {
+            m_settingText = true;
             this.m_dateTimeEditorWidget.Entry.Text = newText;
+            m_settingText = false;
+        }
+
+        bool m_settingText;
+
+        /// <summary>
+        /// A day typed in full or picked in the drop-down calendar (dd.MM.yyyy, as the mask holds it) becomes the value;
+        /// the text the value itself puts in the entry is not read back.
+        /// </summary>
+        void OnEntryTextChanged(object sender, EventArgs e)
+        {
+            DateTime day;
+            if (m_settingText || !DateTime.TryParseExact(m_dateTimeEditorWidget.Entry.Text, "dd.MM.yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out day))
+                return;
+            if (!(m_value is DateTime && ((DateTime)m_value).Date == day))
+                Value = day;
         }
 
         protected virtual void OnCalendarLookAttach(MonoCalendarLook newLook, MonoCalendarLook oldLook)

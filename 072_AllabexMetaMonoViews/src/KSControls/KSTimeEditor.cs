@@ -237,6 +237,15 @@ namespace Allabex.Meta.MonoViews.KSControls
             // Formatting is enabled only on the first binding, and only once a binding context
             // exists.
             if (DataBindings.Count > 0 && BindingContext != null) DataBindings[0].FormattingEnabled = true;
+
+            // The cell keeps the time as hours.minutes (see OnValidating); it is shown as that time, not as now.
+            if (DataBindings.Count == 0) return;
+            DataBindings[0].Format += (sender, e) =>
+            {
+                if (e.Value is decimal)
+                    e.Value = DateTime.Today.AddHours((double)decimal.Truncate((decimal)e.Value)).AddMinutes((double)((decimal)e.Value % 1 * 100));
+            };
+            DataBindings[0].ReadValue();
         }
 
         public void LoadProfile()

@@ -49,7 +49,7 @@ namespace Allabex.Meta.MonoViews.UI {
             this.ubOK.Click += (o, args) => {
                 // Only a changed and ticked box turns the prompt off; the save is forced so the
                 // choice survives a restart.
-                if (m_checkChanged && (bool)this.ultraCheckEditor1.CheckedValue) {
+                if (m_checkChanged && Convert.ToBoolean(this.ultraCheckEditor1.CheckedValue)) {
                     CustomSettings<SystemSettings, PlatformConfigSection>.Config.UseAdditionalDictionaryFilter = false;
                     CustomSettings<SystemSettings, PlatformConfigSection>.Instance.ForceSaveConfiguration();
                 }
@@ -63,7 +63,7 @@ namespace Allabex.Meta.MonoViews.UI {
             this.ultraTextEditor1.KeyPress += (o, args) => {
                 // Enter repeats the OK path, settings save included; keep both paths in step.
                 if (args.KeyChar == '\r') {
-                    if (m_checkChanged && (bool)this.ultraCheckEditor1.CheckedValue) {
+                    if (m_checkChanged && Convert.ToBoolean(this.ultraCheckEditor1.CheckedValue)) {
                         CustomSettings<SystemSettings, PlatformConfigSection>.Config.UseAdditionalDictionaryFilter = false;
                         CustomSettings<SystemSettings, PlatformConfigSection>.Instance.ForceSaveConfiguration();
                     }
