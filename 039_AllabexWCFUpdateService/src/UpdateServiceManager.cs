@@ -648,7 +648,7 @@ namespace Allabex.WCF.UpdateService
 				}
 				else
 				{
-					LockedFile lockedFile = UpdateService.LockedFiles.Where(file => file.FilePath.StartsWith(path, StringComparison.CurrentCultureIgnoreCase)).SingleOrDefault();
+					LockedFile lockedFile = UpdateService.LockedFiles.Where(file => file.FilePath.StartsWith(path, StringComparison.CurrentCultureIgnoreCase)).FirstOrDefault();
 					if (lockedFile != null)
 						return true;
 					return false;
@@ -664,7 +664,7 @@ namespace Allabex.WCF.UpdateService
 		{
 			try
 			{
-				return UpdateService.LockedFiles.Where(file => file.FilePath.StartsWith(dir, StringComparison.CurrentCultureIgnoreCase)).Select(file => file.FilePath.Replace(dir, "").Trim(new char[]{'\\'})).ToArray();
+				return UpdateService.LockedFiles.Where(file => file.FilePath.StartsWith(dir, StringComparison.CurrentCultureIgnoreCase)).Select(file => file.FilePath.Replace(dir, "").Trim(new char[]{'\\', Path.DirectorySeparatorChar})).ToArray();
 			}
 			catch (Exception error)
 			{

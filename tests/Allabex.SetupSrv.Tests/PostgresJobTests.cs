@@ -108,6 +108,26 @@ public sealed class PostgresJobTests : IDisposable
     }
 
     [Fact]
+    public async Task ExecuteUpdate_CheckScriptAsksTheUser_ANoAnswerStopsThePatch()
+    {
+        _setup.Server.Put("packages/pkP/setupsrv.ini", "guid=pkP\r\npackagetype=1\r\ndbmsType=2\r\ntypeversion=5;1.1\r\nbuild=0301\r\ntitle=Patch\r\nname=setupsrv.ini\r\nFILE=3;c.fc;Check;utf8\r\nFILE=1;p.fc;Script\r\n");
+        _setup.Server.Put("packages/pkP/c.fc", Setup.Fc(("c.sql", "select 0, 'Продолжить?', 'Да', 'Нет'")));
+        _setup.Server.Put("packages/pkP/p.fc", Setup.Fc(("p.sql", "create table dbo.t (a int);\n")));
+        var manager = _setup.Manager();
+        var task = Task();
+        task.WriteToLog = true;
+        var asked = new List<string>();
+        task.OnUserQuery += q => { asked.Add(q.Message); manager.AnswerQuery(q.Id, 0, 0); };
+
+        var result = await manager.ExecuteUpdateAsync(task);
+
+        Assert.Equal(new[] { "Продолжить?" }, asked);
+        Assert.StartsWith("Завершено с ошибками", result);
+        Assert.Contains("Пользователь не согласен с условиями.", await manager.GetStatusMessageAsync(task.UniqueName));
+        Assert.Equal(DBNull.Value, Sql(_db, "select to_regclass('dbo.t')::text"));
+    }
+
+    [Fact]
     public async Task CheckTask_MissingDatabase_ConnectionError()
     {
         var task = await _setup.Manager().CheckTaskAsync(Task(_db + "_none"), Array.Empty<UpdatePackage>());

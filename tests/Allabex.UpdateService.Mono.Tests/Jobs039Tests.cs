@@ -67,13 +67,32 @@ namespace Allabex.UpdateService.Mono.Tests
             Assert.IsType<Exception>(Call(service, "GetApplicationList", new CredentialInfo { UserName = "admin", Password = "x" }));
         }
 
+        [Fact]
+        public void AdminMethod_LocksTheFilesOfAFolderUntilUnlocked()
+        {
+            var service = new WcfUpdateService();
+            string dir = Path.Combine(WcfFixture.Root, "Locks");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "a.txt"), "a");
+            File.WriteAllText(Path.Combine(dir, "b.txt"), "b");
+
+            Call(service, "LockPath", Admin, dir);
+            Assert.True((bool)Call(service, "PathLocked", Admin, dir));
+            Assert.Equal(new[] { "a.txt", "b.txt" }, ((string[])Call(service, "GetLockedFiles", Admin, dir)).OrderBy(f => f));
+            Assert.Throws<IOException>(() => File.OpenWrite(Path.Combine(dir, "a.txt")).Dispose());
+            Call(service, "UnlockPath", Admin, dir);
+            Assert.False((bool)Call(service, "PathLocked", Admin, dir));
+            File.OpenWrite(Path.Combine(dir, "a.txt")).Dispose();
+        }
+
         private static object Call(WcfUpdateService service, string method, params object[] args)
         {
             var formatter = new BinaryFormatter();
             using (var ms = new MemoryStream())
             {
                 formatter.Serialize(ms, args);
-                return formatter.Deserialize(new MemoryStream(service.ExecuteAdminMethod(method, ms.ToArray())));
+                byte[] result = service.ExecuteAdminMethod(method, ms.ToArray());
+                return result == null ? null : formatter.Deserialize(new MemoryStream(result));
             }
         }
     }

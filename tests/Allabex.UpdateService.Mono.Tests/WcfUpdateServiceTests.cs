@@ -4,11 +4,15 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Net;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
 using System.Text;
 using Allabex.WCF.Common;
 using wcf::Allabex.WCF.UpdateService;
 using Allabex.WCF.UpdateService.Common;
 using wcf::Allabex.WCF.UpdateService.Configuration;
+using Allabex.WCF.Services.Configuration;
 using Xunit;
 using UpdateServiceClient = Allabex.WCF.UpdateService.Client.UpdateService;
 using WcfUpdateService = wcf::Allabex.WCF.UpdateService.UpdateService;
@@ -80,6 +84,42 @@ namespace Allabex.UpdateService.Mono.Tests
         }
 
         [Fact]
+        public void Client_ConnectsWithASessionCookieAndDisconnectsByIt()
+        {
+            var events = new List<ConnectionEventArgs>();
+            ConnectionEventHandler onEvent = (s, e) => events.Add(e);
+            WcfUpdateService.ClientConnected += onEvent;
+            WcfUpdateService.ClientDisconnected += onEvent;
+            var server = new UpdateServiceServer();
+            server.Start();
+            var factory = new ChannelFactory<IUpdateService>(new BasicHttpBinding(), "http://127.0.0.1:8339/UpdateService");
+            try
+            {
+                var channel = factory.CreateChannel();
+                Assert.True(channel.Connect(new ClientInfo()));
+                // the session id goes back as the response's Set-Cookie; Mono's client does not show response headers
+                string cookie = ConnectionManager.Sessions.Single().SessionId;
+                using (new OperationContextScope((IContextChannel)channel))
+                {
+                    var request = new HttpRequestMessageProperty();
+                    request.Headers[HttpRequestHeader.Cookie] = cookie;
+                    OperationContext.Current.OutgoingMessageProperties[HttpRequestMessageProperty.Name] = request;
+                    channel.Disconnect();
+                }
+                Assert.Empty(ConnectionManager.Sessions);
+                Assert.Equal(new[] { ConnectionAction.Connect, ConnectionAction.Disconnect }, events.Select(e => e.Action).ToArray());
+                Assert.All(events, e => Assert.Equal(cookie, e.ClientSessionId));
+            }
+            finally
+            {
+                factory.Abort();
+                server.Stop();
+                WcfUpdateService.ClientConnected -= onEvent;
+                WcfUpdateService.ClientDisconnected -= onEvent;
+            }
+        }
+
+        [Fact]
         public void ZippedFile_IsCachedAndVersionLockedDuringDownload()
         {
             WcfUpdateService.Start();
@@ -104,6 +144,26 @@ namespace Allabex.UpdateService.Mono.Tests
             {
                 WcfUpdateService.AfterUpdate2 -= onAfter;
             }
+        }
+
+        [Fact]
+        public void CachedFile_IsDroppedWhenItsUpdateFileChanges()
+        {
+            string source = Path.Combine(VersionDir, "cached.txt");
+            string cached = Path.Combine(Root, "Cache", "App", "1.0.0.0", "cached.txt.cache");
+            File.WriteAllText(source, "old");
+            WcfUpdateService.Start();
+            var service = new WcfUpdateService();
+            service.GetUpdateFile("App", V1, "cached.txt", true);
+            Assert.True(File.Exists(cached));
+
+            File.WriteAllText(source, "newer");
+            for (int i = 0; i < 100 && File.Exists(cached); i++)
+                System.Threading.Thread.Sleep(100);
+
+            Assert.False(File.Exists(cached));
+            using (var gz = new GZipStream(new MemoryStream(service.GetUpdateFile("App", V1, "cached.txt", true).Content), CompressionMode.Decompress))
+                Assert.Equal("newer", new StreamReader(gz).ReadToEnd());
         }
 
         [Fact]

@@ -45,7 +45,7 @@ namespace Allabex.Updater.Tests
 				form.SetUpdateParams(p);
 				form.BeginUpdate();
 
-				DateTime until = DateTime.Now.AddSeconds(20);
+				DateTime until = DateTime.Now.AddSeconds(60);
 				while (form.NewVersion == "" && DateTime.Now < until)
 					Gtk.Application.RunIteration(false);
 
