@@ -320,6 +320,7 @@ namespace Allabex.Core.MonoViews
                 // appears. Background mode waits for authentication instead.
                 if (AppUpdate.Mode == UpdateMode2.UpdateBeforeStart)
                     AppUpdate.StartUpdate();
+                Authenticated += Update_SmartApplication_Authenticated;
             }
             catch (Exception ex)
             {

@@ -29,8 +29,18 @@ namespace Allabex.Budget.MonoViews.UI
 		{
 		}
 
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			m_comboEditor = GetControlByCode(REPLACE_FIELD_CONTROL) as KSComboEditor2;
+			if (m_comboEditor != null)
+				m_comboEditor.SelectionChanged += OnReplaceFieldSelectionChanged;
+		}
+
 		protected override void OnFormClosed(MonoFormClosedEventArgs e)
 		{
+			if (m_comboEditor != null)
+				m_comboEditor.SelectionChanged -= OnReplaceFieldSelectionChanged;
 			base.OnFormClosed(e);
 		}
 

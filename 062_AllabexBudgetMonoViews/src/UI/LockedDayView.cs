@@ -1106,6 +1106,7 @@ namespace Allabex.Budget.MonoViews.UI
 			closeMonthTool.SharedProps.Caption = "Закрыть месяц";
 			saveTool.SharedProps.Caption = "Сохранить";
 			utmBudgetAccount.Tools.AddRange(new ToolBase[] { openMonthTool, closeMonthTool, saveTool });
+			utmBudgetAccount.ToolClick += ultraToolbarsManager_ToolClick;
 			// 
 			// _ultraTabPageControl1_Toolbars_Dock_Area_Right
 			// 
@@ -1252,6 +1253,7 @@ namespace Allabex.Budget.MonoViews.UI
 			openTool.SharedProps.Caption = "Открыть";
 			closeTool.SharedProps.Caption = "Закрыть";
 			utmBudgetAccountAll.Tools.AddRange(new ToolBase[] { openTool, closeTool });
+			utmBudgetAccountAll.ToolClick += ultraToolbarsManager_ToolClick;
 			// 
 			// _ultraTabPageControl2_Toolbars_Dock_Area_Right
 			// 
@@ -1318,6 +1320,7 @@ namespace Allabex.Budget.MonoViews.UI
 			settingsTool.SharedProps.Caption = "Настройки";
 			exitTool.SharedProps.Caption = "Выход";
 			utmLockedDay.Tools.AddRange(new ToolBase[] { settingsTool, exitTool });
+			utmLockedDay.ToolClick += ultraToolbarsManager_ToolClick;
 			// 
 			// _LockedDayView_Toolbars_Dock_Area_Left
 			// 

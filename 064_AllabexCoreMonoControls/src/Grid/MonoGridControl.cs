@@ -1243,6 +1243,9 @@ namespace Allabex.Core.MonoControls.Grid
 						{
 							Rows.Remove(Rows[i]);
 						}
+						// The list is given anew (a data view's new filter or sort, a cleared table): its items are read again.
+						foreach (object item in (IList)sender)
+							Rows.Add(new MonoGridRow(this, (ICustomTypeDescriptor)item));
 						break;
 
 					case ListChangedType.ItemAdded:

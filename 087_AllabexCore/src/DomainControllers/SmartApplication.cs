@@ -137,6 +137,11 @@ namespace Allabex.Core.DomainControllers
             remove { m_afterClosing -= value; }
         }
 
+        /// <summary>
+        /// The user has signed in and the application is to run (the licence, where used, granted).
+        /// </summary>
+        public event EventHandler Authenticated;
+
         #region Start
 
         /// <summary>
@@ -191,6 +196,7 @@ namespace Allabex.Core.DomainControllers
             if (ApplicationState.UseLicensing && !CheckLicence())
                 return false;
             ApplicationState.IsRunning = true;
+            Authenticated?.Invoke(this, EventArgs.Empty);
             return true;
         }
 

@@ -29,6 +29,17 @@ namespace Allabex.Svod.DomainModels.Planner
 
         private readonly LoadDataProxy m_loadDataProxy = new LoadDataProxy();
 
+        public PlannerEditModel()
+        {
+        }
+
+        /// <summary>The model of the task <paramref name="identifier"/> over <paramref name="dataSource"/>, as the planner list asks for it.</summary>
+        public PlannerEditModel(DataSource dataSource, PlannerEditIdentifier identifier)
+        {
+            DataSource = dataSource;
+            OutcomeIdentifier = identifier;
+        }
+
         public DataSource DataSource { get; set; }
 
         /// <summary>The entity of the task's list (PLANNER, as the planner list makes the model), which a saved task reloads.</summary>

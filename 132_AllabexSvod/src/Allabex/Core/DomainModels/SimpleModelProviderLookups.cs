@@ -53,7 +53,7 @@ namespace Allabex.Core.DomainModels
             /// A new model of type <typeparamref name="T"/> for the entity <paramref name="entityID"/> and the outcome
             /// <paramref name="identifier"/> over the data source <paramref name="parent"/>: the model's constructor
             /// with the most parameters that all take one of these values (by type, in this order) makes it; a model
-            /// with no such constructor is made as <see cref="SimpleModelProvider.ResolveModel{T}(object)"/> makes it.
+            /// with no such constructor is made with its dependencies and given them (<see cref="Allabex.Svod.DomainModels.SvodStaticModelProvider"/>).
             /// </summary>
             public static T ResolveModel<T>(object parent, string entityID, IOutcomeIdentifier identifier) where T : class
             {
@@ -83,7 +83,8 @@ namespace Allabex.Core.DomainModels
                     if (matched)
                         return (T)constructor.Invoke(arguments);
                 }
-                return SimpleModelProvider.ResolveModel<T>(parent);
+                // one that takes none of them (its dependencies, or nothing) is made as the static tasks' models are
+                return Allabex.Svod.DomainModels.SvodStaticModelProvider.ResolveModelAsync<T>(parent as Allabex.Core.Data.DataSource, entityID, identifier).GetAwaiter().GetResult();
             }
 
             /// <summary>The key of the first open model of type <typeparamref name="T"/> that matches; null when there is none.</summary>
