@@ -32,6 +32,10 @@ public class EvaluationTests
     {
         Assert.Equal("big", Calculate(Server("CASE WHEN Round({@1} * 2 + 1, 0) > 10 THEN 'big' ELSE 'small' END"), 7));
         Assert.Equal(15.0, Calculate("<string>Sum([@1])</string>", new List<double> { 4, 5, 6 }));
+        // an aggregate over an expression takes the list element by element (the condition's too)
+        Assert.Equal(11.0, Calculate("<string>Summaif([@1] > 4, [@1])</string>", new List<double> { 4, 5, 6 }));
+        // a delimiter left out trims the spaces (the lookup fills the optional parameter)
+        Assert.Equal("a", Calculate(Server("Trim('  a  ')"), 7));
     }
 
     [Fact]

@@ -3,6 +3,7 @@ using System.Net.Http.Headers;
 using System.Text.Json.Nodes;
 using Allabex.ServiceFias.Data;
 using Allabex.ServiceFias.Formats;
+using Allabex.ServiceFias.Options;
 using Allabex.ServiceFias.UpdateData;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
@@ -40,6 +41,14 @@ public class ServiceFiasTests(FiasFixture fx)
         var street = json["objects"]![0]!;
         Assert.Equal("Ленина", (string)street["formalName"]);
         Assert.Equal("Улица", (string)street["longTypeName"]);
+    }
+
+    // an object not found by its OKATO is looked up by its KLADR code, then by its name
+    [Fact]
+    public async Task GetAdrObjectElement_FallsBackFromOkatoToKladrAndName()
+    {
+        Assert.Equal(G(17), (string)(await Get("api/GetAdrObjectElement?level=7&okato=0&kladr=77000000000123"))["objects"]![0]!["aoGuid"]);
+        Assert.Equal(G(31), (string)(await Get($"api/GetAdrObjectElement?level=10&okato=0&name=5&strong=1&parentGuid={G(17)}"))["objects"]![0]!["aoGuid"]);
     }
 
     [Fact]
@@ -152,5 +161,42 @@ public class ServiceFiasTests(FiasFixture fx)
         await fx.Factory.Services.GetRequiredService<LoadData>()
             .LoadFromLocalDirectoryAsync(new GarFormat(), db, new HistoryInfo { VersionID = 20240101 }, dir, default);
         Assert.False(File.Exists(stale));
+    }
+
+    // With LoadingDataExtract the archive is unpacked first; with CodeRegions only the listed regions' folders are loaded.
+    [Fact]
+    public async Task ExtractedLoad_TakesTheConfiguredRegions_HouseMissedByOkatoIsFoundByKladr()
+    {
+        var name = "gar_regions_" + Guid.NewGuid().ToString("N")[..8];
+        var cs = $"Host=127.0.0.1;Database={name};Username=postgres;Password=postgres";
+        Scalar(cs.Replace(name, "postgres") + ";Pooling=false", $"create database {name}");
+        CreateStructure.Create(cs);
+        var dir = Directory.CreateDirectory(Path.Combine(fx.Root, "regions")).FullName;
+        Zip(Path.Combine(dir, "20231215_gar_xml.zip"),
+            ("77/AS_ADDR_OBJ_20231215_6.XML", "<ADDRESSOBJECTS>" + Obj(7, "Чехова", "ул", 8) + "</ADDRESSOBJECTS>"),
+            ("78/AS_ADDR_OBJ_20231215_7.XML", "<ADDRESSOBJECTS>" + Obj(8, "Пушкина", "ул", 8) + "</ADDRESSOBJECTS>"),
+            ("78/AS_HOUSES_20231215_8.XML", $"<HOUSES><HOUSE ID=\"9\" OBJECTID=\"900\" OBJECTGUID=\"{G(900)}\" HOUSENUM=\"5\" ISACTUAL=\"1\" ISACTIVE=\"1\" /></HOUSES>"),
+            ("78/AS_HOUSES_PARAMS_20231215_9.XML", "<PARAMS><PARAM ID=\"1\" OBJECTID=\"900\" TYPEID=\"10\" VALUE=\"7800000000001\" /></PARAMS>"),
+            ("78/AS_ADM_HIERARCHY_20231215_10.XML", "<ITEMS><ITEM ID=\"9\" OBJECTID=\"900\" PARENTOBJID=\"800\" REGIONCODE=\"78\" ISACTIVE=\"1\" /></ITEMS>"));
+        var options = fx.Factory.Services.GetRequiredService<ServiceFiasOptions>();
+        (options.LoadingDataExtract, options.CodeRegions) = (true, "78");
+        try
+        {
+            await using (var db = DataProvider.GetDbClient(cs))
+                await fx.Factory.Services.GetRequiredService<LoadData>().LoadFromLocalDirectoryAsync(new GarFormat(), db, new HistoryInfo(), dir, default);
+            Assert.Equal("Пушкина", Scalar(cs, "select string_agg(name, ',') from addr_obj"));
+            Assert.Equal(20231215, Convert.ToInt32(Scalar(cs, "select max(versionid) from history")));
+            Assert.Empty(Directory.GetFileSystemEntries(dir));
+            // a house not found by its OKATO is looked up by its KLADR code
+            options.Gar.ConnectionString = cs;
+            var house = await Get("api/GetAdrObjectElement?useGar=1&level=10&okato=40000000000&kladr=7800000000001");
+            Assert.Equal(G(900), (string)house["objects"]![0]!["aoGuid"]);
+        }
+        finally
+        {
+            (options.LoadingDataExtract, options.CodeRegions, options.Gar.ConnectionString) = (false, "", fx.GarCs);
+            Npgsql.NpgsqlConnection.ClearAllPools();
+            Scalar(cs.Replace(name, "postgres") + ";Pooling=false", $"drop database {name} with (force)");
+        }
     }
 }

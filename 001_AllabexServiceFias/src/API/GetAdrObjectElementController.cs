@@ -118,6 +118,9 @@ namespace Allabex.ServiceFias.API
                     var sql = query.GetQueryWithCount();
                     ds = dbClient.ExecuteDataSet(sql);
                     count1 = ds.Tables[1].Rows.Count;
+
+                    query.Join.Remove("left join apartaments_params ap on ap.objectid = a.objectid ");
+                    query.Where.Remove($"ap.typeid = 6 and ap.value = '{EscapeSql(filters.Okato)}'");
                 }
 
                 if (count1 == 0 && filters.Kladr != null)
@@ -128,6 +131,9 @@ namespace Allabex.ServiceFias.API
                     var sql = query.GetQueryWithCount();
                     ds = dbClient.ExecuteDataSet(sql);
                     count1 = ds.Tables[1].Rows.Count;
+
+                    query.Join.Remove("left join apartaments_params ap on ap.objectid = a.objectid");
+                    query.Where.Remove($"ap.typeid = 10 and ap.value = '{EscapeSql(filters.Kladr)}' ");
                 }
 
                 if (count1 == 0 && filters.Name != null)
@@ -280,6 +286,9 @@ namespace Allabex.ServiceFias.API
                     var sql = query.GetQueryWithCount();
                     ds = dbClient.ExecuteDataSet(sql);
                     count1 = ds.Tables[1].Rows.Count;
+
+                    query.Join.Remove("left join houses_params hp on hp.objectid = h.objectid");
+                    query.Where.Remove($"hp.typeid = 6 and hp.value = '{EscapeSql(filters.Okato)}'");
                 }
 
                 if (count1 == 0 && filters.Kladr != null)
@@ -290,6 +299,9 @@ namespace Allabex.ServiceFias.API
                     var sql = query.GetQueryWithCount();
                     ds = dbClient.ExecuteDataSet(sql);
                     count1 = ds.Tables[1].Rows.Count;
+
+                    query.Join.Remove("left join houses_params hp on hp.objectid = h.objectid");
+                    query.Where.Remove($"hp.typeid = 10 and hp.value = '{EscapeSql(filters.Kladr)}'");
                 }
 
                 if (count1 == 0 && filters.Name != null)
@@ -400,6 +412,7 @@ namespace Allabex.ServiceFias.API
                     var sql = query.GetQueryWithCount();
                     ds = dbClient.ExecuteDataSet(sql);
                     count1 = ds.Tables[1].Rows.Count;
+                    query.Where.Remove($"okato = '{EscapeSql(filters.Okato)}'");
                 }
 
                 if (count1 == 0 && filters.Name != null)
@@ -621,6 +634,7 @@ namespace Allabex.ServiceFias.API
                     var sql = query.GetQueryWithCount();
                     ds = dbClient.ExecuteDataSet(sql);
                     count1 = ds.Tables[1].Rows.Count;
+                    query.Where.Remove($"okato = '{EscapeSql(filters.Okato)}'");
                 }
 
                 if (count1 == 0 && filters.Kladr != null)
@@ -630,6 +644,7 @@ namespace Allabex.ServiceFias.API
                     var sql = query.GetQueryWithCount();
                     ds = dbClient.ExecuteDataSet(sql);
                     count1 = ds.Tables[1].Rows.Count;
+                    query.Where.Remove($"code = '{EscapeSql(filters.Kladr)}'");
                 }
 
                 if (count1 == 0 && filters.Name != null)

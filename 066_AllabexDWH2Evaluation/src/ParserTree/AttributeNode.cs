@@ -51,7 +51,9 @@ namespace Allabex.DWH2.Evaluation.ParserTree
                ValueType = ValueType.GetGenericArguments()[0];
                ListValueType = typeof(List<>).MakeGenericType(ValueType);
             }
-            
+            // an argument typed by its element still reads a list value element by element
+            else if (IsInAggregate)
+                ListValueType = typeof(List<>).MakeGenericType(ValueType);
         }
 
         public override string Translate()

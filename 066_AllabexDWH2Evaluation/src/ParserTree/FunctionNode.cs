@@ -219,7 +219,7 @@ namespace Allabex.DWH2.Evaluation.ParserTree
 				else
 				{
 					if (i > ParamNodes.Count - 1)
-						return false;
+						return parameters[i].IsOptional;
 
 					if (!EvalConverter.CompareTypes(ParamNodes[i].ValueType, type))
 					{
@@ -274,6 +274,8 @@ namespace Allabex.DWH2.Evaluation.ParserTree
 				else
 				{
 					// Обычный тип
+					if (i >= Parameters.Count && mParams[i].IsOptional)
+						Parameters.Add(mParams[i].DefaultValue);
 					object param = Parameters[i];
 					if (!EvalConverter.CastParameter(ref param, mParams[i].ParameterType))
 					{
