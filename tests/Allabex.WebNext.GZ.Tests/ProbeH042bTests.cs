@@ -1,0 +1,47 @@
+using Newtonsoft.Json.Linq;
+
+namespace Allabex.WebNext.GZ.Tests;
+
+/// <summary>
+/// Jobs of the modules 049 joins (042, 046) that no other test ran on the program's host.
+/// </summary>
+public class ProbeH042bTests
+{
+    private static string Sql(string file) => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../", file));
+
+    /// <summary>
+    /// The budget module answers on the program's host (049 registers BudgetModule and WebBudgetModule; 042/sql/budget.sql):
+    /// the budgets and their accounts as a hierarchy.
+    /// </summary>
+    [Fact]
+    public async Task BudgetHierarchy_IsLoaded_OnTheProgramsHost()
+    {
+        await using var host = await TorgiHost.StartAsync(Sql("042_AllabexWebNextBudget/sql/budget.sql") + """
+            insert into budget.budgets (link, link_up, code, name) values (1, null, '01', 'Город');
+            insert into budget.accounts (link, budget_link, account, name, handler) values (10, 1, '03001', 'Счет города', 'ivanov');
+            """);
+
+        var (status, text) = await host.PostAsync("/BudgetHierarchy/LoadOutcome", new { });
+
+        Assert.True(status == 200, text);
+        Assert.Equal(["B:01", "A:03001"], JArray.Parse(text).Select(node => $"{node["kind"]}:{node["code"]}"));
+    }
+
+    /// <summary>
+    /// The signatures already put on a document are read back with its text (Sign/GetOpenData, 046/sql/sign.sql).
+    /// </summary>
+    [Fact]
+    public async Task SignaturesPutOnADocument_AreReadBack()
+    {
+        await using var host = await TorgiHost.StartAsync(Sql("046_AllabexWebNext/sql/sign.sql") + """
+            insert into dbo.sign_documents values ('PAY', '102', 'Платеж 102', null, false, null);
+            insert into dbo.sign_signatures (obj_code, link, signature, signed_info_type, cert_serial, hash_alg_oid) values ('PAY', '102', 'c2ln', 1, 'AB01', '1.2.643.7.1.1.2.2');
+            """);
+
+        var (status, text) = await host.PostAsync("/Sign/GetOpenData", new { objCode = "PAY", links = new[] { "102", "103" } });
+
+        Assert.True(status == 200, text);
+        var item = JObject.Parse(text)["data"]!.Single();
+        Assert.Equal(("102", "Платеж 102", "c2ln", "AB01"), ((string)item["link"], (string)item["data"], (string)item["signature"], (string)item["serial"]));
+    }
+}
