@@ -42,17 +42,19 @@ namespace Allabex.Svod.DomainModels
         /// <summary>The external databases by their link.</summary>
         public SerializableDictionary<int, DataSource> ExternalDataSources { get; set; }
 
-        /// <summary>Reads the map of the main database <paramref name="dataSource"/> (null: the one the map was made with).</summary>
+        /// <summary>Reads the map of the main database <paramref name="dataSource"/> (null: the one the map was made with, else the one the user logged in to).</summary>
         public void Fill(IBackgroundHandler backgroundHandler, DataSource dataSource = null)
         {
             FillAsync(dataSource, CancellationToken.None).GetAwaiter().GetResult();
         }
 
-        /// <summary>Reads the map of the main database <paramref name="dataSource"/> (null: the one the map was made with).</summary>
+        /// <summary>Reads the map of the main database <paramref name="dataSource"/> (null: the one the map was made with, else the one the user logged in to).</summary>
         public async Task FillAsync(DataSource dataSource, CancellationToken cancellationToken = default)
         {
             if (dataSource == null && m_dataSourceProvider != null)
                 dataSource = await m_dataSourceProvider.GetMainDataSourceAsync(cancellationToken).ConfigureAwait(false);
+            // a map made with nothing (the screens' and commands' own) reads the database the user logged in to
+            dataSource ??= Allabex.Svod.Utils.SvodApplication.CurrentUser?.OriginalDataSource;
             if (dataSource == null)
                 throw new InvalidOperationException("The main database of the map of the databases is not given");
             m_mainDataSource = dataSource;

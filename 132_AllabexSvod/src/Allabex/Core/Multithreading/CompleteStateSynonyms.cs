@@ -20,7 +20,8 @@ namespace Allabex.Core.Multithreading
             public static CompleteState SUCCESS => CompleteState.Success;
             public static CompleteState CompleteWithoutError => CompleteState.Success;
             public static CompleteState BACKGROUND_TASK_OK => CompleteState.Success;
-            public static CompleteState Fail => CompleteState.Failed;
+            /// <summary>A command that stopped short (returned false): the only state besides success a completion callback gets (a thrown error goes to the failure callback).</summary>
+            public static CompleteState Fail => CompleteState.Canceled;
             public static CompleteState Error => CompleteState.Failed;
             public static CompleteState Cancel => CompleteState.Canceled;
         }
