@@ -29,7 +29,10 @@ namespace Allabex.Core.MonoControls.Dialogs
 			
 			if (Dialog != null) 
 			{
-				switch (Dialog.Run ()) 
+				int response = Dialog.Run ();
+				// The dialog is closed once answered (Run leaves it on the screen).
+				Dialog.Hide ();
+				switch (response) 
 				{
 					case (int)ResponseType.Ok:
 						status = MonoDialogResult.OK;

@@ -20,11 +20,11 @@ namespace Allabex.Core.MonoControls.Dialogs
 
 		public FolderBrowserDialog()
 		{
-			// The OK button uses response 0 and the cancel button uses response 1, so ShowDialog
-			// maps both to Cancel.
 			Dialog = new Gtk.FileChooserDialog (string.Empty, null, Gtk.FileChooserAction.SelectFolder);
-			this.Dialog.AddButton ("OK", 0);
-			this.Dialog.AddButton ("Отмена", 1);
+			this.Dialog.AddButton ("OK", (int)ResponseType.Ok);
+			this.Dialog.AddButton ("Отмена", (int)ResponseType.Cancel);
+			// OK takes the folder picked as the selected path.
+			this.Dialog.Response += (o, args) => { if (args.ResponseId == ResponseType.Ok) SelectedPath = ((Gtk.FileChooserDialog)Dialog).Filename; };
 		}
 		
 		public bool ShowNewFolderButton {
@@ -55,6 +55,9 @@ namespace Allabex.Core.MonoControls.Dialogs
 			set {
 				m_selectedPath = value ?? string.Empty;
 				m_selectedPathNeedsCheck = false;
+				// The dialog opens at it.
+				if (m_selectedPath.Length > 0)
+					((Gtk.FileChooserDialog)Dialog).SetFilename (m_selectedPath);
 			}
 		}
 		

@@ -7,9 +7,8 @@ namespace Allabex.Core.MonoControls.Dialogs
 		public SaveFileDialog()
 		{
 			Dialog = new FileChooserDialog (string.Empty, null, Gtk.FileChooserAction.Save);
-			// Uses responses 0 and 1, which ShowDialog maps to Cancel.
-			Dialog.AddButton ("Сохранить", 0);
-			Dialog.AddButton ("Отмена", 1);
+			Dialog.AddButton ("Сохранить", (int)ResponseType.Ok);
+			Dialog.AddButton ("Отмена", (int)ResponseType.Cancel);
 		}
 	}
 }

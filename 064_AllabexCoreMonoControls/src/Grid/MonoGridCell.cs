@@ -14,7 +14,9 @@ namespace Allabex.Core.MonoControls.Grid
 	{
 		private readonly MonoCellsCollection cells;
 		private readonly MonoGridColumn column;
-		private Color foreColor = SystemColors.WindowText;
+		// The colour's value, not the named system colour: the column writes it into the cell's markup
+		// as HTML, and a system colour's HTML is a name ("windowtext") the markup does not take.
+		private Color foreColor = Color.FromArgb(SystemColors.WindowText.ToArgb());
 
 		public MonoGridCell(MonoCellsCollection cells, MonoGridColumn column)
 		{
