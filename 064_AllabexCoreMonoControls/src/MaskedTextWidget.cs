@@ -26,6 +26,14 @@ namespace Allabex.Core.MonoControls
 
 		public event EventHandler DownButtonClicked;
 
+		/// <summary>
+		/// Raised when the entry's text changes (typed or set).
+		/// </summary>
+		public event EventHandler TextChanged {
+			add { m_controleditor.Changed += value; }
+			remove { m_controleditor.Changed -= value; }
+		}
+
 		public int MaxLength {
 			get{ return maxLength; } 
 			set{ maxLength = value; } 

@@ -17,6 +17,10 @@ namespace Allabex.Core.MonoControls
 		private MonoBindingManagerBase manager;
 		private PropertyDescriptor controlProperty;
 		private bool inSetValue;
+		// The control whose value is being written: the change read back from the row then does not
+		// overwrite its other bound properties before they are written (a combo's text and key).
+		[ThreadStatic]
+		private static MonoControl writingControl;
 
 		public event MonoConvertEventHandler Format;
 		public event MonoConvertEventHandler Parse;
@@ -126,7 +130,7 @@ namespace Allabex.Core.MonoControls
 		/// </summary>
 		public void ReadValue()
 		{
-			if (!this.IsBinding || this.manager.Count == 0)
+			if (!this.IsBinding || this.manager.Count == 0 || this.control == writingControl)
 				return;
 
 			object item = this.manager.Current;
@@ -183,7 +187,16 @@ namespace Allabex.Core.MonoControls
 				if (value != null && !field.PropertyType.IsInstanceOfType(value))
 					value = Convert(value, field.PropertyType);
 
-				field.SetValue(item, value);
+				MonoControl writing = writingControl;
+				writingControl = this.control;
+				try
+				{
+					field.SetValue(item, value);
+				}
+				finally
+				{
+					writingControl = writing;
+				}
 			}
 			catch (Exception ex)
 			{

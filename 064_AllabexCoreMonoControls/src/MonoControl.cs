@@ -30,6 +30,7 @@ namespace Allabex.Core.MonoControls {
         private ISite m_site;
         private EventHandlerList m_events;
         private bool m_created;
+        private bool m_focusWithin;
         private bool m_handleCreated;
         private readonly MonoPropertyStore m_propertyStore;
         private int m_tabIndex;
@@ -1598,6 +1599,7 @@ namespace Allabex.Core.MonoControls {
             
 		    Bin.FocusInEvent += BinFocusInEvent;
             Bin.FocusOutEvent += BinFocusOutEvent;
+            Bin.FocusChildSet += BinFocusChildSet;
 	        Bin.AddNotification("parent", BinParentChanged);
             Bin.ButtonPressEvent += BinButtonPressEvent;
             Bin.ButtonReleaseEvent += BinButtonReleaseEvent;
@@ -3321,6 +3323,31 @@ namespace Allabex.Core.MonoControls {
 
         internal void NotifyLeave() {
             OnLeave(EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Focus moving into the control's widgets raises Enter; focus moving out of them raises Leave,
+        /// then Validating and, unless cancelled, Validated (which writes OnValidation bindings back).
+        /// GTK clears and sets the focus child of every ancestor on each move, so leaving is checked
+        /// once the move is over.
+        /// </summary>
+        private void BinFocusChildSet(object o, Gtk.FocusChildSetArgs args) {
+            if (args.Widget != null) {
+                if (!m_focusWithin) {
+                    m_focusWithin = true;
+                    NotifyEnter();
+                }
+            } else if (m_focusWithin) {
+                GLib.Idle.Add(() => {
+                    if (m_focusWithin && Bin.FocusChild == null) {
+                        m_focusWithin = false;
+                        NotifyLeave();
+                        if (!NotifyValidating())
+                            NotifyValidated();
+                    }
+                    return false;
+                });
+            }
         }
 
 		/// <summary>

@@ -166,6 +166,9 @@ namespace Allabex.Core.MonoControls.Misc
             // there are no handlers.
             if (Click != null)
                 Click(this, new System.EventArgs());
+            // The control's own click (OnClick) follows, as for other controls: the GTK button
+            // takes the press the control's click otherwise comes from.
+            OnClick(EventArgs.Empty);
         }
 
         public void PerformClick()

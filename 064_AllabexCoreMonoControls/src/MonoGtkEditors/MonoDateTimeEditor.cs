@@ -1527,13 +1527,16 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 
         protected override void OnEnter(EventArgs e)
         {
-            // OnEnter reads mainElement directly with no null check, unlike the other members,
-            // which test it first.
-            this.mainElement.VerifyChildElements(true);
+            // Skipped while mainElement is null, as in the other members (it is null from the
+            // constructor on).
+            if (this.mainElement != null)
+            {
+                this.mainElement.VerifyChildElements(true);
 
-            // If the element has no children, the control is updated.
-            if (this.mainElement.ChildElements.Count == 0)
-                this.Update();
+                // If the element has no children, the control is updated.
+                if (this.mainElement.ChildElements.Count == 0)
+                    this.Update();
+            }
 
             base.OnEnter(e);
 

@@ -27,6 +27,28 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 			// setter skips the update as unchanged.
 			editor.Text = "0";
 			Font = DefaultFont;
+			editor.TextChanged += EditorTextChanged;
+		}
+
+		/// <summary>
+		/// Typed text that reads as a number becomes the value (the box is left as typed).
+		/// </summary>
+		private bool settingText;
+
+		private void EditorTextChanged(object sender, EventArgs e)
+		{
+			object typed;
+			try
+			{
+				if (settingText || editor.Text == Convert.ToString(editorValue) || !ConvertStringToNumericValue(editor.Text, out typed))
+					return;
+			}
+			catch (FormatException)
+			{
+				return;
+			}
+			editorValue = typed;
+			FireValueChanged(EventArgs.Empty);
 		}
 
 		protected override void OnEnabledChanged(EventArgs e) {
@@ -146,6 +168,7 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 							}
 							// Write value into the text box
 							// If value is null, set the text as the nullText
+							settingText = true;
 							if (value == null)
 							{
 								// A null value shows NullText when nullable and "0" otherwise, so
@@ -157,6 +180,7 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 							}
 							else
 								editor.Text = value.ToString();
+							settingText = false;
 							// Change editorValue
 							editorValue = value;
 							// The next focus selects the whole text, so a freshly assigned value

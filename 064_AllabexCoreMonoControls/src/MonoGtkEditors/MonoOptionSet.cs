@@ -179,6 +179,7 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 		{
 			// The text is pushed through base.Text so the overridden Text setter is skipped. That
 			// setter would write SelectedIndex back during a change notification.
+			this.ValueList.SelectedIndex = this.OptionSetEditor.SelectedIndex;
 			string userText = this.ValueList.GetText(this.ValueList.SelectedIndex);
 			if (this.Text != userText)
 				base.Text = userText;
@@ -1075,7 +1076,7 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 				// unmatched value therefore unchecks every item.
 				this.ValueList.GetText(value, ref checkedIndex);
 
-				this.ValueList.SelectedIndex = checkedIndex;
+				this.CheckedIndex = checkedIndex;
 
 				this.NotifyPropChange(MonoPropertyID.Value);
 			}
@@ -1174,6 +1175,9 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 					// index from code does not go through the value list's change path. A user
 					// click raises the event through OptionEditor_ValueChanged instead.
 					this.ValueList.SelectedIndex = value;
+					// The radio buttons show the choice (items not added through the list have none).
+					if (this.ValueList.SelectedIndex < this.OptionSetEditor.Items.Count)
+						this.OptionSetEditor.SelectedIndex = this.ValueList.SelectedIndex;
 
 					// Call the event handler manually because the ValueList doesn't
 					// raise the ListChanged event when you change the selected index via code.

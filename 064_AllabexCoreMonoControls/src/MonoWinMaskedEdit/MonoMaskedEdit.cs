@@ -52,6 +52,19 @@ namespace Allabex.Core.MonoControls.MonoWinMaskedEdit
                 // The SupportsTransparentBackColor style is enabled on the line above, before
                 // BackColor is assigned.
                 this.BackColor = System.Drawing.SystemColors.Window;
+
+                // The entry shows the text and takes the typing: typed text becomes the control's
+                // text and raises TextChanged and ValueChanged, as an edit does.
+                this.entry.Changed += (o, e) =>
+                {
+                    if (this.entry.Text == this.Text)
+                        return;
+                    this.origText = this.entry.Text;
+                    this.origData = null;
+                    this.OnTextChanged(e);
+                    this.OnValueChanged(e);
+                };
+                this.Add(this.entry);
             }
             finally
             {
@@ -68,6 +81,8 @@ namespace Allabex.Core.MonoControls.MonoWinMaskedEdit
         /// validation. Disposal and the timer clear the mark.
         /// </summary>
         private static MonoMaskedEdit _maskedEditCurrentlyBeingValidated = null;
+
+        private readonly Gtk.Entry entry = new Gtk.Entry { HasFrame = false };
 
         #endregion //Private Vars
 
@@ -1036,11 +1051,15 @@ namespace Allabex.Core.MonoControls.MonoWinMaskedEdit
 					// The caches are updated before SetText. If the editor rejects the text, the
 					// exception is swallowed, and the getter keeps returning the assigned string
 					// until the user edits.
+					bool changed = value != this.Text;
 					this.origText = value;
 					this.origData = null;
 					this.textModifiedFlag = false;
 					this.selectAllInGotFocus = true;
 
+					this.entry.Text = value ?? string.Empty;
+					if (changed)
+						this.OnTextChanged(EventArgs.Empty);
 					MaskEditor.SetText(value);
 				}
 				catch (Exception)
@@ -1352,6 +1371,7 @@ namespace Allabex.Core.MonoControls.MonoWinMaskedEdit
 					return;
 
 				this.readOnly = value;
+				this.entry.IsEditable = !value;
 			}
 		}
 

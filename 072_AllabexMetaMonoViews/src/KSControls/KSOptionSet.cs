@@ -484,19 +484,21 @@ namespace Allabex.Meta.MonoViews.KSControls
 
                 DataSet dsIn = ((RelationalOutcome)this.OutcomeInfo.Outcome).Data;
 
+                // The key goes first: each write makes the bindings read the row back, and the key
+                // binding would otherwise put the old choice back before the key is written.
+                if (!string.IsNullOrEmpty(Schema.KeyColumnName))
+                {
+                    if (dsIn.Tables[Schema.TableName].Columns.Contains(Schema.KeyColumnName))
+                        dsIn.Tables[Schema.TableName].Rows[Schema.DefaultBindingPosition][Schema.KeyColumnName] = CheckedItem.DataValue;
+                }
                 // The display text is written only when the text column is a distinct column; when
-                // it names the key column, the key write below would overwrite it anyway, and the
+                // it names the key column, the key write above already did it, and the
                 // column must hold the key, not the label.
                 if (!string.IsNullOrEmpty(Schema.ColumnName)
                     && !Schema.ColumnName.Equals(Schema.KeyColumnName, StringComparison.OrdinalIgnoreCase))
                 {
                     if (dsIn.Tables[Schema.TableName].Columns.Contains(Schema.ColumnName))
                         dsIn.Tables[Schema.TableName].Rows[Schema.DefaultBindingPosition][Schema.ColumnName] = CheckedItem.DisplayText;
-                }
-                if (!string.IsNullOrEmpty(Schema.KeyColumnName))
-                {
-                    if (dsIn.Tables[Schema.TableName].Columns.Contains(Schema.KeyColumnName))
-                        dsIn.Tables[Schema.TableName].Rows[Schema.DefaultBindingPosition][Schema.KeyColumnName] = CheckedItem.DataValue;
                 }
                 // After the row is updated, the host form is told through DictionarySelect so
                 // lookups driven by this choice see the new values.
