@@ -8,30 +8,15 @@ namespace Allabex.Core.MonoControls.Dialogs
 		{
 			Dialog = new FileChooserDialog (string.Empty, null, Gtk.FileChooserAction.Open);
 
-			// When OK is clicked, every selected path is copied into FileNames and then the dialog
-			// is destroyed, so the same instance cannot be shown again.
-			Gtk.Button ok = Dialog.AddButton("Oткрыть", (int)ResponseType.Ok) as Gtk.Button;
-			if (ok != null)
-			{
-				ok.Clicked += (a,b) => {
-					
-					var dialog = Dialog as Gtk.FileChooserDialog;
-					
-					if (dialog != null) this.FileNames = dialog.Filenames;
-					
-					this.Dialog.Destroy ();
-				};
-			}
-			
-			Gtk.Button cancel = Dialog.AddButton("Отмена", (int)ResponseType.Cancel) as Gtk.Button;
-			if (cancel != null)
-			{
-				cancel.Clicked += (a,b) => {
-					
-					this.Dialog.Destroy ();
-					
-				};
-			}
+			// An OK answer (the button or a file double-clicked) copies the chosen path into FileNames;
+			// the dialog stays alive (ShowDialog hides it) so FileName still reads the pick, and any
+			// other answer clears the pick, so FileName is empty after a cancel.
+			Dialog.AddButton("Oткрыть", (int)ResponseType.Ok);
+			Dialog.AddButton("Отмена", (int)ResponseType.Cancel);
+			Dialog.Response += (a, b) => {
+				if (b.ResponseId == ResponseType.Ok) this.FileNames = new[] { FileName };
+				else ((FileChooserDialog)Dialog).UnselectAll();
+			};
 		}
 	}
 }

@@ -847,6 +847,11 @@ namespace Allabex.Core.MonoControls.Grid
                 {
                     CheckedStateEventArgs args = (CheckedStateEventArgs)e;
                     row = GetRow(args.Path);
+                    // The renderer holds the state of the cell drawn last: the clicked cell's own state is read first.
+                    TreeIter iter;
+                    Grid.TreeView.Model.GetIter(out iter, new TreePath(args.Path));
+                    CellDataFunction(TreeViewColumn, (CellRenderer)sender, Grid.TreeView.Model, iter);
+                    args = new CheckedStateEventArgs(((MonoCheckBoxRenderer)sender).CheckedState, args.Path);
                     if (row.IsDataRow)
                     {
                         // Numeric columns store the CheckedState's integer value; bool columns
@@ -985,6 +990,9 @@ namespace Allabex.Core.MonoControls.Grid
             }
         }
 
+        // The column's sort id in the sort model, which takes no negative id (a hash code may be one).
+        private int SortId => GetHashCode() & int.MaxValue;
+
         /// <summary>
         /// Header click handler. With Shift held it adds this column to the multi-column sort and
         /// assigns it the next SortBox index; without Shift it clears every other column's sort
@@ -1069,7 +1077,7 @@ namespace Allabex.Core.MonoControls.Grid
             if (!TreeViewColumn.SortIndicator)
             {
                 TreeViewColumn.SortIndicator = true;
-                Grid.TreeModelSort.SetSortFunc(GetHashCode(), SortTreeFunc);
+                Grid.TreeModelSort.SetSortFunc(SortId, SortTreeFunc);
                 TreeViewColumn.SortOrder = SortType.Ascending;
                 firstSort = true;
             }
@@ -1091,11 +1099,11 @@ namespace Allabex.Core.MonoControls.Grid
                                 var columns = ParentCollection.Cast<MonoGridColumn>().Where(
                                         column => column.MultiSorting && column.Header.SortBox.Index == 0).ToList();
 
-                                Grid.TreeModelSort.SetSortColumnId(columns[0].GetHashCode(),
+                                Grid.TreeModelSort.SetSortColumnId(columns[0].SortId,
                                                               columns[0].TreeViewColumn.SortOrder);
                             }
                             else
-                                Grid.TreeModelSort.SetSortColumnId(GetHashCode(), TreeViewColumn.SortOrder);
+                                Grid.TreeModelSort.SetSortColumnId(SortId, TreeViewColumn.SortOrder);
                         }
                         else
                         {
@@ -1110,7 +1118,7 @@ namespace Allabex.Core.MonoControls.Grid
                                 var columns = ParentCollection.Cast<MonoGridColumn>().Where(
                                         column => column.MultiSorting && column.Header.SortBox.Index == 0).ToList();
                                 if (columns.Count == 1)
-                                    Grid.TreeModelSort.SetSortColumnId(columns[0].GetHashCode(),
+                                    Grid.TreeModelSort.SetSortColumnId(columns[0].SortId,
                                                               columns[0].TreeViewColumn.SortOrder);
                             }
                             else
@@ -1128,11 +1136,11 @@ namespace Allabex.Core.MonoControls.Grid
                             var columns = ParentCollection.Cast<MonoGridColumn>().Where(
                                     column => column.MultiSorting && column.Header.SortBox.Index == 0).ToList();
 
-                            Grid.TreeModelSort.SetSortColumnId(columns[0].GetHashCode(),
+                            Grid.TreeModelSort.SetSortColumnId(columns[0].SortId,
                                                           columns[0].TreeViewColumn.SortOrder);
                         }
                         else
-                            Grid.TreeModelSort.SetSortColumnId(GetHashCode(), TreeViewColumn.SortOrder);
+                            Grid.TreeModelSort.SetSortColumnId(SortId, TreeViewColumn.SortOrder);
                         break;
                     }
             }

@@ -722,13 +722,14 @@ namespace Allabex.Core.MonoControls.Grid
 				CustomTreeView view = gridCell.Row.Control.TreeView;
 				TreeViewColumn viewColumn = gridCell.Column.TreeViewColumn;
 				CellRenderer cellRenderer = viewColumn.CellRenderers[0];
-				// The row iter is converted through view.Model, which is the sort model, so this
-				// depends on the row's Iter being valid for that model. Any failure is rethrown
-				// wrapped with a message.
-				TreePath path = view.Model.GetPath(gridCell.Row.Iter);
+				// The row's Iter is a store iter: it is taken through the filter and the sort model the
+				// view shows. Any failure is rethrown wrapped with a message.
+				TreePath path = TreeModelSort.GetPath(TreeModelSort.ConvertChildIterToIter(TreeModelFilter.ConvertChildIterToIter(gridCell.Row.Iter)));
 
 				if (path != null)
 				{
+					m_activeRow = gridCell.Row;
+					m_activeCell = gridCell;
 					view.SetCursorOnCell(path, viewColumn, cellRenderer, enterEditMode);
 					OnAfterEnterEditMode();
 				}
@@ -1264,14 +1265,15 @@ namespace Allabex.Core.MonoControls.Grid
 
 					case ListChangedType.ItemDeleted:
 					{	
-						// Finds the first row whose DataRowView row has become Detached, which is
-						// the state left by the delete, removes only that one and stops. Breaking
+						// Finds the first row whose DataRowView row has become Detached (a new row deleted) or
+						// Deleted (a loaded one), removes only that one and stops. Breaking
 						// out also avoids continuing to enumerate Rows after it was modified.
 						foreach (MonoGridRow row in Rows)
 						{
 							if (row.CustomTypeDescriptor != null && row.CustomTypeDescriptor is DataRowView)
 							{
-								if (((DataRowView)row.CustomTypeDescriptor).Row.RowState == DataRowState.Detached)
+								var state = ((DataRowView)row.CustomTypeDescriptor).Row.RowState;
+								if (state == DataRowState.Detached || state == DataRowState.Deleted)
 								{
 									Rows.Remove(row);
 									OnAfterRowDeleted();

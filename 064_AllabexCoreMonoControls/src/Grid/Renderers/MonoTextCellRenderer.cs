@@ -225,9 +225,10 @@ namespace Allabex.Core.MonoControls.Grid.Renderers
 				// Return closes the cell box and raises Edited with the entry text. A
 				// CustomTreeView host is also told that edit mode has ended.
 				case Key.Return:
+					var text = entry.Text; // read before the box (and the entry in it) is destroyed, which empties it
 					var ancestorEventBox = entry.GetAncestor(EventBox.GType) as EventBox;
 					if (ancestorEventBox != null) ancestorEventBox.Destroy();
-					OnEdited(this, new TextEditedArgs(m_path, entry.Text));
+					OnEdited(this, new TextEditedArgs(m_path, text));
 					if (m_widget is CustomTreeView)
 					{
 						var monoGrid = ((CustomTreeView)m_widget).Grid;
