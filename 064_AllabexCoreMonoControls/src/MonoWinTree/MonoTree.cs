@@ -1137,16 +1137,15 @@ namespace Allabex.Core.MonoControls.MonoWinTree
                 this.m_activeNode = node;
 
                 Gtk.TreeIter xiter;
-                this.TreeModelFilter.GetIter(out xiter,
-                                       this.TreeStore.GetPath(node.Iter));
+                var path = this.TreeModelFilter.ConvertChildPathToPath(this.TreeStore.GetPath(node.Iter));
+                this.TreeModelFilter.GetIter(out xiter, path);
 
                 this.TreeView.Selection.SelectIter(xiter);
 
-                // Scrolls using the store path, with row alignment 0 so the row is placed at the
+                // Scrolls using the filter path, with row alignment 0 so the row is placed at the
                 // top. The bringIntoView and adjustHorizontalPosition arguments are not consulted
                 // here.
-                this.TreeView.ScrollToCell(this.TreeStore.GetPath(this.ActiveNode.Iter),
-                                           this.TreeView.Columns[0], true, 0, 0);
+                this.TreeView.ScrollToCell(path, this.TreeView.Columns[0], true, 0, 0);
             }
             catch (Exception)
             {

@@ -270,14 +270,15 @@ namespace Allabex.Core.MonoControls.MonoWinTree
 			set
 			{
 				// The flag is stored even without a Control. ExpandRow with false opens only this
-				// row, not its descendants.
+				// row, not its descendants. The view shows the filter model, so the path is the filter's.
 				m_expanded = value;
 				if (Control != null)
 				{
+					var path = Control.TreeModelFilter.ConvertChildPathToPath(Control.TreeStore.GetPath(Iter));
 					if (value)
-						Control.TreeView.ExpandRow(Control.TreeStore.GetPath(Iter), false);
+						Control.TreeView.ExpandRow(path, false);
 					else
-						Control.TreeView.CollapseRow(Control.TreeStore.GetPath(Iter));
+						Control.TreeView.CollapseRow(path);
 				}
 			}
 		}
