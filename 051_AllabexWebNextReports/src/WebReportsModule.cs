@@ -1,3 +1,4 @@
+extern alias WebNextCore;
 using Allabex.Core.Data;
 using Allabex.Core.DomainModels;
 using Allabex.Core.DomainObjects.Adapters;
@@ -77,6 +78,9 @@ public class WebReportsModule : Module
         builder.RegisterType<BusinessPeriodProvider>().AsSelf().InstancePerLifetimeScope().IfNotRegistered(typeof(BusinessPeriodProvider));
 
         builder.RegisterType<MksPdfService>().As<IPdfService>().SingleInstance();
+        // The drawing captcha and stamp generators over 045's defaults (an empty image, a blank stamp).
+        builder.RegisterType<SkiaCaptchaGenerator>().As<WebNextCore::Allabex.WebNext.Core.Services.CaptchaGenerator.ICaptchaGenerator>().SingleInstance();
+        builder.RegisterType<SkiaStampGenerator>().As<WebNextCore::Allabex.WebNext.Core.Services.StampGenerator.IStampGenerator>().SingleInstance();
         // A default only: a host's own report extension module wins.
         builder.RegisterType<DefaultExtendModuleReportService>().As<IExtendModuleReportService>().SingleInstance().PreserveExistingDefaults();
 

@@ -69,6 +69,7 @@ public sealed partial class ProgramTests : IDisposable
 
         Assert.Equal(HttpStatusCode.OK, response?.StatusCode);
         Assert.Equal("image/jpg", response.Content.Headers.ContentType?.MediaType);
+        Assert.NotEmpty(await response.Content.ReadAsByteArrayAsync());
         kill(process.Id, 15);
         Assert.True(process.WaitForExit(30000));
         Assert.Equal(0, process.ExitCode);

@@ -193,7 +193,6 @@ namespace Allabex.WebNext.ListCache.Services
                     var linkedToken = linkedCts.Token;
                     try
                     {
-                        if (!string.IsNullOrEmpty(identifier.ObjectCode))
                         {
                             if (!SessionData.CacheInfo.IsExists)
                             {

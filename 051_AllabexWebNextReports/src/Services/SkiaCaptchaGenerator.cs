@@ -1,5 +1,6 @@
+extern alias WebNextCore;
 using CaptchaGen.SkiaSharp;
-using Allabex.Core.WebNext.Services.CaptchaGenerator;
+using WebNextCore::Allabex.WebNext.Core.Services.CaptchaGenerator;
 using SkiaSharp;
 
 namespace Allabex.WebNext.Reports.Services

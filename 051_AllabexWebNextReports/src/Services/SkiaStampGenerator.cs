@@ -1,4 +1,5 @@
-using Allabex.Core.WebNext.Services.StampGenerator;
+extern alias WebNextCore;
+using WebNextCore::Allabex.WebNext.Core.Services.StampGenerator;
 using Allabex.StampGenerator.Skia;
 
 namespace Allabex.WebNext.Reports.Services

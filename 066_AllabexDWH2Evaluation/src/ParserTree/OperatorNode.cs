@@ -617,9 +617,10 @@ namespace Allabex.DWH2.Evaluation.ParserTree
                         return true;
                     }
                 }
+                return false;
             }
-            // No match, or an uncastable left value, marks the node as failed and yields null
-            // rather than false.
+            // An uncastable left value, or a right operand that is not a list, marks the node as
+            // failed and yields null.
             HasError = true;
             return null;
         }

@@ -96,6 +96,13 @@ namespace Allabex.Logging.Parsers
 
             var sink = this.GetPrivateFieldValue<ILogEventSink>(logger, "_sink");
 
+            // A logger made by ForContext (as Serilog.Extensions.Logging's loggers are) writes to
+            // its parent logger.
+            while (sink is Logger)
+            {
+                sink = this.GetPrivateFieldValue<ILogEventSink>(sink, "_sink");
+            }
+
             if (sink == null)
             {
                 return providers;

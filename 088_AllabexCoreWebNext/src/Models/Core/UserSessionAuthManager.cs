@@ -16,7 +16,7 @@ namespace Allabex.Core.WebNext.Models.Core;
 /// Opens the <see cref="UserSession"/> of a user an outside provider has already authenticated: the
 /// session of the principal's user ("preferred_username") works on the database of the connection
 /// profile the principal names ("profile_name"; the first profile when it names none), as the application's
-/// user of that login (its id in dbo.sys_users, 0 when it has none), with the complex of that database, and is stored
+/// user of that login (its id, kind and flags in dbo.sys_users, 0 when it has none, and the database's versions), with the complex of that database, and is stored
 /// under a new client id, which goes into the principal, so the cookie signed in with it finds the session.
 /// </summary>
 public class UserSessionAuthManager : IBaseAuthManager
@@ -53,8 +53,22 @@ public class UserSessionAuthManager : IBaseAuthManager
         connectionSettings.UserHostAddress = httpContext.Connection.RemoteIpAddress?.ToString();
         var dbAccess = m_dbAccessProvider.ResolveDbAccess(connectionSettings.DataSourceType);
         var login = dbAccess.CreateParameter("login", userClaims.UserName);
-        connectionSettings.UserId = await dbAccess.ExecuteScalarAsync(connectionSettings, null, null, CommandType.Text,
-            "select id from dbo.sys_users where login = " + dbAccess.GetParameterPlaceholder(login.ParameterName), cancellationToken, login) is int userId ? userId : 0;
+        // Who the user is, as the password sign-in reads it for its role (dbo.user_info, 045 UserSession.UpdateSessionParameters).
+        var user = (await dbAccess.ExecuteDataTableAsync(connectionSettings, null, CommandType.Text,
+            "select u.id, u.link, u.user_type, u.is_sys_admin, u.is_general_admin, u.is_advanced, p.db_version, p.platform_version " +
+            "from dbo.sys_users u left join dbo.sys_project_class p on 1 = 1 where u.login = " + dbAccess.GetParameterPlaceholder(login.ParameterName),
+            cancellationToken, login)).Rows.Cast<DataRow>().FirstOrDefault();
+        if (user != null)
+        {
+            connectionSettings.UserId = Convert.ToInt32(user["id"]);
+            connectionSettings.UserLink = Convert.ToInt32(user["link"]);
+            connectionSettings.UserType = (UserTypes)Convert.ToInt32(user["user_type"]);
+            connectionSettings.UserIsSysAdmin = user["is_sys_admin"] is true;
+            connectionSettings.UserIsGeneralAdmin = user["is_general_admin"] is true;
+            connectionSettings.UserIsAdvanced = user["is_advanced"] is true;
+            connectionSettings.DbVersion = user["db_version"] as string;
+            connectionSettings.PlatformVersion = user["platform_version"] as string;
+        }
         var clientId = Guid.NewGuid().ToString("N");
         ((ClaimsIdentity)principal.Identity).AddClaim(new Claim(UserSessionAccessor.CLIENT_ID_CLAIM, clientId));
         var userSession = new UserSession
@@ -63,6 +77,7 @@ public class UserSessionAuthManager : IBaseAuthManager
             Id = connectionSettings.UserId,
             Name = userClaims.UserName,
             Authorized = true,
+            IsAdmin = connectionSettings.UserType.HasFlag(UserTypes.Administrator),
             ConnectionSettings = connectionSettings,
             DataSource = new DataSource(connectionSettings)
         };
