@@ -1081,7 +1081,16 @@ namespace Allabex.Core.MonoControls
 
 			// Run blocks in a nested main loop until Respond is called or the dialog is deleted,
 			// which is what makes this call modal.
-			this.m_dialog.Run ();
+			var response = this.m_dialog.Run ();
+			// A button's answer (Respond Close) closes the form as its close box does: the closing
+			// events may keep the dialog open, then the closed events follow.
+			while (response == (int)ResponseType.Close && this.FireClosingEvents(MonoCloseReason.None, false))
+				response = this.m_dialog.Run ();
+			if (response == (int)ResponseType.Close)
+			{
+				this.OnClosed(EventArgs.Empty);
+				this.OnFormClosed(new MonoFormClosedEventArgs(MonoCloseReason.None));
+			}
 
 			// The form's widgets are taken out first, so the values the caller reads afterwards
 			// are not destroyed with the dialog.

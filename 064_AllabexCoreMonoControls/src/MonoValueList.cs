@@ -31,7 +31,7 @@ namespace Allabex.Core.MonoControls
 
         private MonoAppearancesCollection appearances;        
 
-        private int selectedIndex;
+        private int selectedIndex = -1; // no item chosen until one is (an option set showed none, yet read the first)
 
         private MonoDrawMode drawMode;
 

@@ -390,7 +390,7 @@ namespace Allabex.Core.MonoControls
             else if (dataValue != null)
             {
                 string s = dataValue.ToString();
-                return this.Insert(-1, dataValue, s);
+                return this.Add(dataValue, s);
             }
 
             // If the value being added is a DBNull or null, just return from here.
@@ -539,6 +539,10 @@ namespace Allabex.Core.MonoControls
 
             if (item.DataValue == null)
                 item.DataValue = item.DisplayText;
+
+            // As Add(dataValue, displayText) does: the option set makes each item's radio button on it.
+            if (this.monoValueListItemAdded != null)
+                this.monoValueListItemAdded(item, new EventArgs());
 
             return newItemIndex;
         }

@@ -756,6 +756,9 @@ namespace Allabex.Core.MonoControls.Grid
 			{
 				if (!PressedKeys.ContainsKey(keyPressed)) PressedKeys.Add(keyPressed, keyPressed);
 			}
+			// The tree view takes Enter itself (it activates the row), so the grid's KeyPress gets it here.
+			if (keyPressed == Key.Return || keyPressed == Key.KP_Enter)
+				OnKeyPress(new MonoKeyPressEventArgs('\r'));
 		}
 
 		[ConnectBefore]

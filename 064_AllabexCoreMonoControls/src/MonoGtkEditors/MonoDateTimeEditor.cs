@@ -247,9 +247,10 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
             string result = "(пусто)";
             // The check is on ToString output, so it matches only when the current culture renders
             // default(DateTime) in this exact form. Any other value is written as zero-padded
-            // dd.MM.yyyy, which matches the "2.2.4" mask set in the constructor.
+            // dd.MM.yyyy, which matches the "2.2.4" mask set in the constructor; a time mask shows HH:mm (the
+            // value read back from the text kept no time).
             if (CurrentDate.ToString() != "01.01.0001 0:00:00")
-                result = CurrentDate.Day.ToString("00") + "." + CurrentDate.Month.ToString("00") + "." + CurrentDate.Year.ToString("0000");
+                result = MaskInput == "{LOC}hh:mm" ? CurrentDate.ToString("HH:mm") : CurrentDate.Day.ToString("00") + "." + CurrentDate.Month.ToString("00") + "." + CurrentDate.Year.ToString("0000");
             return result;
         }
 

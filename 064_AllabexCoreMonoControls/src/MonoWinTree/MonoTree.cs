@@ -1322,7 +1322,10 @@ namespace Allabex.Core.MonoControls.MonoWinTree
         public void EndBuild()
         {
             // The same filter instance is reattached, and its visibility function stays in place.
+            // The nodes built expanded open now that the view has its model again.
             this.TreeView.Model = this.TreeModelFilter;
+            foreach (MonoTreeNode node in this.Nodes)
+                node.ExpandStored();
         }
 
         private void TreeViewRowActivated(object o, Gtk.RowActivatedArgs args)

@@ -569,20 +569,31 @@ namespace Allabex.Core.MonoControls.MonoWinTree
 			Iter = Parent == null ?
 				Control.TreeStore.AppendValues(this) 
 				: Control.TreeStore.AppendValues(Parent.Iter, this);
-			if (Expanded)
-			{
-				Control.TreeView.ExpandRow(Control.TreeStore.GetPath(Iter), false);
-			}
 			Control.AddNodeKey(this, true);
 			if( Nodes.Count > 0 )
 			{
 				InternalAddToStore(Iter, Nodes);
 			}
+			ExpandStored();
+		}
+
+		/// <summary>
+		/// GTK opens no row without children, nor one under a closed row, and the view shows the filter
+		/// model: a node added already expanded opens once its subtree has rows, parents first, through
+		/// Expanded's filter path. Without a model (between BeginBuild and EndBuild) nothing opens.
+		/// </summary>
+		internal void ExpandStored()
+		{
+			if (!m_expanded || Control.TreeView.Model == null)
+				return;
+			Expanded = true;
+			foreach (MonoTreeNode child in Nodes)
+				child.ExpandStored();
 		}
 
 		/// <summary>
 		/// Recursive and depth-first. Each row is appended under its parent's iterator, so parents
-		/// get rows before children. An expanded child is expanded as soon as its row exists.
+		/// get rows before children.
 		/// </summary>
 		void InternalAddToStore(Gtk.TreeIter iter, MonoTreeNodesCollection nodes)
 		{
@@ -591,10 +602,6 @@ namespace Allabex.Core.MonoControls.MonoWinTree
 			{
 				child = e.Current;
 				child.Iter = Control.TreeStore.AppendValues(iter, child);
-				if (child.Expanded)
-				{
-					Control.TreeView.ExpandRow(Control.TreeStore.GetPath(child.Iter), false);
-				} 
 				if (child.Nodes.Count > 0)
 					InternalAddToStore(child.Iter, child.Nodes);
 			}

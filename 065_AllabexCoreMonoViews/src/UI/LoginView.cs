@@ -1310,6 +1310,7 @@ namespace Allabex.Core.MonoViews.UI
 
 			this.loginSettingsControl.Profile.TextChanged += this.Profile_TextChanged;
 			this.loginSettingsControl.Profile.KeyPress += this.Profile_KeyPress;
+			this.loginSettingsControl.Profile.SelectedValueChanged += this.Profile_SelectionChanged;
 
 			this.FillProfiles();
 
