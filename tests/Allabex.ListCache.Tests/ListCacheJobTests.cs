@@ -77,6 +77,28 @@ public class ListCacheJobTests
         Assert.Equal(5, service.SessionData.RowsCount);
     }
 
+    /// <summary>
+    /// A refresh of a list matched by a unique close code puts a changed and an added record in the PostgreSQL
+    /// cache (the added record's key columns were listed twice in the insert, and the refresh failed).
+    /// </summary>
+    [Fact]
+    public async Task Refresh_by_unique_close_code_updates_and_adds_records_on_postgres()
+    {
+        await using var backend = await CacheBackend.CreateAsync(true);
+        var service = await backend.LoadAsync("num");
+        backend.Adapter.Rows.Rows[1]["name"] = "changed";
+        backend.Adapter.Rows.Rows.Add(6, 106, "doc 6", new byte[] { 0, 6 });
+        var identifier = new DocumentListIdentifier("docs")
+        {
+            Links = new List<string> { "2", "6" },
+            FilterData = new DocumentListFilterData { CloseCode = "link", CloseCodeUnique = "num", Columns = new[] { "link", "num", "name" } }
+        };
+
+        await service.UpdateRecordsAsync(new DataSource(new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql }), identifier);
+
+        Assert.Equal(new[] { "doc 6", "doc 5", "doc 4", "doc 3", "changed", "doc 1" }, Names((await service.GetDataAsync(0, 10)).Data.Tables[0]));
+    }
+
     [Fact]
     public async Task Invalidate_on_sqlite_drops_the_session_cache()
     {

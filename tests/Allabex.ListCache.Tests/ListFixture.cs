@@ -22,7 +22,7 @@ namespace Allabex.ListCache.Tests;
 
 /// <summary>
 /// The list the tests cache, as a list adapter of the application loads it: documents with a close
-/// code (link), a number, a name and a row stamp; in cache mode only links and stamps, with
+/// code (link), a number, a name and a row stamp; in cache mode only links and stamps (and the unique close code asked for), with
 /// IntLinks only those records.
 /// </summary>
 public sealed class DocsAdapter : DocumentListAdapter<DocumentListIdentifier, DocumentListOutcome>
@@ -44,7 +44,7 @@ public sealed class DocsAdapter : DocumentListAdapter<DocumentListIdentifier, Do
         var table = Rows.Copy();
         foreach (var row in table.Rows.Cast<DataRow>().Where(r => identifier.IntLinks?.Contains((int)r["link"]) == false).ToList())
             table.Rows.Remove(row);
-        var keep = identifier.FilterData.Mode == DocumentListModes.CACHE ? new[] { "link", "stamp" } : new[] { "link", "num", "name" };
+        var keep = identifier.FilterData.Mode == DocumentListModes.CACHE ? new[] { "link", "stamp", identifier.FilterData.CloseCodeUnique } : new[] { "link", "num", "name" };
         foreach (var column in table.Columns.Cast<DataColumn>().Where(c => !keep.Contains(c.ColumnName)).ToList())
             table.Columns.Remove(column);
         return Task.FromResult(new DocumentListOutcome { Data = new DataSet { Tables = { table } } });
@@ -117,15 +117,15 @@ public sealed class CacheBackend : IAsyncDisposable
     }
 
     /// <summary>
-    /// Loads the list (documents by number, descending) in a new session; on PostgreSQL waits until
-    /// the deferred save has put the records in the shared cache.
+    /// Loads the list (documents by number, descending) in a new session, its records matched by link or, when
+    /// given, by a unique close code; on PostgreSQL waits until the deferred save has put the records in the shared cache.
     /// </summary>
-    public async Task<IListCacheService<DocsAdapter, DocumentListIdentifier, DocumentListOutcome>> LoadAsync()
+    public async Task<IListCacheService<DocsAdapter, DocumentListIdentifier, DocumentListOutcome>> LoadAsync(string closeCodeUnique = null)
     {
         var service = NewService();
         var identifier = new DocumentListIdentifier("docs")
         {
-            FilterData = new DocumentListFilterData { CloseCode = "link", Columns = new[] { "link", "num", "name" }, SortColumns = new[] { Tuple.Create("num", false) } }
+            FilterData = new DocumentListFilterData { CloseCode = "link", CloseCodeUnique = closeCodeUnique, Columns = new[] { "link", "num", "name" }, SortColumns = new[] { Tuple.Create("num", false) } }
         };
         var arguments = new CommandArguments(new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql, Server = "appsrv", DataBase = "appdb", UserName = "tester" });
         var (_, _, save) = await service.LoadAsync(arguments, identifier, "client");

@@ -215,12 +215,13 @@ public partial class ListCacheAdapter : BaseAdapter, ICacheAdapter
                     {
                         string records_newStr = null;
                         string records_newStr_src = null;
-                        // Builds two lists of every upd column except the merging column. The
-                        // first is the plain column list; the second casts each field out of the
-                        // upd values jsonb to its column type. The trailing ", " is trimmed after
-                        // the loop, and the lists stay null when there are no such columns.
+                        // Builds two lists of every upd column except the key columns (kept as
+                        // columns, not in values). The first is the plain column list; the second
+                        // casts each field out of the upd values jsonb to its column type. The
+                        // trailing ", " is trimmed after the loop, and the lists stay null when
+                        // there are no such columns.
                         foreach (var columnSchema in updTableSchema.Columns.Values
-                                     .Where(schema => !schema.ColumnName.Equals(mergingColumn, StringComparison.OrdinalIgnoreCase)))
+                                     .Where(schema => !dataAdjuster.KeyColumns.Contains(schema.ColumnName, StringComparer.OrdinalIgnoreCase)))
                         {
                             records_newStr += "upd.\"" + columnSchema.ColumnName + "\", ";
                             records_newStr_src +=
@@ -328,19 +329,16 @@ public partial class ListCacheAdapter : BaseAdapter, ICacheAdapter
                             .ConfigureAwait(false);
                         sb.Clear();
 
-                        // Key columns, minus the merging column, joined as quoted,
-                        // comma-terminated lists. The values list uses the client-data (ToSrv)
-                        // column names. If no key column remains the result is null, and the
-                        // inserts below are then skipped.
+                        // Key columns (the merging column among them, so that new rows carry
+                        // it), joined as quoted, comma-terminated lists. The values list uses the
+                        // client-data (ToSrv) column names. With no key column the result is
+                        // null, and the inserts below are then skipped.
                         var keyStr = dataAdjuster.KeyColumns
-                            .Where(c => !c.Equals(mergingColumn, StringComparison.OrdinalIgnoreCase))
                             .Aggregate((string)null, (current, c) => current + ("\"" + c + "\", "));
                         var valuesStr = dataAdjuster.KeyColumns
-                            .Where(c => !c.Equals(mergingColumn, StringComparison.OrdinalIgnoreCase))
                             .Aggregate((string)null,
                                 (current, c) => current + ("\"" + ToSrv(c) + "\", "));
                         var linksStr = dataAdjuster.KeyColumns
-                            .Where(c => !c.Equals(mergingColumn, StringComparison.OrdinalIgnoreCase))
                             .Aggregate((string)null,
                                 (current, c) => current + ("upd.\"" + (c) + "\", "));
                         if (!string.IsNullOrEmpty(records_newStr) && keyStr?.Length > 0)
