@@ -1167,11 +1167,11 @@ namespace Allabex.Svod.DomainPresenters.Tasks
         [Task("OpenReportStatistics")]
         public static void OpenReportStatistics(DataSource dataSource, string code)
         {
-            // Statistics reuse the report navigation presenter in its Statistics mode. The
+            // Statistics reuse the report navigation presenter in CollectReportState mode. The
             // title and icon come from overrideProperties.
             var presenter = (ReportNavigationPresenter)DomainProvider.ResolvePresenter<ReportNavigationPresenter>(
                 dataSource,
-                new ReportNavigationIdentifier { Mode = ReportNavigationMode.Statistics },
+                new ReportNavigationIdentifier { Mode = ReportNavigationMode.CollectReportState },
                 new FrameContext(FrameType.DocumentFrame));
 
             // договорились, что везде будем работать с overrideProperties, тк они заменяют FrameInfo как у фрейма так и у вью
@@ -1237,12 +1237,12 @@ namespace Allabex.Svod.DomainPresenters.Tasks
         [Task("OpenSvodEarc")]
         public static void OpenSvodEarc(DataSource dataSource)
         {
-            // The archive list reuses the report navigation presenter in its EArc mode with
+            // The archive list reuses the report navigation presenter in SvodEarcList mode with
             // the default frame info.
             var presenter = (ReportNavigationPresenter)
                 DomainProvider.ResolvePresenter<ReportNavigationPresenter>(
                     dataSource,
-                    new ReportNavigationIdentifier { Mode = ReportNavigationMode.EArc },
+                    new ReportNavigationIdentifier { Mode = ReportNavigationMode.SvodEarcList },
                     new FrameContext(FrameType.DocumentFrame));
 
             presenter.BeginOpen();

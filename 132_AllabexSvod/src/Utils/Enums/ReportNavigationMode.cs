@@ -19,18 +19,19 @@ namespace Allabex.Svod.Utils.Enums
         SelectPeriod,
         SelectForm,
         Compare,
-        COMPARE,
         VersionCompare,
         EArc,
-        SvodEarcList,
         DocumentsForCheck,
-        CollectReportState,
         OpenBossView,
         ReportJournal,
         ReportAll,
         ReportPeriodic,
         ReportPeriodicLostPrevious,
         /// <summary>The navigation opens the list of the reports of the chosen periods (tasks).</summary>
-        Task
+        Task,
+        // Other names of the modes above, as the callers name them.
+        COMPARE = Compare,
+        SvodEarcList = EArc,
+        CollectReportState = Statistics
     }
 }

@@ -29,7 +29,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 
             var navigationIdentifier = new ReportNavigationIdentifier
             {
-                Mode = ReportNavigationMode.Compare
+                Mode = ReportNavigationMode.COMPARE
             };
 
             // The navigation presenter is created first, but it opens only after it is linked to
