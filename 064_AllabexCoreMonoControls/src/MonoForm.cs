@@ -1052,6 +1052,7 @@ namespace Allabex.Core.MonoControls
 		public MonoDialogResult ShowDialog()
 		{
 			m_dialogResult = MonoDialogResult.None;
+			this.m_dialog.Data.Remove("DialogResult");
 
 			if (this.Parent != null)
 			{
@@ -1095,10 +1096,11 @@ namespace Allabex.Core.MonoControls
 			// The form's widgets are taken out first, so the values the caller reads afterwards
 			// are not destroyed with the dialog.
 			this.m_dialog.VBox.Remove(this.Bin);
-			this.m_dialog.Destroy();
+			this.m_dialog.Hide();
 
-			// The result is read from the dialog's Data table, which DialogButtonClick fills. It
-			// is read after Destroy, so a dialog closed without any button click returns None.
+			// The result is read from the dialog's Data table, which DialogButtonClick fills (and
+			// ShowDialog empties first), so a dialog closed without any button click returns None.
+			// The dialog is hidden, not destroyed, so the form can be shown again.
 			if (this.m_dialog.Data["DialogResult"] != null)
 				return (MonoDialogResult)this.m_dialog.Data["DialogResult"];
 			return MonoDialogResult.None;
@@ -1144,11 +1146,14 @@ namespace Allabex.Core.MonoControls
 
 		private void DialogButtonClick(object sender, EventArgs e)
 		{
-			// The indexer is used to overwrite an existing key, and Add is used for a missing one.
+			// A button's own result becomes the form's; a button without one leaves the result its
+			// Click handler gave the form. The indexer overwrites an existing key, Add adds a missing one.
+			if (((MonoButton)sender).DialogResult != MonoDialogResult.None)
+				this.DialogResult = ((MonoButton)sender).DialogResult;
 			if (this.m_dialog.Data["DialogResult"] != null)
-				this.m_dialog.Data["DialogResult"] = ((MonoButton)sender).DialogResult;
+				this.m_dialog.Data["DialogResult"] = this.DialogResult;
 			else
-				this.m_dialog.Data.Add("DialogResult", ((MonoButton)sender).DialogResult);
+				this.m_dialog.Data.Add("DialogResult", this.DialogResult);
 
 			// Any button with a DialogResult other than None ends the dialog, even if it is
 			// neither the accept nor the cancel button; the accept button ends it only once its

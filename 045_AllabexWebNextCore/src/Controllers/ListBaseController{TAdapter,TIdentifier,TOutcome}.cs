@@ -47,14 +47,16 @@ namespace Allabex.WebNext.Core.Controllers
         }
 
         /// <summary>
-        /// The identifier of the request must be of the list's kind of identifier.
+        /// The request's identifier (bound as a DocumentListIdentifier) is taken as the list's kind of identifier.
         /// </summary>
         public async Task<ActionResult<ListResult>> InitListInner(ListInitRequestDto requestDto, CancellationToken cancellationToken)
         {
-            if (requestDto.identifier is not TIdentifier identifier)
+            if (requestDto.identifier is null)
             {
                 return BadRequest("Identifier is not " + typeof(TIdentifier).Name);
             }
+
+            var identifier = requestDto.identifier as TIdentifier ?? Newtonsoft.Json.Linq.JObject.FromObject(requestDto.identifier).ToObject<TIdentifier>();
 
             return await ListProvider.Init(identifier, requestDto.sort, cancellationToken);
         }

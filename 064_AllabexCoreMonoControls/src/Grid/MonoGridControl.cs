@@ -756,6 +756,12 @@ namespace Allabex.Core.MonoControls.Grid
 			{
 				if (!PressedKeys.ContainsKey(keyPressed)) PressedKeys.Add(keyPressed, keyPressed);
 			}
+			// KeyDown comes from here, as the tree's does: a key reaching the grid's box is swallowed there as no
+			// input key; a handled key is not left to the tree view.
+			var keyArgs = new MonoKeyEventArgs(MonoKeysConverter.FromGdk(args.Event), args.Event.State);
+			OnKeyDown(keyArgs);
+			if (keyArgs.Handled)
+				args.RetVal = true;
 			// The tree view takes Enter itself (it activates the row), so the grid's KeyPress gets it here.
 			if (keyPressed == Key.Return || keyPressed == Key.KP_Enter)
 				OnKeyPress(new MonoKeyPressEventArgs('\r'));
