@@ -192,12 +192,12 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 		}
 
 		/// <summary>
-		/// Forwards this control's TextChanged to the base OnTextChanged, so the base notification
-		/// also runs.
+		/// Forwards this control's TextChanged to OnTextChanged(EventArgs), so the base notification
+		/// and a derived control's override (KSTextBox2 marks typed text for its dictionary) also run.
 		/// </summary>
 		protected virtual void OnTextChanged(object sender, EventArgs e)
 		{
-			base.OnTextChanged(e);
+			OnTextChanged(e);
 		}
 
 		protected virtual void OnValueChanged(object sender, EventArgs e)
