@@ -37,6 +37,8 @@ public class UserSessionTests
         await session.Save();
         session.Name = "petrov";
         await session.Save();
+        // the host's expiration monitor kept no session it had just saved
+        await ((SqliteUserSessionStorage)storage).ClearExpiredItemsAsync();
 
         var read = await storage.GetAsync("client1");
         Assert.Equal("petrov", read.Name);

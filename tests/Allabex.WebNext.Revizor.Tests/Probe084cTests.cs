@@ -30,13 +30,8 @@ public sealed partial class ProgramTests
             await Sql(cacheDb, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../050_AllabexWebNextListCache/sql/listcache.sql")));
             await WithAppDatabase(CoreSql("users_list.sql") + "; insert into dbo.users values (1, null, 'Ревизоры', true, false), (2, 1, 'Иванов', false, false), (3, 1, 'Петров', false, false)", async (client, name) =>
             {
-                // a sign-in and Init right after a cold start of the host now and then find no session: tried again
-                string cache = null;
-                for (var attempt = 0; attempt < 3 && cache == null; attempt++)
-                {
-                    await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
-                    cache = JsonNode.Parse(await Post(client, "Init", new { identifier = new { Mode = "Full" } }))?["idCache"]?.GetValue<string>();
-                }
+                await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+                var cache = JsonNode.Parse(await Post(client, "Init", new { identifier = new { Mode = "Full" } }))?["idCache"]?.GetValue<string>();
                 Assert.NotNull(cache);
                 await Post(client, "UsersList/Sort", new { cache, sorters = new[] { new { property = "name", direction = "DESC" } } });
                 var rows = JsonNode.Parse(await Post(client, "UsersList/Load", new { cache, start = 0, limit = 5 }))!["rows"]!.AsArray();

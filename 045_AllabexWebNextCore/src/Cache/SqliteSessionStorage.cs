@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -55,7 +56,7 @@ namespace Allabex.WebNext.Core.Cache
             var dbClientId = dbAccess.CreateParameter("clientId", clientId);
             var dbKey = dbAccess.CreateParameter("key", key.ToLowerInvariant());
             var dbObj = dbAccess.CreateParameter("obj", jsonObj);
-            var dbCreated = dbAccess.CreateParameter("created", DateTime.UtcNow);
+            var dbCreated = dbAccess.CreateParameter("created", DateTime.UtcNow.ToString("o", CultureInfo.InvariantCulture));
 
             await dbAccess.ExecuteNonQueryAsync(arguments.ConnectionSettings, dbConnection, null, CommandType.Text,
                 $"INSERT OR REPLACE INTO {SESSION_TABLENAME} (id, clientid, key, obj, created) VALUES ((SELECT id FROM {SESSION_TABLENAME} WHERE clientid=@clientId AND key=@key), @clientId, @key, @obj, @created)",
@@ -75,7 +76,7 @@ namespace Allabex.WebNext.Core.Cache
             // In sliding mode a read starts the entry's life again.
             if (SqlCacheSettings.ExpirationSettings.ExpirationMode == ExpirationMode.Sliding)
             {
-                var dbCreated = dbAccess.CreateParameter("created", DateTime.UtcNow);
+                var dbCreated = dbAccess.CreateParameter("created", DateTime.UtcNow.ToString("o", CultureInfo.InvariantCulture));
                 await dbAccess.ExecuteNonQueryAsync(arguments.ConnectionSettings, dbConnection, null, CommandType.Text,
                     $"UPDATE {SESSION_TABLENAME} SET created=@created WHERE clientid=@clientId AND key=@key",
                     cancellationToken, dbCreated, dbClientId, dbKey).ConfigureAwait(false);

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
@@ -106,7 +107,7 @@ namespace Allabex.WebNext.Core.Sessions
 				var dbClientId = dbAccess.CreateParameter("clientId", clientId);
 				var dbObj = dbAccess.CreateParameter("OBJ", Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(user)));
 				// Every put resets created to now, so each update extends the session's lifetime.
-				var dbCreated = dbAccess.CreateParameter("created", DateTime.UtcNow);
+				var dbCreated = dbAccess.CreateParameter("created", DateTime.UtcNow.ToString("o", CultureInfo.InvariantCulture));
 				// The subselect reuses the existing id for this clientId, so REPLACE overwrites
 				// that row; with no match, id is null and a new one is assigned.
 				await dbAccess.ExecuteNonQueryAsync(arguments.ConnectionSettings, dbConnection, null, CommandType.Text, $"INSERT OR REPLACE INTO {m_dbSqliteCacheUserIds.Id} (id, clientId, OBJ, created) VALUES ((SELECT id FROM {m_dbSqliteCacheUserIds.Id} WHERE clientId=@clientId),@clientId, @OBJ, @created)", CancellationToken.None, dbClientId, dbObj, dbCreated);
