@@ -36,6 +36,8 @@ public class EvaluationTests
         Assert.Equal(11.0, Calculate("<string>Summaif([@1] > 4, [@1])</string>", new List<double> { 4, 5, 6 }));
         // a delimiter left out trims the spaces (the lookup fills the optional parameter)
         Assert.Equal("a", Calculate(Server("Trim('  a  ')"), 7));
+        // Left of more characters than the text has gives the whole text (it failed)
+        Assert.Equal("abc", Calculate(Server("Left('abc', 10)"), 7));
     }
 
     [Fact]
@@ -49,12 +51,18 @@ public class EvaluationTests
         Assert.Null(error);
         var sql = expression.Translate(ExpressionSyntax.MsSql, new Columns(), ExpressionMode.Calculation);
         Assert.Equal("(( ISNULL(price, 0)  > 3) AND  1 )", sql);
+        // a one-item IN list is a list in SQL too (it came out "price IN 7")
+        expression = new EvaluationManager().ResolveExpression(Server("{@1} IN (7)"), Model);
+        ((BaseExpression)expression).IsServerExpression = true;
+        expression.Compile(out error);
+        Assert.Equal("( ISNULL(price, 0)  IN  (7) )", expression.Translate(ExpressionSyntax.MsSql, new Columns(), ExpressionMode.Calculation));
     }
 
     [Theory]
     [InlineData("1 +")]          // parse error, reported by Compile
     [InlineData("'a' * 2")]      // operand type error
     [InlineData("{@9} + 1")]     // unknown argument
+    [InlineData("1.2.3 + 1")]    // a number with two points (it was read as no value)
     public void CompileReportsErrors(string text)
     {
         new EvaluationManager().ResolveExpression(Server(text), Model).Compile(out var error);

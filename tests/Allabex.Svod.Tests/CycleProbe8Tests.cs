@@ -9,11 +9,23 @@ using Allabex.Svod.Utils;
 using Allabex.Svod.Views.UI.Dictionary.SystemDictions;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.UniDict;
 using Allabex.Svod.DomainPresenters.Tasks;
+using Allabex.Core.DomainModels.Storage;
+using Allabex.Core.DomainObjects.Nodes;
+using Allabex.Core.Tree;
+using Allabex.Svod.DomainModels.Report;
+using Allabex.Svod.DomainModels.Report.TaskList;
+using Allabex.Svod.DomainPresenters.Presenters.Report;
+using Allabex.Svod.DomainPresenters.Presenters.Report.TaskList;
+using Allabex.Svod.Utils.Structures.Report.SavedForm;
+using Allabex.Svod.Views.UI.Report.TaskList;
+using Allabex.Svod.Views.ViewStates;
+using Allabex.Svod.Views.ViewStates.Selection;
 using Xunit;
 
 namespace Allabex.Svod.Tests
 {
-    /// <summary>Jobs of 031's screens no other test ran: the deletion of organisations reports use (asked, then forced), the opening of a dictionary of the register of expense obligations from the context menu.</summary>
+    /// <summary>Jobs of 031's screens no other test ran: the deletion of organisations reports use (asked, then forced), the opening of a dictionary of the register of expense obligations from the context menu, the navigations the menu opens
+    /// (the report tree, the statistics, the head's view) found by the screens they open.</summary>
     [Collection("CycleChooseBox")]
     public class CycleProbe8Tests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
     {
@@ -55,6 +67,80 @@ namespace Allabex.Svod.Tests
 
             var presenter = Assert.Single(m_opened);
             Assert.Equal(4961, ((UniDictItemIdentifier)presenter.Identifier).Link);
+        }
+
+        /// <summary>The navigation a menu command opened, opened by the host on its model, the screens other tests left open forgotten.</summary>
+        CycleView OpenMenuNavigation(out ReportNavigationPresenter navigation)
+        {
+            navigation = Assert.IsType<ReportNavigationPresenter>(Assert.Single(m_opened));
+            var model = new ReportNavigationModel { DataSource = m_db.DataSource };
+            model.ModifyOutcomeIdentifier(navigation.Identifier);
+            navigation.Open(CycleView.Create<IReportNavigationView>(out var calls), model, null);
+            // the first build on opening ends at the end of the profile's period, which no part shows (as in CycleProbe7Tests)
+            m_box.Shown.Clear();
+            m_opened.Clear();
+            return calls;
+        }
+
+        async Task MenuAsync(Action command)
+        {
+            await LoadAsync("base_dictionary.sql", "dictionary_columns.sql", "user_admin.sql", "budget_tree.sql", "report_navigation.sql", "report_task_list.sql", "report_forms.sql", "form_groups.sql");
+            Allabex.Core.ApplicationContext.Current = new ClientContext();
+            SynchronizationContext.SetSynchronizationContext(null);
+            foreach (var key in ModelSeeker.FindModelKeys<ReportNavigationModel>().Concat(ModelSeeker.FindModelKeys<ReportTaskListModel>()).Concat(ModelSeeker.FindModelKeys<ReportStatisticsModel>()))
+                ModelSeeker.Remove(key);
+            command();
+        }
+
+        static OpenTaskListEventArgs PeriodChosen() => new() { ViewState = new ReportFilterViewState { Periods = new List<Period> { new Period(2, 1, 2026) } } };
+
+        [Fact]
+        public async Task OpenReportTree_ThePeriodChosenOpensTheListOfTheReportsWhichFindsItsNavigation()
+        {
+            await MenuAsync(() => NavigatorTasks.OpenReportTree(m_db.DataSource, null));
+            var calls = OpenMenuNavigation(out var navigation);
+
+            calls.Raise("OpenTaskList", PeriodChosen());
+
+            Assert.Empty(m_box.Shown);
+            var list = Assert.IsType<ReportTaskListPresenter>(Assert.Single(m_opened));
+            list.SimpleModel.Build(null);
+            list.Open(CycleView.Create<IReportTaskListView>(out _), list.SimpleModel, list.OpenViewState);
+            Assert.Same(navigation, list.NavigationPresenter);
+            list.Close();
+            navigation.Close();
+        }
+
+        [Fact]
+        public async Task ReportStatistics_TheStatisticsOpenedAnimateTheMenusNavigationAndCloseItWithThem()
+        {
+            await MenuAsync(() => NavigatorTasks.OpenReportStatistics(m_db.DataSource, "REPORT_SBOR_STAT"));
+            var calls = OpenMenuNavigation(out _);
+            calls.Raise("OpenTaskList", PeriodChosen());
+            var statistics = Assert.IsType<ReportStatisticsPresenter>(Assert.Single(m_opened));
+            var model = new ReportStatisticsModel(new LoadDataProxy()) { DataSource = m_db.DataSource };
+            model.ModifyOutcomeIdentifier(statistics.Identifier);
+
+            statistics.Open(CycleView.Create<CycleReportScreensTests.IStatisticsTestView>(out _), model, null);
+            statistics.Close();
+
+            Assert.Equal(new object[] { false, true }, Assert.Single(calls.Calls, c => c.Name == "Animate").Args);
+            Assert.Contains(calls.Calls, c => c.Name == "CloseView");
+        }
+
+        [Fact]
+        public async Task OpenBossView_TheNavigationListsTheSelectionsInPlaceOfTheForms()
+        {
+            await MenuAsync(() => NavigatorTasks.OpenBossView(m_db.DataSource, "BOSS", null));
+            await m_db.ExecuteAsync(@"delete from dbo.base_dictionary_row where entity_id = 'SVOD_LIST_SELECTION';
+                insert into dbo.base_dictionary_row (link, entity_id, code, name) values (3101, 'SVOD_LIST_SELECTION', '01', 'Исполнение бюджета'), (3102, 'SVOD_LIST_SELECTION', '02', 'Долг')");
+            var calls = OpenMenuNavigation(out _);
+
+            calls.Raise("BuildView", new InitializeReportNavigationEventArgs { LoadFormsTree = true });
+
+            Assert.Empty(m_box.Shown);
+            var selections = (ITree<INavigationItem>)Assert.Single(calls.Calls, c => c.Name == "AfterBuildView").Args[3];
+            Assert.Equal(new[] { "3101|Исполнение бюджета", "3102|Долг" }, selections.DirectChildren.Values.Select(i => i.ObjectLink + "|" + i.Name));
         }
     }
 }

@@ -625,7 +625,7 @@ namespace Allabex.DWH2.Evaluation.Calculation
         /// <returns></returns>
         public static string Left(string str, int i)
         {
-            return !String.IsNullOrEmpty(str) ? str.Substring(0, i) : string.Empty;
+            return !String.IsNullOrEmpty(str) ? str.Substring(0, Math.Min(i, str.Length)) : string.Empty;
         }
 
         /// <summary>

@@ -22,6 +22,7 @@ namespace Allabex.DWH2.Evaluation.ParserTree
         private int _index;
         private Exception _parseException;
         private bool _compiled;
+        private Dictionary<IEvalArgument, IEvalArgumentValue> _argumentValues;
 
         public ParsingTree(string expression, List<IEvalArgument> arguments)
         {
@@ -29,6 +30,7 @@ namespace Allabex.DWH2.Evaluation.ParserTree
             _arguments = arguments ?? new List<IEvalArgument>();
             AttributeNodes = new List<AttributeNode>();
             ConstantProvider = new ConstantProvider(this);
+            ConstantProvider.FindSystemArgumentValue += FindSystemArgumentValue;
         }
 
         public ParsingTree(string expression) : this(expression, null)
@@ -116,9 +118,12 @@ namespace Allabex.DWH2.Evaluation.ParserTree
                 node.LeftChildNode = left;
                 if (lexeme.Text == "IN")
                 {
+                    // the items go to the system function List, so one item is a list too
+                    var list = Add(new FunctionNode("List", LexemeType.FUNCTION, lexeme.Position));
                     Expect(LexemeType.OPEN_PARENTHESIS, "(");
-                    node.RightChildNode = ParseList();
+                    list.LeftChildNode = ParseList();
                     Expect(LexemeType.CLOSING_PARENTHESIS, ")");
+                    node.RightChildNode = list;
                 }
                 else
                 {
@@ -313,7 +318,7 @@ namespace Allabex.DWH2.Evaluation.ParserTree
                 }
                 else if (char.IsDigit(c))
                 {
-                    while (i < text.Length && (char.IsDigit(text[i]) || text[i] == '.'))
+                    while (i < text.Length && (char.IsDigit(text[i]) || (text[i] == '.' && text.IndexOf('.', start, i - start) < 0)))
                         i++;
                     result.Add(new Lexeme(LexemeType.NUMBER, text.Substring(start, i - start), start));
                 }
@@ -428,6 +433,7 @@ namespace Allabex.DWH2.Evaluation.ParserTree
         {
             exception = null;
             Mode = ExpressionMode.Default;
+            _argumentValues = argumentValues;
             foreach (var node in AttributeNodes)
             {
                 IEvalArgumentValue value = null;
@@ -448,6 +454,17 @@ namespace Allabex.DWH2.Evaluation.ParserTree
                 exception = e;
                 return null;
             }
+        }
+
+        /// <summary>
+        /// A system argument (calculation date, period, blocked status) takes the value the host passed with the arguments' values.
+        /// </summary>
+        private bool FindSystemArgumentValue(IEvalArgument argument, out object value)
+        {
+            IEvalArgumentValue found = null;
+            var provided = _argumentValues != null && _argumentValues.TryGetValue(argument, out found);
+            value = found?.Value;
+            return provided;
         }
 
         /// <summary>

@@ -5,9 +5,9 @@ namespace Allabex.Svod.Utils.Enums
     /// </summary>
     public enum ReportNavigationMode
     {
+        /// <summary>The navigation opened with no mode of its own (the menu's report tree): it opens the list of the reports of the chosen periods (tasks).</summary>
         Default,
         CurrentPeriod,
-        Navigation,
         TaskList,
         Statistics,
         Periods,
@@ -22,14 +22,15 @@ namespace Allabex.Svod.Utils.Enums
         VersionCompare,
         EArc,
         DocumentsForCheck,
-        OpenBossView,
         ReportJournal,
         ReportAll,
         ReportPeriodic,
         ReportPeriodicLostPrevious,
-        /// <summary>The navigation opens the list of the reports of the chosen periods (tasks).</summary>
-        Task,
-        // Other names of the modes above, as the callers name them.
+        // Other names of the modes above, as the callers name them: the list of the reports (Task) as the lists find their
+        // navigation (Default); the statistics' navigation as the statistics find it (Navigation); the head's view of the selections.
+        Task = Default,
+        Navigation = Statistics,
+        OpenBossView = Selection,
         COMPARE = Compare,
         SvodEarcList = EArc,
         CollectReportState = Statistics

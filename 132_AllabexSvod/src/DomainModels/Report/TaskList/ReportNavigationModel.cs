@@ -26,8 +26,8 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
 
         public EntityIdentifier EntityID { get; set; }
 
-        /// <summary>The identifier the navigation was opened with (its mode).</summary>
-        public ReportNavigationIdentifier OutcomeIdentifier { get; private set; }
+        /// <summary>The identifier the navigation was opened with (its mode); opened with none, the default mode.</summary>
+        public ReportNavigationIdentifier OutcomeIdentifier { get; private set; } = new ReportNavigationIdentifier();
 
         /// <summary>The same identifier, as the older presenters name it.</summary>
         public ReportNavigationIdentifier Identifier => OutcomeIdentifier;
@@ -44,10 +44,30 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
         /// <summary>The user's settings of the navigation.</summary>
         public ReportNavigationSettings Settings { get; set; } = new ReportNavigationSettings();
 
-        /// <summary>The selections as the tree of the navigation shows them (in the selection mode, in place of the forms).</summary>
+        /// <summary>
+        /// The selections as the tree of the navigation shows them (in the selection mode, in place of the forms): the list of the
+        /// selections (SVOD_LIST_SELECTION, dbo.selection_list_get), one node each, its link the selection's.
+        /// </summary>
         public ITree<Allabex.Core.DomainObjects.Nodes.INavigationItem> LoadSelections(IBackgroundHandler backgroundHandler)
         {
-            throw new NotSupportedException("How the selections are laid out as the tree of the report navigation is shown in no part.");
+            var table = new LoadDataProxy().GetDataTableAsync(DataSource, new LoadDataIdentifier
+            {
+                StoredProcedure = "dbo.selection_list_get",
+                StoredProcedureStringParams = new Allabex.Utilities.Serialization.SerializableDictionary<string, string> { { "v_entity_id", "SVOD_LIST_SELECTION" } }
+            }, default, true).GetAwaiter().GetResult();
+            var tree = NodeTree<Allabex.Core.DomainObjects.Nodes.INavigationItem>.Provider.NewTree();
+            foreach (DataRow row in table.Rows)
+            {
+                var link = Convert.ToInt32(row["link_select"], CultureInfo.InvariantCulture);
+                tree.AddChild(new Allabex.Core.DomainObjects.Nodes.NavigationItem
+                {
+                    Link = link.ToString(CultureInfo.InvariantCulture),
+                    ObjectLink = link,
+                    Code = Convert.ToString(row["code"], CultureInfo.InvariantCulture),
+                    Name = Convert.ToString(row["name"], CultureInfo.InvariantCulture)
+                });
+            }
+            return tree;
         }
 
         /// <summary>Replaces the identifier (the next reload works with the new mode).</summary>
@@ -86,7 +106,7 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
 
         public void ModifyOutcomeIdentifier(IOutcomeIdentifier identifier)
         {
-            OutcomeIdentifier = (ReportNavigationIdentifier)identifier;
+            OutcomeIdentifier = (ReportNavigationIdentifier)identifier ?? new ReportNavigationIdentifier();
         }
 
         public ISaveResult Save(object saveParameters)
