@@ -134,7 +134,7 @@ namespace Allabex.DbClient
             return connection;
         }
 
-        private DbConnection CreateConnection(ConnectionSettings connectionSettings)
+        protected virtual DbConnection CreateConnection(ConnectionSettings connectionSettings)
         {
             var connection = Factory.CreateConnection();
             connection.ConnectionString = GetConnectionString(connectionSettings);

@@ -41,6 +41,18 @@ namespace Allabex.DbClient
             };
         }
 
+        /// <summary>
+        /// The connection with the functions the list cache's text filters call (050's SqlFilterStringBuilder), as
+        /// 050/sql/listcache.sql makes them on PostgreSQL: toupper (SQLite's upper changes Latin letters only) and ismatch.
+        /// </summary>
+        protected override DbConnection CreateConnection(ConnectionSettings connectionSettings)
+        {
+            var connection = (SqliteConnection)base.CreateConnection(connectionSettings);
+            connection.CreateFunction("toupper", (string value) => value?.ToUpper());
+            connection.CreateFunction("ismatch", (string pattern, string value) => value != null && System.Text.RegularExpressions.Regex.IsMatch(value, pattern, System.Text.RegularExpressions.RegexOptions.IgnoreCase));
+            return connection;
+        }
+
         public override string GetMasterDatabase()
         {
             return "main";

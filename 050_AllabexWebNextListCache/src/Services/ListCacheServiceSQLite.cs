@@ -149,6 +149,8 @@ namespace Allabex.WebNext.ListCache.Services
             if (objFilter != null)
             {
                 var objFilterCondition = SqlFilterBuilder.BuildSqlFilterString(CacheArguments.DataSourceType, objFilter.Filters, objFilter.FiltersUnion, SessionData.TableSchema.Columns);
+                // to SQLite's form, as FilterAndSortAsync does (a number's "contains" casts by "::text")
+                objFilterCondition = Regex.Replace(Regex.Replace(objFilterCondition, @"to_char\((.*?),'(.*?)'\)", @"strftime('$2', $1)"), @"::text", @"");
 
                 if (!string.IsNullOrEmpty(objFilterCondition))
                 {

@@ -29,6 +29,7 @@ namespace Allabex.WebNext.ListCache.SqlFilter
                     break;
 
                 case DataSourceTypes.Postgre:
+                case DataSourceTypes.SQLite:
                     sqlColumnName = $"t.{columnName}";
                     break;
 
@@ -107,6 +108,7 @@ namespace Allabex.WebNext.ListCache.SqlFilter
                     break;
 
                 case DataSourceTypes.Postgre:
+                case DataSourceTypes.SQLite:
                     upper = "toupper";
                     break;
 
@@ -171,6 +173,7 @@ namespace Allabex.WebNext.ListCache.SqlFilter
                         break;
 
                     case DataSourceTypes.Postgre:
+                case DataSourceTypes.SQLite:
                         format = "date({0}) {1} date('{2}')";
                         break;
 
@@ -229,6 +232,7 @@ namespace Allabex.WebNext.ListCache.SqlFilter
                     };
 
                 case DataSourceTypes.Postgre:
+                case DataSourceTypes.SQLite:
                     return filterType switch
                     {
                         FilterType.Contains => $"{sqlColumnName} like '%{filterValue.ToLower()}%'",

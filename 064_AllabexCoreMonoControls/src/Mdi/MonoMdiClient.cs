@@ -81,7 +81,9 @@ namespace Allabex.Core.MonoControls.Mdi
 				if (parent != null)
 					parent.Remove(form.Bin);
 
+				// its tab shows the close button (MdiTabWidget closes the form when it is pressed)
 				MdiTabPage page = new MdiTabPage(form);
+				page.Header.Closable = true;
 				m_pages[form] = page;
 				form.Disposed += OnFormDisposed;
 				form.TextChanged += OnFormTextChanged;

@@ -311,7 +311,8 @@ namespace Allabex.Core.MonoControls.ToolBar
 		#endregion UnderlyingTool [Property]
 
 		#region DefaultDropDownArrowStyle [Internal Property]
-		private DropDownArrowStyle defaultDropDownArrowStyle;
+		// a plain drop-down (a press anywhere on a popup tool opens it) unless a tool asks for a split one
+		private DropDownArrowStyle defaultDropDownArrowStyle = DropDownArrowStyle.Standard;
 		internal DropDownArrowStyle DefaultDropDownArrowStyle
 		{
 			get => defaultDropDownArrowStyle;
