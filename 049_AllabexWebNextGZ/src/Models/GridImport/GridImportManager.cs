@@ -131,10 +131,10 @@ namespace Allabex.WebNext.GZ.Models.GridImport
                     {
                         foreach (DataRow row in identifier.outcome.Rows)
                         {
-                            // Linear scan per row, so cost grows as rows times list size. Equals
-                            // compares boxed values, so mismatched types never match and the cell
-                            // keeps its value.
-                            DataRow dictRow = dict.AsEnumerable().FirstOrDefault(r => r[dictColumnName].Equals(row[columnName]));
+                            // Linear scan per row, so cost grows as rows times list size. The values
+                            // are compared as text: a link read from the request's JSON is a long,
+                            // the list's an int.
+                            DataRow dictRow = dict.AsEnumerable().FirstOrDefault(r => Convert.ToString(r[dictColumnName]) == Convert.ToString(row[columnName]));
                             if (dictRow != null)
                             {
                                 row[field.Name] = dictRow[field.Dictionary.ColumnName];
