@@ -60,6 +60,7 @@ namespace Allabex.Core.MonoControls
 			LeaveNotifyEvent += HandleLeaveNotifyEvent;
 			ButtonPressEvent += HandleButtonPressEvent;
 			ButtonReleaseEvent += HandleButtonReleaseEvent;
+			CanFocus = true;
 		}
 
 		public MonoUIElementButtonStyle ButtonStyle { get; set; }
@@ -109,8 +110,13 @@ namespace Allabex.Core.MonoControls
 			State = StateType.Normal;
 		}
 
+		/// <summary>
+		/// A press takes the focus, as a button's does, so the control left is validated (and its
+		/// bindings written) before the click.
+		/// </summary>
 		private void HandleButtonPressEvent(object o, ButtonPressEventArgs args)
 		{
+			GrabFocus();
 			State = StateType.Active;
 		}
 

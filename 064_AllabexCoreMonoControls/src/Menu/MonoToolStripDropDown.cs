@@ -42,5 +42,13 @@ namespace Allabex.Core.MonoControls.Menu
 
             base.OnItemAdded(e);
         }
+
+        /// <summary>
+        /// An item added to a submenu by its text is a menu item, as a drop-down menu's is.
+        /// </summary>
+        protected internal override MonoToolStripItem CreateDefaultItem(string text, System.Drawing.Image image, System.EventHandler onClick)
+        {
+            return text == "-" ? base.CreateDefaultItem(text, image, onClick) : new MonoToolStripMenuItem(text, image, onClick);
+        }
     }
 }
