@@ -10,7 +10,8 @@ namespace Allabex.WebNext.Revizor.Tests;
 public sealed partial class ProgramTests
 {
     /// <summary>
-    /// The users' list (045/sql/users_list.sql) opened and shown as the users' tree (UsersTreeList: its adapter registered by 084).
+    /// The users' list (045/sql/users_list.sql) opened and shown as the users' tree (UsersTreeList: its adapter registered by 084);
+    /// a group expanded shows its users (the tree read the group of a row from link_up, which the users' list names link_self).
     /// </summary>
     [Fact]
     public Task UsersListIsShownAsUsersTree() => WithAppDatabase(CoreSql("users_list.sql")
@@ -19,8 +20,10 @@ public sealed partial class ProgramTests
         await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
         var cache = JsonNode.Parse(await Post(client, "Init", new { identifier = new { Mode = "Full" } }))!["idCache"]!.GetValue<string>();
         var tree = JsonNode.Parse(await Post(client, "UsersTreeList/GetData", new { cache, linkSelf = "0" }))!.AsArray();
+        var group = JsonNode.Parse(await Post(client, "UsersTreeList/GetData", new { cache, linkSelf = "1" }))!.AsArray();
 
         Assert.Equal(["Иванов", "Ревизоры"], tree.Select(node => node!["text"]!.GetValue<string>()).Order());
+        Assert.Equal("Иванов", group.Single()!["text"]!.GetValue<string>());
     }, "--ListCache:SqlCache=DataSourceType=SQLite;Data Source=" + Path.Combine(m_dataPath, "listcache.db3"));
 
     /// <summary>

@@ -47,7 +47,8 @@ namespace Allabex.WebNext.Core.Controllers
         }
 
         /// <summary>
-        /// The request's identifier (bound as a DocumentListIdentifier) is taken as the list's kind of identifier.
+        /// The request's identifier (bound as a DocumentListIdentifier) is taken as the list's kind of identifier;
+        /// the rows checked on the client are marked in the list.
         /// </summary>
         public async Task<ActionResult<ListResult>> InitListInner(ListInitRequestDto requestDto, CancellationToken cancellationToken)
         {
@@ -58,7 +59,7 @@ namespace Allabex.WebNext.Core.Controllers
 
             var identifier = requestDto.identifier as TIdentifier ?? Newtonsoft.Json.Linq.JObject.FromObject(requestDto.identifier).ToObject<TIdentifier>();
 
-            return await ListProvider.Init(identifier, requestDto.sort, cancellationToken);
+            return await ListProvider.Init(identifier, requestDto.clientListId, null, requestDto.checkedOnClient, null, null, null, requestDto.sort, cancellationToken);
         }
 
         /// <summary>

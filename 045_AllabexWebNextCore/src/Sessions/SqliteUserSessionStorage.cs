@@ -80,9 +80,12 @@ namespace Allabex.WebNext.Core.Sessions
 				var dbClientId = dbAccess.CreateParameter("clientId", clientId);
 				// A null result means no row for this clientId, and the method then returns null.
 				var cachedUserId = (byte[])await dbAccess.ExecuteScalarAsync(arguments.ConnectionSettings, dbConnection, null, CommandType.Text, "SELECT OBJ FROM " + m_dbSqliteCacheUserIds.Id + " WHERE clientId=@clientId", CancellationToken.None, dbClientId);
-				return cachedUserId != null
-					? JsonConvert.DeserializeObject<UserSession>(Encoding.UTF8.GetString(cachedUserId))
-					: null;
+				if (cachedUserId == null)
+					return null;
+				// The session read is saved back here (UserSession.Save).
+				var userSession = JsonConvert.DeserializeObject<UserSession>(Encoding.UTF8.GetString(cachedUserId));
+				userSession.Storage = this;
+				return userSession;
 			}
 			catch (Exception)
 			{

@@ -5,7 +5,7 @@ using Allabex.WebNext.Core.List;
 namespace Allabex.WebNext.Core.Dto.Request
 {
     /// <summary>
-    /// Opening of a list: what to load, the list's id on the client, and the sort to start with.
+    /// Opening of a list: what to load, the list's id on the client, the sort to start with and the rows checked on the client.
     /// </summary>
     public class ListInitRequestDto
     {
@@ -15,6 +15,11 @@ namespace Allabex.WebNext.Core.Dto.Request
         public string clientListId { get; set; }
 
         public DocumentListSorter[] sort { get; set; }
+
+        /// <summary>
+        /// The rows checked on the client (JSON array of objects of column values, e.g. [{"link":"5"}]).
+        /// </summary>
+        public string checkedOnClient { get; set; }
 
         /// <summary>
         /// Key of a list already open; empty to open a new one.

@@ -59,6 +59,9 @@ namespace Allabex.Core.DomainObjects.Adapters
             }
 
             var links = new HashSet<string>(items.Where(i => i.Link != null).Select(i => i.Link));
+            // A branch may come without its node (the PostgreSQL list cache gives only the rows under it).
+            if (linkSelf != null)
+                links.Add(linkSelf);
             var children = items.ToLookup(i => i.SelfLink != null && links.Contains(i.SelfLink) ? i.SelfLink : null);
             var top = linkSelf == null ? children[null] : children[linkSelf];
             var visited = new HashSet<NavigationItem>();

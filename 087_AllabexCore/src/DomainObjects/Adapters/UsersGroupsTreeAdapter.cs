@@ -9,7 +9,7 @@ namespace Allabex.Core.DomainObjects.Adapters
 {
     /// <summary>
     /// Shows the users and their groups (the rows of <see cref="UsersGroupsAdapter"/>: link, link_up
-    /// of the group, name) as a tree: each user or group under the group of its link_up.
+    /// of the group, name; or of the users' list: link_self) as a tree: each user or group under its group.
     /// </summary>
     public class UsersGroupsTreeAdapter : ListTreeAdapter
     {
@@ -19,7 +19,9 @@ namespace Allabex.Core.DomainObjects.Adapters
         /// </summary>
         public Task<NavigationTreeOutcome> BuildNavigationTreeOutcomeAsync(CommandArguments arguments, UsersGroupsIdentifier identifier, DataSet data, int depth, string linkSelf, CancellationToken cancellationToken = default)
         {
-            var columns = new DocumentListIdentifier { RelKey = "link", RelUp = "link_up", ShownColumnName = "name" };
+            // The users' list of the cache (UsersListController: dbo.admin_users_groups) names the group link_self.
+            var relUp = data?.Tables.Count > 0 && data.Tables[0].Columns.Contains("link_self") ? "link_self" : "link_up";
+            var columns = new DocumentListIdentifier { RelKey = "link", RelUp = relUp, ShownColumnName = "name" };
             return BuildNavigationTreeOutcomeAsync(arguments, columns, data, depth, linkSelf, cancellationToken);
         }
     }
