@@ -24,8 +24,9 @@ namespace Allabex.Updater.Tests
 		{
 			MonoApplication.Init();
 			GtkSynchronizationContext.MainThreadSynchronizationContext = new GtkSynchronizationContext();
-			// The context learns its UI thread on the main loop's first pass; until then it refuses work.
-			Gtk.Application.RunIteration(false);
+			// The context learns its UI thread when the main loop runs its queued call, which events left by
+			// earlier tests may delay past the first pass; until then it refuses work.
+			do Gtk.Application.RunIteration(false); while (Gtk.Application.EventsPending());
 			using (var dir = new TempDir())
 			using (var form = new Form())
 			{
@@ -46,7 +47,8 @@ namespace Allabex.Updater.Tests
 				form.BeginUpdate();
 
 				DateTime until = DateTime.Now.AddSeconds(60);
-				while (form.NewVersion == "" && DateTime.Now < until)
+				// the button opens when the check ends, also when it fails (then «Повторить»)
+				while (!form.CanUpdate && DateTime.Now < until)
 					Gtk.Application.RunIteration(false);
 
 				Assert.True(form.CanUpdate, form.Protocol);
