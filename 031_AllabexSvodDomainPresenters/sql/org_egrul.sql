@@ -43,6 +43,13 @@ language sql as $$
                     columns link_organization integer path 'link_organization', code text path 'code', name text path 'name',
                             name_short text path 'name_short', inn text path 'inn', kpp text path 'kpp', ogrn text path 'ogrn') x
      where o.link_organization = x.link_organization;
+    -- a new organisation (a negative link: the card of Svod.CreateOrganization, Svod.CopyOrganization)
+    insert into dbo.organization (code, name, name_short, inn, kpp, ogrn)
+    select x.code, x.name, x.name_short, x.inn, x.kpp, x.ogrn
+      from xmltable('//tabOrganization' passing xmlparse(document v_xdata)
+                    columns link_organization integer path 'link_organization', code text path 'code', name text path 'name',
+                            name_short text path 'name_short', inn text path 'inn', kpp text path 'kpp', ogrn text path 'ogrn') x
+     where x.link_organization < 0;
 $$;
 
 create or replace function dbo.save_egrul_sync_result(v_xdata text)

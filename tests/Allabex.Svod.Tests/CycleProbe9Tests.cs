@@ -14,6 +14,7 @@ using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Heat;
 using Allabex.Svod.Views.UI.Dictionary.Heat;
 using Allabex.Svod.Views.ViewStates;
+using Allabex.Svod.DomainPresenters.Tasks;
 using Xunit;
 
 namespace Allabex.Svod.Tests
@@ -91,6 +92,51 @@ namespace Allabex.Svod.Tests
             var form = Assert.Single(m_opened);
             Assert.Equal(9012, ((Allabex.Svod.DomainObjects.ModelIdentifiers.Report.SavedForm.ReportIdentifier2)form.Identifier).SavedFormLink);
             Assert.Contains(calls.Calls, c => c.Name == "SetHTML" && (string)c.Args[0] == "<p>Загружено</p>");
+        }
+
+        [Fact]
+        public async Task CopyReportPlan_TheEditorSavesANewTaskWithTheFormsAndAttributesOfTheOneCopied()
+        {
+            await LoadAsync("base_dictionary.sql", "planner.sql", "planner_edit.sql");
+            await m_db.ExecuteAsync(@"delete from dbo.timing; delete from dbo.timing_form; delete from dbo.timing_form_attribute; delete from dbo.timing_user;
+                insert into dbo.timing (link_timing, code, name) values (1301, 'Q1', 'Квартальная отчетность');
+                insert into dbo.timing_user values (1301, 77); insert into dbo.timing_form (link_timing_form, link_timing, link_form) values (1311, 1301, 31);
+                insert into dbo.timing_form_attribute (link_timing_form, link_attribute, value) values (1311, 5, 'ГРБС')");
+            SynchronizationContext.SetSynchronizationContext(null);
+
+            SystemDictionsTasks.CopyReportPlan(m_db.DataSource, 1301);
+
+            var editor = Assert.IsType<Allabex.Svod.DomainPresenters.Presenters.Planner.PlannerEditPresenter>(Assert.Single(m_opened));
+            var model = new Allabex.Svod.DomainModels.Planner.PlannerEditModel(m_db.DataSource, (Allabex.Svod.DomainObjects.ModelIdentifiers.Planner.PlannerEditIdentifier)editor.Identifier);
+            model.Build(null);
+            editor.Open(CycleView.Create<Allabex.Svod.Views.UI.Planner.IPlannerEditView>(out _), model, null);
+            editor.Save(null);
+
+            Assert.Empty(m_box.Shown);
+            Assert.Equal(new[] { "1301|Квартальная отчетность|77|31|ГРБС", "new|Квартальная отчетность|77|31|ГРБС" }, await m_db.QueryAsync(@"select case when t.link_timing = 1301 then '1301' else 'new' end || '|' || t.name || '|' || u.link_user || '|' || f.link_form || '|' || a.value
+                from dbo.timing t join dbo.timing_user u using (link_timing) join dbo.timing_form f using (link_timing) join dbo.timing_form_attribute a using (link_timing_form) order by 1"));
+        }
+
+        [Fact]
+        public async Task CopyOrganization_TheCardShowsTheRecordCopiedAndSavesItAsANewOrganisation()
+        {
+            await LoadAsync("org_rubp.sql", "org_egrul.sql", "org_requisites.sql");
+            await m_db.ExecuteAsync("delete from dbo.organization; insert into dbo.organization (link_organization, code, name, inn) values (1501, '001', 'Школа 1', '7701000001')");
+            SynchronizationContext.SetSynchronizationContext(null);
+            var caller = DomainProvider.ResolvePresenter<SimplePresenter<Allabex.Core.Views.UI.Abstract.IView, ISimpleModel>>(m_db.DataSource, new Allabex.Core.Views.Abstract.ViewContext.HostContainerContext());
+            m_opened.Clear();
+            SystemDictionsTasks.CopyOrganization(caller, m_db.DataSource, 1501);
+            var presenter = Assert.IsType<OrganizationPresenter>(Assert.Single(m_opened));
+            var model = new ModelProvider<OrganizationModel>(() => (OrganizationModel)Core.DomainControllers.ModelProvider.ResolveModel(typeof(OrganizationModel)))
+                .ResolveModel(m_db.DataSource, presenter.Identifier);
+
+            model.Build(null);
+            presenter.Open(CycleView.Create<IOrganizationView>(out _), model, null);
+            model.HeaderRow["code"] = "002";
+            presenter.Save(null);
+
+            Assert.Empty(m_box.Shown);
+            Assert.Equal(new[] { "001|Школа 1|7701000001", "002|Школа 1|7701000001" }, await m_db.QueryAsync("select code || '|' || name || '|' || inn from dbo.organization order by code"));
         }
 
         sealed class UserAccessor : Allabex.Svod.Utils.ISvodUserAccessor

@@ -108,6 +108,17 @@ namespace Allabex.WebNext.EOD.Models
 
         protected override UserSession UserSession => m_userSession;
 
+        /// <summary>
+        /// The page's connection is in the hub its host maps at /signalr: the web core's, or the modules' core's (084),
+        /// whose proxy falls back to the web core's.
+        /// </summary>
+        private new async Task SendSignalrResponse(object result)
+        {
+            var proxy = Allabex.WebNext.Core.SignalRHub.GetClientProxy(ClientId);
+            if (proxy != null)
+                await Microsoft.AspNetCore.SignalR.ClientProxyExtensions.SendAsync(proxy, "BackgroundTaskCallback", result);
+        }
+
         public override async Task Abort(CancellationToken cancellationToken)
         {
             await m_importDocumentModel.BreakImportAsync(cancellationToken);

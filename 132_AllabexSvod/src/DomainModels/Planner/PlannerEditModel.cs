@@ -131,7 +131,8 @@ namespace Allabex.Svod.DomainModels.Planner
         /// <summary>
         /// Reads the description of the entity (dbo.svod_entity_get), the task
         /// <see cref="PlannerEditIdentifier.ScheduleLink"/> with its periods, users, forms, attributes of
-        /// the forms and nodes of the tree (dbo.get_timing; empty tables for a new task) and the
+        /// the forms and nodes of the tree (dbo.get_timing; empty tables for a new task; for a copy, those of the task
+        /// <see cref="PlannerEditIdentifier.CopyLink"/> as new rows of the new task, its forms under new links) and the
         /// dictionary of the attributes (dbo.base_dictionary_get).
         /// </summary>
         public void Build(IBackgroundHandler bgHandler)
@@ -154,13 +155,25 @@ namespace Allabex.Svod.DomainModels.Planner
             {
                 EntityID = "TIMING",
                 StoredProcedure = "dbo.get_timing",
-                StoredProcedureIntParams = new SerializableDictionary<string, int?> { { "v_timing_link", OutcomeIdentifier.ScheduleLink } }
+                StoredProcedureIntParams = new SerializableDictionary<string, int?> { { "v_timing_link", OutcomeIdentifier.CopyLink ?? OutcomeIdentifier.ScheduleLink } }
             }).GetAwaiter().GetResult();
+            var forms = new Dictionary<object, int>();
             for (var i = 0; i < data.Tables.Count && i < TableNames.Length; i++)
             {
                 data.Tables[i].TableName = TableNames[i];
                 foreach (DataColumn column in data.Tables[i].Columns)
                     column.ReadOnly = false;
+                if (OutcomeIdentifier.CopyLink == null)
+                    continue;
+                foreach (DataRow row in data.Tables[i].Rows)
+                {
+                    if (data.Tables[i].Columns.Contains("link_timing"))
+                        row["link_timing"] = OutcomeIdentifier.ScheduleLink;
+                    if (data.Tables[i].Columns.Contains("link_timing_form"))
+                        row["link_timing_form"] = i == 3 ? forms[row["link_timing_form"]] = Allabex.Svod.Utils.Constants.SvodConstants.GetFakeLink() : forms[row["link_timing_form"]];
+                    row.AcceptChanges();
+                    row.SetAdded();
+                }
             }
             ScheduleDescription = data.Tables[0];
             SchedulePeriods = data.Tables[1];

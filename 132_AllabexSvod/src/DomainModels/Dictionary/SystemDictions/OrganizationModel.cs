@@ -77,14 +77,25 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
         /// </summary>
         public ModifyAction CurrentModifyAction { get; set; } = ModifyAction.Update;
 
-        /// <summary>Loads the record of the organisation of the identifier, its requisites and its versions.</summary>
+        /// <summary>
+        /// Loads the record of the organisation of the identifier, its requisites and its versions; a new organisation
+        /// (a negative link) gets the record of the one it copies (<see cref="OrganizationIdentifier.CopyLink"/>; none: an empty one) as its new record.
+        /// </summary>
         public async Task BuildAsync(IProgress<ProgressInfo> progress = null, CancellationToken cancellationToken = default)
         {
-            var link = ((OrganizationIdentifier)Identifier).Link;
+            var newLink = ((OrganizationIdentifier)Identifier).Link;
+            var link = newLink < 0 ? ((OrganizationIdentifier)Identifier).CopyLink ?? newLink : newLink;
             var table = await m_loadDataProxy.GetDictOrganizationsAsync(DataSource, link, null, cancellationToken).ConfigureAwait(false);
+            if (newLink < 0 && table.Rows.Count == 0)
+                table.Rows.Add(table.NewRow());
             if (table.Rows.Count == 0)
                 throw new SoftException($"Организация {link} не найдена");
+            // the card edits the record (the function's columns come read-only)
+            foreach (DataColumn column in table.Columns)
+                column.ReadOnly = false;
             HeaderRow = table.Rows[0];
+            if (newLink < 0)
+                HeaderRow["link_organization"] = newLink;
             // the record is the card's outcome: the answer to an edit request marks it changed before the save
             Outcome = new RelationalOutcome { Data = table.DataSet ?? new DataSet { Tables = { table } } };
             ReqTable = await LoadOrganizationTableAsync("dbo.get_organization_req", link, cancellationToken).ConfigureAwait(false);
@@ -174,7 +185,7 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
             return new Allabex.Core.DomainObjects.SaveResult(false);
         }
 
-        /// <summary>Writes the record of the organisation (dbo.organization_save, the record as XML).</summary>
+        /// <summary>Writes the record of the organisation (dbo.organization_save, the record as XML; a new one is added).</summary>
         public async Task SaveAsync(CancellationToken cancellationToken = default)
         {
             var header = HeaderRow.Table.Clone();

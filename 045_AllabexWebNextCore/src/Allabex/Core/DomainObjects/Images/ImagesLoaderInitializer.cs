@@ -42,14 +42,13 @@ namespace Allabex.Core.DomainObjects.Images
                 return null;
             }
 
-            var settings = new ImagesSettings
-            {
-                StorageAddress = await m_settingsAdapter.GetValueAsync(arguments, OBJ_CODE, "STORAGE_ADDRESS", -1, cancellationToken).ConfigureAwait(false),
-                UserPrefix = await m_settingsAdapter.GetValueAsync(arguments, OBJ_CODE, "USER_PREFIX", -1, cancellationToken).ConfigureAwait(false),
-                FileExtensions = await m_settingsAdapter.GetValueAsync(arguments, OBJ_CODE, "FILE_EXTENSIONS", -1, cancellationToken).ConfigureAwait(false),
-                FileMaxSize = long.TryParse(await m_settingsAdapter.GetValueAsync(arguments, OBJ_CODE, "FILE_MAX_SIZE", -1, cancellationToken).ConfigureAwait(false), out var maxSize) ? maxSize : 0,
-                TempPath = Path.GetTempPath()
-            };
+            // The gRPC storage's loader takes its own kind of settings.
+            var settings = type == StorageTypes.Grpc ? new GrpcStorageImagesSettings() : new ImagesSettings();
+            settings.StorageAddress = await m_settingsAdapter.GetValueAsync(arguments, OBJ_CODE, "STORAGE_ADDRESS", -1, cancellationToken).ConfigureAwait(false);
+            settings.UserPrefix = await m_settingsAdapter.GetValueAsync(arguments, OBJ_CODE, "USER_PREFIX", -1, cancellationToken).ConfigureAwait(false);
+            settings.FileExtensions = await m_settingsAdapter.GetValueAsync(arguments, OBJ_CODE, "FILE_EXTENSIONS", -1, cancellationToken).ConfigureAwait(false);
+            settings.FileMaxSize = long.TryParse(await m_settingsAdapter.GetValueAsync(arguments, OBJ_CODE, "FILE_MAX_SIZE", -1, cancellationToken).ConfigureAwait(false), out var maxSize) ? maxSize : 0;
+            settings.TempPath = Path.GetTempPath();
             fileLoader.Initialize(settings);
             fileLoader.StorageAddress = settings.StorageAddress;
             return fileLoader;
