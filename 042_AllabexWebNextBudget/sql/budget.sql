@@ -664,13 +664,14 @@ create table budget.dispense_sum (
     amount  numeric(18, 2)
 );
 
--- The tables of a distribution document (a new one for a negative link): dispense, to_dispense,
--- dispensed_corr, dispensed_sum. The date goes out as a timestamp (a DateTime column), which the
+-- The tables of a distribution document (a new one for a negative link: its header row is blank): dispense,
+-- to_dispense, dispensed_corr, dispensed_sum. The date goes out as a timestamp (a DateTime column), which the
 -- text cache of the web side can read back.
 create function budget.dispense_edit(v_link text) returns setof refcursor language plpgsql as
 $$ declare c_dispense refcursor; c_to refcursor; c_corr refcursor; c_sum refcursor;
 begin
-    open c_dispense for select link, doc_number, doc_date::timestamp as doc_date, budget_link, amount, note from budget.dispense where link = v_link::integer;
+    open c_dispense for select link, doc_number, doc_date::timestamp as doc_date, budget_link, amount, note from budget.dispense where link = v_link::integer
+        union all select v_link::integer, null, null, null, null, null where v_link::integer < 0;
     return next c_dispense;
     open c_to for select link, link_up, kvsr, kfsr, kcsr, kvr, kosgu, amount from budget.dispense_to where link_up = v_link::integer order by link;
     return next c_to;

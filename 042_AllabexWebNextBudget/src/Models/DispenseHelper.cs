@@ -375,7 +375,7 @@ public static class DispenseHelper
 		foreach (DataRow sourceRow in sourceTable.Rows)
 		{
 			// Source rows with no matching target row are ignored. Rows are never added here.
-			var linkValue = (int)sourceRow[field];
+			var linkValue = Convert.ToInt32(sourceRow[field]);
 			
 			var row = toDispenseTable.Rows.Cast<DataRow>()
 				.FirstOrDefault(r => (int)r[field] == linkValue);

@@ -32,6 +32,11 @@ public class BackgroundTaskController : BaseController
         {
             bgTask.Abort(cancellationToken);
         }
+        else
+        {
+            // The exchange's loads (047) run in the modules' core's (088) registry.
+            Allabex.Core.WebNext.Models.BackgroundTask.BackgroundTaskProvider.GetBackgroundTask(sessionId, UserSession)?.Abort(cancellationToken);
+        }
 
         return new BackgroundTaskAbortResponseDto()
         {

@@ -7,7 +7,7 @@ namespace Allabex.Core.WebNext.Models.Cache;
 /// <summary>
 /// Text entries kept in the memory of the web server. Data sets and tables are written as XML with
 /// their schema (table names and column types survive; rows deleted and not yet accepted are left
-/// out), other values as JSON. <see cref="Get(string, string)"/> gives the stored text itself.
+/// out; a data set read back holds new rows, so a row deleted from it is gone at once), other values as JSON. <see cref="Get(string, string)"/> gives the stored text itself.
 /// </summary>
 public class MemoryTextCacheStorage : ITextCacheStorage
 {
@@ -92,7 +92,6 @@ public class MemoryTextCacheStorage : ITextCacheStorage
             var dataSet = (DataSet)Activator.CreateInstance(type);
             using var reader = new StringReader(text);
             dataSet.ReadXml(reader, XmlReadMode.ReadSchema);
-            dataSet.AcceptChanges();
             return dataSet;
         }
         if (typeof(DataTable).IsAssignableFrom(type))

@@ -121,8 +121,13 @@ public class ImportDocumentModel : EodModelBase
         var addresses = ImportIdentifier.Values ?? new List<string>();
         var report = new StringBuilder();
         var imported = 0;
-        for (var i = 0; i < addresses.Count && !m_break.IsCancellationRequested; i++)
+        for (var i = 0; i < addresses.Count; i++)
         {
+            if (m_break.IsCancellationRequested)
+            {
+                report.Append("<li>Загрузка прервана</li>");
+                break;
+            }
             var address = addresses[i];
             Report($"Получение {address}", i * 100 / addresses.Count);
             var link = ImportIdentifier.Links != null && i < ImportIdentifier.Links.Count ? ImportIdentifier.Links[i] : Path.GetFileNameWithoutExtension(new Uri(address).AbsolutePath);

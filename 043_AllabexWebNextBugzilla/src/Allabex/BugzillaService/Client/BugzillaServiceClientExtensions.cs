@@ -1,3 +1,5 @@
+using Allabex.Services.Common.SslPolicy;
+using Allabex.WCF.UploadService.Client;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -19,7 +21,15 @@ public static class BugzillaServiceClientExtensions
             return services;
 
         // Paths of the service are relative, so the base address ends with a slash.
-        services.AddHttpClient<HttpBugzillaServiceClient>(client => client.BaseAddress = new Uri(url.EndsWith('/') ? url : url + "/"));
+        services.AddHttpClient<HttpBugzillaServiceClient>(client => client.BaseAddress = new Uri(url.EndsWith('/') ? url : url + "/"))
+            // A server certificate the host's validator refuses fails the call with SslPolicyException,
+            // which BugSettings/CheckAccess tells the user.
+            .ConfigurePrimaryHttpMessageHandler(sp => new HttpClientHandler
+            {
+                ServerCertificateCustomValidationCallback = (message, certificate, chain, errors) =>
+                    sp.GetRequiredService<IServerCertificateValidator>().ServerCertificateValidationCallback(message, certificate, chain, errors)
+                        ? true : throw new SslPolicyException(url, errors.ToString())
+            });
         return services;
     }
 }
