@@ -156,6 +156,8 @@ namespace Allabex.WebNext.GZ
             builder.RegisterModule(new Allabex.WebNext.Core.Managers.AuthProviderModule());
             // Its user avatar (UserAvatar/GetUserAvatar), as its own start registers it.
             builder.RegisterModule(new Allabex.WebNext.Core.ServiceModuleRegistration.UserProviderModule());
+            // The attachments storages' loaders by kind (the exchange's EOD/LoadFile picks the one the database names), as its own start registers them.
+            builder.RegisterModule(new Allabex.WebNext.Core.Models.Providers.ImageListProviders.ImagesProviderModule());
             builder.RegisterModule(new Allabex.Core.ModelRegistrations.ModelModule(context.Configuration));
             builder.RegisterModule(new Allabex.WebNext.Core.ServiceModuleRegistration.ListStorageModule(context.Configuration));
             // That core's lists (its list controllers) with the loader of their rows, as its own start registers them (ModuleRegistrationsCore).
