@@ -7,7 +7,8 @@
 --     links of v_links (comma separated) when given;
 --   dbo.base_dictionary_save: writes the changed records back (v_xdata: the XML of the data set,
 --     table tabBaseDictionary, each record with its entity); a record with no link is added, unless
---     its entity has a record of the same code and start (then that one is updated).
+--     its entity has a record of the same code and start (then that one is updated);
+--   dbo.base_dictionary_delete: deletes the records of the entity v_entity_id of the links v_links (comma separated) deleted on the screen.
 --   dbo.html_template, dbo.html_template_get: the HTML templates of the control-sum views by their code.
 create schema if not exists dbo;
 
@@ -71,6 +72,12 @@ begin
        and not exists (select 1 from dbo.base_dictionary_row r
                         where r.entity_id = x.entity_id and r.code = x.code and r.date_begin is not distinct from x.date_begin);
 end;
+$$;
+
+create or replace function dbo.base_dictionary_delete(v_entity_id text, v_links text)
+returns void
+language sql as $$
+    delete from dbo.base_dictionary_row where entity_id = v_entity_id and link = any (string_to_array(v_links, ',')::integer[]);
 $$;
 
 -- The HTML templates the control-sum views load by their code (BaseDictionaryModel2.GetHtmlTemplateFileContent).

@@ -94,6 +94,16 @@ begin
     select v_sync_profile_link, t.link_budget, t.link_organization
     from xmltable('//BUDGET_TREE' passing x columns link_budget integer path 'link_budget', link_organization integer path 'link_organization') t
     on conflict do nothing;
+    -- the rows deleted on the screen (<table>_DELETED, 132's DataBaseSyncProfileModel)
+    delete from dbo.db_sync_profile_form f using xmltable('//FORMS_DELETED' passing x columns code_form varchar path 'code_form') t
+     where f.link_sync_profile = v_sync_profile_link and f.code_form = t.code_form;
+    delete from dbo.db_sync_profile_period p using xmltable('//PERIODS_DELETED' passing x columns "year" integer path 'year', period_type integer path 'period_type',
+        period_number integer path 'period_number') t
+     where p.link_sync_profile = v_sync_profile_link and p."year" = t."year" and p.period_type = coalesce(t.period_type, 0) and p.period_number = coalesce(t.period_number, 0);
+    delete from dbo.db_sync_profile_unidict u using xmltable('//UNIDICTS_DELETED' passing x columns link_diction integer path 'link_diction') t
+     where u.link_sync_profile = v_sync_profile_link and u.link_diction = t.link_diction;
+    delete from dbo.db_sync_profile_org o using xmltable('//BUDGET_TREE_DELETED' passing x columns link_budget integer path 'link_budget', link_organization integer path 'link_organization') t
+     where o.link_sync_profile = v_sync_profile_link and o.link_budget = t.link_budget and o.link_organization = t.link_organization;
     return;
 end;
 $$;

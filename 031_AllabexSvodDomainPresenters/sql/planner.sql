@@ -114,9 +114,32 @@ begin
     end loop;
     foreach r in array xpath('/*/TIMING_FORMS_ATTRIBUTES', v_xdata::xml) loop
         v_form := (xpath('/*/link_timing_form/text()', r))[1]::text::integer;
+        -- a value changed of an attribute of a form saved before is updated; the others are added
+        if v_form > 0 and coalesce((xpath('/*/link/text()', r))[1]::text::integer, -1) > 0 then
+            update dbo.timing_form_attribute set value = (xpath('/*/value/text()', r))[1]::text
+             where link = (xpath('/*/link/text()', r))[1]::text::integer;
+            continue;
+        end if;
         insert into dbo.timing_form_attribute (link_timing_form, link_attribute, value)
             values (coalesce((select m.new_link from timing_form_map m where m.old_link = v_form), v_form),
                     (xpath('/*/link_attribute/text()', r))[1]::text::integer, (xpath('/*/value/text()', r))[1]::text);
+    end loop;
+    -- the rows deleted on the screen (<table>_DELETED, 132's PlannerEditModel)
+    foreach r in array xpath('/*/TIMING_USERS_DELETED', v_xdata::xml) loop
+        delete from dbo.timing_user where link_timing = v_link and link_user = (xpath('/*/link_user/text()', r))[1]::text::integer;
+    end loop;
+    foreach r in array xpath('/*/TIMING_FORMS_DELETED', v_xdata::xml) loop
+        v_form := (xpath('/*/link_timing_form/text()', r))[1]::text::integer;
+        delete from dbo.timing_form_attribute where link_timing_form = v_form;
+        delete from dbo.timing_form where link_timing = v_link and link_timing_form = v_form;
+    end loop;
+    foreach r in array xpath('/*/TIMING_PERIODS_DELETED', v_xdata::xml) loop
+        delete from dbo.timing_period where link_timing = v_link and period_type is not distinct from (xpath('/*/period_type/text()', r))[1]::text::integer
+           and period_number is not distinct from (xpath('/*/period_number/text()', r))[1]::text::integer;
+    end loop;
+    foreach r in array xpath('/*/TIMING_BUDGET_TREE_DELETED', v_xdata::xml) loop
+        delete from dbo.timing_budget_tree where link_timing = v_link and link_budget is not distinct from (xpath('/*/link_budget/text()', r))[1]::text::integer
+           and link_organization is not distinct from (xpath('/*/link_organization/text()', r))[1]::text::integer;
     end loop;
     foreach r in array xpath('/*/TIMING_BUDGET_TREE', v_xdata::xml) loop
         insert into dbo.timing_budget_tree (link_timing, link_budget, link_organization)

@@ -102,7 +102,9 @@ begin
     return next c_user;
     open c_groups for select g.link_user, g.link_group, u.name from dbo.svod_user_group g join dbo.svod_user u on u.link = g.link_group where g.link_user = v_user_link;
     return next c_groups;
-    open c_members for select g.link_group as link_owner, g.link_user, u.login, u.name from dbo.svod_user_group g join dbo.svod_user u on u.link = g.link_user where g.link_group = v_user_link;
+    open c_members for select g.link_group as link_owner, g.link_user, u.login, u.name, u.user_type::smallint as type, u.login as "user", null::text as note,
+                              true as is_member, u.name as fio
+                         from dbo.svod_user_group g join dbo.svod_user u on u.link = g.link_user where g.link_group = v_user_link;
     return next c_members;
     open c_levels for select distinct l.link_user, l.link_level from dbo.svod_user_eds_level l where l.link_user = v_user_link;
     return next c_levels;
@@ -294,6 +296,16 @@ begin
     end loop;
     foreach r in array xpath('/*/USER_GROUPS', v_xdata::xml) loop
         insert into dbo.svod_user_group (link_user, link_group) values (v_link, (xpath('/*/link_group/text()', r))[1]::text::integer) on conflict do nothing;
+    end loop;
+    -- the groups and (of a group) the members taken away: the rows deleted on the screen (<table>_DELETED)
+    foreach r in array xpath('/*/USER_GROUPS_DELETED', v_xdata::xml) loop
+        delete from dbo.svod_user_group where link_user = v_link and link_group = (xpath('/*/link_group/text()', r))[1]::text::integer;
+    end loop;
+    foreach r in array xpath('/*/ROLE_STRUCTURE', v_xdata::xml) loop
+        insert into dbo.svod_user_group (link_user, link_group) values ((xpath('/*/link_user/text()', r))[1]::text::integer, v_link) on conflict do nothing;
+    end loop;
+    foreach r in array xpath('/*/ROLE_STRUCTURE_DELETED', v_xdata::xml) loop
+        delete from dbo.svod_user_group where link_group = v_link and link_user = (xpath('/*/link_user/text()', r))[1]::text::integer;
     end loop;
     foreach r in array xpath('/*/FORM_ACCESS', v_xdata::xml) loop
         insert into dbo.svod_user_form_access (link_user, link_budget, link_organization, link_form, is_permit)

@@ -62,6 +62,13 @@ begin
     insert into dbo.user_working_link (link_owner, link_user)
     select t.link_owner, t.link_user from xmltable('//LINKS' passing x columns link_owner integer path 'link_owner', link_user integer path 'link_user') t
     on conflict do nothing;
+    -- the users, schedules and groups deleted on the screen (<table>_DELETED, 132's UserWorkingSheduleModel)
+    delete from dbo.user_working_link l
+     using xmltable('//LINKS_DELETED' passing x columns link_owner integer path 'link_owner', link_user integer path 'link_user') t
+     where l.link_owner = t.link_owner and l.link_user = t.link_user;
+    delete from dbo.user_working_link l using xmltable('//TREE_DELETED | //GROUPS_DELETED' passing x columns link integer path 'link') t where l.link_owner = t.link;
+    delete from dbo.user_working_schedule s using xmltable('//TREE_DELETED' passing x columns link integer path 'link') t where s.link = t.link;
+    delete from dbo.user_working_group g using xmltable('//GROUPS_DELETED' passing x columns link integer path 'link') t where g.link = t.link;
     return;
 end;
 $$;

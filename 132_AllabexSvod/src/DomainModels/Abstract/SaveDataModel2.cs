@@ -15,6 +15,21 @@ namespace Allabex.Svod.DomainModels.Abstract
         private static readonly Allabex.DbClient.DbAccessProvider s_dbAccessProvider = new Allabex.DbClient.DbAccessProvider();
 
         /// <summary>
+        /// Adds the rows of <paramref name="changed"/> deleted on a screen, which the data set's XML leaves out, to
+        /// <paramref name="changes"/> as the table &lt;name&gt;_DELETED with the values they had.
+        /// </summary>
+        public static void AddDeletedRows(DataSet changes, DataTable changed)
+        {
+            var deleted = changed.Clone();
+            deleted.TableName = changed.TableName + "_DELETED";
+            foreach (DataRow row in changed.Rows)
+                if (row.RowState == DataRowState.Deleted)
+                    deleted.Rows.Add(changed.Columns.Cast<DataColumn>().Select(c => row[c, DataRowVersion.Original]).ToArray());
+            if (deleted.Rows.Count > 0)
+                changes.Tables.Add(deleted);
+        }
+
+        /// <summary>
         /// Calls the procedure as <see cref="SaveDataAsync"/> does, waiting for it (the background
         /// handler of the caller is passed along and may be null).
         /// </summary>

@@ -155,6 +155,10 @@ namespace Allabex.Svod.DomainModels.Admin
         /// </summary>
         public async Task<ISaveResult> SaveAsync(object saveParameters, CancellationToken cancellationToken = default)
         {
+            // a new entry is made of the kind it is opened as
+            if (OutcomeIdentifier.UserLink < 0 && LoginDescription != null && TabUser.Columns.Contains("USER_TYPE") && LoginDescription.RowState != DataRowState.Deleted
+                && LoginDescription.IsNull("USER_TYPE"))
+                LoginDescription["USER_TYPE"] = (int)UserType;
             var changes = new DataSet();
             foreach (var table in new[] { TabUser, TabUserGroups, TabRoleStructure, EdsLevels, FormAccess, TablesAndColumnsAccess?.Tables[0],
                          TablesAndColumnsAccess?.Tables[1], BudgetTreeAccess, BudgetTreeAccessPeriod, StatusesAccess, DictAccess, BPMSDivisionsAccess, GroupRightTree })
@@ -164,6 +168,7 @@ namespace Allabex.Svod.DomainModels.Admin
                     continue;
                 changed.TableName = table.TableName;
                 changes.Tables.Add(changed);
+                SaveDataModel2.AddDeletedRows(changes, changed);
             }
             var isRequest = OutcomeIdentifier.RequestLink > 0 && CurrentModifyAction != ModifyAction.Update;
             var result = await SaveDataModel2.SaveDataAsync(DataSource, new SaveDataIdentifier2

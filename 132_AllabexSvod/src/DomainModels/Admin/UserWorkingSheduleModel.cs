@@ -82,8 +82,10 @@ namespace Allabex.Svod.DomainModels.Admin
             foreach (var table in new[] { Tree, Groups, Links }.Where(t => t != null))
             {
                 var changed = table.GetChanges();
-                if (changed != null)
-                    changes.Tables.Add(changed);
+                if (changed == null)
+                    continue;
+                changes.Tables.Add(changed);
+                SaveDataModel2.AddDeletedRows(changes, changed);
             }
             var result = await SaveDataModel2.SaveDataAsync(DataSource, new SaveDataIdentifier2
             {

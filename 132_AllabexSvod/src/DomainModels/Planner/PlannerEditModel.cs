@@ -237,6 +237,7 @@ namespace Allabex.Svod.DomainModels.Planner
                     continue;
                 changed.TableName = TableNames[Array.IndexOf(tables, table)];
                 changes.Tables.Add(changed);
+                SaveDataModel2.AddDeletedRows(changes, changed);
             }
             var result = SaveDataModel2.SaveDataAsync(DataSource, new SaveDataIdentifier2
             {

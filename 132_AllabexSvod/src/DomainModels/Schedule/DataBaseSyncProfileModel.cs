@@ -96,8 +96,10 @@ namespace Allabex.Svod.DomainModels.Schedule
             foreach (var table in Tables.Where(t => t != null))
             {
                 var changed = table.GetChanges();
-                if (changed != null)
-                    changes.Tables.Add(changed);
+                if (changed == null)
+                    continue;
+                changes.Tables.Add(changed);
+                SaveDataModel2.AddDeletedRows(changes, changed);
             }
             var result = await SaveDataModel2.SaveDataAsync(DataSource, new SaveDataIdentifier2
             {

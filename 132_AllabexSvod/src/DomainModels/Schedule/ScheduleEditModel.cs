@@ -49,6 +49,7 @@ namespace Allabex.Svod.DomainModels.Schedule
                     continue;
                 changed.TableName = TableNames[Array.IndexOf(tables, table)];
                 changes.Tables.Add(changed);
+                SaveDataModel2.AddDeletedRows(changes, changed);
             }
             var result = SaveDataModel2.SaveDataAsync(DataSource, new SaveDataIdentifier2
             {

@@ -206,6 +206,17 @@ namespace Allabex.Svod.DomainModels.Dictionary.Abstract
                 StoredProcedure = SaveProcedure,
                 SaveData = new DataSet { Tables = { records } }
             }, cancellationToken).ConfigureAwait(false);
+            // the records of the entity deleted on the screen, which the data set's XML leaves out (dbo.base_dictionary_delete)
+            var key = GetKeyColumn(records);
+            var deleted = key == null ? null : string.Join(",", records.Rows.Cast<DataRow>().Where(r => r.RowState == DataRowState.Deleted)
+                .Select(r => int.TryParse(Convert.ToString(r[key, DataRowVersion.Original]), out var link) ? link : 0).Where(l => l > 0));
+            if (!string.IsNullOrEmpty(deleted))
+                await SaveDataModel2.SaveDataAsync(DictionaryDataSource, new SaveDataIdentifier2
+                {
+                    EntityID = EntityID?.Value,
+                    StoredProcedure = "dbo.base_dictionary_delete",
+                    StoredProcedureStringParams = new SerializableDictionary<string, string> { { "entity_id", EntityID?.Value }, { "links", deleted } }
+                }, cancellationToken).ConfigureAwait(false);
             return result;
         }
 
