@@ -1129,6 +1129,11 @@ namespace Allabex.Core.MonoViews.Utils
 							column.Hidden = true;
 						}
 					}
+					// The first "~CHK_" column is the one whose key is returned.
+					if (firstCheckedColumn && setCheckedColumn)
+					{
+						checkedColumn = column;
+					}
 					firstCheckedColumn = false;
 				}
 				column.AllowRowSummaries = IsAllowSummaryColumn(column);

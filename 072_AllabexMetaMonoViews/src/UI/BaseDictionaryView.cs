@@ -451,6 +451,10 @@ namespace Allabex.Meta.MonoViews.UI
 
                 GridUtils.BatchCellCheckFinished -= this.BatchCellCheckFinished;
                 GridUtils.BatchCellCheckFinished += this.BatchCellCheckFinished;
+
+                // A box ticked by the user changes the cell through the grid, not through GridUtils.
+                UltraGrid.CellChange -= this.UltraGrid_CellChange;
+                UltraGrid.CellChange += this.UltraGrid_CellChange;
             }
 
             // Same remove-then-add pattern, so a double click closes the window or toggles a row
@@ -507,6 +511,7 @@ namespace Allabex.Meta.MonoViews.UI
 
             GridUtils.CellChecked -= this.UltraGrid_CellChange;
             GridUtils.BatchCellCheckFinished -= this.BatchCellCheckFinished;
+            UltraGrid.CellChange -= this.UltraGrid_CellChange;
             UltraGrid.DoubleClickRow -= this.Grid_DoubleClickRow;
             UltraGrid.KeyDown -= UltraGrid_KeyDown;
         }
@@ -648,7 +653,8 @@ namespace Allabex.Meta.MonoViews.UI
         /// <param name="e">Аргементы события.</param>
         private void UltraGrid_CellChange(object sender, MonoCellEventArgs e)
         {
-            if (sender != KSCtrlGrid.MonoGrid) {
+            // The grid reports the change of any of its cells; only its box column is counted.
+            if (sender != KSCtrlGrid.MonoGrid || e.Cell.Column.Key != m_checkedColumn) {
                 return;
             }
 
