@@ -3,7 +3,7 @@
 --   dbo.dictionary_cache_row: the rows of each cache (link of the cache, code, name, validity);
 --   dbo.dictionary_cache_get: the rows of the cache v_link_cache valid on v_date;
 --   dbo.dictionary_cache_save: writes the changed rows back (v_xdata: the XML of the data set, table
---     tabDictionaryCache); a row with no link is added.
+--     tabDictionaryCache); a row with no link is added, a row of tabDictionaryCache_DELETED deleted.
 create schema if not exists dbo;
 
 create table if not exists dbo.dictionary_cache_row (
@@ -42,5 +42,8 @@ begin
                     columns link integer path 'link', link_cache integer path 'link_cache', code varchar path 'code',
                             name varchar path 'name', date_begin timestamp path 'date_begin', date_end timestamp path 'date_end') x
      where x.link is null;
+    delete from dbo.dictionary_cache_row r
+     using xmltable('//tabDictionaryCache_DELETED' passing xmlparse(document v_xdata) columns link integer path 'link') x
+     where r.link = x.link;
 end;
 $$;

@@ -251,7 +251,7 @@ end;
 $$;
 
 -- the files of v_xdata (a data set's XML, table FILES): new ones (a negative link, with content in
--- base64) are added, the others renamed
+-- base64) are added, the others renamed; those of FILES_DELETED (132's UserModel) are deleted
 create or replace function dbo.save_user_files(v_user_link integer default null, v_xdata text default null)
 returns setof refcursor
 language plpgsql as $$
@@ -268,6 +268,8 @@ begin
              where link_file = (xpath('/*/link_file/text()', f))[1]::text::integer and link_user = v_user_link;
         end if;
     end loop;
+    delete from dbo.svod_user_file u using xmltable('/*/FILES_DELETED' passing xmlparse(document v_xdata) columns link_file integer path 'link_file') x
+     where u.link_file = x.link_file and u.link_user = v_user_link;
     open c for select 0 as error_id;
     return next c;
 end;

@@ -329,6 +329,7 @@ namespace Allabex.Svod.DomainModels.Admin
             var saveData = new DataSet();
             changes.TableName = "FILES";
             saveData.Tables.Add(changes);
+            SaveDataModel2.AddDeletedRows(saveData, changes);
             var result = await SaveDataModel2.SaveDataAsync(DataSource, new SaveDataIdentifier2
             {
                 StoredProcedure = "dbo.save_user_files",

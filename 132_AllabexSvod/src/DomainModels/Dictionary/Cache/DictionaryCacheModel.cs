@@ -10,7 +10,8 @@ namespace Allabex.Svod.DomainModels.Dictionary.Cache
 {
     /// <summary>
     /// The cache of a dictionary: its rows as of a date (dbo.dictionary_cache_get), written back
-    /// through dbo.dictionary_cache_save (the changed rows as XML, table tabDictionaryCache).
+    /// through dbo.dictionary_cache_save (the changed rows as XML, table tabDictionaryCache;
+    /// the deleted ones as tabDictionaryCache_DELETED).
     /// </summary>
     public class DictionaryCacheModel : BaseModel, ISimpleModel
     {
@@ -43,11 +44,13 @@ namespace Allabex.Svod.DomainModels.Dictionary.Cache
             if (changes == null)
                 return new Allabex.Core.DomainObjects.SaveResult(false);
             changes.TableName = "tabDictionaryCache";
+            var saveData = new DataSet { Tables = { changes } };
+            SaveDataModel2.AddDeletedRows(saveData, changes);
             var result = SaveDataModel2.SaveDataAsync(DataSource, new SaveDataIdentifier2
             {
                 EntityID = "DICTIONARY_CACHE",
                 StoredProcedure = "dbo.dictionary_cache_save",
-                SaveData = new DataSet { Tables = { changes } }
+                SaveData = saveData
             }).GetAwaiter().GetResult();
             if (result.ErrorID == 0)
                 Data.AcceptChanges();
