@@ -139,6 +139,8 @@ namespace Allabex.MonoViews.Tests
             Assert.Equal("Документы", top[0]);
             Assert.DoesNotContain("Администрирование", top);
             Assert.Equal(new[] { "Платежи:3" }, docs);
+            // the budget add-in's local dictionaries, appended once the navigator has opened
+            Assert.Equal("Локальные справочники", top.Last());
         }
 
         // Opening a node runs the task it names, as a menu item does: "Выход" closes the main window.

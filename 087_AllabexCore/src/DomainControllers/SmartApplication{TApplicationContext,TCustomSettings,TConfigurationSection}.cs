@@ -65,6 +65,8 @@ namespace Allabex.Core.DomainControllers
             // The values the user saved last time (SystemSettings.SaveConfiguration, e.g. from the login
             // window) go over the file's.
             SystemSettings.Initialize(SystemSettings.DomainObjectsAssembly, false);
+            // No values saved yet: the user starts the application for the first time.
+            ApplicationContext.IsFirstLaunch = !File.Exists(SystemSettings.ConfigurationFile);
         }
 
         /// <summary>
