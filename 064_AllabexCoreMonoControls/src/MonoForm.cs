@@ -781,6 +781,9 @@ namespace Allabex.Core.MonoControls
 				OnClosed(new System.EventArgs());
                 OnFormClosed(new MonoFormClosedEventArgs(closeReason));
 #pragma warning disable 0252
+                // A modal form that closes itself answers ShowDialog with its own DialogResult.
+                if (this.m_dialog != null)
+                    this.m_dialog.Data["DialogResult"] = this.DialogResult;
                 if (this.m_window != null)
 				    this.m_window.Destroy();
                 if (this.m_dialog != null)
@@ -1098,8 +1101,8 @@ namespace Allabex.Core.MonoControls
 			this.m_dialog.VBox.Remove(this.Bin);
 			this.m_dialog.Hide();
 
-			// The result is read from the dialog's Data table, which DialogButtonClick fills (and
-			// ShowDialog empties first), so a dialog closed without any button click returns None.
+			// The result is read from the dialog's Data table, which DialogButtonClick and Close fill (and
+			// ShowDialog empties first), so a dialog closed by its close box returns None.
 			// The dialog is hidden, not destroyed, so the form can be shown again.
 			if (this.m_dialog.Data["DialogResult"] != null)
 				return (MonoDialogResult)this.m_dialog.Data["DialogResult"];
