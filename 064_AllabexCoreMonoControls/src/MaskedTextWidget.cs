@@ -34,6 +34,14 @@ namespace Allabex.Core.MonoControls
 			remove { m_controleditor.Changed -= value; }
 		}
 
+		/// <summary>
+		/// Raised when a key is pressed in the entry (which consumes keys such as Enter).
+		/// </summary>
+		public event KeyPressEventHandler EntryKeyPress {
+			add { m_controleditor.KeyPressEvent += value; }
+			remove { m_controleditor.KeyPressEvent -= value; }
+		}
+
 		public int MaxLength {
 			get{ return maxLength; } 
 			set{ maxLength = value; } 
