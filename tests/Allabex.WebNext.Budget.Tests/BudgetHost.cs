@@ -1,19 +1,15 @@
 using System.Net.Http.Headers;
 using System.Security.Claims;
 using System.Text;
-using Allabex.Budget.Autofac;
 using Allabex.Core.Data;
 using Allabex.Core.WebNext;
-using Allabex.Core.WebNext.AutofacModules;
 using Allabex.Core.WebNext.Models.Cache;
 using Allabex.Core.WebNext.Models.Core;
 using Allabex.DbClient;
-using Autofac;
 using Microsoft.AspNetCore.Authentication;
 using Microsoft.AspNetCore.Authentication.Cookies;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Options;
 using Newtonsoft.Json.Linq;
 using Npgsql;
@@ -24,23 +20,10 @@ using Npgsql;
 namespace Allabex.WebNext.Budget.Tests;
 
 /// <summary>
-/// The web host with the budget modules, joined as 041's WebNextAppBuilder and 049's TorgiWebAppBuilder do.
-/// </summary>
-public class BudgetAppBuilder : WebAppBuilder
-{
-    protected override void ConfigureContainer(HostBuilderContext context, ContainerBuilder builder)
-    {
-        base.ConfigureContainer(context, builder);
-        builder.RegisterModule<DocumentProviderModule>();
-        builder.RegisterModule<BudgetModule>();
-        builder.RegisterModule<WebBudgetModule>();
-    }
-}
-
-/// <summary>
 /// A scratch PostgreSQL database (PGHOST/PGUSER/PGPASSWORD, default 127.0.0.1/postgres/postgres) with
-/// the object registry, the budget schema and the seed rows, and the started host on 127.0.0.1 with a
-/// client signed in as user 7 ("ivanov") on it. Everything is dropped at the end.
+/// the object registry, the budget schema and the seed rows, and the program's host (049's TorgiWebAppBuilder,
+/// which registers BudgetModule and WebBudgetModule) on 127.0.0.1 with a client signed in as user 7 ("ivanov")
+/// on it. Everything is dropped at the end.
 /// </summary>
 public sealed class BudgetHost : IAsyncDisposable
 {
@@ -70,7 +53,7 @@ public sealed class BudgetHost : IAsyncDisposable
             await host.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(RepoRoot, file)));
         await host.ExecuteAsync(Seed);
 
-        host.App = BaseWebAppBuilder.CreateBuilder<BudgetAppBuilder>(["--urls", "http://127.0.0.1:0"]).Build();
+        host.App = BaseWebAppBuilder.CreateBuilder<Allabex.WebNext.GZ.TorgiWebAppBuilder>(["--urls", "http://127.0.0.1:0"]).Build();
         await host.App.StartAsync();
         host.Client = new HttpClient { BaseAddress = new Uri(host.App.Urls.First()) };
 

@@ -3,29 +3,12 @@ using Newtonsoft.Json.Linq;
 namespace Allabex.WebNext.GZ.Tests;
 
 /// <summary>
-/// Jobs of the modules 049 joins (042, 046) that no other test ran on the program's host.
+/// Jobs of the modules 049 joins (046) that no other test ran on the program's host (042's run on it in
+/// Allabex.WebNext.Budget.Tests, whose host is 049's TorgiWebAppBuilder).
 /// </summary>
 public class ProbeH042bTests
 {
     private static string Sql(string file) => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../", file));
-
-    /// <summary>
-    /// The budget module answers on the program's host (049 registers BudgetModule and WebBudgetModule; 042/sql/budget.sql):
-    /// the budgets and their accounts as a hierarchy.
-    /// </summary>
-    [Fact]
-    public async Task BudgetHierarchy_IsLoaded_OnTheProgramsHost()
-    {
-        await using var host = await TorgiHost.StartAsync(Sql("042_AllabexWebNextBudget/sql/budget.sql") + """
-            insert into budget.budgets (link, link_up, code, name) values (1, null, '01', 'Город');
-            insert into budget.accounts (link, budget_link, account, name, handler) values (10, 1, '03001', 'Счет города', 'ivanov');
-            """);
-
-        var (status, text) = await host.PostAsync("/BudgetHierarchy/LoadOutcome", new { });
-
-        Assert.True(status == 200, text);
-        Assert.Equal(["B:01", "A:03001"], JArray.Parse(text).Select(node => $"{node["kind"]}:{node["code"]}"));
-    }
 
     /// <summary>
     /// The signatures already put on a document are read back with its text (Sign/GetOpenData, 046/sql/sign.sql).
