@@ -50,8 +50,9 @@ public class WebAppBuilder : BaseWebAppBuilder
             ApplicationName = GetType().Assembly.GetName().Name
         });
         AppEnvironment = new WebAppEnvironment(builder.Environment, GetType().Assembly);
-        // Folder the front-end application is served from (setting "webroot").
-        BaseServiceContext.WebRootPath = builder.Environment.WebRootPath;
+        // Folder the front-end application is served from (setting "webroot"; ASP.NET Core leaves it unset
+        // when there is no "wwwroot" folder: then the program's "wwwroot", as 045's PathProvider takes it).
+        BaseServiceContext.WebRootPath = builder.Environment.WebRootPath ?? System.IO.Path.Combine(AppContext.BaseDirectory, "wwwroot");
         // The application's context: its configuration, and whether the pages hear of long tasks
         // over SignalR (SystemSettings:IsSignalRConnectionType, by default) or ask for them.
         Allabex.Core.WebNext.Models.WebApplicationContext.Current = new Allabex.Core.WebNext.Models.WebApplicationContext

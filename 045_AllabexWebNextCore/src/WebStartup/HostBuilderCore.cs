@@ -21,7 +21,7 @@ public static class HostBuilderCore
         });
         builder.Host.UseServiceProviderFactory(new AutofacServiceProviderFactory());
         // Folder the front-end application is served from (setting "webroot"), as the web core's builder sets it.
-        Allabex.Core.BaseServiceContext.WebRootPath = builder.Environment.WebRootPath;
+        Allabex.Core.BaseServiceContext.WebRootPath = builder.Environment.WebRootPath ?? System.IO.Path.Combine(AppContext.BaseDirectory, "wwwroot");
         return builder;
     }
 }

@@ -22,6 +22,7 @@ public class ImagesProviderModule : Module
         builder.Register(c => new FileLoaderGrpc(c.Resolve<StorageGrpcClientFactory>(), c.Resolve<FileStorageClient>(),
                 c.ResolveOptional<IDelegationTokenGenerator>(), c.Resolve<IServerCertificateValidator>(), c.Resolve<ILoggerFactory>()))
             .Keyed<IFileLoader>(StorageTypes.Grpc);
+        builder.RegisterType<FileLoaderService>().Keyed<IFileLoader>(StorageTypes.Service);
         builder.RegisterType<ImagesLoaderInitializer>().InstancePerLifetimeScope();
     }
 }
