@@ -88,26 +88,30 @@ namespace webnext_revizor
             var openId = new OpenIdInitializer(configuration);
             openId.AddAuthenticationAndAuthorization(services);
 
-            var app = builder.Build();
-            app.InitPathBase(configuration);
-            new WebAppBuilder(app, configuration).Init();
-            // This step needs the built app, so it has to follow Build(). The authentication
-            // services it relies on were added before Build().
-            openId.TryAddAuth(app);
-
-            // This can be null when no ILoggerFactory is registered, which is why every logging
-            // call below uses ?. syntax.
-            var logger = app.Services.GetService<ILoggerFactory>()?.CreateLogger("RootLogger");
-
+            Microsoft.Extensions.Logging.ILogger logger = null;
             try
             {
+                // A configuration error while the container is built is a start failure too.
+                var app = builder.Build();
+                app.InitPathBase(configuration);
+                new WebAppBuilder(app, configuration).Init();
+                // This step needs the built app, so it has to follow Build(). The authentication
+                // services it relies on were added before Build().
+                openId.TryAddAuth(app);
+
+                // This can be null when no ILoggerFactory is registered, which is why every logging
+                // call below uses ?. syntax.
+                logger = app.Services.GetService<ILoggerFactory>()?.CreateLogger("RootLogger");
+
                 logger?.LogInformation($" *** Starting web host {DateTime.Now:dd.MM.yyyy hh:mm:ss t z} *** ");
                 app.Run();
-                // The process exit code is 0 when the host stops normally and 1 when Run throws.
+                // The process exit code is 0 when the host stops normally and 1 when the build or Run throws.
                 return 0;
             }
             catch (Exception ex)
             {
+                // Before the host is built there is no logger yet: the console logger of HostBuilderLogger takes it.
+                if (logger == null) Log.Fatal(ex, "Host terminated unexpectedly");
                 logger?.LogCritical(ex, "Host terminated unexpectedly");
                 return 1;
             }

@@ -13,6 +13,15 @@ public partial class EodTests : IAsyncLifetime
     private readonly string m_root = Directory.CreateTempSubdirectory("eod").FullName;
     private TestDatabase m_db;
     private TestHost m_host;
+    // the production calendar's address as the host's settings give it (CommonUrls:ImportNsiCalendarDays)
+    private readonly string m_calendar = "http://127.0.0.1:" + FreePort();
+
+    private static int FreePort()
+    {
+        using var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        return ((IPEndPoint)listener.LocalEndpoint).Port;
+    }
 
     public async Task InitializeAsync()
     {
@@ -26,7 +35,7 @@ public partial class EodTests : IAsyncLifetime
             insert into dbo.bpms_routes values ('R1', 'K1'), ('R2', 'K2');
             insert into dbo.sys_licence_sub_keys values ('K1', current_date + 1), ('K2', current_date - 1);
             """, new NpgsqlParameter("dir", Path.Combine(m_root, "out")));
-        m_host = await TestHost.StartAsync(m_db, "--EOD:Root=" + m_root);
+        m_host = await TestHost.StartAsync(m_db, "--EOD:Root=" + m_root, "--CommonUrls:ImportNsiCalendarDays=" + m_calendar + "/calendar.csv");
     }
 
     public async Task DisposeAsync()
@@ -130,14 +139,13 @@ public partial class EodTests : IAsyncLifetime
     public async Task Holiday_calendar_and_service_documents_are_loaded_from_their_addresses()
     {
         var source = WebApplication.CreateBuilder().Build();
-        source.Urls.Add("http://127.0.0.1:0");
+        source.Urls.Add(m_calendar);
         source.MapGet("/calendar.csv", () => Results.Text("Год/Месяц,Январь,Февраль,Март,Апрель,Май,Июнь,Июль,Август,Сентябрь,Октябрь,Ноябрь,Декабрь\n" +
             "2025,\"1,2,3,4,5,6,7,8,11,12\",\"1,2\",\"1,2,7*\",\"5,6\",\"1,2,3\",\"7,8,11,12,13\",\"5,6\",\"2,3\",\"6,7\",\"4,5\",\"1*,2,3,4\",\"6,7,31+\"\n"));
         source.MapGet("/docs/301", () => Results.Text("<pay n=\"301\"/>"));
         await source.StartAsync();
         try
         {
-            CommonUrls.ImportNsiCalendarDays = source.Urls.First() + "/calendar.csv"; // as the host's settings point it
             var loaded = JObject.Parse(await m_host.PostAsync("Holiday/Load", "{}"));
             var started = JObject.Parse(await m_host.PostAsync("EODImport/LoadFromService", $$"""{"objCode":"PAY","importProtocolCode":"IMP","values":["{{source.Urls.First()}}/docs/301"],"links":["301"]}"""));
             for (var i = 0; i < 300 && await m_db.ScalarAsync("select content from dbo.eod_documents where link = '301'") == null; i++)

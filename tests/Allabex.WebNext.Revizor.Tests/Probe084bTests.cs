@@ -11,7 +11,8 @@ public sealed partial class ProgramTests
 {
     /// <summary>
     /// The users' list (045/sql/users_list.sql) opened and shown as the users' tree (UsersTreeList: its adapter registered by 084);
-    /// a group expanded shows its users (the tree read the group of a row from link_up, which the users' list names link_self).
+    /// a group expanded shows its users (the tree read the group of a row from link_up, which the users' list names link_self);
+    /// the users' tree of the groups without a mode, its NASTR_PM_ADDRESS unset (read as nothing, which the tree split).
     /// </summary>
     [Fact]
     public Task UsersListIsShownAsUsersTree() => WithAppDatabase(CoreSql("users_list.sql")
@@ -21,9 +22,11 @@ public sealed partial class ProgramTests
         var cache = JsonNode.Parse(await Post(client, "Init", new { identifier = new { Mode = "Full" } }))!["idCache"]!.GetValue<string>();
         var tree = JsonNode.Parse(await Post(client, "UsersTreeList/GetData", new { cache, linkSelf = "0" }))!.AsArray();
         var group = JsonNode.Parse(await Post(client, "UsersTreeList/GetData", new { cache, linkSelf = "1" }))!.AsArray();
+        var groups = await Post(client, "UsersGroups/GetUsersTree", new { objCode = "USERS" });
 
         Assert.Equal(["Иванов", "Ревизоры"], tree.Select(node => node!["text"]!.GetValue<string>()).Order());
         Assert.Equal("Иванов", group.Single()!["text"]!.GetValue<string>());
+        Assert.Contains("Ревизоры", groups);
     }, "--ListCache:SqlCache=DataSourceType=SQLite;Data Source=" + Path.Combine(m_dataPath, "listcache.db3"));
 
     /// <summary>

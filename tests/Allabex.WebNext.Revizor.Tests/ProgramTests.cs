@@ -712,6 +712,16 @@ public sealed partial class ProgramTests : IDisposable
         Assert.Equal(1, process.ExitCode);
     }
 
+    /// <summary>A setting the container cannot be built with (ListCache:Interval not a number) fails the start with 1 too.</summary>
+    [Fact]
+    public void BadSettingFailsTheStartWithOne()
+    {
+        using var process = StartHost(FreePort(), "--ListCache:Interval=abc");
+
+        Assert.True(process.WaitForExit(60000));
+        Assert.Equal(1, process.ExitCode);
+    }
+
     public void Dispose()
     {
         if (Directory.Exists(m_dataPath))

@@ -132,7 +132,8 @@ namespace Allabex.Core.DomainObjects.Adapters
             var nUser = dbAccess.CreateParameter("nUser", user);
             var call = $"dbo.get_val({dbAccess.GetParameterPlaceholder(cObj.ParameterName)}, {dbAccess.GetParameterPlaceholder(cProp.ParameterName)}, {dbAccess.GetParameterPlaceholder(nUser.ParameterName)})";
             var result = await dbAccess.ExecuteScalarFunctionAsync(settings, connection, null, call, cancellationToken, cObj, cProp, nUser).ConfigureAwait(false);
-            var property = new ObjProperty { Value = result == null || result is System.DBNull ? null : System.Convert.ToString(result, System.Globalization.CultureInfo.InvariantCulture) };
+            // An unset setting reads as empty text, as its callers take it (the users' tree splits it).
+            var property = new ObjProperty { Value = System.Convert.ToString(result, System.Globalization.CultureInfo.InvariantCulture) };
             if (expirationPeriod.HasValue)
                 s_values[key] = System.Tuple.Create(System.DateTime.UtcNow + expirationPeriod.Value, property);
             return property;
