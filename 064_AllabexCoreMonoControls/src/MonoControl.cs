@@ -1610,6 +1610,7 @@ namespace Allabex.Core.MonoControls {
             Bin.Realized += BinRealized;
 		    m_propertyStore = new MonoPropertyStore();
 			m_visible = true;
+			m_enabled = true; // as its box, which GTK makes sensitive
 			m_layoutType = LayoutType.Anchor;
 			AnchorStyle = MonoAnchorStyles.Left | MonoAnchorStyles.Top;
             // DefaultSize is virtual and is called from this base constructor. A derived override
@@ -3988,6 +3989,18 @@ namespace Allabex.Core.MonoControls {
             }
         }
 
+        // An entry of the control takes keys such as Enter, so they never reach the box: its keys raise the
+        // control's key events here (a key the entry leaves goes on to the box, which raises none for it).
+        [GLib.ConnectBefore]
+        internal void EntryKeyPressEvent(object o, Gtk.KeyPressEventArgs args)
+        {
+            MonoKeys key = MonoKeysConverter.FromGdk(args.Event);
+            OnPreviewKeyDown(new MonoPreviewKeyDownEventArgs(key));
+            OnKeyDown(new MonoKeyEventArgs(key, args.Event.State));
+            // KeyPress gets the typed character; GDK gives none (0) for Enter, which types '\r'.
+            OnKeyPress(new MonoKeyPressEventArgs(key == MonoKeys.Return ? '\r' : (char)Gdk.Keyval.ToUnicode(args.Event.KeyValue)));
+        }
+
         private void BinButtonPressEvent(object o, Gtk.ButtonPressEventArgs args)
         {
             MonoMouseButtons button= MonoMouseButtons.None;
@@ -4260,9 +4273,37 @@ namespace Allabex.Core.MonoControls {
             }
         }
 
+		/// <summary>
+		/// Moves the focus from ctl to the next (or previous) widget of this control that takes it, in GTK's own
+		/// focus chain, past ctl's own widgets; at the end it starts again from the first when wrap is set.
+		/// </summary>
 		public bool SelectNextControl(MonoControl ctl, bool forward, bool tabStopOnly, bool nested, bool wrap) 
 		{
-            return true;
+            Gtk.Window window = Bin.Toplevel as Gtk.Window;
+            if (window == null)
+                return false;
+            Gtk.DirectionType direction = forward ? Gtk.DirectionType.TabForward : Gtk.DirectionType.TabBackward;
+            Gtk.Widget start = window.Focus, first = null;
+            while (true)
+            {
+                if (!Bin.ChildFocus(direction))
+                {
+                    if (!wrap)
+                        return false;
+                    // Off the end: the focus children up to this control are cleared (as GTK's window does) to start again.
+                    for (Gtk.Widget w = window.Focus == null || !window.Focus.IsAncestor(Bin) ? null : window.Focus.Parent; w != null && w != Bin.Parent; w = w.Parent)
+                        ((Gtk.Container)w).FocusChild = null;
+                    if (!Bin.ChildFocus(direction))
+                        return false;
+                }
+                Gtk.Widget focus = window.Focus;
+                if (ctl == null || focus == null || !focus.IsAncestor(ctl.Bin))
+                    return true;
+                // Round to where it began: nothing but ctl takes the focus here.
+                if (focus == start || focus == first)
+                    return false;
+                first = first ?? focus;
+            }
 		}
 
         /// <summary>

@@ -64,6 +64,7 @@ namespace Allabex.Core.MonoControls.MonoWinMaskedEdit
                     this.OnTextChanged(e);
                     this.OnValueChanged(e);
                 };
+                this.entry.KeyPressEvent += EntryKeyPressEvent;
                 this.Add(this.entry);
             }
             finally

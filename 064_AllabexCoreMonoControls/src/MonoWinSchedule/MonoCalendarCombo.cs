@@ -27,6 +27,7 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
             // year order.
             m_dateTimeEditorWidget.Entry.Mask = @"##.##.####";
             m_dateTimeEditorWidget.Entry.TextChanged += OnEntryTextChanged;
+            m_dateTimeEditorWidget.Entry.KeyPressEvent += EntryKeyPressEvent;
 
             this.Add(m_dateTimeEditorWidget);
         }

@@ -245,6 +245,15 @@ namespace Allabex.Meta.MonoViews.KSControls
 		}
 
 		/// <summary>
+		/// A click on the link asks the form for the label's dictionary, as a text field's key does for its label.
+		/// </summary>
+		protected override void OnLinkClicked(MonoLinkLabelLinkClickedEventArgs e)
+		{
+			base.OnLinkClicked(e);
+			DictionaryCallEvent?.Invoke(this, new DictionaryArguments { ControlSchema = Schema, ControlStateInfo = { RowIndex = 0, State = ControlState.Information }, ClearFlag = false });
+		}
+
+		/// <summary>
 		/// Always null. There is no dictionary information for a link label.
 		/// </summary>
 		public DictionaryArguments GetControlInfo()
