@@ -6,7 +6,8 @@
 --   dbo.dictionary_database_get: two result sets, the database v_link_database and its users;
 --   dbo.dictionary_database_save: writes a database and its users (v_xdata: the XML of the data set,
 --     tables tabDictionaryDatabase and tabDictionaryDatabaseUser); a database with no link is added;
---     its users become the ones of the data set.
+--     its users become the ones of the data set; the database is the record of the databases' list
+--     (the generic list DICTIONARY_DATABASE) of its link.
 create schema if not exists dbo;
 
 create table if not exists dbo.dictionary_database (
@@ -43,18 +44,21 @@ declare v_link integer;
 begin
     select x.link_database into v_link
       from xmltable('//tabDictionaryDatabase' passing xmlparse(document v_xdata) columns link_database integer path 'link_database') x;
+    -- the database is also a record of the databases' list (DICTIONARY_DATABASE: base_dictionary.sql), under the same link
     if v_link is null then
-        insert into dbo.dictionary_database (name, note)
-        select x.name, x.note
+        insert into dbo.base_dictionary_row (entity_id) values ('DICTIONARY_DATABASE') returning link into v_link;
+        insert into dbo.dictionary_database (link_database, name, note)
+        select v_link, x.name, x.note
           from xmltable('//tabDictionaryDatabase' passing xmlparse(document v_xdata)
-                        columns name varchar path 'name', note varchar path 'note') x
-        returning link_database into v_link;
+                        columns name varchar path 'name', note varchar path 'note') x;
     else
         update dbo.dictionary_database d set name = x.name, note = x.note
           from xmltable('//tabDictionaryDatabase' passing xmlparse(document v_xdata)
                         columns name varchar path 'name', note varchar path 'note') x
          where d.link_database = v_link;
     end if;
+    update dbo.base_dictionary_row r set name = d.name from dbo.dictionary_database d
+     where d.link_database = v_link and r.link = v_link and r.entity_id = 'DICTIONARY_DATABASE';
     delete from dbo.dictionary_database_user where link_database = v_link;
     insert into dbo.dictionary_database_user (link_database, link_user, loginame, fio, note)
     select v_link, x.link_user, x.loginame, x.fio, x.note

@@ -5,7 +5,8 @@
 --   dbo.eds_schema_get, dbo.eds_schema_form_get, dbo.eds_schema_budget_get: those of the scheme v_schema_link;
 --   dbo.eds_schema_save: writes the scheme back (v_xdata: the XML of the data set, tables tabEdsSchema,
 --     tabEdsSchemaForm, tabEdsSchemaBudget; v_copy 1: saved as a new scheme; a link not stored yet (a
---     placeholder) adds one), its forms and budgets replaced by those of the data set; returns its link.
+--     placeholder) adds one), its forms and budgets replaced by those of the data set; returns its link; the
+--     scheme is the record of the schemes' list (the generic list EDS_SCHEMA_LIST_MODEL) of its link.
 create schema if not exists dbo;
 
 create table if not exists dbo.eds_schema (
@@ -51,15 +52,19 @@ declare
     v_doc  xml := xmlparse(document v_xdata);
     v_link integer := v_schema_link::integer;
 begin
+    -- the scheme is also a record of the schemes' list (EDS_SCHEMA_LIST_MODEL: base_dictionary.sql), under the same link
     if v_copy = '1' or not exists (select 1 from dbo.eds_schema s where s.link = v_link) then
-        insert into dbo.eds_schema (name)
-        select x.name from xmltable('//tabEdsSchema' passing v_doc columns name varchar path 'NAME') x
+        insert into dbo.base_dictionary_row (entity_id, name)
+        select 'EDS_SCHEMA_LIST_MODEL', x.name from xmltable('//tabEdsSchema' passing v_doc columns name varchar path 'NAME') x
          limit 1
         returning link into v_link;
+        insert into dbo.eds_schema (link, name) select v_link, r.name from dbo.base_dictionary_row r where r.link = v_link;
     else
         update dbo.eds_schema s set name = x.name
           from xmltable('//tabEdsSchema' passing v_doc columns name varchar path 'NAME') x
          where s.link = v_link;
+        update dbo.base_dictionary_row r set name = s.name from dbo.eds_schema s
+         where s.link = v_link and r.link = v_link and r.entity_id = 'EDS_SCHEMA_LIST_MODEL';
     end if;
     delete from dbo.eds_schema_form f where f.link_eds_schema = v_link;
     insert into dbo.eds_schema_form (link_eds_schema, link_form)

@@ -4,10 +4,11 @@
 --   dbo.heat_prikaz, dbo.heat_prikaz_file: the orders (number, date, protocol, group) and their files;
 --   dbo.heat_prikaz_get: two result sets, the order v_link_prikaz and its files;
 --   dbo.heat_prikaz_save: writes an order and its files (v_xdata: the XML of the data set, tables
---     tabHeatPrikaz and tabHeatPrikazFile, the content in base64); an order with no link is added and
---     its new files go to it;
+--     tabHeatPrikaz and tabHeatPrikazFile, the content in base64); an order with no link is added (as
+--     the record of the orders' list, the generic list DICTIONARY_HEAT_PRIKAZ, of its link) and its new
+--     files go to it;
 --   dbo.heat_protocol, dbo.heat_protocol_file, dbo.heat_protocol_get, dbo.heat_protocol_save: the same
---     for the protocols (number, date).
+--     for the protocols (number, date; the list SVOD_HEAT_PROTOCOL).
 create schema if not exists dbo;
 
 create table if not exists dbo.heat_prikaz (
@@ -61,13 +62,14 @@ begin
     select x.link_prikaz into v_link
       from xmltable('//tabHeatPrikaz' passing xmlparse(document v_xdata) columns link_prikaz integer path 'link_prikaz') x;
     if v_link is null then
-        insert into dbo.heat_prikaz (number, date, link_protocol, number_protocol, date_protocol, link_group, "group")
-        select x.number, x.date, x.link_protocol, x.number_protocol, x.date_protocol, x.link_group, x.grp
+        -- a new order is also a record of the orders' list (DICTIONARY_HEAT_PRIKAZ: base_dictionary.sql), under the same link
+        insert into dbo.base_dictionary_row (entity_id) values ('DICTIONARY_HEAT_PRIKAZ') returning link into v_link;
+        insert into dbo.heat_prikaz (link_prikaz, number, date, link_protocol, number_protocol, date_protocol, link_group, "group")
+        select v_link, x.number, x.date, x.link_protocol, x.number_protocol, x.date_protocol, x.link_group, x.grp
           from xmltable('//tabHeatPrikaz' passing xmlparse(document v_xdata)
                         columns number varchar path 'number', date timestamp path 'date', link_protocol integer path 'link_protocol',
                                 number_protocol varchar path 'number_protocol', date_protocol timestamp path 'date_protocol',
-                                link_group integer path 'link_group', grp varchar path 'group') x
-        returning link_prikaz into v_link;
+                                link_group integer path 'link_group', grp varchar path 'group') x;
     else
         update dbo.heat_prikaz p
            set number = x.number, date = x.date, link_protocol = x.link_protocol, number_protocol = x.number_protocol,
@@ -105,11 +107,12 @@ begin
     select x.link_protocol into v_link
       from xmltable('//tabHeatProtocol' passing xmlparse(document v_xdata) columns link_protocol integer path 'link_protocol') x;
     if v_link is null then
-        insert into dbo.heat_protocol (number, date)
-        select x.number, x.date
+        -- a new protocol is also a record of the protocols' list (SVOD_HEAT_PROTOCOL: base_dictionary.sql), under the same link
+        insert into dbo.base_dictionary_row (entity_id) values ('SVOD_HEAT_PROTOCOL') returning link into v_link;
+        insert into dbo.heat_protocol (link_protocol, number, date)
+        select v_link, x.number, x.date
           from xmltable('//tabHeatProtocol' passing xmlparse(document v_xdata)
-                        columns number varchar path 'number', date timestamp path 'date') x
-        returning link_protocol into v_link;
+                        columns number varchar path 'number', date timestamp path 'date') x;
     else
         update dbo.heat_protocol p set number = x.number, date = x.date
           from xmltable('//tabHeatProtocol' passing xmlparse(document v_xdata)

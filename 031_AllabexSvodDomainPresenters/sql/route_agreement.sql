@@ -14,7 +14,8 @@
 --     sidewall (dbo.report_form_table of report_svod_settings.sql, column link_diction_sidewall added here);
 --   dbo.route_agreement_save(v_link_route_agreement, v_xdata): writes the whole route (v_xdata: the XML of
 --     the data set, tables tabDescription, tabUsers, tabForms, tabFormAttributes, tabFormTypes,
---     tabFormTypeObjects, tabBudgets; negative links are new rows) and returns the route's link.
+--     tabFormTypeObjects, tabBudgets; negative links are new rows) and returns the route's link; the route
+--     is the record of the routes' list (the generic list ROUTE_AGREEMENT) of its link.
 create schema if not exists dbo;
 
 create table if not exists dbo.route_agreement (
@@ -154,8 +155,10 @@ declare
     r      record;
     v_new  integer;
 begin
+    -- the route is also a record of the routes' list (ROUTE_AGREEMENT: base_dictionary.sql), under the same link
     if v_link < 0 then
-        insert into dbo.route_agreement (name) values (null) returning link_route_agreement into v_link;
+        insert into dbo.base_dictionary_row (entity_id) values ('ROUTE_AGREEMENT') returning link into v_link;
+        insert into dbo.route_agreement (link_route_agreement) values (v_link);
     end if;
     update dbo.route_agreement d
        set name = x.name, statuses = x.statuses, link_curator_user = x.link_curator_user,
@@ -166,6 +169,8 @@ begin
                     link_curator_user integer path 'link_curator_user', curator_user_name varchar path 'curator_user_name',
                     link_curator_group integer path 'link_curator_group', curator_group_name varchar path 'curator_group_name') x
      where d.link_route_agreement = v_link;
+    update dbo.base_dictionary_row b set name = d.name from dbo.route_agreement d
+     where d.link_route_agreement = v_link and b.link = v_link and b.entity_id = 'ROUTE_AGREEMENT';
 
     delete from dbo.route_agreement_user where link_route_agreement = v_link;
     delete from dbo.route_agreement_budget where link_route_agreement = v_link;

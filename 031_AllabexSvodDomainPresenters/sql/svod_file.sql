@@ -41,3 +41,18 @@ begin
     return;
 end;
 $$;
+
+-- the list of the files (the screen's records, without their content; the entity and date the list is read with are not used)
+create or replace function dbo.svod_file_list(v_entity_id text default null, v_date text default null, v_links text default null)
+returns table (link integer, file_name varchar, file_date timestamp, file_size bigint)
+language sql as $$
+    select f.link_file, f.file_name, f.file_date, f.file_size from dbo.svod_file f
+    where v_links is null or f.link_file = any (string_to_array(v_links, ',')::integer[]) order by f.file_name, f.file_date desc;
+$$;
+
+-- deletes the files of the links (the records deleted on the list)
+create or replace function dbo.svod_file_delete(v_links text)
+returns void
+language sql as $$
+    delete from dbo.svod_file where link_file = any (string_to_array(v_links, ',')::integer[]);
+$$;

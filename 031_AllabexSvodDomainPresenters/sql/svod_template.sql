@@ -11,7 +11,8 @@
 --   dbo.svod_template_save(v_xdata): writes a template (v_xdata: the XML of the data set, tables
 --     tabTemplate, tabTemplateForms, tabTemplateBudgets, tabTemplateUsers, tabTemplateAttributes); a
 --     template with no stored link (null or not positive) is added; its related forms, budgets, users
---     and values become those of the data set.
+--     and values become those of the data set; the template is the record of the templates' list (the
+--     generic list DICTIONARY_SVOD_TEMPLATES) of its link.
 create schema if not exists dbo;
 
 create table if not exists dbo.svod_template (
@@ -94,8 +95,10 @@ declare
 begin
     select x.link_template into v_link
       from xmltable('//tabTemplate' passing v_doc columns link_template integer path 'link_template') x;
+    -- the template is also a record of the templates' list (DICTIONARY_SVOD_TEMPLATES: base_dictionary.sql), under the same link
     if v_link is null or v_link <= 0 or not exists (select 1 from dbo.svod_template t where t.link_template = v_link) then
-        insert into dbo.svod_template (name) values (null) returning link_template into v_link;
+        insert into dbo.base_dictionary_row (entity_id) values ('DICTIONARY_SVOD_TEMPLATES') returning link into v_link;
+        insert into dbo.svod_template (link_template) values (v_link);
     end if;
     update dbo.svod_template t
        set name = x.name, link_form = x.link_form, form_code = x.form_code, form_name = x.form_name, begin_date = x.begin_date,
@@ -108,6 +111,8 @@ begin
                             link_organization integer path 'link_organization', organization_code varchar path 'organization_code',
                             organization_name varchar path 'organization_name') x
      where t.link_template = v_link;
+    update dbo.base_dictionary_row r set name = t.name from dbo.svod_template t
+     where t.link_template = v_link and r.link = v_link and r.entity_id = 'DICTIONARY_SVOD_TEMPLATES';
 
     delete from dbo.svod_template_form where link_template = v_link;
     insert into dbo.svod_template_form (link_template, form_code)

@@ -65,7 +65,8 @@ $$;
 --   dbo.news_edit_get, dbo.news_user_get: the item of the link v_news_link and its users;
 --   dbo.news_edit_save: writes the item back (v_xdata: the XML of the data set, tables tabNews and
 --     tabNewsUser; v_copy 1: saved as a new item; a link not stored yet (a placeholder) adds one),
---     the users replaced by those of the data set.
+--     the users replaced by those of the data set; the item is the record of the news list (the
+--     generic list of the entity NEWS_LIST_MODEL, dbo.base_dictionary_row) of its link.
 create table if not exists dbo.news (
     link       serial primary key,
     title      varchar(1000),
@@ -102,18 +103,26 @@ declare
     v_doc  xml := xmlparse(document v_xdata);
     v_link integer := v_news_link::integer;
 begin
+    -- the item is also a record of the news list (NEWS_LIST_MODEL: base_dictionary.sql), under the same link
     if v_copy = '1' or not exists (select 1 from dbo.news n where n.link = v_link) then
-        insert into dbo.news (title, news_text, date_begin, date_end)
-        select x.title, x.news_text, x.date_begin, x.date_end
-          from xmltable('//tabNews' passing v_doc columns title varchar path 'TITLE', news_text text path 'NEWS_TEXT',
-                        date_begin timestamp path 'DATE_BEGIN', date_end timestamp path 'DATE_END') x
+        insert into dbo.base_dictionary_row (entity_id, name, date_begin, date_end)
+        select 'NEWS_LIST_MODEL', x.title, x.date_begin, x.date_end
+          from xmltable('//tabNews' passing v_doc columns title varchar path 'TITLE', date_begin timestamp path 'DATE_BEGIN',
+                        date_end timestamp path 'DATE_END') x
          limit 1
         returning link into v_link;
+        insert into dbo.news (link, title, news_text, date_begin, date_end)
+        select v_link, x.title, x.news_text, x.date_begin, x.date_end
+          from xmltable('//tabNews' passing v_doc columns title varchar path 'TITLE', news_text text path 'NEWS_TEXT',
+                        date_begin timestamp path 'DATE_BEGIN', date_end timestamp path 'DATE_END') x
+         limit 1;
     else
         update dbo.news n set title = x.title, news_text = x.news_text, date_begin = x.date_begin, date_end = x.date_end
           from xmltable('//tabNews' passing v_doc columns title varchar path 'TITLE', news_text text path 'NEWS_TEXT',
                         date_begin timestamp path 'DATE_BEGIN', date_end timestamp path 'DATE_END') x
          where n.link = v_link;
+        update dbo.base_dictionary_row r set name = n.title, date_begin = n.date_begin, date_end = n.date_end
+          from dbo.news n where n.link = v_link and r.link = v_link and r.entity_id = 'NEWS_LIST_MODEL';
     end if;
     delete from dbo.news_user u where u.link_news = v_link;
     insert into dbo.news_user (link_news, link_user, user_name, fio, user_type)

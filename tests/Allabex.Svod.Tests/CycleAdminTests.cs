@@ -137,9 +137,9 @@ namespace Allabex.Svod.Tests
         }
 
         [Fact]
-        public async Task SvodFileList_SavesTheFilesPickedIntoTheDatabase()
+        public async Task SvodFileList_SavesTheFilesPickedIntoTheDatabaseAndListsAndDeletesThem()
         {
-            await LoadAsync("svod_file.sql");
+            await LoadAsync("base_dictionary.sql", "svod_file.sql");
             SynchronizationContext.SetSynchronizationContext(null);
             var identifier = new DomainObjects.ModelIdentifiers.Dictionary.SystemDictions.BaseDictionaryIdentifier();
             var model = new ModelProvider<SvodFileListModel>(() => new SvodFileListModel(new BaseModelDeps(), new LoadDataProxy())).ResolveModel(m_db.DataSource, "SVOD_FILE", identifier);
@@ -156,6 +156,12 @@ namespace Allabex.Svod.Tests
                 // the file not found is passed over
                 Assert.Equal(new[] { "help.chm|2|\\x0708" }, await m_db.QueryAsync("select file_name || '|' || file_size || '|' || content::text from dbo.svod_file"));
                 Assert.DoesNotContain(calls.Calls, c => c.Name == "OnOutcomeSaved");
+                // the list reloaded after the save shows the file; a file deleted from it is deleted
+                var row = Assert.Single(model.Data.Rows.Cast<System.Data.DataRow>());
+                Assert.Equal("help.chm", row["file_name"]);
+                row.Delete();
+                presenter.Save(null);
+                Assert.Empty(await m_db.QueryAsync("select file_name from dbo.svod_file"));
             }
             finally
             {

@@ -148,7 +148,7 @@ namespace Allabex.Svod.Tests
 
         async Task LoadTemplateAsync()
         {
-            await LoadAsync("report_svod_settings.sql", "svod_template.sql");
+            await LoadAsync("base_dictionary.sql", "report_svod_settings.sql", "svod_template.sql");
             await m_db.ExecuteAsync(@"delete from dbo.svod_template;
                 insert into dbo.svod_template (link_template, name, form_code) values (2401, 'Свод по школам', '0503737');
                 insert into dbo.svod_template_form (link_template, form_code) values (2401, '0503737');
@@ -191,6 +191,8 @@ namespace Allabex.Svod.Tests
             Assert.Equal(new[] { "2401|Свод по школам|0503737", "Свод по школам (копия)|0503737" },
                 await m_db.QueryAsync(@"select concat_ws('|', case when t.link_template = 2401 then t.link_template end, t.name, f.form_code)
                     from dbo.svod_template t join dbo.svod_template_form f on f.link_template = t.link_template order by t.name"));
+            // the templates' list (Svod.OpenSvodTemplatesDict) shows the new one
+            Assert.Contains("Свод по школам (копия)", await m_db.QueryAsync("select name from dbo.base_dictionary_get('DICTIONARY_SVOD_TEMPLATES')"));
         }
     }
 }

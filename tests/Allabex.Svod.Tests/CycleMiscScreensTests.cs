@@ -75,7 +75,7 @@ namespace Allabex.Svod.Tests
         [Fact]
         public async Task HeatProtocolEdit_ANewProtocolIsAddedWithTheFilesAttached()
         {
-            await LoadAsync("heat.sql");
+            await LoadAsync("base_dictionary.sql", "heat.sql");
             await m_db.ExecuteAsync("delete from dbo.heat_protocol");
             SynchronizationContext.SetSynchronizationContext(null);
             var identifier = new HeatProtocolEditIdentifier { LinkProtocol = -1 };
@@ -92,6 +92,8 @@ namespace Allabex.Svod.Tests
             Assert.Empty(m_box.Shown);
             var link = Assert.Single(await m_db.QueryAsync("select link_protocol from dbo.heat_protocol where number = '12'"));
             Assert.Equal(new[] { link + "|a.doc", link + "|b.doc" }, await m_db.QueryAsync("select link_protocol || '|' || file_name from dbo.heat_protocol_file order by file_name"));
+            // the protocols' list (SVOD_HEAT_PROTOCOL) has it
+            Assert.Equal(new[] { link }, await m_db.QueryAsync("select link from dbo.base_dictionary_get('SVOD_HEAT_PROTOCOL')"));
         }
 
         [Fact]

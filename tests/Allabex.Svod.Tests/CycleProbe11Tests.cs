@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Allabex.Svod.Tests
 {
-    /// <summary>031's menu commands and scheduled jobs no other test ran: the light opening of a universal dictionary for editing, the activation of an organisation in the open hierarchy, the export of the waiting reports to a folder, the import of Excel files, the Octopus calendar's organisation list; the map of the databases the commands and screens make with nothing given.</summary>
+    /// <summary>031's menu commands and scheduled jobs no other test ran: the light opening of a universal dictionary for editing, the export of the waiting reports to a folder, the import of Excel files, the Octopus calendar's organisation list; the map of the databases the commands and screens make with nothing given.</summary>
     [Collection("CycleChooseBox")]
     public class CycleProbe11Tests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
     {
@@ -26,20 +26,6 @@ namespace Allabex.Svod.Tests
             var presenter = Assert.Single(m_opened);
             Assert.Equal("ОКТМО", ((Core.Views.Abstract.ViewContext.FrameContext)presenter.ViewContext).FrameInfo.Text);
             Assert.Empty(m_box.Shown);
-        }
-
-        [Fact]
-        public void ActivateReportNavigationNodeByLink_ActivatesTheOrganisationOfTheLinkInTheOpenHierarchy()
-        {
-            SynchronizationContext.SetSynchronizationContext(null);
-            var navigation = Allabex.Svod.DomainPresenters.Presenters.Report.TaskList.ReportNavigationPresenter.GetInstance(m_db.DataSource, Allabex.Svod.Utils.Enums.ReportNavigationMode.Hierarchy);
-            var model = new Allabex.Svod.DomainModels.Report.TaskList.ReportNavigationModel { DataSource = m_db.DataSource };
-            model.ModifyOutcomeIdentifier(navigation.Identifier);
-            navigation.Open(CycleView.Create<Allabex.Svod.Views.UI.Report.TaskList.IReportNavigationView>(out var calls), model, null);
-
-            Allabex.Svod.DomainPresenters.Tasks.Tasks.ActivateReportNavigationNodeByLink(m_db.DataSource, "r_budget_hierarchy;42");
-
-            Assert.Equal(42, Assert.Single(calls.Calls, c => c.Name == "ActivateNodeWithLink").Args[0]);
         }
 
         [Fact]

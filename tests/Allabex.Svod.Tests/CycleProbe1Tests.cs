@@ -29,7 +29,7 @@ namespace Allabex.Svod.Tests
         [Fact]
         public async Task EdsSchema_ShowsTheSchemeWithItsFormsAndSavesItsEdits()
         {
-            await LoadAsync("eds_schema.sql");
+            await LoadAsync("base_dictionary.sql", "eds_schema.sql");
             await m_db.ExecuteAsync(@"delete from dbo.eds_schema;
                 insert into dbo.eds_schema (link, name) values (3101, 'Схема 1');
                 insert into dbo.eds_schema_form (link_eds_schema, link_form) values (3101, 31);
@@ -57,6 +57,31 @@ namespace Allabex.Svod.Tests
             Assert.Equal(new[] { "31", "47" }, await m_db.QueryAsync("select link_form from dbo.eds_schema_form where link_eds_schema = 3101 order by link_form"));
         }
     
+
+        [Fact]
+        public async Task EdsSchemas_TheOpenListShowsTheSchemeCreatedOnItsEditor()
+        {
+            await LoadAsync("base_dictionary.sql", "eds_schema.sql");
+            SynchronizationContext.SetSynchronizationContext(null);
+            var listIdentifier = new DomainObjects.ModelIdentifiers.Dictionary.SystemDictions.BaseDictionaryIdentifier();
+            var list = new ModelProvider<DomainModels.Dictionary.Abstract.BaseDictionaryModel>(() => new(new BaseModelDeps(), new LoadDataProxy())).ResolveModel(m_db.DataSource, "EDS_SCHEMA_LIST_MODEL", listIdentifier);
+            await list.ReloadAsync(listIdentifier);
+            DomainProvider.ResolvePresenter<DomainPresenters.Presenters.Dictionary.Abstract.BaseDictionaryPresenter>(m_db.DataSource, "EDS_SCHEMA_LIST_MODEL", listIdentifier)
+                .Open(CycleView.Create<Views.UI.Dictionary.Abstract.IBaseDictionaryView>(out _), list, null);
+            // as Svod.CreateEdsSchema opens it
+            var identifier = new EdsSchemaIdentifier { SchemaLink = Utils.Constants.SvodConstants.GetFakeLink() };
+            var presenter = DomainProvider.ResolvePresenter<EdsSchemaPresenter>(m_db.DataSource, identifier);
+            var model = new ModelProvider<EdsSchemaModel>(() => new EdsSchemaModel(new BaseModelDeps(), new LoadDataProxy())).ResolveModel(m_db.DataSource, identifier);
+            model.Build(null);
+            presenter.Open(CycleView.Create<IEdsSchemaView>(out _), model, null);
+
+            model.Outcome.Data.Tables["tabEdsSchema"].Rows.Add(null, "Схема квартальной отчетности");
+            presenter.Save(null);
+
+            var row = Assert.Single(list.Data.Rows.Cast<DataRow>());
+            Assert.Equal("Схема квартальной отчетности", row["name"]);
+            Assert.Equal(new[] { "Схема квартальной отчетности" }, await m_db.QueryAsync($"select name from dbo.eds_schema where link = {row["link"]}"));
+        }
 
         [Fact]
         public async Task CompareReport_OpensTheNavigationAndTheListOfTheVersionsOfTheListsPeriod()

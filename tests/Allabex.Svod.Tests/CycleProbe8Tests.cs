@@ -95,7 +95,7 @@ namespace Allabex.Svod.Tests
         static OpenTaskListEventArgs PeriodChosen() => new() { ViewState = new ReportFilterViewState { Periods = new List<Period> { new Period(2, 1, 2026) } } };
 
         [Fact]
-        public async Task OpenReportTree_ThePeriodChosenOpensTheListOfTheReportsWhichFindsItsNavigation()
+        public async Task OpenReportTree_ThePeriodChosenOpensTheListOfTheReportsWhichFindsItsNavigationAsACellsLinkDoes()
         {
             await MenuAsync(() => NavigatorTasks.OpenReportTree(m_db.DataSource, null));
             var calls = OpenMenuNavigation(out var navigation);
@@ -107,6 +107,9 @@ namespace Allabex.Svod.Tests
             list.SimpleModel.Build(null);
             list.Open(CycleView.Create<IReportTaskListView>(out _), list.SimpleModel, list.OpenViewState);
             Assert.Same(navigation, list.NavigationPresenter);
+            // a cell's link to an organisation activates it in the report tree's budget hierarchy
+            Allabex.Svod.DomainPresenters.Tasks.Tasks.ActivateReportNavigationNodeByLink(m_db.DataSource, "r_budget_hierarchy;42");
+            Assert.Equal(42, Assert.Single(calls.Calls, c => c.Name == "ActivateNodeWithLink").Args[0]);
             list.Close();
             navigation.Close();
         }

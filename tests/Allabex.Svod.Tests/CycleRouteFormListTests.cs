@@ -62,6 +62,7 @@ namespace Allabex.Svod.Tests
                 var link = Assert.Single(await m_db.QueryAsync("select link_route_agreement from dbo.route_agreement where name = 'Согласование годовой отчетности'"));
                 Assert.Equal(int.Parse(link), identifier.RouteAgreementLink);
                 Assert.Contains(listCalls.Calls, c => c.Name == "RefreshView");
+                Assert.Equal(link, Convert.ToString(Assert.Single(listModel.Data.Rows.Cast<System.Data.DataRow>())["link"]));
             }
             finally
             {

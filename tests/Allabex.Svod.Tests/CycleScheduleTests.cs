@@ -56,7 +56,7 @@ namespace Allabex.Svod.Tests
         [Fact]
         public async Task NewsEdit_UsersPickedTwiceAreSavedOnceWithTheNews()
         {
-            await LoadAsync("wiki_news_notice.sql");
+            await LoadAsync("base_dictionary.sql", "wiki_news_notice.sql");
             await m_db.ExecuteAsync(@"delete from dbo.news; insert into dbo.news (link, title, news_text) values (951, 'Сроки сдачи', 'До 10 числа')");
             SynchronizationContext.SetSynchronizationContext(null);
             var identifier = new NewsEditIdentifier { NewsLink = 951 };
@@ -78,6 +78,30 @@ namespace Allabex.Svod.Tests
             Assert.Equal(new[] { "501|ivanov|Иванов", "502|petrov|Петров" },
                 await m_db.QueryAsync("select link_user || '|' || user_name || '|' || fio from dbo.news_user where link_news = 951 order by link_user"));
             Assert.Equal(new[] { "Сроки сдачи" }, await m_db.QueryAsync("select title from dbo.news"));
+        }
+
+        [Fact]
+        public async Task NewsList_TheOpenListShowsTheNewsItemCreatedOnTheEditor()
+        {
+            await LoadAsync("base_dictionary.sql", "wiki_news_notice.sql");
+            SynchronizationContext.SetSynchronizationContext(null);
+            var listIdentifier = new BaseDictionaryIdentifier();
+            var list = new ModelProvider<Allabex.Svod.DomainModels.Dictionary.Abstract.BaseDictionaryModel>(() => new(new BaseModelDeps(), new LoadDataProxy())).ResolveModel(m_db.DataSource, "NEWS_LIST_MODEL", listIdentifier);
+            await list.ReloadAsync(listIdentifier);
+            DomainProvider.ResolvePresenter<Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract.BaseDictionaryPresenter>(m_db.DataSource, "NEWS_LIST_MODEL", listIdentifier)
+                .Open(CycleView.Create<IBaseDictionaryView>(out _), list, null);
+            var identifier = new NewsEditIdentifier { NewsLink = Allabex.Svod.Utils.Constants.SvodConstants.GetFakeLink() };
+            var model = new ModelProvider<NewsEditModel>(() => new NewsEditModel(new BaseModelDeps(), new LoadDataProxy())).ResolveModel(m_db.DataSource, identifier);
+            model.Build(null);
+            var presenter = DomainProvider.ResolvePresenter<NewsEditPresenter>(m_db.DataSource, identifier);
+            presenter.Open(CycleView.Create<INewsEditView>(out _), model, null);
+
+            model.Outcome.Data.Tables["tabNews"].Rows.Add(null, "Новая форма отчета", "С 1 числа");
+            presenter.Save(null);
+
+            var row = Assert.Single(list.Data.Rows.Cast<System.Data.DataRow>());
+            Assert.Equal("Новая форма отчета", row["name"]);
+            Assert.Equal(new[] { "С 1 числа" }, await m_db.QueryAsync($"select news_text from dbo.news where link = {row["link"]}"));
         }
 
         [Fact]

@@ -147,7 +147,7 @@ namespace Allabex.Svod.Tests
         [Fact]
         public async Task DictionaryDatabase_UsersPickedOnceAreSavedWithTheDatabase()
         {
-            await LoadAsync("dictionary_database.sql");
+            await LoadAsync("base_dictionary.sql", "dictionary_database.sql");
             await m_db.ExecuteAsync(@"insert into dbo.dictionary_database (link_database, name) values (701, 'Бухучет');
                 insert into dbo.dictionary_database_user values (701, 501, 'ivanov', 'Иванов', null)");
             SynchronizationContext.SetSynchronizationContext(null);
@@ -169,6 +169,25 @@ namespace Allabex.Svod.Tests
             Assert.Equal(new[] { "501|ivanov", "502|petrov" },
                 await m_db.QueryAsync("select link_user || '|' || loginame from dbo.dictionary_database_user where link_database = 701 order by link_user"));
             Assert.Contains(calls.Calls, c => c.Name == "SetEditState" && (bool)c.Args[0]);
+        }
+
+        [Fact]
+        public async Task DictionaryDatabase_ANewDatabaseSavedIsARecordOfTheDatabasesList()
+        {
+            await LoadAsync("base_dictionary.sql", "dictionary_database.sql");
+            SynchronizationContext.SetSynchronizationContext(null);
+            // as Svod.CreateDictionaryDatabase opens it
+            var identifier = new DictionaryDatabaseEditIdentifier { Link = Allabex.Svod.Utils.Constants.SvodConstants.GetFakeLink() };
+            var model = new ModelProvider<DictionaryDatabaseEditModel>(() => new DictionaryDatabaseEditModel(new BaseModelDeps(), new LoadDataProxy())).ResolveModel(m_db.DataSource, identifier);
+            model.Build(null);
+            var presenter = DomainProvider.ResolvePresenter<DictionaryDatabaseEditPresenter>(m_db.DataSource, identifier);
+            presenter.Open(CycleView.Create<IDictionaryDatabaseEditView>(out _), model, null);
+            model.HeaderRow["name"] = "Казначейство";
+
+            presenter.Save(null);
+
+            var saved = Assert.Single(await m_db.QueryAsync("select link_database || '|' || name from dbo.dictionary_database where name = 'Казначейство'"));
+            Assert.Equal(new[] { saved }, await m_db.QueryAsync("select link || '|' || name from dbo.base_dictionary_get('DICTIONARY_DATABASE')"));
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Core.DomainModels.Abstract;
@@ -34,11 +35,31 @@ namespace Allabex.Svod.DomainModels.Admin
             m_newFiles.Rows.Add(fileInfo.Name, fileInfo.LastWriteTime, fileInfo.Length, File.ReadAllBytes(fileInfo.FullName));
         }
 
-        /// <summary>Writes the files added (when there are any), else the changed records.</summary>
+        /// <summary>The list's records are the files written (dbo.svod_file_list).</summary>
+        protected override LoadDataIdentifier CreateLoadIdentifier(System.Collections.Generic.IEnumerable<int> links)
+        {
+            var identifier = base.CreateLoadIdentifier(links);
+            identifier.StoredProcedure = "dbo.svod_file_list";
+            return identifier;
+        }
+
+        /// <summary>Writes the files added (when there are any), else deletes the files deleted from the list (dbo.svod_file_delete), else the changed records.</summary>
         public override async Task<ISaveResult> SaveAsync(object saveParameters, CancellationToken cancellationToken = default)
         {
             if (m_newFiles.Rows.Count == 0)
-                return await base.SaveAsync(saveParameters, cancellationToken).ConfigureAwait(false);
+            {
+                var deleted = Data?.GetChanges(DataRowState.Deleted);
+                if (deleted == null)
+                    return await base.SaveAsync(saveParameters, cancellationToken).ConfigureAwait(false);
+                var deletedResult = await SaveDataModel2.SaveDataAsync(DictionaryDataSource, new SaveDataIdentifier2
+                {
+                    EntityID = "SVOD_FILE",
+                    StoredProcedure = "dbo.svod_file_delete",
+                    StoredProcedureStringParams = new SerializableDictionary<string, string> { { "links", string.Join(",", deleted.Rows.Cast<DataRow>().Select(r => r["link", DataRowVersion.Original])) } }
+                }, cancellationToken).ConfigureAwait(false);
+                Data.AcceptChanges();
+                return deletedResult;
+            }
             var result = await SaveDataModel2.SaveDataAsync(DictionaryDataSource, new SaveDataIdentifier2
             {
                 EntityID = "SVOD_FILE",

@@ -14,7 +14,6 @@ namespace Allabex.Svod.Utils.Enums
         Forms,
         SingleForm,
         Assignment,
-        Hierarchy,
         Selection,
         SelectPeriod,
         SelectForm,
@@ -27,8 +26,10 @@ namespace Allabex.Svod.Utils.Enums
         ReportPeriodic,
         ReportPeriodicLostPrevious,
         // Other names of the modes above, as the callers name them: the list of the reports (Task) as the lists find their
-        // navigation (Default); the statistics' navigation as the statistics find it (Navigation); the head's view of the selections.
+        // navigation (Default), and its budget hierarchy as a cell's link to an organisation finds it (Hierarchy); the statistics'
+        // navigation as the statistics find it (Navigation); the head's view of the selections.
         Task = Default,
+        Hierarchy = Default,
         Navigation = Statistics,
         OpenBossView = Selection,
         COMPARE = Compare,
