@@ -199,4 +199,34 @@ public class ServiceFiasTests(FiasFixture fx)
             Scalar(cs.Replace(name, "postgres") + ";Pooling=false", $"drop database {name} with (force)");
         }
     }
+
+    // Mix mode loads the offline folder first, then asks the service only for versions newer than the database then has.
+    [Fact]
+    public async Task MixLoad_AsksTheServiceOnlyForVersionsNewerThanTheLocalLoad()
+    {
+        var name = "gar_mix_" + Guid.NewGuid().ToString("N")[..8];
+        var cs = $"Host=127.0.0.1;Database={name};Username=postgres;Password=postgres";
+        Scalar(cs.Replace(name, "postgres") + ";Pooling=false", $"create database {name}");
+        CreateStructure.Create(cs);
+        var (tossed, served) = (Path.Combine(fx.Root, "mix", "tossed"), Path.Combine(fx.Root, "mix", "served"));
+        Directory.CreateDirectory(tossed);
+        Zip(Path.Combine(tossed, "20240105_gar_xml.zip"), ("77/AS_ADDR_OBJ_20240105_1.XML", "<ADDRESSOBJECTS>" + Obj(7, "Чехова", "ул", 8) + "</ADDRESSOBJECTS>"));
+        await using var stub = NalogFiasServiceStub.StubServer.Create(["--Root", served, "--Port", "0"]);
+        File.Copy(Path.Combine(tossed, "20240105_gar_xml.zip"), Path.Combine(served, "20240105_gar_xml.zip"));
+        await stub.StartAsync();
+        var options = new ServiceFiasOptions { NalogFiasServiceUrl = stub.Urls.First() + "/" };
+        (options.Gar.ConnectionString, options.Gar.UpdateLoadMode) = (cs, UpdateLoadMode.Mix);
+        (options.Gar.UpdatePaths.TossedFiles, options.Gar.UpdatePaths.FileArchive) = (tossed, Path.Combine(fx.Root, "mix", "gar_xml.zip"));
+        try
+        {
+            await ActivatorUtilities.CreateInstance<LoadData>(fx.Factory.Services, options, new NalogFiasService(options)).StartAsync(FiasType.Gar, default);
+            Assert.Equal(1L, Scalar(cs, "select count(*) from history where versionid = 20240105"));
+            Assert.Equal(1L, Scalar(cs, "select count(*) from addr_obj"));
+        }
+        finally
+        {
+            Npgsql.NpgsqlConnection.ClearAllPools();
+            Scalar(cs.Replace(name, "postgres") + ";Pooling=false", $"drop database {name} with (force)");
+        }
+    }
 }

@@ -88,9 +88,9 @@ namespace Allabex.ServiceFias.UpdateData
                     break;
                 case UpdateLoadMode.Mix:
                     // In Mix mode, local files go first, and the service is then asked with the
-                    // history read before them. The service step does not see a version loaded
-                    // just from the folder.
+                    // history as they left it.
                     await LoadFromLocalDirectoryAsync(dataFormat, formatOptions, dbClient, currentHistoryInfo, ct).ConfigureAwait(false);
+                    currentHistoryInfo = await History.GetHistoryInfoAsync(dbClient, ct).ConfigureAwait(false);
                     await LoadFromServiceAsync(dataFormat, formatOptions, dbClient, currentHistoryInfo, ct).ConfigureAwait(false);
                     break;
             }
