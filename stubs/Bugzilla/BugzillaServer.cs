@@ -6,6 +6,7 @@
 //   GET  api/bugs/{id}              -> the bug
 //   POST api/bugs                   -> id of the new bug; 400 unless product, component, reporter and assignee exist
 //   POST api/bugs/{id}/comments     -> id of the comment; a non-zero assignee or component and a version change the bug
+//   POST api/reports/employee-bugs  -> {data:{bugs:[..]}}: the bugs assigned to the user whose login (before '@') is the identifier's userId
 using System.Collections.Concurrent;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -83,6 +84,15 @@ public static class BugzillaServer
                 });
                 return Results.Json(commentId);
             }
+        });
+
+        app.MapPost("/api/reports/employee-bugs", (JsonObject request) =>
+        {
+            var login = (string)request["identifier"]?["userId"];
+            var user = tracker.Users.FirstOrDefault(u => string.Equals(u.LoginName.Split('@')[0], login, StringComparison.OrdinalIgnoreCase));
+            var rows = bugs.Values.Where(b => user != null && (int)b["assignedTo"]! == user.UserId).OrderBy(b => (int)b["bugId"]!)
+                .Select(b => new { bug_id = (int)b["bugId"]!, short_desc = (string)b["shortDesc"], version = (string)b["version"], priority = (string)b["priority"] });
+            return Results.Json(new { data = new { bugs = rows } });
         });
 
         return app;

@@ -1,5 +1,4 @@
 using System.Net;
-using System.Net.Http.Headers;
 using Allabex.Core.Exceptions;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Configuration;
@@ -9,9 +8,10 @@ using Newtonsoft.Json.Linq;
 namespace Allabex.Core.WebNext.Models;
 
 /// <summary>
-/// Sends screenshots to the screenshot service (setting "SystemSettings:ScreenshotService", its upload
-/// address) and gives the address the service keeps the picture under (the first of its answer's "urls").
-/// A failure is logged and gives null.
+/// Sends screenshots to the screenshot service (the platform setting "SystemSettings:Settings:ScreenshotService",
+/// its address) as 045's provider does: the picture as a PNG data URI in the form field "files" to its
+/// "/api/UpdateScreen", and gives the address the service keeps the picture under (the service's address,
+/// "_get" and the first of its answer's "urls"). A failure is logged and gives null.
 /// </summary>
 public class ScreenshotServiceProvider
 {
@@ -32,22 +32,22 @@ public class ScreenshotServiceProvider
     {
         try
         {
-            var url = m_configuration["SystemSettings:ScreenshotService"];
+            var url = m_configuration["SystemSettings:Settings:ScreenshotService"];
             if (string.IsNullOrEmpty(url))
                 throw new SoftException("Не указан адрес сервиса скриншотов");
 
-            using var content = new MultipartFormDataContent();
-            await using var stream = file.OpenReadStream();
-            var fileContent = new StreamContent(stream);
-            fileContent.Headers.ContentType = new MediaTypeHeaderValue(string.IsNullOrEmpty(file.ContentType) ? "image/png" : file.ContentType);
-            content.Add(fileContent, "file", file.FileName);
+            using var memoryStream = new MemoryStream();
+            await file.CopyToAsync(memoryStream, cancellationToken);
+            using var content = new StringContent("files=" + WebUtility.UrlEncode("data:image/png;base64," + Convert.ToBase64String(memoryStream.ToArray())),
+                System.Text.Encoding.UTF8, "application/x-www-form-urlencoded");
 
-            using var response = await m_httpClientFactory.CreateClient("ScreenshotService").PostAsync(url, content, cancellationToken);
+            using var response = await m_httpClientFactory.CreateClient("ScreenshotService").PostAsync(url + "/api/UpdateScreen", content, cancellationToken);
             if (response.StatusCode != HttpStatusCode.OK)
                 return null;
 
             var answer = JObject.Parse(await response.Content.ReadAsStringAsync(cancellationToken));
-            return (string)answer[RESPONSE_URL_PROPERTY]?.First;
+            var part = (string)answer[RESPONSE_URL_PROPERTY]?.First;
+            return string.IsNullOrEmpty(part) ? null : url + "_get" + part;
         }
         catch (Exception e)
         {
