@@ -40,6 +40,17 @@ public class EvaluationTests
         Assert.Equal("abc", Calculate(Server("Left('abc', 10)"), 7));
     }
 
+    // Last and Count over an expression take the list element by element (they failed), and a
+    // whole-number result inside an aggregate (Len, Day) is a number of its list (it failed)
+    [Theory]
+    [InlineData("<string>Last([@1] * 10)</string>", 60.0)]
+    [InlineData("<string>Count([@1] * 2)</string>", 3)]
+    [InlineData("<string>Sum(Len(Str([@1])))</string>", 3.0)]
+    public void AggregatesReadTheirListElementByElement(string text, object expected)
+    {
+        Assert.Equal(expected, Calculate(text, new List<double> { 4, 5, 6 }));
+    }
+
     [Fact]
     public void TranslatesExpressionToSql()
     {

@@ -37,6 +37,8 @@ namespace Allabex.DWH2.Evaluation.ParserTree
 					case "MIN":
 					case "AVG":
 					case "FIRST":
+					case "LAST":
+					case "COUNT":
 					case "MEDIAN":
 						LeftChildNode.SetAggregateCalculation();
 						break;

@@ -224,7 +224,10 @@ namespace Allabex.DWH2.Evaluation.ParserTree
                 // dropped.
                 if (!Calculate()) return false;
 
-                list.Add(Value);
+                // a whole-number result (Len, Day) goes into the list as its element type
+                var item = Value;
+                EvalConverter.CastParameter(ref item, listType.GetGenericArguments()[0]);
+                list.Add(item);
 
                 AggregationIndex++;
 
