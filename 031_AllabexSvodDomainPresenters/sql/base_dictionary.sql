@@ -8,7 +8,8 @@
 --   dbo.base_dictionary_save: writes the changed records back (v_xdata: the XML of the data set,
 --     table tabBaseDictionary, each record with its entity); a record with no link is added, unless
 --     its entity has a record of the same code and start (then that one is updated);
---   dbo.base_dictionary_delete: deletes the records of the entity v_entity_id of the links v_links (comma separated) deleted on the screen.
+--   dbo.base_dictionary_delete: deletes the records of the entity v_entity_id of the links v_links (comma separated) deleted on the screen
+--     (of a list whose card writes a table of its own, the card's row too).
 --   dbo.html_template, dbo.html_template_get: the HTML templates of the control-sum views by their code.
 create schema if not exists dbo;
 
@@ -76,8 +77,23 @@ $$;
 
 create or replace function dbo.base_dictionary_delete(v_entity_id text, v_links text)
 returns void
-language sql as $$
-    delete from dbo.base_dictionary_row where entity_id = v_entity_id and link = any (string_to_array(v_links, ',')::integer[]);
+language plpgsql as $$
+declare v_l integer[] := string_to_array(v_links, ',')::integer[];
+begin
+    delete from dbo.base_dictionary_row where entity_id = v_entity_id and link = any (v_l);
+    -- the lists whose cards write tables of their own (their *_save procedures): the card's row goes with its record
+    case v_entity_id
+        when 'NEWS_LIST_MODEL' then delete from dbo.news where link = any (v_l);
+        when 'EDS_SCHEMA_LIST_MODEL' then delete from dbo.eds_schema where link = any (v_l);
+        when 'DICTIONARY_SVOD_TEMPLATES' then delete from dbo.svod_template where link_template = any (v_l);
+        when 'ROUTE_AGREEMENT' then delete from dbo.route_agreement where link_route_agreement = any (v_l);
+        when 'DICTIONARY_DATABASE' then delete from dbo.dictionary_database where link_database = any (v_l);
+        when 'DICTIONARY_HEAT_PRIKAZ' then delete from dbo.heat_prikaz where link_prikaz = any (v_l);
+        when 'SVOD_HEAT_PROTOCOL' then delete from dbo.heat_protocol where link_protocol = any (v_l);
+        when 'ID_DICTIONARY_DB_SYNC_OPTIONS_LIST' then delete from dbo.db_sync_profile where link_sync_profile = any (v_l);
+        else null;
+    end case;
+end;
 $$;
 
 -- The HTML templates the control-sum views load by their code (BaseDictionaryModel2.GetHtmlTemplateFileContent).

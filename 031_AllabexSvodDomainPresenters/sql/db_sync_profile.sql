@@ -2,7 +2,8 @@
 -- behind 031's Presenters/Schedule/DataBaseSyncProfilePresenter): the remote database of a profile and
 -- the forms, periods, universal dictionaries and organisations it synchronises. No part names these
 -- tables and procedures: they are named here after the editor's job. PostgreSQL: the arguments are
--- named v_<name of the caller's parameter>; the read returns its result sets as cursors.
+-- named v_<name of the caller's parameter>; the read returns its result sets as cursors. A profile is
+-- the record of the profiles' list (the generic list ID_DICTIONARY_DB_SYNC_OPTIONS_LIST) of its link.
 create schema if not exists dbo;
 
 create table if not exists dbo.db_sync_profile (
@@ -55,7 +56,14 @@ declare
     c_unidicts    refcursor := 'unidicts';
     c_tree        refcursor := 'budget_tree';
 begin
-    open c_description for select p.link_sync_profile, p.name, p.server, p.database_name, p.login, p.password from dbo.db_sync_profile p where p.link_sync_profile = v_sync_profile_link;
+    if exists (select 1 from dbo.db_sync_profile p where p.link_sync_profile = v_sync_profile_link) then
+        open c_description for select p.link_sync_profile, p.name, p.server, p.database_name, p.login, p.password from dbo.db_sync_profile p where p.link_sync_profile = v_sync_profile_link;
+    else
+        -- a profile added on its list (ID_DICTIONARY_DB_SYNC_OPTIONS_LIST: base_dictionary.sql) and not saved yet: the list's record (columns of tables, so editable)
+        open c_description for select r.link as link_sync_profile, r.name, p.server, p.database_name, p.login, p.password
+          from dbo.base_dictionary_row r left join dbo.db_sync_profile p on p.link_sync_profile = r.link
+         where r.link = v_sync_profile_link and r.entity_id = 'ID_DICTIONARY_DB_SYNC_OPTIONS_LIST';
+    end if;
     return next c_description;
     open c_forms for select f.link_sync_profile, f.code_form, f.name from dbo.db_sync_profile_form f where f.link_sync_profile = v_sync_profile_link order by f.code_form;
     return next c_forms;
@@ -75,10 +83,16 @@ language plpgsql as $$
 declare
     x xml := cast(v_xdata as xml);
 begin
+    -- a profile added on its list is written under the list record's link, and its name kept in step with the record
+    insert into dbo.db_sync_profile (link_sync_profile, name)
+    select r.link, r.name from dbo.base_dictionary_row r where r.link = v_sync_profile_link and r.entity_id = 'ID_DICTIONARY_DB_SYNC_OPTIONS_LIST'
+    on conflict do nothing;
     update dbo.db_sync_profile p set name = t.name, server = t.server, database_name = t.database_name, login = t.login, password = t.password
     from xmltable('//DESCRIPTION' passing x columns name varchar path 'name', server varchar path 'server', database_name varchar path 'database_name',
         login varchar path 'login', password varchar path 'password') t
     where p.link_sync_profile = v_sync_profile_link;
+    update dbo.base_dictionary_row r set name = p.name from dbo.db_sync_profile p
+     where p.link_sync_profile = v_sync_profile_link and r.link = v_sync_profile_link and r.entity_id = 'ID_DICTIONARY_DB_SYNC_OPTIONS_LIST';
     insert into dbo.db_sync_profile_form (link_sync_profile, code_form, name)
     select v_sync_profile_link, t.code_form, t.name from xmltable('//FORMS' passing x columns code_form varchar path 'code_form', name varchar path 'name') t
     on conflict do nothing;

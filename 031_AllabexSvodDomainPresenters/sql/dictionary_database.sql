@@ -7,7 +7,7 @@
 --   dbo.dictionary_database_save: writes a database and its users (v_xdata: the XML of the data set,
 --     tables tabDictionaryDatabase and tabDictionaryDatabaseUser); a database with no link is added;
 --     its users become the ones of the data set; the database is the record of the databases' list
---     (the generic list DICTIONARY_DATABASE) of its link.
+--     (the generic list DICTIONARY_DATABASE) of its link; returns its link.
 create schema if not exists dbo;
 
 create table if not exists dbo.dictionary_database (
@@ -37,8 +37,9 @@ begin
     return next c2;
 end $$;
 
+drop function if exists dbo.dictionary_database_save(text);
 create or replace function dbo.dictionary_database_save(v_xdata text)
-returns void
+returns integer
 language plpgsql as $$
 declare v_link integer;
 begin
@@ -65,4 +66,5 @@ begin
       from xmltable('//tabDictionaryDatabaseUser' passing xmlparse(document v_xdata)
                     columns link_user integer path 'link_user', loginame varchar path 'loginame', fio varchar path 'fio',
                             note varchar path 'note') x;
+    return v_link;
 end $$;

@@ -6,7 +6,7 @@
 --   dbo.heat_prikaz_save: writes an order and its files (v_xdata: the XML of the data set, tables
 --     tabHeatPrikaz and tabHeatPrikazFile, the content in base64); an order with no link is added (as
 --     the record of the orders' list, the generic list DICTIONARY_HEAT_PRIKAZ, of its link) and its new
---     files go to it;
+--     files go to it (a file sent again is stored once); returns its link;
 --   dbo.heat_protocol, dbo.heat_protocol_file, dbo.heat_protocol_get, dbo.heat_protocol_save: the same
 --     for the protocols (number, date; the list SVOD_HEAT_PROTOCOL).
 create schema if not exists dbo;
@@ -54,8 +54,9 @@ begin
     return next c2;
 end $$;
 
+drop function if exists dbo.heat_prikaz_save(text);
 create or replace function dbo.heat_prikaz_save(v_xdata text)
-returns void
+returns integer
 language plpgsql as $$
 declare v_link integer;
 begin
@@ -84,7 +85,10 @@ begin
     select v_link, x.file_name, decode(x.data, 'base64')
       from xmltable('//tabHeatPrikazFile' passing xmlparse(document v_xdata)
                     columns link_file integer path 'link_file', file_name varchar path 'file_name', data text path 'data') x
-     where x.link_file is null;
+     where x.link_file is null
+       -- a file sent again by the open card (its row keeps no link) is stored once
+       and not exists (select 1 from dbo.heat_prikaz_file f where f.link_prikaz = v_link and f.file_name = x.file_name and f.data = decode(x.data, 'base64'));
+    return v_link;
 end $$;
 
 create or replace function dbo.heat_protocol_get(v_link_protocol integer)
@@ -99,8 +103,9 @@ begin
     return next c2;
 end $$;
 
+drop function if exists dbo.heat_protocol_save(text);
 create or replace function dbo.heat_protocol_save(v_xdata text)
-returns void
+returns integer
 language plpgsql as $$
 declare v_link integer;
 begin
@@ -123,5 +128,8 @@ begin
     select v_link, x.file_name, decode(x.data, 'base64')
       from xmltable('//tabHeatProtocolFile' passing xmlparse(document v_xdata)
                     columns link_file integer path 'link_file', file_name varchar path 'file_name', data text path 'data') x
-     where x.link_file is null;
+     where x.link_file is null
+       -- a file sent again by the open card (its row keeps no link) is stored once
+       and not exists (select 1 from dbo.heat_protocol_file f where f.link_protocol = v_link and f.file_name = x.file_name and f.data = decode(x.data, 'base64'));
+    return v_link;
 end $$;

@@ -12,7 +12,7 @@
 --     tabTemplate, tabTemplateForms, tabTemplateBudgets, tabTemplateUsers, tabTemplateAttributes); a
 --     template with no stored link (null or not positive) is added; its related forms, budgets, users
 --     and values become those of the data set; the template is the record of the templates' list (the
---     generic list DICTIONARY_SVOD_TEMPLATES) of its link.
+--     generic list DICTIONARY_SVOD_TEMPLATES) of its link; returns its link.
 create schema if not exists dbo;
 
 create table if not exists dbo.svod_template (
@@ -86,8 +86,9 @@ begin
     return next c5;
 end $$;
 
+drop function if exists dbo.svod_template_save(text);
 create or replace function dbo.svod_template_save(v_xdata text)
-returns void
+returns integer
 language plpgsql as $$
 declare
     v_doc  xml := xmlparse(document v_xdata);
@@ -140,4 +141,5 @@ begin
       from xmltable('//tabTemplateAttributes' passing v_doc
                     columns row_index integer path 'ROW_INDEX', link_attribute integer path 'LINK_ATTRIBUTE', value text path 'VALUE',
                             value_text text path 'VALUE_TEXT') x;
+    return v_link;
 end $$;

@@ -184,8 +184,11 @@ namespace Allabex.Svod.Tests
         {
             await LoadTemplateAsync();
             var (presenter, model, _) = await OpenTemplateAsync(new SvodTemplateDictionaryEditIdentifier { Link = -1, CopyLink = 2401 });
-            model.Outcome.Data.Tables[0].Rows[0]["NAME"] = "Свод по школам (копия)";
+            model.Outcome.Data.Tables[0].Rows[0]["NAME"] = "Свод (копия)";
 
+            presenter.Save(null);
+            // saved again, the copy is updated (it was added twice)
+            model.Outcome.Data.Tables[0].Rows[0]["NAME"] = "Свод по школам (копия)";
             presenter.Save(null);
 
             Assert.Equal(new[] { "2401|Свод по школам|0503737", "Свод по школам (копия)|0503737" },

@@ -59,7 +59,7 @@ namespace Allabex.Svod.Tests
         [Fact]
         public async Task ExecuteDataBaseSync_OpensTheChoiceOfTheReportsOfTheProfileUnderItsName()
         {
-            await LoadAsync("db_sync_profile.sql");
+            await LoadAsync("base_dictionary.sql", "db_sync_profile.sql");
             await m_db.ExecuteAsync("insert into dbo.db_sync_profile (link_sync_profile, name, server) values (1401, 'Район', '10.0.0.7')");
             SynchronizationContext.SetSynchronizationContext(null);
 

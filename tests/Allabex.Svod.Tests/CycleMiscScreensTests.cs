@@ -84,13 +84,16 @@ namespace Allabex.Svod.Tests
             var presenter = DomainProvider.ResolvePresenter<DictionaryHeatProtocolEditPresenter>(m_db.DataSource, identifier);
             var view = CycleView.Create<IDictionaryHeatProtocolEditView>(out var calls);
             presenter.Open(view, model, null);
-            model.Description["number"] = "12";
+            model.Description["number"] = "1";
 
             calls.Raise("AddFile", new HeatProtocolAddFileEventArgs { Pathes = new[] { TempFile("a.doc", new byte[] { 1, 2 }), TempFile("b.doc", new byte[] { 3 }) } });
             presenter.Save(null);
+            // saved again, the new protocol is updated and its files kept once (they were added twice)
+            model.Description["number"] = "12";
+            presenter.Save(null);
 
             Assert.Empty(m_box.Shown);
-            var link = Assert.Single(await m_db.QueryAsync("select link_protocol from dbo.heat_protocol where number = '12'"));
+            var link = Assert.Single(await m_db.QueryAsync("select link_protocol from dbo.heat_protocol"));
             Assert.Equal(new[] { link + "|a.doc", link + "|b.doc" }, await m_db.QueryAsync("select link_protocol || '|' || file_name from dbo.heat_protocol_file order by file_name"));
             // the protocols' list (SVOD_HEAT_PROTOCOL) has it
             Assert.Equal(new[] { link }, await m_db.QueryAsync("select link from dbo.base_dictionary_get('SVOD_HEAT_PROTOCOL')"));
@@ -180,7 +183,7 @@ namespace Allabex.Svod.Tests
         /// <summary>The editor of the synchronisation profile 2501, whose remote database is <paramref name="database"/> on this server.</summary>
         async Task<(DataBaseSyncProfilePresenter Presenter, DataBaseSyncProfileModel Model, CycleView Calls)> OpenSyncProfileAsync(string server, string database)
         {
-            await LoadAsync("db_sync_profile.sql", "db_sync_profile_remote.sql", "unidict.sql");
+            await LoadAsync("base_dictionary.sql", "db_sync_profile.sql", "db_sync_profile_remote.sql", "unidict.sql");
             await m_db.ExecuteAsync(@"delete from dbo.db_sync_profile; delete from dbo.db_sync_profile_form; delete from dbo.db_sync_profile_unidict;
                 insert into dbo.db_sync_profile (link_sync_profile, name, server, database_name, login, password) values (2501, 'Район', @server, @database, @login, @password);
                 insert into dbo.db_sync_profile_form (link_sync_profile, code_form, name) values (2501, 'F0503117', 'Отчет об исполнении')",

@@ -133,7 +133,7 @@ namespace Allabex.Svod.Tests
         [Fact]
         public async Task DataBaseSyncProfile_AFormAndAPeriodRemovedAreDeleted()
         {
-            await LoadAsync("db_sync_profile.sql");
+            await LoadAsync("base_dictionary.sql", "db_sync_profile.sql");
             await m_db.ExecuteAsync(@"delete from dbo.db_sync_profile; delete from dbo.db_sync_profile_form; delete from dbo.db_sync_profile_period;
                 insert into dbo.db_sync_profile (link_sync_profile, name) values (2601, 'Район');
                 insert into dbo.db_sync_profile_form values (2601, 'F1', 'Форма 1'), (2601, 'F2', 'Форма 2'); insert into dbo.db_sync_profile_period values (2601, 2025, 1, 4)");

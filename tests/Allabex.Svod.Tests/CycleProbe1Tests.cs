@@ -75,7 +75,10 @@ namespace Allabex.Svod.Tests
             model.Build(null);
             presenter.Open(CycleView.Create<IEdsSchemaView>(out _), model, null);
 
-            model.Outcome.Data.Tables["tabEdsSchema"].Rows.Add(null, "Схема квартальной отчетности");
+            model.Outcome.Data.Tables["tabEdsSchema"].Rows.Add(null, "Схема годовой отчетности");
+            presenter.Save(null);
+            // saved again, the new scheme is updated (it was added twice)
+            model.Outcome.Data.Tables["tabEdsSchema"].Rows[0]["NAME"] = "Схема квартальной отчетности";
             presenter.Save(null);
 
             var row = Assert.Single(list.Data.Rows.Cast<DataRow>());

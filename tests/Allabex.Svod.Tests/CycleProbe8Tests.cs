@@ -84,7 +84,7 @@ namespace Allabex.Svod.Tests
 
         async Task MenuAsync(Action command)
         {
-            await LoadAsync("base_dictionary.sql", "dictionary_columns.sql", "user_admin.sql", "budget_tree.sql", "report_navigation.sql", "report_task_list.sql", "report_forms.sql", "form_groups.sql");
+            await LoadAsync("base_dictionary.sql", "dictionary_columns.sql", "user_admin.sql", "org_rubp.sql", "budget_tree.sql", "report_navigation.sql", "report_task_list.sql", "report_forms.sql", "form_groups.sql");
             Allabex.Core.ApplicationContext.Current = new ClientContext();
             SynchronizationContext.SetSynchronizationContext(null);
             foreach (var key in ModelSeeker.FindModelKeys<ReportNavigationModel>().Concat(ModelSeeker.FindModelKeys<ReportTaskListModel>()).Concat(ModelSeeker.FindModelKeys<ReportStatisticsModel>()))

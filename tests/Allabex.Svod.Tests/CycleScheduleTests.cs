@@ -96,7 +96,10 @@ namespace Allabex.Svod.Tests
             var presenter = DomainProvider.ResolvePresenter<NewsEditPresenter>(m_db.DataSource, identifier);
             presenter.Open(CycleView.Create<INewsEditView>(out _), model, null);
 
-            model.Outcome.Data.Tables["tabNews"].Rows.Add(null, "Новая форма отчета", "С 1 числа");
+            model.Outcome.Data.Tables["tabNews"].Rows.Add(null, "Новая форма", "С 1 числа");
+            presenter.Save(null);
+            // saved again, the new item is updated (it was added twice)
+            model.Outcome.Data.Tables["tabNews"].Rows[0]["TITLE"] = "Новая форма отчета";
             presenter.Save(null);
 
             var row = Assert.Single(list.Data.Rows.Cast<System.Data.DataRow>());

@@ -182,8 +182,11 @@ namespace Allabex.Svod.Tests
             model.Build(null);
             var presenter = DomainProvider.ResolvePresenter<DictionaryDatabaseEditPresenter>(m_db.DataSource, identifier);
             presenter.Open(CycleView.Create<IDictionaryDatabaseEditView>(out _), model, null);
-            model.HeaderRow["name"] = "Казначейство";
+            model.HeaderRow["name"] = "Казна";
 
+            presenter.Save(null);
+            // saved again, the new database is updated (it was added twice)
+            model.HeaderRow["name"] = "Казначейство";
             presenter.Save(null);
 
             var saved = Assert.Single(await m_db.QueryAsync("select link_database || '|' || name from dbo.dictionary_database where name = 'Казначейство'"));

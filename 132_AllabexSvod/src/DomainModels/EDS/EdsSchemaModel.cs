@@ -61,7 +61,7 @@ namespace Allabex.Svod.DomainModels.EDS
         /// <summary>Writes the scheme, its forms and its budgets.</summary>
         public ISaveResult Save(object saveParameters = null)
         {
-            m_loadDataProxy.GetDataSetAsync(DataSource, new LoadDataIdentifier
+            var saved = m_loadDataProxy.GetDataSetAsync(DataSource, new LoadDataIdentifier
             {
                 StoredProcedure = "dbo.eds_schema_save",
                 StoredProcedureStringParams = new SerializableDictionary<string, string>
@@ -71,6 +71,9 @@ namespace Allabex.Svod.DomainModels.EDS
                     { "v_xdata", Outcome.Data.GetXml() }
                 }
             }).GetAwaiter().GetResult();
+            // the link the procedure returns: a new or copied item is that one from now on, so a second save updates it
+            OutcomeIdentifier.SchemaLink = Convert.ToInt32(saved.Tables[0].Rows[0][0]);
+            OutcomeIdentifier.CopySchema = false;
             Outcome.Data.AcceptChanges();
             return new SvodSaveResult();
         }

@@ -59,7 +59,7 @@ namespace Allabex.Svod.DomainModels.News
         /// <summary>Writes the news item and its users.</summary>
         public ISaveResult Save(object saveParameters = null)
         {
-            m_loadDataProxy.GetDataSetAsync(DataSource, new LoadDataIdentifier
+            var saved = m_loadDataProxy.GetDataSetAsync(DataSource, new LoadDataIdentifier
             {
                 StoredProcedure = "dbo.news_edit_save",
                 StoredProcedureStringParams = new SerializableDictionary<string, string>
@@ -69,6 +69,9 @@ namespace Allabex.Svod.DomainModels.News
                     { "v_xdata", Outcome.Data.GetXml() }
                 }
             }).GetAwaiter().GetResult();
+            // the link the procedure returns: a new or copied item is that one from now on, so a second save updates it
+            OutcomeIdentifier.NewsLink = Convert.ToInt32(saved.Tables[0].Rows[0][0]);
+            OutcomeIdentifier.CopyOutcome = false;
             Outcome.Data.AcceptChanges();
             return new SvodSaveResult();
         }

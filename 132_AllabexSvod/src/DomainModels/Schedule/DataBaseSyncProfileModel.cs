@@ -59,7 +59,12 @@ namespace Allabex.Svod.DomainModels.Schedule
             var names = new[] { "DESCRIPTION", "FORMS", "PERIODS", "UNIDICTS", "BUDGET_TREE" };
             var tables = names.Select((name, i) => data.Tables.Count > i ? data.Tables[i] : new DataTable()).ToArray();
             for (var i = 0; i < names.Length; i++)
+            {
                 tables[i].TableName = names[i];
+                // the cursors' columns come read-only; the editor edits the profile and its rows
+                foreach (DataColumn column in tables[i].Columns)
+                    column.ReadOnly = false;
+            }
             Description = tables[0];
             Forms = tables[1];
             Periods = tables[2];

@@ -95,12 +95,16 @@ namespace Allabex.Svod.DomainModels.Dictionary.Heat
         /// <summary>Writes the record and its files.</summary>
         public ISaveResult Save(object saveParameters)
         {
-            return SaveDataModel2.SaveDataAsync(DataSource, new SaveDataIdentifier2
+            var result = SaveDataModel2.SaveDataAsync(DataSource, new SaveDataIdentifier2
             {
                 EntityID = "DICTIONARY_HEAT_PRIKAZ",
                 StoredProcedure = "dbo.heat_prikaz_save",
                 SaveData = Outcome.Data
             }).GetAwaiter().GetResult();
+            // the link the procedure returns: a new order is that one from now on, so a second save updates it
+            if (result.ReportOutputTable?.Rows.Count > 0)
+                Description["link_prikaz"] = result.ReportOutputTable.Rows[0][0];
+            return result;
         }
     }
 }

@@ -72,12 +72,16 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
         /// <summary>Writes the record and its users.</summary>
         public ISaveResult Save(object saveParameters)
         {
-            return SaveDataModel2.SaveDataAsync(DataSource, new SaveDataIdentifier2
+            var result = SaveDataModel2.SaveDataAsync(DataSource, new SaveDataIdentifier2
             {
                 EntityID = "DICTIONARY_DATABASE",
                 StoredProcedure = "dbo.dictionary_database_save",
                 SaveData = Outcome.Data
             }).GetAwaiter().GetResult();
+            // the link the procedure returns: a new or copied database is that one from now on, so a second save updates it
+            if (result.ReportOutputTable?.Rows.Count > 0)
+                HeaderRow["link_database"] = result.ReportOutputTable.Rows[0][0];
+            return result;
         }
     }
 }

@@ -139,6 +139,9 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
                 StoredProcedure = "dbo.svod_template_save",
                 SaveData = data
             }).GetAwaiter().GetResult();
+            // the link the procedure returns: a new or copied template is that one from now on, so a second save updates it
+            if (result.ReportOutputTable?.Rows.Count > 0)
+                Outcome.Data.Tables[0].Rows[0][TEMPLATE_LINK_COLUMN] = result.ReportOutputTable.Rows[0][0];
             if (result.ErrorID == 0)
                 Outcome.Data.AcceptChanges();
             return result;
