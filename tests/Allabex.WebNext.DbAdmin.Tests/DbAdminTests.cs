@@ -174,6 +174,11 @@ public class SqlQueryManagerTests
             var failed = await Post("ExecuteQuery", new { dbServer = host, dbName = name, sqlQuery = "select * from dbo.none" });
             Assert.True((bool)failed["hasError"]);
             Assert.Contains("none", (string)failed["messages"][0]);
+
+            // The result saved to a file comes back as windows-1251 text, tab-separated.
+            var file = await app.Client.PostAsync("SqlQueryManager/ExecuteQueryAndSaveToFile", new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(
+                new { dbServer = host, dbName = name, sqlQuery = "select id, 'я' || name as name from dbo.t order by id" }), System.Text.Encoding.UTF8, "application/json"));
+            Assert.Equal("id\tname\n1\tяa\n2\tяb\n", System.Text.Encoding.GetEncoding(1251).GetString(await file.Content.ReadAsByteArrayAsync()));
         }
         finally
         {
