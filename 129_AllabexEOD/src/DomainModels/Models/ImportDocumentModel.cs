@@ -113,7 +113,7 @@ public class ImportDocumentModel : EodModelBase
 
     /// <summary>
     /// Fetches the files at the addresses (Values of the import) and imports each as a document,
-    /// its link the matching one of Links or the last part of its address.
+    /// its link the matching one of Links or the last part of its address (unescaped, as a file's name).
     /// </summary>
     public async Task<HtmlResult> LoadFromServiceAsync(object arguments, CancellationToken cancellationToken)
     {
@@ -130,7 +130,7 @@ public class ImportDocumentModel : EodModelBase
             }
             var address = addresses[i];
             Report($"Получение {address}", i * 100 / addresses.Count);
-            var link = ImportIdentifier.Links != null && i < ImportIdentifier.Links.Count ? ImportIdentifier.Links[i] : Path.GetFileNameWithoutExtension(new Uri(address).AbsolutePath);
+            var link = ImportIdentifier.Links != null && i < ImportIdentifier.Links.Count ? ImportIdentifier.Links[i] : Path.GetFileNameWithoutExtension(Uri.UnescapeDataString(new Uri(address).AbsolutePath));
             try
             {
                 var content = await s_httpClient.GetStringAsync(address, cancellationToken).ConfigureAwait(false);
