@@ -125,6 +125,11 @@ namespace Allabex.MonoViews.Tests
 
             Assert.Equal("A", before);
             Assert.Equal("B", ((KSTextBox2)view.GetControlByCode("num")).Text);
+
+            // The macros' own form names the field unbraced ("link_up=2.link"; 087 read only braces).
+            grid.MonoGrid.ActiveRow = grid.MonoGrid.Rows[1];
+            TaskProvider.Execute("Meta.Document.ChangeDSCurRec", view.OutcomeInfo, "grid", "1", "NUM = '2.CODE'");
+            Assert.Equal("A", ((KSTextBox2)view.GetControlByCode("num")).Text);
         }
     }
 }

@@ -171,14 +171,17 @@ namespace Allabex.Core.Utils
         }
 
         /// <summary>
-        /// The condition as a row filter of a table (DataTable.Select): each "{COLUMN}" or "{N.COLUMN}" in
-        /// it is replaced by the value of the field in the row of the data (as invariant text; empty when
-        /// there is none).
+        /// The condition as a row filter of a table (DataTable.Select): each field "N.COLUMN" of the data in
+        /// it (as the macros write it, e.g. "link_up=2.link") and each "{COLUMN}" or "{N.COLUMN}" is replaced
+        /// by the value of the field in the row of the data (as invariant text; a braced field with no value
+        /// gives an empty text, an unbraced one that is no field of the data stays as written).
         /// </summary>
         public static string GetFilterStringFromCondition(string condition, DataSet data, int rowIndex)
         {
-            return System.Text.RegularExpressions.Regex.Replace(condition ?? string.Empty, @"\{([^{}]+)\}", match =>
-                GetStringValue(data, rowIndex, match.Groups[1].Value.Trim()) ?? string.Empty);
+            return System.Text.RegularExpressions.Regex.Replace(condition ?? string.Empty, @"\{(?<f>[^{}]+)\}|\b(?<n>\d+\.[^\W\d]\w*)", match =>
+                match.Groups["n"].Success
+                    ? (FindField(data, rowIndex, match.Value, out _, out _) ? GetStringValue(data, rowIndex, match.Value) ?? string.Empty : match.Value)
+                    : GetStringValue(data, rowIndex, match.Groups["f"].Value.Trim()) ?? string.Empty);
         }
 
         private static object GetValue(Allabex.Core.Data.RelationalOutcome outcome, int rowIndex, string field)
