@@ -81,10 +81,14 @@ namespace Allabex.SMU.Tests
         }
 
         // The SMEV 3 job, one pass against the exchange stand-in: it takes the answer to the service's
-        // request from the queue of its node, hands it to the adapter of the application's kind and
+        // request from the queue of its node, finds the application by the request it answers (it looked it up by the
+        // answer's own id), hands it to the adapter of the application's kind (a rejection
+        // rejects the application: it was dropped, 017 gives it as Reject, the job took Error) and
         // acknowledges it, so the queue is empty afterwards.
-        [Fact]
-        public void GetResponseFromQueue_TakesTheAnswerHandsItToTheAdapterAndAcknowledgesIt()
+        [Theory]
+        [InlineData("<MessagePrimaryContent xmlns='urn://x-artefacts-smev-gov-ru/services/message-exchange/types/basic/1.2'><q:Reply xmlns:q='urn:test'>42</q:Reply></MessagePrimaryContent>", "answer 1", null)]
+        [InlineData("<RequestRejected><RejectionReasonCode>NO_DATA</RejectionReasonCode><RejectionReasonDescription>Нет данных</RejectionReasonDescription></RequestRejected>", null, "Отклонена")]
+        public void GetResponseFromQueue_TakesTheAnswerHandsItToTheAdapterAndAcknowledgesIt(string content, string call, string state)
         {
             var logs = Path.Combine(Path.GetTempPath(), "smevsync-" + Guid.NewGuid().ToString("N"));
             var previous = Loggers.LogDirectory;
@@ -108,8 +112,8 @@ namespace Allabex.SMU.Tests
                     Loggers.LogDirectory = logs;
                     db.Run(db.Settings.DataBase, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "smev_sync.sql")) +
                         "; select dbo.set_val('NASTR_SMEV', 'NASTR_IS_CERTIFICATE', @sn); select dbo.set_val('NASTR_SMEV', 'NASTR_SMEV3_TEST_SRV_ADR', @url);" +
-                        " insert into dbo.come (entity_id, status, message_id) values ('TEST_COME', 'В обработке', @answer)",
-                        new NpgsqlParameter("sn", certificate.SerialNumber), new NpgsqlParameter("url", url), new NpgsqlParameter("answer", answer));
+                        " insert into dbo.come (entity_id, status, message_id) values ('TEST_COME', 'В обработке', @request); insert into dbo.r_type (name) values ('Отклонена')",
+                        new NpgsqlParameter("sn", certificate.SerialNumber), new NpgsqlParameter("url", url), new NpgsqlParameter("request", request.ToString()));
                     ApplicationContext.Current = new DesktopApplicationContext { ConnectionSettings = db.Settings };
                     SmevSync.InitLogger();
                     Smev2AdapterManager.RegisterSmev2Adapter("TEST_COME", adapter);
@@ -119,12 +123,13 @@ namespace Allabex.SMU.Tests
                     Post(url, "<SendRequestRequest xmlns='urn://x-artefacts-smev-gov-ru/services/message-exchange/types/1.2'><SenderProvidedRequestData><MessageID>" + request +
                         "</MessageID><NodeID>N1</NodeID><MessagePrimaryContent xmlns='urn://x-artefacts-smev-gov-ru/services/message-exchange/types/basic/1.2'><q:Ask xmlns:q='urn:test'>1</q:Ask></MessagePrimaryContent></SenderProvidedRequestData>" + signature + "</SendRequestRequest>");
                     Post(url, "<SendResponseRequest xmlns='urn://x-artefacts-smev-gov-ru/services/message-exchange/types/1.2'><SenderProvidedResponseData><MessageID>" + answer + "</MessageID><To>" + request.ToString("N") +
-                        "</To><MessagePrimaryContent xmlns='urn://x-artefacts-smev-gov-ru/services/message-exchange/types/basic/1.2'><q:Reply xmlns:q='urn:test'>42</q:Reply></MessagePrimaryContent></SenderProvidedResponseData></SendResponseRequest>");
+                        "</To>" + content + "</SenderProvidedResponseData></SendResponseRequest>");
 
                     new GetResponseFromQueue(Smev3Mode.Test, "N1").Process();
 
-                    Assert.Equal(new[] { "answer 1" }, adapter.Links.ToArray());
-                    Assert.Contains("42", adapter.Response);
+                    Assert.Equal(call == null ? new string[0] : new[] { call }, adapter.Links.ToArray());
+                    if (call != null) Assert.Contains("42", adapter.Response);
+                    Assert.Equal(state, db.Run(db.Settings.DataBase, "select t.name from dbo.r_state s join dbo.r_type t on t.link = s.req_typ where s.come = 1"));
                     var log = string.Concat(Directory.GetFiles(logs, "*", SearchOption.AllDirectories).Select(File.ReadAllText));
                     Assert.Contains("AckResponse", log);
                     Assert.DoesNotContain("Fault", log);

@@ -61,7 +61,8 @@ namespace Allabex.Smev.Sync.Service.V3
 					return;
 				}
 				var comeModel = SimpleModelProvider.ResolveModel<ComeModel>(ApplicationContext.Current.MainDataSource);
-				var ca = new CommandArguments(ApplicationContext.Current.ConnectionSettings) { Arguments = new[] { s } };
+				// s is the answer's own id (acknowledged below); its application is found by the request it answers.
+				var ca = new CommandArguments(ApplicationContext.Current.ConnectionSettings) { Arguments = new[] { description } };
 				var comeResult = DomainProxy.ExecuteCommand<DataResult>(comeModel.GetComeInfo, ca);
 				if (comeResult.Data.Tables[0].Rows.Count == 0)
 				{
@@ -78,9 +79,9 @@ namespace Allabex.Smev.Sync.Service.V3
 					return;
 				}
 				operationResult = resultMessage.GetResponse(out description);
-				// Internal is a normal answer and goes to the adapter for the node. Error is a
-				// rejection and is stored on the application. Any other result stops processing.
-				if (!operationResult.InList(AdapterOperationResult.Internal, AdapterOperationResult.Error))
+				// Internal is a normal answer and goes to the adapter for the node. Reject (017's
+				// outcome of a RequestRejected) is stored on the application. Any other result stops processing.
+				if (!operationResult.InList(AdapterOperationResult.Internal, AdapterOperationResult.Reject))
 				{
 					Log(description);
 					return;
@@ -90,7 +91,7 @@ namespace Allabex.Smev.Sync.Service.V3
 					var adapter = Smev2AdapterManager.GetSmev2Adapter(nodeId);
 					adapter.Smev3ResponseResponseProcessing(null, link, s, description);
 				}
-				if (operationResult == AdapterOperationResult.Error)
+				if (operationResult == AdapterOperationResult.Reject)
 				{
 					ca = new CommandArguments(ApplicationContext.Current.ConnectionSettings)
 					{

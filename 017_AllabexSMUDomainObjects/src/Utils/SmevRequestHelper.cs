@@ -81,6 +81,7 @@ namespace Allabex.SMU.DomainObjects.Utils
                 binXmlData.LoadXml(string.Format("<AppDocument xmlns=\"{0}\"></AppDocument>", xns));
                 binXmlData.DocumentElement.AddChildElement("", "RequestCode", xns, binaryFileName);
                 binXmlData.DocumentElement.AddChildElement("", "BinaryData", xns, data);
+                messageData.AppDocument = new SmevAppDocument(binXmlData, smevVersion);
             }
 
             //Собираем СМЭВ-сообщение
@@ -222,7 +223,7 @@ namespace Allabex.SMU.DomainObjects.Utils
                     message.TypeCode = TypeCode.GSRV;
                     break;
                 case "GFNC":
-                    message.TypeCode = TypeCode.GSRV;
+                    message.TypeCode = TypeCode.GFNC;
                     break;
                 case "OTHR":
                     message.TypeCode = TypeCode.OTHR;

@@ -189,8 +189,8 @@ namespace Allabex.SMU.ROI.RealEstate {
 			}
 			string rowFilter = string.Empty;
 			if(objTypes.Count != 0) {
-				// For Buildings alone this builds "type_obj in (1,3) and (oks_type_name like '' or
-				// oks_type_name like 'Здание' or oks_type_name like 'Сооружение')".
+				// For Buildings alone this builds "type_obj in (1,3) and (isnull(oks_type_name, '') like ''
+				// or ... like 'Здание' or ... like 'Сооружение')": an object without an OKS type counts as ''.
 				// InvariantCulture keeps the digits independent of locale. With no flags the
 				// filter stays empty and every row is kept.
 				rowFilter = string.Format("type_obj in ({0})", objTypes.Select(i => i.ToString(CultureInfo.InvariantCulture)).Join(","));
@@ -202,7 +202,7 @@ namespace Allabex.SMU.ROI.RealEstate {
 					oksTypList.AddRange(new[] { "Жилое помещение%", "Нежилое помещение%" });
 				}
 				if(oksTypList.Count != 0) {
-					rowFilter += string.Format(" and ({0})", oksTypList.Select(s => string.Format("oks_type_name like '{0}'", s)).Join(" or "));
+					rowFilter += string.Format(" and ({0})", oksTypList.Select(s => string.Format("isnull(oks_type_name, '') like '{0}'", s)).Join(" or "));
 				}
 			}
 			var dv = new DataView(dataResult.Data.Tables[0]) {

@@ -49,6 +49,7 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.v3
                     break;
 
                 case Smev3Mode.Prod:
+                case Smev3Mode.ProdEnvTestMsg:
                 // FtsSvod has no settings of its own and uses the production addresses and FTP
                 // credentials.
                 case Smev3Mode.FtsSvod:
