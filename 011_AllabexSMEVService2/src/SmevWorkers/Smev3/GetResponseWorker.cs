@@ -56,7 +56,7 @@ namespace Allabex.SMEV.Service2.SmevWorkers.Smev3
             var dbMarker = await GetDbMarkerAsync(ct).ConfigureAwait(false);
             // The extra poll happens only for the database whose marker matches this name,
             // compared by EqualsOIC.
-            if (!DataExtension.EqualsOIC("daldavan_oblast", dbMarker)) return false;
+            if (!DataExtension.EqualsOIC("lipeckaya_oblast", dbMarker)) return false;
             return await GetResponseAsync(true, ct).ConfigureAwait(false);
         }
 
