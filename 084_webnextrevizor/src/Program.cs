@@ -162,9 +162,8 @@ namespace webnext_revizor
             builder.RegisterType<Allabex.WorkScheduler.DailySchedulerService>().As<Allabex.WorkScheduler.ISchedulerService>();
             // The attachments storage of the session, of the kind the section "ImagesSettings" is for: the
             // gRPC file storage for gRPC settings (with the AccessToken of its calls), else the upload
-            // service; the web core's images list provider initializes it from the section. The upload
-            // service's loader also serves the databases whose IMAGES settings name the storage Service.
-            builder.RegisterType<FileLoaderService>().Keyed<IFileLoader>(StorageTypes.Service);
+            // service; the web core's images list provider initializes it from the section (045's images
+            // module registers the upload service's loader for the databases whose IMAGES settings name Service).
             builder.Register(c =>
                 {
                     var context = c.Resolve<IComponentContext>();
