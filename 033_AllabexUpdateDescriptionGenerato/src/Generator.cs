@@ -246,8 +246,8 @@ namespace Allabex.UpdateDescriptionGenerator
                             string.Format(
                             "Размер файла \"{0}\" ({1}) отличается от указанного ({2}) в файле описания.",
                             descriptionItemRt.RelativeName,
-                            descriptionItem.Size,
-                            descriptionItemRt.Size));
+                            descriptionItemRt.Size,
+                            descriptionItem.Size));
                         CallProgress(fileCount, files.Length, relativeName);
                         continue;
                     }

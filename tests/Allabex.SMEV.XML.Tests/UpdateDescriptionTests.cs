@@ -51,7 +51,7 @@ public class UpdateDescriptionTests : IDisposable
         var issues = (List<string>)await Run(GeneratorMode.VERIFY, g => g.VerifyJsonAsync(_app, new FileInfo(description), new[] { "skip.cfg" }));
 
         Assert.Equal(4, issues.Count);
-        Assert.Contains(issues, i => i.StartsWith("Размер файла \"a.txt\""));
+        Assert.Contains("Размер файла \"a.txt\" (4) отличается от указанного (3) в файле описания.", issues);
         Assert.Contains("Не совпадает контрольная сумма файла \"b.txt\".", issues);
         Assert.Contains("Файл \"e.txt\" отсутствует в файле описания.", issues);
         Assert.Contains("Файл \"c.txt\" из описания отсутствует в обновлении.", issues);

@@ -128,6 +128,25 @@ public sealed class PostgresJobTests : IDisposable
     }
 
     [Fact]
+    public async Task ExecuteUpdate_RunsTheCheckScriptOfEveryPackage_LastFirst()
+    {
+        foreach (var (guid, build) in new[] { ("pkP", "0301"), ("pkQ", "0302") })
+        {
+            _setup.Server.Put($"packages/{guid}/setupsrv.ini", $"guid={guid}\r\npackagetype=1\r\ndbmsType=2\r\ntypeversion=5;1.1\r\nbuild={build}\r\ntitle={guid}\r\nname=setupsrv.ini\r\nFILE=3;c.fc;Check;utf8\r\n");
+            _setup.Server.Put($"packages/{guid}/c.fc", Setup.Fc(("c.sql", $"select 0, '{guid}?', 'Да', 'Нет'")));
+        }
+        var manager = _setup.Manager();
+        var task = Task();
+        task.PackGuids = new[] { "pkP", "pkQ" };
+        var asked = new List<string>();
+        task.OnUserQuery += q => { asked.Add(q.Message); manager.AnswerQuery(q.Id, 1, 0); };
+
+        await manager.ExecuteUpdateAsync(task);
+
+        Assert.Equal(new[] { "pkQ?", "pkP?" }, asked);
+    }
+
+    [Fact]
     public async Task CheckTask_MissingDatabase_ConnectionError()
     {
         var task = await _setup.Manager().CheckTaskAsync(Task(_db + "_none"), Array.Empty<UpdatePackage>());

@@ -2209,7 +2209,7 @@ public class DbUpdateManager : IDbUpdateManager
         for (var i = packages.Length - 1; i >= 0; i--)
         {
             if (ret)
-                ret = await InstallPackage(packages, updateTask, sysUpdate,
+                ret = await InstallPackage(new[] { packages[i] }, updateTask, sysUpdate,
                     true, cancellationToken).ConfigureAwait(false);
             else
                 break;
