@@ -42,6 +42,16 @@ public class PriceConsumer : IConsumer<PriceRequest>
         }, cancellationToken);
 }
 
+public class TextConsumer : IConsumer<string>
+{
+    public static readonly TaskCompletionSource<string> Received = new(TaskCreationOptions.RunContinuationsAsynchronously);
+    public Task ConsumeAsync(ConsumerContext<string> context, CancellationToken cancellationToken)
+    {
+        Received.TrySetResult(context.Message);
+        return Task.CompletedTask;
+    }
+}
+
 public class MessageBusTests
 {
     private const string Address = "amqp://guest:guest@127.0.0.1:5672/";
@@ -72,6 +82,19 @@ public class MessageBusTests
         await provider.GetRequiredService<IMessagePublisher>().PublishAsync(new OrderCreated { Id = "42" }, CancellationToken.None);
 
         Assert.Equal("42", await OrderConsumer.Received.Task.WaitAsync(TimeSpan.FromSeconds(30)));
+    }
+
+    [Fact]
+    public async Task StringMessageReachesItsStringConsumerAsSent()
+    {
+        var queue = "test-text-" + Guid.NewGuid().ToString("N");
+        await using var provider = await StartBusAsync((_, bus) =>
+            bus.AddExchange("test-text-" + queue, Core.AMQP.ExchangeType.Direct, ExchangeOptions.AutoDelete,
+                q => q.BindQueue(queue, options: QueueOptions.AutoDelete).AddStringMessageConsumer<TextConsumer>()));
+
+        await provider.GetRequiredService<IMessagePublisher>().PublishAsync("hello", "test-text-" + queue, queue, CancellationToken.None);
+
+        Assert.Equal("hello", await TextConsumer.Received.Task.WaitAsync(TimeSpan.FromSeconds(30)));
     }
 
     [Fact]
@@ -106,6 +129,24 @@ public class MessageBusTests
         var client = scope.ServiceProvider.GetRequiredService<IRpcClient>();
         await Assert.ThrowsAsync<TimeoutException>(() =>
             client.SendRequestAsync<PriceReply>("{}", new UserData(), "test-rpc-" + queue, queue));
+    }
+
+    [Fact]
+    public async Task TypedRpcClientTakesItsTimeoutFromItsSection()
+    {
+        var queue = "test-noone-" + Guid.NewGuid().ToString("N");
+        var rpc = new ConfigurationManager();
+        rpc["RpcClients:PriceRequest_PriceReply:Timeout"] = "00:00:00.5";
+        await using var provider = await StartBusAsync((_, bus) =>
+            bus.AddExchange("test-rpc-" + queue, Core.AMQP.ExchangeType.Direct, ExchangeOptions.AutoDelete,
+                q => q.BindQueue(queue, options: QueueOptions.AutoDelete)),
+            s => s.AddRpcClient<PriceRequest, PriceReply>(rpc));
+
+        using var scope = provider.CreateScope();
+        var client = scope.ServiceProvider.GetRequiredService<ITypedRpcClient<PriceRequest, PriceReply>>();
+        var call = client.SendRequestAsync(new PriceRequest(), new UserData(), "test-rpc-" + queue, queue);
+        Assert.Same(call, await Task.WhenAny(call, Task.Delay(10000)));
+        await Assert.ThrowsAsync<TimeoutException>(() => call);
     }
 
     [Fact]

@@ -67,12 +67,12 @@ public static class RegistrationExtensions
         where TRequest : class
         where TResponse : class
     {
-        // For Order and Receipt this is "RpcClients:Order_Receipt", used both as the section path
-        // and as the options name below.
-        var sectionName = $"RpcClients:{typeof(TRequest).Name}_{typeof(TResponse).Name}";
-        var sectionOptions = configuration.GetSection(sectionName);
+        // For Order and Receipt the section is "RpcClients:Order_Receipt", bound under the options
+        // name "Order_Receipt" the client reads.
+        var name = $"{typeof(TRequest).Name}_{typeof(TResponse).Name}";
+        var sectionOptions = configuration.GetSection($"RpcClients:{name}");
 
-        services.Configure<RpcClientOptions>(sectionName, sectionOptions);
+        services.Configure<RpcClientOptions>(name, sectionOptions);
 
         services.TryAddScoped(typeof(ITypedRpcClient<TRequest, TResponse>), typeof(RmqTypedRpcClient<TRequest, TResponse>));
 

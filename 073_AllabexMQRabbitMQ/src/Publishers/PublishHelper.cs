@@ -45,7 +45,8 @@ namespace Allabex.MQ.RabbitMQ.Publishers
             }
             else
             {
-                var serializedMessage = JsonSerializer.Serialize(message);
+                // A string goes as it is, as RmqChannel sends it: the queue listener hands it to a string consumer unread.
+                var serializedMessage = message as string ?? JsonSerializer.Serialize(message);
                 body = Encoding.UTF8.GetBytes(serializedMessage);
             }
 
