@@ -247,16 +247,16 @@ namespace Allabex.Images.FileLoader.Grpc
                     break;
                 }
 
-                // Numbered names run from " (1)" up to " (32768)"; past that the method gives up
+                // Numbered names run from "(1)" up to "(32768)"; past that the method gives up
                 // with an IOException instead of looping on.
                 if (fileNumberSuffix > 32767)
                 {
                     throw new IOException($"File \"{preName}{ext}\" already exists ");
                 }
 
-                // The suffix is added to the name without its extension, so "scan.pdf" becomes
-                // "scan (1).pdf", "scan (2).pdf" and so on.
-                localFile = $"{preName} ({fileNumberSuffix++}){ext}";
+                // The suffix is added to the name without its extension as the storage client
+                // numbers the copies it downloads: "scan.pdf", "scan(1).pdf", "scan(2).pdf" and so on.
+                localFile = $"{preName}({fileNumberSuffix++}){ext}";
             }
 
             // An identical local copy was found, so its path is returned with the third item false

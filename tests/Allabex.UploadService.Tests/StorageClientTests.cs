@@ -122,6 +122,30 @@ public sealed class StorageClientTests : IAsyncLifetime
         Assert.Equal("note body", await new StreamReader(await loader.DownloadStreamAsync(link.FileName)).ReadToEndAsync());
     }
 
+    /// <summary>
+    /// A file named as another one already in the cache (a numbered copy, generateNameIfExists as 045's
+    /// DownloadFileAsync asks) is found again under the number the client gave it, not downloaded anew.
+    /// </summary>
+    [Fact]
+    public async Task FileLoaderGrpc_reuses_the_numbered_copy_of_a_file_named_as_another()
+    {
+        var address = await Start("Bearer t");
+        var loader = new FileLoaderGrpc(services.GetRequiredService<StorageGrpcClientFactory>(), services.GetRequiredService<FileStorageClient>(),
+            null, new ServerCertificateValidator(), services.GetRequiredService<ILoggerFactory>());
+        loader.Initialize((ImagesSettings)new GrpcStorageImagesSettings { StorageAddress = address, Schema = "Bearer", AccessToken = "t", PrimaryImagesDirectoryPath = Path.Combine(dir, "cache") });
+        // Stored with MD5 checksums, which the loader compares its cached copies with.
+        var client = Client(address, "t");
+        var first = await client.UploadAsync(LocalFile("scan.pdf", "first"), "md5", address, "Bearer t", null);
+        var second = await client.UploadAsync(LocalFile("scan.pdf", "second"), "md5", address, "Bearer t", null);
+        await loader.DownloadAsync(first, generateNameIfExists: true);
+        var (path, _, _) = await loader.DownloadAsync(second, generateNameIfExists: true);
+
+        var again = await loader.DownloadAsync(second, generateNameIfExists: true);
+
+        Assert.Equal((path, false), (again.Item1, again.Item3));
+        Assert.Equal(2, Directory.GetFiles(Path.Combine(dir, "cache")).Length);
+    }
+
     public Task InitializeAsync() => Task.CompletedTask;
 
     public async Task DisposeAsync()
