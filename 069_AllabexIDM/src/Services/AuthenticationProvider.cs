@@ -50,8 +50,8 @@ public class AuthenticationProvider : IAuthenticationProvider
     private async Task<string> SetKsIdAccessTokenAsync(CancellationToken cancellationToken)
     {
         // Fast path without the lock: any cached token whose expiration is still in the future is
-        // returned as is.
-        if (m_ksIdToken != null && m_ksIdTokenExpiration > DateTime.Now)
+        // returned as is (the token's expiration is in UTC).
+        if (m_ksIdToken != null && m_ksIdTokenExpiration > DateTime.UtcNow)
         {
             return m_ksIdToken;
         }
@@ -72,7 +72,7 @@ public class AuthenticationProvider : IAuthenticationProvider
                     // Inside the lock a cached token is reused only if it stays valid for at least
                     // one more minute. For example, a token valid to 12:00:30 is refetched at
                     // 11:59:45, so calls that follow do not go out with a token about to lapse.
-                    if (m_ksIdTokenExpiration.Subtract(TimeSpan.FromMinutes(1)) > DateTime.Now)
+                    if (m_ksIdTokenExpiration.Subtract(TimeSpan.FromMinutes(1)) > DateTime.UtcNow)
                     {
                         return m_ksIdToken;
                     }
