@@ -449,8 +449,7 @@ namespace Allabex.Budget.MonoViews.UI
 	        InitAccountsGrid(accountsDateGrid);
 
             // CHECKED is an unbound column added in front of the data columns. Its cells hold 1 or
-            // 0 as int, and GetChangesSecondTab and GetLockedDaySettings compare and cast with
-            // that type.
+            // 0, which GetChangesSecondTab and GetLockedDaySettings read as numbers.
             accountsDateGrid.MonoGrid.Columns.Insert(0, "CHECKED");
             accountsDateGrid.MonoGrid.Columns["CHECKED"].Style = MonoGridColumnStyle.CheckBox;
             accountsDateGrid.MonoGrid.Columns["CHECKED"].CellActivation = MonoActivation.AllowEdit;
@@ -522,9 +521,9 @@ namespace Allabex.Budget.MonoViews.UI
 			List<object[]> result = new List<object[]>();
             foreach(MonoGridRow row in this.accountsDateGrid.MonoGrid.Rows)
             {
-                // Equals(1) matches only a boxed int 1, the value written by
-                // CheckAccountsDateGrid.
-                if (!row.Cells["CHECKED"].Value.Equals(1))
+                // A mark is 1 as CheckAccountsDateGrid writes it, "1" from the profile or true from
+                // the mark buttons.
+                if (Convert.ToInt32(row.Cells["CHECKED"].Value) != 1)
                 {
                     continue;
                 }
@@ -651,7 +650,7 @@ namespace Allabex.Budget.MonoViews.UI
             List<string> links = new List<string>();
             for (int i = 0; i < this.accountsDateGrid.MonoGrid.Rows.Count; i++)
             {
-                if ((int)this.accountsDateGrid.MonoGrid.Rows[i].Cells["CHECKED"].Value == 1)
+                if (Convert.ToInt32(this.accountsDateGrid.MonoGrid.Rows[i].Cells["CHECKED"].Value) == 1)
                 {
                     links.Add(this.accountsDateGrid.MonoGrid.Rows[i].Cells["ACCOUNT"].Value.ToString());
                 }

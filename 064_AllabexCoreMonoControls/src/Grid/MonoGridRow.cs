@@ -229,7 +229,8 @@ namespace Allabex.Core.MonoControls.Grid
         }
 
         /// <summary>
-        /// If reading the property fails, for example when the index is out of range, the value
+        /// The row's property is the one named by the column's key. If reading it fails, for example
+        /// for a column that binds no property of the row, the value
         /// falls back to AdditionalProperties under the column key. If the key is not there, the
         /// result is null.
         /// </summary>
@@ -237,7 +238,7 @@ namespace Allabex.Core.MonoControls.Grid
         {
             try
             {
-                return Properties[column.Index].GetValue(CustomTypeDescriptor);
+                return Properties[column.Key].GetValue(CustomTypeDescriptor);
             }
             catch (Exception ex)
             {
@@ -253,7 +254,7 @@ namespace Allabex.Core.MonoControls.Grid
             // AdditionalProperties instead. A later GetCellValue reads it back from there.
             try
             {
-                Properties[column.Index].SetValue(CustomTypeDescriptor, val);
+                Properties[column.Key].SetValue(CustomTypeDescriptor, val);
                 return true;
             }
             catch (Exception ex)
