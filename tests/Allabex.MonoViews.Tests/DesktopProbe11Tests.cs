@@ -132,12 +132,18 @@ namespace Allabex.MonoViews.Tests
             var form = new MonoForm { Text = "PDF", Size = new System.Drawing.Size(640, 480) };
             var viewer = new PDFViewerCtrl { AppTitle = "Test", Dock = MonoDockStyle.Fill };
             form.Controls.Add(viewer);
+            var tries = 0;
             GLib.Timeout.Add(200, () =>
             {
                 var chooser = Gtk.Window.ListToplevels().OfType<Gtk.FileChooserDialog>().FirstOrDefault(w => w.Visible);
                 if (chooser == null)
                     return true;
-                chooser.SetCurrentFolder(dir);
+                // the chooser changes its folder in the background: the name is given once it is in the folder
+                if (chooser.CurrentFolder != dir && ++tries < 50)
+                {
+                    chooser.SetCurrentFolder(dir);
+                    return true;
+                }
                 chooser.CurrentName = "copy.pdf";
                 chooser.ActionArea.Children.OfType<Gtk.Button>().Single(b => b.Label == "Сохранить").Click();
                 return false;

@@ -115,17 +115,22 @@ namespace Allabex.WebNext.GZ.Service.Long
 
 		/// <summary>
 		/// Reading a result also removes it, so a second call for the same task returns the cached
-		/// value only once.
+		/// value only once. A read that finds nothing removes nothing: the task may be storing its
+		/// result at that moment.
 		/// </summary>
 		public async Task<LongTaskInfo?> GetLongTaskWithCleanupAsync(string taskId, string clientId)
 		{
+			var found = true;
 			try
 			{
-				return await m_sessionStorage.GetAsync<LongTaskInfo>(clientId, taskId);
+				var longTaskInfo = await m_sessionStorage.GetAsync<LongTaskInfo>(clientId, taskId);
+				found = longTaskInfo != null;
+				return longTaskInfo;
 			}
 			finally
 			{
-				await RemoveSessionData(taskId, clientId);
+				if (found)
+					await RemoveSessionData(taskId, clientId);
 			}
 		}
 
