@@ -63,12 +63,18 @@ namespace Allabex.MonoViews.Tests
         // Answers the next save dialog with the file of the folder («Сохранить»).
         private static void Answer(string dir, string name)
         {
+            var tries = 0;
             GLib.Timeout.Add(200, () =>
             {
                 var chooser = Gtk.Window.ListToplevels().OfType<Gtk.FileChooserDialog>().FirstOrDefault(w => w.Visible);
                 if (chooser == null)
                     return true;
-                chooser.SetCurrentFolder(dir);
+                // the chooser changes its folder in the background: the name is given once it is in the folder
+                if (chooser.CurrentFolder != dir && ++tries < 50)
+                {
+                    chooser.SetCurrentFolder(dir);
+                    return true;
+                }
                 chooser.CurrentName = name;
                 chooser.ActionArea.Children.OfType<Gtk.Button>().Single(b => b.Label == "Сохранить").Click();
                 return false;
