@@ -178,7 +178,7 @@ namespace Allabex.DbClient
         #region Commands
 
         /// <summary>
-        /// Creates a command on the connection. The parameters are added as they are, so plain
+        /// Creates a command on the connection. The parameters (but null ones) are added as they are, so plain
         /// provider parameters belong to this command from then on.
         /// </summary>
         public DbCommand CreateCommand(DbConnection dbConnection, DbTransaction transaction, CommandType commandType, string commandText, int commandTimeout, params DbParameter[] parameters)
@@ -188,7 +188,7 @@ namespace Allabex.DbClient
             command.CommandType = commandType;
             command.CommandText = commandText;
             command.CommandTimeout = commandTimeout;
-            foreach (var parameter in parameters ?? Array.Empty<DbParameter>())
+            foreach (var parameter in (parameters ?? Array.Empty<DbParameter>()).Where(p => p != null))
             {
                 command.Parameters.Add(Unwrap(parameter));
             }

@@ -118,7 +118,7 @@ namespace Allabex.DbClient
 
         /// <summary>
         /// A stored procedure becomes "select * from name(arg => @arg, ...)" over the input and
-        /// input-output parameters; a name quoted the SQL Server way (dbo.[NAME]) is the same name unquoted.
+        /// input-output parameters (a null one is left out, as the adapters pass an unused optional one); a name quoted the SQL Server way (dbo.[NAME]) is the same name unquoted.
         /// </summary>
         protected override DbCommand PrepareCommand(ConnectionSettings connectionSettings, DbConnection dbConnection, DbTransaction transaction,
             CommandType commandType, string commandText, DbParameter[] parameters)
@@ -127,7 +127,7 @@ namespace Allabex.DbClient
                 return base.PrepareCommand(connectionSettings, dbConnection, transaction, commandType, commandText, parameters);
 
             var inputs = parameters
-                .Where(p => p.Direction == ParameterDirection.Input || p.Direction == ParameterDirection.InputOutput)
+                .Where(p => p != null && (p.Direction == ParameterDirection.Input || p.Direction == ParameterDirection.InputOutput))
                 .ToArray();
             var arguments = string.Join(", ", inputs.Select(p => $"{p.ParameterName} => {GetParameterPlaceholder(p.ParameterName)}"));
             var text = $"select * from {commandText.Replace("[", "").Replace("]", "")}({arguments})";
@@ -137,7 +137,7 @@ namespace Allabex.DbClient
         protected override void ReadOutputParameters(DbDataReader reader, DbParameter[] parameters)
         {
             if (parameters == null) return;
-            foreach (var parameter in parameters.Where(p => p.Direction != ParameterDirection.Input))
+            foreach (var parameter in parameters.Where(p => p != null && p.Direction != ParameterDirection.Input))
             {
                 for (var i = 0; i < reader.FieldCount; i++)
                 {

@@ -127,4 +127,14 @@ public class AdapterTests : IClassFixture<SmetaDatabase>
             insert into dbo.FR_DRIVERS values (1, '1.0', 'A', 'x'), (2, '1.1', 'A', 'y'), (3, '1.0', 'B', 'z'), (4, '2.0', 'C', 'w');
             """);
     }
+
+    // SmetaOperationAdapter: without a department the optional parameter is left out of the call.
+    [Fact]
+    public async Task DocumentsIncludingPostingWithoutDepartment()
+    {
+        await m_db.ExecuteAsync("create or replace function dbo.X_OPERATIONS_DOCUMENTS_INCLUDE(v_varksnlink int, v_link_dep int = null) returns table (link int, dep int) language sql as $$ select v_varksnlink, v_link_dep $$");
+        var result = await new SmetaOperationAdapter(m_db.Context, null, null, null, null, null, null).GetDocIncludeAsync(5, 0);
+        Assert.Equal(5, result.Value.Tables[0].Rows[0]["link"]);
+        Assert.Equal(System.DBNull.Value, result.Value.Tables[0].Rows[0]["dep"]);
+    }
 }
