@@ -147,7 +147,7 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform
 
         /// <summary>
         /// Downloads the files of the message's FS attachments (FSAttachment: UUID, FileName) from the
-        /// SMEV FTP server, each from the folder named after its UUID, into a new temporary folder;
+        /// SMEV FTP server, each from the path its FileName gives ("/uuid/name"), into a new temporary folder;
         /// with no attachments the list is empty. Attachments without a client give Error.
         /// </summary>
         public AdapterOperationResult GetAttachment(out List<string> fileNames, BytesRoad.Net.Ftp.FtpClient client)
@@ -166,10 +166,9 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform
             Directory.CreateDirectory(folder);
             foreach (var attachment in attachments)
             {
-                var uuid = attachment.GetElementsByTagName("uuid", "*").Cast<XmlElement>().FirstOrDefault()?.InnerText;
                 var fileName = attachment.GetElementsByTagName("FileName", "*").Cast<XmlElement>().FirstOrDefault()?.InnerText;
                 var localFile = Path.Combine(folder, Path.GetFileName(fileName));
-                client.GetFile(60000, localFile, "/" + uuid + "/" + fileName);
+                client.GetFile(60000, localFile, fileName);
                 fileNames.Add(localFile);
             }
             return AdapterOperationResult.Result;
