@@ -60,10 +60,12 @@ namespace Allabex.WCF.Common
         }
 
         /// <summary>
-        /// Deletes the file, or the directory with its contents.
+        /// Deletes the file, or the directory with its contents; a path already gone (a folder
+        /// deleted with its parent) is left as it is.
         /// </summary>
         public void Delete()
         {
+            Refresh();
             if (IsFile)
             {
                 FileInfo.Attributes = FileAttributes.Normal;

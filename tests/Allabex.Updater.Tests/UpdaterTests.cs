@@ -200,5 +200,23 @@ namespace Allabex.Updater.Tests
 				}
 			}
 		}
+
+		// The rollback deletes the folders the copy made, parents first: a subfolder already gone
+		// with its parent is no error.
+		[Fact]
+		public void FilesCopier_RollsBackTheNestedFoldersItMade()
+		{
+			using (var src = new TempDir())
+			using (var dst = new TempDir())
+			{
+				src.Write("lib/x/a.dll", "dll");
+				var copier = new FilesCopier(src.Path, dst.Path);
+				Subscribe(copier);
+				Assert.Equal(CopierResultCode.OK, copier.Copy("*.*", true).Code);
+
+				Assert.Equal(CopierResultCode.OK, copier.Rollback().Code);
+				Assert.Empty(Directory.GetFileSystemEntries(dst.Path));
+			}
+		}
 	}
 }
