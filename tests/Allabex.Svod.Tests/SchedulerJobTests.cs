@@ -2,6 +2,8 @@ using Allabex.Core;
 using Allabex.Core.DomainModels.TaskScheduler;
 using Allabex.Core.Utils;
 using Allabex.Svod.DomainModels.Options;
+using Allabex.Core.DomainObjects;
+using Allabex.Svod.DomainModels.Scheduler;
 using Allabex.Svod.DomainPresenters.Tasks;
 using Allabex.TaskSchedulerService.Common;
 using Xunit;
@@ -55,6 +57,30 @@ namespace Allabex.Svod.Tests
                 ChooseBox.Init(null);
             }
             Assert.Equal(warning == null ? Array.Empty<string>() : new[] { warning }, box.Texts);
+        }
+
+        sealed class UpdateAdmin : Allabex.Svod.Utils.ISvodUserAccessor
+        {
+            public Task<Allabex.Svod.Utils.SvodUserInfo> GetCurrentUserAsync(CancellationToken cancellationToken = default) => Task.FromResult(new Allabex.Svod.Utils.SvodUserInfo { IsAdminSp = true });
+        }
+
+        [Fact]
+        public async Task UpdateFromTaskScheduler_MailsTheFailedUpdateToItsRecipientsAndReleasesTheLock()
+        {
+            using var smtp = new SmtpSink();
+            await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, "appupdate.sql")));
+            await m_db.ExecuteAsync(@"insert into dbo.appupdate_APP (NAME, VERSION, IS_UPDATING) values ('svod', '9.2', 1);
+                select dbo.set_val('EMAIL_FOR_SCHEDULER_UPD', 'CHAR_VALUE', 'a@x.ru,b@x.ru'); select dbo.set_val('MAIL_SERVER', 'CHAR_VALUE', '127.0.0.1');
+                select dbo.set_val('MAIL_PORT', 'CHAR_VALUE', @port); select dbo.set_val('MAIL_EMAIL', 'CHAR_VALUE', 'svod@x.ru')", new Npgsql.NpgsqlParameter("port", smtp.Port.ToString()));
+            Assert.True(new SchedulerTaskTypesProvider().TryGetTaskType("UpdateFromTaskScheduler", out var type));
+            var deps = new SvodSchedulerTaskDeps<ServerJobSettings>(new ServerJobSettings(), null, m_db.DataSource, null) { SvodUserAccessor = new UpdateAdmin() };
+            var task = (SvodSchedulerTask<ServerJobSettings>)Activator.CreateInstance(type, deps, new OptionsLoader(),
+                Microsoft.Extensions.Options.Options.Create(new Allabex.Core.Configuration.LogConfig()), new Env { ApplicationVersion = "9.2" });
+
+            // the update service's protocol is not known, so connecting refuses: the failure is mailed and the lock released
+            await Assert.ThrowsAsync<NotSupportedException>(() => task.RunAsync(CancellationToken.None));
+            Assert.Equal(new[] { "a@x.ru", "b@x.ru" }, Assert.Single(smtp.Messages).To);
+            Assert.Equal(new[] { "0" }, await m_db.QueryAsync("select IS_UPDATING::text from dbo.appupdate_APP"));
         }
     }
 }

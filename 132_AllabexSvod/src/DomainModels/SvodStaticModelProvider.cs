@@ -16,6 +16,7 @@ namespace Allabex.Svod.DomainModels
         {
             cancellationToken.ThrowIfCancellationRequested();
             var model = (TModel)ModelProvider.ResolveModel(typeof(TModel));
+            new Allabex.Core.DomainModels.Abstract.ModelProvider<TModel>(() => model).ResolveModel(dataSource, identifier, cancellationToken);
             (model as ISvodStaticModel)?.Initialize(dataSource, identifier);
             return Task.FromResult(model);
         }
