@@ -58,6 +58,32 @@ public class AuditJobs050Tests
     }
 
     /// <summary>
+    /// Totals by a column on SQLite give each group's sum and the whole list's (the whole list's was read from the
+    /// table of the sort order, which has no data columns, and the totals failed).
+    /// </summary>
+    [Fact]
+    public async Task Totals_by_a_column_sum_each_group_on_sqlite()
+    {
+        await using var backend = await CacheBackend.CreateAsync(false);
+        for (var i = 0; i < 5; i++)
+            backend.Adapter.Rows.Rows[i]["name"] = i < 2 ? "a" : "b";
+        var service = await backend.LoadAsync();
+
+        var prefix = SummaryBuilder.PREFIX_COL_SUM;
+        SummaryBuilder.PREFIX_COL_SUM = "";
+        try
+        {
+            var totals = await service.CalculateTotalsAsync(new Dictionary<string, bool> { ["name"] = false }, new[] { "num" });
+
+            Assert.Equal(new[] { "a 203", "b 312", " 515" }, totals.Data.Tables[0].Rows.Cast<DataRow>().Select(r => $"{r["name"]} {r["num"]}"));
+        }
+        finally
+        {
+            SummaryBuilder.PREFIX_COL_SUM = prefix;
+        }
+    }
+
+    /// <summary>
     /// Cleaning every session begun before now ends the open session (its rows can no longer be read) and drops
     /// the database's cache; a new session fills the cache again.
     /// </summary>

@@ -133,12 +133,15 @@ public class ListCacheJobTests
     }
 
     /// <summary>
-    /// The filter of the list is applied in the cache: only matching rows count and come back.
+    /// The filter of the list is applied in the cache: only matching rows count and come back
+    /// (on SQLite the count given back was the whole list's).
     /// </summary>
-    [Fact]
-    public async Task Filter_in_the_cache_keeps_the_matching_rows()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public async Task Filter_in_the_cache_keeps_the_matching_rows(bool postgres)
     {
-        await using var backend = await CacheBackend.CreateAsync(true);
+        await using var backend = await CacheBackend.CreateAsync(postgres);
         var service = await backend.LoadAsync();
         var filter = new DocumentsListFilterObject
         {

@@ -665,7 +665,7 @@ group by {string.Join(", ", columnsUsed)}");
 union all
 
 select {string.Join(", ", Enumerable.Repeat("null", grColumnsWithCheck.Count))}, {columnsWithSum}
-from {CURRENT_TABLE_NAME}
+from (select t.* from {CURRENT_TABLE_NAME} as t2 inner join Table1 as t on t.__ID = t2.__SORT_ID)
 {(where.Length > 0 ? $"where {where}" : "")}
 )
 

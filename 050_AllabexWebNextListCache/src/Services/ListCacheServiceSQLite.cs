@@ -333,7 +333,7 @@ namespace Allabex.WebNext.ListCache.Services
                 SessionData.FilteredRowsCount = filteredRowsCount2;
             }
             SessionData.SortColumns = sortColumns;
-            return SessionData.RowsCount;
+            return SessionData.FilteredRowsCount;
         }
 
         public async Task<Tuple<long[], long[], long[]>> UpdateRecordsAsync(
