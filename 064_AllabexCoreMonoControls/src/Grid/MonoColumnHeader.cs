@@ -193,7 +193,7 @@ namespace Allabex.Core.MonoControls.Grid
             // this class marks autosum as switched on.
             if (AutosumButton.Visible && AutosumButton.Relief == ReliefStyle.Normal)
             {
-                var sum = Column.Grid.Rows.Where(row => row.IsDataRow).Sum(row => Convert.ToDouble(row.Cells[Column].Value));
+                var sum = Column.Grid.Rows.Where(row => row.IsDataRow && !(row.Cells[Column].Value is DBNull)).Sum(row => Convert.ToDouble(row.Cells[Column].Value));
 
                 // Pango sizes are in 1024ths of a point, so 8192 is 8 pt; the format gives e.g.
                 // 1234567.5 as "1,234,567.50".
@@ -220,7 +220,7 @@ namespace Allabex.Core.MonoControls.Grid
                     }
                 case ReliefStyle.Normal:
                     {
-                        var sum = Column.Grid.Rows.Where(row => row.IsDataRow).Sum(row => Convert.ToDouble(row.Cells[Column].Value));
+                        var sum = Column.Grid.Rows.Where(row => row.IsDataRow && !(row.Cells[Column].Value is DBNull)).Sum(row => Convert.ToDouble(row.Cells[Column].Value));
 
                         this.m_autosumLabel.Markup = "<span color='blue' size='8192'><b>Σ = " + sum.ToString("##,###,##0.00") + "</b></span>";
                         m_autosumLabel.NoShowAll = false;
