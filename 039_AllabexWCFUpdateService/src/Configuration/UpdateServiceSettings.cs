@@ -211,6 +211,9 @@ namespace Allabex.WCF.UpdateService.Configuration
                 try
                 {
                     m_Current = (UpdateServiceSettings)configuration.GetSection(SectionName);
+                    // a section read from the file saves and refreshes through the same configuration
+                    if (m_Current != null)
+                        m_Current.Configuration = configuration;
                     InitDefaultSettings(configuration);
                 }
                 catch (Exception ex)

@@ -374,6 +374,9 @@ namespace Allabex.WCF.UploadService.Configuration
                     // GetSection may return null when the section is absent; InitDefaultSettings
                     // then creates it.
                     m_Current = (UploadServiceSettings)configuration.GetSection(SectionName);
+                    // a section read from the file saves and refreshes through the same configuration
+                    if (m_Current != null)
+                        m_Current.Configuration = configuration;
 
 					// Создаем, если не существует, раздел настроек для сервиса загрузки
 					InitDefaultSettings(configuration);
