@@ -285,8 +285,8 @@ namespace Smev3ServerStub
         private XElement FileAttachmentsList(QueuedMessage message)
         {
             if (message.FileAttachments.Count == 0) return null;
-            return new XElement(T + "FSAttachmentsList",
-                message.FileAttachments.Select(file => new XElement(T + "FSAttachment",
+            return new XElement(B + "FSAttachmentsList",
+                message.FileAttachments.Select(file => new XElement(B + "FSAttachment",
                     new XElement(B + "uuid", file.Uuid),
                     new XElement(B + "UserName", m_ftpUser),
                     new XElement(B + "Password", m_ftpPassword),

@@ -87,14 +87,14 @@ namespace Allabex.SMU.Tests
             Assert.Throws<Exception>(() => ComeAdapter.Instanse.RejectCome(arguments));
         }
 
-        internal static Process StartExchange(out string url)
+        internal static Process StartExchange(out string url, string ftpRoot = null)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             url = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/smev3";
             listener.Stop();
             var dll = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/Smev3Server/bin/Debug/net10.0/Smev3ServerStub.dll"));
-            var process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --Urls={url.Substring(0, url.Length - 6)} --Version=1.2") { UseShellExecute = false });
+            var process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --Urls={url.Substring(0, url.Length - 6)} --Version=1.2" + (ftpRoot == null ? "" : $" --FtpRoot=\"{ftpRoot}\"")) { UseShellExecute = false });
             for (var i = 0; i < 150; i++)
             {
                 try

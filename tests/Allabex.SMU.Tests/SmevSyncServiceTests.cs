@@ -86,10 +86,15 @@ namespace Allabex.SMU.Tests
         // rejects the application: it was dropped, 017 gives it as Reject, the job took Error) and
         // acknowledges it, so the queue is empty afterwards.
         [Theory]
-        [InlineData("<MessagePrimaryContent xmlns='urn://x-artefacts-smev-gov-ru/services/message-exchange/types/basic/1.2'><q:Reply xmlns:q='urn:test'>42</q:Reply></MessagePrimaryContent>", "answer 1", null)]
+        [InlineData("<MessagePrimaryContent xmlns='urn://x-artefacts-smev-gov-ru/services/message-exchange/types/basic/1.2'><q:Reply xmlns:q='urn:test'>42</q:Reply></MessagePrimaryContent>" +
+            "<RefAttachmentHeaderList xmlns='urn://x-artefacts-smev-gov-ru/services/message-exchange/types/basic/1.2'><RefAttachmentHeader><uuid>" + FileUuid + "</uuid></RefAttachmentHeader></RefAttachmentHeaderList>", "answer 1", null)]
         [InlineData("<RequestRejected><RejectionReasonCode>NO_DATA</RejectionReasonCode><RejectionReasonDescription>Нет данных</RejectionReasonDescription></RequestRejected>", null, "Отклонена")]
         public void GetResponseFromQueue_TakesTheAnswerHandsItToTheAdapterAndAcknowledgesIt(string content, string call, string state)
         {
+            var ftp = Path.Combine(Path.GetTempPath(), "ftp-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(ftp, FileUuid));
+            File.WriteAllText(Path.Combine(ftp, FileUuid, "a.txt"), "data");
+            Environment.SetEnvironmentVariable(BytesRoad.Net.Ftp.FtpClient.RootVariable, ftp);
             var logs = Path.Combine(Path.GetTempPath(), "smevsync-" + Guid.NewGuid().ToString("N"));
             var previous = Loggers.LogDirectory;
             var certificate = TestCertificate.Create();
@@ -99,7 +104,7 @@ namespace Allabex.SMU.Tests
             var request = Guid.NewGuid();
             var answer = Guid.NewGuid().ToString();
             using (var db = new SmuDb())
-            using (var exchange = SmevAdapterTests.StartExchange(out var url))
+            using (var exchange = SmevAdapterTests.StartExchange(out var url, ftp))
             {
                 try
                 {
@@ -111,7 +116,7 @@ namespace Allabex.SMU.Tests
                     if (!safe.Contains(System.Security.Cryptography.Xml.XmlDsigSmevTransform.ALGORITHM)) safe.Add(System.Security.Cryptography.Xml.XmlDsigSmevTransform.ALGORITHM);
                     Loggers.LogDirectory = logs;
                     db.Run(db.Settings.DataBase, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "smev_sync.sql")) +
-                        "; select dbo.set_val('NASTR_SMEV', 'NASTR_IS_CERTIFICATE', @sn); select dbo.set_val('NASTR_SMEV', 'NASTR_SMEV3_TEST_SRV_ADR', @url);" +
+                        "; select dbo.set_val('NASTR_SMEV', 'NASTR_IS_CERTIFICATE', @sn); select dbo.set_val('NASTR_SMEV', 'NASTR_SMEV3_TEST_SRV_ADR', @url); select dbo.set_val('NASTR_SMEV', 'NASTR_SMEV3_TEST_FTP_ADR', 'ftp://127.0.0.1:21');" +
                         " insert into dbo.come (entity_id, status, message_id) values ('TEST_COME', 'В обработке', @request); insert into dbo.r_type (name) values ('Отклонена')",
                         new NpgsqlParameter("sn", certificate.SerialNumber), new NpgsqlParameter("url", url), new NpgsqlParameter("request", request.ToString()));
                     ApplicationContext.Current = new DesktopApplicationContext { ConnectionSettings = db.Settings };
@@ -129,6 +134,8 @@ namespace Allabex.SMU.Tests
 
                     Assert.Equal(call == null ? new string[0] : new[] { call }, adapter.Links.ToArray());
                     if (call != null) Assert.Contains("42", adapter.Response);
+                    // the answer's file (FSAttachmentsList) is fetched from the file storage into the images store
+                    Assert.Equal(call == null ? null : "a.txt", db.Run(db.Settings.DataBase, "select name from dbo.images_files"));
                     Assert.Equal(state, db.Run(db.Settings.DataBase, "select t.name from dbo.r_state s join dbo.r_type t on t.link = s.req_typ where s.come = 1"));
                     var log = string.Concat(Directory.GetFiles(logs, "*", SearchOption.AllDirectories).Select(File.ReadAllText));
                     Assert.Contains("AckResponse", log);
@@ -141,6 +148,8 @@ namespace Allabex.SMU.Tests
                     exchange.Kill();
                     NLog.LogManager.Shutdown();
                     Loggers.LogDirectory = previous;
+                    Environment.SetEnvironmentVariable(BytesRoad.Net.Ftp.FtpClient.RootVariable, null);
+                    Directory.Delete(ftp, true);
                     store.Remove(stored);
                     var key = new System.Security.Cryptography.CspParameters { KeyContainerName = Mono.Security.Cryptography.CryptoConvert.ToHex(stored.Hash), Flags = System.Security.Cryptography.CspProviderFlags.UseMachineKeyStore };
                     new System.Security.Cryptography.RSACryptoServiceProvider(key) { PersistKeyInCsp = false }.Clear();
@@ -148,6 +157,8 @@ namespace Allabex.SMU.Tests
                 }
             }
         }
+
+        private const string FileUuid = "5d3b2e1c-0000-4000-8000-000000000001";
 
         // The queue statistics are asked only when no answers or statuses are known to wait.
         [Fact]

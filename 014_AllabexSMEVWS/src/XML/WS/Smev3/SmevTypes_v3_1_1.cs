@@ -297,8 +297,8 @@ namespace Allabex.SMEV.XML.WS.Smev3.XML.Smev3_v1_1
             [XmlElement("MessageMetadata")]
             public MessageMetadata MessageMetadata { get; set; }
 
-            [XmlArray("FSAttachmentsList")]
-            [XmlArrayItem("FSAttachment", IsNullable = false)]
+            [XmlArray("FSAttachmentsList", Namespace = SmevBasic_v3_1_1.NAMESPACE)]
+            [XmlArrayItem("FSAttachment", Namespace = SmevBasic_v3_1_1.NAMESPACE, IsNullable = false)]
             public List<SmevBasic_v3_1_1.FSAuthInfo> FSAttachmentsList { get; set; }
 
             [XmlElement("ReplyTo")]
@@ -372,8 +372,8 @@ namespace Allabex.SMEV.XML.WS.Smev3.XML.Smev3_v1_1
             [XmlElement("MessageMetadata")]
             public MessageMetadata MessageMetadata { get; set; }
 
-            [XmlArray("FSAttachmentsList")]
-            [XmlArrayItem("FSAttachment", IsNullable = false)]
+            [XmlArray("FSAttachmentsList", Namespace = SmevBasic_v3_1_1.NAMESPACE)]
+            [XmlArrayItem("FSAttachment", Namespace = SmevBasic_v3_1_1.NAMESPACE, IsNullable = false)]
             public List<SmevBasic_v3_1_1.FSAuthInfo> FSAttachmentsList { get; set; }
 
             [XmlElement("SenderInformationSystemSignature")]
