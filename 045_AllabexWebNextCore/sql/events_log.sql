@@ -52,7 +52,7 @@ language sql stable as $$
     where e.link = v_clink::integer and e.is_service
 $$;
 
--- The exchange events of the period [v_dbegin, v_dend] (either end open when null): by document
+-- The exchange events of the period from v_dbegin to the end of the day v_dend (either end open when null): by document
 -- (v_csearchtype 'DOC': of the document v_clink of the object v_cobjcode), by object ('OBJ'), else
 -- all; with a keyword, those whose name or protocol holds it.
 create or replace function dbo.events_log_eod(v_csearchtype varchar, v_clink varchar, v_cobjcode varchar, v_dbegin timestamp, v_dend timestamp, v_ckeyword varchar)
@@ -62,7 +62,7 @@ language sql stable as $$
     from dbo.events_log e
     where e.is_eod
       and (v_dbegin is null or e.event_date >= v_dbegin)
-      and (v_dend is null or e.event_date <= v_dend)
+      and (v_dend is null or e.event_date < v_dend::date + 1)
       and (coalesce(v_csearchtype, '') not in ('DOC', 'OBJ') or e.obj_code = v_cobjcode)
       and (coalesce(v_csearchtype, '') <> 'DOC' or e.doc_link = v_clink)
       and (v_ckeyword is null or e.event_name ilike '%' || v_ckeyword || '%' or e.protocol ilike '%' || v_ckeyword || '%')

@@ -174,4 +174,19 @@ public sealed partial class ProgramTests
             File.Delete(logFile);
         }
     }
+
+    /// <summary>
+    /// The exchange events of a period (EventsLog/DetailEODEvents) keep those of its last day (the end date came as midnight
+    /// and left that day out; mended in 045/sql/events_log.sql).
+    /// </summary>
+    [Fact]
+    public Task EodEventsOfAPeriodKeepItsLastDay() => WithAppDatabase(CoreSql("events_log.sql")
+        + "; insert into dbo.events_log (event_date, event_name, obj_code, doc_link, is_eod) values ('2026-12-10 10:00', 'Выгрузка', 'PAY', '5', true), ('2026-12-11 15:00', 'Загрузка', 'PAY', '6', true), ('2026-12-12 09:00', 'Отправка', 'PAY', '7', true)", async (client, name) =>
+    {
+        await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+        var eod = JsonNode.Parse(await Post(client, "EventsLog/DetailEODEvents", new { searchType = "OBJ", objCode = "PAY", beginDate = "2026-12-10", endDate = "2026-12-11" }))!;
+
+        Assert.Equal(2, eod["data"]!.GetValue<int>());
+        Assert.DoesNotContain("Отправка", eod["htmlBody"]!.GetValue<string>());
+    });
 }
