@@ -54,6 +54,20 @@ namespace Allabex.SMU.WinViews.Tests
             Assert.False(cellRule.CheckCondition("NOM", row));
         }
 
+        // On a list form the macro needs no aliases: the rules go to the form's one grid.
+        [Fact]
+        public void GridsColorsColoursTheGridOfAListForm()
+        {
+            TaskProvider.RegisterTasks(typeof(GridsColor).Assembly);
+            using (var list = new DocumentListView())
+            {
+                var macro = new MacroSequence(MacroFunctionsManager2.PrepareFunction("SMU.GridsColors", new Dictionary<string, object> { { "X_CONDITIONALCOLORS", Colors } }));
+                macro.DocumentOutcomeInfo = new Allabex.Core.Views.Objects.BaseViewableOutcomeInfo { View = list };
+                MacroFunctionsManager2.ExecuteNextStep(null, macro);
+                Assert.NotNull(((GridDrawFilter)list.Grid.UltraGrid.DrawFilter).Get(f => f is RowColorDrawFilter));
+            }
+        }
+
         [Fact]
         public void GridsColorsRefusesAMacroWithoutColors()
         {
