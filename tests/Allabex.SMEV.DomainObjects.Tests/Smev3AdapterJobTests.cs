@@ -313,6 +313,27 @@ public sealed class Smev3AdapterJobTests : IDisposable
 
         Assert.Contains(outData.Errors, error => error.Contains("StoveHeating_v1_0_0"));
     }
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    public async Task SocialContracts_AnswerWithFamilyOrRejectionIsStored(int rejection)
+    {
+        var inRequest = _db.Run(_db.Settings.DataBase, "insert into dbo.smev_3_in_request (env_type) values (0) returning link");
+        var link = _db.Run(_db.Settings.DataBase, "insert into dbo.smev_3_out_response (link_in_request) values (@r) returning link", new NpgsqlParameter("r", inRequest))!.ToString()!;
+        EditObject("social_contract_resp", $"select {inRequest} as link_in_request, 'SocialCommercialContracts_1_0_2' as in_req_info_type_code, {rejection} as rejection_type," +
+            " 'ACCESS_DENIED' as rejection_code, 'нет' as rejection_description, 'Д-1' as lessor_doc_name, '5' as lessor_doc_number, timestamp '2020-01-02' as lessor_doc_date," +
+            " 'Петров' as employer_fm, 'Пётр' as employer_im, null as employer_ot, 'P-1' as premises_decision_number, timestamp '2020-01-03' as premises_decision_date," +
+            " 'N-1' as contract_number, timestamp '2020-01-04' as contract_date, 'Курск' as municipality_name, 'Администрация' as authority_name, 'город' as premises_owner," +
+            " 'социальный' as housing_type, 'ул. Ленина, 1' as housing_address, '40.5' as housing_area, 2 as room_count", "select 'Петрова' as member");
+
+        var result = await new SocialCommercialContractsAdapter(_deps).SendResponseAsync(new SendResponseArgs { DataSource = new DataSource(_db.Settings), ObjCode = "social_contract_resp", Links = new() { link } }, default);
+
+        var outData = Assert.Single(result.OutDatas);
+        Assert.False(outData.HasErrors, string.Join("; ", outData.Errors));
+        var content = _db.Run(_db.Settings.DataBase, "select coalesce(message_primary_content, rejection_code) from dbo.smev_3_out_response") as string;
+        Assert.Contains(rejection == 0 ? "Петрова" : "ACCESS_DENIED", content);
+    }
+
     [Fact]
     public async Task InnSingular_RequestOfPersonForOrganisationIsStored()
     {
