@@ -42,24 +42,13 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 
             editor.UpButtonClicked += new EventHandler(editor_UpButtonClicked);
             editor.DownButtonClicked += new EventHandler(editor_DownButtonClicked);
-            editor.EntryKeyPress += editor_KeyPressEvent;
+            editor.EntryKeyPress += EntryKeyPressEvent; // the entry consumes keys such as Enter
 
             // The initial text is set directly on the widget, without going through the Text
             // override or SetValue.
             editor.Text = "0";
 
             this.Add(editor);
-        }
-
-        // The entry consumes keys such as Enter, so the control's own key handler never sees them.
-        [GLib.ConnectBefore]
-        private void editor_KeyPressEvent(object o, Gtk.KeyPressEventArgs args)
-        {
-            MonoKeys k = MonoKeysConverter.FromGdk(args.Event);
-            OnPreviewKeyDown(new MonoPreviewKeyDownEventArgs(k));
-            OnKeyDown(new MonoKeyEventArgs(k, args.Event.State));
-            // KeyPress gets the typed character; GDK gives none (0) for Enter, which types '\r'.
-            OnKeyPress(new MonoKeyPressEventArgs(k == MonoKeys.Return ? '\r' : (char)Gdk.Keyval.ToUnicode(args.Event.KeyValue)));
         }
 
         public virtual string MaskInput
