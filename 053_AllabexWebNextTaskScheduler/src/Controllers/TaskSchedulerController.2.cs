@@ -62,16 +62,22 @@ public partial class TaskSchedulerController : BaseAdapterController<RemoteTaskS
             // returned.
             var tasksData = GetTasksData(tasks);
 
-            var res = await RemoteAddOrUpdateNodeData(new RemoteAddOrUpdateNodeDataRequestDto
-                                                      {
-                                                        ParentLink = requestDto.CategoryLink,
-                                                         Nodes = tasksData,
-                                                         IsCreate = true
-                                                      },
-                                                      cancellationToken)
-               .ConfigureAwait(false);
+            // RemoteAddOrUpdateNodeData saves the first node of its request: each task is sent in one of its own.
+            var saved = tasksData.Count > 0;
+            foreach (var taskData in tasksData)
+            {
+                var res = await RemoteAddOrUpdateNodeData(new RemoteAddOrUpdateNodeDataRequestDto
+                                                          {
+                                                            ParentLink = requestDto.CategoryLink,
+                                                             Nodes = [taskData],
+                                                             IsCreate = true
+                                                          },
+                                                          cancellationToken)
+                   .ConfigureAwait(false);
+                saved &= res.Value;
+            }
 
-            return res.Value ? GetTasksData(tasks) : new List<TaskData>();
+            return saved ? GetTasksData(tasks) : new List<TaskData>();
         }
         finally
         {

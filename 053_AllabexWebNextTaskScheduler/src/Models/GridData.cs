@@ -130,11 +130,9 @@ namespace Allabex.WebNext.TaskScheduler.Models
 
         public TaskNodeData ToNodeData(TaskSchedulerHelper taskSchedulerHelper)
         {
-            // Each Trigger is cast to JObject, so it must arrive as a JSON object; any other shape
-            // throws an InvalidCastException.
+            // A Trigger from the page arrives as a JSON object; one of an imported file (GetTasksData) is the trigger itself.
             List<ITrigger> triggers = triggersData.
-                Select(triggerData => (JObject) triggerData.Trigger).
-                Select(GetTriggerInstance).ToList();
+                Select(triggerData => triggerData.Trigger as ITrigger ?? GetTriggerInstance((JObject) triggerData.Trigger)).ToList();
 
             TaskNodeData taskNodeData = new TaskNodeData(taskId, name, description, triggers, new List<ITrigger>())
             {
@@ -292,7 +290,7 @@ namespace Allabex.WebNext.TaskScheduler.Models
     public class TriggerData
     {
         /// <summary>
-        /// This holds the raw JSON object that ToNodeData casts to JObject.
+        /// The trigger: the raw JSON object of the page, or the trigger itself (GetTasksData).
         /// </summary>
         public object Trigger;
 
