@@ -52,8 +52,10 @@ namespace Allabex.WebNext.EOD.Models
         }
 
         public EODImportTaskModel(ILogger logger, ISessionStorage sessionStorage, UserSession userSession, string clientEodId, string clientTaskId, 
-                                ImportDocumentModel model, List<string> fileNames) : base(logger, sessionStorage, userSession, clientEodId, clientTaskId)
+                                ImportDocumentModel model, List<string> fileNames, Guid? sessionId = null) : base(logger, sessionStorage, userSession, clientEodId, clientTaskId)
         {
+            // A background import (BeginImport) runs under its task's session id, which the page polls and cancels by.
+            m_sessionId = sessionId ?? m_sessionId;
             m_importModel = model;
             model.SessionId = SessionId;
             model.ClientID = UserSession.ClientId;

@@ -163,8 +163,8 @@ namespace Allabex.WebNext.EOD.Models
             // Resolves a separate model instance instead of using the field set by StartAsync, so
             // Abort does not affect this import.
             var model = m_importModelProvider.ResolveModel(dataSource, identifier, cancellationToken);
-            // The task model makes its own session id; the pages learn it from its EODBeginImport message.
-            EODImportTaskModel importTaskModel = new EODImportTaskModel(m_logger, m_sessionStorage, userSession, clientEodId, clientTaskId, model, fileNames);
+            // The import runs under the session id BeginImport answers with.
+            EODImportTaskModel importTaskModel = new EODImportTaskModel(m_logger, m_sessionStorage, userSession, clientEodId, clientTaskId, model, fileNames, sessionId);
             await importTaskModel.StartImportAsync(cancellationToken);
         }
     }

@@ -219,14 +219,15 @@ public class ExportDocumentModel : EodModelBase
     private string TempFolder => Path.Combine(Path.GetTempPath(), "eod-export-" + SessionId.ToString("N"));
 
     /// <summary>
-    /// The file in the export's temporary folder, its content kept in memory as well.
+    /// The file in the export's temporary folder, its content kept in memory as well; named by its
+    /// plain name (a link "2024/7" gives "7.xml"), as the server's export names it.
     /// </summary>
     private async Task<FileForSave> TempFileAsync(string fileName, byte[] content, CancellationToken cancellationToken)
     {
         Directory.CreateDirectory(TempFolder);
         var path = Path.Combine(TempFolder, Path.GetFileName(fileName));
         await File.WriteAllBytesAsync(path, content, cancellationToken).ConfigureAwait(false);
-        return new FileForSave { FileName = fileName, TmpFileName = path, ContentFile = content };
+        return new FileForSave { FileName = Path.GetFileName(fileName), TmpFileName = path, ContentFile = content };
     }
 
     private void DeleteTempFolder()
