@@ -109,13 +109,16 @@ public class GzJobsTests
         });
         var id = (string)JObject.Parse(text)["id"];
         HttpResponseMessage polling = null;
-        for (var i = 0; i < 300 && (polling == null || polling.StatusCode == HttpStatusCode.NotFound); i++)
+        // A slow machine may take long: the page answers the hub's pings meanwhile (a client silent for 30 s is dropped, and
+        // a task whose client is gone keeps no result).
+        for (var i = 0; i < 1200 && (polling == null || polling.StatusCode == HttpStatusCode.NotFound); i++)
         {
+            await signalR.SendAsync("{\"type\":6}\u001e"u8.ToArray(), System.Net.WebSockets.WebSocketMessageType.Text, true, default);
             await Task.Delay(100);
             polling = await host.Client.GetAsync($"/GzLongTask/Polling?id={id}");
         }
 
-        Assert.Equal(HttpStatusCode.OK, polling.StatusCode);
+        Assert.True(polling.StatusCode == HttpStatusCode.OK, $"{polling.StatusCode} for the task {text}");
         Assert.Equal("1", (string)JObject.Parse(await polling.Content.ReadAsStringAsync())["link"]);
         Assert.Equal("A-3", await host.Database.ScalarAsync("select num from dbo.gz_contracts where link = 1"));
     }
