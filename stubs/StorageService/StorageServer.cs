@@ -12,7 +12,8 @@ public static class StorageServer
 {
     /// <summary>
     /// Runs the server: --root FOLDER (files), --urls URL (default http://127.0.0.1:5080),
-    /// --token "Schema Token" (the Authorization value required, none when empty).
+    /// --token "Schema Token" (the Authorization value required, none when empty), --pathbase /PATH
+    /// (served in a subdirectory, as behind a proxy).
     /// </summary>
     public static async Task Main(string[] args)
     {
@@ -23,9 +24,9 @@ public static class StorageServer
     /// <summary>
     /// Starts a server on a free port of 127.0.0.1 and tells its address.
     /// </summary>
-    public static async Task<(WebApplication App, string Address)> StartAsync(string rootFolder, string token = null)
+    public static async Task<(WebApplication App, string Address)> StartAsync(string rootFolder, string token = null, string pathBase = "")
     {
-        var app = Build(new[] { "--root", rootFolder, "--urls", "http://127.0.0.1:0", "--token", token ?? "" });
+        var app = Build(new[] { "--root", rootFolder, "--urls", "http://127.0.0.1:0", "--token", token ?? "", "--pathbase", pathBase });
         await app.StartAsync();
         var address = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
         return (app, address);
@@ -39,6 +40,9 @@ public static class StorageServer
         builder.Services.AddGrpc();
         builder.Services.AddSingleton(new FolderStorage(builder.Configuration["root"] ?? "storage", builder.Configuration["token"]));
         var app = builder.Build();
+        if (!string.IsNullOrEmpty(builder.Configuration["pathbase"]))
+            app.UsePathBase(builder.Configuration["pathbase"]);
+        app.UseRouting();
         app.UseGrpcWeb(new GrpcWebOptions { DefaultEnabled = true });
         app.MapGrpcService<StorageServiceImpl>();
         return app;

@@ -23,9 +23,9 @@ public sealed class StorageClientTests : IAsyncLifetime
     private readonly ServiceProvider services = new ServiceCollection().AddLogging().ConfigureStorageServiceClient().BuildServiceProvider();
     private Microsoft.AspNetCore.Builder.WebApplication server;
 
-    private async Task<string> Start(string token = null)
+    private async Task<string> Start(string token = null, string pathBase = "")
     {
-        var (app, address) = await StorageServer.StartAsync(Path.Combine(dir, "server"), token);
+        var (app, address) = await StorageServer.StartAsync(Path.Combine(dir, "server"), token, pathBase);
         server = app;
         return address;
     }
@@ -58,6 +58,18 @@ public sealed class StorageClientTests : IAsyncLifetime
         Assert.Equal("stored text", await new StreamReader(await client.DownloadStreamAsync(id)).ReadToEndAsync());
         Assert.True(await client.DeleteAsync(id));
         Assert.Empty((await client.FindAsync(id)).Files);
+    }
+
+    /// <summary>
+    /// A storage service published in a subdirectory (behind a proxy) is reached at its address
+    /// written with the closing slash: the method path was joined to it with two.
+    /// </summary>
+    [Fact]
+    public async Task Client_reaches_a_service_in_a_subdirectory()
+    {
+        var client = Client(await Start(pathBase: "/storage") + "/storage/", null);
+        var id = await client.UploadAsync(LocalFile("d.txt", "in a folder"));
+        Assert.Equal("in a folder", await new StreamReader(await client.DownloadStreamAsync(id)).ReadToEndAsync());
     }
 
     [Fact]

@@ -133,6 +133,17 @@ public class CoreControllersTests
     }
 
     /// <summary>
+    /// The user's avatar is the thumbnail's path the session's database gives (dbo.user_avatar).
+    /// </summary>
+    [Fact]
+    public async Task CoreUserAvatar_IsTheThumbnailOfTheSessionsDatabase()
+    {
+        await using var host = await TorgiHost.StartAsync("create function dbo.user_avatar() returns text language sql as $$ select 'avatars/7.png' $$;");
+
+        Assert.Equal("avatars/7.png", await host.Client.GetStringAsync("/UserAvatar/GetUserAvatar"));
+    }
+
+    /// <summary>
     /// The core's captcha before sign-in is served with the core's generator registered.
     /// </summary>
     [Fact]
