@@ -341,7 +341,8 @@ public sealed partial class ProgramTests : IDisposable
 
     /// <summary>
     /// A file attached to a plain document is hashed (046's DownloadHash) through the session's file loader
-    /// (the gRPC storage of the section "ImagesSettings", the storage stand-in).
+    /// (the gRPC storage of the section "ImagesSettings", the storage stand-in); a file the storage lacks marks its item
+    /// only (088's ImagesListProvider went on to download it and the storage's refusal failed the whole request).
     /// </summary>
     [Fact]
     public async Task AttachedFileIsHashedThroughTheSessionFileLoader()
@@ -358,10 +359,11 @@ public sealed partial class ProgramTests : IDisposable
             var hashed = System.Text.Json.Nodes.JsonNode.Parse(await (await client.PostAsJsonAsync("SignPlainDocWithImages/DownloadHash", new
             {
                 hashAlgOid = "2.16.840.1.101.3.4.2.1",
-                data = new[] { new { Link = "103", IsOD = true, Data = id } }
+                data = new[] { new { Link = "103", IsOD = true, Data = id }, new { Link = "104", IsOD = true, Data = "missing" } }
             })).Content.ReadAsStringAsync())!;
 
             Assert.Equal((Convert.ToBase64String(System.Security.Cryptography.SHA256.HashData("%PDF-103"u8.ToArray())), "103.pdf"), (hashed[0]!["data"]!.GetValue<string>(), hashed[0]!["file"]!.GetValue<string>()));
+            Assert.Equal("Нет данных для подписи", hashed[1]!["error"]!.GetValue<string>());
         }, "--ImagesSettings:StorageAddress=" + address, "--ImagesSettings:Schema=Bearer", "--ImagesSettings:AccessToken=t",
             "--ImagesSettings:PrimaryImagesDirectoryPath=" + Path.Combine(m_dataPath, "images"));
     }

@@ -61,24 +61,24 @@ namespace Allabex.WebNext.Crypto.WebSigner
 
 		/// <summary>
 		/// Подписант хэширует документ (Data в Base64), затем сервер строит SignedInfo с этим хэшем
-		/// (PutHashToSignedInfo).
+		/// (SignXmlDoc/PutHashToSignedInfo: Sign и SignUfebs такого действия не имеют).
 		/// </summary>
 		public async Task<TuneResultDto> PrepareDataForShowAndHashXml(Encoding encoding, List<DataForSign> data, string objCode, CancellationToken cancellationToken)
 		{
 			await FillFromDocumentsAsync(encoding, data, objCode, cancellationToken);
 			foreach (var item in data.Where(item => item.Error == null && string.IsNullOrEmpty(item.SignedInfo)))
 				item.SignedInfo = Reference(objCode, item.Link);
-			return new TuneResultDto { Data = data, Module = "SignHash", Method = "PutHashToSignedInfo" };
+			return new TuneResultDto { Data = data, Module = "SignHash", Method = "PutHashToSignedInfo", Controller = "SignXmlDoc" };
 		}
 
 		/// <summary>
 		/// Подписант подписывает данные (Data в Base64) и передает подписи на сохранение
-		/// (SaveSignaturesToDb); файлы (IsOD) остаются ссылками до получения их хэшей.
+		/// (SignPlainDocWithImages/SaveSignaturesToDb); файлы (IsOD) остаются ссылками до получения их хэшей.
 		/// </summary>
 		public async Task<TuneResultDto> PrepareDataForShowAndHashPlain(Encoding encoding, ListWithOpts<DataForSign> data, string objCode, CancellationToken cancellationToken)
 		{
 			await FillFromDocumentsAsync(encoding, data.Data, objCode, cancellationToken);
-			return new TuneResultDto { Data = data, Module = "SignSimple", Method = "SaveSignaturesToDb" };
+			return new TuneResultDto { Data = data, Module = "SignSimple", Method = "SaveSignaturesToDb", Controller = "SignPlainDocWithImages" };
 		}
 
 		/// <summary>

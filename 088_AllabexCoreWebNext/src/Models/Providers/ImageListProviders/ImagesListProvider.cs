@@ -48,6 +48,9 @@ public class ImagesListProvider : IImagesListProvider
         {
             var loader = await GetLoaderAsync(cancellationToken).ConfigureAwait(false);
             var info = await loader.GetFileInfoAsync(relFilePath, isCalcCheckSum, cancellationToken).ConfigureAwait(false);
+            // A file the storage does not have gives nothing, as the loaders' own downloads do.
+            if (info == null)
+                return Tuple.Create<Stream, TransferFileInfo>(null, null);
             var stream = await loader.DownloadStreamAsync(relFilePath, cancellationToken).ConfigureAwait(false);
             return Tuple.Create(stream, info);
         }
