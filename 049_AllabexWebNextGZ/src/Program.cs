@@ -115,13 +115,14 @@ namespace Allabex.WebNext.GZ
             // Its long tasks keep their state in that core's session storage, one store with the web core's.
             services.AddSingleton<Allabex.WebNext.Core.Cache.ISessionStorage, Allabex.WebNext.Core.Cache.MemorySessionStorage>();
             services.AddSingleton<Allabex.Core.WebNext.Models.Cache.ISessionStorage>(sp => sp.GetRequiredService<Allabex.WebNext.Core.Cache.ISessionStorage>());
-            // That core's SignalR hub (its long tasks, background tasks and progress push through it), with the hub options its
-            // own start gives it (ServiceProviderInitializerCore.AddSignalR); it is mapped at CORE_SIGNALR_PATH, as the web core's holds /signalr.
+            // That core's SignalR hub (its long tasks, background tasks and progress push through it), with the hub options and the
+            // Newtonsoft protocol its own start gives it (ServiceProviderInitializerCore.AddSignalR; the protocol serves both hubs, and
+            // the exchange's sign data is a DataTable); it is mapped at CORE_SIGNALR_PATH, as the web core's holds /signalr.
             services.AddSignalR().AddHubOptions<Allabex.WebNext.Core.SignalRHub>(options =>
             {
                 options.EnableDetailedErrors = true;
                 options.MaximumReceiveMessageSize = null;
-            });
+            }).AddNewtonsoftJsonProtocol(options => options.PayloadSerializerSettings.ContractResolver = new Newtonsoft.Json.Serialization.DefaultContractResolver());
 
             var rtsZmoServiceSettingsSection = configuration.GetSection(RtsZmoServiceSettings.NAME);
             // Without the section, options keep null Url and ClientId. RtsZmoService is still
