@@ -149,8 +149,9 @@ namespace Allabex.SMU.Smev
           // Авторизуемся.
           client.Login(FtpTimeout, file.Login, file.Password);
 
-          // Переходим в папку с нужным файлом.
-          client.ChangeDirectory(FtpTimeout, file.UUID);
+          // Переходим в папку с нужным файлом (from the root: a relative path would be taken
+          // inside the previous file's folder).
+          client.ChangeDirectory(FtpTimeout, "/" + file.UUID);
 
           // Формируем полный путь.
           var fileName = Path.Combine(request.DownloadPath, file.FileName);

@@ -18,6 +18,9 @@ namespace Allabex.SMU.Tests
             {
                 Directory.CreateDirectory(Path.Combine(root, "uuid1"));
                 File.WriteAllText(Path.Combine(root, "uuid1", "a.xml"), "<a/>");
+                // a second attachment in a folder of its own (its folder was looked for inside the first one's)
+                Directory.CreateDirectory(Path.Combine(root, "uuid2"));
+                File.WriteAllText(Path.Combine(root, "uuid2", "b.xml"), "<b/>");
                 Directory.CreateDirectory(download);
                 var client = new SmevClient(new SmevServer { Server = "http://127.0.0.1/smev" },
                     new SmevFtpServer { Server = "ftp://" + host + ":2121" });
@@ -27,13 +30,15 @@ namespace Allabex.SMU.Tests
                     DownloadPath = download,
                     AttachmentFiles = new List<AttachmentFileRequest>
                     {
-                        new AttachmentFileRequest { UUID = "uuid1", FileName = "a.xml", Login = "u", Password = "p" }
+                        new AttachmentFileRequest { UUID = "uuid1", FileName = "a.xml", Login = "u", Password = "p" },
+                        new AttachmentFileRequest { UUID = "uuid2", FileName = "b.xml", Login = "u", Password = "p" }
                     }
                 });
 
-                var file = Assert.Single(response.Files);
-                Assert.Equal(Path.Combine(download, "a.xml"), file.FileName);
-                Assert.Equal("<a/>", File.ReadAllText(file.FileName));
+                Assert.Equal(2, response.Files.Count);
+                Assert.Equal(Path.Combine(download, "a.xml"), response.Files[0].FileName);
+                Assert.Equal("<a/>", File.ReadAllText(response.Files[0].FileName));
+                Assert.Equal("<b/>", File.ReadAllText(response.Files[1].FileName));
             }
             finally
             {

@@ -55,6 +55,28 @@ namespace Allabex.SMU.Tests
             Assert.Equal(0x1A, bytes[bytes.Length - 1]);
         }
 
+        // 021's DBF export by a specification table: a numeric column's decimals are cut, not rounded
+        // (0.9996 rounded to "1.000" and was written as "15.100").
+        [Fact]
+        public void DbfExportRows_CutsTheDecimalsOfANumericColumn()
+        {
+            var spec = new DataTable();
+            foreach (var column in new[] { "col_code", "col_len", "col_scale", "truncate_val", "col_type" })
+                spec.Columns.Add(column);
+            spec.Rows.Add("SUM", "8", "3", "0", "N");
+            var data = new DataTable();
+            data.Columns.Add("SUM", typeof(decimal));
+            var exporter = new DBFExporterDataRow(spec);
+            exporter.Rows.Add(data.Rows.Add(15.9996m));
+            exporter.Rows.Add(data.Rows.Add(-2.5m));
+            var file = Path.Combine(_dir, "sum.dbf");
+
+            exporter.ExportToFile(file);
+
+            var bytes = File.ReadAllBytes(file);
+            Assert.Equal("   15.999   -2.500", Encoding.ASCII.GetString(bytes, 32 + 1 + 32, 18));
+        }
+
         [Fact]
         public void ApplyXslt_TransformsFileWithStylesheetFile()
         {

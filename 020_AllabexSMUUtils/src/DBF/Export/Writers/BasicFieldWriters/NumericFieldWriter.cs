@@ -64,16 +64,15 @@ namespace Allabex.SMU.Utils.DBF.Export.Writers.BasicFieldWriters
         ///</example>
         private string GetDecimalsString(Decimal value)
         {
-            var pattern = ".".PadRight(1 + DecimalPlaces, '0');
-            if (value < 0) value *= -1;
-            // The custom format rounds to DecimalPlaces. In the culture-dependent result the
+            // Every digit of the fraction is written (decimal has at most 28), so the cut below
+            // drops digits instead of rounding up to "1.000". In the culture-dependent result the
             // separator is removed just below.
+            var pattern = ".".PadRight(1 + DecimalPlaces, '0').PadRight(29, '#');
+            if (value < 0) value *= -1;
             var retVal = (value - Decimal.Truncate(value)).ToString(pattern);
 
             retVal = retVal.Replace(".", "").Replace(",", "");
 
-            // If rounding reaches 1 (for example 0.9996 with 3 places gives "1.000"), the leading
-            // digit is kept and the decimals come out as "100".
             if (retVal.Length > DecimalPlaces)
             {
                 retVal = retVal.Substring(0, DecimalPlaces);
