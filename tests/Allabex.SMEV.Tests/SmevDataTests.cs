@@ -1,6 +1,7 @@
 using System.Xml;
 using System.Xml.Schema;
 using Allabex.SMEV.XML.Data.XML.Smev3.ALLABEX.StoveHeating.v1_0_1;
+using Allabex.SMEV.XML.Data.XML.Smev3.PFR.PensionsOnDate;
 using Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_2_2;
 using Allabex.SMEV.XML.Serialization;
 
@@ -37,5 +38,22 @@ public class SmevDataTests
         Assert.Equal(("Other-1", "3", "k", "v"), (read.RequestNumber, read.State.Code, read.StateParameter[0].Key, read.StateParameter[0].Value));
         Assert.Equal(EgrnStatement_v1_2_2.AttachmentTransferType.IsMTOMAttachmentContent, read.Attachment.AttachmentTransferType);
         Assert.Equal("extract.zip", read.Attachment.ResultFile.Single().FileName);
+    }
+
+    /// <summary>
+    /// The pension answer's payments are a list under Payments (the class named it both an element
+    /// and an array, so no serializer of the answer could be made).
+    /// </summary>
+    [Fact]
+    public void PensionsOnDateResponse_ReadsItsPayments()
+    {
+        var doc = new XmlDocument();
+        doc.LoadXml("<PensionsOnDateResponse xmlns=\"http://kvs.pfr.com/pensions-on-date/1.0.1\" xmlns:c=\"http://kvs.pfr.com/benefits-common/1.0.0\">" +
+                    "<TotalPaymentsSum>300.5</TotalPaymentsSum><NumberOfPayments>2</NumberOfPayments><Payments>" +
+                    "<c:Payment><c:Type>P1</c:Type><c:Sum>100</c:Sum></c:Payment><c:Payment><c:Type>P2</c:Type><c:Sum>200.5</c:Sum></c:Payment></Payments></PensionsOnDateResponse>");
+
+        var read = doc.DocumentElement.DeserializeFromXmlElement<PensionsOnDate_v1_0_1.PensionsOnDateResponse>(null, new[] { PensionsOnDate_v1_0_1.XSD });
+
+        Assert.Equal(new[] { ("P1", 100m), ("P2", 200.5m) }, read.Payments.Select(p => (p.Type, p.Sum)));
     }
 }

@@ -109,7 +109,7 @@ public class PensionsOnDate_v1_0_1
         public int NumberOfPayments { get; set; }
 
         /// <remarks/>
-        [System.Xml.Serialization.XmlElementAttribute("Payments")]
+        [System.Xml.Serialization.XmlArrayAttribute("Payments")]
         [System.Xml.Serialization.XmlArrayItemAttribute("Payment", Namespace = "http://kvs.pfr.com/benefits-common/1.0.0", IsNullable = false)]
         public System.Collections.Generic.List<PaymentType> Payments { get; set; }
 	}
