@@ -10,7 +10,8 @@ using Allabex.Core.Exceptions;
 namespace Allabex.Core.DomainObjects.Adapters
 {
     /// <summary>
-    /// Lists a dictionary: runs the list procedure of the dictionary object (from its settings).
+    /// Lists a dictionary: runs the list procedure of the dictionary object (from its settings) with the
+    /// identifier's parameters by name.
     /// </summary>
     public class DictionaryAdapter : DocumentListAdapter<DictionaryIdentifier, DocumentListOutcome>
     {
@@ -49,7 +50,8 @@ namespace Allabex.Core.DomainObjects.Adapters
                 throw new SoftException($"Справочник {identifier.ObjectCode} не найден");
 
             var dbAccess = m_context.DbAccessProvider.ResolveDbAccess(arguments.DataSourceType);
-            var data = await dbAccess.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, settings.ListProcedure, 0, cancellationToken)
+            var data = await dbAccess.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, settings.ListProcedure, 0, cancellationToken,
+                    (identifier.ObjectParameters ?? new Allabex.Core.Collections.SerializableStringDictionary()).Select(p => dbAccess.CreateParameter(p.Key, p.Value)).ToArray())
                 .ConfigureAwait(false);
             return new DocumentListOutcome { Data = data, AllRowsCount = data.Tables.Count > 0 ? data.Tables[0].Rows.Count : 0 };
         }

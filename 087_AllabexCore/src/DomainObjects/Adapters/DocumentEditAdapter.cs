@@ -1,4 +1,5 @@
 using System.Data;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Core.Data;
@@ -11,8 +12,9 @@ namespace Allabex.Core.DomainObjects.Adapters
 {
     /// <summary>
     /// Opens a record of an object for editing: runs the object's edit procedure for the record's
-    /// link; the procedure returns the document's tables (as cursors), which are named by the table
-    /// aliases of the identifier, or else of the object's settings; all their columns can be edited.
+    /// link (and the filter's object parameters by name); the procedure returns the document's tables
+    /// (as cursors), which are named by the table aliases of the identifier, or else of the object's
+    /// settings; all their columns can be edited.
     /// </summary>
     public class DocumentEditAdapter : BaseAdapter
     {
@@ -31,8 +33,11 @@ namespace Allabex.Core.DomainObjects.Adapters
 
             var aliases = identifier.TableAliases ?? settings.ObjectAliases?.GetTableAliases() ?? new string[0];
             var dbAccess = DbAccess;
+            // The object's parameters by name (e.g. "@dispense_variant") go to the procedure with the link.
+            var parameters = new[] { dbAccess.CreateParameter("link", identifier.Link) }
+                .Concat((identifier.FilterData?.ObjectParameters ?? new Collections.SerializableStringDictionary()).Select(p => dbAccess.CreateParameter(p.Key, p.Value)));
             var data = await dbAccess.ExecuteDataSetAsync(DataSource.ConnectionSettings, null, CommandType.StoredProcedure, settings.EditProcedure,
-                aliases.Length, cancellationToken, dbAccess.CreateParameter("link", identifier.Link)).ConfigureAwait(false);
+                aliases.Length, cancellationToken, parameters.ToArray()).ConfigureAwait(false);
             for (var i = 0; i < data.Tables.Count && i < aliases.Length; i++)
                 data.Tables[i].TableName = aliases[i];
             // The record is opened to be edited: columns the server reports as computed stay editable.
