@@ -104,9 +104,11 @@ namespace webnext_revizor
                 logger = app.Services.GetService<ILoggerFactory>()?.CreateLogger("RootLogger");
 
                 logger?.LogInformation($" *** Starting web host {DateTime.Now:dd.MM.yyyy hh:mm:ss t z} *** ");
+                // A failed background service stops the host without Run throwing (BackgroundServiceExceptionBehavior.StopHost).
+                var backgroundServices = app.Services.GetServices<IHostedService>().OfType<BackgroundService>().ToList();
                 app.Run();
-                // The process exit code is 0 when the host stops normally and 1 when the build or Run throws.
-                return 0;
+                // The process exit code is 0 when the host stops normally and 1 when the build or Run throws or a background service failed.
+                return backgroundServices.Any(service => service.ExecuteTask is { IsFaulted: true }) ? 1 : 0;
             }
             catch (Exception ex)
             {
