@@ -44,4 +44,22 @@ public sealed class ErrorTests : IDisposable
         Assert.Equal((int)Smev3State.Error, state[0]);
         Assert.Equal("Не удалось определить формат сообщения.", state[1]);
     }
+
+    // The exchange refuses a response to an address it does not know with a SOAP fault (HTTP 500);
+    // the response is marked sent with an error and keeps the fault.
+    [Fact]
+    public async Task SendResponse_RefusedByTheExchange_KeepsItsFault()
+    {
+        using var certificate = new TestCertificate();
+        await using var exchange = await Exchange.StartAsync(m_run.FtpRoot);
+        m_db.SetExchange(exchange.ServiceUri, certificate.Serial, "ftp://127.0.0.1:2121");
+        var request = new Smev3SaveInputRequest { EnvType = Smev3EnvType.Test, MessageId = Guid.NewGuid(), ReplyTo = "nowhere", MessagePrimaryContent = TestMessages.Request };
+        await m_db.Transport.InputRequestSaveAsync(request);
+        await m_db.Transport.OutputResponseSaveAsync(new Smev3SaveOutputResponse(0, request.Link, TestMessages.Response), true);
+        m_run.WriteSettings(new[] { ServiceRun.Connection("SmevConnectionString", m_db) }, new[] { ServiceRun.Smev3("SmevConnectionString", false, true, false) });
+        m_run.Start();
+
+        var state = await m_db.WaitForAsync("select h.message from dbo.smev_3_state_history h join dbo.smev_3_out_response r on r.link = h.link where h.state = 10");
+        Assert.Contains("Адрес ответа \"nowhere\" не найден.", (string?)state?[0]);
+    }
 }

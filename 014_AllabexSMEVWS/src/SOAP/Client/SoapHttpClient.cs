@@ -88,12 +88,8 @@ namespace Allabex.SMEV.WS.SOAP.Client
                     result.ContentType = contentType;
                     result.Encoding = GetEncoding(charSet);
 
-                    // The body is read only on a success status; for error codes the status,
-                    // content type and encoding are still recorded but RawContent stays null.
-                    if (responseMessage.IsSuccessStatusCode)
-                    {
-                        result.RawContent = await responseMessage.Content.ReadAsByteArrayAsync(ct);
-                    }
+                    // The body is read on an error status too: a SOAP fault comes with HTTP 500.
+                    result.RawContent = await responseMessage.Content.ReadAsByteArrayAsync(ct);
                 }
             }
             catch (Exception e)
