@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Allabex.Svod.Tests
 {
-    /// <summary>031's menu commands and scheduled jobs no other test ran: the light opening of a universal dictionary for editing, the export of the waiting reports to a folder, the import of Excel files, the Octopus calendar's organisation list; the map of the databases the commands and screens make with nothing given.</summary>
+    /// <summary>031's menu commands and scheduled jobs no other test ran: the light opening of a universal dictionary for editing, the export of the waiting reports to a folder, the import of Excel files, the batch import of reports from a folder, the Octopus calendar's organisation list; the map of the databases the commands and screens make with nothing given.</summary>
     [Collection("CycleChooseBox")]
     public class CycleProbe11Tests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
     {
@@ -83,6 +83,32 @@ namespace Allabex.Svod.Tests
             Assert.True(File.Exists(file));
             Directory.Delete(folder, true);
             Directory.Delete(imported, true);
+        }
+
+        [Fact]
+        public async Task BatchImportReports_StoresTheProtocolOfARunThatFoundNoFiles()
+        {
+            await LoadAsync("planner_batch_import_log.sql");
+            await m_db.ExecuteAsync("delete from dbo.planner_batch_import_log");
+            var folder = Directory.CreateTempSubdirectory("svod-batch").FullName;
+            SynchronizationContext.SetSynchronizationContext(null);
+            // no one logged in: the job signs in as the user of its settings
+            SvodApplication.CurrentUser = null;
+            Core.Tasks.TaskProvider.RegisterTasks(typeof(BatchImportReportsTask));
+            // the job's database is of the kind of server the application's configuration names
+            var config = Core.Configuration.CustomSettings.Config;
+            var kind = config.DataSourceType;
+            config.DataSourceType = m_db.DataSource.Connection.DataSourceType;
+
+            var state = (Core.Tasks.TaskState)Core.Tasks.TaskProvider.Execute("Svod.BatchImportReports.Auto", new Allabex.Svod.Utils.Settings.Report.SavedForm.BatchImportReportsSettings
+                { ConnectionSettings = Settings(), DecryptedPassword = m_db.DataSource.Connection.Password, SelectedDir = folder });
+            config.DataSourceType = kind;
+
+            Assert.Equal(Core.Tasks.TaskResultType.Success, state.ResultType);
+            // the protocol was lost: the procedure the job names had no schema
+            Assert.Equal(new[] { "<br>В указанной директории отстутствуют файлы для пакетного импорта отчетов" },
+                await m_db.QueryAsync("select protocol from dbo.planner_batch_import_log"));
+            Directory.Delete(folder);
         }
 
         /// <summary>The connection to the class's database as a scheduled job's settings give it.</summary>
