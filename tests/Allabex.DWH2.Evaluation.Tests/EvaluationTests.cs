@@ -41,11 +41,13 @@ public class EvaluationTests
     }
 
     // Last and Count over an expression take the list element by element (they failed), and a
-    // whole-number result inside an aggregate (Len, Day) is a number of its list (it failed)
+    // whole-number result inside an aggregate (Len, Day) is a number of its list (it failed);
+    // so is a CASE's argument, condition and result (the aggregate did not mark them: it failed)
     [Theory]
     [InlineData("<string>Last([@1] * 10)</string>", 60.0)]
     [InlineData("<string>Count([@1] * 2)</string>", 3)]
     [InlineData("<string>Sum(Len(Str([@1])))</string>", 3.0)]
+    [InlineData("<string>Sum(CASE WHEN [@1] > 4 THEN [@1] ELSE 0 END)</string>", 11.0)]
     public void AggregatesReadTheirListElementByElement(string text, object expected)
     {
         Assert.Equal(expected, Calculate(text, new List<double> { 4, 5, 6 }));

@@ -32,6 +32,7 @@ namespace Allabex.DWH2.Evaluation.ParserTree
                 // from the same aggregate pass.
                 if (LeftChildNode != null) LeftChildNode.IsInAggregate = value;
                 if (RightChildNode != null) RightChildNode.IsInAggregate = value;
+                foreach (var part in CaseParts()) part.IsInAggregate = value;
             }
         }
 
@@ -116,6 +117,15 @@ namespace Allabex.DWH2.Evaluation.ParserTree
 
             if (LeftChildNode != null) LeftChildNode.SetAggregationParentnode(node);
             if (RightChildNode != null) RightChildNode.SetAggregationParentnode(node);
+            foreach (var part in CaseParts()) part.SetAggregationParentnode(node);
+        }
+
+        // a CASE keeps its argument, conditions, results and ELSE apart from the two children
+        private IEnumerable<ParseNode> CaseParts()
+        {
+            var caseNode = this as CaseNode;
+            return caseNode == null ? Enumerable.Empty<ParseNode>() : new[] { caseNode.Argument, caseNode.ElseNode }
+                .Concat(caseNode.Branches.Keys).Concat(caseNode.Branches.Values).Where(x => x != null);
         }
 
         /// <summary>
