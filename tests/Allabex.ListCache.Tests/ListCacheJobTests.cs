@@ -99,6 +99,25 @@ public class ListCacheJobTests
         Assert.Equal(new[] { "doc 6", "doc 5", "doc 4", "doc 3", "changed", "doc 1" }, Names((await service.GetDataAsync(0, 10)).Data.Tables[0]));
     }
 
+    /// <summary>
+    /// A record of a list matched by a unique close code is found by its link (as a list opened with rows checked on
+    /// the client asks) and by its unique value: SQLite looked the link up in the unique column and failed on the
+    /// unique value alone, PostgreSQL failed on a link alone.
+    /// </summary>
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public async Task Record_of_a_list_with_a_unique_close_code_is_found_by_link_or_unique_value(bool postgres)
+    {
+        await using var backend = await CacheBackend.CreateAsync(postgres);
+        var service = await backend.LoadAsync("num");
+
+        var byLink = await service.GetRecordIdAsync(2, null, default);
+
+        Assert.Equal(byLink, await service.GetRecordIdAsync(null, "102", default));
+        Assert.Equal(new[] { "doc 2" }, Names((await service.GetDataAsync(new[] { "name" }, new[] { byLink }, false)).Data.Tables[0]));
+    }
+
     [Fact]
     public async Task Invalidate_on_sqlite_drops_the_session_cache()
     {

@@ -23,7 +23,8 @@ namespace Allabex.WebNext.Core.Tests;
 
 /// <summary>
 /// ListStorageModule picks the list cache of a document: the cache registered under the
-/// document's name, else the "core" cache of the configured SQL cache (PostgreSQL or SQLite).
+/// document's name, else the "core" cache of the configured SQL cache (PostgreSQL or SQLite), which the
+/// sign-in (the core's interface) takes too.
 /// </summary>
 public class ListStorageModuleTests
 {
@@ -54,6 +55,7 @@ public class ListStorageModuleTests
         var cache = container.Resolve<IListCacheServiceProvider<DocumentListAdapter, DocumentListIdentifier, DocumentListOutcome>>().GetCache(documentId);
 
         Assert.Equal(expected, cache.GetType().GetGenericTypeDefinition());
-        Assert.IsType<ListCacheServiceError<DocumentListAdapter, DocumentListIdentifier, DocumentListOutcome>>(container.Resolve<Allabex.Core.ListCache.Abstract.IListCacheService<DocumentListAdapter, DocumentListIdentifier, DocumentListOutcome>>());
+        Assert.Equal(container.ResolveNamed<IListCacheService<DocumentListAdapter, DocumentListIdentifier, DocumentListOutcome>>("core").GetType(),
+            container.Resolve<Allabex.Core.ListCache.Abstract.IListCacheService<DocumentListAdapter, DocumentListIdentifier, DocumentListOutcome>>().GetType());
     }
 }

@@ -44,6 +44,9 @@ namespace Allabex.WebNext.Core.ServiceModuleRegistration
 			// (autofac/Autofac#1503).
 			// Only PostgreSQL and SQLite register a "core" cache. Any other source type leaves
 			// "core" unregistered, and resolving it fails later rather than here.
+			// The core's interface (the sign-in's version) takes the error fallback only where no core cache follows.
+			builder.RegisterGeneric(typeof(ListCacheServiceError<,,>))
+				.As(typeof(Allabex.Core.ListCache.Abstract.IListCacheService<,,>));
 			switch(connectionString.DataSourceType)
 			{
 				case DbClient.DataSourceTypes.PostgreSql:
@@ -76,8 +79,6 @@ namespace Allabex.WebNext.Core.ServiceModuleRegistration
 				.Named("error", typeof(IListCacheService<,,>));
 			builder.RegisterGeneric(typeof(ListCacheServiceError<,,>))
 				.As(typeof(IListCacheService<,,>));
-			builder.RegisterGeneric(typeof(ListCacheServiceError<,,>))
-				.As(typeof(Allabex.Core.ListCache.Abstract.IListCacheService<,,>));
 
 			// The proxy is reachable only by the name "service", never as the default.
 			builder.RegisterGeneric(typeof(ListCacheServiceProxy<,,>)).Named("service", typeof(IListCacheService<,,>));

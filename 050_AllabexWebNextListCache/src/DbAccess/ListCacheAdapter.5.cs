@@ -68,7 +68,7 @@ public partial class ListCacheAdapter : BaseAdapter, ICacheAdapter
         // correctly. A Guid column accepts a string or a byte array. Any other value goes through
         // Convert.ChangeType to the column's type code, so "42" becomes 42 for an Int32 column.
         var hasCCUnique = !string.IsNullOrEmpty(dataAdjuster.CloseCodeUnique);
-        if (hasCCUnique && tableSchema.Contains(dataAdjuster.CloseCodeUnique))
+        if (hasCCUnique && linkUnique != null && tableSchema.Contains(dataAdjuster.CloseCodeUnique))
         {
             var valueSchema = tableSchema[dataAdjuster.CloseCodeUnique];
             var type = valueSchema.DataType2;
@@ -298,7 +298,7 @@ update {data} data
                     .Where(c => c != null && !c.Equals(COLUMN_ID, StringComparison.OrdinalIgnoreCase) &&
                                 !c.Equals(closeCode, StringComparison.OrdinalIgnoreCase) &&
                                 !c.Equals(closeCodeUnique, StringComparison.OrdinalIgnoreCase) &&
-                                (tableSchema.Contains(c) ||
+                                (c.Equals(columnChecked, StringComparison.OrdinalIgnoreCase) || tableSchema.Contains(c) ||
                                  (tableSchemaNocache != null && tableSchemaNocache.Contains(c))))
                     .Aggregate((string) null,  (current, c) =>
                     {

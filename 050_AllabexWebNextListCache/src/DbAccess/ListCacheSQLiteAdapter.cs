@@ -172,17 +172,15 @@ public class ListCacheSQLiteAdapter : CacheSQLiteBaseAdapter, IListCacheSQLiteAd
         try
         {
             bool hasCcUnique = !string.IsNullOrEmpty(dataAdjuster.CloseCodeUnique);
-            string pLinkUnique = linkUnique is null
-                                     ? hasCcUnique
-                                           ? dataAdjuster.CloseCodeUnique
-                                           : dataAdjuster.CloseCode
-                                     : dataAdjuster.CloseCode;
-            string script = $"select * from {MAIN_TABLE_NAME} where {pLinkUnique} = {link};";
+            bool byUnique = linkUnique is not null && hasCcUnique;
+            string pLinkUnique = byUnique ? dataAdjuster.CloseCodeUnique : dataAdjuster.CloseCode;
+            var parameters = byUnique ? new[] { dbAccess.CreateParameter("linkUnique", linkUnique) } : [];
+            string script = $"select * from {MAIN_TABLE_NAME} where {pLinkUnique} = {(byUnique ? dbAccess.GetParameterPlaceholder("linkUnique") : link)};";
             DataSet data = await dbAccess.ExecuteDataSetAsync(arguments,
                                                               cn,
                                                               CommandType.Text,
                                                               script,
-                                                              0, cancellationToken).ConfigureAwait(false);
+                                                              0, cancellationToken, parameters).ConfigureAwait(false);
 
             if (data.Tables.Count > 0 && data.Tables[0].Columns.Count > 0 && data.Tables[0].Rows.Count > 0 && long.TryParse(data.Tables[0].Rows[0][0].ToString(), out long id))
             {
