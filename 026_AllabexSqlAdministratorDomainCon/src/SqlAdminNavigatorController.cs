@@ -693,6 +693,15 @@ namespace Allabex.SqlAdministrator.DomainControllers
         }
 
         /// <summary>
+        /// The main menu's arguments: those of the navigator, else those of the view (the row of
+        /// the properties window's list for PROPERTIES).
+        /// </summary>
+        public override object GetArgumentValue(string argumentKey)
+        {
+            return base.GetArgumentValue(argumentKey) ?? (m_navigatorView == null ? null : m_navigatorView.ValueGetter(argumentKey));
+        }
+
+        /// <summary>
         /// Метод смены состояния триггера аудита
         /// </summary>
         /// <param name="state">true - включить, false - выключить</param>

@@ -337,7 +337,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
         /// PROPERTIES, GRID and VALUES are answered by this form. Any other key goes to
         /// ValueGetter, or yields null when it is unset.
         /// </summary>
-        private object ArgumentValueGetter(string key)
+        public object ArgumentValueGetter(string key)
         {
             switch (key)
             {

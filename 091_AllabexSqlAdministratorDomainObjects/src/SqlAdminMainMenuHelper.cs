@@ -133,6 +133,7 @@ namespace Allabex.SqlAdministrator.DomainObjects
                         Item("Обновить", NODE + "RefreshNode")
                     };
                 case SqlAdminNodeType.Job:
+                case SqlAdminNodeType.GIT_JOBS:
                     return new[]
                     {
                         Item("Создать задание", NODE + "AddJob"), Default("Изменить задание", NODE + "EditJob"),
@@ -147,6 +148,7 @@ namespace Allabex.SqlAdministrator.DomainObjects
                         Item("Удалить сервер отчетов", NODE + "DeleteReportServer"), Group(Item("Обновить", NODE + "RefreshNode"))
                     };
                 case SqlAdminNodeType.MessagingServers:
+                case SqlAdminNodeType.MessageServer:
                     return new[]
                     {
                         Item("Создать сервер сообщений", NODE + "CreateMessagingServer"), Default("Настроить сервер сообщений", NODE + "ConfigureMessagingServer"),

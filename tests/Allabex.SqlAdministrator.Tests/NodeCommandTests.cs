@@ -12,6 +12,8 @@ using Allabex.Core.Utils;
 using Allabex.Core.WinViews;
 using Allabex.SqlAdministrator.Configuration;
 using Allabex.SqlAdministrator.DomainObjects;
+using Allabex.SqlAdministrator.DomainControllers.UI;
+using Allabex.SqlAdministrator.Views.SettingsViews;
 using Allabex.SqlAdministrator.WinViews;
 using Allabex.SqlAdministrator.WinViews.Forms;
 using Infragistics.Win.UltraWinTree;
@@ -71,6 +73,11 @@ namespace Allabex.SqlAdministrator.Tests
             SynchronizationContext.SetSynchronizationContext(null);
             Application.DoEvents();
             var item = _form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(i => i.DropDownItems.OfType<ToolStripMenuItem>()).Single(i => i.Text == caption);
+            ClosingDialogs(item.PerformClick);
+        }
+
+        void ClosingDialogs(Action action)
+        {
             // A modal dialog the command opens is noted and closed.
             using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
             {
@@ -83,7 +90,7 @@ namespace Allabex.SqlAdministrator.Tests
                     }
                 };
                 timer.Start();
-                item.PerformClick();
+                action();
             }
         }
 
@@ -140,6 +147,32 @@ namespace Allabex.SqlAdministrator.Tests
                 Assert.Contains(dialog, _dialogs);
             if (message != null)
                 Assert.Contains(_shown, m => m.Contains(message == Server ? ServerError() : message));
+        }
+
+        [Fact]
+        public void A_job_of_the_jobs_list_opens_from_its_row_and_from_the_main_menu()
+        {
+            // The list of "Задания" as the properties window shows it, under a node of the list's item kind (the
+            // node's commands without asking the server for the list).
+            var node = ((UltraTreeNode)_form.Navigator.Nodes[0]).Nodes.Add("jobs", "jobs");
+            node.Tag = new NavigatorLeaf("jobs", "jobs", SqlAdminNodeType.GIT_JOBS, false);
+            _form.Navigator.ActiveNode = node;
+            var jobs = new System.Data.DataTable();
+            jobs.Columns.Add("job_id");
+            jobs.Rows.Add(Guid.NewGuid().ToString());
+            PropertiesView.PropertiesForm.ShowProperties(new SqlTasksDataView(jobs), "", null);
+            var grid = All(PropertiesView.PropertiesForm).OfType<Infragistics.Win.UltraWinGrid.UltraGrid>().Single();
+            grid.ActiveRow = grid.Rows[0];
+
+            // A double click on the row runs the row menu's default command, the job's editor; so does the main menu.
+            ClosingDialogs(() => typeof(DataGridView).GetMethod("OnCellDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(grid, new object[] { new DataGridViewCellEventArgs(0, 0) }));
+            Click("Изменить задание");
+
+            Assert.Equal(new[] { "FormAddEditJob", "FormAddEditJob" }, _dialogs);
+            Assert.Empty(_shown);
+            var servers = new SqlMessagingServersDataView(new System.Data.DataTable());
+            Assert.Contains(SqlAdminMainMenuModel.GetTypeItems(servers.ResolveItemType(null), "").Items.Cast<Allabex.Core.DomainObjects.Nodes.MenuLeaf>(), i => i.DefaultItem && i.Name == "ConfigureMessagingServer");
         }
 
         [Fact]

@@ -13,7 +13,8 @@ namespace Allabex.SqlAdministrator.WinViews
 
 		public ArgumentValueGetter ValueGetter
 		{
-			get { return PropertiesView.ValueGetter; }
+			// Read: the properties window's arguments (PROPERTIES, GRID, VALUES), then the navigator's.
+			get { return PropertiesView.PropertiesForm.ArgumentValueGetter; }
 			set { PropertiesView.ValueGetter = value; }
 		}
 
