@@ -159,5 +159,48 @@ namespace Allabex.MonoViews.Tests
                 view.Dispose();
             }
         }
+            // Taking a right away from the active object (the toolbar's «Сбросить доступ на текущий объект», the
+        // rights chosen in its dialog): a right kept inverted (inv) is taken away by setting its bit, not by
+        // clearing it (clearing it gave the right).
+        [Fact]
+        public void ObjAccessResetTakesAwayAnInvertedRight()
+        {
+            Application.Init();
+            var dataSource = CreateDatabase("obj_access.sql");
+            Run(m_db, "insert into dbo.access_options (value, name, inv, orders) values (1, 'Чтение', 0, 0), (2, 'Запись', 2, 1);" +
+                "insert into dbo.access_objects (link, code, name, access_base) values (1, 'DOC', 'Документы', 3);" +
+                "insert into dbo.obj_access values (7, 1, 1)");
+            var view = new ObjAccessView();
+            ViewProvider.RegisterView<IObjAccessView>(view);
+            DomainProvider.RegisterSimplePresenterExtender(null);
+            var choice = Field<MonoForm>(view, "m_formSel");
+            var watch = GLib.Timeout.Add(200, () =>
+            {
+                var dialog = (Gtk.Dialog)typeof(MonoForm).GetField("m_dialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(choice);
+                if (dialog != null && dialog.Visible)
+                {
+                    dialog.Data["DialogResult"] = MonoDialogResult.OK; // the dialog's OK, all rights checked
+                    dialog.Respond(Gtk.ResponseType.Ok);
+                }
+                return true;
+            });
+            try
+            {
+                DomainProvider.ResolvePresenter<ObjAccessPresenter>(dataSource, new ObjAccessIdentifier { User = 7, Name = "Анна" }).BeginOpen();
+                var editors = Field<List<MonoCheckEditor>>(view, "m_ucEditors");
+                Assert.True(editors[0].Checked && editors[1].Checked);
+                var toolbars = Field<ToolbarsManager>(view, "mainToolbarsManager");
+                typeof(ObjAccessView).GetMethod("UltraToolbarsManager1_ToolClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(view, new object[] { toolbars, new ToolClickEventArgs(toolbars.Tools["btoolResetCurrent"]) });
+                Field<MonoButton>(view, "btnApply").PerformClick();
+
+                Assert.Equal(2, Run(m_db, "select access from dbo.obj_access where user_id = 7 and link = 1"));
+            }
+            finally
+            {
+                GLib.Source.Remove(watch);
+                view.Dispose();
+            }
+        }
     }
 }

@@ -693,9 +693,9 @@ namespace Allabex.Core.MonoViews.UI
             // Grant keeps only the bits the node allows (AccessBase & mask) and flips the InvMask
             // bits, since those rights are stored inverted; bits outside InvMask are only added,
             // and InvMask bits present in both Access and that value stay set. Revoke clears the
-            // allowed masked bits from Access. The third argument is true only for nodes of the
+            // allowed masked bits from Access and sets those kept inverted. The third argument is true only for nodes of the
             // object tree, so only those are recorded as changes.
-            int newAccess = !set ? node.Data.Access & ~(node.Data.AccessBase & mask) : (node.Data.Access | ~ObjAccessModel.Rights.InvMask) & ((node.Data.Access & ~ObjAccessModel.Rights.InvMask) | (node.Data.AccessBase & mask ^ node.Data.AccessBase & ObjAccessModel.Rights.InvMask));
+            int newAccess = !set ? node.Data.Access & ~(node.Data.AccessBase & mask) | node.Data.AccessBase & mask & ObjAccessModel.Rights.InvMask : (node.Data.Access | ~ObjAccessModel.Rights.InvMask) & ((node.Data.Access & ~ObjAccessModel.Rights.InvMask) | (node.Data.AccessBase & mask ^ node.Data.AccessBase & ObjAccessModel.Rights.InvMask));
             SetAccess(node.Data, newAccess, Data.TreeObjects.Equals(node.Tree));
         }
 
