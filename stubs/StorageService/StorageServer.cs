@@ -22,21 +22,24 @@ public static class StorageServer
     }
 
     /// <summary>
-    /// Starts a server on a free port of 127.0.0.1 and tells its address.
+    /// Starts a server on a free port of 127.0.0.1 and tells its address (https with the certificate, when given).
     /// </summary>
-    public static async Task<(WebApplication App, string Address)> StartAsync(string rootFolder, string token = null, string pathBase = "")
+    public static async Task<(WebApplication App, string Address)> StartAsync(string rootFolder, string token = null, string pathBase = "",
+        System.Security.Cryptography.X509Certificates.X509Certificate2 certificate = null)
     {
-        var app = Build(new[] { "--root", rootFolder, "--urls", "http://127.0.0.1:0", "--token", token ?? "", "--pathbase", pathBase });
+        var app = Build(new[] { "--root", rootFolder, "--urls", (certificate == null ? "http" : "https") + "://127.0.0.1:0", "--token", token ?? "", "--pathbase", pathBase }, certificate);
         await app.StartAsync();
         var address = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
         return (app, address);
     }
 
-    private static WebApplication Build(string[] args)
+    private static WebApplication Build(string[] args, System.Security.Cryptography.X509Certificates.X509Certificate2 certificate = null)
     {
         var builder = WebApplication.CreateSlimBuilder(args);
         builder.WebHost.UseUrls(builder.Configuration["urls"] ?? "http://127.0.0.1:5080");
         builder.WebHost.ConfigureKestrel(o => o.ConfigureEndpointDefaults(e => e.Protocols = Microsoft.AspNetCore.Server.Kestrel.Core.HttpProtocols.Http2));
+        if (certificate != null)
+            builder.WebHost.UseKestrelHttpsConfiguration().ConfigureKestrel(o => o.ConfigureHttpsDefaults(h => h.ServerCertificate = certificate));
         builder.Services.AddGrpc();
         builder.Services.AddSingleton(new FolderStorage(builder.Configuration["root"] ?? "storage", builder.Configuration["token"]));
         var app = builder.Build();

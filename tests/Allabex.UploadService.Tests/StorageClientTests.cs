@@ -158,6 +158,33 @@ public sealed class StorageClientTests : IAsyncLifetime
         Assert.Equal(2, Directory.GetFiles(Path.Combine(dir, "cache")).Length);
     }
 
+    /// <summary>
+    /// A storage over TLS with a certificate of its own (self-signed, another host name) is reached: the loader trusts
+    /// its address and the storage client's channels ask the host's validator (they took the default check and failed).
+    /// </summary>
+    [Fact]
+    public async Task FileLoaderGrpc_trusts_the_certificate_of_its_storage()
+    {
+        using var rsa = System.Security.Cryptography.RSA.Create(2048);
+        var request = new System.Security.Cryptography.X509Certificates.CertificateRequest("CN=storage", rsa,
+            System.Security.Cryptography.HashAlgorithmName.SHA256, System.Security.Cryptography.RSASignaturePadding.Pkcs1);
+        using var selfSigned = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
+        using var certificate = System.Security.Cryptography.X509Certificates.X509CertificateLoader.LoadPkcs12(
+            selfSigned.Export(System.Security.Cryptography.X509Certificates.X509ContentType.Pfx), null);
+        var (app, address) = await StorageServer.StartAsync(Path.Combine(dir, "server"), "Bearer t", "", certificate);
+        server = app;
+        await using var host = new ServiceCollection().AddLogging().AddSingleton<IServerCertificateValidator, ServerCertificateValidator>()
+            .ConfigureStorageServiceClient().BuildServiceProvider();
+        var loader = new FileLoaderGrpc(host.GetRequiredService<StorageGrpcClientFactory>(), host.GetRequiredService<FileStorageClient>(),
+            null, host.GetRequiredService<IServerCertificateValidator>(), host.GetRequiredService<ILoggerFactory>());
+        loader.Initialize((ImagesSettings)new GrpcStorageImagesSettings { StorageAddress = address, Schema = "Bearer", AccessToken = "t" });
+
+        var id = await loader.UploadAsync(LocalFile("tls.txt", "over tls"));
+
+        Assert.StartsWith("https://", address);
+        Assert.Equal("over tls", await new StreamReader(await loader.DownloadStreamAsync(id)).ReadToEndAsync());
+    }
+
     public Task InitializeAsync() => Task.CompletedTask;
 
     public async Task DisposeAsync()
