@@ -1,5 +1,6 @@
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using OpenTelemetry.Context.Propagation;
 using OpenTelemetry.Exporter;
 using OpenTelemetry.Metrics;
 using OpenTelemetry.Resources;
@@ -13,8 +14,8 @@ namespace Allabex.Telemetry;
 public static class TelemetryExtensions
 {
     /// <summary>
-    /// Registers the <see cref="Tracer"/> of the application (its name and version). With the
-    /// section "Telemetry" enabled the traces and metrics of the requests and of the application's
+    /// Registers the <see cref="Tracer"/> of the application (its name and version) and the propagator
+    /// of its trace context. With the section "Telemetry" enabled the traces and metrics of the requests and of the application's
     /// own sources are collected, and sent to the OTLP collector the section names; otherwise the
     /// tracer does nothing.
     /// </summary>
@@ -41,6 +42,8 @@ public static class TelemetryExtensions
         }
 
         services.AddSingleton(sp => (sp.GetService<TracerProvider>() ?? TracerProvider.Default).GetTracer(serviceName, serviceVersion));
+        // The traced message bus (073) carries the trace context in the message headers with it.
+        services.AddSingleton<TextMapPropagator>(_ => Propagators.DefaultTextMapPropagator);
         return services;
     }
 }

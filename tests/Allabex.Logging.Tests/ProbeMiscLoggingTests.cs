@@ -1,6 +1,7 @@
 using Allabex.Logging.Parsers;
 using Allabex.Logging.Providers;
 using Serilog;
+using Serilog.Events;
 using Serilog.Extensions.Logging;
 using Xunit;
 
@@ -25,5 +26,18 @@ public sealed class ProbeMiscLoggingTests {
         } finally {
             Directory.Delete(dir, true);
         }
+    }
+
+    // A file sink given a minimum level (restrictedToMinimumLevel) sits inside Serilog's RestrictedSink; it was not found.
+    [Fact]
+    public void SerilogExtractor_FindsAFileSinkWithItsOwnMinimumLevel() {
+        var path = Path.Combine(Path.GetTempPath(), "restricted-" + Guid.NewGuid().ToString("N") + ".log");
+        var configuration = new LoggerConfiguration().WriteTo.File(path, restrictedToMinimumLevel: LogEventLevel.Warning);
+        var extractor = new SerilogConfigurationExtractor();
+        extractor.InitializeConfigurations(configuration);
+        configuration.CreateLogger().Dispose();
+        File.Delete(path);
+
+        Assert.Equal(path, Assert.IsType<FileLogProvider>(Assert.Single(extractor.GetConfigurations())).BasePath);
     }
 }

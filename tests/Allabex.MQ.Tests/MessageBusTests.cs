@@ -8,6 +8,7 @@ using Allabex.MQ.RabbitMQ.Publishers;
 using Allabex.MQ.RabbitMQ.Topology.Consumers;
 using Allabex.MQ.RabbitMQ.Topology.Definitions;
 using Allabex.MQ.RabbitMQ.Topology.Interfaces;
+using Allabex.Telemetry;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
@@ -56,13 +57,17 @@ public class MessageBusTests
 {
     private const string Address = "amqp://guest:guest@127.0.0.1:5672/";
 
-    private static async Task<ServiceProvider> StartBusAsync(Action<IConfigurationManager, IMessageBusConfigurator> configure, Action<IServiceCollection> more = null)
+    private static async Task<ServiceProvider> StartBusAsync(Action<IConfigurationManager, IMessageBusConfigurator> configure, Action<IServiceCollection> more = null,
+        bool traced = false)
     {
         var configuration = new ConfigurationManager();
         configuration["MessageBroker:Enabled"] = "true";
+        configuration["MessageBroker:Traced"] = traced.ToString();
         configuration["MessageBroker:Address"] = Address;
         var services = new ServiceCollection();
         services.AddSingleton(typeof(ILogger<>), typeof(NullLogger<>));
+        if (traced)
+            services.AddTelemetry(configuration, "mq-tests", "1.0");
         services.AddRabbitMq(configuration, configure);
         more?.Invoke(services);
         var provider = services.BuildServiceProvider();
@@ -97,14 +102,17 @@ public class MessageBusTests
         Assert.Equal("hello", await TextConsumer.Received.Task.WaitAsync(TimeSpan.FromSeconds(30)));
     }
 
-    [Fact]
-    public async Task RpcClientGetsReplyFromConsumer()
+    // Traced: the reply consumer is traced with the propagator the host's telemetry (125) registers (it had none: every call failed).
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public async Task RpcClientGetsReplyFromConsumer(bool traced)
     {
         var queue = "test-price-" + Guid.NewGuid().ToString("N");
         await using var provider = await StartBusAsync((_, bus) =>
             bus.AddExchange("test-rpc-" + queue, Core.AMQP.ExchangeType.Direct, ExchangeOptions.AutoDelete,
                 q => q.BindQueueFor<PriceRequest>(queue, options: QueueOptions.AutoDelete).AddConsumer<PriceConsumer>()),
-            s => s.AddRpcClient<PriceRequest, PriceReply>(TimeSpan.FromSeconds(30)));
+            s => s.AddRpcClient<PriceRequest, PriceReply>(TimeSpan.FromSeconds(30)), traced);
 
         using var scope = provider.CreateScope();
         var client = scope.ServiceProvider.GetRequiredService<ITypedRpcClient<PriceRequest, PriceReply>>();

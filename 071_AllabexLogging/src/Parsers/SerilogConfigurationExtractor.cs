@@ -22,6 +22,7 @@ namespace Allabex.Logging.Parsers
         private const string FILTERING_SINK_CLASS_NAME = "Serilog.Core.Sinks.FilteringSink";
         private const string SERILOG_LOGGER_CLASS_NAME = "Serilog.Extensions.Logging.SerilogLogger";
         private const string SQLITE_SINK_CLASS_NAME = "Serilog.Sinks.SQLite.SQLiteSink";
+        private const string FORWARDING_SINK_CLASS_NAME = "Serilog.Core.Sinks.OptionalInterfaceForwardingSink";
 
         internal bool ThrowOnUnknownSinkType { get; init; }
 
@@ -130,6 +131,10 @@ namespace Allabex.Logging.Parsers
 
         private BaseLogProvider? GetSinkConfiguration(ILogEventSink sink)
         {
+            // A sink given its own minimum level (restrictedToMinimumLevel) is kept behind Serilog's forwarding sink.
+            if (sink.GetType().FullName == FORWARDING_SINK_CLASS_NAME)
+                sink = this.GetPrivateFieldValue<ILogEventSink>(sink, "_receiver") ?? sink;
+
             string sinkClassFullName = sink.GetType().FullName;
 
             switch (sinkClassFullName)
