@@ -15,11 +15,11 @@ create table if not exists dbo.poib_users
     groups_list text not null default ''
 );
 
--- Account of the login, with its groups as a comma-separated list; no row for an unknown login.
+-- Account of the login, with its groups as a comma-separated list (null without groups, as the repository reads it); no row for an unknown login.
 create or replace function dbo.poib_user_info(v_loginname text)
 returns table (loginame varchar, fio varchar, post varchar, phone varchar, email varchar, note varchar, locked integer, groups_list text)
 language sql as $$
-    select u.loginame, u.fio, u.post, u.phone, u.email, u.note, u.locked, u.groups_list
+    select u.loginame, u.fio, u.post, u.phone, u.email, u.note, u.locked, nullif(u.groups_list, '')
     from dbo.poib_users u where lower(u.loginame) = lower(v_loginname)
 $$;
 

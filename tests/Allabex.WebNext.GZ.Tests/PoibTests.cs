@@ -92,6 +92,27 @@ public class PoibTests
     }
 
     [Fact]
+    public async Task SignIn_AgainWithAnUnchangedProfile_LeavesTheAccountUnwritten()
+    {
+        await using var db = await TestDatabase.CreateAsync("045_AllabexWebNextCore/sql/login.sql", "075_AllabexPoibConnector/sql/poib.sql");
+        await using var poib = await Stub.StartAsync(PoibServer.Create, "--AuthId", "gz", "--SecurityKey", "key");
+        await using var host = await StartAsync(poib, db);
+        using var client = new HttpClient(new HttpClientHandler { UseCookies = false }) { BaseAddress = host.Client.BaseAddress };
+        (await client.PutAsJsonAsync($"{poib.Url}/profiles/u-1", new { user = new { inn = "7701000001", lastName = "Петров" } })).EnsureSuccessStatusCode();
+        async Task<object?> SignInAsync()
+        {
+            using var request = new HttpRequestMessage(HttpMethod.Get, "/Gz/NoSuchAction");
+            request.Headers.Add(PoibRequestExtensions.UUID_HEADER, "u-1");
+            Assert.Equal(HttpStatusCode.NotFound, (await client.SendAsync(request)).StatusCode);
+            return await db.ScalarAsync("select xmin::text from dbo.poib_users");
+        }
+        var written = await SignInAsync();
+
+        // The same row version: the account equal to the profile (no groups either) is not updated.
+        Assert.Equal(written, await SignInAsync());
+    }
+
+    [Fact]
     public async Task SignIn_WithAnUnknownProfile_IsChallenged()
     {
         await using var db = await TestDatabase.CreateAsync("045_AllabexWebNextCore/sql/login.sql", "075_AllabexPoibConnector/sql/poib.sql");

@@ -258,7 +258,7 @@ public class AuthenticationWorker : ILocalWorker
                 login, uuid, accountPoib.Note, String.Join(',', accountPoib.Groups));
             await m_accountRepository.CreateAsync(accountPoib, cancellationToken);
         }
-        else if (Equals(accountDb, accountPoib))
+        else if (accountDb.Equals(accountPoib))
         {
             // Нет обновлений...
             m_logger.LogDebug("*ПОИБ*: Данные профиля '{Uuid}' пользователя '{Login}' не отличаются от данных учетной записи в БД: [{Groups1}] = [{Groups2}]",

@@ -23,8 +23,8 @@ public class Account : IEquatable<Account>
     {
         if (other == null) { return false; }
 
-        // Equals is overridden without GetHashCode, so hashed collections still use reference
-        // identity.
+        // Only IEquatable<Account>.Equals is given (object.Equals and GetHashCode keep reference
+        // identity), so callers compare with this method directly.
         return
             (Id?.Equals(other.Id, StringComparison.OrdinalIgnoreCase) ?? other.Id == null) &&
             (Name?.Equals(other.Name) ?? other.Name == null) &&
