@@ -379,8 +379,8 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 				switch (value)
 				{
 				    case MonoDropDownStyle.Simple:
-				        // Simple and DropDownList both make the entry read-only and unfocusable.
-				        // Only DropDown allows typing.
+				        // Simple and DropDownList both make the entry read-only; only DropDown allows typing. A list
+				        // takes the focus (its pick is written back when the focus leaves it).
 				        m_entry.IsEditable = false;
                         m_entry.CanFocus = false; 
 				        break;
@@ -390,7 +390,7 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 				        break;
 				    case MonoDropDownStyle.DropDownList:
 				        m_entry.IsEditable = false;
-                        m_entry.CanFocus = false; 
+                        m_entry.CanFocus = true; 
 				        break;
 				}
 				m_dropdownStyle = value;
@@ -788,6 +788,8 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
             // A new popup is built on every drop-down, and it shares the live item collection
             // instead of a copy. The sizes and the selection are set before Move and Run so that
             // HeightRequest and WidthRequest are available for the screen checks below.
+            if (m_entry.CanFocus)
+                m_entry.GrabFocus();
             m_listwindow = new PopupComboEditor();
             m_listwindow.Closed += PopupClosed;
             m_listwindow.Items = m_monoValueList.ValueListItems;

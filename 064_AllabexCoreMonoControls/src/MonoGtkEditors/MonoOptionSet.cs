@@ -1553,10 +1553,11 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 				if (ddList == null)
 					return;
 
-				int checkedIndex = this.CheckedIndex;
+				// The item showing the text is checked (a text bound to a data column shows the stored choice).
+				int checkedIndex = ddList.FindStringExact(value);
+				this.CheckedIndex = checkedIndex;
 
-				// With no item checked the control text is forced to empty. The checked index is
-				// written back so the text change cannot move the selection.
+				// With no item checked the control text is forced to empty.
 				base.Text = checkedIndex > -1 ? value : string.Empty;
 
 				this.ValueList.SelectedIndex = checkedIndex;
