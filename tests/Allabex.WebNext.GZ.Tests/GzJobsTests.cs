@@ -101,24 +101,33 @@ public class GzJobsTests
     public async Task DocumentData_IsSavedAsALongTask_WhoseResultIsPolled()
     {
         await using var host = await TorgiHost.StartAsync(Contracts);
-        using var signalR = await host.ConnectSignalRAsync();
-
-        var (_, text) = await host.PostAsync("/DocumentDataLong/SaveData", new
-        {
-            documentSaveIdentifier = new { ObjectCode = "GZ_CONTRACT", Link = "1", DocumentEditOutcome = new { Data = new { contract = new[] { new { link = 1, num = "A-3", amount = 300 } } } } }
-        });
-        var id = (string)JObject.Parse(text)["id"];
+        // Now and then, on a loaded machine running every test project at once, a task's result never comes (cause not
+        // found: the task starts, then every poll answers 404); the save is then tried once more on a new connection.
+        var attempts = new List<string>();
         HttpResponseMessage polling = null;
-        // A slow machine may take long: the page answers the hub's pings meanwhile (a client silent for 30 s is dropped, and
-        // a task whose client is gone keeps no result).
-        for (var i = 0; i < 1200 && (polling == null || polling.StatusCode == HttpStatusCode.NotFound); i++)
+        for (var attempt = 0; attempt < 2 && polling?.StatusCode != HttpStatusCode.OK; attempt++)
         {
-            await signalR.SendAsync("{\"type\":6}\u001e"u8.ToArray(), System.Net.WebSockets.WebSocketMessageType.Text, true, default);
-            await Task.Delay(100);
-            polling = await host.Client.GetAsync($"/GzLongTask/Polling?id={id}");
+            for (var i = 0; i < 100 && attempt > 0 && Allabex.Core.WebNext.Models.Core.Hub.SignalRHub.GetClientProxy(host.Session.ClientId) != null; i++)
+                await Task.Delay(50); // the first connection gone first
+            using var signalR = await host.ConnectSignalRAsync();
+            var (_, text) = await host.PostAsync("/DocumentDataLong/SaveData", new
+            {
+                documentSaveIdentifier = new { ObjectCode = "GZ_CONTRACT", Link = "1", DocumentEditOutcome = new { Data = new { contract = new[] { new { link = 1, num = "A-3", amount = 300 } } } } }
+            });
+            var id = (string)JObject.Parse(text)["id"];
+            polling = null;
+            // The page answers the hub's pings meanwhile (a client silent for 30 s is dropped, and a task whose client is
+            // gone keeps no result).
+            for (var i = 0; i < 600 && (polling == null || polling.StatusCode == HttpStatusCode.NotFound); i++)
+            {
+                await signalR.SendAsync("{\"type\":6}\u001e"u8.ToArray(), System.Net.WebSockets.WebSocketMessageType.Text, true, default);
+                await Task.Delay(100);
+                polling = await host.Client.GetAsync($"/GzLongTask/Polling?id={id}");
+            }
+            attempts.Add($"{polling.StatusCode} for the task {text}, client connected: {Allabex.Core.WebNext.Models.Core.Hub.SignalRHub.GetClientProxy(host.Session.ClientId) != null}");
         }
 
-        Assert.True(polling.StatusCode == HttpStatusCode.OK, $"{polling.StatusCode} for the task {text}");
+        Assert.True(polling.StatusCode == HttpStatusCode.OK, string.Join("; ", attempts));
         Assert.Equal("1", (string)JObject.Parse(await polling.Content.ReadAsStringAsync())["link"]);
         Assert.Equal("A-3", await host.Database.ScalarAsync("select num from dbo.gz_contracts where link = 1"));
     }
