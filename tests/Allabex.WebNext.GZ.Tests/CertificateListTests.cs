@@ -39,3 +39,28 @@ public class CertificateListTests
         Assert.Contains("Список NO_SUCH_LIST не найден", list);
     }
 }
+
+/// <summary>
+/// Rows checked on the client when the list is opened are the checked rows a later operation reads,
+/// whatever marks column the identifier's filter data names (088's ListProvider).
+/// </summary>
+public class CertificateListCheckedTests
+{
+    [Fact]
+    public async Task RowsCheckedWhenOpened_AreApproved()
+    {
+        await using var host = await TorgiHost.StartAsync("insert into dbo.user_certificates (user_name, cert_key) values ('ivanov', 'MII='), ('petrov', 'MII=')");
+
+        var (listStatus, list) = await host.PostAsync("/GzList/Init", new
+        {
+            identifier = new { ObjectCode = "USER_CERT", FilterData = new { ColumnChecked = "" } },
+            clientListId = "certs",
+            checkedOnClient = "[{\"user_name\":\"petrov\"}]"
+        });
+        var (status, text) = await host.PostAsync("/GzAdministrationCertificate/ApproveCert", new { cacheList = "certs" });
+
+        Assert.True(listStatus == 200, list);
+        Assert.True(status == 200, text);
+        Assert.Equal("new approved", await host.Database.ScalarAsync("select string_agg(state, ' ' order by link) from dbo.user_certificates"));
+    }
+}

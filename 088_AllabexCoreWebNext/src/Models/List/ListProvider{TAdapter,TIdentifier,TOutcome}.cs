@@ -66,7 +66,7 @@ public class ListProvider<TAdapter, TIdentifier, TOutcome>
     /// Loads the list of the identifier as <see cref="Init(TIdentifier,string,CancellationToken,IProgress{string})"/> does,
     /// then keeps only the rows of the client's filters (JSON [{property, value, operator}]: "like" finds the value in
     /// the column's text, else the text equals it; joined by "or" when filtersUnion says so, else by "and"), orders them
-    /// by sort and marks in the checked column (FilterData.ColumnChecked, else "checked") the rows whose columns equal
+    /// by sort and marks in the column "checked" (which the checked rows are read from) the rows whose columns equal
     /// an object of checkedOnClient (JSON [{"link":"5"}]). addInitParams and rou go with the request; the plain load
     /// takes none of them.
     /// </summary>
@@ -107,7 +107,7 @@ public class ListProvider<TAdapter, TIdentifier, TOutcome>
         if (!string.IsNullOrEmpty(checkedOnClient))
         {
             var checkedRows = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Dictionary<string, string>>>(checkedOnClient);
-            var columnChecked = identifier.FilterData?.ColumnChecked ?? "checked";
+            var columnChecked = CHECKED_COLUMN;
             if (!table.Columns.Contains(columnChecked))
                 table.Columns.Add(columnChecked, typeof(bool)).DefaultValue = false;
             foreach (DataRow row in table.Rows)
