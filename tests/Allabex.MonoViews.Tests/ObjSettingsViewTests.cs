@@ -141,5 +141,25 @@ namespace Allabex.MonoViews.Tests
                 Assert.Equal("5,7", ((ObjProperty)orgs.Property).Value);
             }
         }
+
+        // An administrator picks a user in the users' box: a value changed and applied becomes that user's own,
+        // the common one stays unset.
+        [Fact]
+        public void SettingChangedForAPickedUserIsTheUsersOwn()
+        {
+            using (var view = new ObjSettingsView())
+            {
+                OpenSettings(view);
+                var users = (Allabex.Core.MonoControls.MonoGtkEditors.MonoComboEditor)typeof(ObjSettingsView).GetField("cmbUsers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+                users.Value = 1;
+
+                view.SetValue(Setting(view, "COLOR"), "green");
+                ((MonoButton)typeof(ObjSettingsView).GetField("btnApply", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).PerformClick();
+
+                Assert.Equal("green", Run(m_db, "select dbo.get_val('DOC', 'COLOR', 1)"));
+                Assert.IsType<DBNull>(Run(m_db, "select dbo.get_val('DOC', 'COLOR', -1)"));
+                Assert.Equal("green", Bag(view).Properties.Single(spec => ((ObjProperty)spec.Property).Code == "COLOR" && ((ObjProperty)spec.Property).UserId == 1).DefaultValue);
+            }
+        }
     }
 }

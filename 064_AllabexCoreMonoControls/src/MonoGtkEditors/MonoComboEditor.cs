@@ -157,6 +157,9 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 
         public event EventHandler PopupDropDown;
 
+        private EventHandler m_valueChanged;
+        public override event EventHandler ValueChanged { add => m_valueChanged += value; remove => m_valueChanged -= value; }
+
         public event EventHandler SelectionChanged
         {
             // Handlers are kept in the Events list under a private static key rather than in a
@@ -969,6 +972,9 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 
 		protected internal virtual void FireSelectionChanged(EventArgs e)
 		{
+            // A pick is the combo's value changing: ValueChanged comes with SelectionChanged.
+            if (m_valueChanged != null)
+                m_valueChanged(this, e);
             EventHandler handler = (EventHandler)Events[EVENT_SELECTIONCHANGED];
             if (handler == null)
                 return;
