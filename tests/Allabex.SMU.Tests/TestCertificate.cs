@@ -44,6 +44,24 @@ namespace Allabex.SMU.Tests
         {
             CryptoConfig.AddAlgorithm(typeof(SHA256Managed), Gost3411Url);
             CryptoConfig.AddAlgorithm(typeof(RsaSha256Description), Gost3410Url);
+            // Mono now and then reads a key back from the PKCS#12 without its CRT parts ("Incomplete private
+            // key - missing CRT" at the first signature): such a certificate is made again.
+            for (var attempt = 1; ; attempt++)
+            {
+                var certificate = CreateOnce();
+                try
+                {
+                    ((RSA)certificate.PrivateKey).SignHash(new byte[32], HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+                    return certificate;
+                }
+                catch (CryptographicException) when (attempt < 5)
+                {
+                }
+            }
+        }
+
+        private static X509Certificate2 CreateOnce()
+        {
             // The key stays undisposed: on Mono the certificate read from the PKCS#12 shares it.
             var rsa = new RSACryptoServiceProvider(2048);
             var builder = new Mono.Security.X509.X509CertificateBuilder(3)
