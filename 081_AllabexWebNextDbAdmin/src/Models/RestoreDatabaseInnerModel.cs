@@ -1,0 +1,9 @@
+namespace Allabex.WebNext.DbAdmin.Models
+{
+    /// <summary>
+    /// Model of the database restore screen, which DbAdminModule registers; no part holds the screen or a caller of its members.
+    /// </summary>
+    public class RestoreDatabaseInnerModel
+    {
+    }
+}
