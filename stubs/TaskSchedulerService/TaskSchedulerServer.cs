@@ -1,16 +1,20 @@
 // Stands in for the outside task scheduler service that 053's RemoteTaskSchedulerAdapter calls. The task tree
 // starts empty (or from the nodes of the JSON file of the setting Tree) and is kept in memory; the login is the
 // settings Login/Password (default admin/admin). Calls other than sign-in need "Authorization: Bearer <token>".
+// The tasks are the task classes of the assembly files of the setting TaskAssemblies (TaskRunner); a task node runs
+// on perform and when one of its triggers falls due (scheduled and interval triggers, looked at every
+// TriggerCheckSeconds, default 10).
 //   POST api/auth/token {login,password}  -> TokenResponseModel (no token, code 401, on a wrong login)
 //   GET  api/tree                          -> TaskSchedulerTreeOutcome (JSON with type names)
 //   POST api/nodes        SaveNodesDataRequest -> adds new nodes, replaces nodes by link
 //   POST api/nodes/remove [links]          -> removes the nodes and their children
 //   POST api/nodes/category ChangeCategoryRequest -> moves the nodes
 //   POST api/triggers/add|remove TriggerRequest -> adds/replaces or removes a trigger of a node (by index, else the same trigger)
-//   POST api/tasks/{link}/perform          -> runs the task: sets its last run time and result, logs it
-//   GET  api/tasks/scheduled               -> codes of the tasks the service runs (setting Tasks, comma-separated)
+//   POST api/tasks/{link}/perform          -> runs the task: sets its last run time and result, logs it, answers its result text
+//   GET  api/tasks/scheduled               -> codes of the tasks the service holds
 //   GET  api/events, POST api/events/clean?taskLink= -> the event log
 using System.Collections.Concurrent;
+using System.Globalization;
 using Allabex.Services.Common.Models;
 using Allabex.TaskSchedulerService.Common.Requests;
 using Allabex.TaskSchedulerService.Common.Responses;
@@ -37,6 +41,47 @@ public static class TaskSchedulerServer
             : new List<NodeData>();
         var events = new List<TaskSchedulerEventObject>();
         var gate = new object();
+        var runner = new TaskRunner(app.Configuration.GetSection("TaskAssemblies").Get<string[]>(), new ServiceEnvironment(app.Environment), app.Configuration);
+        var started = DateTime.Now;
+
+        async Task<string> RunAsync(TaskNodeData task)
+        {
+            var time = DateTime.Now;
+            lock (gate)
+            {
+                task.LastResult = TaskResultType.Executing;
+                events.Add(new TaskSchedulerEventObject { Date = time, TaskLink = task.Link, TaskName = task.Name, Action = TaskAction.TaskStarted });
+            }
+            var (result, text) = await runner.RunAsync(task, app.Lifetime.ApplicationStopping);
+            lock (gate)
+            {
+                task.LastTime = time;
+                task.LastResult = result;
+                events.Add(new TaskSchedulerEventObject { Date = DateTime.Now, TaskLink = task.Link, TaskName = task.Name, Action = TaskAction.TaskCompleted, ResultText = text });
+            }
+            return text;
+        }
+
+        // Each look runs the enabled tasks with a trigger due since the last look, one after another.
+        async Task RunTriggersAsync(CancellationToken stopping)
+        {
+            var from = DateTime.Now;
+            using var timer = new PeriodicTimer(TimeSpan.FromSeconds(double.Parse(app.Configuration["TriggerCheckSeconds"] ?? "10", CultureInfo.InvariantCulture)));
+            while (await timer.WaitForNextTickAsync(stopping))
+            {
+                var now = DateTime.Now;
+                List<TaskNodeData> due;
+                lock (gate)
+                    due = nodes.OfType<TaskNodeData>().Where(task => task.Enabled && task.Triggers.Cast<object>().Any(trigger => TaskRunner.NextTime(trigger, task, from, started) <= now)).ToList();
+                foreach (var task in due)
+                    await RunAsync(task);
+                lock (gate)
+                    foreach (var task in nodes.OfType<TaskNodeData>())
+                        task.NextTime = task.Triggers.Cast<object>().Select(trigger => TaskRunner.NextTime(trigger, task, now, started)).DefaultIfEmpty(DateTime.MaxValue).Min();
+                from = now;
+            }
+        }
+        app.Lifetime.ApplicationStarted.Register(() => _ = RunTriggersAsync(app.Lifetime.ApplicationStopping).ContinueWith(_ => { }));
 
         async Task<T> Read<T>(HttpRequest request) =>
             JsonConvert.DeserializeObject<T>(await new StreamReader(request.Body).ReadToEndAsync(), Typed)!;
@@ -131,19 +176,14 @@ public static class TaskSchedulerServer
             });
         });
 
-        app.MapPost("/api/tasks/{link:int}/perform", (int link, HttpRequest request) => Locked(request, () =>
+        app.MapPost("/api/tasks/{link:int}/perform", async (int link, HttpRequest request) =>
         {
-            if (nodes.FirstOrDefault(n => n.Link == link) is not TaskNodeData task)
-                return Results.NotFound("Задача не найдена");
-            task.LastTime = DateTime.Now;
-            task.LastResult = TaskResultType.PerformedSuccess;
-            events.Add(new TaskSchedulerEventObject { Date = task.LastTime, TaskLink = link, TaskName = task.Name, Action = TaskAction.TaskStarted });
-            events.Add(new TaskSchedulerEventObject { Date = DateTime.Now, TaskLink = link, TaskName = task.Name, Action = TaskAction.TaskCompleted, ResultText = "Выполнено успешно" });
-            return Results.Text(task.Name + ": выполнено", "text/plain");
-        }));
+            TaskNodeData task = null;
+            var refused = Locked(request, () => (task = nodes.FirstOrDefault(n => n.Link == link) as TaskNodeData) == null ? Results.NotFound("Задача не найдена") : null);
+            return refused ?? Results.Text(await RunAsync(task), "text/plain");
+        });
 
-        app.MapGet("/api/tasks/scheduled", (HttpRequest request) => Locked(request, () =>
-            Results.Json((app.Configuration["Tasks"] ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))));
+        app.MapGet("/api/tasks/scheduled", (HttpRequest request) => Locked(request, () => Results.Json(runner.TaskIds)));
 
         app.MapGet("/api/events", (HttpRequest request) => Locked(request, () => Results.Text(JsonConvert.SerializeObject(events), "application/json")));
 
@@ -156,3 +196,8 @@ public static class TaskSchedulerServer
         return app;
     }
 }
+
+/// <summary>
+/// The environment of the service, an application on the ASP.NET Core stack, that the tasks which ask for one get.
+/// </summary>
+public sealed class ServiceEnvironment(IWebHostEnvironment environment) : Allabex.Webservice.Lib.BaseWebAppEnvironment(environment);

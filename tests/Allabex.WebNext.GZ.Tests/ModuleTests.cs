@@ -66,7 +66,7 @@ public class ModuleTests
             var task = JObject.Parse((await host.PostAsync("TaskScheduler/loadTask", new { CategoryLink = 10, TaskLink = 11 })).Text);
             var run = JObject.Parse((await host.PostAsync("TaskScheduler/ManualTaskRun", new { TaskLink = 11 })).Text);
 
-            Assert.Equal(("Ночные", "Выгрузка: выполнено"), ((string)loaded["categories"]![0]!["text"], (string)run["result"]));
+            Assert.Equal(("Ночные", "Задача EXPORT не найдена"), ((string)loaded["categories"]![0]!["text"], (string)run["result"]));
             Assert.Equal("EXPORT", (string)task["taskID"]);
         }
         finally

@@ -18,16 +18,21 @@ public sealed class TaskSchedulerSite : IAsyncDisposable
 
     public TestHost Host { get; private set; }
 
-    public static async Task<TaskSchedulerSite> StartAsync(params NodeData[] nodes)
+    public TestDatabase Database => m_db;
+
+    public static Task<TaskSchedulerSite> StartAsync(params NodeData[] nodes) => StartAsync([], [], [], nodes);
+
+    /// <summary>The site with the stand-in's and the host's further settings and the database made from the schema files.</summary>
+    public static async Task<TaskSchedulerSite> StartAsync(string[] serviceSettings, string[] hostSettings, string[] schemaFiles, params NodeData[] nodes)
     {
         var site = new TaskSchedulerSite();
         File.WriteAllText(site.m_tree, JsonConvert.SerializeObject(new TaskSchedulerTreeOutcome { Nodes = [.. nodes] },
             new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.All }));
-        site.Service = TaskSchedulerServiceStub.TaskSchedulerServer.Create(["--urls", "http://127.0.0.1:0", "--Tree", site.m_tree]);
+        site.Service = TaskSchedulerServiceStub.TaskSchedulerServer.Create(["--urls", "http://127.0.0.1:0", "--Tree", site.m_tree, .. serviceSettings]);
         await site.Service.StartAsync();
         // The session's data source carries the access token of a task run by hand.
-        site.m_db = await TestDatabase.CreateAsync();
-        site.Host = await TestHost.StartAsync(site.m_db, "--TaskScheduler:Url=" + site.Service.Urls.First());
+        site.m_db = await TestDatabase.CreateAsync(schemaFiles);
+        site.Host = await TestHost.StartAsync(site.m_db, ["--TaskScheduler:Url=" + site.Service.Urls.First(), .. hostSettings]);
         return site;
     }
 

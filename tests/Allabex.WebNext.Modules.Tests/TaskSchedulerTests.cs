@@ -31,7 +31,8 @@ public class TaskSchedulerTests : IAsyncLifetime
         Assert.Equal(("Ночные", 10), ((string)categories["categories"]![0]!["text"], (int)categories["categories"]![0]!["link"]));
         Assert.Equal("Ночные", (string)loaded["name"]);
         Assert.Equal(("EXPORT", "Выгрузка", true), ((string)tasks[0]["taskId"], (string)tasks[0]["name"], (bool)tasks[0]["allowPerformTask"]));
-        Assert.Equal("Выгрузка: выполнено", (string)run["result"]);
+        // the stand-in holds no task class of the code EXPORT: its run fails
+        Assert.Equal("Задача EXPORT не найдена", (string)run["result"]);
         Assert.Equal(["Задача запущена", "Задача завершена"], log.Select(e => (string)e["action"]));
     }
 

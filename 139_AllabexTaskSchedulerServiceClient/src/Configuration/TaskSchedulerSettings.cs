@@ -9,5 +9,8 @@ namespace Allabex.TaskSchedulerService.Client.Configuration
 
         /// <summary>Address of the service.</summary>
         public string Url { get; set; }
+
+        /// <summary>The assembly files of the tasks the service runs, for the application's list of task types (<see cref="Core.DomainModels.TaskScheduler.SchedulerTaskTypesProvider"/>).</summary>
+        public string[] TaskAssemblies { get; set; }
     }
 }

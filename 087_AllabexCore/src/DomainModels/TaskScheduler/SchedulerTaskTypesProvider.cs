@@ -13,6 +13,22 @@ namespace Allabex.Core.DomainModels.TaskScheduler
     {
         private readonly Lazy<Dictionary<string, Type>> m_types = new Lazy<Dictionary<string, Type>>(FindTypes);
 
+        public SchedulerTaskTypesProvider()
+        {
+        }
+
+        /// <summary>
+        /// Also the task classes of <paramref name="taskAssemblies"/>, assembly files by their path or their name in the
+        /// application's folder (their dependencies are read beside them): they are loaded and the classes listed at
+        /// once, so the classes of the tasks' settings are known before a task is read.
+        /// </summary>
+        public SchedulerTaskTypesProvider(IEnumerable<string> taskAssemblies)
+        {
+            foreach (var file in taskAssemblies ?? Enumerable.Empty<string>())
+                Assembly.LoadFrom(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file));
+            _ = m_types.Value;
+        }
+
         /// <summary>
         /// The class of the task with this code.
         /// </summary>
