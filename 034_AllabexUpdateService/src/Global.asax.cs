@@ -25,7 +25,7 @@ namespace Allabex.UpdateService
             }
             else
             {
-                var logFileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"App_Data\LOGS\updateservice.log");
+                var logFileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "App_Data", "LOGS", "updateservice.log");
                 logger = FileLogger.CreateLogger(logFileName, FileLogger.LayoutPattern);
             }
 

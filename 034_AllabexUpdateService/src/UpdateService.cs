@@ -326,9 +326,11 @@ namespace Allabex.UpdateService
 		public void SetupVersionPackage(string appName, string version, Stream inputStream)
 		{
 			// The package is first saved as a temporary zip and only then unpacked. Unpacking
-			// reads that file, so the order cannot be swapped.
+			// reads that file, so the order cannot be swapped; the zip is removed after it, so the
+			// version stands as its folder alone and a deleted version is gone.
 			var tempZipFileName = fileAdapter.SaveVersion(UpdatesDir, appName, version, inputStream, true);
 			fileAdapter.UnzipVersion(UpdatesDir, appName, version, new FileInfo(tempZipFileName), true);
+			File.Delete(tempZipFileName);
 		}
 
 		/// <summary>

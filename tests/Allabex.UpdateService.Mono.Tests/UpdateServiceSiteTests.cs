@@ -2,7 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Net.Sockets;
 using System.Text;
+using SystemWebHost;
 using Xunit;
 
 namespace Allabex.UpdateService.Mono.Tests
@@ -10,25 +16,40 @@ namespace Allabex.UpdateService.Mono.Tests
     /// <summary>
     /// A site folder of the System.Web update service (034) as it is deployed: Global.asax,
     /// web.config with the service's settings, handlers and forms authentication, and
-    /// the storage App_Data/UPDATES with App/1.0.0.0/a.txt; served in process by SiteHost.
+    /// the storage App_Data/UPDATES with App/1.0.0.0/a.txt; served by the web server stand-in
+    /// (stubs/SystemWebHost) over HTTP, and in process through its SiteHost.
     /// </summary>
     public sealed class SiteFixture : IDisposable
     {
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "us034-" + Guid.NewGuid().ToString("N"));
-        public readonly SiteHost Host;
+        public readonly WebServer Server;
 
-        public SiteFixture()
+        public SiteFixture() : this(false)
+        {
+        }
+
+        /// <summary>
+        /// shipped: the site folder 034 ships (its web.config and Global.asax as they are), else the tests' settings.
+        /// </summary>
+        internal SiteFixture(bool shipped)
         {
             Directory.CreateDirectory(Path.Combine(Dir, "bin"));
-            foreach (var dll in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
-                File.Copy(dll, Path.Combine(Dir, "bin", Path.GetFileName(dll)));
+            foreach (var file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll").Concat(new[] { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemWebHost.exe") }))
+                File.Copy(file, Path.Combine(Dir, "bin", Path.GetFileName(file)));
             Directory.CreateDirectory(Path.Combine(Dir, "App_Data", "UPDATES", "App", "1.0.0.0"));
             File.WriteAllText(Path.Combine(Dir, "App_Data", "UPDATES", "App", "1.0.0.0", "a.txt"), "hello world");
-            File.WriteAllText(Path.Combine(Dir, "Global.asax"), "<%@ Application Inherits=\"Allabex.UpdateService.WebApplication\" Language=\"C#\" %>");
-            // Mono's WebConfigurationManager ignores the file name of a mapped directory
-            // (VirtualDirectoryMapping.ConfigFileBaseName) and reads its web.config, so under Mono the
-            // settings that updateservice.config holds on Windows are read from web.config.
-            File.WriteAllText(Path.Combine(Dir, "web.config"), @"<configuration><appSettings>
+            if (shipped)
+            {
+                foreach (var file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "site034")))
+                    File.Copy(file, Path.Combine(Dir, Path.GetFileName(file)));
+            }
+            else
+            {
+                File.WriteAllText(Path.Combine(Dir, "Global.asax"), "<%@ Application Inherits=\"Allabex.UpdateService.WebApplication\" Language=\"C#\" %>");
+                // Mono's WebConfigurationManager ignores the file name of a mapped directory
+                // (VirtualDirectoryMapping.ConfigFileBaseName) and reads its web.config, so under Mono the
+                // settings that updateservice.config holds on Windows are read from web.config.
+                File.WriteAllText(Path.Combine(Dir, "web.config"), @"<configuration><appSettings>
   <add key=""Storage.Location"" value=""" + Path.Combine(Dir, "App_Data", "UPDATES") + @""" />
   <add key=""Authorization.Basic"" value=""yes"" />
   <add key=""Authorization.Credentials"" value=""UserName=user;Password=pw"" />
@@ -45,10 +66,20 @@ namespace Allabex.UpdateService.Mono.Tests
     <add verb=""*"" path=""updateservice.ashx"" type=""Allabex.UpdateService.ServiceRouter, Allabex.UpdateService"" />
     <add verb=""*"" path=""sm.ashx"" type=""Allabex.UpdateService.ServiceMonitorHandler, Allabex.UpdateService"" />
   </httpHandlers></system.web></configuration>");
+            }
             // ASP.NET restarts an application whose web.config or Global.asax changes, so the files
             // settle before it starts.
             System.Threading.Thread.Sleep(2000);
-            Host = SiteHost.Create(Dir);
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Server = new WebServer(Dir, "127.0.0.1", port);
+        }
+
+        public SiteHost Host
+        {
+            get { return Server.Host; }
         }
 
         public SiteHost.Response Post(string path, string form, params string[] headers)
@@ -61,7 +92,7 @@ namespace Allabex.UpdateService.Mono.Tests
 
         public void Dispose()
         {
-            Host.Stop();
+            Server.Dispose();
             // The application's domain lets go of its folder (logs, temp files) as it unloads.
             for (int attempt = 1; ; attempt++)
             {
@@ -96,6 +127,45 @@ namespace Allabex.UpdateService.Mono.Tests
             string files = site.Post("/updateservice.ashx/GetFiles", "appName=App&version=1.0.0.0&calcChecksum=true", User).Text;
             Assert.Contains("\"RelativeName\":\"a.txt\"", files);
             Assert.Contains("\"Checksum\":\"5eb63bbbe01eeed093cb22bb8f5acdc3\"", files);
+        }
+
+        /// <summary>
+        /// The site folder 034 ships, served over HTTP by the web server stand-in as its README command starts it: the
+        /// administrator's version packages are listed and served, and a deleted one is gone (its zip was kept and listed).
+        /// </summary>
+        [Fact]
+        public void ShippedSite_TakesServesAndDeletesVersionsOverHttp()
+        {
+            using (var shipped = new SiteFixture(true))
+            using (var client = new HttpClient { BaseAddress = new Uri(shipped.Server.Prefix) })
+            {
+                var wrong = client.PostAsync("updateservice.ashx/Admin/Login", Form("userName=admin&password=bad")).Result;
+                Assert.Equal(HttpStatusCode.Forbidden, wrong.StatusCode);
+                Assert.Contains("Осталось попыток: 2", wrong.Content.ReadAsStringAsync().Result);
+                Assert.Equal(HttpStatusCode.OK, client.PostAsync("updateservice.ashx/Admin/Login", Form("userName=admin&password=admin")).Result.StatusCode);
+                foreach (var version in new[] { "2.0.0.0", "2.1.0.0" })
+                {
+                    var package = new MemoryStream();
+                    using (var zip = new ZipArchive(package, ZipArchiveMode.Create, true))
+                    using (var writer = new StreamWriter(zip.CreateEntry(version + "/b.txt").Open()))
+                        writer.Write(version);
+                    var content = new ByteArrayContent(package.ToArray());
+                    content.Headers.ContentType = new MediaTypeHeaderValue("application/zip");
+                    Assert.Equal(HttpStatusCode.OK, client.PostAsync("updateservice.ashx/Admin/UploadVersion?appName=App&version=" + version, content).Result.StatusCode);
+                }
+                Assert.Equal(HttpStatusCode.OK, client.PostAsync("updateservice.ashx/Admin/DeleteVersion", Form("appName=App&version=2.0.0.0")).Result.StatusCode);
+
+                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("update:update")));
+                Assert.Equal("[\"1.0.0.0\",\"2.1.0.0\"]", client.PostAsync("updateservice.ashx/GetVersionNames", Form("appName=App")).Result.Content.ReadAsStringAsync().Result);
+                var served = client.PostAsync("updateservice.ashx/DownloadVersion", Form("appName=App&version=2.1.0.0")).Result.Content.ReadAsByteArrayAsync().Result;
+                using (var zip = new ZipArchive(new MemoryStream(served)))
+                    Assert.Equal("2.1.0.0", new StreamReader(zip.GetEntry("2.1.0.0/b.txt").Open()).ReadToEnd());
+            }
+        }
+
+        private static HttpContent Form(string form)
+        {
+            return new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded");
         }
 
         [Fact]

@@ -76,7 +76,8 @@ public class UpdateServiceTests : IClassFixture<UpdateServiceHost>
         Assert.Equal("345", client.GetStringAsync("api/DownloadFilePart?appName=App&version=1.0.0.0&fileName=sub/b.txt&beginByte=3&endByte=5").Result);
         var package = client.GetAsync("api/DownloadVersion?appName=App&version=1.0.0.0").Result;
         using var zip = new ZipArchive(new MemoryStream(package.Content.ReadAsByteArrayAsync().Result));
-        Assert.Equal("0123456789", new StreamReader(zip.GetEntry("sub/b.txt").Open()).ReadToEnd());
+        // the version's folder, as a version package is unpacked into its application's folder
+        Assert.Equal("0123456789", new StreamReader(zip.GetEntry("1.0.0.0/sub/b.txt").Open()).ReadToEnd());
     }
 
     [Fact]
@@ -162,7 +163,6 @@ public class UpdateServiceTests : IClassFixture<UpdateServiceHost>
         service.SetupVersionPackage("Pkg", "3.0", package);
         Assert.Equal(new[] { "3.0" }, service.GetVersionNames("Pkg"));
         Assert.Equal("news", Encoding.UTF8.GetString(service.GetVersionHistory("Pkg", "3.0").FileContent));
-        service.DeleteVersion("Pkg", "3.0");
         service.DeleteVersion("Pkg", "3.0");
         Assert.Empty(service.GetVersionNames("Pkg"));
         service.DeleteApp("Pkg");

@@ -106,7 +106,7 @@ namespace Allabex.UpdateService.Configuration
                 if (result.Contains(Path.VolumeSeparatorChar) || result.StartsWith(@"\\"))
                     return result;
 
-                return string.IsNullOrWhiteSpace(result) ? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "App_Data\\UPDATES") : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, result);
+                return string.IsNullOrWhiteSpace(result) ? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "App_Data", "UPDATES") : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, result);
             }
         }
 

@@ -217,12 +217,14 @@ namespace Allabex.UpdateService
 		}
 
 		/// <summary>
-		/// The package is first saved as the version zip and then unpacked from that file.
+		/// The package is first saved as a temporary zip, unpacked from that file, then removed, so
+		/// the version stands as its folder alone and a deleted version is gone.
 		/// </summary>
 		public void SetupVersionPackage(string appName, string version, Stream inputStream)
 		{
 			var zipFileName = fileAdapter.SaveVersion(UpdatesDir, appName, version, inputStream, true);
 			fileAdapter.UnzipVersion(UpdatesDir, appName, version, new FileInfo(zipFileName), true);
+			File.Delete(zipFileName);
 		}
 
 		public void LockFiles(string appName, string version)

@@ -188,7 +188,7 @@ public class FileAdapter : IDisposable
             var allFiles = versionDir!.EnumerateFiles("*.*", SearchOption.AllDirectories);
             foreach (var file in allFiles)
             {
-                var entryName = file.FullName.Replace(versionDir.FullName, "").TrimStart(new[] { '/', '\\' });
+                var entryName = version + "/" + file.FullName.Replace(versionDir.FullName, "").TrimStart(new[] { '/', '\\' });
                 var _ = zipArchive.CreateEntryFromFile(file.FullName, entryName, CompressionLevel.NoCompression);
             }
 

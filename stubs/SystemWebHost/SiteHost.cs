@@ -5,12 +5,11 @@ using System.Text;
 using System.Web;
 using System.Web.Hosting;
 
-namespace Allabex.UpdateService.Mono.Tests
+namespace SystemWebHost
 {
     /// <summary>
-    /// Runs the System.Web update service (034) the way xsp does: an ASP.NET application domain over
-    /// a site folder (Global.asax, web.config, updateservice.config, bin) that takes requests
-    /// through HttpRuntime.
+    /// Stand-in for the web server's part (xsp): an ASP.NET application domain over a site folder
+    /// (Global.asax, web.config, bin holding this program's assembly) that takes requests through HttpRuntime.
     /// </summary>
     public sealed class SiteHost : MarshalByRefObject
     {
@@ -82,6 +81,16 @@ namespace Allabex.UpdateService.Mono.Tests
             public override string GetUriPath() { return path; }
             public override string GetLocalAddress() { return "127.0.0.1"; }
             public override string GetRemoteAddress() { return "127.0.0.1"; }
+
+            /// <summary>
+            /// The port the client reached (its Host header), which the addresses an answer names (the WSDL's) take.
+            /// </summary>
+            public override int GetLocalPort()
+            {
+                string host;
+                int port;
+                return headers.TryGetValue("Host", out host) && int.TryParse(host.Substring(host.LastIndexOf(':') + 1), out port) ? port : base.GetLocalPort();
+            }
             public override byte[] GetPreloadedEntityBody() { return body; }
             public override bool IsEntireEntityBodyIsPreloaded() { return true; }
 

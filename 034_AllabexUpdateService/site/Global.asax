@@ -1,0 +1,1 @@
+<%@ Application Inherits="Allabex.UpdateService.WebApplication" Language="C#" %>
