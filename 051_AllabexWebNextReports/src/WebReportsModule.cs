@@ -77,6 +77,16 @@ public class WebReportsModule : Module
         builder.RegisterType<SettingsAdapter>().AsSelf().InstancePerLifetimeScope().IfNotRegistered(typeof(SettingsAdapter));
         builder.RegisterType<BusinessPeriodProvider>().AsSelf().InstancePerLifetimeScope().IfNotRegistered(typeof(BusinessPeriodProvider));
 
+        // Report editing (ReportEdit, MKS): the feedback reports saved for documents, the files saved to
+        // the document storage, the editor pages, and what the two controllers take from the web core.
+        builder.RegisterType<ReportEditAdapter>().AsSelf().InstancePerLifetimeScope();
+        builder.RegisterType<ReportEditModel>().AsSelf();
+        builder.RegisterType<PrimaryServiceModel>().AsSelf();
+        builder.RegisterType<ReportHelpModel>().As<IReportHelpModel>();
+        builder.RegisterType<RazorViewRenderer>().As<IRazorViewRenderer>().SingleInstance();
+        builder.RegisterType<Allabex.Archiver.Engines.SharpZipLib.SharpZipLibArchiver>().AsSelf().SingleInstance().IfNotRegistered(typeof(Allabex.Archiver.Engines.SharpZipLib.SharpZipLibArchiver));
+        builder.RegisterType<ImagesLoaderProvider>().AsSelf().InstancePerLifetimeScope().IfNotRegistered(typeof(ImagesLoaderProvider));
+
         builder.RegisterType<MksPdfService>().As<IPdfService>().SingleInstance();
         // The drawing captcha and stamp generators over 045's defaults (an empty image, a blank stamp).
         builder.RegisterType<SkiaCaptchaGenerator>().As<WebNextCore::Allabex.WebNext.Core.Services.CaptchaGenerator.ICaptchaGenerator>().SingleInstance();

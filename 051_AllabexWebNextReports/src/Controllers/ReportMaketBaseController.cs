@@ -5,21 +5,14 @@ using System.Threading.Tasks;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.Exceptions;
 using Allabex.Core.WebNext.Controllers;
-using Allabex.Json.Helpers;
 using Allabex.Core.WebNext.Models.Cache;
-using Allabex.Core.WebNext.Models.Providers.SearchProviders;
 using Allabex.Core.WebNext.Models.Utils;
-using Allabex.Core.WebNext.Models.XmlReading;
-using Allabex.Core.WebNext.Models.XmlReading.PostProcessor;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.Core.Data;
 using Allabex.Reports.DomainObjects.Adapters;
 using Allabex.Core.WebNext.Models.Providers;
 using Allabex.Core.DomainObjects.Report;
 using Allabex.Reports.DomainObjects;
-using Allabex.Core.WebNext.Models.Client;
-using Allabex.Reports.DomainObjects.DxProperty;
-using Allabex.Reports.Json.Builders.DxFilters;
 
 namespace Allabex.WebNext.Reports.Controllers
 {

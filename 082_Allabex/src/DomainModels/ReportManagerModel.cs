@@ -2,6 +2,8 @@ using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Core.DomainModels.Abstract;
+using Allabex.Core.DomainObjects;
+using Allabex.Reports.DomainObjects.ReportManager;
 
 namespace Allabex.Reports.DomainModels
 {
@@ -36,6 +38,28 @@ namespace Allabex.Reports.DomainModels
                 return string.Empty;
             }
             return target;
+        }
+
+        /// <summary>
+        /// The arguments of saving a print's result with its document: the document, object and variant
+        /// it was made for and its notes (joined by lines). The file is set by the caller. The error is
+        /// null (nothing is missing).
+        /// </summary>
+        public static PrimaryServiceReportArguments FillPrimaryServiceReportArguments(PrintResultData resultData, out string error)
+        {
+            error = null;
+            var input = resultData.InputParams ?? new ReportTaskParameters();
+            return new PrimaryServiceReportArguments
+            {
+                DocumentCode = input.DocumentCode,
+                DocumentLink = input.DocumentLink,
+                DocumentName = input.RealDocumentName ?? input.DocumentName,
+                ObjectCode = input.ObjectCode,
+                VariantLink = input.VariantLink,
+                VariantName = input.VariantName,
+                NoteDate = input.DateInfo,
+                Note = resultData.OutputParams?.Notes == null ? null : string.Join("\n", resultData.OutputParams.Notes)
+            };
         }
     }
 }

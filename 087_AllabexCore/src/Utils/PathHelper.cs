@@ -135,6 +135,25 @@ namespace Allabex.Core.Utils
         }
 
         /// <summary>
+        /// Deletes the file; whether it is gone (one that cannot be deleted, still open say, stays).
+        /// </summary>
+        public static System.Threading.Tasks.Task<bool> TryDeleteFileAsync(string path)
+        {
+            return System.Threading.Tasks.Task.Run(() =>
+            {
+                try
+                {
+                    DeleteFile(path);
+                    return true;
+                }
+                catch (System.Exception e) when (e is System.IO.IOException || e is System.UnauthorizedAccessException)
+                {
+                    return false;
+                }
+            });
+        }
+
+        /// <summary>
         /// Moves (renames) the file to <paramref name="newFileName"/>; a file that stands there already is replaced.
         /// </summary>
         public static void RenameFile(string fileName, string newFileName)

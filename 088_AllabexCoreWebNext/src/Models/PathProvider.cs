@@ -114,6 +114,17 @@ public class PathProvider
     }
 
     /// <summary>
+    /// The user's own folder of kept files (saved copies of edited documents, templates opened for
+    /// editing): under <see cref="PhysicalPath"/>, "temp/Users/&lt;user id&gt;"; made when missing.
+    /// </summary>
+    public static string UserPhysical(UserSession user)
+    {
+        var folder = Path.Combine(PhysicalPath, "temp", "Users", user.Id.ToString());
+        Directory.CreateDirectory(folder);
+        return folder;
+    }
+
+    /// <summary>
     /// The user's folder of uploaded and prepared files (under <see cref="PhysicalPath"/>, "temp/Uploads/&lt;user id&gt;"), made when missing.
     /// </summary>
     public static string GetUserPhysicalToUploads(UserSession user)

@@ -21,5 +21,15 @@ namespace Allabex.Reports.DomainObjects.ReportManager
         /// Paths of the result files in the upload storage ("UPLOAD...").
         /// </summary>
         public List<string> ResultFiles { get; set; } = new List<string>();
+
+        /// <summary>
+        /// What the reports were made for (the document, its object and variant).
+        /// </summary>
+        public ReportTaskParameters InputParams { get; set; }
+
+        /// <summary>
+        /// The files made to be saved with the document.
+        /// </summary>
+        public PrintResultOutputParams OutputParams { get; set; }
     }
 }

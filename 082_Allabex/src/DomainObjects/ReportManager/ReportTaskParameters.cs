@@ -85,5 +85,17 @@ namespace Allabex.Reports.DomainObjects.ReportManager
         /// Signatures of the document, for its stamp.
         /// </summary>
         public List<CertInfo> Certs { get; set; }
+
+        public string DocumentLink { get; set; }
+
+        public string OriginalCode { get; set; }
+
+        public string ReportCode { get; set; }
+
+        public int? SvodReportLink { get; set; }
+
+        public int? ReportLink { get; set; }
+
+        public string DateInfo { get; set; }
     }
 }

@@ -39,5 +39,10 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         /// Whether the report is a layout (maket) kept as XML.
         /// </summary>
         public bool IsXMLReport { get; set; }
+
+        /// <summary>
+        /// The code the report was opened with (its object code when it is loaded).
+        /// </summary>
+        public string InitCode { get; set; }
     }
 }

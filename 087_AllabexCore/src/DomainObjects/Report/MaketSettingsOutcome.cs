@@ -19,5 +19,10 @@ namespace Allabex.Core.DomainObjects.Report
         /// The user's variant of the layout: its settings and the other databases it takes data from.
         /// </summary>
         public ReportObjectUser ReportObjectUser { get; set; }
+
+        /// <summary>
+        /// The report's structure as its layout is designed on; null when only the user's part was loaded.
+        /// </summary>
+        public ReportObjectStruct ReportObjectStruct { get; set; }
     }
 }

@@ -6,5 +6,7 @@ public enum DocumentFormat
 {
     PlainText,
     Rtf,
-    OpenXml
+    OpenXml,
+    Html,
+    OpenDocument
 }
