@@ -151,7 +151,7 @@ public partial class EodTests : IAsyncLifetime
             for (var i = 0; i < 300 && await m_db.ScalarAsync("select content from dbo.eod_documents where link = '301'") == null; i++)
                 await Task.Delay(100);
 
-            Assert.Equal(2L, await m_db.ScalarAsync("select count(*) from dbo.eod_holidays where kind = 'S'"));
+            Assert.True(2L.Equals(await m_db.ScalarAsync("select count(*) from dbo.eod_holidays where kind = 'S'")), loaded.ToString());
             Assert.StartsWith("<p>Загружен календарь за 2025: выходных и праздничных дней 38, сокращенных дней 2", (string)loaded["htmlResult"]!["htmlBody"]);
             Assert.False(string.IsNullOrEmpty((string)started["sessionId"]));
             Assert.Equal("<pay n=\"301\"/>", await m_db.ScalarAsync("select content from dbo.eod_documents where link = '301'"));

@@ -45,48 +45,49 @@ public abstract class BaseRpcClient
         using var linkedCts = timeoutCts == null ? null : CancellationTokenSource.CreateLinkedTokenSource(timeoutCts.Token, cancellationToken);
         var token = linkedCts?.Token ?? cancellationToken;
 
-        await using var channel = await m_brokerProvider.GetChannelAsync(token);
-
-        var correlationId = Guid.NewGuid().ToString();
-        var completed = new TaskCompletionSource<TResponse>(TaskCreationOptions.RunContinuationsAsynchronously);
-
-        // The reply queue is consumed before publishing, as the direct reply-to queue requires.
-        await channel.ConsumeAsync(replyTo, (_, context, _) =>
-        {
-            if (context.CorrelationId == correlationId)
-            {
-                try
-                {
-                    completed.TrySetResult(JsonSerializer.Deserialize<TResponse>(context.Body.Span));
-                }
-                catch (Exception ex)
-                {
-                    completed.TrySetException(ex);
-                }
-            }
-            return Task.CompletedTask;
-        }, autoAck: true, cancellationToken: token);
-
-        var headers = new Dictionary<string, object>();
-        if (user != null)
-        {
-            headers["x-user-name"] = Encoding.UTF8.GetBytes(user.UserName ?? string.Empty);
-            headers["x-server-name"] = Encoding.UTF8.GetBytes(user.ServerName ?? string.Empty);
-            headers["x-database-name"] = Encoding.UTF8.GetBytes(user.DatabaseName ?? string.Empty);
-        }
-
-        var properties = new MessageProperties
-        {
-            CorrelationId = correlationId,
-            ReplyTo = replyTo,
-            Headers = headers
-        };
-
-        await channel.PublishAsync(exchangeName, routingKey, request, properties, token);
-
-        await using var registration = token.Register(() => completed.TrySetCanceled(token));
+        // The timeout covers the whole call, the channel's opening as well as the wait for the reply.
         try
         {
+            await using var channel = await m_brokerProvider.GetChannelAsync(token);
+
+            var correlationId = Guid.NewGuid().ToString();
+            var completed = new TaskCompletionSource<TResponse>(TaskCreationOptions.RunContinuationsAsynchronously);
+
+            // The reply queue is consumed before publishing, as the direct reply-to queue requires.
+            await channel.ConsumeAsync(replyTo, (_, context, _) =>
+            {
+                if (context.CorrelationId == correlationId)
+                {
+                    try
+                    {
+                        completed.TrySetResult(JsonSerializer.Deserialize<TResponse>(context.Body.Span));
+                    }
+                    catch (Exception ex)
+                    {
+                        completed.TrySetException(ex);
+                    }
+                }
+                return Task.CompletedTask;
+            }, autoAck: true, cancellationToken: token);
+
+            var headers = new Dictionary<string, object>();
+            if (user != null)
+            {
+                headers["x-user-name"] = Encoding.UTF8.GetBytes(user.UserName ?? string.Empty);
+                headers["x-server-name"] = Encoding.UTF8.GetBytes(user.ServerName ?? string.Empty);
+                headers["x-database-name"] = Encoding.UTF8.GetBytes(user.DatabaseName ?? string.Empty);
+            }
+
+            var properties = new MessageProperties
+            {
+                CorrelationId = correlationId,
+                ReplyTo = replyTo,
+                Headers = headers
+            };
+
+            await channel.PublishAsync(exchangeName, routingKey, request, properties, token);
+
+            await using var registration = token.Register(() => completed.TrySetCanceled(token));
             return await completed.Task;
         }
         catch (OperationCanceledException ex) when (timeoutCts != null && timeoutCts.IsCancellationRequested)
