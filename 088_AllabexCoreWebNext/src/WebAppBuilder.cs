@@ -115,7 +115,9 @@ public class WebAppBuilder : BaseWebAppBuilder
         services.AddSingleton<Allabex.Services.Common.SslPolicy.IServerCertificateValidator, Allabex.Services.Common.SslPolicy.ServerCertificateValidator>();
 
         services.AddSignalR();
-        services.AddControllersWithViews()
+        // The actions ask for a signed-in user by API_MIXED (ApiMixedPolicyConvention): checked after the application's
+        // middleware, which signs in its own users (Poib).
+        services.AddControllersWithViews(options => options.Conventions.Add(new ApiMixedPolicyConvention()))
             .AddNewtonsoftJson()
             .ConfigureApplicationPartManager(manager => AddModuleParts(manager, GetType().Assembly));
 

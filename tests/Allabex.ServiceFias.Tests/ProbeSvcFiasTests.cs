@@ -86,4 +86,27 @@ public class ProbeSvcFiasTests(FiasFixture fx)
             Scalar(admin, $"drop database {name} with (force)");
         }
     }
+
+    // a ФИАС load runs no follow-up query of the ГАР format: it logs no error (the ГАР parameter tables were cleared on every load)
+    [Fact]
+    public async Task FiasLoad_LogsNoError()
+    {
+        var logger = new ErrorLogger();
+        await using (var db = DataProvider.GetDbClient(fx.FiasCs))
+            await new LoadXml(logger, fx.Factory.Services.GetRequiredService<ServiceFiasOptions>())
+                .LoadingServerAsync(db, new FiasFormat(), Enumerable.Empty<LoadXml.LoadXmlFile>, false, default);
+        Assert.Empty(logger.Errors);
+    }
+
+    private sealed class ErrorLogger : Microsoft.Extensions.Logging.ILogger<LoadXml>
+    {
+        public List<string> Errors { get; } = [];
+        public IDisposable BeginScope<TState>(TState state) where TState : notnull => null;
+        public bool IsEnabled(Microsoft.Extensions.Logging.LogLevel logLevel) => true;
+        public void Log<TState>(Microsoft.Extensions.Logging.LogLevel logLevel, Microsoft.Extensions.Logging.EventId eventId, TState state, Exception exception, Func<TState, Exception, string> formatter)
+        {
+            if (logLevel >= Microsoft.Extensions.Logging.LogLevel.Error)
+                Errors.Add(formatter(state, exception) + exception?.Message);
+        }
+    }
 }

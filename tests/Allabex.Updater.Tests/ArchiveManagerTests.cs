@@ -45,6 +45,38 @@ namespace Allabex.Updater.Tests
 			}
 		}
 
+		// «Удалить» answered «Да» deletes the chosen version's folder, and its row leaves the list (it stayed until the window was opened again: mended).
+		[Fact]
+		public void ArchiveManager_DeletedVersionLeavesTheList()
+		{
+			MonoApplication.Init();
+			GtkSynchronizationContext.MainThreadSynchronizationContext = new GtkSynchronizationContext();
+			using (var dir = new TempDir())
+			{
+				foreach (string version in new[] { "1.0.0.0", "1.1.0.0" })
+					dir.Write(Path.Combine(AppUpdateConstants.ArchiveFolderName, version, Path.GetFileName(AppHostInfo.ExecutableFile)), version);
+				var appInfo = new AppInfo(Path.Combine(dir.Path, "App.exe")) { AppConfigFilePath = Path.Combine(dir.Path, "App.exe.config") };
+				using (var form = new FormArchiveManager(appInfo, null))
+				{
+					form.Show();
+					var grid = (MonoGridControl)Field(form, "gridArchive");
+					grid.ActiveRow = grid.Rows[1];
+					GLib.Timeout.Add(200, () =>
+					{
+						var box = Gtk.Window.ListToplevels().OfType<Gtk.Dialog>().FirstOrDefault(w => w.Visible && w.Title == "Внимание!");
+						if (box == null)
+							return true;
+						box.Respond(6); // «Да»
+						return false;
+					});
+					((MonoButton)Field(form, "btnDelete")).PerformClick();
+
+					Assert.False(Directory.Exists(Path.Combine(dir.Path, AppUpdateConstants.ArchiveFolderName, "1.0.0.0")));
+					Assert.Equal(new[] { "1.1.0.0" }, grid.Rows.Cast<MonoGridRow>().Select(r => (string)r.GetCellValue("Name")));
+				}
+			}
+		}
+
 		private static object Field(object form, string name)
 		{
 			return typeof(FormArchiveManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);

@@ -26,4 +26,19 @@ public class HostTests
         Assert.Equal(("127.0.0.1", "gz"), (settings.Server, settings.DataBase));
         Assert.Null(profiles("nosuch"));
     }
+
+    /// <summary>
+    /// A request with no session (no sign-in cookie, no Poib header) is refused with 401; an action marked open (the captcha before sign-in) answers.
+    /// </summary>
+    [Fact]
+    public async Task Request_WithNoSession_IsRefused_AnOpenActionAnswers()
+    {
+        await using var host = await TorgiHost.StartAsync();
+        using var client = new HttpClient { BaseAddress = host.Client.BaseAddress };
+
+        var refused = await client.PostAsync("/GzWidget/LoadSettings", new StringContent("{}", System.Text.Encoding.UTF8, "application/json"));
+        var open = await client.PostAsync("/Captcha/GetCaptcha", new StringContent("{\"Login\":\"ivanov\"}", System.Text.Encoding.UTF8, "application/json"));
+
+        Assert.Equal((System.Net.HttpStatusCode.Unauthorized, System.Net.HttpStatusCode.OK), (refused.StatusCode, open.StatusCode));
+    }
 }

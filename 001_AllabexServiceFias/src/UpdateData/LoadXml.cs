@@ -291,7 +291,9 @@ public class LoadXml
             await ExecuteNonQueryInfiniteSafeAsync(dbClient, query, ct).ConfigureAwait(false);
         }
 
-        await ClearParamsTablesAsync(dbClient, ct).ConfigureAwait(false);
+        // The parameter tables are the ГАР format's (ФИАС has none).
+        if (format.FormatType == FiasType.Gar)
+            await ClearParamsTablesAsync(dbClient, ct).ConfigureAwait(false);
     }
 
     /// <summary>

@@ -34,7 +34,7 @@ namespace Allabex.WebNext.GZ.Models
         private readonly IImagesListProvider m_imagesListProvider;
         private readonly HtmlReportAdapter m_htmlReportAdapter;
         private readonly GzPrimaryFilesAdapter m_gzPrimaryFilesAdapter;
-        private readonly PrintGenerator m_printGenerator;
+        private PrintGenerator m_printGenerator;
         private readonly string m_reportPath;
 
         public DocumentationGeneratorOutcome Outcome { get; set; }
@@ -256,6 +256,8 @@ namespace Allabex.WebNext.GZ.Models
             } while (File.Exists(Path.Combine(m_reportPath, unicueFileName)));
 
             var (status, protocol) = await m_printGenerator.Print(xmlDocument, unicueFileName, identifier.DocumentCode, link, templateName, cancellationToken);
+            // A generator serves one print (its data set fills during it): the next record gets a new one.
+            m_printGenerator = m_printGenerator.CreateNext();
 
             Outcome.Protocol = protocol;
             Outcome.Status = status;

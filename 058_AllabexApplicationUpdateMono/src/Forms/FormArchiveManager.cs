@@ -136,6 +136,8 @@ namespace Allabex.ApplicationUpdate.Mono.Forms
 						else
 						{
 							DeleteDirectory(dirname);
+							// The list is read again, so the deleted version leaves it.
+							FormArchiveManager_Load(sender, e);
 						}
 					}
 				}

@@ -36,6 +36,7 @@ public class PrintGenerator
     private FileCleanupService fileCleanupService;
     private GzXmlDocumentDataAdapter gzXmlDocumentDataAdapter;
     private ILogger<PrintGenerator> logger;
+    private IUserSessionAccessor sessionAccessor;
     #endregion
     #region Public
     private readonly string m_userDirectory;
@@ -57,12 +58,18 @@ public class PrintGenerator
         this.fileCleanupService = fileCleanupService;
         this.gzXmlDocumentDataAdapter = gzXmlDocumentDataAdapter;
         this.logger = logger;
+        this.sessionAccessor = sessionAccessor;
         m_userDirectory = GzPathProvider.UserCommon(sessionAccessor?.UserSession);
         m_dataSet = new DataSet();
         m_status = GenerateStatusEnum.Ok;
         m_protocol = new Protocol();
         m_templateInfo = new List<TemplateInformation>();
     }
+
+    /// <summary>
+    /// A new generator on the same services, for the next print.
+    /// </summary>
+    public PrintGenerator CreateNext() => new PrintGenerator(sessionAccessor, imagesListProvider, fileCleanupService, gzXmlDocumentDataAdapter, logger);
 
     #region Методы
 
