@@ -6,6 +6,39 @@ namespace Allabex.WebNext.Core
     /// </summary>
     internal static class LocalizableResources
     {
+        internal static string ImagesListProvider_GetFileHashAsync__msg_Не_удалось_получить_с_сервиса___0___хэш_файла___1___по_алгоритму___3_____2_ =>
+            "#msg#Не удалось получить с сервиса [{0}] хэш файла [{1}] по алгоритму [{3}]. {2}";
+
+        internal static string ImagesListProvider_GetFileActionResult_Файл_повреждён =>
+            "Файл повреждён";
+
+        internal static string DesktopController_SaveImage_Ошибка_при_сохранении_картинки_на_сервере_ =>
+            "Ошибка при сохранении картинки на сервере.";
+
+        internal static string DesktopController_Rename_Ошибка_при_переименовании_рабочего_стола_ =>
+            "Ошибка при переименовании рабочего стола.";
+
+        internal static string DesktopController_GetUsers_Ошибка_назначения_доступа_ =>
+            "Ошибка назначения доступа.";
+
+        internal static string DesktopController_ResetUsers_Ошибка_снятия_доступа_ =>
+            "Ошибка снятия доступа.";
+
+        internal static string DesktopController_SetOwner_Ошибка_назначения_владельца_ =>
+            "Ошибка назначения владельца.";
+
+        internal static string DesktopController_Delete_Ошибка_при_удалении_рабочего_стола_ =>
+            "Ошибка при удалении рабочего стола.";
+
+        internal static string DesktopController_GetDesktopList_Пользователь_не_зарегистрирован_в_указанной_базе_данных_ =>
+            "Пользователь не зарегистрирован в указанной базе данных.";
+
+        internal static string DesktopController_GetDesktopList_Ошибка_при_определении_списка_рабочих_столов_ =>
+            "Ошибка при определении списка рабочих столов.";
+
+        internal static string AltDataSourcesController_LoadAdditionalNavigatorTree_Источник___0___1___не_подключен_по_причине___2_ =>
+            "Источник [{0}:{1}] не подключен по причине: {2}";
+
         internal static string AdminLoginController_Нет_доступа =>
             "Нет доступа";
 

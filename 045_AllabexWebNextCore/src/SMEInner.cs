@@ -28,8 +28,8 @@ namespace Allabex.WebNext.Core
             var documentSettings = await listProvider.GetSettingsAsync(identifier.ObjectCode, cancellationToken);
             // Both stay null when the settings have no ObjectAliases, and the adapter then gets no
             // key fields or table aliases.
-            identifier.KeyFields = documentSettings.ObjectAliases?.KeyFields.GetKeyFields();
-            identifier.TableAliases = documentSettings.ObjectAliases?.TableAliases.GetTableAliases();
+            identifier.KeyFields = documentSettings.ObjectAliases?.GetKeyFields();
+            identifier.TableAliases = documentSettings.ObjectAliases?.GetTableAliases();
             var arguments = userSession.CreateCommandArguments();
             // Command arguments come from the current session, so the load runs with that user's
             // context.

@@ -118,6 +118,17 @@ namespace Allabex.WebNext.Core
             await settingsProxy.ExecuteAsync(a => a.SetValueAsync(args, codeObj, prop, value, uid, cancellationToken), cancellationToken);
         }
 
+        /// <summary>
+        /// Sets the session user's own value of the setting on the adapter's data source, as the proxy's
+        /// <see cref="SetValueAsync(UserSession, IProxy{SettingsAdapter}, string, string, string, int, CancellationToken)"/> does.
+        /// </summary>
+        public static Task SetValueAsync(UserSession userSession, SettingsAdapter settingsAdapter, string codeObj, string prop, string value, CancellationToken cancellationToken = default)
+        {
+            var uid = CheckUserId(userSession, 0);
+            CheckPermission(userSession, uid);
+            return settingsAdapter.SetValueAsync(CoreManager.CreateCommandArguments(userSession), codeObj, prop, value, uid, cancellationToken);
+        }
+
         public static int CheckUserId(UserSession userSession, int idUser)
         {
             // Zero means "the current user", e.g. 0 becomes userSession.Id, while any other value,

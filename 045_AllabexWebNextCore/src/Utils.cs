@@ -16,7 +16,7 @@ public static class Utils
     /// Compares trimmed text case-insensitively, so "true", " TRUE " and 1 or "1" all count as on;
     /// null and anything else count as off.
     /// </summary>
-    public static bool IsOn(object v)
+    public static bool IsOn(this object v)
     {
         return IsStringsEqual(v, "true") || IsStringsEqual(v, 1);
     }

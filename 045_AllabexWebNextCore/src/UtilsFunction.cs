@@ -5,6 +5,7 @@ using Allabex.Core.Data;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Webservice.Client;
+using Allabex.Core.Utils;
 
 namespace Allabex.WebNext.Core;
 

@@ -171,6 +171,15 @@ namespace Allabex.WebNext.GZ
             Allabex.WebNext.Core.WebStartup.ModuleRegistrationsCore.RegisterNotifications(builder);
             // The proxy of the signing controllers' outgoing requests (046), as that core's start registers it.
             Allabex.WebNext.Core.WebStartup.ModuleRegistrationsCore.RegisterProxyProvider(builder);
+            // The archivers, the schema providers by source, the application service's client and the models of that
+            // core's desktops, document structures, extra data sources and BPMN exchange, as its own start registers them.
+            Allabex.WebNext.Core.WebStartup.ModuleRegistrationsCore.RegisterArchivers(builder);
+            builder.RegisterModule(new Allabex.WebNext.Core.Models.Documents.SchemaProviderModule());
+            builder.RegisterType<Allabex.Webservice.Client.ServiceHelper>().AsSelf().PreserveExistingDefaults();
+            // That core's images list (ImagesList, UnloadDocStructure): its cache of the files' paths in the memory of the
+            // process, where this host keeps its caches, and its PDF check.
+            builder.RegisterType<Allabex.WebNext.Core.Cache.MemoryCacheStorage>().As<Allabex.WebNext.Core.Cache.ICacheStorage>().SingleInstance();
+            builder.RegisterType<Allabex.WebNext.Core.Services.FileServices.PdfService>().As<Allabex.WebNext.Core.Services.FileServices.IPdfService>().SingleInstance().PreserveExistingDefaults();
             builder.RegisterType<Allabex.WebNext.Core.ServicesLong.LongTaskRunner>().As<Allabex.WebNext.Core.ServicesLong.ILongTaskRunner>().SingleInstance();
             builder.RegisterType<Allabex.WebNext.Core.Services.StampGenerator.DefaultStampGenerator>().As<Allabex.WebNext.Core.Services.StampGenerator.IStampGenerator>().SingleInstance().PreserveExistingDefaults();
             builder.RegisterType<Allabex.WebNext.Core.Services.CaptchaGenerator.DefaultCaptchaGenerator>().As<Allabex.WebNext.Core.Services.CaptchaGenerator.ICaptchaGenerator>().SingleInstance().PreserveExistingDefaults();

@@ -158,6 +158,29 @@ namespace Allabex.DbClient
         public bool ByWebService { get; set; }
 
         /// <summary>
+        /// Client id of the web session the connection is made for.
+        /// </summary>
+        public string ClientId { get; set; }
+
+        /// <summary>
+        /// Name of the database role the connection is made with (the connection's user name).
+        /// </summary>
+        public string DbUserName
+        {
+            get => UserName;
+            set => UserName = value;
+        }
+
+        /// <summary>
+        /// Password of the database role the connection is made with (the connection's password).
+        /// </summary>
+        public string DbPassword
+        {
+            get => Password;
+            set => Password = value;
+        }
+
+        /// <summary>
         /// Address of the application web service.
         /// </summary>
         public string ServiceUrl { get; set; }

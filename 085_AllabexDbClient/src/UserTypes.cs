@@ -46,6 +46,11 @@ namespace Allabex.DbClient
         /// <summary>
         /// Provider.
         /// </summary>
-        Provider = 64
+        Provider = 64,
+
+        /// <summary>
+        /// A user whose data are kept apart, in a database of the user's own.
+        /// </summary>
+        UserWithSeparatedData = 128
     }
 }

@@ -188,6 +188,13 @@ namespace Allabex.Core
         public virtual string UserName => ConnectionSettings?.UserName;
 
         /// <summary>
+        /// The complexes (a bit each, 1 &lt;&lt; complex id) whose users choose the complexes they work with at sign-in
+        /// (the licence's complex selection): with the main database's complex among them, an extra data source is
+        /// connected only when the main connection chose its complex. None unless the sign-in sets them.
+        /// </summary>
+        public virtual long NeedHaveComplexSelectionComplexMask { get; set; }
+
+        /// <summary>
         /// The main database as a data source; made from <see cref="ConnectionSettings"/> unless
         /// one is set.
         /// </summary>

@@ -22,6 +22,28 @@ public class ServiceHelper
         return new AppService(dataSource.ConnectionSettings.ServiceUrl, m_serverCertificateValidator);
     }
 
+    /// <summary>
+    /// The application service of the data source; with <paramref name="trustServerCertificate"/> its address's
+    /// certificate is trusted first.
+    /// </summary>
+    public AppService GetAppService(DataSource dataSource, bool trustServerCertificate)
+    {
+        if (trustServerCertificate)
+            m_serverCertificateValidator.AddTrustServerCertificates(dataSource.ConnectionSettings.ServiceUrl);
+        return GetAppService(dataSource);
+    }
+
+    /// <summary>
+    /// What the service is for the product of the given module (GET ServiceInfo?product=...); the platform's when
+    /// the name is empty.
+    /// </summary>
+    public Task<ServiceInfo> GetServiceInfoAsync(string productDllName, AppService appService, CancellationToken cancellationToken = default)
+    {
+        return string.IsNullOrEmpty(productDllName)
+            ? GetServiceInfoAsync(appService, cancellationToken)
+            : appService.GetAsync<ServiceInfo>("ServiceInfo?product=" + Uri.EscapeDataString(productDllName), cancellationToken);
+    }
+
     public Task<ServiceInfo> GetServiceInfoAsync(AppService appService, CancellationToken cancellationToken = default)
     {
         return appService.GetAsync<ServiceInfo>("ServiceInfo", cancellationToken);

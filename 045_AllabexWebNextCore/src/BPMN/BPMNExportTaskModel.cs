@@ -40,6 +40,25 @@ public class BPMNExportTaskModel
         m_bpmnEximModel = bpmnEximModelProvider.ResolveModel(m_userSession.DataSource);
     }
     
+    /// <summary>
+    /// The export of the session's user; the schema provider is given to
+    /// <see cref="ExportModelAsync(ISchemaProvider, CancellationToken, BPMNExportTaskModelIdentifier)"/>.
+    /// </summary>
+    public BPMNExportTaskModel(UserSession userSession)
+    {
+        m_userSession = userSession;
+        m_bpmnEximModel = new BPMNEximModel(new Allabex.Core.DomainModels.Abstract.BaseModelDeps(), new Allabex.DbClient.DbAccessProvider());
+    }
+
+    /// <summary>
+    /// The export with the objects' settings read from the given schema provider.
+    /// </summary>
+    public Task<HtmlResult> ExportModelAsync(ISchemaProvider schemaProvider, CancellationToken cancellationToken, BPMNExportTaskModelIdentifier identifier)
+    {
+        m_SchemaProvider = schemaProvider;
+        return ExportModelAsync(identifier, cancellationToken);
+    }
+
     public async Task<HtmlResult> ExportModelAsync(
         BPMNExportTaskModelIdentifier identifier,
         CancellationToken cancellationToken = default)

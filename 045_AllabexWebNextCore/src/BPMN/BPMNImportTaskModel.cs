@@ -23,6 +23,16 @@ namespace Allabex.WebNext.Core.BPMN
         private readonly BPMNEximModel m_bpmnEximModel;
         private readonly string m_sessionId;
         
+        /// <summary>
+        /// The import of the session's user.
+        /// </summary>
+        public BPMNImportTaskModel(UserSession userSession)
+        {
+            m_userSession = userSession;
+            m_bpmnEximModel = new BPMNEximModel(new BaseModelDeps(), new Allabex.DbClient.DbAccessProvider());
+            m_sessionId = Guid.NewGuid().ToString();
+        }
+
         public BPMNImportTaskModel(IUserSessionAccessor userSessionAccessor, ModelProvider<BPMNEximModel> bpmnEximModelProvider)
         {
             m_userSession = userSessionAccessor.UserSession;

@@ -1,10 +1,8 @@
 using Allabex.Core;
 using Allabex.Core.Data;
 using Allabex.Core.DomainObjects;
-using Allabex.Core.Enums;
-using Allabex.LoginAttemptFilter.Filters;
-using Allabex.Meta.DomainObjects;
-using Allabex.Meta.DomainObjects.OutcomeIdentifiers;
+using Allabex.Core.DomainObjects.Adapters;
+using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.WebNext.Core.BPMN;
 using Allabex.WebNext.Core.Cache;
 using Allabex.WebNext.Core.Dto.Request;
@@ -20,7 +18,7 @@ using System.Threading.Tasks;
 
 namespace Allabex.WebNext.Core.Controllers
 {
-    public class BPMNEximController : BaseController<BPMNEximController, Meta.DomainObjects.Adapters.BPMNAdapter>
+    public class BPMNEximController : BaseController<BPMNEximController, BPMNAdapter>
     {
         private readonly ISessionStorage m_sessionStorage;
         private readonly Func<string, ISchemaProvider> m_schemaProviderFactory;
@@ -38,7 +36,7 @@ namespace Allabex.WebNext.Core.Controllers
         }
 
         public BPMNEximController(
-            Meta.DomainObjects.Adapters.BPMNAdapter outcomeAdapter, 
+            BPMNAdapter outcomeAdapter, 
             ILoggerFactory loggerFactory, 
             ISessionStorage sessionStorage,
             IUserSessionAccessor userSessionAccessor,  
@@ -148,7 +146,7 @@ namespace Allabex.WebNext.Core.Controllers
                 var outcome = new DocumentEditOutcome()
                 {
                     Link = routeLink,
-                    Data = htmlResult.Data,
+                    Data = (System.Data.DataSet)htmlResult.Data,
                 };
 
                 var dataPreparer = new BPMNDataPreparer(identifier, outcome, user);
@@ -180,7 +178,7 @@ namespace Allabex.WebNext.Core.Controllers
 
             // The empty template is loaded once under link -1 and then cloned for each route, so
             // routes never share one data set.
-            var loader = new BPMNLoader(OutcomeAdapter, SchemaProvider, UserSession, new BPMNIdentifier(objCode, "-1", null));
+            var loader = new BPMNLoader(new Allabex.Core.Data.AdapterProxy<BPMNAdapter>(() => OutcomeAdapter), SchemaProvider, UserSession, new BPMNIdentifier(objCode, "-1", null));
             var loadResult = await loader.Load(cancellationToken);
 
             int link = 0;
@@ -254,7 +252,7 @@ namespace Allabex.WebNext.Core.Controllers
                     return NotFound("Файл не найден");
                 }
 
-                return await emailAddressModel.GetFile(cancellationToken);
+                return await emailAddressModel.GetFileAsync(cancellationToken);
             }
             catch (Exception e)
             {

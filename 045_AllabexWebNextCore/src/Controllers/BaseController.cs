@@ -10,7 +10,7 @@ namespace Allabex.WebNext.Core.Controllers
     /// Base of the web core's controllers: the user session of the request, a logger named after
     /// the controller and the common error answers.
     /// </summary>
-    public abstract class BaseController : Controller
+    public abstract partial class BaseController : Controller
     {
         protected BaseController(ILoggerFactory loggerFactory, IUserSessionAccessor userSessionAccessor)
         {

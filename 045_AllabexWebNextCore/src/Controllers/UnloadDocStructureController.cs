@@ -8,7 +8,6 @@ using Allabex.Archiver;
 using Allabex.Core.Data;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
-using Allabex.WebNext.Core.Abstractions.Security.User;
 using Allabex.WebNext.Core.Dto;
 using Allabex.WebNext.Core.Dto.Request;
 using Allabex.WebNext.Core.Models.Providers.ImageListProviders;

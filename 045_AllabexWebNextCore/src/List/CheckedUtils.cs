@@ -1,13 +1,9 @@
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
-using Allabex.Core.DomainObjects.Outcomes;
 using Allabex.Core.Data;
 using Allabex.Core.Data.DataSchema;
-using Allabex.Core.ListCache;
-using Allabex.Core.ListCache.SqlFilter;
 using Allabex.WebNext.Core.Models.List;
-using Allabex.WebNext.Core.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

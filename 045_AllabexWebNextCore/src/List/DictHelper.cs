@@ -29,9 +29,8 @@ namespace Allabex.WebNext.Core.List
             {
                 case "adminotbor":
                     di.FilterData.SPName = "dbo.admin_otbor_show";
-                    // Expects di to be a DocumentIdentifier. A null ObjectCode is sent as an empty
-                    // value.
-                    di.FilterData.SPInputParams = Utils.StringDictionaryBySv("@cObjCode", (di as DocumentIdentifier).ObjectCode ?? "");
+                    // A null ObjectCode is sent as an empty value.
+                    di.FilterData.SPInputParams = Utils.StringDictionaryBySv("@cObjCode", di.ObjectCode ?? "");
                     break;
                 case "armotbor":
                     di.FilterData.SPName = "dbo.dict_arm_list";
@@ -78,7 +77,7 @@ namespace Allabex.WebNext.Core.List
                     break;
                 case "maket_manage":
                     di.FilterData.SPName = "dbo.maket_manage";
-                    di.FilterData.SPInputParams = Utils.StringDictionaryBySv("@cMode, @maket_code", $"get_all_variants_units, {(di as DocumentIdentifier).ObjectCode}");
+                    di.FilterData.SPInputParams = Utils.StringDictionaryBySv("@cMode, @maket_code", $"get_all_variants_units, {di.ObjectCode}");
                     break;
                 case "fullreportlist":
                     di.FilterData.SPName = "dbo.select_dict_varcalc";
@@ -124,7 +123,7 @@ namespace Allabex.WebNext.Core.List
                     // AssertSpName returns.
                     if (di.FilterData.SPName?.StartsWith("dbo.") == true)
                     {
-                        var spName = DictionaryAdapter<DictionaryIdentifier, DocumentListOutcome>.AssertSpName(CoreManager.CreateCommandArguments(userSession), di);
+                        var spName = DictionaryAdapter.AssertSpName(CoreManager.CreateCommandArguments(userSession), di);
                         di.FilterData.SPName = spName;
                     }
                     else

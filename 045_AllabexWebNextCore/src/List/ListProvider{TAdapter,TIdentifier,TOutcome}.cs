@@ -352,6 +352,26 @@ namespace Allabex.WebNext.Core.List
             return await ListCacheService.GetDataByLinksAsync(columns, recordsIds, false, cancellationToken);
         }
 
+        /// <summary>
+        /// The records of the ids in the list whose state is held (all their columns).
+        /// </summary>
+        public Task<SchemableRelationalOutcome> GetData(long[] recordIds, CancellationToken cancellationToken = default)
+        {
+            return ListCacheService.GetDataAsync(null, recordIds, false, cancellationToken);
+        }
+
+        /// <summary>
+        /// Link of the list's object, as the state of the list (loaded when none is held) keeps it; null when not known.
+        /// </summary>
+        public async Task<int?> GetObjectLink(string cache)
+        {
+            if (ListCacheService.SessionData is null)
+            {
+                await SetSessionData(cache);
+            }
+            return ListCacheService.SessionData?.DataAdjuster?.ObjectLink;
+        }
+
         public async Task<SchemableRelationalOutcome> GetDataByIDs(string cache, long[] recordIds, string[] columns, bool withFilter = false, CancellationToken cancellationToken = default)
         {
             await SetSessionData(cache);

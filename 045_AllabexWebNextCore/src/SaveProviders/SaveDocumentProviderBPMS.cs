@@ -1,13 +1,10 @@
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Core.Data;
-using Allabex.Core.DomainModels.ExpressionParser;
-using Allabex.Core.DomainModels.ExpressionParser.Interfaces;
 using Allabex.Core.DomainModels;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters.BPMS;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
-using Allabex.Core.DomainObjects.Serialization;
 using Allabex.Utilities;
 using Allabex.Core.DomainObjects.Adapters;
 using System.Collections.Generic;

@@ -1,15 +1,6 @@
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
-using Allabex.Core.DomainObjects.Adapters.ServiceModuleEdit;
-using Allabex.Core.DomainObjects.DomainObjects.Outcomes;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
-using Allabex.Core.DomainObjects.ServiceProtocol.V3;
-using Allabex.Core.DomainObjects.ServiceProtocol.V3.ServiceModuleEdit;
-using Allabex.Core.DomainObjects.ServiceProtocol.V3.ServiceModuleEdit.Interfaces;
-using Allabex.Core.Utilities;
-using Allabex.Webservice.Client.Proxy;
-using Allabex.Webservice.Json;
-using Allabex.WebNext.Core.OutcomeProvider;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -21,11 +12,11 @@ namespace Allabex.WebNext.Core.SaveProviders
 {
     public class SaveDocumentProviderSME : ISaveDocumentProvider
     {
-        private readonly Allabex.Core.Data.IProxy<Allabex.Core.DomainObjects.Adapters.ServiceModuleEditAdapter> m_serviceModuleEditProxy;
+        private readonly Allabex.DbClient.Interfaces.IProxy<Allabex.Core.DomainObjects.Adapters.ServiceModuleEditAdapter> m_serviceModuleEditProxy;
         private readonly UserSession m_userSession;
 
         public SaveDocumentProviderSME(
-            Allabex.Core.Data.IProxy<ServiceModuleEditAdapter> serviceModuleEditProxy,
+            Allabex.DbClient.Interfaces.IProxy<ServiceModuleEditAdapter> serviceModuleEditProxy,
             IUserSessionAccessor userSessionAccessor)
         {
             m_serviceModuleEditProxy = serviceModuleEditProxy;

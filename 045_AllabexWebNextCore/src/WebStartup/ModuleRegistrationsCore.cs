@@ -73,6 +73,7 @@ namespace Allabex.WebNext.Core.WebStartup
             m_containerBuilder.RegisterType<MailProvider>().As<IMailProvider>().InstancePerLifetimeScope();
             m_containerBuilder.RegisterType<MaketSearchProvider>().As<IMaketSearchProvider>().InstancePerLifetimeScope();
             m_containerBuilder.RegisterType<ImagesLoaderProvider>().AsSelf().InstancePerLifetimeScope();
+            RegisterArchivers(m_containerBuilder);
             RegisterProxyProvider(m_containerBuilder);
 
             m_containerBuilder.RegisterModule(new AuthProviderModule());
@@ -102,6 +103,15 @@ namespace Allabex.WebNext.Core.WebStartup
             // The application service's client (the certificates administration registers certificates at the authorization service).
             m_containerBuilder.RegisterType<Allabex.Webservice.Client.ServiceHelper>().AsSelf().PreserveExistingDefaults();
             RegisterNotifications(m_containerBuilder);
+        }
+
+        /// <summary>
+        /// The archivers of the files the controllers pack and unpack (document structures, desktops).
+        /// </summary>
+        public static void RegisterArchivers(ContainerBuilder builder)
+        {
+            builder.RegisterType<Allabex.Archiver.SevenZipArchiver>().AsSelf().SingleInstance();
+            builder.RegisterType<Allabex.Archiver.ZipBuiltinArchiver>().AsSelf().SingleInstance();
         }
 
         /// <summary>

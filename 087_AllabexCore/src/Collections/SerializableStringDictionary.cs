@@ -16,9 +16,20 @@ namespace Allabex.Core.Collections
         public bool IsEmpty => Count == 0;
 
         /// <summary>
-        /// The entries; values added through it are kept as their invariant text.
+        /// The entries; values added through it are kept as their invariant text. Setting it replaces the
+        /// entries with the given ones.
         /// </summary>
-        public Entries Dictionary => new Entries(this);
+        public Entries Dictionary
+        {
+            get => new Entries(this);
+            set
+            {
+                var values = new List<KeyValuePair<string, string>>(value);
+                Clear();
+                foreach (var pair in values)
+                    this[pair.Key] = pair.Value;
+            }
+        }
 
         /// <summary>
         /// The entries of the dictionary, taking values of any type.
@@ -39,6 +50,34 @@ namespace Allabex.Core.Collections
                 m_owner[key] = value is System.IFormattable formattable
                     ? formattable.ToString(null, System.Globalization.CultureInfo.InvariantCulture)
                     : value?.ToString();
+            }
+
+            public ICollection<string> Keys => m_owner.Keys;
+
+            public object this[string key] => m_owner[key];
+
+            public bool ContainsKey(string key) => m_owner.ContainsKey(key);
+
+            public bool TryGetValue(string key, out object value)
+            {
+                var found = m_owner.TryGetValue(key, out var text);
+                value = text;
+                return found;
+            }
+
+            public bool Remove(string key) => m_owner.Remove(key);
+
+            public void Clear() => m_owner.Clear();
+
+            /// <summary>
+            /// Entries of values of any type, kept as their invariant text.
+            /// </summary>
+            public static implicit operator Entries(Dictionary<string, object> values)
+            {
+                var entries = new Entries(new SerializableStringDictionary());
+                foreach (var pair in values)
+                    entries.Add(pair.Key, pair.Value);
+                return entries;
             }
 
             public IEnumerator<KeyValuePair<string, string>> GetEnumerator() => m_owner.GetEnumerator();

@@ -53,6 +53,17 @@ namespace Allabex.Core.Configuration
             return m_values.TryGetValue(key, out value) && !string.IsNullOrEmpty(value) ? int.Parse(value, CultureInfo.InvariantCulture) : defaultValue;
         }
 
+        /// <summary>
+        /// The value of the key as a member of the enumeration (by its name, in any case, or its number);
+        /// null when it is not set or names no member.
+        /// </summary>
+        public T? Get<T>(string key) where T : struct
+        {
+            string value;
+            T result;
+            return m_values.TryGetValue(key, out value) && !string.IsNullOrEmpty(value) && Enum.TryParse(value, true, out result) ? result : (T?)null;
+        }
+
         public void Set(string key, string value)
         {
             m_values[key] = value;

@@ -68,7 +68,8 @@ namespace Allabex.Core.DomainModels
                 files.Add(obj.Path);
             }
 
-            var web = obj.PathWeb?.TrimEnd('/') + "/" + obj.SessionId + (singleFile ? "/" + Path.GetFileName(obj.Path) : string.Empty);
+            var web = obj.PathWeb + "?sessionId=" + Uri.EscapeDataString(obj.SessionId ?? string.Empty)
+                + (singleFile ? "&fileName=" + Uri.EscapeDataString(Path.GetFileName(obj.Path)) : string.Empty);
             return new HtmlResult($"Выгружено маршрутов: {obj.Links.Count}", files.ToArray()) { Link = web, Result = files.Count };
         }
 

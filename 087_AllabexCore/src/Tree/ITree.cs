@@ -26,6 +26,9 @@ namespace Allabex.Core.Tree
         /// <summary>All nodes, each before its children, with their data.</summary>
         IEnumerableCollectionPair<T> All { get; }
 
+        /// <summary>All nodes below the root (every node of the tree), as <see cref="All"/>.</summary>
+        IEnumerableCollectionPair<T> AllChildren { get; }
+
         void Clear();
 
         /// <summary>

@@ -51,6 +51,8 @@ namespace Allabex.Core.Tree
             get { return Flatten(m_children.List); }
         }
 
+        public IEnumerableCollectionPair<T> AllChildren => All;
+
         public IEnumerableCollectionPair<T> All
         {
             get

@@ -236,6 +236,18 @@ namespace Allabex.Core.Utils
         /// joined by "and" / "or" ("and" first) and grouped by parentheses; a lone operand holds when
         /// it is a non-zero number. 1: the condition holds, 0: it does not, -1: it cannot be parsed.
         /// </summary>
+        /// <summary>
+        /// The declaration of the functions a macro text names: the text itself when it is a whole declaration
+        /// (&lt;Functions&gt;...&lt;/Functions&gt;), else the text's elements put into one.
+        /// </summary>
+        public static string PrepareMacroDeclaration(string macro)
+        {
+            var text = (macro ?? string.Empty).Trim();
+            return text.StartsWith("<Functions", System.StringComparison.OrdinalIgnoreCase) || text.StartsWith("<?xml", System.StringComparison.OrdinalIgnoreCase)
+                ? text
+                : "<Functions>" + text + "</Functions>";
+        }
+
         public static int ParseCondition(this string condition)
         {
             var tokens = TokenizeCondition(condition ?? string.Empty);

@@ -10,7 +10,6 @@ using Allabex.Core.DomainModels;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainModels.Desktop;
 using Allabex.Core.DomainObjects;
-using Allabex.Core.DomainObjects.Common;
 using Allabex.Core.DomainObjects.Desktop;
 using Allabex.Core.Exceptions;
 using Allabex.Core.Extensions;
@@ -306,7 +305,7 @@ namespace Allabex.WebNext.Core.Controllers.Desktop
 			}
 
 			var connectionSettings = UserSession.ConnectionSettings;
-			if (connectionSettings.UserType == DbUserType.UserWithSeparatedData)
+			if (connectionSettings.UserType == UserTypes.UserWithSeparatedData)
 			{
 				var masterDatabaseName = m_dbAccessProvider.ResolveDbAccess(connectionSettings.DataSourceType).GetMasterDatabase();
 

@@ -10,7 +10,6 @@ using Allabex.Archiver;
 using Allabex.Core.DomainModels;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects;
-using Allabex.Core.DomainObjects.Common;
 using Allabex.Core.DomainObjects.Desktop;
 using Allabex.Core.Exceptions;
 using Allabex.Core.Extensions;
@@ -21,7 +20,6 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
-using ErrorInfo = Allabex.Core.DomainObjects.Common.ErrorInfo;
 
 namespace Allabex.WebNext.Core.Controllers.Desktop
 {

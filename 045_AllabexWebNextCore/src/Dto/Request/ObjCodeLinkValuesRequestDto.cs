@@ -12,6 +12,9 @@ namespace Allabex.WebNext.Core.Dto.Request
 
         public List<string> links { get; set; }
 
-        public List<string> values { get; set; }
+        /// <summary>
+        /// The records chosen, a row of values each (e.g. a route's name and its link).
+        /// </summary>
+        public List<string[]> values { get; set; }
     }
 }

@@ -25,5 +25,6 @@ public class DocumentProviderModule : Module
         builder.RegisterType<DictionaryAdapter>();
         builder.RegisterType<ServiceModuleAdapter>();
         builder.RegisterType<UsersGroupsAdapter>();
+        builder.RegisterType<UnloadDocStructureAdapter>();
     }
 }

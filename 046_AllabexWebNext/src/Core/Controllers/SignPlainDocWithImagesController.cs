@@ -7,6 +7,7 @@ using Allabex.WebNext.Core;
 using Allabex.WebNext.Core.Controllers.Sign;
 using Allabex.WebNext.Core.Models.Providers.ImageListProviders;
 using Allabex.Core.WebNext.Models.Providers.ImageListProviders;
+using IImagesListProvider = Allabex.Core.WebNext.Models.Providers.ImageListProviders.IImagesListProvider;
 using Allabex.WebNext.Crypto.Controllers.Dto;
 using Allabex.WebNext.Crypto.WebSigner;
 using Allabex.WebNext.Crypto.WebSigner.Providers;

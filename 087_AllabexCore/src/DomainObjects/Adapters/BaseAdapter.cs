@@ -56,6 +56,15 @@ namespace Allabex.Core.DomainObjects.Adapters
         }
 
         /// <summary>
+        /// A context on the data source of the caller's arguments (the request's session), with this
+        /// adapter's database access provider.
+        /// </summary>
+        protected IAdapterContext ContextOf(CommandArguments arguments)
+        {
+            return new AdapterContext(arguments.DataSource ?? new DataSource(arguments), Context.DbAccessProvider);
+        }
+
+        /// <summary>
         /// Parameter of a command for the adapter's kind of server.
         /// </summary>
         protected System.Data.Common.DbParameter Param(string name, object value)

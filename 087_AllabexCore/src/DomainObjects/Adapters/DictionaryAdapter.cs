@@ -24,6 +24,22 @@ namespace Allabex.Core.DomainObjects.Adapters
             m_documentSettingsAdapter = documentSettingsAdapter;
         }
 
+        /// <summary>
+        /// The procedure the identifier's filter names, as the database has it (schema and name); a name the database
+        /// has no procedure of is refused, so a dictionary never runs what is not a procedure of it.
+        /// </summary>
+        public static string AssertSpName(CommandArguments arguments, DictionaryIdentifier identifier)
+        {
+            var dbAccess = new Allabex.DbClient.DbAccessProvider().ResolveDbAccess(arguments.DataSourceType);
+            var name = dbAccess.CreateParameter("name", identifier.FilterData?.SPName);
+            var found = dbAccess.ExecuteScalarAsync(arguments.ConnectionSettings, null, null, CommandType.Text,
+                $"select to_regproc({dbAccess.GetParameterPlaceholder(name.ParameterName)})::text", default, name).GetAwaiter().GetResult();
+            if (found == null || found is System.DBNull)
+                throw new SoftException($"Процедура {identifier.FilterData?.SPName} не найдена");
+            var text = (string)found;
+            return text.Contains(".") ? text : "dbo." + text;
+        }
+
         public override Task<DocumentListOutcome> LoadOutcomeAsync(DictionaryIdentifier identifier, CancellationToken cancellationToken = default)
         {
             return LoadOutcomeAsync(new CommandArguments(m_context.DataSource), identifier, cancellationToken);
@@ -38,10 +54,13 @@ namespace Allabex.Core.DomainObjects.Adapters
             if (!string.IsNullOrEmpty(identifier.FilterData?.SPName))
             {
                 var access = m_context.DbAccessProvider.ResolveDbAccess(arguments.DataSourceType);
+                // Its output parameters go with their starting values; it gives as many result sets as it names.
                 var parameters = (identifier.FilterData.SPInputParams ?? new Allabex.Core.Collections.SerializableStringDictionary())
-                    .Select(p => access.CreateParameter(p.Key, p.Value)).ToArray();
-                var spData = await access.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, identifier.FilterData.SPName, 0,
-                    cancellationToken, parameters).ConfigureAwait(false);
+                    .Select(p => access.CreateParameter(p.Key, p.Value))
+                    .Concat((identifier.FilterData.SPOutputParams ?? new Allabex.Core.Collections.SerializableStringDictionary())
+                        .Select(p => access.CreateParameter(p.Key, ParameterDirection.InputOutput, p.Value))).ToArray();
+                var spData = await access.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, identifier.FilterData.SPName,
+                    identifier.FilterData.RefCursors, cancellationToken, parameters).ConfigureAwait(false);
                 return new DocumentListOutcome { Data = spData, AllRowsCount = spData.Tables.Count > 0 ? spData.Tables[0].Rows.Count : 0 };
             }
 

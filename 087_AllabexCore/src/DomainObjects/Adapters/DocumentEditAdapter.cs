@@ -49,6 +49,18 @@ namespace Allabex.Core.DomainObjects.Adapters
         }
 
         /// <summary>
+        /// Opens the record for editing as <see cref="LoadOutcomeAsync(DocumentEditIdentifier, CancellationToken)"/>
+        /// does, on the adapter's data source, or on that of the caller's arguments when the adapter has none.
+        /// </summary>
+        public Task<DocumentEditOutcome> LoadOutcomeAsync(CommandArguments arguments, DocumentEditIdentifier identifier, CancellationToken cancellationToken = default)
+        {
+            if (DataSource != null || arguments == null)
+                return LoadOutcomeAsync(identifier, cancellationToken);
+            var context = ContextOf(arguments);
+            return new DocumentEditAdapter(context, new DocumentSettingsAdapter(context)).LoadOutcomeAsync(identifier, cancellationToken);
+        }
+
+        /// <summary>
         /// The payment and the tax of the sum under the budget classification code (dbo.GET_PAY_AND_TAX).
         /// </summary>
         public async Task<RelationalOutcome> GetPayAndTaxAsync(CommandArguments arguments, string bk, decimal summa, CancellationToken cancellationToken = default)

@@ -39,6 +39,15 @@ namespace Allabex.Core.DomainObjects.Adapters
 
         protected ObjectsAdapter ObjectsAdapter { get; }
 
+        /// <summary>
+        /// Opens the record as <see cref="LoadOutcomeAsync(TIdentifier, CancellationToken)"/> does; the adapter works
+        /// on its own data source, which on the web hosts is the request's session's, as the arguments'.
+        /// </summary>
+        public Task<TOutcome> LoadOutcomeAsync(Allabex.Core.Data.CommandArguments arguments, TIdentifier identifier, CancellationToken cancellationToken = default)
+        {
+            return LoadOutcomeAsync(identifier, cancellationToken);
+        }
+
         public virtual async Task<TOutcome> LoadOutcomeAsync(TIdentifier identifier, CancellationToken cancellationToken = default)
         {
             using (var connection = await GetOpenConnectionAsync(cancellationToken).ConfigureAwait(false))

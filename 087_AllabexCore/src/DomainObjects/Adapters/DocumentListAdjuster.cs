@@ -23,6 +23,11 @@ namespace Allabex.Core.DomainObjects.Adapters
         public string CloseCodeUnique { get; set; }
 
         /// <summary>
+        /// Link of the list's object, when the list's loader knows it; null else.
+        /// </summary>
+        public int? ObjectLink { get; set; }
+
+        /// <summary>
         /// The unique close code when there is one, otherwise the close code.
         /// </summary>
         public string MergingCode => string.IsNullOrEmpty(CloseCodeUnique) ? CloseCode : CloseCodeUnique;

@@ -18,6 +18,35 @@ namespace Allabex.Core.DomainObjects.Adapters
         }
 
         /// <summary>
+        /// The files attached to the identifier's record of its object (dbo.images_list_get, 045/sql/images_list.sql):
+        /// a row per file with its link, the record's link (link_up), its path in the storage, name, size, note and
+        /// order; on the data source of the caller's arguments.
+        /// </summary>
+        public async Task<DocumentEditOutcome> LoadOutcomeAsync(Allabex.Core.Data.CommandArguments arguments, Allabex.Core.DomainObjects.OutcomeIdentifiers.ImagesListIdentifier identifier, CancellationToken cancellationToken = default)
+        {
+            var dbAccess = GetDbAccess(arguments);
+            var data = await dbAccess.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.images_list_get", 0, cancellationToken,
+                dbAccess.CreateParameter("cObjCode", identifier.ObjectCode), dbAccess.CreateParameter("nLink", identifier.Link)).ConfigureAwait(false);
+            foreach (DataTable table in data.Tables)
+            foreach (DataColumn column in table.Columns)
+                column.ReadOnly = false;
+            return new DocumentEditOutcome { Data = data, Link = identifier.Link };
+        }
+
+        /// <summary>
+        /// <see cref="GetFilePathsAsync(List{string}, CancellationToken)"/> of the links the arguments carry (a list of
+        /// them, or each argument a link), on the data source of the arguments.
+        /// </summary>
+        public Task<StringDictionaryResult> GetFilePathsAsync(Allabex.Core.Data.CommandArguments arguments, CancellationToken cancellationToken = default)
+        {
+            var values = arguments.Arguments ?? new object[0];
+            var links = values.Length == 1 && values[0] is IEnumerable<string> list
+                ? new List<string>(list)
+                : new List<string>(System.Linq.Enumerable.Select(values, v => System.Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture)));
+            return new ImagesListAdapter(ContextOf(arguments)).GetFilePathsAsync(links, cancellationToken);
+        }
+
+        /// <summary>
         /// The storage paths of the files with the given links, by link; links without a file are left
         /// out.
         /// </summary>

@@ -69,6 +69,39 @@ namespace Allabex.Core.DomainObjects.Adapters
         }
 
         /// <summary>
+        /// <see cref="ControlDocumentAsync(DocumentSaveIdentifier, CancellationToken)"/> on the data source of the
+        /// caller's arguments.
+        /// </summary>
+        public Task<HtmlResult> ControlDocumentAsync(Allabex.Core.Data.CommandArguments arguments, DocumentSaveIdentifier identifier, CancellationToken cancellationToken = default)
+        {
+            return On(arguments).ControlDocumentAsync(identifier, cancellationToken);
+        }
+
+        /// <summary>
+        /// <see cref="SaveDocumentAsync(DocumentSaveIdentifier, CancellationToken)"/> on the data source of the
+        /// caller's arguments.
+        /// </summary>
+        public Task<HtmlResult> SaveDocumentAsync(Allabex.Core.Data.CommandArguments arguments, DocumentSaveIdentifier identifier, CancellationToken cancellationToken = default)
+        {
+            return On(arguments).SaveDocumentAsync(identifier, cancellationToken);
+        }
+
+        /// <summary>
+        /// Finishes the saving of the identifier's editing session (its filter's Rid) on the data source of
+        /// the caller's arguments; the result tells no error.
+        /// </summary>
+        public async Task<SaveResult> FinalizeSavingAsync(Allabex.Core.Data.CommandArguments arguments, DocumentSaveIdentifier identifier, CancellationToken cancellationToken = default)
+        {
+            await On(arguments).FinalizeSavingAsync(null, identifier.ObjectCode, identifier.FilterData?.Rid ?? Guid.Empty, cancellationToken).ConfigureAwait(false);
+            return new SaveResult(false);
+        }
+
+        private SaveDocumentAdapter On(Allabex.Core.Data.CommandArguments arguments)
+        {
+            return arguments == null ? this : new SaveDocumentAdapter(ContextOf(arguments));
+        }
+
+        /// <summary>
         /// What <see cref="ExecuteDataAsync"/> is asked to write: the record through the object's save
         /// query, or the record's fields and detail rows.
         /// </summary>

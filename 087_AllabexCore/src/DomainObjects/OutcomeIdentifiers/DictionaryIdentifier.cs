@@ -36,10 +36,5 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         /// The dictionary's records are kept per user in the list cache (else once for all users).
         /// </summary>
         public bool IsUserCached { get; set; }
-
-        /// <summary>
-        /// Parameters of the dictionary's list by name (e.g. "@cMode").
-        /// </summary>
-        public Allabex.Core.Collections.SerializableStringDictionary ObjectParameters { get; set; }
     }
 }

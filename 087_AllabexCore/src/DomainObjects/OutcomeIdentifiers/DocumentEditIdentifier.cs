@@ -27,6 +27,16 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         public DocumentEditFilterData FilterData { get; set; } = new DocumentEditFilterData();
 
         /// <summary>
+        /// Links of the records the document is opened for (the rows checked in a list).
+        /// </summary>
+        public System.Collections.Generic.List<string> Links { get; set; }
+
+        /// <summary>
+        /// The records' values (their object and link each) the document is opened for.
+        /// </summary>
+        public System.Collections.Generic.List<string[]> Values { get; set; }
+
+        /// <summary>
         /// Key column of each table of the document, in table order; null when not known.
         /// </summary>
         public string[] KeyFields { get; set; }

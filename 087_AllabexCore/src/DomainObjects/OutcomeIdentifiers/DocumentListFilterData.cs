@@ -80,5 +80,20 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         public string SPName { get; set; }
 
         public Allabex.Core.Collections.SerializableStringDictionary SPInputParams { get; set; }
+
+        /// <summary>
+        /// The output parameters of the procedure by name, with their starting values.
+        /// </summary>
+        public Allabex.Core.Collections.SerializableStringDictionary SPOutputParams { get; set; }
+
+        /// <summary>
+        /// How many result sets (cursors) the procedure returns.
+        /// </summary>
+        public int RefCursors { get; set; }
+
+        /// <summary>
+        /// Code of the service mode the list is read in (dbo.EXECUTE_SERVICE_MODES).
+        /// </summary>
+        public string CustomQueryMode { get; set; }
     }
 }

@@ -84,6 +84,26 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
 
         public bool UseSearchFilter { get; set; }
 
+        /// <summary>
+        /// Parameters of the list by name (e.g. "@cMode"), passed to its procedure.
+        /// </summary>
+        public Allabex.Core.Collections.SerializableStringDictionary ObjectParameters { get; set; }
+
+        /// <summary>
+        /// The user's variant of the list's report (its settings as XML), passed to its procedure.
+        /// </summary>
+        public string VariantXML { get; set; }
+
+        /// <summary>
+        /// Link of the variant (a navigator node's) the list is opened with.
+        /// </summary>
+        public string LinkVar { get; set; }
+
+        /// <summary>
+        /// Key of the row of the grid the list is opened from.
+        /// </summary>
+        public string GridKey { get; set; }
+
         public bool UseOrderedLinks { get; set; }
 
         /// <summary>

@@ -15,6 +15,16 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
 
         public List<string> Links { get; set; }
 
+        /// <summary>
+        /// The records' values (their object and link each) the operation runs on.
+        /// </summary>
+        public List<string[]> Values { get; set; }
+
+        /// <summary>
+        /// Table that holds the links when they are not passed in the identifier.
+        /// </summary>
+        public string TableLinks { get; set; }
+
         public string Mode { get; set; }
     }
 }

@@ -14,5 +14,8 @@ public class ImageListModelRequestDto
     public bool preview { get; set; }
     public bool previewForce { get; set; }
     public bool force { get; set; }
-    public PreviewPrimaryImage previewPrimaryImage { get; set; }
+    /// <summary>
+    /// How the file is previewed; null when the client does not say (the server's setting decides).
+    /// </summary>
+    public PreviewPrimaryImage? previewPrimaryImage { get; set; }
 }

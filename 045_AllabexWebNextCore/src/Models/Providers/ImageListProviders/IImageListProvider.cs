@@ -1,5 +1,5 @@
 using Allabex.Images.FileLoader.Settings;
-using Allabex.Meta.DomainObjects;
+using Allabex.Core.DomainObjects;
 using Allabex.WCF.UploadService.Common;
 using System;
 using System.Collections.Generic;

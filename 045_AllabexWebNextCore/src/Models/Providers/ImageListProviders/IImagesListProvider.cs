@@ -5,6 +5,7 @@ using Allabex.Images.FileLoader.Settings;
 using Allabex.WCF.UploadService.Common;
 using Allabex.WebNext.Core.Dto;
 using Allabex.WebNext.Core.Dto.Request;
+using Allabex.Core.WebNext.Dto.Request;
 using Allabex.WebNext.Reports.Dto;
 using Microsoft.AspNetCore.Mvc;
 using System;

@@ -355,22 +355,4 @@ namespace Allabex.WebNext.Core.Models.Providers.ImageListProviders
             return new UploadService(serviceParams, INIT_BUFFER_SIZE) { Credentials = new CredentialInfo { UserName = settings.UserPrefix } };
         }
     }
-
-    /// <summary>
-    /// One downloaded or listed file. FilePath stays null when only info was requested.
-    /// </summary>
-    public class UploadFileInfo
-    {
-        public string Url { get; set; }
-
-        public TransferFileInfo FileInfo { get; init; }
-
-        public string FilePath { get; init; }
-
-        public string RelFilePath { get; init; }
-
-        public string Link { get; set; }
-
-        public string DocumentName { get; set; }
-    }
 }

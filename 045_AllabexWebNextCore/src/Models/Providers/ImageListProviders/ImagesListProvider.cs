@@ -4,12 +4,11 @@ using Allabex.Core.Data;
 using Allabex.Core.DomainModels;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
+using Allabex.Core.DomainObjects.Images;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.Core.DomainObjects.Report;
 using Allabex.Core.DomainObjects.Results;
-using Allabex.Core.DomainObjects.Roles;
 using Allabex.Core.Exceptions;
-using Allabex.Core.MetaData;
 using Allabex.Core.Web;
 using Allabex.ErrorManager.Client;
 using Allabex.Images.FileLoader;
@@ -19,16 +18,14 @@ using Allabex.Utilities;
 using Allabex.Utilities.Serialization;
 using Allabex.WCF.UploadService.Common;
 using Allabex.WebNext.Core.Cache;
-using Allabex.WebNext.Core.Config;
 using Allabex.WebNext.Core.Controllers;
 using Allabex.WebNext.Core.Dto;
 using Allabex.WebNext.Core.Dto.Request;
 using Allabex.WebNext.Core.Extensions;
-using Allabex.WebNext.Core.Helpers.FileHelpers;
-using Allabex.WebNext.Core.Models.FilesAction;
-using Allabex.WebNext.Core.Models.ModelMappers;
 using Allabex.WebNext.Core.Services.FileServices;
 using Allabex.WebNext.Reports.Dto;
+using Allabex.Core.WebNext.Dto.Request;
+using Allabex.Core.WebNext.Models;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 using System;
@@ -44,6 +41,8 @@ using System.Threading.Tasks;
 
 namespace Allabex.WebNext.Core.Models.Providers.ImageListProviders
 {
+    using PreviewPrimaryImage = Allabex.Core.WebNext.Models.PreviewPrimaryImage;
+
     public class ImagesListProvider : IImagesListProvider
     {
         private readonly IImagesReportProvider m_imagesReportProvider;
@@ -130,7 +129,7 @@ namespace Allabex.WebNext.Core.Models.Providers.ImageListProviders
                     var archiveName = tempDirectoryName + ".zip";
                     var archivePath = Path.Combine(directoryPath, archiveName);
                     ZipFile.CreateFromDirectory(tempDirectoryPath, archivePath, CompressionLevel.Optimal, includeBaseDirectory: false);
-                    PathHelper.DeleteDirectory(tempDirectoryPath);
+                    Allabex.Core.Utils.PathHelper.DeleteDirectory(tempDirectoryPath);
                     if (Directory.Exists(tempDirectoryPath))
                     {
                         Directory.Delete(tempDirectoryPath);
@@ -248,11 +247,11 @@ namespace Allabex.WebNext.Core.Models.Providers.ImageListProviders
             var fileLoader = await GetFileLoaderAsync(cancellationToken);
             if (!filePath.Contains('%'))
             {
-                return await fileLoader.UploadAsync(relFileName, async: true, cancellationToken: cancellationToken);
+                return await fileLoader.UploadAsync(relFileName, cancellationToken);
             }
             relFileName = filePath.Replace("'", "", StringComparison.CurrentCulture).Replace("%", "_prc_", StringComparison.CurrentCulture);
             await UtilsFile.MoveFileAsync(filePath, relFileName);
-            return await fileLoader.UploadAsync(relFileName, async: true, cancellationToken: cancellationToken);
+            return await fileLoader.UploadAsync(relFileName, cancellationToken);
         }
 
         public async Task<FileLink> UploadFilePartAsync(TransferFileInfo fileInfo, FilePartContent filePart, bool checkExtension, CancellationToken cancellationToken = default)
@@ -262,13 +261,33 @@ namespace Allabex.WebNext.Core.Models.Providers.ImageListProviders
             {
                 await fileLoader.DeleteServerTempFilesAsync(fileInfo, cancellationToken);
             }
-            return await fileLoader.UploadFileContentAsync(fileInfo, filePart, checkExtension, notEmpty: true, undo: false, cancellationToken);
+            return await fileLoader.UploadFileContentAsync(fileInfo, filePart, checkExtension, cancellationToken: cancellationToken);
         }
 
         public async Task<string> UploadStreamAsync(TransferFileInfo fileInfo, Stream fileStream, bool checkExtension, CancellationToken cancellationToken = default)
         {
             var fileLoader = await GetFileLoaderAsync(cancellationToken);
-            return await fileLoader.UploadFileStreamAsync(fileInfo, fileStream, checkExtension: checkExtension, notEmpty: false, undo: false, calcChecksum: false, cancellationToken);
+            return await fileLoader.UploadFileStreamAsync(fileInfo, fileStream, checkExtension, cancellationToken: cancellationToken);
+        }
+
+        /// <summary>
+        /// Uploads the file to the storage (its extension checked) and describes it: its name, its path in the
+        /// storage and its size; a refused upload gives its reason as the error. A scan would be checked, and
+        /// with automatic conversion shrunk, by the host's scan processor and validators; no part has them
+        /// (the scan processing of ImagesListHelper waits on them), so the file is stored as sent.
+        /// </summary>
+        public async Task<UploadFileDto> UploadFileAsync(TransferFileInfo fileInfo, Stream fileStream, bool isAutoConversion, CancellationToken cancellationToken = default)
+        {
+            try
+            {
+                var path = await UploadStreamAsync(fileInfo, fileStream, true, cancellationToken);
+                return new UploadFileDto { Name = fileInfo.FileName, Path = path, Size = fileInfo.Size };
+            }
+            catch (Exception ex) when (ex is not OperationCanceledException)
+            {
+                await ErrorManager.LogError(m_logger, m_userSession, ex, "UploadService Error");
+                return new UploadFileDto { Name = fileInfo.FileName, Error = ex.Message };
+            }
         }
 
         public async Task<List<UploadFileInfo>> DownloadFilesAsync(string[] relFilePaths, bool isCalcCheckSum = false, bool onlyInfo = false, bool getHash = false, string hashAlgOid = "", string relFolder = "", CancellationToken cancellationToken = default)
@@ -330,7 +349,7 @@ namespace Allabex.WebNext.Core.Models.Providers.ImageListProviders
                     }
                     else
                     {
-                        var result = await fileLoader.DownloadAsync(relFilePath, relFileNameWithExt, phisFolder, async: true, cancellationToken).ConfigureAwait(false);
+                        var result = await fileLoader.DownloadAsync(relFilePath, relFileNameWithExt, phisFolder, cancellationToken: cancellationToken).ConfigureAwait(false);
                         if (!result.Item3 && !File.Exists(Path.Combine(phisFolder, relFileNameWithExt)))
                         {
                             throw new FileLoadException("Не удалось скачать файл '" + fileName + "'");
@@ -577,7 +596,7 @@ namespace Allabex.WebNext.Core.Models.Providers.ImageListProviders
             {
                 throw new FileNotFoundException("Файл не найден");
             }
-            var downloadName = PathHelper.GetFileNamePlatformSafe(fileName);
+            var downloadName = Allabex.Core.WebNext.Models.PathProvider.GetFileNamePlatformSafe(fileName);
             var isPdf = Path.GetExtension(fileName).Equals(".pdf", StringComparison.OrdinalIgnoreCase);
             bool isTxt = Path.GetExtension(fileName).Equals(".txt", StringComparison.OrdinalIgnoreCase);
             if (isPdf)

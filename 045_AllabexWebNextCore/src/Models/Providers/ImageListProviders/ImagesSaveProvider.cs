@@ -12,6 +12,7 @@ using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.OutcomeFilters;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.WebNext.Core.Dto;
+using Allabex.Core.WebNext.Dto;
 using Microsoft.Extensions.Logging;
 
 namespace Allabex.WebNext.Core.Models.Providers.ImageListProviders
@@ -171,7 +172,7 @@ namespace Allabex.WebNext.Core.Models.Providers.ImageListProviders
             // The key -1 is passed as a string to load the outcome for documentCode with the
             // caller's object parameters.
             var identifier =
-                new DocumentEditIdentifier(documentCode, -1.ToString())
+                new DocumentEditIdentifier(documentCode, (-1).ToString())
                 {
                     FilterData = {ObjectParameters = objectParameters}
                 };
