@@ -627,6 +627,14 @@ public static class StringHelper
         return SubString(str, start, str.Length);
     }
 
+    /// <summary>
+    /// The text with its first character upper-cased (null and empty stay as they are).
+    /// </summary>
+    public static string FirstCharToUpper(this string str)
+    {
+        return string.IsNullOrEmpty(str) ? str : char.ToUpper(str[0]) + str.Substring(1);
+    }
+
     public static string SubString(this string str, int start, int len)
     {
         if (string.IsNullOrEmpty(str))

@@ -20,5 +20,11 @@ namespace Allabex.WebNext.Core
                     new XAttribute("varLink", db.VarLink), new XAttribute("varCode", db.VarCode ?? ""), new XAttribute("varName", db.VarName ?? "")))));
             return report.ToString(SaveOptions.DisableFormatting);
         }
+
+        /// <summary>
+        /// The settings part (&lt;nastrs&gt;) of a variant's XML; null when it has none.
+        /// </summary>
+        public static string GetNastrs(string xml) =>
+            XElement.Parse(xml).Element("nastrs")?.ToString(SaveOptions.DisableFormatting);
     }
 }

@@ -87,6 +87,15 @@ public class WebReportsModule : Module
         builder.RegisterType<Allabex.Archiver.Engines.SharpZipLib.SharpZipLibArchiver>().AsSelf().SingleInstance().IfNotRegistered(typeof(Allabex.Archiver.Engines.SharpZipLib.SharpZipLibArchiver));
         builder.RegisterType<ImagesLoaderProvider>().AsSelf().InstancePerLifetimeScope().IfNotRegistered(typeof(ImagesLoaderProvider));
 
+        // Batch export (BatchExport): a report's print made per document into a folder, its files by the
+        // protocol's guids; and the print template manager (TemplateManager) over the database's template files.
+        builder.RegisterType<BatchExportModel>().AsSelf();
+        builder.RegisterType<BatchExportProvider>().As<IBatchExportProvider>().InstancePerLifetimeScope();
+        builder.RegisterType<TemplateManagerModel>().AsSelf();
+        builder.RegisterType<TemplateManagerProvider>().As<ITemplateManagerProvider>().InstancePerLifetimeScope();
+        builder.RegisterType<Allabex.SKCellConvert.SKCellConvert>().AsSelf();
+        builder.RegisterType<Allabex.Core.WebNext.Models.PathProvider>().AsSelf().SingleInstance().IfNotRegistered(typeof(Allabex.Core.WebNext.Models.PathProvider));
+
         builder.RegisterType<MksPdfService>().As<IPdfService>().SingleInstance();
         // The drawing captcha and stamp generators over 045's defaults (an empty image, a blank stamp).
         builder.RegisterType<SkiaCaptchaGenerator>().As<WebNextCore::Allabex.WebNext.Core.Services.CaptchaGenerator.ICaptchaGenerator>().SingleInstance();

@@ -1,3 +1,4 @@
+extern alias WebNextCore;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.Core.DomainObjects.Report;
@@ -19,6 +20,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using KControllerBase = Allabex.Core.WebNext.Controllers.Core.BaseController;
+using ReportUtils = WebNextCore::Allabex.WebNext.Core.ReportUtils;
 
 namespace Allabex.WebNext.Reports.Controllers
 {

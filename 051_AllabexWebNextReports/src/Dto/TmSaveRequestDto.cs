@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Allabex.Reports.DomainModels.TemplateManagerModel;
+using static Allabex.Reports.DomainModels.TemplateManagerModel;
 
 namespace Allabex.WebNext.Reports.Dto
 {

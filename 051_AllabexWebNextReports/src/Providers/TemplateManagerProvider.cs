@@ -11,7 +11,6 @@ using Allabex.Core.WebNext.Models.Providers.ImageListProviders;
 using Allabex.Core.WebNext.Models.Utils;
 using Allabex.DbClient;
 using Allabex.Reports.DomainModels;
-using Allabex.Reports.DomainObjects.Adapters.ProtocolAndFunctionStrategies.Bridges.ProtocolStrategies;
 using Allabex.SKCellConvert;
 using Allabex.Utilities;
 using Allabex.WebNext.Reports;
@@ -24,41 +23,26 @@ using Microsoft.AspNetCore.Mvc;
 using MKS.Office;
 using MKS.Spreadsheet;
 using MKS.XtraRichEdit;
-using Allabex.Reports.DomainModels.Abstract;
-using Allabex.Core.DomainObjects.Strategies;
-using Allabex.Core.Data.Settings;
 using Allabex.Core.DomainObjects;
-using Allabex.Core.DomainModels.Models;
 using Allabex.SKCellConvert.Helpers;
 using Allabex.Core.Extensions;
-using Allabex.Services.Common.Structures;
 using Allabex.Reports.DomainObjects.OutcomeIdentifiers;
-using Allabex.Core.Data.SortedIncluded;
-using Allabex.Core.Data.Dependencies;
 using Allabex.Core.Data;
 using Allabex.Core;
 using Allabex.Core.DomainModels;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Reports.DomainObjects;
-using Allabex.Reports.DomainObjects.OutcomeArguments;
-using Allabex.Reports.DomainObjects.ReportsDsTypes;
 using Allabex.Reports.DomainObjects.Adapters;
 using Allabex.Reports.Core;
-using Allabex.Core.DataExtensions;
 using Allabex.Calculator;
-using Allabex.Core.DomainModels.Helpers;
 using Allabex.Core.Identifiers;
 using Allabex.Core.Multithreading;
-using Allabex.Reports.DomainObjects.DataExchange.DataLists;
-using Allabex.Reports.DomainObjects.DataExchange.Import.Stubs;
 using Allabex.Reports.Service;
 using Allabex.Services.Common;
 using Newtonsoft.Json;
 using Allabex.Core.Exceptions;
 using Microsoft.Extensions.Localization;
 using Allabex.Core.Logging;
-using Allabex.Core.WebNext.Models.Extensions;
-using Allabex.Services.Common.Extensions;
 using Allabex.Core.Utils;
 using Allabex.Core.IO;
 
@@ -66,7 +50,7 @@ namespace Allabex.WebNext.Reports.Providers
 {
     public class TemplateManagerProvider : ITemplateManagerProvider
     {
-        private readonly Func<ConnectionSettings, SKCellConvert> m_cellConverterFactory;
+        private readonly Func<ConnectionSettings, Allabex.SKCellConvert.SKCellConvert> m_cellConverterFactory;
         private readonly ModelProvider<TemplateManagerModel> m_templateModelProvider;
         private readonly ImagesLoaderProvider m_imagesLoaderProvider;
         private readonly IRazorViewRenderer m_razorViewRenderer;
@@ -80,7 +64,7 @@ namespace Allabex.WebNext.Reports.Providers
         private DataSource DataSource => m_userSession?.DataSource;
 
         public TemplateManagerProvider(
-            Func<ConnectionSettings, SKCellConvert> cellConverterFactory, 
+            Func<ConnectionSettings, Allabex.SKCellConvert.SKCellConvert> cellConverterFactory, 
             ModelProvider<TemplateManagerModel> templateModelProvider, 
             ImagesLoaderProvider imagesLoaderProvider,
             IUserSessionAccessor userSessionAccessor,
@@ -460,7 +444,7 @@ namespace Allabex.WebNext.Reports.Providers
             var fi = new FileInfo(fullPath);
             var fullName = fi.FullName;
 
-            await book.SaveDocumentAsync(fullName, DocumentFormat.Xlsx, cancellationToken);
+            await book.SaveDocumentAsync(fullName, MKS.Spreadsheet.DocumentFormat.Xlsx, cancellationToken);
             return guid;
         }
 
@@ -720,7 +704,7 @@ namespace Allabex.WebNext.Reports.Providers
 
         public async Task UploadTemplateAsync(TmIdRequestDto requestDto, CancellationToken cancellationToken)
         {
-            var upu = m_pathProvider.UserPhysical(m_userSession);
+            var upu = PathProvider.UserPhysical(m_userSession);
             var sd = new DirectoryInfo(upu);
             var tfiles = sd.GetFiles(requestDto.TemplateId + ".*", SearchOption.AllDirectories);
             // Nothing happens unless exactly one file matches the id. The same happens when
@@ -885,7 +869,7 @@ namespace Allabex.WebNext.Reports.Providers
         /// </summary>
         private Tuple<Workbook, string> GetTemplate(string templateId)
         {
-            var upu = m_pathProvider.UserPhysical(m_userSession);
+            var upu = PathProvider.UserPhysical(m_userSession);
             var sd = new DirectoryInfo(upu);
             var tfiles = sd.GetFiles(templateId + ".*", SearchOption.AllDirectories);
             if (!(tfiles.Length == 1))

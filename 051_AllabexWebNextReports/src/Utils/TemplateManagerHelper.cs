@@ -6,6 +6,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Core.Exceptions;
+using Allabex.Core.Utils;
 using Allabex.Reports.DomainModels;
 using Allabex.Utilities;
 using Allabex.WebNext.Reports.Dto;

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 
 namespace Allabex.Reports.DomainObjects
 {
@@ -8,5 +9,9 @@ namespace Allabex.Reports.DomainObjects
     [Serializable]
     public class TemplateManagerOutcome
     {
+        /// <summary>
+        /// The print template files: their name and the objects that print with them (code).
+        /// </summary>
+        public DataTable Templates { get; set; }
     }
 }

@@ -10,11 +10,17 @@ namespace Allabex.Core.IO
         /// <summary>
         /// Deletes the files directly in the folder (not its subfolders); a file in use is left.
         /// </summary>
-        public static void RemoveFiles(string directory)
+        public static void RemoveFiles(string directory) => RemoveFiles(directory, "*", false);
+
+        /// <summary>
+        /// Deletes the files of the folder that match the mask, with its subfolders' when recursive; a
+        /// file in use is left.
+        /// </summary>
+        public static void RemoveFiles(string directory, string mask, bool recursive)
         {
             if (!Directory.Exists(directory))
                 return;
-            foreach (var file in Directory.GetFiles(directory))
+            foreach (var file in Directory.GetFiles(directory, mask, recursive ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly))
             {
                 try
                 {

@@ -26,6 +26,63 @@ namespace Allabex.SKCellConvert.Helpers
 
         public static Workbook CreateWorkbook() => new();
 
+        /// <summary>The named style of a template's system rows (the rows of its settings and marks, not printed).</summary>
+        public const string SystemStyleName = "System";
+
+        /// <summary>
+        /// Gives the book the style of the system rows.
+        /// </summary>
+        public static void SetSystemStyle(Workbook book)
+        {
+            if (!book.Styles.Contains(SystemStyleName))
+                book.Styles.Add(SystemStyleName);
+        }
+
+        /// <summary>
+        /// Marks the whole rows of the range as system rows (filled grey).
+        /// </summary>
+        public static void SetSystemRow(this CellRange range)
+        {
+            range = range.GetFullRowOrColumn();
+            range.Fill.PatternType = PatternType.Solid;
+            range.Fill.BackgroundColor = System.Drawing.Color.LightGray;
+        }
+
+        /// <summary>
+        /// Marks again the rows of the range that are system rows: the first row and those whose first cell
+        /// holds a mark ("^ ...").
+        /// </summary>
+        public static void UpdateSystemRow(CellRange range)
+        {
+            for (var row = range.TopRowIndex; row <= range.BottomRowIndex; row++)
+            {
+                var first = range.Worksheet[row, 0];
+                if (row == 0 || (first.Value as string)?.StartsWith("^", StringComparison.Ordinal) == true)
+                    first.SetSystemRow();
+            }
+        }
+
+        /// <summary>
+        /// The look of a settings cell of a template: thin borders around it.
+        /// </summary>
+        public static void SetCellBaseStyle(this CellRange range) =>
+            range.Borders.SetAllBorders(System.Drawing.Color.Gray, BorderLineStyle.Thin);
+
+        /// <summary>
+        /// The whole rows (or columns) the range spans.
+        /// </summary>
+        public static CellRange GetFullRowOrColumn(this CellRange range, bool isRow = true) =>
+            isRow ? range.Worksheet.Range[$"{range.TopRowIndex + 1}:{range.BottomRowIndex + 1}"]
+                  : range.Worksheet.Range[$"{ColumnName(range.LeftColumnIndex)}:{ColumnName(range.RightColumnIndex)}"];
+
+        /// <summary>
+        /// The range from the first range's top left cell to the second's bottom right one.
+        /// </summary>
+        public static CellRange GetRangeFromRanges(CellRange first, CellRange last) =>
+            first.Worksheet.Range[$"{ColumnName(first.LeftColumnIndex)}{first.TopRowIndex + 1}:{ColumnName(last.RightColumnIndex)}{last.BottomRowIndex + 1}"];
+
+        private static string ColumnName(int index) => index < 26 ? ((char)('A' + index)).ToString() : ColumnName(index / 26 - 1) + (char)('A' + index % 26);
+
         /// <summary>
         /// The files a book breaks into: one a sheet, named after it, holding that sheet.
         /// </summary>

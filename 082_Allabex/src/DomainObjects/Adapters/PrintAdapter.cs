@@ -17,7 +17,8 @@ namespace Allabex.Reports.DomainObjects.Adapters
     /// <summary>
     /// Server side of printing: the templates of an object (table print_templates), their files
     /// (print_template_files), the data of the documents printed (the query of the object in
-    /// print_objects) and the template of a list print. Schema: 051_AllabexWebNextReports/sql.
+    /// print_objects), the template of a list print, and the template files the template manager lists,
+    /// writes and deletes. Schema: 051_AllabexWebNextReports/sql.
     /// </summary>
     public class PrintAdapter : BaseAdapter
     {
@@ -315,6 +316,48 @@ namespace Allabex.Reports.DomainObjects.Adapters
         private static bool IsNumeric(string type)
         {
             return type != null && new[] { "int", "integer", "number", "numeric", "decimal", "money", "float", "double" }.Any(t => type.StartsWith(t, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
+        /// The template files of the template manager (print_template_files): name, and the objects whose
+        /// print templates use the file (code, comma-separated).
+        /// </summary>
+        public Task<DataTable> GetTemplateFilesAsync(CancellationToken cancellationToken) =>
+            ExecuteDataTableAsync(CommandType.Text,
+                "select f.shablon as name, coalesce(string_agg(t.obj_code, ',' order by t.obj_code), '') as code from print_template_files f"
+                + " left join print_templates t on t.shablon = f.shablon group by f.shablon order by f.shablon", 1, cancellationToken);
+
+        /// <summary>
+        /// The content of the template file; null when there is none of the name.
+        /// </summary>
+        public async Task<byte[]> GetTemplateFileAsync(string name, CancellationToken cancellationToken)
+        {
+            var shablon = Param("shablon", name);
+            var table = await ExecuteDataTableAsync(CommandType.Text,
+                "select data from print_template_files where shablon = " + DbAccess.GetParameterPlaceholder(shablon.ParameterName), 1, cancellationToken, shablon).ConfigureAwait(false);
+            return table.Rows.Count > 0 ? table.Rows[0]["data"] as byte[] : null;
+        }
+
+        /// <summary>
+        /// Writes the template file (replacing one of the same name).
+        /// </summary>
+        public Task<int> SaveTemplateFileAsync(string name, byte[] data, CancellationToken cancellationToken)
+        {
+            var shablon = Param("shablon", name);
+            var content = Param("data", data);
+            return ExecuteNonQueryAsync(CommandType.Text,
+                "insert into print_template_files (shablon, data) values (" + DbAccess.GetParameterPlaceholder(shablon.ParameterName) + ", " + DbAccess.GetParameterPlaceholder(content.ParameterName)
+                + ") on conflict (shablon) do update set data = excluded.data", cancellationToken, shablon, content);
+        }
+
+        /// <summary>
+        /// Deletes the template file; the number of files deleted (0 or 1) comes back.
+        /// </summary>
+        public Task<int> DeleteTemplateFileAsync(string name, CancellationToken cancellationToken)
+        {
+            var shablon = Param("shablon", name);
+            return ExecuteNonQueryAsync(CommandType.Text,
+                "delete from print_template_files where shablon = " + DbAccess.GetParameterPlaceholder(shablon.ParameterName), cancellationToken, shablon);
         }
     }
 }

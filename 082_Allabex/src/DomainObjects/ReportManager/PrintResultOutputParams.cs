@@ -29,5 +29,11 @@ namespace Allabex.Reports.DomainObjects.ReportManager
         public string Note { get; set; }
 
         public Dictionary<string, List<object>> CorrBcorrFields { get; set; }
+
+        /// <summary>The correspondent's short name.</summary>
+        public string CorrSName { get; set; }
+
+        /// <summary>The name of the report's variant the file was made with.</summary>
+        public string VariantName { get; set; }
     }
 }

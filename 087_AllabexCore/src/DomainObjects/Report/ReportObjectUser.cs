@@ -17,5 +17,25 @@ namespace Allabex.Core.DomainObjects.Report
         public Dictionary<string, string> Parameters { get; set; } = new Dictionary<string, string>();
 
         public List<ReportObjectDataBase> DataBases { get; set; } = new List<ReportObjectDataBase>();
+
+        /// <summary>
+        /// The variant the user's settings belong to (its report, name and layout mode).
+        /// </summary>
+        public ReportObjectVariant Variant { get; set; }
+
+        /// <summary>
+        /// The layout designed for the variant; null when the report is printed without one.
+        /// </summary>
+        public ReportObjectMaket Maket { get; set; }
+
+        /// <summary>
+        /// The documents the report is made for (their links).
+        /// </summary>
+        public List<string> DocLinks { get; set; }
+
+        /// <summary>
+        /// The settings part (&lt;nastrs&gt;) of the variant's XML, for the signer of the reports made.
+        /// </summary>
+        public string SignerXml { get; set; }
     }
 }

@@ -15,6 +15,7 @@ public interface IWorkbook : IDisposable
     bool LoadDocument(string fileName);
     Task<bool> LoadDocumentAsync(string fileName, CancellationToken cancellationToken = default);
     void SaveDocument(string fileName);
+    byte[] SaveDocument(DocumentFormat format);
     void ExportToPdf(Stream stream, PdfExportOptions options = null);
     void ExportToHtml(Stream stream, HtmlDocumentExporterOptions options);
 }

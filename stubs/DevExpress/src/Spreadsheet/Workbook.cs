@@ -26,6 +26,11 @@ public class Workbook : IWorkbook
     public DocumentUnit Unit { get; set; } = DocumentUnit.Document;
 
     /// <summary>
+    /// The named styles of the workbook (kept while it is open).
+    /// </summary>
+    public StyleCollection Styles { get; } = new();
+
+    /// <summary>
     /// Whether the workbook changed since it was loaded or saved (a value was written through the
     /// stand-in's ranges).
     /// </summary>
@@ -59,6 +64,43 @@ public class Workbook : IWorkbook
     {
         EnsureSheet();
         m_book.SaveAs(stream);
+    }
+
+    /// <summary>
+    /// The workbook's file (XLSX, whatever the format asked).
+    /// </summary>
+    public byte[] SaveDocument(DocumentFormat format)
+    {
+        using var stream = new MemoryStream();
+        SaveDocument(stream, format);
+        return stream.ToArray();
+    }
+
+    public async Task SaveDocumentAsync(string fileName, DocumentFormat format, CancellationToken cancellationToken = default)
+    {
+        await File.WriteAllBytesAsync(fileName, SaveDocument(format), cancellationToken).ConfigureAwait(false);
+        Modified = false;
+    }
+
+    /// <summary>
+    /// Reads the workbook from a file of the format (an XLSX file, whatever its name).
+    /// </summary>
+    public Task<bool> LoadDocumentAsync(string fileName, DocumentFormat format, CancellationToken cancellationToken = default)
+    {
+        using (var stream = File.OpenRead(fileName))
+            LoadDocument(stream);
+        DocumentProperties.Custom[CustomDocumentProperties.OriginalFileName] = fileName;
+        return Task.FromResult(true);
+    }
+
+    /// <summary>
+    /// Reads the workbook from an XLSX file's content, replacing what the workbook held.
+    /// </summary>
+    public void LoadDocument(Stream stream)
+    {
+        m_book.Dispose();
+        m_book = new XLWorkbook(stream);
+        Modified = false;
     }
 
     /// <summary>

@@ -15,6 +15,8 @@ public class RichEditDocumentServer : IDisposable
 
     public string Text => Document.Text;
 
+    public string RtfText => Document.RtfText;
+
     public void LoadDocument(byte[] content) => Document.Load(content);
 
     public void LoadDocument(Stream stream)
@@ -25,6 +27,12 @@ public class RichEditDocumentServer : IDisposable
     }
 
     public void LoadDocument(string fileName) => Document.Load(File.ReadAllBytes(fileName));
+
+    /// <summary>
+    /// Reads the document from a file (RTF, else its text, whatever the format named).
+    /// </summary>
+    public async Task LoadDocumentAsync(string fileName, DocumentFormat format, CancellationToken cancellationToken = default) =>
+        Document.Load(await File.ReadAllBytesAsync(fileName, cancellationToken).ConfigureAwait(false));
 
     public void SaveDocument(string fileName, DocumentFormat format)
     {

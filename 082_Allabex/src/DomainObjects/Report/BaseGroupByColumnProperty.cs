@@ -1,0 +1,13 @@
+using System;
+
+namespace Allabex.Reports.DomainObjects.Report
+{
+    /// <summary>
+    /// The properties the layout designer shows for a grouping by columns, described to the client from their attributes
+    /// (see 051's MaketUtils.BuildDescriptions); no part shows them.
+    /// </summary>
+    [Serializable]
+    public class BaseGroupByColumnProperty
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Allabex.Reports.DomainObjects.Report
+{
+    /// <summary>
+    /// The properties the layout designer shows for a correction of an element's value, described to the client from their attributes
+    /// (see 051's MaketUtils.BuildDescriptions); no part shows them.
+    /// </summary>
+    [Serializable]
+    public class MaketECorrectionProperty
+    {
+    }
+}
