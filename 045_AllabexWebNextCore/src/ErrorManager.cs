@@ -10,11 +10,6 @@ namespace Allabex.WebNext.Core
     public static class ErrorManager
     {
         /// <summary>
-        /// Report of the exception: an error meant for the user (<see cref="SoftException"/>) is
-        /// shown as it stands with its recommendation; any other is an error with its details.
-        /// A task's exception that wraps a single error is reported as that error.
-        /// </summary>
-        /// <summary>
         /// Logs the error with the text and the login of the session's user.
         /// </summary>
         public static Task LogError(Microsoft.Extensions.Logging.ILogger logger, UserSession userSession, Exception exception, string text)
@@ -24,9 +19,9 @@ namespace Allabex.WebNext.Core
         }
 
         /// <summary>
-        /// Logs the error with the text, the recommendation and the login of the session's user.
+        /// Logs the error with the text (what was being done), the recommendation and the login of the session's user.
         /// </summary>
-        public static Task LogError(UserSession userSession, Exception exception, Microsoft.Extensions.Logging.ILogger logger, string text, string recommendation)
+        public static Task LogError(UserSession userSession, Exception exception, Microsoft.Extensions.Logging.ILogger logger, string text, string recommendation = null)
         {
             Microsoft.Extensions.Logging.LoggerExtensions.LogError(logger, exception, "{Text} {Recommendation} ({Login})", text, recommendation, userSession?.Name);
             return Task.CompletedTask;
@@ -51,6 +46,11 @@ namespace Allabex.WebNext.Core
             return errorInfo;
         }
 
+        /// <summary>
+        /// Report of the exception: an error meant for the user (<see cref="SoftException"/>) is
+        /// shown as it stands with its recommendation; any other is an error with its details.
+        /// A task's exception that wraps a single error is reported as that error.
+        /// </summary>
         public static ErrorInfo CreateError(Exception exception)
         {
             if (exception is AggregateException aggregate && aggregate.InnerExceptions.Count == 1)

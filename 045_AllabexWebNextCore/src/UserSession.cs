@@ -19,6 +19,81 @@ namespace Allabex.WebNext.Core
     /// </summary>
     public class UserSession : Allabex.Core.WebNext.Models.Core.UserSession
     {
+        public UserSession()
+        {
+        }
+
+        /// <summary>
+        /// A session of the client signed in through the authentication service, kept in the storage: the id the
+        /// licence protection module knows the client by, the client's key of that module and the connection profile.
+        /// </summary>
+        public UserSession(IUserSessionStorage storage, string clientId, string xpksId, string rsa, string profile)
+        {
+            Storage = storage;
+            ClientId = clientId;
+            XpksId = xpksId;
+            Rsa = rsa;
+            Profile = profile;
+        }
+
+        /// <summary>
+        /// Id of the client at the licence protection module.
+        /// </summary>
+        public string XpksId { get; set; }
+
+        /// <summary>
+        /// The client's key of the licence protection module (RSA, as XML).
+        /// </summary>
+        public string Rsa { get; set; }
+
+        /// <summary>
+        /// Connection profile the user signed in to.
+        /// </summary>
+        public string Profile { get; set; }
+
+        /// <summary>
+        /// How the user signed in (the sign-in's authorization type).
+        /// </summary>
+        public Allabex.Core.Configuration.AuthorizationType AuthorizationType { get; set; }
+
+        /// <summary>
+        /// Authorization type of the server side that signed the user in (the authentication service's).
+        /// </summary>
+        public Allabex.Core.Configuration.AuthorizationType ServerAuthorizationType { get; set; }
+
+        /// <summary>
+        /// Takes how the server signed the user in and the sign-in's authorization type.
+        /// </summary>
+        public void SetServerAuthorizationType(Allabex.Core.Configuration.AuthorizationType serverAuthorizationType, Allabex.Core.Configuration.AuthorizationType authorizationType)
+        {
+            ServerAuthorizationType = serverAuthorizationType;
+            AuthorizationType = authorizationType;
+        }
+
+        /// <summary>
+        /// The items of the complex the session works with, once the user chose them (the licensed connect).
+        /// </summary>
+        public ComplexSelection ComplexSelection { get; set; }
+
+        /// <summary>
+        /// Application name the licensed connect's commands carry (the connection's AppName).
+        /// </summary>
+        public string LoginLicenseAppName { get; set; }
+
+        /// <summary>
+        /// When the session's licence state was last looked at (its trace modes changed, its connect made).
+        /// </summary>
+        public DateTime LastCheckLicense { get; set; }
+
+        /// <summary>
+        /// Keeps when the licence state was looked at, and saves the session to its storage when it has one.
+        /// </summary>
+        public Task SetLastCheckLicense(DateTime dateTime)
+        {
+            LastCheckLicense = dateTime;
+            return Storage == null ? Task.CompletedTask : Save();
+        }
+
         /// <summary>
         /// Whether the user has signed in to the database: the core's <see cref="Allabex.Core.WebNext.Models.Core.UserSession.Authorized"/>.
         /// </summary>

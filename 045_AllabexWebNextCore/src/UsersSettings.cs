@@ -96,7 +96,7 @@ namespace Allabex.WebNext.Core
             return await GetObjPropValueAsync(settingsProxy, args, codeObj, prop, uid, disableLicensing, cancellationToken: cancellationToken);
         }
 
-        public static async Task<string> GetObjPropValueAsync(IProxy<SettingsAdapter> settingsProxy, CommandArguments arguments, string codeObj, string prop, int? uid, bool disableLicensing, CancellationToken cancellationToken = default)
+        public static async Task<string> GetObjPropValueAsync(IProxy<SettingsAdapter> settingsProxy, CommandArguments arguments, string codeObj, string prop, int? uid, bool disableLicensing = false, CancellationToken cancellationToken = default)
         {
             // This changes the passed arguments object itself, so a caller reusing it keeps
             // licensing disabled for later commands.

@@ -29,5 +29,15 @@ namespace Allabex.WebNext.Core
         /// reads the users' mail in the general view.
         /// </summary>
         public bool SysAdminOnly { get; set; }
+
+        /// <summary>
+        /// The application works with no choice of the complex's items: a sign-in connects at once.
+        /// </summary>
+        public bool IgnoreComplex { get; set; }
+
+        /// <summary>
+        /// The dates of the last updates of the complex's items, as the first licensed connect of a session gave them.
+        /// </summary>
+        public Allabex.Core.DomainObjects.ComplexDates ComplexUpdDates { get; set; }
     }
 }

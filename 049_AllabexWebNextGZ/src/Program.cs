@@ -100,6 +100,19 @@ namespace Allabex.WebNext.GZ
             // Its users' tree (UsersGroups, UsersTreeList) and a module record's protocol (NrdLog).
             services.AddTransient<Allabex.Core.DomainObjects.Adapters.UsersGroupsTreeAdapter>();
             services.AddTransient<Allabex.Core.DomainObjects.Adapters.NrdLogAdapter>();
+            // Its settings (Settings: the settings' and business period's adapter and provider), users' administration (AdminUserList),
+            // sign-in at ESIA (Esia) and SQL trace (SQLTrace), as its own start registers them.
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.SettingsAdapter>();
+            services.AddScoped<Allabex.WebNext.Core.Services.BusinessPeriodProvider>();
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.UsersListAdapter>();
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.UserObjAccessAdapter>();
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.AuthorizationManagerAdapter>();
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.ObjAccessAdapter>();
+            services.AddTransient<Allabex.Core.DomainObjects.Adapters.BaseObjSettingsAdapter>();
+            services.AddSingleton<Allabex.WebNext.Core.Services.EsiaService>();
+            services.AddSingleton<Allabex.WebNext.Core.Controllers.IScopedSqlTraceModelFactory, Allabex.WebNext.Core.Services.ScopedSqlTraceModelFactory>();
+            services.AddSingleton(sp => new Allabex.DbClient.Caching.SqlCacheSettings(sp.GetRequiredService<Allabex.DbClient.DbAccessProvider>(),
+                Allabex.Core.Configuration.CustomSettings<Allabex.Core.Configuration.SystemSettings, Allabex.Core.Configuration.PlatformConfigSection>.Config.SqlCache));
             // The desktop widgets' settings (GzWidget/LoadSettings).
             services.AddTransient<Allabex.Core.DomainObjects.Adapters.Desktop.DesktopTreeAdapter>();
             // Its control panel (CPanel): its platform settings (the "SystemSettings" section: the panel's login, password and allowed

@@ -217,6 +217,12 @@ namespace Allabex.DbClient
         public static event Action<DbCommand, ConnectionSettings> BeforeExecuteCommand;
 
         /// <summary>
+        /// Raised with each command that ran, its connection settings, the data set it read (null for other results) and
+        /// the error it failed with (null when it did not); the SQL trace takes the end of its queries from it.
+        /// </summary>
+        public static event Action<DbCommand, ConnectionSettings, DataSet, Exception> AfterExecuteCommand;
+
+        /// <summary>
         /// Reads the output parameters from the current row of the reader, for servers that return
         /// them as a result row.
         /// </summary>
@@ -266,7 +272,14 @@ namespace Allabex.DbClient
                 using var command = PrepareCommand(connectionSettings, connection, transaction, commandType, commandText, parameters ?? Array.Empty<DbParameter>());
                 try
                 {
-                    return await action(command).ConfigureAwait(false);
+                    var result = await action(command).ConfigureAwait(false);
+                    AfterExecuteCommand?.Invoke(command, connectionSettings, result as DataSet, null);
+                    return result;
+                }
+                catch (Exception exception)
+                {
+                    AfterExecuteCommand?.Invoke(command, connectionSettings, null, exception);
+                    throw;
                 }
                 finally
                 {

@@ -18,6 +18,7 @@ using Allabex.WebNext.Core.Dto.Request;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 using Allabex.Core.Configuration;
+using ListLinksRequestDto = Allabex.Core.WebNext.Dto.Request.ListLinksRequestDto;
 
 namespace Allabex.WebNext.Core.Controllers
 {

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Mvc;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 
 namespace Allabex.WebNext.Core.Controllers
@@ -14,13 +15,23 @@ namespace Allabex.WebNext.Core.Controllers
     {
         protected BaseController(ILoggerFactory loggerFactory, IUserSessionAccessor userSessionAccessor)
         {
-            UserSessionAccessor = userSessionAccessor;
-            Logger = loggerFactory.CreateLogger(GetType());
+            m_userSessionAccessor = userSessionAccessor;
+            m_logger = loggerFactory.CreateLogger(GetType());
         }
 
-        protected ILogger Logger { get; }
+        /// <summary>
+        /// For a controller given none of these: its logger and session accessor are the request's services.
+        /// </summary>
+        protected BaseController()
+        {
+        }
 
-        protected IUserSessionAccessor UserSessionAccessor { get; }
+        private ILogger m_logger;
+        private IUserSessionAccessor m_userSessionAccessor;
+
+        protected ILogger Logger => m_logger ??= HttpContext.RequestServices.GetRequiredService<ILoggerFactory>().CreateLogger(GetType());
+
+        protected IUserSessionAccessor UserSessionAccessor => m_userSessionAccessor ??= HttpContext.RequestServices.GetRequiredService<IUserSessionAccessor>();
 
         /// <summary>
         /// Session of the user behind the request; null when the request has none.
@@ -61,6 +72,22 @@ namespace Allabex.WebNext.Core.Controllers
                 isClient = true,
                 Text = string.Join(Environment.NewLine, messages)
             });
+        }
+
+        /// <summary>
+        /// Whether the user's session works through the authorization service (its sign-in's authorization type has SECURITY_SERVICE).
+        /// </summary>
+        protected bool IsAuthService() =>
+            UserSession != null && (UserSession.AuthorizationType & Allabex.Core.Configuration.AuthorizationType.SECURITY_SERVICE) != 0;
+
+        /// <summary>
+        /// Whether the request's model is valid; the validation messages, one to a line, when it is not.
+        /// </summary>
+        protected bool CheckModelState(out string message)
+        {
+            message = string.Join(Environment.NewLine, ModelState.Values.SelectMany(v => v.Errors)
+                .Select(e => string.IsNullOrEmpty(e.ErrorMessage) ? e.Exception?.Message : e.ErrorMessage));
+            return ModelState.IsValid;
         }
 
         /// <summary>

@@ -22,6 +22,13 @@ namespace Allabex.WebNext.Core.Controllers
         }
 
         /// <summary>
+        /// For a controller that names itself and takes its logger and session from the request.
+        /// </summary>
+        protected BaseController()
+        {
+        }
+
+        /// <summary>
         /// Runs the calls on the controller's adapter.
         /// </summary>
         protected IProxy<TAdapter> AdapterProxy { get; }

@@ -15,7 +15,6 @@ using Microsoft.Extensions.Logging;
 using Microsoft.AspNetCore.Mvc;
 
 using Allabex.IdentityModel;
-using Allabex.Core.Languages;
 using Allabex.WebNext.Core.Models.Login;
 using System.Threading.Tasks;
 using System.Threading;

@@ -10,21 +10,17 @@ using Allabex.Core.Data;
 using Allabex.Core.Data.SqlTrace;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainModels.SQLAdmin;
-using Allabex.Core.ListCache.Models;
+using Allabex.WebNext.ListCache.Models;
 using Allabex.Core.SqlTrace;
 using Allabex.Core.Web;
 using Allabex.DbClient;
 using Allabex.DbClient.Caching;
 using Allabex.DbClient.DbCommands;
-using Allabex.MQ.Core.Notify;
 using Allabex.WebNext.Core.Dto.Request;
+using Allabex.WebNext.Core.Dto.Response;
 using Allabex.WebNext.Core.Hubs;
 using Allabex.WebNext.Core.Hubs.Dto;
-using Allabex.WebNext.Core.HubServices;
-using Allabex.WebNext.Core.Notifications;
-using Allabex.WebNext.Core.Resources;
 using Allabex.WebNext.Core.Services;
-using Allabex.WebNext.Core.Services.Account;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.SignalR;
@@ -32,6 +28,7 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using Microsoft.Net.Http.Headers;
 using Newtonsoft.Json;
+using FileActionResult = Allabex.Core.WebNext.Models.FileActionResult;
 
 namespace Allabex.WebNext.Core.Controllers
 {
@@ -134,16 +131,16 @@ namespace Allabex.WebNext.Core.Controllers
             SingletonSqlTrace.Source.SetModel(id, ownedModel);
             SingletonSqlTrace.Source.SetIdentifier(id, identifier);
 
-            return new SuccessResult<bool>(true);
+            return new OkResponseDto<bool>(true);
         }
 
         /// <summary>
         /// Старт трассировщика
         /// </summary>
-        public object Start(string gid, bool? withResults, bool? showHidden)
+        public async Task<object> Start(string gid, bool? withResults, bool? showHidden)
         {
             return ModelState.IsValid
-                ? StartTrace(gid, withResults, showHidden)
+                ? await StartTrace(gid, withResults, showHidden)
                 : ModelStateError();
         }
 
@@ -229,11 +226,16 @@ namespace Allabex.WebNext.Core.Controllers
                 string clientId = key.Split(':').Length > 1 ? key.Split(':')[1] : key.Split(':')[0];
 
                 IClientProxy clientProxy = SignalRHub.GetClientProxy(clientId);
-                // If no SignalR connection exists for the client, its trace is removed. Clean
-                // receives the gid alone and rebuilds the key from the current request's ClientId.
+                // If no SignalR connection exists for the client, its trace is removed by its key: the flush
+                // runs in the request whose command ended, not in the one that started the trace.
                 if (clientProxy == null)
                 {
-                    await Clean(gid);
+                    await model.StopTraceAsync();
+                    SingletonSqlTrace.Source.DeleteModelFromStorage(key);
+                    if (SingletonSqlTrace.Source.Count == 0)
+                    {
+                        m_queryResultSniffer.ClearQuerySniffed();
+                    }
                     continue;
                 }
                 await clientProxy.SendAsync("SQLTrace", result.Copy(), gid);
@@ -251,7 +253,7 @@ namespace Allabex.WebNext.Core.Controllers
             }
 
             await StopModel(gid);
-            return new SuccessResult<bool>(true);
+            return new OkResponseDto<bool>(true);
         }
 
         private async Task<string> StopModel(string gid)
@@ -278,7 +280,7 @@ namespace Allabex.WebNext.Core.Controllers
         /// </summary>
         private void SetSniffFlag(SqlTraceModel model)
         {
-            if (model.DataSource.Name.Equals("DataCache"))
+            if ("DataCache".Equals(model.DataSource.Name))
             {
                 UserSession.DataCacheSniffMode = model.SniffMode;
                 UserSession.SetLastCheckLicense(DateTime.Now).Wait();
@@ -311,7 +313,7 @@ namespace Allabex.WebNext.Core.Controllers
                 m_queryResultSniffer.ClearQuerySniffed();
             }
 
-            return new SuccessResult<bool>(true);
+            return new OkResponseDto<bool>(true);
         }
 
         private async Task<Dictionary<int, SniffedQueryResultDto>> GetData(SqlTraceModel model)

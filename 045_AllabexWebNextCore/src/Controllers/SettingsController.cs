@@ -9,16 +9,12 @@ using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.Core.DomainObjects.Settings;
-using Allabex.Core.DomainObjects.Users;
 using Allabex.Core.DomainModels.SQLAdmin;
 using Allabex.Core.Utils;
 using Allabex.DbClient.Interfaces;
 using Allabex.Utilities.Serialization;
-using Allabex.WebNext.Core.AuthAttribute;
 using Allabex.WebNext.Core.Dto.Request;
-using Allabex.WebNext.Core.Dto.SqlTrace;
-using Allabex.WebNext.Core.Sql.Module.Owner;
-using Allabex.Core.UOW.Core;
+using Allabex.WebNext.Core.Services;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Http.Features;
 using Microsoft.AspNetCore.Mvc;
@@ -78,7 +74,7 @@ namespace Allabex.WebNext.Core.Controllers
             var args = CreateCommandArguments();
 
             var result = await AdapterProxy.ExecuteAsync(a =>
-                a.GetLinksAsync(args, objCode, propCode, userId, cancellationToken),
+                a.GetReferLinks2Async(args, objCode, propCode, userId, cancellationToken),
                 cancellationToken);
             return result;
         }

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Allabex.Core.Data;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Adapters;
-using Allabex.Core.DomainObjects.Data;
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.WebNext.Core.Dto.Request;
 using Allabex.WebNext.Core.Dto.Request.EntityRequestModels;

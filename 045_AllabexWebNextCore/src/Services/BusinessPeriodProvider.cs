@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Threading;
 using System.Threading.Tasks;
@@ -34,6 +35,45 @@ namespace Allabex.WebNext.Core.Services
                 EndDate = await GetDateAsync("END_DATE", cancellationToken).ConfigureAwait(false) ?? new DateTime(today.Year, 12, 31),
                 CurrentDate = await GetDateAsync("CURRENT_DATE", cancellationToken).ConfigureAwait(false) ?? today
             };
+        }
+
+        /// <summary>
+        /// The periods to choose from by their keys (a copy of the business period's select list, for the caller to change).
+        /// </summary>
+        public async Task<Dictionary<int, string>> GetSelectedList(CancellationToken cancellationToken = default)
+        {
+            var outcome = await GetBusinessPeriodAsync(cancellationToken).ConfigureAwait(false);
+            return new Dictionary<int, string>(outcome.SelectList);
+        }
+
+        /// <summary>
+        /// The user's business period for the client: its dates and the period chosen (setting SELECTED_PERIOD, its key).
+        /// </summary>
+        public async Task<BuisnessPeriodDataDto> GetBusinessPeriodDtoAsync(CancellationToken cancellationToken = default)
+        {
+            var outcome = await GetBusinessPeriodAsync(cancellationToken).ConfigureAwait(false);
+            var selected = await m_settingsAdapter.GetValueAsync(m_userSession.CreateCommandArguments(), OBJ_CODE, "SELECTED_PERIOD", m_userSession.Id, cancellationToken).ConfigureAwait(false);
+            return new BuisnessPeriodDataDto
+            {
+                Begin = outcome.BeginDate,
+                End = outcome.EndDate,
+                Current = outcome.CurrentDate,
+                SelectedPeriod = int.TryParse(selected, out var key) ? (SelectListPeriod)key : outcome.SelectedPeriod
+            };
+        }
+
+        /// <summary>
+        /// Saves the business period of the user (<paramref name="userId"/>, else the signed-in user): its current, begin and
+        /// end dates and the period chosen.
+        /// </summary>
+        public async Task SaveBuisnessPeriod(DateTime current, DateTime begin, DateTime end, int? userId, SelectListPeriod selectedPeriod, CancellationToken cancellationToken = default)
+        {
+            var user = userId ?? m_userSession.Id;
+            var arguments = m_userSession.CreateCommandArguments();
+            await m_settingsAdapter.SetValueAsync(arguments, OBJ_CODE, "BEGIN_DATE", begin.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), user, cancellationToken).ConfigureAwait(false);
+            await m_settingsAdapter.SetValueAsync(arguments, OBJ_CODE, "END_DATE", end.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), user, cancellationToken).ConfigureAwait(false);
+            await m_settingsAdapter.SetValueAsync(arguments, OBJ_CODE, "CURRENT_DATE", current.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), user, cancellationToken).ConfigureAwait(false);
+            await m_settingsAdapter.SetValueAsync(arguments, OBJ_CODE, "SELECTED_PERIOD", ((int)selectedPeriod).ToString(CultureInfo.InvariantCulture), user, cancellationToken).ConfigureAwait(false);
         }
 
         private async Task<DateTime?> GetDateAsync(string propCode, CancellationToken cancellationToken)

@@ -100,6 +100,10 @@ namespace Allabex.WebNext.Core.WebStartup
             // The check of conditions (Any/CheckConditionEx).
             m_containerBuilder.RegisterType<Allabex.Core.DomainModels.Utils.LogicalAnalyzer>().AsSelf();
             m_containerBuilder.RegisterType<ScopedSqlTraceModelFactory>().As<IScopedSqlTraceModelFactory>().SingleInstance();
+            // The sign-in at ESIA (EsiaController) and the authorization service's client (AdminUserList/ImportUsers).
+            m_containerBuilder.RegisterType<EsiaService>().AsSelf().SingleInstance();
+            m_containerBuilder.RegisterType<Allabex.Webservice.Client.Authorization.AuthorizationServiceClient>()
+                .As<Allabex.Webservice.Client.Authorization.IAuthorizationServiceClient>().SingleInstance().PreserveExistingDefaults();
             // The application service's client (the certificates administration registers certificates at the authorization service).
             m_containerBuilder.RegisterType<Allabex.Webservice.Client.ServiceHelper>().AsSelf().PreserveExistingDefaults();
             RegisterNotifications(m_containerBuilder);

@@ -11,6 +11,11 @@ namespace Allabex.IdentityModel.Configuration
         SingleUserJwtBearer,
         OpenIdConnect,
         Mixed,
-        ADonly
+        ADonly,
+        /// <summary>
+        /// By the tokens of the authentication service (its OpenID Connect provider); added last, so the
+        /// numbers of the others stay.
+        /// </summary>
+        AuthenticationService
     }
 }

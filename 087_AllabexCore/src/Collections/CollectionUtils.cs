@@ -37,5 +37,13 @@ namespace Allabex.Core.Collections
                 collection.Add(item);
             }
         }
+
+        /// <summary>
+        /// A new dictionary of the same entries (a copy that later changes of the source leave as it is).
+        /// </summary>
+        public static Dictionary<TKey, TValue> Copy<TKey, TValue>(this IDictionary<TKey, TValue> dictionary)
+        {
+            return new Dictionary<TKey, TValue>(dictionary);
+        }
     }
 }

@@ -56,6 +56,11 @@ namespace Allabex.Core.Data
         /// </summary>
         public DataSourceTypes DataSourceType => ConnectionSettings?.DataSourceType ?? DataSourceTypes.None;
 
+        /// <summary>
+        /// Id of the client application whose connection this is.
+        /// </summary>
+        public System.Guid ClientAppId => ConnectionSettings?.ClientAppId ?? System.Guid.Empty;
+
         public string Name { get; set; }
 
         /// <summary>

@@ -7,13 +7,17 @@ namespace Allabex.Core.DomainModels
     /// </summary>
     public class ComplexSelection
     {
+        public ComplexSelection()
+        {
+        }
+
         public ComplexSelection(Complex complex, long mask)
         {
             Complex = complex;
             Mask = mask;
         }
 
-        public Complex Complex { get; private set; }
+        public Complex Complex { get; set; }
 
         public long Mask { get; set; }
     }

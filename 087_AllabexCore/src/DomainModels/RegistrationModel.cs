@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using System.Data;
 using System.Threading;
 using System.Threading.Tasks;
+using Allabex.Core.Configuration;
 using Allabex.Core.Data;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.DomainObjects;
+using Allabex.Core.Exceptions;
+using Allabex.Core.Security;
 using Allabex.DbClient;
 
 namespace Allabex.Core.DomainModels
@@ -85,6 +88,89 @@ namespace Allabex.Core.DomainModels
             var data = await dbAccess.ExecuteDataSetAsync(DataSource.ConnectionSettings, null, CommandType.Text,
                 "select link, name from dbo.user_corr()", 0, cancellationToken).ConfigureAwait(false);
             return new RelationalOutcome { Data = data };
+        }
+
+        /// <summary>
+        /// The complex of the model's database as the user may work with it (sql: 045/sql/complex.sql): its
+        /// name (dbo.project_class), its items (dbo.complex_items: id, the item's bit in a mask, and name) and
+        /// the mask to work with, the user's remembered choice (dbo.complex_user) or else all items.
+        /// </summary>
+        public async Task<Complex> GetComplexAsync(CommandArguments arguments, CancellationToken cancellationToken = default)
+        {
+            var dbAccess = m_dbAccessProvider.ResolveDbAccess(arguments.ConnectionSettings.DataSourceType);
+            var data = await dbAccess.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.Text,
+                "select * from dbo.complex_get(); select id, name from dbo.complex_items order by id", 0, cancellationToken).ConfigureAwait(false);
+            var complex = new Complex();
+            if (data.Tables[0].Rows.Count > 0)
+            {
+                var row = data.Tables[0].Rows[0];
+                complex.Name = row["complex_name"] as string;
+                complex.Mask = Convert.ToInt64(row["complex_mask"]);
+                complex.RememberSelection = row["remember"] is true;
+            }
+            foreach (DataRow row in data.Tables[1].Rows)
+                complex.Items.Add(new ComplexItem { Id = Convert.ToInt32(row["id"]), Name = row["name"] as string });
+            return complex;
+        }
+
+        /// <summary>
+        /// Makes the connection work with the chosen items of the complex.
+        /// </summary>
+        public static void SetComplex(ComplexSelection complexSelection, ConnectionSettings connectionSettings)
+        {
+            connectionSettings.ComplexMask = complexSelection.Mask;
+        }
+
+        /// <summary>
+        /// Connects the user of the data source for work with the items of the mask: with licensing the licence
+        /// server (<see cref="LicenceClient"/>) is asked for the application's licence first, and its refusal
+        /// throws <see cref="SessionConnectionException"/> with the server's reason; then the choice is kept
+        /// for the user when it is to be remembered, else forgotten (dbo.complex_connect). Gives the dates of
+        /// the last updates of the chosen items.
+        /// </summary>
+        public async Task<ComplexDates> TryConnectAsync(bool useLicensing, long mask, bool remember, AuthorizationType authorizationType, DataSource dataSource,
+            CancellationToken cancellationToken = default)
+        {
+            if (useLicensing)
+            {
+                var context = ApplicationContext.Current;
+                var reply = await Task.Run(() => LicenceClient.Check((ApplicationContextState.ProjectNumbers)(int)context.ProjectNumber, context.ApplicationVersion), cancellationToken).ConfigureAwait(false);
+                if (!reply.Granted)
+                    throw new SessionConnectionException(reply.Message);
+            }
+            var dbAccess = m_dbAccessProvider.ResolveDbAccess(dataSource.DataSourceType);
+            var nMask = dbAccess.CreateParameter("nMask", mask);
+            var bRemember = dbAccess.CreateParameter("bRemember", remember);
+            var table = await dbAccess.ExecuteDataTableAsync(dataSource.ConnectionSettings, null, CommandType.Text,
+                "select * from dbo.complex_connect(" + dbAccess.GetParameterPlaceholder(nMask.ParameterName) + ", " + dbAccess.GetParameterPlaceholder(bRemember.ParameterName) + ")",
+                cancellationToken, nMask, bRemember).ConfigureAwait(false);
+            var dates = new ComplexDates();
+            foreach (DataRow row in table.Rows)
+                if (row["updated"] is DateTime updated)
+                    dates.ItemUpdates[Convert.ToInt32(row["id"])] = updated;
+            return dates;
+        }
+
+        /// <summary>
+        /// Registers the user's sign-in to the data source's database (in the connection's language) and gives
+        /// the time of the user's previous one.
+        /// </summary>
+        public async Task<DateTime> RegisterLoginAsync(DataSource dataSource, CancellationToken cancellationToken = default)
+        {
+            return (await LoginAsync(dataSource, dataSource.ConnectionSettings.CultureName, cancellationToken).ConfigureAwait(false)).LastEntry;
+        }
+
+        /// <summary>
+        /// Why the model's database refuses connections of the clients of the kind (e.g. "web") now, as the
+        /// database tells it (dbo.connect_error); null when it takes them.
+        /// </summary>
+        public async Task<string> GetErrorConnectAsync(string clientKind, CancellationToken cancellationToken = default)
+        {
+            var dbAccess = m_dbAccessProvider.ResolveDbAccess(DataSource.DataSourceType);
+            var cKind = dbAccess.CreateParameter("cKind", clientKind);
+            var table = await dbAccess.ExecuteDataTableAsync(DataSource.ConnectionSettings, null, CommandType.Text,
+                "select dbo.connect_error(" + dbAccess.GetParameterPlaceholder(cKind.ParameterName) + ")", cancellationToken, cKind).ConfigureAwait(false);
+            return table.Rows.Count == 0 ? null : table.Rows[0][0] as string;
         }
 
         private void Logout(DataSource dataSource, bool useLicensing)

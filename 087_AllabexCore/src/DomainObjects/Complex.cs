@@ -15,5 +15,16 @@ namespace Allabex.Core.DomainObjects
         public string Name { get; set; }
 
         public IList<ComplexItem> Items { get; private set; }
+
+        /// <summary>
+        /// The items to work with as a mask (one bit per item id): the ones the user chose and asked to
+        /// remember, else all items of the complex.
+        /// </summary>
+        public long Mask { get; set; }
+
+        /// <summary>
+        /// Whether <see cref="Mask"/> is the user's remembered choice.
+        /// </summary>
+        public bool RememberSelection { get; set; }
     }
 }

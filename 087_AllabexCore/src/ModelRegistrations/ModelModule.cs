@@ -7,7 +7,8 @@ namespace Allabex.Core.ModelRegistrations
 {
     /// <summary>
     /// The platform's models: model providers, the dependencies of models, and every model class
-    /// (a <see cref="BaseModel"/>), made by the container when asked for.
+    /// (a <see cref="BaseModel"/>), made by the container when asked for; the SQL trace's recorder of the commands, which
+    /// the trace models take.
     /// </summary>
     public class ModelModule : Module
     {
@@ -33,6 +34,8 @@ namespace Allabex.Core.ModelRegistrations
 
             builder.RegisterGeneric(typeof(ModelProvider<>));
             builder.RegisterType<BaseModelDeps>();
+            builder.RegisterType<Allabex.Core.SqlTrace.QueryResultSniffer>().As<Allabex.Core.SqlTrace.IQueryResultSniffer>().SingleInstance()
+                .IfNotRegistered(typeof(Allabex.Core.SqlTrace.IQueryResultSniffer));
             builder.RegisterSource(new AnyConcreteTypeNotAlreadyRegisteredSource(type => typeof(BaseModel).IsAssignableFrom(type)));
         }
     }

@@ -1,3 +1,4 @@
+using System;
 using Allabex.Core.DomainModels.Documents;
 using Allabex.Core.DomainObjects.Adapters;
 using Autofac;
@@ -7,7 +8,8 @@ namespace Allabex.WebNext.Core.Models.Documents;
 /// <summary>
 /// The providers of documents of the web core: the loader of document lists (into the list
 /// caches) and the adapters of the objects' lists, settings, records, forms, dictionaries,
-/// service operations and users.
+/// service operations and users; the document provider of the core source (<see cref="DocumentProviderCore"/>), which
+/// the factory gives for a source with none of its own.
 /// </summary>
 public class DocumentProviderModule : Module
 {
@@ -26,5 +28,15 @@ public class DocumentProviderModule : Module
         builder.RegisterType<ServiceModuleAdapter>();
         builder.RegisterType<UsersGroupsAdapter>();
         builder.RegisterType<UnloadDocStructureAdapter>();
+        builder.RegisterType<UsersTreeAdapter>();
+
+        builder.RegisterType<DocumentProviderCore>().Named<IDocumentProvider>("core");
+        builder.Register<Func<string, IDocumentProvider>>(c =>
+        {
+            var context = c.Resolve<IComponentContext>();
+            return source => !string.IsNullOrEmpty(source) && context.TryResolveNamed<IDocumentProvider>(source, out var provider)
+                ? provider
+                : context.ResolveNamed<IDocumentProvider>("core");
+        });
     }
 }

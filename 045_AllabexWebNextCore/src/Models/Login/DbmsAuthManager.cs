@@ -98,7 +98,8 @@ public class DbmsAuthManager : IAuthManager
             ClientId = preLoginInfo.ClientId,
             Name = preLoginInfo.UserName,
             Storage = m_userSessionStorage,
-            AuthenticationMethod = m_authenticationOptions.AuthenticationMethod
+            AuthenticationMethod = m_authenticationOptions.AuthenticationMethod,
+            AuthorizationType = preLoginInfo.AuthorizationType
         };
         await userSession.InitConnectionSetting(new ConnectionSettings
         {

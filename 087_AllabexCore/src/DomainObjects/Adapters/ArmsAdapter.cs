@@ -9,7 +9,8 @@ using Allabex.Core.DomainObjects.Nodes;
 namespace Allabex.Core.DomainObjects.Adapters
 {
     /// <summary>
-    /// The ARMs (workplace profiles) of the administration: makes new profiles (dbo.arms_create).
+    /// The ARMs (workplace profiles) of the administration: makes new profiles (dbo.arms_create) and sets a profile for users
+    /// (dbo.arms_users).
     /// </summary>
     public class ArmsAdapter : BaseAdapter
     {
@@ -31,6 +32,25 @@ namespace Allabex.Core.DomainObjects.Adapters
                 item.Link = table.Rows[0]["link"].ToString();
             }
             return items;
+        }
+
+        /// <summary>
+        /// Makes the profile the users' only one: each user of the links leaves the other profiles; the users set.
+        /// </summary>
+        public async Task<int> SetArmAsync(CommandArguments arguments, string armLink, List<string> userLinks, CancellationToken cancellationToken = default)
+        {
+            var dbAccess = GetDbAccess(arguments);
+            var set = 0;
+            foreach (var userLink in userLinks)
+            {
+                var nArm = dbAccess.CreateParameter("nArm", int.Parse(armLink));
+                var nUser = dbAccess.CreateParameter("nUser", int.Parse(userLink));
+                var text = "delete from dbo.arms_users where user_link = " + dbAccess.GetParameterPlaceholder(nUser.ParameterName) + "; insert into dbo.arms_users (arm_link, user_link) values (" +
+                           dbAccess.GetParameterPlaceholder(nArm.ParameterName) + ", " + dbAccess.GetParameterPlaceholder(nUser.ParameterName) + ")";
+                await dbAccess.ExecuteNonQueryAsync(arguments.ConnectionSettings, null, CommandType.Text, text, cancellationToken, nUser, nArm).ConfigureAwait(false);
+                set++;
+            }
+            return set;
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Allabex.Core.Data;
@@ -90,6 +91,21 @@ namespace Allabex.Core.DomainObjects.Adapters
                 foreach (var item in objects)
                     await SaveAccessAsync(connection, new[] { Convert.ToInt32(item.Link), item.Access }, identifier.User, cancellationToken).ConfigureAwait(false);
             }
+            return new SaveResult(false);
+        }
+
+        /// <summary>
+        /// Saves the access the client gives: arguments (data: the objects' pairs of link and access value, as
+        /// <see cref="SaveAccessAsync"/> takes them; uid: the user, or group, it is set for).
+        /// </summary>
+        public async Task<ISaveResult> SaveChangesAsync(CommandArguments arguments, CancellationToken cancellationToken = default)
+        {
+            var dbAccess = GetDbAccess(arguments);
+            var user = Convert.ToInt32(arguments[1]);
+            foreach (var pair in ((System.Collections.IEnumerable)arguments[0]).Cast<object>()
+                         .Select(item => ((System.Collections.IEnumerable)item).Cast<object>().Select(Convert.ToInt32).ToArray()))
+                await dbAccess.ExecuteNonQueryAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.obj_access_set", cancellationToken,
+                    dbAccess.CreateParameter("nUser", user), dbAccess.CreateParameter("nLink", pair[0]), dbAccess.CreateParameter("nAccess", pair[1])).ConfigureAwait(false);
             return new SaveResult(false);
         }
 

@@ -1,4 +1,9 @@
+using System;
+using System.Data;
+using System.Threading;
+using System.Threading.Tasks;
 using Allabex.Core.DomainObjects.Abstract.Adapters;
+using Allabex.DbClient;
 
 namespace Allabex.Core.DomainObjects.Adapters
 {
@@ -10,6 +15,19 @@ namespace Allabex.Core.DomainObjects.Adapters
     {
         public RegistrationAdapter(IAdapterContext context) : base(context)
         {
+        }
+
+        /// <summary>
+        /// The id of the application's user of the login in the database of the connection (dbo.user_id, sql:
+        /// 045/sql/login.sql); null when the login is no user of it.
+        /// </summary>
+        public async Task<int?> GetUserIdAsync(ConnectionSettings connectionSettings, string login, CancellationToken cancellationToken = default)
+        {
+            var dbAccess = Context.DbAccessProvider.ResolveDbAccess(connectionSettings.DataSourceType);
+            var cLogin = dbAccess.CreateParameter("cLogin", login);
+            var table = await dbAccess.ExecuteDataTableAsync(connectionSettings, null, CommandType.Text,
+                "select dbo.user_id(" + dbAccess.GetParameterPlaceholder(cLogin.ParameterName) + ")", cancellationToken, cLogin).ConfigureAwait(false);
+            return table.Rows.Count == 0 || table.Rows[0][0] == DBNull.Value ? (int?)null : Convert.ToInt32(table.Rows[0][0]);
         }
     }
 }

@@ -109,6 +109,26 @@ namespace Allabex.Core.DomainObjects.Adapters
             return await GetReferLinks2Async(arguments.ConnectionSettings, objCode, propCode, user, cancellationToken).ConfigureAwait(false);
         }
 
+        /// <summary>
+        /// The signed-in user's access to the object of the code (the bits of its rights, sql: 087/sql/obj_access.sql: the
+        /// user's dbo.obj_access of the dbo.access_objects row of the code; 0 when none): a general administrator has every
+        /// right the object allows (its access_base) unless <paramref name="ignoreAdmin"/> is set.
+        /// </summary>
+        public async Task<QueryResult> GetAccessAsync(CommandArguments arguments, string objCode, bool ignoreAdmin, CancellationToken cancellationToken = default)
+        {
+            var settings = arguments.ConnectionSettings;
+            var dbAccess = Context.DbAccessProvider.ResolveDbAccess(settings.DataSourceType);
+            var cObj = dbAccess.CreateParameter("cObj", objCode);
+            var nUser = dbAccess.CreateParameter("nUser", settings.UserId);
+            var text = "select o.access_base, coalesce(a.access, 0) as access from dbo.access_objects o left join dbo.obj_access a on a.link = o.link and a.user_id = " +
+                       dbAccess.GetParameterPlaceholder(nUser.ParameterName) + " where o.code = " + dbAccess.GetParameterPlaceholder(cObj.ParameterName);
+            var table = await dbAccess.ExecuteDataTableAsync(settings, null, System.Data.CommandType.Text, text, cancellationToken, nUser, cObj).ConfigureAwait(false);
+            if (table.Rows.Count == 0)
+                return new QueryResult(0);
+            var row = table.Rows[0];
+            return new QueryResult(System.Convert.ToInt32(!ignoreAdmin && settings.UserIsGeneralAdmin ? row["access_base"] : row["access"]));
+        }
+
         private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, System.Tuple<System.DateTime, ObjProperty>> s_values =
             new System.Collections.Concurrent.ConcurrentDictionary<string, System.Tuple<System.DateTime, ObjProperty>>();
 

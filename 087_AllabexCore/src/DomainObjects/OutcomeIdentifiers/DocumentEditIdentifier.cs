@@ -8,7 +8,7 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
     /// code; a negative link is a new record).
     /// </summary>
     [Serializable]
-    public class DocumentEditIdentifier : IOutcomeIdentifier
+    public class DocumentEditIdentifier : DocumentIdentifier
     {
         public DocumentEditIdentifier()
         {
@@ -19,10 +19,6 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
             ObjectCode = objectCode;
             Link = link;
         }
-
-        public string ObjectCode { get; set; }
-
-        public string Link { get; set; }
 
         public DocumentEditFilterData FilterData { get; set; } = new DocumentEditFilterData();
 
@@ -70,7 +66,7 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         /// <summary>
         /// The outcome's arguments: the object code as ID and the link as LINK.
         /// </summary>
-        public virtual ObjectAttributeDictionary ToObjectAttributeDictionary(EntityIdentifier id)
+        public override ObjectAttributeDictionary ToObjectAttributeDictionary(EntityIdentifier id)
         {
             return new ObjectAttributeDictionary { { "ID", ObjectCode }, { "LINK", Link } };
         }
@@ -78,7 +74,7 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         /// <summary>
         /// The same record: same kind of identifier, object code and link.
         /// </summary>
-        public virtual bool Equals(IOutcomeIdentifier other)
+        public override bool Equals(IOutcomeIdentifier other)
         {
             return other is DocumentEditIdentifier identifier && identifier.GetType() == GetType()
                    && string.Equals(ObjectCode, identifier.ObjectCode) && string.Equals(Link, identifier.Link);

@@ -38,6 +38,12 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         };
 
         /// <summary>
+        /// The classification columns with the type of their values (codes kept as text), in their order: the fields of a
+        /// classification code as the client edits them.
+        /// </summary>
+        public static readonly string[][] KBK_FIELDS_WITH_TYPES = KBK_NAMES.Keys.Select(key => new[] { key, "string" }).ToArray();
+
+        /// <summary>
         /// Code of each classification column; a column with no code is left out.
         /// </summary>
         public Dictionary<string, string> Codes { get; } = new Dictionary<string, string>();

@@ -10,6 +10,18 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
     [Serializable]
     public class UsersGroupsIdentifier : IOutcomeIdentifier
     {
+        public UsersGroupsIdentifier()
+        {
+        }
+
+        /// <summary>
+        /// The users and groups of the mode.
+        /// </summary>
+        public UsersGroupsIdentifier(UsersGroupsMode mode)
+        {
+            Mode = mode;
+        }
+
         public UsersGroupsMode Mode { get; set; }
 
         public int UserId { get; set; }
