@@ -33,6 +33,9 @@ namespace Allabex.Meta.MonoViews
             // Views come only from this assembly. Tasks come from both the controllers assembly
             // and this one, so the navigator tasks defined here are found.
             ViewProvider.RegisterViews(new[] { currentAssembly });
+            // The document tasks' list and form are these, whichever module registers an heir of them first.
+            ViewProvider.RegisterView<IDocumentListView, UI.DocumentListView>();
+            ViewProvider.RegisterView<IDocumentEditView, UI.DocumentEditView>();
             TaskProvider.RegisterTasks(new[] { controllersAssembly, currentAssembly });
             PresenterProvider.RegisterPresenters(new[] { controllersAssembly });
             // Domain types are gathered from the controllers and views assemblies, located through

@@ -32,7 +32,9 @@ create table if not exists dbo.sys_object_tables (
     primary key (obj_code, orders)
 );
 
--- The controls of an object's form.
+-- The controls of an object's form. A link field shows column_name and keeps the record's link
+-- in key_column, a record of the object dict_code; attributes are the control's own
+-- ("name=value;...", e.g. "allowempty=false").
 create table if not exists dbo.sys_object_controls (
     obj_code    varchar(100) not null,
     name        varchar(100) not null,
@@ -42,6 +44,9 @@ create table if not exists dbo.sys_object_controls (
     asptype     varchar(50),
     field_alias integer,
     orders      integer not null default 0,
+    key_column  varchar(100),
+    dict_code   varchar(100),
+    attributes  varchar(1000),
     primary key (obj_code, name)
 );
 

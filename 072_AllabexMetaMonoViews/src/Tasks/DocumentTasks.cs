@@ -1,6 +1,11 @@
 using System;
 using System.Linq;
+using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainControllers.Macro;
+using Allabex.Core.DomainObjects.OutcomeIdentifiers;
+using Allabex.Core.Views.Abstract.Frame;
+using Allabex.Core.Views.Abstract.ViewContext;
+using Allabex.Meta.DomainControllers.Presenters;
 using Allabex.Core.Tasks;
 using Allabex.Core.Utils;
 using Allabex.Meta.MonoViews.KSControls;
@@ -169,5 +174,99 @@ namespace Allabex.Meta.MonoViews.Tasks
 			}
 		}
 		#endregion Управляющие макросы
+
+		#region Открытие документов
+
+		/// <summary>
+		/// Список документов объекта (узел навигатора с кодом объекта)
+		/// </summary>
+		[Task("Meta.Document.List")]
+		public static void List(string code, Core.Data.DataSource dataSource)
+		{
+			DomainProvider.ResolvePresenter<DocumentPresenter>(dataSource, new DocumentListIdentifier(code), new FrameContext(FrameType.Mdi)).BeginOpen();
+		}
+
+		/// <summary>
+		/// Документ объекта <paramref name="code"/> с идентификатором <paramref name="link"/> в форме редактирования
+		/// </summary>
+		[Task("Meta.Document.Edit")]
+		public static void Edit(string code, string link, Core.Data.DataSource dataSource)
+		{
+			DomainProvider.ResolvePresenter<DocumentPresenter>(dataSource, new DocumentEditIdentifier(code, link), new FrameContext(FrameType.Mdi)).BeginOpen();
+		}
+
+		/// <summary>
+		/// Сохранение документа формы (кнопка панели инструментов)
+		/// </summary>
+		[Task("Meta.Document.Save")]
+		public static void Save(DocumentPresenter presenter)
+		{
+			presenter.Save();
+		}
+
+		/// <summary>
+		/// Документ, на который ссылается поле (Ctrl+E): link, code, dialog из параметров макроса. В диалоге форма
+		/// открывается модально, и вызывающий узнаёт (ChildFormClosedUnchanged его аргументов), был ли документ сохранён.
+		/// </summary>
+		[Task("Meta.Document.Edit2")]
+		public static void Edit2(MacroSequence macro)
+		{
+			var dialog = StringHelper.IsTrueString(macro.TryGetStringArgument("dialog"));
+			var presenter = DomainProvider.ResolvePresenter<DocumentPresenter>(macro.DataSource,
+				new DocumentEditIdentifier(macro.TryGetStringArgument("code"), macro.TryGetStringArgument("link")),
+				dialog ? new FrameContext(FrameType.Modal) { ViewShowMode = ViewShowMode.ForegroundAndActivate } : new FrameContext(FrameType.Mdi));
+			if (dialog)
+			{
+				try
+				{
+					object result;
+					if (presenter.Execute(null, out result))
+						presenter.Opened(result);
+				}
+				catch (Exception ex)
+				{
+					ErrorHelper.ShowAndLogError("Ошибка при открытии документа", ex);
+				}
+				var arguments = macro.TryGetArgument(MacroSequenceArguments.OutcomeInfo) as DictionaryArguments;
+				if (arguments != null)
+					arguments.ChildFormClosedUnchanged = !presenter.IsSaved;
+			}
+			else
+			{
+				presenter.BeginOpen();
+			}
+			MacroFunctionsManager2.InvokeStepComplete(macro);
+		}
+
+		/// <summary>
+		/// Новая строка таблицы грида <paramref name="controlSchema"/>: связана с текущими строками родительских
+		/// таблиц, заполнена из текущей строки грида, с новым (отрицательным) идентификатором.
+		/// </summary>
+		[Task("Meta.Document.AddRow")]
+		public static void AddRow(DocumentEditOutcomeInfo outcomeInfo, Meta.DomainObjects.ControlSchema2 controlSchema)
+		{
+			var view = outcomeInfo == null ? null : outcomeInfo.View as DocumentEditView;
+			if (view == null || controlSchema == null || !view.AllowAddRow(controlSchema.TableName))
+			{
+				return;
+			}
+			var data = outcomeInfo.Outcome.Data;
+			var table = data.Tables[controlSchema.TableName];
+			var indexes = data.Tables.Cast<System.Data.DataTable>().ToDictionary(t => t.TableName, t => view.GetDataRowIndex(t.TableName));
+			var row = outcomeInfo.AddNewDocumentRow(table.TableName, indexes, false);
+			view.AddNewRow(row);
+			var alias = outcomeInfo.DocumentSettings == null || outcomeInfo.DocumentSettings.ObjectAliases == null
+				? null : outcomeInfo.DocumentSettings.ObjectAliases.GetAliasByName(table.TableName);
+			if (alias != null && !string.IsNullOrEmpty(alias.KeyField) && table.Columns.Contains(alias.KeyField))
+			{
+				// New rows are told apart by negative links until they are saved.
+				var links = table.Rows.Cast<System.Data.DataRow>().Where(r => r.RowState != System.Data.DataRowState.Deleted && !r.IsNull(alias.KeyField))
+					.Select(r => Convert.ToInt64(r[alias.KeyField]));
+				row[alias.KeyField] = Convert.ChangeType(Math.Min(0, links.DefaultIfEmpty(0).Min()) - 1, table.Columns[alias.KeyField].DataType);
+			}
+			table.Rows.Add(row);
+		}
+
+		#endregion Открытие документов
 	}
 }

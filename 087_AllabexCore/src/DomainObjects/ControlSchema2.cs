@@ -37,6 +37,16 @@ namespace Allabex.Core.DomainObjects
         /// </summary>
         public string TableOrder { get; set; }
 
+        /// <summary>
+        /// Column holding the link of the record a link field shows; null for other controls.
+        /// </summary>
+        public string KeyColumnName { get; set; }
+
+        /// <summary>
+        /// Object of the records a link field refers to; null for other controls.
+        /// </summary>
+        public string DictionaryCode { get; set; }
+
         public Dictionary<string, string> Attributes { get; set; } = new Dictionary<string, string>();
     }
 }

@@ -5,6 +5,9 @@ namespace Allabex.Meta.Views
     /// </summary>
     public interface IDocumentListView : IDocumentView
     {
+        /// <summary>The user opens the document of the active row (its outcome's ActiveLink).</summary>
+        event Allabex.Core.Views.Events.ViewEventHandler<IDocumentListView, Allabex.Core.Views.Events.ViewEventArgs> DocumentOpen;
+
         /// <summary>Switches the list between its flat and its tree (hierarchy) display.</summary>
         void SwitchMode();
 

@@ -376,5 +376,26 @@ namespace Allabex.Meta.WinViews.UI
                 ? controlStateInfo.Message ?? controlStateInfo.ControlStatusDescription ?? controlStateInfo.Status.ToString()
                 : string.Empty);
         }
+
+        /// <summary>The form checks its fields as they are edited (<see cref="SetControlStatus"/>): none is found wrong here.</summary>
+        public bool PrimaryControl(out string htmlMessage)
+        {
+            htmlMessage = string.Empty;
+            return false;
+        }
+
+        /// <summary>Shows the protocol's text in a message box; no protocol stays open beside the form.</summary>
+        public Core.Views.IHtmlProtocol ShowProtocol(string caption, Core.DomainObjects.HtmlResult htmlResult, bool allowIgnoring)
+        {
+            MessageBox.Show(this, htmlResult.HtmlCode, caption);
+            return null;
+        }
+
+        public Core.Views.IHtmlProtocol Protocol { get; set; }
+
+        /// <summary>The form marks no unsaved changes: nothing to take back once they are saved.</summary>
+        public void UpdateOnDataAccepted(object state)
+        {
+        }
     }
 }

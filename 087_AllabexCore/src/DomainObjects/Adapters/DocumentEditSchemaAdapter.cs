@@ -9,7 +9,7 @@ namespace Allabex.Core.DomainObjects.Adapters
 {
     /// <summary>
     /// Builds the form of an object's document from its control rows (dbo.sys_object_controls: name,
-    /// table_name, column_name, caption, asptype, field_alias, orders).
+    /// table_name, column_name, caption, asptype, field_alias, orders, key_column, dict_code, attributes).
     /// </summary>
     public class DocumentEditSchemaAdapter : BaseDocumentSchemaAdapter<DocumentEditSchemaOutcome, DocumentSchemaIdentifier>
     {
@@ -46,8 +46,16 @@ namespace Allabex.Core.DomainObjects.Adapters
                     Caption = Text(row, "caption"),
                     AspType = Text(row, "asptype"),
                     FieldAlias = Value(row, "field_alias") == null ? (int?)null : Convert.ToInt32(Value(row, "field_alias")),
-                    Orders = Value(row, "orders") == null ? 0 : Convert.ToInt32(Value(row, "orders"))
+                    Orders = Value(row, "orders") == null ? 0 : Convert.ToInt32(Value(row, "orders")),
+                    KeyColumnName = Text(row, "key_column"),
+                    DictionaryCode = Text(row, "dict_code")
                 };
+                // "name=value;name=value"
+                foreach (var attribute in (Text(row, "attributes") ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    var pair = attribute.Split(new[] { '=' }, 2);
+                    control.Attributes[pair[0].Trim()] = pair.Length > 1 ? pair[1].Trim() : string.Empty;
+                }
                 schema.ControlSchemas[control.Name] = control;
             }
             return Task.CompletedTask;
@@ -60,7 +68,7 @@ namespace Allabex.Core.DomainObjects.Adapters
         {
             var dbAccess = DbAccess;
             var objCode = dbAccess.CreateParameter("obj_code", objectCode);
-            var text = "select name, table_name, column_name, caption, asptype, field_alias, orders from dbo.sys_object_controls where obj_code = " +
+            var text = "select name, table_name, column_name, caption, asptype, field_alias, orders, key_column, dict_code, attributes from dbo.sys_object_controls where obj_code = " +
                        dbAccess.GetParameterPlaceholder(objCode.ParameterName) + " order by orders";
             return await dbAccess.ExecuteDataTableAsync(DataSource.ConnectionSettings, null, CommandType.Text, text, cancellationToken, objCode).ConfigureAwait(false);
         }

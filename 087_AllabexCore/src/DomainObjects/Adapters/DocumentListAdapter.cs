@@ -8,12 +8,10 @@ using Allabex.Core.Exceptions;
 namespace Allabex.Core.DomainObjects.Adapters
 {
     /// <summary>
-    /// Adapter of the plain document lists: runs the list procedure of the list's object (from its settings;
-    /// the desktop build, without the object settings adapter, has no query).
+    /// Adapter of the plain document lists: runs the list procedure of the list's object (from its settings).
     /// </summary>
     public class DocumentListAdapter : DocumentListAdapter<DocumentListIdentifier, DocumentListOutcome>
     {
-#if !NETFRAMEWORK
         private readonly IAdapterContext m_context;
         private readonly DocumentSettingsAdapter m_documentSettingsAdapter;
 
@@ -44,6 +42,5 @@ namespace Allabex.Core.DomainObjects.Adapters
                 .ConfigureAwait(false);
             return new DocumentListOutcome { Data = data, AllRowsCount = data.Tables.Count > 0 ? data.Tables[0].Rows.Count : 0 };
         }
-#endif
     }
 }

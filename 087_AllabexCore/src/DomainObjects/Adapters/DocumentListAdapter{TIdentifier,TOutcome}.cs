@@ -50,14 +50,10 @@ namespace Allabex.Core.DomainObjects.Adapters
             var commandType = ListQuery?.CommandType ?? System.Data.CommandType.StoredProcedure;
             if (string.IsNullOrEmpty(commandText))
             {
-#if NETFRAMEWORK
-                throw new System.NotSupportedException($"{GetType().Name} has no query for the list {identifier?.ObjectCode}.");
-#else
                 var settings = await new DocumentSettingsAdapter(Context).LoadOutcomeAsync(new DocumentSchemaIdentifier(identifier.ObjectCode), cancellationToken).ConfigureAwait(false);
                 commandText = settings.ListProcedure;
                 if (string.IsNullOrEmpty(commandText))
                     throw new Allabex.Core.Exceptions.SoftException($"Список {identifier.ObjectCode} не найден");
-#endif
             }
 
             var connectionSettings = Context.DataSource.ConnectionSettings;

@@ -9,9 +9,6 @@ namespace Allabex.Meta.Views.Objects
         Undefined,
         Normal,
         Standard,
-        Ok,
-        OK = Ok,
-        Valid,
         Invalid,
         NotValid,
         InvalidText,
@@ -26,6 +23,11 @@ namespace Allabex.Meta.Views.Objects
         TextLengthError,
         NullValueException,
         Pending,
-        Indeterminated
+        Indeterminated,
+
+        // The controls name a valid value differently (the form's check looks for Normal).
+        Ok = Normal,
+        OK = Normal,
+        Valid = Normal
     }
 }
