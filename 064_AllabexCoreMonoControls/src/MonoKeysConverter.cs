@@ -18,6 +18,21 @@ namespace Allabex.Core.MonoControls
 			return FromKeyval(keyval, e.State);
 		}
 
+		/// <summary>
+		/// The character KeyPress gets for a key: '\r' for Enter, the control character of a letter
+		/// held with Control (Ctrl+E is 5), else the character the key types.
+		/// </summary>
+		public static char KeyChar(Gdk.EventKey e)
+		{
+			MonoKeys key = FromGdk(e);
+			MonoKeys code = key & MonoKeys.KeyCode;
+			if (key == MonoKeys.Return)
+				return '\r';
+			if ((key & (MonoKeys.Control | MonoKeys.Alt)) == MonoKeys.Control && code >= MonoKeys.A && code <= MonoKeys.Z)
+				return (char)(code - MonoKeys.A + 1);
+			return (char)Gdk.Keyval.ToUnicode(e.KeyValue);
+		}
+
 		public static MonoKeys FromKeyval(uint keyval, Gdk.ModifierType state)
 		{
 			MonoKeys key = KeyCode(Gdk.Keyval.ToUpper(keyval));

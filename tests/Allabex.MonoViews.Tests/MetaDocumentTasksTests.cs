@@ -3,12 +3,14 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using Allabex.Core.Configuration;
 using Allabex.Core.DomainControllers;
 using Allabex.Core.DomainControllers.Presenters;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.MonoControls;
 using Allabex.Core.MonoControls.Grid;
+using Allabex.Core.MonoControls.MonoGtkEditors;
 using Allabex.Core.MonoControls.MonoWinTree;
 using Allabex.Core.MonoViews;
 using Allabex.Core.MonoViews.Controls;
@@ -348,8 +350,13 @@ namespace Allabex.MonoViews.Tests
                     bank.CloseView();
                     return false;
                 });
-                var field = (KSTextBox2)form.GetControlByCode("bank");
-                typeof(KSTextBox2).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(field, new object[] { new MonoKeyPressEventArgs((char)5) });
+                // Ctrl+E as GDK delivers it to the field's entry
+                var entry = (Gtk.Widget)typeof(MonoTextEditor).GetField("m_controleditor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form.GetControlByCode("bank"));
+                var ev = (Gdk.EventKey)Gdk.EventHelper.New(Gdk.EventType.KeyPress);
+                Marshal.WriteIntPtr(ev.Handle, 8, entry.GdkWindow.Handle); // GdkEventKey.window (the event is not freed)
+                Marshal.WriteInt32(ev.Handle, 24, (int)Gdk.ModifierType.ControlMask); // GdkEventKey.state
+                Marshal.WriteInt32(ev.Handle, 28, (int)Gdk.Key.e); // GdkEventKey.keyval
+                entry.ProcessEvent(ev);
                 closedUnchanged = Form("DICTIONARY_BANK") == null;
                 return true;
             });

@@ -361,8 +361,7 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
             // Call necessary events
             OnPreviewKeyDown(e);
             OnKeyDown(kArgs);
-            // KeyPress gets the typed character; GDK gives none (0) for Enter, which types '\r'.
-            OnKeyPress(new MonoKeyPressEventArgs(k == MonoKeys.Return ? '\r' : (char)Gdk.Keyval.ToUnicode(args.Event.KeyValue)));
+            OnKeyPress(new MonoKeyPressEventArgs(MonoKeysConverter.KeyChar(args.Event)));
 
             // The constructor subscribes OnValueChanged and OnTextChanged to these events, so
             // neither delegate is null here; both fire on every key press, before the widget has
