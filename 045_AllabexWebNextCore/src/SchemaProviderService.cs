@@ -129,7 +129,7 @@ namespace Allabex.WebNext.Core
             if (!IsServiceUsed)
                 throw new Exception("Invalid use provider (Service not used)");
 
-            var obj = identifier as DocumentIdentifier;
+            var obj = identifier as DocumentSchemaIdentifier;
             var serviceOutcome = await GetFromService<TOutcome>(obj.ObjectCode, obj.FilterData.DocCode, identifier.Link, modificationTime, method, userSession, cancellationToken);
             // A not-modified answer without allwaysCheckModification is returned as is, and
             // SaveCache does not store it.

@@ -128,6 +128,12 @@ namespace Allabex.WebNext.Core
         public string DataBase => ConnectionSettings?.DataBase;
 
         /// <summary>
+        /// CRC16 of the name of the user's database (<see cref="Utils.ToCRC16"/>), a short part of cache keys.
+        /// </summary>
+        [JsonIgnore]
+        public string DataBaseCrc16 => Utils.ToCRC16(DataBase);
+
+        /// <summary>
         /// Culture of the user's database connection (its language setting).
         /// </summary>
         [JsonIgnore]

@@ -118,6 +118,36 @@ public sealed partial class ProgramTests
     });
 
     /// <summary>
+    /// A record of the users' tree opened (UsersTree: the core document provider, then the object's settings from the schema
+    /// service, its stand-in stubs/SchemaService): the group and its user, the table named and described; an identifier that
+    /// is no object gets the binder's refusal.
+    /// </summary>
+    [Fact]
+    public async Task UsersTreeRecordIsOpenedWithTheSchemaServicesSettings()
+    {
+        var service = $"http://127.0.0.1:{FreePort()}";
+        await using var server = SchemaServiceStub.SchemaServiceServer.Create(["--urls", service,
+            "--Login", Environment.GetEnvironmentVariable("PGUSER") ?? "postgres", "--Password", Environment.GetEnvironmentVariable("PGPASSWORD") ?? "postgres"]);
+        await server.StartAsync();
+        await WithAppDatabase(Sql087("objects.sql") + "; insert into dbo.users values (1, null, 'Ревизоры', true, false), (2, 1, 'Иванов', false, false), (3, null, 'Петров', false, false);"
+            + " create function dbo.users_tree_edit(v_link text) returns table (link integer, link_up integer, name varchar) language sql"
+            + " as $$ select link, link_up, name from dbo.users where link = v_link::integer or link_up = v_link::integer order by link $$;"
+            + " insert into dbo.sys_objects (obj_code, title, edit_proc) values ('USERS_TREE', 'Пользователи', 'dbo.users_tree_edit');"
+            + " insert into dbo.sys_object_tables (obj_code, orders, name, key_field) values ('USERS_TREE', 1, 'users', 'link'); grant select on all tables in schema dbo to public",
+            async (client, name) =>
+        {
+            await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+            var outcome = JsonNode.Parse(await Post(client, "UsersTree/LoadOutcome", new { identifier = new { ObjectCode = "USERS_TREE", Link = "1" } }))!["outcome"]!;
+            var wrong = await client.PostAsJsonAsync("UsersTree/LoadOutcome", new { identifier = "USERS_TREE" });
+
+            Assert.Equal(["Ревизоры", "Иванов"], outcome["data"]!["users"]!.AsArray().Select(row => row!["name"]!.GetValue<string>()));
+            Assert.Equal("users", outcome["dataSchema"]![0]!["tableName"]!.GetValue<string>());
+            Assert.Equal(HttpStatusCode.BadRequest, wrong.StatusCode);
+            Assert.Contains("to type 'Allabex.Core.DomainObjects.OutcomeIdentifiers.DocumentEditIdentifier'", await wrong.Content.ReadAsStringAsync());
+        }, $"--SystemSettings:Settings:ServiceSchemaURL={service}/");
+    }
+
+    /// <summary>
     /// The sign-in at ESIA (its stand-in): the host gives the page to sign in at, the person signs in there, and the host takes the code it
     /// comes back with and sends the browser home (Esia); ESIA's refusal is answered with its description.
     /// </summary>

@@ -38,5 +38,5 @@ public static class StaticCache
     /// <summary>
     /// Schemas of the lists read before, by list; cleared when the user settings change.
     /// </summary>
-    public static ConcurrentDictionary<string, DocumentSettingsOutcome> ListSchemaDictionary { get; } = new();
+    public static ConcurrentDictionary<string, DocumentListSchemaOutcome> ListSchemaDictionary { get; } = new();
 }

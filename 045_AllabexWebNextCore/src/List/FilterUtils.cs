@@ -1,4 +1,4 @@
-using Allabex.Core.ListCache.SqlFilter;
+using Allabex.WebNext.ListCache.SqlFilter;
 using System;
 
 namespace Allabex.WebNext.Core.List

@@ -190,8 +190,9 @@ namespace Allabex.WebNext.Core.List
 
         /// <summary>
         /// Loads the list as <see cref="Init(TIdentifier, DocumentListSorter[], CancellationToken, EventHandler{LoadingProgressEventArgs})"/>
-        /// does, with the client's filters (JSON array of {property, type, value}; joined by "or" when
-        /// filtersUnion says so, else by "and") applied by the cache, and marks as checked the records
+        /// does, with the client's filters (JSON array of {property, operator, value}, a "Union" one with its
+        /// subFilters joined as its subFiltersUnion says, as <see cref="FilterBuilderHelper"/> reads them; joined by "or"
+        /// when filtersUnion says so, else by "and") applied by the cache, and marks as checked the records
         /// named by checkedOnClient (JSON array of objects with the close code column, e.g. [{"link":"5"}]).
         /// The list's key is the cache's session id, not clientListId; addInitParams and rou go with the
         /// request, the list of one identifier takes none of them.
@@ -204,7 +205,7 @@ namespace Allabex.WebNext.Core.List
             {
                 m_filterObject = new DocumentsListFilterObject
                 {
-                    Filters = JsonConvert.DeserializeObject<DocumentListSqlFilter[]>(filters),
+                    Filters = FilterBuilderHelper.ConvertFilters(JsonConvert.DeserializeObject<DocumentListFilterDto[]>(filters)),
                     FiltersUnion = string.Equals(filtersUnion, "or", StringComparison.OrdinalIgnoreCase) ? FilterUnion.OR : FilterUnion.AND
                 };
             }

@@ -93,5 +93,13 @@ namespace Allabex.WebNext.ListCache.SqlFilter
         /// Множественный фильтр
         /// </summary>
         MultipleFilter = 21,
+        /// <summary>
+        /// Выбран, Не выбран, Частично выбран and Множественный фильтр under the names the web core's
+        /// list filters give them (045 FilterBuilderHelper, FilterUtils)
+        /// </summary>
+        Checked = CheckNEmpty,
+        NotChecked = CheckEmpty,
+        MarkerChecked = CheckIndeterminate,
+        Union = MultipleFilter,
     }
 }

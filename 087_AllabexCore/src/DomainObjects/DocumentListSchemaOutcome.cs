@@ -7,8 +7,13 @@ namespace Allabex.Core.DomainObjects
     /// The list of an object's documents: its columns (controls) by name.
     /// </summary>
     [Serializable]
-    public class DocumentListSchemaOutcome : IOutcome
+    public class DocumentListSchemaOutcome : DomainObject, IVerifiedDomainObject, IOutcome
     {
+        /// <summary>
+        /// When the list was read.
+        /// </summary>
+        public DateTime ModificationTime { get; set; }
+
         public string ObjectCode { get; set; }
 
         public ControlSchemasDictionary ControlSchemas { get; set; } = new ControlSchemasDictionary();

@@ -59,6 +59,12 @@ namespace Allabex.Core.DomainObjects
         public string EditProcedure { get; set; }
 
         /// <summary>
+        /// Method run when a record of the object is opened for editing (the edit form's counterpart of the
+        /// property OBJECT_INIT_METHOD of its list); null when none.
+        /// </summary>
+        public string ObjectInitEditMethod { get; set; }
+
+        /// <summary>
         /// When the settings were last changed in the database.
         /// </summary>
         public DateTime? ModifyTime { get; set; }

@@ -59,5 +59,10 @@ namespace Allabex.Core.DomainObjects
         /// Whether the client leaves the page shown after the operation.
         /// </summary>
         public bool IsLeave { get; set; }
+
+        /// <summary>
+        /// The controls of the form whose rules fail, each as its name and what is wrong; null when none was checked.
+        /// </summary>
+        public System.Collections.Generic.List<object[]> ControlResult { get; set; }
     }
 }

@@ -9,7 +9,7 @@ namespace Allabex.WebNext.Core.Models.Documents;
 /// The providers of documents of the web core: the loader of document lists (into the list
 /// caches) and the adapters of the objects' lists, settings, records, forms, dictionaries,
 /// service operations and users; the document provider of the core source (<see cref="DocumentProviderCore"/>), which
-/// the factory gives for a source with none of its own.
+/// the factory gives for a source with none of its own, and its save provider (<see cref="SaveProviders.SaveDocumentProviderCore"/>).
 /// </summary>
 public class DocumentProviderModule : Module
 {
@@ -29,6 +29,7 @@ public class DocumentProviderModule : Module
         builder.RegisterType<UsersGroupsAdapter>();
         builder.RegisterType<UnloadDocStructureAdapter>();
         builder.RegisterType<UsersTreeAdapter>();
+        builder.RegisterType<SaveDocumentAdapter>();
 
         builder.RegisterType<DocumentProviderCore>().Named<IDocumentProvider>("core");
         builder.Register<Func<string, IDocumentProvider>>(c =>
@@ -38,5 +39,9 @@ public class DocumentProviderModule : Module
                 ? provider
                 : context.ResolveNamed<IDocumentProvider>("core");
         });
+
+        // The saving of the core source's documents, their forms' control rules checked in the rules' condition language.
+        builder.RegisterType<Allabex.Core.DomainModels.Utils.LogicalAnalyzer>().As<Allabex.Core.DomainModels.ExpressionParser.Interfaces.IStringExpressionParser>();
+        builder.RegisterType<SaveProviders.SaveDocumentProviderCore>().Named<SaveProviders.ISaveDocumentProvider>("core");
     }
 }

@@ -1,7 +1,7 @@
 using Allabex.WebNext.Core.List;
 using System;
 using System.Collections.Generic;
-using Allabex.Core.ListCache.SqlFilter;
+using Allabex.WebNext.ListCache.SqlFilter;
 
 namespace Allabex.WebNext.Core.Models.List
 {
@@ -15,19 +15,19 @@ namespace Allabex.WebNext.Core.Models.List
         /// </summary>
         /// <param name="filtersDto">Массив фильтров документного списка</param>
         /// <returns>Массив фильтров Sql</returns>
-        public static Allabex.Core.ListCache.SqlFilter.DocumentListSqlFilter[] ConvertFilters(
+        public static DocumentListSqlFilter[] ConvertFilters(
             DocumentListFilterDto[] filtersDto)
         {
             // Filters whose operator is not a FilterType name, compared case-insensitively, are
             // dropped without error. A null filtersDto throws.
-            var docListFilters = new List<Allabex.Core.ListCache.SqlFilter.DocumentListSqlFilter>();
+            var docListFilters = new List<DocumentListSqlFilter>();
             foreach (var filter in filtersDto)
             {
                 var isFilterType = Enum.TryParse(filter.@operator, true, out FilterType type);
                 if (!isFilterType)
                     continue;
 
-                var doclistFilter = new Allabex.Core.ListCache.SqlFilter.DocumentListSqlFilter
+                var doclistFilter = new DocumentListSqlFilter
                 {
                     Value = filter.value,
                     Property = filter.property,
@@ -56,7 +56,7 @@ namespace Allabex.WebNext.Core.Models.List
                             continue;
 
                         var doclistFilter2 =
-                            new Allabex.Core.ListCache.SqlFilter.DocumentListSqlFilter
+                            new DocumentListSqlFilter
                             {
                                 Value = subFilter.value,
                                 Type = type2,

@@ -14,7 +14,7 @@ namespace Allabex.Core.DomainModels.Utils
     /// of the column in the first row of table N (one-based) of the model's document; the text is then
     /// checked by <see cref="MacroUtils.ParseCondition"/>.
     /// </summary>
-    public class LogicalAnalyzer
+    public class LogicalAnalyzer : Allabex.Core.DomainModels.ExpressionParser.Interfaces.IStringExpressionParser
     {
         /// <summary>
         /// 1 when the condition holds, 0 when it does not, -1 when it can not be read (a syntax error or a
@@ -23,6 +23,25 @@ namespace Allabex.Core.DomainModels.Utils
         public int ParseConditionEx(string condition, DocumentModel model)
         {
             var data = (model?.Outcome as IRelationalOutcome)?.Data;
+            return Parse(condition, reference => TryGetReferenceValue(data, reference, out var value) ? value : null);
+        }
+
+        /// <summary>
+        /// The condition checked for a row of a document's table: {COLUMN} is the row's column, {N.COLUMN} as in
+        /// <see cref="ParseConditionEx"/>; -1 also for a column the row's table does not have.
+        /// </summary>
+        public int ParseCondition(string condition, DataRow row)
+        {
+            return Parse(condition, reference => reference.IndexOf('.') < 0
+                ? row != null && row.Table.Columns.Contains(reference.Trim())
+                    ? (row[reference.Trim()] is DBNull ? string.Empty : Convert.ToString(row[reference.Trim()], CultureInfo.InvariantCulture))
+                    : null
+                : TryGetReferenceValue(row?.Table.DataSet, reference, out var value) ? value : null);
+        }
+
+        // Puts in the value of each reference (null: it cannot be read, so neither can the condition), then checks the text.
+        private static int Parse(string condition, Func<string, string> valueOf)
+        {
             var text = new StringBuilder();
             var i = 0;
             while (i < condition.Length)
@@ -34,7 +53,8 @@ namespace Allabex.Core.DomainModels.Utils
                     text.Append(condition, i, condition.Length - i);
                     break;
                 }
-                if (!TryGetReferenceValue(data, condition.Substring(start + 1, end - start - 1), out var value))
+                var value = valueOf(condition.Substring(start + 1, end - start - 1));
+                if (value == null)
                     return -1;
                 text.Append(condition, i, start - i).Append(value);
                 i = end + 1;

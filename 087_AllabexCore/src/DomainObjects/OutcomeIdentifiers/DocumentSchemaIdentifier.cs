@@ -24,5 +24,10 @@ namespace Allabex.Core.DomainObjects.OutcomeIdentifiers
         /// Record the form is asked for (its link); null: the form of the object.
         /// </summary>
         public string Link { get; set; }
+
+        /// <summary>
+        /// The document form (DocCode) the schema is asked for; no code: the object's own.
+        /// </summary>
+        public DocumentListFilterData FilterData { get; set; } = new DocumentListFilterData();
     }
 }

@@ -24,6 +24,11 @@ namespace Allabex.Core.DomainObjects.Report
         public ReportObjectVariant Variant { get; set; }
 
         /// <summary>
+        /// The database, server and login the variant is made on; null when not stamped.
+        /// </summary>
+        public ReportObjectInfo Info { get; set; }
+
+        /// <summary>
         /// The layout designed for the variant; null when the report is printed without one.
         /// </summary>
         public ReportObjectMaket Maket { get; set; }
