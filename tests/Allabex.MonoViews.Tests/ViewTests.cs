@@ -49,7 +49,7 @@ namespace Allabex.MonoViews.Tests
             var tries = 0;
             GLib.Timeout.Add(500, () =>
             {
-                if (context.Frame == null && ++tries < 60) return true; // the window comes up late on a slow machine
+                if ((context.Frame == null || !((FormFrame)context.Frame).HostForm.Visible) && ++tries < 60) return true; // the window comes up late on a slow machine
                 var frame = (FormFrame)context.Frame;
                 windowShown = frame.HostForm.Visible;
                 shownNested = view.Visible && view.Parent == context.HostContainer && context.HostContainer is MonoHostContainer;
