@@ -7,6 +7,8 @@
 --     tabEdsSchemaForm, tabEdsSchemaBudget; v_copy 1: saved as a new scheme; a link not stored yet (a
 --     placeholder) adds one), its forms and budgets replaced by those of the data set; returns its link; the
 --     scheme is the record of the schemes' list (the generic list EDS_SCHEMA_LIST_MODEL) of its link.
+--   dbo.rv_documents_for_sign_select: v_tmode 1, the number of the reports waiting to be signed (the active saved
+--     forms, report_task_list.sql, of the forms of a scheme not signed yet), as the scheduled job CheckDocumentsForSign reads it.
 create schema if not exists dbo;
 
 create table if not exists dbo.eds_schema (
@@ -76,5 +78,17 @@ begin
       from xmltable('//tabEdsSchemaBudget' passing v_doc columns link_budget integer path 'LINK_BUDGET',
                     link_organization integer path 'LINK_ORGANIZATION') x;
     return v_link;
+end;
+$$;
+
+create or replace function dbo.rv_documents_for_sign_select(v_tmode integer)
+returns table (cnt integer)
+language plpgsql as $$
+begin
+    return query
+        select count(*)::integer
+          from dbo.saved_form sf
+         where v_tmode = 1 and sf.is_active and not sf.is_signed
+           and exists (select 1 from dbo.eds_schema_form f where f.link_form = sf.link_form);
 end;
 $$;

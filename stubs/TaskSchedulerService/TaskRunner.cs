@@ -1,6 +1,7 @@
 // Stands in for the task runner of the outside task scheduler service: it runs the task classes ([TaskScheduler], 087's
 // SchedulerTaskTypesProvider) of the task assemblies of its settings, each made by a container of the platform's modules
-// with the node's settings, the node and the database of the settings, and reads the run's result.
+// with the node's settings, the node and the database of the settings, and reads the run's result. A task that brings no
+// settings of its own (TaskSchedulerServiceSettings) runs on the service's own database, the setting ConnectionString (PostgreSQL).
 using Allabex.Core.Data;
 using Allabex.Core.DomainModels.TaskScheduler;
 using Allabex.Core.DomainModels.Triggers;
@@ -17,18 +18,22 @@ public sealed class TaskRunner
 {
     private readonly IContainer m_container;
     private readonly Dictionary<string, Type> m_types;
+    private readonly Allabex.DbClient.ConnectionSettings m_connection;
 
     public TaskRunner(string[] taskAssemblies, Allabex.Core.IAppEnvironment environment, IConfiguration configuration)
     {
         // the task classes of the assemblies named, not those of other assemblies of the process
         var files = (taskAssemblies ?? []).Select(file => Path.GetFullPath(file, AppDomain.CurrentDomain.BaseDirectory)).ToHashSet();
         m_types = new SchedulerTaskTypesProvider(taskAssemblies).TaskTypes.Where(pair => files.Contains(pair.Value.Assembly.Location)).ToDictionary();
+        m_connection = configuration["ConnectionString"] is { } connectionString ? new Allabex.DbClient.NpgsqlDbAccess().BuildConnectionSettings(connectionString) : null;
         var builder = new ContainerBuilder();
         builder.RegisterModule(new ServiceLayerModule(environment, configuration));
         builder.RegisterModule(new ModelModule(environment));
         builder.RegisterType<Allabex.Services.Common.SslPolicy.ServerCertificateValidator>().As<Allabex.Services.Common.SslPolicy.IServerCertificateValidator>();
         builder.RegisterType<Allabex.Core.DomainModels.Storage.ModelDepot>().As<Allabex.Core.DomainModels.Storage.IModelDepot>();
         builder.RegisterGeneric(typeof(OptionsWrapper<>)).As(typeof(IOptions<>));
+        // the documents storage of the upload service, by its kind (Svod's SvodImagesLoaderInitializer)
+        builder.RegisterType<Allabex.Images.FileLoader.FileLoaderService>().Keyed<Allabex.Images.FileLoader.IFileLoader>(Allabex.Images.FileLoader.StorageTypes.Service);
         // the jobs' helpers (data proxies, option loaders, mailers, task sets) are made as they are asked for
         builder.RegisterSource(new AnyConcreteTypeNotAlreadyRegisteredSource());
         m_container = builder.Build();
@@ -49,10 +54,14 @@ public sealed class TaskRunner
             // the dependencies of a task (SchedulerTaskDeps<TSettings> or a record derived from it) are made for the run
             var depsType = type.GetConstructors().SelectMany(c => c.GetParameters()).Select(p => p.ParameterType).First(IsDeps);
             var settingsType = depsType.GetGenericArguments()[0];
-            var settings = settingsType.IsInstanceOfType(node.TaskSettings) ? node.TaskSettings : null;
+            var settings = settingsType == typeof(Allabex.TaskSchedulerService.Common.TaskSchedulerServiceSettings)
+                ? new Allabex.TaskSchedulerService.Common.TaskSchedulerServiceSettings { ConnectionSettings = m_connection }
+                : settingsType.IsInstanceOfType(node.TaskSettings) ? node.TaskSettings : null;
             var state = new TaskState();
-            var deps = Activator.CreateInstance(depsType, settings, node, DataSourceOf(settings), state);
-            await using var scope = m_container.BeginLifetimeScope();
+            var dataSource = DataSourceOf(settings);
+            var deps = Activator.CreateInstance(depsType, settings, node, dataSource, state);
+            // the main database of Svod's jobs is the run's
+            await using var scope = m_container.BeginLifetimeScope(b => b.RegisterInstance<Allabex.Svod.DomainModels.ISvodDataSourceProvider>(new MainDataSource(dataSource)));
             var task = scope.Resolve(type, new TypedParameter(depsType, deps));
             await ((Task)type.GetMethod(nameof(SchedulerTask<object>.RunAsync), [typeof(CancellationToken)])!.Invoke(task, [cancellationToken])!).ConfigureAwait(false);
             return state.ResultType == TaskResultType.Error
@@ -66,6 +75,11 @@ public sealed class TaskRunner
                 e = e.InnerException;
             return (TaskResultType.PerformedFails, e.Message);
         }
+    }
+
+    private sealed class MainDataSource(DataSource dataSource) : Allabex.Svod.DomainModels.ISvodDataSourceProvider
+    {
+        public Task<DataSource> GetMainDataSourceAsync(CancellationToken cancellationToken = default) => Task.FromResult(dataSource);
     }
 
     private static bool IsDeps(Type type)

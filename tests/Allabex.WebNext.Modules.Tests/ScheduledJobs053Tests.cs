@@ -1,11 +1,18 @@
 using Allabex.TaskSchedulerService.Common.Tasks;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Allabex.WebNext.Modules.Tests;
 
 /// <summary>
 /// 053's pages over the task scheduler stand-in that holds 031's scheduled jobs (its setting TaskAssemblies, as the
-/// host's): the jobs listed, a job made on a page run by hand on the session's Svod database, a refusing job's message,
+/// host's): the jobs listed, a job made on a page run by hand on the session's Svod database (the stand-in's own for a job with
+/// no settings of its own: the same), a refusing job's message,
 /// a one-time trigger run once (the stand-in looks at its triggers every 0.2 s).
 /// </summary>
 public class ScheduledJobs053Tests : IClassFixture<ScheduledJobs053Tests.Site>
@@ -18,7 +25,9 @@ public class ScheduledJobs053Tests : IClassFixture<ScheduledJobs053Tests.Site>
         {
             Value = await TaskSchedulerSite.StartAsync(["--TaskAssemblies:0", "Allabex.Svod.DomainPresenters.dll", "--TriggerCheckSeconds", "0.2"],
                 ["--TaskScheduler:TaskAssemblies:0=Allabex.Svod.DomainPresenters.dll"],
-                ["031_AllabexSvodDomainPresenters/sql/planner.sql", "031_AllabexSvodDomainPresenters/sql/report_task_list.sql", "031_AllabexSvodDomainPresenters/sql/notice_auto.sql"],
+                ["031_AllabexSvodDomainPresenters/sql/planner.sql", "031_AllabexSvodDomainPresenters/sql/report_task_list.sql", "031_AllabexSvodDomainPresenters/sql/notice_auto.sql",
+                 "031_AllabexSvodDomainPresenters/sql/data_sources_map.sql", "031_AllabexSvodDomainPresenters/sql/eds_schema.sql", "031_AllabexSvodDomainPresenters/sql/eds_sign_lost.sql",
+                 "045_AllabexWebNextCore/sql/user_settings.sql"],
                 new CategoryNodeData("Свод", [], false, []) { Link = 10 });
             Assert.Equal("true", await Value.Host.PostAsync("TaskScheduler/Authenticate", """{"Login":"admin","Password":"admin"}"""));
         }
@@ -77,6 +86,69 @@ public class ScheduledJobs053Tests : IClassFixture<ScheduledJobs053Tests.Site>
         Assert.Equal("The protocol of the BFT service is not known.", (string)run["result"]);
         Assert.Equal("Выполнено с ошибкой", (string)(await row())["lastResult"]);
         Assert.Equal("The protocol of the BFT service is not known.", (await LogAsync(22))[^1].Result);
+    }
+
+    [Fact]
+    public async Task ManualTaskRun_of_the_task_reports_job_reads_its_saved_settings_and_ends_at_its_refusal()
+    {
+        await CreateAsync(24, "Svod.CreateTaskReport.Auto", """{"Tasks":"T1; T2"}""");
+
+        var run = JObject.Parse(await m_site.Host.PostAsync("TaskScheduler/ManualTaskRun", """{"TaskLink":24}"""));
+
+        Assert.Equal("Which reports of the task T1 are due for creation is shown in no part.", (string)run["result"]);
+        Assert.Equal("Which reports of the task T1 are due for creation is shown in no part.", (await LogAsync(24))[^1].Result);
+    }
+
+    [Fact]
+    public async Task ManualTaskRun_of_FindSignFiles_runs_on_the_services_database()
+    {
+        await m_site.Database.ExecuteAsync(@"insert into dbo.r_eds_sign values (1, 17, '1901-03-01', 'x\1901\f_17_a.txt', null), (2, 18, '1901-05-01', 'x\1901\f_18_a.txt', null)");
+        // the job's folder D:\SigFiles\ is a relative one off Windows
+        Directory.CreateDirectory(@"D:\SigFiles\/1901");
+        File.WriteAllLines(@"D:\SigFiles\/1901/1901.txt", [@"s\a_17_1.sig", @"s\b_99_1.sig"]);
+        await CreateAsync(25, "FindSignFiles", "{}");
+
+        var run = JObject.Parse(await m_site.Host.PostAsync("TaskScheduler/ManualTaskRun", """{"TaskLink":25}"""));
+        Directory.Delete(@"D:\SigFiles\", true);
+
+        Assert.Equal("Выполнено успешно", (string)run["result"]);
+        Assert.Equal(@"s\a_17_1.sig|", await m_site.Database.ScalarAsync("select string_agg(coalesce(sig_file_path, ''), '|' order by link_sign) from dbo.r_eds_sign where link_sign < 10"));
+    }
+
+    [Fact]
+    public async Task ManualTaskRun_of_CheckDocumentsForSign_counts_the_reports_waiting_on_the_services_database()
+    {
+        // two reports of a form of a signature scheme wait; the service answers the question with its first button, to open their list
+        await m_site.Database.ExecuteAsync(@"insert into dbo.eds_schema values (1, 'Схема'); insert into dbo.eds_schema_form values (1, 31);
+            insert into dbo.saved_form (link_task, link_form, ""year"") values (1, 31, 2020), (1, 31, 2021), (1, 32, 2020)");
+        await CreateAsync(26, "CheckDocumentsForSign", "{}");
+
+        var run = JObject.Parse(await m_site.Host.PostAsync("TaskScheduler/ManualTaskRun", """{"TaskLink":26}"""));
+
+        Assert.StartsWith("The list of the documents waiting to be signed is not in the build", (string)run["result"]);
+    }
+
+    [Fact]
+    public async Task ManualTaskRun_of_CheckFilesOnUploadService_stores_the_signatures_whose_file_the_upload_service_lacks()
+    {
+        var storage = Directory.CreateTempSubdirectory("upload").FullName;
+        await using var upload = new WebApplicationFactory<Allabex.UploadService.Program>().WithWebHostBuilder(b => b.UseSetting("UploadService:StorageLocation", storage).UseSetting("urls", "http://127.0.0.1:0"));
+        upload.UseKestrel();
+        upload.StartServer();
+        var address = upload.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First();
+        using var client = new HttpClient { BaseAddress = new Uri(address) };
+        client.DefaultRequestHeaders.Authorization = new("Basic", Convert.ToBase64String("admin:admin"u8.ToArray()));
+        var kept = JsonConvert.DeserializeObject<string>(await (await client.PostAsync("api/UploadFile?filePrefix=svod&FileName=a.sig&Size=3", new StringContent("sig"))).Content.ReadAsStringAsync());
+        await m_site.Database.ExecuteAsync(@"select dbo.set_val('IMAGES', 'STORAGE_TYPE', 'Service'); select dbo.set_val('IMAGES', 'STORAGE_ADDRESS', @address);
+            insert into dbo.r_eds_sign values (11, 1, '2020-01-01', null, @kept), (12, 1, '2020-01-01', null, 'svod/lost.sig'), (13, 1, '2020-01-01', null, 'svod/gone.sig')",
+            new("address", address.Replace("//", "//admin:admin@")), new("kept", kept));
+        await CreateAsync(27, "Svod.CheckFilesOnUploadService", "{}");
+
+        var run = JObject.Parse(await m_site.Host.PostAsync("TaskScheduler/ManualTaskRun", """{"TaskLink":27}"""));
+        Directory.Delete(storage, true);
+
+        Assert.Equal("Выполнено успешно", (string)run["result"]);
+        Assert.Equal("12 svod/lost.sig|13 svod/gone.sig", await m_site.Database.ScalarAsync("select string_agg(link_sign || ' ' || path, '|' order by link_sign) from dbo.r_eds_sign_lost"));
     }
 
     [Fact]

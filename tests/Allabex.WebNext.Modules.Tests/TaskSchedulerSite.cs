@@ -28,10 +28,12 @@ public sealed class TaskSchedulerSite : IAsyncDisposable
         var site = new TaskSchedulerSite();
         File.WriteAllText(site.m_tree, JsonConvert.SerializeObject(new TaskSchedulerTreeOutcome { Nodes = [.. nodes] },
             new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.All }));
-        site.Service = TaskSchedulerServiceStub.TaskSchedulerServer.Create(["--urls", "http://127.0.0.1:0", "--Tree", site.m_tree, .. serviceSettings]);
+        site.m_db = await TestDatabase.CreateAsync(schemaFiles);
+        // the service's own database, the tasks' with no settings of their own, is the session's
+        site.Service = TaskSchedulerServiceStub.TaskSchedulerServer.Create(["--urls", "http://127.0.0.1:0", "--Tree", site.m_tree,
+            "--ConnectionString", new Allabex.DbClient.NpgsqlDbAccess().GetConnectionString(site.m_db.Settings), .. serviceSettings]);
         await site.Service.StartAsync();
         // The session's data source carries the access token of a task run by hand.
-        site.m_db = await TestDatabase.CreateAsync(schemaFiles);
         site.Host = await TestHost.StartAsync(site.m_db, ["--TaskScheduler:Url=" + site.Service.Urls.First(), .. hostSettings]);
         return site;
     }

@@ -6,7 +6,7 @@ namespace Allabex.Svod.Utils.Settings
     /// Settings of the server diagnostics job (it has none of its own to give).
     /// </summary>
     [Serializable]
-    public class ServerDiagSettings : ICustomTaskSettings
+    public class ServerDiagSettings : Allabex.TaskSchedulerService.Common.Tasks.DataSourceTaskSettings, ICustomTaskSettings
     {
     }
 }

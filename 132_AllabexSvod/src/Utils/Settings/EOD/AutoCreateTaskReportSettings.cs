@@ -4,7 +4,7 @@ namespace Allabex.Svod.Utils.Settings.EOD
     /// Settings of the scheduled job that creates the task reports.
     /// </summary>
     [Serializable]
-    public class AutoCreateTaskReportSettings : Allabex.Core.Tasks.ICustomTaskSettings
+    public class AutoCreateTaskReportSettings : Allabex.TaskSchedulerService.Common.Tasks.DataSourceTaskSettings, Allabex.Core.Tasks.ICustomTaskSettings
     {
         /// <summary>
         /// Codes of the tasks to create reports for, separated by semicolons ("A; B").

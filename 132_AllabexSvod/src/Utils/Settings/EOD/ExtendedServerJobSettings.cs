@@ -7,7 +7,7 @@ namespace Allabex.Svod.Utils.Settings.EOD
     /// Settings of a server job that carry the periods it works on.
     /// </summary>
     [Serializable]
-    public class ExtendedServerJobSettings : ICustomTaskSettings
+    public class ExtendedServerJobSettings : Allabex.TaskSchedulerService.Common.Tasks.DataSourceTaskSettings, ICustomTaskSettings
     {
         /// <summary>
         /// The periods: rows of PERIOD_TYPE, PERIOD_NUMBER and YEAR (null: none chosen).

@@ -4,7 +4,7 @@ namespace Allabex.Svod.Utils.Settings.Report.SavedForm
     /// Settings of the scheduled saved-form sync; the job needs none of its own.
     /// </summary>
     [Serializable]
-    public class SavedFormSyncSettings : Allabex.Core.Tasks.ICustomTaskSettings
+    public class SavedFormSyncSettings : Allabex.TaskSchedulerService.Common.Tasks.DataSourceTaskSettings, Allabex.Core.Tasks.ICustomTaskSettings
     {
     }
 }
