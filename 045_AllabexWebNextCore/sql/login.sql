@@ -50,11 +50,18 @@ language sql stable security definer as $$
 $$;
 
 -- Registers the sign-in of the role (in the given language): who the role is, with the time of its previous sign-in.
+-- A user locked in the administration (its dbo.users row of users_list.sql disabled, or its login_locked of admin_users.sql)
+-- is refused with invalid_authorization_specification (28000), as PostgreSQL refuses a role that may not log in.
 create or replace function dbo.register_login(v_clocale varchar)
 returns table (id integer, link integer, name varchar, full_name varchar, user_type integer, is_sys_admin boolean,
                is_general_admin boolean, is_advanced boolean, last_entry timestamp, db_version varchar, platform_version varchar)
 language plpgsql security definer as $$
 begin
+    if to_regclass('dbo.users') is not null then
+        if exists (select 1 from dbo.user_info() i join dbo.users x on x.link = i.link where x.disabled or (to_jsonb(x) ->> 'login_locked')::boolean) then
+            raise exception 'Пользователь заблокирован' using errcode = 'invalid_authorization_specification';
+        end if;
+    end if;
     return query select * from dbo.user_info();
     update dbo.sys_users u set last_entry = now(), locale = v_clocale where u.login = session_user;
 end

@@ -54,6 +54,9 @@ namespace Allabex.WebNext.Core
         internal static string DbmsAuthManager_SignInAsync_Неверное_имя_пользователя_или_пароль =>
             "Неверное имя пользователя или пароль.";
 
+        internal static string DbmsAuthManager_SignInAsync_Пользователь_заблокирован =>
+            "Пользователь заблокирован";
+
         internal static string NrdLogController_ServiceModule_Не_удалось_выполнить_операцию_для_всех_объектов__Проверьте_наличие_загруженных_xslt_шаблонов_ =>
             "Не удалось выполнить операцию для всех объектов. Проверьте наличие загруженных xslt шаблонов.";
 

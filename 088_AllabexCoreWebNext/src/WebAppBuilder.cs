@@ -260,6 +260,9 @@ public class WebAppBuilder : BaseWebAppBuilder
     public static async Task WriteErrorAsync(HttpContext context)
     {
         var exception = context.Features.Get<IExceptionHandlerFeature>()?.Error;
+        // A refusal thrown while the container builds a service (a model's constructor) comes wrapped in its activation errors.
+        if (exception?.GetBaseException() is AuthorizationException refusal)
+            exception = refusal;
         context.Response.StatusCode = exception switch
         {
             SoftException => (int)HttpStatusCode.BadRequest,

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using Allabex.Core.Configuration;
 using Allabex.Core.Data;
 using Allabex.Core.DomainControllers;
@@ -133,6 +134,48 @@ namespace Allabex.MonoViews.Tests
             Assert.Equal(new DateTime(2024, 3, 20).ToShortDateString(), picked);
             Assert.Equal("2024-04-10", Run(m_db, "select dbo.get_val('BUSINESS_PERIOD', 'CURRENT_DATE', 0)"));
             Assert.Equal(new DateTime(2024, 4, 10), BusinessPeriod.CurrentDate);
+        }
+
+        [Fact]
+        public void TypedWorkingDateIsSavedOnEnterAndTypedEndDateWhenItsBoxIsLeft()
+        {
+            var application = SmartApplication.Create<SignedInApplication>();
+            application.ConfigPath = m_config;
+            application.RegistryPath = m_registry.Path;
+            application.Database = m_db;
+            Assert.True(application.Init());
+            var tries = 0;
+            GLib.Timeout.Add(500, () =>
+            {
+                var utm = CommonUI.ToolbarsManager;
+                if (utm?.Toolbars.Exists("BUSINESS_PERIOD") != true && ++tries < 60) return true;
+                var tools = utm.Toolbars["BUSINESS_PERIOD"].Tools;
+                var widget = typeof(ToolBase).GetProperty("Widget", BindingFlags.NonPublic | BindingFlags.Instance);
+                var field = typeof(ComboBoxToolWidget).GetField("m_entry", BindingFlags.NonPublic | BindingFlags.Instance);
+                // the working date typed and Enter pressed in its box
+                var entry = (Gtk.Entry)field.GetValue(widget.GetValue(tools[1]));
+                entry.Text = new DateTime(2024, 5, 15).ToShortDateString();
+                var key = (Gdk.EventKey)Gdk.EventHelper.New(Gdk.EventType.KeyPress);
+                Marshal.WriteIntPtr(key.Handle, 8, entry.GdkWindow.Handle); // GdkEventKey.window (the event is not freed)
+                Marshal.WriteInt32(key.Handle, 28, (int)Gdk.Key.Return); // GdkEventKey.keyval
+                Marshal.WriteInt16(key.Handle, 48, (short)Gdk.Keymap.Default.GetEntriesForKeyval((uint)Gdk.Key.Return)[0].Keycode); // GdkEventKey.hardware_keycode: the entry's key bindings match it
+                entry.ProcessEvent(key);
+                // the end date typed and its box left (Tab or a click away take its focus)
+                entry = (Gtk.Entry)field.GetValue(widget.GetValue(tools[5]));
+                entry.Text = new DateTime(2024, 12, 20).ToShortDateString();
+                var focus = Gdk.EventHelper.New(Gdk.EventType.FocusChange);
+                Marshal.WriteIntPtr(focus.Handle, 8, entry.GdkWindow.Handle); // GdkEventFocus.window; its in is 0: focus out
+                entry.ProcessEvent(focus);
+                var fire = typeof(ToolbarsManager).GetMethod("FireEvent", BindingFlags.NonPublic | BindingFlags.Instance);
+                fire.Invoke(utm, new object[] { ToolbarEventIds.ToolClick, new ToolClickEventArgs(utm.Tools["MENU_FILE_EXIT"]) });
+                return false;
+            });
+
+            application.Run<MainForm>();
+
+            Assert.Equal("2024-05-15", Run(m_db, "select dbo.get_val('BUSINESS_PERIOD', 'CURRENT_DATE', 0)"));
+            Assert.Equal("2024-12-20", Run(m_db, "select dbo.get_val('BUSINESS_PERIOD', 'END_DATE', 0)"));
+            Assert.Equal(new DateTime(2024, 5, 15), BusinessPeriod.CurrentDate);
         }
     }
 }

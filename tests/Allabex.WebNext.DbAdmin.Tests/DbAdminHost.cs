@@ -23,9 +23,9 @@ public sealed class DbAdminHost : IAsyncDisposable
 
     /// <summary>
     /// The session's connection is the database of the settings when given (user and password from
-    /// them), else a PostgreSQL server on 127.0.0.1.
+    /// them), else a PostgreSQL server on 127.0.0.1; the user has the administrator flags unless admin is false.
     /// </summary>
-    public static async Task<DbAdminHost> StartAsync(ConnectionSettings settings = null)
+    public static async Task<DbAdminHost> StartAsync(ConnectionSettings settings = null, bool admin = true)
     {
         var host = new DbAdminHost();
         host.App = BaseWebAppBuilder.CreateBuilder<Allabex.WebNext.DbAdmin.DbAdminWebAppBuilder>(["--urls", "http://127.0.0.1:0", "--SystemSettings:IsSignalRConnectionType=false"]).Build();
@@ -33,7 +33,7 @@ public sealed class DbAdminHost : IAsyncDisposable
         host.Client = new HttpClient { BaseAddress = new Uri(host.App.Urls.First()) };
         var clientId = Guid.NewGuid().ToString();
         settings ??= new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql, Server = "127.0.0.1" };
-        settings.UserIsSysAdmin = settings.UserIsGeneralAdmin = true;
+        settings.UserIsSysAdmin = settings.UserIsGeneralAdmin = admin;
         host.App.Services.GetRequiredService<IUserSessionStorage>().PutOrUpdate(clientId,
             new UserSession { Id = 7, ClientId = clientId, Name = "ivanov", Authorized = true, ConnectionSettings = settings, DataSource = new DataSource(settings) });
         var scheme = CookieAuthenticationDefaults.AuthenticationScheme;

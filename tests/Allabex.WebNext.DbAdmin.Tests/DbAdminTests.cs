@@ -156,7 +156,7 @@ public class SqlQueryManagerTests
             await using (var db = new Npgsql.NpgsqlConnection($"{server};Database={name}"))
             {
                 await db.OpenAsync();
-                await new Npgsql.NpgsqlCommand("create schema dbo; create table dbo.t (id int, name varchar(20)); insert into dbo.t values (1, 'a'), (2, 'b')", db).ExecuteNonQueryAsync();
+                await new Npgsql.NpgsqlCommand("create schema dbo; create table dbo.t (id int, amount numeric(10,2), name varchar(20)); insert into dbo.t values (1, 1, 'a'), (2, 2, 'b')", db).ExecuteNonQueryAsync();
             }
             await using var app = await DbAdminHost.StartAsync(new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql, Server = host, DataBase = name, UserName = user, Password = password });
             async Task<Newtonsoft.Json.Linq.JObject> Post(string action, object body) => Newtonsoft.Json.Linq.JObject.Parse(await (await app.Client.PostAsync("SqlQueryManager/" + action,
@@ -166,7 +166,7 @@ public class SqlQueryManagerTests
             Assert.Contains(name, list["data"].Select(d => (string)d["name"]));
 
             var schema = await Post("GetDboTablesSchema", new { dbServer = host, dbName = name });
-            Assert.Equal(new[] { "integer", "character varying(20)" }, schema["schema"]["dbo.t"].Select(t => (string)t));
+            Assert.Equal(new[] { "id", "amount", "name" }, schema["schema"]["dbo.t"].Select(t => (string)t));
 
             var result = await Post("ExecuteQuery", new { dbServer = host, dbName = name, sqlQuery = "select * from dbo.t order by id" });
             Assert.Equal((false, 2, "b"), ((bool)result["hasError"], (int)result["rowsCount"], (string)result["tables"][0]["table"][1]["name"]));
@@ -206,6 +206,19 @@ public class SysAdminTests
 
         Assert.Contains("Отсутствует команда", await check.Content.ReadAsStringAsync());
         Assert.Equal(System.Net.HttpStatusCode.BadRequest, file.StatusCode);
+    }
+
+    /// <summary>
+    /// A signed-in user without the administrator flags is refused with 401 by a controller whose model refuses it.
+    /// </summary>
+    [Fact]
+    public async Task AUserWithoutTheFlagsIsRefusedWith401()
+    {
+        await using var host = await DbAdminHost.StartAsync(admin: false);
+
+        var load = await host.Client.PostAsync("DbList/Load", null);
+
+        Assert.Equal(System.Net.HttpStatusCode.Unauthorized, load.StatusCode);
     }
 }
 
@@ -347,5 +360,29 @@ public class BackupFilePathTests
 
         Assert.StartsWith(prefix, path);
         Assert.Matches(@"_\d{14}\.bak$", path);
+    }
+
+    /// <summary>
+    /// The stamp counts the hours to 24: a backup after noon is not named as the one twelve hours before.
+    /// </summary>
+    [Fact]
+    public void CreateBackupFilePath_StampsTheHourOf24()
+    {
+        // A zone where it is now afternoon (Etc/GMT-N is N hours east of UTC).
+        var east = Enumerable.Range(-12, 27).First(h => (DateTime.UtcNow.Hour + h + 24) % 24 >= 13);
+        var tz = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", east > 0 ? $"Etc/GMT-{east}" : $"Etc/GMT+{-east}");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            var path = DbListInnerModel.CreateBackupFilePath("crm", "/bak");
+
+            Assert.Equal(DateTime.Now.ToString("yyyyMMddHH"), path.Substring("/bak/crm_".Length, 10));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", tz);
+            TimeZoneInfo.ClearCachedData();
+        }
     }
 }

@@ -63,6 +63,24 @@ public class StartTests
         }
     }
 
+    /// <summary>
+    /// An empty login is refused as a wrong one, not signed in as the server's environment user (PGUSER, PGPASSWORD).
+    /// </summary>
+    [Fact]
+    public async Task An_empty_login_is_refused_as_a_wrong_one()
+    {
+        await using var app = BaseWebAppBuilder.CreateBuilder<DbAdminWebAppBuilder>(["--urls", "http://127.0.0.1:0",
+            $"--ConnectionProfiles:main=DataSourceType=PostgreSql;Host={Env("PGHOST", "127.0.0.1")};Database=postgres"]).Build();
+        await app.StartAsync();
+        using var client = new HttpClient { BaseAddress = new Uri(app.Urls.First()) };
+
+        var signIn = await client.PostAsync("AuthorizationManager/Authorize", new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(
+            new { login = "", password = Env("PGPASSWORD", "postgres"), profile = "main" }), Encoding.UTF8, "application/json"));
+
+        Assert.Equal("{\"connectionResult\":3,\"message\":\"Неверное имя пользователя или пароль.\"}", await signIn.Content.ReadAsStringAsync());
+        await app.StopAsync();
+    }
+
     [Fact]
     public async Task The_start_makes_every_type_of_the_module_for_a_system_administrators_request()
     {

@@ -98,6 +98,26 @@ public sealed partial class ProgramTests
     });
 
     /// <summary>
+    /// A user locked by the administrator (AdminUserList/UserLocks LockUser) is refused at the sign-in as blocked with the lock's
+    /// message (dbo.register_login); unlocked (UnlockUser) it signs in again.
+    /// </summary>
+    [Fact]
+    public Task LockedUserIsRefusedUntilUnlocked() => WithAppDatabase(CoreSql("users_list.sql") + ";" + CoreSql("admin_users.sql")
+        + "; insert into dbo.users values (2, null, 'Ревизоров', false, false); update dbo.sys_users set link = 2, is_general_admin = true;"
+        + " grant select, update, insert on all tables in schema dbo to public; grant usage on all sequences in schema dbo to public",
+        async (client, name) =>
+    {
+        await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+        await Post(client, "AdminUserList/UserLocks", new { method = "LockUser", links = new[] { "2" } });
+        var locked = await Post(client, "AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+        await Post(client, "AdminUserList/UserLocks", new { method = "UnlockUser", links = new[] { "2" } });
+        var unlocked = await Post(client, "AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+
+        Assert.Equal("{\"connectionResult\":4,\"message\":\"Пользователь заблокирован\"}", locked);
+        Assert.Equal("{\"connectionResult\":0,\"message\":null}", unlocked);
+    });
+
+    /// <summary>
     /// The SQL trace of the session's database started with results and two traced queries of the client saved as a trace file (SQLTrace);
     /// saving a trace never initialized answers 510 with the controller's message.
     /// </summary>

@@ -123,14 +123,14 @@ public sealed partial class ProgramTests
 
     /// <summary>
     /// An exported routes' file is downloaded by its export session and name (BPMNExim/DownloadExportFile), a name
-    /// with no file is answered «Файл не найден»; exporting routes asks the licence server for the BPMN licence, whose
-    /// refusal is the answer.
+    /// with no file is answered «Файл не найден»; exporting routes asks the licence server of LicensingService:Url (the one
+    /// the start asks) for the BPMN licence, whose refusal is the answer.
     /// </summary>
     [Fact]
     public async Task BpmnExportIsLicensedAndItsFilesDownloaded()
     {
         await using var licences = WebApplication.CreateBuilder(["--urls=http://127.0.0.1:0"]).Build();
-        licences.MapGet("/lic", () => Results.Text("не активирован", statusCode: 403));
+        licences.MapGet("/lic", () => Results.Text("не активирован на сервере LicensingService:Url", statusCode: 403));
         await licences.StartAsync();
         var root = Path.Combine(m_dataPath, "eod");
         var session = Guid.NewGuid().ToString("N");
@@ -145,7 +145,7 @@ public sealed partial class ProgramTests
 
             Assert.Equal("<bpmn/>", file);
             Assert.Equal((System.Net.HttpStatusCode.NotFound, "Файл не найден"), (missing.StatusCode, await missing.Content.ReadAsStringAsync()));
-            Assert.Contains("не активирован", refused);
+            Assert.Contains("не активирован на сервере LicensingService:Url", refused);
         }, "--EOD:Root=" + root, "--LicensingService:Url=" + licences.Urls.First() + "/lic");
     }
 }

@@ -62,6 +62,10 @@ namespace Allabex.Core.MonoControls.ToolBar
 
                     m_entry.ModifyFont(FontUtils.WinFontToMonoFont(this.Font));
                     m_entry.TextInserted += m_controleditor_TextInserted;
+                    // The entry is the tool's editor: Enter, or focus leaving it (Tab, a click away),
+                    // ends its edit.
+                    m_entry.Activated += (o, e) => ExitEditMode();
+                    m_entry.FocusOutEvent += (o, e) => ExitEditMode();
 
                     // The entry expands and fills, taking all width the fixed 16-pixel drop-down
                     // button leaves.
@@ -208,6 +212,21 @@ namespace Allabex.Core.MonoControls.ToolBar
         
         void m_controleditor_TextInserted(object o, Gtk.TextInsertedArgs args)
         {
+        }
+
+        // Text typed over the value becomes the tool's value, then BeforeToolExitEditMode is raised; a
+        // handler's RestoreOriginalValue puts the value from before the edit back.
+        void ExitEditMode()
+        {
+            if (m_entry.Text == m_value.ToString())
+                return;
+            ComboBoxTool comboTool = (ComboBoxTool)tool;
+            object original = comboTool.Value;
+            comboTool.Value = m_entry.Text;
+            BeforeToolExitEditModeEventArgs args = new BeforeToolExitEditModeEventArgs(tool, false, false);
+            this.Owner.ToolbarsManager.FireEvent(ToolbarEventIds.BeforeToolExitEditMode, args);
+            if (args.RestoreOriginalValue)
+                comboTool.Value = original;
         }
 
 

@@ -431,9 +431,9 @@ namespace Allabex.WebNext.DbAdmin.Models
             }
 
             // The file name is "<dbName>_<timestamp>.bak" with a 14-digit stamp. For example,
-            // "D:\bak" with dbName "crm" becomes "D:\bak\crm_20240101093015.bak", and "D:\bak\"
+            // "D:\bak" with dbName "crm" becomes "D:\bak\crm_20240101213015.bak", and "D:\bak\"
             // keeps its single backslash.
-            backupFilePath += $"{dbName}_{DateTime.Now:yyyyMMddhhmmss}.bak";
+            backupFilePath += $"{dbName}_{DateTime.Now:yyyyMMddHHmmss}.bak";
 
             return backupFilePath;
         }

@@ -13,7 +13,8 @@ namespace Allabex.Core.Security
     {
         /// <summary>
         /// Address of the licence server; from the environment variable ALLABEX_LICENCE_SERVER,
-        /// else the local server.
+        /// else the local server. A web host's LicensingService:Url sets it at the start (118
+        /// AddHttpLicensingClient), so its start check and this client ask one server.
         /// </summary>
         public static string ServerUrl { get; set; } =
             Environment.GetEnvironmentVariable("ALLABEX_LICENCE_SERVER") ?? "http://127.0.0.1:8078/licence";

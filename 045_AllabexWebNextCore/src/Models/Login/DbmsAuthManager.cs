@@ -37,6 +37,11 @@ public class DbmsAuthManager : IAuthManager
     /// </summary>
     private const string INVALID_PASSWORD_STATE = "28P01";
 
+    /// <summary>
+    /// SQLSTATE of the refusal of a locked user or login (invalid_authorization_specification: dbo.register_login's, or PostgreSQL's for a role that may not log in).
+    /// </summary>
+    private const string USER_BLOCKED_STATE = "28000";
+
     private readonly ILoginManager m_loginManager;
     private readonly ILogger<DbmsAuthManager> m_logger;
     private readonly Func<string, SqlClientSettings> m_sqlSettingsFactory;
@@ -117,6 +122,9 @@ public class DbmsAuthManager : IAuthManager
         string message = null;
         try
         {
+            // An empty login is refused: a connection without a user name would sign in as the server's environment user (PGUSER).
+            if (string.IsNullOrEmpty(preLoginInfo.UserName))
+                throw new InvalidPasswordException(LocalizableResources.DbmsAuthManager_SignInAsync_Неверное_имя_пользователя_или_пароль);
             connectionResult = await m_loginManager.LoginUserSessionAsync(userSession, cancellationToken);
         }
         catch (Exception exception) when (exception is InvalidPasswordException || exception is DbException { SqlState: INVALID_PASSWORD_STATE })
@@ -125,6 +133,13 @@ public class DbmsAuthManager : IAuthManager
             preLoginInfo.Exception = exception;
             connectionResult = ConnectionResult.InvalidCredentials;
             message = LocalizableResources.DbmsAuthManager_SignInAsync_Неверное_имя_пользователя_или_пароль;
+        }
+        catch (DbException exception) when (exception.SqlState == USER_BLOCKED_STATE)
+        {
+            m_logger.LogWarning("Вход {UserName}: {Message}", preLoginInfo.UserName, exception.Message);
+            preLoginInfo.Exception = exception;
+            connectionResult = ConnectionResult.UserBlocked;
+            message = LocalizableResources.DbmsAuthManager_SignInAsync_Пользователь_заблокирован;
         }
         catch (NotRegisteredInDatabaseException exception)
         {

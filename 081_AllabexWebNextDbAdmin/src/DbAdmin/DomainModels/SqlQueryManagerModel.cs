@@ -12,22 +12,19 @@ namespace Allabex.DbAdmin.DomainModels
 {
     /// <summary>
     /// The query tool's work on a database server: the tables of the dbo schema with their column
-    /// types, and running the user's query. The connection starts as the model's data source and
+    /// names, and running the user's query. The connection starts as the model's data source and
     /// changes with ChangeConnectionAsync and ChangeDatabase.
     /// </summary>
     public class SqlQueryManagerModel : BaseModel
     {
-        private const string SqlServerSchemaQuery = @"select t.name, stuff((select ',' + ty.name
-        + case when ty.name in ('char', 'varchar', 'nchar', 'nvarchar', 'binary', 'varbinary')
-            then '(' + case when c.max_length = -1 then 'max' else cast(case when ty.name in ('nchar', 'nvarchar') then c.max_length / 2 else c.max_length end as varchar(10)) end + ')'
-            else '' end
-    from sys.columns c join sys.types ty on ty.user_type_id = c.user_type_id
+        private const string SqlServerSchemaQuery = @"select t.name, stuff((select ',' + c.name
+    from sys.columns c
     where c.object_id = t.object_id order by c.column_id for xml path('')), 1, 1, '') as columns
 from sys.tables t
 where schema_name(t.schema_id) = 'dbo'
 order by t.name";
 
-        private const string PostgreSqlSchemaQuery = @"select c.relname, string_agg(format_type(a.atttypid, a.atttypmod), ',' order by a.attnum) as columns
+        private const string PostgreSqlSchemaQuery = @"select c.relname, string_agg(a.attname, ',' order by a.attnum) as columns
 from pg_class c
     join pg_namespace n on n.oid = c.relnamespace
     join pg_attribute a on a.attrelid = c.oid and a.attnum > 0 and not a.attisdropped
@@ -88,7 +85,7 @@ order by c.relname";
         }
 
         /// <summary>
-        /// One row per table of the dbo schema: its name and its column types in column order,
+        /// One row per table of the dbo schema: its name and its column names in column order,
         /// separated by commas.
         /// </summary>
         public async Task<DataSet> GetDboTablesSchema(CancellationToken cancellationToken)
