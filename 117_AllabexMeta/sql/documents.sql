@@ -1,7 +1,8 @@
 -- Sample objects of the desktop client's document list and form (117 DocumentPresenter, the tasks
 -- Meta.Document.List/Edit/Edit2/AddRow/Save): the banks (DICTIONARY_BANK, the object of 061's local
 -- dictionary node «Банки») and payment orders (DOCUMENTS_PAYMENT) with a link field to a bank and
--- a grid of lines. Needs 087_AllabexCore/sql/objects.sql and toolbar.sql.
+-- a grid of lines, with their navigator nodes. Needs 087_AllabexCore/sql/objects.sql, toolbar.sql and
+-- navigator.sql, and 045_AllabexWebNextCore/sql/login.sql: the nodes go to the users of dbo.sys_users.
 create table dbo.banks (
     link serial primary key,
     bic  varchar(9) not null,
@@ -89,6 +90,13 @@ insert into dbo.sys_object_controls (obj_code, name, table_name, column_name, ca
 insert into dbo.toolbar_buttons (obj_code, code, name, image, plugin_name, orders) values
     ('DICTIONARY_BANK', 'BUTTON_SAVE', 'Сохранить', 'save', 'Meta.Document.Save', 1),
     ('DOCUMENTS_PAYMENT', 'BUTTON_SAVE', 'Сохранить', 'save', 'Meta.Document.Save', 1);
+
+insert into dbo.navigator_nodes (link, code, name, plugin_name, orders) values
+    ('doc_bank', 'DICTIONARY_BANK', 'Банки', 'Meta.Document.List', 1),
+    ('doc_payment', 'DOCUMENTS_PAYMENT', 'Платёжные поручения', 'Meta.Document.List', 2);
+
+insert into dbo.navigator_access (user_name, link, access)
+select u.login, n.link, 1 from dbo.sys_users u, dbo.navigator_nodes n where n.link in ('doc_bank', 'doc_payment');
 
 insert into dbo.banks (bic, name) values ('044525225', 'ПАО Сбербанк'), ('044525593', 'АО Альфа-Банк');
 insert into dbo.payments (num, payee, bank_link) values ('1', 'ООО Ромашка', 1), ('2', 'ИП Иванов', 2);

@@ -62,10 +62,10 @@ namespace Allabex.MonoViews.Tests
             m_registry = registry;
             Run("postgres", "create database " + m_db);
             var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).Parent.Parent.Parent.Parent.Parent.FullName;
-            Run(m_db, string.Concat(new[] { "087_AllabexCore/sql/main_menu.sql", "087_AllabexCore/sql/navigator.sql", "045_AllabexWebNextCore/sql/user_settings.sql",
-                "087_AllabexCore/sql/objects.sql", "087_AllabexCore/sql/toolbar.sql", "117_AllabexMeta/sql/documents.sql" }.Select(f => File.ReadAllText(Path.Combine(root, f)))));
-            Run(m_db, "insert into dbo.navigator_nodes (link, code, name, plugin_name) values ('1', 'DOCUMENTS_PAYMENT', 'Платёжные поручения', 'Meta.Document.List');"
-                + " insert into dbo.navigator_access (user_name, link, access) values ('" + User + "', '1', 1)");
+            Run(m_db, string.Concat(new[] { "045_AllabexWebNextCore/sql/login.sql", "087_AllabexCore/sql/main_menu.sql", "087_AllabexCore/sql/navigator.sql", "045_AllabexWebNextCore/sql/user_settings.sql",
+                "087_AllabexCore/sql/objects.sql", "087_AllabexCore/sql/toolbar.sql" }.Select(f => File.ReadAllText(Path.Combine(root, f)))));
+            // the user's row before the samples, which give their navigator nodes to the users
+            Run(m_db, "insert into dbo.sys_users (login) values ('" + User + "');" + File.ReadAllText(Path.Combine(root, "117_AllabexMeta/sql/documents.sql")));
         }
 
         public void Dispose()

@@ -49,6 +49,36 @@ public sealed partial class ProgramTests
     });
 
     /// <summary>
+    /// 051's template manager on 084: a book uploaded and opened in the spreadsheet editor is saved to the
+    /// user's folder (MKS/SaveSpreadsheetCore) and stored from there as a print template file of the database.
+    /// </summary>
+    [Fact]
+    public Task TemplateOpenedInTheEditorIsStored() => WithAppDatabase(ReportsSql(""), async (client, name) =>
+    {
+        await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+        var dir = JsonNode.Parse(await client.GetStringAsync("ReportEdit/GetMultiEditModeProperties?docCode=DOC_ACT"))!["inputFileDir"]!.GetValue<string>();
+        var path = Path.Combine(m_dataPath, "t.xlsx");
+        using (var book = new MKS.Spreadsheet.Workbook())
+        {
+            book.Worksheets.ActiveWorksheet.Range["A1"].Value = "Акт";
+            book.SaveDocument(path);
+        }
+        await client.PostAsync($"ReportEdit/UploadFile?qqfilename=t.xlsx&qqpartindex=0&qqtotalparts=1&inputFileDir={dir}",
+            new MultipartFormDataContent { { new ByteArrayContent(File.ReadAllBytes(path)), "qqfile", "t.xlsx" } });
+        var view = await (await client.PostAsJsonAsync("MKS/OpenExcelView", new { name = "t.xlsx", taskId = dir })).Content.ReadAsStringAsync();
+        var session = System.Text.RegularExpressions.Regex.Match(view, "data-dxwsid=\"([^\"]+)\"").Groups[1].Value;
+        var saved = JsonNode.Parse(await (await client.PostAsync("MKS/SaveSpreadsheetCore",
+            new FormUrlEncodedContent(new Dictionary<string, string> { ["SpreadsheetWorkSessionId"] = session }))).Content.ReadAsStringAsync())!;
+        var upload = JsonNode.Parse(await (await client.PostAsJsonAsync("TemplateManager/UploadTemplate",
+            new { templateId = saved["fileName"]!.GetValue<string>(), templateName = "act.xlsx" })).Content.ReadAsStringAsync())!;
+        await using var connection = new Npgsql.NpgsqlConnection($"Host={Environment.GetEnvironmentVariable("PGHOST") ?? "127.0.0.1"};Username={Environment.GetEnvironmentVariable("PGUSER") ?? "postgres"};Password={Environment.GetEnvironmentVariable("PGPASSWORD") ?? "postgres"};Database={name}");
+        await connection.OpenAsync();
+
+        Assert.True(upload["success"]!.GetValue<bool>(), upload.ToJsonString());
+        Assert.Equal(1L, await new Npgsql.NpgsqlCommand("select count(*) from print_template_files where shablon = 'act.xlsx'", connection).ExecuteScalarAsync());
+    });
+
+    /// <summary>
     /// 051's MKS/ExportRichedit on 084: a rich text sent as base64 comes back as HTML with its text; one
     /// sent without its content gets the controller's own message.
     /// </summary>

@@ -99,7 +99,11 @@ public class Workbook : IWorkbook
     public void LoadDocument(Stream stream)
     {
         m_book.Dispose();
-        m_book = new XLWorkbook(stream);
+        // ClosedXML reads its source again when it saves: the workbook keeps a copy of the content.
+        var content = new MemoryStream();
+        stream.CopyTo(content);
+        content.Position = 0;
+        m_book = new XLWorkbook(content);
         Modified = false;
     }
 
