@@ -8,7 +8,9 @@
 --     placeholder) adds one), its forms and budgets replaced by those of the data set; returns its link; the
 --     scheme is the record of the schemes' list (the generic list EDS_SCHEMA_LIST_MODEL) of its link.
 --   dbo.rv_documents_for_sign_select: v_tmode 1, the number of the reports waiting to be signed (the active saved
---     forms, report_task_list.sql, of the forms of a scheme not signed yet), as the scheduled job CheckDocumentsForSign reads it.
+--     forms, report_task_list.sql, of the forms of a scheme not signed yet), as the scheduled job CheckDocumentsForSign reads it;
+--   dbo.documents_for_sign_get: those reports, as dbo.report_task_list_get reads them (its arguments), for their list
+--     (132's DocumentsForSignModel, the job's answer Yes).
 create schema if not exists dbo;
 
 create table if not exists dbo.eds_schema (
@@ -90,5 +92,20 @@ begin
           from dbo.saved_form sf
          where v_tmode = 1 and sf.is_active and not sf.is_signed
            and exists (select 1 from dbo.eds_schema_form f where f.link_form = sf.link_form);
+end;
+$$;
+
+create or replace function dbo.documents_for_sign_get(v_periods text default null, v_links text default null, v_forms text default null,
+                                                      v_tree text default null)
+returns table (link_saved_form integer, link_task integer, link_form integer, form_code varchar, link_organization integer,
+               link_budget integer, "year" integer, period_type integer, period_number integer, link_saved_form_status integer,
+               is_active boolean, is_read boolean, is_write boolean, is_print boolean, is_check boolean, is_signed boolean)
+language plpgsql as $$
+begin
+    return query
+        select s.*
+          from dbo.report_task_list_get(v_periods, v_links, v_forms, v_tree) s
+         where s.is_active and not s.is_signed
+           and exists (select 1 from dbo.eds_schema_form f where f.link_form = s.link_form);
 end;
 $$;

@@ -3,7 +3,7 @@
 -- Svod.CheckFilesOnUploadService (modes 0, 1, 2) call it (PostgreSQL: the arguments are named
 -- v_<name of the caller's parameter>; the rows come as a cursor):
 --   mode 0: the page of v_step signatures to check on the upload service (link_sign, path: the
---           signature file), from the one after the last page checked (dbo.r_eds_sign_checked);
+--           signature file; those with a path only), from the one after the last page checked (dbo.r_eds_sign_checked);
 --   mode 1: that page is checked: the next page (after the last one the next run starts from the first);
 --   mode 2: stores the signatures whose file the service lacks (v_xdata: the XML of the data set,
 --           table lostedFiles of link_sign, path) in dbo.r_eds_sign_lost;
@@ -40,16 +40,16 @@ begin
     if v_mode = 1 then
         select max(p.link_sign) into v_from
           from (select s.link_sign from dbo.r_eds_sign s
-                 where s.sig_file_path is not null and s.link_sign > v_from order by s.link_sign limit v_step) p;
+                 where s.sig_file_path <> '' and s.link_sign > v_from order by s.link_sign limit v_step) p;
         delete from dbo.r_eds_sign_checked;
-        if exists (select 1 from dbo.r_eds_sign s where s.sig_file_path is not null and s.link_sign > v_from) then
+        if exists (select 1 from dbo.r_eds_sign s where s.sig_file_path <> '' and s.link_sign > v_from) then
             insert into dbo.r_eds_sign_checked values (v_from);
         end if;
     end if;
     if v_mode in (0, 1) then
         open c for select s.link_sign, s.sig_file_path as path
                      from dbo.r_eds_sign s
-                    where s.sig_file_path is not null and s.link_sign > v_from
+                    where s.sig_file_path <> '' and s.link_sign > v_from
                     order by s.link_sign
                     limit v_step;
         return next c;

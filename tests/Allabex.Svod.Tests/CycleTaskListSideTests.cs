@@ -234,5 +234,27 @@ namespace Allabex.Svod.Tests
             Assert.Equal(new[] { "2" }, await m_db.QueryAsync("select link_saved_form_status from dbo.saved_form"));
             Assert.DoesNotContain(calls.Calls, c => c.Name == "UnBindData");
         }
+
+        [Fact]
+        public async Task DocumentsForSign_TheListTheSignCheckOpensShowsTheReportsWaitingToBeSigned()
+        {
+            // form 31 is of a signature scheme: its active version 9012 waits; 9011 (not active), 9021 (signed) and 9031 (form 32) do not
+            await LoadAsync("base_dictionary.sql", "report_task_list.sql", "eds_schema.sql");
+            await m_db.ExecuteAsync(@"delete from dbo.saved_form; delete from dbo.eds_schema;
+                insert into dbo.eds_schema values (3101, 'Схема'); insert into dbo.eds_schema_form values (3101, 31);
+                insert into dbo.saved_form (link_saved_form, link_task, link_form, form_code, ""year"", is_active, is_signed) values
+                    (9011, 901, 31, 'F0503117', 2026, false, false), (9012, 901, 31, 'F0503117', 2026, true, false),
+                    (9021, 902, 31, 'F0503117', 2026, true, true), (9031, 903, 32, 'F0503127', 2026, true, false)");
+            SynchronizationContext.SetSynchronizationContext(null);
+
+            await Allabex.Svod.DomainPresenters.Tasks.NavigatorTasks.OpenDocumentsForSignAsync(m_db.DataSource, default);
+            var presenter = Assert.IsType<DocumentsForSignPresenter>(Assert.Single(m_opened));
+            var model = new ModelProvider<DocumentsForSignModel>(() => new DocumentsForSignModel(new BaseModelDeps(), new LoadDataProxy())).ResolveModel(m_db.DataSource, presenter.Identifier);
+            model.Build(null);
+            presenter.Open(CycleView.Create<IDocumentsForSignView>(out var calls), model, null);
+
+            Assert.Contains(calls.Calls, c => c.Name == "ShowView");
+            Assert.Equal(new[] { 9012 }, model.Versions.Rows.Cast<DataRow>().Select(r => (int)r["link_saved_form"]));
+        }
     }
 }

@@ -116,16 +116,17 @@ public class ScheduledJobs053Tests : IClassFixture<ScheduledJobs053Tests.Site>
     }
 
     [Fact]
-    public async Task ManualTaskRun_of_CheckDocumentsForSign_counts_the_reports_waiting_on_the_services_database()
+    public async Task ManualTaskRun_of_CheckDocumentsForSign_counts_the_reports_waiting_and_opens_their_list()
     {
         // two reports of a form of a signature scheme wait; the service answers the question with its first button, to open their list
+        // (no host shows a screen in the service, so the run ends there)
         await m_site.Database.ExecuteAsync(@"insert into dbo.eds_schema values (1, 'Схема'); insert into dbo.eds_schema_form values (1, 31);
             insert into dbo.saved_form (link_task, link_form, ""year"") values (1, 31, 2020), (1, 31, 2021), (1, 32, 2020)");
         await CreateAsync(26, "CheckDocumentsForSign", "{}");
 
         var run = JObject.Parse(await m_site.Host.PostAsync("TaskScheduler/ManualTaskRun", """{"TaskLink":26}"""));
 
-        Assert.StartsWith("The list of the documents waiting to be signed is not in the build", (string)run["result"]);
+        Assert.Equal("Выполнено успешно", (string)run["result"]);
     }
 
     [Fact]
@@ -139,8 +140,10 @@ public class ScheduledJobs053Tests : IClassFixture<ScheduledJobs053Tests.Site>
         using var client = new HttpClient { BaseAddress = new Uri(address) };
         client.DefaultRequestHeaders.Authorization = new("Basic", Convert.ToBase64String("admin:admin"u8.ToArray()));
         var kept = JsonConvert.DeserializeObject<string>(await (await client.PostAsync("api/UploadFile?filePrefix=svod&FileName=a.sig&Size=3", new StringContent("sig"))).Content.ReadAsStringAsync());
+        // 14's path is empty (FindSignFiles found no file for it): there is no file to check
         await m_site.Database.ExecuteAsync(@"select dbo.set_val('IMAGES', 'STORAGE_TYPE', 'Service'); select dbo.set_val('IMAGES', 'STORAGE_ADDRESS', @address);
-            insert into dbo.r_eds_sign values (11, 1, '2020-01-01', null, @kept), (12, 1, '2020-01-01', null, 'svod/lost.sig'), (13, 1, '2020-01-01', null, 'svod/gone.sig')",
+            insert into dbo.r_eds_sign values (11, 1, '2020-01-01', null, @kept), (12, 1, '2020-01-01', null, 'svod/lost.sig'), (13, 1, '2020-01-01', null, 'svod/gone.sig'),
+                (14, 1, '2020-01-01', null, '')",
             new("address", address.Replace("//", "//admin:admin@")), new("kept", kept));
         await CreateAsync(27, "Svod.CheckFilesOnUploadService", "{}");
 

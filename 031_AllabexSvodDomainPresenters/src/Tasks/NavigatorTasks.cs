@@ -1135,12 +1135,18 @@ namespace Allabex.Svod.DomainPresenters.Tasks
         }
 
         /// <summary>
-        /// Opens the list of the documents waiting to be signed (the sign check task's answer Yes). Its screen
-        /// (DocumentsForSignPresenter) derives only from the async task list, which stays out of the build, so it refuses.
+        /// Opens the list of the documents waiting to be signed (the sign check task's answer Yes).
         /// </summary>
         public static System.Threading.Tasks.Task OpenDocumentsForSignAsync(DataSource dataSource, System.Threading.CancellationToken cancellationToken)
         {
-            throw new NotSupportedException("The list of the documents waiting to be signed is not in the build: its screen derives only from the async task list, which stays out.");
+            var frameContext = new FrameContext(FrameType.TabFrame)
+            {
+                Text = "Документы для подписания",
+                FrameInfo = new FrameInfo { Text = "Документы для подписания" }
+            };
+
+            DomainProvider.ResolvePresenter<DocumentsForSignPresenter>(dataSource, new ReportTaskListIdentifier(), frameContext).BeginOpen();
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         [Task("OpenDBSyncSettings")]

@@ -4,12 +4,7 @@ using Allabex.Svod.Views.UI.Report.TaskList;
 namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 {
     /// <inheritdoc />
-    public class ReportCachePresenter : ReportTaskListPresenter<IReportCacheView, ReportCacheModel>
+    public class ReportCachePresenter : ReportTaskListPresenterTemplate<IReportCacheView, ReportCacheModel>
     {
-        /// <inheritdoc />
-        public ReportCachePresenter(TaskList.ReportTaskListPresenterDeps<IReportCacheView, ReportCacheModel> deps)
-            : base(deps)
-        {
-        }
     }
 }
