@@ -51,10 +51,11 @@ namespace Allabex.WebNext.Core
         public async Task<ConnectionResult> LoginUserSessionAsync(UserSession userSession, CancellationToken cancellationToken = default)
         {
             ConnectionResult connectionResult;
+            UserInfo userInfo;
 
             try
             {
-                connectionResult = await LoginAsync(userSession, cancellationToken);
+                (connectionResult, userInfo) = await LoginAsync(userSession, cancellationToken);
             }
             catch (Exception exception)
             {
@@ -70,7 +71,7 @@ namespace Allabex.WebNext.Core
             // ComplexVersion.
             if (connectionResult == ConnectionResult.Success || connectionResult == ConnectionResult.MasterDbWithoutAccess)
             {
-                await GetProjectClassAsync(userSession, cancellationToken);
+                await GetProjectClassAsync(userSession, userInfo, cancellationToken);
                 await GetRegistrationInfoAsync(userSession, cancellationToken);
 
                 try
@@ -98,7 +99,7 @@ namespace Allabex.WebNext.Core
             return connectionResult;
         }
 
-        private async Task<ConnectionResult> LoginAsync(UserSession userSession, CancellationToken cancellationToken = default)
+        private async Task<(ConnectionResult, UserInfo)> LoginAsync(UserSession userSession, CancellationToken cancellationToken = default)
         {
             ConnectionSettings connectionSettings = userSession.ConnectionSettings;
 
@@ -123,7 +124,7 @@ namespace Allabex.WebNext.Core
                 throw new NotRegisteredInDatabaseException();
 
             // When both flags hold, manager rights win and the result is MasterDbAccess.
-            return flagManagerRights ? ConnectionResult.MasterDbAccess : ConnectionResult.Success;
+            return (flagManagerRights ? ConnectionResult.MasterDbAccess : ConnectionResult.Success, userInfo);
         }
 
         private void ProcessLoginException(Exception exception)
@@ -158,9 +159,11 @@ namespace Allabex.WebNext.Core
             userSession.RegistrationInfo = await model.GetRegistrationInfoAsync(userSession.ProjectClass.ComplexId, cancellationToken);
         }
 
-        private async Task GetProjectClassAsync(UserSession userSession, CancellationToken cancellationToken = default)
+        private async Task GetProjectClassAsync(UserSession userSession, UserInfo userInfo, CancellationToken cancellationToken = default)
         {
             ProjectClassOutcome projectClass = await m_modelProviderProjectClass.ResolveModel(userSession.DataSource).GetDataAsync(cancellationToken: cancellationToken);
+            // The signed-in user's full name, as the sign-in read it (dbo.register_login).
+            projectClass.UserName = userInfo.FullName;
             userSession.SetProjectClass(projectClass);
         }
 

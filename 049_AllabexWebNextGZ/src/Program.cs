@@ -67,6 +67,9 @@ namespace Allabex.WebNext.GZ
 
         protected override void ConfigureServices(IServiceCollection services, ConfigurationManager configuration)
         {
+            // The application's context is that core's (its sign-in and controllers read it), with the web core's settings, as its hosts set their own.
+            var webContext = Allabex.Core.WebNext.Models.WebApplicationContext.Current;
+            Allabex.WebNext.Core.WebApplicationContext.Current = new Allabex.WebNext.Core.WebApplicationContext { Configuration = webContext.Configuration, IsSignalRConnectionType = webContext.IsSignalRConnectionType };
             base.ConfigureServices(services, configuration);
 
             // AddMiddlewares checks the same flag. Keep both in step, so Poib services and

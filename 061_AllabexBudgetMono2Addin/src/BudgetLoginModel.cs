@@ -8,7 +8,6 @@ using Allabex.Core.DomainControllers.Abstract;
 using Allabex.Core.DomainControllers.Models;
 using Allabex.Core.Multithreading;
 using Allabex.DbClient;
-using Npgsql;
 
 namespace Allabex.Budget.Mono2.Addin
 {
@@ -30,10 +29,8 @@ namespace Allabex.Budget.Mono2.Addin
 
 			bghandler.ReportProgress(30, "Подключение к серверу");
 			var settings = ApplicationContext.Current.ConnectionSettings;
-			using (var connection = CreateConnection(settings))
+			using (var connection = OpenConnection(settings))
 			{
-				connection.Open();
-
 				if (bghandler.CancellationPending)
 					return false;
 
@@ -64,24 +61,15 @@ namespace Allabex.Budget.Mono2.Addin
 		}
 
 		/// <summary>
-		/// The connection to the server kind of the settings, as the user signs in to it.
+		/// The open connection to the server kind of the settings, as the user signs in to it (PostgreSQL through
+		/// the data access, which signs in with the user name and password of the settings only).
 		/// </summary>
-		private static DbConnection CreateConnection(ConnectionSettings settings)
+		private static DbConnection OpenConnection(ConnectionSettings settings)
 		{
 			switch (settings.DataSourceType)
 			{
 				case DataSourceTypes.Postgre:
-					var pg = new NpgsqlConnectionStringBuilder
-					{
-						Host = settings.Server,
-						Database = settings.DataBase,
-						Username = settings.UserName,
-						Password = settings.Password ?? string.Empty,
-						ApplicationName = settings.AppName
-					};
-					if (settings.ConnectionTimeout > 0)
-						pg.Timeout = settings.ConnectionTimeout;
-					return new NpgsqlConnection(pg.ConnectionString);
+					return new NpgsqlDbAccess().GetOpenConnection(settings, default);
 				case DataSourceTypes.SqlServer:
 					var sql = new SqlConnectionStringBuilder
 					{
@@ -96,7 +84,9 @@ namespace Allabex.Budget.Mono2.Addin
 					}
 					if (settings.ConnectionTimeout > 0)
 						sql.ConnectTimeout = settings.ConnectionTimeout;
-					return new SqlConnection(sql.ConnectionString);
+					var connection = new SqlConnection(sql.ConnectionString);
+					connection.Open();
+					return connection;
 				default:
 					throw new NotSupportedException(string.Format("Подключение к серверу {0} в клиенте не поддерживается.", settings.DataSourceType));
 			}

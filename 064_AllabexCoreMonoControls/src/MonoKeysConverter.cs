@@ -19,8 +19,8 @@ namespace Allabex.Core.MonoControls
 		}
 
 		/// <summary>
-		/// The character KeyPress gets for a key: '\r' for Enter, the control character of a letter
-		/// held with Control (Ctrl+E is 5), else the character the key types.
+		/// The character KeyPress gets for a key: '\r' for Enter, '\t' for Tab, the control character
+		/// of a letter held with Control (Ctrl+E is 5), else the character the key types.
 		/// </summary>
 		public static char KeyChar(Gdk.EventKey e)
 		{
@@ -28,6 +28,8 @@ namespace Allabex.Core.MonoControls
 			MonoKeys code = key & MonoKeys.KeyCode;
 			if (key == MonoKeys.Return)
 				return '\r';
+			if (code == MonoKeys.Tab)
+				return '\t';
 			if ((key & (MonoKeys.Control | MonoKeys.Alt)) == MonoKeys.Control && code >= MonoKeys.A && code <= MonoKeys.Z)
 				return (char)(code - MonoKeys.A + 1);
 			return (char)Gdk.Keyval.ToUnicode(e.KeyValue);

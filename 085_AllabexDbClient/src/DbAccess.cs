@@ -112,14 +112,14 @@ namespace Allabex.DbClient
 
         #region Connections and transactions
 
-        public DbConnection GetOpenConnection(ConnectionSettings connectionSettings, CancellationToken cancellationToken)
+        public virtual DbConnection GetOpenConnection(ConnectionSettings connectionSettings, CancellationToken cancellationToken)
         {
             var connection = CreateConnection(connectionSettings);
             connection.Open();
             return connection;
         }
 
-        public async Task<DbConnection> GetOpenConnectionAsync(ConnectionSettings connectionSettings, CancellationToken cancellationToken = default)
+        public virtual async Task<DbConnection> GetOpenConnectionAsync(ConnectionSettings connectionSettings, CancellationToken cancellationToken = default)
         {
             var connection = CreateConnection(connectionSettings);
             try

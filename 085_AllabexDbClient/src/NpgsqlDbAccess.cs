@@ -50,6 +50,52 @@ namespace Allabex.DbClient
             return builder.ConnectionString;
         }
 
+        /// <summary>
+        /// The connection signs in with the user name and password of the settings only (Npgsql fills an empty one
+        /// from PGUSER, PGPASSWORD, the passfile or the OS user): an empty user name is refused as a wrong login, and
+        /// an empty password stays empty, so a server that asks for a password refuses it as a wrong one (28P01) and
+        /// one that asks for none lets the user in.
+        /// </summary>
+        protected override DbConnection CreateConnection(ConnectionSettings connectionSettings)
+        {
+            if (string.IsNullOrEmpty(connectionSettings.UserName))
+                throw new PostgresException("no user name was given", "FATAL", "FATAL", PostgresErrorCodes.InvalidPassword);
+            var connection = (NpgsqlConnection)base.CreateConnection(connectionSettings);
+#pragma warning disable CS0618 // the password provider that replaces it is the data sources', which these connections do not use
+            if (string.IsNullOrEmpty(connectionSettings.Password))
+                connection.ProvidePasswordCallback = (host, port, database, username) =>
+                    throw new PostgresException($"no password was given for user \"{username}\"", "FATAL", "FATAL", PostgresErrorCodes.InvalidPassword);
+#pragma warning restore CS0618
+            return connection;
+        }
+
+        /// <summary>
+        /// The refusal of an empty password comes out as it is, not wrapped in Npgsql's exception of a failed password callback.
+        /// </summary>
+        public override DbConnection GetOpenConnection(ConnectionSettings connectionSettings, CancellationToken cancellationToken)
+        {
+            try
+            {
+                return base.GetOpenConnection(connectionSettings, cancellationToken);
+            }
+            catch (NpgsqlException exception) when (exception.InnerException is PostgresException { SqlState: PostgresErrorCodes.InvalidPassword } refusal)
+            {
+                throw refusal;
+            }
+        }
+
+        public override async Task<DbConnection> GetOpenConnectionAsync(ConnectionSettings connectionSettings, CancellationToken cancellationToken = default)
+        {
+            try
+            {
+                return await base.GetOpenConnectionAsync(connectionSettings, cancellationToken).ConfigureAwait(false);
+            }
+            catch (NpgsqlException exception) when (exception.InnerException is PostgresException { SqlState: PostgresErrorCodes.InvalidPassword } refusal)
+            {
+                throw refusal;
+            }
+        }
+
         public override ConnectionSettings BuildConnectionSettings(string connectionString)
         {
             var builder = new NpgsqlConnectionStringBuilder(connectionString);

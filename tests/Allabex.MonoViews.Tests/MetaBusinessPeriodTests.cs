@@ -177,5 +177,65 @@ namespace Allabex.MonoViews.Tests
             Assert.Equal("2024-12-20", Run(m_db, "select dbo.get_val('BUSINESS_PERIOD', 'END_DATE', 0)"));
             Assert.Equal(new DateTime(2024, 5, 15), BusinessPeriod.CurrentDate);
         }
+
+        // Keys typed in the boxes raise 064's ToolKeyPress, which 072 handles: Tab steps to the next box (and
+        // the box left saves its date), a letter is swallowed, digits are written through the calendar mask,
+        // and Enter saves the end date.
+        [Fact]
+        public void TabStepsThroughTheDateBoxesLettersAreSwallowedAndTypedDigitsAreSaved()
+        {
+            var application = SmartApplication.Create<SignedInApplication>();
+            application.ConfigPath = m_config;
+            application.RegistryPath = m_registry.Path;
+            application.Database = m_db;
+            Assert.True(application.Init());
+            var tries = 0;
+            var focused = new System.Collections.Generic.List<int>();
+            string begin = null, end = null;
+            GLib.Timeout.Add(500, () =>
+            {
+                var utm = CommonUI.ToolbarsManager;
+                if (utm?.Toolbars.Exists("BUSINESS_PERIOD") != true && ++tries < 60) return true;
+                var tools = utm.Toolbars["BUSINESS_PERIOD"].Tools;
+                var widget = typeof(ToolBase).GetProperty("Widget", BindingFlags.NonPublic | BindingFlags.Instance);
+                var field = typeof(ComboBoxToolWidget).GetField("m_entry", BindingFlags.NonPublic | BindingFlags.Instance);
+                var entries = new[] { 1, 3, 5 }.Select(i => (Gtk.Entry)field.GetValue(widget.GetValue(tools[i]))).ToList();
+                var window = (Gtk.Window)entries[0].Toplevel;
+                var focus = Gdk.EventHelper.New(Gdk.EventType.FocusChange);
+                Marshal.WriteIntPtr(focus.Handle, 8, window.GdkWindow.Handle); // GdkEventFocus.window
+                Marshal.WriteInt16(focus.Handle, 18, 1); // GdkEventFocus.in: the window has the focus, as a window manager gives it
+                window.ProcessEvent(focus);
+                Action<Gdk.Key> press = k =>
+                {
+                    var key = (Gdk.EventKey)Gdk.EventHelper.New(Gdk.EventType.KeyPress);
+                    Marshal.WriteIntPtr(key.Handle, 8, window.GdkWindow.Handle); // GdkEventKey.window (the event is not freed)
+                    Marshal.WriteInt32(key.Handle, 28, (int)k); // GdkEventKey.keyval
+                    Marshal.WriteInt16(key.Handle, 48, (short)Gdk.Keymap.Default.GetEntriesForKeyval((uint)k)[0].Keycode); // GdkEventKey.hardware_keycode
+                    window.ProcessEvent(key); // the window passes it to its focus widget
+                    focused.Add(entries.IndexOf(window.Focus as Gtk.Entry));
+                };
+                entries[0].GrabFocus();
+                entries[0].Text = new DateTime(2024, 5, 15).ToShortDateString();
+                press(Gdk.Key.Tab);
+                press(Gdk.Key.x);
+                begin = entries[1].Text;
+                press(Gdk.Key.Tab);
+                foreach (var k in new[] { Gdk.Key.Key_2, Gdk.Key.Key_0, Gdk.Key.Key_1, Gdk.Key.Key_2 }) // over the selected 30.06.2024
+                    press(k);
+                end = entries[2].Text;
+                press(Gdk.Key.Return);
+                var fire = typeof(ToolbarsManager).GetMethod("FireEvent", BindingFlags.NonPublic | BindingFlags.Instance);
+                fire.Invoke(utm, new object[] { ToolbarEventIds.ToolClick, new ToolClickEventArgs(utm.Tools["MENU_FILE_EXIT"]) });
+                return false;
+            });
+
+            application.Run<MainForm>();
+
+            Assert.Equal(new[] { 1, 1, 2, 2, 2, 2, 2, 0 }, focused);
+            Assert.Equal(new DateTime(2024, 1, 1).ToShortDateString(), begin);
+            Assert.Equal(new DateTime(2024, 12, 20).ToShortDateString(), end);
+            Assert.Equal("2024-05-15", Run(m_db, "select dbo.get_val('BUSINESS_PERIOD', 'CURRENT_DATE', 0)"));
+            Assert.Equal("2024-12-20", Run(m_db, "select dbo.get_val('BUSINESS_PERIOD', 'END_DATE', 0)"));
+        }
     }
 }

@@ -81,6 +81,37 @@ public class StartTests
         await app.StopAsync();
     }
 
+    /// <summary>
+    /// An empty password is refused as a wrong one by a server that asks for a password, though the host's shell exports
+    /// PGUSER and PGPASSWORD as the README says.
+    /// </summary>
+    [Fact]
+    public async Task An_empty_password_is_refused_as_a_wrong_one_though_PGPASSWORD_is_exported()
+    {
+        string exportedUser = Environment.GetEnvironmentVariable("PGUSER"), exportedPassword = Environment.GetEnvironmentVariable("PGPASSWORD");
+        string user = exportedUser ?? "postgres", password = exportedPassword ?? "postgres";
+        Environment.SetEnvironmentVariable("PGUSER", user);
+        Environment.SetEnvironmentVariable("PGPASSWORD", password);
+        try
+        {
+            await using var app = BaseWebAppBuilder.CreateBuilder<DbAdminWebAppBuilder>(["--urls", "http://127.0.0.1:0",
+                $"--ConnectionProfiles:main=DataSourceType=PostgreSql;Host={Env("PGHOST", "127.0.0.1")};Database=postgres"]).Build();
+            await app.StartAsync();
+            using var client = new HttpClient { BaseAddress = new Uri(app.Urls.First()) };
+
+            var signIn = await client.PostAsync("AuthorizationManager/Authorize", new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(
+                new { login = user, password = "", profile = "main" }), Encoding.UTF8, "application/json"));
+
+            Assert.Equal("{\"connectionResult\":3,\"message\":\"Неверное имя пользователя или пароль.\"}", await signIn.Content.ReadAsStringAsync());
+            await app.StopAsync();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PGUSER", exportedUser);
+            Environment.SetEnvironmentVariable("PGPASSWORD", exportedPassword);
+        }
+    }
+
     [Fact]
     public async Task The_start_makes_every_type_of_the_module_for_a_system_administrators_request()
     {

@@ -1,3 +1,4 @@
+using System.Net.Http.Json;
 using Allabex.Core.WebNext.Models.Cache;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -31,6 +32,40 @@ public class CoreControllersTests
         Assert.True((bool)info["isAuthenticated"]);
         Assert.Equal(host.Session.Name, (string)info["login"]);
         Assert.True((bool)info["suggestSwitchAccount"]);
+    }
+
+    /// <summary>
+    /// The core's password sign-in (AuthorizationManager/Authorize, the database role's own password): the right password signs in,
+    /// a wrong one is refused (3), and the user locked in the core's administration (AdminUserList/UserLocks) is refused as blocked (4).
+    /// </summary>
+    [Fact]
+    public async Task CorePasswordSignIn_SignsIn_AndRefusesAWrongPasswordAndALockedUser()
+    {
+        var role = "gz_role_" + Guid.NewGuid().ToString("N");
+        await using var db = await TestDatabase.CreateAsync("045_AllabexWebNextCore/sql/login.sql", "045_AllabexWebNextCore/sql/users_list.sql", "045_AllabexWebNextCore/sql/admin_users.sql");
+        await db.ScalarAsync($"create role {role} login password 'secret'; insert into dbo.users values (2, null, 'Иванов', false, false);"
+            + " insert into dbo.sys_users (login, link, is_general_admin) values (@login, 2, true); insert into dbo.sys_project_class values (12, 'Госзакупки', '25.1', '25.1', '25.1');"
+            + " grant select, update, insert on all tables in schema dbo to public; grant usage on all sequences in schema dbo to public", new Npgsql.NpgsqlParameter("login", role));
+        try
+        {
+            await using var host = await TorgiHost.StartAsync(null, "--ConnectionProfiles:gz", "DataSourceType=PostgreSql;" + db.ConnectionString);
+            using var client = new HttpClient { BaseAddress = host.Client.BaseAddress };
+            async Task<string> Post(string path, object body) => await (await client.PostAsJsonAsync(path, body)).Content.ReadAsStringAsync();
+
+            var wrong = await Post("/AuthorizationManager/Authorize", new { login = role, password = "wrong", profile = "gz" });
+            var signedIn = await Post("/AuthorizationManager/Authorize", new { login = role, password = "secret", profile = "gz" });
+            await Post("/AdminUserList/UserLocks", new { method = "LockUser", links = new[] { "2" } });
+            var locked = await Post("/AuthorizationManager/Authorize", new { login = role, password = "secret", profile = "gz" });
+
+            Assert.Contains("\"connectionResult\":3", wrong);
+            Assert.Equal("{\"connectionResult\":0,\"message\":null}", signedIn);
+            Assert.Equal("{\"connectionResult\":4,\"message\":\"Пользователь заблокирован\"}", locked);
+        }
+        finally
+        {
+            Npgsql.NpgsqlConnection.ClearAllPools();
+            await db.ScalarAsync($"drop role {role}");
+        }
     }
 
     [Fact]

@@ -76,7 +76,7 @@ public class PoibTests
         await using var poib = await Stub.StartAsync(PoibServer.Create, "--AuthId", "gz", "--SecurityKey", "key");
         await using var host = await StartAsync(poib, db);
         using var stubClient = new HttpClient();
-        (await stubClient.PutAsJsonAsync($"{poib.Url}/profiles/u-1", new { user = new { inn = "7701000001", lastName = "Петров" } })).EnsureSuccessStatusCode();
+        (await stubClient.PutAsJsonAsync($"{poib.Url}/profiles/u-1", new { user = new { inn = "7701000001", lastName = "Петров", firstName = "Иван", middleName = "Сергеевич" } })).EnsureSuccessStatusCode();
         using var client = new HttpClient { BaseAddress = host.Client.BaseAddress };
         using var signIn = new HttpRequestMessage(HttpMethod.Get, "/Gz/NoSuchAction");
         signIn.Headers.Add(PoibRequestExtensions.UUID_HEADER, "u-1");
@@ -89,6 +89,8 @@ public class PoibTests
 
         Assert.True(response.StatusCode == HttpStatusCode.OK, await response.Content.ReadAsStringAsync());
         Assert.Contains("ПАО Сбербанк", await response.Content.ReadAsStringAsync());
+        // The user's full name, as the sign-in read it (dbo.sys_users, made from the profile).
+        Assert.Contains("\"userName\":\"Петров Иван Сергеевич\"", await response.Content.ReadAsStringAsync());
     }
 
     [Fact]

@@ -35,6 +35,8 @@ public sealed partial class ProgramTests
         Assert.Contains("Not Allowed", await certificate.Content.ReadAsStringAsync());
         Assert.Equal((true, name), (info["isAuthorized"]!.GetValue<bool>(), info["login"]!.GetValue<string>()));
         Assert.Equal((name, "3.2"), (wb["database"]!.GetValue<string>(), wb["baseVersion"]!.GetValue<string>()));
+        // The user by the full name the sign-in read, the program by its build's file version.
+        Assert.Equal(("Ревизоров", "1.0.0.0"), (wb["user"]!.GetValue<string>(), wb["applicationVersion"]!.GetValue<string>()));
         Assert.Contains("\"error\":\"access_denied\"", error);
         Assert.Contains("\"table2\":[{\"link\":12}]", widget);
     });

@@ -398,7 +398,12 @@ namespace Allabex.Core.MonoControls.ToolBar
         public bool IsInEditMode
         {
             get { return this.m_isInEditMode; }
-            set { this.m_isInEditMode = value; }
+            set
+            {
+                this.m_isInEditMode = value;
+                if (value)
+                    this.m_widget.EnterEditMode();
+            }
         }
 
         #endregion // IsInEditMode
@@ -496,42 +501,24 @@ namespace Allabex.Core.MonoControls.ToolBar
         /// </summary>
         public string Text
         {
-            get
-            {
-                // While editing, except while entry into edit mode is still under way, the
-                // editor's text is returned, with null read as empty.
-                if (this.IsInEditMode && !this.Editor.IsEnteringEditMode)
-                    return this.Editor.CurrentEditText ?? string.Empty;
-
-                return this.ExtraSharedProps.Text;
-            }
+            // The widget's entry is the tool's editor, so the text shown and typed there is the
+            // tool's text.
+            get { return this.m_widget.Text; }
             set
             {
-                // If we are in edit mode then we have to update the editor.
-                //
-                if (this.IsInEditMode && this.Editor.CurrentEditText != value)
+                // In edit mode, in DropDownList style only text that matches a list item is
+                // accepted; unknown text turns into an empty string before it is stored below.
+                if (this.IsInEditMode && this.DropDownStyle == MonoDropDownStyle.DropDownList)
                 {
-                    ComboBoxTool comboTool = this as ComboBoxTool;
-
-                    // In DropDownList style only text that matches a list item is accepted;
-                    // unknown text turns into an empty string before it is stored below.
-                    if (comboTool.DropDownStyle == MonoDropDownStyle.DropDownList)
-                    {
-                        int index = -1;
-                        object val = comboTool.ValueList.GetValue(value, ref index);
-                        if (-1 != index)
-                            this.Editor.Value = val;
-                        else
-                            value = string.Empty;
-                    }
-                    else
-                    {
-                        this.Editor.Value = value;
-                    }
+                    int index = -1;
+                    this.ValueList.GetValue(value, ref index);
+                    if (-1 == index)
+                        value = string.Empty;
                 }
 
-                // Runs in every case, so the stored text and the change events follow even when
-                // not in edit mode.
+                // Runs in every case, so the entry, the stored text and the change events follow
+                // even when not in edit mode.
+                this.m_widget.Text = value;
                 this.ExtraSharedProps.SetText(value, this);
             }
         }

@@ -62,6 +62,7 @@ namespace Allabex.Core.MonoControls.ToolBar
 
                     m_entry.ModifyFont(FontUtils.WinFontToMonoFont(this.Font));
                     m_entry.TextInserted += m_controleditor_TextInserted;
+                    m_entry.KeyPressEvent += EntryKeyPressEvent;
                     // The entry is the tool's editor: Enter, or focus leaving it (Tab, a click away),
                     // ends its edit.
                     m_entry.Activated += (o, e) => ExitEditMode();
@@ -163,6 +164,15 @@ namespace Allabex.Core.MonoControls.ToolBar
                 }
 
 
+        /// <summary>
+        /// The text shown and typed in the entry.
+        /// </summary>
+        public string Text
+        {
+            get { return this.m_entry.Text; }
+            set { this.m_entry.Text = value; }
+        }
+
         MonoEmbeddableEditorBase editor;
         object m_value = string.Empty;
 
@@ -210,6 +220,13 @@ namespace Allabex.Core.MonoControls.ToolBar
             }
         }
         
+        // The tool's edit mode is its entry's keyboard focus: the box left loses it, which ends
+        // that box's edit.
+        internal void EnterEditMode()
+        {
+            m_entry.GrabFocus();
+        }
+
         void m_controleditor_TextInserted(object o, Gtk.TextInsertedArgs args)
         {
         }

@@ -989,8 +989,7 @@ namespace Allabex.Core.MonoControls.ToolBar
 				this.EventManager.IncrementInProgress(id);
 				try
 				{
-					// Ids with no case here, such as ToolKeyPress, are counted in and out but
-					// raise no handler.
+					// Ids with no case here are counted in and out but raise no handler.
 					switch (id)
 					{
 						case ToolbarEventIds.ToolClick:
@@ -1006,6 +1005,10 @@ namespace Allabex.Core.MonoControls.ToolBar
 
 						case ToolbarEventIds.ToolValueChanged:
 							((ToolEventArgs)e).Tool.OnToolValueChanged((ToolEventArgs)e);
+							break;
+
+						case ToolbarEventIds.ToolKeyPress:
+							((ToolKeyPressEventArgs)e).Tool.OnToolKeyPress((ToolKeyPressEventArgs)e);
 							break;
 
 
@@ -1394,9 +1397,7 @@ namespace Allabex.Core.MonoControls.ToolBar
 		/// </summary>
 		public ToolBase Tool
 		{
-			// Null tool throws here; the value returned is the underlying tool, not the instance
-			// passed in.
-			get { return this.tool.UnderlyingTool; }
+			get { return this.tool; }
 		}
 
 		/// <summary>

@@ -55,6 +55,7 @@ namespace Allabex.Core.MonoControls.ToolBar
         private void ControleditorKeyPressEvent(object o, Gtk.KeyPressEventArgs args)
         {
             this.Owner.ToolbarsManager.FireEvent(ToolbarEventIds.ToolKeyDown, new ToolKeyEventArgs(m_owner, MonoKeysConverter.FromGdk(args.Event)));
+            EntryKeyPressEvent(o, args);
         }
         #endregion Events
 

@@ -46,21 +46,13 @@ namespace Allabex.Core.MonoControls.ToolBar
 		{
 			get
 			{
-				if (Editor != null)
-					return Editor.SelectionStart;
-				// With no editor, a combo box widget supplies the selection; any other widget
-				// reports 0.
+				// A combo box's entry is its editor, so its widget supplies the selection; any other
+				// widget reports 0.
 				return (Widget is ComboBoxToolWidget) ? (Widget as ComboBoxToolWidget).SelectionStart : 0;
 			}
 
 			set
 			{
-				// The setter reads Editor without a null test, so Editor must be set before the
-				// selection is assigned.
-				if (value == Editor.SelectionStart)
-					return;
-				Editor.SelectionStart = value;
-
 				if (Widget is ComboBoxToolWidget)
 				{
 					(Widget as ComboBoxToolWidget).SelectionStart = value;
@@ -74,17 +66,11 @@ namespace Allabex.Core.MonoControls.ToolBar
 		{
 			get
 			{
-				if (Editor != null)
-					return Editor.SelectionLength;
 				return (Widget is ComboBoxToolWidget) ? (Widget as ComboBoxToolWidget).SelectionLength : 0;
 			}
 
 			set
 			{
-				if (value == Editor.SelectionLength)
-					return;
-				Editor.SelectionLength = value;
-
 				if (Widget is ComboBoxToolWidget)
 				{
 					(Widget as ComboBoxToolWidget).SelectionLength = value;

@@ -139,6 +139,21 @@ namespace Allabex.Core.MonoControls.ToolBar
         }
         #endregion KeyPressEvent
 
+        #region EntryKeyPressEvent
+        /// <summary>
+        /// A key typed in the tool's entry raises the tool's ToolKeyPress, as the manager's
+        /// OnEditor_KeyPress does for its editors; a handled key is swallowed.
+        /// </summary>
+        [GLib.ConnectBefore]
+        protected void EntryKeyPressEvent(object o, Gtk.KeyPressEventArgs args)
+        {
+            ToolKeyPressEventArgs e = new ToolKeyPressEventArgs(this.Owner, MonoKeysConverter.KeyChar(args.Event));
+            this.Owner.ToolbarsManager.FireEvent(ToolbarEventIds.ToolKeyPress, e);
+            if (e.Handled)
+                args.RetVal = true;
+        }
+        #endregion EntryKeyPressEvent
+
         #region Enter
 
         protected override bool OnEnterNotifyEvent(Gdk.EventCrossing evnt)

@@ -406,6 +406,8 @@ namespace Allabex.Meta.MonoViews.UI
             // continues after the inserted character.
             comboBoxTool.SelectionStart = selectionStart + 1;
             comboBoxTool.SelectionLength = 0;
+            // The processor has put the character in the text, so the key itself is swallowed.
+            e.Handled = true;
         }
 
         private void BeforeToolExitEditMode(object sender, BeforeToolExitEditModeEventArgs e)

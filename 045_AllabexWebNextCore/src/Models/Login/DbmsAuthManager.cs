@@ -122,7 +122,7 @@ public class DbmsAuthManager : IAuthManager
         string message = null;
         try
         {
-            // An empty login is refused: a connection without a user name would sign in as the server's environment user (PGUSER).
+            // An empty login is refused as a wrong one.
             if (string.IsNullOrEmpty(preLoginInfo.UserName))
                 throw new InvalidPasswordException(LocalizableResources.DbmsAuthManager_SignInAsync_Неверное_имя_пользователя_или_пароль);
             connectionResult = await m_loginManager.LoginUserSessionAsync(userSession, cancellationToken);

@@ -16,7 +16,7 @@ namespace Allabex.Core.WebNext.Models.Core;
 /// Opens the <see cref="UserSession"/> of a user an outside provider has already authenticated: the
 /// session of the principal's user ("preferred_username") works on the database of the connection
 /// profile the principal names ("profile_name"; the first profile when it names none), as the application's
-/// user of that login (its id, kind and flags in dbo.sys_users, 0 when it has none, and the database's versions), with the complex of that database, and is stored
+/// user of that login (its id, kind and flags in dbo.sys_users, 0 when it has none, and the database's versions), with the complex of that database and the user's full name, and is stored
 /// under a new client id, which goes into the principal, so the cookie signed in with it finds the session.
 /// </summary>
 public class UserSessionAuthManager : IBaseAuthManager
@@ -55,7 +55,7 @@ public class UserSessionAuthManager : IBaseAuthManager
         var login = dbAccess.CreateParameter("login", userClaims.UserName);
         // Who the user is, as the password sign-in reads it for its role (dbo.user_info, 045 UserSession.UpdateSessionParameters).
         var user = (await dbAccess.ExecuteDataTableAsync(connectionSettings, null, CommandType.Text,
-            "select u.id, u.link, u.user_type, u.is_sys_admin, u.is_general_admin, u.is_advanced, p.db_version, p.platform_version " +
+            "select u.id, u.link, u.full_name, u.user_type, u.is_sys_admin, u.is_general_admin, u.is_advanced, p.db_version, p.platform_version " +
             "from dbo.sys_users u left join dbo.sys_project_class p on 1 = 1 where u.login = " + dbAccess.GetParameterPlaceholder(login.ParameterName),
             cancellationToken, login)).Rows.Cast<DataRow>().FirstOrDefault();
         if (user != null)
@@ -84,6 +84,8 @@ public class UserSessionAuthManager : IBaseAuthManager
         // The complex the database belongs to (dbo.project_class), as the password sign-in takes it (045 LoginManager).
         userSession.ProjectClass = await new Allabex.Core.DomainModels.Abstract.ModelProvider<Allabex.Core.DomainObjects.ProjectClassModel>(
             () => new Allabex.Core.DomainObjects.ProjectClassModel(m_dbAccessProvider)).ResolveModel(userSession.DataSource).GetDataAsync(cancellationToken);
+        // With the user's full name (dbo.sys_users), as the password sign-in takes it.
+        userSession.ProjectClass?.UserName = user?["full_name"] as string;
         await m_userSessionStorage.PutOrUpdateAsync(clientId, userSession);
         m_userSessionAccessor.UserSession = userSession;
     }
