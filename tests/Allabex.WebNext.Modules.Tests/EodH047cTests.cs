@@ -33,7 +33,7 @@ public partial class EodTests
         for (var i = 0; i < 100 && result == null; i++, await Task.Delay(100))
         {
             var progress = await m_host.Client.GetStringAsync("EODImport/GetImportProgress?sessionId=" + sessionId);
-            result = progress.Length > 0 ? JObject.Parse(progress)["result"] : null;
+            result = progress.Length > 0 ? JObject.Parse(progress)["result"] as JObject : null; // "result": null while the import runs
         }
 
         Assert.Equal("<p>Загружено документов: 1 из 1</p>", (string)result?["htmlResult"]?["htmlBody"]);
