@@ -179,8 +179,8 @@ namespace Allabex.MonoViews.Tests
         }
 
         // Keys typed in the boxes raise 064's ToolKeyPress, which 072 handles: Tab steps to the next box (and
-        // the box left saves its date), a letter is swallowed, digits are written through the calendar mask,
-        // and Enter saves the end date.
+        // the box left saves its date; one left empty keeps its date and the focus), a letter is swallowed,
+        // digits are written through the calendar mask, and Enter saves the end date.
         [Fact]
         public void TabStepsThroughTheDateBoxesLettersAreSwallowedAndTypedDigitsAreSaved()
         {
@@ -191,7 +191,7 @@ namespace Allabex.MonoViews.Tests
             Assert.True(application.Init());
             var tries = 0;
             var focused = new System.Collections.Generic.List<int>();
-            string begin = null, end = null;
+            string begin = null, end = null, shown = null, restored = null;
             GLib.Timeout.Add(500, () =>
             {
                 var utm = CommonUI.ToolbarsManager;
@@ -215,6 +215,10 @@ namespace Allabex.MonoViews.Tests
                     focused.Add(entries.IndexOf(window.Focus as Gtk.Entry));
                 };
                 entries[0].GrabFocus();
+                shown = entries[0].Text;
+                entries[0].Text = "";
+                press(Gdk.Key.Tab); // an empty date is refused: the box keeps its date and the focus
+                restored = entries[0].Text;
                 entries[0].Text = new DateTime(2024, 5, 15).ToShortDateString();
                 press(Gdk.Key.Tab);
                 press(Gdk.Key.x);
@@ -231,7 +235,8 @@ namespace Allabex.MonoViews.Tests
 
             application.Run<MainForm>();
 
-            Assert.Equal(new[] { 1, 1, 2, 2, 2, 2, 2, 0 }, focused);
+            Assert.Equal(new[] { 0, 1, 1, 2, 2, 2, 2, 2, 0 }, focused);
+            Assert.Equal(shown, restored);
             Assert.Equal(new DateTime(2024, 1, 1).ToShortDateString(), begin);
             Assert.Equal(new DateTime(2024, 12, 20).ToShortDateString(), end);
             Assert.Equal("2024-05-15", Run(m_db, "select dbo.get_val('BUSINESS_PERIOD', 'CURRENT_DATE', 0)"));

@@ -232,7 +232,8 @@ namespace Allabex.Core.MonoControls.ToolBar
         }
 
         // Text typed over the value becomes the tool's value, then BeforeToolExitEditMode is raised; a
-        // handler's RestoreOriginalValue puts the value from before the edit back.
+        // handler's RestoreOriginalValue puts the value from before the edit back, its Cancel keeps the
+        // tool in edit mode (the entry takes the focus back).
         void ExitEditMode()
         {
             if (m_entry.Text == m_value.ToString())
@@ -244,6 +245,8 @@ namespace Allabex.Core.MonoControls.ToolBar
             this.Owner.ToolbarsManager.FireEvent(ToolbarEventIds.BeforeToolExitEditMode, args);
             if (args.RestoreOriginalValue)
                 comboTool.Value = original;
+            if (args.Cancel)
+                comboTool.IsInEditMode = true;
         }
 
 
