@@ -125,16 +125,39 @@ namespace SystemWebHost
         public void Dispose()
         {
             listener.Close();
+            var unloading = new SiteHost.Signal();
             try
             {
-                host.Stop();
-                // the domain unloads on another thread: waits for it, so the program ends after the application
-                for (int i = 0; i < 100; i++, Thread.Sleep(100))
-                    host.ToString();
+                host.Stop(unloading);
             }
             catch (AppDomainUnloadedException)
             {
+                return;
             }
+            // The domain unloads on Mono's "Domain unloader" thread once the application has ended: waits for that
+            // thread to come and go, so the program ends after the application. A call into the domain while it
+            // unloads crashes the runtime now and then, so none is made.
+            unloading.Event.WaitOne(TimeSpan.FromSeconds(10));
+            for (int i = 0; i < 200 && !UnloaderRuns(); i++)
+                Thread.Sleep(10);
+            for (int i = 0; i < 1000 && UnloaderRuns(); i++)
+                Thread.Sleep(10);
+        }
+
+        private static bool UnloaderRuns()
+        {
+            foreach (var thread in Directory.GetDirectories("/proc/self/task"))
+            {
+                try
+                {
+                    if (File.ReadAllText(Path.Combine(thread, "comm")).Trim() == "Domain unloader")
+                        return true;
+                }
+                catch (IOException)
+                {
+                }
+            }
+            return false;
         }
     }
 }

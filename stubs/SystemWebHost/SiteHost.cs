@@ -28,11 +28,26 @@ namespace SystemWebHost
         }
 
         /// <summary>
-        /// Ends the application (Application_End stops the service) and unloads its domain.
+        /// Ends the application (Application_End stops the service) and unloads its domain, which sets
+        /// <paramref name="unloading"/> as its unload begins.
         /// </summary>
-        public void Stop()
+        public void Stop(Signal unloading)
         {
+            AppDomain.CurrentDomain.DomainUnload += (sender, e) => unloading.Set();
             HttpRuntime.UnloadAppDomain();
+        }
+
+        /// <summary>
+        /// An event of the domain that made the host, set from the site's domain.
+        /// </summary>
+        public sealed class Signal : MarshalByRefObject
+        {
+            public readonly System.Threading.ManualResetEvent Event = new System.Threading.ManualResetEvent(false);
+
+            public void Set()
+            {
+                Event.Set();
+            }
         }
 
         public override object InitializeLifetimeService()
