@@ -63,6 +63,7 @@ namespace Allabex.ServiceFias.API
 
 
                 LogFiles.Logger.Error($"GetAdrObjectElement  {sb?.ToString()}");
+                throw;
             }
 
             return result;

@@ -26,8 +26,8 @@ namespace Allabex.ServiceFias.API
         public GetAreasResponse GetAreas(
     PagingInfoType paging, AddressObjectFiltersType filters)
         {
-            // Filled inside the reader callback. It stays empty if the query fails, because the
-            // error is only logged and the response is still built below.
+            // Filled inside the reader callback. If the query fails, the error is logged and
+            // rethrown, so no response is built below.
             List<AddressObjectType> lstAddrObjType = new List<AddressObjectType>();
             int totalRecords = 0;
             try
@@ -104,11 +104,12 @@ namespace Allabex.ServiceFias.API
             }
             catch (Exception exception)
             {
-                // Exceptions are swallowed here. The caller gets a normal response with whatever
-                // was collected, often zero records.
+                // Exceptions are logged here and rethrown, so the caller gets an error status
+                // instead of a normal response.
                 StringBuilder sbErrorMessage = new StringBuilder();
                 sbErrorMessage.AppendLine(exception.Message).AppendLine(exception.TargetSite?.Name).AppendLine(exception.StackTrace);
                 LogFiles.Logger.Error($"{nameof(GetAreasController)}  {sbErrorMessage}");
+                throw;
             }
 
             // TotalPages comes from the unpaged count. For example, 45 records with size 20 gives
