@@ -26,8 +26,8 @@ namespace Allabex.ServiceFias.API
         public GetCitysResponse GetCitys(
             PagingInfoType paging, AddressObjectFiltersType filters)
         {
-            // Filled inside the reader callback. It stays empty if the query fails, because the
-            // error is only logged and the response is still built below.
+            // Filled inside the reader callback. If the query fails, the error is logged and
+            // rethrown, so no response is built below.
             List<AddressObjectType> lstAddrObjType = new List<AddressObjectType>();
             int totalRecords = 0;
             try
@@ -101,11 +101,11 @@ namespace Allabex.ServiceFias.API
             }
             catch (Exception exception)
             {
-                // Exceptions are swallowed here. The caller gets a normal response, possibly with
-                // zero records.
+                // Exceptions are logged here and then rethrown to the caller.
                 StringBuilder sbErrorMessage = new StringBuilder();
                 sbErrorMessage.AppendLine(exception.Message).AppendLine(exception.TargetSite?.Name).AppendLine(exception.StackTrace);
                 LogFiles.Logger.Error($"{nameof(GetCitysController)}  {sbErrorMessage}");
+                throw;
             }
             // TotalPages is derived from the unpaged count and the requested page size.
             return new GetCitysResponse
