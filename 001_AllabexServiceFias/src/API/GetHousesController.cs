@@ -27,8 +27,8 @@ namespace Allabex.ServiceFias.API
         public GetHousesResponse GetHouses(
     PagingInfoType paging, AddressObjectFiltersType filters)
         {
-            // Filled inside the reader callback. It stays empty if the query fails, because the
-            // error is only logged.
+            // Filled inside the reader callback. If the query fails, the error is logged and
+            // rethrown.
             List<HouseType> lstHouseType = new List<HouseType>();
             int totalRecords = 0;
             try
@@ -109,11 +109,12 @@ namespace Allabex.ServiceFias.API
             }
             catch (Exception exception)
             {
-                // Exceptions are swallowed here. The caller gets a normal response, possibly with
-                // zero houses.
+                // Exceptions are logged here and then rethrown, so the caller gets an error
+                // response.
                 StringBuilder sbErrorMessage = new StringBuilder();
                 sbErrorMessage.AppendLine(exception.Message).AppendLine(exception.TargetSite?.Name).AppendLine(exception.StackTrace);
                 LogFiles.Logger.Error($"{nameof(GetHousesController)}  {sbErrorMessage}");
+                throw;
             }
 
             // TotalPages is derived from the unpaged count and the requested page size.
