@@ -22,8 +22,8 @@ namespace Allabex.ServiceFias.API
         [HttpGet]
         public GetHousesResponse GetHousesElement(HouseElementsFilters filters)
         {
-            // Stays null when no row matches or the query fails. The response then carries a list
-            // holding a single null.
+            // Stays null when no row matches. The response then carries an empty list; a failed
+            // query is logged and rethrown.
             HouseType houseType = null;
             try
             {
@@ -55,9 +55,9 @@ namespace Allabex.ServiceFias.API
                 // with "2" becomes "5/2".
                 if (filters.HouseNum != null && filters.BuildNum != null)
                 {
-                    // This throws when buildNum is empty after stripping, for example when the
-                    // input was only "корпус". The exception is caught below.
-                    string houseBuildNum = char.IsLetter(buildNum, 0)
+                    // buildNum may be empty after stripping, for example when the input was only
+                    // "корпус"; it is then glued with a slash.
+                    string houseBuildNum = buildNum.Length > 0 && char.IsLetter(buildNum, 0)
                         ? $"{houseNum}{buildNum}"
                         : $"{houseNum}/{buildNum}";
                     query.Where.Add($"((lower(housenum) = {ToLiteral(houseNum)} and lower(strucnum) = {ToLiteral(buildNum)}) or lower(housenum) = {ToLiteral(houseBuildNum)})");
@@ -113,13 +113,14 @@ namespace Allabex.ServiceFias.API
                 StringBuilder sbErrorMessage = new StringBuilder();
                 sbErrorMessage.AppendLine(exception.Message).AppendLine(exception.TargetSite?.Name).AppendLine(exception.StackTrace);
                 LogFiles.Logger.Error($"{nameof(GetHousesElement)}  {sbErrorMessage}");
+                throw;
             }
 
-            // TotalRecords is always 1, even when houseType is null.
+            // TotalRecords is 0 and the list is empty when houseType is null.
             return new GetHousesResponse
             {
-                TotalRecords = 1,
-                Houses = new List<HouseType> { houseType },
+                TotalRecords = houseType != null ? 1 : 0,
+                Houses = houseType != null ? new List<HouseType> { houseType } : new List<HouseType>(),
                 Version = "1.0.1"
             };
         }
