@@ -27,8 +27,8 @@ namespace Allabex.ServiceFias.API
         public GetPlacesResponse GetPlaces(
     PagingInfoType paging, AddressObjectFiltersType filters)
         {
-            // Filled inside the reader callback. It stays empty if the query fails, because the
-            // error is only logged and the response is still built below.
+            // Filled inside the reader callback. If the query fails, the error is logged and
+            // rethrown, so no response is built below.
             List<AddressObjectType> lstAddrObjType = new List<AddressObjectType>();
             int totalRecords = 0;
             try
@@ -102,11 +102,11 @@ namespace Allabex.ServiceFias.API
             }
             catch (Exception exception)
             {
-                // Exceptions are swallowed here. The caller gets a normal response, possibly with
-                // zero records.
+                // Exceptions are logged here and rethrown, so the caller gets an error status.
                 StringBuilder sbErrorMessage = new StringBuilder();
                 sbErrorMessage.AppendLine(exception.Message).AppendLine(exception.TargetSite?.Name).AppendLine(exception.StackTrace);
                 LogFiles.Logger.Error($"{nameof(GetPlacesController)}  {sbErrorMessage}");
+                throw;
             }
             // TotalPages is derived from the unpaged count and the requested page size.
             return new GetPlacesResponse
