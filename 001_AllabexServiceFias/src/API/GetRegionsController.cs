@@ -24,8 +24,8 @@ namespace Allabex.ServiceFias.API
         [HttpGet]
         public GetRegionsResponse GetRegions(AddressObjectFiltersType filters)
         {
-            // Filled inside the reader callback. It stays empty if the query fails, because the
-            // error is only logged.
+            // Filled inside the reader callback. If the query fails, the error is logged and
+            // rethrown.
             List<AddressObjectType> result = new List<AddressObjectType>();
             try
             {
@@ -86,12 +86,11 @@ namespace Allabex.ServiceFias.API
             }
             catch (Exception exception)
             {
-                // Exceptions are swallowed here. The caller gets a normal response with whatever
-                // was collected.
+                // Exceptions are logged here and then rethrown to the caller.
                 StringBuilder sbErrorMessage = new StringBuilder();
                 sbErrorMessage.AppendLine(exception.Message).AppendLine(exception.TargetSite?.Name).AppendLine(exception.StackTrace);
                 LogFiles.Logger.Error($"{nameof(GetRegionsController)}  {sbErrorMessage}");
-
+                throw;
             }
             // No totals are set for regions, because the query is not paged.
             return new GetRegionsResponse
