@@ -102,6 +102,7 @@ namespace Allabex.ServiceFias.API
                 StringBuilder sb = new StringBuilder();
                 sb.AppendLine(ex.Message).AppendLine(ex.TargetSite?.Name).AppendLine(ex.StackTrace);
                 LogFiles.Logger.Error("GetRoomsController  " + sb);
+                throw;
             }
 
             return new GetRoomsResponse
