@@ -80,12 +80,13 @@ namespace Allabex.ServiceFias.API
                 StringBuilder sb = new StringBuilder();
                 sb.AppendLine(ex.Message).AppendLine(ex.TargetSite?.Name).AppendLine(ex.StackTrace);
                 LogFiles.Logger.Error("GetRoomsElement  " + sb);
+                throw;
             }
 
             return new GetRoomsResponse
             {
-                TotalRecords = 1,
-                Rooms = new List<RoomType> { roomType },
+                TotalRecords = roomType == null ? 0 : 1,
+                Rooms = roomType == null ? new List<RoomType>() : new List<RoomType> { roomType },
                 Version = "1.0.1" //Версия АПИ
             };
         }
