@@ -103,6 +103,7 @@ namespace Allabex.ServiceFias.API
                 StringBuilder sb = new StringBuilder();
                 sb.AppendLine(ex.Message).AppendLine(ex.TargetSite?.Name).AppendLine(ex.StackTrace);
                 LogFiles.Logger.Error("GetStreetsController  " + sb);
+                throw;
             }
 
             return new GetStreetsResponse
