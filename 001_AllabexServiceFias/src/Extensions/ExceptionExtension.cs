@@ -123,10 +123,10 @@ public static class ExceptionExtension
                 }
             }
 
-            //Убрать последние два символа(new line)
-            str.Length -= 2;
-            // The length was cut by two to drop the final "\r\n"; on platforms where AppendLine
-            // writes "\n" alone, this also removes the last character of text.
+            //Убрать последний перевод строки (new line)
+            str.Length -= Environment.NewLine.Length;
+            // The length is cut by the length of Environment.NewLine to drop only the final line
+            // break written by AppendLine.
             return str.ToString();
         }
         catch { return string.Empty; }
