@@ -696,13 +696,13 @@ public class GarFormat : DataFormat
 	/// right-hand one after those of the left. For houses and apartments, coalesce to '' keeps one
 	/// missing part from turning the whole concatenation into null. The houses update takes the
 	/// type short name from house_types for housetype, and from add_house_types for both addtype1
-	/// and addtype2, each matched on id. The \r\n sequences and indentation inside the strings are
-	/// only whitespace to PostgreSQL.
+	/// and addtype2, each matched on id; a missing type adds nothing. The \r\n sequences and
+	/// indentation inside the strings are only whitespace to PostgreSQL.
 	/// </summary>
 	public override List<string> GetQueryAfterInsert() => new List<string>
 	{
 		"\r\nupdate addr_obj as ao\r\nset searchtext = to_tsvector(ao.name) || to_tsvector(ao.typename)\r\nwhere (searchtext is null);",
-		"\r\nupdate houses as h\r\nset searchtext = to_tsvector(coalesce(h.housenum, '')) ||\r\n                 to_tsvector(coalesce(h.addnum1, '')) ||\r\n                 to_tsvector(coalesce(h.addnum2, '')) ||\r\n                 to_tsvector(coalesce(ht.shortname, '')) ||\r\n                 to_tsvector(coalesce(ht1.shortname, '')) ||\r\n                 to_tsvector(coalesce(ht2.shortname, ''))\r\nfrom house_types as ht, add_house_types as ht1, add_house_types as ht2 \r\nwhere (h.searchtext is null)\r\n  and (ht.id = h.housetype)\r\n  and (ht1.id = h.addtype1)\r\n  and (ht2.id = h.addtype2);",
+		"\r\nupdate houses as h\r\nset searchtext = to_tsvector(coalesce(h.housenum, '')) ||\r\n                 to_tsvector(coalesce(h.addnum1, '')) ||\r\n                 to_tsvector(coalesce(h.addnum2, '')) ||\r\n                 to_tsvector(coalesce((select ht.shortname from house_types as ht where ht.id = h.housetype), '')) ||\r\n                 to_tsvector(coalesce((select ht1.shortname from add_house_types as ht1 where ht1.id = h.addtype1), '')) ||\r\n                 to_tsvector(coalesce((select ht2.shortname from add_house_types as ht2 where ht2.id = h.addtype2), ''))\r\nwhere (h.searchtext is null);",
 		"\r\nupdate apartaments as a\r\nset searchtext = to_tsvector(coalesce(a.number, '')) ||\r\n                 to_tsvector(coalesce(at.shortname, ''))\r\nfrom apartament_types as at \r\nwhere (a.searchtext is null)\r\n  and (at.id = a.aparttype);"
 	};
 }
