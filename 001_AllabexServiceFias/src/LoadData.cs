@@ -322,9 +322,15 @@ namespace Allabex.ServiceFias
             {
                 foreach (ICSharpCode.SharpZipLib.Zip.ZipEntry zipEntry in zipFile)
                 {
-                    // With a region filter, directory entries not in the list are skipped. File
-                    // entries are always extracted, whatever their folder.
-                    if (!zipEntry.IsFile && searchFolderNames.Count > 0 && !searchFolderNames.Contains(zipEntry.Name))
+                    // Directory entries are always skipped; folders are created from file paths.
+                    // With a region filter, files inside a folder not in the list are skipped.
+                    if (!zipEntry.IsFile)
+                    {
+                        continue;
+                    }
+
+                    int folderEnd = zipEntry.Name.IndexOf('/');
+                    if (folderEnd > 0 && searchFolderNames.Count > 0 && !searchFolderNames.Contains(zipEntry.Name.Substring(0, folderEnd)))
                     {
                         continue;           // Игнорировать директории, если есть ограничение к области 
                     }
