@@ -44,7 +44,7 @@ public class SrvUpdateApiClient : BaseApiClient, ISetupSrvApiClient
 		parameters.Add("packageType", packageType);
 		parameters.Add("version", version);
 		parameters.Add("build", build);
-		return GetBytes(Endpoints.GET_PACKAGE_LIST, parameters);
+		return GetBytes(Endpoints.GET_PACKAGE_LIST, parameters, cancellationToken);
 	}
 
 	public Task<string> GetMinInstallVersionBuild(int dbType, int dbms, CancellationToken cancellationToken = default)
@@ -76,7 +76,7 @@ public class SrvUpdateApiClient : BaseApiClient, ISetupSrvApiClient
 	{
 		var parameters = new QueryStringParameters();
 		parameters.Add("dbmsType", dbmsTypeName);
-		return GetBytes(Endpoints.GET_XPKS_FILE_LIST, parameters);
+		return GetBytes(Endpoints.GET_XPKS_FILE_LIST, parameters, cancellationToken);
 	}
 
 	public Task<string> GetXpksRemoteInfo(string path, int dbms, CancellationToken cancellationToken = default)
@@ -125,7 +125,7 @@ public class SrvUpdateApiClient : BaseApiClient, ISetupSrvApiClient
 	{
 		var parameters = new QueryStringParameters();
 		parameters.Add("dbms", dbms);
-		return GetBytes(Endpoints.GET_PRODUCTS, parameters);
+		return GetBytes(Endpoints.GET_PRODUCTS, parameters, cancellationToken);
 	}
 
 	public Task SendInstallInfo(string guid, int state, int dbms, CancellationToken cancellationToken = default)
@@ -137,11 +137,11 @@ public class SrvUpdateApiClient : BaseApiClient, ISetupSrvApiClient
 		return GetString(Endpoints.SAVE_INSTALL_INFO, parameters, cancellationToken);
 	}
 
-	private async Task<byte[]> GetBytes(string relativeUrl, QueryStringParameters parameters)
+	private async Task<byte[]> GetBytes(string relativeUrl, QueryStringParameters parameters, CancellationToken cancellationToken)
 	{
-		using var stream = await ExecuteStreamAsync(relativeUrl, parameters).ConfigureAwait(false);
+		using var stream = await ExecuteStreamAsync(relativeUrl, parameters, cancellationToken).ConfigureAwait(false);
 		using var memory = new MemoryStream();
-		await stream.CopyToAsync(memory).ConfigureAwait(false);
+		await stream.CopyToAsync(memory, cancellationToken).ConfigureAwait(false);
 		return memory.ToArray();
 	}
 

@@ -54,13 +54,12 @@ namespace Allabex.SetupSrv.ApiClient.HttpApiClient
         }
 
         /// <summary>
-        /// The returned stream is owned by the caller and must be disposed; no cancellation token
-        /// reaches this call.
+        /// The returned stream is owned by the caller and must be disposed.
         /// </summary>
-        protected async Task<Stream> ExecuteStreamAsync(string relativeUrl, QueryStringParameters parameters = null)
+        protected async Task<Stream> ExecuteStreamAsync(string relativeUrl, QueryStringParameters parameters = null, CancellationToken cancellationToken = default)
         {
             var url = CreateActionUri($"{_httpClient.BaseAddress}{relativeUrl}", parameters);
-            return await _httpClient.GetStreamAsync(url).ConfigureAwait(false);
+            return await _httpClient.GetStreamAsync(url, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -133,8 +132,8 @@ namespace Allabex.SetupSrv.ApiClient.HttpApiClient
         protected async Task<string> GetString(string relativeUrl, QueryStringParameters parameters = null, CancellationToken cancellationToken = default)
         {
             var url = CreateActionUri($"{_httpClient.BaseAddress}{relativeUrl}", parameters);
-            // The token is not passed on here, so this request cannot be cancelled.
-            return await _httpClient.GetStringAsync(url).ConfigureAwait(false);
+            // The token is passed on here, so this request can be cancelled.
+            return await _httpClient.GetStringAsync(url, cancellationToken).ConfigureAwait(false);
         }
 
         protected async Task<string> PostData(string relativeUrl, byte[] data, CancellationToken cancellationToken = default)
@@ -142,7 +141,7 @@ namespace Allabex.SetupSrv.ApiClient.HttpApiClient
             // No query parameters are taken; everything must be in relativeUrl.
             var url = CreateActionUri($"{_httpClient.BaseAddress}{relativeUrl}");
             using var content = new ByteArrayContent(data);
-            var response = await _httpClient.PostAsync(url, content, cancellationToken).ConfigureAwait(false);
+            using var response = await _httpClient.PostAsync(url, content, cancellationToken).ConfigureAwait(false);
             response.EnsureSuccessStatusCode();
             return await response.Content.ReadAsStringAsync().ConfigureAwait(false);
         }
@@ -247,9 +246,8 @@ namespace Allabex.SetupSrv.ApiClient.HttpApiClient
             using var writer = new JsonTextWriter(sw);
             var serializer = CreateJsonSerializer();
             serializer.Serialize(writer, body);
-            // No media type is given, so StringContent's default text/plain header is sent with
-            // the JSON.
-            return new StringContent(stringBuilder.ToString(), Encoding.UTF8);
+            // The JSON is sent with an application/json media type.
+            return new StringContent(stringBuilder.ToString(), Encoding.UTF8, "application/json");
         }
 
         public void Dispose()
