@@ -105,15 +105,16 @@ namespace Allabex.SetupSrv.DbUpdate.Lib.DbAccess
             // A null or empty cached value means not yet resolved, so the server is queried.
             if (string.IsNullOrEmpty(this.Cache.ServerOsBackSlash))
             {
-                // The default is "/". It is written before the await, so any OS name other than
-                // exactly "windows" (case-sensitive) keeps it.
-                this.Cache.ServerOsBackSlash = "/";
+                // The default is "/". It is cached only after the query completes, so any OS name
+                // other than exactly "windows" (case-sensitive) keeps it.
+                var backSlash = "/";
                 // Requires GetServerOsNameAsync to be overridden; the base version throws before a
                 // separator is cached.
                 if (await this.GetServerOsNameAsync(connectionSettings, connection, cancellationToken).ConfigureAwait(false) == "windows")
                 {
-                    this.Cache.ServerOsBackSlash = "\\";
+                    backSlash = "\\";
                 }
+                this.Cache.ServerOsBackSlash = backSlash;
             }
             return this.Cache.ServerOsBackSlash;
         }
@@ -892,6 +893,10 @@ namespace Allabex.SetupSrv.DbUpdate.Lib.DbAccess
                             // applies the engine's own handling of the connection.
                             await this.DbAccessProvider.ResolveDbAccess(this.DataSourceType).ExecuteNonQueryAsync(connectionSettings, connection, CommandType.Text, cmdText, cancellationToken).ConfigureAwait(false);
                         }
+                        catch (OperationCanceledException) when (cancellationToken.IsCancellationRequested)
+                        {
+                            throw;
+                        }
                         catch (Exception ex)
                         {
                             // Only the message is kept. Each later failure overwrites the previous
@@ -1173,10 +1178,14 @@ namespace Allabex.SetupSrv.DbUpdate.Lib.DbAccess
         public virtual async Task<DataSet> LoadDataSetAsync(ConnectionSettings connectionSettings, DbConnection connection, string query, DbTransaction transaction = null, CancellationToken cancellationToken = default)
         {
             // The command is built only to be disposed. The query itself runs through
-            // ExecuteTableAsync.
+            // ExecuteTableAsync, or through ExecuteDataSetAsync when a transaction is given.
             var cmd = this.GetCommand(query, connection, transaction);
             try
             {
+                if (transaction != null)
+                {
+                    return await this.ExecuteDataSetAsync(connectionSettings, connection, transaction, CommandType.Text, query, 1, cancellationToken).ConfigureAwait(false);
+                }
                 // Resolves one ref cursor and returns the DataSet that owns the first table. A
                 // null table throws NullReferenceException here.
                 return (await this.ExecuteTableAsync(connectionSettings, connection, CommandType.Text, query, 1, cancellationToken).ConfigureAwait(false)).DataSet;
