@@ -63,9 +63,9 @@ namespace Allabex.SetupSrv.DbUpdate.Lib.Objects
             // Cuts the full path at the last backslash, so the archive is unpacked next to itself
             // and the manifest is read from that folder.
             path = path.Substring(0, path.LastIndexOf("\\", StringComparison.InvariantCultureIgnoreCase));
-            // ExtractToDirectory throws if an entry already exists in the target folder, so a
-            // second call on the same folder fails.
-            ZipFile.ExtractToDirectory(filename, path, Encoding.UTF8);
+            // Files that already exist in the target folder are replaced, so a second call on the
+            // same folder succeeds.
+            ZipFile.ExtractToDirectory(filename, path, Encoding.UTF8, true);
             // The manifest inside the archive must carry the archive's name without its last
             // extension, e.g. "client.xml.zip" needs "client.xml".
             filename = Path.GetFileNameWithoutExtension(filename);
