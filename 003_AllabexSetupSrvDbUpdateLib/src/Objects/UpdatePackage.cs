@@ -528,14 +528,13 @@ public class UpdatePackage
             {
                 // Read errors are caught below and stored in LastError with NoError set to false,
                 // instead of being thrown.
-                await using var fPack = new FileStream(dataOrFile, FileMode.Open);
+                await using var fPack = new FileStream(dataOrFile, FileMode.Open, FileAccess.Read);
                 var data = new byte[fPack.Length];
                 // An empty file returns a blank package that keeps NoError true and has no
                 // FileName.
                 if (await fPack.ReadAsync(data, 0, data.Length).ConfigureAwait(false) > 0)
                 {
-                    // The ini text is decoded as Windows-1251, while RewriteIni writes UTF-8, so a
-                    // rewritten file with non-ASCII text is read back with different characters.
+                    // The ini text is decoded as Windows-1251, the same encoding RewriteIni writes.
                     result = InitPackage(Encoding.GetEncoding(1251).GetString(data));
                     result.FileName = Utils.GetFileName(dataOrFile);
                 }
@@ -676,9 +675,8 @@ public class UpdatePackage
               result.PackageType = (PackageTypeEnum) packageType;
         }
         var packageSizeStr            = Utils.GetSetting("size", settings);
-        // Convert.ToInt64 throws on text that is not a number, so a bad size value stops the whole
-        // parse.
-        result.PackageSize           = string.IsNullOrEmpty(packageSizeStr) ? 0 : Convert.ToInt64(packageSizeStr);
+        // A missing size value, or text that is not a number, is read as 0.
+        result.PackageSize           = long.TryParse(packageSizeStr, out var packageSize) ? packageSize : 0;
         // Database type codes are 0 = MSSQL, 1 = ORACLE, 2 = POSTGRE. Any other value, or a
         // missing one, makes the package invalid. The source type dbmsTypeFrom is optional and
         // ignores unknown codes.
@@ -1056,9 +1054,8 @@ public class UpdatePackage
           }
           str += "\r\ndbname=" + NewDbName;
           str += "\r\nbuild=" + Build;
-          // packagetype is written as the enum name, for example "Patch". InitPackage accepts only
-          // an integer here, so after a rewrite the type is read back as Update.
-          str += "\r\npackagetype=" + PackageType.ToString();
+          // packagetype is written as the enum's integer value, which is what InitPackage accepts.
+          str += "\r\npackagetype=" + ((int) PackageType).ToString();
           if (CheckHash)
             str += "\r\ncheckhash=1";
           if (Interval > 0)
@@ -1079,6 +1076,8 @@ public class UpdatePackage
             str += "\r\nmigrationpath=" + MigrationPath;
           if (!Required) //по умолчанию обязательный
             str += "\r\nrequired=0";
+          if (!WaitUser)
+            str += "\r\nwaituser=0";
           foreach (var script  in Scripts)
           {
             // The flags written here are the same ones InitScriptsSettings reads back. A trailing
@@ -1092,6 +1091,8 @@ public class UpdatePackage
               str += script.Condition + ";";
             if (script.Utf8)
               str += "utf8;";
+            if (!string.IsNullOrEmpty(script.SlaveCode))
+              str += "#" + script.SlaveCode + ";";
           }
           foreach (var db in DatabaseFiles)
           {
@@ -1113,7 +1114,7 @@ public class UpdatePackage
             str += db.FileGroup + ";" + db.LogicalName + ";" + db.Postfix + ";" + db.FileSize.ToString();
           }
           str = DescriptionFiles.Aggregate(str, (current, descFile) => current + "\r\nDESC=" + descFile.FileName + ";" + descFile.Comment + ";");
-          var sContent = Encoding.UTF8.GetBytes(str);
+          var sContent = Encoding.GetEncoding(1251).GetBytes(str);
           fOut.Write(sContent, 0, sContent.Length);
           fOut.Close();
         }
