@@ -76,13 +76,22 @@ namespace Allabex.SetupSrv.DbUpdate.Lib.Objects
         
         public byte[] GetScriptData(string destinationFolder)
         {
-            // The stream here is never disposed, so the file handle stays open until finalization.
-            System.IO.FileStream streamCheckMeta = new System.IO.FileStream(destinationFolder, System.IO.FileMode.Open);
-            byte[] data = new byte[streamCheckMeta.Length];
-            // A single Read call may return fewer bytes than requested, and its result is ignored,
-            // so the tail of the array can stay zero.
-            streamCheckMeta.Read(data, 0, data.Length);
-            return data;
+            // The stream here is disposed when reading ends, so the file handle is released.
+            using (System.IO.FileStream streamCheckMeta = new System.IO.FileStream(destinationFolder, System.IO.FileMode.Open))
+            {
+                byte[] data = new byte[streamCheckMeta.Length];
+                // A single Read call may return fewer bytes than requested, so Read is repeated
+                // until the array is full or the stream ends.
+                int offset = 0;
+                while (offset < data.Length)
+                {
+                    int read = streamCheckMeta.Read(data, offset, data.Length - offset);
+                    if (read == 0)
+                        break;
+                    offset += read;
+                }
+                return data;
+            }
         }
 
         // название файла
