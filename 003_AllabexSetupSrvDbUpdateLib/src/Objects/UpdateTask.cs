@@ -230,9 +230,9 @@ namespace Allabex.SetupSrv.DbUpdate.Lib.Objects
 
         public string LogRead()
         {
-            // Throws if WriteToLog is true but nothing has been logged yet, because _logger is
-            // still null.
-            return WriteToLog ? _logger.Text() : "Логирование задачи отключено!";
+            // Returns an empty string if WriteToLog is true but nothing has been logged yet,
+            // because _logger is still null.
+            return WriteToLog ? (_logger?.Text() ?? "") : "Логирование задачи отключено!";
         }
 
         public UpdateTask()
