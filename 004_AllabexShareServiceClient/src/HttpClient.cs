@@ -176,7 +176,7 @@ namespace Allabex.ShareService.Client
 
         protected override WebResponse GetWebResponse(WebRequest request)
         {
-            var response = (HttpWebResponse)base.GetWebResponse(request);
+            var response = base.GetWebResponse(request);
             return response;
         }
     }
