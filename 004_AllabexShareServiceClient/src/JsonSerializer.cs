@@ -33,9 +33,10 @@ namespace Allabex.ShareService.Client
                 {
                     if (serializer == null)
                     {
-                        serializer = new JavaScriptSerializer();
+                        JavaScriptSerializer newSerializer = new JavaScriptSerializer();
                         // Lifts the default length limit so large listings can be deserialized.
-                        serializer.MaxJsonLength = Int32.MaxValue;
+                        newSerializer.MaxJsonLength = Int32.MaxValue;
+                        serializer = newSerializer;
                     }
                 }
             }
