@@ -303,7 +303,7 @@ namespace Allabex.ShareService.Client
         }
 
         /// <summary>
-        /// The HttpClient is not disposed here; ownership passes to the returned reader, which
+        /// The HttpClient is not disposed here unless opening fails; ownership passes to the returned reader, which
         /// disposes it when the reader is disposed.
         /// </summary>
         public StreamReader OpenText(string path, Encoding encoding)
@@ -315,9 +315,17 @@ namespace Allabex.ShareService.Client
 
                 // No using block, because the response stream must outlive this method.
                 var client = _shareClient.BeginRequest("File", "OpenText", queryParams, out var address);
-                var stream = client.OpenRead(address);
+                try
+                {
+                    var stream = client.OpenRead(address);
 
-                return new RemoteStreamReader(client, stream, encoding);
+                    return new RemoteStreamReader(client, stream, encoding);
+                }
+                catch
+                {
+                    client.Dispose();
+                    throw;
+                }
             }
             catch (WebException we)
             {
