@@ -45,10 +45,19 @@ namespace Allabex.ShareService.Client
                 // The request is sent here, so constructing the stream already performs network
                 // I/O.
                 _client = _shareClient.BeginRequest("File", "OpenRead", queryParams, out var address);
-                _stream = _client.OpenRead(address);
+                try
+                {
+                    _stream = _client.OpenRead(address);
+                }
+                catch
+                {
+                    _client.Dispose();
+                    throw;
+                }
 
-                // On a parse failure TryParse sets _length to 0, not -1.
-                Int64.TryParse(_client.ResponseHeaders["Content-Length"], out _length);
+                // On a parse failure TryParse sets _length to 0, so it is reset to -1.
+                if (!Int64.TryParse(_client.ResponseHeaders["Content-Length"], out _length))
+                    _length = -1;
                 ContentType = _client.ResponseHeaders["Content-Type"];
             }
             else
@@ -89,11 +98,11 @@ namespace Allabex.ShareService.Client
             }
         }
 
-        public override bool CanRead => true;
+        public override bool CanRead => Mode == RemoteFileStreamMode.READ;
 
         public override bool CanSeek => false;
 
-        public override bool CanWrite => true;
+        public override bool CanWrite => Mode == RemoteFileStreamMode.WRITE;
 
         public override long Length => _length;
 
