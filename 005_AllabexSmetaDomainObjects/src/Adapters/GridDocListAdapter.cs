@@ -46,7 +46,7 @@ public class GridDocListAdapter : SmetaDocumentEditAdapter<GridDocListIdentifier
 			}
 			var pCObjCode = Param("cObjCode", objCode);
 			var pCMode = Param("cMode", mode);
-			var reader = await ExecuteDataReaderAsync(connection, CommandType.StoredProcedure, "dbo.DOC_ALL_MODE_EXEC", 15, cancellationToken, pCObjCode, pCMode, pPRid).ConfigureAwait(false);
+			using var reader = await ExecuteDataReaderAsync(connection, CommandType.StoredProcedure, "dbo.DOC_ALL_MODE_EXEC", 15, cancellationToken, pCObjCode, pCMode, pPRid).ConfigureAwait(false);
 			outcome.Read(reader);
 			// The first result table is always renamed, so the procedure must return at least one
 			// table.
