@@ -168,7 +168,7 @@ namespace Allabex.Smeta.DomainObjects.Adapters
       {
          using var connection = await GetOpenConnectionAsync(cancellationToken).ConfigureAwait(false);
          string proc = "dbo.neo_log_unload_script";
-         CreateTempTableAsync("#tmp_links", connection, null, new[] { "ord int identity(1,1)", "link int" }, cancellationToken).GetAwaiter().GetResult();
+         await CreateTempTableAsync("#tmp_links", connection, null, new[] { "ord int identity(1,1)", "link int" }, cancellationToken).ConfigureAwait(false);
          await ExecuteNonQueryAsync(
              connection,
              CommandType.Text,
