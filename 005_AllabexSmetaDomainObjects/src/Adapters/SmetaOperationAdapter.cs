@@ -76,7 +76,7 @@ namespace Allabex.Smeta.DomainObjects.Adapters
                 // This runs without the open connection above, so it does not share that
                 // connection's session state.
                 await using var dataReaderXML = await ExecuteDataReaderAsync(null, CommandType.StoredProcedure,
-                    "dbo.X_GET_DOC_INCLUDE", 1, cancellationToken).ConfigureAwait(false);
+                    "dbo.X_GET_DOC_INCLUDE", 2, cancellationToken).ConfigureAwait(false);
                 var outcomeTemp = new DocumentEditOutcome();
                 await outcomeTemp.ReadAsync(dataReaderXML, cancellationToken: cancellationToken).ConfigureAwait(false);
                 // Tables are copied because a DataTable can belong to only one DataSet.
