@@ -407,6 +407,11 @@ namespace Allabex.Smeta.DomainObjects.Adapters
                         var dataTableSchemas = reader.GetSchemaTable();
                         if (dataTableSchemas != null)
                         {
+                            savedForms = new DataTable();
+                            if (resultDS.Tables.Count > 0)
+                            {
+                                dataTableSchemas.TableName = "SchemaTable" + resultDS.Tables.Count;
+                            }
                             resultDS.Tables.Add(dataTableSchemas);
 
                             foreach (DataRow fldProps in dataTableSchemas.Rows)
