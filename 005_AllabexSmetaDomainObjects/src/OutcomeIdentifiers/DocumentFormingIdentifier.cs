@@ -1,6 +1,7 @@
 namespace Allabex.Smeta.DomainObjects.OutcomeIdentifiers;
 
 using System.Collections.Generic;
+using System.Linq;
 
 using Allabex.Core.DomainObjects.OutcomeIdentifiers;
 using Allabex.Core.Identifiers;
@@ -49,12 +50,13 @@ public class DocumentFormingIdentifier : DocumentIdentifier
             return false;
         }
 
-        // Mode and ExecProcedure are not compared. DocLinks is compared with ==, which for a List
-        // compares references, so two separately built lists with the same items do not match.
+        // Mode and ExecProcedure are not compared. DocLinks is compared item by item, in order.
         return base.Equals(other) &&
             this.LinkDoc == (other as DocumentFormingIdentifier).LinkDoc &&
             this.Del == (other as DocumentFormingIdentifier).Del &&
-            this.DocLinks == (other as DocumentFormingIdentifier).DocLinks;
+            (this.DocLinks == (other as DocumentFormingIdentifier).DocLinks ||
+                (this.DocLinks != null && (other as DocumentFormingIdentifier).DocLinks != null &&
+                    this.DocLinks.SequenceEqual((other as DocumentFormingIdentifier).DocLinks)));
     }
 
     /// <summary>
