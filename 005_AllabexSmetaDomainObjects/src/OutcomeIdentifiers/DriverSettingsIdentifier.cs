@@ -96,9 +96,9 @@ public class DriverSettingsIdentifier : DocumentEditIdentifier
     /// <returns>True, if outcome connections are equal by value, otherwise false.</returns>
     public override bool Equals(IOutcomeIdentifier other)
     {
-        // Equality succeeds only when the other object is an AddRowWithFormIdentifier. A non-null
-        // DriverSettingsIdentifier given as the argument returns false here.
-        if (other is not AddRowWithFormIdentifier identifier)
+        // Equality succeeds only when the other object is a DriverSettingsIdentifier. Any other
+        // type given as the argument returns false here.
+        if (other is not DriverSettingsIdentifier identifier)
         {
             return false;
         }
