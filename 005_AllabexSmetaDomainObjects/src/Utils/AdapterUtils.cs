@@ -106,8 +106,9 @@ namespace Allabex.Smeta.DomainObjects.Utils
                 // One GUID ties the procedure run to the output read afterwards.
                 var uGuidParam = dbSession.Param("uGUID", Guid.NewGuid());
 
-                // On SQL Server the procedure is run once with a return-value parameter, and then
-                // run again by the scalar call below, so it runs twice there.
+                // On SQL Server the procedure is run once with a return-value parameter and its
+                // value is used; elsewhere the scalar call runs it.
+                object ret;
                 if (dbSession.ConnectionSettings.DataSourceType == DataSourceTypes.SqlServer)
                 {
                     var retParam = dbSession.Param("ret", null, ParameterDirection.ReturnValue).SetType(DbType.Int32);
@@ -116,12 +117,15 @@ namespace Allabex.Smeta.DomainObjects.Utils
                         cancellationToken,
                         uGuidParam,
                         retParam).ConfigureAwait(false);
+                    ret = retParam.Value;
                 }
-
-                var ret = await dbSession.ExecuteScalarAsync(connection, null, CommandType.StoredProcedure,
-                    "dbo." + storedProcedure,
-                    cancellationToken,
-                    uGuidParam).ConfigureAwait(false);
+                else
+                {
+                    ret = await dbSession.ExecuteScalarAsync(connection, null, CommandType.StoredProcedure,
+                        "dbo." + storedProcedure,
+                        cancellationToken,
+                        uGuidParam).ConfigureAwait(false);
+                }
 
                 // The scalar result becomes ErrorID in the save result.
                 var outResult = Utilities.Utils.ConvertToInt(ret);
@@ -251,8 +255,8 @@ namespace Allabex.Smeta.DomainObjects.Utils
             if (value is Guid) return StringHelper.ToDBAwareString(value.ToString().Trim());
 
             // Decimal commas become dots, so 12,5 is written as 12.5.
-            if (value is float || value is decimal)
-                return (value.ToString().Replace(',', '.'));
+            if (value is float || value is decimal || value is double)
+                return Convert.ToString(value, CultureInfo.InvariantCulture);
 
             // Booleans are written as 1 or 0.
             if (value is bool)
