@@ -39,18 +39,23 @@ namespace Allabex.Smev.Data
                 return null;
             }
 
+            XmlElement found = null;
             foreach (XmlNode node in nodes)
             {
                 XmlElement element = node as XmlElement;
-                // A null idValue is compared as an empty string, and the first element in document
-                // order that matches is returned.
+                // A null idValue is compared as an empty string; no element is returned when
+                // more than one element matches.
                 if (element != null && element.GetAttribute("Id", WSU_NAMESPACE) == (idValue ?? ""))
                 {
-                    return element;
+                    if (found != null)
+                    {
+                        return null;
+                    }
+                    found = element;
                 }
             }
 
-            return null;
+            return found;
         }
     }
 }

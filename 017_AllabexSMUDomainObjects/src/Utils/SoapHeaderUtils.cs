@@ -103,8 +103,9 @@ namespace Allabex.SMU.DomainObjects.Utils
             {
                 var manager = new XmlNamespaceManager(document.NameTable);
                 manager.AddNamespace("wsu", WSSecurityWsuNamespaceUrl);
-                return document.SelectSingleNode("//*[@wsu:Id='" + idValue + "']", manager) as XmlElement
-                       ?? base.GetIdElement(document, idValue);
+                // More than one element with the Id finds none, so the signature can't be checked on another one.
+                var nodes = document.SelectNodes("//*[@wsu:Id='" + idValue + "']", manager);
+                return nodes.Count > 1 ? null : nodes.Count == 1 ? nodes[0] as XmlElement : base.GetIdElement(document, idValue);
             }
         }
     }
