@@ -162,7 +162,7 @@ namespace Allabex.Smev
                 var messageElement = xmlDocument.GetElementByTagName("Message", SmevNameSpace);
                 // Only direct children of Message are searched, matched by both name and SMEV
                 // namespace, so a CaseNumber nested deeper is not accepted.
-                var caseNumberElement = messageElement.ChildNodes.Cast<XmlElement>().Where(e => e.Name == "CaseNumber" && e.NamespaceURI == SmevNameSpace).FirstOrDefault();
+                var caseNumberElement = messageElement.ChildNodes.OfType<XmlElement>().Where(e => e.Name == "CaseNumber" && e.NamespaceURI == SmevNameSpace).FirstOrDefault();
                 if (caseNumberElement == null)
                     throw new RequestStructureException("Не удалось распознать тэг Message\\CaseNumber");
 
