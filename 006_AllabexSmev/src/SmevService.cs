@@ -463,8 +463,8 @@ namespace Allabex.Smev
 			{
 				throw new RequestStructureException();
 			}
-			// Cast fails on any non-element child, such as text or a comment inside AppData.
-			return appDataNode.ChildNodes.Cast<XmlElement>();
+			// Non-element children, such as whitespace or a comment inside AppData, are skipped.
+			return appDataNode.ChildNodes.OfType<XmlElement>();
 		}
 
 		/// <summary>
@@ -487,7 +487,7 @@ namespace Allabex.Smev
 				XmlElement responseElement = GetResponseElement(bodyElement, requestElement as XmlElement);
 				// Every request child except MessageData is copied into the response, and a new
 				// MessageData/AppData pair is added in its place.
-				foreach (XmlElement child in requestElement.ChildNodes.Cast<XmlElement>())
+				foreach (XmlElement child in requestElement.ChildNodes.OfType<XmlElement>())
 				{
 					if (!child.LocalName.Contains("MessageData"))
 					{
@@ -694,7 +694,7 @@ namespace Allabex.Smev
 			// Like GetFile, the last path segment is removed to get the base URI used to rewrite
 			// schema and endpoint addresses.
 			string lastParam = address.Split('/').LastOrDefault() ?? "";
-			string baseUri = opctx.IncomingMessageProperties.Via.OriginalString.Replace(lastParam, "");
+			string baseUri = lastParam.Length == 0 ? address : opctx.IncomingMessageProperties.Via.OriginalString.Replace(lastParam, "");
 
 			var wsdl = new XmlDocument();
 			// Wsdl must hold the WSDL text before a metadata request arrives; LoadXml throws on
