@@ -179,7 +179,7 @@ namespace Allabex.Smev
                     {
                         var urlElement = XmlUtils.GetElementByTagName(appliedDocumentElement, "URL", SMEV_REQUEST_NAMESPACE);
                         if (urlElement == null || urlElement.InnerText.IsNullOrEmpty() ||
-                            urlElement.InnerText.Substring(urlElement.InnerText.Length - 4, 4) == ".sig") continue;
+                            urlElement.InnerText.EndsWith(".sig", StringComparison.Ordinal)) continue;
 
                         var count = appliedDocumentsElement.GetElementsByTagName("URL", SMEV_REQUEST_NAMESPACE).Cast<XmlElement>().Where(element => element.InnerText == urlElement.InnerText).Count();
 
@@ -205,7 +205,11 @@ namespace Allabex.Smev
                                 File.Delete(Path.Combine(profilePath, newSizeFileName));
                             }
                             Logger.Info(string.Format("Перемещение файла из {0} в {1}", Path.Combine(profilePath, fileName), Path.Combine(profilePath, newSizeFileName)));
-                            MoveFileEx(Path.Combine(profilePath, fileName), Path.Combine(profilePath, newSizeFileName), MoveFileFlags.ReplaceExisting);
+                            if (!MoveFileEx(Path.Combine(profilePath, fileName), Path.Combine(profilePath, newSizeFileName), MoveFileFlags.ReplaceExisting))
+                            {
+                                throw new Exception(string.Format("Не удалось переместить файл {0} в {1}, код ошибки {2}",
+                                    Path.Combine(profilePath, fileName), Path.Combine(profilePath, newSizeFileName), Marshal.GetLastWin32Error()));
+                            }
                             fileName = newSizeFileName;
                             if (File.Exists(Path.Combine(profilePath, signFileName)))
                             {
@@ -213,7 +217,11 @@ namespace Allabex.Smev
                                 {
                                     File.Delete(Path.Combine(profilePath, fileName + ".sig"));
                                 }
-                                MoveFileEx(Path.Combine(profilePath, signFileName), Path.Combine(profilePath, fileName + ".sig"), MoveFileFlags.ReplaceExisting);
+                                if (!MoveFileEx(Path.Combine(profilePath, signFileName), Path.Combine(profilePath, fileName + ".sig"), MoveFileFlags.ReplaceExisting))
+                                {
+                                    throw new Exception(string.Format("Не удалось переместить файл {0} в {1}, код ошибки {2}",
+                                        Path.Combine(profilePath, signFileName), Path.Combine(profilePath, fileName + ".sig"), Marshal.GetLastWin32Error()));
+                                }
                                 signFileName = fileName + ".sig";
                             }
                         }
