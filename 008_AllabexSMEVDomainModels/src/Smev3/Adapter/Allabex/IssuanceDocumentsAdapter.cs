@@ -69,6 +69,7 @@ namespace Allabex.SMEV.DomainModels.Smev3.Adapter.ALLABEX
             if (attachments.Any(attachment => ".zip".EqualsOIC(Path.GetExtension(attachment.Name))))
                 return;
             string workPath = GetWorkPath(outData.WorkId);
+            string zip = null;
             try
             {
                 foreach (Smev3Attachment attachment in attachments)
@@ -78,7 +79,7 @@ namespace Allabex.SMEV.DomainModels.Smev3.Adapter.ALLABEX
                     // leave only the last one's bytes in the archive.
                     File.WriteAllBytes(filePath, attachment.Data);
                 }
-                string zip = CompressDirectory(workPath);
+                zip = CompressDirectory(workPath);
                 // The archive takes the first attachment's name with a .zip extension, e.g.
                 // "scan.pdf" becomes "scan.zip".
                 zip = RenameZip(zip, attachments[0].Name);
@@ -96,6 +97,8 @@ namespace Allabex.SMEV.DomainModels.Smev3.Adapter.ALLABEX
                 // The work directory is removed even on failure; the zip sits beside it, not
                 // inside, so it is deleted separately.
                 PathHelper.DeleteDirectory(workPath);
+                if (zip != null && File.Exists(zip))
+                    PathHelper.DeleteFile(zip);
             }
         }
 
