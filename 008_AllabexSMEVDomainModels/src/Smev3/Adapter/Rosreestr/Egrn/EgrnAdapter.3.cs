@@ -380,9 +380,9 @@ namespace Allabex.SMEV.DomainModels.Smev3.Adapter.Rosreestr.Egrn
 
         private async Task<TAddress> GetOrgAdrAsync(Protocol parentProtocol, Smev3OutData outData, DataSet data, CancellationToken cancellationToken)
         {
-            // Unlike the person address path, this path has no SubjectIndex prefix, so it is
-            // resolved against the organisation part of the data directly.
-            const string adrName = OtherSubjectValue + "." + BasicOrgValue + "." + AddressValue;
+            // Like the person address path, this path carries the SubjectIndex prefix and points
+            // to the organisation part of the subject data.
+            var adrName = $"{SubjectIndex}.{OtherSubjectValue}.{BasicOrgValue}.{AddressValue}";
             var addressValue = data.GetCellValue<string>(adrName + '.' + 
                                                          AddressList + '.' + 
                                                          InoValue);
