@@ -304,13 +304,13 @@ namespace Allabex.SMEV.DomainModels.Smev3.Adapter.Rosreestr.Egrn
             DataSet data,
             CancellationToken cancellationToken)
         {
-            // Only the first image lookup is checked for null. The signature lookup below uses the
-            // same links shifted by one.
+            // Both the image lookup and the signature lookup are checked for null. The signature
+            // lookup below uses the same links shifted by one.
             var imagesLinks = GetImagesLink(data).ToList();
             var imagesData = await GetImagesDataAsync(outData.DataSource, imagesLinks, cancellationToken)
                 .ConfigureAwait(false);
 
-            var docImagesData = CheckDocImagesData(parentProtocol, imagesData);
+            var docImagesData = imagesData == null ? null : CheckDocImagesData(parentProtocol, imagesData);
             if (docImagesData == null)
             {
                 return null;
@@ -324,6 +324,10 @@ namespace Allabex.SMEV.DomainModels.Smev3.Adapter.Rosreestr.Egrn
                 cancellationToken).ConfigureAwait(false);
 
             var sigImages = CheckDocImagesData(parentProtocol, docImagesSignatureData);
+            if (sigImages == null)
+            {
+                return null;
+            }
 
             var tFileDesc = GetTFileDesc(docImagesData.ImagePath, sigImages.ImagePath);
 
