@@ -88,7 +88,7 @@ namespace Allabex.SMEV.DomainModels.Smev3.Adapter.Rosreestr.Egrn
                     out var operationInfo) &&
                 parentProtocol?
                     .FindEntityProtocol<SmevMessageExecutor, Smev3OutData>()?
-                    .OutData.Link.FirstOrDefault(_ => _.LinkType == LinkType.Subject && _.LinkId == linkSubject
+                    .OutData.Link.FirstOrDefault(_ => _.LinkType == LinkType.Subject && _.LinkId == linkSubject.ToString()
                                                                                      && _.Content.StartsWith(
                                                                                          operationInfo.ParentCode,
                                                                                          StringComparison.Ordinal)) is
