@@ -1057,7 +1057,7 @@ namespace Allabex.SMEV.DomainModels.Smev3.Adapter.Rosreestr.Egrn
 			var receivedInPaper = GetReceivedInPaper<TReceivedInPaper, TQuantity>(data);
 			var desc = data.GetCellValue(0, 0, "attachment_desc").To<String>();
 
-			if (receivedInPaper == null && String.IsNullOrWhiteSpace(desc))
+			if (fileDesc == null && receivedInPaper == null && String.IsNullOrWhiteSpace(desc))
 				return null;
 
 			var attachment = new TAttachment
