@@ -26,7 +26,7 @@ public partial class EgrnAdapter_v1_1_2 : EgrnAdapter
     protected override Dictionary<PhysicalValueType, Type> GetPhysicalValueObjTypeDict()
     {
         // A new dictionary is built on each call, so callers may change it without affecting later
-        // calls. Both area kinds share one XML type, and perimeter, diameter and structure
+        // calls. Both area kinds share one XML type, and perimeter, diameter, depth and structure
         // perimeter share another.
         var dict = new Dictionary<PhysicalValueType, Type>
         {
@@ -36,7 +36,7 @@ public partial class EgrnAdapter_v1_1_2 : EgrnAdapter
             { PhysicalValueType.StructurePerimeter, typeof(XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.TObject_v0_1.TLengthPhysicalValue) },
             { PhysicalValueType.Height, typeof(XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.TObject_v0_1.TPhysicalValue) },
             { PhysicalValueType.Diameter, typeof(XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.TObject_v0_1.TLengthPhysicalValue) },
-            { PhysicalValueType.Depth, typeof(XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.TObject_v0_1.TVolumePhysicalValue) },
+            { PhysicalValueType.Depth, typeof(XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.TObject_v0_1.TLengthPhysicalValue) },
             { PhysicalValueType.Cost, typeof(XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons.TObject_v0_1.TMoneyPhysicalValue) },
         };
         return dict;
