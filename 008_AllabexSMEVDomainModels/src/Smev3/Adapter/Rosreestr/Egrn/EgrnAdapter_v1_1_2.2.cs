@@ -311,9 +311,9 @@ namespace Allabex.SMEV.DomainModels.Smev3.Adapter.Rosreestr.Egrn
 
             var territory = GetTerritory();
 
-            // Owners are loaded with parentProtocol, not the child protocol. Their errors are
-            // therefore not reflected by protocol.HasErrors below.
-            var owner = await GetExtractSubjectOwnerAsync(parentProtocol, outData, data, cancellationToken).ConfigureAwait(false);
+            // Owners are loaded with the child protocol, so their errors are reflected by
+            // protocol.HasErrors below.
+            var owner = await GetExtractSubjectOwnerAsync(protocol, outData, data, cancellationToken).ConfigureAwait(false);
             // An empty subject table gives null rather than an empty list. Both cases are
             // rejected, because the extract needs at least one subject.
             if (owner == null || owner.Count == 0)

@@ -315,9 +315,9 @@ namespace Allabex.SMEV.DomainModels.Smev3.Adapter.Rosreestr.Egrn
 
             var realtyTypes = GetRealtyTypes();
             var territory = GetTerritory();
-            // Owners are loaded with parentProtocol, not the nested protocol, so owner-level
-            // errors land outside this extract's protocol and do not affect the check below.
-            var owner = await GetExtractSubjectOwnerAsync(parentProtocol, outData, data, cancellationToken).ConfigureAwait(false);
+            // Owners are loaded with the nested protocol, so owner-level errors land in this
+            // extract's protocol and affect the check below.
+            var owner = await GetExtractSubjectOwnerAsync(protocol, outData, data, cancellationToken).ConfigureAwait(false);
             // Both a null list (table 6 has no rows) and an empty list count as "no subjects".
             if ((owner == null) || (owner.Count == 0))
             {
