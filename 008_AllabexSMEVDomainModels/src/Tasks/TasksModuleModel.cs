@@ -191,7 +191,16 @@ public class TasksModuleModel : BaseModel
                 {
                     // Runs even when the upload or import threw, so the procedure created above is
                     // removed on every path. It also runs when nothing was uploaded.
-                    await DropImportUsersProcedure(dataSource.DataSource).ConfigureAwait(false);
+                    try
+                    {
+                        await DropImportUsersProcedure(dataSource.DataSource).ConfigureAwait(false);
+                    }
+                    catch (Exception exc)
+                    {
+                        var caption = $"Ошибка при сихронизации пользователей с источником данных \"{dataSource.Name}\".";
+                        ErrorHelper.LogError(caption, exc);
+                        results.Add(HtmlReportTools.GetHtmlResult(caption, exc.Message, default(FilterResult)));
+                    }
                 }
             }
         }
