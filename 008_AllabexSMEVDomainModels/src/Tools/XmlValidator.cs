@@ -71,12 +71,18 @@ public class XmlValidator
         var myErrors = new List<IEodError>();
         var myCurr = Thread.CurrentThread.CurrentUICulture;
         // Switches the UI culture to en-US so the validator's messages come out as English system
-        // texts. It is restored afterwards, but only when Validate returns normally.
+        // texts. It is restored afterwards, even when Validate throws.
         Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
-        // Passing true as the last argument attaches schema info to the nodes. The callback fills
-        // myErrors and the verifier together, one entry for each event.
-        xDoc.Validate(schemaSet, (sender, args) => ValidationCallBack(sender, args, myErrors, verifier), true);
-        Thread.CurrentThread.CurrentUICulture = myCurr;
+        try
+        {
+            // Passing true as the last argument attaches schema info to the nodes. The callback fills
+            // myErrors and the verifier together, one entry for each event.
+            xDoc.Validate(schemaSet, (sender, args) => ValidationCallBack(sender, args, myErrors, verifier), true);
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentUICulture = myCurr;
+        }
 
         var buffErrors = new List<IEodError>();
         var paef = m_fileFactory();
@@ -89,14 +95,14 @@ public class XmlValidator
             var bufferCount = buffErrors.Count;
             try
             {
-                CreateEodTemplateError(
+                buffErrors.Add(CreateEodTemplateError(
                     paef,
                     erCode.Value.StrEx,
                     erCode.Value.StrInEx,
                     erCode.Key,
                     erCode.Value.Message,
                     erCode.Value.ExArgs,
-                    xsdDoc);
+                    xsdDoc));
             }
             catch (Exception ex)
             {
@@ -104,8 +110,7 @@ public class XmlValidator
             }
 
             var bufferCountNew = buffErrors.Count;
-            // buffErrors is never added to inside the try, so this branch always runs and the raw
-            // validation message is kept.
+            // If no template error was added inside the try, the raw validation message is kept.
             if (bufferCount == bufferCountNew)
             {
                 buffErrors.Add(myErrors[i]);
