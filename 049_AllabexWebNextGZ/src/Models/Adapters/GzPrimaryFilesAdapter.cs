@@ -79,9 +79,7 @@ public class GzPrimaryFilesAdapter : BaseDataAdapter
                 // this id.
                 if (links.Count > 0)
                 {
-                    // Cleanup takes no connection, so it does not reuse the one the rows were
-                    // inserted on.
-                    await DeleteSysLinksAsync(pRid, token);
+                    await DeleteSysLinksAsync(connection, pRid, token);
                 }
             }
 

@@ -41,7 +41,7 @@ namespace Allabex.WebNext.GZ.Models.Adapters
             {
                 // The link rows are deleted in finally so they are removed even when the procedure
                 // fails or is cancelled.
-                await DeleteSysLinksAsync(rid, cancellationToken);
+                await DeleteSysLinksAsync(connect, rid, cancellationToken);
             }
         }
 
@@ -512,7 +512,7 @@ namespace Allabex.WebNext.GZ.Models.Adapters
             }
             finally
             {
-                await DeleteSysLinksAsync(rid, token);
+                await DeleteSysLinksAsync(connect, rid, token);
             }
         }
 

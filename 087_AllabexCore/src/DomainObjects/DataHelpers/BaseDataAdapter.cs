@@ -49,6 +49,11 @@ namespace Allabex.Core.DomainObjects.DataHelpers
             return await DeleteAsync("dbo.sys_links", null, pRid, cancellationToken).ConfigureAwait(false);
         }
 
+        public async Task<SaveResult> DeleteSysLinksAsync(DbConnection connection, DbParameter pRid, CancellationToken cancellationToken)
+        {
+            return await DeleteAsync("dbo.sys_links", connection, pRid, cancellationToken).ConfigureAwait(false);
+        }
+
         /// <summary>
         /// Writes the name and value pairs under the RID value of pRid.
         /// </summary>

@@ -72,7 +72,8 @@ public class DbCommandAdapter : BaseAdapter
 
     public async Task<SaveResult> DeleteSysLinksAsync(KsDbClientAsync client, DbParameter pRid)
     {
-        return await _baseDataAdapter.DeleteSysLinksAsync(pRid, client.CancellationToken).ConfigureAwait(false);
+        return await _baseDataAdapter.DeleteSysLinksAsync(client.Connection, pRid, client.CancellationToken)
+            .ConfigureAwait(false);
     }
 
     #region SysObjSettings
