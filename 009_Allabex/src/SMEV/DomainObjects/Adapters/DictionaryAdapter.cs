@@ -53,7 +53,7 @@ namespace Allabex.Smev.DomainObjects.Adapters
                             adapter.InsertSysValues(arguments, conn, parPrId, sysValues);
                         }
                         return new DataResult(DataProvider.ExecuteDataSet(arguments, conn, CommandType.StoredProcedure, 
-                            "dbo.GetSmevDict", 1, parService, parCode, parMo));
+                            "dbo.GetSmevDict", 1, parService, parCode, parMo, parPrId));
                     }
                     finally
                     {
