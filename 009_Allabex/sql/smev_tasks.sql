@@ -36,7 +36,7 @@ language sql as $$
 $$;
 
 -- Step 2: the columns of the last entry, names and headers separated by commas and matched by
--- position. The code never sends v_header; it is taken and not used.
+-- position. v_header is taken and not used.
 create function dbo.XmlDescColumns(v_protrid uuid, v_header text, v_columns text, v_columnheaders text) returns void
 language sql as $$
     insert into dbo.xml_protocol_column (prot_rid, num, orders, name, caption)

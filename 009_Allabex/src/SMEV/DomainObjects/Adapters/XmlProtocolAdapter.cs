@@ -61,6 +61,7 @@ namespace Allabex.SMEV.DomainObjects.Adapters
             var descColumnsArgs = new XmlDescColumnsArgs
             {
                 ProtRID = args.ProtRID,
+                Header = args.Header,
                 Columns = args.Columns
             };
             await XmlDescColumnsAsync(client, descColumnsArgs).ConfigureAwait(false);
