@@ -27,7 +27,7 @@ namespace Allabex.SMEV.DomainObjects.Data {
 		internal void OnSerializing(StreamingContext context) {
 			// Runs before each binary serialization, so a DataSet assigned through the setter is
 			// covered too.
-			this.SetBinarySerializationFormat();
+			Result?.SetBinarySerializationFormat();
 		}
 
 		public static implicit operator DataSet(DataResult result) {
