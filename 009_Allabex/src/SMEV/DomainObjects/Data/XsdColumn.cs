@@ -20,7 +20,8 @@ namespace Allabex.Smev.DomainObjects.Data
         public XsdColumn (XmlSchemaElement xmlSchemaElement)
         {
             Name = xmlSchemaElement.Name;
-            AllowNull = xmlSchemaElement.MinOccursString != null && !xmlSchemaElement.MinOccursString.Equals("0");
+            AllowNull = xmlSchemaElement.MinOccursString != null && xmlSchemaElement.MinOccursString.Equals("0");
+            Definitions = new Dictionary<string, object>();
             var simpleType = xmlSchemaElement.ElementSchemaType as XmlSchemaSimpleType;
             if (simpleType == null)
                 return;
@@ -29,7 +30,6 @@ namespace Allabex.Smev.DomainObjects.Data
             var restriction = simpleType.Content as XmlSchemaSimpleTypeRestriction;
             if (restriction == null)
                 return;
-            Definitions = new Dictionary<string, object>();
             foreach (XmlSchemaObject definitionElement in restriction.Facets)
             {
                 var definition = (XmlSchemaFacet)definitionElement;
@@ -85,7 +85,7 @@ namespace Allabex.Smev.DomainObjects.Data
             }
             if (DataType.Equals(typeof(decimal)))
             {
-                if (Definitions.ContainsKey("TotalDigits") && obj.ToString().Replace(",", "").Replace(".", "").Length > Convert.ToInt32(Definitions["TotalDigits"]))
+                if (Definitions.ContainsKey("TotalDigits") && obj.ToString().Replace("-", "").Replace(",", "").Replace(".", "").Length > Convert.ToInt32(Definitions["TotalDigits"]))
                 {
                     return false;
                 }
