@@ -43,7 +43,7 @@ namespace Allabex.Smev.DomainObjects.Data
             {
                 foreach (var column in Columns)
                 {
-                    if (column.AllowNull && row[column.Name].IsNullOrDBNull())
+                    if (!column.AllowNull && row[column.Name].IsNullOrDBNull())
                         return false;
                 }
             }
