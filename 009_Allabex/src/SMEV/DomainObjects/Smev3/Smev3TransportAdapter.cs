@@ -347,7 +347,7 @@ namespace Allabex.SMEV.DomainObjects.Smev3
             using (Stream dataStream = attachment.GetFileDataStream())
             {
                 int bytesRead;
-                while ((bytesRead = await dataStream.ReadAsync(buffer, 0, buffer.Length)) > 0)
+                while ((bytesRead = await dataStream.ReadAsync(buffer, 0, buffer.Length)) > 0 || link == null)
                 {
                     if (link == null)
                     {
