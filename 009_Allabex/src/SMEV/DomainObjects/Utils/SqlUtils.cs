@@ -45,9 +45,9 @@ namespace Allabex.Smev.DomainObjects.Utils
                                              : column.DefaultValue).ToSqlValue(column.DataType));
                     }
                     script = script.Substring(0, script.Length - 1);
-                    script = script + " UNION \n";
+                    script = script + " UNION ALL \n";
                 }
-                script = script.Substring(0, script.Length - 8);
+                script = script.Substring(0, script.Length - 12);
             }
             return script + "\n";
         }
