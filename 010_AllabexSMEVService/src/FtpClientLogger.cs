@@ -29,9 +29,10 @@ namespace Allabex.SMEV.Service
 
         private void FtpClient_CommandSent(object sender, CommandSentEventArgs e)
         {
-            // Every command is written as sent, including any credential text the client puts in
-            // commands.
-            _writer(e.Command);
+            // Every command is written as sent, except that the argument of PASS is masked.
+            string command = e.Command;
+            if (null != command && command.StartsWith("PASS", StringComparison.OrdinalIgnoreCase)) command = "PASS ****";
+            _writer(command);
         }
 
         private void FtpClient_ResponseReceived(object sender, ResponseReceivedEventArgs e)
