@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using BytesRoad.Net.Ftp;
 
@@ -67,10 +68,10 @@ namespace Allabex.SMEV.Service
             var pasvResult   = pasvRegex.Match(pasvResponse);
             if (!pasvResult.Success) throw new Exception($@"Строка ""{pasvResponse}"" не является строкой ответа PASV.");
 
-            // Only the first resolved address is used. If that address is IPv6, the ipRegex check
+            // The first resolved IPv4 address is used. If there is none, the ipRegex check
             // below throws.
             var ipv4Addrs    = Dns.GetHostAddresses(host);
-            var ipv4Addr     = ipv4Addrs[0].ToString();
+            var ipv4Addr     = (Array.Find(ipv4Addrs, a => a.AddressFamily == AddressFamily.InterNetwork) ?? ipv4Addrs[0]).ToString();
             var ipResult     = ipRegex.Match(ipv4Addr);
             if (!ipResult.Success) throw new Exception($@"Адрес ""{ipv4Addr}"" не является IPv4.");
 
