@@ -63,6 +63,7 @@ namespace Allabex.SMEV.Service.XmlFormatManager.XmlFormat.Soap
             {
                 case "http://schemas.xmlsoap.org/soap/envelope/": return true;
                 case "http://www.w3.org/2001/06/soap-envelope":   return true;
+                case "http://www.w3.org/2003/05/soap-envelope":   return true;
             }
             
             return false;
