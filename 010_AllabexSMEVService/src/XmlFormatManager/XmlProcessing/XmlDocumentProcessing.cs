@@ -74,10 +74,10 @@ namespace Allabex.SMEV.Service.XmlFormatManager.XmlProcessing
                     case XmlProcessingResult.Fail:
                         return processingStep;
                     case XmlProcessingResult.ProcessingChildElements:
-                        // The result of the child processing is discarded, and the loop carries on
-                        // with the next sibling. A success found in children therefore never
-                        // reaches the caller.
-                        Processing(documentProcessing, xmlFormat, xmlFormat.ChildElements);
+                        // A success or failure found in children is returned to the caller; otherwise
+                        // the loop carries on with the next sibling.
+                        var childStep = Processing(documentProcessing, xmlFormat, xmlFormat.ChildElements);
+                        if (childStep != XmlProcessingResult.FormatNotFound) return childStep;
                         break;
                 }
             }
