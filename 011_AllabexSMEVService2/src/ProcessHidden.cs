@@ -41,9 +41,11 @@ public class ProcessHidden : DisposableObject
             m_process.BeginOutputReadLine();
             m_process.BeginErrorReadLine();
 
-            // Waits at most 3000 ms and ignores the result, so true is returned whether or not the
-            // process has exited; the finally block then disposes it either way.
-            m_process.WaitForExit((int)new TimeSpan(0, 0, 3).TotalMilliseconds);
+            // Waits at most 3000 ms; a process still running then (the restart helper that outlives
+            // this one) is left running and true is returned. A process that has exited gets the
+            // parameterless wait, which lets the asynchronous output finish.
+            if (m_process.WaitForExit((int)new TimeSpan(0, 0, 3).TotalMilliseconds))
+                m_process.WaitForExit();
 
             return true;
         }
