@@ -16,7 +16,7 @@ namespace Allabex.SMEV.Service2.SmevWorkers.Smev3
     {
         /// <summary>
         /// Timeouts are in milliseconds: 10 s for connect, login and commands, 5 minutes for
-        /// uploading a file.
+        /// transferring a file.
         /// </summary>
         private const int FTP_CONNECT_TIMEOUT = 10000;
         private const int FTP_LOGIN_TIMEOUT = 10000;
@@ -58,10 +58,11 @@ namespace Allabex.SMEV.Service2.SmevWorkers.Smev3
 
                     // Each attachment goes into a directory named after its UUID.
                     await BytesRoadHelper.CreateDirectoryAsync(ftpClient, FTP_CMD_TIMEOUT, attachment.UUID).ConfigureAwait(false);
-                    // The directory is entered by a relative name, so each change resolves against
-                    // the directory entered for the previous attachment.
+                    // The directory is entered by a relative name, and the parent is entered again
+                    // after the upload so the next attachment resolves against the same directory.
                     await BytesRoadHelper.ChangeDirectoryAsync(ftpClient, FTP_CMD_TIMEOUT, attachment.UUID).ConfigureAwait(false);
                     await BytesRoadHelper.PutFileAsync(ftpClient, FTP_FILE_TIMEOUT, attachment.Name, attachment.Data).ConfigureAwait(false);
+                    await BytesRoadHelper.ChangeDirectoryAsync(ftpClient, FTP_CMD_TIMEOUT, "..").ConfigureAwait(false);
                 }
 
                 // Disconnect is only reached when every upload succeeds; on an exception the using
@@ -114,7 +115,14 @@ namespace Allabex.SMEV.Service2.SmevWorkers.Smev3
                 {
                     // The disconnect runs on success and on failure alike, and it runs before the
                     // client is disposed.
-                    await BytesRoadHelper.DisconnectAsync(ftpClient, FTP_CMD_TIMEOUT).ConfigureAwait(false);
+                    try
+                    {
+                        await BytesRoadHelper.DisconnectAsync(ftpClient, FTP_CMD_TIMEOUT).ConfigureAwait(false);
+                    }
+                    catch (Exception ex)
+                    {
+                        Settings.Logger.Error("Ошибка отключения от FTP сервера.", ex);
+                    }
                 }
             }
         }
@@ -126,8 +134,8 @@ namespace Allabex.SMEV.Service2.SmevWorkers.Smev3
             var attachmentFileName = Path.GetFileName(fsAttachment.FileName);
             var destFile = Path.Combine(destPath, attachmentFileName);
 
-            // The download uses the command timeout, not the longer file timeout used for uploads.
-            await BytesRoadHelper.GetFileAsync(ftpClient, FTP_CMD_TIMEOUT, destFile, fsAttachment.FileName).ConfigureAwait(false);
+            // The download uses the same file timeout as uploads.
+            await BytesRoadHelper.GetFileAsync(ftpClient, FTP_FILE_TIMEOUT, destFile, fsAttachment.FileName).ConfigureAwait(false);
 
             var attachment = new Smev3SaveAttachment()
             {
