@@ -506,9 +506,12 @@ namespace Allabex.SMEV.Service2.SmevWorkers.Smev3
         {
           Logger.Info($"Получение файла '{fsAttachment.FileName}' (UUID: {fsAttachment.Uuid}) из файлового хранилища СМЭВ.");
 
-          // Downloads into a per-call temp directory; on failure the record is set to Error and
-          // the loop continues with the rest.
-          var result = await fileStorage.GetAttachmentAsync(link, fsAttachment, destPath, ct).ConfigureAwait(false);
+          // Downloads into its own folder of a per-call temp directory, so files of one name do not
+          // overwrite each other; on failure the record is set to Error and the loop continues with
+          // the rest.
+          var attachmentPath = PathHelper.Combine(destPath, Guid.NewGuid().ToString());
+          PathHelper.CreateDirectory(attachmentPath);
+          var result = await fileStorage.GetAttachmentAsync(link, fsAttachment, attachmentPath, ct).ConfigureAwait(false);
           if (result.Success)
           {
             attachments.Add(result.Attachment);
@@ -631,7 +634,9 @@ namespace Allabex.SMEV.Service2.SmevWorkers.Smev3
         if (string.IsNullOrEmpty(fileName))
           fileName = Guid.NewGuid().ToString();
         var destFile = PathHelper.Combine(logger.TempPath, fileName);
-        // A file with the same name in the logger temp path is overwritten.
+        // A file with the same name in the logger temp path is kept; the new data gets a GUID-prefixed name.
+        if (System.IO.File.Exists(destFile))
+          destFile = PathHelper.Combine(logger.TempPath, Guid.NewGuid().ToString() + "_" + fileName);
         System.IO.File.WriteAllBytes(destFile, attachment.FileData);
         attachment.TempFile = destFile;
         attachment.FileData = null;
@@ -640,8 +645,9 @@ namespace Allabex.SMEV.Service2.SmevWorkers.Smev3
       {
         var fileName = System.IO.Path.GetFileName(attachment.TempFile);
         var destFile = PathHelper.Combine(logger.TempPath, fileName);
-        // File.Move throws if the target already exists, for example when two attachments share a
-        // file name.
+        // A file with the same name in the logger temp path is kept; this file gets a GUID-prefixed name.
+        if (System.IO.File.Exists(destFile))
+          destFile = PathHelper.Combine(logger.TempPath, Guid.NewGuid().ToString() + "_" + fileName);
         System.IO.File.Move(attachment.TempFile, destFile);
         attachment.TempFile = destFile;
       }
