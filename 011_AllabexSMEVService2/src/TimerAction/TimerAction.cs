@@ -47,6 +47,7 @@ namespace Allabex.SMEV.Service2.TimerAction
             // dropped rather than queued, so runs never overlap.
             if (!Monitor.TryEnter(_actionLock))
                 return;
+            var switchedToForeground = false;
             try
             {
                 // With AutoReset off, the next interval is counted from the end of this run, not
@@ -54,10 +55,11 @@ namespace Allabex.SMEV.Service2.TimerAction
                 _timer.Enabled = false;
                 _actionInvoked.Value = true;
 
-                // The thread is never switched back to background afterwards.
+                // The thread is switched back to background when the run ends.
                 if (SetThreadForeground && Thread.CurrentThread.IsBackground)
                 {
                     Thread.CurrentThread.IsBackground = false;
+                    switchedToForeground = true;
                 }
                 if (_actionAsync != null)
                 {
@@ -72,6 +74,10 @@ namespace Allabex.SMEV.Service2.TimerAction
                 if (!IsDisposed)
                 {
                     _timer.Enabled = Enabled;
+                }
+                if (switchedToForeground)
+                {
+                    Thread.CurrentThread.IsBackground = true;
                 }
                 _actionInvoked.Value = false;
                 Monitor.Exit(_actionLock);
