@@ -18,14 +18,14 @@ namespace Allabex.Smev.Sync.Service
                 throw new ArgumentNullException(nameof(key));
             }
 
-            // The timer is created before TryAdd, so a rejected duplicate leaves this instance
-            // undisposed and disabled.
+            // The timer is created before TryAdd, so a rejected duplicate is disposed.
             var timerAction = new TimerAction(interval, action);
             
             {
                 if (!Timers.TryAdd(key, timerAction))
                 {
                     SmevSync.LogInfo(string.Format("Поток с ключом {0} не добавлен", key));
+                    timerAction.Dispose();
                 }
             }
         }

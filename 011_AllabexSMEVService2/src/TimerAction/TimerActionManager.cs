@@ -53,9 +53,10 @@ namespace Allabex.SMEV.Service2.TimerAction
             var timerAction = new TimerAction(actionKey.Interval, actionKey.ActionAsync)
             { SetThreadForeground = true };
 
-            // TryAdd keeps the first registration. A later Add with the same key is dropped
-            // without notice.
-            Timers.TryAdd(actionKey.Key, timerAction);
+            // TryAdd keeps the first registration. A later Add with the same key is dropped and
+            // its timer disposed.
+            if (!Timers.TryAdd(actionKey.Key, timerAction))
+                timerAction.Dispose();
         }
 
         public static void EnabledAll(bool enabled)
