@@ -285,11 +285,16 @@ public class ExtractPropertyRegister_XmlFormat : Smev3XmlFormat
     }
 
     /// <summary>
-    /// Parses CurrentDate before checking anything else, so a request with no Service section
-    /// throws here rather than being treated as a normal request.
+    /// A request with no Service section is a normal request; otherwise CurrentDate is parsed
+    /// before anything else is checked.
     /// </summary>
     private static bool IsTestRequest(requestType request, out string responseResourceUri)
     {
+        if (request.Service == null)
+        {
+            responseResourceUri = null;
+            return false;
+        }
         DateTime dt = DateTime.ParseExact(request.Service.CurrentDate, "dd.MM.yyyy", CultureInfo.InvariantCulture);
         // Only this exact combination of OKTMO, OKATO, order id and date counts as the test
         // request; the string comparisons ignore case.
