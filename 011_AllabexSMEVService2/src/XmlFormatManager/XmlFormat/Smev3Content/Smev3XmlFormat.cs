@@ -289,8 +289,7 @@ namespace Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content
             {
                 // Data the detector cannot recognize keeps its name unchanged.
                 if (!FileTypeCheck(attachment.Data, out var extension)) continue;
-                // The comparison is case-sensitive, so "scan.PDF" with detected "pdf" still gets a
-                // suffix and becomes "scan.PDF.pdf".
+                // The comparison ignores case, so "scan.PDF" with detected "pdf" keeps its name.
                 if (CheckExistsExtension(attachment.Name, extension)) continue;
                 // The detected extension is appended, not substituted, for example "scan.dat"
                 // becomes "scan.dat.pdf".
@@ -309,7 +308,7 @@ namespace Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Smev3Content
             var fileExtension = Path.GetExtension(fileName);
             if (string.IsNullOrWhiteSpace(fileExtension)) return false;
             // The leading dot is trimmed because the detector's extension comes without one.
-            return fileExtension.TrimStart('.').Equals(extension);
+            return fileExtension.TrimStart('.').Equals(extension, StringComparison.OrdinalIgnoreCase);
         }
 
         private static bool FileTypeCheck(byte[] data, out string extension)
