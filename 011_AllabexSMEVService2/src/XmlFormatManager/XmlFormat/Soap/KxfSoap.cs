@@ -17,6 +17,8 @@ namespace Allabex.SMEV.Service2.XmlFormatManager.XmlFormat.Soap
             // The older W3C draft namespace is also recognised; both are compared
             // case-insensitively with the local name.
             XmlElements.Add(ENVELOPE, @"http://www.w3.org/2001/06/soap-envelope");
+            // The SOAP 1.2 envelope namespace.
+            XmlElements.Add(ENVELOPE, @"http://www.w3.org/2003/05/soap-envelope");
         }
     }
 }
