@@ -72,9 +72,11 @@ namespace Allabex.SMEV.Service2.XmlFormatManager.XmlProcessing
                             return result;
 
                         case XmlProcessingResult.ProcessingChildElements:
-                            // The child result is discarded, so a Successful child still lets the
+                            // A final child result ends processing; only FormatNotFound lets the
                             // loop go on to later siblings.
-                            await ProcessingAsync(documentProcessing, format, format.ChildElements, cancellationToken).ConfigureAwait(false);
+                            var childResult = await ProcessingAsync(documentProcessing, format, format.ChildElements, cancellationToken).ConfigureAwait(false);
+                            if (childResult != XmlProcessingResult.FormatNotFound)
+                                return childResult;
                             break;
                     }
                 }
