@@ -78,8 +78,14 @@ namespace Allabex.Smev.Sync.Service.Configuration
 
         public bool Remove(TConfigurationElement configurationElement)
         {
-            BaseRemove(GetElementKey(configurationElement));
-            // Always reports true, even when no element with that key was present.
+            object key = GetElementKey(configurationElement);
+            // Reports false when no element with that key was present.
+            if(BaseGet(key) == null)
+            {
+                return false;
+            }
+
+            BaseRemove(key);
             return true;
         }
 
