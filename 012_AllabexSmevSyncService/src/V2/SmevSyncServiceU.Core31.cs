@@ -32,7 +32,7 @@ namespace Allabex.Smev.Sync.Service.V2
 {
 	/// <summary>
 	/// Worker that sends new queued applications of one type per pass, taking the type from the
-	/// first queued row.
+	/// first queued row whose status is the sending value.
 	/// </summary>
 	public class SendRequest : SmevThreadBase
 	{
@@ -50,6 +50,7 @@ namespace Allabex.Smev.Sync.Service.V2
 
 			var type = SmevSync.UnprocessedComesData.Tables[0]
 				.AsEnumerable()
+				.Where(r => r["status"].ToString() == "Отправка")
 				.GroupBy(r => new { type = r["type"], })
 				.Select(g => g.First())
 				.FirstOrDefault();

@@ -31,7 +31,7 @@ namespace Allabex.Smev.Sync.Service.V2
 {
 	/// <summary>
 	/// Worker that reads back status and results for queued applications still being processed.
-	/// Each pass handles the application type of the first queued row only.
+	/// Each pass handles the application type of the first queued row still being processed.
 	/// </summary>
 	public class GetStatusOrResult : SmevThreadBase
 	{
@@ -51,10 +51,11 @@ namespace Allabex.Smev.Sync.Service.V2
 				return;
 			}
 
-			// Grouping then taking the first row of the first group yields the type of the table's
-			// first row, so one type is served per pass.
+			// Grouping then taking the first row of the first group yields the type of the first
+			// in-processing row, so one type is served per pass.
 			var type = SmevSync.UnprocessedComesData.Tables[0]
 				.AsEnumerable()
+				.Where(r => r["status"].ToString() == "В обработке")
 				.GroupBy(r => new { type = r["type"], })
 				.Select(g => g.First())
 				.FirstOrDefault();
