@@ -44,6 +44,11 @@ namespace Allabex.Smev.Sync.Service.V3
 
             var resultMessage = SendMessage(requestMessage);
 
+            if (resultMessage == null)
+            {
+                return;
+            }
+
             var body = resultMessage.Body as Body;
 
             if (body == null)
