@@ -77,8 +77,16 @@ namespace Allabex.Smev.Sync.Service.V3
 			var uri = new Uri(result.Result.FtpAdr);
 			// Connect and login each wait at most 60000 ms (60 s). The caller owns the connected
 			// client and must dispose it.
-			retVal.Connect(60000, uri.Host, uri.Port);
-			retVal.Login(60000, result.Result.FtpLogin, result.Result.FtpPassword);
+			try
+			{
+				retVal.Connect(60000, uri.Host, uri.Port);
+				retVal.Login(60000, result.Result.FtpLogin, result.Result.FtpPassword);
+			}
+			catch
+			{
+				retVal.Dispose();
+				throw;
+			}
 			return retVal;
 		}
 	}
