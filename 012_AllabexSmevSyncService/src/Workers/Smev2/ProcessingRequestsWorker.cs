@@ -283,13 +283,21 @@ namespace Allabex.Smev.Sync.Service.Workers.Smev2
             }
             foreach (var request in requests)
             {
-                var stringBuilder = new StringBuilder();
-                // The builder passed here becomes the text logged for the request.
-                MsuEGRPTasks.CreateRosreestrRequest(
-                    null, request.DataSource, request.Link,
-                    stringBuilder);
-                SendRequestLog(MsuExtractSubjectCode, request.Link, null,
-                    stringBuilder.ToString());
+                try
+                {
+                    var stringBuilder = new StringBuilder();
+                    // The builder passed here becomes the text logged for the request.
+                    MsuEGRPTasks.CreateRosreestrRequest(
+                        null, request.DataSource, request.Link,
+                        stringBuilder);
+                    SendRequestLog(MsuExtractSubjectCode, request.Link, null,
+                        stringBuilder.ToString());
+                }
+                catch (Exception exception)
+                {
+                    var message = $"Ошибка подачи заявления \"{MsuExtractSubjectCode}\" (ID: {request.Link})";
+                    Logger.Error(message, exception);
+                }
             }
         }
 
