@@ -244,11 +244,12 @@ namespace Allabex.Smev.Sync.Service.Workers.Smev3
                 foreach (var attachment in attachments)
                 {
                     // Each attachment goes into a directory named by its UUID. The directory
-                    // change is relative, so after the first file each next directory is created
-                    // inside the previous one.
+                    // change is relative, so after each file the client steps back to the parent
+                    // directory.
                     ftpClient.CreateDirectory(FTP_CMD_TIMEOUT, attachment.UUID);
                     ftpClient.ChangeDirectory(FTP_CMD_TIMEOUT, attachment.UUID);
                     ftpClient.PutFile(FTP_CMD_TIMEOUT, attachment.Name, attachment.Data);
+                    ftpClient.ChangeDirectory(FTP_CMD_TIMEOUT, "..");
                 }
 
                 ftpClient.Disconnect(FTP_CMD_TIMEOUT);
@@ -391,29 +392,37 @@ namespace Allabex.Smev.Sync.Service.Workers.Smev3
             // and client-side firewalls.
             var ftpClient = new FtpClient {PassiveMode = true};
 
-            if(Proxy != null)
+            try
             {
-                // The cast requires Proxy to be a WebProxy; while GetSmev3Settings sets it to null
-                // this branch is never taken.
-                var proxy = (WebProxy)Proxy;
-
-                var proxyInfo = new FtpProxyInfo
+                if(Proxy != null)
                 {
-                    Type = FtpProxyType.HttpStandart,
-                    Server = proxy.Address.Host,
-                    Port = proxy.Address.Port
-                };
+                    // The cast requires Proxy to be a WebProxy; while GetSmev3Settings sets it to null
+                    // this branch is never taken.
+                    var proxy = (WebProxy)Proxy;
 
-                ftpClient.ProxyInfo = proxyInfo;
+                    var proxyInfo = new FtpProxyInfo
+                    {
+                        Type = FtpProxyType.HttpStandart,
+                        Server = proxy.Address.Host,
+                        Port = proxy.Address.Port
+                    };
+
+                    ftpClient.ProxyInfo = proxyInfo;
+                }
+
+                // Only host and port are taken from the address; any path or credentials in it are
+                // ignored.
+                var uri = new Uri(smev3Nastr.FtpAdr);
+
+                ftpClient.Connect(FTP_CONNECT_TIMEOUT, uri.Host, uri.Port);
+
+                return ftpClient;
             }
-
-            // Only host and port are taken from the address; any path or credentials in it are
-            // ignored.
-            var uri = new Uri(smev3Nastr.FtpAdr);
-
-            ftpClient.Connect(FTP_CONNECT_TIMEOUT, uri.Host, uri.Port);
-
-            return ftpClient;
+            catch
+            {
+                ftpClient.Dispose();
+                throw;
+            }
         }
 
         protected void LogAttachments(List<Smev3SaveAttachment> attachments, bool fromFtp)
