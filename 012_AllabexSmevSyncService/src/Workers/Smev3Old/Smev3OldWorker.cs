@@ -137,11 +137,11 @@ namespace Allabex.Smev.Sync.Service.Workers.Smev3Old
             CommandArguments arguments = CreateCommandArguments(requestNum);
 
             DataResult result = DomainProxy<DataResult>.ExecuteCommand(new DomainCommand<DataResult>(comeAdapter.GetComeInfo), arguments);
-            // The exception is only logged and execution goes on, so a failed command may leave
-            // Data null and fail on the next line.
+            // A failed command is logged and reported to the caller as null.
             if (result.Exception != null)
             {
                 Logger.Error("Ошибка GetComeInfo", result.Exception);
+                return null;
             }
             // An empty table is only logged. The DataSet is still returned, and callers must check
             // LINK and ENTITY_ID themselves.
@@ -235,6 +235,10 @@ namespace Allabex.Smev.Sync.Service.Workers.Smev3Old
                         if (asyncProcessingStatus.StatusCategory == V3.Basic.InteractionStatus.Rejected)
                         {
                             DataSet requestNum = GetComeInfo(asyncProcessingStatus.OriginalMessageId.ToString());
+                            if (requestNum == null)
+                            {
+                                return;
+                            }
                             int link = DataSetUtils.GetCellValue(requestNum, 0, 0, "LINK").To<int>();
                             var responseId = DataSetUtils.GetCellValue(requestNum, 0, 0, "ENTITY_ID");
                             if (link == 0 || responseId.IsNullOrDBNullOrEmpty())
@@ -344,7 +348,7 @@ namespace Allabex.Smev.Sync.Service.Workers.Smev3Old
                 // and Fail becomes the rejection text.
                 if (!Utils.InList(operationResult, AdapterOperationResult.Success, AdapterOperationResult.Fail))
                 {
-                    Logger.ErrorFormat(msg);
+                    Logger.ErrorFormat("{0}", msg);
                     return;
                 }
 
@@ -371,8 +375,8 @@ namespace Allabex.Smev.Sync.Service.Workers.Smev3Old
 
                     if (!Utils.InList(operationResult, AdapterOperationResult.Success, AdapterOperationResult.Fail))
                     {
-                        // msg here still holds the response text, not the attachment error.
-                        Logger.ErrorFormat(msg);
+                        // msg here still holds the response text, so the attachment result is logged instead.
+                        Logger.ErrorFormat("Не удалось получить вложения: {0}", operationResult);
                         return;
                     }
 
@@ -491,8 +495,16 @@ namespace Allabex.Smev.Sync.Service.Workers.Smev3Old
 
             var uri = new Uri(nastr.FtpAdr);
             // Connect and login each wait up to 60000 ms (60 seconds).
-            retval.Connect(60000, uri.Host, uri.Port);
-            retval.Login(60000, nastr.FtpLogin, nastr.FtpPassword);
+            try
+            {
+                retval.Connect(60000, uri.Host, uri.Port);
+                retval.Login(60000, nastr.FtpLogin, nastr.FtpPassword);
+            }
+            catch
+            {
+                retval.Dispose();
+                throw;
+            }
 
             return retval;
         }
