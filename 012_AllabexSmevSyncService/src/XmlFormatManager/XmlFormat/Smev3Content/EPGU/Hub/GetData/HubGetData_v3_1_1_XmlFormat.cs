@@ -291,7 +291,7 @@ namespace Allabex.Smev.Sync.Service.XmlFormatManager.XmlFormat.Smev3Content.EPGU
                     RelativeLabel = dataRow["RelativeLabel"].ToString(),
                     Cognation = new DataElementType
                     {
-                        Code = dataRow["CognatioCode"].ToString(),
+                        Code = dataRow["CognationCode"].ToString(),
                         Value = dataRow["CognationName"].ToString()
                     },
                     RelativeSurname = dataRow["RelativeSurname"].ToString(),
