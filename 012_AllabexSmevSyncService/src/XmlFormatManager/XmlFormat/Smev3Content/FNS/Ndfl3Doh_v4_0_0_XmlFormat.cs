@@ -26,7 +26,7 @@ namespace Allabex.Smev.Sync.Service.XmlFormatManager.XmlFormat.Smev3Content.FNS
         /// </summary>
         public static bool IsNdfl3Doh_v4_0_0(XmlElement element)
         {
-            return (element.LocalName == "NDFL3DOHRequest") && (element.NamespaceURI == "urn://x-artefacts-fns-ndfl3doh/root/210-18/4.0.0");
+            return (element.LocalName == "NDFL3DOHResponse") && (element.NamespaceURI == "urn://x-artefacts-fns-ndfl3doh/root/210-18/4.0.0");
         }
 
         /// <summary>
