@@ -100,7 +100,7 @@ namespace Allabex.Smev.Sync.Service.XmlFormatManager.XmlFormat.Smev3Content.MVD
             row["fm"] = response.Person?.LastName;
             row["ot"] = response.Person?.MiddleName;
             // BirthDate goes straight into a DateTime column; null leaves the cell DBNull.
-            row["birthdate"] = response.Person?.BirthDate;
+            row["birthdate"] = (object) response.Person?.BirthDate ?? DBNull.Value;
             row["sex"] = GetSex(response.Person?.Gender);
 
             // Passport rows point back to the same response via link_up rather than to a head row
@@ -141,7 +141,7 @@ namespace Allabex.Smev.Sync.Service.XmlFormatManager.XmlFormat.Smev3Content.MVD
             row["number"] = dossier.Passport?.Number;
             row["issuer_code"] = dossier.Passport?.IssuerCode;
             row["issuer_name"] = dossier.Passport?.IssuerName;
-            row["issue_date"] = dossier.Passport?.IssueDate;
+            row["issue_date"] = (object) dossier.Passport?.IssueDate ?? DBNull.Value;
 
             // Passport with neither item, or with no Passport at all, leaves valid_type and the
             // invalidity columns DBNull; no exception unlike the validity reply.
