@@ -63,12 +63,12 @@ namespace Allabex.Smev.Sync.Service.XmlFormatManager.XmlFormat.Soap
         public static bool IsSoap(XmlElement element)
         {
             // An element is a SOAP envelope only if its local name is Envelope and its namespace
-            // is one of the two URIs below; prefixes do not matter.
+            // is one of the URIs below; prefixes do not matter.
             if (element.LocalName != "Envelope") return false;
             // ReSharper disable once RedundantIfElseBlock
             var ns = element.NamespaceURI;
             // ReSharper disable StringLiteralTypo
-            if (ns == "http://schemas.xmlsoap.org/soap/envelope/" || ns == "http://www.w3.org/2001/06/soap-envelope")
+            if (ns == "http://schemas.xmlsoap.org/soap/envelope/" || ns == "http://www.w3.org/2001/06/soap-envelope" || ns == "http://www.w3.org/2003/05/soap-envelope")
                 return true;
             else
                 return false;
