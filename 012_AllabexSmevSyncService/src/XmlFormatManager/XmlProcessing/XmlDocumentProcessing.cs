@@ -102,10 +102,11 @@ namespace Allabex.Smev.Sync.Service.XmlFormatManager.XmlProcessing
                     // Если нет финального формата для обработки, 
                     // то обрабатывать дочернии элементы
                     case XmlProcessingResult.ProcessingChildElements:
-                        // The result of the nested walk is dropped, so a Successful or Fail deep
-                        // in the tree does not stop the loop at this level. The loop goes on to
-                        // the next sibling.
-                        Processing(documentProcessing, format, format.ChildElements);
+                        // A Successful or Fail deep in the tree stops the loop at this level;
+                        // otherwise the loop goes on to the next sibling.
+                        var childResult = Processing(documentProcessing, format, format.ChildElements);
+                        if (childResult == XmlProcessingResult.Successful || childResult == XmlProcessingResult.Fail)
+                            return childResult;
                         break;
                 }
 
