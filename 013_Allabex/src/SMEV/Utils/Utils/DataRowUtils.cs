@@ -31,7 +31,7 @@ namespace Allabex.Smev.Utils.Utils
 		public static void Trims (this DataRow row)
         {
 			foreach (DataColumn column in row.Table.Columns) {
-				if (column.DataType == typeof(string)) {
+				if (column.DataType == typeof(string) && !row.IsNull(column)) {
 					row[column] = row[column].ToString().Trim();
 				}
 			}
