@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 
 namespace Allabex.Smev.Utils.Utils
@@ -98,11 +99,11 @@ namespace Allabex.Smev.Utils.Utils
         {
             string filter = "";
 
-            // For DateTime columns the filter compares the column with the current year as a plain
-            // number, for example "col <= 2024" style text built from DateTime.Today.Year.
+            // For DateTime columns the filter keeps dates up to the end of the current year, built
+            // as a date literal for the start of the next year from DateTime.Today.Year.
             if (table.Columns.Contains(columnName) && table.Columns[columnName].DataType.Equals(typeof(DateTime)))
             {
-                filter = String.Format("{0} <= {1}", columnName, DateTime.Today.Year);
+                filter = String.Format("{0} < #{1}#", columnName, new DateTime(DateTime.Today.Year + 1, 1, 1).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture));
             }
             return FindRowByMax(table, columnName, filter);
         }
