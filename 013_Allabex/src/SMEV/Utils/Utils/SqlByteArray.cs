@@ -35,14 +35,17 @@ namespace Allabex.Smev.Utils.Utils
         }
 
         /// <summary>
-        /// The first two characters are dropped as a prefix, for example "0x". The rest is decoded
-        /// pairwise, a trailing odd digit is ignored, and 0xFF is put at the front of the result.
+        /// A leading "0x" prefix is dropped if present. The rest is decoded
+        /// pairwise, and a trailing odd digit is ignored.
         /// </summary>
         public static byte[] SqlImgToByteArray(string sqlImgStr)
         {
             var reader = new StringReader(sqlImgStr);
-            reader.Read();
-            reader.Read();
+            if (sqlImgStr.StartsWith("0x", StringComparison.OrdinalIgnoreCase))
+            {
+                reader.Read();
+                reader.Read();
+            }
             string str = reader.ReadToEnd();
             var tetrad = new byte[str.Length / 2];
             for (int i = 0; i < tetrad.Length; i++)
@@ -53,7 +56,7 @@ namespace Allabex.Smev.Utils.Utils
                 tetrad[i] |= (byte)(CalcTetrad(str[(i << 1) + 1]) & 0x0F);
             }
             var tetradList = new List<byte>(tetrad);
-            tetradList.Insert(0, 0xFF);
+
             return tetradList.ToArray();
         }
 
