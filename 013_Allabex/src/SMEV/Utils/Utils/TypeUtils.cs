@@ -14,7 +14,8 @@ namespace Allabex.Smev.Utils.Utils
 
         public static T GetDefaultValue<T> ()
         {
-		    return (T) GetDefaultValue (typeof(T));
+		    var value = GetDefaultValue (typeof(T));
+		    return value is T ? (T) value : default(T);
 	    }
 
 	    public static object GetDefaultValue (Type type)
@@ -52,7 +53,7 @@ namespace Allabex.Smev.Utils.Utils
 
 	    public static string ToSqlValue (this object o)
         {
-		    return ToSqlValue (o, o.GetType ());
+		    return o == null ? "null" : ToSqlValue (o, o.GetType ());
 	    }
 
 	    public static string ToSqlValue (this object o, Type type)
