@@ -76,7 +76,9 @@ namespace Allabex.SMU.Utils.Utils
                 var restriction in
                     from restriction in schemaXDocument.Descendants(restrictionName)
                     let baseAttr = restriction.Attribute("base")
-                    where baseAttr != null && baseAttr.Value == "xs:decimal"
+                    let colon = baseAttr == null ? -1 : baseAttr.Value.IndexOf(':')
+                    where colon > 0 && baseAttr.Value.Substring(colon + 1) == "decimal"
+                        && restriction.GetNamespaceOfPrefix(baseAttr.Value.Substring(0, colon))?.NamespaceName == "http://www.w3.org/2001/XMLSchema"
                     select restriction)
             {
                 // For a restriction nested as element > complexType > sequence > element >

@@ -19,10 +19,10 @@ namespace Allabex.Smev.Utils.Utils
         {
             List<DecimalDescription> listDecimals = new List<DecimalDescription>();
             XName restrictionName = XName.Get("restriction", "http://www.w3.org/2001/XMLSchema");
-            // Only restrictions whose base attribute is literally "xs:decimal" match; a schema
-            // that binds the XML Schema namespace to another prefix is not found.
+            // Restrictions whose base attribute names the XML Schema decimal type match, whatever
+            // prefix the schema binds the XML Schema namespace to.
             IEnumerable<XElement> decimalTypes = from restrictionsEl in schemaXDocument.Descendants(restrictionName)
-                                                 where restrictionsEl.Attribute("base") != null && restrictionsEl.Attribute("base").Value == "xs:decimal"
+                                                 where IsXsdDecimalBase(restrictionsEl)
                                                  select restrictionsEl;
             foreach (XElement decimalRestriction in decimalTypes)
             {
@@ -36,6 +36,19 @@ namespace Allabex.Smev.Utils.Utils
                 listDecimals.Add(decimalDescription);
             }
             return listDecimals;
+        }
+
+        private static bool IsXsdDecimalBase(XElement restrictionEl)
+        {
+            XAttribute baseAttr = restrictionEl.Attribute("base");
+            if (baseAttr == null) return false;
+            string value = baseAttr.Value.Trim();
+            if (value == "xs:decimal") return true;
+            int colon = value.IndexOf(':');
+            string prefix = colon >= 0 ? value.Substring(0, colon) : "";
+            string localName = colon >= 0 ? value.Substring(colon + 1) : value;
+            XNamespace ns = prefix.Length > 0 ? restrictionEl.GetNamespaceOfPrefix(prefix) : restrictionEl.GetDefaultNamespace();
+            return localName == "decimal" && ns != null && ns.NamespaceName == "http://www.w3.org/2001/XMLSchema";
         }
 
         /// <summary>
