@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Xml;
 using System.Xml.Schema;
 
@@ -138,10 +139,14 @@ The name and trademarks of copyright holders may NOT be used in advertising or p
         private XmlReader m_xmlReader;
 
         /// <summary>
-        /// The counter is static, so it is shared by every instance and is never reset. After the
-        /// first schema warning or error in the process, every Validate call returns false.
+        /// The counter is static and shared by every instance; it counts calls to ValidationHandler.
         /// </summary>
         private static int m_errorsCount;
+
+        /// <summary>
+        /// Schema read warnings and errors of this instance. Any count makes Validate return false.
+        /// </summary>
+        private int m_schemaErrorsCount;
 
         private XmlReaderSettings m_settings;
 
@@ -179,7 +184,7 @@ The name and trademarks of copyright holders may NOT be used in advertising or p
 
             try
             {
-                if (m_errorsCount > 0) return false;
+                if (m_schemaErrorsCount > 0) return false;
                 // Validation errors found while reading throw XmlSchemaValidationException because
                 // no event handler is attached to the settings. That surfaces here as false.
                 while(m_xmlReader.Read()) { }
@@ -214,7 +219,12 @@ The name and trademarks of copyright holders may NOT be used in advertising or p
         /// </summary>
         public static void ValidationHandler(object sender, ValidationEventArgs args)
         {
-            m_errorsCount++;
+            Interlocked.Increment(ref m_errorsCount);
+        }
+
+        private void OnSchemaReadProblem(object sender, ValidationEventArgs args)
+        {
+            m_schemaErrorsCount++;
         }
 
         private void InitializeSettings(params string[] schemas)
@@ -223,8 +233,6 @@ The name and trademarks of copyright holders may NOT be used in advertising or p
                              {
                                  ValidationType = ValidationType.Schema,
                                  ValidationFlags =
-                                     XmlSchemaValidationFlags.ProcessInlineSchema |
-                                     XmlSchemaValidationFlags.ProcessSchemaLocation |
                                      XmlSchemaValidationFlags.ReportValidationWarnings
                              };
 
@@ -291,7 +299,7 @@ The name and trademarks of copyright holders may NOT be used in advertising or p
                 var reader = new XmlNodeReader(schemaNode);
                 try
                 {
-                    Schemas.Add(XmlSchema.Read(reader, ValidationHandler));
+                    Schemas.Add(XmlSchema.Read(reader, OnSchemaReadProblem));
                 }
                 catch (Exception ex)
                 {
@@ -304,14 +312,14 @@ The name and trademarks of copyright holders may NOT be used in advertising or p
             }
         }
 
-        private static XmlSchema GetSchema(string schema)
+        private XmlSchema GetSchema(string schema)
         {
             XmlReader xmlReader = XmlReader.Create(new StringReader(schema));
             try
             {
-                // Schema read problems increase the shared error counter instead of throwing, so a
-                // faulty schema makes later validations fail.
-                return XmlSchema.Read(xmlReader, (o, args) => ValidationHandler(schema, args));
+                // Schema read problems increase this validator's error counter instead of throwing,
+                // so a faulty schema makes its later validations fail.
+                return XmlSchema.Read(xmlReader, (o, args) => OnSchemaReadProblem(schema, args));
             }
             catch (Exception ex)
             {
