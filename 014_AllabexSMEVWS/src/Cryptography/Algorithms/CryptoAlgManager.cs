@@ -91,12 +91,25 @@ namespace Allabex.SMEV.WS.Cryptography.Algorithms
             if (certificate == null)
                 throw new ArgumentNullException("certificate");
 
-            // The lookup uses the algorithm that signed the certificate, not the algorithm of the
-            // certificate's public key.
+            // The lookup uses the algorithm of the certificate's public key; the algorithm that
+            // signed the certificate is used only when the key algorithm is not a known GOST one.
+            SignAlgID keySignAlgID;
+            if (certificate.PublicKey.Oid != null && certificate.PublicKey.Oid.Value != null
+                && PublicKeySignAlgs.TryGetValue(certificate.PublicKey.Oid.Value, out keySignAlgID))
+                return GetSignAlgInfos().Single(algInfo => algInfo.SignAlgID == keySignAlgID);
+
             string signOID = certificate.SignatureAlgorithm.Value;
 
             return GetSignAlgInfo(signOID);
         }
+
+        private static readonly Dictionary<string, SignAlgID> PublicKeySignAlgs = new Dictionary<string, SignAlgID>
+        {
+            { "1.2.643.2.2.20",    SignAlgID.GOST_R_3410_94 },
+            { "1.2.643.2.2.19",    SignAlgID.GOST_R_3410_2001 },
+            { "1.2.643.7.1.1.1.1", SignAlgID.GOST_R_3410_2012_256 },
+            { "1.2.643.7.1.1.1.2", SignAlgID.GOST_R_3410_2012_512 },
+        };
 
         private static SignAlgInfo GetSignAlgInfo(string signOID)
         {
