@@ -93,9 +93,11 @@ public abstract class SoapClient<TClient, TSoapClientDeps, TSoapRequest, TSoapRe
     // endpoint
     public async Task<TSoapResponse> RequestAsync(TSoapRequest request, WebServiceDescription.OperationInfo operationInfo, CancellationToken ct)
     {
-        // This overload skips CheckRequest, so request.Encoding is not defaulted here;
+        // This overload skips CheckRequest, so a missing request.Encoding is defaulted to UTF-8 here;
         // GetSoapHeaders reads its WebName for non-MTOM requests.
         if (operationInfo is null) throw new ArgumentNullException(nameof(operationInfo));
+
+        request.Encoding ??= EncodingExtension.UTF8;
 
         var serviceLocation = GetServiceLocation(operationInfo);
 
@@ -213,7 +215,7 @@ public abstract class SoapClient<TClient, TSoapClientDeps, TSoapRequest, TSoapRe
             .Split(';').Select(param =>
             {
                 var pair = param.Split('=');
-                var result = new { Name = pair[0], Value = pair.Length > 1 ? pair[1] : pair[0] };
+                var result = new { Name = pair[0].Trim(), Value = pair.Length > 1 ? pair[1].Trim() : pair[0].Trim() };
                 return result;
             })
             .ToList();
