@@ -103,7 +103,7 @@ namespace Allabex.SMEV.WS.SOAP.Client
 
         /// <summary>
         /// Wraps the call in a Retry whose predicate accepts every exception, up to five times, and
-        /// reuses the same request message on each attempt.
+        /// sends a fresh copy of the request message on each attempt.
         /// </summary>
         async Task<HttpResponseMessage> SendRetryableAsync(HttpRequestMessage requestMessage, CancellationToken ct)
         {
@@ -114,7 +114,23 @@ namespace Allabex.SMEV.WS.SOAP.Client
 
             try
             {
-                var response = await retry.ExecuteAsync(async () => await Client.SendAsync(requestMessage, ct).ConfigureAwait(false)).ConfigureAwait(false);
+                var body = requestMessage.Content == null
+                    ? null
+                    : await requestMessage.Content.ReadAsByteArrayAsync(ct).ConfigureAwait(false);
+
+                var response = await retry.ExecuteAsync(async () =>
+                {
+                    var attempt = CloneRequest(requestMessage, body);
+                    try
+                    {
+                        return await Client.SendAsync(attempt, ct).ConfigureAwait(false);
+                    }
+                    catch
+                    {
+                        attempt.Dispose();
+                        throw;
+                    }
+                }).ConfigureAwait(false);
 
                 return response;
             }
@@ -127,6 +143,28 @@ namespace Allabex.SMEV.WS.SOAP.Client
                     WebServiceUri = requestMessage.RequestUri?.AbsoluteUri,
                 };
             }
+        }
+
+        private static HttpRequestMessage CloneRequest(HttpRequestMessage source, byte[] body)
+        {
+            var clone = new HttpRequestMessage(source.Method, source.RequestUri) { Version = source.Version };
+
+            foreach (var header in source.Headers)
+            {
+                clone.Headers.TryAddWithoutValidation(header.Key, header.Value);
+            }
+
+            if (body != null)
+            {
+                clone.Content = new ByteArrayContent(body);
+
+                foreach (var header in source.Content.Headers)
+                {
+                    clone.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                }
+            }
+
+            return clone;
         }
 
         protected override HttpClient CreateClient()
