@@ -70,7 +70,7 @@ public class SoapResponse
         // indistinguishable here.
         return Response == null || Response.Length == 0
             ? null
-            : Response.GetString();
+            : new StreamReader(new MemoryStream(Response), Encoding, detectEncodingFromByteOrderMarks: true).ReadToEnd();
     }
 
     /// <summary>
