@@ -54,7 +54,7 @@ public class
                 Client.Headers.Add(header.Key, header.Value);
             }
 
-            Client.Headers.Add(HttpRequestHeader.ContentType,
+            Client.Headers.Set(HttpRequestHeader.ContentType,
                 soapHeaders.ContentType.ToString());
 
             return await SendAsync(serviceLocation, soapEnvelope).ConfigureAwait(false);
