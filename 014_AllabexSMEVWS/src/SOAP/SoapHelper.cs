@@ -141,6 +141,7 @@ namespace Allabex.SMEV.WS.SOAP
                         return true;
                     }
                 case "http://www.w3.org/2001/06/soap-envelope":
+                case "http://www.w3.org/2003/05/soap-envelope":
                     {
                         soapVersion = SoapVersion.V_1_2;
                         return true;
@@ -164,6 +165,7 @@ namespace Allabex.SMEV.WS.SOAP
                         return SoapVersion.V_1_1;
                     }
                 case "http://www.w3.org/2001/06/soap-envelope":
+                case "http://www.w3.org/2003/05/soap-envelope":
                     {
                         return SoapVersion.V_1_2;
                     }

@@ -11,7 +11,7 @@ namespace Allabex.SMEV.XML.WS.SOAP.XML
     /// </summary>
     public class Soap_v1_2
     {
-        public const string NAMESPACE = "http://www.w3.org/2001/06/soap-envelope";
+        public const string NAMESPACE = "http://www.w3.org/2003/05/soap-envelope";
 
         public static XmlQualifiedName QualifiedName => new XmlQualifiedName("soap", NAMESPACE);
 
