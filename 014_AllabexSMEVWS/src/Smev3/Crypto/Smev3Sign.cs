@@ -20,7 +20,8 @@ namespace Allabex.SMEV.WS.Smev3.Crypto{
                 ? null
                 : (System.Security.Cryptography.AsymmetricAlgorithm)cert.GetRSAPrivateKey()
                 ?? (System.Security.Cryptography.AsymmetricAlgorithm)cert.GetECDsaPrivateKey() 
-                ?? (System.Security.Cryptography.AsymmetricAlgorithm)cert.GetDSAPrivateKey();
+                ?? (System.Security.Cryptography.AsymmetricAlgorithm)cert.GetDSAPrivateKey()
+                ?? cert.PrivateKey;
 
         public static XmlElement ComputeSmev3Signature(XmlDocument document, X509Certificate2 certificate, bool useSmevTransform, params string[] references){
             if (document == null) throw new ArgumentNullException("document");
