@@ -107,7 +107,7 @@ namespace Allabex.SMEV.WS.WSDL
                             // prefix. One operation therefore yields one entry per matching port
                             // across all services. For example, a binding with 3 operations
                             // exposed through a SOAP 1.1 port and a SOAP 1.2 port gives 6 entries.
-                            if (port.BindingName.Equals(binding.Name, StringComparison.OrdinalIgnoreCase))
+                            if (port.Address != null && port.BindingName.Equals(binding.Name, StringComparison.OrdinalIgnoreCase))
                             {
                                 OperationInfo operationInfo = new OperationInfo
                                 {
@@ -325,10 +325,10 @@ namespace Allabex.SMEV.WS.WSDL
 
         private static Port ToPort(tPort tPort)
         {
-            // First() throws InvalidOperationException when a port carries no SOAP 1.1 or SOAP 1.2
-            // address extension, so such a WSDL fails in the constructor; when a port declares
-            // both, only the one that comes first in document order is kept.
-            var address = GetAddress(tPort).First();
+            // FirstOrDefault() gives null when a port carries no SOAP 1.1 or SOAP 1.2 address
+            // extension, and such ports are skipped when operations are listed; when a port
+            // declares both, only the one that comes first in document order is kept.
+            var address = GetAddress(tPort).FirstOrDefault();
 
             var port = new Port
             {
