@@ -85,13 +85,13 @@ public static class EnumExtensions
             if (xmlEnumAttribute == null)
             {
                 var name = Enum.GetName(enumType, rawValue);
-                // Members that share a value make Add throw on the duplicate key.
-                result.Add(enumValue, name);
+                // Members that share a value keep the first one in field order.
+                result.TryAdd(enumValue, name);
             }
             else
             {
-                var name = xmlEnumAttribute.Name;
-                result.Add(enumValue, name);
+                var name = xmlEnumAttribute.Name ?? field.Name;
+                result.TryAdd(enumValue, name);
             }
         }
 
