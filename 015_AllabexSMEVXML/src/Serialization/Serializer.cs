@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using System.Xml;
 using System.Xml.Serialization;
 using Allabex.SMEV.Utils;
@@ -7,11 +8,12 @@ using Allabex.SMEV.XML.XML;
 namespace Allabex.SMEV.XML.Serialization;
 
 /// <summary>
-/// Converts objects to and from XML via XmlSerializer. A new serializer is built on every call, so
-/// extra types and schemas apply per call.
+/// Converts objects to and from XML via XmlSerializer. Serializers are reused per type and extra-type
+/// set; extra types and schemas apply per call.
 /// </summary>
 public static class Serializer
 {
+    private static readonly ConcurrentDictionary<string, XmlSerializer> SerializerCache = new();
     /// <summary>
     /// Uses the object's own namespace prefixes, so the root element carries the prefixes it
     /// declares.
@@ -69,7 +71,7 @@ public static class Serializer
         xmlSerializer.Serialize(writer, obj, namespaces);
         writer.Flush();
         // Decoding with the same encoding used to write keeps the bytes and the string in step.
-        var result = encoding.GetString(memoryStream.ToArray());
+        var result = encoding.GetString(memoryStream.ToArray()).TrimStart('\uFEFF');
         return result;
     }
 
@@ -79,7 +81,8 @@ public static class Serializer
         var types = extraTypes == null 
             ? Type.EmptyTypes 
             : extraTypes.ToArray();
-        var xmlSerializer = new XmlSerializer(type, types);
+        var key = string.Join("|", new[] {type}.Concat(types).Select(t => t.AssemblyQualifiedName));
+        var xmlSerializer = SerializerCache.GetOrAdd(key, _ => new XmlSerializer(type, types));
         return xmlSerializer;
     }
     
@@ -99,7 +102,7 @@ public static class Serializer
     public static object DeserializeFromXmlElement(this XmlElement element, Type type, Type[]? extraTypes, 
         string[]? xsds)
     {
-        var serializer = new XmlSerializer(type, extraTypes);
+        var serializer = GetXmlSerializer(type, extraTypes);
         var result = DeserializeFromXmlElement(serializer, element, xsds);
         return result;
     }
@@ -121,9 +124,9 @@ public static class Serializer
             // The schema names are passed to XmlHelper.GetEmbeddedXmlSchemaSet as given.
             var schemaSet = XmlHelper.GetEmbeddedXmlSchemaSet(xsds);
             settings.Schemas = schemaSet;
+            // Only the given schemas are used: the input can neither name nor carry its own.
             settings.ValidationType = ValidationType.Schema;
-            settings.ValidationFlags = System.Xml.Schema.XmlSchemaValidationFlags.ProcessInlineSchema
-                                       | System.Xml.Schema.XmlSchemaValidationFlags.ProcessSchemaLocation;
+            settings.ValidationFlags = System.Xml.Schema.XmlSchemaValidationFlags.None;
         }
          
         using var nodeReader = new XmlNodeReader(element);
