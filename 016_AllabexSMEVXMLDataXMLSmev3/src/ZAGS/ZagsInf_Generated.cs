@@ -542,15 +542,14 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ZAGS
                 {
                     // Blank text gives null. Any other text must match yyyy-MM-dd exactly, or
                     // ParseExact throws FormatException; for example, "2020-03-05" parses, while
-                    // "05.03.2020" and "2020-3-5" throw. The null provider means the current
-                    // culture is used.
-                    return !string.IsNullOrWhiteSpace(ДатаДок) ? (System.Nullable<System.DateTime>)System.DateTime.ParseExact(ДатаДок, "yyyy-MM-dd", null) : default(System.Nullable<System.DateTime>);
+                    // "05.03.2020" and "2020-3-5" throw. The invariant culture is used.
+                    return !string.IsNullOrWhiteSpace(ДатаДок) ? (System.Nullable<System.DateTime>)System.DateTime.ParseExact(ДатаДок, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) : default(System.Nullable<System.DateTime>);
                 }
                 set
                 {
                     // The time of day is dropped, so 2020-03-05 14:30 is stored as "2020-03-05"
                     // and reads back at midnight. Assigning null clears ДатаДок.
-                    ДатаДок = value.HasValue ? value.GetValueOrDefault().ToString("yyyy-MM-dd") : null;
+                    ДатаДок = value.HasValue ? value.GetValueOrDefault().ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) : null;
                 }
             }
             /// <summary>

@@ -241,7 +241,7 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ALLABEX.StoveHeating
                 {
                     // A null date yields an empty string rather than null, so the attribute is
                     // written as IssueDate="" instead of being left out.
-                    return IssueDate.HasValue ? IssueDate.Value.ToString("yyyy-MM-dd") : string.Empty;
+                    return IssueDate.HasValue ? IssueDate.Value.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) : string.Empty;
                 }
                 set
                 {
