@@ -210,7 +210,7 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.FNS.INN.v4_0_1
         }
         
         /// <remarks/>
-        [System.Xml.Serialization.XmlAttributeAttribute()]
+        [System.Xml.Serialization.XmlAttributeAttribute("ОГРН")]
         public string OGRNCompany {
             get;
             set;
