@@ -193,7 +193,7 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.MVD.GISMU.commons
 
             private static string DateFormat(DateTime? value)
             {
-                return value != null ? value.Value.ToString(DATE_FORMAT) : null;
+                return value != null ? value.Value.ToString(DATE_FORMAT, System.Globalization.CultureInfo.InvariantCulture) : null;
             }
         }
 
