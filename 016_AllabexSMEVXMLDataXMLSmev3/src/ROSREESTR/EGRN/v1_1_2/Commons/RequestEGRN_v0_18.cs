@@ -715,7 +715,7 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons
             public bool? Signature { get; set; }
 
             [XmlIgnore]
-            public bool SignatureSpecified => Signature.HasValue && Signature.Value;
+            public bool SignatureSpecified => Signature.HasValue;
 
             #endregion
         }
