@@ -551,7 +551,7 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons
 		/// <summary>
 		/// Строка с датой в формате ДД.ММ.ГГГГ (атрибут типа file)
 		/// </summary>
-		[XmlElement("fileCreationDate")]
+		[XmlElement("fileCreationDate", DataType = "date")]
 		public DateTime? FileCreationDate { get; set; }
 
 		/// <summary>
@@ -785,6 +785,7 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons
 		/// <summary>
 		/// Список id плательщиков. Используется, если платежные реквизиты актуальны для нескольких плательщиков.
 		/// </summary>
+		[XmlArray("idPayers")]
 		[XmlArrayItem("idPayer", IsNullable = false)]
 		public List<string> IDPayers { get; set; }
 
