@@ -964,6 +964,9 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons
 
         [System.Xml.Serialization.XmlIgnore]
         public bool AuthorCreateDateSpecified => CreateDate != null;
+
+        [System.Xml.Serialization.XmlIgnore]
+        public bool CreateDateSpecified => CreateDate != null;
         /// <remarks/>
         [System.Xml.Serialization.XmlElementAttribute("authorPerson", typeof(TAuthorPerson))]
 		[System.Xml.Serialization.XmlElementAttribute("systemName", typeof(string))]
