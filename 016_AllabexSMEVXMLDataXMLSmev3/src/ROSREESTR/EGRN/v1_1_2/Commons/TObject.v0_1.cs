@@ -341,11 +341,10 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons
             [System.Xml.Serialization.XmlElementAttribute("propertyNote", typeof(TObject_v0_1.TProp))]
             public TObject_v0_1.TProp PropertyNote { get; set; }
 
-            [DefaultValue(true)]
             [System.Xml.Serialization.XmlElementAttribute("mark", DataType = "boolean")]
             public bool? Mark { get; set; }
             [XmlIgnore]
-            public bool MarkSpecified => Mark.HasValue && Mark.Value;
+            public bool MarkSpecified => Mark.HasValue;
 
             [System.Xml.Serialization.XmlElementAttribute("oldCadastralNumber")]
             public string OldCadastralNumber { get; set; }
