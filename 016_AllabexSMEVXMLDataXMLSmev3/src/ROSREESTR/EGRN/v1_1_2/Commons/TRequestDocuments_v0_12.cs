@@ -30,7 +30,7 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_1_2.Commons
             public bool RequestTypeSpecified => !string.IsNullOrWhiteSpace(RequestType);
 
             [XmlElement("requestType")]
-            public string RequestType { get; private set; } = "sendDocuments";
+            public string RequestType { get; set; } = "sendDocuments";
         }
 
         [XmlType(Namespace = NAMESPACE)]
