@@ -574,7 +574,7 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_2_2
 			public bool? Signature { get; set; }
 
 			[XmlIgnore()]
-			public bool SignatureSpecified => Signature.HasValue && Signature.Value;
+			public bool SignatureSpecified => Signature.HasValue;
 		}
 
 		[Serializable()]
@@ -763,16 +763,16 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_2_2
 		[GeneratedCode("System.Xml", "4.8.4084.0")]
 		public enum DRequestEGRNReceivingMethod
 		{
-			[XmlElement("regRightAuthority")]
+			[XmlEnum("regRightAuthority")]
 			RegRightAuthority,
 
-			[XmlElement("mfc")]
+			[XmlEnum("mfc")]
 			Mfc,
 
-			[XmlElement("postalDelivery")]
+			[XmlEnum("postalDelivery")]
 			PostalDelivery,
 
-			[XmlElement("electronically")]
+			[XmlEnum("electronically")]
 			Electronically,
 		}
 
@@ -782,19 +782,19 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.EGRN.v1_2_2
 		[GeneratedCode("System.Xml", "4.8.4084.0")]
 		public enum DRequestEGRNRecieveResultType
 		{
-			[XmlElement("regRightAuthority")]
+			[XmlEnum("regRightAuthority")]
 			RegRightAuthority,
 
-			[XmlElement("mfc")]
+			[XmlEnum("mfc")]
 			Mfc,
 
-			[XmlElement("postMail")]
+			[XmlEnum("postMail")]
 			PostMail,
 
-			[XmlElement("webService")]
+			[XmlEnum("webService")]
 			WebService,
 
-			[XmlElement("eMail")]
+			[XmlEnum("eMail")]
 			EMail,
 		}
 
