@@ -17,7 +17,7 @@ public class TRequestDocuments_v026
         public List<TStatementRef>? StatementRef { get; set; }
 
         [System.Xml.Serialization.XmlElementAttribute("requestType")]
-        public string? RequestType { get; private set; } = "sendDocuments";
+        public string? RequestType { get; set; } = "sendDocuments";
 
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         public bool RequestTypeSpecified => !string.IsNullOrWhiteSpace(RequestType);
