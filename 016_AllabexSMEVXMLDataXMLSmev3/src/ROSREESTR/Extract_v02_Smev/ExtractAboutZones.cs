@@ -42,7 +42,7 @@ namespace Allabex.SMEV.XML.Data.XML.Smev3.ROSREESTR.Extract_v02_Smev
             public string SurveyProjectNum { get; set; }
 
             /// <remarks/>
-            [System.Xml.Serialization.XmlElementAttribute()]
+            [System.Xml.Serialization.XmlElementAttribute("type_boundary")]
             public TDictV02.Dict TypeBoundary { get; set; }
 
             /// <remarks/>
