@@ -48,7 +48,7 @@ namespace Allabex.SMU.DomainObjects
 			}
 			set
 			{
-				m_value = NormalizeElementType(value);
+				m_value = value.Trim();
 			}
 		}
 
@@ -91,8 +91,8 @@ namespace Allabex.SMU.DomainObjects
 		}
 
 		/// <summary>
-		/// Removes dots and surrounding spaces and turns "дом" into "д"; both properties pass their
-		/// values through it, so dots in values are removed too.
+		/// Removes dots and surrounding spaces and turns "дом" into "д"; only type text passes
+		/// through it, so values keep their dots.
 		/// </summary>
 		private static string NormalizeElementType(string type)
 		{
