@@ -159,9 +159,9 @@ namespace Allabex.SMU.DomainObjects
 			//Область и тип области
 			if (elements.Length >= 3 && !string.IsNullOrWhiteSpace(elements[2]))
 			{
-				// The region item keeps its leading space when commas are followed by spaces, so
-				// elemParts[0] is then empty and the name lookup fails.
-				var elemParts = elements[2].Split(' ');
+				// The region item is trimmed first, since commas are usually followed by spaces and
+				// elemParts[0] would otherwise be empty.
+				var elemParts = elements[2].Trim().Split(' ');
 				if (elemParts.Length >= 1)
 				{
 					Region = elemParts[0];
