@@ -96,7 +96,7 @@ end if;
 			var value = row[column];
 			// A row whose link is zero or negative gets a fresh server-generated row_id instead of
 			// its own value.
-			if (column.ColumnName.Equals("row_id", StringComparison.OrdinalIgnoreCase) && row["link"].To<int>() <= 0)
+			if (column.ColumnName.Equals("row_id", StringComparison.OrdinalIgnoreCase) && row.Table.Columns.Contains("link") && row["link"].To<int>() <= 0)
 			{
 				return "dbo.sys_guid()";
 			}
