@@ -212,8 +212,12 @@ namespace Allabex.SMU.DomainObjects.Data
 				if (value is bool)
 				{
 					var b = (bool)value;
-					// Booleans become 1 and 0 here; the date branch calls the dialect's own
-					// format.
+					// Booleans become 1 and 0 here, or true and false for PostgreSQL; the date
+					// branch calls the dialect's own format.
+					if (this is PgSQLScriptGen)
+					{
+						return b ? "true" : "false";
+					}
 					return b ? "1" : "0";
 				}
 				if (value.IsNonInteger())
