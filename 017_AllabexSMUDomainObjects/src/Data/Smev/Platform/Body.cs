@@ -40,12 +40,13 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform
 			if (xmlDocument.DocumentElement != null)
 			{
 				WsuId = bodyElem.GetAttribute("Id", Namespaces.WsuNameSpace);
-				// The check counts children of the envelope root, yet the method name is read from
-				// the Body's first child node, so that first node may be whitespace or a comment.
-				if (xmlDocument.DocumentElement.ChildNodes.Count > 0)
+				// The method name is read from the Body's first child element; whitespace and
+				// comments before it are skipped.
+				var firstElem = bodyElem.SelectSingleNode("*");
+				if (firstElem != null)
 				{
-					MethodName = bodyElem.ChildNodes[0].LocalName;
-					Namespace = bodyElem.ChildNodes[0].NamespaceURI;
+					MethodName = firstElem.LocalName;
+					Namespace = firstElem.NamespaceURI;
 				}
                 // Message and MessageData are each optional; only the parts present in the
                 // document are read.
