@@ -17,8 +17,8 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform
 		}
 
 		/// <summary>
-		/// Each child of AppData is kept as its inner XML, so the child's own tag is not kept; a
-		/// non-element child throws in the cast.
+		/// Each child of AppData is kept as its inner XML, so the child's own tag is not kept;
+		/// non-element children are skipped.
 		/// </summary>
 		public SmevAppData(XmlDocument xmlDocument, string smevVersion)
 		{
@@ -27,8 +27,11 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform
 			if (appDataElement != null)
 			{
 				Data = new List<string>();
-				foreach (XmlElement child in appDataElement.ChildNodes)
+				foreach (XmlNode node in appDataElement.ChildNodes)
 				{
+					var child = node as XmlElement;
+					if (child == null)
+						continue;
 					Data.Add(child.InnerXml);
 				}
 			}
