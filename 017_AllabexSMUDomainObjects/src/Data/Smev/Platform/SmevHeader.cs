@@ -20,11 +20,12 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform
 		}
 
 		/// <summary>
-		/// The Header is searched from the document root, and SmevVersion is not assigned here, so
-		/// GetXml uses whatever the base holds.
+		/// The Header is searched from the document root, and SmevVersion is taken from the argument,
+		/// so GetXml writes in the same namespace.
 		/// </summary>
 		public SmevHeader(XmlDocument xmlDocument, string smevVersion)
 		{
+			SmevVersion = smevVersion;
 			var headerElement = xmlDocument.DocumentElement.GetElementByTagName("Header", Namespaces.SmevNameSpace(smevVersion));
 			if (headerElement != null)
 			{
