@@ -19,6 +19,7 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform
         /// </summary>
         public SmevService(XmlElement xmlElement, string smevVerson)
         {
+            SmevVersion = smevVerson;
             XmlNodeList nodeMnemonic = xmlElement.GetElementsByTagName("Mnemonic", Namespaces.SmevNameSpace(smevVerson));
             if (nodeMnemonic.Count > 0)
             {
@@ -40,8 +41,8 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform
             // is written.
             if (!String.IsNullOrEmpty(Mnemonic) && !String.IsNullOrEmpty(Version))
             {
-                // Writing uses SmevVersion from the base and not the smevVerson argument, so the
-                // namespace depends on whatever that property holds.
+                // Writing uses SmevVersion, which a parsed service takes from the smevVerson
+                // argument.
                 XmlUtils.AddChildElement(xml.DocumentElement,
                                                 String.Empty,
                                                 "Mnemonic",
