@@ -28,7 +28,7 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3
 
             // Throws when OriginalMessageId is absent or not a GUID, since the first match is read
             // unchecked.
-            XmlNodeList originalMessageIdElement = xmlDocument.GetElementsByTagName("OriginalMessageId", Namespaces.Smev3NameSpace(version));
+            XmlNodeList originalMessageIdElement = xmlDocument.GetElementsByTagName("OriginalMessageId", Namespaces.Smev3BasicNameSpace(version));
             OriginalMessageId = new Guid(originalMessageIdElement[0].InnerText);
 
             // An unknown or missing category is not an error: TryParse leaves StatusCategory at
