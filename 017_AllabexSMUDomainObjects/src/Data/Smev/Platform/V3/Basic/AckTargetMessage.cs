@@ -27,7 +27,8 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3.Basic
         /// <param name="messageId">	Идентификатор сообщения. </param>
         public AckTargetMessage(string messageId)
         {
-            // This constructor sets only MessageId, so Accepted keeps the bool default.
+            // A new acknowledgement made with this constructor is accepted by default.
+            Accepted = true;
             MessageId = messageId;
         }
 
