@@ -35,9 +35,9 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3.Basic
                 // GetAttribute returns an empty string, not null, when Id is missing.
                 Id = xmlElement.GetAttribute("Id");
                 Data = new List<string>();
-                // Each child is kept as raw outer XML so arbitrary payload markup survives
-                // unchanged. The cast assumes every child node is an element.
-                foreach (XmlElement element in xmlElement.ChildNodes)
+                // Each child element is kept as raw outer XML so arbitrary payload markup survives
+                // unchanged; comments and text between them are skipped.
+                foreach (XmlElement element in xmlElement.ChildNodes.OfType<XmlElement>())
                     Data.Add(element.OuterXml);
             }
         }
@@ -81,21 +81,21 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3.Basic
         /// <returns>	Результат выполнения операции. </returns>
         public override AdapterOperationResult GetResponse(out string response)
         {
-            // Data must not be null here. More than one payload is reported as an error, because a
+            // A null Data list is treated as empty. More than one payload is reported as an error, because a
             // single response is expected.
-            if (Data.Count > 1)
+            if (Data != null && Data.Count > 1)
             {
                 response = "Несколько ответов";
                 return AdapterOperationResult.Error;
             }
             // Exactly one payload is returned as the response in its raw XML form.
-            if (Data.Count == 1)
+            if (Data != null && Data.Count == 1)
             {
                 response = Data.First();
                 return AdapterOperationResult.Result;
             }
 
-            // An empty list means no payload yet, so the result is Accepted with an empty
+            // An empty or null list means no payload yet, so the result is Accepted with an empty
             // response.
             response = string.Empty;
             return AdapterOperationResult.Accepted;
