@@ -85,7 +85,7 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3.Basic
 
             if (NamespaceUri != null)
             {
-                XmlUtils.AddChildElement(xmlDocument.DocumentElement, string.Empty, "NamespaceUri", Namespaces.Smev3BasicNameSpace(Version), NamespaceUri.ToString());
+                XmlUtils.AddChildElement(xmlDocument.DocumentElement, string.Empty, "NamespaceUri", Namespaces.Smev3BasicNameSpace(Version), NamespaceUri.OriginalString);
             }
 
             if (RootElementLocalName != null)
