@@ -84,8 +84,8 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3.Basic
             // written.
             if (!string.IsNullOrEmpty(signature))
             {
-                // The element is appended under the document root, not under parentElement.
-                XmlUtils.AddChildElement(xmlDocument.DocumentElement, string.Empty, TagName, Namespaces.Smev3NameSpace(Version)).InnerXml = signature;
+                // The element is appended under parentElement.
+                XmlUtils.AddChildElement(parentElement, string.Empty, TagName, Namespaces.Smev3NameSpace(Version)).InnerXml = signature;
             }
         }
     }
