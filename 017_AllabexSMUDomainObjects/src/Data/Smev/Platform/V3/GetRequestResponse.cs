@@ -24,8 +24,8 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3
 
         public GetRequestResponse(XmlDocument xmlDocument, string version)
         {
-            // Version is not assigned in this constructor, so GetXml on a parsed instance uses a
-            // null Version.
+            // Version is kept so that GetXml on a parsed instance uses the same namespace.
+            Version = version;
             if (XmlUtils.GetElementByTagName(xmlDocument, "RequestMessage", Namespaces.Smev3NameSpace(version)) == null)
             {
                 QueueEmpty = true;
