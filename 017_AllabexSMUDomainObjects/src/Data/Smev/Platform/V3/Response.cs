@@ -65,6 +65,9 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3
 
 			if (xmlDocument.DocumentElement != null)
 			{
+				if (!string.IsNullOrEmpty(Id))
+					xmlDocument.DocumentElement.SetAttribute("Id", Id);
+
 				// An empty GUID is treated as absent and written as no element at all.
 				if (!OriginalMessageId.IsNullOrDBNullOrEmpty())
 					xmlDocument.DocumentElement.AddChildElement(string.Empty, "OriginalMessageId", Namespaces.Smev3NameSpace(Version), OriginalMessageId.ToString());
