@@ -30,6 +30,7 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3
         /// <param name="version">	Версия. </param>
         public SendRequestRequest(XmlDocument xmlDocument, string version)
         {
+            Version = version;
             // Each optional part is built only when its element is present in the document, so an
             // absent part stays null and is later left out of GetXml.
             if (XmlUtils.GetElementByTagName(xmlDocument, "SenderProvidedRequestData", Namespaces.Smev3NameSpace(version)) != null)
