@@ -36,15 +36,15 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3
 			// argument look in the same namespace.
 			MessageID = new Guid(xmlDocument.GetElementValue<string>("MessageID", Namespaces.Smev3NameSpace(Version)));
 
-			if (xmlDocument.GetElementByTagName("MessagePrimaryContent", Namespaces.Smev3NameSpace(version)) != null)
+			if (xmlDocument.GetElementByTagName("MessagePrimaryContent", Namespaces.Smev3BasicNameSpace(version)) != null)
 				MessagePrimaryContent = new MessagePrimaryContent(xmlDocument, version);
 
 			var sigele = xmlDocument.GetElementByTagName("PersonalSignature", Namespaces.Smev3NameSpace(version));
 			if (sigele != null) PersonalSignature = new Signature(sigele, version);
 
 
-			// Attachment lists are looked up in the basic namespace, while the other parts use the
-			// main one.
+			// Attachment lists are looked up in the basic namespace, like the primary content, while
+			// the other parts use the main one.
 			if (xmlDocument.GetElementByTagName("AttachmentHeaderList", Namespaces.Smev3BasicNameSpace(version)) != null)
 				AttachmentHeaderList = new AttachmentHeaderList(xmlDocument, version);
 
