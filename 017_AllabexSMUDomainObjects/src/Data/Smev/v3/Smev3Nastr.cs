@@ -48,7 +48,7 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.v3
                     nastr.FtpPassword = client.GetValue("NASTR_SMEV", "NASTR_SMEV3_TEST_FTP_PASSWORD", SettingsUser.COMMON_TO_ALL);
                     break;
 
-                case Smev3Mode.Prod:
+                case Smev3Mode.ProdEnv:
                 case Smev3Mode.ProdEnvTestMsg:
                 // FtsSvod has no settings of its own and uses the production addresses and FTP
                 // credentials.
