@@ -201,13 +201,7 @@ namespace Allabex.SMU.DomainObjects.Utils
             var table = srcTable.Copy();
             table.TableName = "XmlData";
 
-            foreach (var header in columnHeader)
-            {
-                if (!table.Columns.Contains(header.Code))
-                {
-                    table.Columns.Remove(header.Code);
-                }
-            }
+            // Every column is kept, group fields included; a header without a column is no error.
 
             return table;
         }
