@@ -108,14 +108,19 @@ namespace Allabex.SMU.DomainObjects.Utils
                 // exception's response and returned as the result.
                 if (webException.Response != null)
                 {
-                    var faultStream = webException.Response.GetResponseStream();
-
-                    if (faultStream != null)
+                    using (var faultResponse = webException.Response)
                     {
-                        var reader = new StreamReader(faultStream);
-                        var faultBody = reader.ReadToEnd();
+                        var faultStream = faultResponse.GetResponseStream();
 
-                        return faultBody;
+                        if (faultStream != null)
+                        {
+                            using (var reader = new StreamReader(faultStream))
+                            {
+                                var faultBody = reader.ReadToEnd();
+
+                                return faultBody;
+                            }
+                        }
                     }
                 }
 
