@@ -75,6 +75,9 @@ namespace Allabex.SMU.DomainObjects.Utils
         {
             var signatures = xmlDocument.GetElementsByTagName("Signature", "http://www.w3.org/2000/09/xmldsig#");
 
+            if (signatures.Count == 0)
+                return false;
+
             for (int i = 0; i < signatures.Count; i++)
             {
                 var signedXml = new SignedXml(xmlDocument);    // очень важно документ тоже передать!
