@@ -41,7 +41,7 @@ namespace Allabex.SMU.DomainObjects.WS
 
             // Logged between the request and the response, so the error appears in that order in
             // the log file.
-            if (string.IsNullOrEmpty(requestInfo.RequestString) && requestInfo.Exception != null)
+            if (string.IsNullOrEmpty(requestInfo.ResponseString) && requestInfo.Exception != null)
             {
                 log.Error("Ошибка при отправке запроса", requestInfo.Exception);
             }
