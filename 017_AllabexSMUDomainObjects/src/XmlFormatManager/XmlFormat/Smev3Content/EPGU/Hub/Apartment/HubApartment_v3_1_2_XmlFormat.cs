@@ -246,6 +246,8 @@ namespace Allabex.SMU.DomainObjects.XmlFormatManager.XmlFormat.Smev3Content.EPGU
 			// exceptions from the data layer.
 			ApartmentImportData(connectionSettings, apartmentData, linkInReq);
 
+			SendChangeOrderInfo(connectionSettings, linkInReq, formData);
+
 			return XmlProcessingResult.Successful;
 		}
 
