@@ -59,6 +59,7 @@ namespace Allabex.SMU.DomainObjects.XmlFormatManager.XmlFormat.Smev3Content.EPGU
                         dbLinkInReqParameter,
                         dbOrderIdParameter,
                         dbReasonParameter,
+                        dbResultParameter,
                     });
                 dbResult = (int) dbResultParameter.Value;
                 if (dbResult == 0) return true;
@@ -94,6 +95,7 @@ namespace Allabex.SMU.DomainObjects.XmlFormatManager.XmlFormat.Smev3Content.EPGU
                         dbLinkInReqParameter,
                         dbOrderIdParameter,
                         dbTextParameter,
+                        dbResultParameter,
                     });
                 dbResult = (int) dbResultParameter.Value;
                 if (dbResult == 0) return true;
