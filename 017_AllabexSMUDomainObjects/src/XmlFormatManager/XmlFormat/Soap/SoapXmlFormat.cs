@@ -103,12 +103,13 @@ namespace Allabex.SMU.DomainObjects.XmlFormatManager.XmlFormat.Soap
         /// <param name="element"> XML элемент </param>
         private static SoapVersion GetSoapVersion(XmlElement element)
         {
-            // Only these two namespace URIs are recognised. Any other namespace throws, so IsSoap
+            // Only these namespace URIs are recognised. Any other namespace throws, so IsSoap
             // is meant to check an element before this format is used.
             switch (element.NamespaceURI)
             {
                 case "http://schemas.xmlsoap.org/soap/envelope/": return SoapVersion.SOAP11;
                 case "http://www.w3.org/2001/06/soap-envelope": return SoapVersion.SOAP12;
+                case "http://www.w3.org/2003/05/soap-envelope": return SoapVersion.SOAP12;
             }
 
             throw new Exception("Не удалось определить версию SOAP.");
@@ -131,6 +132,7 @@ namespace Allabex.SMU.DomainObjects.XmlFormatManager.XmlFormat.Soap
             {
                 case "http://schemas.xmlsoap.org/soap/envelope/": return true;
                 case "http://www.w3.org/2001/06/soap-envelope": return true;
+                case "http://www.w3.org/2003/05/soap-envelope": return true;
             }
 
             return false;
