@@ -75,9 +75,11 @@ namespace Allabex.SMU.DomainObjects.XmlFormatManager.XmlProcessing
                             return result;
                         case XmlProcessingResult.ProcessingChildElements:
                             // The format has filled its ChildElements; those are walked with the
-                            // format itself as their parent. Afterwards the loop moves on to the
-                            // next sibling.
-                            Processing(documentProcessing, xmlFormat, xmlFormat.ChildElements);
+                            // format itself as their parent. A success or failure from the children
+                            // ends the walk; otherwise the loop moves on to the next sibling.
+                            var childResult = Processing(documentProcessing, xmlFormat, xmlFormat.ChildElements);
+                            if (childResult != XmlProcessingResult.FormatNotFound)
+                                return childResult;
                             break;
                     }
                 }
