@@ -208,6 +208,10 @@ namespace Allabex.SMU.Smev
             XmlDsigSmevTransform.AddAlgorithm();
 
             var signatures = document.GetElementsByTagName("Signature", SignedXml.XmlDsigNamespaceUrl);
+            if (signatures.Count == 0)
+            {
+                return false;
+            }
 
             foreach (var element in (signatures.Cast<XmlElement>()))
             {
