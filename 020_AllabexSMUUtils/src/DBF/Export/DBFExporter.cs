@@ -71,11 +71,13 @@ namespace Allabex.SMU.Utils.DBF.Export
 
         public void ExportToFile(string fileName)
         {
-            var rez = new FileStream(fileName, FileMode.Create);
-            WriteToStream(rez);
+            using (var rez = new FileStream(fileName, FileMode.Create))
+            {
+                WriteToStream(rez);
 
-            rez.Flush();
-            rez.Close();
+                rez.Flush();
+                rez.Close();
+            }
         }
 
         private Writers.ComplexWriters.ContentWriter _contentWriter;
