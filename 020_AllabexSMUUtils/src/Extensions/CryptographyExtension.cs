@@ -57,7 +57,9 @@ namespace Allabex.SMU.Utils.Extensions
           if (overwrite) {
               PathUtils.DeleteFile(sigFile);
           }
-          File.WriteAllBytes(sigFile, signature);
+          using (var fs = new FileStream(sigFile, FileMode.CreateNew)) {
+              fs.Write(signature, 0, signature.Length);
+          }
       }
 
       public static byte[] GetSignature(string filePath, X509Certificate2 certificate) {
