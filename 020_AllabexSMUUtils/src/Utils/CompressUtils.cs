@@ -86,12 +86,16 @@ namespace Allabex.SMU.Utils.Utils
                     var xmlWriterSettings = new XmlWriterSettings { Encoding = encoding, ConformanceLevel = ConformanceLevel.Auto };
                     using (var xmlWriter = XmlWriter.Create(deflateStream, xmlWriterSettings))
                     {
-                        while (xmlReader.Read())
+                        xmlReader.Read();
+                        while (!xmlReader.EOF)
                         {
                             // The source declaration is replaced by a new one with
                             // standalone="yes" and the encoding of the writer.
                             if (xmlReader.NodeType == XmlNodeType.XmlDeclaration)
+                            {
                                 xmlWriter.WriteStartDocument(true);
+                                xmlReader.Read();
+                            }
                             else
                                 xmlWriter.WriteNode(xmlReader, true);
                         }
@@ -118,7 +122,7 @@ namespace Allabex.SMU.Utils.Utils
                 using (var deflateStream = new DeflateStream(memoryStream, CompressionMode.Compress))
                 {
                     // FileMode.Open throws if the file does not exist.
-                    using (var fileStream = new FileStream(file, FileMode.Open))
+                    using (var fileStream = new FileStream(file, FileMode.Open, FileAccess.Read))
                     {
                         fileStream.CopyTo(deflateStream);
                     }
@@ -146,10 +150,14 @@ namespace Allabex.SMU.Utils.Utils
                     {
                         using (var xmlWriter = XmlWriter.Create(file, xmlWriterSettings))
                         {
-                            while (xmlReader.Read())
+                            xmlReader.Read();
+                            while (!xmlReader.EOF)
                             {
                                 if (xmlReader.NodeType == XmlNodeType.XmlDeclaration)
+                                {
                                     xmlWriter.WriteStartDocument(true);
+                                    xmlReader.Read();
+                                }
                                 else
                                     xmlWriter.WriteNode(xmlReader, true);
                             }
