@@ -50,7 +50,7 @@ namespace Allabex.SMU.Utils.Utils
         {
             foreach (DataColumn column in row.Table.Columns)
             {
-                if (column.DataType == typeof(string))
+                if (column.DataType == typeof(string) && !row.IsNull(column))
                 {
                     row[column] = row[column].ToString()?.Trim();
                 }
