@@ -115,7 +115,7 @@ namespace Allabex.SMU.Utils.Utils
             var filter = string.Empty;
             if (table.Columns.Contains(columnName) && table.Columns[columnName].DataType == typeof(DateTime))
             {
-                filter = $"{columnName} <= {DateTime.Today.Year}";
+                filter = $"{columnName} < #01/01/{DateTime.Today.Year + 1}#";
             }
 
             return table.FindRowByMax(columnName, filter);
