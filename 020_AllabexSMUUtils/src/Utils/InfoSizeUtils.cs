@@ -64,7 +64,11 @@ namespace Allabex.SMU.Utils.Utils
             var exactSize = addExactSize ? String.Format(" ({0} Байт)", infoSize) : String.Empty;
             // Starts at the largest unit: 9 names give power^8, then the loop divides by power for
             // each step down to 1 byte.
-            var current = (decimal)Math.Pow(power, powersName.Length - 1);
+            var current = 1m;
+            for (var i = 1; i < powersName.Length; i++)
+            {
+                current *= power;
+            }
             foreach (var powerName in powersName)
             {
                 // Picks the first unit that fits, e.g. 1536 in IEC gives 1536 / 1024 = 1.5 "КиБ".
