@@ -19,7 +19,8 @@ namespace Allabex.SMU.Utils.Utils
 
         public static T GetDefaultValue<T>()
         {
-            return (T)GetDefaultValue(typeof(T));
+            var value = GetDefaultValue(typeof(T));
+            return value is T ? (T)value : default(T);
         }
 
         public static object GetDefaultValue(Type type)
