@@ -153,7 +153,7 @@ namespace Allabex.SMU.Utils.Utils
         {
             string stylesheetUri = GetProcessingInstructionXmlStylesheetUri(inputUri);
 
-            if (overrideWebUriToEmbeddedUri != null && overrideWebUriToEmbeddedUri.ContainsKey(stylesheetUri))
+            if (overrideWebUriToEmbeddedUri != null && stylesheetUri != null && overrideWebUriToEmbeddedUri.ContainsKey(stylesheetUri))
             {
                 string embeddedUri = overrideWebUriToEmbeddedUri[stylesheetUri];
 
@@ -245,7 +245,7 @@ namespace Allabex.SMU.Utils.Utils
             }
             using (XmlReader xmlReader = XmlReader.Create(inputUri))
             {
-                using (XmlWriter xmlWriter = XmlWriter.Create(resultsFile))
+                using (XmlWriter xmlWriter = XmlWriter.Create(resultsFile, xslt.OutputSettings))
                 {
                     xslt.Transform(xmlReader, null, xmlWriter, documentResolver);
                 }
@@ -255,7 +255,7 @@ namespace Allabex.SMU.Utils.Utils
         private static void LoadStylesheet(string stylesheetUri, XslCompiledTransform xslt, XsltSettings xsltSettings,
             XmlResolver resolver)
         {
-            XmlReaderSettings readerSettings = new XmlReaderSettings {DtdProcessing = DtdProcessing.Parse, XmlResolver = null};
+            XmlReaderSettings readerSettings = new XmlReaderSettings {DtdProcessing = DtdProcessing.Parse, XmlResolver = resolver};
             using (XmlReader reader = XmlReader.Create(stylesheetUri, readerSettings))
             {
                 xslt.Load(reader, xsltSettings, resolver);
