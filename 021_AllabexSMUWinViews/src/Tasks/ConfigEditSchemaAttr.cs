@@ -80,7 +80,7 @@ namespace Allabex.SMU.WinViews.Tasks
 
                     // A condition expression on the control takes precedence; the plain value list
                     // in condAttrName is only consulted when no expression attribute exists.
-                    if (controlSchema.Attributes.TryGetValue(condExprAttrName,
+                    if (condExprAttrName != null && controlSchema.Attributes.TryGetValue(condExprAttrName,
                                 out var condExprStr))
                     {
                         var condExprStrSmartCasted = MacroUtils.KSSmartCast(condExprStr);
@@ -104,7 +104,7 @@ namespace Allabex.SMU.WinViews.Tasks
                     }
                     else
                     {
-                        if (!controlSchema.Attributes.TryGetValue(condAttrName,
+                        if (condAttrName == null || !controlSchema.Attributes.TryGetValue(condAttrName,
                                 out var reqAttrValues))
                             continue;
 

@@ -74,14 +74,14 @@ namespace Allabex.SMU.WinViews.Tasks
                     continue;
                 }
 
-                if (attributes.ContainsKey(cfgAttrsName))
+                if (cfgAttrsName != null && attributes.ContainsKey(cfgAttrsName))
                 {
                     var cfgAttrs = attributes[cfgAttrsName];
                     CfgAttrs(macro, docEditView, ksControl, cfgAttrs, scalingFactor);
                 }
 
                 var condResult = 0;
-                if (attributes.ContainsKey(condExprAttrName))
+                if (condExprAttrName != null && attributes.ContainsKey(condExprAttrName))
                 {
                     var ce = attributes[condExprAttrName];
                     // An empty expression skips the control. An expression that evaluates to -1
@@ -91,7 +91,7 @@ namespace Allabex.SMU.WinViews.Tasks
                         continue;
                     }
                 }
-                else if (attributes.ContainsKey(condAttrName))
+                else if (condAttrName != null && attributes.ContainsKey(condAttrName))
                 {
                     var conditionValues = attributes[condAttrName].Split(',');
 
