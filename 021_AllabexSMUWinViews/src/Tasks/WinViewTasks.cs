@@ -142,9 +142,9 @@ namespace Allabex.SMU.WinViews.Tasks
                     for (var i = 0; i < arr.Length; i++)
                     {
                         // Tool keys are stored with the grid alias as a prefix, e.g. "Grid1" with
-                        // "do_Refresh" gives "Grid1_do_Refresh". Spaces after commas are kept, so
-                        // " do_Refresh" becomes "Grid1_ do_Refresh".
-                        arr[i] = $"{attributeCode}_{arr[i]}";
+                        // "do_Refresh" gives "Grid1_do_Refresh". Spaces after commas are trimmed, so
+                        // " do_Refresh" also becomes "Grid1_do_Refresh".
+                        arr[i] = $"{attributeCode}_{arr[i].Trim()}";
                     }
                     UltraToolbarsManagerUtils.EnableTool(grid.ToolbarsManager, enableValue, arr);
                     // Visibility follows the enable value only in mode 1; other modes change
@@ -183,13 +183,13 @@ namespace Allabex.SMU.WinViews.Tasks
                 macro.InvokeStepComplete();
                 return;
             }
-            var openFileDialog = new System.Windows.Forms.OpenFileDialog
+            using (var openFileDialog = new System.Windows.Forms.OpenFileDialog
             {
                 Filter = @"Все файлы (*.*)|*",
                 FilterIndex = 1,
                 RestoreDirectory = true,
                 Multiselect = true
-            };
+            })
             if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 foreach (var fileName in openFileDialog.FileNames)
@@ -264,12 +264,10 @@ namespace Allabex.SMU.WinViews.Tasks
 
                     newRow["FILE_NAME"] = fileInfo.Name;
                     newRow["FILE_DATA"] = System.IO.File.ReadAllBytes(fileName);
-                    // Called once for each file added, so selecting several files completes the
-                    // step several times.
-                    macro.InvokeStepComplete();
                 }
             }
-
+            // Called once after all chosen files are handled, including when the dialog is cancelled.
+            macro.InvokeStepComplete();
         }
 
         /// <summary>
