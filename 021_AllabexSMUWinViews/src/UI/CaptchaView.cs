@@ -33,8 +33,8 @@ namespace Allabex.SMU.WinViews.UI
         }
         private static Image GetImage(byte[] data)
         {
-            using (var memoryStream = new MemoryStream(data))
-                return Image.FromStream(memoryStream);
+            var memoryStream = new MemoryStream(data);
+            return Image.FromStream(memoryStream);
         }
 
         /// <summary>
