@@ -92,7 +92,7 @@ namespace Allabex.SMU.WinViews.UI.PropertyGridL.TypeConverters
             {
                 // The integer part may have at most 20 minus scale digits, e.g. 14 digits at scale
                 // 6; a longer integer part makes the result null.
-                if (!string.IsNullOrEmpty(str[0]) && str[0].Length > 20 - scale)
+                if (!string.IsNullOrEmpty(str[0]) && str[0].TrimStart('-').Length > 20 - scale)
                     return null;
             }
             decimal result;
