@@ -82,7 +82,7 @@ namespace Allabex.SQLAdmin.Forms
         private void ultraToolbarsManager_ToolClick(object sender, Infragistics.Win.UltraWinToolbars.ToolClickEventArgs e)
         {
             Infragistics.Win.UltraWinToolbars.UltraToolbarsManager toolBar = sender as Infragistics.Win.UltraWinToolbars.UltraToolbarsManager;
-            switch (toolBar.ActiveTool.Key)
+            switch (e.Tool.Key)
             {
                 case "mtSelectAll":
                     SelectAll();
@@ -207,10 +207,10 @@ namespace Allabex.SQLAdmin.Forms
                 {
                     r.Cells[col].Value = true;
                     r.Update();
-                    if (r == activeRow)
-                    {
-                        break;
-                    }
+                }
+                if (r == activeRow)
+                {
+                    break;
                 }
             }
         }
@@ -268,7 +268,7 @@ namespace Allabex.SQLAdmin.Forms
 
             foreach (Infragistics.Win.UltraWinGrid.UltraGridRow r in ugDataBaseTables.Rows.GetRowEnumerator(Infragistics.Win.UltraWinGrid.GridRowType.DataRow, null, null))
             {
-                if ((r1.Index <= r.Index) && (r.Index <= r2.Index) && (r.IsFilteredOut == false))
+                if ((System.Math.Min(r1.Index, r2.Index) <= r.Index) && (r.Index <= System.Math.Max(r1.Index, r2.Index)) && (r.IsFilteredOut == false))
                 {
                     r.Cells[col].Value = true;
                     r.Update();
@@ -287,6 +287,7 @@ namespace Allabex.SQLAdmin.Forms
             if (ofmBrachReplace != null)
             {
                 ofmBrachReplace.ShowDialog();
+                ofmBrachReplace.Dispose();
             }
         }
 
