@@ -31,7 +31,11 @@ namespace Allabex.SQLAdmin.Forms
                 MessageBox.Show((IWin32Window) this, "Отсутствует модуль просмотра пула соединений.", "Ошибка",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 this.DialogResult = DialogResult.Abort;
-                this.Close();
+                this.Load += delegate(object sender, EventArgs e)
+                {
+                    this.DialogResult = DialogResult.Abort;
+                    this.Close();
+                };
             }
         }
 
@@ -101,6 +105,8 @@ namespace Allabex.SQLAdmin.Forms
                     }
                 }
             }
+            if (arrayList.Count == 0 && this.ugConnections.ActiveRow == null)
+                return;
             if (arrayList.Count == 0)
                 arrayList.Add((object)(string)this.ugConnections.ActiveRow.Cells[1].Value);
             string str = "";
