@@ -220,7 +220,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
         private void UltraToolbarsManagerToolClick(object sender, Infragistics.Win.UltraWinToolbars.ToolClickEventArgs e)
         {
             Infragistics.Win.UltraWinToolbars.UltraToolbarsManager bar = (Infragistics.Win.UltraWinToolbars.UltraToolbarsManager)sender;
-            string toolKey = bar.ActiveTool.Key;
+            string toolKey = e.Tool.Key;
             switch (toolKey)
             {
                 case "mtSelectAll":

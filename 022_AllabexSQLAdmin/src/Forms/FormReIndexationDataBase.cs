@@ -111,8 +111,10 @@ namespace Allabex.SQLAdmin.Forms
       ubRun.Enabled = false;
             
       m_isReIndexationCanseled = false;
+      m_isReIndexationTable = true;
       Application.Idle += new EventHandler(Application_Idle);
-      bwReIndexationTable.RunWorkerAsync();
+      ugDataBaseTables.UpdateData();
+      bwReIndexationTable.RunWorkerAsync(m_dataTable == null ? null : m_dataTable.Copy());
     }
     
     /// <summary>
@@ -124,9 +126,11 @@ namespace Allabex.SQLAdmin.Forms
     {
       if (bwReIndexationTable.IsBusy)
       {
-        // Closing does not wait for the worker. It only marks the run as interrupted for
-        // RunWorkerCompleted.
+        // Closing does not wait for the worker. It asks the worker to stop and marks the run as
+        // interrupted for RunWorkerCompleted.
         m_isReIndexationCanseled = true;
+        bwReIndexationTable.WorkerSupportsCancellation = true;
+        bwReIndexationTable.CancelAsync();
       }
     }
 
@@ -139,7 +143,10 @@ namespace Allabex.SQLAdmin.Forms
     {
       // Idle can still fire after the form is disposed, so the status bar is checked first.
       if (statusBar.IsDisposed)
+      {
+        Application.Idle -= new EventHandler(Application_Idle);
         return;
+      }
 
       if (m_isReIndexationTable)
       {
@@ -173,23 +180,32 @@ namespace Allabex.SQLAdmin.Forms
       if (bwReIndexationTable.CancellationPending)
         return;
 
-      // Any exception ends the loop quietly, which skips the remaining tables. RunWorkerCompleted
-      // then sees no error and no cancellation.
+      DataTable table = e.Argument as DataTable;
+      if (table == null)
+        return;
+
+      // Any exception ends the loop, which skips the remaining tables. RunWorkerCompleted
+      // then reports the error.
       try
       {
         string tableName;
-        foreach (UltraGridRow gRow in ugDataBaseTables.Rows)
+        foreach (DataRow dRow in table.Rows)
         {
           if (bwReIndexationTable.CancellationPending)
             return;
 
           // Column 0 must hold a boxed int, and only 1 counts as ticked. Any other type throws,
           // and the catch below ends the loop.
-          if ((int)gRow.Cells[0].Value == 1)
+          if ((int)dRow[0] == 1)
           {
-            tableName = gRow.Cells[1].Text.ToString();
+            tableName = dRow[1].ToString();
 
-            statusBar.Panels[0].ProgressBarInfo.Label = String.Format("Переиндексация {0}", tableName);
+            string label = String.Format("Переиндексация {0}", tableName);
+            statusBar.BeginInvoke((MethodInvoker)delegate
+            {
+              if (!statusBar.IsDisposed)
+                statusBar.Panels[0].ProgressBarInfo.Label = label;
+            });
             m_isReIndexationTable = true;
             Share.DbServerService.ReIndexationTable(m_dataBaseName, tableName);
             // This restarts the bar for the next table.
@@ -199,9 +215,11 @@ namespace Allabex.SQLAdmin.Forms
       }
       catch (System.Net.WebException)
       {
+        throw;
       }
       catch (System.Exception)
       {
+        throw;
       }
     }
 
@@ -214,7 +232,8 @@ namespace Allabex.SQLAdmin.Forms
     {
       m_isReIndexationTable = false;
 
-      statusBar.Panels[0].Visible = false;
+      if (!statusBar.IsDisposed)
+        statusBar.Panels[0].Visible = false;
 
       // A run interrupted by closing leaves ubRun disabled.
       if (m_isReIndexationCanseled)
@@ -224,7 +243,12 @@ namespace Allabex.SQLAdmin.Forms
       }
       else
       {
-        if (!e.Cancelled)
+        if (e.Error != null)
+        {
+          ubRun.Enabled = true;
+          MessageBox.Show("Ошибка переиндексации таблиц !", "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+        else if (!e.Cancelled)
         {
           ubRun.Enabled = true;
           MessageBox.Show("Переиндексация таблиц успешно завершена !", "Внимание", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -244,7 +268,7 @@ namespace Allabex.SQLAdmin.Forms
     {
       UltraToolbarsManager utbManager = sender as UltraToolbarsManager;
 
-      switch (utbManager.ActiveTool.Key)
+      switch (e.Tool.Key)
       {
         // The popup's main segment does the same as its "btSelectAll" item.
         case "mtSelectAll":
@@ -340,16 +364,18 @@ namespace Allabex.SQLAdmin.Forms
         return;
 
       foreach (UltraGridRow row in ugDataBaseTables.Rows.GetRowEnumerator(GridRowType.DataRow, null, null))
+      {
         if (!row.IsFilteredOut)
         {
           row.Cells[col].Value = true;
           row.Update();
-
-          // The loop stops after the active row in enumeration order. If the active row is
-          // filtered out, the break is never reached and every visible row is ticked.
-          if (row == active_row)
-            break;
         }
+
+        // The loop stops after the active row in enumeration order, also when the active row is
+        // filtered out.
+        if (row == active_row)
+          break;
+      }
     }
 
     private void SelectFromCurrentToEnd()
@@ -382,8 +408,8 @@ namespace Allabex.SQLAdmin.Forms
       if (selected.Rows.Count != 2)
         return;
 
-      UltraGridRow row0 = selected.Rows[0];
-      UltraGridRow row1 = selected.Rows[1];
+      UltraGridRow row0 = selected.Rows[0].Index <= selected.Rows[1].Index ? selected.Rows[0] : selected.Rows[1];
+      UltraGridRow row1 = selected.Rows[0].Index <= selected.Rows[1].Index ? selected.Rows[1] : selected.Rows[0];
 
       foreach (UltraGridRow row in ugDataBaseTables.Rows.GetRowEnumerator(GridRowType.DataRow, null, null))
         if ((row0.Index <= row.Index && row.Index <= row1.Index) && !row.IsFilteredOut)
