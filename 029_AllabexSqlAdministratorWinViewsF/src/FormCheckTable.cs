@@ -407,7 +407,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
         {
             var toolbarsManager = (UltraToolbarsManager)sender;
 
-            var itemClickFuncName = toolbarsManager.ActiveTool.Key;
+            var itemClickFuncName = e.Tool.Key;
 
             // Keys must match the tool keys defined in InitializeComponent. Any other key is
             // ignored.
@@ -524,18 +524,15 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
 
             foreach (var row in ugDataBaseTables.Rows.GetRowEnumerator(GridRowType.DataRow, null, null))
             {
-                if (row.IsFilteredOut)
+                if (!row.IsFilteredOut)
                 {
-                    continue;
+                    var cell = row.Cells[selectedColumn];
+                    cell.Value = true;
+                    row.Update();
                 }
 
-                var cell = row.Cells[selectedColumn];
-                cell.Value = true;
-                row.Update();
-
-                // The break comes after the mark, so the active row is included. If the active row
-                // is filtered out, the skip above bypasses this check and every visible row gets
-                // marked.
+                // The break comes after the mark, so the active row is included. It is also
+                // reached when the active row is filtered out.
                 if (row == selectedRow)
                 {
                     break;
@@ -592,8 +589,8 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
                 return;
             }
 
-            var firstRow = selectedGridRow.Rows[0];
-            var lastRow = selectedGridRow.Rows[1];
+            var firstRow = selectedGridRow.Rows[0].Index <= selectedGridRow.Rows[1].Index ? selectedGridRow.Rows[0] : selectedGridRow.Rows[1];
+            var lastRow = selectedGridRow.Rows[0].Index <= selectedGridRow.Rows[1].Index ? selectedGridRow.Rows[1] : selectedGridRow.Rows[0];
 
             foreach (var row in ugDataBaseTables.Rows.GetRowEnumerator(GridRowType.DataRow, null, null))
             {
@@ -613,8 +610,10 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
             var selectedTableList = SelectedTableListUpdate();
             // The list may be empty when nothing is marked. This dialog stays open after the
             // results window closes.
-            var checkResultForm = new FormCheckTableResult(m_dataBaseName, selectedTableList);
-            checkResultForm.ShowDialog();
+            using (var checkResultForm = new FormCheckTableResult(m_dataBaseName, selectedTableList))
+            {
+                checkResultForm.ShowDialog();
+            }
         }
 
         #region Selecting methods

@@ -266,7 +266,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
             UltraToolbarsManager toolbars = (UltraToolbarsManager) sender;
             // The dropdown "mtSelectAll" is dispatched too, so clicking the menu itself marks all
             // rows, just as btSelectAll does.
-            var key = toolbars.ActiveTool.Key;
+            var key = e.Tool.Key;
             switch (key)
             {
                 case "mtSelectAll":
@@ -358,10 +358,13 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
 
             foreach (UltraGridRow row in ugDataBaseTables.Rows.GetRowEnumerator(GridRowType.DataRow, null, null))
             {
-                if (row.IsFilteredOut) continue;
-                row.Cells[column].Value = true;
-                row.Update();
-                // The active row is included. The loop stops right after marking it.
+                if (!row.IsFilteredOut)
+                {
+                    row.Cells[column].Value = true;
+                    row.Update();
+                }
+                // The active row is included. The loop stops right after it, also when it is
+                // filtered out.
                 if (row == lastActiveRow) break;
             }
         }
@@ -397,11 +400,11 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
 
             Selected selected = ugDataBaseTables.Selected;
             // Exactly two selected rows are required, and any other count does nothing. Visible
-            // rows are marked from the first selected row's index to the second's, inclusive.
+            // rows are marked from the lower selected row's index to the higher's, inclusive.
             if (selected.Rows.Count != 2) return;
 
-            UltraGridRow row1 = selected.Rows[0];
-            UltraGridRow row2 = selected.Rows[1];
+            UltraGridRow row1 = selected.Rows[0].Index <= selected.Rows[1].Index ? selected.Rows[0] : selected.Rows[1];
+            UltraGridRow row2 = selected.Rows[0].Index <= selected.Rows[1].Index ? selected.Rows[1] : selected.Rows[0];
             foreach (UltraGridRow row in ugDataBaseTables.Rows.GetRowEnumerator(GridRowType.DataRow, null, null))
             {
                 if (row1.Index > row.Index || row.Index > row2.Index) continue;

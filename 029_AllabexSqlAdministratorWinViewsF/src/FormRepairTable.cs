@@ -98,7 +98,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
 		private void UltraToolbarsManagerToolClick(object sender, ToolClickEventArgs e)
 		{
 			var manager = (UltraToolbarsManager)sender;
-			switch (manager.ActiveTool.Key)
+			switch (e.Tool.Key)
 			{
 				// Clicking the head of the "Select all" popup menu marks all visible rows, just
 				// like its "Mark all" item.
@@ -203,13 +203,12 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
 				{
 					row.Cells[col].Value = true;
 					row.Update();
-					// The check comes after marking so the active row itself is included. If the
-					// active row is filtered out it never matches, and every visible row gets
-					// marked.
-					if (row == stopRow)
-					{
-						break;
-					}
+				}
+				// The check comes after marking so the active row itself is included. It is
+				// made for hidden rows too, so a filtered-out active row still ends the range.
+				if (row == stopRow)
+				{
+					break;
 				}
 			}
 		}
@@ -250,15 +249,14 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
 				return;
 			}
 			Selected selected = ugDataBaseTables.Selected;
-			// Works only when exactly two rows are selected; otherwise nothing changes. If the
-			// first selected row has the larger Index, no row falls between the bounds and nothing
-			// is marked.
+			// Works only when exactly two rows are selected; otherwise nothing changes. The
+			// bounds run from the lower Index to the higher, whichever row was selected first.
 			if (selected.Rows.Count != 2)
 			{
 				return;
 			}
-			UltraGridRow startRow = selected.Rows[0];
-			UltraGridRow endRow = selected.Rows[1];
+			UltraGridRow startRow = selected.Rows[0].Index <= selected.Rows[1].Index ? selected.Rows[0] : selected.Rows[1];
+			UltraGridRow endRow = selected.Rows[0].Index <= selected.Rows[1].Index ? selected.Rows[1] : selected.Rows[0];
 
 			foreach (UltraGridRow row in ugDataBaseTables.Rows.GetRowEnumerator(GridRowType.DataRow, null, null))
 			{
@@ -287,8 +285,10 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
 				}
 			}
 			// Opens modally. This dialog stays open afterwards and its DialogResult is not set.
-			var resultForm = new FormRepairTableResult(m_dataBaseName, operationList);
-			resultForm.ShowDialog();
+			using (var resultForm = new FormRepairTableResult(m_dataBaseName, operationList))
+			{
+				resultForm.ShowDialog();
+			}
 		}
 		#region Вызов справки
 

@@ -315,9 +315,9 @@ namespace Allabex.SQLAdmin.Forms
         private void ultraToolbarsManager_ToolClick(object sender, ToolClickEventArgs e)
         {
             UltraToolbarsManager targetManager = sender as UltraToolbarsManager;
-            // Keys come from ActiveTool, not e.Tool. Clicking the main part of the split button
+            // Keys come from the clicked tool. Clicking the main part of the split button
             // "mtSelectAll" marks all, the same as its "btSelectAll" item.
-            switch (targetManager.ActiveTool.Key)
+            switch (e.Tool.Key)
             {
                 case "mtSelectAll":
                     this.SelectAll();
@@ -449,14 +449,12 @@ namespace Allabex.SQLAdmin.Forms
                 {
                     row.Cells[column].Value = true;
                     row.Update();
-
-                    // The current row is marked before the break, so it is included. The break is
-                    // only reached when the active row is visible; if it is filtered out, every
-                    // visible row gets marked.
-                    if(row == currentRow)
-                    {
-                        break;
-                    }
+                }
+                // The current row is marked before the break, so it is included. The break is
+                // reached even when the active row is filtered out.
+                if(row == currentRow)
+                {
+                    break;
                 }
             }
         }
@@ -508,13 +506,13 @@ namespace Allabex.SQLAdmin.Forms
                 return;
             }
 
-            UltraGridRow firstSelectedRow = selectedCells.Rows[0];
-            UltraGridRow secondSelectedRow = selectedCells.Rows[1];
+            UltraGridRow firstSelectedRow = selectedCells.Rows[0].Index <= selectedCells.Rows[1].Index ? selectedCells.Rows[0] : selectedCells.Rows[1];
+            UltraGridRow secondSelectedRow = selectedCells.Rows[0].Index <= selectedCells.Rows[1].Index ? selectedCells.Rows[1] : selectedCells.Rows[0];
             foreach(UltraGridRow row in this.ugDataBaseTables.Rows.GetRowEnumerator(Infragistics.Win.UltraWinGrid.GridRowType.DataRow))
             {
-                // The range is inclusive at both ends and assumes the first selected row has the
-                // lower Index. With rows 2 and 5 it marks 2, 3, 4 and 5; if Selected.Rows lists
-                // row 5 first, no row passes and nothing is marked.
+                // The range is inclusive at both ends and runs from the lower Index to the higher.
+                // With rows 2 and 5 it marks 2, 3, 4 and 5, whichever order Selected.Rows lists
+                // them in.
                 if(firstSelectedRow.Index <= row.Index && row.Index <= secondSelectedRow.Index && row.IsFilteredOut == false)
                 {
                     row.Cells[column].Value = true;
@@ -532,8 +530,10 @@ namespace Allabex.SQLAdmin.Forms
 
             // The result window is modal, and this dialog stays open after it closes because OK
             // sets no DialogResult.
-            var frm = new FormRepairTableResult(this.m_dataBaseName, l);
-            frm.ShowDialog();
+            using (var frm = new FormRepairTableResult(this.m_dataBaseName, l))
+            {
+                frm.ShowDialog();
+            }
         }
 
         /// <summary>
