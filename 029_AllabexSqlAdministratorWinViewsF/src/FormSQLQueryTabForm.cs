@@ -232,8 +232,10 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
                 return;
             }
 
-            // Only plain Tab and Shift+Tab go on to re-indent the selection.
-            if (e.KeyCode != Keys.Tab || (e.Modifiers != Keys.None && e.Modifiers != Keys.Shift))
+            // Only plain Tab and Shift+Tab on a selection go on to re-indent it; without a
+            // selection the editor handles the key itself.
+            if (e.KeyCode != Keys.Tab || (e.Modifiers != Keys.None && e.Modifiers != Keys.Shift)
+                || !this.m_queryField.ActiveTextAreaControl.SelectionManager.HasSomethingSelected)
             {
                 return;
             }
@@ -339,6 +341,9 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
             // elapsed since it.
             this.m_startQuery = DateTime.Now;
             this.m_timer.Start();
+            // Set before the worker starts, so a cancel right after the start is not lost.
+            this.m_fBreak = false;
+            this.InWork = true;
             // RunWorkerAsync throws while the worker is still busy, so start a query only after
             // the previous one has completed.
             this.bgWorker.RunWorkerAsync();
@@ -362,7 +367,6 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
             this.InWork = true;
             try
             {
-                this.m_fBreak = false;
                 var infoResult = DBServerOperationsController.ExecQuery(LastDb, m_queryText);
                 if (!infoResult.Success)
                 {

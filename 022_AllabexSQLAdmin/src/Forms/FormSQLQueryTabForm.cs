@@ -379,7 +379,7 @@ namespace Allabex.SQLAdmin.Forms
 			// suppressed so no tab character is typed.
 			if (e.KeyCode == Keys.Tab)
 			{
-				if ((e.Modifiers == Keys.None) || (e.Modifiers == Keys.Shift))
+				if (((e.Modifiers == Keys.None) && (teQuery.SelectionLength > 0)) || (e.Modifiers == Keys.Shift))
 				{
 					teQuery.SuspendLayout();
 					int nSelection = teQuery.SelectionStart;
@@ -443,6 +443,8 @@ namespace Allabex.SQLAdmin.Forms
 		    // startQuery must be set before the timer and the worker start, because both read it.
 		    startQuery = DateTime.Now;
 		    timerQuery.Start();
+			fBreak = false;
+			InWork = true;
 			bgwWorker.RunWorkerAsync();
 
             statusText = "Выполнение запроса.";
@@ -462,7 +464,6 @@ namespace Allabex.SQLAdmin.Forms
 
             try
             {
-                fBreak = false;
                 QueryResults res = ConnectionManager.SQLQuery(m_queryText, LastDB, ConnectionParams.ConnectionString, new BackgroundWorkerContinueDelegate(bgwWorker_QueryContinue));
 
                 // When res is null, the result fields keep their values from the previous run.
@@ -577,7 +578,7 @@ namespace Allabex.SQLAdmin.Forms
 				System.Windows.Forms.MessageBox.Show(errorMessage, "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
-			if (data == string.Empty)
+			if (string.IsNullOrEmpty(data))
 			{
 				data = m_resultsMessages;
 				return;
@@ -605,8 +606,8 @@ namespace Allabex.SQLAdmin.Forms
 				{
 					try
 					{
-						// ASCII turns every non-ASCII character, Cyrillic included, into '?'.
-						byte[] chArray = Encoding.ASCII.GetBytes(data); //Encode            
+						// UTF-8 keeps every character, Cyrillic included.
+						byte[] chArray = Encoding.UTF8.GetBytes(data); //Encode            
 						fileStream.Write(chArray, 0, chArray.Length);
 						fileStream.Close();
 					}
@@ -765,7 +766,7 @@ namespace Allabex.SQLAdmin.Forms
 					{
 						if (dt.Columns[col].DataType == typeof(byte[]))
 						{
-							colWidths[col] = maxViewedBytesInArray + 2;
+							colWidths[col] = maxViewedBytesInArray * 2 + 2;
 						}
 						else
 						{
@@ -773,7 +774,7 @@ namespace Allabex.SQLAdmin.Forms
 							{
 								// An empty table keeps width 0 here, and the header loop then
 								// raises it to the caption length.
-								colWidths[col] = Math.Max(colWidths[col], dt.Rows[row][col].ToString().Length);
+								colWidths[col] = Math.Max(colWidths[col], (dt.Rows[row][col] is DBNull) ? "NULL".Length : dt.Rows[row][col].ToString().Length);
 								colWidths[col] = Math.Max(colWidths[col], dt.Columns[col].Caption.Length);							
 							}
 						}
