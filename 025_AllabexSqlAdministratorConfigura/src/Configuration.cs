@@ -394,8 +394,8 @@ namespace Allabex.SqlAdministrator.Configuration
             // goes to the other field.
             if (SQLAdminSettings.Instance.ServerType == ServerType.SQLServer)
             {
-                // Only base.Server is set here; SqlServerName keeps its old value.
-                base.Server = server;
+                // SqlServerName also copies the value into base.Server.
+                SqlServerName = server;
             }
             else
             {
