@@ -129,4 +129,21 @@ public sealed class SqlJobs008Tests : IDisposable
         Assert.Contains("<td>50:01:0000001:11</td><td>Кадастровый номер</td><td>Здание</td>", result.HtmlCode);
         Assert.Equal(2L, _db.Run(_db.Settings.DataBase, "select count(*) from dbo.egrn_statement_req_obj where link_egrn_req = 3"));
     }
+
+    // UsersSynchronizationAsync: a target that cannot be reached is reported, and the next target is still gone through.
+    [Fact]
+    public async Task UsersSynchronization_ReportsEveryUnreachableSource()
+    {
+        _db.Run(_db.Settings.DataBase, "create function dbo.smev_users_get(v_rid uuid) returns table (uid text) language sql as $$ select null::text where false $$;");
+        var sources = new List<TasksModuleModel.DataSourceInfo> { new() { Id = 11, Name = "первый" }, new() { Id = 12, Name = "второй" } };
+        var unreachable = sources.Select(s => new DataSource(new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql, Server = "127.0.0.1:1", DataBase = "none" })
+            { Id = s.Id, ComplexId = 1, State = DataSourceState.Ready });
+        var finder = new Allabex.SMEV.DomainModels.Tools.DataSourceFinder(new Allabex.SMEV.DomainModels.Tools.DataSourcesInfo
+            { MainDataSource = _dataSource, AlternativeDataSources = new(unreachable) });
+
+        var result = await _model.UsersSynchronizationAsync(finder, sources, new List<string>(), default);
+
+        Assert.Contains("первый", result.HtmlCode);
+        Assert.Contains("второй", result.HtmlCode);
+    }
 }

@@ -28,6 +28,9 @@ public sealed class FormatHandlerTests : IDisposable
     [Theory]
     [InlineData("<NDFL3Response xmlns=\"urn://x-artefacts-fns-ndfl3/root/210-10/4.0.5\"/>", "FNS_NDFL")]
     [InlineData("<PensionsOnDateResponse xmlns=\"http://kvs.pfr.com/pensions-on-date/1.0.1\"/>", "RESP_ON_DATE")]
+    // In a SOAP 1.1 or final SOAP 1.2 envelope the response is handled by the format of its body.
+    [InlineData("<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><NDFL3Response xmlns=\"urn://x-artefacts-fns-ndfl3/root/210-10/4.0.5\"/></s:Body></s:Envelope>", "FNS_NDFL")]
+    [InlineData("<s:Envelope xmlns:s=\"http://www.w3.org/2003/05/soap-envelope\"><s:Body><NDFL3Response xmlns=\"urn://x-artefacts-fns-ndfl3/root/210-10/4.0.5\"/></s:Body></s:Envelope>", "FNS_NDFL")]
     [InlineData("<livingPlaceRegistrationResponse xmlns=\"urn://mvd/gismu/export-living-place-registration/1.2.0\"><document><russianPassport xmlns=\"urn://mvd/gismu/registration-commons/1.2.0\"><series xmlns=\"urn://mvd/gismu/basic-types/1.2.0\">4500</series></russianPassport></document><regAddressItem fullAddress=\"Moscow\"/></livingPlaceRegistrationResponse>", "ИДЕНТИФ_ГУ")]
     public async Task InputMessageProcessing_ResponseOfAKnownRoot_GetsTheInfoTypeOfItsFormat(string content, string infoType)
     {

@@ -78,6 +78,9 @@ public sealed class FormatProbeTests : IDisposable
         "select contract_number || '/' || premises_decision_number from dbo.social_contract_request", "N2/P1")]
     [InlineData("<request xmlns=\"urn://rostelekom.ru/ExtractPropertyRegister/1.0.2\" oktmo=\"45000000\"><Service><currentDate>01.02.2024</currentDate><userType>PERSON_RF</userType><orderId>77</orderId><okato>45000</okato></Service><DelegateInfo>0</DelegateInfo><AdditionalInformation><Information>i1</Information></AdditionalInformation><Documents><AdditionalDocument><CodeDocument>C1</CodeDocument><Name>n</Name><URL>u</URL><type>application/pdf</type></AdditionalDocument></Documents></request>",
         "select r.oktmo || '/' || r.order_id || '/' || to_char(r.request_date, 'YYYY-MM-DD') || '/' || i.info || '/' || d.type || d.doc_code from dbo.extract_property_register_request r join dbo.extract_property_register_add_info i using (link_in_req) join dbo.extract_property_register_doc d using (link_in_req)", "45000000/77/2024-02-01/i1/5C1")]
+    // The Service section is optional: a request without it is saved as well.
+    [InlineData("<request xmlns=\"urn://rostelekom.ru/ExtractPropertyRegister/1.0.2\" oktmo=\"45000001\"><DelegateInfo>0</DelegateInfo></request>",
+        "select oktmo from dbo.extract_property_register_request", "45000001")]
     public async Task ProviderRequest_IsSavedByItsFormat(string content, string savedSql, string saved)
     {
         Assert.Equal(0, await ProcessAsync(await SaveRequestAsync(content)));

@@ -1,7 +1,10 @@
 using System;
+using System.Data;
 using System.IO;
+using System.Text;
 using System.Threading.Tasks;
 using Allabex.SMU.Utils.Extensions;
+using Allabex.SMU.Utils.Utils;
 using Xunit;
 
 namespace Allabex.SMU.Tests
@@ -64,6 +67,64 @@ namespace Allabex.SMU.Tests
                 File.Delete(file);
                 File.Delete(file + ".sig");
             }
+        }
+
+        [Fact]
+        public void PackedXml_WithANewlineAfterTheDeclaration_UnpacksWithItsRoot()
+        {
+            var file = Path.GetTempFileName();
+            try
+            {
+                byte[] packed;
+                using (var reader = System.Xml.XmlReader.Create(new StringReader("<?xml version=\"1.0\"?>\n<r><a>1</a></r>")))
+                    packed = CompressUtils.PackXML(reader, Encoding.UTF8);
+
+                packed.UnpackXML(file, Encoding.UTF8);
+
+                Assert.Contains("<r><a>1</a></r>", File.ReadAllText(file));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void SizeOfExactlyOneKilobyte_IsShownInKilobytes()
+        {
+            Assert.Equal("1 КБ", InfoSizeUtils.GetSizeStr(1024));
+        }
+
+        [Fact]
+        public void FindRowByMax_OnADateColumn_GivesTheLatestRowOfThisYear()
+        {
+            var table = new DataTable();
+            table.Columns.Add("d", typeof(DateTime));
+            table.Rows.Add(DateTime.Today.AddDays(-1));
+            var latest = table.Rows.Add(DateTime.Today);
+            table.Rows.Add(DateTime.Today.AddYears(1));
+
+            Assert.Same(latest, table.FindRowByMax("d"));
+        }
+
+        [Fact]
+        public void Trims_LeavesANullStringCellNull()
+        {
+            var table = new DataTable();
+            table.Columns.Add("a");
+            table.Columns.Add("b");
+            var row = table.Rows.Add(" x ", DBNull.Value);
+
+            row.Trims();
+
+            Assert.Equal("x", row["a"]);
+            Assert.True(row.IsNull("b"));
+        }
+
+        [Fact]
+        public void DefaultValueOfDateTime_IsItsDefault()
+        {
+            Assert.Equal(default(DateTime), TypeUtils.GetDefaultValue<DateTime>());
         }
     }
 }

@@ -104,6 +104,9 @@ namespace Allabex.SMU.Tests
             string asked = null;
             Allabex.SMU.Utils.GetContent getContent = uri =>
             {
+                // The stylesheet the instruction names is read through the delegate as well.
+                if (uri == new Uri(xsl).AbsoluteUri)
+                    return File.ReadAllText(xsl);
                 asked = uri;
                 return "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'>" +
                        "<xsl:template name='v'><xsl:value-of select='root/v'/></xsl:template></xsl:stylesheet>";

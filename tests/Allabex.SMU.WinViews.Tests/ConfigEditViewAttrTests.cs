@@ -68,6 +68,28 @@ namespace Allabex.SMU.WinViews.Tests
             }
         }
 
+        // Without the optional X_CFGATTRSNAME argument the condition still picks each control's set.
+        [Fact]
+        public void ConfigEditViewAttrRunsWithoutTheConditionalSetsArgument()
+        {
+            TaskProvider.RegisterTasks(typeof(ConfigEditViewAttr).Assembly);
+            var met = TextBox("Met", "{1.kind}=2");
+            using (var view = new DocumentEditView())
+            {
+                view.OutcomeInfo = new DocumentEditOutcomeInfo { Outcome = new DocumentEditOutcome { Data = Data() }, View = view };
+                view.KSControls.Add(met);
+                view.Draw(null);
+                var macro = new MacroSequence(MacroFunctionsManager2.PrepareFunction("SMU.ConfigEditViewAttr", new Dictionary<string, object>
+                {
+                    { "X_CONDEXPRATTRNAME", "COND" }, { "X_ATTR1NAME", "ATTR1" }, { "X_ATTR0NAME", "ATTR0" }
+                }));
+                macro.DocumentOutcomeInfo = view.OutcomeInfo;
+                MacroFunctionsManager2.ExecuteNextStep(null, macro);
+
+                Assert.False(met.AltVisible);
+            }
+        }
+
         // The control's conditional sets (written in any case) are applied before its own condition.
         [Fact]
         public void ConfigEditViewAttrAppliesTheConditionalSetsOfTheControl()

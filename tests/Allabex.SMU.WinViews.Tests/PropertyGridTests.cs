@@ -77,6 +77,23 @@ namespace Allabex.SMU.WinViews.Tests
             Assert.Equal(1234.5m, decimal.Parse((string)table.Rows[0]["value"], CultureInfo.CurrentCulture));
         }
 
+        // The minus sign is no digit: at scale 18 a negative number may still have two integer digits.
+        [Fact]
+        public void DecimalConverterTakesANegativeNumberWithAllItsIntegerDigits()
+        {
+            var table = new DataTable();
+            foreach (var column in new[] { "Type", "name", "category", "description", "dict_code", "value", "scale", "param_link", "readonly" })
+                table.Columns.Add(column);
+            table.Columns.Add("dict_link", typeof(int));
+            table.Columns.Add("is_historical", typeof(int));
+            table.Rows.Add("numeric", "Rate", "Main", "", "", "0", "18", "7", "0", null, 0);
+            var bag = new SmuSortablePropertyBag();
+            bag.Properties.Add(new PropertySpec("Rate", typeof(decimal), "Main", null, null) { Property = new SmuObjDiscr(table.Rows[0]) });
+            var rate = TypeDescriptor.GetProperties(bag)[0];
+
+            Assert.Equal(-12m, new SmuDecimalTypeConverter().ConvertFrom(new Context(rate), CultureInfo.CurrentCulture, "-12"));
+        }
+
         // A reference parameter's editor opens the picker macro on the row's dictionary, with the descriptor and the
         // document to write the choice back to.
         [Fact]

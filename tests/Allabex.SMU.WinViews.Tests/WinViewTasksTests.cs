@@ -94,6 +94,21 @@ namespace Allabex.SMU.WinViews.Tests
             }
         }
 
+        // The documented list form "do_Refresh, do_Filter" has a space after each comma.
+        [Fact]
+        public void EnableGridToolbarFindsToolsListedWithSpacesAfterCommas()
+        {
+            var grid = new KSGrid2 { Schema = Schema("Grid1") };
+            var refresh = grid.ToolbarsManager.AddButtonTool("Grid1_do_Refresh", "Refresh", null);
+            var filter = grid.ToolbarsManager.AddButtonTool("Grid1_do_Filter", "Filter", null);
+            using (var view = Form(grid))
+            {
+                Run(view, "SMU.EnableGridToolbar", new Dictionary<string, object> { { "X_GRIDCODE", "Grid1" }, { "X_TOOLS", "do_Refresh, do_Filter" }, { "X_ENABLEVALUE", false }, { "X_MODE", 2 } });
+                Assert.False(refresh.SharedProps.Enabled);
+                Assert.False(filter.SharedProps.Enabled);
+            }
+        }
+
         [Theory]
         [InlineData("user@example.org", ControlStatus.Standard)]
         [InlineData("not an address", ControlStatus.Error)]

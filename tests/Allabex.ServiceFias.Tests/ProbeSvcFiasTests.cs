@@ -72,6 +72,8 @@ public class ProbeSvcFiasTests(FiasFixture fx)
                 ("78/AS_ADM_HIERARCHY_20240401_5.XML", "<ITEMS><ITEM ID=\"1\" OBJECTID=\"600\" PARENTOBJID=\"500\" REGIONCODE=\"78\" ISACTIVE=\"1\" /></ITEMS>"));
             await using (var db = DataProvider.GetDbClient(cs))
                 await fx.Factory.Services.GetRequiredService<LoadData>().LoadFromLocalDirectoryAsync(new GarFormat(), db, new HistoryInfo(), dir, default);
+            // the house has no types, yet gets its search text
+            Assert.Equal(1L, Scalar(cs, "select count(*) from houses where searchtext is not null"));
             options.Gar.ConnectionString = cs;
             var json = JsonNode.Parse(await fx.Client.GetStringAsync($"api/GetAdrObjectElement?useGar=1&level=11&name=12&strong=1&parentGuid={G(500)}"))!;
             var flat = json["objects"]![0]!;

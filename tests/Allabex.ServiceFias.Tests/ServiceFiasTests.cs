@@ -69,6 +69,25 @@ public class ServiceFiasTests(FiasFixture fx)
         Assert.Equal(houseNum, (string)json["houses"]![0]!["houseNum"]);
     }
 
+    // a look-up that matches nothing (a building word without a number, a missing flat) gives no record
+    [Fact]
+    public async Task ElementLookups_MatchingNothing_GiveNoRecord()
+    {
+        var house = await Get($"api/GetHousesElement?houseNum=5&buildNum={Uri.EscapeDataString("корпус")}&parentGuid={G(17)}");
+        Assert.Equal(0, (int)house["totalRecords"]!);
+        Assert.Empty(house["houses"]!.AsArray());
+        var room = await Get($"api/GetRoomsElement?flatNumber=99&parentGuid={G(31)}");
+        Assert.Equal(0, (int)room["totalRecords"]!);
+        Assert.Empty(room["rooms"]!.AsArray());
+    }
+
+    // a query that fails (here on a negative page) answers an error, not an empty page
+    [Fact]
+    public async Task LevelList_FailingQuery_AnswersAnError()
+    {
+        Assert.Equal(HttpStatusCode.InternalServerError, (await fx.Client.GetAsync("api/GetAreas?size=10&index=-1")).StatusCode);
+    }
+
     [Fact]
     public async Task GetRoomsAndRoomsElement_FindFlatOfHouse()
     {

@@ -24,6 +24,28 @@ public class PackageRuleTests
         Assert.Contains(error, pack.LastError);
     }
 
+    // a rewritten setupsrv.ini reads back with its type, Cyrillic title, waituser and slave code
+    [Fact]
+    public async Task RewriteIni_ReadsBackTheSamePackage()
+    {
+        System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+        var pack = UpdatePackage.InitPackage(Good.Replace("packagetype=0", "packagetype=1\ntitle=Исправление\nwaituser=0").Replace("FILE=1;a.fc;A", "FILE=1;a.fc;A;#s1"));
+        pack.FileName = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".ini");
+        try
+        {
+            Assert.True(pack.RewriteIni(), pack.LastError);
+            var back = await UpdatePackage.InitPackage(pack.FileName, true);
+            Assert.Equal(UpdatePackage.PackageTypeEnum.Patch, back.PackageType);
+            Assert.Equal("Исправление", back.Title);
+            Assert.False(back.WaitUser);
+            Assert.Equal("s1", back.Scripts.Single().SlaveCode);
+        }
+        finally
+        {
+            File.Delete(pack.FileName);
+        }
+    }
+
     [Theory]
     [InlineData("1.0", "9999", 1)]
     [InlineData("1.1", "0299", 1)]

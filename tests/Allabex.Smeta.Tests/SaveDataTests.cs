@@ -62,6 +62,25 @@ public class SaveDataTests : IClassFixture<SmetaDatabase>
         Assert.Contains("12.5", result.HtmlCode);
     }
 
+    // AdapterUtils.ToInsertScript: a fractional double is written with a dot under a culture whose decimal separator is a comma.
+    [Fact]
+    public void DoubleIsWrittenWithADotUnderACommaCulture()
+    {
+        var table = new System.Data.DataTable("t");
+        table.Columns.Add("v", typeof(double));
+        table.Rows.Add(12.5);
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");
+        try
+        {
+            Assert.Contains("VALUES(12.5)", Allabex.Smeta.DomainObjects.Utils.AdapterUtils.ToInsertScript(table, "#t", "yyyyMMdd", false, default)[0]);
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
+    }
+
     private static DocumentSaveIdentifier NewRecord(string code)
     {
         var table = new System.Data.DataTable("dict_units");

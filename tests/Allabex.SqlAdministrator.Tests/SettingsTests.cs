@@ -79,5 +79,18 @@ namespace Allabex.SqlAdministrator.Tests
             Assert.Equal(ServerAutorization.SQLServer, SQLAdminSettings.Instance.ServerAutorization);
             Assert.Equal("sa", SystemSettings.Instance.UserName);
         }
+
+        [Fact]
+        public void Accepting_a_new_sql_server_stores_its_name()
+        {
+            SystemSettings.ConfigurationFile = Path.Combine(_dir, "settings.xml");
+            SystemSettings.Config = new PlatformConfigSection();
+            SystemSettings.Initialize("Allabex.SqlAdministrator.DomainObjects.dll", false);
+            SQLAdminSettings.Instance.SqlServerName = "old";
+
+            SQLAdminSettings.Instance.Accept(ServerType.SQLServer, false, "srv");
+
+            Assert.Equal("srv", SQLAdminSettings.Instance.SqlServerName);
+        }
     }
 }
