@@ -45,7 +45,7 @@ namespace Allabex.SMU.Tests
             CryptoConfig.AddAlgorithm(typeof(SHA256Managed), Gost3411Url);
             CryptoConfig.AddAlgorithm(typeof(RsaSha256Description), Gost3410Url);
             // Mono now and then reads a key back from the PKCS#12 without its CRT parts ("Incomplete private
-            // key - missing CRT" at the first signature): such a certificate is made again.
+            // key - missing CRT" at the first signature), or without the key: such a certificate is made again.
             for (var attempt = 1; ; attempt++)
             {
                 var certificate = CreateOnce();
@@ -54,7 +54,7 @@ namespace Allabex.SMU.Tests
                     ((RSA)certificate.PrivateKey).SignHash(new byte[32], HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
                     return certificate;
                 }
-                catch (CryptographicException) when (attempt < 5)
+                catch (Exception e) when ((e is CryptographicException || e is NullReferenceException) && attempt < 5)
                 {
                 }
             }
