@@ -98,10 +98,10 @@ namespace Allabex.SqlAdministrator.Configuration
                 }
                 if (ds.Tables[0].Columns.IndexOf("UserNameSQL") >= 0)
                     sect.UserName = row["UserNameSQL"].ToString();
-                // The old DirectConnection value is copied into UseAppServer unchanged. A value
+                // The old DirectConnection value is copied into UseAppServer inverted. A value
                 // that is not "True" or "False" makes Boolean.Parse throw.
                 if (ds.Tables[0].Columns.IndexOf("DirectConnection") >= 0)
-                    sect.UseAppServer = Boolean.Parse(row["DirectConnection"].ToString());
+                    sect.UseAppServer = !Boolean.Parse(row["DirectConnection"].ToString());
                 if (ds.Tables[0].Columns.IndexOf("AppService") >= 0)
                     sect.AppServer = row["AppService"].ToString();
                 // Int32.Parse throws on an empty or non-numeric cell. This also applies to
