@@ -109,9 +109,11 @@ namespace Allabex.SqlAdministrator.DomainControllers.Models
         /// <param name="path">Путь к файлу</param>
         public void SaveGroupsToXml(string path)
         {
-            var streamWriter = new StreamWriter(path);
-            m_groups.GetDataset().WriteXml(streamWriter, XmlWriteMode.WriteSchema);
-            streamWriter.Close();
+            using (var streamWriter = new StreamWriter(path))
+            {
+                m_groups.GetDataset().WriteXml(streamWriter, XmlWriteMode.WriteSchema);
+                streamWriter.Close();
+            }
         }
 
         /// <summary>
