@@ -41,7 +41,7 @@ namespace Allabex.SqlAdministrator.Plugins.Menu.Node
             Hashtable[] logins = ((Hashtable[])argumentsList[1]);
 
             // An empty selection does nothing and shows no prompt.
-            if (logins.Length == 0)
+            if (logins == null || logins.Length == 0)
             {
                 return null;
             }

@@ -43,7 +43,7 @@ namespace Allabex.SqlAdministrator.Plugins.Menu.Node
             var controller = (SqlAdminNavigatorController)argumentsList[0];
             var users = (Hashtable[])argumentsList[1];
             // An empty selection does nothing and shows no prompt.
-            if (users.Length == 0)
+            if (users == null || users.Length == 0)
                 return null;
 
             // One user is named in the question; several are counted, for example three selected

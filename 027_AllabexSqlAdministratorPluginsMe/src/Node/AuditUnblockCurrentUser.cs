@@ -24,7 +24,7 @@ namespace Allabex.SqlAdministrator.Plugins.Menu.Node
             // Each row of the selection is a hashtable; an empty array ends without asking.
             var users = (Hashtable[])argumentsList[1];
 
-            if (users.Length == 0) return null;
+            if (users == null || users.Length == 0) return null;
 
             string message;
 
