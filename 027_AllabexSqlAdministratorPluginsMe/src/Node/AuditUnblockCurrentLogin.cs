@@ -44,7 +44,7 @@ namespace Allabex.SqlAdministrator.Plugins.Menu.Node
 			var properties = (Hashtable[])argumentsList[1];
 
 			// An empty selection returns without a prompt.
-			if (properties.Length == 0)
+			if (properties == null || properties.Length == 0)
 				return null;
 
 			string description;
@@ -73,8 +73,8 @@ namespace Allabex.SqlAdministrator.Plugins.Menu.Node
 			// false means unblock; all selected logins go in one call, and the HTML report is
 			// shown whatever the outcome.
 			HtmlResult result = navigatorController.SetBlockLogin(baseName, items.ToArray(), false);
-			var formInfo = new HtmlForm("Результат", result.HtmlCode, false);
-			formInfo.ShowDialog();
+			using (var formInfo = new HtmlForm("Результат", result.HtmlCode, false))
+				formInfo.ShowDialog();
 
 			// The node is refreshed after the report is closed, so the new block state is shown.
 			navigatorController.RefreshNode(selectedNode);
