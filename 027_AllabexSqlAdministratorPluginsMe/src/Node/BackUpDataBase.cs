@@ -37,10 +37,11 @@ namespace Allabex.SqlAdministrator.Plugins.Menu.Node
 
 			object node = navigatorController.GetSelectedNode();
 			// The backup form gets only the selected node's database name.
-			var backUpForm = new FormBackUpDataBase(navigatorController.GetNodeDB(node));
-
-			// The dialog result is ignored, so the tree is not refreshed after a backup.
-			backUpForm.ShowDialog();
+			using (var backUpForm = new FormBackUpDataBase(navigatorController.GetNodeDB(node)))
+			{
+				// The dialog result is ignored, so the tree is not refreshed after a backup.
+				backUpForm.ShowDialog();
+			}
 			
 			return null;
 		}
