@@ -28,8 +28,8 @@ namespace Allabex.SqlAdministrator.Plugins.Menu.Node
             var navigatorController = (SqlAdminNavigatorController)argumentsList[0];
             var selectedNode = navigatorController.GetSelectedNode();
             // The dialog is modal, so the menu action finishes only after the user closes it.
-            var dialog = new FormCheckDataBase(navigatorController.GetNodeDB(selectedNode));
-            dialog.ShowDialog();
+            using (var dialog = new FormCheckDataBase(navigatorController.GetNodeDB(selectedNode)))
+                dialog.ShowDialog();
             return null;
         }
     }
