@@ -44,7 +44,7 @@ namespace Allabex.SqlAdministrator.Plugins.Menu.Node
                 // The profile is copied in the database of the selected node under the NAME taken
                 // from the properties row.
                 DBServerOperationsController.ProfileCopyToBase(dbName, userName);
-                ChooseBox.Show("Профиль пользователя сделан базовым", "Внимание", ChooseBoxButtons.Ok, ChooseIcons.Error);
+                ChooseBox.Show("Профиль пользователя сделан базовым", "Внимание", ChooseBoxButtons.Ok, ChooseIcons.Info);
             }
 
             return null;
