@@ -71,14 +71,15 @@ namespace Allabex.SqlAdministrator.Plugins.Menu.Node
             {
                 try
                 {
-                    var dataImage = (byte[])row["DATA"];
+                    var data = row["DATA"];
                     // CODE has its single quotes doubled for the SQL literal. DATA is written as a
-                    // hex binary literal.
-                    txt.AppendLine(string.Format("INSERT dbo.[S_USERS_PROFILE] ([CODE], [TYPE], [USERS], [DATA]) VALUES ('{0}', NULL, NULL, {1})", row["CODE"].ToString().Replace("'", "''"), getStringFromImage(dataImage)));
+                    // hex binary literal, or NULL when it is null.
+                    txt.AppendLine(string.Format("INSERT dbo.[S_USERS_PROFILE] ([CODE], [TYPE], [USERS], [DATA]) VALUES ('{0}', NULL, NULL, {1})", row["CODE"].ToString().Replace("'", "''"), data == DBNull.Value ? "NULL" : getStringFromImage((byte[])data)));
                 }
                 catch (Exception)
                 {
-                    
+                    ChooseBox.Show("Ошибка чтения данных базового профиля. Выгрузка не возможна.", "Ошибка", ChooseBoxButtons.OK, ChooseIcons.Error);
+                    return false;
                 }
             }
 
