@@ -27,8 +27,9 @@ namespace Allabex.SqlAdministrator.Plugins.Menu.Service
             {
                 // Попытка запустить для Mssql 2008
                 proc = Process.Start("SQLServerManager10.msc");
-                // Even when this console starts, execution continues to the next attempts, so
-                // several tools may open.
+                // When this console starts, the next attempts are skipped.
+                if (proc != null)
+                    return null;
                 if (proc == null)
                 {
                     Loggers.Main.Error("Не удалось запустить SQLServerManager10.msc. proc == null");
@@ -53,6 +54,8 @@ namespace Allabex.SqlAdministrator.Plugins.Menu.Service
                 proc = Process.Start("SQLServerManager.msc");
                 // A one second pause after starting this console, before the svrnetcn.exe attempt.
                 Thread.Sleep(1000);
+                if (proc != null)
+                    return null;
                 if (proc == null)
                 {
                     Loggers.Main.Error("Не удалось запустить SQLServerManager.msc. proc == null");
