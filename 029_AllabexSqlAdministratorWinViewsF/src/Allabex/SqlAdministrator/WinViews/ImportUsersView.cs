@@ -34,14 +34,18 @@ namespace Allabex.SqlAdministrator.WinViews
                                  };
             if (fileDialog.ShowDialog() != DialogResult.OK)
             {
+                fileDialog.Dispose();
                 return;
             }
             var users = ImportFile(fileDialog.FileName);
+            fileDialog.Dispose();
             
             var form = new Forms.FormImportUsers(m_dbName, users);
             form.ShowDialog();
             // The dialog is modal, so by this point HasImported holds the final result.
-            if(form.HasImported && ImportCompleted != null)
+            var hasImported = form.HasImported;
+            form.Dispose();
+            if(hasImported && ImportCompleted != null)
                 ImportCompleted(this, EventArgs.Empty);
 
         }
@@ -106,7 +110,12 @@ namespace Allabex.SqlAdministrator.WinViews
                                     i++;
                                 }
 
-                                var field = data[i - ((phoneNumberExists && i > 7) ? 2 : 1)];
+                                var index = i - ((phoneNumberExists && i > 7) ? 2 : 1);
+                                if (index >= data.Length)
+                                {
+                                    break;
+                                }
+                                var field = data[index];
                                 row[i] = field.Trim();
                             }
 
@@ -126,8 +135,8 @@ namespace Allabex.SqlAdministrator.WinViews
             errorsTable.Columns.Add("login", typeof(string));
             errorsTable.Columns.Add("errormessage", typeof(string));
             ds.Tables.Add(errorsTable);
-            // This relation requires every errorsTable login to match a login in the users table.
-            ds.Relations.Add(table.Columns["login"], errorsTable.Columns["login"]);
+            // This relation links errorsTable logins to logins in the users table.
+            ds.Relations.Add(null, table.Columns["login"], errorsTable.Columns["login"], false);
 
             return ds;
         }
