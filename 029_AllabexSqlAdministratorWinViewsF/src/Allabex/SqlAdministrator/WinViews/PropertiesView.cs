@@ -16,6 +16,11 @@ namespace Allabex.SqlAdministrator.WinViews
 		/// </summary>
 		private static ArgumentValueGetter m_lastValueGetter;
 
+		/// <summary>
+		/// Window built while none was open; reused until it is disposed.
+		/// </summary>
+		private static FormProperties m_hiddenForm;
+
 		#endregion
 
 		#region Properties
@@ -49,7 +54,10 @@ namespace Allabex.SqlAdministrator.WinViews
 				}
 
 				// A new window is not shown here; callers decide when to show it.
+				if (m_hiddenForm != null && !m_hiddenForm.IsDisposed) return m_hiddenForm;
+
 				inst = new FormProperties { Text = "Свойства" };
+				m_hiddenForm = inst;
 
 				inst.SetControlsVisibility(false);
 
@@ -75,7 +83,13 @@ namespace Allabex.SqlAdministrator.WinViews
 		{
 			var form = PropertiesForm;
 
-			if (image is Bitmap) form.Icon = Icon.FromHandle(((Bitmap)image).GetHicon());
+			if (image is Bitmap)
+			{
+				var hIcon = ((Bitmap)image).GetHicon();
+				using (var icon = Icon.FromHandle(hIcon)) form.Icon = (Icon)icon.Clone();
+				// Mono's handle is no Windows icon and its user32 has no DestroyIcon.
+				if (System.Environment.OSVersion.Platform == System.PlatformID.Win32NT) DestroyIcon(hIcon);
+			}
 
 			form.SetControlsVisibility(false);
 
@@ -97,6 +111,9 @@ namespace Allabex.SqlAdministrator.WinViews
 		{
 			return PropertiesForm.KeyAllowsEnable(key);
 		}		
+
+		[System.Runtime.InteropServices.DllImport("user32.dll")]
+		private static extern bool DestroyIcon(System.IntPtr hIcon);
 
 		#endregion
 	}
