@@ -451,7 +451,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
                         {
                             ChooseBox.Show("Необходимо выбрать хоть один день недели", "Ошибка", 
                                 ChooseBoxButtons.Close, ChooseIcons.Error);
-                            cbMonthlyRelativeInterval.Focus(); 
+                            cbWeekly_1.Focus(); 
                             return;
                         }
                     }
