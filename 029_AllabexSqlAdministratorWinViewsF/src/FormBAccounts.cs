@@ -143,7 +143,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms {
             }
             // When no row is checked, the active row is returned instead, so a non-empty result
             // holds a single table.
-            return new[] {GetRowProps(ugDictionary.ActiveRow)};
+            return ugDictionary.ActiveRow == null ? new Hashtable[0] : new[] {GetRowProps(ugDictionary.ActiveRow)};
         }
 
         private void FormUserGroups_HelpButtonClicked(object sender, CancelEventArgs e) {
