@@ -164,9 +164,10 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
             if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
                 // OpenFile creates the file, or overwrites it if it already exists.
-                FileStream stream = (FileStream)saveFileDialog.OpenFile();
+                FileStream stream = null;
                 try
                 {
+                    stream = (FileStream)saveFileDialog.OpenFile();
                     // Encoding.Unicode writes UTF-16 little-endian with two bytes per character
                     // and no byte order mark, so "OK" gives four bytes.
                     byte[] bytes = Encoding.Unicode.GetBytes(this.uteDbInfo.Text);
@@ -183,7 +184,8 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
                 {
                     // Closing a FileStream that is already closed has no effect, so this close
                     // also runs after the one in the try block.
-                    stream.Close();
+                    if (stream != null)
+                        stream.Close();
                 }
             }
         }

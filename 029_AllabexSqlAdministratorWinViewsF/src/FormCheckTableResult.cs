@@ -151,9 +151,10 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
                 return;
 
             // Сохранение файла
-            var fileStream = (FileStream)saveFileDialog.OpenFile();
+            FileStream fileStream = null;
             try
             {
+                fileStream = (FileStream)saveFileDialog.OpenFile();
                 // Encoding.Unicode gives UTF-16 little-endian, and GetBytes adds no byte order
                 // mark.
                 var utxt = Encoding.Unicode.GetBytes(uteDbInfo.Text);
@@ -171,7 +172,8 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
             finally
             {
                 // Also runs when writing fails, so the stream is closed on every path.
-                fileStream.Close();
+                if (fileStream != null)
+                    fileStream.Close();
             }
         }
 

@@ -93,9 +93,10 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
             {
                 return;
             }
-            var fs = (System.IO.FileStream)sfd.OpenFile();
+            System.IO.FileStream fs = null;
             try
             {
+                fs = (System.IO.FileStream)sfd.OpenFile();
                 // Encoding.Unicode is UTF-16 little-endian and GetBytes adds no byte-order mark,
                 // so "OK" becomes 4 bytes.
                 byte[] byteData = Encoding.Unicode.GetBytes(uteDbInfo.Text);
@@ -111,7 +112,8 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
             {
                 // Closing an already closed FileStream does nothing, so this also covers the
                 // failure path.
-                fs.Close();
+                if (fs != null)
+                    fs.Close();
             }
         }
 
