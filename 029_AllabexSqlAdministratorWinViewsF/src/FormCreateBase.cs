@@ -54,12 +54,14 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
         /// <param name="e">Параметры.</param>
 	    private void uteDatabasePath_EditorButtonClick(object sender, Infragistics.Win.UltraWinEditors.EditorButtonEventArgs e)
         {
-            var folderDialog = new FormServerFolder(FormServerFolder.Mode.folder);
-            if (folderDialog.ShowDialog() == DialogResult.OK)
+            using (var folderDialog = new FormServerFolder(FormServerFolder.Mode.folder))
             {
-                // The path changes only when the dialog returns OK; otherwise the previous text,
-                // "C:" at first, stays.
-                this.uteDatabasePath.Text = folderDialog.FilePath;
+                if (folderDialog.ShowDialog() == DialogResult.OK)
+                {
+                    // The path changes only when the dialog returns OK; otherwise the previous text,
+                    // "C:" at first, stays.
+                    this.uteDatabasePath.Text = folderDialog.FilePath;
+                }
             }
         }
 

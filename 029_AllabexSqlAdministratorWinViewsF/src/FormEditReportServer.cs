@@ -248,9 +248,11 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
 
         private void ubExplorer_Click(object sender, EventArgs e)
         {
-            var frmServerFolder = new FormServerFolder(FormServerFolder.Mode.folder);
-            if (frmServerFolder.ShowDialog() == DialogResult.OK)
-                baseBackupDir.Text = frmServerFolder.FilePath;
+            using (var frmServerFolder = new FormServerFolder(FormServerFolder.Mode.folder))
+            {
+                if (frmServerFolder.ShowDialog() == DialogResult.OK)
+                    baseBackupDir.Text = frmServerFolder.FilePath;
+            }
         }
 
 

@@ -79,11 +79,13 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
             var browse = new Button { Text = "...", Dock = DockStyle.Right, Width = 30 };
             browse.Click += (s, e) =>
             {
-                var dialog = new FormServerFolder(mode);
-                if (filter != null)
-                    dialog.SetFilter(filter);
-                if (dialog.ShowDialog(this) == DialogResult.OK)
-                    text.Text = dialog.FilePath;
+                using (var dialog = new FormServerFolder(mode))
+                {
+                    if (filter != null)
+                        dialog.SetFilter(filter);
+                    if (dialog.ShowDialog(this) == DialogResult.OK)
+                        text.Text = dialog.FilePath;
+                }
             };
             panel.Controls.Add(text);
             panel.Controls.Add(browse);
