@@ -218,13 +218,15 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
     /// </summary>
     private void ubExplorerBackUp_Click(object sender, EventArgs e)
     {
-      var dialog = new FormServerFolder(FormServerFolder.Mode.folder);
-      dialog.ShowDialog();
-      if (dialog.DialogResult != DialogResult.OK)
-        return;
+      using (var dialog = new FormServerFolder(FormServerFolder.Mode.folder))
+      {
+        dialog.ShowDialog();
+        if (dialog.DialogResult != DialogResult.OK)
+          return;
 
-      // Only an OK result replaces the folder; cancelling keeps the previous value.
-      m_backUpFilePath = dialog.FilePath;
+        // Only an OK result replaces the folder; cancelling keeps the previous value.
+        m_backUpFilePath = dialog.FilePath;
+      }
       UpdateView();
     }
 
@@ -233,12 +235,14 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
     /// </summary>
     private void ubExplorerTestDb_Click(object sender, EventArgs e)
     {
-      var dialog = new FormServerFolder(FormServerFolder.Mode.folder);
-      dialog.ShowDialog();
-      if (dialog.DialogResult != DialogResult.OK)
-        return;
-      
-      m_dataBaseFilePath = dialog.FilePath;
+      using (var dialog = new FormServerFolder(FormServerFolder.Mode.folder))
+      {
+        dialog.ShowDialog();
+        if (dialog.DialogResult != DialogResult.OK)
+          return;
+        
+        m_dataBaseFilePath = dialog.FilePath;
+      }
       UpdateView();
     }
 
@@ -284,7 +288,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
 
       string curentDateStr;
       DateTime now = DateTime.Now;
-      curentDateStr = now.ToString("yyyyMMddhhmm");
+      curentDateStr = now.ToString("yyyyMMddHHmm");
       
       // имя файла бэкапа для тестовой БД
       string backupFileForTestDbName = string.Format("{0}{1}{2}{3}.bak", m_backUpFilePath, m_dataBaseName, '_', curentDateStr);
@@ -309,7 +313,9 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
     private void CheckTestDbFailed(object sender, Exception exception)
     {
       this.SetChildsEnabled(true, m_skipControls);
-      ChooseBox.Show("База данных с таким именем существует!", "Ошибка", ChooseBoxButtons.Ok, ChooseIcons.Error);
+      Loggers.Main.Error("Ошибка проверки имени БД. ", exception);
+      ChooseBox.Show(string.Format("Ошибка проверки имени БД. \r\n{0}", exception.Message),
+                     "Ошибка", ChooseBoxButtons.Ok, ChooseIcons.Error);
     }
 
     /// <summary>
