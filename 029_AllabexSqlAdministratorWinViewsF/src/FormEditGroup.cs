@@ -731,7 +731,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
 
         private void btOK_Click(object sender, EventArgs e)
         {
-            if (tbGroupName.Text == "")
+            if (tbGroupName.Text.Trim() == "")
             {
                 ChooseBox.Show("Введите имя группы.", "Ошибка", ChooseBoxButtons.OK, ChooseIcons.Error);
                 return;
