@@ -674,7 +674,9 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
                 return;
             }
             FormGroupAdminAdd form = new FormGroupAdminAdd( m_groupsModel.DatabaseName, selectedGroups );
-            if (form.ShowDialog() != DialogResult.OK)
+            DialogResult addResult = form.ShowDialog();
+            form.Dispose();
+            if (addResult != DialogResult.OK)
             {
                 return;
             }
@@ -982,10 +984,10 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
             UltraTreeNode foundNode;
             do
             {
-                foundNode = isUpperNode ? curNode : curNode.NextVisibleNode;
+                foundNode = curNode.GetSibling( isUpperNode ? NodePosition.Previous : NodePosition.Next );
                 if (foundNode == null)
                 {
-                    // When there is no next visible node, the walk climbs through parents until
+                    // When there is no sibling in the search direction, the walk climbs through parents until
                     // one yields a node. It returns null once past the root.
                     curNode = curNode.Parent;
                 }
