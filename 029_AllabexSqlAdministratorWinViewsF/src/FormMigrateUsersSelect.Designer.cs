@@ -133,6 +133,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
 			this.ubCancel.Size = new System.Drawing.Size(75, 23);
 			this.ubCancel.TabIndex = 4;
 			this.ubCancel.Text = "Отмена";
+			this.ubCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			// 
 			// ubOK
 			// 
