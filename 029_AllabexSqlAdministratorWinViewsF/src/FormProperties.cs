@@ -382,6 +382,10 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
                 }
                 return res.ToArray();
             }
+            if (ugProperties.ActiveRow == null)
+            {
+                return new Hashtable[0];
+            }
             return new[] { GetRowProps(ugProperties.ActiveRow) };
         }
 
