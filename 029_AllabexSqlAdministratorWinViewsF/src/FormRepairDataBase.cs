@@ -88,22 +88,30 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
                 return true;
             }
 
-            // Single-user mode has to be in place before the repair runs and is switched back only
-            // after a successful repair.
+            // Single-user mode has to be in place before the repair runs and is switched back
+            // afterwards, also when the repair fails.
             if (!DBServerOperationsController.ChangeDbSingleUserMode(m_dataBaseName, true))
             {
                 throw new UserMessageException("Невозможно получить монопольный доступ к БД.");
             }
 
-            var info = DBServerOperationsController.RepairDataBase(m_dataBaseName);
+            try
+            {
+                var info = DBServerOperationsController.RepairDataBase(m_dataBaseName);
 
-            if (info.Success)
-            {
-                result = info.InfoMessage;
+                if (info.Success)
+                {
+                    result = info.InfoMessage;
+                }
+                else
+                {
+                    throw new Exception("RepairDataBase вернул false.");
+                }
             }
-            else
+            catch
             {
-                throw new Exception("RepairDataBase вернул false.");
+                DBServerOperationsController.ChangeDbSingleUserMode(m_dataBaseName, false);
+                throw;
             }
 
             if (!DBServerOperationsController.ChangeDbSingleUserMode(m_dataBaseName, false))
@@ -127,8 +135,10 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
                                "Ошибка",
                                ChooseBoxButtons.Ok,
                                ChooseIcons.Error);
-                var dialog = new FormDataBaseProcessesInfo(m_dataBaseName);
-                dialog.ShowDialog();
+                using (var dialog = new FormDataBaseProcessesInfo(m_dataBaseName))
+                {
+                    dialog.ShowDialog();
+                }
                 // After the session list is shown, the dialog closes without repairing anything.
                 Close();
                 return;
@@ -178,9 +188,10 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
             {
                 return;
             }
-            var fs = (System.IO.FileStream)sfd.OpenFile();
+            System.IO.FileStream fs = null;
             try
             {
+                fs = (System.IO.FileStream)sfd.OpenFile();
 
                 // Encoding.Unicode writes UTF-16 little-endian, and GetBytes adds no byte order
                 // mark.
@@ -195,7 +206,8 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
             }
             finally
             {
-                fs.Close();
+                if (fs != null)
+                    fs.Close();
             }
         }
 
