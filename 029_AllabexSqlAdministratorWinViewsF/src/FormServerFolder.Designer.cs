@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using Allabex.Core.Logging;
+using Allabex.Core.Utils;
 using Allabex.SqlAdministrator.DomainControllers;
 using Allabex.Core.WinViews.Controls;
 using Infragistics.Win;
@@ -272,6 +273,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
       }
       catch (Exception ex) {
         Loggers.Main.Error("Ошибка GetAvailableMedia. ", ex);
+        ChooseBox.Show("Не удалось получить список каталогов сервера.\r\n" + ex.Message, "Ошибка", ChooseBoxButtons.Ok, ChooseIcons.Error);
       }
     }
     /// <summary>
@@ -286,7 +288,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
           Mode mode = (Mode) (int) dr["is_file"];
           string dirname = dr["subdirectory"].ToString();
           if (m_mode == Mode.file && m_filter != "" && mode == Mode.file) 
-            if (dirname.IndexOf(m_filter, StringComparison.InvariantCultureIgnoreCase) + m_filter.Length != dirname.Length) continue;
+            if (!dirname.EndsWith(m_filter, StringComparison.InvariantCultureIgnoreCase)) continue;
 
 
           if (m_mode == Mode.file || mode == Mode.folder) {
