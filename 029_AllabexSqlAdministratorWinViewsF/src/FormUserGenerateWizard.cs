@@ -103,8 +103,9 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
         private void btnSelectGroups_Click(object sender, EventArgs e)
         {
             FormUserGroups form = new FormUserGroups(this.m_dbName, null, this.m_UsersInGroupDictionary.Keys.ToList());
-            if (form.ShowDialog() == DialogResult.Cancel) { return; }
+            if (form.ShowDialog() == DialogResult.Cancel) { form.Dispose(); return; }
             Hashtable[] selectedGroupRows = form.SelectedRows;
+            form.Dispose();
             // The previous selection is cleared only after OK; Cancel keeps it. Counts are reset
             // to 0 and filled in on Create.
             this.m_UsersInGroupDictionary.Clear();
@@ -156,9 +157,9 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
             }
 
             string mask = tbUserNameMask.Text;
-            int counterIndex = mask.ToLower().IndexOf(tagCounter);
-            // The tag word sits after "{", so a valid tag is found at index 1 or more; an index of
-            // 0 means the mask starts with "counter" without braces.
+            int counterIndex = mask.ToLower().IndexOf("{" + tagCounter) + 1;
+            // The tag word is looked up together with its "{", so a valid tag is found at index 1
+            // or more; an index of 0 means the mask has no "{counter".
             if (counterIndex > 0)
             {
                 // Allows exactly one closing brace after the tag. For "user{counter}": length 13,
