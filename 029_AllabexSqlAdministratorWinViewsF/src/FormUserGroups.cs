@@ -492,6 +492,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
             }
             else
             {
+                if (ugDictionary.ActiveRow == null) return new Hashtable[0];
                 return new Hashtable[] { GetRowProps(ugDictionary.ActiveRow) };
             }
         }
