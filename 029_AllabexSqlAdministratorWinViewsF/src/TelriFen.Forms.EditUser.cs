@@ -271,7 +271,10 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
                 // The floating profile is pre-ticked when the complex with ID 20 (bit 1048576)
                 // comes back checked.
                 if ((m_complexes & Convert.ToInt64(Math.Pow(2, 20))) != 0)
+                {
+                    cbAutoloadProfile.Checked = false;
                     cbFloatProfile.Checked = true;
+                }
 
                 // New users stop here. The executor fields keep the empty values set in Load, and
                 // the executor table loaded in the background is never read.
@@ -693,7 +696,10 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
             if (tbLogin.Text.IndexOf('\\') > 0)
                 cbPasswordChange.Enabled = groupBoxPassword.Enabled = false;
             else
+            {
                 cbPasswordChange.Enabled = true;
+                groupBoxPassword.Enabled = cbPasswordChange.Checked;
+            }
         }
 
         private void tbPassword_TextChanged(object sender, EventArgs e)
