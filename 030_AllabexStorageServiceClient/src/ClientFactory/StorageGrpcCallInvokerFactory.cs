@@ -26,6 +26,7 @@ namespace Allabex.StorageService.Client.ClientFactory
         private readonly IHttpMessageHandlerFactory m_messageHandlerFactory;
         private readonly ConcurrentDictionary<EntryKey, CallInvoker> m_activeChannels;
         private readonly Func<EntryKey, CallInvoker> m_invokerFactory;
+        private readonly object m_createLock = new object();
 
         private const string AUTHORIZATION_HEADER = "Authorization";
 
@@ -41,9 +42,17 @@ namespace Allabex.StorageService.Client.ClientFactory
 
         public CallInvoker CreateInvoker(string host, string credentials)
         {
-            // GetOrAdd can run the factory more than once for the same key when callers race, but
-            // only one invoker is stored and returned to all of them.
-            return m_activeChannels.GetOrAdd(new EntryKey(host, credentials), m_invokerFactory);
+            // New invokers are created under a lock so the factory runs only once for each key,
+            // and one invoker is stored and returned to all callers.
+            var key = new EntryKey(host, credentials);
+            if (m_activeChannels.TryGetValue(key, out var existing))
+            {
+                return existing;
+            }
+            lock (m_createLock)
+            {
+                return m_activeChannels.GetOrAdd(key, m_invokerFactory);
+            }
         }
 
         private CallInvoker CreateInvoker(EntryKey key)
