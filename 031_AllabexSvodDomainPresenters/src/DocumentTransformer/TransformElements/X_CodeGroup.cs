@@ -86,11 +86,9 @@ namespace Allabex.Svod.DomainPresenters.DocumentTransformer.TransformElements {
 			var dictionPrimaryKeys = new List<DataColumn>(diction.PrimaryKey);
 			var columns = new DataColumn[] { diction.Columns["GUID_DICTION"], diction.Columns["CODE"] };
 			// Find below looks up by (GUID_DICTION, CODE), so these two columns must be the
-			// primary key. If another key is already set they are appended to it, and a Find with
-			// two values would then fail.
+			// primary key. Any other key already set is replaced by them.
 			if (!dictionPrimaryKeys.SequenceEqual(columns)) {
-				dictionPrimaryKeys.AddRange(columns);
-				diction.PrimaryKey = dictionPrimaryKeys.ToArray();
+				diction.PrimaryKey = columns;
 			}
 
 
@@ -120,10 +118,11 @@ namespace Allabex.Svod.DomainPresenters.DocumentTransformer.TransformElements {
 					dictionRow["GUID_DICTION"] = guidDiction;
 					dictionRow["GUID_DICTION_ROW"] = guidDictionRow;
 					if (processColumns) {
-						// Copies all 15 sidewall columns, so every SW_COLn must exist in the
-						// source row when a new code row is created.
+						// Copies the sidewall columns that exist in the source row when a new
+						// code row is created.
 						for (var i = 0; i < 15; i++)
-							dictionRow[DICTION_COLUMNS[i]] = row[SIDEWALL_COLUMNS[i]];
+							if (row.Table.Columns.Contains(SIDEWALL_COLUMNS[i]))
+								dictionRow[DICTION_COLUMNS[i]] = row[SIDEWALL_COLUMNS[i]];
 					}
 					// Adding can fail on a key clash when CODE already exists under another
 					// dictionary; the new row stays in the shared dictionary for later rows.
@@ -169,12 +168,11 @@ namespace Allabex.Svod.DomainPresenters.DocumentTransformer.TransformElements {
 
 			var diction = X_Dict.GetDict(row, "DICTION");
 			var dictionPrimaryKeys = new List<DataColumn>(diction.PrimaryKey);
-			// On export the key is (GUID_DICTION, GUID_DICTION_ROW), replacing the import key only
-			// when no key was set before.
+			// On export the key is (GUID_DICTION, GUID_DICTION_ROW), replacing any key set
+			// before.
 			var columns = new DataColumn[] { diction.Columns["GUID_DICTION"], diction.Columns["GUID_DICTION_ROW"] };
 			if (!dictionPrimaryKeys.SequenceEqual(columns)) {
-				dictionPrimaryKeys.AddRange(columns);
-				diction.PrimaryKey = dictionPrimaryKeys.ToArray();
+				diction.PrimaryKey = columns;
 			}
 
 
@@ -198,7 +196,8 @@ namespace Allabex.Svod.DomainPresenters.DocumentTransformer.TransformElements {
 				row[codeColumnName] = dictionRow != null ? dictionRow["CODE"] : string.Empty;
 				if (processColumns) {
 					for (var i = 0; i < 15; i++) {
-						row[SIDEWALL_COLUMNS[i]] = dictionRow != null ? dictionRow[DICTION_COLUMNS[i]] : string.Empty;
+						if (diction.Columns.Contains(DICTION_COLUMNS[i]))
+							row[SIDEWALL_COLUMNS[i]] = dictionRow != null ? dictionRow[DICTION_COLUMNS[i]] : string.Empty;
 					}
 				}
 			}
