@@ -198,7 +198,7 @@ namespace Allabex.Svod.DomainPresenters.DocumentTransformer.TransformElements
             bool[] isSw = new bool[15];
             for (int i = 0; i < 15; i++)
             {
-                string key = "SW_COL" + i;
+                string key = "SW_COL" + (i + 1);
                 if (sourceTable.Columns.Contains(key))
                 {
                     if (!rowTable.Columns.Contains(key))
@@ -230,7 +230,7 @@ namespace Allabex.Svod.DomainPresenters.DocumentTransformer.TransformElements
                 for (int i = 0; i < 15; i++)
                     if (isSw[i])
                     {
-                        string key = "SW_COL" + i;
+                        string key = "SW_COL" + (i + 1);
                         newRow[key] = row[key];
                     }
                 if (isGroup)
@@ -285,8 +285,7 @@ namespace Allabex.Svod.DomainPresenters.DocumentTransformer.TransformElements
             bool[] isSw = new bool[15];
             for (int i = 0; i < 15; i++)
             {
-                // Export looks for SW_COL1..SW_COL15 while import copies SW_COL0..SW_COL14, so the
-                // two numbering ranges only partly overlap.
+                // Export looks for the same SW_COL1..SW_COL15 range that import copies.
                 isSw[i] = srcTable.Columns.Contains("SW_COL" + (i + 1));
             }
             bool isGroup = srcTable.Columns.Contains("GROUP");
