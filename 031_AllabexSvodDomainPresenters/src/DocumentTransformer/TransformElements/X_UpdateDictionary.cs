@@ -87,7 +87,7 @@ namespace Allabex.Svod.DomainPresenters.DocumentTransformer.TransformElements
                         continue;
 
                     if (direction == TransformDirection.NativeToSrc)
-                        dr[columnName] = GetFromField(row, k, status);
+                        dr[columnName] = GetFromField(row, k, status) ?? DBNull.Value;
                     
                     else
                         SetToField(row, dr[columnName], k, status);
