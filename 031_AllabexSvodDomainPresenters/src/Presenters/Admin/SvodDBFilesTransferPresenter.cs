@@ -89,7 +89,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
                         {
                             // Shows e.g. "3 of 10": 10 is the number of selected links, or the
                             // total row count when none were selected.
-                            ModelUtils.ShowBgState(bghandler, 0, $"Перенос: {iter} из {links?.Count ?? SimpleModel.LocalDbOutcome.AllRowsCount}");
+                            ModelUtils.ShowBgState(bghandler, 0, $"Перенос: {iter} из {(links != null && links.Count > 0 ? links.Count : SimpleModel.LocalDbOutcome.AllRowsCount)}");
                             var link = Convert.ToInt32(dataSet.Tables[0].Rows[0]["LINK_SAVED_FORM"]);
                             var file_link = Convert.ToInt32(dataSet.Tables[0].Rows[0]["LINK_FILE"]);
                             var args = new SvodLoadFileArguments
