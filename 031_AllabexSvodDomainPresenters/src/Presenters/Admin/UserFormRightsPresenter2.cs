@@ -322,9 +322,11 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
 					var columnRights = SimpleModel.ColumnRights;
 					// Detach the change handlers for the bulk edit so that each cell write does
 					// not run the model's per-cell change logic; they are reattached after all
-					// three tables are processed. If any write throws, the handlers stay detached.
+					// three tables are processed, also when a write throws.
 					formRights.ColumnChanged -= SimpleModel.OnFormRightsChanged;
 					tableRights.ColumnChanged -= SimpleModel.OnTableRightsChanged;
+					try
+					{
 
 					// Each table receives only the requested columns it actually has, so a name
 					// absent from a table is skipped rather than throwing.
@@ -339,7 +341,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
 								{
 									// A DBNull cell casts to a null bool?, so an empty right is
 									// treated as false and becomes true when inverted.
-									dr[c] = !((bool?)dr[c] ?? false);
+									dr[c] = !(dr[c] as bool? ?? false);
 									dr.EndEdit();
 								});
 						}
@@ -356,7 +358,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
 					{
 						if (inverted)
 						{
-							tableRightsCols.ForEach(c   => { dr[c] = !((bool?)dr[c] ?? false);
+							tableRightsCols.ForEach(c   => { dr[c] = !(dr[c] as bool? ?? false);
 																	dr.EndEdit();   });
 						}
 						else
@@ -367,15 +369,19 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
 					{
 						if (inverted)
 						{
-							columnRightsCols.ForEach(c  => { dr[c] = !((bool?)dr[c] ?? false);
+							columnRightsCols.ForEach(c  => { dr[c] = !(dr[c] as bool? ?? false);
                                                                 dr.EndEdit();   });
 						}
 						else
 						columnRightsCols.ForEach(c  => { dr[c] = args.Value;
                                                             dr.EndEdit();   });
 					}
-					formRights.ColumnChanged += SimpleModel.OnFormRightsChanged;
-					tableRights.ColumnChanged += SimpleModel.OnTableRightsChanged;
+					}
+					finally
+					{
+						formRights.ColumnChanged += SimpleModel.OnFormRightsChanged;
+						tableRights.ColumnChanged += SimpleModel.OnTableRightsChanged;
+					}
 					return true;
 				}).OnProgress(OnProgress).OnCompleted(delegate
 				{
