@@ -159,7 +159,8 @@ public partial class UserPresenter :
                 // again; otherwise it takes the first picked one. Both this and the branch above
                 // read selectedValues[0], so the selection must not be empty.
                 SerializableDictionary<string> forCurrentRow = selectedValues.Find(row =>
-                    ((Int64)row["LINK_ORGANIZATION"]) == ((Int64)edsLevelCurrentRow["LINK_ORGANIZATION"])) ?? selectedValues[0];
+                    !edsLevelCurrentRow["LINK_ORGANIZATION"].IsNullOrDBNullOrEmpty()
+                    && ((Int64)row["LINK_ORGANIZATION"]) == ((Int64)edsLevelCurrentRow["LINK_ORGANIZATION"])) ?? selectedValues[0];
 
                 edsLevelCurrentRow["LINK_ORGANIZATION"] = forCurrentRow["LINK_ORGANIZATION"];
                 edsLevelCurrentRow["code_organization"] = forCurrentRow["ORGANIZATION_CODE"];
