@@ -97,6 +97,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
             }
             var result = await LoadTreeAsync(args, cancellationToken);
             var tree = result.Item2;
+            if (tree == null) return;
            tree.Columns.Add("IS_PERMIT", typeof(bool));
 
             var groupTree = await new TaskBuilder<DataTable>(fn: async (ct) => await LoadDataProxy.GetGroupRightTreeAsync(this.DataSource, Model.LoadLink, (int)Model.AppMode, ct))
