@@ -442,10 +442,11 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
 				{
 					// An empty, non-null Rights table is read as no nodes this user may edit, so
 					// the tree is cleared and a warning shown; tree is null if no version was
-					// found, and Rows.Clear then throws.
+					// found, and then there is nothing to clear.
 					if (this.SimpleModel.Rights != null && this.SimpleModel.Rights.Rows.Count == 0)
 					{
-						tree.Rows.Clear();
+						if (tree != null)
+							tree.Rows.Clear();
 						ChooseBox.Show("Нет доступных узлов для редактирования", "Внимание", ChooseBoxButtons.Ok, ChooseIcons.Warning);
 					}
 					this.AddDataHandlers();
@@ -571,7 +572,10 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Admin
             }).OnCompleted((s2, e2) =>
             {
                 if (e2 == CompleteState.Normal)
+                {
+                    this.AddDataHandlers();
                     this.View.AfterBackgroundOperation(args);
+                }
             })
                 .OnFailed((s3, e3) => SvodTasks.SaveAndShowSvodError(e3.Message, e3)));
         }
