@@ -47,7 +47,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.AppUpdate
                 await TaskBuilder.FromAsync(async (token) =>
                 {
                     // Any failure inside this block, in the catalogue or during upload, is
-                    // swallowed. The outer handler never sees it, and files already sent stay on
+                    // passed on to the outer handler, and files already sent stay on
                     // the server.
                     try
                     {
@@ -85,18 +85,21 @@ namespace Allabex.Svod.DomainPresenters.Presenters.AppUpdate
                                 if (attrs == null)
                                 {
                                     file = info.FilePath;
-                                    sftp.UploadFile(File.OpenRead(info.FilePath), file);
+                                    using (var stream = File.OpenRead(info.FilePath))
+                                        sftp.UploadFile(stream, file);
                                 }
                                 else
                                 {
                                     file = info.FilePath;
-                                    sftp.UploadFile(File.OpenRead(info.FilePath), file);
+                                    using (var stream = File.OpenRead(info.FilePath))
+                                        sftp.UploadFile(stream, file);
                                 }
                             }
                         }
                     }
                     catch (Exception)
                     {
+                        throw;
                     }
 
                 }).RunInViewContext(ViewContext, "Добавление файлов клиента...");
@@ -111,22 +114,30 @@ namespace Allabex.Svod.DomainPresenters.Presenters.AppUpdate
         {
             try
             {
+                int result = 0;
+
                 await TaskBuilder.FromAsync(async (token) =>
                 {
                     try
                     {
                         // The name is created both under /clientFiles and at the root, in that
                         // order. If the first call fails, the second is not attempted, and -1 is
-                        // returned without showing an error.
+                        // returned and a warning is shown.
                         sftp.CreateDirectory(string.Format("/clientFiles/{0}", args.Item2));
                         sftp.CreateDirectory(string.Format("/{0}", args.Item2));
                         return await Task.FromResult(0);
                     }
                     catch (Exception)
                     {
+                        result = -1;
                         return await Task.FromResult(-1);
                     }
                 }).RunInViewContext(ViewContext, "Добавление каталога...");
+
+                if (result == -1)
+                {
+                    ChooseBox.Show("Ошибка добавления каталога", "Внимание", ChooseBoxButtons.OK, ChooseIcons.Warning);
+                }
             }
             catch (Exception ex)
             {
@@ -168,7 +179,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.AppUpdate
                         if (attrs == null)
                         {
                             file = info.FilePath;
-                            sftp.UploadFile(File.OpenRead(info.FilePath), file);
+                            using (var stream = File.OpenRead(info.FilePath))
+                                sftp.UploadFile(stream, file);
                         }
                         else
                         {
@@ -394,7 +406,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.AppUpdate
                                     if (token.IsCancellationRequested)
                                         return result;
 
-                                    sftp.UploadFile(File.OpenRead(rowScript["SCRIPT_PATH"].ToString()), string.Format("/{0}{1}/{2}", remotePath, rowScript["SCRIPT_FILE_FOLDER"], rowScript["SCRIPT_FILE_NAME"]));
+                                    using (var stream = File.OpenRead(rowScript["SCRIPT_PATH"].ToString()))
+                                        sftp.UploadFile(stream, string.Format("/{0}{1}/{2}", remotePath, rowScript["SCRIPT_FILE_FOLDER"], rowScript["SCRIPT_FILE_NAME"]));
                                 }
                             }
                         }                        
