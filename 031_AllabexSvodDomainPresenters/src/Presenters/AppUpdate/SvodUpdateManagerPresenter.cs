@@ -325,7 +325,7 @@ public partial class SvodUpdateManagerPresenter :
 
             if (result)
             {
-                ChooseBox.Show("Ошибок нет", "Внимание", ChooseBoxButtons.Ok, ChooseIcons.Error);
+                await ChooseBox.ShowAsync("Ошибок нет", "Внимание");
                 return;
             }
 
