@@ -53,7 +53,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.BudgetHierarchy
                 for (int i = 0; i < historyTable.Rows.Count; i++)
                 {
                     // The first row only bounds from above: a version earlier than its date takes
-                    // that row's link. An equal date falls through to the next rows.
+                    // that row's link. An equal date falls through to the next rows; with a single
+                    // row, a version at or after its date takes that row's link.
                     if (i == 0) //если первая версия проверяем только конец диапазона 
                     {
                         var dtend = (DateTime)historyTable.Rows[i]["DATE"];
@@ -62,6 +63,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.BudgetHierarchy
                             args.LinkHistory = (int?)historyTable.Rows[i]["LINK_HISTORY"];
                             break;
                         }
+                        if (historyTable.Rows.Count == 1)
+                            args.LinkHistory = (int?)historyTable.Rows[i]["LINK_HISTORY"];
                         continue;
                     }
                     var dt1 = (DateTime)historyTable.Rows[i - 1]["DATE"];
@@ -74,10 +77,9 @@ namespace Allabex.Svod.DomainPresenters.Presenters.BudgetHierarchy
                         if (DateTime.Compare(args.Version.Value, dt2) < 0)
                             args.LinkHistory = (int?)historyTable.Rows[i - 1]["LINK_HISTORY"];
                     }
-                    // A version after the last date takes the last row's link. A version exactly
-                    // equal to the last date matches no case here and leaves the link null.
+                    // A version at or after the last date takes the last row's link.
                     if (i == historyTable.Rows.Count - 1) //если последняя версия проверяем только смещение в начало диапазона
-                        if (DateTime.Compare(args.Version.Value, dt2) > 0)
+                        if (DateTime.Compare(args.Version.Value, dt2) >= 0)
                             args.LinkHistory = (int?)historyTable.Rows[i]["LINK_HISTORY"];
 
                 }
