@@ -176,10 +176,11 @@ namespace Allabex.Svod.DomainPresenters.Presenters.CheckSums
                     // linger. Three picks give one edited row and two extra rows.
                     row["LINK_DICTION_ROW_SIDEWALL"] = Convert.ToInt32(selectedValues[0]["LINK_DICTION_ROW"]);
                     row["CODE_SIDEWALL"] = selectedValues[0]["CODE"];
+                    DataTable selectedRowCodes = data.Tables["selectedRowCodes"];
+                    if (selectedRowCodes != null)
+                        selectedRowCodes.Rows.Clear();
                     if (selectedValues.Count > 1)
                     {
-                        DataTable selectedRowCodes = data.Tables["selectedRowCodes"];
-                        selectedRowCodes.Rows.Clear();
                         for (int i = 1; i < selectedValues.Count; i++)
                         {
                             DataRow addingRow = selectedRowCodes.NewRow();
