@@ -28,6 +28,7 @@ using Allabex.Svod.Views.UI.Abstract;
 using Allabex.Svod.Views.UI.CheckSums;
 using Allabex.Svod.Views.ViewStates;
 using System.Data;
+using System.Runtime.InteropServices;
 using Allabex.Core.Identifiers;
 
 namespace Allabex.Svod.DomainPresenters.Presenters.CheckSums
@@ -40,15 +41,30 @@ namespace Allabex.Svod.DomainPresenters.Presenters.CheckSums
     {
         private SerializableDictionary<string, int> ActiveGridRowsAfterReload { get; set; }
 
+        [DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
+
+        private System.Drawing.Icon LoadFrameIcon(string imageName)
+        {
+            var hIcon = ((System.Drawing.Bitmap)ResourceProvider.LoadImage(imageName)).GetHicon();
+            using (var tempIcon = System.Drawing.Icon.FromHandle(hIcon))
+            {
+                var icon = (System.Drawing.Icon)tempIcon.Clone();
+                // Mono's handle is no Windows icon and its user32 has no DestroyIcon.
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT) DestroyIcon(hIcon);
+                return icon;
+            }
+        }
+
         public override ViewContext.OverrideProperties GetViewContextOverride(ViewContextIdentifier viewContextID, Core.DomainControllers.Abstract.Presenters.PresenterCommandType presenterCommandType)
         {
             var overrideProps = base.GetViewContextOverride(viewContextID, presenterCommandType);
             if (presenterCommandType == Core.DomainControllers.Abstract.Presenters.PresenterCommandType.Open)
             {
                 if (SimpleModel.EntityID.Value.Equals("CHECK_SUMS_DOCUMENT_INSIDE"))
-                    overrideProps.FrameInfo.MergeWith(new FrameInfo { Icon = System.Drawing.Icon.FromHandle(((System.Drawing.Bitmap)ResourceProvider.LoadImage("edit")).GetHicon()), Text = string.Format("Внутридокументные КС (форма {0})", ((CheckSumsIdentifier)OutcomeIdentifier).Name) });
+                    overrideProps.FrameInfo.MergeWith(new FrameInfo { Icon = LoadFrameIcon("edit"), Text = string.Format("Внутридокументные КС (форма {0})", ((CheckSumsIdentifier)OutcomeIdentifier).Name) });
                 if (SimpleModel.EntityID.Value.Equals("CHECK_SUMS_BETWEEN_DOCUMENT"))
-                    overrideProps.FrameInfo.MergeWith(new FrameInfo { Icon = System.Drawing.Icon.FromHandle(((System.Drawing.Bitmap)ResourceProvider.LoadImage("dict")).GetHicon()), Text = "Междокументные КС" });
+                    overrideProps.FrameInfo.MergeWith(new FrameInfo { Icon = LoadFrameIcon("dict"), Text = "Междокументные КС" });
             }
 
             return overrideProps;
