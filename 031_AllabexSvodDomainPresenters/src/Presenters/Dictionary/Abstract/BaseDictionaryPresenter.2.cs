@@ -98,13 +98,16 @@ public abstract class BaseDictionaryPresenter<TViewInterface, TModel, TDeps> : B
                 { "SRC_REGION_ID", "REGION_ID" },
                 { "SRC_REGION", "LAST_NAME" }
             };
-            // Several threads write to the same DataRow here. DataRow is not thread-safe for
-            // writes, so this loop depends on the selected column names being few and separate.
+            // Several threads run this loop. DataRow is not thread-safe for writes, so each
+            // access to the shared row is taken under a lock on it.
             Parallel.ForEach(selectedValues.GetColumnNamesForSelect(), delegate (string key)
             {
-                if (currentRow.Table.Columns.Contains(key) && ((Dictionary<string, object>)selectedValues[0]).TryGetValue(replace[key], out object value))
+                lock (currentRow)
                 {
-                    currentRow[key] = value;
+                    if (currentRow.Table.Columns.Contains(key) && ((Dictionary<string, object>)selectedValues[0]).TryGetValue(replace[key], out object value))
+                    {
+                        currentRow[key] = value;
+                    }
                 }
             });
         }
