@@ -35,7 +35,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract
             foreach (Type presenterType in Assembly
                 .GetExecutingAssembly()
                 .GetTypes()
-                .Where(presenterType => !presenterType.IsAbstract && typeof(Allabex.Core.DomainControllers.Abstract.SimplePresenters.ISimplePresenter).IsAssignableFrom(presenterType) && presenterType.BaseType != null && presenterType.BaseType.GetGenericTypeDefinition() == typeof(BaseDictionaryPresenterTemplate<,>))
+                .Where(presenterType => !presenterType.IsAbstract && typeof(Allabex.Core.DomainControllers.Abstract.SimplePresenters.ISimplePresenter).IsAssignableFrom(presenterType) && presenterType.BaseType != null && presenterType.BaseType.IsGenericType && presenterType.BaseType.GetGenericTypeDefinition() == typeof(BaseDictionaryPresenterTemplate<,>))
                 )
             {
                 Type entityType = null;
