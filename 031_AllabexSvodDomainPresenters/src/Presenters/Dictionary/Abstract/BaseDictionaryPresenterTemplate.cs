@@ -603,10 +603,15 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract
                     OnCompleted(
                     (object s2, CompleteState e2) =>
                     {
-                        // This assumes the background command assigned loadResult, which is null
-                        // if it never ran. The local store is refreshed from the source data and
+                        // loadResult is null if the background command never ran, and then
+                        // nothing is refreshed. The local store is refreshed from the source data and
                         // statuses even when Success is false, so rows show their statuses before
                         // the errors are listed.
+                        if (loadResult == null)
+                        {
+                            return;
+                        }
+
                         SimpleModel.RefreshLocalDbFromLoadResult(
                             loadResult.SourceData,
                             loadResult.Statuses);
@@ -998,7 +1003,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract
                             // The grid is unbound before the model is changed from the background
                             // thread. Both the completed and the failed handlers call BindData, so
                             // after any outcome the grid is bound again.
-                            MainThreadSynchronizationContext.Post(s => View.UnBindData(), null);
+                            MainThreadSynchronizationContext.Send(s => View.UnBindData(), null);
                             SimpleModel.UpdateListFromServer(bghandler, objectsForUpdate);
                             result = null;
                             return true;
