@@ -356,6 +356,11 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary
             })
             .OnCompleted((s3, e3) =>
             {
+                if (saveResult != null)
+                {
+                    ChooseBox.Show("Не удалось сохранить часть файлов", "Внимание", ChooseBoxButtons.OK, ChooseIcons.Information);
+                }
+                BeginReload();
             })
             .OnFailed((s3, e3) =>
             {
