@@ -105,6 +105,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary
                     return true;
                 }).OnFailed((s, e) =>
                 {
+                    args.OutputStream.Close();
                     ErrorHelper.ShowAndLogError(e.Message, e);
                 }));
         }
