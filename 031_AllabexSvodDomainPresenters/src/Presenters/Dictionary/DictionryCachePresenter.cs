@@ -50,17 +50,20 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary
         {
             // The directory is loaded off the UI thread. The view filter is turned on only after a
             // load succeeds, and errors are shown and logged.
+            bool loaded = false;
             BeginBackgroundCommand("Загрузка справочника...",
                 new BackgroundHandlerInViewContextBuilder(delegate(IBackgroundHandler bgHandler, out object result, object[] parameters)
                 {
                     result = null;
 
                     SimpleModel.LoadData(args.LinkCache, args.Date);
+                    loaded = true;
 
                     return true;
                 }).OnCompleted(delegate(object sender2, CompleteState e2)
                 {
-                    View.SetFilter(true);
+                    if (loaded)
+                        View.SetFilter(true);
                 }).OnFailed(delegate(object sender2, Exception e2)
                 {
                     Allabex.Core.Utils.ErrorHelper.ShowAndLogError(e2.Message, e2);
