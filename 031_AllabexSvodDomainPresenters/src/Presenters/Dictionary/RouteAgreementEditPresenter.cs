@@ -169,6 +169,11 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary
                                 null));
                     }
 
+                    if (tree == null)
+                    {
+                        return true;
+                    }
+
                     // A row is checked only when both its budget and its organization are set and
                     // the pair already exists in the route's budget tree.
                     tree.AddColumn("CHECKED", typeof(bool));
