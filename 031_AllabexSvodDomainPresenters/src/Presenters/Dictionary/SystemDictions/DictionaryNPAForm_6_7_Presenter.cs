@@ -49,10 +49,10 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
                 {
                     // Only the first selected item counts; First throws on an empty selection.
                     SerializableDictionary<string> selectedItem = (SerializableDictionary<string>)selectedValues.First();
-                    // The row is updated and saved only when both the code and the string value
-                    // differ from the current ones; if either one already matches, nothing
+                    // The row is updated and saved when either the code or the string value
+                    // differs from the current one; if both already match, nothing
                     // changes.
-                    if (!object.Equals(currentRow["NPA_TYPE"], selectedItem["CODE"]) &&
+                    if (!object.Equals(currentRow["NPA_TYPE"], selectedItem["CODE"]) ||
                         !object.Equals(currentRow["NPA_TYPE_STRING"], selectedItem["COL1"]))
                     {
                         //Если выбрано не то же самое обновим строку целевого справоичника
