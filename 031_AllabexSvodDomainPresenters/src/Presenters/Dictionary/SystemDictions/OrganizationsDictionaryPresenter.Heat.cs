@@ -157,14 +157,19 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
                     {
                         foreach (var o in org)
                             o.Delete();
-                        // The rows are marked deleted before the question, and a "No" leaves them
-                        // marked without saving.
+                        // The rows are marked deleted before the question, and a "No" restores them
+                        // without saving.
                         if (ChooseBox.Show("Вы собираетесь удалить данные, использующиеся в отчетах. Продолжить?", "Внимание", ChooseBoxButtons.YesNo, ChooseIcons.Question) == ChooseBoxDialogResult.YES)
                         {
                             // The flag is set before BeginSave so the repeated save carries the
                             // forced delete; the next OnSaved clears it again.
                             SimpleModel.ForceDelete = true;
                             BeginSave();
+                        }
+                        else
+                        {
+                            foreach (var o in org)
+                                o.RejectChanges();
                         }
                     }
                 }
