@@ -251,6 +251,8 @@ update [{0}] set [end_date] = (select max([end_date]) from [tabDictionRowHistory
             }).OnFailed((s3, e3) =>
             {
                 ExceptionUtils.SaveAndShowError("Ошибка при получении иерархии строк справочника", e3);
+                LocalDbUtils.ExecuteLocalDbQuery(null, SimpleModel.LocalDbOutcome.PagingFileName,
+                    string.Format("drop table if exists [{0}];", tableName));
             }));
         }
 
@@ -303,6 +305,7 @@ update [{0}] set [end_date] = (select max([end_date]) from [tabDictionRowHistory
                          BudgetHierarchyModel2.GetHistoryLink(this.SimpleModel.BudgetTreeVersions,
                             this.SimpleModel.UniDictDate.Value))
                 {
+                    View.AfterBackgroundOperation(args);
                     return;
                 }
             }
