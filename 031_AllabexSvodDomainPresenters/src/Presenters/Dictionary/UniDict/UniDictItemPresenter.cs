@@ -813,11 +813,17 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.UniDict
                     result = null;
                     return true;
                 }), new object[0]).OnCompleted((s2, e2) => {
-					// Invalid results and valid results that pass the duplicate check both go
-					// straight to the view. Only a valid result declined in the duplicate check
-					// reaches the existing-codes check.
-					if (validateResult.IsValid && ValidateDoubleCodes(validateResult)
-					 || !validateResult.IsValid)
+					// A valid result declined in the duplicate check is reported to the view as an
+					// error. Invalid results and valid results without existing rows go straight
+					// to the view. Only valid results reporting existing rows reach the
+					// existing-codes check.
+					if (validateResult.IsValid && !ValidateDoubleCodes(validateResult))
+					{
+						View.AfterValidateDictionary(new UniDictItemValidateResult(ValidateResult.Error, validateResult.ErrorCode, string.Empty));
+						return;
+					}
+					if (!validateResult.IsValid
+					 || validateResult.ErrorCode != UniDictItemValidateErrorCode.ExistRowsWithoutHistory)
 					{
 						View.AfterValidateDictionary(validateResult);
 						return;
