@@ -71,7 +71,10 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary
 
         public override void UnsubscribeFromViewEvents()
         {
+            View.LoadUniDictRowsHierarchyList -= View_LoadUniDictRowsHierarchyList;
             View.LoadUniDictRowsHierarchy -= View_LoadUniDictRowsHierarchy;
+            View.MakeCodesComposite -= uniDictView_MakeCodesComposite;
+            View.MakeCodesMonolite -= uniDictViewOnMakeCodesMonolite;
             View.LoadUniDictRights -= uniDictView_LoadUniDictRights;
             View.LoadExcelData -= uniDictView_LoadExcelData;
             View.LoadUniDictPoint -= uniDictView_LoadUniDictPoint;
@@ -797,7 +800,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary
             }
             else
             {
-                // The in-thread load passes args.Date. The background load passes no date.
+                // The in-thread load and the background load both pass args.Date.
                 if (IsInThread)
                 {
                     args.UniDict = UniDictModel.LoadDictionary(
@@ -815,7 +818,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary
                                                args.UniDict = UniDictModel.LoadDictionary(
                                                    DataSource,
                                                    SimpleModel.Dictionaries,
-                                                   args.DictionLink);
+                                                   args.DictionLink,
+                                                   args.Date);
                                                // A null result is turned into an exception, so
                                                // OnFailed reports it instead of the view getting
                                                // nothing back silently.
