@@ -80,6 +80,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary
 
         public override void UnsubscribeFromViewEvents()
         {
+            View.LoadUniDictRowsHierarchyList -= View_LoadUniDictRowsHierarchyList;
             View.LoadUniDictRowsHierarchy -= View_LoadUniDictRowsHierarchy;
             View.LoadUniDictRights -= uniDictView_LoadUniDictRights;
             View.LoadExcelData -= uniDictView_LoadExcelData;
