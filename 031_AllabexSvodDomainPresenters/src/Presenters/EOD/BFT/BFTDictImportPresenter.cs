@@ -102,7 +102,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.BFT
 
             if (SynchronizationContexts.MainThreadSynchronizationContext != null)
             {
-                var syncCall = new SendOrPostCallback(d => { View.UpdateLog(); });
+                var syncCall = new SendOrPostCallback(d => { lock (m_lockThis) { View.UpdateLog(); } });
                 // Send from a worker thread waits for the UI; if the UI thread were itself waiting
                 // on this import it would deadlock.
                 SynchronizationContexts.MainThreadSynchronizationContext.Send(syncCall, null);
