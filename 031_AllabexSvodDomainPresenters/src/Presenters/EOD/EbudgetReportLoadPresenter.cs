@@ -99,6 +99,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD
             // Captured by both lambdas: the worker fills it and the completion handler shows it as
             // the HTML protocol.
             var res = string.Empty;
+            var loaded = false;
             BeginBackgroundCommand("Загрузка отчетов из электронного бюджета...",
                 Core.DomainControllers.Abstract.Multithreading.BghInViewContextBuilder.FromBackgroundCommand(
                     (IBackgroundHandler bghandler, out object result, object[] parameters) => 
@@ -107,6 +108,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD
                         // absent the current time is used.
                         var date = args.GetAdditional<DateTime>("DATE", DateTime.Now);
                         res = OpenBudgetTasks.LoadReportsFromEB(bghandler, DataSource, date, SimpleModel.DataSet);
+                        loaded = true;
                         result = null;
                         return true;
                     })
@@ -114,7 +116,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD
                         {
                             // If the load fails, this handler does not show the protocol; the
                             // failure handler reports the error instead.
-                            View.ShowHtmlProtocol(res);
+                            if (loaded)
+                                View.ShowHtmlProtocol(res);
                         })
                     .OnProgress(OnProgress)
                     .OnFailed((s3, e3) => { Svod.DomainModels.Tasks.Tasks.SaveAndShowSvodError("Ошибка при загрузке данных", e3);}));
