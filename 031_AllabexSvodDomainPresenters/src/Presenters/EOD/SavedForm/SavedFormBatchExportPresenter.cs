@@ -638,7 +638,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm
                     if (fmt < 0 && context.ExportedForms.Exists(f => f.SavedFormLink == savedFormInfo.SavedFormLink && f.DataSourceID == savedFormInfo.DataSourceID))
                     {
                         SimpleModel.AddProtocolRow(context.Protocol, BatchExportProtocolMessageType.Info, savedFormInfo.FormCode, "Печать", string.Format("{0}: Печать отменена, так как выполнен экспорт отчета и экспорт совпадает с печатью", savedFormInfo.FormCode));
-                        return;
+                        continue;
                     }
 
                     if (context.Pathes.ContainsKey(savedFormInfo.SavedFormLink))

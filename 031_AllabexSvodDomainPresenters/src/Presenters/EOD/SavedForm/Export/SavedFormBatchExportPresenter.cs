@@ -447,7 +447,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Export
                     if (printFormLink < 0 && context.ExportedForms.Contains(linkSavedForm))
                     {
                         SimpleModel.AddProtocolRow(context.Protocol, BatchExportProtocolMessageType.Warning, formCode, "Печать", String.Format("{0}: Печать отменена, так как выполнен экспорт отчета и экспорт совпадает с печатью", formCode));
-                        return;
+                        continue;
                     }
 
                     if (context.Pathes.ContainsKey(linkSavedForm))
