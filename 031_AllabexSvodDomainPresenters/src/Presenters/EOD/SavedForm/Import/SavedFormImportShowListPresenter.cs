@@ -129,9 +129,11 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Import
                 case "BUDGET_HIERARCHY":
                     {
                         var savedRow = (DataRow)modifyingContext.Current;
-                        // This cast throws if LINK_TASK is DBNull, even though the filter below
-                        // checks that column for emptiness.
-                        var linkTask = (int)savedRow["LINK_TASK"];
+                        // The task link is read only when the column exists and holds a value.
+                        var linkTask = savedRow.Table.Columns.Contains("LINK_TASK") &&
+                            !savedRow["LINK_TASK"].IsNullOrDBNullOrEmpty()
+                            ? (int?)(int)savedRow["LINK_TASK"]
+                            : null;
                         
                         DataRow taskRow = null;
                         var sel = string.Empty;
@@ -161,9 +163,9 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm.Import
                         // The task row is looked up only when a filter was built and the analyzed
                         // data for this task exists. Otherwise the task row stays null and only
                         // the saved row is updated.
-                        if(!string.IsNullOrEmpty(sel) && this.View.ExtData != null && this.View.ExtData.ContainsKey(linkTask))
+                        if(!string.IsNullOrEmpty(sel) && linkTask.HasValue && this.View.ExtData != null && this.View.ExtData.ContainsKey(linkTask.Value))
                         {
-                            var extData = this.View.ExtData[linkTask];
+                            var extData = this.View.ExtData[linkTask.Value];
                             var taskTable = extData.Tables["R_TASK"];
 
                             var rows = taskTable.Select(sel);
