@@ -138,20 +138,20 @@ namespace Allabex.Svod.DomainPresenters.Presenters.EOD.SavedForm
         {
             var outcome = SimpleModel.Outcome;
 
-            if (outcome == null || outcome.Data == null)
-                return;
-            
-            var ds = outcome.Data;
-
-            // Without an archive table there are no extracted files to delete.
-            if (!ds.Tables.Contains("tabArchive"))
-                return;
-
-            foreach (DataRow r in ds.Tables["tabArchive"].Rows)
+            if (outcome != null && outcome.Data != null)
             {
-                // Extracted archive files are deleted asynchronously, so closing does not wait on
-                // file access.
-                PathHelper.TryAsyncDeleteFile(r["FILE_NAME"].ToString().Trim());
+                var ds = outcome.Data;
+
+                // Without an archive table there are no extracted files to delete.
+                if (ds.Tables.Contains("tabArchive"))
+                {
+                    foreach (DataRow r in ds.Tables["tabArchive"].Rows)
+                    {
+                        // Extracted archive files are deleted asynchronously, so closing does not wait on
+                        // file access.
+                        PathHelper.TryAsyncDeleteFile(r["FILE_NAME"].ToString().Trim());
+                    }
+                }
             }
 
             ClearTempData();
