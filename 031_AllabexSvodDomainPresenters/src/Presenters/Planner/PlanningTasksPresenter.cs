@@ -96,7 +96,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Planner
                     int column = args.ObjectLinks[0];
                     string filterText = SimpleModel.Data.DefaultView.RowFilter;
                     if (column == 1)
-                        filterText = string.IsNullOrEmpty(filterText) ? "ISTATUS = 0" : string.Format("({0}) AND ISTATUS = 0", filterText);
+                        filterText = string.IsNullOrEmpty(filterText) ? "ISTATUS = 0" : filterText.Contains("ISTATUS = 0") ? filterText : string.Format("({0}) AND ISTATUS = 0", filterText);
                     else filterText =
                     filterText.Replace(" AND ISTATUS = 0", "").Replace("ISTATUS = 0", "");
                     SimpleModel.Data.DefaultView.RowFilter = filterText;
