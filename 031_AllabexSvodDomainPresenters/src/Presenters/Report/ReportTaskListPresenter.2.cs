@@ -187,6 +187,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report
                             // evaluation in the process.
                             TableExpressionFunctionProvider.DefaultFunction = SvodFunctionProvider.ProvideExpression;
                             return SavedFormExportPresenter2.Export(args.ObjectLinks, DataSource, SimpleModel.TmpTable);
+                        case "RESVOD":
                         case "CALCULATE_KS_INSIDE":
                             return GetSelectedReportLinks(args.ObjectLinks);
                         case "CHECK_SUMS_DOCUMENT_INSIDE":
@@ -468,11 +469,13 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report
         {
             if (dict == null)
             {
+                View.AfterGroupOperation();
                 return;
             }
             var versions = dict["VERSIONS"];
             if (versions.Count == 0)
             {
+                View.AfterGroupOperation();
                 ChooseBox.Show(ReportTaskListViewLogic.GetMessage(ReportTaskListViewLogic.OperationType.NotCompleteRestore), "Внимание",
                     ChooseBoxButtons.Ok, ChooseIcons.Exclamation);
                 return;
