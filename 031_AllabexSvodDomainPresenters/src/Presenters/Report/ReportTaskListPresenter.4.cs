@@ -332,9 +332,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report
                         ActionType = ActionType.VdksReport
                     });
                 default:
-                    // The message concatenates the event args object itself, so it shows that
-                    // object's ToString and not the RelationID.
-                    throw new Exception("ReportTaskListPresenter.GetSelectablePresenterKey unknown relationID: " + selectingViewEventArgs);
+                    // The message includes the unhandled RelationID.
+                    throw new Exception("ReportTaskListPresenter.GetSelectablePresenterKey unknown relationID: " + selectingViewEventArgs.RelationID);
             }
 
             // This is reached only from the non-web CONSOLIDATION branch, where Current is
