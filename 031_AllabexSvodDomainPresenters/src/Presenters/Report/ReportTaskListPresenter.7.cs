@@ -181,9 +181,9 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report
                                                              {
                                                                  // атрибут лежит в таблице сотрудника и отмечен, из таблицы получаем связку для текущего отчета
                                                                  DataRow attrRow = attrTable.Rows[i];
-                                                                 // A null CHECKED value throws on this cast;
+                                                                 // A null CHECKED value counts as unchecked;
                                                                  // unchecked rows produce no report.
-                                                                 var isChecked = (bool)attrRow.Field<bool?>("CHECKED");
+                                                                 var isChecked = attrRow.Field<bool?>("CHECKED") ?? false;
                                                                  if (isChecked)
                                                                  {
                                                                      // Clone copies only the schema, so the new table
