@@ -345,9 +345,9 @@ using Allabex.Core.Views.Abstract;
         #region Открытие отчета
         void OnOpenReport(OpenReportEventArgs2 args)
         {
-            // Navigation is frozen before the rights check starts and unfrozen only in the
-            // action's error and cancel handlers. The success path hands control to OnOpenReport2
-            // or to the warning box.
+            // Navigation is frozen before the rights check starts and unfrozen in the action's
+            // error and cancel handlers, and before the warning box. The access path hands control
+            // to OnOpenReport2.
             TryFreezeNavigationPresenter();
 
             // The saved-form link is read on the UI thread before the background work starts, so
@@ -403,6 +403,7 @@ using Allabex.Core.Views.Abstract;
                                         return;
                                     }
 
+                                    TryUnFreezeNavigationPresenter();
                                     ChooseBox.Show(message, "Внимание", ChooseBoxButtons.Ok, ChooseIcons.Warning);
                                 });
             this.ExecuteAction(action);
