@@ -533,8 +533,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
                         isSuccess = (result.ErrorID == 0);
                     }
                     // The base handler runs before the table views hear about the result, so the
-                    // parent's saved state is set first. The same base handler runs a second time
-                    // below when CompleteState is not OK.
+                    // parent's saved state is set first.
                     base.OnSaved(sender, args);
                     foreach (ReportTablePresenter current in reportTablePresenters)
                     {
@@ -554,7 +553,6 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
                     if (args.CompleteState != CompleteState.OK)
                     {
                         Loggers.Main.Warn(string.Format("Ошибочный CompleteState в ReportPresenter.OnSaved: {0} ", args.CompleteState));
-                        base.OnSaved(sender, args);
                     }
                 }
             }
@@ -1142,6 +1140,10 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
         {
             foreach (ReportTablePresenter presenter in GetReportTablePresenters())
             {
+                if (presenter.View == null)
+                {
+                    continue;
+                }
                 if (SimpleModel.IsReadOnly)
                 {
                     presenter.View.EnterReadOnlyMode();
@@ -1163,7 +1165,14 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
             BeginBackgroundCommand("Вывод отчета в excel...",
                 BghInViewContextBuilder.FromBackgroundCommand(bgHandler =>
                                                               {
-                                                                  SimpleModel.TryPrintReport(bgHandler, stream.BaseStream);
+                                                                  try
+                                                                  {
+                                                                      SimpleModel.TryPrintReport(bgHandler, stream.BaseStream);
+                                                                  }
+                                                                  finally
+                                                                  {
+                                                                      stream.Close();
+                                                                  }
                                                                   return true;
                                                               }).
                                           OnCompleted((s2, e2) => View.AfterLoadAllTables(fileName)).
@@ -1308,6 +1317,13 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
                                                                }).
                                                                OnFailed((s3, e3) =>
                                                                {
+                                                                   tablePresenters.ForEach(t =>
+                                                                   {
+                                                                       if (t.View != null)
+                                                                       {
+                                                                           t.View.AfterValidate();
+                                                                       }
+                                                                   });
                                                                    Tasks.SaveAndShowSvodError(e3.Message, e3);
                                                                    if (ViewContext != null)
                                                                        ViewContext.BringToForeground();
