@@ -554,7 +554,6 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
             {
                 Loggers.Main.Warn(string.Format("Ошибочный CompleteState в ReportPresenter.OnSaved: {0} ",
                     args.CompleteState));
-                base.OnSaved(sender, args);
             }
         }
 
@@ -1201,6 +1200,10 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
             var tablePresenters = GetReportTablePresenters();
             foreach (var pr in tablePresenters)
             {
+                if (pr.View == null)
+                {
+                    continue;
+                }
                 if (base.SimpleModel.IsReadOnly)
                 {
                     pr.View.EnterReadOnlyMode();
@@ -1230,7 +1233,14 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
                         (IBackgroundHandler bgHandler, out object result, object[] parameters) =>
                         {
                             result = null;
-                            base.SimpleModel.TryPrintReport(bgHandler, stream.BaseStream);
+                            try
+                            {
+                                base.SimpleModel.TryPrintReport(bgHandler, stream.BaseStream);
+                            }
+                            finally
+                            {
+                                stream.Dispose();
+                            }
                             return true;
                         }
                      ), new object[0])
@@ -1374,8 +1384,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
         private void View_ValidateSavedForm(IReportView2 sender, ReportValidateEventArgs args)
         {
             // Each open table gets BeforeValidate before the check and AfterValidate on
-            // completion. This pairing holds only on success; OnFailed does not call
-            // AfterValidate.
+            // completion or failure.
             var tablePresenters = GetReportTablePresenters();
             tablePresenters.ForEach(t =>
             {
@@ -1441,6 +1450,13 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
                     View.AfterValidateSavedForm(savedFormValidateResult);
                 }).OnFailed((s3, e3) =>
                 {
+                    tablePresenters.ForEach(t =>
+                    {
+                        if (t.View != null)
+                        {
+                            t.View.AfterValidate();
+                        }
+                    });
                     ErrorHelper.ShowAndLogError(e3.Message, e3);
                     
                     /*
