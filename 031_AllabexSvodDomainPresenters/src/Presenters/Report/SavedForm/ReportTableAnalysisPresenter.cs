@@ -208,25 +208,36 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
                                            }).OnCompleted((s2, e2) =>
                                                           {
                                                               // If either value was not produced, nothing is
-                                                              // written. The stream is then left open and no
+                                                              // written. The stream is then closed and no
                                                               // RESULT entry is set.
-                                                              if ((printTable != null) && (sheetProperties != null))
+                                                              try
                                                               {
-                                                                  OfficeUtils.DataTable2Excel(printTable, stream, sheetProperties);
-                                                                  // The stream passed in through "STREAM" is closed
-                                                                  // here once the workbook is written, so the caller
-                                                                  // must not reuse it.
-                                                                  stream.Close();
-                                                                  args.SetAdditional("RESULT", "SUCCESS");
+                                                                  if ((printTable != null) && (sheetProperties != null))
+                                                                  {
+                                                                      OfficeUtils.DataTable2Excel(printTable, stream, sheetProperties);
+                                                                      // The stream passed in through "STREAM" is closed
+                                                                      // here once the workbook is written, so the caller
+                                                                      // must not reuse it.
+                                                                      stream.Close();
+                                                                      args.SetAdditional("RESULT", "SUCCESS");
 
-                                                                  // Only the desktop client opens the exported file,
-                                                                  // using the path in "FILE_NAME", which must then be
-                                                                  // present in Additional.
-                                                                  if (!SvodApplication.IsWebClient)
-                                                                      System.Diagnostics.Process.Start(((Dictionary<string, object>)args.Additional)["FILE_NAME"].ToString()); //экспорт
+                                                                      // Only the desktop client opens the exported file,
+                                                                      // using the path in "FILE_NAME", which must then be
+                                                                      // present in Additional.
+                                                                      if (!SvodApplication.IsWebClient)
+                                                                          System.Diagnostics.Process.Start(((Dictionary<string, object>)args.Additional)["FILE_NAME"].ToString()); //экспорт
+                                                                  }
+                                                              }
+                                                              finally
+                                                              {
+                                                                  stream.Close();
                                                               }
 
-                                                          }).OnFailed((s3, e3) => Tasks.SaveAndShowSvodError("Ошибка при печати анализа формы/таблицы/строки", e3)));
+                                                          }).OnFailed((s3, e3) =>
+                                                                      {
+                                                                          stream.Close();
+                                                                          Tasks.SaveAndShowSvodError("Ошибка при печати анализа формы/таблицы/строки", e3);
+                                                                      }));
                     break;
                 }
                 case "EXPAND_ALL":
