@@ -866,8 +866,10 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
         })).OnProgress(new ProgressChangedEventHandler(OnProgress)), viewContext ?? ViewContext);
       else
       {
-        // In the synchronous path reportView.EndGroupOperations is not called.
+        // In the synchronous path the group-operation state is ended right after the action.
         action((IBackgroundHandler) null, args.ObjectLinks, codes, midpointRounding);
+        if (reportView != null)
+          reportView.EndGroupOperations();
         View.AfterGroupOperations();
       }
     }
@@ -978,8 +980,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
       IReportTableView sender,
       ReportChangesStateEventArgs args)
     {
-      // GetReportView can return null, which this line does not guard.
-      args.HasChanges = GetReportView().HasChanges;
+      // GetReportView can return null, in which case no changes are reported.
+      args.HasChanges = GetReportView()?.HasChanges ?? false;
     }
 
     private void View_LoadKS(IReportTableView sender, EventArgs args) => BeginBackgroundCommand("Загрузка контрольных соотношений...", BghInViewContextBuilder.FromBackgroundCommand(new BackgroundCommand((IBackgroundHandler handler, out object result, object[] arguments) =>
@@ -1047,6 +1049,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
         View.AfterGroupOperations();
       })).OnProgress(new ProgressChangedEventHandler(OnProgress)).OnFailed((OnFailedCommand) ((sender3, e3) =>
       {
+        if (reportView != null)
+          reportView.EndGroupOperations();
         View.AfterGroupOperations();
         SvodTasks.SaveAndShowSvodError(e3.Message, e3);
       })), viewContext ?? ViewContext);
@@ -1217,6 +1221,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
         View.RefreshView((IViewState) null);
       })).OnProgress(new ProgressChangedEventHandler(OnProgress)).OnFailed((OnFailedCommand) ((sender3, e3) =>
       {
+        if (reportView != null)
+          reportView.EndGroupOperations();
         View.AfterGroupOperations();
         SvodTasks.SaveAndShowSvodError(e3.Message, e3);
       })), viewContext ?? ViewContext);
