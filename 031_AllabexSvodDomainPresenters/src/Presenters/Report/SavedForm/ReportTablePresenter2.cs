@@ -747,7 +747,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
         {
             var reportView = this.GetReportView();
 
-            args.HasChanges = reportView.HasChanges;
+            args.HasChanges = (reportView != null) && reportView.HasChanges;
         }
         
         void View_LoadKS(IReportTableView2 sender, ViewEventArgs args)
@@ -841,6 +841,10 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
                 ).OnProgress(OnProgress
                 ).OnFailed((sender3, e3) =>
                     {
+                        if (reportView != null)
+                        {
+                            reportView.EndGroupOperations();
+                        }
                         View.AfterGroupOperations();
                         ErrorHelper.ShowAndLogError(e3.Message, e3);
                     }
@@ -1024,6 +1028,10 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
                 ).OnProgress(OnProgress
                 ).OnFailed((sender3, e3) =>
                     {
+                        if (reportView != null)
+                        {
+                            reportView.EndGroupOperations();
+                        }
                         View.AfterGroupOperations();
                         ErrorHelper.ShowAndLogError(e3.Message, e3);
                     }
@@ -1715,10 +1723,13 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
                     return;
                 }
 
-                // On the synchronous path only AfterGroupOperations is called. The background path
-                // also calls EndGroupOperations on the report view, so the two paths leave the
-                // report view in different states.
+                // On the synchronous path the group-operation bracket is closed inline, the same
+                // way as on the background path.
                 action(null, args.ObjectLinks);
+                if (reportView != null)
+                {
+                    reportView.EndGroupOperations();
+                }
                 View.AfterGroupOperations();
             }
         }
