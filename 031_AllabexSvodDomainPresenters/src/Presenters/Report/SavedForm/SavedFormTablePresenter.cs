@@ -1311,7 +1311,10 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.SavedForm
             {
                 if(e2 == CompleteState.Successed && validateResult != null)
                 {
-                    // The result is stored under "RESULT", so Additional must be a dictionary.
+                    // The result is stored under "RESULT" in Additional, which is created when missing.
+                    if(args.Additional == null)
+                        args.Additional = new SerializableDictionary<string>();
+
                     if(((Dictionary<string, object>)args.Additional).ContainsKey("RESULT"))
                         ((Dictionary<string, object>)args.Additional)["RESULT"] = validateResult;
                     else
