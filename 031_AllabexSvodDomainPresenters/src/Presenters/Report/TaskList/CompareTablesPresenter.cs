@@ -56,10 +56,19 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 
         public override void OnClosed()
         {
-            // Temporary Excel files are deleted before the stored results are cleared; if a file
-            // can no longer be deleted, File.Delete throws and the storage entries for this
-            // comparison remain.
-            SimpleModel.FileNames.ForEach(File.Delete);
+            // Temporary Excel files are deleted before the stored results are cleared; a file
+            // that can no longer be deleted is left in place and the storage entries for this
+            // comparison are still removed.
+            SimpleModel.FileNames.ForEach(fileName =>
+            {
+                try
+                {
+                    File.Delete(fileName);
+                }
+                catch (IOException)
+                {
+                }
+            });
             // Получим ключи
             var lSF = SimpleModel.SFModelsList.Select(model => model.Identifier.SavedFormLink);
             // Only saved-form results tagged with the "COMPARE_TABLES" object code and belonging
