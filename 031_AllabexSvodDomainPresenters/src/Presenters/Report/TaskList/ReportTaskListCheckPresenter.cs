@@ -240,6 +240,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
         {
             var statusTo = Convert.ToInt32(args.Additional["LINK_SAVED_FORM_STATUS"]);
             var note = args.GetAdditional("COMMENT", string.Empty);
+            var confirmed = args.Additional.ContainsKey("CONFIRMED");
             var changeResult = (ChangeStatusResult)null;
             // Forms with SavedFormLink of zero or less have not been created yet, so they cannot
             // change status. If nothing remains, the user is warned and no background work starts.
@@ -289,11 +290,19 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                                     return;
 
                                 case ReportsWithNotSignedFilesStatusChangeAction.AskUser:
+                                    if (confirmed)
+                                        break;
                                     // The user's answer comes back as a new SET_STATUSES operation
-                                    // for the same forms, carrying the comment.
+                                    // for the same forms, carrying the comment, the target status
+                                    // and the confirmation mark.
                                     View.ConfirmOperation("SET_STATUSES",
                                         "Не у всех выбранных отчетов прикрепленные файлы подписаны ЭП. Продолжить смену статуса?",
-                                        forms, new SerializableDictionary<string> { { "COMMENT", note } });
+                                        forms, new SerializableDictionary<string>
+                                        {
+                                            { "COMMENT", note },
+                                            { "LINK_SAVED_FORM_STATUS", statusTo.ToString() },
+                                            { "CONFIRMED", "true" }
+                                        });
                                     return;
                             }
 
