@@ -119,8 +119,16 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                 return;
             }
             
-            // Only the first two forms are compared, and any further forms are ignored. Fewer than
-            // two forms would make savedForms[1] throw. No catch covers this branch.
+            // Only the first two forms are compared, and any further forms are ignored. A single
+            // form is opened on its own. No catch covers this branch.
+            if (savedForms.Count == 1)
+            {
+                await SavedFormTasks.OpenSavedFormInternalAsync(savedForms[0].DataSource,
+                                                                new ReportIdentifier { SavedFormLink = savedForms[0].SavedFormLink },
+                                                                null, new ViewContextOverride(), cancellationToken);
+                return;
+            }
+
             var identifier = new CompareTablesIdentifier
             {
                 SavedFormInfoFirst = savedForms[0],
