@@ -34,16 +34,15 @@ public abstract partial class ReportTaskListPresenter<TViewInterface, TModel> : 
 
         if (viewState == null) return;
 
-        // Creation works on exactly one period, so more than one is refused with a warning and
+        // Creation works on exactly one period, so any other count is refused with a warning and
         // nothing is created.
-        if (viewState.Periods.Count > 1)
+        if (viewState.Periods.Count != 1)
         {
             await ChooseBox.ShowAsync("Выберите один период", caption: "Внимание", icon: ChooseIcons.Stop, token: cancellationToken);
             return;
         }
 
-        // This assumes at least one period; an empty Periods list passes the check above and
-        // throws here.
+        // The check above guarantees exactly one period here.
         ViewFilterPeriod period = viewState.Periods[0];
         // "All periods" cannot name one start date, so it is refused as well.
         if (period.AllPeriods)
