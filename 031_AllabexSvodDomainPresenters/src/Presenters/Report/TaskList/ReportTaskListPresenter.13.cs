@@ -89,7 +89,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 			}
 
 			// Исключаем из списка все формы, для которых ещё не создан отчёт
-			var excelForms = savedForms.Where(sf => sf.SavedFormLink > 0).ToList();
+			var excelForms = (savedForms ?? new List<ISavedFormInfo>()).Where(sf => sf.SavedFormLink > 0).ToList();
 			// With no created report among the selection, the client is not started at all.
 			if (excelForms.Count == 0)
 			{
@@ -116,9 +116,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 
 					if (availableForms.Count > 0)
 					{
-						// The filtered list only decides whether to proceed; the call receives
-						// every created form, including read-only and "RRO" ones.
-						await OnOpenExcelClientInternalAsync(excelClient, excelForms, cancellationToken);
+						// Only the forms with rights and without the "RRO" code are passed on.
+						await OnOpenExcelClientInternalAsync(excelClient, availableForms, cancellationToken);
 					}
 					else
 					{
