@@ -343,10 +343,10 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
             cancellationToken.ThrowIfCancellationRequested();
             if (data != null)
             {
-                // Only the first writable row is used, and the loop stops at the first match.
+                // Only the first selected writable row is used, and the loop stops at the first match.
                 // Later writable rows are ignored, which is what makes this the single-report
                 // path.
-                foreach (DataRow<BaseSavedFormCheckKSInfo> row in selectedValues)
+                foreach (DataRow<BaseSavedFormCheckKSInfo> row in selectedValues.Where(i => i.IsSelected))
                 {
                     if (row.IsWrite)
                     {
@@ -550,8 +550,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                     if (linkVersion >= 0 && (macReportModel.CheckExistingCreationParams(linkVersion)))
                     {
 
-                        // In this branch the parameters are reset, but no modal is shown and
-                        // nothing is created.
+                        // In this branch the parameters are reset before the modal is shown.
                         var rparam = creationPresenter.Model.ReportCreationParam;
                         rparam.TaskLink = 0;
                         rparam.CheckLevelDown = false;
@@ -560,6 +559,14 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                         rparam.IsReadOnlyVersion = false;
                         ((ReportCreationParam)rparam).CheckOnlyStructureElements = false;
                         ((ReportCreationParam)rparam).FormVersion = 5;
+
+                        await creationPresenter.View.ShowModalAsync(cancellationToken);
+
+                        if (view.ModalResult == ModalResult.Ok)
+                        {
+                            savedForms.ForEach(x => x.FormCode = ((ReportCreationParam)creationPresenter.Model.ReportCreationParam).FormCode);
+                            await ((BaseAsyncPresenter<TViewInterface, ReportTaskListPresenterDeps<TViewInterface, TModel>>)this).OnValuesSelectingAsync(new SelectingViewEventArgs("CREATE_SAVED_FORMS", savedForms), cancellationToken);
+                        }
                     }
                     else if (macReportModel.MacConfig.IsCalcPeriodSelectionEnabled() && macReportModel.CheckExistingCreationParams(linkVersion) ||
                         macReportModel.MacConfig.IsCalcPeriodSelectionEnabled() == false && macReportModel.CheckExistingCreationParams(linkVersion) == false)
@@ -836,7 +843,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 
                 if (ableToForkEditSavedForms.Count > 0)
                 {
-                    // The RRO filter decides only whether the client opens at all.
+                    // RRO forms are filtered out before the client is opened.
                     ableToForkEditSavedForms =
                         ableToForkEditSavedForms
                             .Where(sf => !string.Equals("RRO", sf.FormCode, StringComparison.InvariantCultureIgnoreCase))
@@ -844,9 +851,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 
                     if (ableToForkEditSavedForms.Count > 0)
                     {
-                        // The list that was filled in earlier is passed on here, not the filtered
-                        // list.
-                        await OnOpenExcelClientInternalAsync(excelClientView, excelForms, cancellationToken);
+                        // The filtered list is passed on here.
+                        await OnOpenExcelClientInternalAsync(excelClientView, ableToForkEditSavedForms, cancellationToken);
                     }
                     else
                     {
