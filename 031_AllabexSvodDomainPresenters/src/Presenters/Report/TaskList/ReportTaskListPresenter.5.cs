@@ -46,15 +46,14 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
             }
             if (viewState == null)
                 return;
-            // Notifications are built for exactly one period, so more than one selected period is
-            // refused before any work starts.
-            if (viewState.Periods.Count > 1)
+            // Notifications are built for exactly one period, so any other number of selected
+            // periods is refused before any work starts.
+            if (viewState.Periods.Count != 1)
             {
                 await ChooseBox.ShowAsync("Выберите один период", "Внимание", ChooseBoxButtons.Ok, ChooseIcons.Warning, cancellationToken);
                 return;
             }
-            // This assumes at least one period is present; an empty period list is not checked
-            // here.
+            // Exactly one period is present at this point.
             var period = viewState.Periods[0];
             if (period.AllPeriods)
             {
