@@ -47,7 +47,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                     // forms each returning status 7, its count reaches 3 on the third form and it
                     // is kept. A status missing from one form falls behind by one and is dropped.
                     // This assumes no single form returns the same status twice.
-                    statuses.RemoveAll(link => !(statuses.Count(s1 => s1 == link) == i + 1));
+                    var snapshot = statuses.ToList();
+                    statuses.RemoveAll(link => !(snapshot.Count(s1 => s1 == link) == i + 1));
                 }
                 else
                 {
@@ -113,9 +114,9 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
             // The data source of the first form is used for the whole comparison, so an empty list
             // throws here.
             var comparedData = await LoadDataProxy.CompareReportsAsync(savedForms[0].DataSource, links, ct);
-            // Rows are joined in ORDER sequence into one HTML string. Aggregate without a seed
-            // throws on an empty table, and a null table yields null.
-            return comparedData?.Select().OrderBy(r => r["ORDER"]).Select(r => r.GetString("HTML")).Aggregate((s, e) => s + e);
+            // Rows are joined in ORDER sequence into one HTML string. An empty table yields an
+            // empty string, and a null table yields null.
+            return comparedData?.Select().OrderBy(r => r["ORDER"]).Select(r => r.GetString("HTML")).Aggregate(string.Empty, (s, e) => s + e);
         }
 
         /// <summary>
