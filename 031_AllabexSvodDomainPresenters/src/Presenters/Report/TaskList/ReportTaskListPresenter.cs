@@ -157,12 +157,14 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                         // grids are still refreshed.
                         if (args.SaveResult is SvodSaveResult)
                         {
-                            // A nonzero ErrorID counts as a failed save. The rollback needs
-                            // table2_backup and table3_backup to already exist, which is the case
-                            // only after an earlier successful save has created them.
+                            // A nonzero ErrorID counts as a failed save. If no earlier successful
+                            // save has created table2_backup and table3_backup, they are created
+                            // from the current tables first, so the local data is kept as it is.
                             if (((SvodSaveResult)args.SaveResult).ErrorID != 0)
                                 // Вернуть прежние значения, если была ошибка при сохранении
                                 LocalDbUtils.ExecuteLocalDbQuery(null, SimpleModel.LocalDbOutcome.PagingFileName, @"
+create table if not exists table2_backup as select * from table2;
+create table if not exists table3_backup as select * from table3;
 delete from table2;
 insert into table2 select * from table2_backup;
 delete from table3;
