@@ -100,6 +100,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
             LocalDbUtils.CreateLocalDb(testDbPath);
 
             DataTable dt = new DataTable();
+            dt.AddColumn("Поставщик", typeof(string));
             dt.AddColumn("Линк", typeof(int));
             dt.AddColumn("Форма", typeof(string));
             dt.AddColumn("Расчет на клиенте", typeof(string));
