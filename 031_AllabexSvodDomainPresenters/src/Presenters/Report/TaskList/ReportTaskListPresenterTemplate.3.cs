@@ -337,14 +337,13 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                             var reportViewState = creationModel.CreateReport(row);
                             var attributes = reportViewState.Attributes;
                             
-                            // The values are added by position: budget goes into the organization
-                            // column and organisation into the budget column, in the column order
-                            // declared above.
+                            // The values are added by position, in the column order declared
+                            // above.
                             protocol.AddRow(
                                 reportViewState.FormCode,
                                 row.GetPeriodString(),
-                                row.GetBudgetString(),
                                 row.GetOrganizationString(),
+                                row.GetBudgetString(),
                                 attributes != null ? attributes[SvodFieldNames.T13SPRFIELDLABELS.LABEL].ToString() : string.Empty,
                                 row.Table.Columns.Contains(SvodEntityUtils.LINK_SAVED_FORM) ? row[SvodEntityUtils.LINK_SAVED_FORM].ToString() : string.Empty,
                                 row.Table.Columns.Contains(SvodEntityUtils.SAVED_FORM_OTCHET) ? row[SvodEntityUtils.SAVED_FORM_OTCHET].ToString() : string.Empty);
@@ -533,10 +532,9 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                                                  sf => !string.Equals(SvodConstants.RRO, sf.FormCode, StringComparison.InvariantCultureIgnoreCase)).ToList();
                                          if (savedFormsWithRightsWithoutRro.Any())
                                          {
-                                             // The whole list of created reports is passed here,
-                                             // not just the filtered one, so forms without rights
-                                             // or with the RRO code are included too.
-                                             OnOpenExcelClientInternal(excelForms);
+                                             // Only the forms with rights and without the RRO code
+                                             // are passed here.
+                                             OnOpenExcelClientInternal(savedFormsWithRightsWithoutRro);
                                          }
                                          else
                                          {
