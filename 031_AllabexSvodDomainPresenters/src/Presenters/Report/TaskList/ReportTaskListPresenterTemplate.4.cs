@@ -148,14 +148,13 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                                     zip.CloseEntry();
                                     // Setting IsStreamOwner to false before Finish keeps the zip
                                     // stream from closing the MemoryStream, so
-                                    // zipStream.GetBuffer() can still be read below.
+                                    // zipStream can still be read below.
                                     zip.IsStreamOwner = false;
                                     zip.Finish();
 
-                                    // GetBuffer returns the whole internal buffer, which may be
-                                    // longer than the written data; zipStream.Length is the count
-                                    // of bytes actually written.
-                                    xmlContext.SetByteArray(zipStream.GetBuffer(), false);
+                                    // ToArray copies only the bytes actually written, without
+                                    // the unused tail of the internal buffer.
+                                    xmlContext.SetByteArray(zipStream.ToArray(), false);
                                 }
                             }
                         }
@@ -537,15 +536,15 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
             if (viewState == null)
                 return;
 
-            // The task needs exactly one concrete period, so more than one period, or the "all
-            // periods" flag, is refused.
-            if (viewState.Periods.Count > 1)
+            // The task needs exactly one concrete period, so no period, more than one period, or
+            // the "all periods" flag, is refused.
+            if (viewState.Periods.Count != 1)
             {
                 ChooseBox.Show("Выберите один период", "Внимание", ChooseBoxButtons.Ok, ChooseIcons.Information);
                 return;
             }
 
-            // This indexing assumes at least one period; an empty Periods list throws here.
+            // Exactly one period is present at this point.
             if (viewState.Periods[0].AllPeriods)
             {
                 ChooseBox.Show("Снимите галочку 'Все периоды'", "Внимание", ChooseBoxButtons.Ok, ChooseIcons.Information);
