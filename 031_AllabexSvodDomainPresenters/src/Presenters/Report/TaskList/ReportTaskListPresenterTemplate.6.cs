@@ -265,12 +265,12 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList {
         /// Расчет итогов
         /// </summary>
         protected override void OnCalculateResults(object sender, ControlActionEventArgs e) {
-            // The indicator starts here, but neither the handler nor CalculateResults ends it.
+            // The indicator starts here. The error handler ends it on failure, and CalculateResults ends it when no form qualifies.
             SimpleView.EventOperationStart();
             LocalComplete += (s3, e3) => ExceptionUtils.SafeExecute(() =>
                 CalculateResults(SimpleModel.Settings.SavedForms, savedForm => savedForm.IsWrite && !savedForm.IsSigned
                     && Utils.Utils.SavedFormStatusUtils.IsStatusEdited(SimpleModel.Statuses, savedForm.SavedFormStatusLink), false),
-                (s2, e2) => Tasks.SaveAndShowSvodError("Ошибка при расчете итогов", e2));
+                (s2, e2) => { Tasks.SaveAndShowSvodError("Ошибка при расчете итогов", e2); SimpleView.EventOperationEnd(); });
         }
 
         /// <summary>
@@ -284,7 +284,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList {
             LocalComplete += (s3, e3) => ExceptionUtils.SafeExecute(() =>
                     CalculateResults(SimpleModel.Settings.SavedForms, savedForm => savedForm.IsWrite && !savedForm.IsSigned
                                                                                    && Utils.Utils.SavedFormStatusUtils.IsStatusEdited(SimpleModel.Statuses, savedForm.SavedFormStatusLink), true),
-                (s2, e2) => Tasks.SaveAndShowSvodError("Ошибка при расчете итогов", e2));
+                (s2, e2) => { Tasks.SaveAndShowSvodError("Ошибка при расчете итогов", e2); SimpleView.EventOperationEnd(); });
         }
 
         /// <summary>
@@ -297,6 +297,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList {
                 // through to the calculation as CheckKS.
                 ReportCalculationsPresenter.CalculateResults(this, new SavedFormCalculationContext { CheckKS = checkKSAfter, SavedForms = forms.Select(sf => new SavedFormCheckKSInfo(sf)).ToList() });
             } else {
+                SimpleView.EventOperationEnd();
                 ChooseBox.Show("Нет прав на расчет итогов", "Внимание", ChooseBoxButtons.Ok, ChooseIcons.Info);
             }
         }
