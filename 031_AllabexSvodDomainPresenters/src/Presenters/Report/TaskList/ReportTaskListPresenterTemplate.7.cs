@@ -270,9 +270,9 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                                 FrameInfo = new FrameInfo { Text = $"Форма: {savedForm.FormCode}", },
                             };
 
-                        // A fake saved form link with CopyLink set to the existing form opens the
-                        // form as a new report that starts from a copy of the selected one.
-                        ReportIdentifier reportIdentifier = new ReportIdentifier { SavedFormLink = SvodConstants.GetFakeLink(), CopyLink = savedForm.SavedFormLink };
+                        // The existing saved form link opens the selected report itself for
+                        // editing.
+                        ReportIdentifier reportIdentifier = new ReportIdentifier { SavedFormLink = savedForm.SavedFormLink };
                         ReportViewState viewState = new ReportViewState() { FormLink = savedForm.FormLink, FormCode = savedForm.FormCode };
                         SavedFormTasks.OpenSavedFormInternal(savedForm.DataSource, reportIdentifier, frameContext, viewState);
                     }
