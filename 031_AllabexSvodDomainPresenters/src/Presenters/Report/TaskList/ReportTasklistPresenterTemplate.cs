@@ -50,9 +50,9 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
             #region Проверка созданности/привязанности отчета
 
             // Only the first selected form is used; the other forms in args.SavedForms are
-            // ignored. A negative SavedFormLink marks a report that has not been created yet, so
-            // no business process can be attached to it.
-            if (args.SavedForms[0].SavedFormLink < 0)
+            // ignored. A SavedFormLink of zero or less marks a report that has not been created
+            // yet, so no business process can be attached to it.
+            if (args.SavedForms[0].SavedFormLink <= 0)
             {
                 ChooseBox.Show(String.Format("Бизнес-процессы недоступны для несозданных отчетов{0}", ReportTaskListModel.MSG_NOT_CREATED_SAVED_FORM), "Внимание", ChooseBoxButtons.Ok, ChooseIcons.Warning);
                 return;
@@ -356,7 +356,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
         /// </summary>
         private void TryConsolidate(SavedFormOpenInfo savedForm)
         {
-            // Uses <= 0, unlike the < 0 test in ExecuteBPMSOperation, so a link of 0 also counts
+            // Uses <= 0, like the test in ExecuteBPMSOperation, so a link of 0 also counts
             // as an uncreated report here.
             if (savedForm.SavedFormLink <= 0)
             {
