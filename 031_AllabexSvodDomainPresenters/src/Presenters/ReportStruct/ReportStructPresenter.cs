@@ -761,6 +761,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.ReportStruct
             View.LoadPrintTemplate += reportView_LoadPrintTemplate;
             View.Generate += reportView_Generate;
             View.UpdateReportLock += reportView_UpdateReportLock;
+            View.ReleaseReportLock += reportView_ReleaseReportLock;
             View.LoadFile += reportView_LoadFile;
 
             View.LoadDataForNewTemplate += reportView_LoadDataForNewTemplate;
@@ -844,6 +845,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.ReportStruct
             View.LoadPrintTemplate -= reportView_LoadPrintTemplate;
             View.Generate -= reportView_Generate;
             View.UpdateReportLock -= reportView_UpdateReportLock;
+            View.ReleaseReportLock -= reportView_ReleaseReportLock;
             View.LoadFile -= reportView_LoadFile;
             View.LoadDataForNewTemplate -= reportView_LoadDataForNewTemplate;
 

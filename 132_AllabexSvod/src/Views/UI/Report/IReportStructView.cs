@@ -23,6 +23,7 @@ namespace Allabex.Svod.Views.UI.Report
         event ViewEventHandler<IReportStructView, LoadPrintTemplateEventArgs> LoadPrintTemplate;
         event ViewEventHandler<IReportStructView, OpenReportFormCheckSumsEventArgs> OpenReportFormCheckSums;
         event ViewEventHandler<IReportStructView, OpenReportTableStructEventArgs> OpenReportTableStruct;
+        event ViewEventHandler<IReportStructView, EventArgs> ReleaseReportLock;
         event ViewEventHandler<IReportStructView, ViewEventArgs> TrySave;
         event ViewEventHandler<IReportStructView, EventArgs> UpdateReportLock;
 
