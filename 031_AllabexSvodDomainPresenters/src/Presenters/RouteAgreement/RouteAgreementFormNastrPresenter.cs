@@ -69,10 +69,10 @@ namespace Allabex.Svod.DomainPresenters.Presenters.RouteAgreement
                     {
                         // Skips codes already stored for this form type, so picking the same value
                         // twice adds no duplicate row. The code is put inside quotes in the filter
-                        // text, so a quote within a code would break the expression.
+                        // text, so any quote within a code is doubled to keep the expression valid.
                         if (SimpleModel.NastrData.Select(String.Format("[{0}] = {1} AND [{2}] = '{3}'",
                                 RouteAgreementFormNastrModel.LINK_ROUTE_AGREEMENT_FORM_TYPE_LINK_FIELD, linkTable,
-                                UniDictItemConstants.CODE_FIELD, selected["CODE"])).Length == 0)
+                                UniDictItemConstants.CODE_FIELD, Convert.ToString(selected["CODE"]).Replace("'", "''"))).Length == 0)
                         {
                             DataRow addRow = SimpleModel.NastrData.NewRow();
                             addRow[RouteAgreementFormNastrModel.LINK_ROUTE_AGREEMENT_FORM_TYPE_LINK_FIELD] = linkTable;
