@@ -167,8 +167,9 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Schedule
             BaseSvodPresenterUtils.RemoveSaveButtonHandler(this.View, this.SimpleModel.Description);
             BaseSvodPresenterUtils.RemoveSaveButtonHandler(this.View, this.SimpleModel.Forms);
             BaseSvodPresenterUtils.RemoveSaveButtonHandler(this.View, this.SimpleModel.Periods);
-            // BudgetTree is removed here as well because its handler was added after a tree load.
+            // BudgetTree and Unidicts are removed here as well because their handlers were added after a load.
             BaseSvodPresenterUtils.RemoveSaveButtonHandler(this.View, this.SimpleModel.BudgetTree);
+            BaseSvodPresenterUtils.RemoveSaveButtonHandler(this.View, this.SimpleModel.Unidicts);
         }
 
         void View_LoadBudgetTree(
