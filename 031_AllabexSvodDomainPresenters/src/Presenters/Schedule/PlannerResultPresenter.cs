@@ -128,10 +128,14 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Schedule
             // The saved outcome must hold a tabScheduler table with at least one row; only its
             // first row is pushed back into the list.
             var groupData = ((RelationalOutcome)eventargs.OutcomeInfo.Outcome).Data.Tables["tabScheduler"].Rows[0];
-            // Unlike the open and close handlers, this one casts without a null check, so it
-            // throws if the planner view is already gone or is not an IUpdateListView.
-            var currentView = (IUpdateListView)this.SingleOutcomeInfo().View;
-            currentView.UpdateData(groupData, null);
+            // Like the close handler, this one skips the update if the planner view is already
+            // gone or is not an IUpdateListView.
+            var viewInfo = this.SingleOutcomeInfo();
+            var currentView = viewInfo != null ? viewInfo.View as IUpdateListView : null;
+            if (currentView != null)
+            {
+                currentView.UpdateData(groupData, null);
+            }
         }
 
         /// <summary>
