@@ -294,6 +294,10 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Schedule
             foreach (BaseViewableOutcomeInfo info in this.Outcomes)
             {
                 IUpdateListView view = (IUpdateListView)info.View;
+                if (view == null)
+                {
+                    continue;
+                }
                 view.DisableRowWithLink(link, false);
                 if (((RelationalOutcome)eventargs.OutcomeInfo.Outcome).Data.Tables[(int)ReminderModel.Relation.REMINDERS].Rows.Count > 0)
                 {
@@ -330,9 +334,12 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Schedule
             int index = 0;
             foreach (BaseViewableOutcomeInfo info in this.Outcomes)
             {
-                ((IUpdateListView)info.View).UpdateData(tableCollection[(int)ReminderModel.Relation.REMINDERS].Rows[0],
-                    m_outcomeNeedToUpdate.ContainsKey(index) ? tableCollection[(int)ReminderModel.Relation.RECEIVERS] : null,
-                    m_outcomeNeedToUpdate.ContainsKey(index) ? m_outcomeNeedToUpdate[index] : null);
+                if (info.View != null)
+                {
+                    ((IUpdateListView)info.View).UpdateData(tableCollection[(int)ReminderModel.Relation.REMINDERS].Rows[0],
+                        m_outcomeNeedToUpdate.ContainsKey(index) ? tableCollection[(int)ReminderModel.Relation.RECEIVERS] : null,
+                        m_outcomeNeedToUpdate.ContainsKey(index) ? m_outcomeNeedToUpdate[index] : null);
+                }
                 index++;
             }
             m_outcomeNeedToUpdate.Clear();
