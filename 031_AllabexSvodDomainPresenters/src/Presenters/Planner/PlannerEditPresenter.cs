@@ -519,8 +519,9 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Planner
                                     LoadDataModel2.GetDictOrgTypes(bghandler, null, new LoadDataContext2(this.DataSource, false)));
                             }
 
-                            // When reportDate was null, treeData is still null here, so AddColumn
-                            // or the loop fails and the command reports through OnFailed.
+                            // When reportDate was null, treeData is still null and there is nothing to mark.
+                            if (treeData == null)
+                                return true;
                             DataSetUtils.AddColumn(treeData, "CHECKED", typeof(bool));
                             foreach (DataRow row in treeData.Rows)
                             {

@@ -280,7 +280,9 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Schedule
                                 LoadDataModel.GetOrganizationsTypesDictionary(DataSource, null));
                         }
 
-                        // If no date was found, the tree is still null when this step runs.
+                        // If no date was found, the tree is still null and there is nothing to mark.
+                        if (tree == null)
+                            return true;
                         DataSetUtils.AddColumn(tree, "CHECKED", typeof(bool));
 
                         #region Отметить уже выбранные бюджеты
