@@ -159,14 +159,14 @@ namespace Allabex.Svod.DomainPresenters.Presenters
 							// With several forms the file is renamed with a time suffix so
 							// repeated exports do not reuse one name. For example,
 							// "C:\Temp\export.sql" at 14:05:00.123 becomes
-							// "C:\Temp\export_1405123.sql". Substring drops the last four
-							// characters, which assumes a ".sql" extension. Seconds are not in the
-							// suffix, so two exports in the same minute and millisecond collide,
-							// and the existing file is deleted first so File.Move does not throw.
+							// "C:\Temp\export_140500123.sql". Substring drops the last four
+							// characters, which assumes a ".sql" extension. Two exports in the same
+							// second and millisecond collide, and the existing file is deleted
+							// first so File.Move does not throw.
 							if (exportLinks.Count > 1) { 
 								var time = DateTime.Now;
-								fileName = string.Format("{0}_{1:00}{2:00}{3:000}.sql", path.Substring(0, path.Length - 4), time.Hour,
-									time.Minute, time.Millisecond);
+								fileName = string.Format("{0}_{1:00}{2:00}{3:00}{4:000}.sql", path.Substring(0, path.Length - 4), time.Hour,
+									time.Minute, time.Second, time.Millisecond);
 								if (File.Exists(fileName))
 								{
 									File.Delete(fileName);

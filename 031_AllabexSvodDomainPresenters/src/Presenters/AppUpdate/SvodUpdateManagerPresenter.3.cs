@@ -108,12 +108,10 @@ public partial class SvodUpdateManagerPresenter : BaseSvodPresenter<ISvodUpdateM
 								DateTime now = DateTime.Now;
 								string sourceFile = text;
 								// Drops the last four characters, which assumes each exported name
-								// ends in ".sql", and appends hour, minute and milliseconds so
+								// ends in ".sql", and appends hour, minute, second and milliseconds so
 								// several exports in one run get distinct names. Example:
-								// "C:\Temp\a.sql" at 14:05, 37 ms becomes "C:\Temp\a_1405037.sql".
-								// Seconds are not part of the suffix, so two files renamed in the
-								// same minute with the same millisecond value would collide.
-								text = $"{sourceFile.Substring(0, sourceFile.Length - 4)}_{now.Hour:00}{now.Minute:00}{now.Millisecond:000}.sql";
+								// "C:\Temp\a.sql" at 14:05:00, 37 ms becomes "C:\Temp\a_140500037.sql".
+								text = $"{sourceFile.Substring(0, sourceFile.Length - 4)}_{now.Hour:00}{now.Minute:00}{now.Second:00}{now.Millisecond:000}.sql";
 								// The name built above is already rooted in the temp folder, so
 								// combining it with that folder again returns it unchanged; the
 								// dictionary and form branches skip this step with the same
@@ -185,7 +183,7 @@ public partial class SvodUpdateManagerPresenter : BaseSvodPresenter<ISvodUpdateM
 							{
 								DateTime now = DateTime.Now;
 								string sourceFile = text;
-								text = $"{sourceFile.Substring(0, sourceFile.Length - 4)}_{now.Hour:00}{now.Minute:00}{now.Millisecond:000}.sql";
+								text = $"{sourceFile.Substring(0, sourceFile.Length - 4)}_{now.Hour:00}{now.Minute:00}{now.Second:00}{now.Millisecond:000}.sql";
 								text = Path.Combine(identifier.DirectotyToSave, text);
 								PathHelper.RenameFile(sourceFile, text);
 							}
@@ -238,7 +236,7 @@ public partial class SvodUpdateManagerPresenter : BaseSvodPresenter<ISvodUpdateM
 							{
 								DateTime now = DateTime.Now;
 								string sourceFile = text;
-								text = $"{sourceFile.Substring(0, sourceFile.Length - 4)}_{now.Hour:00}{now.Minute:00}{now.Millisecond:000}.sql";
+								text = $"{sourceFile.Substring(0, sourceFile.Length - 4)}_{now.Hour:00}{now.Minute:00}{now.Second:00}{now.Millisecond:000}.sql";
 								PathHelper.RenameFile(sourceFile, text);
 							}
 							exportedFiles.Add(text);
@@ -299,7 +297,7 @@ public partial class SvodUpdateManagerPresenter : BaseSvodPresenter<ISvodUpdateM
 					{
 						DateTime now = DateTime.Now;
 						string sourceFile = text;
-						text = $"{sourceFile.Substring(0, sourceFile.Length - 4)}_{now.Hour:00}{now.Minute:00}{now.Millisecond:000}.sql";
+						text = $"{sourceFile.Substring(0, sourceFile.Length - 4)}_{now.Hour:00}{now.Minute:00}{now.Second:00}{now.Millisecond:000}.sql";
 						PathHelper.RenameFile(sourceFile, text);
 					}
 					formExportedFiles.Add(text);

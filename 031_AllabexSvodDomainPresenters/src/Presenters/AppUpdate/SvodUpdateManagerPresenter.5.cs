@@ -72,10 +72,10 @@ public partial class SvodUpdateManagerPresenter(SvodPresenterDeps<ISvodUpdateMan
                 var fileName = scriptFileName;
                 // This slice drops the last four characters, so every name from the model must end
                 // in ".sql"; a name shorter than four characters throws. For example,
-                // "C:\out\T1.sql" at 14:05:07.042 becomes "C:\out\T1_1405042.sql" (hour 14, minute
-                // 05, millisecond 042).
+                // "C:\out\T1.sql" at 14:05:07.042 becomes "C:\out\T1_140507042.sql" (hour 14, minute
+                // 05, second 07, millisecond 042).
                 scriptFileName = $"{fileName[..(fileName.Length -".sql".Length)]}_" +
-                                 $"{date.Hour:00}{date.Minute:00}{date.Millisecond:000}.sql";
+                                 $"{date.Hour:00}{date.Minute:00}{date.Second:00}{date.Millisecond:000}.sql";
                 
                 scriptFileName = Path.Combine(exportIdentifier.DirectotyToSave, scriptFileName);
                 
@@ -119,7 +119,7 @@ public partial class SvodUpdateManagerPresenter(SvodPresenterDeps<ISvodUpdateMan
                 var fileName = scriptFileName;
                 // The same ".sql" slice and time suffix apply here, so names must end in ".sql".
                 scriptFileName = $"{fileName[..(fileName.Length - ".sql".Length)]}_" +
-                                 $"{date.Hour:00}{date.Minute:00}{date.Millisecond:000}.sql";
+                                 $"{date.Hour:00}{date.Minute:00}{date.Second:00}{date.Millisecond:000}.sql";
                 
                 PathHelper.RenameFile(fileName, scriptFileName);
             }
@@ -152,7 +152,7 @@ public partial class SvodUpdateManagerPresenter(SvodPresenterDeps<ISvodUpdateMan
                 var fileName = scriptFileName;
                 // The same ".sql" slice and time suffix apply to report forms.
                 scriptFileName = $"{fileName[..(fileName.Length - ".sql".Length)]}_" +
-                                 $"{date.Hour:00}{date.Minute:00}{date.Millisecond:000}.sql";
+                                 $"{date.Hour:00}{date.Minute:00}{date.Second:00}{date.Millisecond:000}.sql";
                 
                 PathHelper.RenameFile(fileName, scriptFileName);
             }
@@ -185,7 +185,7 @@ public partial class SvodUpdateManagerPresenter(SvodPresenterDeps<ISvodUpdateMan
                 var fileName = scriptFileName;
                 // The same ".sql" slice and time suffix apply to report forms.
                 scriptFileName = $"{fileName[..(fileName.Length - ".sql".Length)]}_" +
-                                 $"{date.Hour:00}{date.Minute:00}{date.Millisecond:000}.sql";
+                                 $"{date.Hour:00}{date.Minute:00}{date.Second:00}{date.Millisecond:000}.sql";
 
                 PathHelper.RenameFile(fileName, scriptFileName);
             }

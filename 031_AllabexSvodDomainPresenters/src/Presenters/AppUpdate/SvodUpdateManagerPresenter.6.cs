@@ -131,9 +131,9 @@ public partial class SvodUpdateManagerPresenter : BaseSvodPresenter<ISvodUpdateM
                     var ct1 = DateTime.Now;
                     var tmp = correctedFileName;
                     // Cuts the last four characters, assuming a ".sql" extension, and appends
-                    // hour, minute and milliseconds. At 14:05 and 37 ms, "X.sql" becomes
-                    // "X_1405037.sql". Seconds are not included.
-                    correctedFileName = $"{tmp.Substring(0, tmp.Length - 4)}_{ct1.Hour:00}{ct1.Minute:00}{ct1.Millisecond:000}.sql";
+                    // hour, minute, second and milliseconds. At 14:05:00 and 37 ms, "X.sql" becomes
+                    // "X_140500037.sql".
+                    correctedFileName = $"{tmp.Substring(0, tmp.Length - 4)}_{ct1.Hour:00}{ct1.Minute:00}{ct1.Second:00}{ct1.Millisecond:000}.sql";
                     correctedFileName = Path.Combine(exportIdentifier.DirectotyToSave, correctedFileName);
                     PathHelper.RenameFile(tmp, correctedFileName);
                 }
@@ -209,7 +209,7 @@ public partial class SvodUpdateManagerPresenter : BaseSvodPresenter<ISvodUpdateM
                     var tmp = correctedFileName;
                     // Same suffix as the checksum export. Here correctedFileName is already a full
                     // path, so it is not combined with the directory a second time.
-                    correctedFileName = string.Format("{0}_{1:00}{2:00}{3:000}.sql", tmp.Substring(0, tmp.Length - 4), ct1.Hour, ct1.Minute, ct1.Millisecond);
+                    correctedFileName = string.Format("{0}_{1:00}{2:00}{3:00}{4:000}.sql", tmp.Substring(0, tmp.Length - 4), ct1.Hour, ct1.Minute, ct1.Second, ct1.Millisecond);
                     PathHelper.RenameFile(tmp, correctedFileName);
                 }
 
