@@ -250,7 +250,10 @@ namespace Allabex.Svod.DomainPresenters.Presenters.User
 						})).OnFailed(
 							(OnFailedCommand) ((object sender3, Exception e3) =>
 							{
-								// A failed load here does not restore the dimmed container.
+								if (userView != null)
+								{
+									userView.RestoreContainer();
+								}
 								ErrorHelper.ShowAndLogError(e3.Message, e3);
 							})),
 				ViewContext,
@@ -325,8 +328,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.User
 					{
 						result = null;
 						// Tree events are switched off for the whole bulk change so each row edit
-						// does not raise its own notification; they are switched back on only on
-						// success, so a thrown exception leaves them off.
+						// does not raise its own notification; they are switched back on here on
+						// success, or in the failure handler when an exception is thrown.
 						SimpleModel.RightsTree.AllEventsEnabled = false;
 						switch (args.OperationCode)
 						{
@@ -380,6 +383,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.User
 						})).OnFailed(
 							(OnFailedCommand) ((object s3, Exception e3) =>
 							{
+								SimpleModel.RightsTree.AllEventsEnabled = true;
 								ErrorHelper.ShowAndLogError(e3.Message, e3);
 								if (View != null)
 									View.AfterGroupOperation(args.OperationCode);
@@ -414,6 +418,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.User
 						})).OnFailed(
 							(OnFailedCommand) ((s3, e3) =>
 							{
+								SimpleModel.RightsTree.AllEventsEnabled = true;
 								ErrorHelper.ShowAndLogError(e3.Message, e3);
 								if (View != null)
 									View.AfterGroupOperation(null);
