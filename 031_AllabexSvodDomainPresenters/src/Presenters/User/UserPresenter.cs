@@ -359,7 +359,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.User
                 // table skips this check.
                 if (SimpleModel.Rights != null && SimpleModel.Rights.Rows.Count == 0)
                 {
-                    tree.Rows.Clear();
+                    if (tree != null)
+                        tree.Rows.Clear();
                     ChooseBox.Show("Нет доступных узлов для редактирования", "Внимание", ChooseBoxButtons.OK, ChooseIcons.Warning);
                 }
                 sender.AfterLoadBudgetTree(versions, tree, versionLink);
