@@ -103,12 +103,17 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Wiki
                                 result = null;
                                 // The save-button handler is detached while the file loads into
                                 // the data, so changes from the load do not trigger it. It is
-                                // attached again afterwards. If the load throws, the reattach is
-                                // skipped.
+                                // attached again afterwards, even if the load throws.
                                 this.View.RemoveSaveButtonHandler(this.SimpleModel.Data);
-                                /*--- Загрузка файла ---*/
-                                this.SimpleModel.LoadFileByLinkItem(bghandler, args.ObjectLinks[0]);
-                                this.View.AttachSaveButtonHandler(this.SimpleModel.Data);
+                                try
+                                {
+                                    /*--- Загрузка файла ---*/
+                                    this.SimpleModel.LoadFileByLinkItem(bghandler, args.ObjectLinks[0]);
+                                }
+                                finally
+                                {
+                                    this.View.AttachSaveButtonHandler(this.SimpleModel.Data);
+                                }
                                 return true;
                             }).OnCompleted(
                                 delegate(object s2, CompleteState e2)
