@@ -739,9 +739,9 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                         else
                         {
                             // Names the first missing field for the log. With getByPPP set and a
-                            // non-empty PPP, the only way to get here is a missing INN or KPP, yet
-                            // the log text then names the budget code.
-                            var s = !getByPPP ? string.IsNullOrEmpty(inn) ? "ИНН" : "КПП" : string.IsNullOrEmpty(ppp) ? "РРР" : "Код бюджета Башфин";
+                            // non-empty PPP, the only way to get here is a missing INN or KPP, and
+                            // the log text then names that field.
+                            var s = !getByPPP || !string.IsNullOrEmpty(ppp) ? string.IsNullOrEmpty(inn) ? "ИНН" : "КПП" : "РРР";
                             protocol += string.Format("Не все необходимые реквизиты организации заполнены: {0}<br>", s);
                         }
                     }
@@ -900,6 +900,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                                 protocol += "Ошибка 503. Сервер Башфин не доступен...<br>";
                                 break;
                         }
+                    if (webEx.Response != null) webEx.Response.Close();
                 }
             }
             return 0;
@@ -967,6 +968,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                     // The polling loop therefore simply keeps trying until the attempt limit.
                     if (number != null && number.StatusCode == HttpStatusCode.ServiceUnavailable)
                         protocol += "Ошибка 503. Сервер Башфин не доступен...<br>";
+                    if (webEx.Response != null) webEx.Response.Close();
                 }
             }
             return string.Empty;
@@ -1040,6 +1042,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                     var number = webEx.Response as HttpWebResponse;
                     if (number != null && number.StatusCode == HttpStatusCode.ServiceUnavailable)
                         protocol += "Ошибка 503. Сервер Башфин не доступен...<br>";
+                    if (webEx.Response != null) webEx.Response.Close();
                 }
                 return string.Empty;
             }
