@@ -345,9 +345,15 @@ namespace Allabex.Svod.DomainPresenters.Tasks
 
             foreach (var file in files)
             {
-                // Only the file name is kept. Files from different subfolders that share a name
-                // collide in the target, and the second move throws.
-                File.Move(file, Path.Combine(directory, Path.GetFileName(file)));
+                // Only the file name is kept. When that name is already taken in the target, a
+                // counter is added to it.
+                var target = Path.Combine(directory, Path.GetFileName(file));
+                var index = 1;
+                while (File.Exists(target))
+                {
+                    target = Path.Combine(directory, string.Format("{0}_{1}{2}", Path.GetFileNameWithoutExtension(file), index++, Path.GetExtension(file)));
+                }
+                File.Move(file, target);
             }
         }
 
