@@ -74,7 +74,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                     {
                         forceStr = $"Версия комплекса меньше минимальной: {minimalVersion}";
                     }
-                    else if (maxVersion != null && appVersion > maxVersion)
+                    else if (maxVersion != null && appVersion > new Version(maxVersion.Major, maxVersion.Minor, Math.Max(maxVersion.Build, 0), Math.Max(maxVersion.Revision, 0)))
                     {
                         forceStr = $"Версия комплекса должна быть в диапазоне от {minimalVersion} до {maxVersion}";
                     }
