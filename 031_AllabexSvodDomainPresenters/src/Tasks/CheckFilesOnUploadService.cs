@@ -110,6 +110,7 @@ public class CheckFilesOnUploadService:SvodSchedulerTask<ServerJobSettings>
                     catch
                     {
                         noUpdLink = true;
+                        throw;
                     }
                     var identifier1 = new LoadDataIdentifier
                     {
