@@ -192,7 +192,8 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                     string fileNameTag = values[1];
                     string fileDataTag = values[2];
 
-                    foreach (XmlNode file in doc.GetElementsByTagName(tagName))
+                    foreach (XmlNode file in doc.GetElementsByTagName("*").OfType<XmlNode>().Where(
+                                 n => string.Equals(n.Name, tagName, StringComparison.InvariantCultureIgnoreCase)))
                     {
                         var fileNameNode =
                             file.ChildNodes.OfType<XmlNode>().Find(
@@ -226,15 +227,21 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                         Path.Combine(
                             Path.GetTempPath(),
                             Path.GetFileNameWithoutExtension(Path.GetRandomFileName()) + ".zip"));
-                zipFile.BeginUpdate();
-                foreach (var pair in namesAndFiles)
+                try
                 {
-                    string tempFile = GetTempFilePath(Path.GetTempPath(), pair.Key);
-                    File.WriteAllBytes(tempFile, Convert.FromBase64String(pair.Value));
-                    zipFile.Add(tempFile, new FileInfo(tempFile).Name);
+                    zipFile.BeginUpdate();
+                    foreach (var pair in namesAndFiles)
+                    {
+                        string tempFile = GetTempFilePath(Path.GetTempPath(), pair.Key);
+                        File.WriteAllBytes(tempFile, Convert.FromBase64String(pair.Value));
+                        zipFile.Add(tempFile, new FileInfo(tempFile).Name);
+                    }
+                    zipFile.CommitUpdate();
                 }
-                zipFile.CommitUpdate();
-                zipFile.Close();
+                finally
+                {
+                    zipFile.Close();
+                }
 
                 Process.Start(zipFile.Name);
             }
