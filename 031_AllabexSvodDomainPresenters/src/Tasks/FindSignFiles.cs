@@ -86,9 +86,11 @@ public class FindSignFiles : SvodSchedulerTask<TaskSchedulerServiceSettings>
                             if (!int.TryParse(sectionsRes[i], out _))
                             {
                                 link = sectionsRes[i - 1];
+                                // A form code with no section before it names no saved form,
+                                // so the saved form's own link is kept.
                                 if (link.StartsWith("0503"))
                                 {
-                                    link = sectionsRes[i - 2];
+                                    link = i > 1 ? sectionsRes[i - 2] : dataRow["LINK_SAVED_FORM"].ToString();
                                 }
                                 break;
                             }
