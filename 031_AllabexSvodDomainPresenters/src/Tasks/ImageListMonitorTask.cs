@@ -79,7 +79,16 @@ namespace Allabex.Svod.DomainPresenters.Tasks
             // Upload and download are timed separately and the alert compares their sum, e.g. 60 s
             // + 45 s = 105 s exceeds the default 100 s.
             var timer = System.Diagnostics.Stopwatch.StartNew();
-            string serverFile = await fileLoader.UploadAsync(localFile, cancellationToken).ConfigureAwait(false);
+            string serverFile;
+            try
+            {
+                serverFile = await fileLoader.UploadAsync(localFile, cancellationToken).ConfigureAwait(false);
+            }
+            catch
+            {
+                Utilities.PathHelper.DeleteFile(localFile);
+                throw;
+            }
             timer.Stop();
             double uploadTime = timer.Elapsed.TotalSeconds;
 
@@ -94,7 +103,16 @@ namespace Allabex.Svod.DomainPresenters.Tasks
             }
 
             timer = System.Diagnostics.Stopwatch.StartNew();
-            var (downloadedFile, restored, exists) = await fileLoader.DownloadAsync(serverFile, null, null, false, cancellationToken).ConfigureAwait(false);
+            string downloadedFile;
+            try
+            {
+                (downloadedFile, _, _) = await fileLoader.DownloadAsync(serverFile, null, null, false, cancellationToken).ConfigureAwait(false);
+            }
+            catch
+            {
+                Utilities.PathHelper.DeleteFile(localFile);
+                throw;
+            }
             timer.Stop();
             double downloadTime = timer.Elapsed.TotalSeconds;
 
