@@ -278,10 +278,12 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                 return;
             }
 
+            var entityCode = code;
+
             // для отчетов
             if (code.EndsWith("2") && nodeItem != null && string.Equals("NODE_BASE_DICT_SYS", nodeItem.Data.NodeSType, StringComparison.InvariantCultureIgnoreCase))
             {
-                code = code.Substring(0, code.Length - 1);
+                entityCode = code.Substring(0, code.Length - 1);
             }
 
             // Stays null unless the background load below assigns it. Every identifier built later
@@ -301,7 +303,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                                                         SvodEntityManagerModel.GetEntity(
                                                             bghandler,
                                                             presenter.SimpleModel,
-                                                            code,
+                                                            entityCode,
                                                             null);
                                                     t = null;
                                                     return true;
