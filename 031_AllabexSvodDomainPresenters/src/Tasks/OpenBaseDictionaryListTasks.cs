@@ -259,8 +259,9 @@ namespace Allabex.Svod.DomainPresenters.Tasks
             // load and open the same entity. The node type is compared case-insensitively. Only
             // one character is removed, so "X22" becomes "X2". Without a node the code is never
             // trimmed.
+            var entityCode = code;
             if (code.EndsWith('2') && nodeItem != null && string.Equals("NODE_BASE_DICT_SYS", nodeItem.Data.NodeSType, StringComparison.InvariantCultureIgnoreCase))
-                code = code.Substring(0, code.Length - 1);
+                entityCode = code.Substring(0, code.Length - 1);
             
             // The entity load and the screen opening share this catch. A failed load therefore
             // never opens a screen, and it is only recorded as an error.
@@ -270,11 +271,10 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                 // The load runs in the presenter's view context with a progress caption. The token
                 // supplied by the builder is ignored, and the method's own cancellationToken is
                 // not passed to the loader either.
-                SvodEntity entity = await TaskBuilder.FromAsync<SvodEntity>(async ct => await m_entityLoader.GetEntityAsync(presenter.DataSource, code)).RunInViewContext(presenter.ViewContext, "Загрузка сущности...");
+                SvodEntity entity = await TaskBuilder.FromAsync<SvodEntity>(async ct => await m_entityLoader.GetEntityAsync(presenter.DataSource, entityCode)).RunInViewContext(presenter.ViewContext, "Загрузка сущности...");
 
-                // The code passed on is already trimmed. The internal method repeats the same
-                // trim, but on a trimmed code it can only change a code that still ends in '2',
-                // such as "X22".
+                // The code passed on is not yet trimmed. The internal method applies the same
+                // single trim, so the screen opens under the code of the loaded entity.
                 await OpenBaseDictionaryListInternalAsync(presenter, code, nodeItem, entity, cancellationToken);
             }
             catch (Exception e)
@@ -290,8 +290,8 @@ namespace Allabex.Svod.DomainPresenters.Tasks
         /// </summary>
         private async Task OpenBaseDictionaryListInternalAsync(IPresenter presenter, string code, INode<INavigationItem>? nodeItem, SvodEntity entity, CancellationToken cancellationToken)
         {
-            // This has the same condition as the trim in the public method. It removes a second
-            // trailing '2' if one is still there, so "X22" arrives as "X2" and leaves as "X".
+            // This has the same condition as the trim in the public method. It removes one
+            // trailing '2', so "X22" arrives as "X22" and leaves as "X2".
             if (code.EndsWith('2') && nodeItem != null && string.Equals("NODE_BASE_DICT_SYS", nodeItem.Data.NodeSType, StringComparison.InvariantCultureIgnoreCase))
                 code = code.Substring(0, code.Length - 1);
             
