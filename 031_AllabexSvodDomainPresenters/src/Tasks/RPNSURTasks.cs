@@ -224,10 +224,11 @@ namespace Allabex.Svod.DomainPresenters.Tasks {
                             }
                         }
                     } catch (Exception ex) {
-                        // A failed request is logged and not rethrown. With resultStr null, the
-                        // page stays empty and the loop condition decides whether to try again.
+                        // A failed request is logged and rethrown, so the import stops and the
+                        // error is reported.
                         ErrorHelper.LogError(ex.Message, ex);
                         resultStr = null;
+                        throw;
                     }
 
                     if (!String.IsNullOrEmpty(resultStr)) {
@@ -275,11 +276,13 @@ namespace Allabex.Svod.DomainPresenters.Tasks {
                         // on this page. The next request asks for IDs greater than it: a page
                         // ending at ID 300 makes the next URL add "&$filter=ID gt 300". The column
                         // name keeps the "d:" prefix because reader.Name includes it.
-                        lastReestrId = data.Rows[data.Rows.Count - 1]["d:ID"].ToString();
+                        if (data.Rows.Count > 0) {
+                            lastReestrId = data.Rows[data.Rows.Count - 1]["d:ID"].ToString();
+                        }
 
                         SURModel.SaveReestr(bgHandler, dataSource, data);
                     }
-                } while ((data.Rows.Count == 100) || (data.Columns.Count == 0));
+                } while (data.Rows.Count == 100);
 
                 result = null;
 
@@ -323,10 +326,10 @@ namespace Allabex.Svod.DomainPresenters.Tasks {
 
                     // The date is cut to yyyy-MM-dd and sent as midnight UTC, so everything
                     // modified on or after that day matches.
-                    string url = $@"https://portal.eaeunion.org/sites/odata/_api/web/lists/getByTitle('Единый%20реестр%20свидетельств%20о%20государственной%20регистрации')/Items?&$filter=Modified gt datetime'{refreshDate.Value.ToString("yyyy-MM-dd")}T00:00:00Z'";
+                    string url = $@"https://portal.eaeunion.org/sites/odata/_api/web/lists/getByTitle('Единый%20реестр%20свидетельств%20о%20государственной%20регистрации')/Items?$orderby=ID asc&$filter=Modified gt datetime'{refreshDate.Value.ToString("yyyy-MM-dd")}T00:00:00Z'";
 
                     if (!string.IsNullOrEmpty(lastReestrId)) {
-                        url += $"&$filter=ID gt {lastReestrId}";
+                        url += $" and ID gt {lastReestrId}";
                     }
 
                     //определить прокси
@@ -353,6 +356,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks {
                     } catch (Exception ex) {
                         ErrorHelper.LogError(ex.Message, ex);
                         resultStr = null;
+                        throw;
                     }
 
                     if (!String.IsNullOrEmpty(resultStr)) {
@@ -387,9 +391,11 @@ namespace Allabex.Svod.DomainPresenters.Tasks {
                         }
 
                         // Same paging key as the full import, taken from the last row of the page.
-                        lastReestrId = data.Rows[data.Rows.Count - 1]["d:ID"].ToString();
+                        if (data.Rows.Count > 0) {
+                            lastReestrId = data.Rows[data.Rows.Count - 1]["d:ID"].ToString();
+                        }
                     }
-                } while ((data.Rows.Count == 100) || (data.Columns.Count == 0));
+                } while (data.Rows.Count == 100);
 
                 result = null;
 
