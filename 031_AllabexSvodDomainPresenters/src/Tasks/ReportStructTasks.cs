@@ -72,7 +72,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks {
                             // Without an explicit data source, the current user's original data
                             // source is used. The same fallback is used again when the editor
                             // opens.
-                            DataRow dr = LoadDataModel2.GetDictForms(bgHandler, formInfo.FormLink, new LoadDataContext2(dataSource ?? SvodApplication.CurrentUser.OriginalDataSource, false)).Rows[0];
+                            DataRow dr = LoadDataModel2.GetDictForms(bgHandler, formInfo.FormLink, new LoadDataContext2(dataSource ?? SvodApplication.CurrentUser.OriginalDataSource, false)).Rows.Cast<DataRow>().FirstOrDefault();
                             if (dr != null)
                                 formInfo.FormCode = dr["FORM_CODE"].ToString();
                             else
@@ -183,7 +183,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks {
                         // written back into the caller's FormInfo.
                         if (string.IsNullOrEmpty(formInfo.FormCode))
                         {
-                            DataRow dr = LoadDataModel2.GetDictForms(bgHandler, formInfo.FormLink, new LoadDataContext2(SvodApplication.CurrentUser.OriginalDataSource, false)).Rows[0];
+                            DataRow dr = LoadDataModel2.GetDictForms(bgHandler, formInfo.FormLink, new LoadDataContext2(SvodApplication.CurrentUser.OriginalDataSource, false)).Rows.Cast<DataRow>().FirstOrDefault();
                             if (dr != null)
                                 formInfo.FormCode = dr["FORM_CODE"].ToString();
                             else
@@ -249,7 +249,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks {
                         // written back into the caller's FormInfo.
                         if (string.IsNullOrEmpty(formInfo.FormCode))
                         {
-                            DataRow dr = LoadDataModel2.GetDictForms(bgHandler, formInfo.FormLink, new LoadDataContext2(SvodApplication.CurrentUser.OriginalDataSource, false)).Rows[0];
+                            DataRow dr = LoadDataModel2.GetDictForms(bgHandler, formInfo.FormLink, new LoadDataContext2(SvodApplication.CurrentUser.OriginalDataSource, false)).Rows.Cast<DataRow>().FirstOrDefault();
                             if (dr != null)
                                 formInfo.FormCode = dr["FORM_CODE"].ToString();
                             else
@@ -319,7 +319,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks {
                         // written back into the caller's FormInfo.
                         if (string.IsNullOrEmpty(formInfo.FormCode))
                         {
-                            DataRow dr = LoadDataModel2.GetDictForms(bgHandler, formInfo.FormLink, new LoadDataContext2(SvodApplication.CurrentUser.OriginalDataSource, false)).Rows[0];
+                            DataRow dr = LoadDataModel2.GetDictForms(bgHandler, formInfo.FormLink, new LoadDataContext2(SvodApplication.CurrentUser.OriginalDataSource, false)).Rows.Cast<DataRow>().FirstOrDefault();
                             if (dr != null)
                                 formInfo.FormCode = dr["FORM_CODE"].ToString();
                             else
