@@ -82,7 +82,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
 				{
 					SavedFormLink = dataFormID,
 					DataSource = dataSource,
-					FormCode = code.Replace("SVOD_", "")
+					FormCode = code != null ? code.Replace("SVOD_", "") : code
 				};
 
 				SavedFormTasks.OpenSavedForm(op);
