@@ -254,8 +254,9 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                     // архивируем при необходимости
                     var archiveName = Path.Combine(folder, onDate + ".zip");
                     // Bundles the organisation zips and the shared organisation list into one
-                    // archive per group; deleteSeeds removes those inputs.
-                    await this.archiever.CompressAsync(files, archiveName, (BatchEntryName)EntryName.FileName, deleteSeeds: true, cancellationToken: cancellationToken).ConfigureAwait(false);
+                    // archive per group; the inputs are kept and removed with the group folder
+                    // or after all groups.
+                    await this.archiever.CompressAsync(files, archiveName, (BatchEntryName)EntryName.FileName, deleteSeeds: false, cancellationToken: cancellationToken).ConfigureAwait(false);
 
                     if (!string.IsNullOrEmpty(archiveName) && File.Exists(archiveName))
                     {
