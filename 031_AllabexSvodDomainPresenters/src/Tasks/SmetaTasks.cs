@@ -33,14 +33,21 @@ namespace Allabex.Svod.DomainPresenters.Tasks
     {
         /// <summary>
         /// Registered task entry point. The work runs on a separate task so the caller returns at
-        /// once; being async void, exceptions from the loop are not observed by the caller.
+        /// once; being async void, exceptions from the loop are caught and logged here.
         /// </summary>
         [Task("Svod.LoadReportsFromSmeta", "", "", true)]
         public static async void LoadReportsFromSmeta(IPresenter presenter, DataSource dataSource, IBackgroundHandler backGroundHandler)
         {
             var task = new Task(() => BgCommand(backGroundHandler, dataSource, presenter));
             task.Start();
-            await task;
+            try
+            {
+                await task;
+            }
+            catch (Exception ex)
+            {
+                ErrorHelper.LogError(ex.Message, ex);
+            }
         }
 
         public static void BgCommand(IBackgroundHandler backGroundHandler, DataSource dataSource, IPresenter presenter)
