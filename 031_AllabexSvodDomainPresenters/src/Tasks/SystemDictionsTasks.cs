@@ -117,8 +117,8 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                     {
                         if (link > 0)
                         {
-                            var orgRow = LoadDataModel.GetDictOrganizations(bgHandler, link, null, new LoadDataContext(dataSource)).Rows[0];
-                            // The result of Rows[0] is checked for null. A missing row is logged
+                            var orgRow = LoadDataModel.GetDictOrganizations(bgHandler, link, null, new LoadDataContext(dataSource)).Rows.Cast<DataRow>().FirstOrDefault();
+                            // The first row, if any, is checked for null. A missing row is logged
                             // and leaves the code empty, and the completion step then opens
                             // nothing.
                             if (orgRow != null)
@@ -286,7 +286,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                     // and nothing opens.
                     if (string.IsNullOrEmpty(name))
                     {
-                        var row = LoadDataModel.GetRouteAgreementDescription(bgHandler, link, new LoadDataContext(dataSource)).Rows[0];
+                        var row = LoadDataModel.GetRouteAgreementDescription(bgHandler, link, new LoadDataContext(dataSource)).Rows.Cast<DataRow>().FirstOrDefault();
                         if (row != null)
                             name = row["NAME"].ToString();
                         else
@@ -1219,8 +1219,8 @@ namespace Allabex.Svod.DomainPresenters.Tasks
             {
                 var uniqueValue = uniqueIdentifierRow[0]["link_value"];
                 // The value is inserted into the filter unquoted, so it has to form a valid
-                // DataTable expression operand.
-                var selectedUidRow = orgModel.ReqTable.Select(string.Format("link={0}", uniqueValue));
+                // DataTable expression operand. Registry rows without a link column match none.
+                var selectedUidRow = dataTable.Columns.Contains("link") ? dataTable.Select(string.Format("link={0}", uniqueValue)) : new DataRow[0];
                 if (selectedUidRow.Length > 0)
                 {
                     compareResult = orgModel.FillDataFromEgrul(selectedUidRow[0], checkedFields);
@@ -1235,7 +1235,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                     }
                     return;
                 }
-                // The identifier is set but no ReqTable row carries that link, so the outcome is
+                // The identifier is set but no registry row carries that link, so the outcome is
                 // reported the same way as plain ambiguity.
                 protocol.Rows.Add(orgModel.HeaderRow["code"], string.Format("Найдено более 1 записи для инн = {0}", orgModel.HeaderRow["inn"]));
                 return;
@@ -1426,15 +1426,14 @@ namespace Allabex.Svod.DomainPresenters.Tasks
             if (eBRows.Length > 1 && !orgModel.HeaderRow["code_eb"].IsNullOrDBNullOrEmpty())
                 eBRows = ubpTable.Select(string.Format("INN = '{0}' AND CODE = '{1}'", orgModel.HeaderRow["inn"], orgModel.HeaderRow["code_eb"]));
 
-            // After narrowing, two or more rows still count as ambiguous and nothing is saved.
-            if (eBRows.Length > 1)
+            // After narrowing, any count other than one still counts as ambiguous and nothing is saved.
+            if (eBRows.Length != 1)
             {
                 protocol.Rows.Add(orgModel.HeaderRow["code"], string.Format("Найдено более 1 записи для инн = {0}", orgModel.HeaderRow["inn"]));
                 return;
             }
 
-            // Only the first row is used from here on. The checks above leave at most one row,
-            // unless narrowing emptied the set.
+            // Only the first row is used from here on. The checks above leave exactly one row.
             var data = eBRows[0].ToDictionary(false);
 
             // The founder is resolved only if UONAME is among the chosen fields. It is filled in
@@ -2006,6 +2005,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
             }
 
             var syncSettings = (ServerJobSettings)settings;
+            var hasSyncErrors = false;
             var backgroundHandler = BghBuilder.FromBackgroundCommand(
                 (IBackgroundHandler bgHandler, out dynamic result, object[] operationParameters) =>
                 {
@@ -2038,12 +2038,13 @@ namespace Allabex.Svod.DomainPresenters.Tasks
 
                     result = null;
                     // Any message in SyncResultList marks the state Fatal with the messages joined
-                    // by newlines. OnCompleted afterwards overwrites ResultType with Success on a
-                    // successful run while keeping that text.
+                    // by newlines. OnCompleted afterwards keeps Fatal on a successful run when
+                    // such messages exist.
                     if ((syncFormDM != null) && ((syncFormDM.SyncResultList != null) && (syncFormDM.SyncResultList.Count > 0)))
                     {
                         taskState.ResultText = syncFormDM.SyncResultList.Aggregate((str1, str2) => str1 + "\n" + str2);
                         taskState.ResultType = TaskResultType.Fatal;
+                        hasSyncErrors = true;
                     }
                     return true;
                 })
@@ -2051,7 +2052,7 @@ namespace Allabex.Svod.DomainPresenters.Tasks
                 .OnCompleted((s2, e2) =>
                 {
                     if (e2 == CompleteState.Success)
-                        taskState.ResultType = TaskResultType.Success;
+                        taskState.ResultType = hasSyncErrors ? TaskResultType.Fatal : TaskResultType.Success;
                     else if (e2 == CompleteState.Fail)
                         taskState.ResultType = TaskResultType.Error;
                 })
