@@ -214,8 +214,15 @@ namespace Allabex.Svod.DomainPresenters.Tasks
 
             // Sending is synchronous; an SMTP failure inside the catch block throws from there and
             // replaces the original exception.
-            smtp.Send(msg);
-            msg.Dispose();
+            try
+            {
+                smtp.Send(msg);
+            }
+            finally
+            {
+                msg.Dispose();
+                smtp.Dispose();
+            }
         }
 
         private void AttachPlannerUpdLog(MailMessage message)
