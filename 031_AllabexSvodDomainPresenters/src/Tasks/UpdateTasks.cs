@@ -266,8 +266,15 @@ namespace Allabex.Svod.DomainPresenters.Tasks
             };
 
             // Synchronous send; an SMTP failure throws out of SendMail into its caller.
-            smtp.Send(message);
-            message.Dispose();
+            try
+            {
+                smtp.Send(message);
+            }
+            finally
+            {
+                smtp.Dispose();
+                message.Dispose();
+            }
         }
 
         private static void AttachPlannerUpdLog(MailMessage message)
