@@ -83,9 +83,9 @@ public class UploadLostedTxt : SvodSchedulerTask<ServerJobSettings>
                 else
                 {
                     var dr1 = (await m_loadDataProxy.GetFormEodFormatsAsync(DataSource, savedForm.FormLink, cancellationToken).ConfigureAwait(false)).Tables[0];
-                    if (dr1.Select($"[IS_DISABLE] = 0 AND [TYPE_FORMAT] = {SavedFormExportFormatType.Txt:d}").Length > 0)
+                    if (dr1.Select($"[IS_DISABLE] = 0 AND [TYPE_FORMAT] = {SavedFormExportFormatType.XmlEds20:d}").Length > 0)
                         format = SavedFormExportFormatType.XmlEds20;
-                    else if (dr1.Select($"[IS_DISABLE] = 0 AND [TYPE_FORMAT] = {SavedFormExportFormatType.Xml:d}").Length > 0)
+                    else if (dr1.Select($"[IS_DISABLE] = 0 AND [TYPE_FORMAT] = {SavedFormExportFormatType.Txt:d}").Length > 0)
                         format = SavedFormExportFormatType.Txt;
                     else if (dr1.Select($"[IS_DISABLE] = 0 AND [TYPE_FORMAT] = {(byte)SavedFormExportFormatType.Xml}").Length > 0)
                         format = SavedFormExportFormatType.Xml;
@@ -144,7 +144,7 @@ public class UploadLostedTxt : SvodSchedulerTask<ServerJobSettings>
         }
         else if (res.Length > 3)
         {
-            txtFileName = string.Join(string.Empty, res, 2, res.Length - 2);
+            txtFileName = string.Join("_", res, 2, res.Length - 2);
         }
         else
         {
