@@ -91,7 +91,7 @@ namespace Allabex.TasksProvider
 		/// <summary>
 		/// Метод, выполняющий задачу
 		/// </summary>
-		public MethodInfo MethodInfo => m_methodInfo ?? (m_methodInfo = m_methodInfoCreator());
+		public MethodInfo MethodInfo => m_methodInfo ?? (m_methodInfo = m_methodInfoCreator?.Invoke());
 
 		/// <summary>
 		/// Объект, на котором выполняется задача
