@@ -138,6 +138,9 @@ namespace Allabex.UpdateService.Adapters
 
 			var appDir = new DirectoryInfo(Path.Combine(updatesDir.FullName, appName));
 
+			if(!IsPathInsideDirectory(updatesDir, appDir.FullName))
+				throw new ArgumentException("appName");
+
 			if(!appDir.Exists)
 				appDir.Create();
 		}
@@ -150,6 +153,9 @@ namespace Allabex.UpdateService.Adapters
 				throw new ArgumentException("appName");
 
 			var appDir = new DirectoryInfo(Path.Combine(updatesDir.FullName, appName));
+
+			if(!IsPathInsideDirectory(updatesDir, appDir.FullName))
+				throw new ArgumentException("appName");
 
 			if(appDir.Exists)
 				appDir.Delete(recursive: true);
@@ -321,6 +327,8 @@ namespace Allabex.UpdateService.Adapters
 				throw new DirectoryNotFoundException(string.Format("Каталог приложения {0} не найден или не существует.", appName));
 
 			var versionZipPath = Path.Combine(updatesDir.FullName, appName, string.Format("{0}_{1}.zip", appName, version));
+			if(!IsPathInsideDirectory(appDir, versionZipPath))
+				throw new ArgumentException("version");
 			var versionZip = new FileInfo(versionZipPath);
 
 			if(versionZip.Exists)
@@ -877,7 +885,7 @@ namespace Allabex.UpdateService.Adapters
 		private bool FindAppDir(DirectoryInfo updatesDir, string appName, out DirectoryInfo appDir)
 		{
 			appDir = new DirectoryInfo(Path.Combine(updatesDir.FullName, appName));
-			if(!appDir.Exists)
+			if(!appDir.Exists || !IsPathInsideDirectory(updatesDir, appDir.FullName))
 				return false;
 
 			if(IsDirectoryHidden(appDir))
