@@ -60,8 +60,9 @@ namespace Allabex.UpdateService.Configuration
 
         private void OnChanged(ServiceSettingsChangedEventArgs args)
         {
-            if (Changed != null)
-                Changed(this, args);
+            var handler = Changed;
+            if (handler != null)
+                handler(this, args);
         }
 
         #region StorageSettings
