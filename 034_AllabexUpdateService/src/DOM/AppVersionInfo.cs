@@ -65,7 +65,10 @@ namespace Allabex.UpdateService.DOM
 
 		public override int GetHashCode()
 		{
-			return (Version ?? "").GetHashCode();
+			Version parsedVersion;
+			return System.Version.TryParse(Version, out parsedVersion)
+				? parsedVersion.GetHashCode()
+				: (Version ?? "").GetHashCode();
 		}
 
 		public int CompareTo(object obj)
@@ -74,7 +77,12 @@ namespace Allabex.UpdateService.DOM
 			// 1.9.
 			Version thisVersion;
 			if (!System.Version.TryParse(Version, out thisVersion))
-				return -1;
+			{
+				Version otherVersion;
+				return System.Version.TryParse(((AppVersionInfo) obj).Version, out otherVersion)
+					? -1
+					: string.CompareOrdinal(Version, ((AppVersionInfo) obj).Version);
+			}
 
 			Version thatVersion;
 			if (!System.Version.TryParse(((AppVersionInfo) obj).Version, out thatVersion))
