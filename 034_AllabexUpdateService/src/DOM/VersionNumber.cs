@@ -49,7 +49,7 @@ namespace Allabex.UpdateService.DOM
 
         public override int GetHashCode()
         {
-            return String.GetHashCode();
+            return Version != null ? Version.GetHashCode() : String.GetHashCode();
         }
 
         public static bool IsVersionFormat(string version)
