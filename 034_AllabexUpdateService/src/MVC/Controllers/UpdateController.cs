@@ -42,7 +42,7 @@ namespace Allabex.UpdateService.MVC.Controllers
         public ActionResult GetVersionInfo(string appName, string version)
         {
             var o = ObjectConverter.ToJSO(this.service.GetVersionInfo(appName, version));
-            return Json(o, JsonRequestBehavior.DenyGet);
+            return Json(o, JsonRequestBehavior.AllowGet);
         }
 
         [ApiAccess]
@@ -74,7 +74,7 @@ namespace Allabex.UpdateService.MVC.Controllers
         public ActionResult GetAppInfo(string appName)
         {
             var o = ObjectConverter.ToJSO(this.service.GetAppInfo(appName));
-            return Json(o, JsonRequestBehavior.DenyGet);
+            return Json(o, JsonRequestBehavior.AllowGet);
         }
 
         [AcceptVerbs(HttpVerbs.Post | HttpVerbs.Get)]
@@ -112,7 +112,7 @@ namespace Allabex.UpdateService.MVC.Controllers
         public ActionResult GetFileInfo(string appName, string version, string fileName, bool? calcChecksum)
         {
             var o = ObjectConverter.ToJSO(service.GetFileInfo(appName, version, fileName, calcChecksum ?? false));
-            return Json(o, JsonRequestBehavior.DenyGet);
+            return Json(o, JsonRequestBehavior.AllowGet);
         }
 
         [ApiAccess]
@@ -233,7 +233,7 @@ namespace Allabex.UpdateService.MVC.Controllers
         public ActionResult GetServiceVersion()
         {
             string version = this.service.GetServiceVersion();
-            return Json(version, JsonRequestBehavior.DenyGet);
+            return Json(version, JsonRequestBehavior.AllowGet);
         }
 
         [AcceptVerbs(HttpVerbs.Post)]
