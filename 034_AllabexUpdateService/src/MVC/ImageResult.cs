@@ -20,7 +20,7 @@ namespace Allabex.UpdateService.MVC
 
         public static string GetImageContentType(ImageStream imageStream)
         {
-            return MediaType.GetMimeByFileName(imageStream.Name);
+            return MediaType.GetMimeByFileName(imageStream.Name) ?? "application/octet-stream";
         }
 
         protected override void WriteFile(HttpResponseBase response)
