@@ -101,7 +101,7 @@ namespace Allabex.UpdateService
         // web service.
         if (httpContext.Request.IsSoapRequest())
         {
-          IHttpHandler aspNetReceiver = new UpdateWebServiceReceiver();
+          IHttpHandler aspNetReceiver = new UpdateWebServiceReceiver(service);
           aspNetReceiver.ProcessRequest(httpContext);
         }
         else
