@@ -140,6 +140,9 @@ namespace Allabex.UpdateService
 			}
 
 			// Until Start runs, fileAdapter is null, and every storage method fails.
+			if (fileAdapter != null)
+				fileAdapter.Dispose();
+			disposed = false;
 			fileAdapter = new FileAdapter(tempDir);
 
 			// A path starting with two backslashes is a network share. The connection is opened
@@ -535,6 +538,7 @@ namespace Allabex.UpdateService
 			{
 				if (fileAdapter != null)
 					fileAdapter.Dispose();
+				fileAdapter = null;
 			}
 
 			disposed = true;
