@@ -5,12 +5,12 @@ namespace Allabex.UpdateService.Installers.Iis.Adsi
     public static class ServerCommand
     {
         /// <summary>
-        /// The values are bit flags, written to ServerCommand to change a site's state.
+        /// The values are sequential codes, written to ServerCommand to change a site's state.
         /// </summary>
         public const int StartSite = 1;
         public const int StopSite = 2;
-        public const int PauseSite = 4;
-        public const int ContinueSite = 8;
+        public const int PauseSite = 3;
+        public const int ContinueSite = 4;
 
         public const string ClassName = "ServerCommand";
     }
