@@ -42,9 +42,9 @@ namespace Allabex.UpdateService.Installers.Iis
         {
             get
             {
-                // The key exists only when IIS is installed; it is opened and never disposed.
-                RegistryKey iisKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\InetStp");
-                return iisKey != null;
+                // The key exists only when IIS is installed; it is disposed once checked.
+                using (RegistryKey iisKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\InetStp"))
+                    return iisKey != null;
             }
         }
 
@@ -52,12 +52,14 @@ namespace Allabex.UpdateService.Installers.Iis
         {
             get
             {
-                RegistryKey iisKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\InetStp");
-                // Throws if IIS is not installed, because iisKey is then null; check Installed
-                // first.
-                int major = (int)iisKey.GetValue("MajorVersion");
-                int minor = (int)iisKey.GetValue("MinorVersion");
-                return new Version(major, minor);
+                using (RegistryKey iisKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\InetStp"))
+                {
+                    // Throws if IIS is not installed, because iisKey is then null; check Installed
+                    // first.
+                    int major = (int)iisKey.GetValue("MajorVersion");
+                    int minor = (int)iisKey.GetValue("MinorVersion");
+                    return new Version(major, minor);
+                }
             }
         }
 
@@ -192,21 +194,23 @@ namespace Allabex.UpdateService.Installers.Iis
         {
             using (IIsApplicationPools appPoolEntry = new IIsApplicationPools("localhost"))
             {
-                DirectoryEntry newAppPool = appPoolEntry.Children.Add(appPool.Name, "IIsApplicationPool");
-                newAppPool.Properties["AppPoolAutoStart"].Value = appPool.AutoStart;
-                newAppPool.Properties["ManagedRuntimeVersion"].Value = appPool.DotNetVersion;
-                // Pipeline mode and 32-bit flag are written only when set, so that IIS defaults
-                // apply otherwise.
-                newAppPool.Properties["AppPoolIdentityType"].Value = appPool.IdentityType;
+                using (DirectoryEntry newAppPool = appPoolEntry.Children.Add(appPool.Name, "IIsApplicationPool"))
+                {
+                    newAppPool.Properties["AppPoolAutoStart"].Value = appPool.AutoStart;
+                    newAppPool.Properties["ManagedRuntimeVersion"].Value = appPool.DotNetVersion;
+                    // Pipeline mode and 32-bit flag are written only when set, so that IIS defaults
+                    // apply otherwise.
+                    newAppPool.Properties["AppPoolIdentityType"].Value = appPool.IdentityType;
 
-                if (appPool.PipelineMode.HasValue)
-                    newAppPool.Properties["ManagedPipelineMode"].Value = appPool.PipelineMode;
+                    if (appPool.PipelineMode.HasValue)
+                        newAppPool.Properties["ManagedPipelineMode"].Value = appPool.PipelineMode;
 
-                if (appPool.Is32BitApp.HasValue)
-                    newAppPool.Properties["Enable32BitAppOnWin64"].Value = appPool.Is32BitApp;
+                    if (appPool.Is32BitApp.HasValue)
+                        newAppPool.Properties["Enable32BitAppOnWin64"].Value = appPool.Is32BitApp;
 
-                // Nothing is saved to the metabase until this commit.
-                newAppPool.CommitChanges();
+                    // Nothing is saved to the metabase until this commit.
+                    newAppPool.CommitChanges();
+                }
             }
         }
 
