@@ -152,11 +152,14 @@ namespace Allabex.UpdateService.Installers
 		{
 			KeyValueConfigurationElement setting;
 
+			setting = appSettings["Storage.Type"];
+			setting.Value = StorageType;
+
 			setting = appSettings["Storage.Location"];
 			setting.Value = StorageLocation;
 
 			setting = appSettings["Storage.Credentials"];
-			setting.Value = String.Format("UserName={0};Password={1}", StorageCredentials.UserName, StorageCredentials.Password);
+			setting.Value = FormatCredentials(StorageCredentials);
 
 			setting = appSettings["Authorization.Basic"];
 			// bool.ToString writes "True" or "False", which the constructor reads back correctly
@@ -164,10 +167,19 @@ namespace Allabex.UpdateService.Installers
 			setting.Value = AuthorizationBasic.ToString();
 
 			setting = appSettings["Authorization.Credentials"];
-			setting.Value = String.Format("UserName={0};Password={1}", AuthorizationCredentials.UserName, AuthorizationCredentials.Password);
+			setting.Value = FormatCredentials(AuthorizationCredentials);
 
 			// Minimal mode writes only the settings that were changed or added.
 			configuration.Save(ConfigurationSaveMode.Minimal, false);
+		}
+
+		private static string FormatCredentials(NetworkCredential credentials)
+		{
+			System.Data.Common.DbConnectionStringBuilder cb =
+				new System.Data.Common.DbConnectionStringBuilder();
+			cb["UserName"] = credentials.UserName;
+			cb["Password"] = credentials.Password;
+			return cb.ConnectionString;
 		}
 
 		public static UpdateServiceConfig Open(string configFilePath)
