@@ -30,10 +30,9 @@ namespace Allabex.UpdateService.Caching
         /// <param name="key">Уникальный идентификатор кэшированных данных.</param>
         /// <param name="value">Объект, вставляемые в кэш.</param>
         public void Insert(string key, object value) {
-            // MemoryCache.Add does not overwrite. If the key exists it keeps the old entry and
-            // returns false, which every Insert overload ignores. MaxValue means no absolute
+            // MemoryCache.Set replaces an existing entry with the same key. MaxValue means no absolute
             // expiration.
-            Cache.Add(key, value, DateTimeOffset.MaxValue);
+            Cache.Set(key, value, DateTimeOffset.MaxValue);
         }
 
         /// <summary>
@@ -46,7 +45,7 @@ namespace Allabex.UpdateService.Caching
         public void Insert(string key, object value, DateTime absoluteExpiration) {
             // The DateTime converts implicitly to DateTimeOffset; an Unspecified Kind is treated
             // as local time.
-            Cache.Add(key, value, absoluteExpiration);
+            Cache.Set(key, value, absoluteExpiration);
         }
 
         /// <summary>
@@ -62,7 +61,7 @@ namespace Allabex.UpdateService.Caching
         public void Insert(string key, object value, TimeSpan slidingExpiration) {
             // MemoryCache throws ArgumentOutOfRangeException for a negative sliding interval or
             // one over a year. TimeSpan.Zero means no sliding expiration.
-            Cache.Add(key, value, new CacheItemPolicy { SlidingExpiration = slidingExpiration });
+            Cache.Set(key, value, new CacheItemPolicy { SlidingExpiration = slidingExpiration });
         }
 
         /// <summary>
@@ -80,7 +79,7 @@ namespace Allabex.UpdateService.Caching
             // MemoryCache rejects a policy with both a finite absolute time and a non-zero sliding
             // interval (ArgumentException), so one of the two must be left at its no-expiration
             // value.
-            Cache.Add(key, value, new CacheItemPolicy { AbsoluteExpiration = absoluteExpiration, SlidingExpiration = slidingExpiration });
+            Cache.Set(key, value, new CacheItemPolicy { AbsoluteExpiration = absoluteExpiration, SlidingExpiration = slidingExpiration });
         }
 
         /// <summary>
