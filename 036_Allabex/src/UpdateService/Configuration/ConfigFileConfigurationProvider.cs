@@ -23,9 +23,9 @@ namespace Allabex.UpdateService.Configuration
                 // here.
                 var key = setting.Attributes["key"].Value;
                 var value = setting.Attributes["value"].Value;
-                // Data ignores key case and Add throws on a repeat, so "a" and "A" cannot both be
-                // listed.
-                Data.Add(key, value);
+                // Data ignores key case and a repeat overwrites the earlier entry, so a later "A"
+                // replaces an earlier "a".
+                Data[key] = value;
             }
         }
     }
