@@ -47,6 +47,7 @@ namespace Allabex.UpdateService.Controllers
             // Headers go out before the body is written; once ReadFile writes to the body, later
             // header changes cannot reach the client.
             response.Headers.Add("Content-Disposition", new[] { "attachment; filename=" + FileDownloadName });
+            response.ContentType = ContentType;
             if (!_service.ReadFile(_appName, _version, _fileName, _zip, response.Body))
             {
                 // On a miss the encoding and disposition headers are dropped so the 404 text is
@@ -55,7 +56,7 @@ namespace Allabex.UpdateService.Controllers
                 response.ContentType = "text/plain";
                 response.StatusCode = 404;
 
-                response.WriteAsync(string.Format("Application: \"{0}\", Version: {{{1}}}, File: \"{2}\" not found.", _appName, _version, _fileName));
+                response.WriteAsync(string.Format("Application: \"{0}\", Version: {{{1}}}, File: \"{2}\" not found.", _appName, _version, _fileName)).GetAwaiter().GetResult();
             }
         }
 

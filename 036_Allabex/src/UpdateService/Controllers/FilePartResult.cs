@@ -31,6 +31,7 @@ namespace Allabex.UpdateService.Controllers
             try
             {
                 response.Headers.Add("Content-Disposition", new[] { "attachment; filename=" + FileDownloadName });
+                response.ContentType = ContentType;
                 if (!_service.ReadFilePart(_appName, _version, _fileName, _beginByte, _endByte, response.Body))
                 {
                     // Clearing the headers removes the attachment disposition so the error text is

@@ -419,6 +419,7 @@ namespace Allabex.UpdateService.Controllers {
             // The file name is built from the raw app name and version, e.g. "App_1.2.zip", and is
             // not quoted.
             response.Headers.Add("Content-Disposition", new[] { "attachment; filename=" + FileDownloadName });
+            response.ContentType = ContentType;
 
             // The zip is written straight into the response body; a false return means the
             // application or version was not found.
