@@ -39,14 +39,14 @@ namespace Allabex.UpdateService.Controllers
                     response.Headers.Clear();
                     response.ContentType = "text/plain";
                     response.StatusCode = 404;
-                    response.WriteAsync(string.Format("Application: \"{0}\", Version: {{{1}}}, File: \"{2}\" not found.", _appName, _version, _fileName));
+                    response.WriteAsync(string.Format("Application: \"{0}\", Version: {{{1}}}, File: \"{2}\" not found.", _appName, _version, _fileName)).GetAwaiter().GetResult();
                 }
             }
             catch (BadHttpRequestException)
             {
                 response.Headers.Clear();
                 response.StatusCode = 400;
-                response.WriteAsync("Ошибка в параметрах");                
+                response.WriteAsync("Ошибка в параметрах").GetAwaiter().GetResult();                
             }            
             
         }
