@@ -429,9 +429,9 @@ namespace Allabex.UpdateService.Controllers {
                 response.Headers.Clear();
                 response.ContentType = "text/plain";
                 response.StatusCode = (int)HttpStatusCode.NotFound;
-                // The write is not awaited, so the method can return before the message is fully
+                // The write is waited for, so the method returns only after the message is fully
                 // written.
-                response.WriteAsync(string.Format("Application \"{0}\" version {{{1}}} not found.", _appName, _version));
+                response.WriteAsync(string.Format("Application \"{0}\" version {{{1}}} not found.", _appName, _version)).GetAwaiter().GetResult();
             }
         }
     }
