@@ -213,6 +213,7 @@ namespace Allabex.UploadService.Adapters
                 if (file.Exists)
                     file.Attributes = System.IO.FileAttributes.Normal;
                 result.SaveToFile(file.FullName);
+                file.Refresh();
                 file.Attributes = file.Attributes.Add(System.IO.FileAttributes.Hidden);
             }
             return result;
@@ -224,6 +225,7 @@ namespace Allabex.UploadService.Adapters
             if (file.Exists)
                 file.Attributes = System.IO.FileAttributes.Normal;
             thumb.SaveToFile(thumbFilePath);
+            file.Refresh();
             file.Attributes = file.Attributes.Add(System.IO.FileAttributes.Hidden);
         }
 
