@@ -181,7 +181,7 @@ namespace Allabex.UploadService.Adapters
         }
 
         /// <summary>
-        /// The draft argument is accepted but the client is always called with false here.
+        /// The draft argument is passed through to the client.
         /// </summary>
         public string UploadFile(CredentialInfo credentials, string localFile, bool rewrite, bool zip, bool draft)
         {
@@ -189,8 +189,8 @@ namespace Allabex.UploadService.Adapters
             {
                 try
                 {
-                    // The last argument is a literal false, not the draft parameter.
-                    return client.UploadFile(localFile, rewrite, zip, false);
+                    // The last argument is the draft parameter.
+                    return client.UploadFile(localFile, rewrite, zip, draft);
                 }
                 catch (Exception ex)
                 {
@@ -200,7 +200,7 @@ namespace Allabex.UploadService.Adapters
         }
 
         /// <summary>
-        /// As with UploadFile, draft is ignored and false is always sent to the client.
+        /// As with UploadFile, draft is passed through to the client.
         /// </summary>
         public FileLink UploadFileContent(CredentialInfo credentials, TransferFileInfo transferInfo, FilePartContent filePart, bool rewrite, bool draft)
         {
@@ -208,7 +208,7 @@ namespace Allabex.UploadService.Adapters
             {
                 try
                 {
-                    return client.UploadFileContent(transferInfo, filePart, rewrite, false);
+                    return client.UploadFileContent(transferInfo, filePart, rewrite, draft);
                 }
                 catch (Exception ex)
                 {
