@@ -51,7 +51,7 @@ namespace Allabex.UpdateService.Logging
         private static NLog.ILogger GetLogger(string logFilePath, string layout)
         {
             LoggingConfiguration config = LogManager.Configuration ?? new LoggingConfiguration();
-            string loggerName = Path.GetFileName(logFilePath);
+            string loggerName = logFilePath;
             var fileTarget = new FileTarget
             {
                 Name = loggerName,

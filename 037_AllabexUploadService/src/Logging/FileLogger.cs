@@ -89,9 +89,9 @@ namespace Allabex.UploadService.Logging
 			if (config == null)
 				config = new LoggingConfiguration();
 
-			// The target, rule and logger all share the file name, so the rule added below matches
+			// The target, rule and logger all share the file path, so the rule added below matches
 			// only the logger fetched at the end.
-			var targetName = Path.GetFileName(logFilePath);
+			var targetName = logFilePath;
 			var fileTarget = new FileTarget();
 			fileTarget.Name = targetName;
 			fileTarget.Encoding = Encoding.UTF8;
