@@ -80,9 +80,15 @@ namespace Allabex.UpdateService.MVC
             }
             else if (stream != null)
             {
-                stream.CopyTo(response.OutputStream);
-                if (closeStream)
-                    stream.Close();
+                try
+                {
+                    stream.CopyTo(response.OutputStream);
+                }
+                finally
+                {
+                    if (closeStream)
+                        stream.Close();
+                }
             }
             else if (xmlDoc != null)
             {

@@ -85,9 +85,12 @@ namespace Allabex.UploadService.MVC {
 			} else if(stream != null) {
 				// Copying starts at the stream's current position; the stream is closed only when
 				// the caller asked for it.
-				stream.CopyTo(response.OutputStream);
-				if(closeStream)
-					stream.Close();
+				try {
+					stream.CopyTo(response.OutputStream);
+				} finally {
+					if(closeStream)
+						stream.Close();
+				}
 			} else if(xmlDoc != null) {
 				xmlDoc.Save(response.OutputStream);
 			}
