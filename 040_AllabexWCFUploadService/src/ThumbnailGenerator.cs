@@ -42,12 +42,11 @@ namespace Allabex.WCF.UploadService
 		/// <param name="thumbSize">Конечный размер.</param>
 		public Thumbnail CreateThumbnail(string filePath, int thumbSize)
 		{
+			// A PDF page is rendered to this random temporary name, which is removed after the
+			// preview is built or has failed.
+			string tmpFile = Path.Combine(TempDir, Path.GetRandomFileName());
 			try
 			{
-				// A PDF page is rendered to this random temporary name, which is removed after the
-				// preview is built.
-				string tmpFile = Path.Combine(TempDir, Path.GetRandomFileName());
-
 				// The extension is compared in upper case, so ".Pdf" and ".PDF" are handled alike.
 				string ext = Path.GetExtension(filePath).TrimStart('.').ToUpper();
 				switch (ext)
@@ -111,6 +110,14 @@ namespace Allabex.WCF.UploadService
 					}
 				}
 
+				return thumb;
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(string.Format("Ошибка при генерации миниатюры файла \"{0}\".", filePath), ex);
+			}
+			finally
+			{
 				// A failed delete of the temporary file is ignored, so the preview is still
 				// returned.
 				try
@@ -122,12 +129,6 @@ namespace Allabex.WCF.UploadService
 				{
 
 				}
-
-				return thumb;
-			}
-			catch (Exception ex)
-			{
-				throw new Exception(string.Format("Ошибка при генерации миниатюры файла \"{0}\".", filePath), ex);
 			}
 		}
 	}
