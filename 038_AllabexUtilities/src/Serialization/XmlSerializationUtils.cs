@@ -178,11 +178,12 @@ public static class XmlSerializationUtils
 
         var serializer = XmlStreamSerializer<T>.GetSerializer();
 
-        using (var writer = new XmlTextWriter(stream, null))
+        var writer = new XmlTextWriter(stream, null);
         {
             writer.Formatting = Formatting.Indented;
             writer.Indentation = 2;
             serializer.Serialize(writer, t);
+            writer.Flush();
         }
     }
 
@@ -261,7 +262,7 @@ public static class XmlSerializationUtils
                 serializer.Serialize(xmlw, t);
                 xmlw.Flush();
 
-                return encoding.GetString(stream.ToArray());
+                return encoding.GetString(stream.ToArray()).TrimStart('\uFEFF');
             }
         }
     }
@@ -283,14 +284,14 @@ public static class XmlSerializationUtils
         using (MemoryStream stream = new MemoryStream())
         {
             var serializer = XmlStreamSerializer<T>.GetSerializer();
-            var settings = new XmlWriterSettings() { Indent = indent };
+            var settings = new XmlWriterSettings() { Encoding = encoding, Indent = indent };
 
             using (XmlWriter xmlw = XmlWriter.Create(stream, settings))
             {
                 serializer.Serialize(xmlw, t);
                 xmlw.Flush();
 
-                return encoding.GetString(stream.ToArray()).Split('\n');
+                return encoding.GetString(stream.ToArray()).TrimStart('\uFEFF').Split('\n');
             }
         }
     }
