@@ -35,9 +35,16 @@ namespace Allabex.Utilities.Serialization
             // The serializer is built for T, not for obj's runtime type, so a derived instance not
             // declared to XmlSerializer fails to serialize.
             XmlSerializer serializer = GetSerializer();
+            if (!stream.CanSeek)
+            {
+                using MemoryStream buffer = new MemoryStream();
+                serializer.Serialize(buffer, obj);
+                buffer.WriteTo(stream);
+                return buffer.Length;
+            }
             serializer.Serialize(stream, obj);
             // As in the non-generic serializer, this is the absolute position, not a count of the
-            // bytes written by this call.
+            // bytes written by this call; streams that cannot seek are buffered above.
             long result = stream.Position;
             return result;
         }

@@ -49,9 +49,16 @@ namespace Allabex.Utilities.Serialization
             // share this shape.
             SerializableObject serializable = new SerializableObject(obj);
             XmlSerializer serializer = GetSerializer(typeof(SerializableObject));
+            if (!stream.CanSeek)
+            {
+                using MemoryStream buffer = new MemoryStream();
+                serializer.Serialize(buffer, serializable);
+                buffer.WriteTo(stream);
+                return buffer.Length;
+            }
             serializer.Serialize(stream, serializable);
             // Position counts from the start of the stream, so it equals the bytes written only
-            // when the stream started at zero. Streams that cannot seek throw here.
+            // when the stream started at zero. Streams that cannot seek are buffered above.
             long result = stream.Position;
             return result;
         }
