@@ -69,8 +69,8 @@ public static class StrPosUtils
             str1 = str1.Replace("?", @"(\w|\W)");
             rx = true;
         }
-        str1 = str1.Replace("☼", "*");
-        str1 = str1.Replace("►", "?");
+        str1 = str1.Replace("☼", rx ? @"\*" : "*");
+        str1 = str1.Replace("►", rx ? @"\?" : "?");
 
         if (rx)
         {
@@ -84,6 +84,6 @@ public static class StrPosUtils
             { return 0; }
         }
         else
-        { return str2.IndexOf(str1, StringComparison.Ordinal) + 1; }
+        { return str2.IndexOf(str1, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal) + 1; }
     }
 }
