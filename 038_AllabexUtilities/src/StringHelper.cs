@@ -712,7 +712,7 @@ public static class StringHelper
             while ((indQuot >= 0) && (indQuot < indOf))
             {// ищем в строке кавычки и считаем их в случае если эта кавычка трактуется как кавычка
                 // With slashQuote set, a quote preceded by a backslash is not counted.
-                if (!slashQuote || (SubString(str, indQuot - 1, 1) != "\\"))
+                if (!slashQuote || indQuot == 0 || (SubString(str, indQuot - 1, 1) != "\\"))
                     quotsNum += 1;
                 indQuot = str.IndexOf(quoteStr, indQuot + 1);
             }
