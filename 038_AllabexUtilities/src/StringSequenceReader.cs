@@ -134,8 +134,8 @@ public class StringSequenceReader : StringReader
                 break;
 
             char ch = (char)code;
-            // char.IsNumber also accepts non-ASCII digits and numeric symbols, which int.Parse may
-            // reject; a run of digits too long for an int throws OverflowException.
+            // char.IsNumber also accepts non-ASCII digits and numeric symbols, which int.TryParse may
+            // reject; a run of digits too long for an int is rejected as well.
             if (!char.IsNumber(ch))
                 break;
 
@@ -143,11 +143,7 @@ public class StringSequenceReader : StringReader
             digits += ch;
         }
 
-        bool ok = !string.IsNullOrEmpty(digits);
-
-        result = ok
-            ? int.Parse(digits, NumberStyles.Integer, NumberFormatInfo.CurrentInfo)
-            : 0;
+        bool ok = int.TryParse(digits, NumberStyles.Integer, NumberFormatInfo.CurrentInfo, out result);
 
         return ok;
     }
