@@ -151,8 +151,8 @@ namespace Allabex.WCF.UpdateService.Configuration
         }
 
         /// <summary>
-        /// Two elements are equal when the update folder matches ignoring case and the log switch
-        /// and limit match.
+        /// Two elements are equal when the update and cache folders match ignoring case and the
+        /// log switch and limit match.
         /// </summary>
         public override bool Equals(object settings)
         {
@@ -167,6 +167,7 @@ namespace Allabex.WCF.UpdateService.Configuration
             // Paths are compared after the getter resolves them, so a relative and an absolute
             // form of the same folder compare equal.
             if (!s.UpdatesDir.Equals(this.UpdatesDir, StringComparison.CurrentCultureIgnoreCase)
+                || !s.CacheDir.Equals(this.CacheDir, StringComparison.CurrentCultureIgnoreCase)
                 || s.LogEventsEnable != this.LogEventsEnable
                 || s.MaxLogEvents != this.MaxLogEvents)
                 return false;
