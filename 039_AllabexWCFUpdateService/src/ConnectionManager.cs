@@ -33,16 +33,20 @@ namespace Allabex.WCF.UpdateService
 
         /// <summary>
         /// The collection is static, so every ConnectionManager shares one set of sessions; the
-        /// lazy creation below has no lock.
+        /// lazy creation below is guarded by a lock.
         /// </summary>
         private static SessionCollection m_Sessions = null;
+        private static readonly object m_SessionsLock = new object();
         public static SessionCollection Sessions
         {
             get
             {
-                if (m_Sessions == null)
-                    m_Sessions = new SessionCollection();
-                return m_Sessions;
+                lock (m_SessionsLock)
+                {
+                    if (m_Sessions == null)
+                        m_Sessions = new SessionCollection();
+                    return m_Sessions;
+                }
             }
         }
 
