@@ -168,7 +168,11 @@ namespace Allabex.WCF.UpdateService
             try
             {
                 // Clearing first lets a repeated call rebuild the list instead of failing with
-                // "already exists" for every folder. Cleared workers are not stopped here.
+                // "already exists" for every folder. Cleared workers are disposed first.
+                foreach (UpdateWorker oldWorker in AppUpdateList)
+                {
+                    oldWorker.Dispose();
+                }
                 AppUpdateList.Clear();
 
                 if (string.IsNullOrEmpty(UpdatesDir))
@@ -336,26 +340,26 @@ namespace Allabex.WCF.UpdateService
 
         private void OnDownloadStarted(DownloadEventArgs args)
         {
-            if (ApplicationStarted != null)
+            var handler = ApplicationStarted;
+            if (handler != null)
             {
                 // Handlers run while holding a lock on the current delegate instance. Raises that
                 // share the same subscriber set therefore run one at a time.
-                lock (ApplicationStarted)
+                lock (handler)
                 {
-                    if (ApplicationStarted != null)
-                        ApplicationStarted(this, args);
+                    handler(this, args);
                 }
             }
         }
 
         private void OnDownloadFinished(DownloadCompletedEventArgs args)
         {
-            if (ApplicationFinished != null)
+            var handler = ApplicationFinished;
+            if (handler != null)
             {
-                lock (ApplicationFinished)
+                lock (handler)
                 {
-                    if (ApplicationFinished != null)
-                        ApplicationFinished(this, args);
+                    handler(this, args);
                 }
             }
         }
