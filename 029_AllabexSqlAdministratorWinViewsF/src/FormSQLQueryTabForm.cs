@@ -228,7 +228,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
 
             if (e.KeyCode == Keys.A && e.Modifiers == Keys.Control)
             {
-                new Delete().Execute(this.m_queryField.ActiveTextAreaControl.TextArea);
+                new SelectWholeDocument().Execute(this.m_queryField.ActiveTextAreaControl.TextArea);
                 return;
             }
 
@@ -264,7 +264,7 @@ namespace Allabex.SqlAdministrator.WinViews.Forms
             // reselect the changed text.
             this.ReplaceSelectedText(newText);
             selection.StartPosition = startPos;
-            this.m_queryField.ActiveTextAreaControl.TextArea.SelectionManager.SetSelection(startPos, new TextLocation(startPos.Column + selection.Length, startPos.Line));
+            this.m_queryField.ActiveTextAreaControl.TextArea.SelectionManager.SetSelection(startPos, this.m_queryField.ActiveTextAreaControl.TextArea.Caret.Position);
 
             // Keeps the editor from also inserting a tab character after the re-indent.
             e.SuppressKeyPress = true;
