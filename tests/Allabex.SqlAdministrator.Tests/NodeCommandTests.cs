@@ -228,6 +228,37 @@ namespace Allabex.SqlAdministrator.Tests
             Assert.Contains(messages, c => c.Text.StartsWith("Query executing error.") && c.Text.Contains(ServerError()));
         }
 
+        [Fact]
+        public void Ctrl_A_in_the_sql_console_selects_the_query_and_keeps_it()
+        {
+            var console = new FormSQLQuery("base1");
+            console.Show();
+            console.ActiveTab.SetQuery("select 1");
+            var editor = All(console.ActiveTab).OfType<ICSharpCode.TextEditor.TextArea>().Single();
+            editor.Select(0, 0);
+
+            typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(editor, new object[] { new KeyEventArgs(Keys.Control | Keys.A) });
+
+            Assert.Equal("select 1", editor.Text);
+            Assert.Equal("select 1", editor.SelectedText);
+        }
+
+        [Fact]
+        public void Users_file_with_ten_fields_and_a_login_twice_is_read_whole()
+        {
+            // The import reads the file before its dialog opens: two lines of ten fields (no note) with one login.
+            Directory.CreateDirectory(_dir);
+            var file = Path.Combine(_dir, "users.txt");
+            File.WriteAllLines(file, new[] { "user1|p1|1|0|0|g1|123|Ivanov|engineer|1-11", "user1|p2|1|0|0|g2|456|Petrov|technician|2-22" });
+
+            var users = (System.Data.DataSet)typeof(ImportUsersView).GetMethod("ImportFile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Invoke(null, new object[] { file });
+
+            Assert.Empty(_shown);
+            Assert.Equal(new[] { "2-22", "" }, new[] { users.Tables[0].Rows[1]["phone"], users.Tables[0].Rows[1]["note"] }.Select(v => v.ToString()).ToArray());
+        }
+
         static IEnumerable<Control> All(Control control)
         {
             foreach (Control child in control.Controls)

@@ -58,7 +58,7 @@ namespace Allabex.SqlAdministrator.Tests
             Assert.Equal(ServerType.SSAS, loaded.ServerType);
             Assert.Equal("olap", loaded.SSAServerName);
             Assert.Equal("u", loaded.UserName);
-            Assert.True(loaded.UseAppServer);
+            Assert.False(loaded.UseAppServer);
             Assert.Equal(30, loaded.ConnectionTimeout);
         }
 

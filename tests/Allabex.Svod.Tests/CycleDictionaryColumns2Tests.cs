@@ -140,6 +140,21 @@ namespace Allabex.Svod.Tests
         }
 
         [Fact]
+        public async Task NPAForm6_7_ATypeOfAnotherCodeButTheSameNameIsSavedToo()
+        {
+            var model = await SeedAndReadAsync("DICTIONARY_NPA_FORM_6_7", "dbo.npa_form_6_7", () => new DictionaryNPAForm_6_7_Model(new BaseModelDeps(), new LoadDataProxy()),
+                (4501, "7-ОЗ", "Закон о бюджете"));
+            var presenter = DomainProvider.ResolvePresenter<DictionaryNPAForm_6_7_Presenter>(m_db.DataSource, "DICTIONARY_NPA_FORM_6_7", model.Identifier);
+            presenter.Open(CycleView.Create<IDictionaryNPAForm_6_7_View>(out _), model, null);
+            var context = new BaseSelectModifyingContext { RelationID = "UNIDICT_SELECT", Current = model.Data.Rows[0] };
+
+            presenter.OnValuesSelected(null, new DictionaryList { new SerializableDictionary<string> { ["CODE"] = "02", ["COL1"] = "Закон субъекта" } }, context);
+            presenter.OnValuesSelected(null, new DictionaryList { new SerializableDictionary<string> { ["CODE"] = "03", ["COL1"] = "Закон субъекта" } }, context);
+
+            Assert.Equal(new[] { "4501|03|Закон субъекта" }, await m_db.QueryAsync("select link || '|' || npa_type || '|' || npa_type_string from dbo.npa_form_6_7"));
+        }
+
+        [Fact]
         public async Task DictOrgReq_TheColumnPickedForARequisiteIsSavedWithTheTypeOne()
         {
             var model = await SeedAndReadAsync("DICTIONARY_ORG_REQ", "dbo.dict_org_req", () => new DictOrgReqModel(new BaseModelDeps(), new LoadDataProxy()),

@@ -46,6 +46,12 @@ namespace Allabex.Svod.Tests
         }
 
         [Fact]
+        public void DictPresenter_TheEntityOfADictionaryGivesItsPresenter()
+        {
+            Assert.Equal(typeof(UniDictVerifyRowPresenter), Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract.BaseDictionaryPresenter.GetDictPresenter("DICT_VERIFY_ROW"));
+        }
+
+        [Fact]
         public async Task UniDictItem_OpeningADictionaryNotInTheDatabaseShowsItIsNotFound()
         {
             await LoadAsync("unidict.sql", "unidict_item.sql");

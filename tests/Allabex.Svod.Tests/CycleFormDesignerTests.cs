@@ -131,6 +131,22 @@ namespace Allabex.Svod.Tests
         }
 
         [Fact]
+        public async Task ReportStruct_TheLockOfAFormDevelopedIsReleasedWhenTheViewAsks()
+        {
+            await LoadAsync("object_lock.sql");
+            await m_db.ExecuteAsync("delete from dbo.object_lock");
+            OpenReportStruct(new ReportStructIdentifier { Link = 31 }, out var model, out var calls);
+            model.IsDevelop = true;
+            model.EntityID = new Allabex.Core.Identifiers.EntityIdentifier("REPORT_STRUCT");
+
+            calls.Raise("UpdateReportLock", EventArgs.Empty);
+            Assert.Equal(new[] { "REPORT_STRUCT|31" }, await m_db.QueryAsync("select entity_id || '|' || link from dbo.object_lock"));
+            calls.Raise("ReleaseReportLock", EventArgs.Empty);
+
+            Assert.Empty(await m_db.QueryAsync("select link from dbo.object_lock"));
+        }
+
+        [Fact]
         public async Task ReportStruct_ACopiedFormsFirstSaveOffersTheRulesOfTheFormCopiedAndCopiesThosePicked()
         {
             await LoadAsync("check_sums.sql", "check_sum_rules_copy.sql");

@@ -180,6 +180,29 @@ namespace Allabex.Svod.Tests
             Assert.Equal(new[] { "2731|0100", "2731|0200" }, model.NastrData.Rows.Cast<DataRow>().Select(r => r["link_route_agreement_form_type_link"] + "|" + r["code"]));
         }
 
+        [Fact]
+        public async Task RouteAgreementFormNastr_TakesACodePickedWithAnApostrophe()
+        {
+            await LoadAsync("report_svod_settings.sql", "route_agreement.sql");
+            await m_db.ExecuteAsync(@"delete from dbo.route_agreement; delete from dbo.report_form_table;
+                insert into dbo.route_agreement (link_route_agreement, name) values (2701, 'Согласование');
+                insert into dbo.route_agreement_form (link_route_agreement_form, link_route_agreement, link_form) values (2711, 2701, 31);
+                insert into dbo.report_form_table (link_table, link_form, code, name, link_diction_sidewall) values (2721, 31, '1', 'Доходы', 1001);
+                insert into dbo.route_agreement_form_type (link_route_agreement_form_type_link, link_route_agreement, link_route_agreement_form, link_table) values (2731, 2701, 2711, 2721)");
+            SynchronizationContext.SetSynchronizationContext(null);
+            var identifier = new Allabex.Svod.DomainObjects.ModelIdentifiers.RouteAgreement.RouteAgreementFormNastrIdentifier { FormLink = 31, RouteAgreementLink = 2701, RouteAgreementFormLink = 2711 };
+            var model = new ModelProvider<Allabex.Svod.DomainModels.RouteAgreement.RouteAgreementFormNastrModel>(() => new Allabex.Svod.DomainModels.RouteAgreement.RouteAgreementFormNastrModel(new BaseModelDeps(), new LoadDataProxy())).ResolveModel(m_db.DataSource, identifier);
+            model.Build(null);
+            var presenter = DomainProvider.ResolvePresenter<Allabex.Svod.DomainPresenters.Presenters.RouteAgreement.RouteAgreementFormNastrPresenter>(m_db.DataSource, identifier);
+            var view = CycleView.Create<Allabex.Svod.Views.UI.RouteAgreement.IRouteAgreementFormNastrView>(out _);
+            presenter.Open(view, model, null);
+
+            presenter.OnValuesSelected(view, new DictionaryList { new SerializableDictionary<string> { ["CODE"] = "01'А" } },
+                new BaseSelectModifyingContext { RelationID = "UNIDICT_SELECT", Current = model.Types.Rows[0] });
+
+            Assert.Equal(new[] { "2731|01'А" }, model.NastrData.Rows.Cast<DataRow>().Select(r => r["link_route_agreement_form_type_link"] + "|" + r["code"]));
+        }
+
         /// <summary>The editor of the synchronisation profile 2501, whose remote database is <paramref name="database"/> on this server.</summary>
         async Task<(DataBaseSyncProfilePresenter Presenter, DataBaseSyncProfileModel Model, CycleView Calls)> OpenSyncProfileAsync(string server, string database)
         {

@@ -163,6 +163,26 @@ namespace Allabex.Svod.Tests
             editor.Close();
         }
 
+        [Fact]
+        public async Task Schedule_TheTreeOfABudgetHierarchyWithoutVersionsIsHandedOverEmptyWithoutAnError()
+        {
+            await LoadAsync("org_rubp.sql", "user_admin.sql", "budget_tree.sql");
+            await m_db.ExecuteAsync("delete from dbo.budget_hierarchy; delete from dbo.budget_tree_history");
+            SynchronizationContext.SetSynchronizationContext(null);
+            var identifier = new ScheduleEditIdentifier { ScheduleLink = SvodConstants.GetFakeLink() };
+            var model = new ScheduleEditModel { DataSource = m_db.DataSource, Identifier = identifier };
+            var editor = DomainProvider.ResolvePresenter<ScheduleEditPresenter>(m_db.DataSource, identifier);
+            editor.Open(CycleView.Create<IScheduleEditView>(out var calls), model, null);
+
+            calls.Raise("LoadBudgetHierarchyVersion", new LoadBudgetHierarchyVersionEventArgs());
+
+            Assert.Empty(m_box.Shown);
+            var loaded = Assert.Single(calls.Calls, c => c.Name == "AfterLoadBudgetTree").Args;
+            Assert.Empty(((DataTable)loaded[0]).Rows);
+            Assert.Null(loaded[1]);
+            editor.Close();
+        }
+
         /// <summary>
         /// A screen the tree opens to pick from holds the model its class names, made with its dependencies as the container
         /// makes them (the organisation's model takes a factory of the EGRUL dictionary's).

@@ -55,6 +55,32 @@ namespace Allabex.Svod.Tests
         }
 
         [Fact]
+        public async Task Organizations_DeletingOneReportsUseAnsweredNoLeavesItUndeletedOnTheScreen()
+        {
+            await LoadAsync("base_dictionary.sql", "org_rubp.sql", "report_task_list.sql", "organizations_delete.sql");
+            await m_db.ExecuteAsync(@"delete from dbo.saved_form; delete from dbo.organization;
+                insert into dbo.organization (link_organization, code, name) values (1201, '001', 'Школа 1');
+                insert into dbo.saved_form (link_saved_form, link_task, link_form, link_organization, link_budget, ""year"") values (12011, 1, 31, 1201, 5, 2026);
+                delete from dbo.base_dictionary_row where entity_id = 'DICTIONARY_UCHR';
+                insert into dbo.base_dictionary_row (link, entity_id, code, name) values (1201, 'DICTIONARY_UCHR', '001', 'Школа 1')");
+            SynchronizationContext.SetSynchronizationContext(null);
+            SvodApplication.CurrentUser = new SvodCurrentUser { IsAdministrator = true };
+            var identifier = new BaseDictionaryIdentifier();
+            var model = new ModelProvider<OrganizationsDictionaryModel>(() => new OrganizationsDictionaryModel(new BaseModelDeps(), new LoadDataProxy())).ResolveModel(m_db.DataSource, "DICTIONARY_UCHR", identifier);
+            var presenter = DomainProvider.ResolvePresenter<OrganizationsDictionaryPresenter>(m_db.DataSource, "DICTIONARY_UCHR", identifier);
+            model.Build(null);
+            presenter.Open(CycleView.Create<IOrganizationsDictionaryView>(out _), model, null);
+            m_box.Answer = 2;
+
+            model.Data.Rows[0].Delete();
+            presenter.BeginSave();
+
+            Assert.Single(m_box.Shown);
+            Assert.Equal(DataRowState.Unchanged, model.Data.Rows[0].RowState);
+            Assert.Equal(new[] { "001" }, await m_db.QueryAsync("select code from dbo.organization"));
+        }
+
+        [Fact]
         public async Task OpenUnidict_OpensTheDictionaryOfTheRegisterOfTheCodeInATab()
         {
             await LoadAsync("unidict.sql", "rro_unidict.sql");

@@ -73,6 +73,17 @@ namespace Allabex.Svod.Tests
         }
 
         [Fact]
+        public void ReportTable_AskedForChangesWithoutItsReportScreenOpenAnswersNone()
+        {
+            OpenTable(out _, out var calls);
+            var args = new ReportChangesStateEventArgs { HasChanges = true };
+
+            calls.Raise("ChangesStateRequest", args);
+
+            Assert.False(args.HasChanges);
+        }
+
+        [Fact]
         public async Task ReportTable_SavingColumnRightsKeepsTheColumnsTheUserBlocksAndFreesTheOthers()
         {
             await LoadAsync("saved_form_column_permission.sql");

@@ -78,5 +78,34 @@ namespace Allabex.Svod.Tests
             // the list is shown again after the deletion
             Assert.Contains(calls.Calls, c => c.Name == "RefreshView");
         }
+
+        [Fact]
+        public async Task BusinessProcess_RefusesAReportNotCreatedYetWhoseLinkIsZero()
+        {
+            var (_, calls) = await OpenAsync();
+
+            calls.Raise("ExecuteOperation", new SavedFormsOperationEventArgs
+            {
+                OperationCode = "BUTTOM_BPMS_RUN_PLT",
+                SavedForms = new List<SavedFormOpenInfo> { new SavedFormOpenInfo { SavedFormLink = 0, TaskLink = 903 } }
+            });
+
+            Assert.Equal(new[] { ("Внимание", "Бизнес-процессы недоступны для несозданных отчетов" + ReportTaskListModel.MSG_NOT_CREATED_SAVED_FORM) }, m_box.Shown);
+        }
+
+        [Fact]
+        public async Task CreateNotifications_WithNoPeriodInTheFilterAsksForOnePeriod()
+        {
+            var (_, calls) = await OpenAsync();
+
+            calls.Raise("ExecuteOperation", new SavedFormsOperationEventArgs
+            {
+                OperationCode = "CREATE_NOTIFICATION",
+                SavedForms = new List<SavedFormOpenInfo>(),
+                Additional = new Dictionary<string, object> { ["VIEW_STATE"] = new Allabex.Svod.Views.ViewStates.ReportFilterViewState() }
+            });
+
+            Assert.Equal(new[] { ("Внимание", "Выберите один период") }, m_box.Shown);
+        }
     }
 }

@@ -143,6 +143,28 @@ namespace Allabex.Svod.Tests
         }
 
         [Fact]
+        public void CheckSumsEditor_OneSidewallRowPickedClearsTheOthersPickedBefore()
+        {
+            var presenter = DomainProvider.ResolvePresenter<CheckSumsEditorPresenter>(m_db.DataSource);
+            presenter.Open(CycleView.Create<ICheckSumsEditorView>(out var calls), new CheckSumsEditorModel { DataSource = m_db.DataSource }, null);
+            var data = new DataSet();
+            var rule = data.Tables.Add("tabRule");
+            rule.Columns.Add("LINK_DICTION_ROW_SIDEWALL", typeof(int));
+            rule.Columns.Add("CODE_SIDEWALL", typeof(string));
+            rule.Rows.Add(null, null);
+            var extra = data.Tables.Add("selectedRowCodes");
+            extra.Columns.Add("LINK_DICTION_ROW_SIDEWALL", typeof(int));
+            extra.Columns.Add("CODE_SIDEWALL", typeof(string));
+            extra.Rows.Add(11012, "020");
+
+            presenter.OnValuesSelected(calls, new DictionaryList { new Dictionary<string, object> { ["LINK_DICTION_ROW"] = 11011, ["CODE"] = "010" } },
+                new BaseSelectModifyingContext { RelationID = "DICTIONARY_TABLE_ROWS", Current = data });
+
+            Assert.Equal(new object[] { 11011, "010" }, rule.Rows[0].ItemArray);
+            Assert.Empty(extra.Rows);
+        }
+
+        [Fact]
         public async Task CheckSumsEditor2_PickingAFormGivesTheViewItsTablesAndAttributes()
         {
             await LoadAsync("report_svod_settings.sql");

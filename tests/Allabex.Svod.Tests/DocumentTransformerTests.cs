@@ -66,6 +66,20 @@ namespace Allabex.Svod.Tests
         }
 
         [Fact]
+        public void Transposition_KeepsTheSidewallColumnsOneToFifteenThroughImportAndExport()
+        {
+            var doc = FormDocument();
+            doc.Data.Tables["ТБ_01"].Columns.Add("SW_COL15", typeof(string));
+            doc.Data.Tables["ТБ_01"].Rows[0]["SW_COL15"] = "Итого";
+            ((X_Transposition)Load(new XElement(T + "mf-transposition", new XAttribute("direction", "import")))).Process(doc, TransformDirection.Import, new TransformStatus());
+            Assert.Equal("Итого", doc.Data.Tables["ROWS"].Rows[0]["SW_COL15"]);
+
+            doc.Data.Tables["CELLS"].Columns.Add("GUID_DICTION_ROW", typeof(Guid));
+            ((X_Transposition)Load(new XElement(T + "mf-transposition", new XAttribute("direction", "export")))).Process(doc, TransformDirection.Export, new TransformStatus());
+            Assert.Equal("Итого", doc.Data.Tables["ТБ_01"].Rows[0]["SW_COL15"]);
+        }
+
+        [Fact]
         public void Transposition_WithoutDirection_IsRejectedAtLoad()
         {
             Assert.Throws<Exception>(() => Load(new XElement(T + "mf-transposition")));
@@ -93,6 +107,40 @@ namespace Allabex.Svod.Tests
 
             Assert.Equal(new object[] { "0701" }, x.GetValue(data.Rows[0], new TransformStatus()));
             Assert.Throws<Exception>(() => x.GetValue(data.Rows[1], new TransformStatus()));
+        }
+
+        [Fact]
+        public void CodeGroup_ACodeImportedIntoAKeyedDictionaryExportsBackWithItsSidewallText()
+        {
+            var ds = new DataSet();
+            var rows = ds.Tables.Add("ROWS");
+            rows.Columns.Add("GUID_TABLE", typeof(Guid));
+            rows.Columns.Add("CODE", typeof(string));
+            rows.Columns.Add("GROUP", typeof(string));
+            rows.Columns.Add("GUID_DICTION_ROW_GROUP", typeof(Guid));
+            rows.Columns.Add("SW_COL1", typeof(string));
+            var table = new DataTable("TABLE");
+            table.Columns.Add("GUID_TABLE", typeof(Guid));
+            table.Columns.Add("GUID_DICTION_SIDEWALL", typeof(Guid));
+            table.Columns.Add("GUID_DICTION_GROUP", typeof(Guid));
+            var diction = new DataTable("DICTION");
+            diction.Columns.Add("GUID_DICTION", typeof(Guid));
+            diction.Columns.Add("GUID_DICTION_ROW", typeof(Guid));
+            diction.Columns.Add("CODE", typeof(string));
+            diction.PrimaryKey = new[] { diction.Columns["GUID_DICTION_ROW"] };
+            new SvodEODDocument { Data = ds, Dictionaries = new List<DataTable> { table, diction } };
+            Guid guidTable = Guid.NewGuid();
+            table.Rows.Add(guidTable, Guid.NewGuid(), DBNull.Value);
+            var row = rows.Rows.Add(guidTable, "010", null, null, "Доходы");
+
+            var x = (X_CodeGroup)Load(new XElement(T + "code-group"));
+            x.Process(row, TransformDirection.ImportTransform, new TransformStatus());
+            row["CODE"] = DBNull.Value;
+            row["SW_COL1"] = DBNull.Value;
+            x.Process(row, TransformDirection.ExportTransform, new TransformStatus());
+
+            Assert.Equal("010", row["CODE"]);
+            Assert.Equal("Доходы", row["SW_COL1"]);
         }
 
         [Fact]

@@ -38,6 +38,7 @@ namespace Allabex.Svod.Tests
         [InlineData("8.1", "Версия комплекса меньше минимальной: 9.0")]
         [InlineData("9.10", "Версия комплекса должна быть в диапазоне от 9.0 до 9.5")]
         [InlineData("9.2", null)]
+        [InlineData("9.5.0.0", null)]
         public async Task CheckClientVersion_WarnsWhenTheClientIsOutsideTheRangeOfTheOption(string version, string warning)
         {
             await m_db.ExecuteAsync("select dbo.set_val('NEED_CLIENT_VERSION', 'CHAR_VALUE', '9.0 9.5')");

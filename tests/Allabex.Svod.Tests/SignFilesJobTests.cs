@@ -46,5 +46,29 @@ namespace Allabex.Svod.Tests
                     paths.Add(reader.GetString(0));
             Assert.Equal(new[] { @"s\a_17_1.sig", @"s\b_42_1.sig;s\c_42_2.sig", "-" }, paths);
         }
+
+        [Fact]
+        public async Task FindSignFiles_KeepsTheLinkOfTheSavedFormWhenTheNameOfItsTextFileStartsWithTheOkudCode()
+        {
+            await m_db.ExecuteAsync(await File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, "eds_sign_lost.sql")));
+            // the name holds no link of a saved form before the OKUD code
+            await m_db.ExecuteAsync(@"delete from dbo.r_eds_sign; insert into dbo.r_eds_sign values (4, 20, '1901-07-01', 'x\1901\0503117_rep.txt', null)");
+            const string root = @"D:\SigFiles\";
+            Directory.CreateDirectory(Path.Combine(root, "1901"));
+            File.WriteAllLines(Path.Combine(root, "1901", "1901.txt"), new[] { @"s\e_20_1.sig", @"s\f_43_0503117_1.sig" });
+            try
+            {
+                Assert.True(new SchedulerTaskTypesProvider().TryGetTaskType("FindSignFiles", out var type));
+                var deps = new SvodSchedulerTaskDeps<TaskSchedulerServiceSettings>(new TaskSchedulerServiceSettings(), null, m_db.DataSource, null);
+                await ((SvodSchedulerTask<TaskSchedulerServiceSettings>)Activator.CreateInstance(type, deps, new LoadDataProxy())).RunAsync(CancellationToken.None);
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+
+            Assert.Equal(new[] { @"s\e_20_1.sig" }, await m_db.QueryAsync("select sig_file_path from dbo.r_eds_sign"));
+            await m_db.ExecuteAsync("delete from dbo.r_eds_sign");
+        }
     }
 }

@@ -33,5 +33,26 @@ namespace Allabex.UpdateService.Mono.Tests
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void UpdateServiceConfig_KeepsAPasswordWithASemicolon()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "us035-" + Guid.NewGuid().ToString("N") + ".config");
+            File.WriteAllText(file, "<configuration />");
+            try
+            {
+                var config = UpdateServiceConfig.Open(file);
+                config.AuthorizationCredentials = new NetworkCredential("upd", "p;w");
+                config.Save();
+
+                var saved = UpdateServiceConfig.Open(file);
+                Assert.Equal("upd", saved.AuthorizationCredentials.UserName);
+                Assert.Equal("p;w", saved.AuthorizationCredentials.Password);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }

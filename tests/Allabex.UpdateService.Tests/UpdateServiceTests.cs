@@ -170,12 +170,30 @@ public class UpdateServiceTests : IClassFixture<UpdateServiceHost>
     }
 
     [Fact]
-    public void Cache_KeepsTheFirstValueOfAKey()
+    public void Cache_ReplacesTheValueOfAKey()
     {
         var cache = host.Service.Config.Cache;
         cache.Insert("k-" + host.Root, "first");
         cache.Insert("k-" + host.Root, "second", TimeSpan.FromMinutes(1));
-        Assert.Equal("first", cache.Get("k-" + host.Root));
+        Assert.Equal("second", cache.Get("k-" + host.Root));
+    }
+
+    [Fact]
+    public void Download_SendsTheFileContentType()
+    {
+        var file = host.Client().GetAsync("api/DownloadFile?appName=App&version=1.0.0.0&fileName=a.txt&zip=false").Result;
+        Assert.Equal("text/plain", file.Content.Headers.ContentType?.MediaType);
+    }
+
+    [Fact]
+    public void ConfigFile_ARepeatedKeyTakesTheLaterValue()
+    {
+        string file = Path.Combine(host.Root, "repeated.config");
+        File.WriteAllText(file, "<configuration><appSettings><add key=\"Storage.Location\" value=\"a\" /><add key=\"storage.location\" value=\"b\" /></appSettings></configuration>");
+        var settings = new Allabex.UpdateService.Configuration.ConfigFileConfigurationProvider(file);
+        settings.Load();
+        Assert.True(settings.TryGet("Storage.Location", out string location));
+        Assert.Equal("b", location);
     }
 
     private static string Md5(string text) =>

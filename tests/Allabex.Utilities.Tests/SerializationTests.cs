@@ -38,6 +38,24 @@ public class SerializationTests
     }
 
     [Fact]
+    public void XmlSerializeToStream_leaves_the_callers_stream_open()
+    {
+        var stream = new MemoryStream();
+        new Spoofed { X = 3 }.XmlSerializeToStream(stream);
+        Assert.Equal(3, stream.XmlDeserialize<Spoofed>().X);
+    }
+
+    [Fact]
+    public void XmlStreamSerializer_writes_to_a_stream_that_cannot_seek()
+    {
+        var stream = new MemoryStream();
+        using (var zip = new System.IO.Compression.GZipStream(stream, System.IO.Compression.CompressionMode.Compress, true))
+            new XmlStreamSerializer().Serialize(zip, "x");
+        stream.Position = 0;
+        Assert.Equal("x", new XmlStreamSerializer().Deserialize(new System.IO.Compression.GZipStream(stream, System.IO.Compression.CompressionMode.Decompress)));
+    }
+
+    [Fact]
     public void SerializableObject_reads_an_old_type_name_through_the_spoofer()
     {
         TypeSpooferForArrayList.AddMapping("Old.Ns.Point, OldAsm", typeof(Spoofed));

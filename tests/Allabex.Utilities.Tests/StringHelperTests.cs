@@ -34,6 +34,7 @@ public class StringHelperTests
     [InlineData("b*d", "abcde", 2)]
     [InlineData("c?e", "abcde", 3)]
     [InlineData("[*]", "a*b", 2)]
+    [InlineData("a[*]*", "abc", 0)]
     [InlineData("B", "abc", 0)]
     public void StrPos_handles_wildcards(string pattern, string text, int expected)
         => Assert.Equal(expected, StrPosUtils.StrPos(new object[] { pattern, text }, false));
