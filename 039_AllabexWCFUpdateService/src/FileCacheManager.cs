@@ -225,10 +225,14 @@ namespace Allabex.WCF.UpdateService
                                 string cacheDir = Path.GetDirectoryName(cacheFilePath);
                                 try
                                 {
-                                    // File.Copy does not overwrite and does not create folders. A
-                                    // missing cache subfolder or a leftover copy makes it throw,
-                                    // and the source file is served directly instead.
-                                    AddFileToCache(filePath, cacheFilePath);
+                                    // An existing cache copy is served as is. Otherwise the cache
+                                    // subfolder is created and the file copied into it. On failure
+                                    // the source file is served directly instead.
+                                    if (!File.Exists(cacheFilePath))
+                                    {
+                                        Directory.CreateDirectory(cacheDir);
+                                        AddFileToCache(filePath, cacheFilePath);
+                                    }
                                     file = ReadFile(cacheFilePath);
                                 }
                                 catch (Exception ex)
@@ -371,7 +375,18 @@ namespace Allabex.WCF.UpdateService
         }
         private void AddFileToCache(string filePath, string cacheFile)
         {
-            File.Copy(filePath, cacheFile);
+            string tempFile = cacheFile + "." + Guid.NewGuid().ToString("N");
+            try
+            {
+                File.Copy(filePath, tempFile);
+                if (!File.Exists(cacheFile))
+                    File.Move(tempFile, cacheFile);
+            }
+            finally
+            {
+                if (File.Exists(tempFile))
+                    File.Delete(tempFile);
+            }
         }
         /// <summary>
         /// Reads the whole file into memory, so file size is bounded by available memory and by the
@@ -414,8 +429,8 @@ namespace Allabex.WCF.UpdateService
             }
         }
         /// <summary>
-        /// Writes the compressed copy straight to its final path. A failure partway through can
-        /// leave a partial ".cache" file, which later requests would serve.
+        /// Writes the compressed copy to a temporary file first and moves it to its final path
+        /// only when complete, so a partial ".cache" file is never served.
         /// </summary>
         private void ZipAndAddFileToCache(string filePath, string cacheFile)
         {
@@ -434,14 +449,25 @@ namespace Allabex.WCF.UpdateService
                 if (!Directory.Exists(cacheFile))
                     Directory.CreateDirectory(cacheDir);
 
-                using (FileStream target =
-                   File.Create(cacheFile))
+                string tempFile = cacheFile + "." + Guid.NewGuid().ToString("N");
+                try
                 {
-                    using (GZipStream zipStream =
-                       new GZipStream(target, CompressionMode.Compress, true))
+                    using (FileStream target =
+                       File.Create(tempFile))
                     {
-                        zipStream.Write(dataOriginal, 0, dataOriginal.Length);
+                        using (GZipStream zipStream =
+                           new GZipStream(target, CompressionMode.Compress, true))
+                        {
+                            zipStream.Write(dataOriginal, 0, dataOriginal.Length);
+                        }
                     }
+                    if (!File.Exists(cacheFile))
+                        File.Move(tempFile, cacheFile);
+                }
+                finally
+                {
+                    if (File.Exists(tempFile))
+                        File.Delete(tempFile);
                 }
             }
         }
