@@ -26,14 +26,17 @@ namespace Allabex.WCF.UpdateService
         {
             if (File.Exists(filePath))
             {
-                LockedFile lockedFile = base[filePath];
-                if (lockedFile == null)
+                lock (this)
                 {
-                    lockedFile = new LockedFile(filePath);
-                    Add(lockedFile);
+                    LockedFile lockedFile = base[filePath];
+                    if (lockedFile == null)
+                    {
+                        lockedFile = new LockedFile(filePath);
+                        Add(lockedFile);
+                    }
+                    lockedFile.Count++;
+                    return lockedFile;
                 }
-                lockedFile.Count++;
-                return lockedFile;
             }
             else
                 return null;
@@ -52,13 +55,16 @@ namespace Allabex.WCF.UpdateService
         /// <param name="file"></param>
         public void UnlockFile(LockedFile file)
         {
-            if (file != null && Contains(file))
+            lock (this)
             {
-                file.Count--;
-                if (file.Count <= 0)
+                if (file != null && Contains(file))
                 {
-                    file.Dispose();
-                    Remove(file);
+                    file.Count--;
+                    if (file.Count <= 0)
+                    {
+                        file.Dispose();
+                        Remove(file);
+                    }
                 }
             }
         }
