@@ -35,7 +35,7 @@ namespace Allabex.WCF.UpdateService
 
             #region Подписка на события сервиса
             // These are static events, so each instance stays subscribed. More than one instance
-            // means handlers fire once per instance, and this code never unsubscribes.
+            // means handlers fire once per instance; Dispose unsubscribes them.
             UpdateService.BeforeUpdate += this.OnBeforeUpdate;
             UpdateService.AfterUpdate2 += this.OnAfterUpdate;
 
@@ -251,6 +251,14 @@ namespace Allabex.WCF.UpdateService
 
                 if (disposing)
                 {
+                    UpdateService.BeforeUpdate -= this.OnBeforeUpdate;
+                    UpdateService.AfterUpdate2 -= this.OnAfterUpdate;
+                    UpdateService.Error -= base.OnError;
+                    UpdateService.ClientConnected -= base.OnClientConnected;
+                    UpdateService.ClientDisconnected -= base.OnClientDisconnected;
+                    UpdateService.DownloadStarted -= this.OnDownloadStarted;
+                    UpdateService.DownloadFinished -= this.OnDownloadFinished;
+
                     if (State == ServiceState.On)
                     {
                         try
@@ -263,7 +271,7 @@ namespace Allabex.WCF.UpdateService
                             base.Destroy();
                         }
                         catch (Exception)
-                        { }
+                        { throw; }
                     }
                 }
 

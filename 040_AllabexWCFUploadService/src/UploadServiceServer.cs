@@ -134,11 +134,11 @@ namespace Allabex.WCF.UploadService
 						}
 						catch (Exception)
 						{
-
+							throw;
 						}
 					}
 				}
-				// The flag is set even when stopping failed, so later calls return at once.
+				// A failed stop is rethrown before the flag is set, so a later call can retry.
 				disposed = true;
 			}
 		}
