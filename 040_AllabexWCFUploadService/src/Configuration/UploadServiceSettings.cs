@@ -32,6 +32,11 @@ namespace Allabex.WCF.UploadService.Configuration
         /// </summary>
         private static UploadServiceSettings m_Current = null;
 
+        /// <summary>
+        /// Объект синхронизации для первой инициализации Current.
+        /// </summary>
+        private static readonly object m_SyncRoot = new object();
+
         #endregion
 
         #region Construction
@@ -214,8 +219,7 @@ namespace Allabex.WCF.UploadService.Configuration
 				// Reloads the section after the base refresh and copies it into this instance, so
 				// existing references to this object see the new values.
 				UploadServiceSettings updatedSettings = (UploadServiceSettings)this.GetSettingsFromConfiguration(this.Configuration, SectionName);
-				// CopyTo copies only UploadsDir, so the other settings on this instance keep their
-				// values after a refresh.
+				// CopyTo copies every setting, so this instance takes all refreshed values.
 				updatedSettings.CopyTo(this);
 			}
 			catch (Exception ex)
@@ -257,6 +261,10 @@ namespace Allabex.WCF.UploadService.Configuration
 				{
 					UploadServiceSettings resultSettings = settings as UploadServiceSettings;
                     resultSettings.UploadsDir = this.UploadsDir;
+                    resultSettings["StorageType"] = this["StorageType"];
+                    resultSettings.ConnectionString = this.ConnectionString;
+                    resultSettings.ServiceUrl = this.ServiceUrl;
+                    resultSettings.GenerateThumbnail = this.GenerateThumbnail;
 				}
 				else
 					throw new ArgumentException("Параметр должен иметь тип 'UpdateServiceSettings'.", "settings");
@@ -273,8 +281,7 @@ namespace Allabex.WCF.UploadService.Configuration
 		/// <returns>Копия текущих настроек.</returns>
         public override ConfigurationSettingsBase Copy()
         {
-            // The copy is a new instance that receives only what CopyTo copies, currently just
-            // UploadsDir.
+            // The copy is a new instance that receives what CopyTo copies.
             UploadServiceSettings settings = new UploadServiceSettings();
             CopyTo(settings);
             return settings;
@@ -302,14 +309,22 @@ namespace Allabex.WCF.UploadService.Configuration
             if (!(settings is UploadServiceSettings))
 				return false;
 
-            // If the base comparison reports a match, the result is true without checking further.
-            if (base.Equals(settings))
+            // The same instance is always equal to itself.
+            if (ReferenceEquals(this, settings))
 				return true;
 
             UploadServiceSettings realSettings = settings as UploadServiceSettings;
-            // The fallback comparison uses only UploadsDir, ignoring case under the current
-            // culture; other properties do not affect the result.
+            // UploadsDir is compared ignoring case under the current culture; the other
+            // properties are compared exactly.
             if (!realSettings.UploadsDir.Equals(this.UploadsDir, StringComparison.CurrentCultureIgnoreCase))
+                return false;
+            if (realSettings.StorageType != this.StorageType)
+                return false;
+            if (!string.Equals(realSettings.ConnectionString, this.ConnectionString))
+                return false;
+            if (!string.Equals(realSettings.ServiceUrl, this.ServiceUrl))
+                return false;
+            if (realSettings.GenerateThumbnail != this.GenerateThumbnail)
                 return false;
 
 			return true;
@@ -335,12 +350,14 @@ namespace Allabex.WCF.UploadService.Configuration
 		{
 			get
 			{
-				// Lazy initialization with no locking; concurrent first access may run Initialize
-				// more than once.
-				if (m_Current == null)
-					Initialize();
+				// Lazy initialization under a lock, so concurrent first access runs Initialize once.
+				lock (m_SyncRoot)
+				{
+					if (m_Current == null)
+						Initialize();
 
-				return m_Current;
+					return m_Current;
+				}
 			}
 		}
 
