@@ -113,7 +113,7 @@ namespace Allabex.WCF.UpdateService
                 ,
                 ClientSessionId = sessionInfo.SessionId
                 ,
-                Time = sessionInfo.ConnectTime.Ticks
+                Time = action == ConnectionAction.Disconnect ? DateTime.Now.Ticks : sessionInfo.ConnectTime.Ticks
             };
         }
     }

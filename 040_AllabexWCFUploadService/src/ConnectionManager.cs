@@ -84,7 +84,7 @@ namespace Allabex.WCF.UploadService
             args.Action = action;
             args.ClientInfo = sessionInfo.ClientInfo;
             args.ClientSessionId = sessionInfo.SessionId;
-            args.Time = sessionInfo.ConnectTime.Ticks;
+            args.Time = action == ConnectionAction.Disconnect ? DateTime.Now.Ticks : sessionInfo.ConnectTime.Ticks;
             return args;
         }
 
