@@ -427,7 +427,9 @@ namespace Allabex.WCF.UpdateService
 										using (GZipStream gzipStr = new GZipStream(memStr, CompressionMode.Decompress, false))
 										{
 											byte[] buff = new byte[updateItem.Size];
-											gzipStr.Read(buff, 0, buff.Length);
+											int readed = 0, readNow;
+											while (readed < buff.Length && (readNow = gzipStr.Read(buff, readed, buff.Length - readed)) > 0)
+												readed += readNow;
 											using (FileStream streamOut = File.Create(filePath))
 											{
 												streamOut.Write(buff, 0, buff.Length);
@@ -482,7 +484,9 @@ namespace Allabex.WCF.UpdateService
 						using (GZipStream gzipStr = new GZipStream(memStr, CompressionMode.Decompress, false))
 						{
 							byte[] buff = new byte[fileInfo.Size];
-							gzipStr.Read(buff, 0, buff.Length);
+							int readed = 0, readNow;
+							while (readed < buff.Length && (readNow = gzipStr.Read(buff, readed, buff.Length - readed)) > 0)
+								readed += readNow;
 							using (FileStream streamOut = File.Create(filePath))
 							{
 								streamOut.Write(buff, 0, buff.Length);
@@ -516,7 +520,9 @@ namespace Allabex.WCF.UpdateService
 					using (GZipStream gzipStr = new GZipStream(content, CompressionMode.Decompress, false))
 					{
 						byte[] buff = new byte[fileInfo.Size];
-						gzipStr.Read(buff, 0, buff.Length);
+						int readed = 0, readNow;
+						while (readed < buff.Length && (readNow = gzipStr.Read(buff, readed, buff.Length - readed)) > 0)
+							readed += readNow;
 						using (FileStream streamOut = File.Create(filePath))
 						{
 							streamOut.Write(buff, 0, buff.Length);

@@ -566,7 +566,10 @@ namespace Allabex.WCF.UploadService
                                 var blockSize = (int)(filePart.EndByte - filePart.BeginByte + 1);
                                 var rawBuffer = new byte[blockSize];
                                 // разархивируем часть содержимого во временный буфер
-                                var bytesReaded = sourceZipStream.Read(rawBuffer, 0, blockSize);
+                                var bytesReaded = 0;
+                                int readNow;
+                                while (bytesReaded < blockSize && (readNow = sourceZipStream.Read(rawBuffer, bytesReaded, blockSize - bytesReaded)) > 0)
+                                    bytesReaded += readNow;
 
                                 try
                                 {
