@@ -25,7 +25,7 @@ namespace Allabex.WCF.UploadService
 			// configurator sees this service's settings from construction on.
 			ServiceConfigurator.Settings = UploadServiceSettings.Current;
 			// Handlers are attached to static events of UploadService, so each instance adds
-			// another subscriber and nothing here removes them.
+			// another subscriber until it is disposed.
 			UploadService.Error += OnError;
 			UploadService.ClientConnected += OnClientConnected;
 			UploadService.ClientDisconnected += OnClientDisconnected;
@@ -137,6 +137,9 @@ namespace Allabex.WCF.UploadService
 							throw;
 						}
 					}
+					UploadService.Error -= OnError;
+					UploadService.ClientConnected -= OnClientConnected;
+					UploadService.ClientDisconnected -= OnClientDisconnected;
 				}
 				// A failed stop is rethrown before the flag is set, so a later call can retry.
 				disposed = true;
