@@ -99,9 +99,21 @@ namespace Allabex.WebNext.Budget.Controllers
             if (!ModelState.IsValid)
                 return ModelStateError();
 
-            // Unlike AccStateMoveCtrl, there is no fallback for a missing identifier here, and the
-            // nLink and other filter fields of the request are not copied into SpParameters.
-            var identifier = requestDto.identifier;
+            // As in AccStateMoveCtrl, a missing identifier is replaced by a new one; when the
+            // identifier carries no SpParameters, the nLink and other filter fields of the request
+            // are copied into them.
+            var identifier = requestDto.identifier ?? new AccStateMoveCtrlIdentifier();
+
+            identifier.SpParameters ??= new SerializableStringDictionary
+            {
+                { "nLink", requestDto.nLink },
+                { "nDocLink", requestDto.nDocLink },
+                { "nObject", requestDto.nObject },
+                { "dDate", requestDto.dDate },
+                { "cField", requestDto.cField },
+                { "cGrpVars", requestDto.cGrpVars },
+                { "cGrpVals", requestDto.cGrpVals }
+            };
 
             identifier.TableName = "#t_acc_move";
 
