@@ -132,10 +132,10 @@ namespace Allabex.WebNext.Budget.Models
                 string[] masks = reportCompare.FileMask.Split(';');
                 bool match = false;
                 // Each mask becomes a regex: "." is literal, "*" is ".*", "?" is one char; both
-                // sides are upper-cased. The pattern is unanchored, so "*.xml" also matches
+                // sides are upper-cased. The pattern is anchored, so "*.xml" does not match
                 // ".XMLX".
-                foreach (Match matchExt in masks.Select(mask => Regex.Match(Path.GetExtension(file).ToUpper(), mask.ToUpper()
-                    .Replace(".", "[.]").Replace("*", ".*").Replace("?", "."))))
+                foreach (Match matchExt in masks.Select(mask => Regex.Match(Path.GetExtension(file).ToUpper(), "^" + mask.ToUpper()
+                    .Replace(".", "[.]").Replace("*", ".*").Replace("?", ".") + "$")))
                 {
                     match = matchExt.Success;
                     if (match)
