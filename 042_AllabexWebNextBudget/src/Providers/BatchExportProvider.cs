@@ -271,8 +271,8 @@ public class BatchExportProvider : IBatchExportProvider
     }
 
     /// <summary>
-    /// Builds the summary HTML. File names, correspondent names and the report name are inserted
-    /// without HTML encoding.
+    /// Builds the summary HTML. File names are inserted without HTML encoding; correspondent names
+    /// and the report name are HTML-encoded.
     /// </summary>
     private static HtmlResult ShowProtocol(List<PrimaryServiceReportArguments> filesInfo, BatchExportPrimaryService batchExportPrimaryService, bool addError)
     {
@@ -286,7 +286,7 @@ public class BatchExportProvider : IBatchExportProvider
             foreach (var item in filesInfo)
             {
                 sb.AppendLine(
-                    $"<tr {rowClass}><td {cellClass}><a href=\"#Meta.ReportSign.Open(filePath='{item.FileTransfer.FileStoragePath.Replace("\\", "\\\\")}', fileName={item.FileTransfer.FileName})\">{item.FileTransfer.FileName}</a></td><td {cellClass}>{item.CorSName}</td></tr>");
+                    $"<tr {rowClass}><td {cellClass}><a href=\"#Meta.ReportSign.Open(filePath='{item.FileTransfer.FileStoragePath.Replace("\\", "\\\\")}', fileName={item.FileTransfer.FileName})\">{item.FileTransfer.FileName}</a></td><td {cellClass}>{System.Net.WebUtility.HtmlEncode(item.CorSName)}</td></tr>");
             }
 
             htmlFiles =
@@ -303,7 +303,7 @@ public class BatchExportProvider : IBatchExportProvider
         var errorTextHtml = addError ? "@error" : "";
         var protocol = "<div class=\"protocol\">\n" +
                        "            <div class=\"protocol__container\"><div class=\"protocol-card\"><div class=\"protocol-card-body protocol-card__body\">\n" +
-                       "<div class=\"protocol__content-block\"><br><h1>" + batchExportPrimaryService.ReporName + "</h1><hr>\n" +
+                       "<div class=\"protocol__content-block\"><br><h1>" + System.Net.WebUtility.HtmlEncode(batchExportPrimaryService.ReporName) + "</h1><hr>\n" +
                        batchExportPrimaryService.Protocol.Replace("<html>", "").Replace("</html>", "") + "\n</div>\n" +
                        "<div class=\"protocol__content-block\"><br><h1><span id=\"info\">\n" +
                        "  <a href='#Meta.ReportSign.List()'>\n" +
