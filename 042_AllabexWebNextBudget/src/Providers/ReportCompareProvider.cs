@@ -101,7 +101,7 @@ namespace Allabex.WebNext.Budget.Providers
                 reportCompare.FileMask += ";*.zip;*.7z;*.rar;*.arj"; //некоторые расширения должны быть доступны всегда, так как архив может не содержать файлов со всеми указанными расширениями
                 var masks = reportCompare.FileMask.Split(';');
                 bool match = false;
-                foreach (var matchExt in masks.Select(mask => Regex.Match(Path.GetExtension(file).ToUpper(), mask.ToUpper().Replace(".", "[.]").Replace("*", ".*").Replace("?", "."))))
+                foreach (var matchExt in masks.Select(mask => Regex.Match(Path.GetExtension(file).ToUpper(), "^" + mask.ToUpper().Replace(".", "[.]").Replace("*", ".*").Replace("?", ".") + "$")))
                 {
                     match = matchExt.Success;
                     if (match)
