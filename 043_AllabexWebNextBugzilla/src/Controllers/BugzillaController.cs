@@ -328,9 +328,17 @@ namespace Allabex.WebNext.Bugzilla.Controllers
             }
             var productCvmModel = await _bugzillaServiceClient.GetProductCVM(requestDto.productId);
             var component = productCvmModel.Components.Find(b => b.Id == requestDto.componentId);
+            if (component is null)
+            {
+                return NotFound($"Component {requestDto.componentId} not found in product {requestDto.productId}");
+            }
 
             var users = await GetUsers();
             var user = users.Find(f => f.UserId == component.InitialOwner);
+            if (user is null)
+            {
+                return NotFound($"Initial owner {component.InitialOwner} not found");
+            }
 
             var result = new BugzillaUser
             {
