@@ -108,7 +108,7 @@ namespace Allabex.WebNext.Core.BPMN
                 // file, because FileMode.Create truncates the earlier one.
                 string path = PathProvider.IncomesBPMNEodFolderPathPhis(m_sessionId, Path.GetFileName(file.FileName));
                 
-                Stream stream = file.OpenReadStream();
+                await using Stream stream = file.OpenReadStream();
                 await using FileStream fstream = new FileStream(path, FileMode.Create);
                 // The whole upload is read into memory before it is written.
                 byte[] nextBytes = stream.ReadFully();
