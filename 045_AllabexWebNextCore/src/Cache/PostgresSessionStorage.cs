@@ -144,12 +144,12 @@ namespace Allabex.WebNext.Core.Cache
         {
             var dbAccess = m_dbAccessProvider.ResolveDbAccess(arguments);
 
-            DbParameter dbClientId = dbAccess.CreateParameter("@clientId", clientId);
-            DbParameter dbObj = dbAccess.CreateParameter("@obj", jsonObj);
+            DbParameter dbClientId = dbAccess.CreateParameter("clientId", clientId);
+            DbParameter dbObj = dbAccess.CreateParameter("obj", jsonObj);
             // Keys are stored lower-cased, so lookups must lower-case them too.
-            DbParameter dbKey = dbAccess.CreateParameter("@key", key.ToLowerInvariant());
+            DbParameter dbKey = dbAccess.CreateParameter("key", key.ToLowerInvariant());
             // The timestamp is stored in UTC, matching the UTC comparison in the expiry delete.
-            var dbCreated = dbAccess.CreateParameter("@created", DateTime.UtcNow);
+            var dbCreated = dbAccess.CreateParameter("created", DateTime.UtcNow);
 
             await dbAccess.ExecuteNonQueryAsync(
                 customConnectionSettings: arguments.ConnectionSettings,
@@ -184,9 +184,9 @@ namespace Allabex.WebNext.Core.Cache
             var dbConnection = await dbAccess.GetOpenConnectionAsync(arguments.ConnectionSettings, cancellationToken).ConfigureAwait(false);
             await using (dbConnection)
             {
-                DbParameter dbClientId = dbAccess.CreateParameter("@clientId", clientId);
-                DbParameter dbKey = dbAccess.CreateParameter("@key", key.ToLowerInvariant());
-                var dbCreated = dbAccess.CreateParameter("@created", DateTime.UtcNow);
+                DbParameter dbClientId = dbAccess.CreateParameter("clientId", clientId);
+                DbParameter dbKey = dbAccess.CreateParameter("key", key.ToLowerInvariant());
+                var dbCreated = dbAccess.CreateParameter("created", DateTime.UtcNow);
 
                 var expirationSettings = SqlCacheSettings.ExpirationSettings;
                 // In sliding mode every read resets the entry's age before it is fetched, so
@@ -224,7 +224,7 @@ namespace Allabex.WebNext.Core.Cache
 
             var dbAccess = m_dbAccessProvider.ResolveDbAccess(arguments);
 
-            // Parameter names are given here without "@", unlike Put and Get; the SQL text adds
+            // Parameter names are given here without "@", as in Put and Get; the SQL text adds
             // it.
             DbParameter dbClientId = dbAccess.CreateParameter("clientId", clientId);
             DbParameter dbKey = dbAccess.CreateParameter("key", key.ToLowerInvariant());
