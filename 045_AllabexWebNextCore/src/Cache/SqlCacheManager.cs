@@ -46,9 +46,8 @@ namespace Allabex.WebNext.Core.Cache
 				await using var dbConnection = await DataProvider.GetOpenConnectionAsync(arguments.ConnectionSettings, cancellationToken);
 				// The cutoff is written as a round-trip "o" string in invariant culture, so it
 				// compares as text against the stored created values.
-				var affectedRows = await DataProvider.ExecuteScalarAsync(arguments.ConnectionSettings, dbConnection, commandText: string.Format(sqlClearExpiredFormat, tableName, DateTime.UtcNow.Add(-expirationTimeout).ToString("o", CultureInfo.InvariantCulture)), cancellationToken: cancellationToken);
-				// A null scalar casts to a null int?, and the comparison is then false.
-				return (int?)affectedRows > 0;
+				var affectedRows = await DataProvider.ExecuteNonQueryAsync(arguments.ConnectionSettings, dbConnection, commandText: string.Format(sqlClearExpiredFormat, tableName, DateTime.UtcNow.Add(-expirationTimeout).ToString("o", CultureInfo.InvariantCulture)), cancellationToken: cancellationToken);
+				return affectedRows > 0;
 			}
 			return false;
 		}
