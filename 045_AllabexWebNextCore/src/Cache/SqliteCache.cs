@@ -98,9 +98,10 @@ namespace Allabex.WebNext.Core.Cache
 				}
 				catch (Exception ex)
 				{
-					// The failure is logged and not rethrown, so callers carry on and fail later
-					// at the first query.
-					logger?.LogError("Ошибка при создании локальной базы " + fileName + " кэша " + Id, ex);
+					// The failure is logged and rethrown, so callers do not run queries against a
+					// missing table.
+					logger?.LogError(ex, "Ошибка при создании локальной базы " + fileName + " кэша " + Id);
+					throw;
 				}
 			}
 		}
