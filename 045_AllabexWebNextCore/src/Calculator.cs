@@ -98,7 +98,7 @@ namespace Allabex.WebNext.Core
             dt.Columns.Add("FakeColumn");
             // A numeric table order is one-based and becomes a zero-based index, e.g. "3" gives 2;
             // a name goes through GetIntAlias instead.
-            var metalCounter = Utils.IsNumber(cs.TableOrder) ? Convert.ToInt32(cs.TableOrder) - 1 : GetIntAlias(cs.TableOrder);
+            var metalCounter = Utils.IsNumber(cs.TableOrder) ? Convert.ToInt32(cs.TableOrder) - 1 : GetIntAlias(cs.TableOrder) - 1;
             var refTable = m_documentEditOutcome.Data.Tables[metalCounter];
             if (!refTable.Columns.Contains(cs.ColumnName))
                 return;
@@ -117,7 +117,7 @@ namespace Allabex.WebNext.Core
                     // gives ["column", "2.sum"].
                     var mcols = mstr.Replace(")", "").Replace("'", "").Split('(');
                     // Without a "table." prefix the reference points to the current table.
-                    var mrow = mcols[1].IndexOf('.') > -1 ? mcols[1].Split('.')[0] : metalCounter.ToString();
+                    var mrow = mcols[1].IndexOf('.') > -1 ? mcols[1].Split('.')[0] : (metalCounter + 1).ToString();
                     var mclm = mcols[1].IndexOf('.') > -1 ? mcols[1].Split('.')[1] : mcols[1];
                     string repl = "";
                     switch (mcols[0])
@@ -129,7 +129,7 @@ namespace Allabex.WebNext.Core
                             // Recursion ensures the referenced field is computed before its value
                             // is read; a cycle between formulas has no guard.
                             Calc(fakeCS2);
-                            if (Utils.IsStringsEqual(mrow, metalCounter))
+                            if (Utils.IsStringsEqual(mrow, metalCounter + 1))
                             {
                                 repl = GetValue(dr, mclm);
                                 // In the string-formula case an empty value becomes "0" and is
@@ -143,7 +143,7 @@ namespace Allabex.WebNext.Core
                                 var refRefTable = m_documentEditOutcome.Data.Tables[Convert.ToInt32(mrow) - 1];
                                 // Rows are matched by index; when the other table has no more rows
                                 // than the current index, its first row is used.
-                                var refRefRow = refRefTable.Rows[refRefTable.Rows.Count - 1 <= index ? 0 : index];
+                                var refRefRow = refRefTable.Rows.Count == 0 ? null : refRefTable.Rows[refRefTable.Rows.Count <= index ? 0 : index];
                                 repl = GetValue(refRefRow, mclm);
                                 repl = Utils.IsStringEmpty(repl) && isNum ? "0" : repl;
                                 repl = isNum ? $"'{repl}'" : repl;
@@ -194,7 +194,10 @@ namespace Allabex.WebNext.Core
                                     {
                                         var tAlias = srcA.Relation.ParentTableOrder;
                                         if (Utils.IsStringsEqual(metalCounter + 1, tAlias))
-                                            expression += $" AND {srcA.Relation.ChildColumnName}={GetValue(dr, srcA.Relation.ParentColumnName)}";
+                                        {
+                                            var parentKey = GetValue(dr, srcA.Relation.ParentColumnName);
+                                            expression += Utils.IsStringEmpty(parentKey) ? " AND false" : $" AND {srcA.Relation.ChildColumnName}='{parentKey.Replace("'", "''")}'";
+                                        }
                                     }
 
                                     v = 0;
