@@ -105,6 +105,7 @@ namespace Allabex.WebNext.Core.Controllers
 			// text fails.
 			if (!string.Equals(validCaptcha, code, StringComparison.InvariantCulture))
 				return LocalizableResources.CaptchaController_CheckCaptchaResult_Вы_ввели_неверный_код_с_картинки__повторите_процедуру_;
+			HttpContext.Session.Remove(key);
 			return string.Empty;
 		}
 
