@@ -35,10 +35,13 @@ namespace Allabex.WebNext.Core.Controllers
             }
 
             bk = Utils.CorrectClientString(bk);
-            // If summa cannot be parsed, TryParse leaves dsumma at zero and the request still goes
-            // on with a zero sum instead of failing; parsing also follows the current culture's
-            // decimal separator.
-            decimal.TryParse(Utils.CorrectClientString(summa), out decimal dsumma);
+            // An empty summa counts as zero; any other text that cannot be parsed fails the request
+            // with a model state error; parsing follows the current culture's decimal separator.
+            if (!decimal.TryParse(Utils.CorrectClientString(summa), out decimal dsumma) && !Utils.IsStringEmpty(summa))
+            {
+                ModelState.AddModelError(nameof(summa), "Сумма не является числом.");
+                return ModelStateError();
+            }
 
             var args = CreateCommandArguments();
             // The token goes both to the proxy and to the adapter call, so cancellation can stop
