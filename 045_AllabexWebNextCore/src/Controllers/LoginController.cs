@@ -153,14 +153,14 @@ namespace Allabex.WebNext.Core.Controllers
                 // A mask of -1 means no explicit choice, so the mask of the available complex is
                 // used instead.
                 if (mask == -1) { mask = complex.Mask; }
-                // The selection is stored on the session before the connection attempt and stays
-                // there if TryConnectAsync throws.
-                UserSession.ComplexSelection = new ComplexSelection() { Mask = mask, Complex = complex};
+                // The selection is stored on the session only once the connection attempt
+                // succeeded, so a failed attempt can be repeated.
+                var complexSelection = new ComplexSelection() { Mask = mask, Complex = complex};
 
                 ConnectionSettings cs = UserSession.ConnectionSettings;
                 // The complex must be applied to the connection settings before the model is
                 // resolved and the connection is attempted.
-                RegistrationModel.SetComplex(UserSession.ComplexSelection, cs);
+                RegistrationModel.SetComplex(complexSelection, cs);
                 RegistrationModel model = m_modelProviderRegistration.ResolveModel(DataSource, cancellationToken: cancellationToken);
                 ComplexDates complexDates = await model.TryConnectAsync(WebApplicationContext.Current.UseLicensing,  mask, remember, UserSession.AuthorizationType, DataSource, cancellationToken);
                 // Only the first result is kept for the whole application; later connects do not
@@ -168,6 +168,7 @@ namespace Allabex.WebNext.Core.Controllers
                 WebApplicationContext.Current.ComplexUpdDates ??= complexDates;
 
                 // The session is marked authorized only after the licensed connection succeeded.
+                UserSession.ComplexSelection = complexSelection;
                 UserSession.Authorized = true;
                 UserSession.SetMainDataSource();
                 Logger.LogWarning($"Authorization setting mask {UserSession.Name}-{mask}");
