@@ -41,7 +41,7 @@ namespace Allabex.WebNext.Core.Controllers
             {
                 // Every failure is logged and swallowed. The caller gets an empty string, the same
                 // as a user with no avatar.
-                Logger.LogError(e.Message, e);
+                Logger.LogError(e, "{Message}", e.Message);
             }
 
             return string.Empty;
