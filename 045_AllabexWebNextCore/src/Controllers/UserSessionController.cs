@@ -141,16 +141,25 @@ namespace Allabex.WebNext.Core.Controllers
 
                 // The new user is written both to the session's settings and to the command
                 // arguments, because the arguments are built separately from the session.
+                var previousUser = cs.ExecutionContextUser;
                 cs.ExecutionContextUser = dto.AccountName;
 
                 var args = CoreManager.CreateCommandArguments(UserSession);
                 args.ConnectionSettings.ExecutionContextUser = dto.AccountName;
 
-                await m_authManager.SetExecutionContextUserAsync(args, cancellationToken);
+                try
+                {
+                    await m_authManager.SetExecutionContextUserAsync(args, cancellationToken);
+                }
+                catch
+                {
+                    cs.ExecutionContextUser = previousUser;
+                    throw;
+                }
 
                 // The session is updated and saved only after SetExecutionContextUserAsync
-                // returns; if it throws, the result is (false, false) and nothing is saved, though
-                // the in-memory settings already hold the new name.
+                // returns; if it throws, the result is (false, false), nothing is saved and the
+                // in-memory settings get back their previous user.
                 await UserSession.SetConnectionSettings(args.ConnectionSettings);
                 await UserSession.Save();
 
