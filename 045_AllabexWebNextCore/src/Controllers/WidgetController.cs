@@ -45,7 +45,7 @@ namespace Allabex.WebNext.Core.Controllers {
 
             // The selected-account count is appended to the title, e.g. title "X" with 5 accounts
             // gives "X (Отобрано счетов: 5)".
-            if(data != null && widgetSquery.WidgetType == WidgetType.AccountsSelectionWithDates) {
+            if(data != null && widgetSquery.WidgetType == WidgetType.AccountsSelectionWithDates && data.Tables.Count > 3) {
                 var count = data.Tables[3].Rows.Count;
                 var title = data.Tables[0].Rows[0]["Title"];
                 string countTitle;
@@ -75,7 +75,7 @@ namespace Allabex.WebNext.Core.Controllers {
 
             // Document details are loaded only when there are more than four tables and table 1
             // has a row.
-            if(outcome != null && outcome.Data.Tables.Count > 4 && outcome.Data.Tables[1].Rows.Count > 0) {
+            if(outcome?.Data != null && outcome.Data.Tables.Count > 4 && outcome.Data.Tables[1].Rows.Count > 0) {
                 // A non-numeric link leaves routerLink at 0.
                 int.TryParse(outcome.Data.Tables[1].Rows[0]["link"].ToString(), out int routerLink);
 
