@@ -24,9 +24,9 @@ namespace Allabex.WebNext.Core.Core
             : this(GetProxyHandler(serverCertificateValidator, proxyProvider))
         {
             BaseAddress = new Uri(url);
-            // The setting is multiplied by 1000 and then read as seconds, so a value of 30 gives a
-            // timeout of 30000 seconds.
-            Timeout = TimeSpan.FromSeconds(CustomSettings<SystemSettings, PlatformConfigSection>.Config.WebserviceTimeout * 1000);
+            // The setting is in seconds; it is multiplied by 1000 and read as milliseconds, so a
+            // value of 30 gives a timeout of 30 seconds.
+            Timeout = TimeSpan.FromMilliseconds(CustomSettings<SystemSettings, PlatformConfigSection>.Config.WebserviceTimeout * 1000);
             m_proxyProvider = proxyProvider;
         }
 
