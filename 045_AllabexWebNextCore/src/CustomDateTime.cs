@@ -86,16 +86,15 @@ namespace Allabex.WebNext.Core
 
         public static string ConvertToDMY(DateTime dt)
         {
-            // Uses the current culture's short date pattern, so the result need not be compact
-            // DMY.
-            return dt.ToShortDateString();
+            // Zero-pads day and month, e.g. 5 March 2024 gives "05032024".
+            return $"{dt.Day:D2}{dt.Month:D2}{dt.Year:D4}";
         }
 
         public static string ConvertToDMYP(DateTime dt)
         {
-            // Day and month are not zero-padded: 5 March 2024 gives "5.3.2024", which
-            // ConvertToYMD's strict DMYP path would reject.
-            return $"{dt.Day}.{dt.Month}.{dt.Year}";
+            // Day and month are zero-padded: 5 March 2024 gives "05.03.2024", which
+            // ConvertToYMD's strict DMYP path accepts.
+            return $"{dt.Day:D2}.{dt.Month:D2}.{dt.Year:D4}";
         }
         
         public static string ConvertToYMD(DateTime dt)

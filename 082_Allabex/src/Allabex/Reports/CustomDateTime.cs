@@ -56,13 +56,13 @@ namespace Allabex.Reports
 		}
 		public static string ConvertToDMY(DateTime dt)
 		{
-			return dt.ToShortDateString();
+			return String.Format("{0:D2}{1:D2}{2:D4}", dt.Day, dt.Month, dt.Year);
 		}
 		public static string ConvertToDMYP(DateTime dt)
 		{
-			// Day and month are not zero-padded, so 5 March 2024 gives "5.3.2024", unlike the
+			// Day and month are zero-padded, so 5 March 2024 gives "05.03.2024", the
 			// ten-character dotted form the string overloads accept.
-			return String.Format("{0}.{1}.{2}", dt.Day, dt.Month, dt.Year);
+			return String.Format("{0:D2}.{1:D2}.{2:D4}", dt.Day, dt.Month, dt.Year);
 		}
 		public static string ConvertToYMD(DateTime dt)
 		{
