@@ -26,6 +26,9 @@ namespace Allabex.WebNext.Core
                     if (settings == null)
                     {
                         settings = new NodeTypeSettings();
+                    }
+                    if (settings.Settings == null)
+                    {
                         settings.Settings = new List<NodeTypeSetting>();
                     }
                     m_nodeTypeSettings = settings;
