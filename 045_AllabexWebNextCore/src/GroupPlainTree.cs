@@ -21,7 +21,7 @@ public static class GroupPlainTree
 
         var column = columns[columnIndex];
         List<FilterTreeNode> nodes = new List<FilterTreeNode>();
-        string text = string.Empty;
+        string? text = null;
         foreach (var row in dataRows)
         {
             var value = row[column].ToString()!;
