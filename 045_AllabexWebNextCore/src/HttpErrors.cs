@@ -67,7 +67,7 @@ namespace Allabex.WebNext.Core
                 else if (messageCode.Contains("502", StringComparison.InvariantCultureIgnoreCase))
                     return "502 - Шлюз (промежуточный узел) не может подключиться к серверу";
                 else if (messageCode.Contains("503", StringComparison.InvariantCultureIgnoreCase))
-                    return "503 - Шлюз (промежуточный узел) не может подключиться к серверу";
+                    return "503 - Сервис временно недоступен";
                 else if (messageCode.Contains("504", StringComparison.InvariantCultureIgnoreCase))
                     return "504 - Таймаут шлюза (промежуточного узла)";
                 else 
