@@ -840,8 +840,9 @@ namespace Allabex.WebNext.Core.List
 
         public async Task<string> GetActiveLink(string cache, long recId, string clCode, CancellationToken cancellationToken = default)
         {
-            // The fallback reads SessionData before GetDataByID loads it for cache, so it uses the
-            // state this instance already holds.
+            // The state for cache is loaded first, so the fallback reads the close code of that
+            // list.
+            await SetSessionData(cache);
             clCode = string.IsNullOrEmpty(clCode) ? m_listCacheService.SessionData.DataAdjuster.CloseCode : clCode;
             return await GetDataByID(cache, recId, clCode, cancellationToken);
         }
@@ -1137,7 +1138,7 @@ namespace Allabex.WebNext.Core.List
             await SetSessionData(cache);
             try
             {
-                return await m_listCacheService.GetDataAsync(columns, recordIds, cancellationToken);
+                return await m_listCacheService.GetDataAsync(columns, recordIds, withFilter, cancellationToken);
             }
             catch (Exception ex)
             {
