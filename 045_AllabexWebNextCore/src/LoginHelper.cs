@@ -16,7 +16,8 @@ namespace Allabex.WebNext.Core
         {
             IPAddress ipAddress = httpContext.Features.Get<Microsoft.AspNetCore.Http.Features.IHttpConnectionFeature>()?.RemoteIpAddress;
             string remoteAddress = ipAddress?.MapToIPv4().ToString() ?? "";
-            if ((OSEnvironment.Platform.IsUnix || !strict) &&
+            if ((!strict || (OSEnvironment.Platform.IsUnix && ipAddress != null &&
+                             (IPAddress.IsLoopback(ipAddress) || IPAddress.IsLoopback(ipAddress.MapToIPv4())))) &&
                 httpContext.Request.Headers.TryGetValue("X-Forwarded-For", out var value))
                 remoteAddress = (string)value;
             string customHeader = CustomSettings<SystemSettings, PlatformConfigSection>.Config.CustomClientIPHeader;
