@@ -246,8 +246,9 @@ public class MailManager : IDefaultMailManager
                 }
             }
         }
-        catch
+        catch (Exception ex)
         {
+            m_logger.LogError(ex, nameof(GetAttachAsync));
             return null;
         }
 
@@ -345,12 +346,23 @@ public class MailManager : IDefaultMailManager
                     ? "Имеются затруднения, относящиеся к подписи. " + md.SignMailInfo.SignStatusText
                     : md.SignMailInfo.SignStatusText;
                 md.SignMailInfo.SignStatusText =
-                    string.IsNullOrEmpty(md.SignMailInfo.SignStatusText) ? "" : md.SignMailInfo.SignStatusText.Replace(@"\r", "").Replace(@"\n", "");
+                    string.IsNullOrEmpty(md.SignMailInfo.SignStatusText) ? "" : md.SignMailInfo.SignStatusText.Replace("\r", "").Replace("\n", "");
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            m_logger.LogError(ex, nameof(ProcessMailSignatureAsync));
         }
+    }
+
+    private bool IsAllowedSourceFile(string path)
+    {
+        var fullPath = Path.GetFullPath(path);
+        var uploadPath = Path.GetFullPath(PathProvider.IncomesFilesPathPhis(m_userSession, Path.GetFileName(fullPath)));
+        if (string.Equals(fullPath, uploadPath, StringComparison.OrdinalIgnoreCase)) return true;
+        var incomesDir = Path.GetFullPath(MailManagerUtils.GetIncomesDirectory(m_userSession, false))
+            .TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+        return fullPath.StartsWith(incomesDir, StringComparison.OrdinalIgnoreCase);
     }
     
     public async Task<object> SendMailAsync(string id, string theme, string body, string state, string[] filesList, MailRelatedDocumentInfoDto[] reldocs,
@@ -414,7 +426,7 @@ public class MailManager : IDefaultMailManager
             var isvirt = File.Exists(sourceFile);
 
             sourceFile = isvirt ? sourceFile : PathProvider.IncomesFilesPathPhis(m_userSession, sourceFile);
-            if (File.Exists(sourceFile))
+            if (File.Exists(sourceFile) && IsAllowedSourceFile(sourceFile))
             {
                 await using var readStream = File.OpenRead(sourceFile);
                 var bytes = await UtilsFile.ReadAsyncFull(readStream, cancellationToken);
