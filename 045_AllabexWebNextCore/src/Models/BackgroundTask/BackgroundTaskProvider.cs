@@ -27,7 +27,8 @@ namespace Allabex.WebNext.Core.Models.BackgroundTask
         {
             // A missing id leaves rslt null. A task stored under a different type makes the cast
             // throw InvalidCastException.
-            Handlers.TryGetValue(sessionId, out var rslt);
+            object rslt = null;
+            if (sessionId != null) Handlers.TryGetValue(sessionId, out rslt);
             var existingTask = (T)rslt;
             // A task is returned only to the client that owns it. Otherwise the result is null.
             return existingTask is not null && existingTask.ClientId == user.ClientId && sessionId != null ? existingTask : default;
