@@ -4,6 +4,7 @@ using Allabex.WebNext.Core.Models.List;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.IO;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using static Allabex.Core.ApplicationContext;
@@ -18,7 +19,7 @@ namespace Allabex.WebNext.Core.Models.CPanel
         public const string SESSION_STORAGE_ACCESS_TOKEN_KEY = "AdminKey";
 
         /// <summary>
-        /// Expands %app% to the startup path and requires the result to contain that path. Null or
+        /// Expands %app% to the startup path and requires the result to lie inside that path. Null or
         /// empty input throws.
         /// </summary>
         public static string ValidateNotificationsFilePath(string filePath)
@@ -37,9 +38,10 @@ namespace Allabex.WebNext.Core.Models.CPanel
 
             // For example, "%app%/notes.json" with a startup path of "/srv/site" gives
             // "/srv/site/notes.json".
-            string absoluteFilePath = filePath.Replace("%app%", appStartupPath);
-            // This is a substring test, so the startup path may appear anywhere in the result.
-            bool isAppDirectoryPath = absoluteFilePath.Contains(appStartupPath);
+            string absoluteFilePath = Path.GetFullPath(filePath.Replace("%app%", appStartupPath));
+            // The normalized result must lie inside the normalized startup directory.
+            string appRootPath = Path.GetFullPath(appStartupPath).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            bool isAppDirectoryPath = absoluteFilePath.StartsWith(appRootPath, StringComparison.Ordinal);
             if (!isAppDirectoryPath)
             {
                 throw new SoftException(LocalizableResources.AdminCP_ValidateNotificationsFilePath_Некорректный_путь);
@@ -57,11 +59,16 @@ namespace Allabex.WebNext.Core.Models.CPanel
         public static void RemoveXssFromNotifications(List<LoginNotification> notifications)
         {
             // Removes whole script and style blocks, including their content. Singleline lets a
-            // block span lines, and the lazy match stops at the first closing tag.
+            // block span lines, and the lazy match stops at the first closing tag. Event-handler
+            // attributes and script URL schemes are removed as well.
             Regex myRegex = new Regex(@"(\<script(.+?)\</script\>)|(\<style(.+?)\</style\>)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            Regex handlerRegex = new Regex(@"[\s/]+on\w+\s*=\s*(""[^""]*""|'[^']*'|[^\s>]+)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            Regex schemeRegex = new Regex(@"(java|vb)script\s*:", RegexOptions.IgnoreCase);
             foreach (var notice in notifications)
             {
                 notice.html = myRegex.Replace(notice.html, "");
+                notice.html = handlerRegex.Replace(notice.html, " ");
+                notice.html = schemeRegex.Replace(notice.html, "");
             }
         }
 

@@ -31,6 +31,7 @@ namespace Allabex.WebNext.Core.Models.Login
                     // A quoted javascript: value becomes an empty quoted string, keeping the
                     // attribute syntactically valid.
                     _html = regex2.Replace(_html, "\"\"");
+                    _html = Regex.Replace(_html, @"[\s/]+on\w+\s*=\s*(""[^""]*""|'[^']*'|[^\s>]+)", " ", RegexOptions.IgnoreCase);
                 }
                 else
                 {
