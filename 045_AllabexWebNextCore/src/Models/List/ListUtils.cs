@@ -37,7 +37,7 @@ namespace Allabex.WebNext.Core.Models.List
                         if (column.DataType == typeof(decimal) && !column.ColumnName.Equals(COLUMN_CHECKED
                             , StringComparison.InvariantCultureIgnoreCase))
                         {
-                            var result = queryResult.Sum(x => x.Field<decimal>(column.ColumnName));
+                            var result = queryResult.Sum(x => x.Field<decimal?>(column.ColumnName));
                             tempDict.Add(column.ColumnName, result);
                         }
 
