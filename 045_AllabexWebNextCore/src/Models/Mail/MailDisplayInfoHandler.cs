@@ -12,9 +12,9 @@ namespace Allabex.WebNext.Core.Models.Mail
 	public class MailDisplayInfoHandler
 	{
 		/// <summary>
-		/// Static field: each new handler instance replaces the mapper for every instance.
+		/// Instance field: each handler keeps the mapper it was created with.
 		/// </summary>
-		private static System.Func<string, IMailDisplayInfo> m_resultDataMapper;
+		private readonly System.Func<string, IMailDisplayInfo> m_resultDataMapper;
 		
 
 		/// <summary>
