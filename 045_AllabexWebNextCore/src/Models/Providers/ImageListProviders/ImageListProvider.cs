@@ -83,9 +83,9 @@ namespace Allabex.WebNext.Core.Models.Providers.ImageListProviders
             string relFileName = filePath;
             // The local file is renamed on disk before upload. For example, "a'5%.txt" becomes
             // "a5_prc_.txt", and that new path is what gets uploaded.
-            if (filePath.Contains('%'))
+            if (Path.GetFileName(filePath).Contains('%'))
             {
-                relFileName = filePath.Replace("'", "").Replace("%", "_prc_");
+                relFileName = Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).Replace("'", "").Replace("%", "_prc_"));
                 await UtilsFile.MoveFileAsync(filePath, relFileName);
             }
             return await service.UploadFileAsync(relFileName, renameExistedFileNames: true, hashExistedFile: false, deleteFilesAfterError: false, cancellationToken: cancellationToken);

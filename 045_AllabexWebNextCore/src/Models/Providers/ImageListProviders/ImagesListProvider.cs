@@ -245,11 +245,11 @@ namespace Allabex.WebNext.Core.Models.Providers.ImageListProviders
             }
             var relFileName = filePath;
             var fileLoader = await GetFileLoaderAsync(cancellationToken);
-            if (!filePath.Contains('%'))
+            if (!Path.GetFileName(filePath).Contains('%'))
             {
                 return await fileLoader.UploadAsync(relFileName, cancellationToken);
             }
-            relFileName = filePath.Replace("'", "", StringComparison.CurrentCulture).Replace("%", "_prc_", StringComparison.CurrentCulture);
+            relFileName = Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).Replace("'", "", StringComparison.CurrentCulture).Replace("%", "_prc_", StringComparison.CurrentCulture));
             await UtilsFile.MoveFileAsync(filePath, relFileName);
             return await fileLoader.UploadAsync(relFileName, cancellationToken);
         }
