@@ -140,7 +140,7 @@ namespace Allabex.WebNext.Core.Models.Providers.ImageListProviders
 
             }
 
-            return maximumFileSizes.Any() ? maximumFileSizes : new Dictionary<ImageScanFormat, long?>();
+            return maximumFileSizes.Any() ? maximumFileSizes : null;
 
         }
 
@@ -293,7 +293,7 @@ namespace Allabex.WebNext.Core.Models.Providers.ImageListProviders
                         bool requireNormalize = pageInvalidities.Any(
                             pi => (pi.HasFlag(ImageScanInvalidity.WidthHigh) || pi.HasFlag(ImageScanInvalidity.HeightHigh))
                                 || (qualitySupports
-                                    && !pi.HasFlag(ImageScanInvalidity.QualityHigh)));
+                                    && pi.HasFlag(ImageScanInvalidity.QualityHigh)));
 
                         if (requireNormalize)
                         {
