@@ -94,6 +94,7 @@ namespace Allabex.WebNext.Core.Models.Providers.ImageListProviders
             try
             {
                 var physicalPaths = new List<string>();
+                var originalNames = new Dictionary<string, string>();
                 foreach (var filePath in relFilePaths)
                 {
                     if (string.IsNullOrEmpty(filePath))
@@ -106,7 +107,15 @@ namespace Allabex.WebNext.Core.Models.Providers.ImageListProviders
                     {
                         throw new FileLoadException("Ошибка при скачивании файла");
                     }
-                    physicalPaths.Add(infos[0].FilePath);
+                    var downloadedPath = infos[0].FilePath;
+                    if (relFilePaths.Count > 1)
+                    {
+                        var uniquePath = Path.Combine(Path.GetDirectoryName(downloadedPath), Guid.NewGuid().ToString() + Path.GetExtension(downloadedPath));
+                        File.Move(downloadedPath, uniquePath);
+                        originalNames[uniquePath] = Path.GetFileName(downloadedPath);
+                        downloadedPath = uniquePath;
+                    }
+                    physicalPaths.Add(downloadedPath);
                 }
                 if (physicalPaths.Count > 1)
                 {
@@ -123,8 +132,15 @@ namespace Allabex.WebNext.Core.Models.Providers.ImageListProviders
                         {
                             continue;
                         }
-                        var fileName = Path.GetFileName(physicalPath);
-                        File.Move(physicalPath, Path.Combine(tempDirectoryPath, fileName));
+                        var fileName = originalNames.TryGetValue(physicalPath, out var originalName) ? originalName : Path.GetFileName(physicalPath);
+                        var targetPath = Path.Combine(tempDirectoryPath, fileName);
+                        var postfix = 1;
+                        while (File.Exists(targetPath))
+                        {
+                            targetPath = Path.Combine(tempDirectoryPath, $"{Path.GetFileNameWithoutExtension(fileName)}_{postfix}{Path.GetExtension(fileName)}");
+                            postfix++;
+                        }
+                        File.Move(physicalPath, targetPath);
                     }
                     var archiveName = tempDirectoryName + ".zip";
                     var archivePath = Path.Combine(directoryPath, archiveName);
@@ -220,7 +236,7 @@ namespace Allabex.WebNext.Core.Models.Providers.ImageListProviders
             var fileLoader = await GetFileLoaderAsync(cancellationToken);
             foreach (DataRow dataRow in rows)
             {
-                var relFilePath = dataRow[PATH].ToString();
+                var relFilePath = await m_cacheStorage.GetAsync<string>(m_userSession.ClientId, dataRow[LINK].ToString(), cancellationToken);
                 if (relFilePath == null)
                 {
                     continue;
