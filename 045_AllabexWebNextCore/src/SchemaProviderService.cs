@@ -225,8 +225,8 @@ namespace Allabex.WebNext.Core
         {
             var longkey =
                 $"{m_userSession.SqlServer.Replace("\\", "").Replace("/", "").Replace(":", "")}{m_userSession.DataBaseCrc16}{m_userSession.Id}{JsonConvert.SerializeObject(identifier)}ls";
-            // The CRC16 of the long key keeps the key short whatever the identifier serializes to.
-            var key = Utils.ToCRC16(longkey);
+            // The full long key is used so that distinct users and identifiers never share an entry.
+            var key = longkey;
             return await GetSchemaInner(m_userSession, "GetListSchema", identifier, StaticCache.ListSchemaDictionary, key, modificationTime,
                 StaticCache.SchemaMemoryExpiredSec, forceMemory, allwaysReturnFull, false, cancellationToken);
         }
@@ -405,7 +405,7 @@ namespace Allabex.WebNext.Core
             var settings = await GetSettingsAsync(objCode, null, true, true, cancellationToken);
             return new StarEditDocDto
             {
-                ObjectInitEditMethod = settings.ObjectInitEditMethod
+                ObjectInitEditMethod = settings?.ObjectInitEditMethod
             };
         }
 
