@@ -82,7 +82,7 @@ namespace Allabex.WebNext.Core
         private string GetUploadImageUrl()
         {
             var url = GetServiceUploadUrl();
-            if (url is null)
+            if (String.IsNullOrEmpty(url))
             {
                 return null;
             }
