@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
+using System.Threading;
 
 namespace Allabex.WebNext.Core.Services.NextBundlerManifest
 {
@@ -20,6 +21,7 @@ namespace Allabex.WebNext.Core.Services.NextBundlerManifest
         private readonly ILogger<NextBundlerManifest> m_logger;
         private IChangeToken m_changeToken;
         private IDisposable m_changeTokenDispose;
+        private readonly object m_reloadLock = new object();
         private readonly PhysicalFileProvider m_fileProvider;
         private IReadOnlyDictionary<string, string> m_chunks;
         private readonly string m_pathBase;
@@ -142,11 +144,24 @@ namespace Allabex.WebNext.Core.Services.NextBundlerManifest
 
         private void OnManifestChanged()
         {
-            // watching can cause this twice, but that's OK
-            m_logger.LogDebug($"Manifest change detected!");
+            // A reload already running on another thread reads the file afresh, so this one is skipped.
+            if (!Monitor.TryEnter(m_reloadLock))
+            {
+                return;
+            }
 
-            // повторная инициализация при изменении
-            InitializeManifest();
+            try
+            {
+                // watching can cause this twice, but that's OK
+                m_logger.LogDebug($"Manifest change detected!");
+
+                // повторная инициализация при изменении
+                InitializeManifest();
+            }
+            finally
+            {
+                Monitor.Exit(m_reloadLock);
+            }
         }
 
         public void Dispose()
