@@ -41,14 +41,23 @@ namespace Allabex.WebNext.Core.Services.TempCleaner
 
         private void DoWork(object state)
         {
-            // The task is not awaited, so an exception from CleanAsync is not observed here, and a
-            // slow run can overlap with the next tick.
-            DoWorkAsync();
+            // A tick that arrives while a previous run is still in progress is skipped; errors are logged in DoWorkAsync.
+            if (m_tempCleanerService.IsExecuting)
+                return;
+
+            _ = DoWorkAsync();
         }
 
         private async Task DoWorkAsync()
         {
-            await m_tempCleanerService.CleanAsync();
+            try
+            {
+                await m_tempCleanerService.CleanAsync();
+            }
+            catch (Exception ex)
+            {
+                m_logger.LogError(ex, "{Name}: ошибка при удалении временных файлов.", Name);
+            }
         }
 
         public Task StopAsync(CancellationToken stoppingToken)
