@@ -31,11 +31,11 @@ namespace Allabex.WebNext.Core.Sessions
 		private readonly SqliteCache m_dbSqliteCacheUserIds;
 
 		/// <summary>
-		/// The recursion-supporting lock guards only the upsert inside this one instance; reads and
+		/// The semaphore guards only the upsert inside this one instance; reads and
 		/// deletes take no lock.
 		/// </summary>
 		[NonSerialized]
-		private readonly ReaderWriterLockSlim m_putLock = new(LockRecursionPolicy.SupportsRecursion);
+		private readonly SemaphoreSlim m_putLock = new(1, 1);
 
 		public SqliteUserSessionStorage(SqlCacheSettings sqlCacheSettings,
 			SessionExpirationSettings expirationSettings,
@@ -104,7 +104,7 @@ namespace Allabex.WebNext.Core.Sessions
 			await using var dbConnection = await dbAccess.GetOpenConnectionAsync(arguments.ConnectionSettings);
 			// The write lock is entered after the connection is open, so opening a connection is
 			// never serialized.
-			m_putLock.EnterWriteLock();
+			await m_putLock.WaitAsync();
 			try
 			{
 				var dbClientId = dbAccess.CreateParameter("clientId", clientId);
@@ -123,7 +123,7 @@ namespace Allabex.WebNext.Core.Sessions
 			}
 			finally
 			{
-				m_putLock.ExitWriteLock();
+				m_putLock.Release();
 			}
 		}
 
