@@ -19,11 +19,8 @@ namespace Allabex.WebNext.Core
             if (args?.TaskID == null)
                 return Task.CompletedTask;
             object[] parameters = new ProgressMessage.FabricMessage(args).GetMessageParamsObjects();
-            // Removal and add are separate steps, so a concurrent update for the same task may be
-            // lost.
-            if (m_statusCache.ContainsKey(args.TaskID))
-                m_statusCache.TryRemove(args.TaskID, out _);
-            m_statusCache.TryAdd(args.TaskID, parameters);
+            // The entry is replaced in a single step, so the latest update for the task is kept.
+            m_statusCache[args.TaskID] = parameters;
             return Task.CompletedTask;
         }
 
