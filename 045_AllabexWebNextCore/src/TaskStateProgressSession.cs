@@ -34,19 +34,21 @@ namespace Allabex.WebNext.Core
         }
 
         /// <summary>
-        /// async void: exceptions from sending are not observed by the caller.
+        /// async void: the state is stored first, and a failure to store or send it is swallowed.
         /// </summary>
         public async void SendState(IHubContext<SignalRHub> hubContext, string method, string sessionId, object obj)
         {
             if (m_clientId == null)
                 return;
             var client = hubContext.Clients.Group(m_clientId);
-            if (client != null)
+            try
             {
+                await m_sessionStorage.PutAsync(m_clientId, sessionId, obj);
                 await client.SendAsync(method, obj);
             }
-            else
-                await m_sessionStorage.PutAsync(m_clientId, sessionId, obj);
+            catch
+            {
+            }
         }
 
         /// <summary>
