@@ -181,7 +181,7 @@ public static class Utils
                 else
                 {
                     paramValue = IsStringEmpty(paramValue) ? string.Empty
-                        : (paramValue.StartsWith("'") && paramValue.EndsWith("'")) ? paramValue.Substring(1, paramValue.Length - 2) : paramValue;
+                        : (paramValue.Length > 1 && paramValue.StartsWith("'") && paramValue.EndsWith("'")) ? paramValue.Substring(1, paramValue.Length - 2) : paramValue;
                     result.Add(paramName, paramValue);
                 }
             }
@@ -238,7 +238,7 @@ public static class Utils
         int ipAddressInt = BitConverter.ToInt32(IPAddress.Parse(ipAddress).GetAddressBytes(), 0);
         // For /24 the host-order mask is 0xFFFFFF00, then swapped to match the byte layout of the
         // parsed addresses.
-        int mask = IPAddress.HostToNetworkOrder(-1 << (32 - cidrPrefix));
+        int mask = cidrPrefix == 0 ? 0 : IPAddress.HostToNetworkOrder(-1 << (32 - cidrPrefix));
         return (cidrIpAddressInt & mask) == (ipAddressInt & mask);
     }
 
