@@ -42,15 +42,15 @@ namespace Allabex.WebNext.Core
             foreach (DataRow dr1 in drs)
             {
                 // The output is a JavaScript object literal with unquoted keys and single quotes,
-                // not strict JSON, and column values are not escaped.
+                // not strict JSON; column values are escaped for use inside quoted strings.
                 sb.Append($"{(sb.Length == 1 ? "" : ",")}{{");
                 foreach (DataColumn dc1 in dc)
                 {
                     if (dc1.ColumnName != "LINK" && dc1.ColumnName != "LINK_SELF")
-                        sb.Append($"\"{dc1.ColumnName}\":\"{dr1[dc1.ColumnName]}\",");
+                        sb.Append($"\"{dc1.ColumnName}\":\"{EscapeJs(dr1[dc1.ColumnName])}\",");
                 }
                 var link = dr1["link"].ToString();
-                sb.Append($"id: '{idPrefix}_node_{link}', cls: 'ks-tree-node tree-node{depth}'");
+                sb.Append($"id: '{idPrefix}_node_{EscapeJs(link)}', cls: 'ks-tree-node tree-node{depth}'");
                 // Count sums the cnt column of this level only; a parent's cnt is not added to its
                 // children's totals.
                 count += dc.Contains("cnt") && dr1["cnt"] != DBNull.Value ? (int)dr1["cnt"] : 0;
@@ -77,6 +77,20 @@ namespace Allabex.WebNext.Core
             }
             sb.Append("]");
             return new TreeNode() { Node = sb.ToString(), Count = count };
+        }
+
+        private static string EscapeJs(object value)
+        {
+            var s = value?.ToString() ?? "";
+            var sb = new StringBuilder(s.Length);
+            foreach (char c in s)
+            {
+                if (c < 0x20 || c == '"' || c == '\'' || c == '\\' || c == '<' || c == '>' || c == '&' || c == '\u2028' || c == '\u2029')
+                    sb.Append("\\u").Append(((int)c).ToString("x4"));
+                else
+                    sb.Append(c);
+            }
+            return sb.ToString();
         }
     }
 }
