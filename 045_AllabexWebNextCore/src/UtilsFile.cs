@@ -29,7 +29,7 @@ public static class UtilsFile
             long bytesToSend = 0;
             response.Clear();
             response.Headers["Accept-Ranges"] = "bytes";
-            response.Headers["Content-Disposition"] = "attachment;filename=" + HttpUtility.UrlEncode(fileName, Encoding.UTF8);
+            response.Headers["Content-Disposition"] = "attachment;filename*=UTF-8''" + Uri.EscapeDataString(fileName);
             // Content-Length is sent up front from the stream length, so the stream must support
             // Length and be positioned at its start.
             response.Headers["Content-Length"] = (file.Length - bytesToSend).ToString();
@@ -150,7 +150,7 @@ public static class UtilsFile
         }
         catch (Exception)
         {
-            return Task.CompletedTask;
+            return Task.Factory.StartNew(() => File.Delete(fileName));
         }
     }
     
