@@ -39,9 +39,9 @@ public static class UtilsFunction
         var strProp = function.Param.First(p => Utils.IsStringsEqual(p.Name, "property")).Value;
         string result = await UsersSettings.GetValueAsync(userSession, settingsProxy, strObject, strProp, cancellationToken);
 
-        // Recurses on the stored setting, so a setting that refers back to itself never
-        // terminates; the cancellation token is not passed on.
-        return await FunctionList(result, userSession, settingsProxy);
+        // Recurses on the stored setting; a setting identical to the macro that read it returns null.
+        if (Utils.IsStringsEqual(result, strMacro)) { return null; }
+        return await FunctionList(result, userSession, settingsProxy, cancellationToken);
     }
 
     public static string ParamValue(FunctionsFunction functionsFunction, string paramNames)
