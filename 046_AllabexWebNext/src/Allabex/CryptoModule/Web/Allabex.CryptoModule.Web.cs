@@ -26,18 +26,18 @@ namespace Allabex.CryptoModule.Web
 		}
 		/// <summary>Отдает запрос версии криптомодуля</summary>
 		public static async Task<IActionResult> GetVersion(HttpContext ctx, LogError logErrorDelegate = null) {
-			GetVersionParams req = await JsonSerializer.DeserializeAsync<GetVersionParams>(ctx.Request.Body).ConfigureAwait(false);
-			string os = string.IsNullOrEmpty(req.os) ? "" : "_" + req.os;
-			string arch = string.IsNullOrEmpty(req.arch) ? "" : "_" + req.arch;
-			string mod = string.IsNullOrEmpty(req.mod) ? "" : "_" + req.mod;
-			string ext = string.IsNullOrEmpty(req.ext) ? "" : "." + req.ext;
-			// Group 1 captures the full version, e.g. "1.2.10-beta" from
-			// "Allabex.CryptoModule_1.2.10-beta_win_x64.exe"; empty request fields drop their
-			// segment from the name.
-			string regexPattern = $"{_moduleName}_((\\d+)[.](\\d+)[.](\\d+)(?:-(.+))?){os}{arch}{mod}{ext}";
-			// The wildcard also matches names the regex rejects; those are filtered after sorting.
-			string searchPattern = $"{_moduleName}_*{os}{arch}{mod}{ext}";
 			try {
+				GetVersionParams req = await JsonSerializer.DeserializeAsync<GetVersionParams>(ctx.Request.Body).ConfigureAwait(false);
+				string os = string.IsNullOrEmpty(req.os) ? "" : "_" + req.os;
+				string arch = string.IsNullOrEmpty(req.arch) ? "" : "_" + req.arch;
+				string mod = string.IsNullOrEmpty(req.mod) ? "" : "_" + req.mod;
+				string ext = string.IsNullOrEmpty(req.ext) ? "" : "." + req.ext;
+				// Group 1 captures the full version, e.g. "1.2.10-beta" from
+				// "Allabex.CryptoModule_1.2.10-beta_win_x64.exe"; empty request fields drop their
+				// segment from the name.
+				string regexPattern = $"{_moduleName}_((\\d+)[.](\\d+)[.](\\d+)(?:-(.+))?){Regex.Escape(os)}{Regex.Escape(arch)}{Regex.Escape(mod)}{Regex.Escape(ext)}";
+				// The wildcard also matches names the regex rejects; those are filtered before sorting.
+				string searchPattern = $"{_moduleName}_*{Path.GetFileName(os + arch + mod + ext)}";
 				string[] fileList = Directory.GetFiles(_moduleDir, searchPattern, SearchOption.TopDirectoryOnly);
 				if (fileList.Length == 0) {
 					return new JsonResult(new GetVersionResult());
@@ -45,10 +45,11 @@ namespace Allabex.CryptoModule.Web
 				// Each digit run is padded to ten digits so text order matches numeric order:
 				// "1.10.0" sorts above "1.9.0" because 0000000010 beats 0000000009.
 				string file = fileList
+					.Where(s => Regex.IsMatch(Path.GetFileName(s), regexPattern, RegexOptions.IgnoreCase))
 					.OrderByDescending(s => Regex.Replace(s, @"\d+", nf => nf.Value.PadLeft(10, '0')))
-					.First();
-				// Only the single newest file is tested; if it fails the regex, an empty result is
-				// returned rather than trying older files.
+					.FirstOrDefault();
+				// The newest file among those matching the regex is taken; if none match, an empty
+				// result is returned.
 				if (file != null) {
 					FileInfo fileInfo = new FileInfo(file);
 					Match m = Regex.Match(fileInfo.Name, regexPattern, RegexOptions.IgnoreCase);
@@ -71,7 +72,7 @@ namespace Allabex.CryptoModule.Web
 				logErrorDelegate?.Invoke(e, "GetVersion()");
 				return new ObjectResult("Не удалось найти подходящую версию криптомодуля!") { StatusCode = 404 };
 			}
-			// Reached when the newest file name does not match the full pattern.
+			// Reached when no file name matches the full pattern.
 			return new JsonResult(new GetVersionResult());
 		}
 		/// <summary>Отдает запрашиваемый файл криптомодуля</summary>
