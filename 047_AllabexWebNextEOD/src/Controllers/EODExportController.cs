@@ -260,7 +260,7 @@ public class EODExportController : BaseController
         
         await exportTaskModel.StartExportTaskAsync(cancellationToken);
 
-        // The response DTO is left empty, so the client receives no session id from this call.
-        return Ok(new EODSessionIdDto { });
+        // The response carries the task's session id, which the client uses for progress and cancel.
+        return Ok(new EODSessionIdDto { SessionID = exportTaskModel.SessionId });
     }
 }
