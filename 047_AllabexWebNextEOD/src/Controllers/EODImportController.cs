@@ -268,8 +268,8 @@ public class EODImportController : BaseController
     }
 
     /// <summary>
-    /// Cancellation stops at the first session id whose model is missing, because CancelImport
-    /// throws; the ids after it are left running. A null list throws as well.
+    /// A session id whose cancel fails, for example because its model is missing, is logged and
+    /// skipped; the ids after it are still cancelled. A null list throws as well.
     /// </summary>
     public async Task<IActionResult> CancelAllImports(List<string> sessionIDs, CancellationToken cancellationToken)
     {
@@ -282,7 +282,14 @@ public class EODImportController : BaseController
         // time in list order.
         foreach (var sessionId in sessionIDs)
         {
-            await CancelImport(sessionId, cancellationToken);
+            try
+            {
+                await CancelImport(sessionId, cancellationToken);
+            }
+            catch (Exception exp) when (exp is not OperationCanceledException)
+            {
+                Logger.LogWarning(exp, "CancelAllImports could not cancel session {SessionID}", sessionId);
+            }
         }
 
         return Ok();
@@ -312,9 +319,9 @@ public class EODImportController : BaseController
         }
         catch (Exception exp)
         {
-            // Any failure during setup or start is returned as a 400 response with the exception
-            // as its body.
-            return BadRequest(exp);
+            // Any failure during setup or start is logged and returned as a 400 response with an
+            // error message as its body.
+            return BadRequest(await CreateAndLogError(exp, "Ошибка выполнения операции", ""));
         }
     }
 
