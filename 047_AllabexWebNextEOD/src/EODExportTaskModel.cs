@@ -119,6 +119,7 @@ public class EODExportTaskModel : EODTaskModel
         }
         catch (QueueNotFoundException qex)
         {
+            RemoveModelFromTaskWrapper(this);
             var res = new { Error = await Core.ErrorManager.QueueException(qex, Logger, UserSession) };
             await SendExportResult(res);
         }
@@ -127,10 +128,6 @@ public class EODExportTaskModel : EODTaskModel
             RemoveModelFromTaskWrapper(this);
             var res = new { Error = await Core.ErrorManager.CreateAndLogErrorAsync(ex, Logger, UserSession) };
             await SendExportResult(res);
-        }
-        finally
-        {
-            RemoveModelFromTaskWrapper(this);
         }
     }
 
