@@ -99,8 +99,9 @@ namespace Allabex.WebNext.EOD.Models
             }
             catch (QueueNotFoundException qex)
             {
-                // Unlike the general failure path, a missing queue does not remove the model from
-                // the handler table.
+                // As in the general failure path, a missing queue removes the model from the
+                // handler table.
+                RemoveModelFromTaskWrapper(this);
                 var res = new { Error = await WebErrorHelper.QueueException(qex, Logger, UserSession) };
                 await SendExportResult(res);
             }
