@@ -134,7 +134,14 @@ public class EODImportTaskModel : EODTaskModel
             EODClientID = m_importModel.EodID
         };
 
-        await SendSignalrResponse("EODImportLongRunningResult", state);
+        if (WebApplicationContext.Current.IsSignalRConnectionType)
+        {
+            await SendSignalrResponse("EODImportLongRunningResult", state);
+        }
+        else
+        {
+            SaveTaskProgressState(state);
+        }
     }
 
     private void OnImportProgress(object? sender, ProgressChangedEventArgs eventArgs)

@@ -131,8 +131,15 @@ namespace Allabex.WebNext.EOD.Models
                 SessionID = m_importModel.SessionId,
                 EODClientID = m_importModel.EodID 
             };
-            // Sent by SignalR only; with stored-state connections this message is not kept.
-            await SendSignalrResponse("EODImportLongRunningResult", state);
+            // Sent by SignalR, or saved as progress state for stored-state connections.
+            if (WebApplicationContext.Current.IsSignalRConnectionType)
+            {
+                await SendSignalrResponse("EODImportLongRunningResult", state);
+            }
+            else
+            {
+                SaveTaskProgressState(state);
+            }
         }
 
         private void OnImportProgress(object sender, ProgressChangedEventArgs eventArgs)
