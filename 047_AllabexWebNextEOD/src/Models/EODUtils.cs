@@ -25,10 +25,10 @@ namespace Allabex.WebNext.EOD.Models
         public static async Task SendSignalrResponse(string clientId, object res, string methodName)
         {
             // The proxy is looked up before the null check, so GetClientProxy receives a null
-            // clientId when none is given; the send itself happens only for a non-null clientId.
+            // clientId when none is given; the send happens only for a non-null clientId and proxy.
             IClientProxy clientProxy = SignalRHub.GetClientProxy(clientId);
 
-            if (clientId != null)
+            if (clientId != null && clientProxy != null)
             {
                 await clientProxy.SendAsync(methodName, res);
             }
