@@ -91,13 +91,12 @@ public class GZDocumentController : BaseController<GZDocumentController>
         string xsltFile = Path.Combine(BaseServiceContext.WebRootPath, "templates", "xslt", newXmlDoc.DocumentElement.ChildNodes[0].InnerText + ".xslt");
         string xmlFile = Path.Combine(reportFolderPath, "XmlTemplate", newXmlDoc.DocumentElement.ChildNodes[1].InnerText + ".xml");
         string docFileName = Path.Combine(reportFolderPath, "XmlTemplate", newXmlDoc.DocumentElement.ChildNodes[1].InnerText + extension);
-        string virtPath = reportFolderPath + @"XmlTemplate" + "\\" + newXmlDoc.DocumentElement.ChildNodes[1].InnerText + extension;
+        string virtPath = PathProvider.UserRepGenVirtual(UserSession) + "\\" + @"XmlTemplate" + "\\" + newXmlDoc.DocumentElement.ChildNodes[1].InnerText + extension;
         newXmlDoc.Save(xmlFile);
         var xslDoc = new XslTransform();
         xslDoc.Load(xsltFile);
-        // The transform writes to a lower-cased copy of the output path, while docFileName itself
-        // keeps its case.
-        var xmlTextWriter = new XmlTextWriter(docFileName.ToLower(), Encoding.Default);
+        // The transform writes to the output path exactly as docFileName gives it.
+        using var xmlTextWriter = new XmlTextWriter(docFileName, Encoding.Default);
         xslDoc.Transform(newXmlDoc, null, xmlTextWriter);
         xmlTextWriter.Close();
 
@@ -106,7 +105,7 @@ public class GZDocumentController : BaseController<GZDocumentController>
         // Otherwise the client gets a browser path and the display file name.
         if (await documentGenerator.AttachableDocAsync(requestDto.identifier.linkList[0], requestDto.identifier.codeFile, requestDto.identifier.documentCode, commandArguments, connection, cancellationToken))
         {
-            string path = Path.Combine(reportFolderPath, fileName);
+            string path = docFileName;
             await documentGenerator.SaveGenerateFileAsync(commandArguments, path, fileName, requestDto.identifier.linkList[0], null, requestDto.identifier.codeFile, requestDto.identifier.documentCode, null, connection, cancellationToken);
             return Json(new { repGenFile = path });
         }
@@ -209,8 +208,9 @@ public class GZDocumentController : BaseController<GZDocumentController>
                 virtPath
             });
         }
-        catch
+        catch (Exception ex)
         {
+            Logger.LogError(ex, "Ошибка вызова GZW_GENERATE_SEARCH_DOC");
             // Every failure, including a bad Is223, ends up here and comes back as a plain error
             // string instead of an HTTP error.
             return Json("Ошибка вызова GZW_GENERATE_SEARCH_DOC");
