@@ -57,7 +57,7 @@ namespace Allabex.WebNext.GZ.Controllers
                 throw new Exception($"#msg#Неподходящий формат файла '{extension}'. <br>Поддерживаемые форматы:'{accept}'");
             }
 
-            if (file.Length < 0)
+            if (file.Length <= 0)
             {
                 throw new Exception("#msg#Отсутствует прикрепляемый файл");
             }
