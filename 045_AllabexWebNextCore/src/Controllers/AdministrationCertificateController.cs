@@ -126,7 +126,7 @@ namespace Allabex.WebNext.Core.Controllers
                         case 1: message = "Смена сертификата на сервисе авторизации не выполнена! Аутентификация не пройдена"; break;
                         case 2: message = "Смена сертификата на сервисе авторизации не выполнена! Пользователь не найден"; break;
                     }
-                    htmlStringBuilder.Append($"<br>{item.Owner} - {message}");
+                    htmlStringBuilder.Append($"<br>{System.Net.WebUtility.HtmlEncode(item.Owner)} - {message}");
                 }
 
             }

@@ -233,7 +233,7 @@ public class GzAdministrationCertificateController : BaseAdapterController<Certi
 
                 }
 
-                htmlStringBuilder.Append($"<br>{item.Owner} - {message}");
+                htmlStringBuilder.Append($"<br>{System.Net.WebUtility.HtmlEncode(item.Owner)} - {message}");
             }
             
             // The report replaces the body of the approval result rather than being appended to
