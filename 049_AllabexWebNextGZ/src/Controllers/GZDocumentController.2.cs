@@ -122,7 +122,7 @@ public class GZDocumentController : BaseController<GZDocumentController>
         await using var connection = await DataProvider.GetOpenConnectionAsync(commandArguments.ConnectionSettings, token);
         var documentationGenerator = new DocumentationGenerator(m_settingsAdapter, m_gzXmlDocumentDataAdapter, imagesListProvider, m_htmlReportAdapter, Logger, m_gzPrimaryFilesAdapter, UserSession);
         // When the document type cannot take attachments, nothing is stored and false is returned.
-        if (!await documentationGenerator.AttachableDocAsync(requestDto.identifier.linkList[0], requestDto.identifier.codeFile, requestDto.identifier.documentCode, commandArguments, connection, token))
+        if (requestDto.identifier.linkList.Count != 0 && !await documentationGenerator.AttachableDocAsync(requestDto.identifier.linkList[0], requestDto.identifier.codeFile, requestDto.identifier.documentCode, commandArguments, connection, token))
         {
             return Json(false);
         }

@@ -107,7 +107,7 @@ namespace Allabex.WebNext.GZ.Controllers
 			var documentationGenerator = new DocumentationGenerator(m_settingsAdapter, m_gzXmlDocumentDataAdapter,
 				imagesListProvider, m_htmlReportAdapter, m_gzPrimaryFilesAdapter, UserSession, generator);
 
-			if (!await documentationGenerator.AttachableDocAsync(
+			if (requestDto.identifier.LinkList.Count != 0 && !await documentationGenerator.AttachableDocAsync(
 				    requestDto.identifier.LinkList[0],
 				    requestDto.identifier.CodeFile,
 				    requestDto.identifier.DocumentCode,
