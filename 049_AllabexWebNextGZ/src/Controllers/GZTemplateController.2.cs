@@ -50,9 +50,10 @@ namespace Allabex.WebNext.GZ.Controllers
             var objCode = fileName?.Split('.').First();
             var extension = Path.GetExtension(fileName).Replace(".", "");
 
-            // accept is checked by substring with a leading dot, so accept ".xltx,.dotx" admits
-            // "xltx" and "dotx". When accept is null, no check is made.
-            if (accept != null && !accept.Contains("." + extension))
+            // accept must hold the extension with a leading dot as a whole entry, so accept
+            // ".xltx,.dotx" admits "xltx" and "dotx", not "xlt". When accept is null, no check
+            // is made.
+            if (accept != null && !System.Text.RegularExpressions.Regex.IsMatch(accept, $@"\.{System.Text.RegularExpressions.Regex.Escape(extension)}(?!\w)"))
             {
                 throw new Exception($"#msg#Неподходящий формат файла '{extension}'. <br>Поддерживаемые форматы:'{accept}'");
             }

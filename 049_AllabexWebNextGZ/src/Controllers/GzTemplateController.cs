@@ -57,9 +57,9 @@ namespace Allabex.WebNext.GZ.Controllers
 
             if (accept is not null)
             {
-                // The check is a plain substring test on the accept string, and letter case must
-                // match.
-                if (!accept.Contains($".{ext}"))
+                // The extension must appear in the accept string as a whole entry, and letter case
+                // must match.
+                if (!System.Text.RegularExpressions.Regex.IsMatch(accept, $@"\.{System.Text.RegularExpressions.Regex.Escape(ext)}(?!\w)"))
                     throw new Exception($"#msg#Неподходящий формат файла '{ext}'. <br>Поддерживаемые форматы:'{accept}'");
             }
             

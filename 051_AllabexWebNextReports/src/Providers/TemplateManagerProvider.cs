@@ -350,7 +350,7 @@ namespace Allabex.WebNext.Reports.Providers
             // When Accept is null, no format check is made. A rejected file is never written.
             if (requestDto.Accept != null)
             {
-                if (!(requestDto.Accept.Contains("." + ext.ToLower(), StringComparison.CurrentCultureIgnoreCase)))
+                if (!System.Text.RegularExpressions.Regex.IsMatch(requestDto.Accept, $@"\.{System.Text.RegularExpressions.Regex.Escape(ext)}(?!\w)", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
                 {
                     throw new SoftException(string.Format(LocalizableResources.TemplateManagerController_Import_Неподходящий_формат_файла___0_____br_Поддерживаемые_форматы___1__, ext, requestDto.Accept));
                 }
