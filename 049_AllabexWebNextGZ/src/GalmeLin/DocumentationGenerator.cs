@@ -93,7 +93,7 @@ namespace GalmeLin
         {
             var getDocType = await GetDocumentTypeAsync(creditLink, codeFile, generateMode, cLinks, cDocCode, templateLink, paramNames, paramValues, arguments, connection, cancellationToken);
             var xmlSchema = getDocType.Tables[0].Rows[0][0].ToString();
-            if (xmlSchema == null) throw new SoftException("Пустой шаблон генерации печатной формы");
+            if (string.IsNullOrEmpty(xmlSchema)) throw new SoftException("Пустой шаблон генерации печатной формы");
             return xmlSchema;
         }
         
