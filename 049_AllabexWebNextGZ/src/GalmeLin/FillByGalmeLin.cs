@@ -109,6 +109,7 @@ namespace GalmeLin
             if (File.Exists(tempFile))
             {
                 document = new Document(tempFile);
+                File.Delete(tempFile);
             }
             else
             {
@@ -530,7 +531,7 @@ namespace GalmeLin
             stack.Push((xmlDoc.DocumentElement, null, null));
 
             HashSet<string> tableRelations = new();
-            Dictionary<string, int> currentIdForTable = new();
+            int lastId = 0;
 
             while (stack.Count > 0)
             {
@@ -581,7 +582,7 @@ namespace GalmeLin
                             // that pair is seen. ExecuteWithRegions uses these relations to nest
                             // regions. A table reached from two different parents gets two
                             // relations on the same parentID column.
-                            DataRelation dataRelation = new(relationName, currentTable.Columns[currentID], newTable.Columns[parentID]);
+                            DataRelation dataRelation = new(relationName, currentTable.Columns[currentID], newTable.Columns[parentID], false);
                             m_aspDataSet.Relations.Add(dataRelation);
                             tableRelations.Add(relationName);
                         }
@@ -593,11 +594,9 @@ namespace GalmeLin
                         newRow[parentID] = -1;
                     }
 
-                    // currentID is set by hand, counting from 1 per table, instead of relying on
-                    // AutoIncrement. Each table's ids are 1, 2, 3… in the order met.
-                    if (!currentIdForTable.ContainsKey(newTable.TableName)) currentIdForTable[newTable.TableName] = 0;
-                    currentIdForTable[newTable.TableName]++;
-                    newRow[currentID] = currentIdForTable[newTable.TableName];
+                    // currentID is set by hand, counting from 1 across all tables, instead of relying on
+                    // AutoIncrement. Ids are 1, 2, 3… in the order met, unique over the whole dataset.
+                    newRow[currentID] = ++lastId;
                     newTable.Rows.Add(newRow);
                 }
                 else if (hasValue && currentRow is not null && currentTable.Columns.Contains(node.Name))
@@ -653,7 +652,7 @@ namespace GalmeLin
                     // The first copied node has no prior imported node to follow. It is placed
                     // relative to the anchor's old next sibling, or appended when the anchor was
                     // the last child.
-                    if (sectionIndex == 0 && nodeIndex == 0)
+                    if (insertAfterNode.ParentNode is null)
                     {
                         if (nextNode is not null)
                         {

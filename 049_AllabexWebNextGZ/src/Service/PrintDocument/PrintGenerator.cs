@@ -635,7 +635,7 @@ public class PrintGenerator
         stack.Push((xmlDoc.DocumentElement, null, null));
 
         var relationHashSet = new HashSet<string>();
-        var indexes = new Dictionary<string, int>();
+        var lastId = 0;
 
         while (stack.Count > 0)
         {
@@ -684,7 +684,7 @@ public class PrintGenerator
                     {
                         var dataRelation = new DataRelation(relationName,
                             parentTable.Columns[CURRENT_ID],
-                            currentTable.Columns[PARENT_ID]);
+                            currentTable.Columns[PARENT_ID], false);
 
                         m_dataSet.Relations.Add(dataRelation);
                         relationHashSet.Add(relationName);
@@ -695,12 +695,10 @@ public class PrintGenerator
                     dataRow[PARENT_ID] = -1;
                 }
 
-                indexes.TryAdd(currentTable.TableName, 0);
-                // Ids count from 1 for each table in document order. The counter does not rely on
-                // the column's AutoIncrement.
-                indexes[currentTable.TableName]++;
-
-                dataRow[CURRENT_ID] = indexes[currentTable.TableName];
+                // Ids count from 1 across all tables in document order, so a table reached from two
+                // parent tables relates each row to its own parent. The counter does not rely on the
+                // column's AutoIncrement.
+                dataRow[CURRENT_ID] = ++lastId;
                 currentTable.Rows.Add(dataRow);
             }
             else if (hasTextChild && parentRow != null)
