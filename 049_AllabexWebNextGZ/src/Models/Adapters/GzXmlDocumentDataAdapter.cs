@@ -177,6 +177,7 @@ namespace Allabex.WebNext.GZ.Models.Adapters
             try
             {
                 DbTransaction transaction = await BeginTransactionAsync(pdotcheckconnection, token);
+                bool committed = false;
 
                 try
                 {
@@ -236,9 +237,10 @@ namespace Allabex.WebNext.GZ.Models.Adapters
                     }
 
                     // The commit happens before the HTML is built, so a failure in
-                    // GetHtmlCodeAsync reaches the catch after commit and the rollback there is
-                    // called on a transaction already committed.
+                    // GetHtmlCodeAsync reaches the catch after commit, where the rollback is
+                    // skipped.
                     await transaction.CommitAsync(token);
+                    committed = true;
 
                     var htmlData = await htmlReportAdapter.GetHtmlCodeAsync(pdotcheckconnection, ds, token);
                     htmlData.Result = 1;
@@ -248,7 +250,7 @@ namespace Allabex.WebNext.GZ.Models.Adapters
                 }
                 catch (Exception)
                 {
-                    await transaction.RollbackAsync(token);
+                    if (!committed) await transaction.RollbackAsync(token);
                     throw;
                 }
                 finally
@@ -291,12 +293,11 @@ namespace Allabex.WebNext.GZ.Models.Adapters
 
         public async Task<string> GetHrefDocumentAsync(string docCode, string buttonCode, int link, DbTransaction transaction = null, DbConnection connection = null, CancellationToken cancellationToken = default)
         {
-            // Two parameter names end in a trailing space, and they are sent exactly as written.
             DbParameter[] parameters = new DbParameter[]
             {
                 Param("_creditLink", link),
-                Param("_cMode ", buttonCode),
-                Param("cDocCode ", docCode)
+                Param("_cMode", buttonCode),
+                Param("cDocCode", docCode)
             };
 
             var hrefDocument = await ExecuteScalarAsync(connection, transaction, CommandType.StoredProcedure, "dbo.GZW_GET_HREF_DOCUMENT",
