@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -120,7 +121,14 @@ namespace Allabex.WebNext.GZ.Models.GridImport
                         // Skip when the mapped document column is absent from the result, leaving
                         // the field's original values.
                         if (!identifier.outcome.Columns.Contains(docColumnName))
+                        {
+                            if (columnName != field.Name)
+                            {
+                                identifier.outcome.Columns.Remove(field.Name);
+                                identifier.outcome.Columns[columnName].ColumnName = field.Name;
+                            }
                             continue;
+                        }
 
                         foreach (DataRow row in identifier.outcome.Rows)
                         {
@@ -182,11 +190,12 @@ namespace Allabex.WebNext.GZ.Models.GridImport
             // uid becomes a folder name, so invalid path characters are replaced before it is
             // combined into the path.
             uid = uid.ReplaceInvalidCharacters();
-            var uploadFolder = Path.Combine(Allabex.Core.WebNext.Models.PathProvider.GetCommonPhysicalToUploads(), uid);
+            var uploadsRoot = Allabex.Core.WebNext.Models.PathProvider.GetCommonPhysicalToUploads();
+            var uploadFolder = Path.Combine(uploadsRoot, uid);
             var path = Path.Combine(uploadFolder, fileName);
             // Both the uid and the file name come from the caller; the resolved path must stay
             // under the upload folder, which rules out names with ".." escaping it.
-            if (!IsInsideFolder(path, uploadFolder) || !File.Exists(path))
+            if (!IsInsideFolder(uploadFolder, uploadsRoot) || !IsInsideFolder(path, uploadFolder) || !File.Exists(path))
                 throw new Exception("Не удалось обнаружить загруженный файл!");
             
             // With no dot, LastIndexOf returns -1 and the whole name is taken as the extension,
@@ -283,7 +292,7 @@ namespace Allabex.WebNext.GZ.Models.GridImport
                                 if (_nullRegex.IsMatch(value))
                                     dataRow[field.Dictionary.DocFieldsList[i].ToLower()] = DBNull.Value;
                                 else if (_numericRegex.IsMatch(value))
-                                    dataRow[field.Dictionary.DocFieldsList[i].ToLower()] = double.Parse(value);
+                                    dataRow[field.Dictionary.DocFieldsList[i].ToLower()] = double.Parse(value, CultureInfo.InvariantCulture);
                                 else if (_stringRegex.IsMatch(value))
                                     dataRow[field.Dictionary.DocFieldsList[i].ToLower()] = value.Trim('\'');
                                 else
