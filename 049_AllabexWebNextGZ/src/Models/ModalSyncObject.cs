@@ -99,7 +99,7 @@ namespace Allabex.WebNext.GZ.Models
         private void ApplyFixedValues(DataSet childDataSet, Dictionary<string, Dictionary<string, string>> fieldsApplyRules)
         {
             var fields = fieldsApplyRules
-                .Where(pair => !_aliasTransferRules.ContainsKey(pair.Key) && !_aliasPrepareRules.ContainsKey(pair.Key));
+                .Where(pair => !_invertedAliasTransferRules.ContainsKey(pair.Key) && !_invertedAliasPrepareRules.ContainsKey(pair.Key));
             foreach (var rule in fields)
             {
                 int childTableIndex = int.Parse(rule.Key) - 1;
@@ -171,8 +171,7 @@ namespace Allabex.WebNext.GZ.Models
         /// <summary>
         /// For each column marked "bigdouble" that is a decimal, adds a "_bigdouble_&lt;column&gt;"
         /// string copy in the parent and child tables linked by a transfer rule. For example, a
-        /// column "sum" gets "_bigdouble_sum". DataColumnCollection.Add throws
-        /// DuplicateNameException if that column name already exists in the table.
+        /// column "sum" gets "_bigdouble_sum". A copy column that already exists is refilled.
         /// </summary>
         public async Task CorrectDEO(UserSession userSession,
             DocumentEditSchemaAdapter documentEditSchemaAdapter,
@@ -203,11 +202,11 @@ namespace Allabex.WebNext.GZ.Models
                     parentDataTable.Columns[field].DataType != typeof(decimal)) continue;
                 // The parent column is added before the child check, so the parent can get the
                 // text column even when the child column is missing or not decimal.
-                parentDataTable.Columns.Add(newField, typeof(string));
+                if (!parentDataTable.Columns.Contains(newField)) parentDataTable.Columns.Add(newField, typeof(string));
                 if (!childDataTable.Columns.Contains(field) ||
                     !childDataTable.Columns.Contains(field) ||
                     childDataTable.Columns[field].DataType != typeof(decimal)) continue;
-                childDataTable.Columns.Add(newField, typeof(string));
+                if (!childDataTable.Columns.Contains(newField)) childDataTable.Columns.Add(newField, typeof(string));
                 foreach (var row in childDataTable.Rows.Cast<DataRow>().Where(row => row != null))
                 {
                     // Empty child values become DBNull, while parent values are always written as
