@@ -33,7 +33,7 @@ namespace Allabex.WebNext.GZ.Service.DocValidationService
 			for (int i = 0; i < rulesRows.Count; i++)
 			{
 				content.Add(new StringContent(rulesRows[i]["type"].ToString() ?? ""), $"rules[{i}].type");
-				content.Add(new StringContent(rulesRows[i]["rule_value"].ToString() ?? "1"), $"rules[{i}].value");
+				content.Add(new StringContent(rulesRows[i].IsNull("rule_value") ? "1" : rulesRows[i]["rule_value"].ToString() ?? "1"), $"rules[{i}].value");
 			}
 
 			var result = await m_httpClient.PostAsync<T>("Document/validate", content, cancellationToken);
