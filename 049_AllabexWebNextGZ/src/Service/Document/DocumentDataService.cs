@@ -56,12 +56,15 @@ public class DocumentDataService
         {
             // Splits the untouched original value; for "dispense_2" the variant "2" becomes
             // @dispense_variant. A bare "dispense" with no underscore leaves no parts[1] and
-            // throws.
+            // adds no variant.
             var parts = mode.Split(new[] { "_" }, StringSplitOptions.None);
             identifier.FilterData.ObjectParameters ??= new SerializableStringDictionary();
             // Add rather than indexer assignment, so an existing @dispense_variant key would be a
             // duplicate.
-            identifier.FilterData.ObjectParameters.Add("@dispense_variant", parts[1]);
+            if (parts.Length > 1)
+            {
+                identifier.FilterData.ObjectParameters.Add("@dispense_variant", parts[1]);
+            }
         }
 
         // Key fields, table aliases and close codes must be set on the identifier before
