@@ -62,9 +62,9 @@ namespace Allabex.WebNext.GZ.Service.Long
 		{
 			var longTaskInfo = new LongTaskInfo();
 			var cts = new CancellationTokenSource();
-			// StartNew with an async lambda returns Task<Task>; the stored task completes at the
+			// An async lambda here yields Task<Task>; the stored task completes at the
 			// first await, not when the job ends.
-			var task = Task.Factory.StartNew(async () =>
+			var task = new Task<Task>(async () =>
 			{
 				try
 				{
@@ -75,12 +75,17 @@ namespace Allabex.WebNext.GZ.Service.Long
 				catch (Exception e)
 				{
 					// Cancellation is expected and not logged; any failure still clears cached
-					// data for the task.
+					// data for the task before a connected client is told of the error.
 					if (e is not TaskCanceledException)
 					{
-						m_logger.LogError("Failed to execute LongTaskInfo. TaskId: {TaskId}", longTaskInfo.Id);
+						m_logger.LogError(e, "Failed to execute LongTaskInfo. TaskId: {TaskId}", longTaskInfo.Id);
 					}
 					await RemoveSessionData(longTaskInfo.Id, clientId);
+					if (longTaskInfo.ErrorInfo == null && SignalRHub.GetClientProxy(clientId) != null)
+					{
+						longTaskInfo.ErrorInfo = m_errorHelper.CreateError(e);
+						await Finish(longTaskInfo, clientId);
+					}
 				}
 				finally
 				{
@@ -91,9 +96,10 @@ namespace Allabex.WebNext.GZ.Service.Long
 				}
 			}, cts.Token);
 
-			// Registration happens after StartNew, so a very short job can reach RemoveTask before
-			// AddTask and leave a stale entry.
+			// Registration happens before the task starts, so RemoveTask always runs after
+			// AddTask.
 			AddTask(longTaskInfo.Id, task, cts);
+			task.Start();
 			return longTaskInfo;
 		}
 
@@ -109,7 +115,13 @@ namespace Allabex.WebNext.GZ.Service.Long
 
 			if (m_tasks.TryGetValue(taskId, out var cancellationData))
 			{
-				cancellationData.Item2.Cancel();
+				try
+				{
+					cancellationData.Item2.Cancel();
+				}
+				catch (ObjectDisposedException)
+				{
+				}
 			}
 		}
 
