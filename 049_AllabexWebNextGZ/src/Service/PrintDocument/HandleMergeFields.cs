@@ -215,7 +215,7 @@ namespace Allabex.WebNext.GZ.Service.PrintDocument
                                 throw new ArgumentException();
                             }
                             string FirstNumeral = m_склонятель.Пропись(Convert.ToInt32(vyvod_price[0]), ref del, (Slepov.Russian.Morpher.Падеж)padezh);
-                            string SecondNumeral = m_склонятель.Пропись(Convert.ToInt32(vyvod_price[1]), ref decimal_str, (Slepov.Russian.Morpher.Падеж)padezh);
+                            string SecondNumeral = m_склонятель.Пропись(Convert.ToInt32(vyvod_price[1].Length == 1 ? vyvod_price[1] + "0" : vyvod_price[1]), ref decimal_str, (Slepov.Russian.Morpher.Падеж)padezh);
                             // An empty spelled-out part is shown as a digit, "0" for the whole
                             // part and "00" for the fraction.
                             e.Text = (FirstNumeral == "" ? "0" : FirstNumeral) + " " + del + " " + (SecondNumeral == "" ? "00" : SecondNumeral) + " " + decimal_str;
@@ -407,8 +407,7 @@ namespace Allabex.WebNext.GZ.Service.PrintDocument
 
         /// <summary>
         /// Serves image merge fields with the same QR and BARCODE naming and defaults as the text
-        /// path, but leaves sizing and placement to the merge engine. Errors are swallowed without
-        /// logging.
+        /// path, but leaves sizing and placement to the merge engine. Errors are logged.
         /// </summary>
         public void ImageFieldMerging(ImageFieldMergingArgs e)
         {
@@ -477,9 +476,9 @@ namespace Allabex.WebNext.GZ.Service.PrintDocument
                     e.ImageHeight = new MergeFieldImageDimension(height);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Logger.LogError(ex, ex.Message);
             }
         }
     }
