@@ -126,10 +126,8 @@ public class PrintGenerator
             throw new ArgumentException("Узел вставки должен быть параграфом или таблицей.");
         var insertAfterNodeParentNode = insertAfterNode.ParentNode;
         var insertBeforeNode = insertAfterNode.NextSibling;
-        // The anchor paragraph, which holds the merge field, is detached first. It is still used
-        // as the reference for InsertAfter, so nodes after the first one land in its old place
-        // only while it is detached. Its sibling and parent are captured beforehand for that
-        // reason.
+        // The anchor paragraph, which holds the merge field, is detached first. Its sibling and
+        // parent are captured beforehand, so the first node takes its old place.
         insertAfterNode.Remove();
         var importer = new NodeImporter(srcDoc, insertAfterNodeParentNode.Document, ImportFormatMode.KeepSourceFormatting);
         for (var sectionIndex = 0; sectionIndex < srcDoc.Sections.Count; sectionIndex++)
@@ -151,7 +149,7 @@ public class PrintGenerator
                 // The very first imported node takes the anchor's position: before its old next
                 // sibling, or at the end of the parent if the anchor was last. After that, each
                 // node chains after the one imported before it, which keeps the source order.
-                if (sectionIndex == 0 && nodeIndex == 0)
+                if (insertAfterNode.ParentNode == null)
                 {
                     if (insertBeforeNode != null)
                     {
@@ -277,10 +275,11 @@ public class PrintGenerator
             }
         }
 
-        // The check runs after the temp file is written, so when it throws, the file is not
-        // registered for cleanup.
+        // The check runs after the temp file is written, so the file is registered for cleanup
+        // before it throws.
         if (document.HasMacros)
         {
+            fileCleanupService.AddFile(tempFile);
             throw new SoftException("Сформированная печатная форма не должна содержать макросы");
         }
 
