@@ -68,7 +68,9 @@ public class PrintSigned
     /// <returns>Путь к pdf файлу</returns>
     private string ConvertWordToPdf(string path)
     {
-        var result = Path.ChangeExtension(path, ".pdf");
+        var directory = Path.GetDirectoryName(path) ?? string.Empty;
+        var result = Path.Combine(directory,
+            FileUtils.GetUniqueFileName(Path.ChangeExtension(Path.GetFileName(path), ".pdf"), directory));
         var doc = new Document(path);
         doc.Save(result, SaveFormat.Pdf);
         // The .dotx source is no longer needed once the PDF exists, so it is queued for deletion
