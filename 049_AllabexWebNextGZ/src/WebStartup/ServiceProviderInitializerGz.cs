@@ -91,9 +91,9 @@ namespace Allabex.WebNext.GZ.WebStartup
                             retryAttempt => TimeSpan.FromSeconds(Math.Pow(2, retryAttempt)),
                             onRetry: (outcome, delay, retryAttempt, context) =>
                             {
-                                // This logs under the GarKsHttpClientWrapper category even though
-                                // the retry belongs to the GarHttpClientWrapper client.
-                                var logger = serviceProvider.GetRequiredService<Microsoft.Extensions.Logging.ILogger<GarKsHttpClientWrapper>>();
+                                // This logs under the GarHttpClientWrapper category, matching
+                                // the client the retry belongs to.
+                                var logger = serviceProvider.GetRequiredService<Microsoft.Extensions.Logging.ILogger<GarHttpClientWrapper>>();
 
                                 logger.LogWarning("Retry #{RetryAttempt} after {Delay} sec due to {Error}",
                                     retryAttempt,
