@@ -225,7 +225,8 @@ namespace Allabex.WebNext.ListCache.DbAccess
                             {
                                 sb.Append($"{item.ColumnName} = @{item.ColumnName}, ");
                                 addedColumn.Add(dbAccess.CreateParameter(item.ColumnName,
-                                    row[item.ColumnName] == DBNull.Value ? item.DefaultValue : row[item.ColumnName]));
+                                    row[item.ColumnName] == DBNull.Value ? item.DefaultValue
+                                        : (row[item.ColumnName] is Guid ? row[item.ColumnName].ToString() : row[item.ColumnName])));
                             }
 
                             var command = dbAccess.CreateCommand(cn, tr, CommandType.Text, string.Empty,
@@ -402,11 +403,18 @@ namespace Allabex.WebNext.ListCache.DbAccess
                                  "json_extract(Properties, '$.RequestPath') as RequestPath\n" +
                                  "from Logging";
 
-            var result =
-                await dbAccess.ExecuteDataTableAsync(Arguments.ConnectionSettings, cn, CommandType.Text, query,
-                    1, cancellationToken).ConfigureAwait(false);
+            try
+            {
+                var result =
+                    await dbAccess.ExecuteDataTableAsync(Arguments.ConnectionSettings, cn, CommandType.Text, query,
+                        1, cancellationToken).ConfigureAwait(false);
 
-            return result;
+                return result;
+            }
+            finally
+            {
+                if (cn != null) await cn.DisposeAsync();
+            }
         }
 
         private async Task<DocumentListOutcome> GetOutcomeAsync(CancellationToken cancellationToken)
