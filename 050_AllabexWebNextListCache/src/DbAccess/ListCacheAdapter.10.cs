@@ -186,7 +186,7 @@ select {dataColumns}
                 select *
                 from {dataTableName} d1
                 where d1.""{relUpSrvName}"" = data.""{relKeySrvName}""
-                      {(withFilter ?  $@"and exists (select * from {filteredTreeTableName} t where t.""{relKeyName}"" = data.""{relKeySrvName}"")" : "")}
+                      {(withFilter ?  $@"and exists (select * from {filteredTreeTableName} t where t.""{relKeyName}"" = d1.""{relKeySrvName}"")" : "")}
             )
       ) as {COLUMN_HAS_CHILD}
     
@@ -216,7 +216,7 @@ select {dataColumns}
                 select *
                 from {dataTableName} d1
                 where d1.""{relUpSrvName}"" = data.""{relKeySrvName}""
-                      {(withFilter ?  $@"and exists (select * from {filteredTreeTableName} t where t.""{relKeyName}"" = data.""{relKeySrvName}"")" : "")}
+                      {(withFilter ?  $@"and exists (select * from {filteredTreeTableName} t where t.""{relKeyName}"" = d1.""{relKeySrvName}"")" : "")}
             )
       ) as {COLUMN_HAS_CHILD}
 from {dataTableName} data
