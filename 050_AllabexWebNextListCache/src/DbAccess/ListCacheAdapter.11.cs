@@ -196,7 +196,7 @@ select {dataColumns}
 from ({dataCacheTableName}
      ) d
 right join data on d.""{closeCodeFoFilter}""=data.""{closeCodeFoFilter}""
-order by d.{COLUMN_ID}
+order by data.{COLUMN_ID}
 {(limit >= 0 ? "" : "--")}limit {limit};
 ");
                     }
@@ -311,7 +311,8 @@ order by data.{COLUMN_ID}
                     // refer to the current filter value. The parameters it returns are bound to
                     // the same command.
                     var (conditionStatement, conditionParameters) =
-                        conditionPreparer.Invoke(clientDataFilterCounterTableName);
+                        conditionPreparer?.Invoke(clientDataFilterCounterTableName)
+                        ?? System.Tuple.Create("1 = 1", System.Array.Empty<DbParameter>());
                     DbParameter exLinksParam = null;
 
                     if (isCacheMixMode)
