@@ -275,7 +275,7 @@ public partial class ListCacheAdapter : BaseAdapter, ICacheAdapter
                         {
                             // обновляем только те записи, что есть в nocache - т.е. изменились только ссылки
                             foreach (var columnSchema in updTableSchema.Columns.Values
-                                         .Where(schema => !schema.ColumnName.Equals(mergingColumn, StringComparison.OrdinalIgnoreCase)))
+                                         .Where(schema => !schema.ColumnName.Equals(cacheNoChangeMergingColumn, StringComparison.OrdinalIgnoreCase)))
                             {
                                 nocacheNewStr += "upd.\"" + columnSchema.ColumnName + "\", ";
                                 nocacheNewStrSrc +=
