@@ -48,7 +48,7 @@ namespace Allabex.WebNext.ListCache.DbAccess
 
                 // The lock key is taken from the hash of the destination table name, so every copy
                 // into the same table asks for the same advisory lock.
-                int h = destTableName.GetHashCode();
+                int h = destTableName.Aggregate(17, (acc, ch) => unchecked(acc * 31 + ch));
                 var (lockKey1, lockKey2) = GetLock(LockMode.Session, null, h);
 
                 if (tableIndex == 0) //Базовая таблица

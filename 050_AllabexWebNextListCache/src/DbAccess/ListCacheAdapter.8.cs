@@ -95,7 +95,7 @@ namespace Allabex.WebNext.ListCache.DbAccess
         exLinksParameter,
         cancellationToken).ConfigureAwait(false);
 
-      var recordsKey = tableCounterName.GetHashCode();
+      var recordsKey = tableCounterName.Aggregate(17, (acc, ch) => unchecked(acc * 31 + ch));
       var (lock1, lock2) = GetLock(LockMode.Session, cacheInfo, recordsKey);
 
       var sql = new StringBuilder($"select pg_advisory_xact_lock({lock1}, {lock2});\n");
