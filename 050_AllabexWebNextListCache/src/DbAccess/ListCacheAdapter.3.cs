@@ -97,6 +97,8 @@ create index on {records_cache} (""{closeCode}"");
             else
             {
                 var cacheTableSchema = await GetTableSchemaAsync(arguments, cn, null, g_links, cancellationToken).ConfigureAwait(false);
+                hasCCUnique = hasCCUnique && await ColumnExistsAsync(arguments, cn, null, g_links, closeCodeUnique, cancellationToken).ConfigureAwait(false);
+                mergingColumn = hasCCUnique ? closeCodeUnique : closeCode;
                 // Null entries and the id column are dropped. The unique close code is dropped too
                 // when the links table lacks it, so the column list never names a missing column.
                 var keyColumns2 = keyColumns.Where(col => col != null && !col.Equals(COLUMN_ID, StringComparison.OrdinalIgnoreCase) && (hasCCUnique || !col.Equals(closeCodeUnique, StringComparison.OrdinalIgnoreCase))).Select(col => col.ToLower()).ToList();
