@@ -42,9 +42,9 @@ public partial class ListCacheAdapter : BaseAdapter, ICacheAdapter
         if (objects == null || objects.Length == 0)
         {
             // An empty or null list means every object that has cache schemas for this database.
-            objects = (await GetObjectsAsync(arguments, server, database, dbId, cancellationToken).ConfigureAwait(false)).Select(o => o.Code).ToArray();
+            objects = (await GetObjectsAsync(arguments, server, database, dbId, cancellationToken).ConfigureAwait(false))?.Select(o => o.Code).ToArray();
         }
-        if (objects.Length == 0) return null;
+        if (objects == null || objects.Length == 0) return null;
 
         // Server and database are normalised the same way in every method, so the names match the
         // stored ones and the cache keys.
