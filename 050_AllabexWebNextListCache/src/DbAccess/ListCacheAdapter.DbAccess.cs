@@ -240,8 +240,8 @@ create index on {tableLinksNew} (""{columnClosed}"");
                     case CheckingMode.Forced:
                         sb.AppendLine($@"
     insert into {cacheTables.LinksNewTableName}
-        select *
-        from {cacheTables.GlobalLinksTableName}
+        select {cacheTables.GlobalLinksTableName}.*
+        from {cacheTables.LinksTableName}, {cacheTables.GlobalLinksTableName}
         where {CALBack.Globals.InnerJoin(CALBack.Globals.CreateTables(cacheTables.LinksTableName, cacheTables.GlobalLinksTableName, columnChecked, null))}
           and {cacheTables.LinksTableName}.{COLUMN_ID} = {recordId}{(withFilter ? $" and ({cacheTables.OriginFilter})" : "")}
         limit 1");
