@@ -342,7 +342,7 @@ select {selectedColumns}
 from {CURRENT_TABLE_NAME} as t2
 inner join {MAIN_TABLE_NAME} as t on t.{COLUMN_ID} = t2.{SORT_ID}
 left join {INSTANCE_TABLE_NAME} as t3 on t3.{COLUMN_ID} = t2.{SORT_ID}
-where {where};
+{(where != ";" ? "where " : "")}{where};
 COMMIT;");
 
         return await GetDataAsync(arguments, sb.ToString(), cancellationToken).ConfigureAwait(false);
@@ -378,7 +378,7 @@ COMMIT;");
 from {CURRENT_TABLE_NAME} as t2
 inner join {MAIN_TABLE_NAME} as t on t.{COLUMN_ID} = t2.{SORT_ID}
 left join {INSTANCE_TABLE_NAME} as t3 on t3.{COLUMN_ID} = t2.{SORT_ID}
-where {where}");
+{(where != ";" ? "where " : "")}{where}");
 
         return await GetDataAsync(arguments, sb.ToString(), cancellationToken).ConfigureAwait(false);
     }
@@ -607,7 +607,7 @@ COMMIT;");
         columnsWithSum += "count(__ID) as __count";
 
         string where = exLinks?.Length > 0
-                           ? $"t.{mergingColumn} not in ({string.Join(",", exLinks)})"
+                           ? $"{mergingColumn} not in ({string.Join(",", exLinks)})"
                            : "";
         where += exLinks?.Length > 0 && checkedOnly ? " and " : "";
         where += checkedOnly ? $"{columnChecked} = 1" : "";
@@ -814,9 +814,9 @@ left join usr_instance as t3 on t3.__ID = t2.__SORT_ID"}
                     await dbAccess2.WriteToServerAsync(arguments2,
                         cn2, dt, MAIN_TABLE_NAME, cancellationToken, null).ConfigureAwait(false);
 
-                    script = exLinks?.Length > 0 ? $"t.{mergingColumn} not in ({string.Join(",", exLinks)})" : null;
+                    script = exLinks?.Length > 0 ? $"where t.{mergingColumn} not in ({string.Join(",", exLinks)})" : null;
 
-                    if (filterColumns is not null && filterColumns.Length > 0) script = script is null ? "where " + filterCondition : "where " + script + " and " + filterCondition;
+                    if (filterColumns is not null && filterColumns.Length > 0) script = script is null ? "where " + filterCondition : script + " and " + filterCondition;
                     script = ListCacheSQLiteHelper.FillCurrentTableWithData(tableSchema, columnChecked, columnCheckedOrder, script, true);
 
                     await ExecuteNonQueryAsync(arguments2, script, cancellationToken).ConfigureAwait(false);
@@ -932,7 +932,7 @@ where {closeCode} in ({string.Join(",", checkedLinks)})");
                                 from (select rn.{COLUMN_ID},
                                              row_number() over(order by rn.{COLUMN_ID}) as rn
 			                                 from {CURRENT_TABLE_NAME} rn
-                                      where {COLUMN_ID} in ({string.Join(", ", checkedIds)})
+                                      where {SORT_ID} in ({string.Join(", ", checkedIds)})
                                       ) rn
                                  where rn.{COLUMN_ID} = {CURRENT_TABLE_NAME}.{COLUMN_ID}
                                 ) + coalesce((select max(tmax.{columnCheckedOrder}) from {CURRENT_TABLE_NAME} tmax), 0)";
