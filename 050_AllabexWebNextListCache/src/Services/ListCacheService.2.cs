@@ -482,7 +482,7 @@ namespace Allabex.WebNext.ListCache.Services
                     objFilter.Filters, objFilter.FiltersUnion, SessionData.TableSchema.Columns);
 
                 if (!string.IsNullOrEmpty(objFilter.InitFilter))
-                    filter = $"{objFilter.InitFilter} and ({filter})";
+                    filter = string.IsNullOrEmpty(filter) ? objFilter.InitFilter : $"{objFilter.InitFilter} and ({filter})";
             }
 
             return await FilterAndSortInternalAsync(filter, filterColumns, sortColumns, cancellationToken).ConfigureAwait(false);
@@ -662,7 +662,7 @@ namespace Allabex.WebNext.ListCache.Services
                         var tempDescTable9 = CacheTables.GetDescriptionTableName(tempTable9);
                         var tempLinksTable9 = $"{tempTable9}_lnk";
                         tempTables.AddRange([tempTable9, tempDescTable9, tempLinksTable9]);
-                        SessionData.CacheTables.SessionTables.AddRange(tempTables);
+                        SessionData.CacheTables.SessionTables.AddRange([tempTable9, tempDescTable9, tempLinksTable9]);
 
                         var (outcomeLn9, links9) = await LoadDataByLinksAsync<T>(new CommandArguments(arguments) { Arguments = [identifier2] }, identifier2, tempLinksTable9, tempTable9, cancellationToken).ConfigureAwait(false);
                         if (outcomeLn9 != null)
@@ -754,7 +754,7 @@ namespace Allabex.WebNext.ListCache.Services
                 if (filterColumns == null || filterColumns.Length == 0)
                     identifier.FilterData.Columns = filterColumns;
 
-                Task.Run(DropTablesAsync);
+                await DropTablesAsync().ConfigureAwait(false);
             }
 
             return null;

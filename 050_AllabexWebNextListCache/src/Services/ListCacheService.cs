@@ -788,7 +788,7 @@ namespace Allabex.WebNext.ListCache.Services
 
 
 
-                _ = Task.Run(async () =>
+                await Task.Run(async () =>
                 {
                     try
                     {
@@ -802,7 +802,7 @@ namespace Allabex.WebNext.ListCache.Services
                     {
                         m_loggerFactory.CreateLogger<ListCacheService<TAdapter, TIdentifier, TOutcome>>().LogError(ex, "Удаление таблиц");
                     }
-                }, CancellationToken.None);
+                }, CancellationToken.None).ConfigureAwait(false);
             }
 
 
