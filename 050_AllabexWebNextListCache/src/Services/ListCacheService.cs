@@ -454,7 +454,9 @@ namespace Allabex.WebNext.ListCache.Services
             filterCondition = SqlFilterBuilder.BuildSqlFilterString(CacheArguments.DataSourceType, objFilter.Filters, objFilter.FiltersUnion, SessionData.TableSchema.Columns);
             if (!string.IsNullOrEmpty(objFilter.InitFilter))
             {
-                filterCondition = $"{objFilter.InitFilter} and ({filterCondition})";
+                filterCondition = string.IsNullOrEmpty(filterCondition)
+                    ? objFilter.InitFilter
+                    : $"{objFilter.InitFilter} and ({filterCondition})";
             }
             return await FilterAndSortInternalAsync(filterCondition, filterColumns, sortColumns, cancellationToken).ConfigureAwait(false);
         }
@@ -678,7 +680,7 @@ namespace Allabex.WebNext.ListCache.Services
                             var tmpLinksTableNameLinks = $"{tempTableNameLinks}_lnk";
 
                             tempTables.AddRange(new[] { tempTableNameLinks, tempDescTableNameLinks, tmpLinksTableNameLinks });
-                            SessionData.CacheTables.SessionTables.AddRange(tempTables);
+                            SessionData.CacheTables.SessionTables.AddRange(new[] { tempTableNameLinks, tempDescTableNameLinks, tmpLinksTableNameLinks });
 
                             var (outcomeNew, linksNew) = await LoadDataByLinksAsync(new CommandArguments(arguments) { Arguments = new object[] { resultj } }, resultj, tmpLinksTableNameLinks, tempTableNameLinks, cancellationToken).ConfigureAwait(false);
 
