@@ -317,7 +317,9 @@ namespace Allabex.WebNext.ListCache.Services
                 filterCondition = Regex.Replace(filterCondition, @"::text",  "");
                 
                 if (!string.IsNullOrEmpty(objFilter.InitFilter)) 
-                    filterCondition = $@"{objFilter.InitFilter} and ({filterCondition})";
+                    filterCondition = string.IsNullOrEmpty(filterCondition)
+                                          ? objFilter.InitFilter
+                                          : $@"{objFilter.InitFilter} and ({filterCondition})";
             }
 
             return await FilterAndSortInternalAsync(filterCondition, filterColumns, sortColumns, cancellationToken)
@@ -364,7 +366,7 @@ namespace Allabex.WebNext.ListCache.Services
 
             SessionData.SortColumns = sortColumns;
 
-            return SessionData.RowsCount;
+            return filteredRowsCount;
         }
 
         /// <summary>
@@ -456,7 +458,7 @@ namespace Allabex.WebNext.ListCache.Services
                 bool isSaveRecords = !string.IsNullOrEmpty(SessionData.ColumnChecked) &&
                                      p.FilterData.Columns.Contains(SessionData.ColumnChecked,
                                          StringComparer.OrdinalIgnoreCase) &&
-                                     outcome.DataSchema[0].Contains(SessionData.ColumnChecked);
+                                     outcome?.DataSchema[0].Contains(SessionData.ColumnChecked) == true;
 
                 if (isSaveRecords)
                 {
@@ -532,7 +534,7 @@ namespace Allabex.WebNext.ListCache.Services
 
                     /* Получаем состав группы и объединяем его с основным списком кодов */
 
-                    if (groupingIdentifier?.Values.Count > 0 || groupingIdentifier?.Links.Count > 0)
+                    if (groupingIdentifier?.Values?.Count > 0 || groupingIdentifier?.Links?.Count > 0)
                     {
                         var (updatedOutcome, updatedOtherLinks) = await LoadDataByLinksAsync(groupingIdentifier, cancellationToken)
                                                .ConfigureAwait(false);

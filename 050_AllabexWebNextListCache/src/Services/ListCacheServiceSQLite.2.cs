@@ -274,7 +274,7 @@ namespace Allabex.WebNext.ListCache.Services
 
             SessionData.SortColumns = sortColumns;
 
-            return SessionData.RowsCount;
+            return SessionData.FilteredRowsCount;
         }
 
         #endregion
