@@ -148,8 +148,8 @@ namespace Allabex.WebNext.ListCache.Services
         public Task<int> FilterAndSortAsync(string filterCondition, IEnumerable<string> filterProperties, string[] filterColumns, Tuple<string, bool>[] sortColumns,
             CancellationToken cancellationToken = default)
         {
-            // Delegates to the overload that takes filter columns, passing null for them.
-            return FilterAndSortAsync(filterCondition, null, sortColumns, cancellationToken);
+            // Delegates to the overload that takes filter columns, passing the given ones.
+            return FilterAndSortAsync(filterCondition, filterColumns, sortColumns, cancellationToken);
         }
 
         public Task<int> FilterAndSortAsync(DocumentsListFilterObject objFilter, string[] filterColumns, Tuple<string, bool>[] sortColumns, CancellationToken cancellationToken = default)
@@ -677,9 +677,16 @@ namespace Allabex.WebNext.ListCache.Services
                 {"database", database},
                 {"version", version}
             };
-            // The reply and its status are ignored, so this always returns true once the request
-            // completes without a transport error.
-            await GetFromService(nameof(TrySetVersionAsync), parameters, CacheArguments, cancellationToken, false);
+            // The reply body is ignored. A failed status returns false, and a completed request
+            // returns true.
+            try
+            {
+                await GetFromService(nameof(TrySetVersionAsync), parameters, CacheArguments, cancellationToken);
+            }
+            catch (ConnectionException)
+            {
+                return false;
+            }
             return true;
         }
 

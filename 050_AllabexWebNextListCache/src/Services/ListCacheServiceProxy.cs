@@ -642,9 +642,15 @@ namespace Allabex.WebNext.ListCache.Services
                 { "database", database },
                 { "version", version }
             };
-            await GetFromService("TrySetVersionAsync", parameters, this.CacheArguments, cancellationToken,throwErrors: false);
-            // true is returned whatever the service answers, because errors are suppressed and the
-            // body is not inspected.
+            // A failed status returns false; the body is not inspected.
+            try
+            {
+                await GetFromService("TrySetVersionAsync", parameters, this.CacheArguments, cancellationToken);
+            }
+            catch (ConnectionException)
+            {
+                return false;
+            }
             return true;
         }
 
