@@ -67,7 +67,7 @@ namespace Allabex.WebNext.ListCache.Services
         [JsonIgnore]
         public bool Exclusive => true;
 
-        public CommandArguments CacheArguments { get; }
+        public CommandArguments CacheArguments { get; private set; }
 
         public ListCacheSettings Settings { get; }
 
@@ -222,6 +222,7 @@ namespace Allabex.WebNext.ListCache.Services
             // SessionData is left holding the new identifier's settings together with the old
             // SessionId.
             SessionData.ClientId = clientId;
+            CacheArguments = arguments;
             SessionData.UserName = arguments.ConnectionSettings.UserName;
             SessionData.DataAdjuster = new DocumentListAdjuster(identifier.FilterData.CloseCode, identifier.FilterData.CloseCodeUnique);
             // A fresh DataGuid is generated on every load, even when the same identifier is loaded

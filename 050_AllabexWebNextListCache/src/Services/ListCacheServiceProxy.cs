@@ -90,7 +90,7 @@ namespace Allabex.WebNext.ListCache.Services
 
         public event EventHandler<LoadingProgressEventArgs> DataLoadingProgress;
 
-        public CommandArguments CacheArguments { get; }
+        public CommandArguments CacheArguments { get; private set; }
 
         public ListCacheSettings Settings { get; }
 
@@ -108,6 +108,7 @@ namespace Allabex.WebNext.ListCache.Services
             // even if the load then fails. identifier is dereferenced here, so a null identifier
             // throws NullReferenceException despite the nullable signature.
             this.SessionData.ClientId = clientId;
+            this.CacheArguments = arguments;
             this.SessionData.UserName = arguments.ConnectionSettings.UserName;
             this.SessionData.DataAdjuster = new DocumentListAdjuster(identifier.FilterData.CloseCode, identifier.FilterData.CloseCodeUnique);
             // Each load gets a fresh DataGuid.
@@ -221,7 +222,7 @@ namespace Allabex.WebNext.ListCache.Services
             string[] filterColumns,
             Tuple<string, bool>[] sortColumns,
             CancellationToken cancellationToken = default) =>
-            FilterAndSortAsync(filterCondition, null, sortColumns, cancellationToken);
+            FilterAndSortAsync(filterCondition, filterColumns, sortColumns, cancellationToken);
 
         public Task<int> FilterAndSortAsync(
             DocumentsListFilterObject objFilter,
