@@ -242,7 +242,8 @@ namespace Allabex.WebNext.ListCache.Services
                 filterCondition = Regex.Replace(filterCondition, "::text", "");
                 if (!string.IsNullOrEmpty(objFilter.InitFilter))
                 {
-                    filterCondition = objFilter.InitFilter + " and (" + filterCondition + ")";
+                    filterCondition = string.IsNullOrEmpty(filterCondition) ? objFilter.InitFilter :
+                                        objFilter.InitFilter + " and (" + filterCondition + ")";
                 }
             }
 
