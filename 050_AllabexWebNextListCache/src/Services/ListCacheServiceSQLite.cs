@@ -278,7 +278,7 @@ namespace Allabex.WebNext.ListCache.Services
                 filterCondition = Regex.Replace(filterCondition, @"::text", @"");
 
 
-                if (!string.IsNullOrEmpty(objFilter.InitFilter)) filterCondition = objFilter.InitFilter + " and (" + filterCondition + ")";
+                if (!string.IsNullOrEmpty(objFilter.InitFilter)) filterCondition = string.IsNullOrEmpty(filterCondition) ? objFilter.InitFilter : objFilter.InitFilter + " and (" + filterCondition + ")";
             }
             return await FilterAndSortInternalAsync(
                              filterCondition,
