@@ -91,6 +91,11 @@ namespace Allabex.WebNext.ListCache.SqlFilter
                     }
 
                     var subFilters = BuildSubFilters(dataSourceType, column, filterSubFilters, filterSubFiltersUnion);
+                    if (string.IsNullOrWhiteSpace(subFilters))
+                    {
+                        continue;
+                    }
+
                     sqlFilterBuilder.Add($"({subFilters})");
                 }
                 else
