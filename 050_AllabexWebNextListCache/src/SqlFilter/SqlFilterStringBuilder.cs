@@ -281,7 +281,7 @@ namespace Allabex.WebNext.ListCache.SqlFilter
                 FilterType.Equals => sqlColumnName + " = " + filterValue,
                 FilterType.NotEquals => $"({sqlColumnName} <> {filterValue} OR {sqlColumnName} is null)",
                 FilterType.Contains => sqlColumnName + "::text like '%" + filterValue + "%'",
-                _ => sqlColumnName + " is " + filterValue
+                _ => null
             };
         }
     }
