@@ -372,6 +372,7 @@ namespace Allabex.WebNext.Reports.Controllers
                 {
                     return new RenderDocumentResultDto { File = ex.SourceUri.Segments.LastOrDefault() };
                 }
+                return new RenderDocumentResultDto { Error = ex.Message };
             }
             catch (Exception ex)
             {

@@ -464,6 +464,7 @@ namespace Allabex.WebNext.Reports.Controllers
                 {
                     return new RenderDocumentResultDto { File = e.SourceUri.Segments.LastOrDefault() };
                 }
+                return new RenderDocumentResultDto { Error = e.Message };
             }
             catch (Exception e)
             {
