@@ -393,6 +393,10 @@ namespace Allabex.WebNext.Reports.Controllers
         public object SaveSpreadsheetCore(SpreadsheetClientState spreadsheetState)
         {
             var spreadsheet = SpreadsheetRequestProcessor.GetSpreadsheetFromState(spreadsheetState);
+            if (spreadsheet == null)
+            {
+                return NotFound();
+            }
 
             var ext = ".xlsx";
 

@@ -228,7 +228,7 @@ namespace Allabex.WebNext.Reports.Controllers
                     //сохраняем из редактора сразу как pdf
                     var state = new SpreadsheetClientState() { SpreadsheetWorkSessionId = query["dxwsid"] };
                     var store = SpreadsheetRequestProcessor.GetSpreadsheetFromState(state);
-                    if (store.Document == null) {
+                    if (store?.Document == null) {
                         return NotFound();
                     }
 
@@ -572,6 +572,10 @@ namespace Allabex.WebNext.Reports.Controllers
             }
 
             var spreadsheet = SpreadsheetRequestProcessor.GetSpreadsheetFromState(spreadsheetState);
+            if (spreadsheet == null)
+            {
+                return NotFound();
+            }
             var ext = ".xlsx";
             var book = spreadsheet.Document;
             var name = book.DocumentProperties.Custom[Helper.ReportEditReportNameParName]?.TextValue;
