@@ -176,7 +176,7 @@ public class EODImportController : BaseController
                 });
             }
 
-            var readStream = file.OpenReadStream();
+            using var readStream = file.OpenReadStream();
             var pathFolderName = EODUtils.GetFolderName(UserSession, taskId);
             var phisicalPath = PathProvider.IncomesEodFilesPathPhis(pathFolderName, qqfilename);
 

@@ -187,7 +187,7 @@ namespace Allabex.WebNext.Reports.Controllers
                     SpreadsheetWorkSessionId = requestDto.spreadsheetWorkSessionId
                 });
 
-                if (spreadsheet.Document != null)
+                if (spreadsheet?.Document != null)
                 {
                     // The target file name is taken from the document's Description property. Only
                     // its file name part is used, so the document is always saved directly in the
@@ -384,7 +384,7 @@ namespace Allabex.WebNext.Reports.Controllers
                 {
                     return Json(new { success = false, error = "Неопознанная ошибка", crash = true });
                 }
-                var fileStream = file.OpenReadStream();
+                using var fileStream = file.OpenReadStream();
 
                 // Both values are cleaned before use. An empty folder name is refused rather than
                 // writing straight into the user's base directory.
