@@ -56,13 +56,13 @@ namespace Allabex.WebNext.Reports.Controllers
             try
             {
                 // The provider returns a flag together with the text to show. When the flag is
-                // set, the text goes back in an error response. Otherwise the response is a bare
-                // 400 with no body.
+                // set, the text goes back in an error response. Otherwise the text goes back in a
+                // success response.
                 var (hasError, message) = this.templateManagerProvider.CheckTemplate(requestDto.TemplateId);
 
                 return hasError ?
                     ProxyStoreResponse<string, string, StringResponseDto>.CreateErrorResponse(message): 
-                    BadRequest();
+                    ProxyStoreResponse<string, string, StringResponseDto>.CreateSuccessResponse(message);
             }
             catch (Exception e)
             {
