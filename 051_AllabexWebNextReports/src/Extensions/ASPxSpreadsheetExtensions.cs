@@ -100,7 +100,7 @@ public static class ASPxSpreadsheetExtensions
 
 		name = Path.ChangeExtension(name, ".docx");
 
-		var result = ExportToDocx(spreadsheet.Document);
+		var result = ExportToDocx(spreadsheet.Document) ?? Array.Empty<byte>();
 
 		return new FileContentResult(result, DocxContentType)
 		{
@@ -110,7 +110,7 @@ public static class ASPxSpreadsheetExtensions
 
 	/// <summary>
 	/// Goes through RTF into a rich-text document; returns null when the conversion yields no text,
-	/// so the caller gets a null body.
+	/// so the caller sends an empty body.
 	/// </summary>
 	private static byte[] ExportToDocx(IWorkbook workbook)
 	{
