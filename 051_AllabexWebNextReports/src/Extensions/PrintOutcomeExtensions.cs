@@ -82,7 +82,7 @@ public static class PrintOutcomeExtensions {
 
 		// No link and several templates means the user has to pick one, so true is returned and
 		// the list is left unchanged.
-		if (!linkTemplate.HasValue)
+		if (linkTemplate is null or -1)
 		{
 			return true;
 		}
