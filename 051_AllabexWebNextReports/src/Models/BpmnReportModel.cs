@@ -870,6 +870,7 @@ public class BpmnReportModel : BaseModel
     private void GetNextTask(BPMNAnaliticStage stage, string taskCode, string taskCodeSum)
     {
         var queryRows = m_dictPair.Where(x => x.Key.Split('#')[0] == taskCode).ToList();
+        BPMNAnaliticStage ownStage = null;
 
         foreach (var row in queryRows)
         {
@@ -881,13 +882,17 @@ public class BpmnReportModel : BaseModel
             if (m_listEndPoints.Contains(elS.BPMNElementType))
             {
                 // Check stops a stage from being built twice, which also ends recursion on cycles.
-                if (m_analiticRouter.Check(elS.Code))
+                if (ownStage == null)
                 {
-                    continue;
-                }
+                    if (m_analiticRouter.Check(elS.Code))
+                    {
+                        continue;
+                    }
 
-                stage = new BPMNAnaliticStage(elS.Code, elS.Title);
-                m_analiticRouter.Stages.Add(stage);
+                    ownStage = new BPMNAnaliticStage(elS.Code, elS.Title);
+                    m_analiticRouter.Stages.Add(ownStage);
+                }
+                stage = ownStage;
                 AddCondition(stage, connection, taskCodeNew, m_listEndPoints.Contains(elR.BPMNElementType) ? elR : null);
                 GetNextTask(stage, elR.Code, m_listEndPoints.Contains(elR.BPMNElementType) ? elR.Code : taskCodeNew);
             }
@@ -1057,8 +1062,6 @@ public class BpmnReportModel : BaseModel
                     // cnt numbers the alternatives within a group. Each condition of a
                     // multi-condition bundle gets its own number, and rows of the same alternative
                     // share it.
-                    cnt++;
-
                     var mc = nextStage.Conditions.Where(s => s.StartsWith("mckey_")).ToList();
                     if (mc.Count != 0)
                     {
@@ -1084,6 +1087,7 @@ public class BpmnReportModel : BaseModel
                     }
                     else
                     {
+                        cnt++;
                         foreach (var cond in nextStage.Conditions)
                         {
                             var newRow = dtProperty.NewRow();
