@@ -65,9 +65,9 @@ public static class ReportTreeModel {
         insertNode.children ??= [];
         foreach (TreeNavigationItem.WebAccessNode childNode in sourceNode.children) {
             insertNode.children.Add(await CreatingCloneOfCurrentNode(childNode.DeepCopy()));
-            // The originals stay where they are: a copy resets them to AccessBase 0, a move flags
+            // The originals stay where they are: a copy keeps their AccessBase, a move flags
             // them deleted.
-            childNode.INode.AccessBase = copy ? 0 : DELETED_ACCESS_BASE;
+            childNode.INode.AccessBase = copy ? childNode.INode.AccessBase : DELETED_ACCESS_BASE;
         }
 
         UpdateChildrenParentReferences(insertNode);
@@ -395,6 +395,7 @@ public static class ReportTreeModel {
         findNode.INode.Name = requestDto.name;
 
         findNode.changed = true;
+        dataDto.nodes.Add(GetNodeDto.GetNode(findNode));
         return new ReportTreeDto { data = dataDto, tree = tree };
     }
 
