@@ -226,9 +226,12 @@ public class BatchExportProvider : IBatchExportProvider
 
             var dir = key.SubString(0, pos);
             var mask = key.SubString(pos + 1);
-            // The mask is a prefix, so "rep1" also matches "rep10.pdf"; only files[0] is used, in
-            // the order Directory.GetFiles returns.
-            var files = Directory.GetFiles(dir, mask + "*");
+            // Only the file of that name, with or without an extension, is taken: "rep1" matches
+            // "rep1.pdf" but not "rep10.pdf".
+            var files = Directory.GetFiles(dir, mask + "*")
+                .Where(f => string.Equals(Path.GetFileName(f), mask, StringComparison.OrdinalIgnoreCase) ||
+                            Path.GetFileName(f).StartsWith(mask + ".", StringComparison.OrdinalIgnoreCase))
+                .ToArray();
             if (files.Length == 0)
                 continue;
 
@@ -286,7 +289,7 @@ public class BatchExportProvider : IBatchExportProvider
             foreach (var item in filesInfo)
             {
                 sb.AppendLine(
-                    $"<tr {rowClass}><td {cellClass}><a href=\"#Meta.ReportSign.Open(filePath='{item.FileTransfer.FileStoragePath.Replace("\\", "\\\\")}', fileName={item.FileTransfer.FileName})\">{item.FileTransfer.FileName}</a></td><td {cellClass}>{System.Net.WebUtility.HtmlEncode(item.CorSName)}</td></tr>");
+                    $"<tr {rowClass}><td {cellClass}><a href=\"#Meta.ReportSign.Open(filePath='{item.FileTransfer.FileStoragePath.Replace("\\", "\\\\")}', fileName='{item.FileTransfer.FileName}')\">{item.FileTransfer.FileName}</a></td><td {cellClass}>{System.Net.WebUtility.HtmlEncode(item.CorSName)}</td></tr>");
             }
 
             htmlFiles =

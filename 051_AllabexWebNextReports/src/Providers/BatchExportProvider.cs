@@ -220,7 +220,10 @@ public class BatchExportProvider : IBatchExportProvider
 
             // When several files share the prefix, only the first one returned is registered; when
             // none match, the correspondent is left out of the result.
-            var fileList = Directory.GetFiles(dir, mask + "*");
+            var fileList = Directory.GetFiles(dir, mask + "*")
+                .Where(f => string.Equals(Path.GetFileName(f), mask, StringComparison.OrdinalIgnoreCase) ||
+                            Path.GetFileName(f).StartsWith(mask + ".", StringComparison.OrdinalIgnoreCase))
+                .ToArray();
             if (fileList.Length == 0)
                 continue;
 
@@ -289,7 +292,7 @@ public class BatchExportProvider : IBatchExportProvider
                 // Backslashes in the storage path are doubled so the path stays whole inside the
                 // quoted link argument.
                 htmlTableContent
-                    .AppendLine($"<tr {classTr}><td {classTd}><a href=\"#Meta.ReportSign.Open(filePath='{file.FileTransfer.FileStoragePath.Replace("\\", "\\\\")}', fileName={file.FileTransfer.FileName})\">{file.FileTransfer.FileName}</a></td><td {classTd}>{file.CorSName}</td></tr>");
+                    .AppendLine($"<tr {classTr}><td {classTd}><a href=\"#Meta.ReportSign.Open(filePath='{file.FileTransfer.FileStoragePath.Replace("\\", "\\\\")}', fileName='{file.FileTransfer.FileName}')\">{file.FileTransfer.FileName}</a></td><td {classTd}>{System.Net.WebUtility.HtmlEncode(file.CorSName)}</td></tr>");
             }
 
             htmlInner =
@@ -302,7 +305,7 @@ public class BatchExportProvider : IBatchExportProvider
 
         // The html tags are stripped from the batch protocol so that it can be nested inside this
         // page.
-        var htmlBody = $"<div class=\"protocol\">\n            <div class=\"protocol__container\"><div class=\"protocol-card\"><div class=\"protocol-card-body protocol-card__body\">\n<div class=\"protocol__content-block\"><br><h1>{batchExportPrimaryService.ReporName}</h1><hr>\n{batchExportPrimaryService.Protocol.Replace("<html>", "").Replace("</html>", "")}\n</div>\n<div class=\"protocol__content-block\"><br><h1><span id=\"info\">\n  <a href='#Meta.ReportSign.List()'>\n  {Allabex.Reports.DomainModels.LocalizableResources.ReportManagerModel_сохраненные_отчеты.FirstCharToUpper()}</span></h1><hr>\n  </a>\n  \n</div>\n<div class=\"protocol-card protocol-card--expanded\">\n <div class=\"protocol-card-body protocol-card__body\">\n  <div class=\"protocol__content-block\">\n   <div class=\"protocol-grid  protocol-grid--expanded\">\n    <div class=\"protocol-grid-header protocol-grid__header\">\n     <div class=\"protocol-grid-header__toggle-btn protocol-grid__toggle-btn\"></div>\n     <div class=\"protocol-grid-header__title\">\"{Allabex.Core.DomainModels.LocalizableResources.Файлы_cd}\" (Количество: <b>{filesInfo?.Count}</b>)</div>\n    </div>\n    <div class=\"protocol-grid-body protocol-grid__body\">\n {htmlInner}\n{addErrorMark}\n    </div>\n   </div>\n  </div>\n </div>\n</div>\n</body>\n</html>\n";
+        var htmlBody = $"<div class=\"protocol\">\n            <div class=\"protocol__container\"><div class=\"protocol-card\"><div class=\"protocol-card-body protocol-card__body\">\n<div class=\"protocol__content-block\"><br><h1>{System.Net.WebUtility.HtmlEncode(batchExportPrimaryService.ReporName)}</h1><hr>\n{batchExportPrimaryService.Protocol.Replace("<html>", "").Replace("</html>", "")}\n</div>\n<div class=\"protocol__content-block\"><br><h1><span id=\"info\">\n  <a href='#Meta.ReportSign.List()'>\n  {Allabex.Reports.DomainModels.LocalizableResources.ReportManagerModel_сохраненные_отчеты.FirstCharToUpper()}</span></h1><hr>\n  </a>\n  \n</div>\n<div class=\"protocol-card protocol-card--expanded\">\n <div class=\"protocol-card-body protocol-card__body\">\n  <div class=\"protocol__content-block\">\n   <div class=\"protocol-grid  protocol-grid--expanded\">\n    <div class=\"protocol-grid-header protocol-grid__header\">\n     <div class=\"protocol-grid-header__toggle-btn protocol-grid__toggle-btn\"></div>\n     <div class=\"protocol-grid-header__title\">\"{Allabex.Core.DomainModels.LocalizableResources.Файлы_cd}\" (Количество: <b>{filesInfo?.Count}</b>)</div>\n    </div>\n    <div class=\"protocol-grid-body protocol-grid__body\">\n {htmlInner}\n{addErrorMark}\n    </div>\n   </div>\n  </div>\n </div>\n</div>\n</body>\n</html>\n";
         var result = new HtmlResult
         {
             HtmlBody = htmlBody,
