@@ -204,11 +204,11 @@ namespace Allabex.WebNext.Reports.Providers
 
             switch (reportBaseParameters.DocumentCode)
             {
-                // This document type maps link and number to the _r columns. Add throws if either
-                // key already exists.
+                // This document type maps link and number to the _r columns. An existing entry
+                // for either key is replaced.
                 case "DOCUMENTS_X700116":
-                    corrFields.Add("link", "link_r");
-                    corrFields.Add("number", "number_r");
+                    corrFields["link"] = "link_r";
+                    corrFields["number"] = "number_r";
                     break;
 
                 default:
