@@ -137,7 +137,7 @@ namespace Allabex.WebNext.Reports.Providers
             cFooter ??= string.Empty;
             // With no title, a random Guid names both the document and the result file, so
             // concurrent prints do not collide on file names.
-            title ??= $"{Guid.NewGuid()}";
+            title = string.IsNullOrEmpty(title) ? $"{Guid.NewGuid()}" : title;
 
             var printOutcome = await PrintListGetNameShablon(objectCode, linkTemplate, cancellationToken);
 
