@@ -171,10 +171,19 @@ public class PrintWorkerProvider
 
             var (stream, _) = await m_imagesListProvider.DownloadFileAsync(path, false, false, cancellationToken);
             await using var fileStream = File.Create(localFilePath);
-            // Rewinds the stream so the copy starts at its beginning whatever its current
-            // position.
-            stream.Seek(0, SeekOrigin.Begin);
-            await stream.CopyToAsync(fileStream, cancellationToken);
+            try
+            {
+                // Rewinds the stream so the copy starts at its beginning whatever its current
+                // position.
+                stream.Seek(0, SeekOrigin.Begin);
+                await stream.CopyToAsync(fileStream, cancellationToken);
+            }
+            catch
+            {
+                await fileStream.DisposeAsync();
+                File.Delete(localFilePath);
+                throw;
+            }
             return PathProvider.GetFileNamePlatformSafe(localFilePath);
         }
         catch (Exception e)
