@@ -706,7 +706,8 @@ namespace Allabex.WebNext.Reports.Providers
         {
             var upu = PathProvider.UserPhysical(m_userSession);
             var sd = new DirectoryInfo(upu);
-            var tfiles = sd.GetFiles(requestDto.TemplateId + ".*", SearchOption.AllDirectories);
+            var tfiles = sd.GetFiles(requestDto.TemplateId + ".*", SearchOption.AllDirectories)
+                .Where(f => IsWithinDirectory(sd.FullName, f.FullName)).ToArray();
             // Nothing happens unless exactly one file matches the id. The same happens when
             // TemplateName resolves outside the user folder.
             if (tfiles.Length == 1)
@@ -780,7 +781,8 @@ namespace Allabex.WebNext.Reports.Providers
 
             // The search ignores case and includes subfolders. When several files match, the first
             // one returned is used.
-            var files = dir.GetFiles("*" + guid + "*", new EnumerationOptions { RecurseSubdirectories = true, MatchCasing = MatchCasing.CaseInsensitive });
+            var files = dir.GetFiles("*" + guid + "*", new EnumerationOptions { RecurseSubdirectories = true, MatchCasing = MatchCasing.CaseInsensitive })
+                .Where(f => IsWithinDirectory(dir.FullName, f.FullName)).ToArray();
             if (files.Length == 0)
             {
                 throw new FileNotFoundException("Файл отсутствует на сервере");
@@ -871,7 +873,8 @@ namespace Allabex.WebNext.Reports.Providers
         {
             var upu = PathProvider.UserPhysical(m_userSession);
             var sd = new DirectoryInfo(upu);
-            var tfiles = sd.GetFiles(templateId + ".*", SearchOption.AllDirectories);
+            var tfiles = sd.GetFiles(templateId + ".*", SearchOption.AllDirectories)
+                .Where(f => IsWithinDirectory(sd.FullName, f.FullName)).ToArray();
             if (!(tfiles.Length == 1))
             {
                 return null;
