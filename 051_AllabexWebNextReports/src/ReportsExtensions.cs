@@ -53,6 +53,8 @@ public static class ReportsExtensions
                // Включить выгрузку всех неактивных документов из памяти при завершении приложения (например при перезагрузке пула IIS)
                opts.AllDocumentsOnApplicationEnd = dxSettings.HibernateAllDocumentsOnApplicationEnd;
             } );
+
+         services.AddSingleton( options );
       }
 
       // Отдаём встроенные Razor(.cshtml) страницы
