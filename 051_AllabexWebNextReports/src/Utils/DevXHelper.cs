@@ -15,7 +15,7 @@ namespace Allabex.WebNext.Reports.Utils
         public static List<SystemFieldElement> GetSystemFieldElements(string xmlText)
         {
             List<SystemFieldElement> res = new List<SystemFieldElement>();
-            // Any failure, from malformed XML to a duplicate add_values code, ends parsing
+            // Any failure, such as malformed XML, ends parsing
             // silently and returns only the entries collected before it; callers never see an
             // exception.
             try
@@ -56,9 +56,8 @@ namespace Allabex.WebNext.Reports.Utils
                                 // become "a{x}".
                                 string value = child.GetAttribute("value").Replace("•1", "{").Replace("•2", "}").Replace("•3", "{").Replace("•4", "}");
                                 item.AddValueDict ??= new Dictionary<string, string>();
-                                // Dictionary.Add throws on a repeated code within one detail,
-                                // which aborts the whole parse through the catch below.
-                                item.AddValueDict.Add(code, value);
+                                // A repeated code within one detail keeps the last value.
+                                item.AddValueDict[code] = value;
                             }
                             if(child.Name == "method")
                             {
@@ -75,10 +74,9 @@ namespace Allabex.WebNext.Reports.Utils
                         }
                         res.Add(item);
 
-                        // If Method was never set by a "method" child, this can throw a
-                        // NullReferenceException; the empty catch then swallows it and the list
-                        // returned holds every entry added so far, this one included.
-                        if (item.Method.ToUpper().Contains("PRINT_DOC"))
+                        // If Method was never set by a "method" child, the entry is kept as is
+                        // and parsing goes on with the next detail.
+                        if (item.Method != null && item.Method.ToUpper().Contains("PRINT_DOC"))
                         {
                             // The original entry becomes the open action; the copies below take
                             // its other settings, so every field must be filled in before copying,

@@ -127,9 +127,8 @@ public static class ReportXHelper
                             .Replace("•3", "{")
                             .Replace("•4", "}");
                         systemFieldElement.AddValueDict ??= new Dictionary<string, string>();
-                        // Add throws on a repeated code. The catch below then ends parsing, and
-                        // this detail and all later ones are dropped.
-                        systemFieldElement.AddValueDict.Add(key, value);
+                        // A repeated code keeps the last value.
+                        systemFieldElement.AddValueDict[key] = value;
                     }
                     if (xmlElement.Name == "method")
                         systemFieldElement.Method = xmlElement.GetAttribute("value");
