@@ -114,7 +114,7 @@ namespace Allabex.WebNext.SMU.Controllers
 
 				// Распаковка полученных файлов из ответа
 				string dirName = await m_xmlPackModel.UnPackXmlFilesAsync(responseData, cancellationToken);
-				DirectoryInfo dir = new DirectoryInfo(dirName);
+				DirectoryInfo dir = new DirectoryInfo(m_pathModel.GetPath(dirName));
 
 				// This id links the stored images to the EGRPRequestInAsync call below, so it is
 				// made before the try and passed to both.
