@@ -303,7 +303,7 @@ namespace Allabex.WebNext.SMU.Models
                     setXmlNodeValue(element, "//RequestGRP/Request/RequiredData/RequiredDataSubject/ExtractSubjectRegion/Owner/PersonO/FIO/First", name);
 
                     var patronymic = data["ot"].ToString() ?? string.Empty;
-                    setXmlNodeValue(element, "//RequestGRP/Request/RequiredData/RequiredDataSubject/ExtractSubjectRegion/Owner/Person0/FIO/Patronymic", patronymic, true);
+                    setXmlNodeValue(element, "//RequestGRP/Request/RequiredData/RequiredDataSubject/ExtractSubjectRegion/Owner/PersonO/FIO/Patronymic", patronymic, true);
 
                     // A direct cast, so a NULL date column throws InvalidCastException. Unlike the
                     // optional text fields, this date is required.
@@ -311,10 +311,10 @@ namespace Allabex.WebNext.SMU.Models
                     // Dates are written as ISO "yyyy-MM-dd" with the invariant culture, so server
                     // locale settings do not change the format, for example 1980-05-07.
                     var dobValue = dob.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-                    setXmlNodeValue(element, "//RequestGRP/Request/RequiredData/RequiredDataSubject/ExtractSubjectRegion/Owner/Person0/DateBirth", dobValue);
+                    setXmlNodeValue(element, "//RequestGRP/Request/RequiredData/RequiredDataSubject/ExtractSubjectRegion/Owner/PersonO/DateBirth", dobValue);
 
                     var docKind = data["doc_kind"].ToString() ?? string.Empty;
-                    setXmlNodeValue(element, "//RequestGRP/Request/RequiredData/RequiredDataSubject/ExtractSubjectRegion/Owner/Person0/Document/Code_Document", docKind);
+                    setXmlNodeValue(element, "//RequestGRP/Request/RequiredData/RequiredDataSubject/ExtractSubjectRegion/Owner/PersonO/Document/Code_Document", docKind);
 
                     var docName = data["doc_name"].ToString() ?? string.Empty;
                     setXmlNodeValue(element, "//RequestGRP/Request/RequiredData/RequiredDataSubject/ExtractSubjectRegion/Owner/PersonO/Document/Name", docName);
@@ -351,7 +351,7 @@ namespace Allabex.WebNext.SMU.Models
                         }
                     }
 
-                    setXmlNodeValue(element, "//RequestGRP/Request/RequiredData/RequiredDataSubject/ExtractSubjectRegion/OwnerOwner/PersonO/SNILS", snils, true);
+                    setXmlNodeValue(element, "//RequestGRP/Request/RequiredData/RequiredDataSubject/ExtractSubjectRegion/Owner/PersonO/SNILS", snils, true);
                     break;
                 case 2: // Юрлицо
                     var ulName = data["ul_name"].ToString() ?? string.Empty;
@@ -363,10 +363,9 @@ namespace Allabex.WebNext.SMU.Models
                     var ogrn = data["ogrn"].ToString() ?? string.Empty;
                     setXmlNodeValue(element, "//RequestGRP/Request/RequiredData/RequiredDataSubject/ExtractSubjectRegion/Owner/OrganizationO/Code_OGRN", ogrn);
 
-                    // A NULL registration date throws here even though the node is marked for
-                    // removal when empty. The removal can only apply to an empty formatted string.
-                    var regDate = (DateTime)data["reg_date"];
-                    var regDateValue = regDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                    // A NULL registration date gives an empty string, so the node marked for
+                    // removal when empty is dropped.
+                    var regDateValue = data["reg_date"] is DateTime regDate ? regDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) : string.Empty;
                     setXmlNodeValue(element, "//RequestGRP/Request/RequiredData/RequiredDataSubject/ExtractSubjectRegion/Owner/OrganizationO/RegDate", regDateValue, true);
                     break;
                 case 3: // Иностранное юрлицо
@@ -379,8 +378,7 @@ namespace Allabex.WebNext.SMU.Models
                     var fUlRegNum = data["f_ul_reg_num"].ToString() ?? string.Empty;
                     setXmlNodeValue(element, "//RequestGRP/Request/RequiredData/RequiredDataSubject/ExtractSubjectRegion/Owner/ForeignOrganizationO/RegNumber", fUlRegNum, true);
 
-                    var fUlRegDate = (DateTime)data["f_ul_reg_date"];
-                    var fUlRegDateValue = fUlRegDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                    var fUlRegDateValue = data["f_ul_reg_date"] is DateTime fUlRegDate ? fUlRegDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) : string.Empty;
                     setXmlNodeValue(element, "//RequestGRP/Request/RequiredData/RequiredDataSubject/ExtractSubjectRegion/Owner/ForeignOrganizationO/RegDate", fUlRegDateValue, true);
                     break;
                 case 4: // Государство
