@@ -326,7 +326,7 @@ public static class MacrosModel
 						3.ag_type_name,3.ag_fm,3.ag_im,3.ag_ot,3.ag_snils,3.ag_doc_kind,3.ag_doc_name,3.ag_doc_s,
 						3.ag_doc_n,3.ag_doc_issue,3.ag_doc_issue_date,3.ag_phone,
 			            2.owner,2.fm,2.im,2.ot,2.dob,2.snils,2.doc_name,2.doc_s,2.doc_n,2.doc_issue,
-			            2.doc_issue_date,2.ul_name,2.inn,ogrn,2.reg_date,2.f_ul_name,2.f_ul_country,
+			            2.doc_issue_date,2.ul_name,2.inn,2.ogrn,2.reg_date,2.f_ul_name,2.f_ul_country,
 			            2.f_ul_reg_date,2.f_ul_reg_num,2.gov_code,2.gov_type,2.owner_key,2.doc_kind,
 			            1.objectType,1.objectRoomUsage,1.objectBuildingUsage,1.objectParselKateg,
 			            1.datePeriod,1.date,1.dateStart,1.dateEnd
