@@ -132,7 +132,7 @@ namespace Allabex.WebNext.TaskScheduler.Controllers
             {
                 // Every failure in the export, including a missing category, ends here as a 410
                 // response whose message is the exception text.
-                return StatusCode(StatusCodes.Status410Gone, new { success = true, message = ex.Message});
+                return StatusCode(StatusCodes.Status410Gone, new { success = false, message = ex.Message});
             }
         }
 
