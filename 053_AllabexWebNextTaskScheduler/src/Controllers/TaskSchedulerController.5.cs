@@ -108,6 +108,7 @@ namespace Allabex.WebNext.TaskScheduler.Controllers
             using (var ms = new MemoryStream())
             {
                 await fileContent.OpenReadStream().CopyToAsync(ms, cancellationToken);
+                ms.Position = 0;
                 List<INode<NodeData>> tasks;
                 // The extension check is case-sensitive, so a name ending in ".ZIP" goes to the
                 // single-file path.
