@@ -42,9 +42,8 @@ namespace Allabex.WebNext.TaskScheduler.Controllers
                 INode<NodeData>? taskNode = taskCategories.Nodes.FirstOrDefault(x => x.Data.Link == requestDto.TaskLink);
                 if(taskNode == null) throw new SoftException(LocalizableResources.TaskSchedulerController_Не_удалось_получить_категорию_задач);
 
-                // Задача может быть только в дочернем элементе категории.
-                var taskData = taskNode.DirectChildren.Nodes.FirstOrDefault(x => x.Data.Link == requestDto.TaskLink)?.Data as TaskNodeData;
-                // A missing child or a child that is not TaskNodeData yields null settings instead
+                var taskData = taskNode.Data as TaskNodeData;
+                // A node that is not TaskNodeData yields null settings instead
                 // of an error.
                 return new ActionResult<ICustomTaskSettings>(taskData?.TaskSettings);
 			}
