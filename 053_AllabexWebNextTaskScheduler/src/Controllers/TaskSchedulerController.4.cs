@@ -115,7 +115,7 @@ namespace Allabex.WebNext.TaskScheduler.Controllers
                 var userDir = PathProvider.GetUserPhysicalToUploads(UserSession);
                 // Spaces are replaced only in the path on disk; the download name keeps the
                 // original category name.
-                var path = userDir + "/" + fileName.Replace(' ', '_');
+                var path = userDir + "/" + Path.GetFileName(fileName.Replace(' ', '_').Replace('\\', '/'));
 
 
                 await using (var tem = File.Create(path))

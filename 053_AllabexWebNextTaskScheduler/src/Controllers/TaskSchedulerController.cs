@@ -327,7 +327,8 @@ namespace Allabex.WebNext.TaskScheduler.Controllers
 				{
 					//Экспорт выделенных задач
 					foreach (var task in requestDto.TasksLink.Select(
-						link => category.DirectChildren.Nodes.FirstOrDefault(node => node.Data.Link == link)))
+						link => category.DirectChildren.Nodes.FirstOrDefault(node => node.Data.Link == link))
+						.Where(node => node != null))
 					{
 						tree.AddChild(task.Data);
 					}
@@ -348,7 +349,7 @@ namespace Allabex.WebNext.TaskScheduler.Controllers
 
 				// Spaces are replaced only in the path on disk. For example, "Daily jobs" is
 				// stored as Daily_jobs_<timestamp>, while the download name keeps the space.
-				string filePath = tempFolder + "/" + fileName.Replace(' ', '_');
+				string filePath = tempFolder + "/" + Path.GetFileName(fileName.Replace(' ', '_').Replace('\\', '/'));
 				await using var stream = System.IO.File.Create(filePath);
 				NodeTreeXmlSerializer.XmlSerialize<NodeData, TreeXmlSerializationAdapter<NodeData>>(tree, stream);
 				// The stream is closed before the result is built, so the serialized tree is
@@ -361,7 +362,7 @@ namespace Allabex.WebNext.TaskScheduler.Controllers
 			{
 				// Failures here return status 410 with the exception text instead of a
 				// SoftException.
-				return StatusCode(410, new { success = true, message = ex.Message });
+				return StatusCode(410, new { success = false, message = ex.Message });
 			}
 		}
 	}
