@@ -45,7 +45,10 @@ namespace Allabex.WinCrypto.Misc
         {
             // MemoryCache.Add keeps an existing entry and does not replace it, so a changed status
             // is not stored until the old one expires.
-            m_cache.Add(new CacheItem(key, value, m_region), m_policy);
+            m_cache.Add(new CacheItem(key, value, m_region), new CacheItemPolicy()
+            {
+                AbsoluteExpiration = DateTimeOffset.Now.Add(m_policy.SlidingExpiration)
+            });
         }
         /// <summary>
         /// проверить
