@@ -167,8 +167,8 @@ namespace Allabex.WinCrypto
                 checkStatus.Issuer = checkStatus.IssuerX500 = cert.Issuer;
                 checkStatus.Serial = cert.SerialNumber;
                 checkStatus.OrganizationName = CertificateHelper.GetMarkerValue(cert, CertDistinguishedProperty.Subject, "O");
-                checkStatus.NotBefore = cert.NotBefore.ToString("dd.MM.yyyy HH:mm:ss");
-                checkStatus.NotAfter = cert.NotAfter.ToString("dd.MM.yyyy HH:mm:ss");
+                checkStatus.NotBefore = cert.NotBefore.ToString("dd.MM.yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+                checkStatus.NotAfter = cert.NotAfter.ToString("dd.MM.yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 
                 // The cache key combines serial number, thumbprint and issuer, so a reissued
                 // certificate with the same serial but a new thumbprint gets its own entry.
@@ -267,8 +267,8 @@ namespace Allabex.WinCrypto
                         // in the status before throwing.
                         if (validationTime < notBefore || notAfter < validationTime)
                         {
-                            checkStatus.NotBefore = notBefore.ToString("dd.MM.yyyy HH:mm:ss");
-                            checkStatus.NotAfter = notAfter.ToString("dd.MM.yyyy HH:mm:ss");
+                            checkStatus.NotBefore = notBefore.ToString("dd.MM.yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+                            checkStatus.NotAfter = notAfter.ToString("dd.MM.yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                             throw new System.Security.Cryptography.CryptographicException(LocalizableResources.WinCryptoChecker_CheckCertificateChain_Срок_действия_закрытого_ключа_истёк_);
                         }
                     }

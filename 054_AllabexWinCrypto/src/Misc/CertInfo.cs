@@ -239,9 +239,9 @@ namespace Allabex.WinCrypto.Misc
         /// <returns>строка</returns>
         private string toString(DateTime dt)
         {
-            // Formats using the current culture, so the date and time separators may differ from
-            // those fromString expects.
-            return dt.ToString(DTFormat);
+            // Formats under the invariant culture, so the separators match those fromString
+            // expects.
+            return dt.ToString(DTFormat, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 }
