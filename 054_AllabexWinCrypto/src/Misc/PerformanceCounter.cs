@@ -21,7 +21,7 @@ namespace Allabex.WinCrypto.Misc
         {
         }
 
-        public PerformanceCounter(bool condition, string outputMessage) : this(true, condition, outputMessage)
+        public PerformanceCounter(bool condition, string outputMessage) : this(false, condition, outputMessage)
         {
         }
 
