@@ -31,6 +31,9 @@ namespace Allabex.WinCrypto.Misc {
                                                     string proxyName,
                                                     string bypassUrls,
                                                     int flags);
+        [DllImport("winhttp.dll",
+            SetLastError = true)]
+        private static extern bool WinHttpCloseHandle(IntPtr hInternet);
         public static Bitmap RenderEDSStamp(bool showDateInStamp, string fio, string cert, string period, string date, bool isMsg = false)
         {
             return RenderEDSStamp("", showDateInStamp, fio, cert, period, date, isMsg);
@@ -61,6 +64,7 @@ namespace Allabex.WinCrypto.Misc {
             // Truncated to a whole number before use as a double, so the metafile unit steps like
             // the bitmap one.
             double emw = (int)(4.0D * stampScale);
+            if (emw < 1) emw = 1;
             string S1 = isMsg ? LocalizableResources.Utils_RenderMetafileEDSStamp_СООБЩЕНИЕ_ПОДПИСАНО : LocalizableResources.Utils_RenderMetafileEDSStamp_ДОКУМЕНТ_ПОДПИСАН;
             string S2 = LocalizableResources.Utils_RenderMetafileEDSStamp_ЭЛЕКТРОННОЙ_ПОДПИСЬЮ;
             string S3 = LocalizableResources.Utils_RenderMetafileEDSStamp_Сертификат_;
@@ -79,6 +83,8 @@ namespace Allabex.WinCrypto.Misc {
             // The frame rectangle is in pixels, so w and h are the stamp size in device pixels.
             // EmfOnly keeps the records plain EMF without GDI+ records.
             var img = new Metafile(sm, hdc, new Rectangle(0, 0, w, h), MetafileFrameUnit.Pixel, EmfType.EmfOnly);
+            BufferDC.ReleaseHdc(hdc);
+            BufferDC.Dispose();
             using (System.Drawing.Graphics gr = System.Drawing.Graphics.FromImage(img))
             {
                 // Ratio of the metafile DPI to the screen DPI. Font sizes are divided by it, so
@@ -138,6 +144,8 @@ namespace Allabex.WinCrypto.Misc {
                 F3.Dispose();
                 F2.Dispose();
                 b.Dispose();
+                p.Dispose();
+                b3.Dispose();
             }
             return img;
         }
@@ -181,6 +189,7 @@ namespace Allabex.WinCrypto.Misc {
             // emw is truncated to an int, so scales between steps collapse. For example, 1.0 and
             // 1.1 both give 4, and 1.5 gives 6. All offsets below are multiples of this unit.
             int emw = (int)(4.0 * stampScale);
+            if (emw < 1) emw = 1;
             string S1 = isMsg ? LocalizableResources.Utils_RenderMetafileEDSStamp_СООБЩЕНИЕ_ПОДПИСАНО : LocalizableResources.Utils_RenderMetafileEDSStamp_ДОКУМЕНТ_ПОДПИСАН;
             string S2 = LocalizableResources.Utils_RenderMetafileEDSStamp_ЭЛЕКТРОННОЙ_ПОДПИСЬЮ;
             string S3 = LocalizableResources.Utils_RenderMetafileEDSStamp_Сертификат_;
@@ -312,6 +321,8 @@ namespace Allabex.WinCrypto.Misc {
                 fontBoldSmall.Dispose();
                 fontRegular.Dispose();
                 b.Dispose();
+                p.Dispose();
+                b3.Dispose();
                 // Resolution is raised by emw / stampScale, so the physical size stays about the
                 // same while pixel density grows. At scale 1: 96 * 4 = 384 DPI, and 1104 pixels
                 // print about 2.9 inches wide.
@@ -451,6 +462,7 @@ namespace Allabex.WinCrypto.Misc {
                 errResult = Marshal.GetLastWin32Error().ToString("X8").ToUpper();
             WinCryptoNLogWrapper.InfoFormat("WINHTTP_OPTION_GLOBAL_PROXY_CREDS {0} error={1}"
                     , wProxyCreds, errResult);
+            WinHttpCloseHandle(winHttpHandle);
             return wProxyCreds;
         }
 
