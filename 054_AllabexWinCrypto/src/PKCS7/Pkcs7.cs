@@ -63,8 +63,9 @@ namespace Allabex.WinCrypto.PKCS7
                     // The BLOB is pinned while CryptMsgControl reads it through a pointer.
                     using (AutoPinner pinned = new AutoPinner(cert_blob))
                     {
-                        // The return value is not checked here, so a failed add is not reported.
-                        CryptMsgControl(msg.DangerousGetHandle(), 0, (int)CryptMsgControlType.CMSG_CTRL_ADD_CERT, pinned);
+                        // A failed add is reported as an exception.
+                        if (!CryptMsgControl(msg.DangerousGetHandle(), 0, (int)CryptMsgControlType.CMSG_CTRL_ADD_CERT, pinned))
+                            throw GetCryptographicException("CryptMsgControl");
                     };
                     uint dwParamLen = 0;
                     // First call with a null buffer only asks for the encoded length.
@@ -141,7 +142,8 @@ namespace Allabex.WinCrypto.PKCS7
                     {
                         using (AutoPinner pinned = new AutoPinner(i))
                         {
-                            CryptMsgControl(msg.DangerousGetHandle(), 0, (int)CryptMsgControlType.CMSG_CTRL_DEL_CERT, pinned);
+                            if (!CryptMsgControl(msg.DangerousGetHandle(), 0, (int)CryptMsgControlType.CMSG_CTRL_DEL_CERT, pinned))
+                                throw GetCryptographicException("CryptMsgControl");
                         }
                     }
 
