@@ -482,13 +482,14 @@ namespace Allabex.WinCrypto
         {
             WinCryptoNLogWrapper.InfoFormat("WinCryptoService: StreamOutputCallback:");
 
-            if ((cbData == 0) || (m_callbackFile == null))
+            if (m_callbackFile == null)
                 return true;
 
             WinCryptoNLogWrapper.InfoFormat("WinCryptoService: StreamOutputCallback: pbData={0}. cbData={1}. fFinal={2}.", pbData.ToString("X"), cbData, fFinal);
 
             var buff = new byte[cbData];
-            Marshal.Copy(pbData, buff, 0, cbData);
+            if (cbData > 0)
+                Marshal.Copy(pbData, buff, 0, cbData);
             m_callbackFile.Write(buff, 0, cbData);
             if (fFinal)
             {

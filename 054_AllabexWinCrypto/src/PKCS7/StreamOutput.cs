@@ -29,15 +29,18 @@ namespace Allabex.WinCrypto.PKCS7
         public bool StreamOutputCallback(IntPtr pvArg, IntPtr pbData, int cbData, bool fFinal)
         {
             WinCryptoNLogWrapper.InfoFormat("WinCryptoService: StreamOutputCallback:");
-            if (cbData == 0 || m_output == null)
+            if (m_output == null)
                 return true;
             WinCryptoNLogWrapper.InfoFormat("WinCryptoService: StreamOutputCallback: pbData={0}. cbData={1}. fFinal={2}.", pbData.ToString("X"), cbData, fFinal);
             // get output data from callback
-            byte[] output = new byte[cbData];
-            Marshal.Copy(pbData, output, 0, cbData);
+            if (cbData > 0)
+            {
+                byte[] output = new byte[cbData];
+                Marshal.Copy(pbData, output, 0, cbData);
 
-            // if we got a valid bit of data then write it out to our stream.
-            m_output.Write(output, 0, cbData);
+                // if we got a valid bit of data then write it out to our stream.
+                m_output.Write(output, 0, cbData);
+            }
 
             if (fFinal)
             {
