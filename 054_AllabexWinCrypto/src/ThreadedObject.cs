@@ -43,8 +43,11 @@ namespace Allabex.WinCrypto
                 // remove all
                 foreach (var pair in objects)
                 {
-                    // The objects are disposed here, but their entries stay in the dictionary.
-                    pair.Value.Dispose();
+                    // Each entry is removed from the dictionary before its object is disposed.
+                    if (objects.TryRemove(pair.Key, out oldObj) && oldObj != null)
+                    {
+                        oldObj.Dispose();
+                    }
                 }
             }
             else if (objects.TryRemove(subKey, out oldObj))
