@@ -324,7 +324,7 @@ namespace Allabex.WinCrypto
         public static extern bool CryptVerifyDetachedMessageSignature(IntPtr pVerifyPara, uint dwSignerIndex, IntPtr pbDetachedSignBlob, uint cbDetachedSignBlob, uint cToBeSigned, IntPtr rgpbToBeSigned, uint rgcbToBeSigned, IntPtr ppSignerCert);
 
         [DllImport("crypt32.dll", SetLastError=true)]
-        public static extern bool CertCreateCertificateContext(uint dwCertEncodingType, IntPtr pbCertEncoded, uint cbCertEncoded);
+        public static extern IntPtr CertCreateCertificateContext(uint dwCertEncodingType, IntPtr pbCertEncoded, uint cbCertEncoded);
 
         [DllImport("advapi32.dll", SetLastError=true)]
         public static extern bool CryptCreateHash(IntPtr hProv, uint algId, IntPtr hKey, uint dwFlags, ref IntPtr phHash);
@@ -556,6 +556,10 @@ namespace Allabex.WinCrypto
 
         public class SafeCryptHashHandle : SafeHandle
         {
+            public SafeCryptHashHandle()
+            {
+            }
+
             public SafeCryptHashHandle(IntPtr handle) : base(handle)
             {
             }
@@ -679,7 +683,7 @@ namespace Allabex.WinCrypto
             public uint cbSize;
             public WinCryptoApi.CERT_TRUST_STATUS TrustStatus;
             public uint cChain;
-            public IntPtr[] rgpChain;
+            public IntPtr rgpChain;
             public uint cLowerQualityChainContext;
             public IntPtr rgpLowerQualityChainContext;
             public bool fHasRevocationFreshnessTime;
@@ -693,9 +697,9 @@ namespace Allabex.WinCrypto
             public uint cbSize;
             public IntPtr pCertContext;
             public WinCryptoApi.CERT_TRUST_STATUS TrustStatus;
-            public WinCryptoApi.CERT_REVOCATION_INFO pRevocationInfo;
-            public WinCryptoApi.CERT_ENHKEY_USAGE pIssuanceUsage;
-            public WinCryptoApi.CERT_ENHKEY_USAGE pApplicationUsage;
+            public IntPtr pRevocationInfo;
+            public IntPtr pIssuanceUsage;
+            public IntPtr pApplicationUsage;
             public string pwszExtendedErrorInfo;
         }
 
@@ -725,8 +729,8 @@ namespace Allabex.WinCrypto
             public uint dwUrlRetrievalTimeout;
             public bool fCheckRevocationFreshnessTime;
             public uint dwRevocationFreshnessTime;
-            public FILETIME pftCacheResync;
-            public WinCryptoApi.CERT_STRONG_SIGN_PARA pStrongSignPara;
+            public IntPtr pftCacheResync;
+            public IntPtr pStrongSignPara;
             public uint dwStrongSignFlags;
         }
 
@@ -744,7 +748,7 @@ namespace Allabex.WinCrypto
         public struct CERT_ENHKEY_USAGE
         {
             public uint cUsageIdentifier;
-            public string[] rgpszUsageIdentifier; 
+            public IntPtr rgpszUsageIdentifier; 
         }
 
         [ComVisible(false)]
@@ -790,7 +794,7 @@ namespace Allabex.WinCrypto
             public WinCryptoApi.CRYPT_BIT_BLOB IssuerUniqueId;
             public WinCryptoApi.CRYPT_BIT_BLOB SubjectUniqueId;
             public uint cExtension;
-            public WinCryptoApi.CERT_EXTENSION rgExtension;
+            public IntPtr rgExtension;
         }
 
         [StructLayout(LayoutKind.Sequential, CharSet=CharSet.Unicode)]
