@@ -24,10 +24,10 @@ namespace Allabex.WinCrypto
             public uint dwCadesType;
             public IntPtr pSignerCert;
             /// <summary>
-            /// Marshalled as a pointer to a UTF-16 string, so the hash algorithm OID crosses as
-            /// wide characters.
+            /// Marshalled as a pointer to an ANSI string, so the hash algorithm OID crosses as
+            /// narrow characters.
             /// </summary>
-            [MarshalAs(UnmanagedType.LPWStr)]
+            [MarshalAs(UnmanagedType.LPStr)]
             public string szHashAlgorithm;
             public IntPtr hAdditionalStore;
             public IntPtr pTspConnectionPara;
