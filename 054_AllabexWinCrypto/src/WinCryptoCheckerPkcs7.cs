@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Security.Cryptography;
 using System.Security.Cryptography.Pkcs;
 using System.Text;
@@ -77,7 +78,7 @@ namespace Allabex.WinCrypto
                 catch (Exception ex)
                 {
                     WinCryptoNLogWrapper.ErrorFormat("Check stream ошибка при проверке: dataP=[{0}], signatureP=[{1}], checkParams=[{2}], checkStatus=[{3}] exception=[{4}]",
-                        data.Position, signature.Position, checkParams, checkStatus, ex);
+                        data.CanSeek ? (object)data.Position : "n/a", signature.CanSeek ? (object)signature.Position : "n/a", checkParams, checkStatus, ex);
                     throw;
                 }
             }
@@ -114,8 +115,11 @@ namespace Allabex.WinCrypto
 
                 sb.AppendFormat("</table></td></tr>");
 
-                sb.Append(HtmlSignerInfo(si));
-                sb.Append(HtmlSignerCertInfo(si.Certificate));
+                if (si.Certificate != null)
+                {
+                    sb.Append(HtmlSignerInfo(si));
+                    sb.Append(HtmlSignerCertInfo(si.Certificate));
+                }
                 sb.Append(HtmlSignerCertSignInfo(si));
                 sb.Append(HtmlSignerAtts(si));
 
@@ -131,7 +135,7 @@ namespace Allabex.WinCrypto
             sb.AppendFormat("<tr><td align=\"left\" valign=\"Top\">{0}</td><td align=\"justify\" valign=\"Top\">{1}</td></tr>",
                 LocalizableResources.WinCryptoCheckerPkcs7_HtmlSignerInfo_Версия, pSignerInfo.Version);
             sb.AppendFormat("<tr><td align=\"left\" valign=\"Top\">{0}</td><td align=\"justify\" valign=\"Top\">{1}</td></tr>",
-                LocalizableResources.WinCryptoCheckerPkcs7_HtmlSignerInfo_Издатель, pSignerInfo.Certificate.Issuer);
+                LocalizableResources.WinCryptoCheckerPkcs7_HtmlSignerInfo_Издатель, WebUtility.HtmlEncode(pSignerInfo.Certificate.Issuer));
             sb.AppendFormat("<tr><td align=\"left\" valign=\"Top\">{0}</td><td align=\"justify\" valign=\"Top\">{1}</td></tr>",
                 LocalizableResources.WinCryptoCheckerPkcs7_HtmlSignerInfo_Серийный_номер, pSignerInfo.Certificate.SerialNumber);
             sb.AppendFormat(
@@ -159,10 +163,10 @@ namespace Allabex.WinCrypto
                 LocalizableResources.WinCryptoCheckerPkcs7_HtmlSignerCertInfo_Информация_о_сертификате, LocalizableResources.WinCryptoCheckerPkcs7_HtmlSignerCertInfo_Параметры_сертификата);
             sb.AppendFormat("<p>{0}: {1}</p>", LocalizableResources.WinCryptoCheckerPkcs7_HtmlSignerCertInfo_Версия, pCertInfo.Version);
             sb.AppendFormat("<p>{0}: {1}</p>", LocalizableResources.WinCryptoCheckerPkcs7_HtmlSignerCertInfo_Серийный_номер, pCertInfo.SerialNumber);
-            sb.AppendFormat("<p>{0}: {1}</p>", LocalizableResources.WinCryptoCheckerPkcs7_HtmlSignerCertInfo_Издатель, pCertInfo.Issuer);
+            sb.AppendFormat("<p>{0}: {1}</p>", LocalizableResources.WinCryptoCheckerPkcs7_HtmlSignerCertInfo_Издатель, WebUtility.HtmlEncode(pCertInfo.Issuer));
             sb.AppendFormat("<p>{0}: {1} UTC<br />{2}: {3} UTC</p>", LocalizableResources.WinCryptoCheckerPkcs7_HtmlSignerCertInfo_Действителен_с, pCertInfo.NotBefore,
                 LocalizableResources.WinCryptoCheckerPkcs7_HtmlSignerCertInfo_Действителен_по, pCertInfo.NotAfter);
-            sb.AppendFormat("<p>{0}: {1}</p>", LocalizableResources.WinCryptoCheckerPkcs7_HtmlSignerCertInfo_Владелец, pCertInfo.Subject);
+            sb.AppendFormat("<p>{0}: {1}</p>", LocalizableResources.WinCryptoCheckerPkcs7_HtmlSignerCertInfo_Владелец, WebUtility.HtmlEncode(pCertInfo.Subject));
             sb.AppendFormat(
                 "{0}: <table><tr><td width=\"20\"></td><td><p>{1}: {2} ({3})</p><p>{4}: {5}</p></td></tr></table>",
                 LocalizableResources.WinCryptoCheckerPkcs7_HtmlSignerCertInfo_Открытый_ключ, LocalizableResources.WinCryptoCheckerPkcs7_HtmlSignerCertInfo_Алгоритм_открытого_ключа, pCertInfo.PublicKey.Oid.Value,
@@ -184,7 +188,7 @@ namespace Allabex.WinCrypto
 
                 AsnEncodedData nas1 = new AsnEncodedData(ext.Oid, ext.RawData);
                 sb.AppendFormat("{0}: <table><tr><td width=\"20\"></td><td>{1}</td></tr></table></p>",
-                    LocalizableResources.WinCryptoCheckerPkcs7_HtmlSignerCertInfo_Значение, nas1.Format(false));
+                    LocalizableResources.WinCryptoCheckerPkcs7_HtmlSignerCertInfo_Значение, WebUtility.HtmlEncode(nas1.Format(false)));
             }
 
             sb.AppendFormat("</p></td></tr></table>");
@@ -211,6 +215,7 @@ namespace Allabex.WinCrypto
 
                 sb.AppendFormat(Attrs(pSignerInfo.SignedAttributes));
                 sb.AppendFormat(Attrs(pSignerInfo.UnsignedAttributes));
+                sb.Append("</table></td></tr>");
             }
 
             return sb.ToString();
@@ -226,6 +231,7 @@ namespace Allabex.WinCrypto
             while (coEnum.MoveNext())
             {
                 CryptographicAttributeObject co = coEnum.Current;
+                Remark = "";
                 if (String.IsNullOrEmpty(co.Oid.FriendlyName))
                 {
                     attrOidName = co.Oid.Value;

@@ -99,7 +99,7 @@ namespace Allabex.WinCrypto.Misc
 				{
 					// Stream positions are logged instead of contents to show how far the check
 					// read before failing.
-					WinCryptoNLogWrapper.ErrorFormat("dataP=[{0}], signatureP=[{1}], args=[{2}], ex=[{3}]", data.Position, signature.Position, args, ex);  
+					WinCryptoNLogWrapper.ErrorFormat("dataP=[{0}], signatureP=[{1}], args=[{2}], ex=[{3}]", data.CanSeek ? (object)data.Position : "n/a", signature.CanSeek ? (object)signature.Position : "n/a", args, ex);  
 					cs = new CheckStatus { Message = ex.ToString() };
 				}
 
@@ -145,7 +145,7 @@ namespace Allabex.WinCrypto.Misc
 				}
 				catch (Exception ex)
 				{
-					WinCryptoNLogWrapper.ErrorFormat("dataP=[{0}], signature=[{1}], args=[{2}], ex=[{3}]", data.Position, signature, args, ex);  
+					WinCryptoNLogWrapper.ErrorFormat("dataP=[{0}], signature=[{1}], args=[{2}], ex=[{3}]", data.CanSeek ? (object)data.Position : "n/a", signature, args, ex);  
 					cs = new CheckStatus { Message = ex.ToString() };
 				}
 
