@@ -45,7 +45,7 @@ namespace Allabex.WinCrypto
             {
                 using (var srOrigin = new MemoryStream())
                 {
-                    using (var sr = new StreamReader(data, m_encoding))
+                    using (var sr = new StreamReader(data, m_encoding, true, 1024, true))
                     {
                         using (var srCannon = new StreamWriter(srOrigin, Encoding.UTF8))
                         {
