@@ -208,7 +208,11 @@ namespace Allabex.WinCrypto
 
         protected override void Dispose(bool disposing)
         {
-            ReleaseHandle();
+            if (!IsClosed)
+            {
+                ReleaseHandle();
+                SetHandleAsInvalid();
+            }
             base.Dispose(disposing);
         }
 
