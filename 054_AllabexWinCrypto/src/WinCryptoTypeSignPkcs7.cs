@@ -130,6 +130,7 @@ namespace Allabex.WinCrypto
                     }
                     else
                         Pkcs7.ProcessMessage(hCryptMsg, signature); //  весь контент таки в одном последовательном потоке
+                    GC.KeepAlive(streamInfoEmb.pfnStreamOutput);
 
                     WinCryptoNLogWrapper.InfoFormat("CheckSign: PM.");
 
@@ -208,6 +209,8 @@ namespace Allabex.WinCrypto
                                     }
                                     WinCryptoNLogWrapper.InfoFormat("CheckSign: CryptMsgControl.");
                                 }
+                                else
+                                    throw WinCryptoApi.GetCryptographicException("CertGetSubjectCertificateFromStore");
                         }
                     }
                 }
@@ -251,6 +254,7 @@ namespace Allabex.WinCrypto
 
                     pkcs7Sig.Seek(0, SeekOrigin.Begin);
                     Pkcs7.ProcessMessage(hCryptMsg, pkcs7Sig);
+                    GC.KeepAlive(streamInfo.pfnStreamOutput);
 
                     uint bytes = 0;
                     if (!WinCryptoApi.CryptMsgGetParam(
@@ -323,6 +327,7 @@ namespace Allabex.WinCrypto
 
                         tmpPkcs7Sig.Seek(0, SeekOrigin.Begin);
                         Pkcs7.ProcessMessage(hCryptMsg, tmpPkcs7Sig);
+                        GC.KeepAlive(streamInfo.pfnStreamOutput);
 
                         uint bytes = 0;
                         if (!WinCryptoApi.CryptMsgGetParam(
@@ -613,6 +618,7 @@ namespace Allabex.WinCrypto
 
             using (var hCryptMsg = MsgOpenToEncode(ref signedInfo, ref streamInfo))
                 Pkcs7.ProcessMessage(hCryptMsg, data);
+            GC.KeepAlive(streamInfo.pfnStreamOutput);
         }
         private byte[] EncodeObject(string type, IntPtr obj)
         {

@@ -43,6 +43,7 @@ namespace Allabex.WinCrypto.PKCS7
                     //
                     hdms.Seek(0, System.IO.SeekOrigin.Begin);
                     ProcessMessage(msg, hdms);
+                    GC.KeepAlive(stream_info.pfnStreamOutput);
 
                     uint certCountInMsg = 0;
                     // size is the byte size of the uint that receives the count.
@@ -116,6 +117,7 @@ namespace Allabex.WinCrypto.PKCS7
                     //
                     hdms.Seek(0, System.IO.SeekOrigin.Begin);
                     ProcessMessage(msg, hdms);
+                    GC.KeepAlive(stream_info.pfnStreamOutput);
 
                     uint certCountInMsg = 0;
                     uint size = 4;
