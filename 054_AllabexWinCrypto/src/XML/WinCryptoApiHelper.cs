@@ -43,7 +43,9 @@ namespace Allabex.WinCrypto.XML
 					// The barrier keeps the handle fully built before it becomes visible through
 					// the shared dictionary.
 					Thread.MemoryBarrier();
-					_providerHandles.Add(providerType, providerHandle);
+					var handles = new Dictionary<int, WinCryptoApi.SafeProvHandle>(_providerHandles);
+					handles.Add(providerType, providerHandle);
+					_providerHandles = handles;
 				}
 				return _providerHandles[providerType];
 			}
