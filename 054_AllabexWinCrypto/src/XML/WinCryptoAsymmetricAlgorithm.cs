@@ -47,9 +47,17 @@ namespace Allabex.WinCrypto.XML
             // SubjectPublicKeyInfo is copied into unmanaged memory because the import takes a
             // pointer.
             IntPtr pInfo = Marshal.AllocHGlobal(Marshal.SizeOf(certInfo.SubjectPublicKeyInfo));
-            Marshal.StructureToPtr(certInfo.SubjectPublicKeyInfo, pInfo, false);
-            // X509_ASN_ENCODING | PKCS_7_ASN_ENCODING
-            WinCryptoApi.CryptImportPublicKeyInfo(m_provider, 0x00010001u, pInfo, ref m_publicKey);
+            try
+            {
+                Marshal.StructureToPtr(certInfo.SubjectPublicKeyInfo, pInfo, false);
+                // X509_ASN_ENCODING | PKCS_7_ASN_ENCODING
+                WinCryptoApi.CryptImportPublicKeyInfo(m_provider, 0x00010001u, pInfo, ref m_publicKey);
+                Marshal.DestroyStructure(pInfo, typeof(WinCryptoApi.CERT_PUBLIC_KEY_INFO));
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(pInfo);
+            }
         }
 
         #region -- virtual methods --
