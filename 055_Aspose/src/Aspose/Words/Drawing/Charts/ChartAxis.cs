@@ -466,7 +466,7 @@ namespace Aspose.Words.Drawing.Charts
 			{
 				// The fixed margin is taken out before the cosine is applied, so only the label
 				// run is shortened. For example, at 60° a 1000 run becomes 500.
-				result = (result - (double)num3) * Math.Cos(rotation.GetAngle());
+				result = (result - (double)num3) * Math.Cos(rotation.GetAngle()) + (double)num3;
 			}
 			return result;
 		}
