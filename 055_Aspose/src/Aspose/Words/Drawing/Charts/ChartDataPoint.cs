@@ -41,6 +41,8 @@ namespace Aspose.Words.Drawing.Charts
 			{
 				chartDataPoint.properties = properties.method_1();
 			}
+			chartDataPoint.marker = null;
+			chartDataPoint.format = null;
 			return chartDataPoint;
 		}
 
