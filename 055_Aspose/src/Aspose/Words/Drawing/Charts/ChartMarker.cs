@@ -77,7 +77,7 @@ namespace Aspose.Words.Drawing.Charts
 
 		internal bool HasSize()
 		{
-			return properties.method_4(MarkerKey.Size) == null;
+			return properties.method_4(MarkerKey.Size) != null;
 		}
 
 		private MarkerProperties properties = new MarkerProperties();
