@@ -75,10 +75,10 @@ namespace Aspose.Words.Drawing
 		[SpecialName]
 		internal override bool IsVerticalText()
 		{
-			// Inline shapes always report vertical text, whatever the text box flow is.
+			// Inline shapes never report vertical text, whatever the text box flow is.
 			if (IsInline)
 			{
-				return true;
+				return false;
 			}
 			// When this check fails the text box is never read, so a shape without one is not
 			// queried for its layout flow.
@@ -110,10 +110,9 @@ namespace Aspose.Words.Drawing
 			{
 				return false;
 			}
-			// This check returns false unless the core is a ChartShapeCore or its kind is Chart.
-			// So the canvas, group and graphic-frame branches below are reached only for shapes
-			// that pass it.
-			if (!(method_147() is ChartShapeCore) && kind != ShapeKind.Chart)
+			// This check returns false when the core is a ChartShapeCore whose kind is not Chart.
+			// Other shapes go on to the canvas, group and graphic-frame branches below.
+			if (method_147() is ChartShapeCore && kind != ShapeKind.Chart)
 			{
 				return false;
 			}
