@@ -430,7 +430,7 @@ namespace Aspose.Words
 			set
 			{
 				// Changing only the rule edits the direct attribute object. If none existed, the
-				// spacing comes from the defaults copy, not from the style.
+				// spacing comes from a copy of the inherited (style) value.
 				LineSpacingAttribute lineSpacingAttr = (LineSpacingAttribute)GetOrCreateDirectAttr(1650);
 				lineSpacingAttr.SetRule(value);
 			}
@@ -941,9 +941,9 @@ namespace Aspose.Words
 
 		/// <summary>
 		/// Returns the attribute stored directly on this paragraph. If there is none, it stores a
-		/// copy of the default and returns that, so callers can change the object in place without
-		/// touching the shared default. The default for the key must implement IAttributeFactory,
-		/// or the cast throws.
+		/// copy of the inherited value (or the default) and returns that, so callers can change the
+		/// object in place without touching the shared value. That value must implement
+		/// IAttributeFactory, or the cast throws.
 		/// </summary>
 		private object GetOrCreateDirectAttr(int key)
 		{
@@ -953,8 +953,12 @@ namespace Aspose.Words
 				return obj;
 			}
 
-			object obj2 = AttributeDefaults.GetDefault(key);
-			// The copy is taken from AttributeDefaults, not from the inherited (style) value.
+			object obj2 = this.attrStore.FetchInheritedParaAttr(key);
+			if (obj2 == null)
+			{
+				obj2 = AttributeDefaults.GetDefault(key);
+			}
+			// The copy is taken from the inherited (style) value, or from AttributeDefaults.
 			object obj3 = ((IAttributeFactory)obj2).CreateCopy();
 			this.attrStore.SetParaAttr(key, obj3);
 			return obj3;
