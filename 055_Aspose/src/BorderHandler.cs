@@ -26,17 +26,18 @@ internal sealed class BorderHandler : BaseControlHandler
 
     string keyword = token.method_9();
     IEnumerator enumerator = this.method_2().method_22().GetEnumerator();
+    bool applied = false;
     try
     {
       while (enumerator.MoveNext())
       {
         Aspose.Words.Border current = (Aspose.Words.Border)enumerator.Current;
-        // Only the first border in the collection is ever changed, because every branch that
-        // applies a keyword returns at once.
+        // Every border in the collection is changed by the keyword.
         if (keyword == "\\brdrnone")
         {
           current.method_38(true);
-          return true;
+          applied = true;
+          continue;
         }
 
         int lineStyle = BorderStyleMatcher.smethod_0(keyword);
@@ -49,7 +50,7 @@ internal sealed class BorderHandler : BaseControlHandler
           }
 
           current.method_3((Aspose.Words.LineStyle)lineStyle);
-          return true;
+          applied = true;
         }
       }
     }
@@ -63,6 +64,6 @@ internal sealed class BorderHandler : BaseControlHandler
       }
     }
 
-    return false;
+    return applied;
   }
 }
