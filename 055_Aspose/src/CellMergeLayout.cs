@@ -128,7 +128,7 @@ internal sealed class CellMergeLayout : RenderItem
             case CellMergeType.First:
                 // A merge that begins in the last row has nothing to continue into, so it is
                 // treated as single. A Previous cell in the last row ends the merge.
-                mergeKind = GetCell().GetParentNode().IsLastChild() ? MergeKind.Single : MergeKind.Continued;
+                mergeKind = GetCell().GetParentNode().IsLastChild() ? MergeKind.Single : MergeKind.Shifted;
                 return;
             case CellMergeType.Previous:
                 mergeKind = GetCell().GetParentNode().IsLastChild() ? MergeKind.Last : MergeKind.Continued;
