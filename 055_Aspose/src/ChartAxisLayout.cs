@@ -168,9 +168,9 @@ internal class ChartAxisLayout : AxisLayoutBase
         // When there are exactly two labels, the last one always gets a tick and a label, even if
         // vmethod_4 rejects it.
         var hasTwoLabels = chartAxis_0.GetAxisCache().method_10().Length == 2;
-        // This reads the value axis's first label, not the category axis's. When that label's kind
+        // This reads the category axis's first label. When that label's kind
         // is None, the label-interval count starts at index 1 instead of 0.
-        var firstIndex = (chartAxis_1.GetAxisCache().method_10()[0].method_5() != Enum453.None) ? 0 : 1;
+        var firstIndex = (chartAxis_0.GetAxisCache().method_10()[0].method_5() != Enum453.None) ? 0 : 1;
 
         for (var i = 0; i < chartAxis_0.GetAxisCache().method_10().Length; i++)
         {
