@@ -173,9 +173,6 @@ internal sealed class ChartAxisWriter
 				NumberParser.FormatDouble(axis.GetMinorUnit())
 			});
 		}
-		// The number format comes after the units and before the chart format, following the
-		// schema order.
-		ChartXmlHelpers.WriteNumberFormat(axis.GetNumberFormat(), context);
 		ChartWriterUtils.WriteChartFormat("c", ((IDefaultValueProvider)axis).GetDefaultValue(), context);
 		writer.WriteEndElement("c:valAx");
 	}
@@ -198,6 +195,12 @@ internal sealed class ChartAxisWriter
 		ChartXmlHelpers.WriteGridlines("c:minorGridlines", axis.GetMinorGridlines(), context, true);
 		ChartXmlHelpers.WriteTitle(axis.GetTitle2(), context, ((ITitleProvider)axis).IsOverlay());
 		ChartXmlHelpers.WriteTitleText(axis.GetTitleTextObject(), writer);
+		// The value axis number format comes after the title and before the tick marks, following
+		// the schema order.
+		if (axis.GetAxisType() == AxisPosition.CATEGORY)
+		{
+			ChartXmlHelpers.WriteNumberFormat(axis.GetNumberFormat(), context);
+		}
 		// GetDirectValue is used here, not GetValue, so only tick settings set on this axis are
 		// written. Inherited defaults are not emitted.
 		object majorTickMark = axis.GetProperties().GetDirectValue(ChartAxisProperty.MAJOR_TICK_MARK);
