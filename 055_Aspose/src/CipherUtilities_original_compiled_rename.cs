@@ -146,6 +146,7 @@ internal sealed class Hc128Engine : IStreamCipher
             throw new System.ArgumentException("Invalid parameter passed to HC128 init - " + parameters.GetType().Name, "parameters");
         }
         key = ((KeyParameter)keyParameters).method_0();
+        byteIndex = 0;
         Initialize();
         initialised = true;
     }
@@ -318,6 +319,7 @@ internal sealed class Hc256Engine : IStreamCipher
             throw new System.ArgumentException("Invalid parameter passed to HC256 init - " + parameters.GetType().Name, "parameters");
         }
         key = ((KeyParameter)keyParameters).method_0();
+        byteIndex = 0;
         Initialize();
         initialised = true;
     }
