@@ -25,9 +25,8 @@ internal sealed class CjkCharacterClassifier : CharacterClassifierBase
 
     internal static bool IsOpeningBracket(char character)
     {
-        // The middle dot and full-width semicolon in this list are counted as openers as well, so
-        // any change here alters where a line may break.
-        return ContainsCharacter("〈《「『【〔（［｛‘“・；", character);
+        // Any change to this list alters where a line may break.
+        return ContainsCharacter("〈《「『【〔（［｛‘“", character);
     }
 
     internal static bool IsClosingPunctuation(char character)
@@ -119,7 +118,7 @@ internal sealed class CjkCharacterClassifier : CharacterClassifierBase
 
     private static bool IsSentencePunctuation(char character)
     {
-        return ContainsCharacter("、。，．", character);
+        return ContainsCharacter("、。，．・；", character);
     }
 
     private static bool ContainsCharacter(string characters, char character)
