@@ -79,8 +79,11 @@ internal sealed class ClipState : IDisposable
 		{
 			return;
 		}
-		// The region belongs to the object store, so it is not disposed here.
-		this.ApplyClip(region, combineMode);
+		// The region belongs to the object store, so a copy is transformed and disposed instead.
+		using (Region copy = region.Clone())
+		{
+			this.ApplyClip(copy, combineMode);
+		}
 	}
 
 	private void ApplyClip(Region region, CombineMode combineMode)
