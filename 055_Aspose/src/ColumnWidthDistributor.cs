@@ -142,7 +142,7 @@ internal sealed class ColumnWidthDistributor
 			{
 				int num2 = Math.Max(column.AllocatedWidth, this.remainingWidth * column.MaxWidth / num);
 				this.remainingWidth -= num2;
-				num -= column.PeakWidth;
+				num -= column.MaxWidth;
 				column.AllocatedWidth = num2;
 			}
 		}
