@@ -427,6 +427,7 @@ internal sealed class DynamicProxyEmitter : DynamicProxyEmitterBase
                 LoadCtor(codeBlockBuilder, (ConstructorInfo)memberInfo);
                 break;
             case BindingKind.Lambda_ProcedureMethod:
+            case BindingKind.Lambda_FunctionMethod:
                 LoadInstance(codeBlockBuilder, binding);
                 LoadArrayArguments(codeBlockBuilder, binding);
                 Call(codeBlockBuilder, binding, (MethodInfo)memberInfo);
