@@ -21,6 +21,7 @@ internal sealed partial class EmfRecordPlayer : System.IDisposable {
     private readonly bool rasterOperationsSupported;
     private readonly IFontSource fontSource;
     private bool hasUnsupportedRecords;
+    private bool ansiText;
     
     // Constructors
     public EmfRecordPlayer(ReaderContext context, LegacyRecordReader recordReader, IErrorSink errorSink, bool rasterOperationsSupported, IFontSource fontSource) : base() {
@@ -284,7 +285,7 @@ internal sealed partial class EmfRecordPlayer : System.IDisposable {
                 this.ExtCreatePen();
                 return;
             case RecordType.PolyTextOutA:
-                this.PolyTextOut();
+                this.PolyTextOutAnsi();
                 return;
             case RecordType.PolyTextOutW:
                 this.PolyTextOutUnicode();
@@ -628,7 +629,7 @@ internal sealed partial class EmfRecordPlayer : System.IDisposable {
             glyphIndices = this.reader.method_2(charCount);
             return this.GlyphIndicesToText(glyphIndices);
         }
-        if ((options & DrawTextFlags.SmallChars) != 0) {
+        if ((options & DrawTextFlags.SmallChars) != 0 || this.ansiText) {
             return this.reader.method_6(charCount);
         }
         return this.reader.method_5(charCount);
@@ -649,7 +650,13 @@ internal sealed partial class EmfRecordPlayer : System.IDisposable {
     }
     
     private void ExtTextOutAnsi() {
-        this.ExtTextOut();
+        this.ansiText = true;
+        try {
+            this.ExtTextOut();
+        }
+        finally {
+            this.ansiText = false;
+        }
     }
     
     private void DrawEmrText(System.Int64 recordStart, TextAlignMode mode, System.Single scaleX, System.Single scaleY) {
@@ -729,6 +736,16 @@ internal sealed partial class EmfRecordPlayer : System.IDisposable {
         this.DrawEmrText(recordStart, mode, scaleX, scaleY);
     }
     
+    private void PolyTextOutAnsi() {
+        this.ansiText = true;
+        try {
+            this.PolyTextOut();
+        }
+        finally {
+            this.ansiText = false;
+        }
+    }
+    
     private void PolyTextOutUnicode() {
         this.PolyTextOut();
     }
@@ -747,7 +764,9 @@ internal sealed partial class EmfRecordPlayer : System.IDisposable {
         scaleY = this.reader.ReadSingle();
         count = this.reader.ReadInt32();
         for (j = 0; j < count; j++) {
+            System.Int64 entryStart = this.reader.BaseStream.Position;
             this.DrawEmrText(recordStart, mode, scaleX, scaleY);
+            this.reader.BaseStream.Position = entryStart + 40L;
         }
     }
     
