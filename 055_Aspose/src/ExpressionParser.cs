@@ -1369,6 +1369,8 @@ internal sealed partial class ExpressionParser : ExpressionParserBase
             }
             if (CurrentChar() == quote)
                 break;
+            if (CurrentChar() == EndChar())
+                throw new ExpressionException("A string or char literal is not terminated.");
             if (IsNewLine(CurrentChar()))
                 throw new ExpressionException("Illegal usage of a new line character in a string or char literal.");
             AppendCurrent(text);
