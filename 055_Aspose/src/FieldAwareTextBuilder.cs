@@ -86,7 +86,10 @@ internal sealed class FieldAwareTextBuilder : NodeTextBuilder
 		if (this.range != null && (object)node == (object)this.range.GetStart().GetNode())
 		{
 			this.isProcessing = true;
-			return NodeAction.OnlyProcessChildren;
+			if (node.IsComposite)
+			{
+				return NodeAction.OnlyProcessChildren;
+			}
 		}
 
 		if (!this.isProcessing)
@@ -106,7 +109,10 @@ internal sealed class FieldAwareTextBuilder : NodeTextBuilder
 		{
 			// The end node's own marker is not emitted here; depth returns to zero so text after
 			// the field is processed again.
-			this.fieldDepth--;
+			if (this.fieldDepth > 0)
+			{
+				this.fieldDepth--;
+			}
 			return NodeAction.OnlyProcessChildren;
 		}
 
