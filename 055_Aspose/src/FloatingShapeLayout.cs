@@ -386,7 +386,7 @@ internal sealed class FloatingShapeLayout : LayoutItemBase {
         if (((heightRule.method_13() == HeightRule.Exactly) 
                     && ((height + offset) 
                     > (heightRule.method_15() - columnTop)))) {
-            height = System.Math.Max(this.method_31().vmethod_45(), ((heightRule.method_15() + columnTop) 
+            height = System.Math.Max(this.method_31().vmethod_45(), ((heightRule.method_15() - columnTop) 
                                 - offset));
         }
         return height;
