@@ -82,7 +82,7 @@ internal sealed partial class FrameExporter
             style.SetLength("margin-top", UnitConverter.ToPoints(frame.GetSize()), LengthUnit.Point);
             style.SetLength("margin-bottom", UnitConverter.ToPoints(frame.GetSize()), LengthUnit.Point);
         }
-        if (!frame.GetIsDirty())
+        if (frame.GetIsDirty())
         {
             this.warnings.Warn(WarningType.Hint, "Frame.NoResize property doesn't have a counterpart in iframe HTML element and has been ignored.");
         }
