@@ -370,13 +370,12 @@ internal abstract class LayoutContent : LayoutNode
 	
 	internal bool IsDescendantOf(LayoutNode ancestor)
 	{
-		while (ancestor != null)
+		for (LayoutNode node = this; node != null; node = node.GetParent())
 		{
-			if (ancestor == this)
+			if (node == ancestor)
 			{
 				return true;
 			}
-			ancestor = ancestor.GetParent();
 		}
 		return false;
 	}
