@@ -43,6 +43,7 @@ namespace Allabex.UploadService
             // A fresh random name per call keeps concurrent calls from writing to the same
             // temporary file.
             string tempFile = Path.Combine(TempDir, Path.GetRandomFileName());
+            string originalName = Path.GetFileName(filePath);
             try
             {
                 // The extension is compared in upper case, so "photo.Jpg" and "photo.JPG" take the
@@ -112,9 +113,7 @@ namespace Allabex.UploadService
                         using (MemoryStream ms = new MemoryStream())
                         {
                             dst.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
-                            // For a PDF the name is that of the random temp file, not the original
-                            // document.
-                            result = new Thumbnail(Path.GetFileName(filePath), ms.ToArray());
+                            result = new Thumbnail(originalName, ms.ToArray());
                         }
                     }
                 }

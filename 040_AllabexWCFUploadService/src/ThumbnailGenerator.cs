@@ -45,6 +45,7 @@ namespace Allabex.WCF.UploadService
 			// A PDF page is rendered to this random temporary name, which is removed after the
 			// preview is built or has failed.
 			string tmpFile = Path.Combine(TempDir, Path.GetRandomFileName());
+			string originalName = Path.GetFileName(filePath);
 			try
 			{
 				// The extension is compared in upper case, so ".Pdf" and ".PDF" are handled alike.
@@ -105,7 +106,7 @@ namespace Allabex.WCF.UploadService
 						using (MemoryStream thumbStream = new MemoryStream())
 						{
 							thumb1.Save(thumbStream, ImageFormat.Jpeg);
-							thumb = new Thumbnail(Path.GetFileName(filePath), thumbStream.ToArray());
+							thumb = new Thumbnail(originalName, thumbStream.ToArray());
 						}
 					}
 				}
