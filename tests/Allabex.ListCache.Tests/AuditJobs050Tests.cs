@@ -58,6 +58,30 @@ public class AuditJobs050Tests
     }
 
     /// <summary>
+    /// Totals on SQLite of a list with a link left out sum the other records (the links' condition named the
+    /// alias of an inner query, and the totals failed).
+    /// </summary>
+    [Fact]
+    public async Task Totals_on_sqlite_leave_out_the_links_left_out()
+    {
+        await using var backend = await CacheBackend.CreateAsync(false);
+        var service = await backend.LoadAsync(exLinks: new[] { 5 });
+
+        var prefix = SummaryBuilder.PREFIX_COL_SUM;
+        SummaryBuilder.PREFIX_COL_SUM = "";
+        try
+        {
+            var row = (await service.CalculateTotalsAsync(new Dictionary<string, bool>(), new[] { "num" })).Data.Tables[0].Rows.Cast<DataRow>().Single();
+
+            Assert.Equal((410m, 4L), (Convert.ToDecimal(row["num"]), Convert.ToInt64(row["__count"])));
+        }
+        finally
+        {
+            SummaryBuilder.PREFIX_COL_SUM = prefix;
+        }
+    }
+
+    /// <summary>
     /// Totals by a column on SQLite give each group's sum and the whole list's (the whole list's was read from the
     /// table of the sort order, which has no data columns, and the totals failed).
     /// </summary>

@@ -78,6 +78,27 @@ public class ListCacheJobTests
     }
 
     /// <summary>
+    /// A refresh on SQLite of a list with links left out puts the changed record in the cache (the fill of the
+    /// current table had the links' condition without "where", and the refresh failed).
+    /// </summary>
+    [Fact]
+    public async Task Refresh_on_sqlite_of_a_list_with_links_left_out_updates_the_record()
+    {
+        await using var backend = await CacheBackend.CreateAsync(false);
+        var service = await backend.LoadAsync(exLinks: new[] { 5 });
+        backend.Adapter.Rows.Rows[1]["name"] = "changed";
+        var identifier = new DocumentListIdentifier("docs")
+        {
+            Links = new List<string> { "2" },
+            FilterData = new DocumentListFilterData { CloseCode = "link", Columns = new[] { "link", "num", "name" } }
+        };
+
+        await service.UpdateRecordsAsync(new DataSource(new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql }), identifier);
+
+        Assert.Equal(new[] { "changed" }, Names((await service.GetDataByLinksAsync(new[] { "link", "name" }, new[] { 2 }, false)).Data.Tables[0]));
+    }
+
+    /// <summary>
     /// A refresh of a list matched by a unique close code puts a changed and an added record in the PostgreSQL
     /// cache (the added record's key columns were listed twice in the insert, and the refresh failed).
     /// </summary>
@@ -176,5 +197,28 @@ public class ListCacheJobTests
 
         Assert.Equal(2, count);
         Assert.Equal(new[] { "doc 1", "doc 4" }, Names((await service.GetDataAsync(0, 10, true)).Data.Tables[0]));
+    }
+
+    /// <summary>
+    /// A list with an initial filter keeps the rows it matches when the user's filter gives no condition (a number
+    /// column given text): the condition had an empty "and ()" after the initial filter, and the filter failed.
+    /// </summary>
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public async Task Initial_filter_applies_when_the_user_filter_gives_no_condition(bool postgres)
+    {
+        await using var backend = await CacheBackend.CreateAsync(postgres);
+        var service = await backend.LoadAsync();
+        var filter = new DocumentsListFilterObject
+        {
+            InitFilter = "t.num > 102",
+            Filters = new[] { new DocumentListSqlFilter { Property = "num", Type = FilterType.Equals, Value = "x" } }
+        };
+
+        var count = await service.FilterAndSortAsync(filter, new[] { Tuple.Create("num", true) });
+
+        Assert.Equal(3, count);
+        Assert.Equal(new[] { "doc 3", "doc 4", "doc 5" }, Names((await service.GetDataAsync(0, 10, true)).Data.Tables[0]));
     }
 }

@@ -118,14 +118,14 @@ public sealed class CacheBackend : IAsyncDisposable
 
     /// <summary>
     /// Loads the list (documents by number, descending) in a new session, its records matched by link or, when
-    /// given, by a unique close code; on PostgreSQL waits until the deferred save has put the records in the shared cache.
+    /// given, by a unique close code, the links exLinks left out; on PostgreSQL waits until the deferred save has put the records in the shared cache.
     /// </summary>
-    public async Task<IListCacheService<DocsAdapter, DocumentListIdentifier, DocumentListOutcome>> LoadAsync(string closeCodeUnique = null)
+    public async Task<IListCacheService<DocsAdapter, DocumentListIdentifier, DocumentListOutcome>> LoadAsync(string closeCodeUnique = null, int[] exLinks = null)
     {
         var service = NewService();
         var identifier = new DocumentListIdentifier("docs")
         {
-            FilterData = new DocumentListFilterData { CloseCode = "link", CloseCodeUnique = closeCodeUnique, Columns = new[] { "link", "num", "name" }, SortColumns = new[] { Tuple.Create("num", false) } }
+            FilterData = new DocumentListFilterData { CloseCode = "link", CloseCodeUnique = closeCodeUnique, Columns = new[] { "link", "num", "name" }, SortColumns = new[] { Tuple.Create("num", false) }, ExLinks = exLinks }
         };
         var arguments = new CommandArguments(new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql, Server = "appsrv", DataBase = "appdb", UserName = "tester" });
         var (_, _, save) = await service.LoadAsync(arguments, identifier, "client");

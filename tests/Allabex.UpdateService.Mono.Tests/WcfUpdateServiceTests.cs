@@ -167,6 +167,19 @@ namespace Allabex.UpdateService.Mono.Tests
         }
 
         [Fact]
+        public void DestroyedServer_NoLongerPassesOnTheServicesErrors()
+        {
+            var errors = new List<ServiceErrorEventArgs>();
+            var server = new UpdateServiceServer();
+            server.Error += (s, e) => errors.Add(e);
+            server.Destroy();
+
+            // a Connect outside a WCF call fails and the service reports it
+            Assert.False(new WcfUpdateService().Connect(new ClientInfo()));
+            Assert.Empty(errors);
+        }
+
+        [Fact]
         public void HostCanRefuseUpdate()
         {
             BeforeUpdateEventHandler veto = (s, e) => e.CancelUpdate = true;

@@ -48,5 +48,9 @@ public class AccStateMoveTests
         var direct = await host.PostJsonAsync("/AccStateMoveCtrl/AccStateMoveCtrlDirect",
             new { identifier = new { SpParameters = new Dictionary<string, string> { ["nLink"] = "10", ["nDocLink"] = "30", ["dDate"] = "2024-03-31" } } });
         Assert.Equal([40m], ((JObject)direct["data"]).Properties().First().Value.Select(row => (decimal)row["amount"]));
+
+        // Without an identifier it takes the request's own fields, as the list form does.
+        var plain = await host.PostJsonAsync("/AccStateMoveCtrl/AccStateMoveCtrlDirect", new { nLink = 10, nDocLink = 30, dDate = "2024-03-31" });
+        Assert.Equal([40m], ((JObject)plain["data"]).Properties().First().Value.Select(row => (decimal)row["amount"]));
     }
 }

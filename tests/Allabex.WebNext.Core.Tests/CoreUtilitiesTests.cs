@@ -35,6 +35,30 @@ public class CoreUtilitiesTests
         Assert.Equal(new object[] { 1, 4m, 3m }, new[] { table.Rows[0]["a"], table.Rows[1]["b"], table.Rows[1]["c"] }.Select(v => v is int ? v : Convert.ToDecimal(v)));
     }
 
+    /// <summary>
+    /// A field of the second table reading "1.a" takes the first table's row of the same index.
+    /// </summary>
+    [Fact]
+    public void CalculatedFieldReadsTheRowOfTheNamedTable()
+    {
+        var head = new DataTable("h") { Columns = { { "a", typeof(int) } } };
+        head.Rows.Add(10);
+        head.Rows.Add(20);
+        var rows = new DataTable("r") { Columns = { { "a", typeof(int) }, { "b", typeof(decimal) } } };
+        rows.Rows.Add(1, null);
+        rows.Rows.Add(2, null);
+        var schema = new DocumentEditSchemaOutcome();
+        schema.ControlSchemas["b"] = new ControlSchema2
+        {
+            Name = "b", ColumnName = "b", TableOrder = "2",
+            Attributes = { ["calcfield"] = "1", ["autonumcalculation"] = "column(1.a)+column(a)" }
+        };
+
+        new Calculator(new DocumentEditOutcome { Data = new DataSet { Tables = { head, rows } } }, new ObjectAliases()).AutoCalc(schema);
+
+        Assert.Equal(new[] { 11m, 22m }, rows.Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r["b"])));
+    }
+
     [Fact]
     public void CompressedJsonKeepsTheTypesOfValues()
     {
@@ -44,6 +68,31 @@ public class CoreUtilitiesTests
 
         Assert.Equal("R", Assert.IsType<Allabex.Core.DomainObjects.Report.ReportObjectUser>(back["report"]).Code);
         Assert.Throws<FormatException>(() => "%".DeserializeDecompressString<object>());
+    }
+
+    /// <summary>
+    /// A list page's summary sums a decimal column over the rows that have a value.
+    /// </summary>
+    [Fact]
+    public void ListPageSummarySumsDecimalsAroundEmptyCells()
+    {
+        var table = new DataTable { Columns = { { "amount", typeof(decimal) } } };
+        table.Rows.Add(1.5m);
+        table.Rows.Add(DBNull.Value);
+
+        var page = Allabex.WebNext.Core.Models.List.ListUtils.GetJsonDataPage2(table, "buffered", 2, null);
+
+        Assert.Equal(1.5m, page.summaryData["amount"]);
+    }
+
+    /// <summary>
+    /// A procedure parameter given as a lone quote keeps it; an address mask /0 takes in every address.
+    /// </summary>
+    [Fact]
+    public void LoneQuoteParameterAndWholeAddressMaskAreRead()
+    {
+        Assert.Equal("'", Utils.StringDictionaryBySv("@cMode", "'")["@cMode"]);
+        Assert.True(Utils.IsInRange("10.1.2.3", "0.0.0.0/0"));
     }
 
     /// <summary>

@@ -38,6 +38,27 @@ public class GridTests
             sheet.Descendants<Row>().Select(r => r.Elements<Cell>().Select(c => c.InnerText).ToArray()).ToArray());
     }
 
+    [Fact]
+    public async Task Export_OfADictionaryColumnWhoseNamesColumnIsNotInTheGrid_KeepsItsValues()
+    {
+        await using var host = await TorgiHost.StartAsync("""
+            create function dbo.okei_list() returns table (link integer, name text) language sql as $$ select 796, 'шт' $$;
+            insert into dbo.sys_objects (obj_code, title, close_code, list_proc) values ('OKEI', 'ОКЕИ', 'link', 'dbo.okei_list');
+            insert into dbo.sys_obj_settings (obj_code, prop_code, value) values ('GZ_CONTRACT', 'NASTR_GRID_IMPORT',
+                '<Settings><S Alias="items"><Fields><Field><Name>okei_link</Name><Title>Ед.</Title><Dictionary><ObjectCode>OKEI</ObjectCode>
+                   <ColumnName>name</ColumnName><DictFields>link,name</DictFields><DocFields>okei_link,okei_name</DocFields></Dictionary></Field></Fields></S></Settings>');
+            """);
+
+        var (status, text) = await host.PostAsync("/Grid/GridExport", new
+        {
+            identifier = new { objectCode = "GZ_CONTRACT", alias = "items", outcome = new[] { new { okei_link = 796 } }, columns = new[] { new { fieldData = "okei_link", text = "Ед." } } }
+        });
+
+        Assert.True(status == 200, text);
+        using var document = SpreadsheetDocument.Open(Path.Combine(GzPathProvider.UserCommon(host.Session), (string)JObject.Parse(text)["filename"]), false);
+        Assert.Equal([["Ед."], ["796"]], document.WorkbookPart!.WorksheetParts.First().Worksheet.Descendants<Row>().Select(r => r.Elements<Cell>().Select(c => c.InnerText).ToArray()).ToArray());
+    }
+
     [Theory]
     [InlineData("items.xlsx")]
     [InlineData("items.csv")]

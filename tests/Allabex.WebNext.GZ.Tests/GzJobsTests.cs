@@ -151,6 +151,18 @@ public class GzJobsTests
     }
 
     [Fact]
+    public async Task Templates_OfAFormatNotAccepted_AreRefused()
+    {
+        await using var host = await TorgiHost.StartAsync();
+        using var form = new MultipartFormDataContent { { new ByteArrayContent("template body"u8.ToArray()), "file", "act.doc" } };
+
+        var import = await host.Client.PostAsync("/GzTemplate/Import?accept=.docx", form);
+
+        Assert.Contains("Неподходящий формат файла", await import.Content.ReadAsStringAsync());
+        Assert.Equal(0L, await host.Database.ScalarAsync("select count(*) from dbo.wt_templates"));
+    }
+
+    [Fact]
     public async Task Widgets_ListTheReportWidgets_AndTheirDataOfThePeriod()
     {
         await using var host = await TorgiHost.StartAsync("""
@@ -199,6 +211,27 @@ public class GzJobsTests
         using var document = WordprocessingDocument.Open(path, false);
         var paragraphs = document.MainDocumentPart!.Document.Body!.Elements<W.Paragraph>().Select(p => p.InnerText).Where(t => t.Length > 0).ToList();
         Assert.Equal(["Договор № A-1", "Бумага: пять штук", "Ручки: десять штук"], paragraphs);
+    }
+
+    [Theory]
+    // A table reached from two parents (item under doc and under annex) keeps to its own parent's region.
+    [InlineData("<doc><num>A-1</num><item><name>Бумага</name></item><annex><item><name>Ручки</name></item></annex></doc>",
+        "«TableStart:item»«name»«TableEnd:item»", "Бумага")]
+    // A fraction of one digit is tenths: 12.5 is twelve roubles fifty kopecks.
+    [InlineData("<doc><num>A-1</num><sum>12.5</sum></doc>", "«PROPIS:sum:1:рубль:копейка»", "двенадцать рублей пятьдесят копеек")]
+    public async Task PrintForm_MergesNestedTablesAndSpelledSums(string data, string field, string text)
+    {
+        await using var host = await TorgiHost.StartAsync();
+        await SaveTemplateAsync(host, "sum-template.docx", "«TableStart:doc»№ «num»", field, "«TableEnd:doc»");
+        var xml = new XmlDocument();
+        xml.LoadXml($"<root>{data}</root>");
+
+        var (scope, printGenerator) = host.Resolve<PrintGenerator>();
+        using (scope)
+            await printGenerator.Print(xml, "sum.docx", "GZ_CONTRACT", 1, "sum-template.docx", CancellationToken.None);
+
+        using var document = WordprocessingDocument.Open(Path.Combine(GzPathProvider.UserCommon(host.Session), "sum.docx"), false);
+        Assert.Equal(["№ A-1", text], document.MainDocumentPart!.Document.Body!.Elements<W.Paragraph>().Select(p => p.InnerText).Where(t => t.Length > 0));
     }
 
     /// <summary>

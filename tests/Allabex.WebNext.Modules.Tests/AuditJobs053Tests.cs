@@ -96,6 +96,19 @@ public class AuditJobs053Tests : IAsyncLifetime
     }
 
     /// <summary>
+    /// A chosen task that is no longer in the category is left out; the others are exported.
+    /// </summary>
+    [Fact]
+    public async Task ExportTasks_of_chosen_tasks_leaves_out_one_no_longer_in_the_category()
+    {
+        var response = await m_host.Client.PostAsync("TaskScheduler/ExportTasks", new StringContent("""{"CategoryLink":10,"TasksLink":[11,12]}""", System.Text.Encoding.UTF8, "application/json"));
+        var file = await response.Content.ReadAsStringAsync();
+
+        Assert.True(response.IsSuccessStatusCode, file);
+        Assert.Contains("EXPORT", file);
+    }
+
+    /// <summary>
     /// A file the export made is imported into the other category: the scheduler gets a new task of the file's
     /// task under that category (read from the scheduler itself: the settings of a task id that no scheduler
     /// task type registers are not kept).

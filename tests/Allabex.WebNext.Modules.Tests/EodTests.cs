@@ -64,6 +64,7 @@ public partial class EodTests : IAsyncLifetime
         var maket = JObject.Parse(await m_host.PostAsync("EODExport/GetExportMaketCode", """{"protocolCode":"EXP"}"""));
 
         Assert.Equal(HttpStatusCode.OK, started.StatusCode);
+        Assert.Equal(sessionId, (string)JObject.Parse(await started.Content.ReadAsStringAsync())["sessionID"]);
         Assert.Equal(["101.xml", "102.xml"], files);
         Assert.Equal("<pay n=\"101\"/>", File.ReadAllText(Path.Combine(m_root, "Unload", sessionId, "101.xml")));
         Assert.Equal(("e1", "<p>Выгружено файлов: 2</p>"), ((string)state["eodClientID"], (string)state["result"]!["htmlResult"]!["htmlBody"]));

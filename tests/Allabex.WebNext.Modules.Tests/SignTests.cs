@@ -65,6 +65,11 @@ public partial class SignTests : IAsyncLifetime
 
             Assert.Equal(("1.10.2", true), ((string)found["version"], (bool)found["fileExist"]));
             Assert.Equal("1.9.0", file);
+
+            // A newer name the version pattern does not fit (no third number) is passed over.
+            File.WriteAllText(Path.Combine(root, "CryptoModules", "Allabex.CryptoModule_2.0_win_x64.exe"), "2.0");
+            var newest = JObject.Parse(await host.PostAsync("CryptoModule/GetVersion", """{"os":"win","arch":"x64","ext":"exe"}"""));
+            Assert.Equal("1.10.2", (string)newest["version"]);
         }
         finally
         {

@@ -50,8 +50,9 @@ public class ReportCellMenuTests
         Assert.Equal(new[] { "Печать документа", "Открыть в общем просмотре", "Связи документов", "Выгрузка структуры документа", "Открыть документ" },
             items.Skip(1).Select(i => i.Name));
         Assert.Equal(Enum.GetValues<PrintDocMenuEnum>(), items.Skip(1).Select(i => i.PrintDocMenuItem));
-        // A repeated add_values code ends parsing: what was read before is kept.
-        Assert.Single(ReportXHelper.GetSystemFieldElements(Detail.Replace("</detail><detail>", "<add_values code='k' value='y'/></detail><detail name='n'>").Replace("<details>", "<details><detail name='first'/>")));
+        // A repeated add_values code keeps its last value, and the details after it are read too.
+        var repeated = ReportXHelper.GetSystemFieldElements(Detail.Replace("</detail><detail>", "<add_values code='k' value='y'/></detail><detail name='n'>").Replace("<details>", "<details><detail name='first'/>"));
+        Assert.Equal((7, "y"), (repeated.Count, repeated[1].AddValueDict["k"]));
     }
 
     [Theory]

@@ -52,6 +52,19 @@ public class ReportTreeModelTests
         Assert.Equal([1, -2, 1], tree.Select(n => n.INode.AccessBase));
     }
 
+    [Theory]
+    [InlineData(ReportTreeModel.ModeOperations.COPY_ITEM_AS_LEVEL, 1)]
+    [InlineData(ReportTreeModel.ModeOperations.MOVE_ITEM_AS_LEVEL, -2)]
+    public async Task Items_of_a_level_copied_keep_their_sign_and_moved_are_flagged_deleted(ReportTreeModel.ModeOperations mode, int accessBase)
+    {
+        var tree = new List<WebAccessNode> { Item("1", "Доходы"), Item("3", "Расходы") };
+        tree[0].children = [Item("2", "Касса", "1")];
+
+        await ReportTreeModel.MoveAsLevel(new ReportTreeNodesRequestDto { node = tree[0], nodes = [new Node { INode = new Node.NodeRow { link = "3" } }] }, tree, mode);
+
+        Assert.Equal((1, accessBase), (tree[1].children.Count, tree[0].children[0].INode.AccessBase));
+    }
+
     [Fact]
     public async Task Unknown_item_is_not_moved()
     {

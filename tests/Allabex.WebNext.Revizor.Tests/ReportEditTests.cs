@@ -79,6 +79,35 @@ public sealed partial class ProgramTests
     });
 
     /// <summary>
+    /// 051's template manager on 084: a book with the marks of a group and its data, saved from the editor to
+    /// the user's folder, passes the template check.
+    /// </summary>
+    [Fact]
+    public Task TemplateSavedFromTheEditorPassesTheCheck() => WithAppDatabase("", async (client, name) =>
+    {
+        await client.PostAsJsonAsync("AuthorizationManager/Authorize", new { login = name, password = "secret", profile = "main" });
+        var dir = JsonNode.Parse(await client.GetStringAsync("ReportEdit/GetMultiEditModeProperties?docCode=DOC_ACT"))!["inputFileDir"]!.GetValue<string>();
+        var path = Path.Combine(m_dataPath, "t.xlsx");
+        using (var book = new MKS.Spreadsheet.Workbook())
+        {
+            book.Worksheets.ActiveWorksheet.Range["A2"].Value = "^ Шапка группы №1:";
+            book.Worksheets.ActiveWorksheet.Range["A3"].Value = "^ Данные";
+            book.Worksheets.ActiveWorksheet.Range["A4"].Value = "^ Концовка группы №1:";
+            book.SaveDocument(path);
+        }
+        await client.PostAsync($"ReportEdit/UploadFile?qqfilename=t.xlsx&qqpartindex=0&qqtotalparts=1&inputFileDir={dir}",
+            new MultipartFormDataContent { { new ByteArrayContent(File.ReadAllBytes(path)), "qqfile", "t.xlsx" } });
+        var view = await (await client.PostAsJsonAsync("MKS/OpenExcelView", new { name = "t.xlsx", taskId = dir })).Content.ReadAsStringAsync();
+        var session = System.Text.RegularExpressions.Regex.Match(view, "data-dxwsid=\"([^\"]+)\"").Groups[1].Value;
+        var saved = JsonNode.Parse(await (await client.PostAsync("MKS/SaveSpreadsheetCore",
+            new FormUrlEncodedContent(new Dictionary<string, string> { ["SpreadsheetWorkSessionId"] = session }))).Content.ReadAsStringAsync())!;
+        var check = await client.PostAsJsonAsync("TemplateManager/CheckTemplate", new { templateId = saved["fileName"]!.GetValue<string>() });
+
+        Assert.Equal(200, (int)check.StatusCode);
+        Assert.True(JsonNode.Parse(await check.Content.ReadAsStringAsync())!["success"]!.GetValue<bool>());
+    });
+
+    /// <summary>
     /// 051's MKS/ExportRichedit on 084: a rich text sent as base64 comes back as HTML with its text; one
     /// sent without its content gets the controller's own message.
     /// </summary>
