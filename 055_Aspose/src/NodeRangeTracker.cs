@@ -484,7 +484,7 @@ internal sealed class NodeRangeTracker
     /// </summary>
     private bool IsAtNoteStoryStart()
     {
-        if (this.cursor.method_11())
+        if (this.cursor.method_10())
         {
             return true;
         }
@@ -714,7 +714,7 @@ internal sealed class NodeRangeTracker
         }
         
         this.cursor.method_8(paragraph);
-        if (!this.cursor.method_5())
+        if (!this.cursor.method_4())
         {
             return;
         }
