@@ -858,13 +858,13 @@ internal sealed partial class OdtDocumentReader
 
             if (ratioWidth && aspectRatio < maxAspectRatio)
             {
-                width = (int)(width * maxAspectRatio);
+                width = (int)(height * maxAspectRatio);
                 SetZoomScale(maxAspectRatio);
                 m_widened = true;
             }
             if (ratioHeight && aspectRatio > maxAspectRatio)
             {
-                height = (int)(height / maxAspectRatio);
+                height = (int)(width / maxAspectRatio);
                 SetZoomScale(maxAspectRatio);
                 m_narrowed = true;
             }
