@@ -17,7 +17,7 @@ internal sealed partial class ChainedProvider
 
         if (!(obj is DataSource))
         {
-            throw new ArgumentException("Unknown object in factory: " + obj.GetType().FullName, "obj");
+            throw new ArgumentException("Unknown object in factory: " + (obj == null ? "null" : obj.GetType().FullName), "obj");
         }
 
         return new ChainedProvider((DataSource)obj);

@@ -45,7 +45,7 @@ internal sealed partial class NamedValuePair : Stage
         }
         if (!(obj is DataSource))
         {
-            throw new ArgumentException("Invalid object: " + obj.GetType().Name, "obj");
+            throw new ArgumentException("Invalid object: " + (obj == null ? "null" : obj.GetType().Name), "obj");
         }
         return new NamedValuePair((DataSource) obj);
     }

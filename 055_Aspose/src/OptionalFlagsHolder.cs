@@ -75,7 +75,7 @@ internal sealed partial class OptionalFlagsHolder : Stage
         }
         if (!(obj is DataSource))
         {
-            throw new ArgumentException("Unknown object in factory: " + obj.GetType().FullName, "obj");
+            throw new ArgumentException("Unknown object in factory: " + (obj == null ? "null" : obj.GetType().FullName), "obj");
         }
         return new OptionalFlagsHolder((DataSource) obj);
     }
