@@ -43,11 +43,11 @@ internal sealed class PageLayout2 : ILayout
 	}
 
 	/// <summary>
-	/// This has an effect only after the layout is finished.
+	/// This has an effect only before the layout is finished.
 	/// </summary>
 	public void AdvanceStart(double distance)
 	{
-		if (this.finished)
+		if (!this.finished)
 		{
 			this.timeline.imethod_2(distance);
 		}
@@ -55,7 +55,7 @@ internal sealed class PageLayout2 : ILayout
 
 	public void AdvanceEnd(double distance)
 	{
-		if (this.finished)
+		if (!this.finished)
 		{
 			this.timeline.imethod_3(distance);
 		}
