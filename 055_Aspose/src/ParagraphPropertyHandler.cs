@@ -85,6 +85,11 @@ internal sealed class ParagraphPropertyHandler : BaseControlHandler
 
     byte[] bytes = new byte[length];
     this.styleNameBytes.method_12(2, bytes, 0, length);
+    if (this.styleInfo == null)
+    {
+      this.styleInfo = new StyleInfo();
+    }
+
     // The remaining bytes are decoded as UTF-16 little-endian, so an odd length drops its last
     // byte during decoding.
     this.styleInfo.method_14(System.Text.Encoding.Unicode.GetString(bytes));
