@@ -10,8 +10,14 @@ internal static class ParsingHelpers {
         // Int32.MaxValue bytes.
         Byte[] bytes = new Byte[stream.Length];
         stream.Position = 0L;
-        stream.Read(bytes, 0, (Int32)stream.Length);
-        return Encoding.UTF8.GetString(bytes);
+        Int32 total = 0;
+        while (total < bytes.Length) {
+            Int32 read = stream.Read(bytes, total, bytes.Length - total);
+            if (read <= 0)
+                break;
+            total += read;
+        }
+        return Encoding.UTF8.GetString(bytes, 0, total);
     }
 
     internal static Double ParseLength(String text, Double defaultValue) {
