@@ -104,11 +104,11 @@ internal class Perspective3DLayout : ChartAxisLayout
     }
     internal ClipRegion ComputeDepthOffset(int index, int gapDepth)
     {
-        // gapDepth / 100 is integer division, so the divisor steps only at whole hundreds:
-        // gapDepth 150 gives 1 + 1 = 2, not 2.5, while gapDepth / 200f stays fractional (0.75).
-        // With depthDeltaX 20, index 2: 20 / 2 * 0.75 + 40 = 47.5.
-        float offsetX = (depthDeltaX / (1 + gapDepth / 100) * (gapDepth / 200f)) + depthDeltaX * index;
-        float offsetY = (depthDeltaY / (1 + gapDepth / 100) * (gapDepth / 200f)) + depthDeltaY * index;
+        // gapDepth / 100f stays fractional, so gapDepth 150 gives a divisor of 1 + 1.5 = 2.5, and
+        // gapDepth / 200f gives 0.75.
+        // With depthDeltaX 20, index 2: 20 / 2.5 * 0.75 + 40 = 46.
+        float offsetX = (depthDeltaX / (1 + gapDepth / 100f) * (gapDepth / 200f)) + depthDeltaX * index;
+        float offsetY = (depthDeltaY / (1 + gapDepth / 100f) * (gapDepth / 200f)) + depthDeltaY * index;
         ClipRegion offset = new ClipRegion();
         // Y is negated because moving back in depth goes up the page, while device Y grows
         // downward.
@@ -117,10 +117,10 @@ internal class Perspective3DLayout : ChartAxisLayout
     }
     internal ClipRegion ComputeDepthStep(int gapDepth)
     {
-        // Same integer division as in ComputeDepthOffset: any gapDepth from 0 to 99 leaves the
-        // full delta as the step.
-        float stepX = depthDeltaX / (1 + gapDepth / 100);
-        float stepY = depthDeltaY / (1 + gapDepth / 100);
+        // Same divisor as in ComputeDepthOffset: a gapDepth of 0 leaves the full delta as the
+        // step.
+        float stepX = depthDeltaX / (1 + gapDepth / 100f);
+        float stepY = depthDeltaY / (1 + gapDepth / 100f);
         ClipRegion step = new ClipRegion();
         step.method_13(stepX, -stepY);
         return step;
@@ -419,7 +419,7 @@ internal class Perspective3DLayout : ChartAxisLayout
         {
             return;
         }
-        if (seriesIndex >= chartGroup.method_13().Count)
+        if (seriesIndex < 0 || seriesIndex >= chartGroup.method_13().Count)
         {
             return;
         }
