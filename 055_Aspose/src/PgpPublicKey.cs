@@ -546,6 +546,7 @@ internal sealed class PgpPublicKey
                 returnKey.userIds.RemoveAt(i);
                 returnKey.idTrusts.RemoveAt(i);
                 returnKey.idSignatures.RemoveAt(i);
+                i--;
             }
         }
 
