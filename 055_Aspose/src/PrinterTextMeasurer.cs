@@ -14,6 +14,7 @@ internal sealed partial class PrinterTextMeasurer {
     private readonly Hashtable fontTable;
     private readonly Graphics measurementGraphics;			// Used for measurement.
     private readonly float dpiY;				// Resolution in the y direction.
+    private readonly float dpiX;				// Resolution in the x direction.
 
 	// For memoization
 	private PrinterTextMeasurer.NativeGdi.LogFont cachedLogFont;
@@ -32,9 +33,10 @@ internal sealed partial class PrinterTextMeasurer {
 
         if ( IsPrinterAvailable() ) {
 
-            // The vertical resolution is read once and used for every conversion from device units
-            // to points.
+            // The resolutions are read once; the vertical one converts font metrics and the
+            // horizontal one converts widths from device units to points.
             dpiY = GetGraphics().DpiY;
+            dpiX = GetGraphics().DpiX;
             fontTable = EnumerateFonts( GetGraphics() );
         }
     }
@@ -238,16 +240,15 @@ internal sealed partial class PrinterTextMeasurer {
         IntPtr deviceContext = hdc;
         int width;
 
-        // The code point is cast to a single UTF-16 char, so values above 0xFFFF lose their upper
-        // bits before measuring.
+        // Code points above 0xFFFF become a surrogate pair; others are a single UTF-16 char.
         char c = (char)codePoint;
-        string character = c.ToString();
+        string character = codePoint > 0xFFFF ? Char.ConvertFromUtf32( codePoint ) : c.ToString();
 
         PrinterTextMeasurer.NativeGdi.TextSize size;
 
         // Tries the text extent first, then ABC widths, then plain advance widths; a character all
         // three calls fail on counts as zero width.
-        if ( PrinterTextMeasurer.NativeGdi.GetTextExtentPoint32( deviceContext, character, 1, out size ) ) {
+        if ( PrinterTextMeasurer.NativeGdi.GetTextExtentPoint32( deviceContext, character, character.Length, out size ) ) {
             width = (int)size.Width;
         }
         else {
@@ -258,8 +259,8 @@ internal sealed partial class PrinterTextMeasurer {
                 width = abc.LeftSideBearing + (int)abc.GlyphWidth + abc.RightSideBearing;
             }
             else {
-                int[] widths;
-                if ( PrinterTextMeasurer.NativeGdi.GetCharWidth32( hdc, (uint)codePoint, (uint)codePoint, out widths ) ) {
+                int[] widths = new int[1];
+                if ( PrinterTextMeasurer.NativeGdi.GetCharWidth32( hdc, (uint)codePoint, (uint)codePoint, widths ) ) {
                     width = widths[0];
                 }
                 else {
@@ -316,8 +317,8 @@ internal sealed partial class PrinterTextMeasurer {
 		}
 
 		// Widths are measured in printer device units and turned into points with the printer's
-		// vertical resolution.
-		return ToPoints( width );
+		// horizontal resolution.
+		return ToHorizontalPoints( width );
 
 	}
 
@@ -379,7 +380,7 @@ internal sealed partial class PrinterTextMeasurer {
 			}
 		}
 
-		return ToPoints( deviceUnits );
+		return ToHorizontalPoints( deviceUnits );
     }
 
     /// <summary>
@@ -405,6 +406,11 @@ internal sealed partial class PrinterTextMeasurer {
     private float ToPoints( double pixels ) {
 
         return (Single)UnitConverter.smethod_15( pixels, GetDpiY() );
+    }
+
+    private float ToHorizontalPoints( double pixels ) {
+
+        return (Single)UnitConverter.smethod_15( pixels, dpiX );
     }
 
     /// <summary>
@@ -558,7 +564,7 @@ internal sealed partial class PrinterTextMeasurer {
         public static extern bool GetCharABCWidths( IntPtr hdc, uint firstChar, uint lastChar, out PrinterTextMeasurer.NativeGdi.CharAbcWidths widths );
 
         [DllImport( "Gdi32.dll", CharSet = CharSet.Auto )]
-        public static extern bool GetCharWidth32( IntPtr hdc, uint firstChar, uint lastChar, out int[] widths );
+        public static extern bool GetCharWidth32( IntPtr hdc, uint firstChar, uint lastChar, [Out] int[] widths );
 
 
         // Structures
@@ -798,7 +804,7 @@ internal sealed partial class PrinterTextMeasurer {
 
             [MarshalAs( UnmanagedType.ByValArray, SizeConst = 4 )]
             public int[] UnicodeRanges;
-            [MarshalAs( UnmanagedType.ByValArray, SizeConst = 4 )]
+            [MarshalAs( UnmanagedType.ByValArray, SizeConst = 2 )]
             public int[] CodePageRanges;
         }
 
