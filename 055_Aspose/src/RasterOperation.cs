@@ -19,6 +19,6 @@ internal enum RasterOperation {
 	Whiteness = 16711778,
 	NoMirrorBitmap = -2147483648,
 	CaptureBlt = 1073741824,
-	Dpna = 11141161,
+	Dpna = 656169,
 	DPa = 10485961
 }
