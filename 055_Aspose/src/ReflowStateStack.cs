@@ -44,7 +44,7 @@ internal sealed class ReflowStateStack
         
         // Reads the low slot before shifting, then drops it.
         int state = this.GetState(0);
-        this.packedStates >>= 2;
+        this.packedStates = (int)((uint)this.packedStates >> 2);
         return state;
     }
 
@@ -67,7 +67,7 @@ internal sealed class ReflowStateStack
     /// </summary>
     internal bool AllTwo()
     {
-        for (int remaining = this.packedStates; remaining != 0; remaining >>= 2)
+        for (int remaining = this.packedStates; remaining != 0; remaining = (int)((uint)remaining >> 2))
         {
             if (2 != (remaining & 3))
             {
