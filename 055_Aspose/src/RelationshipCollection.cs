@@ -61,8 +61,12 @@ internal sealed class RelationshipCollection : IEnumerable
         if (existingRelationship != null)
             return existingRelationship.method_0();
 
-        // Ids follow the size of the target-and-type table: with two entries the new Id is "rId3".
-        string id = "rId" + (m_bySourceAndTypeRelationships.Count + 1);
+        // Ids start from the size of the target-and-type table: with two entries the new Id is "rId3",
+        // or the next free number if that Id is already taken.
+        int next = m_bySourceAndTypeRelationships.Count + 1;
+        string id = "rId" + next;
+        while (m_byIdRelationships[id] != null)
+            id = "rId" + (++next);
         AddRelationship(id, relationshipType, targetUri, isInternalTarget);
         return id;
     }
