@@ -105,8 +105,7 @@ using System.Text;
     internal override void DrawDot(PointF point, ColorValue color)
     {
       ChartPathShape shape = ChartPathShape.smethod_4(point, point);
-      shape.method_14(new StrokeStyle(color));
-      this.AddShape(shape, false, false);
+      this.ApplyPaint(shape, new StrokeStyle(color), null);
     }
 
     internal override void DrawLineTo(PointF point)
