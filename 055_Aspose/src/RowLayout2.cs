@@ -213,7 +213,7 @@ internal sealed class RowLayout2 : RenderItem
         // content left.
         if (!GetRowNode().HasOwnPosition())
             originalX = GetRowNode().GetSection().GetLeftIndent() + GetRowNode().GetParentNode().GetContentLeft();
-        return UnitConverter.ToPoints(originalX) - GetTopBorder().GetEffectiveWidth();
+        return UnitConverter.ToPoints(originalX) - GetLeftBorder().GetEffectiveWidth();
     }
 
     internal float GetTop()
@@ -226,7 +226,7 @@ internal sealed class RowLayout2 : RenderItem
     {
         // Reaches to whichever right edge is farther, the row node's or the section's last node's.
         int originalWidth = Math.Max(GetRowNode().GetRightEdge(), GetSection().GetLastNode().GetRightEdge());
-        return (UnitConverter.ToPoints(originalWidth) - GetLeft()) + GetBottomBorder().GetEffectiveWidth();
+        return (UnitConverter.ToPoints(originalWidth) - GetLeft()) + GetRightBorder().GetEffectiveWidth();
     }
 
     /// <summary>
