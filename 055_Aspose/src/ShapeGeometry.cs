@@ -142,7 +142,7 @@ internal sealed class ShapeGeometry
                 rectangle2 = ToRectangle(rectangles[index + 1], values);
                 // For example, with range 0 to 100 and adjust value 25, the middle is 50 and
                 // progress is 25 / 50 = 0.5.
-                progress = GetProgress(top, middle, shapeHeight);
+                progress = GetProgress(top, middle, shapeHeight - top);
             }
             else
             {
