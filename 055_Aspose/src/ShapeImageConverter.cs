@@ -105,11 +105,12 @@ internal sealed class ShapeImageConverter
 
     private static double ComputeScale(double size, double imageSize, int cropStart, int cropEnd)
     {
-        // Both crops are added, and when the sum is positive the size is multiplied by it.
+        // Both crops are added, and when the sum is positive the size is divided by the visible
+        // fraction, so the scale compares the visible part of the image with the size.
         double num = UnitConverter2.FixedToDouble(cropStart) + UnitConverter2.FixedToDouble(cropEnd);
         if (num > 0.0)
         {
-            size *= num;
+            size /= 1.0 - num;
         }
         double num2 = 0.0;
         // A zero or negative size gives a scale of 0.
