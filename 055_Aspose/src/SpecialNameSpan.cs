@@ -12,6 +12,6 @@ internal sealed class SpecialNameSpan : LayoutItemBase2 {
 	}
 	internal override bool IsPlainWord() {
 		// The length check comes first, so string_0[0] is never read on empty text.
-		return method_25().method_32() == 1 && string_0.Length > 1 && !CharacterClassifierBase.smethod_5(string_0[0]);
+		return method_25().method_32() == 1 && string_0.Length > 0 && !CharacterClassifierBase.smethod_5(string_0[0]);
 	}
 }
