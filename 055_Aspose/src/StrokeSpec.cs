@@ -48,6 +48,6 @@ internal sealed class StrokeSpec
 
 	internal bool HasDashes()
 	{
-		return GetDashes() == null || GetDashes().Length == 0;
+		return GetDashes() != null && GetDashes().Length != 0;
 	}
 }
