@@ -32,8 +32,8 @@ internal sealed class TransformState : TransformBase
 
 	public void Restore(TransformSnapshot snapshot)
 	{
-		this.baseMatrix = snapshot.GetBaseMatrix();
-		this.userMatrix = snapshot.GetUserMatrix();
+		this.baseMatrix = snapshot.GetBaseMatrix().method_27();
+		this.userMatrix = snapshot.GetUserMatrix().method_27();
 		this.combinedMatrix = null;
 		// The cache is cleared before method_0 runs, so a CombinedMatrix read from there is
 		// rebuilt.
