@@ -11,9 +11,9 @@ internal sealed class WidowsHandler : StrokeStyleBase
         // Any non-numeric value leaves widow control as it was.
         if (node.method_3() == NodeType2.Number)
         {
-            // Any positive count, such as the default of 2, turns widow control on; zero or less
+            // Any count above one, such as the default of 2, turns widow control on; one or less
             // turns it off.
-            paragraphFormat.WidowControl = ((NumericValue)node).vmethod_2() > 0.0;
+            paragraphFormat.WidowControl = ((NumericValue)node).vmethod_2() > 1.0;
         }
     }
 
