@@ -57,7 +57,7 @@ namespace Allabex.Core.Scheduling
                 DateTime startMonday = GetMonday(this.StartDate);
                 // Number of whole weeks since the Monday of the start week, modulo Period. Before
                 // that Monday the int.MaxValue divisor keeps the value non-zero.
-                int modulo = ((now.Date - startMonday.Date).Days / 7) % (now < startMonday ? int.MaxValue : this.Period);
+                int modulo = (int)Math.Floor((now.Date - startMonday.Date).Days / 7.0) % (now < startMonday ? int.MaxValue : this.Period);
                 TimeSpan appTod;
 
                 if (modulo == 0)    // проверяем текущую неделю
@@ -97,7 +97,7 @@ namespace Allabex.Core.Scheduling
                 {
                     // Jump to the Monday of the next active week, then on to its first marked day
                     // at the start time.
-                    appTod = TimeSpan.FromDays((GetMonday(now.AddDays((this.Period - modulo) * 7)) - now).Days
+                    appTod = TimeSpan.FromDays((GetMonday(now.AddDays((modulo < 0 ? -modulo : this.Period - modulo) * 7)) - now).Days
                         + GetFirstMarkedDay()) + startTimeOfDay;
                 }
                 nat = now.Date.Add(appTod);
