@@ -163,6 +163,7 @@ namespace Allabex.WorkScheduler
             m_unit = unit;
             m_startTime = startTime;
             m_endTime = endTime;
+            m_lastTime = startTime;
         }
 
         /// <summary>
@@ -184,6 +185,8 @@ namespace Allabex.WorkScheduler
                 // grid, the result is a full period later. A Quantity of zero throws
                 // DivideByZeroException.
                 result = nowTime + period - TimeSpan.FromTicks(((nowTime - LastTime).Ticks % period.Ticks));                
+                if (result > EndTime)
+                    result = TimeSpan.MaxValue;
             }
             else
             {

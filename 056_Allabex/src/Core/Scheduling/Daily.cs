@@ -40,12 +40,14 @@ namespace Allabex.Core.Scheduling
 		/// <param name="endTime">End time within the day.</param>
 		public DailyFrequency(int quantity, TimeUnit unit, TimeSpan startTime, TimeSpan endTime)
 		{
-			// Repeats every quantity units between startTime and endTime; LastTime starts at zero.
+			// Repeats every quantity units between startTime and endTime; LastTime starts at
+			// startTime, so the grid is aligned to the start.
 			m_occursType = Occurs.Every;
 			m_quantity = quantity;
 			m_unit = unit;
 			m_startTime = startTime;
 			m_endTime = endTime;
+			m_lastTime = startTime;
 		}
 
 		#endregion
@@ -69,6 +71,8 @@ namespace Allabex.Core.Scheduling
 				// Aligns to the grid from LastTime. Example: interval 15 min, LastTime 10:00, now
 				// 10:07 gives 10:07 + 15 - 7 = 10:15.
 				result = nowTime + interval - TimeSpan.FromTicks((nowTime - LastTime).Ticks % interval.Ticks); ;
+				if (result > EndTime)
+					result = TimeSpan.MaxValue;
 			}
 			else
 			{
