@@ -455,12 +455,19 @@ namespace Allabex.WorkScheduler
 
 						dayNumber++;
 
-						if ((Recurrence.PatternDaysOfWeek & patternDay) == patternDay)
+						// Days of the first week before the recurrence start are no occurrences.
+						if (((Recurrence.PatternDaysOfWeek & patternDay) == patternDay) && (currentLoopDate.Date >= Recurrence.RangeStartDate.Date))
 						{
 							numberOfOccurrences++;
 							result = GetOccurrence(variances, currentLoopDate, relDate);
 
 							if (result != null)
+							{
+								stopCycle = true;
+								break;
+							}
+
+							if ((Recurrence.RangeLimit == RecurrenceRangeLimit.LimitByNumberOfOccurrences) && (numberOfOccurrences >= Recurrence.RangeMaxOccurrences))
 							{
 								stopCycle = true;
 								break;
@@ -529,6 +536,13 @@ namespace Allabex.WorkScheduler
 					(isYearLoop ? new DateTime(i.Year, patternMonthOfYear, patternDayOfMonth, i.Hour, i.Minute, 0) :
 						new DateTime(i.Year, i.Month, patternDayOfMonth, i.Hour, i.Minute, 0));
 
+				// The day in the month can lie past the range end or before the recurrence start.
+				if (date.Date > finalDate.Date)
+					break;
+
+				if (date.Date < Recurrence.RangeStartDate.Date)
+					continue;
+
 				numberOfOccurrences++;
 				result = GetOccurrence(variances, date, relDate);
 
@@ -566,9 +580,8 @@ namespace Allabex.WorkScheduler
 				{
 					DayOfWeek dayOfWeek = GetDayOfWeekFromRecurrencePatternDaysOfWeek(daysOfWeek);
 
-					// The last day of the month is not checked here, so a match on it is not
-					// found.
-					for (int i = 1; i < days; i++)
+					// Every day of the month, the last included, is checked here.
+					for (int i = 1; i <= days; i++)
 					{
 						if ((dayOfWeek == date.DayOfWeek) && (GetOccurrenceOfDayInMonth(date) == occurrence))
 							return date;
