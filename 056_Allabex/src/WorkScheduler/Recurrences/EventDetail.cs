@@ -426,9 +426,16 @@ namespace Allabex.WorkScheduler.Recurrences
 					i++;
 					bool masked =
 						(this.Recurrence.PatternDaysOfWeek & item) == item; // Corresponding day of week is correct.
-					if (!masked)
+					if (!masked || current.Date < this.Recurrence.RangeStartDate.Date)
 					{
 						continue;
+					}
+
+					if (this.Recurrence.RangeLimit == RecurrenceRangeLimit.LimitByNumberOfOccurrences
+					    && countOccurrences >= this.Recurrence.RangeMaxOccurrences)
+					{
+						uBreak = true;
+						break;
 					}
 
 					countOccurrences++;
@@ -440,8 +447,7 @@ namespace Allabex.WorkScheduler.Recurrences
 					}
 				}
 
-				// The count is checked only after a whole week, so the last week may count past
-				// RangeMaxOccurrences.
+				// The count is checked before each counted day and again after the whole week.
 				if (uBreak
 				    || (this.Recurrence.RangeLimit == RecurrenceRangeLimit.LimitByNumberOfOccurrences
 				        && countOccurrences >= this.Recurrence.RangeMaxOccurrences))
@@ -521,6 +527,16 @@ namespace Allabex.WorkScheduler.Recurrences
 						  month.Minute,
 						  0);
 
+				if (date.Date > ultimateDate.Date)
+				{
+					break;
+				}
+
+				if (date.Date < this.Recurrence.RangeStartDate.Date)
+				{
+					continue;
+				}
+
 				countOccurrences++;
 				result = this.GetOccurrence(variances, date, relDate);
 				if (result != null
@@ -558,7 +574,7 @@ namespace Allabex.WorkScheduler.Recurrences
 				    && daysOfWeek != RecurrencePatternDaysOfWeek.AllWeekendDays)
 				{
 					var dayOfWeek = GetDayOfWeekFromRecurrencePatternDaysOfWeek(daysOfWeek);
-					for (int iDay = 1; iDay < countDaysInCurrentMonth; iDay++)
+					for (int iDay = 1; iDay <= countDaysInCurrentMonth; iDay++)
 					{
 						// (0, System.DayOfWeek.Sunday), (1, System.DayOfWeek.Monday), ... (6, System.DayOfWeek.Saturday)
 						if (result.DayOfWeek == dayOfWeek && GetOccurrenceOfDayInMonth(result) == occurrence)
