@@ -75,10 +75,10 @@ namespace Allabex.WorkScheduler
                 // Week periods are counted from the Monday of the start week, so a start in
                 // midweek still aligns runs to whole weeks.
                 DateTime firstDayOfStartWeek = GetMonday(StartDate);
-                // Whole weeks since that Monday, modulo Period. Before it the divisor is
-                // int.MaxValue and the negative quotient is kept as it is. Example: Period 2, now
-                // 10 days after the Monday gives 1 % 2 = 1, so this is not a run week.
-                int periodModulo = (now.Date - firstDayOfStartWeek.Date).Days / 7 % (now >= firstDayOfStartWeek ? Period : int.MaxValue);
+                // Whole weeks since that Monday, modulo Period. Before it the weeks round down and
+                // the divisor is int.MaxValue, so the negative quotient is kept as it is. Example:
+                // Period 2, now 10 days after the Monday gives 1 % 2 = 1, so this is not a run week.
+                int periodModulo = (int)Math.Floor((now.Date - firstDayOfStartWeek.Date).Days / 7.0) % (now >= firstDayOfStartWeek ? Period : int.MaxValue);
 
                 TimeSpan intervalToFirstDay;
 
@@ -119,7 +119,7 @@ namespace Allabex.WorkScheduler
                 {
                     // Jumps to the Monday of the next run week and adds the offset of the first
                     // marked day.
-                    intervalToFirstDay = TimeSpan.FromDays((GetMonday(now.AddDays((Period - periodModulo) * 7)) - now).Days + GetFirstMarkedDay()) + dailyTime;
+                    intervalToFirstDay = TimeSpan.FromDays((periodModulo < 0 ? (firstDayOfStartWeek.Date - now.Date).Days : (GetMonday(now.AddDays((Period - periodModulo) * 7)) - now).Days) + GetFirstMarkedDay()) + dailyTime;
                 } 
                 #endregion
 
