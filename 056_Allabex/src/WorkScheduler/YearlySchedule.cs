@@ -195,6 +195,7 @@ namespace Allabex.WorkScheduler
                     }
                     else
                     {
+                        requiredDayNumer = DaysOfMonth[0].NumberOfDay;
                         if (numberIndex + 1 == Months.Count)
                         {
                             year++;
