@@ -30,6 +30,10 @@ internal static class Program
         }
         finally
         {
+            // "End." is logged here, while the logger is open; after CloseAndFlush the exit handler
+            // would write to the silent logger.
+            AppDomain.CurrentDomain.ProcessExit -= OnProcessExit;
+            OnProcessExit(AppDomain.CurrentDomain, EventArgs.Empty);
             // Flushes the file sink; without it buffered lines can be lost on exit.
             Log.CloseAndFlush();
         }
@@ -37,7 +41,8 @@ internal static class Program
 
     private static void Run(string[] args)
     {
-        // Logs "End." when the process exits, also after a fatal error.
+        // Logs "End." if the process exits during the run; otherwise Main's finally logs it, also
+        // after a fatal error.
         AppDomain.CurrentDomain.ProcessExit += OnProcessExit;
 
         var actionDict = new OptionsActionDict();
@@ -76,6 +81,7 @@ internal static class Program
         return loggerConfiguration.File(
             path: Path.Combine(logPath, "AllabexWSC.log"),
             outputTemplate: "{Timestamp:yyyy-MM-dd HH:mm:ss.fff} [{Level:u3}] {Scope} {Message:lj}{NewLine}{Exception}",
+            rollOnFileSizeLimit: true,
             retainedFileCountLimit: 31);
     }
 
