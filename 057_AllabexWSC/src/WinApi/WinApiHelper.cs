@@ -45,6 +45,8 @@ public static partial class WinApiHelper
             lpBuffer = Marshal.AllocHGlobal((int) cbBufSize);
             var success = Advapi32.QueryServiceStatusEx(hService, SC_STATUS_PROCESS_INFO, lpBuffer, cbBufSize,
                 out cbBufSize);
+            if (!success)
+                errorCode = Marshal.GetLastWin32Error();
 
             if (success)
             {
@@ -53,7 +55,7 @@ public static partial class WinApiHelper
             }
         }
 
-        // Any other error, or a failed second call, throws with the first error code.
+        // Any other error, or a failed second call, throws with the error code of the failing call.
         throw new Win32Exception(errorCode);
     }
 
