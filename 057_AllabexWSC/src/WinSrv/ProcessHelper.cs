@@ -8,9 +8,11 @@ public static class ProcessHelper
 {
     public static void WaitForExit(int processId, int processExitTimeoutMilliseconds)
     {
-        // The returned process can be null when no process has this id, and the log line below
-        // then throws.
+        // The returned process can be null when no process has this id, and there is
+        // then nothing to wait for.
         using var process = GetProcessById(processId);
+        if (process == null)
+            return;
 
         Log.Information($"Wait for exit process \"{process.ProcessName}\" (PID: {processId})");
         // The result of the wait is ignored, so a timeout is not reported.
