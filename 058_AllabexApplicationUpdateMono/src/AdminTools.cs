@@ -112,9 +112,9 @@ namespace Allabex.ApplicationUpdate.Mono
                 string file = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), AppUpdateConstants.OperationsFileName);
                 return DeserializeOperations(file);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return new List<Operations>();
+                throw new Exception("Ошибка при десериализации", ex);
             }
         }
         /// <summary>
@@ -141,9 +141,9 @@ namespace Allabex.ApplicationUpdate.Mono
                 }
                 return list;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return list;
+                throw new Exception("Ошибка при десериализации", ex);
             }
         }
         /// <summary>
@@ -157,9 +157,9 @@ namespace Allabex.ApplicationUpdate.Mono
                 string file = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), AppUpdateConstants.UserAccountFileName);
                 return DeserializeUserProfile(file, true);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return new List<UserAccount>();
+                throw new Exception("Ошибка при десериализации", ex);
             }
         }
         /// <summary>
@@ -191,9 +191,9 @@ namespace Allabex.ApplicationUpdate.Mono
                 }
                 return list;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return list;
+                throw new Exception("Ошибка при десериализации", ex);
             }
         }
         /// <summary>
