@@ -318,8 +318,10 @@ namespace Allabex.ApplicationUpdate.Mono
 
         private static string GetCommandLineArgs()
         {
-            int num = Environment.CommandLine.IndexOf(@"""", 1);
-            return Environment.CommandLine.Substring(num + 1).Trim();
+            string cmd = Environment.CommandLine;
+            int num = cmd.StartsWith(@"""") ? cmd.IndexOf(@"""", 1) : cmd.IndexOf(' ');
+            if (num < 0) return string.Empty;
+            return cmd.Substring(num + 1).Trim();
         }
     }
 }
