@@ -1268,9 +1268,11 @@ namespace Allabex.ApplicationUpdate.Mono.Components.AppUpdate
 
 				// Killing and then waiting ensures the reloader process has exited before this
 				// update run continues, so the two never work at the same time.
-				Process process = Process.GetProcessById(processId);
-				process.Kill();
-				process.WaitForExit();
+				using (Process process = Process.GetProcessById(processId))
+				{
+					process.Kill();
+					process.WaitForExit();
+				}
 			}
 			catch (Exception err)
 			{
