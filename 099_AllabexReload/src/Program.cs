@@ -55,7 +55,7 @@ namespace Allabex.Reload
                 Copy(parameters.AppInfo.AppPath, backup, file.Substring(parameters.UpdateFilesDir.TrimEnd(Path.DirectorySeparatorChar).Length + 1));
 
             var copier = new FilesCopier(parameters.UpdateFilesDir, parameters.AppInfo.AppPath);
-            // The copier raises its events unchecked, so every one of them has a listener.
+            // Empty listeners; the copier raises only the events that have one.
             copier.BeforeStarted += (sender, e) => { };
             copier.Started += (sender, e) => { };
             copier.BeforeFileStarted += (sender, e) => { };

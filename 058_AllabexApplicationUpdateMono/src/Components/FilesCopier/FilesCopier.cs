@@ -53,6 +53,11 @@ namespace Allabex.ApplicationUpdate.Mono.Components.FilesCopier
         private Boolean pause;
 
         /// <summary>
+        /// Признак отмены выполнения операции копирования.
+        /// </summary>
+        private Boolean cancel;
+
+        /// <summary>
         /// Признак ошибки выполнения операции.
         /// </summary>
         private Boolean error;
@@ -213,11 +218,13 @@ namespace Allabex.ApplicationUpdate.Mono.Components.FilesCopier
             get { return m_IsBusy || bgWorkerCopy.IsBusy || bgWorkerMove.IsBusy || bgWorkerRollback.IsBusy; }
             private set
             {
-                // Clearing the flag also requests cancellation of the copy and move workers. Break
-                // and Pause rely on this. The rollback worker is not cancelled.
+                // Clearing the flag also requests cancellation of the copy (the cancel flag, which
+                // the next run clears) and of the copy and move workers. Break and Pause rely on
+                // this. The rollback worker is not cancelled.
                 m_IsBusy = value;
                 if (!m_IsBusy)
                 {
+                    cancel = true;
                     bgWorkerCopy.CancelAsync();
                     bgWorkerMove.CancelAsync();
                 }
@@ -389,9 +396,9 @@ namespace Allabex.ApplicationUpdate.Mono.Components.FilesCopier
             try
             {
                 // Send runs the handler synchronously on the GTK main thread, so a background
-                // worker blocks until the UI has handled the event. With no subscriber, the
-                // handler delegate is null and the call throws, which is then logged or rethrown.
-                GtkSynchronizationContext.MainThreadSynchronizationContext.Send(c => { BeforeStarted(ControlOwner, EventArgs.Empty); }, null);
+                // worker blocks until the UI has handled the event. With no subscriber, nothing
+                // is called. A handler exception is logged or rethrown.
+                GtkSynchronizationContext.MainThreadSynchronizationContext.Send(c => { if (BeforeStarted != null) BeforeStarted(ControlOwner, EventArgs.Empty); }, null);
             }
             catch (Exception ex)
             {
@@ -412,7 +419,7 @@ namespace Allabex.ApplicationUpdate.Mono.Components.FilesCopier
         {
             try
             {
-                GtkSynchronizationContext.MainThreadSynchronizationContext.Send(c => { Started(ControlOwner, args); }, null);
+                GtkSynchronizationContext.MainThreadSynchronizationContext.Send(c => { if (Started != null) Started(ControlOwner, args); }, null);
             }
             catch (Exception ex)
             {
@@ -432,7 +439,7 @@ namespace Allabex.ApplicationUpdate.Mono.Components.FilesCopier
         {
             try
             {
-                GtkSynchronizationContext.MainThreadSynchronizationContext.Send(c => { Finished(ControlOwner, args); }, null);
+                GtkSynchronizationContext.MainThreadSynchronizationContext.Send(c => { if (Finished != null) Finished(ControlOwner, args); }, null);
             }
             catch (Exception ex)
             {
@@ -452,7 +459,7 @@ namespace Allabex.ApplicationUpdate.Mono.Components.FilesCopier
         {
             try
             {
-                GtkSynchronizationContext.MainThreadSynchronizationContext.Send(c => { BeforeFileStarted(ControlOwner, args); }, null);
+                GtkSynchronizationContext.MainThreadSynchronizationContext.Send(c => { if (BeforeFileStarted != null) BeforeFileStarted(ControlOwner, args); }, null);
             }
             catch (Exception ex)
             {
@@ -472,7 +479,7 @@ namespace Allabex.ApplicationUpdate.Mono.Components.FilesCopier
         {
             try
             {
-                GtkSynchronizationContext.MainThreadSynchronizationContext.Send(c => { Progress(ControlOwner, args); }, null);
+                GtkSynchronizationContext.MainThreadSynchronizationContext.Send(c => { if (Progress != null) Progress(ControlOwner, args); }, null);
             }
             catch (Exception ex)
             {
@@ -568,6 +575,7 @@ namespace Allabex.ApplicationUpdate.Mono.Components.FilesCopier
         private void CopyAsyncInternal()
         {
             isAsync = true;
+            cancel = false;
             bgWorkerCopy.RunWorkerAsync();
         }
 
@@ -605,6 +613,10 @@ namespace Allabex.ApplicationUpdate.Mono.Components.FilesCopier
         private CopierResult CopyInternal()
         {
             CheckInternalBusy();
+            m_IsBusy = true;
+            // A cancellation left by an earlier run is cleared; an asynchronous run has it cleared
+            // before its worker starts, so a Break made in between still counts.
+            if (!isAsync) cancel = false;
             operation = CopierOperation.Copy;
             CopierResult res = new CopierResult();
             try
@@ -627,7 +639,10 @@ namespace Allabex.ApplicationUpdate.Mono.Components.FilesCopier
                     // все файлы и пустые каталоги
                     //
 
-                    List<FileSystemPathInfo> files = srcSnapshot.ExistingPaths.Where(path => path.IsFile).ToList();
+                    HashSet<String> maskedFiles = (srcSnapshot.PathInfo.IsDirectory && !String.IsNullOrEmpty(fileMask) && fileMask != "*.*")
+                        ? new HashSet<String>(srcSnapshot.PathInfo.DirectoryInfo.GetFiles(fileMask, SearchOption.AllDirectories).Select(f => f.FullName))
+                        : null;
+                    List<FileSystemPathInfo> files = srcSnapshot.ExistingPaths.Where(path => path.IsFile && (maskedFiles == null || maskedFiles.Contains(path.FullPath))).ToList();
                     // A directory is copied on its own only if it is empty. Non-empty directories
                     // come into being when their files are copied, because CopyFile creates the
                     // missing parent directories.
@@ -699,11 +714,9 @@ namespace Allabex.ApplicationUpdate.Mono.Components.FilesCopier
                         }
                     }
 
-                    // The copy loops stop on CancellationPending, which is raised by IsBusy =
-                    // false from Break or Pause. The pause flag tells the two cases apart. In a
-                    // synchronous run CancellationPending stays false unless bgWorkerCopy was
-                    // started earlier.
-                    if (bgWorkerCopy.CancellationPending)
+                    // The copy loops stop on the cancel flag, which is raised by IsBusy = false
+                    // from Break or Pause. The pause flag tells the two cases apart.
+                    if (cancel)
                     {
                         if (pause) res.Code = CopierResultCode.Pause;
                         else res.Code = CopierResultCode.Cancelled;
@@ -798,7 +811,7 @@ namespace Allabex.ApplicationUpdate.Mono.Components.FilesCopier
                     {
                         CopyFile(srcPath.FileInfo, destPath.FileInfo, rewrite, allPathsCount, allFilesSize);
 
-                        if (bgWorkerCopy.CancellationPending)
+                        if (cancel)
                         {
                             break;
                         }
@@ -928,10 +941,13 @@ namespace Allabex.ApplicationUpdate.Mono.Components.FilesCopier
                     throw new Exception(String.Format("Файл уже существует: \"{0}\".", destFile.FullName));
 
                 // When source and destination are the same path, ignoring case, the copy goes to a
-                // file whose name is "Копия " placed before the full destination path, so the
-                // source is never opened for both reading and writing.
+                // file in the same directory whose name is "Копия " placed before the destination
+                // file name, so the source is never opened for both reading and writing.
                 if (sourceFile.FullName.Equals(destFile.FullName, StringComparison.CurrentCultureIgnoreCase))
-                    destFile = new FileInfo("Копия " + destFile.FullName);
+                {
+                    destFile = new FileInfo(Path.Combine(destFile.DirectoryName, "Копия " + destFile.Name));
+                    destPathInfo = new FileSystemPathInfo(destFile);
+                }
 
                 //
                 // создаем каталог назначения
@@ -1004,7 +1020,7 @@ namespace Allabex.ApplicationUpdate.Mono.Components.FilesCopier
                             progressEvArgs.FileIndex = sourceFileIndex;
 
                             OnProgress(progressEvArgs);
-                        } while (!bgWorkerCopy.CancellationPending);
+                        } while (!cancel);
                     }
                 }
 
@@ -1014,7 +1030,7 @@ namespace Allabex.ApplicationUpdate.Mono.Components.FilesCopier
                 if (!dstSnapshot.CreatedPaths.Contains(destPathInfo)) dstSnapshot.CreatedPaths.Add(destPathInfo);
                 if (!srcSnapshot.CreatedPaths.Contains(sourcePathInfo)) srcSnapshot.CreatedPaths.Add(sourcePathInfo);
 
-                if (bgWorkerCopy.CancellationPending)
+                if (cancel)
                 {
                     // A cancelled file's bytes are subtracted from the running total and the
                     // partial file is removed from disk and from both created lists. A resumed run
@@ -1369,7 +1385,7 @@ namespace Allabex.ApplicationUpdate.Mono.Components.FilesCopier
         /// </summary>
         public void Break()
         {
-            if (IsBusy)
+            if (IsBusy || pause)
             {
                 WriteToLog(String.Format("Отмена операции '{0}'.", operation));
                 // Only a paused operation gets a Finished event here, because no worker is running
@@ -1466,9 +1482,9 @@ namespace Allabex.ApplicationUpdate.Mono.Components.FilesCopier
             CheckBusy();
             if (error)
             {
-                // If Skip is called while ErrorPaths is empty, this indexing throws.
+                // If ErrorPaths is empty, no path is named.
                 WriteToLog(String.Format("Пропустить файл \"{0}\" и продолжить операцию '{1}'.", 
-                    srcSnapshot.ErrorPaths[srcSnapshot.ErrorPaths.Count - 1].FullPath, 
+                    srcSnapshot.ErrorPaths.Count > 0 ? srcSnapshot.ErrorPaths[srcSnapshot.ErrorPaths.Count - 1].FullPath : "", 
                     operation));
                 skip = true;
                 switch (operation)
