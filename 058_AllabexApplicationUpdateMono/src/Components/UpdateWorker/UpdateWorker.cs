@@ -2129,6 +2129,11 @@ namespace Allabex.ApplicationUpdate.Mono.Components.UpdateWorker
                     // never succeeded, reading Id throws, and KillReload logs that.
                     KillReload(reload);
                 }
+                finally
+                {
+                    if (reload != null)
+                        reload.Dispose();
+                }
             }
             else
             {
@@ -2153,9 +2158,11 @@ namespace Allabex.ApplicationUpdate.Mono.Components.UpdateWorker
                 {
                     // Looks the process up again by Id. A process that has already exited makes
                     // GetProcessById throw, which is logged.
-                    Process tempProceess = Process.GetProcessById(reloader.Id);
-                    tempProceess.Kill();
-                    tempProceess.WaitForExit();
+                    using (Process tempProceess = Process.GetProcessById(reloader.Id))
+                    {
+                        tempProceess.Kill();
+                        tempProceess.WaitForExit();
+                    }
                 }
                 catch (Exception err)
                 {
@@ -2508,8 +2515,16 @@ namespace Allabex.ApplicationUpdate.Mono.Components.UpdateWorker
                 var un = Credentials.UserName.Split(new string[3] {"@", "/", "\\"}, StringSplitOptions.RemoveEmptyEntries);
                 if (un.Length > 1)
                 {
-                    uc.Domain = un[0];
-                    uc.UserName = un[1];
+                    if (Credentials.UserName.Contains("@"))
+                    {
+                        uc.UserName = un[0];
+                        uc.Domain = un[1];
+                    }
+                    else
+                    {
+                        uc.Domain = un[0];
+                        uc.UserName = un[1];
+                    }
                 }
                 else
                 {
@@ -2579,13 +2594,22 @@ namespace Allabex.ApplicationUpdate.Mono.Components.UpdateWorker
             var errReload = new StringBuilder();
             try
             {
-                // One start per profile. The first failure ends the loop, and later profiles are
-                // not tried.
+                // Profiles are tried in turn until one start succeeds. The messages of failed
+                // attempts are reported only when every profile fails.
                 if (userProfiles.Count > 0)
                 {
                     foreach (UserAccount userProfile in userProfiles)
                     {
-                        RunReload(reloader, userProfile, userCredentials);
+                        try
+                        {
+                            RunReload(reloader, userProfile, userCredentials);
+                            errReload.Clear();
+                            break;
+                        }
+                        catch (Exception err)
+                        {
+                            errReload.AppendLine(err.Message);
+                        }
                     }
                 }
                 else
