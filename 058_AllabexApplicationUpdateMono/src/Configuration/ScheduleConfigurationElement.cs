@@ -184,15 +184,13 @@ namespace Allabex.ApplicationUpdate.Mono.Configuration
             }
             else
             {
-                foreach (var currentTask in this.Tasks)
+                tasksEquals = (this.Tasks.Count == config.Tasks.Count);
+                for (int i = 0; tasksEquals && i < this.Tasks.Count; i++)
                 {
-                    foreach (var task in config.Tasks)
+                    if (!this.Tasks[i].Equals(config.Tasks[i]))
                     {
-                        if (!currentTask.Equals(task))
-                        {
-                            tasksEquals = false;
-                            break;
-                        }
+                        tasksEquals = false;
+                        break;
                     }
                 }
             }
