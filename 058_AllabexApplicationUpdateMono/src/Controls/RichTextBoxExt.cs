@@ -213,9 +213,9 @@ namespace Allabex.ApplicationUpdate.Mono.Controls
           } else {
             // Много строк
             if (!string.IsNullOrEmpty(line)) {
-              // When the text ends in a break, a separate line-break item is added before every
-              // non-empty line after the first.
-              if ((lines.Count > 2) && (cnt > 0) && string.IsNullOrEmpty(lines.Last())) {
+              // A separate line-break item is added before every non-empty line that follows
+              // another non-empty line.
+              if (lines.Take(cnt).Any(l => !string.IsNullOrEmpty(l))) {
                 var cRtbext = new RichTextBoxItem();
 
                 cRtbext.Color = color;
@@ -237,8 +237,8 @@ namespace Allabex.ApplicationUpdate.Mono.Controls
               }
               item.Text = line;
             } else {
-              // Empty entries between breaks become line-break items, so "a\n\nb" yields "a", a
-              // break and "b".
+              // Empty entries between breaks become line-break items, so "a\n\nb" yields "a", two
+              // breaks and "b".
               item.Text = Environment.NewLine;
             }
           }
@@ -461,10 +461,11 @@ namespace Allabex.ApplicationUpdate.Mono.Controls
     /// </summary>
     public void Clear()
     {
-      // Clears only the list; the displayed text stays until the next Redraw.
+      // Clears the list and the displayed text.
       SuspendLayout();
 
       Messages.Clear();
+      this.Text = "";
 
       ResumeLayout();
     }
