@@ -513,8 +513,9 @@ namespace Allabex.ApplicationUpdate.Mono.DataServices
 					info.LastWriteTime = updateItem.LastWriteTime;
 
 					// установим атрибуты для каталога
-					if(updateItem.Attributes.Has(FileAttributes.ReadOnly)) info.Attributes.Add(FileAttributes.ReadOnly);
-					if(updateItem.Attributes.Has(FileAttributes.Hidden)) info.Attributes.Add(FileAttributes.Hidden);
+					// ReadOnly is not given to a folder: under Mono it takes away the folder's write
+					// permission, and the files of the update could not be written into it.
+					if(updateItem.Attributes.Has(FileAttributes.Hidden)) info.Attributes |= FileAttributes.Hidden;
 				}
 				catch(Exception e)
 				{
@@ -664,9 +665,9 @@ namespace Allabex.ApplicationUpdate.Mono.DataServices
 
 						// установим атрибуты
 						if(fileInfo.Attributes.Has(FileAttributes.ReadOnly))
-							fileInfo.Attributes.Add(FileAttributes.ReadOnly);
+							fileInfoDisc.Attributes |= FileAttributes.ReadOnly;
 						if(fileInfo.Attributes.Has(FileAttributes.Hidden))
-							fileInfo.Attributes.Add(FileAttributes.Hidden);
+							fileInfoDisc.Attributes |= FileAttributes.Hidden;
 					}
 				}
 			}
