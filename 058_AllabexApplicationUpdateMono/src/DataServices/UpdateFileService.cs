@@ -171,8 +171,9 @@ namespace Allabex.ApplicationUpdate.Mono.DataServices
                     // comes from the item.
                     tempPath.CreationTime = DateTime.Now;
                     tempPath.LastWriteTime = updateItem.LastWriteTime;
-                    if (updateItem.Attributes.Has(FileAttributes.ReadOnly)) tempPath.Attributes.Add(FileAttributes.ReadOnly);
-                    if (updateItem.Attributes.Has(FileAttributes.Hidden)) tempPath.Attributes.Add(FileAttributes.Hidden);
+                    // ReadOnly is not given to a folder: under Mono it takes away the folder's write
+                    // permission, and the files of the update could not be written into it.
+                    if (updateItem.Attributes.Has(FileAttributes.Hidden)) tempPath.Attributes |= FileAttributes.Hidden;
                 }
                 catch (Exception ex) {
                     throw new Exception(String.Format("Ошибка при обработке каталога \"{0}\".",
@@ -207,7 +208,7 @@ namespace Allabex.ApplicationUpdate.Mono.DataServices
                     var downloadFi = new FileInfo(downloadFileName);
 
                     bool cancel = false;
-                    var contentLength = (Int32)sourceFi.Length;
+                    var contentLength = sourceFi.Exists ? (Int32)sourceFi.Length : 0;
                     Int64 totalBytes = 0;
 
                     if (sourceFi.Exists) {
@@ -282,8 +283,8 @@ namespace Allabex.ApplicationUpdate.Mono.DataServices
                                 // source's time.
                                 downloadFi.CreationTime = DateTime.Now;
                                 downloadFi.LastWriteTime = sourceFi.LastWriteTime;
-                                if (sourceFi.Attributes.Has(FileAttributes.ReadOnly)) downloadFi.Attributes.Add(FileAttributes.ReadOnly);
-                                if (sourceFi.Attributes.Has(FileAttributes.Hidden)) downloadFi.Attributes.Add(FileAttributes.Hidden);
+                                if (sourceFi.Attributes.Has(FileAttributes.ReadOnly)) downloadFi.Attributes |= FileAttributes.ReadOnly;
+                                if (sourceFi.Attributes.Has(FileAttributes.Hidden)) downloadFi.Attributes |= FileAttributes.Hidden;
                             }
                         }
 
@@ -341,8 +342,9 @@ namespace Allabex.ApplicationUpdate.Mono.DataServices
 
                     targetPath.CreationTime = DateTime.Now;
                     targetPath.LastWriteTime = updateItem.LastWriteTime;
-                    if (updateItem.Attributes.Has(FileAttributes.ReadOnly)) targetPath.Attributes.Add(FileAttributes.ReadOnly);
-                    if (updateItem.Attributes.Has(FileAttributes.Hidden)) targetPath.Attributes.Add(FileAttributes.Hidden);
+                    // ReadOnly is not given to a folder: under Mono it takes away the folder's write
+                    // permission, and the files of the version could not be written into it.
+                    if (updateItem.Attributes.Has(FileAttributes.Hidden)) targetPath.Attributes |= FileAttributes.Hidden;
                 }
                 catch (Exception ex) {
                     throw new Exception(String.Format("Ошибка при обработке каталога \"{0}\".", relName), ex);
@@ -358,7 +360,7 @@ namespace Allabex.ApplicationUpdate.Mono.DataServices
                     var targetFi = new FileInfo(targetFileName);
 
                     bool cancel = false;
-                    var contentLength = (Int32)sourceFi.Length;
+                    var contentLength = sourceFi.Exists ? (Int32)sourceFi.Length : 0;
                     Int64 totalBytes = 0;
 
                     if (sourceFi.Exists) {
@@ -375,9 +377,9 @@ namespace Allabex.ApplicationUpdate.Mono.DataServices
                             var targetDirName = Path.GetDirectoryName(targetFileName);
                             if (!Directory.Exists(targetDirName)) Directory.CreateDirectory(targetDirName);
 
-                            // The source length is passed as the buffer size hint for the new
+                            // The upload buffer size is passed as the buffer size hint for the new
                             // file.
-                            using (var targetStream = File.Create(targetFileName, contentLength)) {
+                            using (var targetStream = File.Create(targetFileName, uploadBufferSize)) {
 
                                 do {
 
@@ -426,8 +428,8 @@ namespace Allabex.ApplicationUpdate.Mono.DataServices
                                 // client.
                                 targetFi.CreationTime = DateTime.Now;
                                 targetFi.LastWriteTime = sourceFi.LastWriteTime;
-                                if (sourceFi.Attributes.Has(FileAttributes.ReadOnly)) targetFi.Attributes.Add(FileAttributes.ReadOnly);
-                                if (sourceFi.Attributes.Has(FileAttributes.Hidden)) targetFi.Attributes.Add(FileAttributes.Hidden);
+                                if (sourceFi.Attributes.Has(FileAttributes.ReadOnly)) targetFi.Attributes |= FileAttributes.ReadOnly;
+                                if (sourceFi.Attributes.Has(FileAttributes.Hidden)) targetFi.Attributes |= FileAttributes.Hidden;
                             }
                         }
                     }
