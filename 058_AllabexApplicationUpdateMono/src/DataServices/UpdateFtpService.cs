@@ -114,13 +114,11 @@ namespace Allabex.ApplicationUpdate.Mono.DataServices
                         CreationTime = DateTime.Now,
                         LastWriteTime = updateItem.LastWriteTime
                     };
-                    if (updateItem.Attributes.Has(FileAttributes.ReadOnly))
-                    {
-                        info.Attributes.Add(FileAttributes.ReadOnly);
-                    }
+                    // ReadOnly is not given to a folder: under Mono it takes away the folder's write
+                    // permission, and the files of the update could not be written into it.
                     if (updateItem.Attributes.Has(FileAttributes.Hidden))
                     {
-                        info.Attributes.Add(FileAttributes.Hidden);
+                        info.Attributes |= System.IO.FileAttributes.Hidden;
                     }
                 }
                 catch (Exception exc)
@@ -160,9 +158,9 @@ namespace Allabex.ApplicationUpdate.Mono.DataServices
                 FileInfo info = new FileInfo(path);
                 using (FtpClient client = new FtpClient(this.ConnectionParams))
                 {
-                    // RelativeName is joined into the URL unchanged. It comes from GetUpdateItems
-                    // with backslash separators, while GetFileContent converts backslashes to '/'.
-                    buffer = client.DownloadData($"/{appName}/{version}/{fileInfo.RelativeName}");
+                    // RelativeName comes from GetUpdateItems with backslash separators, which are
+                    // converted to '/' here, as GetFileContent does.
+                    buffer = client.DownloadData($"/{appName}/{version}/{fileInfo.RelativeName.Replace(@"\", "/")}");
                     num2 = buffer.Length;
                     if (num2 != size)
                     {
@@ -250,11 +248,11 @@ namespace Allabex.ApplicationUpdate.Mono.DataServices
                         }
                         if (fileInfo.Attributes.Has(FileAttributes.ReadOnly))
                         {
-                            fileInfo.Attributes.Add(FileAttributes.ReadOnly);
+                            info.Attributes |= System.IO.FileAttributes.ReadOnly;
                         }
                         if (fileInfo.Attributes.Has(FileAttributes.Hidden))
                         {
-                            fileInfo.Attributes.Add(FileAttributes.Hidden);
+                            info.Attributes |= System.IO.FileAttributes.Hidden;
                         }
                     }
                 }
