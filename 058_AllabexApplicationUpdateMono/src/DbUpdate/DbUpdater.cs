@@ -329,8 +329,7 @@ namespace Allabex.ApplicationUpdate.Mono.DbUpdate
         /// <param name="scripts">Скрипты.</param>
         public void ExecuteScripts(List<SqlScript> scripts)
         {
-            // With null arguments, ExecuteAdminSpInternal receives a null procedure name and
-            // throws on Split once any script remains.
+            // With null arguments, the admin procedure check and the version check are skipped.
             this.ExecuteScripts(scripts, null, null, null);
         }
 
@@ -381,14 +380,14 @@ namespace Allabex.ApplicationUpdate.Mono.DbUpdate
         {
             foreach (SqlScript script in scripts)
             {
-                Boolean isAdmin;
-                String dbVersion;
-                // The procedure is queried again before every script, on the same connection and
-                // transaction. Each version check therefore sees the effects of scripts already
-                // run in this batch. If the procedure is missing, the whole run throws. Under an
-                // outer transaction that was never committed, disposing it rolls back the earlier
-                // scripts. Without one, they stay applied.
-                if (this.ExecuteAdminSpInternal(conn, trans, adminSpName, userName, out isAdmin, out dbVersion))
+                Boolean isAdmin = false;
+                String dbVersion = null;
+                // When a name is given, the procedure is queried again before every script, on
+                // the same connection and transaction. Each version check therefore sees the
+                // effects of scripts already run in this batch. If the procedure is missing, the
+                // whole run throws. Under an outer transaction that was never committed, disposing
+                // it rolls back the earlier scripts. Without one, they stay applied.
+                if (adminSpName == null || this.ExecuteAdminSpInternal(conn, trans, adminSpName, userName, out isAdmin, out dbVersion))
                 {
                     // Пропускаем скрипт, если его версия не соответствует версии БД.
                     String minVer = script.MinDbVersion;
