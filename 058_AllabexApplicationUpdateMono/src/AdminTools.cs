@@ -134,7 +134,7 @@ namespace Allabex.ApplicationUpdate.Mono
 
                 XmlSerializer x = new XmlSerializer(typeof(List<Operations>));
                 //...и чтение. 
-                using (FileStream fs = new FileStream(file, FileMode.Open))
+                using (FileStream fs = new FileStream(file, FileMode.Open, FileAccess.Read))
                 {
                     list = (List<Operations>)x.Deserialize(fs);
                     fs.Close();
@@ -179,7 +179,7 @@ namespace Allabex.ApplicationUpdate.Mono
 
                 XmlSerializer x = new XmlSerializer(typeof(List<UserAccount>));
                 //...и чтение. 
-                using (FileStream fs = new FileStream(file, FileMode.Open))
+                using (FileStream fs = new FileStream(file, FileMode.Open, FileAccess.Read))
                 {
                     list = (List<UserAccount>)x.Deserialize(fs);
                     fs.Close();

@@ -331,7 +331,7 @@ namespace Allabex.ApplicationUpdate.Mono.DbUpdate
                                 // Each zip in the tree is read in turn. Every file entry becomes
                                 // one script, named after the entry and grouped under a prefix
                                 // built from the zip file name.
-                                using (ZipInputStream zip = new ZipInputStream(File.Open(fileName, FileMode.Open)))
+                                using (ZipInputStream zip = new ZipInputStream(File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.Read)))
                                 {
                                     // An empty password is not applied, so unprotected archives
                                     // open without one.
@@ -350,7 +350,9 @@ namespace Allabex.ApplicationUpdate.Mono.DbUpdate
                                             // The buffer is sized from the current entry length
                                             // and decoded as a whole with ScriptTextEncoding.
                                             byte[] stream = new byte[zip.Length];
-                                            zip.Read(stream, 0, stream.Length);
+                                            int offset = 0, read;
+                                            while (offset < stream.Length && (read = zip.Read(stream, offset, stream.Length - offset)) > 0)
+                                                offset += read;
                                             script.Text = script.Encoding.GetString(stream);
 
                                             string fileName2 = fileName.Substring(Path.Length).TrimStart('\\');
@@ -396,7 +398,7 @@ namespace Allabex.ApplicationUpdate.Mono.DbUpdate
                         {
                             // Entry paths use "/" and are converted to backslashes, so FullName
                             // has the same "date\name" layout as the folder source.
-                            using (ZipInputStream zip = new ZipInputStream(File.Open(Path, FileMode.Open)))
+                            using (ZipInputStream zip = new ZipInputStream(File.Open(Path, FileMode.Open, FileAccess.Read, FileShare.Read)))
                             {
                                 if(!string.IsNullOrEmpty(Password))
                                     zip.Password = this.Password;
@@ -411,7 +413,9 @@ namespace Allabex.ApplicationUpdate.Mono.DbUpdate
                                         script.Encoding = ScriptTextEncoding;
 
                                         byte[] stream = new byte[zip.Length];
-                                        zip.Read(stream, 0, stream.Length);
+                                        int offset = 0, read;
+                                        while (offset < stream.Length && (read = zip.Read(stream, offset, stream.Length - offset)) > 0)
+                                            offset += read;
                                         script.Text = script.Encoding.GetString(stream);
 
                                         script.FullName = entry.Name.Replace("/", "\\");
