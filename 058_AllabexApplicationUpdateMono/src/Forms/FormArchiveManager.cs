@@ -253,6 +253,7 @@ namespace Allabex.ApplicationUpdate.Mono.Forms
             process = p1;
 
             process.Start();
+            process.Dispose();
 
         }
 
@@ -269,6 +270,7 @@ namespace Allabex.ApplicationUpdate.Mono.Forms
 					p.StartInfo.Arguments = CreateArchiveKey(m_archiveKey);
 				p.StartInfo.FileName = CurrentArchive.ExecutableFile;
 				p.Start();
+				p.Dispose();
 				// The manager closes only after the archived version has started; a start failure
 				// keeps it open and shows the error.
 				Close();
@@ -366,14 +368,13 @@ namespace Allabex.ApplicationUpdate.Mono.Forms
 			}
 			else
 			{
-				// Only an entry whose attributes are exactly Directory is recursed into; a folder
-				// with any extra flag (hidden, read-only) is listed but its contents are not
-				// scanned, so DirLocked and the fallback delete never see those files.
+				// Any entry carrying the Directory attribute is recursed into, whatever its other
+				// flags (hidden, read-only), and is listed as well.
 				string[] array_filesdir = Directory.GetFileSystemEntries(path);
 				foreach (string filesdir in array_filesdir)
 				{
 					FileAttributes fileattr = File.GetAttributes(filesdir);
-					if (fileattr == FileAttributes.Directory) GetFilesDirTemp(filesdir, listfilesdir); //если директория то уходим на докопы!
+					if ((fileattr & FileAttributes.Directory) == FileAttributes.Directory) GetFilesDirTemp(filesdir, listfilesdir); //если директория то уходим на докопы!
 					listfilesdir.Add(filesdir);
 				}
 			}
