@@ -28,10 +28,10 @@ namespace Allabex.ApplicationUpdate.Mono.DbUpdate
         {
             try
             {
-                // Send blocks until the handlers have run on the Gtk main thread. Any exception,
-                // including one thrown when no handler is attached, is logged and never reaches
+                // Send blocks until the handlers have run on the Gtk main thread. With no handler
+                // attached nothing is called. A handler's exception is logged and never reaches
                 // the update loop.
-                Allabex.Core.MonoControls.Threading.GtkSynchronizationContext.MainThreadSynchronizationContext.Send((a) => { ScriptExecuting(this, args); }, null);
+                Allabex.Core.MonoControls.Threading.GtkSynchronizationContext.MainThreadSynchronizationContext.Send((a) => { if (ScriptExecuting != null) ScriptExecuting(this, args); }, null);
             }
             catch (Exception ex)
             {
@@ -43,7 +43,7 @@ namespace Allabex.ApplicationUpdate.Mono.DbUpdate
         {
             try
             {
-                Allabex.Core.MonoControls.Threading.GtkSynchronizationContext.MainThreadSynchronizationContext.Send((a) => { ScriptExecuted(this, args); }, null);
+                Allabex.Core.MonoControls.Threading.GtkSynchronizationContext.MainThreadSynchronizationContext.Send((a) => { if (ScriptExecuted != null) ScriptExecuted(this, args); }, null);
             }
             catch (Exception ex)
             {

@@ -156,7 +156,7 @@ namespace Allabex.ApplicationUpdate.Mono.Forms
             {
                 // Handlers run synchronously on the GTK main thread. An exception thrown by a
                 // handler is logged and not passed to the worker.
-                GtkSynchronizationContext.MainThreadSynchronizationContext.Send(c => _updateBegin(this, args), null);
+                GtkSynchronizationContext.MainThreadSynchronizationContext.Send(c => { if (_updateBegin != null) _updateBegin(this, args); }, null);
             }
             catch (Exception err) { HandleEventError("UpdateBegin", err); }
         }
@@ -171,7 +171,7 @@ namespace Allabex.ApplicationUpdate.Mono.Forms
             UpdateCompletedEventArgs args = new UpdateCompletedEventArgs(updateParams.AppInfo) { Result = UpdateResult };
             try
             {
-                GtkSynchronizationContext.MainThreadSynchronizationContext.Send(c => _updateEnd(this, args), null);
+                GtkSynchronizationContext.MainThreadSynchronizationContext.Send(c => { if (_updateEnd != null) _updateEnd(this, args); }, null);
             }
             catch (Exception err) { HandleEventError("UpdateEnd", err); }
         }
@@ -185,7 +185,8 @@ namespace Allabex.ApplicationUpdate.Mono.Forms
             {
                 GtkSynchronizationContext.MainThreadSynchronizationContext.Send((c) =>
                 {
-                    _runReloader(this, EventArgs.Empty);
+                    if (_runReloader != null)
+                        _runReloader(this, EventArgs.Empty);
                 }, null);
             }
             catch (Exception err) { HandleEventError("RunReloader", err); }
@@ -201,7 +202,8 @@ namespace Allabex.ApplicationUpdate.Mono.Forms
             {
                 GtkSynchronizationContext.MainThreadSynchronizationContext.Send((c) =>
                 {
-                    _downloadNotification(this, args);
+                    if (_downloadNotification != null)
+                        _downloadNotification(this, args);
                 }, null);
             }
             catch (Exception err) 
@@ -469,6 +471,7 @@ namespace Allabex.ApplicationUpdate.Mono.Forms
                         string tempFileName = Path.GetFileNameWithoutExtension(Path.GetRandomFileName()) + Path.GetExtension(history.FileName);
                         history.FileName = Path.Combine(Path.GetTempPath(), tempFileName);
                         File.WriteAllBytes(history.FileName, history.FileContent);
+                        Process.Start(history.FileName);
                     }
                     else if (!string.IsNullOrEmpty(history.Text))
                         history.FileName = history.Text.OpenTextToNotepad();
