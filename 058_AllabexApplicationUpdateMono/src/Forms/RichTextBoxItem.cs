@@ -100,9 +100,8 @@ namespace Allabex.ApplicationUpdate.Mono.Forms
         /// <returns>Строковое значение, описывающее экземпляр класса.</returns>
         public override string ToString()
         {
-            // Text is used as the format string, so a null Text throws ArgumentNullException, and
-            // braces in the text such as "{x}" throw FormatException.
-            return String.Format(Text);
+            // Text is returned as is; a null Text gives an empty string.
+            return Text ?? String.Empty;
         }
 
         #endregion
