@@ -56,9 +56,13 @@ namespace Allabex.ApplicationUpdate.Mono.Logger
             }
             else
             {
-                // This replaces the process-wide NLog configuration with a single file target at
-                // Info level, which affects every logger in the process.
-                SimpleConfigurator.ConfigureForTargetLogging(logInfo.CreateFileTarget(), LogLevel.Info);
+                // The file target is added to the process-wide NLog configuration with an Info-level
+                // rule for this logger's name only, so other loggers and targets keep their settings.
+                LoggingConfiguration config = LogManager.Configuration ?? new LoggingConfiguration();
+                var target = logInfo.CreateFileTarget();
+                config.AddTarget(logInfo.Name, target);
+                config.LoggingRules.Add(new LoggingRule(logInfo.Name, LogLevel.Info, target));
+                LogManager.Configuration = config;
                 m_logger = LogManager.GetLogger(logInfo.Name);
             }
         }
