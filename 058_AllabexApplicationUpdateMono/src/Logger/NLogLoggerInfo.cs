@@ -79,13 +79,13 @@ namespace Allabex.ApplicationUpdate.Mono.Logger
 
             Name = ft.Name;
             // These casts assume plain SimpleLayout values; any other layout type throws
-            // InvalidCastException, and an unset ArchiveFileName gives a NullReferenceException.
+            // InvalidCastException, and an unset ArchiveFileName is kept as null.
             FileName = ((SimpleLayout)ft.FileName).Text;
             Layout = ((SimpleLayout)ft.Layout).Text;
 
             ArchiveAboveSize = ft.ArchiveAboveSize;
             ArchiveNumbering = ft.ArchiveNumbering;
-            ArchiveFileName = ((SimpleLayout)ft.ArchiveFileName).Text;
+            ArchiveFileName = ft.ArchiveFileName == null ? null : ((SimpleLayout)ft.ArchiveFileName).Text;
             MaxArchiveFiles = ft.MaxArchiveFiles;
         }
 
@@ -160,10 +160,9 @@ namespace Allabex.ApplicationUpdate.Mono.Logger
         /// <returns>Копия класса.</returns>
         public override object Clone()
         {
-            // Clone re-reads everything from the live Logger, so it throws when Logger is null,
-            // for example on a deserialized instance, and any edits made to the properties are
-            // lost.
-            return new NLogLoggerInfo(Logger);
+            // Clone copies the current property values and the Logger reference, so it also
+            // works on a deserialized instance and keeps any edits made to the properties.
+            return MemberwiseClone();
         }
         /// <summary>
         /// Создать журнал <see cref="FileTarget"/>.
