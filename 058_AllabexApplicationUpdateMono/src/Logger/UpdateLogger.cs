@@ -189,13 +189,13 @@ namespace Allabex.ApplicationUpdate.Mono.Logger
                 var sb = new StringBuilder();
                 string s;
 
-                // Lines are joined with no separator, so all line breaks are lost; for example
-                // "a\r\nb" comes back as "ab".
+                // Each line is followed by Environment.NewLine, so line breaks are normalised to
+                // the platform separator.
                 using (StreamReader sr = File.OpenText(LoggerInfo.LogFile))
                 {
                     while ((s = sr.ReadLine()) != null)
                     {
-                        sb.Append(s);
+                        sb.AppendLine(s);
                     }
                 }
 
