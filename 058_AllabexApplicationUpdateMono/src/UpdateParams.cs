@@ -492,6 +492,7 @@ namespace Allabex.ApplicationUpdate.Mono
 				x.UpdateDescriptionMetadataFileName = this.UpdateDescriptionMetadataFileName;
 				x.FilterUpdateVersionsCallback = this.FilterUpdateVersionsCallback;
 				x.ParseUpdateDescriptionMetadataCallback = this.ParseUpdateDescriptionMetadataCallback;
+				x.CreateUpdateFormCallback = this.CreateUpdateFormCallback;
 
 				return x;
 			}
