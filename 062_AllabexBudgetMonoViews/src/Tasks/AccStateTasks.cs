@@ -26,17 +26,19 @@ namespace Allabex.Budget.MonoViews.Tasks
             var links = outcomeInfo.GetCheckedDocuments().GetCheckedLinks("Экспорт вариантов", true);
             if (links == null || links.Count == 0)
                 return;
-            var sfd = new SaveFileDialog
+            using (var sfd = new SaveFileDialog
             {
                 FileName = "acc_state.aut",
                 InitialDirectory = Allabex.Core.MonoViews.Utils.AppUtils.DefaultPath,
                 Filter = "Файлы автоматов (*.aut)|*.aut|Все файлы (*.*)|*.*"
-            };
-            if (sfd.ShowDialog(Allabex.Core.MonoViews.CommonUI.MainForm) == Allabex.Core.MonoControls.MonoDialogResult.Ok)
+            })
             {
-                var list = outcomeInfo.GetFieldValues(links, "auto_var", false);
-                presenter.Export(outcomeInfo, list.Select(link => int.Parse(link.ToString())).ToList(), sfd.FileName);
-                Allabex.Core.MonoViews.Utils.AppUtils.SetDefaultPath(Path.GetDirectoryName(sfd.FileName));
+                if (sfd.ShowDialog(Allabex.Core.MonoViews.CommonUI.MainForm) == Allabex.Core.MonoControls.MonoDialogResult.Ok)
+                {
+                    var list = outcomeInfo.GetFieldValues(links, "auto_var", false);
+                    presenter.Export(outcomeInfo, list.Select(link => int.Parse(link.ToString())).ToList(), sfd.FileName);
+                    Allabex.Core.MonoViews.Utils.AppUtils.SetDefaultPath(Path.GetDirectoryName(sfd.FileName));
+                }
             }
         }
 
@@ -49,16 +51,18 @@ namespace Allabex.Budget.MonoViews.Tasks
         [SupportOffline(false, "Импорт вариантов")]
         public static void Import(Budget.DomainControllers.Presenters.AccStateListPresenter presenter, DocumentListOutcomeInfo outcomeInfo)
         {
-            var ofd = new OpenFileDialog
+            using (var ofd = new OpenFileDialog
             {
                 InitialDirectory = Allabex.Core.MonoViews.Utils.AppUtils.DefaultPath,
                 Filter = "Файлы автоматов (*.aut)|*.aut|Все файлы (*.*)|*.*"
-            };
-            var result = ofd.ShowDialog(Allabex.Core.MonoViews.CommonUI.MainForm);
-            if (result == Allabex.Core.MonoControls.MonoDialogResult.Ok)
+            })
             {
-                presenter.Import(outcomeInfo, ofd.FileName);
-                Allabex.Core.MonoViews.Utils.AppUtils.SetDefaultPath(Path.GetDirectoryName(ofd.FileName));
+                var result = ofd.ShowDialog(Allabex.Core.MonoViews.CommonUI.MainForm);
+                if (result == Allabex.Core.MonoControls.MonoDialogResult.Ok)
+                {
+                    presenter.Import(outcomeInfo, ofd.FileName);
+                    Allabex.Core.MonoViews.Utils.AppUtils.SetDefaultPath(Path.GetDirectoryName(ofd.FileName));
+                }
             }
         }
     }
