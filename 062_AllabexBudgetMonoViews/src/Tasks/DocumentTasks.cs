@@ -90,9 +90,8 @@ namespace Allabex.Budget.MonoViews.Tasks
 
             var slaveRowIndex = GetRowIndexByLink(slaveGrid.MonoGrid, key, objValue);
 
-            // The index must also be below the master grid's row count, so a slave row is only
-            // activated when the master has at least that many rows.
-            if (slaveRowIndex < 0 || masterGrid.MonoGrid.Rows.Count <= slaveRowIndex ||
+            // The index must be within the slave grid's row count.
+            if (slaveRowIndex < 0 ||
                 slaveGrid.MonoGrid.Rows.Count <= slaveRowIndex) return;
 
             slaveGrid.MonoGrid.ActiveRow = slaveGrid.MonoGrid.Rows[slaveRowIndex];
@@ -103,12 +102,11 @@ namespace Allabex.Budget.MonoViews.Tasks
         /// </summary>
         public static int GetRowIndexByLink(MonoGridControl grid, string strLink, object link)
         {
-            // TakeWhile stops at the first row with a null link cell, so rows after it are never
-            // searched; a match beyond such a row returns -1. Equals compares boxed values, so an
+            // Rows with a null link cell are skipped. Equals compares boxed values, so an
             // int 5 does not match a long 5.
             foreach (
                 var row in
-                    grid.Rows.TakeWhile(row => row.GetCellValue(strLink) != null)
+                    grid.Rows.Where(row => row.GetCellValue(strLink) != null)
                         .Where(row => row.GetCellValue(strLink).Equals(link)))
             {
                 return row.Index;
@@ -210,11 +208,10 @@ namespace Allabex.Budget.MonoViews.Tasks
 
                 destDataTable.Rows.Add(newRow);
 
-                // This reads the outcomeInfo parameter even when a macro is given; the dictionary
-                // maps each table name to that table's current row index in the view.
-                var dict = outcomeInfo.Outcome.Data.Tables.Cast<DataTable>().ToDictionary(table => table.TableName,
+                // The dictionary maps each table name to that table's current row index in the view.
+                var dict = docOutcomeInfo.Outcome.Data.Tables.Cast<DataTable>().ToDictionary(table => table.TableName,
                                                                              table =>
-                                                                             ((IBaseDocumentEditView)outcomeInfo.View).
+                                                                             ((IBaseDocumentEditView)docOutcomeInfo.View).
                                                                                  GetDataRowIndex(table.TableName));
 
                 // Empty cells of the new row are filled from related data, using the rows selected
