@@ -182,8 +182,8 @@ namespace Allabex.Budget.MonoViews.Tasks.Macros.MacrosWrapperClasses
       {
         if (m_targetGrid.MonoGrid.Columns.Exists(t.Trim()))
         {
-          // Quarter columns also take year numbers, shifting by one per existing column.
-          m_targetGrid.MonoGrid.Columns[t.Trim()].Header.Caption = string.Format("{0} на {1} квартал", @"Лимит", fromDateTime.Year + yearIndex);
+          // Quarter columns take quarter numbers from 1, shifting by one per existing column.
+          m_targetGrid.MonoGrid.Columns[t.Trim()].Header.Caption = string.Format("{0} на {1} квартал", @"Лимит", yearIndex + 1);
           yearIndex++;
         }
       }
