@@ -328,6 +328,7 @@ namespace Allabex.Budget.MonoViews.UI
             ultraToolbarsManager.Tools["ButtonToolScan"].SharedProps.Enabled = false;
             UpdateButton();
             // Resubscribes here because ImportBegin unsubscribed before raising Import.
+            UnsubscribeGridEvents();
             SubscribeGridEvents();
         }
 
