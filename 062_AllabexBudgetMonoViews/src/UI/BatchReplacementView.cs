@@ -187,6 +187,11 @@ namespace Allabex.Budget.MonoViews.UI
 					oldControl.Schema.ControlLostFocusMethod =
 						newControl.Schema.ControlLostFocusMethod = lostFocusFunctions;
 				}
+				else
+				{
+					oldControl.Schema.ControlLostFocusMethod =
+						newControl.Schema.ControlLostFocusMethod = null;
+				}
 
 				oldControl.AddButtonDict();
 				newControl.AddButtonDict();
