@@ -315,6 +315,7 @@ namespace Allabex.Budget.MonoViews.UI
 			this.ksPanel1.AutoScroll = false;
 			this.ksPanel1.Controls.Add(this.utbOK);
 			this.ksPanel1.Controls.Add(this.utbClose);
+			this.ksPanel1.Controls.Add(this.ultraTabStripControl);
 			this.ksPanel1.Dock = KM.MonoDockStyle.Fill;
 			this.ksPanel1.Location = new System.Drawing.Point(0, 27);
 			this.ksPanel1.Name = "ksPanel1";
@@ -382,6 +383,7 @@ namespace Allabex.Budget.MonoViews.UI
 			this.Name = "BudgetClassView";
 			this.ShowInTaskbar = false;
 			this.Text = "Бюджетная классификация";
+			this.ultraTabStripControl.ActiveTabChanged += this.ultraTabStripControl_ActiveTabChanged;
 			
 			((System.ComponentModel.ISupportInitialize)(this.ultraToolbarsManager)).EndInit();
 			this.ksPanel1.ResumeLayout(false);
