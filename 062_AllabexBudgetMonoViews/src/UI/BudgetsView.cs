@@ -94,7 +94,9 @@ namespace Allabex.Budget.MonoViews.UI
 			Toolbar tb = MonoToolbarsBuilder.AddToolbar(ToolbarsManager, tree, PANEL_KEY, "Бюджеты", false);
 			// The width is measured from a sample text in 8pt Arial, plus 20 pixels, presumably to
 			// leave room for the drop-down button. It does not depend on the real budget names.
-			int comboWidth = FontUtils.GetTextSize("Бюджетов: 123456", new System.Drawing.Font("Arial", 8f)).Width + 20;
+			int comboWidth;
+			using (System.Drawing.Font measureFont = new System.Drawing.Font("Arial", 8f))
+				comboWidth = FontUtils.GetTextSize("Бюджетов: 123456", measureFont).Width + 20;
 			ComboBoxTool budgetComboTool = (ComboBoxTool)tb.Tools[1];
 			budgetComboTool.AutoComplete = false;
 			budgetComboTool.DropDownStyle = Core.MonoControls.MonoDropDownStyle.DropDownList;
