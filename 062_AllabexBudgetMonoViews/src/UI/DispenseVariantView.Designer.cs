@@ -539,6 +539,9 @@ namespace Allabex.Budget.MonoViews.UI
           this.AutoScaleMode = Allabex.Core.MonoControls.AutoScaleMode.Font;
           this.AutoSize = true;
           this.Size = new System.Drawing.Size(1060, 674);
+          this.Controls.Add(this.ultraTabControl1);
+          this.Controls.Add(this.uteName);
+          this.Controls.Add(this.ultraLabel1);
           this.Controls.Add(this._DocumentsDispenseVariantView_Toolbars_Dock_Area_Left);
           this.Controls.Add(this._DocumentsDispenseVariantView_Toolbars_Dock_Area_Right);
           this.Controls.Add(this._DocumentsDispenseVariantView_Toolbars_Dock_Area_Bottom);
