@@ -168,6 +168,7 @@ namespace Allabex.Budget.MonoViews.UI
                 // The value goes through its string form, so DBNull and null both give an empty
                 // string and are skipped. Any other text must parse as a decimal under the current
                 // culture, or Convert throws.
+                if (row.RowState == DataRowState.Deleted) continue;
                 string s = row["summa"].ToString();
                 if (string.IsNullOrEmpty(s)) continue;
                 sumAttr += Convert.ToDecimal(s);
