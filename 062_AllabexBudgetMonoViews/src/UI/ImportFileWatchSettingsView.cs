@@ -40,6 +40,9 @@ namespace Allabex.Budget.MonoViews.UI
 
         #endregion
 
+        /// <summary>Settings are shown read-only</summary>
+        private bool readOnlySettings;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="ImportFileWatchSettingsView" /> class
         /// </summary>
@@ -66,10 +69,11 @@ namespace Allabex.Budget.MonoViews.UI
                 // Draw.
                 return;
             }
+            this.readOnlySettings = viewStateTyped.ReadOnlySettings;
             if (viewStateTyped.ReadOnlySettings)
             {
                 // Only the checkbox is locked here; the mask field is reachable only through the
-                // group box, which stays disabled while the checkbox cannot be ticked.
+                // group box, which the checkbox handler keeps disabled for read-only settings.
                 this.uceImportByDescriptionFile.Enabled = false;
             }
 
@@ -97,7 +101,7 @@ namespace Allabex.Budget.MonoViews.UI
             // The group box starts disabled in the designer, so the file mask stays locked until
             // the checkbox is ticked; this handler is the only place that enables it, and binding
             // the checkbox in Draw raises it with the bound value.
-            this.ultraGroupBox.Enabled = this.uceImportByDescriptionFile.Checked;
+            this.ultraGroupBox.Enabled = this.uceImportByDescriptionFile.Checked && !this.readOnlySettings;
         }
 
         #region Component Designer generated code
