@@ -114,6 +114,7 @@ namespace Allabex.Budget.MonoViews.UI
             if (state.ReadOnlySettings)
             {
                 uceUseProxy.Enabled = false;
+                uceIgnoreHolidays.Enabled = false;
                 uteCurrency.ReadOnly =
                     uneProxyTimeout.ReadOnly =
                     uteProxyPassword.ReadOnly =
