@@ -466,6 +466,7 @@ namespace Allabex.Budget.MonoViews.UI
                 }
 
                 var check = int.Parse(rows[0]["CHECKED"].ToString());
+                m_buttons[i].Appearance.ForeColor = ResolveColor(check);
             }
         }
 
