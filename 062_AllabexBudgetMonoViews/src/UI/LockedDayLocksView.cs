@@ -39,11 +39,13 @@ namespace Allabex.Budget.MonoViews.UI
         private bool m_enabled;
         private string m_objectCode;
         private int m_level;
+        private readonly System.Threading.SynchronizationContext m_uiContext;
         #endregion
 
         public LockedDayLocksView()
         {
             InitializeComponent();
+            m_uiContext = System.Threading.SynchronizationContext.Current;
             Icon = ResourceProvider.LoadIconFromImage("lock_y");
             GridUtils.ConfigureLite(locksGrid);
         }
@@ -186,11 +188,20 @@ namespace Allabex.Budget.MonoViews.UI
 
         /// <summary>
         /// System.Timers.Timer raises Elapsed on a thread-pool thread, not on the UI thread, so the
-        /// refresh request starts off the thread that owns the controls.
+        /// refresh request is posted to the context of the thread that created the view.
         /// </summary>
         private void AutoCheckTimerTick(object sender, ElapsedEventArgs e)
         {
-            OnRequestLockUpdate();
+            if (m_uiContext == null)
+            {
+                OnRequestLockUpdate();
+                return;
+            }
+            m_uiContext.Post(state =>
+            {
+                if (autoCheckTimer.Enabled)
+                    OnRequestLockUpdate();
+            }, null);
         }
         #endregion
         
@@ -202,6 +213,10 @@ namespace Allabex.Budget.MonoViews.UI
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && (autoCheckTimer != null))
+            {
+                autoCheckTimer.Dispose();
             }
             base.Dispose(disposing);
         }
