@@ -192,7 +192,7 @@ namespace Allabex.Budget.MonoViews.UI
                 m_colorLabels.Add(label);
             }
 
-            InitButtonsPositions(0);
+            InitButtonsPositions(GetMonthFirstDayOfWeek(Outcome.Year, CurrentMonth()));
         }
 
         /// <summary>

@@ -218,7 +218,7 @@ namespace Allabex.Budget.MonoViews.UI
 				m_colorLabels.Add(label);
 			}
 
-			InitChecksPositions(0);
+			InitChecksPositions(GetMonthFirstDayOfWeek(Outcome.Year, CurrentMonth()));
             GridUtils.Configure(this.accountsGrid.MonoGrid);
             GridUtils.Configure(this.accountsDateGrid.MonoGrid);
 		}
@@ -278,10 +278,10 @@ namespace Allabex.Budget.MonoViews.UI
 				string check = null;
 				switch (m_checks[i].CheckState)
 				{
-					// An unchecked day is reported as "open" whenever a stored row exists for it,
-					// even if that row already says "0". A day with no stored row is left out.
+					// An unchecked day is reported as "open" when a stored row exists for it that
+					// does not already say "0". A day with no stored row is left out.
 					case CheckState.Unchecked:
-						if (!m_defaultFirstTab.ContainsKey(i))
+						if (!m_defaultFirstTab.ContainsKey(i) || m_defaultFirstTab[i][0].Equals("0"))
 						{
 							continue;
 						}
