@@ -363,10 +363,9 @@ namespace Allabex.Budget.MonoViews.UI
                 {
                     linkSelf = dataRow["link_self"].ToString();
                     DataRow[] dataRows = ((DocumentTreeOutcome)((DocumentTreeOutcomeInfo)OutcomeInfo).Outcome).Data.Tables[2].Select(string.Format("link={0}", linkSelf));
-                    // If the parent is missing or not unique, linkSelfName is left unchanged and
-                    // the row is still added under the last name found.
-                    if (dataRows.Length != 1) continue;
-                    linkSelfName = dataRows[0]["name"].ToString();
+                    // If the parent is missing or not unique, the row is still added, with no
+                    // parent name.
+                    linkSelfName = dataRows.Length == 1 ? dataRows[0]["name"].ToString() : string.Empty;
                 }
                 // The item value is the row link; its display text is "parent:name".
                 uceFormula.Items.Add(dataRow["link"], string.Format("{0}:{1}", linkSelfName, dataRow["name"]));
