@@ -23,6 +23,7 @@ namespace Allabex.Budget.MonoViews.UI {
         }
 
         private void InitializeComponent() {
+            this.components = new System.ComponentModel.Container();
             this.ksPanel1 = new global::Allabex.Core.MonoViews.Controls.KSPanel();
             this.btnClose = new global::Allabex.Core.MonoControls.Misc.MonoButton();
             this.ultraOperationTree = new global::Allabex.Core.MonoControls.MonoWinTree.MonoTree();
@@ -137,6 +138,10 @@ namespace Allabex.Budget.MonoViews.UI {
             this.Caption = "Дерево операций";
             this.Size = new System.Drawing.Size(452, 372);
             this.Controls.Add(this.ksPanel1);
+            this.Controls.Add(this._OperationTreeView_Toolbars_Dock_Area_Left);
+            this.Controls.Add(this._OperationTreeView_Toolbars_Dock_Area_Right);
+            this.Controls.Add(this._OperationTreeView_Toolbars_Dock_Area_Bottom);
+            this.Controls.Add(this._OperationTreeView_Toolbars_Dock_Area_Top);
             this.Name = "OperationTreeView";
             this.ShowInTaskbar = false;
             this.Text = "Дерево операций";
