@@ -20,14 +20,12 @@ namespace Allabex.Budget.MonoViews.UI {
             if (settingsViewState == null) {
                 return;
             }
-            // This only disables the editor; a later Draw with the flag off does not enable it
-            // again.
-            if (settingsViewState.ReadOnlySettings) {
-                utePortalAddress.Enabled = false;
-            }
+            // The editor is enabled only when the settings are not read-only.
+            utePortalAddress.Enabled = !settingsViewState.ReadOnlySettings;
             PortalNotifySettings settings = (PortalNotifySettings)settingsViewState.Settings;
             // OnPropertyChanged writes every keystroke to PortalAddress at once, not only on
             // validation.
+            utePortalAddress.DataBindings.Clear();
             utePortalAddress.DataBindings.Add("Text", settings, "PortalAddress").DataSourceUpdateMode = MonoDataSourceUpdateMode.OnPropertyChanged;
             base.Draw(viewState);
         }
