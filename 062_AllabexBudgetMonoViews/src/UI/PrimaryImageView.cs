@@ -95,8 +95,9 @@ namespace Allabex.Budget.MonoViews.UI
             // are looked up after it. A missing control with either code throws here.
             m_kbkGrid = ((KSCtrlGrid2)GetControlByCode("CDX401002_SHOW_KBK_GRID")).MonoGrid;
             m_listGrid = ((KSCtrlGrid2)GetControlByCode("COLUMN_DOC_X401002_SHOW_GRID")).MonoGrid;
-            // The handler is attached on every Draw, so after a repeated Draw it runs once per
-            // attachment for each row change.
+            // The handler is detached before it is attached, so a repeated Draw leaves it attached
+            // only once and it runs once for each row change.
+            m_listGrid.AfterRowActivate -= PrimaryImageViewUI_AfterRowActivate;
             m_listGrid.AfterRowActivate += PrimaryImageViewUI_AfterRowActivate;
             // Called by hand so the detail fields follow the row that is already active when the
             // form is drawn, before any user selection.
