@@ -355,7 +355,7 @@ namespace Allabex.Core.Chips.Pdf.Mono
 
                     if (dlg.ShowDialog() == MonoDialogResult.OK)
                     {
-                        System.IO.File.Copy(m_fileName, dlg.FileName);
+                        System.IO.File.Copy(m_fileName, dlg.FileName, true);
                     }
                 }
             }

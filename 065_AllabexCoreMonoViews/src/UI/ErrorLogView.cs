@@ -171,7 +171,7 @@ namespace Allabex.Core.MonoViews.UI
             var save = new SaveFileDialog { FileName = Path.GetFileName(m_logFile), Filter = ATTACH_FILTER };
             if (save.ShowDialog() == MonoDialogResult.OK)
             {
-                File.Copy(m_logFile, save.FileName);
+                File.Copy(m_logFile, save.FileName, true);
             }
         }
 

@@ -407,8 +407,7 @@ namespace Allabex.Meta.MonoViews.KSControls
 
                     if (dlg.ShowDialog() == MonoDialogResult.OK)
                     {
-                        // File.Copy with two arguments throws if the chosen file already exists.
-                        File.Copy(m_fileName, dlg.FileName);
+                        File.Copy(m_fileName, dlg.FileName, true);
                     }
                 }
             }
