@@ -62,6 +62,7 @@ namespace Allabex.Core.Chips.Pdf.Mono {
 					// holds a reference to it.
 					m_owner.Panel.Controls.Remove(m_pictureBox);
 					m_pictureBox.Image = null;
+					m_pictureBox.Dispose();
 				}
 				Clean();
 			} finally {
