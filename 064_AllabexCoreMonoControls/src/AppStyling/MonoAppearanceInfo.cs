@@ -367,9 +367,14 @@ namespace Allabex.Core.MonoControls.AppStyling
 								// empty image element is skipped.
 								if (reader.IsEmptyElement == false)
 								{
+									string elementName = reader.LocalName;
 									string value = reader.ReadString();
 									if (value != null && value.Length > 0)
-										parseInfo.ParseImage(value);
+									{
+										object imageValue = parseInfo.ParseImage(value);
+										if (imageValue != null)
+											monoAppearanceInfo.Add(elementName == "image" ? MonoAppearancePropFlags.Image : elementName == "imageBackground" ? MonoAppearancePropFlags.ImageBackground : MonoAppearancePropFlags.ImageBackgroundDisabled, imageValue);
+									}
 								}
 							} break;
 							case "cursor":
@@ -611,6 +616,11 @@ namespace Allabex.Core.MonoControls.AppStyling
 			// The check makes the XOR always clear and never toggle a missing flag on.
 			if ((this.appearanceFlags & property) != 0)
 			{
+				int index = IndexOf(property);
+				int count = GetBitCount((Int64)this.appearanceFlags);
+				if (index < count - 1)
+					Array.Copy(this.appearanceValues, index + 1, this.appearanceValues, index, count - index - 1);
+				this.appearanceValues[count - 1] = null;
 				this.appearanceFlags = this.appearanceFlags ^ property;
 			}
 		}
