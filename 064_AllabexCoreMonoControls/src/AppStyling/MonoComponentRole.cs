@@ -560,9 +560,13 @@ namespace Allabex.Core.MonoControls.AppStyling
 		public object CachePropertyValue(object styleValue, object controlValue, object[] defaultValues, object resolveValue, int propertyIndex)
 		{
 			object cachedValue;
+			MonoResolutionOrder order = this.MonoResolutionOrder;
 			// The resolution order picks the source. Application-only uses the style value,
-			// control-only uses the control's value, and every other order yields null.
-			switch (this.MonoResolutionOrder)
+			// control-only uses the control's value, None yields null. ControlThenApplication takes
+			// the control's value before the style's; Default and ApplicationThenControl take the
+			// style's first. A value equal to one of defaultValues counts as not set, and when
+			// neither is set resolveValue is used.
+			switch (order)
 			{
 				case MonoResolutionOrder.ApplicationOnly:
 					cachedValue = styleValue;
@@ -574,10 +578,19 @@ namespace Allabex.Core.MonoControls.AppStyling
 					cachedValue = null;
 					break;
 				default:
-					cachedValue = null;
+					object first = order == MonoResolutionOrder.ControlThenApplication ? controlValue : styleValue;
+					object second = order == MonoResolutionOrder.ControlThenApplication ? styleValue : controlValue;
+					cachedValue = !IsDefaultValue(first, defaultValues) ? first
+						: !IsDefaultValue(second, defaultValues) ? second
+						: resolveValue;
 					break;
 			}
 			return cachedValue;
+		}
+
+		private static bool IsDefaultValue(object value, object[] defaultValues)
+		{
+			return value == null || (defaultValues != null && Array.IndexOf(defaultValues, value) >= 0);
 		}
 		#endregion //CachePropertyValue
 
