@@ -36,6 +36,18 @@ namespace Allabex.Core.MonoControls.AppStyling
         {
             MonoResourceInfo clone = new MonoResourceInfo(owner);
             clone.unparsedValue = unparsedValue;
+            if (unparsedValue == null)
+            {
+                // Parsed contents are written out as text so the clone parses its own copy on
+                // demand.
+                StringWriter sw = new StringWriter();
+                XmlTextWriter xtw = new XmlTextWriter(sw);
+                xtw.WriteStartElement("resource");
+                SaveContents(xtw);
+                xtw.WriteEndElement();
+                xtw.Close();
+                clone.unparsedValue = sw.ToString();
+            }
             return clone;
         }
         #endregion Construct/Dispose
