@@ -482,10 +482,17 @@ namespace Allabex.Core.MonoControls.AppStyling
         internal void Remove(MonoStyleProperty property)
         {
             // The flag is known to be set here, so the XOR clears exactly that bit. The values
-            // array is not shrunk in step with the flags.
+            // array is shrunk in step with the flags.
             if ((this.PropertyFlags & property) == 0)
                 return;
 
+            int index = IndexOf(property);
+            object[] newValues = new object[propertyValues.Length - 1];
+            if (index > 0)
+                Array.Copy(propertyValues, 0, newValues, 0, index);
+            if (index < newValues.Length)
+                Array.Copy(propertyValues, index + 1, newValues, index, newValues.Length - index);
+            this.propertyValues = newValues.Length == 0 ? null : newValues;
             this.propertyFlags ^= property;
         }
 
@@ -494,6 +501,13 @@ namespace Allabex.Core.MonoControls.AppStyling
             if ((this.StateFlags & state) == 0)
                 return;
 
+            int index = IndexOf(state);
+            var newStates = new MonoStateInfo[_monoStates.Length - 1];
+            if (index > 0)
+                Array.Copy(_monoStates, 0, newStates, 0, index);
+            if (index < newStates.Length)
+                Array.Copy(_monoStates, index + 1, newStates, index, newStates.Length - index);
+            this._monoStates = newStates.Length == 0 ? null : newStates;
             this.stateFlags ^= state;
         }
 
