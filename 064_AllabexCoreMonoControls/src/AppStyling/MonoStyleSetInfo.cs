@@ -696,6 +696,7 @@ namespace Allabex.Core.MonoControls.AppStyling
 							// into the style set.
 							parseInfo.StyleRoleName = null;
 
+							reader.Skip();
 							skipRead = true;
 						}
 						else if ("componentStyle" == reader.LocalName)
