@@ -246,6 +246,7 @@ namespace Allabex.Core.MonoControls
                 };
 
                 md.Run ();
+                md.Destroy ();
 
                 Console.WriteLine(e);
             }
