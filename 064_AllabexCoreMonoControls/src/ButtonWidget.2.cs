@@ -15,7 +15,7 @@ using System.Drawing.Imaging;
         /// Control-coloured background.
         /// </summary>
         private MonoDefaultableBoolean useOsThemes = MonoDefaultableBoolean.Default;
-        private ButtonStyle buttonStyle = ButtonStyle.Normal;
+        private ButtonStyle buttonStyle = (ButtonStyle)Enum.Parse(typeof(ButtonStyle), "Normal");
         private Gdk.Pixbuf pixbuf;
         private Gtk.Image buttonImage;
         private ImageHolder holder;
