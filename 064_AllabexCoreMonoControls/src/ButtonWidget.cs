@@ -121,11 +121,20 @@ namespace Allabex.Core.MonoControls
 		}
 
 		/// <summary>
-		/// Release always ends in PerformClick, which also clears the Active state set on press.
+		/// A release over the widget ends in PerformClick; a release away from it (the pointer left
+		/// while pressed) only clears the Active state set on press.
 		/// </summary>
 		private void HandleButtonReleaseEvent(object o, ButtonReleaseEventArgs args)
 		{
-			PerformClick();
+			if (args.Event.X >= 0 && args.Event.Y >= 0 &&
+			    args.Event.X < Allocation.Width && args.Event.Y < Allocation.Height)
+			{
+				PerformClick();
+			}
+			else
+			{
+				State = StateType.Normal;
+			}
 		}
 		#endregion
 
