@@ -162,12 +162,12 @@ namespace Allabex.Core.MonoControls
 				g.Restore();
 			}
 			// вырезаем маску по коордтнатам x=0 и y=0
-			if (ParentWindow != null)
+			if (GdkWindow != null)
 			{
-				// The mask is applied to ParentWindow, so the window that holds the tile gets the
+				// The mask is applied to the tile's own window, so only the tile gets the
 				// rounded shape.
-				ParentWindow.InputShapeCombineMask(bitmap, 0, 0);
-				ParentWindow.ShapeCombineMask(bitmap, 0, 0);
+				GdkWindow.InputShapeCombineMask(bitmap, 0, 0);
+				GdkWindow.ShapeCombineMask(bitmap, 0, 0);
 			}
 			bitmap.Dispose();
 		}
@@ -176,25 +176,25 @@ namespace Allabex.Core.MonoControls
 		{
 			using (Gdk.GC gc = new Gdk.GC(evnt.Window))
 			{
-				// Width and height come from the exposed area, not the allocation. A partial
-				// expose would draw the border at the wrong size.
-				int width = evnt.Area.Width;
-				int height = evnt.Area.Height;
+				// Width and height come from the allocation, not the exposed area, so a partial
+				// expose draws the border at the full size.
+				int width = Allocation.Width;
+				int height = Allocation.Height;
 
 				using (Cairo.Context cr = Gdk.CairoHelper.Create(evnt.Window))
 				{
-					cr.Rectangle(0, 0, evnt.Area.Width, evnt.Area.Height);
+					cr.Rectangle(0, 0, width, height);
 					cr.Color = new Cairo.Color(1, 1, 1);
 					cr.Fill();
 
 					if (base.State == StateType.Selected)
 					{
-						using (var linear = new Cairo.LinearGradient(0, 0, 0, evnt.Area.Height))
+						using (var linear = new Cairo.LinearGradient(0, 0, 0, height))
 						{
 							linear.AddColorStop(0.1, new Cairo.Color(0.86, 0.92, 0.99, 1));
 							linear.AddColorStop(0.5, new Cairo.Color(0.76, 0.86, 0.99, 1));
 			
-							cr.Rectangle(2, 2, (evnt.Area.Width - 4), (evnt.Area.Height - 4));
+							cr.Rectangle(2, 2, (width - 4), (height - 4));
 							cr.Pattern = linear;
 							cr.Fill();
 
@@ -211,12 +211,12 @@ namespace Allabex.Core.MonoControls
 
 					if (base.State == StateType.Active)
 					{
-						using (var linear = new Cairo.LinearGradient(0, 0, 0, evnt.Area.Height))
+						using (var linear = new Cairo.LinearGradient(0, 0, 0, height))
 						{
 							linear.AddColorStop(0.1, new Cairo.Color(0.97, 0.98, 0.99, 1));
 							linear.AddColorStop(0.5, new Cairo.Color(0.92, 0.95, 0.99, 1));
 
-							cr.Rectangle(2, 2, (evnt.Area.Width - 4), (evnt.Area.Height - 4));
+							cr.Rectangle(2, 2, (width - 4), (height - 4));
 							cr.Pattern = linear;
 							cr.Fill();
 
@@ -259,7 +259,7 @@ namespace Allabex.Core.MonoControls
 							// text give 12+48+30+10=100. This setter fires ChangedAutoSize on
 							// every expose, even when the size is unchanged.
 							AutoSize = new System.Drawing.Size(100, 12 + ImageUtils.ImageToPixbuf(Image, ImageFormat.Png).Height + height2 + 10);
-							GdkWindow.DrawLayout(gc, (evnt.Area.Width / 2) - width2 / 2, 12 + ImageUtils.ImageToPixbuf(Image, ImageFormat.Png).Height, layout);
+							GdkWindow.DrawLayout(gc, (width / 2) - width2 / 2, 12 + ImageUtils.ImageToPixbuf(Image, ImageFormat.Png).Height, layout);
 						}
 					}
 				}
@@ -288,27 +288,29 @@ namespace Allabex.Core.MonoControls
 				return CurrenText;
 			}
 
-			foreach (String s in words)
+			for (int i = 0; i < words.Length; i++)
 			{
+				String s = words[i];
+				// Found by position, not value, so a word repeating the last one is not taken for it.
+				bool last = i == words.Length - 1;
 				// The +1 accounts for the separating space, so a line holds at most 14 characters.
 				if (currenttextline.Length + s.Length + 1 < 15)
 				{
-					// The comparison is by value, so a later word equal to the first is added
-					// without a space.
-					if (words.First() != s) currenttextline = currenttextline + " " + s; else currenttextline = currenttextline + s;
+					// The first word of a line is added without a space.
+					if (currenttextline.Length > 0) currenttextline = currenttextline + " " + s; else currenttextline = currenttextline + s;
 				}
 				else
 				{
 					if (currenttextline.Length > 0) currenttemp = currenttemp + currenttextline + "\n";
-					if (words.Last() != s) currenttextline = s; else currenttemp += s;
+					if (!last) currenttextline = s; else { currenttemp += s; currenttextline = String.Empty; }
 
 					// Once one line has already been completed (x==1) and more words follow, the
 					// first line plus "..." is kept as the result.
-					if (x == 1 && words.Last() != s) temp = currenttemp.Substring(0, currenttemp.Length - 1) + "...";
+					if (x == 1 && !last) temp = currenttemp.Substring(0, currenttemp.Length - 1) + "...";
 					x++;
 				}
 			}
-			if (!currenttemp.Contains(currenttextline))
+			if (currenttextline.Length > 0)
 			{
 				CurrenText = currenttemp + currenttextline;
 				currenttemp += currenttextline;
