@@ -21,16 +21,15 @@ namespace Allabex.Core.MonoControls.Dialogs
 			set {
 				if (value != m_filter)
 				{
-					// The new text is stored before it is parsed, so after an ArgumentException
-					// the property still returns the rejected string.
-					m_filter = value;
-
+					// The new text is stored only after it is parsed, so after an ArgumentException
+					// the property keeps the previous string.
 					string[] s = value.Split ('|');
 
 					if (s.Length%2 == 0)
 					{
-						// Filters are only ever added, so setting a different string adds to the
-						// filters already on the chooser.
+						// Filters already on the chooser are removed before the new ones are added.
+						foreach (Gtk.FileFilter old in ((Gtk.FileChooserDialog)Dialog).Filters)
+							((Gtk.FileChooserDialog)Dialog).RemoveFilter (old);
 						for(int i = 0; i < s.Length; i++, i++)
 						{
 							Gtk.FileFilter filter = new Gtk.FileFilter();
@@ -45,6 +44,7 @@ namespace Allabex.Core.MonoControls.Dialogs
 							
 							((Gtk.FileChooserDialog)Dialog).AddFilter (filter);
 						}
+						m_filter = value;
 					}
 					else
 					{
