@@ -108,6 +108,14 @@ namespace Allabex.Core.MonoControls.Dock
 		}
 		#endregion Public Properties
 
+		/// <summary>
+		/// Typed as panes, so Clear can cast All to a pane array.
+		/// </summary>
+		protected override object[] CreateArray()
+		{
+			return new MonoDockablePaneBase[Count];
+		}
+
 		#region Internal Methods
 		internal void InitControl(MonoDockManager mgr, MonoDockableGroupPane owrPane)
 		{
@@ -215,7 +223,7 @@ namespace Allabex.Core.MonoControls.Dock
 		{
 			MonoDockablePaneBase[] panes = null;
 
-			if( this.manager != null )
+			if( Count > 0 )
 			{
 				// The snapshot is taken before clearing so that ItemRemoved can still be raised
 				// for each pane once the list is empty.
