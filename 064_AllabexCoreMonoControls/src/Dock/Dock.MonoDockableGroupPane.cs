@@ -485,7 +485,7 @@ namespace Allabex.Core.MonoControls.Dock
             this.ResetDefaultPaneSettings();
 
             this.ChildPaneStyle = ChildPaneStyle.HorizontalSplit;
-            this.SelectedTabIndex = -1;
+            this.SelectedTabIndex = SelectedTabIndexDefault;
         }
 
         /// <summary>
