@@ -1594,7 +1594,7 @@ namespace Allabex.Core.MonoControls.Dock
 					if ( !parent.CanMaximizePane( this ) )
 						return false;
 
-					return false;
+					return true;
 
 				case PaneButton.Minimize:
 					MonoDockableGroupPane paneParent = Parent;
@@ -1608,7 +1608,7 @@ namespace Allabex.Core.MonoControls.Dock
 					return this.Minimized;
 			}
 
-			return false;
+			return true;
 		}
 		internal bool IsHotTracking(HotTrackPaneArea area)
 		{
