@@ -897,7 +897,7 @@ namespace Allabex.Core.MonoControls
 					sb.Append(passwordChar);
 
 				text = sb.ToString();
-				return false;
+				return true;
 			}
 		}
 
