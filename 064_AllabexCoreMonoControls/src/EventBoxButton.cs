@@ -121,8 +121,10 @@ namespace Allabex.Core.MonoControls
 
 			// Release returns to the hover state before Clicked fires. Handlers therefore see
 			// Active, and listeners on QueueDrawed are notified after the click handlers.
-			this.State = StateType.Active;
-			if (Clicked != null)
+			// A release outside the widget returns to Normal and does not click.
+			bool inside = evnt.X >= 0 && evnt.Y >= 0 && evnt.X < this.Allocation.Width && evnt.Y < this.Allocation.Height;
+			this.State = inside ? StateType.Active : StateType.Normal;
+			if (inside && Clicked != null)
 			{
 				Clicked(this, new EventArgs());
 			}
