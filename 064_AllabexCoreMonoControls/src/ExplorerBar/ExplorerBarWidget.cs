@@ -281,7 +281,7 @@ namespace Allabex.Core.MonoControls.ExplorerBar
                             }
                         }
                     }
-                    GdkWindow.DrawRectangle(tinyGc, false, 0, 0, alloc.Width -1, alloc.Height -1);
+                    args.Event.Window.DrawRectangle(tinyGc, false, 0, 0, alloc.Width -1, alloc.Height -1);
                 }
             }
 
@@ -619,7 +619,7 @@ namespace Allabex.Core.MonoControls.ExplorerBar
                 m_groups.Remove(group.GetHashCode());
                 group.ContainerChange -= GroupContainerChange;
                 // This calls the base Container.Remove with the group's widget, not this overload.
-                Remove(group.Container.Bin);
+                if (group.Container != null) Remove(group.Container.Bin);
             }
         }
 
@@ -679,7 +679,7 @@ namespace Allabex.Core.MonoControls.ExplorerBar
 
             void m_button_LeaveNotifyEvent(object o, LeaveNotifyEventArgs args)
             {
-                m_button.GdkWindow.Cursor = new Cursor(CursorType.LastCursor);
+                m_button.GdkWindow.Cursor = null;
                 m_button.State = StateType.Normal;
             }
 
@@ -773,7 +773,10 @@ namespace Allabex.Core.MonoControls.ExplorerBar
                         Alignment = Alignment.Center
                     })
                     {
-                        l.FontDescription = FontUtils.WinFontToMonoFont(new System.Drawing.Font("Arial", 12, System.Drawing.FontStyle.Bold));
+                        using (var font = new System.Drawing.Font("Arial", 12, System.Drawing.FontStyle.Bold))
+                        {
+                            l.FontDescription = FontUtils.WinFontToMonoFont(font);
+                        }
                         l.SetText(Text);   
                         
                         int wdth, hght;
@@ -782,9 +785,9 @@ namespace Allabex.Core.MonoControls.ExplorerBar
                         {
                             gc.RgbFgColor = new Color(8, 55, 114);
                             // Centres the text vertically. Example: allocation height 30 and text
-                            // height 16 give y = 15 - 8 = 7. X is offset 5 px from the exposed
-                            // area's left edge.
-                            GdkWindow.DrawLayout(gc, evnt.Area.X + 5, Allocation.Height / 2 - (hght / 2), l);
+                            // height 16 give y = 15 - 8 = 7. X is offset 5 px from the left
+                            // edge.
+                            GdkWindow.DrawLayout(gc, 5, Allocation.Height / 2 - (hght / 2), l);
                         }
                     }
 
