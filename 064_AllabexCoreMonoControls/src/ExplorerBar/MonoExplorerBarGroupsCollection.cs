@@ -228,10 +228,9 @@ namespace Allabex.Core.MonoControls.ExplorerBar
             int index)
         {
             MonoExplorerBarGroup item = new MonoExplorerBarGroup();
-            InsertHelper(item, index);
-            // The result checks the requested index, not whether the insert was cancelled, so a
-            // cancelled insert still returns the new group.
-            return (index > -1) ? item : null;
+            int newItemIndex = InsertHelper(item, index);
+            // Null here means a GroupAdding handler cancelled the insert.
+            return (newItemIndex > -1) ? item : null;
         }
 
         public MonoExplorerBarGroup Insert(
@@ -239,8 +238,8 @@ namespace Allabex.Core.MonoControls.ExplorerBar
             string key)
         {
             MonoExplorerBarGroup item = new MonoExplorerBarGroup(key);
-            InsertHelper(item, index);
-            return (index > -1) ? item : null;
+            int newItemIndex = InsertHelper(item, index);
+            return (newItemIndex > -1) ? item : null;
         }
 
         public MonoExplorerBarGroup Insert(
@@ -249,8 +248,8 @@ namespace Allabex.Core.MonoControls.ExplorerBar
             string text)
         {
             MonoExplorerBarGroup item = new MonoExplorerBarGroup(key) { Text = text };
-            InsertHelper(item, index);
-            return (index > -1) ? item : null;
+            int newItemIndex = InsertHelper(item, index);
+            return (newItemIndex > -1) ? item : null;
         }
 
         public void Insert(
@@ -498,13 +497,12 @@ namespace Allabex.Core.MonoControls.ExplorerBar
             MonoExplorerBarGroup group,
             bool destroyContainer)
         {
-            // The group is dereferenced here, and ExplorerBar must be set, before any null checks
-            // below.
+            // The group is dereferenced here; Remove and RemoveAt refuse a null group.
             int groupIndex = group.Index;
 
             MonoCancelableGroupEventArgs cancelArgs = new MonoCancelableGroupEventArgs(group, false);
 
-            if (group != null) ExplorerBar.FireEvent(MonoExplorerBarEventIds.GroupRemoving, cancelArgs);
+            if (ExplorerBar != null) ExplorerBar.FireEvent(MonoExplorerBarEventIds.GroupRemoving, cancelArgs);
 
             // do not remove
             if (cancelArgs.Cancel == false)
@@ -518,10 +516,10 @@ namespace Allabex.Core.MonoControls.ExplorerBar
                 // the collection.
                 if (group.Active) group.Active = false;
 
-                if (group != null) 
+                if (ExplorerBar != null) 
                     ExplorerBar.FireEvent(MonoExplorerBarEventIds.GroupRemoved, new MonoGroupEventArgs(group));
 
-                if (m_explorerBar.ActiveGroup == group)
+                if (m_explorerBar != null && m_explorerBar.ActiveGroup == group)
                     m_explorerBar.ActiveGroup = null;
 
                 group.SubObjectPropChanged -= SubObjectPropChangeHandler;
@@ -559,9 +557,8 @@ namespace Allabex.Core.MonoControls.ExplorerBar
             if (v == null)
                 throw new ArgumentException(value.GetType().Name);
 
-            // Goes straight to InternalInsert: no GroupAdding/GroupAdded events, no subscription
-            // and no change notification, unlike Insert.
-            InternalInsert(index, v);
+            // Goes through InsertHelper, like Insert: events, subscription and change notification.
+            InsertHelper(v, index);
         }
 
         void IList.Remove(object value)
