@@ -100,7 +100,8 @@ namespace Allabex.Core.MonoControls.ExplorerBar
             }
             set 
             {
-                m_label.LabelProp = value;
+                // The label parses markup, so the text is escaped like the constructor's.
+                m_label.LabelProp = GLib.Markup.EscapeText(value);
             }
         }
 
@@ -126,7 +127,7 @@ namespace Allabex.Core.MonoControls.ExplorerBar
             m_container = new HBox(false, 0);
             m_container.Show();
 
-            m_image = new Gtk.Image(Gtk.Stock.New);
+            m_image = new Gtk.Image(this.RenderIcon(Gtk.Stock.New, Gtk.IconSize.SmallToolbar, null));
             m_image.Show();
             m_image.Xalign = 0.5f;
             m_image.Yalign = 0.5f;
@@ -140,9 +141,9 @@ namespace Allabex.Core.MonoControls.ExplorerBar
             m_label.UseMarkup = true;
             m_label.Yalign = 0.5f;
 
-            // The markup overwrites the plain text set just above; owner.Text is inserted
-            // unescaped, so characters like '<' or '&' in it break the markup.
-            m_label.Markup = "<span color='#204D89'><b>" + owner.Text + "</b></span>";
+            // The markup overwrites the plain text set just above; owner.Text is escaped so
+            // characters like '<' or '&' in it are shown as text.
+            m_label.Markup = "<span color='#204D89'><b>" + GLib.Markup.EscapeText(owner.Text) + "</b></span>";
             m_closeButton = new Gtk.EventBox();
             m_closeButton.Hide();
             m_closeButton.NoShowAll = true;
@@ -265,7 +266,7 @@ namespace Allabex.Core.MonoControls.ExplorerBar
                                 };
                                 
 
-                                layout.SetText(this.Text);
+                                layout.SetText(m_label.Text);
                                 int textWidth, textHeight;
                                 layout.GetPixelSize(out textWidth, out textHeight);
                                 // Text starts at x=26, right of the icon, and is centred
