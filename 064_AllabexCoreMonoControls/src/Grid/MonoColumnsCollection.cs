@@ -61,8 +61,7 @@ namespace Allabex.Core.MonoControls.Grid
         public MonoGridColumn Add()
         {
             var column = new MonoGridColumn(m_grid);
-            // InternalAdd subscribes the handler again, so columns added this way end up with the
-            // handler attached twice.
+            // InternalAdd detaches the handler before attaching it again, so it stays attached once.
             column.SubObjectPropChanged += SubObjectPropChangeHandler;
 
             InternalAdd(column);
@@ -130,6 +129,7 @@ namespace Allabex.Core.MonoControls.Grid
 
         internal new int InternalAdd(MonoGridColumn column)
         {
+            column.SubObjectPropChanged -= SubObjectPropChangeHandler;
             column.SubObjectPropChanged += SubObjectPropChangeHandler;
             var index = base.InternalAdd(column);
             return index;
@@ -138,6 +138,7 @@ namespace Allabex.Core.MonoControls.Grid
         internal new void InternalInsert(int index, MonoGridColumn column)
         {
             base.InternalInsert(index, column);
+            column.SubObjectPropChanged -= SubObjectPropChangeHandler;
             column.SubObjectPropChanged += SubObjectPropChangeHandler;
             NotifyPropChange(Allabex.Core.MonoControls.Shared.PropertyIds.Toolbar);
         }
