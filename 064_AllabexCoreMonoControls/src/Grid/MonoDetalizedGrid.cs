@@ -91,6 +91,10 @@ namespace Allabex.Core.MonoControls.Grid
                     {
                             ((CellRendererText)cell).Text = m_mainGrid.ActiveRow.Cells[gridColumn.Key].Text;
                     }
+                    else
+                    {
+                            ((CellRendererText)cell).Text = string.Empty;
+                    }
             }
             catch (Exception )
             {
