@@ -466,16 +466,15 @@ namespace Allabex.Core.MonoControls.Grid
                     MonoTextCellRenderer renderer = (cell as MonoTextCellRenderer);
                     if (row.IsDataRow)
                     {
-                        // The formatted text is placed into Pango markup without escaping, so
-                        // values containing markup characters are parsed as markup. A null result
-                        // from FormatDisplayText produces an empty span.
-                        string TextTemp = FormatDisplayText(row.Cells[this].Value);
+                        // The formatted text is escaped before being placed into Pango markup. A
+                        // null result from FormatDisplayText produces an empty span.
+                        string TextTemp = GLib.Markup.EscapeText(FormatDisplayText(row.Cells[this].Value) ?? string.Empty);
                         var htmlColor = System.Drawing.ColorTranslator.ToHtml(row.Cells[this].ForeColor);
                         renderer.Markup = "<span color='" + htmlColor +"'>" + TextTemp + "</span>";
                     }
                     else if (row.IsFilterRow)
                     {
-                        renderer.Markup = Header.Filter;
+                        renderer.Markup = GLib.Markup.EscapeText(Header.Filter);
                     }
                     else
                     {
@@ -483,7 +482,7 @@ namespace Allabex.Core.MonoControls.Grid
                         if (row.Cells[this].Text != string.Empty)
                         {
                             (cell as MonoTextCellRenderer).Background = "gray";
-                            string TextTemp = FormatDisplayText(row.Cells[this].Value);
+                            string TextTemp = GLib.Markup.EscapeText(FormatDisplayText(row.Cells[this].Value) ?? string.Empty);
                             renderer.Markup = "<span color='black' size='10240'> <b>" + TextTemp + "</b> </span>";
                         }
                     }
@@ -546,10 +545,9 @@ namespace Allabex.Core.MonoControls.Grid
                     if (color != null && color is Gdk.Color)
                     {
                         Gdk.Color tempColor = (Gdk.Color)color;
-                        // The row colour is used only when all three channels are non-zero;
-                        // otherwise white is used. For example, pure red (R>0, G=0, B=0) is
-                        // replaced by white.
-                        if (tempColor.Red != 0 && tempColor.Green != 0 && tempColor.Blue != 0)
+                        // The row colour is used when any channel is non-zero; otherwise white
+                        // is used.
+                        if (tempColor.Red != 0 || tempColor.Green != 0 || tempColor.Blue != 0)
                             renderer.Background = tempColor;
                         else
                             renderer.Background = new Gdk.Color(255, 255, 255);
@@ -1177,9 +1175,9 @@ namespace Allabex.Core.MonoControls.Grid
             else
             {
                 Header.SortBox.HideAll();
-                // NoShowAll is reset after hiding so a later ShowAll on the header can show the
-                // box again when sorting resumes.
-                Header.SortBox.NoShowAll = false;
+                // NoShowAll is set after hiding so a later ShowAll on the header keeps the box
+                // hidden until sorting resumes.
+                Header.SortBox.NoShowAll = true;
             }
         }
 
@@ -1187,7 +1185,7 @@ namespace Allabex.Core.MonoControls.Grid
         /// Comparer for the sort model, registered under this column's hash code as sort id. Only
         /// data-vs-data or group-vs-group pairs are compared; any other pair is reported equal, so
         /// filter and summary rows keep their relative order. Any exception, such as a null or
-        /// non-IComparable value, yields -1 rather than aborting the sort.
+        /// non-IComparable value, yields 0 rather than aborting the sort.
         /// </summary>
         private int SortTreeFunc(TreeModel model, TreeIter a, TreeIter b)
         {
@@ -1241,7 +1239,7 @@ namespace Allabex.Core.MonoControls.Grid
             }
             catch (Exception)
             {
-                return -1;
+                return 0;
             }
         }
 
