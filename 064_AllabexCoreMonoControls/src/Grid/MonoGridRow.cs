@@ -17,7 +17,7 @@ namespace Allabex.Core.MonoControls.Grid
         private MonoCellsCollection m_cells;
         private TreeIter m_iter;
         private Gdk.Color m_bgColor = new Gdk.Color(255, 255, 255);
-        private Gdk.Color m_fgColor = new Gdk.Color(255, 255, 255);
+        private Gdk.Color m_fgColor = new Gdk.Color(0, 0, 0);
         private MonoGridColumn m_groupByColumn;
         private readonly MonoRowType m_rowType = MonoRowType.DataRow;
 
