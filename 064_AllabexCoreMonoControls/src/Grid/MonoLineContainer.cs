@@ -129,12 +129,10 @@ namespace Allabex.Core.MonoControls.Grid
                         m_vRootBox.Remove(m_buttonUp);
                         m_vRootBox.Remove(m_viewport);
                         m_viewport.Remove(m_verticalContainer);
-                        // Children are taken from last to first, and each is packed at the start
-                        // of the new box. As a result, the order of the children in the new box is
-                        // reversed.
-                        for (var i = m_verticalContainer.Children.Length - 1; i >= 0; i--)
+                        // Children are taken from first to last, and each is packed at the end
+                        // of the new box's start-packed run, so the order of the children is kept.
+                        foreach (var child in m_verticalContainer.Children)
                         {
-                            var child = m_verticalContainer.Children[i];
                             m_verticalContainer.Remove(child);
                             m_horizontalContainer.PackStart(child, false, false, 0);
                         }
@@ -161,9 +159,8 @@ namespace Allabex.Core.MonoControls.Grid
                         m_hRootBox.Remove(m_buttonLeft);
                         m_hRootBox.Remove(m_viewport);
                         m_viewport.Remove(m_horizontalContainer);
-                        for (var i = m_horizontalContainer.Children.Length - 1; i >= 0; i--)
+                        foreach (var child in m_horizontalContainer.Children)
                         {
-                            var child = m_horizontalContainer.Children[i];
                             m_horizontalContainer.Remove(child);
                             m_verticalContainer.PackStart(child, false, false, 0);
                         }
