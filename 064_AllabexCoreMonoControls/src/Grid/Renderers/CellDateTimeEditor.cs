@@ -1,4 +1,5 @@
 using System;
+using CultureInfo = System.Globalization.CultureInfo;
 using Gdk;
 using GLib;
 using Gtk;
@@ -24,10 +25,10 @@ namespace Allabex.Core.MonoControls.Grid.Renderers
 			{
 				try
 				{
-					// Convert.ToDateTime parses with the current culture. Empty or partly filled
+					// The text is parsed exactly as dd.MM.yyyy. Empty or partly filled
 					// masked text throws, and the last assigned date (default DateTime if none) is
 					// returned instead.
-					return Convert.ToDateTime(Entry.Text);
+					return DateTime.ParseExact(Entry.Text, "dd.MM.yyyy", CultureInfo.InvariantCulture);
 				}
 				catch (Exception)
 				{
@@ -39,7 +40,7 @@ namespace Allabex.Core.MonoControls.Grid.Renderers
 				m_value = value;
 				// The format is a two-digit day and month and a four-digit year, matching the
 				// ##.##.#### entry mask.
-				Entry.Text = m_value.ToString("dd.MM.yyyy");
+				Entry.Text = m_value.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture);
 			}
 		}
 
@@ -94,6 +95,7 @@ namespace Allabex.Core.MonoControls.Grid.Renderers
 			m_hBox.PackStart(m_entry, true, true, 0);
 			m_hBox.PackStart(m_calendarButton, false, false, 0);
 			Add(m_hBox);
+			Destroyed += EditorDestroyed;
 		}
 
 		#region Event handling
@@ -108,13 +110,22 @@ namespace Allabex.Core.MonoControls.Grid.Renderers
 			if (DateChanged != null) DateChanged(this, new EventArgs());
 
 			// Inside a grid cell container, any text change ends editing: focus goes back to the
-			// container's parent and this editor's parent is destroyed.
+			// container's parent and this editor's parent is destroyed. The masked entry raises
+			// TextChanged only once every place is filled (or when the text is set).
 			if (Data["CellContainer"] != null)
 			{
 				var cellContainer = (GridCellContainer)Data["CellContainer"];
 				cellContainer.Parent.GrabFocus();
 				Parent.Destroy();
 			}
+		}
+
+		private void EditorDestroyed(object sender, EventArgs e)
+		{
+			if (m_dateChooser == null) return;
+			m_dateChooser.Calendar.DaySelected -= CalendarDaySelected;
+			m_dateChooser.Destroy();
+			m_dateChooser = null;
 		}
 
 		private void EntrySizeAllocated(object o, SizeAllocatedArgs args)
