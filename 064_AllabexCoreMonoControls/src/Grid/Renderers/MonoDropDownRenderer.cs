@@ -10,7 +10,7 @@ namespace Allabex.Core.MonoControls.Grid.Renderers
 	public class MonoDropDownRenderer : MonoTextCellRenderer
 	{
 		/// <summary>
-		/// This is null until Values is set or editing starts. StartEditing then falls back to the
+		/// This is null until Values is set. StartEditing then falls back to the
 		/// current text as the only choice.
 		/// </summary>
 		private string[] m_values;
@@ -66,16 +66,17 @@ namespace Allabex.Core.MonoControls.Grid.Renderers
 		public override CellEditable StartEditing(Event ev, Widget widget, string path, Rectangle backgroundArea, Rectangle cellArea, CellRendererState flags)
 		{
 			m_path = path;
-			if (m_values == null)
+			string[] values = m_values;
+			if (values == null)
 			{
-				m_values = new[] { Text };
+				values = new[] { Text };
 			}
 			// A new combo is built for every edit, and the field keeps only the latest one.
 			combo = ComboBox.NewText();
-			foreach (string val in m_values) combo.AppendText(val);
+			foreach (string val in values) combo.AppendText(val);
 			// Selects the entry matching the current text. If the text is not in the list, IndexOf
 			// returns -1 and nothing is selected.
-			combo.Active = Array.IndexOf(m_values, Text);
+			combo.Active = Array.IndexOf(values, Text);
 			combo.Changed += SelectionChanged;
 			return new GridCellContainer(combo);
 		}
