@@ -166,7 +166,8 @@ namespace Allabex.Core.MonoControls.Grid.Renderers
 				entry.Changed += EntryChanged;
 
 				var filterWidget = new FilterWidget(entry);
-				filterWidget.FilterPixbuf = m_column.Header.PixbufByFilterType();
+				if (m_column != null)
+					filterWidget.FilterPixbuf = m_column.Header.PixbufByFilterType();
 
 				filterWidget.ShowAll();
 				return new GridCellContainer(filterWidget);
