@@ -794,7 +794,7 @@ namespace Allabex.Core.MonoControls
             }
             else
             {
-                string toStringStr = "FromAppearancesCollection";
+                string toStringStr = "FromAppearancesCollection[{0}] {1}";
                 // A formatting exception is swallowed and the unformatted text is returned.
                 try
                 {
