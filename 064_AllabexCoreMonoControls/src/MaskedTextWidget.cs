@@ -21,6 +21,7 @@ namespace Allabex.Core.MonoControls
 		private int maxLength;
 		private string maskInput;
 		private bool enabled = true;
+		private bool settingText;
 
 		public event EventHandler UpButtonClicked;
 
@@ -44,7 +45,7 @@ namespace Allabex.Core.MonoControls
 
 		public int MaxLength {
 			get{ return maxLength; } 
-			set{ maxLength = value; } 
+			set{ maxLength = value; m_controleditor.MaxLength = value; } 
 		}
 
 		public string Text {
@@ -52,7 +53,13 @@ namespace Allabex.Core.MonoControls
 				return m_controleditor.Text;
 			}
 			set { 
-				m_controleditor.Text = value;
+				// Text set from code is shown as given; only typed input goes through the filter.
+				settingText = true;
+				try {
+					m_controleditor.Text = value;
+				} finally {
+					settingText = false;
+				}
 			}
 		}
 
@@ -177,6 +184,8 @@ namespace Allabex.Core.MonoControls
 			}
 			set {
 				enabled = value;
+				m_controleditor.Sensitive = value;
+				vBox.Sensitive = value;
 				if (!value) {
 					m_controleditor.ModifyBase (StateType.Normal, new Gdk.Color (239, 239, 239));
 					m_controleditor.ModifyBase (StateType.Active, new Gdk.Color (239, 239, 239));
@@ -335,13 +344,15 @@ namespace Allabex.Core.MonoControls
 		/// </summary>
 		void Buffer_InsertText (object o, TextInsertedArgs textInsertedArgs)
 		{
+			if (settingText)
+				return;
 			m_controleditor.TextInserted -= Buffer_InsertText;
-			// The character just typed is taken to sit one before the cursor, so pos 0 or more
-			// means something was typed; at pos -1 nothing is checked or trimmed.
-			int pos = m_controleditor.CursorPosition - 1;
+			// The character just typed sits one before the position the insert ends at, so pos 0 or
+			// more means something was typed; at pos -1 nothing is checked or trimmed.
+			int pos = textInsertedArgs.Position - 1;
 			if (pos >= 0) {
 				var addedchar = m_controleditor.Text.Substring (pos, 1);
-				// Only the one character before the cursor is tested; any other characters that
+				// Only the last character inserted is tested; any other characters that
 				// came in with the same insert stay as they are.
 				if (!isNumber (addedchar))
 					m_controleditor.Text = m_controleditor.Text.Remove (pos, 1);
@@ -370,11 +381,10 @@ namespace Allabex.Core.MonoControls
 					lenghtNum += mask [masklen];
 				} else {
 					int num;
-					if (int.TryParse (lenghtNum, out num) && !lenghtNum.Contains ("0"))
-						maxlength += num;
-					else
-						maxlength += lenghtNum.Length;
-					// When the group did not parse, num is 0 and no '#' is added for it.
+					if (!int.TryParse (lenghtNum, out num) || lenghtNum.Contains ("0"))
+						num = lenghtNum.Length;
+					maxlength += num;
+					// The pattern gets one '#' for every digit the group counts.
 					symbMask += insert_symbols (num, "#");
 					if (masklen < mask.Length)
 						symbMask += mask [masklen];
