@@ -382,11 +382,10 @@ namespace Allabex.Core.MonoControls.Mdi
                     this.m_vRootBox.Remove(this.m_buttonUp);
                     this.m_vRootBox.Remove(this.InnerViewport);
                     this.InnerViewport.Remove(this.VerticalContainer);
-                    // Walks from the end so that removals don't shift the indexes still to be
-                    // read.
-                    for (int i = this.VerticalContainer.Children.Length - 1; i >= 0; i--)
+                    // Walks a copy of the children array in order, so that removals don't disturb
+                    // the walk and the order on the line is kept.
+                    foreach (Widget child in this.VerticalContainer.Children)
                     {
-                        Widget child = this.VerticalContainer.Children[i];
                         this.VerticalContainer.Remove(child);
                         this.HorizontalContainer.PackStart(child, false, false, 0);
                     }
@@ -409,11 +408,10 @@ namespace Allabex.Core.MonoControls.Mdi
                     this.m_hRootBox.Remove(this.m_buttonLeft);
                     this.m_hRootBox.Remove(this.InnerViewport);
                     this.InnerViewport.Remove(this.HorizontalContainer);
-                    // Walks from the end so that removals don't shift the indexes still to be
-                    // read.
-                    for (int i = this.HorizontalContainer.Children.Length - 1; i >= 0; i--)
+                    // Walks a copy of the children array in order, so that removals don't disturb
+                    // the walk and the order on the line is kept.
+                    foreach (Widget child in this.HorizontalContainer.Children)
                     {
-                        Widget child = this.HorizontalContainer.Children[i];
                         this.HorizontalContainer.Remove(child);
                         this.VerticalContainer.PackStart(child, false, false, 0);
                     }
