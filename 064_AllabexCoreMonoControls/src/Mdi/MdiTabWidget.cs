@@ -49,7 +49,14 @@ namespace Allabex.Core.MonoControls.Mdi
                 if (value != m_hideOnEmpty)
                 {
                     m_hideOnEmpty = value;
-                    HideEmpty();
+                    if (value)
+                    {
+                        HideEmpty();
+                    }
+                    else
+                    {
+                        ShowNonEmpty();
+                    }
                 }
             }
         }
