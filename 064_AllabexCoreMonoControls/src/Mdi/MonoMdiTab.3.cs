@@ -1003,7 +1003,7 @@ namespace Allabex.Core.MonoControls.Mdi
                 else if (this.m_tab.IsCustomTab && this.m_tab.CustomMdiTab.HotTrack != MonoDefaultableBoolean.Default)
                     hotTrack = this.m_tab.CustomMdiTab.HotTrack;
 
-                return true;
+                return hotTrack != MonoDefaultableBoolean.False;
             }
         }
 
