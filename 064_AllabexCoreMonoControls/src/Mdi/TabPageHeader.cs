@@ -81,7 +81,7 @@ namespace Allabex.Core.MonoControls.Mdi
             m_label = new Label
             {
                 Visible = true,
-                LabelProp = !string.IsNullOrEmpty(caption) ? caption : "Caption",
+                LabelProp = !string.IsNullOrEmpty(caption) ? GLib.Markup.EscapeText(caption) : "Caption",
                 UseMarkup = true
             };
 
@@ -138,12 +138,13 @@ namespace Allabex.Core.MonoControls.Mdi
         {
             get
             {
-                return m_eventBox.State == StateType.Active;
+                return m_eventBox.State == StateType.Active || m_eventBox.State == StateType.Selected;
             }
 
             set
             {
                 m_eventBox.State = !value ? StateType.Normal : StateType.Active;
+                m_lastState = m_eventBox.State;
             }
         }
 
@@ -188,7 +189,8 @@ namespace Allabex.Core.MonoControls.Mdi
                 // cut to 30 plus "...", for example 35 characters become 33; the tooltip keeps the
                 // full value.
                 string cleanText = HtmlRemoval.StripTagsRegex(m_label.LabelProp);
-                m_label.LabelProp = m_label.LabelProp.Replace(cleanText, value.Length >= 30 ? value.Substring(0, 30) + "..." : value);
+                string shown = GLib.Markup.EscapeText(value.Length >= 30 ? value.Substring(0, 30) + "..." : value);
+                m_label.LabelProp = cleanText.Length == 0 ? shown : m_label.LabelProp.Replace(cleanText, shown);
                 m_tooltips.SetTip(m_label, value, null);
             }
         }
@@ -310,7 +312,13 @@ namespace Allabex.Core.MonoControls.Mdi
         {
             // Size handlers are hooked to the nearest container ancestor so the custom-drawn
             // outline is repainted whenever the tab strip is resized.
-            var parent = ((Widget)sender).GetAncestor(Container.GType) as Container;
+            var previous = args.PreviousParent as Container;
+            if (previous != null)
+            {
+                previous.SizeAllocated -= HandleSizeAllocated;
+                previous.SizeRequested -= HandleSizeRequested;
+            }
+            var parent = ((Widget)sender).Parent as Container;
             if (parent != null)
             {
                 parent.SizeAllocated += HandleSizeAllocated;
