@@ -38,7 +38,7 @@ namespace Allabex.Core.MonoControls.Menu
         }
 
         /// <summary>
-        /// A separator item becomes a fresh GTK separator; any other item contributes its own menu
+        /// A separator item contributes its own GTK separator and any other item its own menu
         /// item, which OnItemRemoved later takes out.
         /// </summary>
         protected internal override void OnItemAdded(ToolStripItemEventArgs e)
@@ -46,7 +46,7 @@ namespace Allabex.Core.MonoControls.Menu
             var separator = e.Item as MonoToolStripSeparator;
             if (separator != null)
             {
-                Menu.Append(new SeparatorMenuItem {Visible = true});
+                Menu.Append(separator.GtkMenuItem);
             }
             else
             {
@@ -58,7 +58,15 @@ namespace Allabex.Core.MonoControls.Menu
 
         protected internal override void OnItemRemoved(ToolStripItemEventArgs e)
         {
-            Menu.Remove(e.Item.GtkMenuItem);
+            var separator = e.Item as MonoToolStripSeparator;
+            if (separator != null)
+            {
+                Menu.Remove(separator.GtkMenuItem);
+            }
+            else
+            {
+                Menu.Remove(e.Item.GtkMenuItem);
+            }
             base.OnItemRemoved(e);
         }
     }
