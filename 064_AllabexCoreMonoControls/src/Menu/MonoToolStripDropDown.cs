@@ -30,9 +30,9 @@ namespace Allabex.Core.MonoControls.Menu
         protected internal override void OnItemAdded(ToolStripItemEventArgs e)
         {
             // The submenu is attached on the first added item, so an owner with no items shows no
-            // empty submenu. This needs an owner item, which the parameterless constructor leaves
-            // null.
-            if(m_ownerItem.GtkMenuItem.Submenu == null)
+            // empty submenu. Without an owner item, as left by the parameterless constructor, no
+            // submenu is attached.
+            if(m_ownerItem != null && m_ownerItem.GtkMenuItem.Submenu == null)
             {
                 m_ownerItem.GtkMenuItem.Submenu = Menu;
             }
