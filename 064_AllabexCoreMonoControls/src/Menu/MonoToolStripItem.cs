@@ -18,17 +18,14 @@ namespace Allabex.Core.MonoControls.Menu
     public abstract class MonoToolStripItem : Component
     {
         private string m_name;
-        protected MonoToolStripItem() { }
+        protected MonoToolStripItem() { state[stateEnabled] = true; }
         protected MonoToolStripItem(string text, Image image, EventHandler onClick) : this(text, image, onClick, null) { }
         protected MonoToolStripItem(string text, Image image, EventHandler onClick, string name)
             : this()
         {
             this.Text = text;
+            // The Image setter also pushes the picture to the Gtk item.
             this.Image = image;
-            // The Image setter pushes a pixbuf to Gtk only when a transparent colour is set, and
-            // that colour is still Empty here, so the picture is attached directly.
-            if (image != null)
-                GtkMenuItem.Image = new Gtk.Image(ImageUtils.ImageToPixbuf(image, ImageFormat.Png));
             if (onClick != null)
                 this.Click += onClick;
             this.Name = name;
@@ -60,9 +57,9 @@ namespace Allabex.Core.MonoControls.Menu
         /// its argument, so moving these lines changes which bit each flag gets.
         /// </summary>
         BitVector32 state = new BitVector32();
-        static readonly int stateEnabled = BitVector32.CreateMask(stateVisible);
         static readonly int stateAllowDrop = BitVector32.CreateMask();
         static readonly int stateVisible = BitVector32.CreateMask(stateAllowDrop);
+        static readonly int stateEnabled = BitVector32.CreateMask(stateVisible);
         static readonly int stateMouseDownAndNoDrag = BitVector32.CreateMask(stateEnabled);
         static readonly int stateAutoSize = BitVector32.CreateMask(stateMouseDownAndNoDrag);
 
@@ -174,8 +171,8 @@ namespace Allabex.Core.MonoControls.Menu
                             bitmap.MakeTransparent(ImageTransparentColor);
                         }
                         value = bitmap;
-                        m_gtkMenuItem.Image = new Gtk.Image(ImageUtils.ImageToPixbuf(value, ImageFormat.Png));
                     }
+                    GtkMenuItem.Image = value != null ? new Gtk.Image(ImageUtils.ImageToPixbuf(value, ImageFormat.Png)) : null;
                     this.Properties.SetObject(MonoToolStripItem.PropImage, value);
                     InvalidateItemLayout(MonoPropertyNames.Image);
                 }
@@ -269,6 +266,7 @@ namespace Allabex.Core.MonoControls.Menu
             add { this.Events.AddHandler(MonoToolStripItem.EventClick, value); }
             remove { this.Events.RemoveHandler(MonoToolStripItem.EventClick, value); }
         }
+        static readonly Font s_defaultFont = new Font("Arial", 8);
         public virtual Font Font
         {
             get
@@ -286,8 +284,8 @@ namespace Allabex.Core.MonoControls.Menu
                         return f2;
                     }
                 }
-                // With no own or owner font, a new Arial 8 instance is returned on every read.
-                return new Font("Arial", 8);
+                // With no own or owner font, a shared Arial 8 instance is returned.
+                return s_defaultFont;
             }
             set
             {
