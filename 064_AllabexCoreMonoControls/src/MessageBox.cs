@@ -120,11 +120,11 @@ namespace Allabex.Core.MonoControls
 					dialog.AddButton("Нет", 7);
 					dialog.AddButton("Отмена", 2);
 					break;
-				// The third button carries id 2, so choosing it reports Cancel rather than Ignore.
+				// The third button carries id 5, so choosing it reports Ignore.
 				case MonoMessageBoxButtons.AbortRetryIgnore:
-					dialog.AddButton("Прервать", 5);
+					dialog.AddButton("Прервать", 3);
 					dialog.AddButton("Повторить", 4);
-					dialog.AddButton("Отмена", 2);
+					dialog.AddButton("Пропустить", 5);
 					break;
 			}
 			// Every icon value yields an image, so the layout below always has a left-hand
@@ -133,7 +133,7 @@ namespace Allabex.Core.MonoControls
 			switch (icon)
 			{
 				case MonoMessageBoxIcon.Asterisk:
-					image = new Image(Gtk.Stock.DialogAuthentication, Gtk.IconSize.Dialog);
+					image = new Image(Gtk.Stock.DialogInfo, Gtk.IconSize.Dialog);
 					break;
 				case MonoMessageBoxIcon.Error:
 					image = new Image(Gtk.Stock.DialogError, Gtk.IconSize.Dialog);
