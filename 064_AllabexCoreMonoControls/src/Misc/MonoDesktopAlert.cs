@@ -1890,6 +1890,7 @@ namespace Allabex.Core.MonoControls.Misc
 
 		protected override void Dispose(bool disposing)
 		{
+			base.Dispose(disposing);
 		}
 
 		public object Show(object windowInfo)
@@ -1936,8 +1937,8 @@ namespace Allabex.Core.MonoControls.Misc
 
 		/// <summary>
 		/// Maps a change raised by an appearance back to the property that owns it, so listeners
-		/// get the owning property's id rather than a raw sub-object change. Only the first six
-		/// slots are checked; a change from any other source leaves the id Undefined and is dropped
+		/// get the owning property's id rather than a raw sub-object change. Every slot is
+		/// checked; a change from any other source leaves the id Undefined and is dropped
 		/// without notification.
 		/// </summary>
 		protected virtual void OnSubObjectPropChanged(PropChangeInfo propChange)
@@ -1960,6 +1961,18 @@ namespace Allabex.Core.MonoControls.Misc
 					propId = MonoDesktopAlertPropertyIds.CaptionAreaAppearance;
 				else if (this.appearanceHolder[GRIPAREAAPPEARANCE_INDEX] != null && propChange.Source == this.appearanceHolder[GRIPAREAAPPEARANCE_INDEX].RootAppearance)
 					propId = MonoDesktopAlertPropertyIds.GripAreaAppearance;
+				else if (this.appearanceHolder[CAPTIONAPPEARANCE_INDEX] != null && propChange.Source == this.appearanceHolder[CAPTIONAPPEARANCE_INDEX].RootAppearance)
+					propId = MonoDesktopAlertPropertyIds.CaptionAppearance;
+				else if (this.appearanceHolder[TEXTAPPEARANCE_INDEX] != null && propChange.Source == this.appearanceHolder[TEXTAPPEARANCE_INDEX].RootAppearance)
+					propId = MonoDesktopAlertPropertyIds.TextAppearance;
+				else if (this.appearanceHolder[FOOTERTEXTAPPEARANCE_INDEX] != null && propChange.Source == this.appearanceHolder[FOOTERTEXTAPPEARANCE_INDEX].RootAppearance)
+					propId = MonoDesktopAlertPropertyIds.FooterTextAppearance;
+				else if (this.appearanceHolder[CAPTIONHOTTRACKAPPEARANCE_INDEX] != null && propChange.Source == this.appearanceHolder[CAPTIONHOTTRACKAPPEARANCE_INDEX].RootAppearance)
+					propId = MonoDesktopAlertPropertyIds.CaptionHotTrackAppearance;
+				else if (this.appearanceHolder[TEXTHOTTRACKAPPEARANCE_INDEX] != null && propChange.Source == this.appearanceHolder[TEXTHOTTRACKAPPEARANCE_INDEX].RootAppearance)
+					propId = MonoDesktopAlertPropertyIds.TextHotTrackAppearance;
+				else if (this.appearanceHolder[FOOTERTEXTHOTTRACKAPPEARANCE_INDEX] != null && propChange.Source == this.appearanceHolder[FOOTERTEXTHOTTRACKAPPEARANCE_INDEX].RootAppearance)
+					propId = MonoDesktopAlertPropertyIds.FooterTextHotTrackAppearance;
 			}
 
 			if (propId == MonoDesktopAlertPropertyIds.Undefined)
