@@ -87,6 +87,7 @@ namespace Allabex.Core.MonoControls.Misc
                     return this.appearanceHolder.Appearance;
 
                 this.appearanceHolder = new MonoAppearanceHolder();
+                this.appearanceHolder.SubObjectPropChanged += this.SubObjectPropChangeHandler;
                 return this.appearanceHolder.Appearance;
             }
             set
@@ -96,6 +97,7 @@ namespace Allabex.Core.MonoControls.Misc
                 else
                 {
                     this.appearanceHolder = new MonoAppearanceHolder();
+                    this.appearanceHolder.SubObjectPropChanged += this.SubObjectPropChangeHandler;
                     this.appearanceHolder.Appearance = value;
                 }
             }
@@ -214,9 +216,9 @@ namespace Allabex.Core.MonoControls.Misc
         public MonoAppearanceBase ContentAreaAppearance
         {
             // Same lazy creation as Appearance, written as a null-coalescing assignment.
-            get => (this.contentAreaAppearanceHolder ?? (this.contentAreaAppearanceHolder = new MonoAppearanceHolder())).Appearance;
+            get => (this.contentAreaAppearanceHolder ?? (this.contentAreaAppearanceHolder = this.CreateAppearanceHolder())).Appearance;
 
-            set => (this.contentAreaAppearanceHolder ?? (this.contentAreaAppearanceHolder = new MonoAppearanceHolder())).Appearance = value;
+            set => (this.contentAreaAppearanceHolder ?? (this.contentAreaAppearanceHolder = this.CreateAppearanceHolder())).Appearance = value;
         }
 
         /// <summary>
@@ -279,9 +281,9 @@ namespace Allabex.Core.MonoControls.Misc
         public MonoAppearanceBase HeaderAppearance
         {
             // Same lazy creation as Appearance, written as a null-coalescing assignment.
-            get => (this.headerAppearanceHolder ?? (this.headerAppearanceHolder = new MonoAppearanceHolder())).Appearance;
+            get => (this.headerAppearanceHolder ?? (this.headerAppearanceHolder = this.CreateAppearanceHolder())).Appearance;
 
-            set => (this.headerAppearanceHolder ?? (this.headerAppearanceHolder = new MonoAppearanceHolder())).Appearance = value;
+            set => (this.headerAppearanceHolder ?? (this.headerAppearanceHolder = this.CreateAppearanceHolder())).Appearance = value;
         }
 
         /// <summary>
@@ -642,6 +644,16 @@ namespace Allabex.Core.MonoControls.Misc
         /// Returns a cached instance of the SubObjectPropChangeEventHandler.
         /// </summary>
         protected SubObjectPropChangeEventHandler SubObjectPropChangeHandler => this.subObjectPropChangeHandler ?? (this.subObjectPropChangeHandler = new SubObjectPropChangeEventHandler(this.OnSubObjectPropChanged));
+
+        /// <summary>
+        /// Creates an appearance holder whose changes are routed to OnSubObjectPropChanged.
+        /// </summary>
+        private MonoAppearanceHolder CreateAppearanceHolder()
+        {
+            var holder = new MonoAppearanceHolder();
+            holder.SubObjectPropChanged += this.SubObjectPropChangeHandler;
+            return holder;
+        }
 
         /// <summary>
         /// Returns whether to suppress the expansion events.
