@@ -195,7 +195,7 @@ namespace Allabex.Core.MonoControls
                 (int) args.Event.X, (int) args.Event.Y, 1));
         }
 
-        protected void OnMouseMove(MonoMouseEventArgs e)
+        protected virtual void OnMouseMove(MonoMouseEventArgs e)
         {
             var eh = (MonoMouseEventHandler) Events[EventContainerMouseMove];
             if (eh != null)

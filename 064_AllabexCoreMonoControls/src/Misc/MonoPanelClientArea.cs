@@ -121,10 +121,10 @@ namespace Allabex.Core.MonoControls.Misc
             this.OwnerPanel.OnMouseLeaveClient(e);
         }
         /// <summary>
-        /// This one is declared without override, so it hides rather than overrides the base
-        /// OnMouseMove; calls made through the base type do not reach this forwarding.
+        /// This one overrides the container's OnMouseMove, so the motion events the container
+        /// raises reach this forwarding.
         /// </summary>
-        protected void OnMouseMove(MC.MonoMouseEventArgs e)
+        protected override void OnMouseMove(MC.MonoMouseEventArgs e)
         {
             base.OnMouseMove(e);
             this.OwnerPanel.OnMouseMoveClient(e);
