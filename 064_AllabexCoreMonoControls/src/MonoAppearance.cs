@@ -1429,12 +1429,12 @@ namespace Allabex.Core.MonoControls
 		/// <param name="requestedProps">A listing of which data properties are required to satisfy the requested blend operation.This is an filter bitmask of MonoAppearancePropFlags.</param>
 		public override void MergeData( ref MonoAppearanceData   target, ref MonoAppearancePropFlags requestedProps )
 		{
-			MonoAppearanceData emptyData = new MonoAppearanceData();
+			MonoAppearanceData sourceData = this.dataValue;
 
-            // The merge is applied to target first, so the style resource merged afterwards takes
-            // precedence over it.
+            // This appearance's own values are merged first, so they take precedence over the
+            // style resource merged afterwards.
             MonoAppearanceData.Merge(
-				ref target, ref emptyData, ref requestedProps );
+				ref target, ref sourceData, ref requestedProps );
 			
 			// if we have a resource, then merge it
 			//
@@ -1520,7 +1520,10 @@ namespace Allabex.Core.MonoControls
 		/// <returns>The image associated with this appearance or null if no image was available.</returns>
 		public override Image GetImage( MonoImageList imageList )
 		{
-			return MonoAppearanceData.GetImageFromImageList( this.Image, imageList );
+			object image = ( null != this.resource && !this.ShouldSerializeImage() )
+				? this.resource.GetPropertyValue( MonoAppearancePropFlags.Image, this.dataValue.Image )
+				: this.dataValue.Image;
+			return MonoAppearanceData.GetImageFromImageList( image, imageList );
 		}
         
 		#endregion GetImage
