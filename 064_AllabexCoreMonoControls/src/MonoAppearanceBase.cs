@@ -330,7 +330,7 @@ namespace Allabex.Core.MonoControls
             // same root. A linked appearance stands for its root here, so links that share a root
             // compare equal to each other and to that root. Any argument that is neither a linked
             // appearance nor a MonoAppearance resolves to null.
-            return object.ReferenceEquals(ExtractRootAppearance(this), ExtractRootAppearance(obj));
+            return ExtractRootAppearance(this) != null && object.ReferenceEquals(ExtractRootAppearance(this), ExtractRootAppearance(obj));
         }
 
         public override int GetHashCode()
