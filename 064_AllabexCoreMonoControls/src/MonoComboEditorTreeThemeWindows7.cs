@@ -283,7 +283,7 @@ namespace Allabex.Core.MonoControls
                 using (var gc =
                     new Gdk.GC(evnt.Window) {RgbFgColor = new Gdk.Color(171, 193, 222)})
                     GdkWindow.DrawRectangle(gc, false,
-                        0, 0, evnt.Area.Width - 1, evnt.Area.Height - 1);
+                        0, 0, Allocation.Width - 1, Allocation.Height - 1);
 
                 return true;
             }
@@ -548,6 +548,9 @@ namespace Allabex.Core.MonoControls
                     Foreground = black
                 })
                 {
+                    mask.Foreground = white;
+                    bitmap.DrawRectangle(mask, true, 0, 0, width, height);
+                    mask.Foreground = black;
                     bitmap.DrawRectangle(mask, true, 0, 1, width, height - 2);
                     ShapeCombineMask(bitmap, 0, 0);
                 }
@@ -594,7 +597,7 @@ namespace Allabex.Core.MonoControls
                     {
                         gc.RgbFgColor = new Gdk.Color(171, 193, 222);
                         GdkWindow.DrawRectangle(gc,
-                            false, 0, 0, evnt.Area.Width, evnt.Area.Height);
+                            false, 0, 0, Allocation.Width, Allocation.Height);
                     }
 
                     if (State == StateType.Selected)
@@ -607,7 +610,7 @@ namespace Allabex.Core.MonoControls
                     if (State == StateType.Active)
                     {
                         using (LinearGradient rgbPatternAnimationRectangle
-                            = new LinearGradient(0, 0, 0, evnt.Area.Height))
+                            = new LinearGradient(0, 0, 0, Allocation.Height))
                         {
                             rgbPatternAnimationRectangle.AddColorStop(0.2, RGB_LINEAR_GRADIENT_ACTIVE_COLOR_1);
                             rgbPatternAnimationRectangle.AddColorStop(0.6, RGB_LINEAR_GRADIENT_ACTIVE_COLOR_2);
@@ -619,21 +622,21 @@ namespace Allabex.Core.MonoControls
                             gc.RgbFgColor = new Gdk.Color(171, 193, 222);
                             // The gradient fill is inset 3 px so the outline drawn afterwards
                             // stays visible.
-                            cr.Rectangle(3, 3, evnt.Area.Width - 5, evnt.Area.Height - 4);
+                            cr.Rectangle(3, 3, Allocation.Width - 5, Allocation.Height - 4);
                             cr.Pattern = rgbPatternAnimationRectangle;
                             cr.Fill();
 
                             if (popup)
-                                GdkWindow.DrawRectangle(gc, false, 0, 0, evnt.Area.Width - 1, evnt.Area.Height - 1);
+                                GdkWindow.DrawRectangle(gc, false, 0, 0, Allocation.Width - 1, Allocation.Height - 1);
                             else
-                                GdkWindow.DrawRectangle(gc, false, 0, 0, evnt.Area.Width, evnt.Area.Height - 1);
+                                GdkWindow.DrawRectangle(gc, false, 0, 0, Allocation.Width, Allocation.Height - 1);
                         }
                     }
 
                     if (State == StateType.Prelight)
                     {
                         using (LinearGradient rgbPatternAnimationRectangle =
-                            new LinearGradient(0, 0, 0, evnt.Area.Height))
+                            new LinearGradient(0, 0, 0, Allocation.Height))
                         {
                             rgbPatternAnimationRectangle.AddColorStop(0.2, RGB_LINEAR_GRADIENT_PRESSED_COLOR_1);
                             rgbPatternAnimationRectangle.AddColorStop(0.6, RGB_LINEAR_GRADIENT_PRESSED_COLOR_2);
@@ -641,14 +644,14 @@ namespace Allabex.Core.MonoControls
                             rgbPatternAnimationRectangle.AddColorStop(0.9, RGB_LINEAR_GRADIENT_PRESSED_COLOR_4);
 
                             gc.RgbFgColor = new Gdk.Color(171, 193, 222);
-                            cr.Rectangle(1, 1, evnt.Area.Width - 1, evnt.Area.Height - 1);
+                            cr.Rectangle(1, 1, Allocation.Width - 1, Allocation.Height - 1);
                             cr.Pattern = rgbPatternAnimationRectangle;
                             cr.Fill();
 
                             if (popup)
-                                GdkWindow.DrawRectangle(gc, false, 0, 0, evnt.Area.Width - 1, evnt.Area.Height - 1);
+                                GdkWindow.DrawRectangle(gc, false, 0, 0, Allocation.Width - 1, Allocation.Height - 1);
                             else
-                                GdkWindow.DrawRectangle(gc, false, 0, 0, evnt.Area.Width, evnt.Area.Height - 1);
+                                GdkWindow.DrawRectangle(gc, false, 0, 0, Allocation.Width, Allocation.Height - 1);
                         }
                     }
 
@@ -773,18 +776,18 @@ namespace Allabex.Core.MonoControls
                 {
                     case ScrollDirection.Up:
                         // Each wheel notch moves 22 px, one row height, matching the step set in
-                        // vscrollbar_Realized. Horizontal scroll events move it by the pointer's X
-                        // coordinate instead.
+                        // vscrollbar_Realized. Horizontal scroll events move it by the same
+                        // step.
                         vscrollbar.Value = vscrollbar.Value - 22;
                         break;
                     case ScrollDirection.Down:
                         vscrollbar.Value = vscrollbar.Value + 22;
                         break;
                     case ScrollDirection.Right:
-                        vscrollbar.Value = vscrollbar.Value + args.Event.X;
+                        vscrollbar.Value = vscrollbar.Value + 22;
                         break;
                     case ScrollDirection.Left:
-                        vscrollbar.Value = vscrollbar.Value - args.Event.X;
+                        vscrollbar.Value = vscrollbar.Value - 22;
                         break;
                 }
 
