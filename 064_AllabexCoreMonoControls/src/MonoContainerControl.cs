@@ -177,9 +177,9 @@ namespace Allabex.Core.MonoControls
             var state = args.Event.State;
             var button = MonoMouseButtons.None;
 
-            // The state is compared as a whole value, so a held modifier key or two buttons
-            // together give MouseButtons.None.
-            switch (state)
+            // Only the button bits of the state are compared, so two buttons together give
+            // MouseButtons.None.
+            switch (state & (Gdk.ModifierType.Button1Mask | Gdk.ModifierType.Button2Mask | Gdk.ModifierType.Button3Mask))
             {
                 case Gdk.ModifierType.Button1Mask:
                     button = MonoMouseButtons.Left;
