@@ -598,6 +598,7 @@ namespace Allabex.Core.MonoControls
 		protected override void OnMouseLeave(EventArgs e)
 		{
 			base.OnMouseLeave(e);
+			isMouseOverControl = false;
 		}
 
 		protected override void Dispose(bool disposing)
