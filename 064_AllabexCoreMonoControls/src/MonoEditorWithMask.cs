@@ -2914,6 +2914,7 @@ namespace Allabex.Core.MonoControls
 				return;
 
 			this._monoSpinButtonDisplayStyle = src._monoSpinButtonDisplayStyle;
+			this.spinButtonDisplayStyle = src.spinButtonDisplayStyle;
 
 			// The backing fields are copied rather than the properties, so an Empty "not set"
 			// color stays unset in the clone instead of becoming the system color.
@@ -2930,8 +2931,10 @@ namespace Allabex.Core.MonoControls
 			this.allowShiftingAcrossSections = src.allowShiftingAcrossSections;
 
 			this.selectAllBehavior = src.selectAllBehavior;
+			this.selectAllBehaviorValue = src.selectAllBehaviorValue;
 
 			this._monoAutoFillDate = src._monoAutoFillDate;
+			this._AutoFillTime = src._AutoFillTime;
 
 			this.spinIncrement = src.spinIncrement;
 		}
