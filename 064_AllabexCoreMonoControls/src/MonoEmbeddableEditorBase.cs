@@ -1614,7 +1614,8 @@ namespace Allabex.Core.MonoControls
             catch
             {
                 // A failed conversion returns the source value unchanged, and isValidConversion
-                // remains true.
+                // is set to false.
+                isValidConversion = false;
                 return sourceVal;
             }
 
@@ -1834,10 +1835,7 @@ namespace Allabex.Core.MonoControls
 
 			protected void CacheUIElement()
 			{
-                if ( this.cacheUIElementCount <= 0)
-                    return;
-
-				// The count goes up only when it is already positive, and ReleaseCachedUIElement
+				// The count goes up on every call, and ReleaseCachedUIElement
 				// never takes it below zero.
 				++this.cacheUIElementCount;
 			}
