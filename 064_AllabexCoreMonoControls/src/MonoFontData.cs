@@ -398,7 +398,7 @@ namespace Allabex.Core.MonoControls
 			// The size comes from the base font unless this data sets a positive size. A set size
 			// is multiplied by the scaling factor: 10pt with a factor of 1.5 gives 15pt.
 			float fontSize = baseFont.SizeInPoints;
-			if (sizeinpoints > 0.0f && sizeinpoints != fontSize)
+			if (sizeinpoints > 0.0f)
 				fontSize = sizeinpoints * scalingFactor;
 
 			// The base family is used when the name is null, empty, or listed as invalid.
@@ -1054,26 +1054,37 @@ namespace Allabex.Core.MonoControls
 
 			// now we want to overwrite the monofontdata from the font. However we want to preserve current
 			// setting if the overwrite flag is false.
-			if (overwrite || this.bold == MonoDefaultableBoolean.Default)
+			if (overwrite || this.bold == MonoDefaultableBoolean.Default) {
 				bold = font.Bold ? MonoDefaultableBoolean.True : MonoDefaultableBoolean.False;
+				MaintainNonDefaultFlags(MonoAppearancePropFlags.FontBold, false);
+			}
 
-			if (overwrite || this.italic == MonoDefaultableBoolean.Default)
+			if (overwrite || this.italic == MonoDefaultableBoolean.Default) {
 				italic = font.Italic ? MonoDefaultableBoolean.True : MonoDefaultableBoolean.False;
+				MaintainNonDefaultFlags(MonoAppearancePropFlags.FontItalic, false);
+			}
 
-			if (overwrite || string.IsNullOrEmpty(name))
+			if (overwrite || string.IsNullOrEmpty(name)) {
 				name = font.Name;
+				MaintainNonDefaultFlags(MonoAppearancePropFlags.FontName, string.IsNullOrEmpty(name));
+			}
 
-			if (overwrite || sizeinpoints == 0)
+			if (overwrite || sizeinpoints == 0) {
 				sizeinpoints = font.SizeInPoints;
+				MaintainNonDefaultFlags(MonoAppearancePropFlags.FontSize, sizeinpoints == 0);
+			}
 
-			if (overwrite || this.strikeout == MonoDefaultableBoolean.Default)
+			if (overwrite || this.strikeout == MonoDefaultableBoolean.Default) {
 				strikeout = font.Strikeout ? MonoDefaultableBoolean.True : MonoDefaultableBoolean.False;
+				MaintainNonDefaultFlags(MonoAppearancePropFlags.FontStrikeout, false);
+			}
 
 			// Underline is set and overwrite is false, so the existing value is kept.
 			if (!overwrite && this.underline != MonoDefaultableBoolean.Default)
 				return;
 
 			underline = font.Underline ? MonoDefaultableBoolean.True : MonoDefaultableBoolean.False;
+			MaintainNonDefaultFlags(MonoAppearancePropFlags.FontUnderline, false);
 		}
 
 		/// <summary>
@@ -1082,8 +1093,7 @@ namespace Allabex.Core.MonoControls
 		/// <param name="font">font to initialize from</param>
 		/// <returns>font data</returns>
 		internal static MonoFontData FromFont(Font font) {
-			// Every field is taken from the font. The flags stay NoneSet because MergeFont does
-			// not maintain them.
+			// Every field is taken from the font. MergeFont sets the matching flags.
 			MonoFontData monoFontData = new MonoFontData();
 			monoFontData.MergeFont(font, true);
 			return monoFontData;
