@@ -672,7 +672,7 @@ namespace Allabex.Core.MonoControls {
 		/// </summary>
 		internal void SetLevel( int lvl ) 
 		{
-			System.Diagnostics.Debug.Assert( m_level >= 0, "Can't have a negative value for a node's level." );
+			System.Diagnostics.Debug.Assert( lvl >= 0, "Can't have a negative value for a node's level." );
 			this.m_level = lvl;
 		}
 		#endregion // SetLevel

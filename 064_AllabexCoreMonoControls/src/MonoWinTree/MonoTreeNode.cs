@@ -715,7 +715,7 @@ namespace Allabex.Core.MonoControls.MonoWinTree
 
 		internal void SetLevel(int lvl)
 		{
-			Debug.Assert(m_level >= 0, "Can't have a negative value for a node's level.");
+			Debug.Assert(lvl >= 0, "Can't have a negative value for a node's level.");
 			m_level = lvl;
 		}
 
