@@ -387,6 +387,7 @@ namespace Allabex.Core.MonoControls {
 		{
 			// Nodes after the insertion point keep stale cached indexes. The Index property
 			// detects that and rescans.
+			node.SetParent( this.m_parentNode );
 			SetLevelAndVerifyDescendantLevels( node );
 			base.InternalInsert(index, node);
 			node.InitializeIndex( index );
@@ -440,11 +441,9 @@ namespace Allabex.Core.MonoControls {
 		/// <returns></returns>
 		internal int AddNodeHelper(MonoFreeElement node, bool notify, bool internallyCreatedNode )
 		{
-			// The parent is set before validation and before the node is stored. Internally
+			// The parent is set after validation and before the node is stored. Internally
 			// created nodes skip the checks because Add(string, string) has already validated the
 			// key.
-			node.SetParent( this.m_parentNode );
-
 			if ( !internallyCreatedNode )
 			{
 				if ( node.Key.Length > 0 )
@@ -457,6 +456,7 @@ namespace Allabex.Core.MonoControls {
 					ValidateChildKeysDontExist( node.Nodes );
 			}
 
+			node.SetParent( this.m_parentNode );
 
 			return InternalAdd( node );
 		}

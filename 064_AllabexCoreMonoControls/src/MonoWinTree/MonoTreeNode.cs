@@ -1386,6 +1386,7 @@ namespace Allabex.Core.MonoControls.MonoWinTree
 			if (node.Control != null && node.Control != this.Control)
 				throw new Exception("LER_Exception_CantAddNodeThatBelongsToDifferentControl"); 
 			
+			node.SetParent(m_parentNode);
 			SetLevelAndVerifyDescendantLevels(node);
 
 			base.InternalInsert(index, node);
@@ -1444,7 +1445,6 @@ namespace Allabex.Core.MonoControls.MonoWinTree
 		/// </summary>
 		internal int AddNodeHelper(MonoTreeNode node, bool notify, bool internallyCreatedNode)
 		{
-			node.SetParent(m_parentNode);
 			if (!internallyCreatedNode)
 			{
 				if (node.Key.Length > 0)
@@ -1459,6 +1459,7 @@ namespace Allabex.Core.MonoControls.MonoWinTree
 				if (node.HasNodes)
 					ValidateChildKeysDontExist(node.Nodes);
 			}
+			node.SetParent(m_parentNode);
 			return InternalAdd(node);
 		}
 		/// <summary>
