@@ -46,9 +46,9 @@ namespace Allabex.Core.MonoControls
                 else
                     fs = FontStyle.Bold;
 
-            // Size is an int, so this division truncates: 8.5 points stored as 8704 comes back as
-            // 8.
-            var fnt = new Font(gtkFont.Family, (float)(gtkFont.Size / 1024), fs);
+            // Size is an int, so it is divided as a float: 8.5 points stored as 8704 comes back as
+            // 8.5.
+            var fnt = new Font(gtkFont.Family, gtkFont.Size / 1024f, fs);
             return fnt;
         }
 
@@ -56,14 +56,17 @@ namespace Allabex.Core.MonoControls
         {
             // The EventBox only supplies a Pango context and is never shown.
             var eb = new Gtk.EventBox { WidthRequest = 100, HeightRequest = 20, };
+            var context = eb.CreatePangoContext();
+            eb.Destroy();
 
-            using (var layout = new Pango.Layout(eb.CreatePangoContext()))
+            using (context)
+            using (var layout = new Pango.Layout(context))
             {
                 layout.Wrap = Pango.WrapMode.Char;
                 layout.FontDescription = WinFontToMonoFont(font);
                 layout.Alignment = Pango.Alignment.Center;
                 if (System.Environment.OSVersion.Platform != System.PlatformID.Unix)
-                    layout.FontDescription.AbsoluteSize = font.Size;
+                    layout.FontDescription.AbsoluteSize = font.Size * 1024;
 
                 if (font.Bold)
                     layout.FontDescription.Weight = Pango.Weight.Bold;
