@@ -81,7 +81,7 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
         
         private MonoAppearanceBase indeterminateAppearance;
 
-        private ContentAlignment checkAlign;
+        private ContentAlignment checkAlign = ContentAlignment.MiddleLeft;
         private MonoEditCheckStyle style;
         private bool threeState = false;
 
@@ -129,12 +129,12 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
             get
             {
                 // The native button is created lazily on first access, so the constructor and
-                // every property share the same instance. Underline handling is on here,
-                // independent of UseMnemonics.
+                // every property share the same instance. Underline handling follows
+                // UseMnemonics.
                 if (this.checkEditor == null )
                 {
                     this.checkEditor = new CheckButton ();
-                    this.checkEditor.UseUnderline = true;
+                    this.checkEditor.UseUnderline = this.useMnemonics;
                     this.checkEditor.DrawIndicator = true;
                     this.checkEditor.CanFocus = true;
                 }
@@ -232,8 +232,10 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
                 if (this.IsEnteringEditMode)
                     return this.checkState;
 				
-				// Only two states come back from the native button, which has no third state here:
-				// Indeterminate is never returned outside edit mode, even after ThreeState is set.
+				// The native button holds only on/off, so an unchecked button reports the held
+				// state when that state is Indeterminate.
+				if (!this.CheckEditor.Active && this.checkState == CheckState.Indeterminate)
+					return CheckState.Indeterminate;
 				return this.CheckEditor.Active? CheckState.Checked: CheckState.Unchecked;
             }
             set
@@ -247,10 +249,14 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
                     throw new System.ComponentModel.InvalidEnumArgumentException( "CheckState", (int)value, typeof( CheckState ) );
 
 
-				// Indeterminate and Unchecked both turn the native button off, so a later read
-				// gives Unchecked. Setting Indeterminate when already unchecked is stopped by the
-				// equality check above and notifies nothing.
-				this.CheckEditor.Active = value == CheckState.Checked;
+				// The held state is written first so the toggle handler reads the new state. When the
+				// native button does not change, the after-change helper is run directly.
+				this.checkState = value;
+				bool active = value == CheckState.Checked;
+				if (this.CheckEditor.Active != active)
+					this.CheckEditor.Active = active;
+				else
+					this.AfterCheckChangedHelper(value, EventArgs.Empty);
 
                 // notify listeners
                 this.NotifyPropChange( MonoPropertyID.CheckState );
@@ -562,6 +568,7 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
                     return;
 
                 this.useMnemonics = value;
+                this.CheckEditor.UseUnderline = value;
 
                 this.NotifyPropChange( MonoPropertyID.UseMnemonics );
             }
@@ -1116,8 +1123,7 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
         #region DoCheck
         internal void DoCheck()
         {
-            // In three-state mode a checked box cycles to Indeterminate. Because the CheckState
-            // setter cannot keep Indeterminate, the box reads back as Unchecked afterwards.
+            // In three-state mode a checked box cycles to Indeterminate.
             switch ( this.CheckState )
             {
                 case CheckState.Unchecked:
@@ -1175,6 +1181,7 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
             // The internal state is written first so that CheckState reads taken during edit mode
             // match what the listeners are about to see.
             this.checkState = newVal;
+            this.CheckEditor.Inconsistent = newVal == CheckState.Indeterminate;
 
             // notify any listeners
             AfterCheckStateChangedHandler afterChecKStateChanged = (AfterCheckStateChangedHandler)this.Events[MonoCheckEditor.EVENT_AFTERCHECKSTATECHANGED];
@@ -1208,7 +1215,7 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
             }
 
             // CheckedValueChanged is raised on every toggle, even when the derived value equals
-            // the previous one. Assigning the CheckedValue property directly never raises it.
+            // the previous one.
             this.OnCheckedValueChanged();
         }
         
@@ -1298,8 +1305,8 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
         [EditorBrowsable(EditorBrowsableState.Advanced)]
         public bool ShouldSerializeCheckState()
         {
-            // Unchecked is treated as the default, so only a checked state is persisted, because
-            // Indeterminate never reads back.
+            // Unchecked is treated as the default, so only a checked or indeterminate state is
+            // persisted.
             return this.CheckState != CheckState.Unchecked;
         }
 
