@@ -267,9 +267,10 @@ public override object Clone()
 		{
 			if (!isDroppedDown)
 				return;
-			// CloseUp clears only the flag. The control stays in the static table and stays
-			// visible, so a second DropDown with the same control makes Add throw.
+			// CloseUp clears the flag and removes this button's table entry. The control stays
+			// visible.
 			this.isDroppedDown = false;
+			DropDownList.Remove(control);
 		}
 
 		internal void InitEditorElement(object editorElement)
@@ -323,6 +324,8 @@ public override object Clone()
 
 		protected override void OnDispose()
 		{
+			if ( this.isDroppedDown )
+				this.CloseUp( );
 			if ( this.dropdownResizeHandleAppearanceHolder != null )
 			{
 				// A fresh delegate over the same target and method compares equal, so this removes
