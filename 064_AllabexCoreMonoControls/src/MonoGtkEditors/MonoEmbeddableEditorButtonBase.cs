@@ -444,7 +444,7 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 		private void BumpEditorButtonVersion( )
 		{
 			if ( this.editorButtonVersion == int.MaxValue )
-				this.editorButtonVersion = int.MaxValue;
+				this.editorButtonVersion = int.MinValue;
 			else
 				this.editorButtonVersion++;
 		}

@@ -2179,12 +2179,13 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 		#region MetricsChanged
 		/// <summary>
 		/// Any setting that affects size calls this so that MetricInfo can tell its cached sizes
-		/// are out of date. At Int32.MaxValue the version stays at MaxValue instead of overflowing.
+		/// are out of date. At Int32.MaxValue the version wraps to its starting value instead of
+		/// overflowing.
 		/// </summary>
 		protected virtual void MetricsChanged()
 		{
 			if ( this.metricsVersion == Int32.MaxValue )
-				this.metricsVersion = Int32.MaxValue;
+				this.metricsVersion = Int32.MinValue + 1;
 			else
 				this.metricsVersion++;
 		}
