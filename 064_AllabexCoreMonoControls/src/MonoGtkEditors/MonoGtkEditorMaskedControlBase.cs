@@ -661,12 +661,13 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
         /// </summary>
         protected override void OnFontChanged(EventArgs e)
         {
+            base.OnFontChanged(e);
             this.AutoSizeControl();
         }
 
         protected override void OnParentFontChanged(EventArgs e)
         {
-            this.AutoSizeControl();
+            base.OnParentFontChanged(e);
         }
 
         protected override void OnCreateControl()
