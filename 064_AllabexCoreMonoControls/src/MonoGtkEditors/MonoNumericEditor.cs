@@ -334,7 +334,7 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 		[EditorBrowsable(EditorBrowsableState.Advanced)]
 		public void ResetValue()
 		{
-			editorValue = 0;
+			Value = 0;
 		}
 		
 		[EditorBrowsable(EditorBrowsableState.Advanced)]
@@ -379,13 +379,13 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 		{
 			// Limits equal to the int.MaxValue marker are left out of serialization. Decimal
 			// limits are compared as decimals.
-			int controlMinValueInt32 = Convert.ToInt32(controlMinValue, FormatProvider);
+			int controlMinValueInt32 = NumericType == NumericType.Integer ? Convert.ToInt32(controlMinValue, FormatProvider) : 0;
 			if (NumericType == NumericType.Integer)
 				return controlMinValueInt32 != int.MaxValue;
 			else if (NumericType == NumericType.Double)
 			{
 				int controlMinValueDouble = Convert.ToInt32(int.MaxValue, FormatProvider);
-				return controlMinValueInt32 != controlMinValueDouble;
+				return Convert.ToDouble(controlMinValue, FormatProvider) != controlMinValueDouble;
 			}
 			else if (NumericType == NumericType.Decimal)
 				return Convert.ToDecimal(int.MaxValue, FormatProvider) != Convert.ToDecimal(controlMinValue, FormatProvider);
@@ -395,13 +395,13 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 		
 		protected bool ShouldSerializeMaxValue()
 		{
-			int controlMaxValueInt32 = Convert.ToInt32(controlMaxValue, FormatProvider);
+			int controlMaxValueInt32 = NumericType == NumericType.Integer ? Convert.ToInt32(controlMaxValue, FormatProvider) : 0;
 			if (NumericType == NumericType.Integer)
 				return controlMaxValueInt32 != int.MaxValue;
 			else if (NumericType == NumericType.Double)
 			{
 				int controlMinValueDouble = Convert.ToInt32(int.MaxValue, FormatProvider);
-				return controlMaxValueInt32 != controlMinValueDouble;
+				return Convert.ToDouble(controlMaxValue, FormatProvider) != controlMinValueDouble;
 			}
 			else if (NumericType == NumericType.Decimal)
 				return Convert.ToDecimal(int.MaxValue, FormatProvider) != Convert.ToDecimal(controlMaxValue, FormatProvider);
@@ -442,7 +442,7 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 			{
 				// Limits and value are compared as doubles, with both bounds inclusive, whatever
 				// the NumericType.
-				double minVal = Convert.ToDouble(InternalMinValue, FormatProvider);
+				double minVal = isMinValueExplicitlySet ? Convert.ToDouble(InternalMinValue, FormatProvider) : double.MinValue;
 				double maxVal = Convert.ToDouble(InternalMaxValue, FormatProvider);
 				double valDouble = Convert.ToDouble(val, FormatProvider);
 				IComparable minValIComparable = (IComparable)minVal;
@@ -487,17 +487,17 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 			{
 				// The step down is subtracted from the raw stored value, while the limit test uses
 				// the converted Value.
-				if (Convert.ToDouble(Value) + Convert.ToDouble(SpinIncrement) > Convert.ToDouble(MinValue))
+				if (!isMinValueExplicitlySet || Convert.ToDouble(Value) - Convert.ToDouble(SpinIncrement) > Convert.ToDouble(MinValue))
 					Value = Convert.ToDouble(editorValue) - Convert.ToDouble(SpinIncrement);
 			}
 			if (NumericType == NumericType.Integer)
 			{
-				if (Convert.ToInt32(Value) + Convert.ToInt32(SpinIncrement) > Convert.ToInt32(MinValue))
+				if (!isMinValueExplicitlySet || Convert.ToInt32(Value) - Convert.ToInt32(SpinIncrement) > Convert.ToInt32(MinValue))
 					Value = Convert.ToInt32(editorValue) - Convert.ToInt32(SpinIncrement);
 			}
 			if (NumericType == NumericType.Decimal)
 			{
-				if (Convert.ToDecimal(Value) + Convert.ToDecimal(SpinIncrement) > Convert.ToDecimal(MinValue))
+				if (!isMinValueExplicitlySet || Convert.ToDecimal(Value) - Convert.ToDecimal(SpinIncrement) > Convert.ToDecimal(MinValue))
 					Value = Convert.ToDecimal(editorValue) - Convert.ToDecimal(SpinIncrement);
 			}
 		}
