@@ -497,9 +497,10 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 				}
 
 				this.controlAppearance.Appearance = value;
-				// This assumes mainElement has already been assigned; nothing in this class
+				// mainElement is invalidated only when it has been assigned; nothing in this class
 				// assigns it.
-				this.mainElement.Invalidate();
+				if ( this.mainElement != null )
+					this.mainElement.Invalidate();
 			}
 		}
 
@@ -556,8 +557,9 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 				}
 
 				this.buttonAppearance.Appearance = value;
-				// As with Appearance, mainElement must be set before this setter runs.
-				this.mainElement.Invalidate();
+				// As with Appearance, mainElement is invalidated only when it has been assigned.
+				if ( this.mainElement != null )
+					this.mainElement.Invalidate();
 			}
 		}
 
@@ -964,8 +966,8 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 			if ( ( this.embeddableEditor != null ) && ( this.embeddableEditor.Disposed == false ) )
 				this.embeddableEditor.Dispose();
 
-			// Unlike the editor, mainElement is not checked for null here.
-			if ( !this.mainElement.Disposed )
+			// Like the editor, mainElement is disposed only if it was assigned and is not already disposed.
+			if ( ( this.mainElement != null ) && !this.mainElement.Disposed )
 				this.mainElement.Dispose();
 
 			this.propChangedEventHandler = null;
