@@ -60,7 +60,7 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 		private System.Drawing.Point itemOrigin;
 		private int minColumnWidth;
 		private int maxColumnWidth;
-		private int focusedIndex;
+		private int focusedIndex = -1;
 		private object dataFilter;
 
 		#endregion // Non-Public Members
@@ -1290,6 +1290,8 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 
 					if (this._internalMonoValueList is BindableMonoValueList)
 						((BindableMonoValueList)this._internalMonoValueList).InitializeDataItem -= new InitializeDataItemHandler(OnBindableValueListInitializeDataItem);
+
+					this._internalMonoValueList.MonoValueListItemAdded -= this._internalMonoValueList_MonoValueListItemAdded;
 				}
 
 				if (value != null)
@@ -1304,6 +1306,8 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 
 					if (this._internalMonoValueList is BindableMonoValueList)
 						((BindableMonoValueList)this._internalMonoValueList).InitializeDataItem += new InitializeDataItemHandler(OnBindableValueListInitializeDataItem);
+
+					this._internalMonoValueList.MonoValueListItemAdded += this._internalMonoValueList_MonoValueListItemAdded;
 				}
 				else
 					_internalMonoValueList = null;
