@@ -92,15 +92,15 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
 			{
 				return base.Text;
 			}
-			// TextChanged fires before base.Text is updated, so handlers reading Text still see
-			// the old value.
+			// TextChanged fires after base.Text is updated, so handlers reading Text see
+			// the new value.
 			set
 			{
+				base.Text = value;
+
 				// Call the TextChanged event handlers
 				if (this.TextChanged != null)
 					this.TextChanged(this, EventArgs.Empty);
-
-				base.Text = value;
 			}
 		}
 
@@ -173,9 +173,8 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
             if (text == null)
                 text = string.Empty;
 
-            // Null becomes an empty string, and stored text is always lower-cased, so "AbC" is
-            // kept as "abc".
-            this.textValue = text.ToLower();
+            // Null becomes an empty string; other text is stored as given.
+            this.textValue = text;
         }
 
         /// <summary>
