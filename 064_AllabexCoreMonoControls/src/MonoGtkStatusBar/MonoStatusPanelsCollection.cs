@@ -189,8 +189,7 @@ namespace Allabex.Core.MonoControls.MonoGtkStatusBar
 			// Appending means inserting at Count. The index returned is that position unless the
 			// panel was already present.
 			int newIndex = Count;
-			AddHelper(panel, notify, newIndex);
-			return newIndex;
+			return AddHelper(panel, notify, newIndex);
 		}
 
 		/// <summary>Check collection contains status panel and inserts the panel at the specified index if not yet present.</summary>
@@ -287,10 +286,11 @@ namespace Allabex.Core.MonoControls.MonoGtkStatusBar
 		public new void RemoveAt(int index)
 		{
 			// The indexer yields null for a non-panel item, and that is reported as out of range.
-			// Unlike Remove, this path does not unparent the custom control.
+			// Like Remove, this path unparents the custom control.
 			object obj = this[index];
 			if (obj is null) throw new ArgumentOutOfRangeException();
 			(obj as MonoStatusPanel).SubObjectPropChanged -= SubObjectPropChangeHandler;
+			(obj as MonoStatusPanel).UnparentCustomControl();
 			InternalRemoveAt(index);
 			NotifyPropChange(MonoStatusBarPropertyIds.Panel);
 
