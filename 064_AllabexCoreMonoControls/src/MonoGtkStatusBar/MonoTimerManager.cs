@@ -10,16 +10,13 @@ namespace Allabex.Core.MonoControls.MonoGtkStatusBar
 	public class MonoTimerManager
 	{
 		/// <summary>
-		/// The fields are per thread, so each thread has its own timer and subscriber list. The
-		/// lock on the type still serializes all threads.
+		/// The fields are shared by all threads, so there is one timer and one subscriber list. The
+		/// lock on the type serializes all threads.
 		/// </summary>
-		[ThreadStatic]
 		static Timer timer;
 
-		[ThreadStatic]
 		static EventHandler timeElapsedDelegate;
 
-		[ThreadStatic]
 		static ElapsedEventHandler tickHandler;
 
 		public static event EventHandler TimeElapsed
@@ -31,13 +28,11 @@ namespace Allabex.Core.MonoControls.MonoGtkStatusBar
 		static MonoTimerManager() { }
 
 		/// <summary>
-		/// This runs on a thread pool thread, where the [ThreadStatic] fields are that thread's
-		/// copies and not the subscribing thread's.
+		/// This runs on a thread pool thread and reads the shared subscriber list.
 		/// </summary>
 		static void OnTick(object sender, EventArgs e)
 		{
-			if (timeElapsedDelegate is null) return;
-			timeElapsedDelegate(null, EventArgs.Empty);
+			timeElapsedDelegate?.Invoke(null, EventArgs.Empty);
 		}
 
 		static void AddEventHandler(EventHandler handler)
