@@ -117,6 +117,8 @@ namespace Allabex.Core.MonoControls {
             // A non-Bitmap image gets its colour from the resized or copied bitmap instead.
             if (trans.IsEmpty) trans = image.GetPixel(0, image.Height - 1);
 
+            region = BuildRegion(image, trans);
+
             // Only temporary copies are disposed, never the caller's image.
             if (shapeImage != image) image.Dispose();
 
@@ -129,7 +131,24 @@ namespace Allabex.Core.MonoControls {
                 // Nearest neighbour keeps exact pixel colours, so transparent-colour matches are
                 // not blended away.
                 g.InterpolationMode = InterpolationMode.NearestNeighbor;
-                g.DrawImage(original, new Rectangle(Point.Empty, newSize), 0, 0, original.Width - 1, original.Height - 1, GraphicsUnit.Pixel);
+                g.DrawImage(original, new Rectangle(Point.Empty, newSize), 0, 0, original.Width, original.Height, GraphicsUnit.Pixel);
+            }
+
+            return ret;
+        }
+
+        private static Region BuildRegion(Bitmap image, Color trans) {
+            Region ret = new Region();
+            ret.MakeEmpty();
+            int transArgb = trans.ToArgb();
+            for (int y = 0; y < image.Height; y++) {
+                int x = 0;
+                while (x < image.Width) {
+                    while (x < image.Width && image.GetPixel(x, y).ToArgb() == transArgb) x++;
+                    int start = x;
+                    while (x < image.Width && image.GetPixel(x, y).ToArgb() != transArgb) x++;
+                    if (x > start) ret.Union(new Rectangle(start, y, x - start, 1));
+                }
             }
 
             return ret;
