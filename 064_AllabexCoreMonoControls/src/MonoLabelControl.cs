@@ -91,8 +91,8 @@ namespace Allabex.Core.MonoControls
             using (Gdk.GC gc = new Gdk.GC(evnt.Window))
             {
                 gc.RgbFgColor = DEFAULT_BORDER_COLOR_ACTIVE;
-                // Nothing is drawn when Text is the empty string.
-                if (Text != string.Empty)
+                // Nothing is drawn when Text is null or the empty string.
+                if (!string.IsNullOrEmpty(Text))
                 {
                     // Enabled labels use Color; disabled ones are always drawn in a fixed grey.
                     gc.RgbFgColor = Enabled ? ColorUtils.ToGdkColor(Color) : new Gdk.Color(169, 169, 169);
