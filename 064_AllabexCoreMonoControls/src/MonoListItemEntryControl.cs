@@ -166,7 +166,8 @@ namespace Allabex.Core.MonoControls
 					using(Pango.Layout l = new Pango.Layout(this.CreatePangoContext()))
 					{
 						l.Wrap = Pango.WrapMode.Word;
-						l.FontDescription = FontUtils.WinFontToMonoFont(this.DefaultFont);
+						using(System.Drawing.Font f = this.DefaultFont)
+							l.FontDescription = FontUtils.WinFontToMonoFont(f);
 						l.Alignment = Pango.Alignment.Center;
 						l.SetText(this.Text);
 						
