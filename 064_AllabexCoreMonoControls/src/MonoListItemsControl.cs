@@ -56,7 +56,11 @@ namespace Allabex.Core.MonoControls
 			set
 			{
 				if (selectedindex != value)
-			    selectedindex = value;
+				{
+					if (listitems != null && selectedindex >= 0 && selectedindex < listitems.Count)
+						listitems[selectedindex].State = StateType.Normal;
+					selectedindex = value;
+				}
 
 				// Only a valid index marks an entry Selected. A value of -1 or one out of range is
 				// stored without touching any entry.
@@ -138,10 +142,10 @@ namespace Allabex.Core.MonoControls
 					vscrollbar.Value += dropDownListItemHeight;
 					break;
 				case ScrollDirection.Right:
-					vscrollbar.Value += args.Event.X;
+					vscrollbar.Value += dropDownListItemHeight;
 					break;
 				case ScrollDirection.Left:
-					vscrollbar.Value -= args.Event.X;
+					vscrollbar.Value -= dropDownListItemHeight;
 					break;
 			}
 			foreach (var l in listitems)
