@@ -594,7 +594,7 @@ namespace Allabex.Core.MonoControls
 
         private void SyncBackColor()
         {
-            var newBackColor = Color.Gray;
+            var newBackColor = m_backColorInternal;
             base.BackColor = newBackColor;
         }
 
