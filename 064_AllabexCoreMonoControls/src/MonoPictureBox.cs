@@ -606,12 +606,12 @@ namespace Allabex.Core.MonoControls
 
 
         /// <summary>
-        /// Resizes to PreferredSize whenever Image or DefaultImage is set. With neither set, the
-        /// current Size is kept.
+        /// Resizes to PreferredSize when AutoSize is on and Image or DefaultImage is set. Otherwise
+        /// the current Size is kept.
         /// </summary>
         private void ApplyAutoSize()
         {
-            if (this.Image == null && this.DefaultImage == null)
+            if (!AutoSize || (this.Image == null && this.DefaultImage == null))
                 return;
 
             Size = PreferredSize;
