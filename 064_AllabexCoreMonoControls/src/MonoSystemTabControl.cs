@@ -216,6 +216,7 @@ namespace Allabex.Core.MonoControls
 		{
 			m_notebook.RemovePage(index);
 			m_notebook.InsertPage(value.Bin, new Label(value.Text) {CanFocus = false }, index);
+			m_tabPages[index] = value;
 		}
 		#endregion
 
@@ -431,11 +432,17 @@ namespace Allabex.Core.MonoControls
 			}
 
 			/// <summary>
-			/// This only adds the page to Controls and reorders it there. The page array and the
-			/// notebook are not updated.
+			/// This adds the page to the page array, to the notebook once a handle exists, and to
+			/// Controls, where it is reordered.
 			/// </summary>
 			public void Insert(int index, MonoTabPage tabPage)
 			{
+				m_owner.Insert(index, tabPage);
+				if (m_owner.IsHandleCreated)
+				{
+					m_owner.m_notebook.InsertPage(tabPage.Bin, new Label(tabPage.Text) { CanFocus = false }, index);
+					m_owner.m_notebook.ShowAll();
+				}
 				try
 				{
 					m_owner.Controls.Add(tabPage);
