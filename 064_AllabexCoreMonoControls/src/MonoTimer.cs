@@ -11,6 +11,7 @@ namespace Allabex.Core.MonoControls
         private EventHandler m_ptrTickHandler;
         private double m_nresolution_interval;
         private bool m_enabled;
+        private int m_generation;
         private System.Object m_tag;
 
         public event EventHandler Tick
@@ -71,7 +72,8 @@ namespace Allabex.Core.MonoControls
                     // flag.
                     if (value)
                     {           
-                        GLib.Timeout.Add((uint)this.Interval, TimeOutHandler);
+                        int generation = ++this.m_generation;
+                        GLib.Timeout.Add((uint)this.Interval, () => generation == this.m_generation && TimeOutHandler());
                     }
                     this.m_enabled = value;
                 }
@@ -90,8 +92,9 @@ namespace Allabex.Core.MonoControls
 
         private bool TimeOutHandler()
         {
-            if(this.m_ptrTickHandler!=null)
-            this.m_ptrTickHandler(this, EventArgs.Empty);
+            EventHandler tickHandler = this.m_ptrTickHandler;
+            if(tickHandler!=null)
+            tickHandler(this, EventArgs.Empty);
             // Returning false tells GLib to remove the source, so a disabled timer stops after its
             // next tick.
             return m_enabled;
