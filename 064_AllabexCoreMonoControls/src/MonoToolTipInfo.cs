@@ -433,11 +433,11 @@ namespace Allabex.Core.MonoControls
                 this.ShouldSerializeToolTipTitle() ||
                 this.ShouldSerializeToolTipText() ||
                 this.ShouldSerializeEnabled() ||
-                this.ShouldSerializeToolTipTextFormatted())
+                this.ShouldSerializeToolTipTextFormatted() ||
+                this.HasAppearance ||
+                this.HasToolTipTitleAppearance)
                 return true;
 
-            // Appearance and title appearance are not part of this check, so an object that
-            // differs only in its appearances reports nothing to serialize.
             return this.ShouldSerializeToolTipTextStyle();
         }
         #endregion ShouldSerialize
@@ -448,13 +448,13 @@ namespace Allabex.Core.MonoControls
         [EditorBrowsable(EditorBrowsableState.Never)]
         internal void Reset()
         {
-            // Text formatting and text style are not reset here, so they keep their values after
-            // Reset.
             this.ResetAppearance();
             this.ResetToolTipImage();
             this.ResetToolTipTitle();
             this.ResetToolTipTitleAppearance();
             this.ResetToolTipText();
+            this.ResetToolTipTextFormatted();
+            this.ResetToolTipTextStyle();
             this.ResetEnabled();
 
             // Reset the Tag property too
