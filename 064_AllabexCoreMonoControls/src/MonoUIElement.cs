@@ -50,9 +50,9 @@ namespace Allabex.Core.MonoControls
 
 		public MonoUIElement(MonoUIElement parent)
 		{
-			MonoUIElement.mousePanningParams.horzTimer = new System.Timers.Timer();
-			MonoUIElement.mousePanningParams.origin = new Point();
-			MonoUIElement.mousePanningParams.panningElement = new MonoUIElement();
+			this.parentElement = parent;
+			if (MonoUIElement.mousePanningParams.horzTimer == null)
+				MonoUIElement.mousePanningParams.horzTimer = new System.Timers.Timer();
 		}
 
 		#endregion Constructors
@@ -1309,7 +1309,7 @@ namespace Allabex.Core.MonoControls
 			this.InitAppearance(ref appearance, ref propFlags);
 			
 			// Remove any flags that are false
-			propFlags = propFlags & ~MonoAppearancePropFlags.AllRender;
+			propFlags = propFlags & MonoAppearancePropFlags.AllRender;
 
 			// If we a value for all the defaults, then there is nothing to merge.
 			if (propFlags == MonoAppearancePropFlags.NotSet)
