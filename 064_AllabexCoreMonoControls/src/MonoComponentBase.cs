@@ -95,13 +95,13 @@ namespace Allabex.Core.MonoControls
         {
             get
             {
-                // Nothing is resolved here, so an unset cache reads as false even when UseFlatMode
-                // is True.
+                // The cache is resolved on first read after it was cleared.
                 if (this.useFlatModeResolved == ResolvedValueUnset)
                 {
+                    this.useFlatModeResolved = (byte)(this.useFlatMode == MonoDefaultableBoolean.True ? 1 : 0);
                 }
 
-                // Only the value 1 counts as true; 0 and ResolvedValueUnset both read as false.
+                // Only the value 1 counts as true.
                 return useFlatModeResolved == 1;
             }
         }
@@ -149,6 +149,7 @@ namespace Allabex.Core.MonoControls
             {
                 if (this.useOsThemesResolved == ResolvedValueUnset)
                 {
+                    this.useOsThemesResolved = (byte)(this.useOsThemes != MonoDefaultableBoolean.False ? 1 : 0);
                 }
 
                 return useOsThemesResolved == 1;
@@ -297,8 +298,8 @@ namespace Allabex.Core.MonoControls
         private byte useOsThemesResolved = ResolvedValueUnset;
         private byte useFlatModeResolved = ResolvedValueUnset;
         /// <summary>
-        /// Marks a cached resolved flag as not yet computed. The getters treat 1 as true and every
-        /// other value as false, so 0xff means false until something stores a resolved value.
+        /// Marks a cached resolved flag as not yet computed. The getters resolve it on their next
+        /// read and treat 1 as true.
         /// </summary>
         private const byte ResolvedValueUnset = 0xff;
 

@@ -18,8 +18,8 @@ namespace Allabex.Core.MonoControls
 	{
 		#region Private/Internal Members
 		/// <summary>
-		/// Sentinel stored in the resolved byte fields to mean "not resolved yet". A resolved value
-		/// reads as true only when its byte is exactly 1, so this marker, like 0, reads as false.
+		/// Sentinel stored in the resolved byte fields to mean "not resolved yet". The resolved
+		/// getters work the value out on their next read; it reads as true only when its byte is 1.
 		/// </summary>
 		internal const Byte ResolvedValueUnset = 255;
 		/// <summary>
@@ -264,7 +264,7 @@ namespace Allabex.Core.MonoControls
 
 		bool IMonoUltraControl.IsFlatMode
 		{
-			// Reports the cached byte, which reads as false until it holds 1.
+			// Reports the resolved flat mode value.
 			get { return this.UseFlatModeResolved; }
 		}
 
@@ -620,8 +620,8 @@ namespace Allabex.Core.MonoControls
 		/// </summary>
 		internal void OnAppStyleChanged()
 		{
-			// Both caches are cleared, so the resolved flags read as false until they are resolved
-			// again.
+			// Both caches are cleared, so the resolved flags are worked out again on the next
+			// read.
 			m_useFlatModeResolved = ResolvedValueUnset;
 			m_useOsThemesResolved = ResolvedValueUnset;
 		}
@@ -812,7 +812,9 @@ namespace Allabex.Core.MonoControls
 		{
 			get
 			{
-				// Reads as false until the cache holds exactly 1.
+				// The cache is resolved on first read after it was cleared.
+				if ( m_useFlatModeResolved == ResolvedValueUnset )
+					m_useFlatModeResolved = (byte)( m_useFlatMode == MonoDefaultableBoolean.True ? 1 : 0 );
 				return m_useFlatModeResolved == 1;
 			}
 		}
@@ -891,8 +893,16 @@ namespace Allabex.Core.MonoControls
 		[Browsable( false ), DesignerSerializationVisibility( DesignerSerializationVisibility.Hidden )]
 		public bool UseOsThemesResolved
 		{
-			// Reads as false until the cache holds exactly 1.
-			get { return this.m_useOsThemesResolved == 1; }
+			// The cache is resolved on first read after it was cleared.
+			get
+			{
+				if ( this.m_useOsThemesResolved == ResolvedValueUnset )
+				{
+					MonoDefaultableBoolean value = this.m_useOsThemes == MonoDefaultableBoolean.Default ? this.DefaultResolvedUseOsThemes : this.m_useOsThemes;
+					this.m_useOsThemesResolved = (byte)( value != MonoDefaultableBoolean.False ? 1 : 0 );
+				}
+				return this.m_useOsThemesResolved == 1;
+			}
 		}
 		#endregion //Public Methods
 
