@@ -125,6 +125,7 @@ namespace Allabex.Core.MonoControls
                 if (this.appearanceHolder == null)
                 {
                     this.appearanceHolder = new MonoAppearanceHolder();
+                    this.appearanceHolder.SubObjectPropChanged += new SubObjectPropChangeEventHandler(this.SubObjectPropChangeHandler);
                 }
                 // Uses the owning list's shared appearances collection when there is one.
                 if (this.monoValueList != null && this.monoValueList.Appearances != null)
@@ -137,7 +138,10 @@ namespace Allabex.Core.MonoControls
                 if (this.appearanceHolder != null && this.appearanceHolder.HasAppearance && this.appearanceHolder.Appearance == value)
                     return;
                 if (this.appearanceHolder == null)
+                {
                     this.appearanceHolder = new MonoAppearanceHolder();
+                    this.appearanceHolder.SubObjectPropChanged += new SubObjectPropChangeEventHandler(this.SubObjectPropChangeHandler);
+                }
 
                 if (this.monoValueList != null && this.monoValueList.Appearances != null)
                     this.appearanceHolder.Collection = this.monoValueList.Appearances;
