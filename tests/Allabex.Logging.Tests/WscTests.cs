@@ -37,6 +37,13 @@ public sealed class WscTests : IDisposable {
     }
 
     [Fact]
+    public void Main_LogsTheEndLast() {
+        var log = RunMain("wsc", "-n", "foo", "-a", "Jump");
+
+        Assert.EndsWith("End." + Environment.NewLine, log);
+    }
+
+    [Fact]
     public void ParseAndAction_GivesTypedOptionsToAction() {
         WscOptions parsed = null;
         var actions = new OptionsActionDict();

@@ -88,6 +88,35 @@ namespace Allabex.MonoViews.Tests
         }
 
         [Fact]
+        public void LockedDayViewFindsNoChangeInADayLeftOpen()
+        {
+            // A day stored as open ("0") and left unchecked is no change to save.
+            Application.Init();
+            ViewProvider.RegisterViews(typeof(CheckDocILView).Assembly);
+            var view = (LockedDayView)ViewProvider.ResolveView<ILockedDayView>();
+            var accounts = new DataTable();
+            foreach (var column in new[] { "ACCOUNT", "CACCOUNT", "BCORR_N", "ACC_SORT", "ACC_TYPE" })
+                accounts.Columns.Add(column);
+            accounts.Rows.Add("1", "40201", "Бюджет", "1", "1");
+            var levels = new DataTable();
+            levels.Columns.Add("LEVELS");
+            levels.Rows.Add("1");
+            var days = new DataTable();
+            days.Columns.Add("NUM_DAY", typeof(int));
+            days.Columns.Add("CHECKED");
+            days.Columns.Add("LEVELS");
+            days.Rows.Add(5, "0", "1");
+            var outcome = new LockedDayOutcome { Year = 2025, Date = new System.DateTime(2025, 3, 1), Levels = levels, LockedDayAccounts = accounts, CurrentLockedDays = days, AllowOpen = true, AllowClose = true };
+            view.OutcomeInfo = new BaseViewableOutcomeInfo { Outcome = outcome };
+
+            view.Draw(null);
+            view.SetLockedDays();
+            var changes = (object[][])typeof(LockedDayView).GetMethod("GetChangesFirstTab", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, null);
+
+            Assert.Empty(changes);
+        }
+
+        [Fact]
         public void LockedDayForUserViewOffersOpeningAndClosingAsTheOutcomeAllows()
         {
             Application.Init();
@@ -194,6 +223,35 @@ namespace Allabex.MonoViews.Tests
             Assert.Equal("Разрешено на сумму: 750   Остаток: 250", ((MonoControl)Field(view, "ultraStatusBar")).Text);
             Assert.True(tools.Tools["btnAddRow"].SharedProps.Visible);
             Assert.False(tools.Tools["btnRemoveRow"].SharedProps.Visible);
+        }
+
+        [Fact]
+        public void ExtraAttributesViewCountsTheRemainderAgainWhenARowIsDeleted()
+        {
+            // A deleted row no longer counts toward the rows' sums.
+            Application.Init();
+            Allabex.Core.ApplicationContext.Current = Allabex.Core.ApplicationContext.Current ?? new TestContext();
+            var data = new DataSet();
+            var attrs = data.Tables.Add("ATTR");
+            attrs.Columns.Add("summa", typeof(decimal));
+            attrs.Rows.Add(300m);
+            attrs.Rows.Add(450m);
+            var view = new DocExttraAttrView
+            {
+                OutcomeInfo = new Allabex.Budget.Views.Objects.DocExttraAttrOutcomeInfo
+                {
+                    Outcome = new Allabex.Core.DomainObjects.DocumentEditOutcome { Data = data },
+                    DocumentSchema = new Allabex.Meta.DomainObjects.DocumentSchemaOutcome2 { ControlSchemas = new Allabex.Meta.DomainObjects.ControlSchemasDictionary() },
+                    DocumentSettings = new Allabex.Core.DomainObjects.DocumentSettingsOutcome { Title = "Доп. атрибуты" },
+                    ShowSum = true,
+                    Summa = 1000m,
+                },
+            };
+
+            view.Draw(new Allabex.Budget.Views.ViewStates.DocExttraAttrViewState { BitMask = (int)DocExttraAttrControllerStateBits.CanAdd });
+            attrs.Rows[0].Delete();
+
+            Assert.Equal("Разрешено на сумму: 450   Остаток: 550", ((MonoControl)Field(view, "ultraStatusBar")).Text);
         }
 
         [Fact]

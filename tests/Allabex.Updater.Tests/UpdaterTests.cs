@@ -159,7 +159,7 @@ namespace Allabex.Updater.Tests
 			Assert.Throws<NotImplementedException>(() => new UpdateDataService((UpdateSourceType)42, null));
 		}
 
-		// The copier raises each of its events unchecked, so its owner listens to all of them.
+		// Empty listeners for each event of the copier, as its owner has.
 		private static void Subscribe(FilesCopier copier)
 		{
 			copier.BeforeStarted += (sender, e) => { };
@@ -217,6 +217,57 @@ namespace Allabex.Updater.Tests
 				Assert.Equal(CopierResultCode.OK, copier.Rollback().Code);
 				Assert.Empty(Directory.GetFileSystemEntries(dst.Path));
 			}
+		}
+
+		// One copier copies again (the end of the first copy left a cancellation standing: the
+		// second copy stopped after its first block, deleted the file and was cancelled).
+		[Fact]
+		public void FilesCopier_CopiesAgainWithTheSameCopier()
+		{
+			using (var src = new TempDir())
+			using (var dst = new TempDir())
+			{
+				src.Write("App.exe", "exe");
+				var copier = new FilesCopier(src.Path, dst.Path);
+				Subscribe(copier);
+				Assert.Equal(CopierResultCode.OK, copier.Copy("*.*", true).Code);
+
+				src.Write("App.exe", "new exe");
+				Assert.Equal(CopierResultCode.OK, copier.Copy("*.*", true).Code);
+				Assert.Equal("new exe", File.ReadAllText(Path.Combine(dst.Path, "App.exe")));
+			}
+		}
+
+		// An upload to a folder source keeps the version's empty files (the new file was made with
+		// a buffer of the file's length, 0, which is refused).
+		[Fact]
+		public void FolderSource_UploadsAnEmptyFile()
+		{
+			using (var src = new TempDir())
+			using (var dir = new TempDir())
+			{
+				string empty = src.Write("empty.txt", "");
+				var service = new UpdateFileService(dir.Path);
+				service.CreateAppVersion("App", "1.0.0.0");
+				service.SaveUpdateItem("App", "1.0.0.0", new Allabex.WCF.UpdateService.Common.UpdateItemInfo(empty, false), false, true);
+				Assert.Equal("", File.ReadAllText(Path.Combine(dir.Path, "App", "1.0.0.0", "empty.txt")));
+			}
+		}
+
+		// The updater takes over the host's update log, an NLog file target with no archive file
+		// name as 087's Loggers makes it (reading the unset archive name threw).
+		[Fact]
+		public void NLogLogger_TakesOverAFileTargetWithoutAnArchiveName()
+		{
+			var target = new NLog.Targets.FileTarget("update") { FileName = "/tmp/update.log", Layout = "${message}" };
+			var config = new NLog.Config.LoggingConfiguration();
+			config.AddTarget(target);
+			config.AddRule(NLog.LogLevel.Trace, NLog.LogLevel.Fatal, target, "update");
+			var factory = new NLog.LogFactory { Configuration = config };
+
+			var logger = new Allabex.ApplicationUpdate.Mono.Logger.NLogLogger(factory.GetLogger("update"));
+			Assert.Equal("/tmp/update.log", ((Allabex.ApplicationUpdate.Mono.Logger.NLogLoggerInfo)logger.Info).FileName);
+			Assert.Null(((Allabex.ApplicationUpdate.Mono.Logger.NLogLoggerInfo)logger.Info).ArchiveFileName);
 		}
 	}
 }

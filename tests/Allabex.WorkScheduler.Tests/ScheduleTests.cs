@@ -46,6 +46,23 @@ public class ScheduleTests
     }
 
     [Fact]
+    public void Daily_EveryQuarterHourFromItsStartAndNotPastItsEnd()
+    {
+        var fromStart = new DailyFrequency(15, DailyFrequency.TimeUnit.Minute, new TimeSpan(9, 5, 0), TimeSpan.FromHours(18));
+        Assert.Equal(D(1, 2, 9, 20), new DailySchedule(1, fromStart, D(1, 1)).NextAppointTime(D(1, 2, 9, 7)));
+        var toEnd = new DailyFrequency(15, DailyFrequency.TimeUnit.Minute, TimeSpan.FromHours(9), new TimeSpan(16, 50, 0));
+        Assert.Equal(D(1, 3, 9), new DailySchedule(1, toEnd, D(1, 1)).NextAppointTime(D(1, 2, 16, 47)));
+    }
+
+    [Fact]
+    public void Weekly_BeforeTheStartWeekRunsInIt()
+    {
+        var schedule = new WeeklySchedule(2, DaysOfWeekEnum.Monday, D(1, 8));
+        Assert.Equal(D(1, 8), schedule.NextAppointTime(D(1, 1, 12)));
+        Assert.Equal(D(1, 8), schedule.NextAppointTime(D(1, 5, 12)));
+    }
+
+    [Fact]
     public void Weekly_MondaysAndWednesdays()
     {
         var schedule = new WeeklySchedule(1, DaysOfWeekEnum.Monday | DaysOfWeekEnum.Wednesday, new DailyFrequency(TimeSpan.FromHours(8)), D(1, 1));
@@ -89,6 +106,16 @@ public class ScheduleTests
         Assert.Equal(D(3, 20), schedule.NextAppointTime(D(3, 10)));
         Assert.Equal(D(9, 5), schedule.NextAppointTime(D(4, 10)));
         Assert.Equal(new DateTime(2025, 3, 5), schedule.NextAppointTime(D(10, 1)));
+    }
+
+    [Fact]
+    public void Yearly_MonthTooShortForTheDayGoesOnToTheFirstListedDay()
+    {
+        var schedule = new YearlySchedule(
+            new List<DayOfMonth> { new(5), new(31) },
+            new List<MonthsEnum> { MonthsEnum.April, MonthsEnum.July },
+            D(1, 1));
+        Assert.Equal(D(7, 5), schedule.NextAppointTime(D(4, 10)));
     }
 
     [Fact]
