@@ -32,8 +32,7 @@ namespace Allabex.Core.MonoControls
         private int nullDataValueItemCountVersion = int.MinValue + 1;
 
         /// <summary>
-        /// This is a fresh, separate list and not MonoValueList; AddRangeInternal binds the added
-        /// items to it.
+        /// This is a fresh, separate list and not MonoValueList.
         /// </summary>
         private readonly MonoValueList valueList = new MonoValueList();
 
@@ -205,7 +204,7 @@ namespace Allabex.Core.MonoControls
             foreach(MonoValueListItem valueListItem in items.Where( valueListItem => valueListItem != null))
             {
                 valueListItem.SubObjectPropChanged += new SubObjectPropChangeEventHandler(this.SubObjectPropChangeHandler);
-                valueListItem.InitValueList(this.ValueList);
+                valueListItem.InitValueList(this.MonoValueList);
                 object dataValue = valueListItem.DataValue;
                 // Both null and DBNull count as null values here.
                 if (dataValue == null || dataValue == DBNull.Value)
@@ -283,7 +282,7 @@ namespace Allabex.Core.MonoControls
         internal void InitValueList(MonoValueList valuelist)
         {
             // Remembers whether the collection had no owner before, because items added in that
-            // state were never subscribed.
+            // state may not have been subscribed.
             bool valueListNull = this.MonoValueList == null;
 
             this.MonoValueList = valuelist;
@@ -295,7 +294,10 @@ namespace Allabex.Core.MonoControls
                 // Subscribes only when coming from no owner, which avoids double handlers on later
                 // rebinds.
                 if ( valueListNull )
+                {
+                    this[i].SubObjectPropChanged -= new SubObjectPropChangeEventHandler( this.SubObjectPropChangeHandler );
                     this[i].SubObjectPropChanged += new SubObjectPropChangeEventHandler( this.SubObjectPropChangeHandler );
+                }
             }
         }
 
@@ -428,9 +430,8 @@ namespace Allabex.Core.MonoControls
 
         public void Remove(MonoValueListItem valueListItem)
         {
-            // This throws whenever the collection has an owner, so the selection adjustment below
-            // runs only for unowned collections, which skip it.
-            if (this.MonoValueList != null)
+            // Only a list bound to a data source refuses removal; its items come from the source.
+            if (this.MonoValueList is BindableMonoValueList && ((BindableMonoValueList)this.MonoValueList).IsBound)
                  throw new InvalidOperationException("LD_ValueListItemsCollection_Remove_NotWhenBound");
 
             if (this.IsReadOnly)
