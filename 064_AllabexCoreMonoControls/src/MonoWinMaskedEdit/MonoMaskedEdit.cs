@@ -2663,6 +2663,7 @@ namespace Allabex.Core.MonoControls.MonoWinMaskedEdit
                 // The interval is 5 ms, so the marker only lives long enough to cover the focus
                 // events that follow a rejected leave.
                 this.lostFocusTimer.Interval = 5;
+                this.lostFocusTimer.AutoReset = false;
 				
                 this.lostFocusTimer.Elapsed += new System.Timers.ElapsedEventHandler(LostFocusTimerTick);
 			}
