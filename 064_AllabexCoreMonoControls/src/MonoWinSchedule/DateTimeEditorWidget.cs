@@ -220,7 +220,7 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
                     cr.LineWidth = 1;
                     cr.SetSourceRGB(171 / 255.0, 193 / 255.0, 222 / 255.0); // Задаем цвет контура
 
-                    cr.Rectangle(CairoUtil.ZeroPoint.X, CairoUtil.ZeroPoint.Y,
+                    cr.Rectangle(allocation.X, allocation.Y,
                         allocation.Width - 1, allocation.Height - 1);
 
                     cr.Stroke();
