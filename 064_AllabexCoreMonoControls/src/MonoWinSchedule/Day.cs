@@ -64,13 +64,12 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 				switch (serializationEntry.Name)
 				{
 					case "Date":
-						// The stored value is not read back; the date becomes the current moment,
-						// including its time of day.
-						this.date = DateTime.Now;
+						// The stored date is read back.
+						this.date = Convert.ToDateTime(serializationEntry.Value);
 						break;
 					case "Enabled":
-						// Enabled is set to true whatever value was stored.
-						this.enabled = true;
+						// Enabled is restored from the stored value.
+						this.enabled = Convert.ToBoolean(serializationEntry.Value);
 						break;
 					// The tag entry is recognised but ignored; names that match no case are
 					// skipped without error.
