@@ -144,9 +144,8 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 				if ( this.m_headerAppearance == null )
 				{
 					this.m_headerAppearance = new MonoAppearanceHolder();
-					// Unlike the other lazy creations, the handler is attached to the appearance
-					// the holder returns, not to the holder.
-					this.m_headerAppearance.Appearance.SubObjectPropChanged += this.SubObjectPropChangeHandler;
+					// As with the other lazy creations, the handler is attached to the holder.
+					this.m_headerAppearance.SubObjectPropChanged += this.SubObjectPropChangeHandler;
 				}
 				if ( this.CalendarLook != null )
 					this.m_headerAppearance.Collection = this.CalendarLook.Appearances;
