@@ -146,6 +146,8 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
             set
             {
                 this.workDayStart = value;
+                this.workDayStartTime = value;
+                this.NotifyPropChange( PropertyIds.WorkDayStartTime );
             }
         }
 
@@ -172,6 +174,8 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
             set
             {
                 this.workDayEnd = value;
+                this.workDayEndTime = value;
+                this.NotifyPropChange( PropertyIds.WorkDayEndTime );
             }
         }
 
@@ -511,6 +515,7 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 
             // Subscribes the collection to each item's change events, so edits to one day
             // propagate upward.
+            tmp.SubObjectPropChanged -= new PropChangeEventHandler( this.SubObjectPropChangeHandler );
             tmp.SubObjectPropChanged += new PropChangeEventHandler( this.SubObjectPropChangeHandler );
         }
 
@@ -754,6 +759,7 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
                 if ( null != subObject )
                 {
                     this.InitializeSubObject( subObject, calendarInfo );
+                    subObject.SubObjectPropChanged -= new PropChangeEventHandler( this.SubObjectPropChangeHandler );
                     subObject.SubObjectPropChanged += new PropChangeEventHandler( this.SubObjectPropChangeHandler );
                 }
             }
