@@ -17,13 +17,13 @@ namespace Allabex.Core.MonoControls
 
 		public Color ForeColor {
             get { return foreColor; }
-            set { foreColor = value; }
+            set { foreColor = value; ModifyText(StateType.Active, foreColor); }
         }
 	
 		public BorderlessEntry()
 		{
             // Applies ForeColor while it still holds its default Gdk.Color; later assignments to
-            // ForeColor are only stored.
+            // ForeColor apply their own colour.
             ModifyText(StateType.Active, ForeColor);
 		}
 

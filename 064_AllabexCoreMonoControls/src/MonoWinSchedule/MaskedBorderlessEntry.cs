@@ -25,7 +25,7 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
                 this.DEFAULT_COLOR_NORMAL = ColorUtils.ToGdkColor(value);
                 
                 
-                    this.ModifyBg(Gtk.StateType.Normal, DEFAULT_COLOR_NORMAL);
+                    this.ModifyBase(Gtk.StateType.Normal, DEFAULT_COLOR_NORMAL);
 
             }
         }
@@ -39,7 +39,7 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
                 this.DEFAULT_COLOR_ACTIVE = ColorUtils.ToGdkColor(value);
                 
             
-                    this.ModifyBg(Gtk.StateType.Active, DEFAULT_COLOR_ACTIVE);
+                    this.ModifyBase(Gtk.StateType.Active, DEFAULT_COLOR_ACTIVE);
 
             }
         }
@@ -47,7 +47,11 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
         public Gdk.Color ForeColor
         {
             get { return this.foreColor; }
-            set { this.foreColor = value; }
+            set
+            {
+                this.foreColor = value;
+                this.ModifyText(StateType.Active, this.foreColor);
+            }
         }
 
         
