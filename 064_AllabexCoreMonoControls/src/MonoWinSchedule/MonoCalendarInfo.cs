@@ -9,6 +9,8 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
         #region Constructor
         public MonoCalendarInfo(object owner):base()
         {
+            this.m_minDate = MinDateDefault;
+            this.m_maxDate = MaxDateDefault;
         }
 
 
@@ -25,8 +27,7 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
         internal static readonly TimeSpan defaultLogicalDayDuration = TimeSpan.FromMinutes(24 * 60);
         private Day activeDay = null;
         /// <summary>
-        /// Defaults for MinDate and MaxDate; the constructor does not apply them, so both fields
-        /// begin at DateTime.MinValue.
+        /// Defaults for MinDate and MaxDate; the constructor applies them to both fields.
         /// </summary>
         internal static DateTime MinDateDefault = new DateTime(1753, 1, 1);
         internal static DateTime MaxDateDefault = new DateTime(9998, 12, 31);
@@ -56,9 +57,9 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
                 if (value == this.logicalDayOffset)
                     return;
 
-                // Offsets up to 1439 minutes either way are allowed; the value is cast to int, so
-                // an offset of 1439.9 minutes still passes.
-                if ((int)Math.Abs(value.TotalMinutes) > (24 * 60) - 1)
+                // Offsets up to 1439 minutes either way are allowed; the value is rounded down
+                // first, so an offset of 1439.9 minutes still passes.
+                if (Math.Abs(Math.Floor(value.TotalMinutes)) > (24 * 60) - 1)
                     throw new Exception("UltraCalendarInfo_Exception_InvalidLogicalDayOffset");
 
 
