@@ -80,11 +80,11 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 				switch ( entry.Name )
 				{
 					case "Enabled":
-						this.enabled = true;
+						this.enabled = Convert.ToBoolean( entry.Value );
 						break;
 
 					case "MonthNumber":
-						this.month = 1;
+						this.month = Convert.ToInt32( entry.Value );
 						break;
 				}
 			}
