@@ -800,7 +800,7 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 			if (this.CalendarInfo == null)
 				return;
 
-			this.NotifyPropChange(PropertyIds.DateSettings);
+			this.NotifyPropChange(PropertyIds.RecurringDateSettings);
 		}
 
 		#endregion  // DateSettings
@@ -923,7 +923,7 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 			if ( ! this.Visible ||
 				this.locked ||
 				default(MonoDefaultableBoolean) != this.appointmentActionsEnabled ||
-				this.EmailAddress.Length > 1 )
+				this.EmailAddress.Length > 0 )
 				return true;
 
 			if ( this.ShouldSerializeAlternateMonthDayAppearance() ||
@@ -1118,6 +1118,7 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 			this.emailAddress               = owner.EmailAddress;
 			this.visible                    = owner.Visible;
 			this.index						= owner.index;
+			this.indexValue					= owner.indexValue;
 			this.locked                     = owner.locked;
 			this.isUnassigned               = owner.isUnassigned;
 			this.tagValue					= owner.tagValue;
