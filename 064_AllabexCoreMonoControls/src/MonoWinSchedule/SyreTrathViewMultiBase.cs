@@ -1129,9 +1129,8 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 			if ( monthChange == 0 )
 				return;
 
-			// Only MonoScrollButton.Max scrolls forward here; every other value, including Left,
-			// scrolls back.
-			int direction = scrollDirection != MonoScrollButton.Max ? -1 : 1;
+			// Only Left scrolls back here; every other value scrolls forward, as in CanScroll.
+			int direction = scrollDirection != MonoScrollButton.Left ? 1 : -1;
 			this.InternalScroll( monthChange * direction );
 		}
 
@@ -3618,6 +3617,8 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 				if ( object.ReferenceEquals(value, this.filterByOwnerKeys))
 					return;
 
+				bool wasFiltered = this.filterByOwnerKeys != null && this.filterByOwnerKeys.Length > 0;
+
 				if ( value == null )
 				{
 					this.filterByOwnerKeys = null;
@@ -3635,7 +3636,10 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 					this.filterByOwnerKeys = (string[])value.Clone();
 				}
 				// Notify of the data change so that calendar can reflect the change
-				this.DirtyFilterByOwners();
+				if ( wasFiltered )
+					this.DirtyCalendarElements();
+				else
+					this.DirtyFilterByOwners();
 			}
 		}
 
