@@ -131,10 +131,10 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 				switch ( entry.Name )
 				{				
 					case "StartTime":
-						this.startTime = new TimeSpan();
+						this.startTime = (TimeSpan)entry.Value;
 						break;
 					case "EndTime":
-						this.endTime = new TimeSpan();
+						this.endTime = (TimeSpan)entry.Value;
 						break;
 					case SubObjectBase.TagSerializationName:
 						break;
