@@ -134,7 +134,7 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 				if ( this.internalList == null )
 					return new TimeRange[ 0 ];
 				else
-					return this.internalList.ToArray();
+					return this.InternalList.ToArray();
 			}
 			set { throw new NotSupportedException(); }
 		} 
@@ -231,9 +231,8 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 			TimeRange tr = null;
 			int i = 0;
 			// The new range is merged into the first existing range it touches or overlaps, and
-			// that existing instance is returned instead of the one passed in. Only one merge
-			// happens per add: with 09:00-10:00 and 11:00-12:00 stored, adding 09:30-11:30 widens
-			// the first to 09:00-11:30 and the two stored ranges then overlap.
+			// that existing instance is returned instead of the one passed in. Any later stored
+			// range that the widened range then touches is merged into it and removed.
 			for ( int count = list.Count; i < count; i++ )
 			{
 				TimeRange temp = list[ i ];
@@ -243,6 +242,10 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 					break;
 				}
 			}
+
+			for ( int j = list.Count - 1; null != tr && j > i; j-- )
+				if ( TimeRange.Merge( tr, list[ j ] ) )
+					list.RemoveAt( j );
 
 			// No intersection: the passed instance itself is stored and returned.
 			if ( null == tr )
@@ -354,7 +357,7 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 			// Falls back to the base lookup for an index outside the list or when no list exists
 			// yet.
 			if ( this.internalList != null && index >= 0 && index < this.internalList.Count )
-				return this.internalList[ index ];
+				return this.InternalList[ index ];
 
 			return base.GetItem( index );
 		} 
@@ -389,9 +392,8 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 		[SuppressMessage( "Microsoft.Usage", "CA1816:CallGCSuppressFinalizeCorrectly", Justification = "Suppressed so as not to burden the GC with having to finalize an empty instance." )]
 		IEnumerator<TimeRange> IEnumerable<TimeRange>.GetEnumerator()
 		{
-			// Iterates the raw list, so ranges may be unsorted after an add until something reads
-			// through InternalList.
-			List<TimeRange> list = this.internalList;
+			// Iterates through InternalList, so the ranges are sorted first.
+			List<TimeRange> list = this.InternalList;
 
 			if ( list != null )
 				foreach ( TimeRange item in list )
