@@ -124,9 +124,10 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 		{
 			get
 			{
-				// False when no holder exists or the holder has no appearance.
-				return this.nonWorkingHourMonoAppearanceHolder != null
-                    && this.nonWorkingHourMonoAppearanceHolder.HasAppearance;
+				// True when an appearance is set directly or the holder has an appearance.
+				return this.nonWorkingHourAppearance != null
+                    || ( this.nonWorkingHourMonoAppearanceHolder != null
+                    && this.nonWorkingHourMonoAppearanceHolder.HasAppearance );
 			}
 		}
 		#endregion HasNonWorkingHourAppearance
@@ -160,7 +161,7 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
         /// </summary>
         public bool HasSelectedAppearance
         {
-            get { return false; }
+            get { return this.selectedAppearance != null; }
         }
         #endregion HasSelectedAppearance
 
@@ -208,8 +209,9 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 		{
 			get
 			{
-				return this.workingHourMonoAppearanceHolder != null
-                    && this.workingHourMonoAppearanceHolder.HasAppearance;
+				return this.workingHourAppearance != null
+                    || ( this.workingHourMonoAppearanceHolder != null
+                    && this.workingHourMonoAppearanceHolder.HasAppearance );
 			}
 		}
 		#endregion HasWorkingHourAppearance
@@ -356,7 +358,9 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 			if ( !this.HasNonWorkingHourAppearance )
 				return;
 
-			this.nonWorkingHourMonoAppearanceHolder.Reset();
+			if ( this.nonWorkingHourMonoAppearanceHolder != null )
+				this.nonWorkingHourMonoAppearanceHolder.Reset();
+			this.nonWorkingHourAppearance = null;
 			this.NotifyPropChange( PropertyIds.NonWorkingHourAppearance );
 		}
         #endregion ResetNonWorkingHourAppearance
@@ -380,10 +384,10 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
         /// </summary>
         public void ResetSelectedAppearance()
         {
-            // HasSelectedAppearance is always false, so this returns at once.
             if ( !this.HasSelectedAppearance )
                 return;
 
+            this.selectedAppearance = null;
             this.NotifyPropChange( PropertyIds.SelectedAppearance );
         }
         #endregion ResetSelectedAppearance
@@ -409,7 +413,9 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 			if ( !this.HasWorkingHourAppearance )
 				return;
 
-			this.workingHourMonoAppearanceHolder.Reset();
+			if ( this.workingHourMonoAppearanceHolder != null )
+				this.workingHourMonoAppearanceHolder.Reset();
+			this.workingHourAppearance = null;
 			this.NotifyPropChange( PropertyIds.WorkingHourAppearance );
 		}
         #endregion ResetWorkingHourAppearance
