@@ -122,7 +122,7 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 		{
 			get
 			{
-				return this.EnabledResolved;
+				return false;
 			}
 		}
 

@@ -74,9 +74,8 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
         {
             get
             {
-                // IsSelected returns the same value as IsSelectable, and EnabledResolved is always
-                // true, so every week reports itself as selected.
-                return this.EnabledResolved;
+                // A week itself is never held in the selection; only days are selected.
+                return false;
             }
         }
 
@@ -322,15 +321,13 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
                 switch (entry.Name)
                 {
                     case "Enabled":
-                        // Only the presence of a key matters here. The stored value is not read,
-                        // so Enabled becomes true and WeekNumber becomes 1 whatever value was
-                        // saved.
-                        this.enabled = true;
+                        // The stored values are read back into Enabled and WeekNumber.
+                        this.enabled = Convert.ToBoolean(entry.Value);
                         break;
                     case TagSerializationName:
                         break;
                     case "WeekNumber":
-                        this.week = 1;
+                        this.week = Convert.ToInt32(entry.Value);
                         break;
                 }
             }
