@@ -61,7 +61,7 @@ namespace Allabex.Core.MonoControls.MonoWinTabControl
 
     private MonoAppearanceHolder m_selectedAppearanceHolder;
 
-    private bool m_allowMoving;
+    private bool m_allowMoving = true;
 
     // Page that holds the content of this tab.
     //
@@ -97,35 +97,41 @@ namespace Allabex.Core.MonoControls.MonoWinTabControl
 
     public MonoTab() : base()
     {
-    	m_headerLabelExtender = new Gtk.Label("Tab");
-    	m_headerLabelExtender.Visible = true;
-    	m_headerLabelExtender.Xpad = 5;
-    	
-    	m_headerWidget = new Gtk.EventBox();
-    	m_headerWidget.Add(m_headerLabelExtender);
-    	m_headerWidget.ModifyBg(Gtk.StateType.Active, new Gdk.Color(241, 244, 244));
-        m_headerWidget.ModifyBg(Gtk.StateType.Normal, new Gdk.Color(203, 223, 248));
-        m_headerWidget.ModifyBg(Gtk.StateType.Prelight, new Gdk.Color(218, 214, 191));
-    	m_headerWidget.ExposeEvent += HeaderWidgetPaint;
-    	m_headerWidget.ButtonPressEvent += HeaderWidgetClick;
-    	m_headerWidget.EnterNotifyEvent += HeaderWidgetMouseEnter;
-    	m_headerWidget.LeaveNotifyEvent += HeaderWidgetMouseLeave;
-    	
-    	m_containerWidget = new Gtk.EventBox();
-    	// The content starts hidden and guarded by NoShowAll, so showing the whole tab control
-    	// shows only the active tab's content.
-    	m_containerWidget.Visible = false;
-    	m_containerWidget.NoShowAll = true;
-    	m_containerWidget.ModifyBg(Gtk.StateType.Normal, new Gdk.Color(255, 255, 255));
+    	CreateWidgets(out m_headerLabelExtender, out m_headerWidget, out m_containerWidget);
     }
 
-    internal MonoTab(MonoTabControlBase tabControl) : base()
+    private void CreateWidgets(out Gtk.Label headerLabel, out Gtk.EventBox headerWidget, out Gtk.EventBox containerWidget)
+    {
+    	headerLabel = new Gtk.Label("Tab");
+    	headerLabel.Visible = true;
+    	headerLabel.Xpad = 5;
+    	
+    	headerWidget = new Gtk.EventBox();
+    	headerWidget.Add(headerLabel);
+    	headerWidget.ModifyBg(Gtk.StateType.Active, new Gdk.Color(241, 244, 244));
+        headerWidget.ModifyBg(Gtk.StateType.Normal, new Gdk.Color(203, 223, 248));
+        headerWidget.ModifyBg(Gtk.StateType.Prelight, new Gdk.Color(218, 214, 191));
+    	headerWidget.ExposeEvent += HeaderWidgetPaint;
+    	headerWidget.ButtonPressEvent += HeaderWidgetClick;
+    	headerWidget.EnterNotifyEvent += HeaderWidgetMouseEnter;
+    	headerWidget.LeaveNotifyEvent += HeaderWidgetMouseLeave;
+    	
+    	containerWidget = new Gtk.EventBox();
+    	// The content starts hidden and guarded by NoShowAll, so showing the whole tab control
+    	// shows only the active tab's content.
+    	containerWidget.Visible = false;
+    	containerWidget.NoShowAll = true;
+    	containerWidget.ModifyBg(Gtk.StateType.Normal, new Gdk.Color(255, 255, 255));
+    }
+
+    internal MonoTab(MonoTabControlBase tabControl) : this()
     {
         this.InternalSetOwningControl(tabControl);
     }
 
     internal MonoTab(MonoTabControlBase tabControl, string key) : base(key)
     {
+        CreateWidgets(out m_headerLabelExtender, out m_headerWidget, out m_containerWidget);
         this.InternalSetOwningControl(tabControl);
     }
 
@@ -179,15 +185,19 @@ namespace Allabex.Core.MonoControls.MonoWinTabControl
     	m_headerWidget.Visible = value;
     	m_headerWidget.Child.NoShowAll = !value;
     	m_headerWidget.Child.Visible = value;
-    	m_containerWidget.NoShowAll = !value;
-    	m_containerWidget.Visible = value;
-    	m_containerWidget.Child.NoShowAll = !value;
-    	m_containerWidget.Child.Visible = value; 
+    	bool showContent = value && this.Active;
+    	m_containerWidget.NoShowAll = !showContent;
+    	m_containerWidget.Visible = showContent;
+    	m_containerWidget.Child.NoShowAll = !showContent;
+    	m_containerWidget.Child.Visible = showContent; 
     	if (value)
     	{
     	    m_headerWidget.ShowAll();
-    	    m_containerWidget.ShowAll();
-    	    m_containerWidget.Child.ShowAll();
+    	    if (showContent)
+    	    {
+    	        m_containerWidget.ShowAll();
+    	        m_containerWidget.Child.ShowAll();
+    	    }
     	}
     	else
     	{
@@ -2004,10 +2014,14 @@ namespace Allabex.Core.MonoControls.MonoWinTabControl
             this.m_tabPage.HasReparentedSharedControls = false;
         }
 
-        // A page never placed in a tab control has nothing to detach from. The dispose request is
-        // skipped in that case.
+        // A page never placed in a tab control has nothing to detach from. Only the dispose request
+        // is honoured in that case.
         if (this.m_tabPage.TabControl == null)
+        {
+            if (disposeTabPage)
+                this.m_tabPage.Dispose();
             return;
+        }
 
         // Also detach the page from its tab control.
         //
