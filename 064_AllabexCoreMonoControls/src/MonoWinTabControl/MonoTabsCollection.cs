@@ -226,7 +226,7 @@ namespace Allabex.Core.MonoControls.MonoWinTabControl
 
         /// <summary>
         /// Removes only tabs that can be modified, or all tabs while the owner is initializing;
-        /// skipped tabs stay, and the visible count ends as the number left.
+        /// skipped tabs stay, and the visible count ends as the number of visible tabs left.
         /// </summary>
         internal void ClearData()
         {
@@ -259,7 +259,15 @@ namespace Allabex.Core.MonoControls.MonoWinTabControl
                 // have been removed.
                 this.TabControl.SetSelectedTab(null);
             }
-            this.m_visibleTabsCount = num;
+            this.m_visibleTabsCount = 0;
+            for (int i = 0; i < num; i++)
+            {
+                MonoTab tab = base.List[i] as MonoTab;
+                if (tab != null && tab.VisibleResolved)
+                {
+                    this.m_visibleTabsCount++;
+                }
+            }
             this.NotifyPropChange(MonoTabControlPropertyId.Tabs);
         }
 
@@ -347,7 +355,7 @@ namespace Allabex.Core.MonoControls.MonoWinTabControl
         }
 
         /// <summary>
-        /// Unlike AddTabHelper, insertion neither calls InitControl nor builds tab widgets.
+        /// Like AddTabHelper, insertion binds the tab to the owner and builds its widgets.
         /// </summary>
         private void InsertTabHelper(int index, MonoTab tab)
         {
@@ -360,6 +368,13 @@ namespace Allabex.Core.MonoControls.MonoWinTabControl
             if (tab.VisibleResolved)
             {
                 this.m_visibleTabsCount++;
+            }
+            if (this.m_owningControl != null)
+            {
+                tab.InitControl(this.m_owningControl);
+                this.m_owningControl.AddTabWidgets(tab);
+                ((Gtk.Box)tab.HeaderWidget.Parent).ReorderChild(tab.HeaderWidget, index);
+                ((Gtk.Box)tab.ContainerWidget.Parent).ReorderChild(tab.ContainerWidget, index);
             }
             this.NotifyPropChange(MonoTabControlPropertyId.Tabs);
         }
@@ -543,8 +558,11 @@ namespace Allabex.Core.MonoControls.MonoWinTabControl
                     this.List.Capacity = tabArray.Length;
                     for (num3 = 0; num3 < tabArray.Length; num3++)
                     {
-                        // Every bound slot is expected to have a matching tab; an unfilled slot
-                        // here throws NullReferenceException.
+                        // A bound slot with no matching tab yet is skipped.
+                        if (tabArray[num3] == null)
+                        {
+                            continue;
+                        }
                         if (tabArray[num3].VisibleResolved)
                         {
                             this.m_visibleTabsCount++;
