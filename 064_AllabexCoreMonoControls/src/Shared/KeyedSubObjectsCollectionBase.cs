@@ -75,10 +75,10 @@ namespace Allabex.Core.MonoControls.Shared  {
                 // anything is cleared.
                 if ( IsReadOnly ) throw new NotSupportedException();
                 try {
-                    // The list is cleared directly, so OnRemovedFromCollection is not called for
-                    // the old items and the key cache is not marked for rebuilding. Each new item
-                    // is then validated only against the items added before it in this assignment.
-                    List.Clear();
+                    // The old items are notified of their removal and the key cache is marked for
+                    // rebuilding. Each new item is then validated only against the items added
+                    // before it in this assignment.
+                    InternalClear();
                     // A null or empty array just leaves the collection empty.
                     if( value != null && value.Length > 0 ) {
                         foreach( IKeyedSubObject obj2 in value ) {
@@ -305,9 +305,9 @@ namespace Allabex.Core.MonoControls.Shared  {
                 ( !this.AllowMultipleEmptyKeys ) )
             {
                 for( i = 0, count = List.Count; i < count; i++ ) {
-                    // The cast is to the concrete KeyedSubObjectBase, so any other IKeyedSubObject
-                    // in the list makes this scan throw InvalidCastException.
-                    k = ( (KeyedSubObjectBase)this.List[i] ).Key;
+                    // The cast is to the IKeyedSubObject interface, so any implementation in the
+                    // list can be scanned.
+                    k = ( (IKeyedSubObject)this.List[i] ).Key;
                     if( k == null || k.Length == 0 ) {
                         // The object being re-validated may keep its own empty key without
                         // counting as a duplicate.
