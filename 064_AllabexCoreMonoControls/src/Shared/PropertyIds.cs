@@ -7,13 +7,12 @@ namespace Allabex.Core.MonoControls.Shared
     {
         /// <summary>
         /// Values are set explicitly and do not follow declaration order. Tools, Toolbar and
-        /// Toolbars reuse 3, 4 and 5, so they compare equal to ActiveRowAppearance, Add and
-        /// AddButtonCaption. A new member needs an unused value, because the compiler accepts
-        /// duplicate values without warning.
+        /// Toolbars take 594, 595 and 596, above the rest of the range. A new member needs an
+        /// unused value, because the compiler accepts duplicate values without warning.
         /// </summary>
-        Tools = 3,
-        Toolbar = 4,
-        Toolbars = 5,
+        Tools = 594,
+        Toolbar = 595,
+        Toolbars = 596,
         /// <summary>
         /// Activation has the lowest value, 1, and no member is 0. So default(PropertyIds) and any
         /// unset field match no name, and Enum.IsDefined returns false for them.
@@ -26,20 +25,16 @@ namespace Allabex.Core.MonoControls.Shared
         ActiveCellColumnHeaderAppearance = 581,
         ActiveCellRowSelectorAppearance = 580,
         /// <summary>
-        /// Same value as Tools (3). ToString on either one may return either name. The two cannot
-        /// both be case labels in one switch, and a dictionary keyed by this enum treats them as
-        /// one key.
+        /// Value 3 belongs to this member only.
         /// </summary>
         ActiveRowAppearance = 3,
         ActiveRowCellAppearance = 529,
         /// <summary>
-        /// Same value as Toolbar (4), with the same ToString, switch and key limits as the pair
-        /// above.
+        /// Value 4 belongs to this member only.
         /// </summary>
         Add = 4,
         /// <summary>
-        /// Same value as Toolbars (5), with the same ToString, switch and key limits as the pair
-        /// above.
+        /// Value 5 belongs to this member only.
         /// </summary>
         AddButtonCaption = 5,
         AddButtonToolTipText = 6,
@@ -91,7 +86,8 @@ namespace Allabex.Core.MonoControls.Shared
         AutoPreviewIndentation = 192,
         AutoPreviewMaxLines = 26,
         /// <summary>
-        /// 593 is the highest value in use, so 594 is the first free value above the range.
+        /// 593 is the highest value in use below Tools, Toolbar and Toolbars (594 to 596), so 597
+        /// is the first free value above the range.
         /// </summary>
         AutoResizeColumnWidthOptions = 593,
         AutoSize = 205,
