@@ -171,8 +171,8 @@ namespace Allabex.Core.MonoControls.SplitContainer
 								// Siblings drop their size request and expand, so they fill the
 								// space the collapsed panel leaves.
 								w.HeightRequest = -1;
-								w.NoShowAll = !Collapsed;
-								w.Visible = Collapsed;
+								w.NoShowAll = false;
+								w.Visible = true;
 								((Gtk.Box.BoxChild)mainBox[w]).Expand = true;
 								((Gtk.Box.BoxChild)mainBox[w]).Fill = true;
 							}
@@ -195,8 +195,8 @@ namespace Allabex.Core.MonoControls.SplitContainer
 							else
 							{
 								w.HeightRequest = -1;
-								w.NoShowAll = !Collapsed;
-								w.Visible = Collapsed;
+								w.NoShowAll = false;
+								w.Visible = true;
 								((Gtk.Box.BoxChild)mainBox[w]).Expand = true;
 								((Gtk.Box.BoxChild)mainBox[w]).Fill = true;
 							}
