@@ -1208,14 +1208,15 @@ namespace Allabex.Core.MonoControls
 
             protected bool IsInputKey(MonoKeys keyData)
             {
-                // Tested by masking bits, so a key value that shares all the bits of an arrow,
-                // Escape or Tab code also counts as an input key.
-                return (keyData & MonoKeys.Right) == MonoKeys.Right
-                    || (keyData & MonoKeys.Left) == MonoKeys.Left
-                    || (keyData & MonoKeys.Up) == MonoKeys.Up
-                    || (keyData & MonoKeys.Down) == MonoKeys.Down
-                    || (keyData & MonoKeys.Escape) == MonoKeys.Escape
-                    || (keyData & MonoKeys.Tab) == MonoKeys.Tab;
+                // Compared by key code, modifiers aside, so only the arrow, Escape and Tab keys
+                // count as input keys.
+                MonoKeys keyCode = keyData & MonoKeys.KeyCode;
+                return keyCode == MonoKeys.Right
+                    || keyCode == MonoKeys.Left
+                    || keyCode == MonoKeys.Up
+                    || keyCode == MonoKeys.Down
+                    || keyCode == MonoKeys.Escape
+                    || keyCode == MonoKeys.Tab;
             }
 
             protected override void SetBoundsCore(int x, int y, int width, int height, MonoBoundsSpecified specified)
