@@ -14,15 +14,17 @@ namespace Allabex.Core.MonoControls
 
         public string Text
         {
-            // The Text setter raises Changed itself after assigning the entry text, and the
-            // entry's own Changed handler raises it too, so one programmatic assignment can reach
-            // subscribers more than once.
+            // The Text setter raises Changed itself after assigning the entry text, with the
+            // entry's own Changed handler detached during the assignment, so one programmatic
+            // assignment reaches subscribers once.
             get { return m_entry.Text;  }
             set 
             {
                 if (m_entry.Text != value)
                 {
+                    m_entry.Changed -= m_entry_Changed;
                     m_entry.Text = value;
+                    m_entry.Changed += m_entry_Changed;
                     if (Changed != null) Changed(m_entry, EventArgs.Empty);
                 }
             }
