@@ -464,6 +464,9 @@ namespace Allabex.Core.MonoControls
             // Flags are cleared before returning so a later press starts from a clean state.
             this.ResetCaptureFlags();
 
+            if (firedEvent)
+                this.FireClickEvent();
+
             return firedEvent;
         }
 
