@@ -81,7 +81,7 @@ namespace Allabex.Core.MonoControls.ToolBar
 						{
 							lg.AddColorStop(0, new Cairo.Color(1, 0.972, 0.874));
 							lg.AddColorStop(1, new Cairo.Color(1, 0.898, 0.5529));
-							context.Rectangle(2, 2, allocWidth - 3, allocHeight - 3);
+							context.Rectangle(2, 2, allocWidth - 4, allocHeight - 4);
 							context.Pattern = lg;
 							context.Fill();
 						}
@@ -125,11 +125,14 @@ namespace Allabex.Core.MonoControls.ToolBar
 						bitMap.MakeGray();
 
 						icon = image.ImageToPixbuf(System.Drawing.Imaging.ImageFormat.Png);
+						image.Dispose();
 					}
 					// Integer division centres the icon; for a 22-pixel allocation and a 16-pixel
 					// icon the offset is 11 - 8 = 3.
 					CairoHelper.SetSourcePixbuf(context, icon, (allocWidth / 2 - icon.Width / 2), (allocHeight / 2 - icon.Height / 2));
 					context.Paint();
+					if (!Sensitive)
+						icon.Dispose();
 				}
 			}
 
