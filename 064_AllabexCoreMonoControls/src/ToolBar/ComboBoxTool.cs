@@ -454,10 +454,11 @@ namespace Allabex.Core.MonoControls.ToolBar
                         else if (this.DropDownStyle == MonoDropDownStyle.DropDown)
                             this.InternalSetText(value?.ToString());
                     }
+                    else if (value == null)
+                        this.InternalSetText(null);
                     else
                     {
-                        // With no list, a one-item list is made from the value; a null value
-                        // throws on ToString here.
+                        // With no list, a one-item list is made from the value.
                         this.ValueList = new MonoValueList();
                         this.ValueList.ValueListItems.Add(value, value.ToString());
                         this.InternalSetText(value.ToString());

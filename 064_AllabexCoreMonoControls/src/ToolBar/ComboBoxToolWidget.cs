@@ -31,7 +31,12 @@ namespace Allabex.Core.MonoControls.ToolBar
         public Font Font
         {
             get { return this.font; }
-            set { this.font = value; }
+            set
+            {
+                this.font = value;
+                if (this.m_entry != null && value != null)
+                    this.m_entry.ModifyFont(FontUtils.WinFontToMonoFont(value));
+            }
         }
 
         readonly Size m_defaultSize = new Size(100, 20);
@@ -200,8 +205,8 @@ namespace Allabex.Core.MonoControls.ToolBar
                 // Reference comparison: an equal but distinct value still rewrites the entry text.
                 if (this.m_value == value)
                     return;
-                // A null value throws here before the field changes.
-                m_entry.Text = value.ToString();
+                // A null value clears the entry text.
+                m_entry.Text = value == null ? string.Empty : value.ToString();
                 this.m_value = value;
             }
         }
