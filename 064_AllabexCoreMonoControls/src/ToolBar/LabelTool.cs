@@ -41,7 +41,10 @@ namespace Allabex.Core.MonoControls.ToolBar
                 m_label.LabelProp = value;
                 // The width is measured with a fixed Arial 8 font, not the Font property, so it
                 // may not match the size set while painting.
-                this.Size = new System.Drawing.Size((int)FontUtils.GetTextSize(value, new System.Drawing.Font("Arial", 8)).Width, this.Size.Height);
+                using (System.Drawing.Font measureFont = new System.Drawing.Font("Arial", 8))
+                {
+                    this.Size = new System.Drawing.Size((int)FontUtils.GetTextSize(value, measureFont).Width, this.Size.Height);
+                }
             }
         }
 
