@@ -818,11 +818,12 @@ namespace Allabex.Core.MonoControls
                 else
                     item = new PopupMenuItem(toolBase, false);
 
+                // A tool added twice throws here, before the item is packed.
+                m_tools.Add(toolBase, item);
                 item.Click += mi_Click;
                 item.Data.Add("Tag", toolBase.Tag);
 
                 m_elementsContainer.PackStart(item, true, true, 0);
-                m_tools.Add(toolBase, item);
 
                 // The total height is recomputed over all entries on each add: 22 px per item and
                 // 3 px per separator. For example, 4 items and 1 separator give 91 px, and with 4

@@ -202,13 +202,13 @@ namespace Allabex.Core.MonoControls.ToolBar
                                 new Gdk.Point(21,0)
                             });
 
-                        if (Icon != null)
+                        Gdk.Pixbuf image = m_imageBuffer ?? Icon;
+                        if (image != null)
                         {
-                            Gdk.CairoHelper.SetSourcePixbuf(cr, Icon, 3, 4);
+                            Gdk.CairoHelper.SetSourcePixbuf(cr, image, 3, 4);
+                            // Paint runs only when there is an image to draw.
+                            cr.Paint();
                         }
-                        // Paint runs even when Icon is null. In that case it repaints with
-                        // whatever source the context already holds.
-                        cr.Paint();
 
                         DrawExpander(cr, 23, 10, new Cairo.Color(0.082, 0.2588, 0.545));
                     }
@@ -250,12 +250,12 @@ namespace Allabex.Core.MonoControls.ToolBar
         {
             // Only the first entry added is shown in bold.
             PopupMenuItem mi = m_tools.Count == 0 ? new PopupMenuItem(toolBase, true) : new PopupMenuItem(toolBase, false);
+
+            // Adding the same tool twice throws here, before the item is packed into the
+            // container.
+            m_tools.Add(toolBase, mi);
             mi.Click += mi_Click;
             m_elementsContainer.PackStart(mi, false, true, 0);
-
-            // Adding the same tool twice throws here, after the item has already been packed into
-            // the container.
-            m_tools.Add(toolBase, mi);
 
 
             // Expected height of the content: separators count 3 pixels and other entries 22, plus
@@ -284,9 +284,10 @@ namespace Allabex.Core.MonoControls.ToolBar
             if (m_tools.ContainsKey(toolBase))
             {
                 m_elementsContainer.Remove(m_tools[toolBase]);
-                // This subtracts a fixed 20 pixels whatever the item type, and the tool stays in
-                // m_tools, so a later AddMenuItem still counts it.
-                HeightRequest -= 20;
+                // This subtracts the same height that AddMenuItem counts for the item type, and
+                // the tool leaves m_tools.
+                HeightRequest -= toolBase is SeparatorTool ? 3 : 22;
+                m_tools.Remove(toolBase);
             }
         }
     }
