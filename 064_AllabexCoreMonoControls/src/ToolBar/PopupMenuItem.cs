@@ -124,7 +124,7 @@ namespace Allabex.Core.MonoControls.ToolBar
         {
             // A press on the row is passed on as a button-press-event of the tool's own toolbar
             // widget, so the tool reacts as if it had been clicked directly.
-            GLib.Signal.Emit(this.ToolBase.Widget, "button-press-event", args);
+            GLib.Signal.Emit(this.ToolBase.Widget, "button-press-event", args.Event);
         }
 
         /// <summary>
