@@ -144,7 +144,7 @@ namespace Allabex.Core.MonoControls.ToolBar
                         // MakeGray is given the same Icon object, so the bitmap held here may
                         // change. A non-Bitmap icon is passed as null.
                         if (!Enabled)
-                            Utils.ImageUtils.MakeGray(Icon as Bitmap);
+                            Utils.ImageUtils.MakeGray(Icon as System.Drawing.Bitmap);
 
                         // The icon is centred in the window, with one extra pixel to the right.
                         // Source width and height -1 draw the whole pixbuf.
