@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Gtk;
 using Gdk;
 using Allabex.Core.MonoControls.Shared;
@@ -18,6 +19,9 @@ namespace Allabex.Core.MonoControls.ToolBar
 		/// The PopupMenu.
 		/// </summary>
 		private Gtk.Menu m_popupMenu;
+
+		// Menu items appended for each tool widget
+		private readonly Dictionary<ToolWidget, ImageMenuItem> m_menuItems = new Dictionary<ToolWidget, ImageMenuItem>();
 
         // Tools
 		private ToolsCollectionBase m_tools;
@@ -246,11 +250,17 @@ namespace Allabex.Core.MonoControls.ToolBar
 			var mItem = new ImageMenuItem("tool") { Visible = true };
 			mItem.Image = new Gtk.Image(toolWidget.Pixbuf);
 			menu.Append(mItem); 
+			m_menuItems[toolWidget] = mItem;
 		}
 		
 		internal void RemoveMenuItem(ToolWidget toolWidget)
 		{	
-			PopupMenu.Remove(toolWidget);
+			ImageMenuItem mItem;
+			if (m_menuItems.TryGetValue(toolWidget, out mItem))
+			{
+				PopupMenu.Remove(mItem);
+				m_menuItems.Remove(toolWidget);
+			}
 		}
 		
 		internal override ToolWidget Widget
