@@ -33,6 +33,11 @@ namespace Allabex.Core.MonoControls.ToolBar
 		private PopupMenu m_popupMenu;
 
 		/// <summary>
+		/// The tooltips.
+		/// </summary>
+		private Gtk.Tooltips tooltips;
+
+		/// <summary>
 		/// Click event handler.
 		/// </summary>		
 		public new event System.EventHandler Click;
@@ -78,7 +83,7 @@ namespace Allabex.Core.MonoControls.ToolBar
 			ModifierType mods;
 
 			// set tooltip text
-			var tips = new Gtk.Tooltips();
+			var tips = tooltips ?? (tooltips = new Gtk.Tooltips());
 			tips.SetTip(this, owner.SharedProps.ToolTipText, null);
 
 			// Allocation is the widget's current size; every rectangle below is measured from
@@ -288,9 +293,13 @@ namespace Allabex.Core.MonoControls.ToolBar
 
 								Gdk.Rectangle screenRect = GtkUtils.GetRectInScreen(this);
 
-								// Here the menu opens without the Before/AfterToolDropdown events
-								// that the other Active branches fire.
+								// As in the other Active branches, the Before and After dropdown
+								// events bracket PopUp.
+								Owner.ToolbarsManager.FireEvent(ToolbarEventIds.BeforeToolDropdown, new BeforeToolDropdownEventArgs(Owner, null));
+
 								PopUp(evnt.Window, screenRect.X, screenRect.Y, Pixbuf, this.DropDownArrowStyle);
+
+								Owner.ToolbarsManager.FireEvent(ToolbarEventIds.AfterToolDropdown, new ToolClickEventArgs(Owner));
 							}
 						}
 						else
@@ -391,31 +400,33 @@ namespace Allabex.Core.MonoControls.ToolBar
 				// every other case the caption text is drawn.
 				if (Pixbuf != null && ! textOnly)
 				{				
+					Gdk.Pixbuf image = Pixbuf;
+
 					if (! Sensitive)
 					{
-						// The Pixbuf property itself is replaced by the grey copy, so each later
-						// expose while insensitive greys an image that is already grey.
-						Gdk.Pixbuf image = Pixbuf;
-
+						// A grey copy is drawn while insensitive; the Pixbuf property keeps the
+						// original icon.
 						// convert Gdk.Pixbuf to System.Drawing.Bitmap
-						System.Drawing.Image bitmap = ImageUtils.PixbufToImage(image, System.Drawing.Imaging.ImageFormat.Png);
-						// disable the bitmap
-						ImageUtils.MakeGray(bitmap as System.Drawing.Bitmap);
-						// convert disabled System.Drawing.Bitmap to Gdk.Pixbuf
-						image = ImageUtils.ImageToPixbuf(bitmap, System.Drawing.Imaging.ImageFormat.Png);
-	
-						Pixbuf = image;
+						using (System.Drawing.Image bitmap = ImageUtils.PixbufToImage(image, System.Drawing.Imaging.ImageFormat.Png))
+						{
+							// disable the bitmap
+							ImageUtils.MakeGray(bitmap as System.Drawing.Bitmap);
+							// convert disabled System.Drawing.Bitmap to Gdk.Pixbuf
+							image = ImageUtils.ImageToPixbuf(bitmap, System.Drawing.Imaging.ImageFormat.Png);
+						}
 					}
 
 					// The icon is centred and then shifted 4 pixels left to leave room for the
 					// arrow; with w = 30 and a 16-pixel icon, x = 15 - 8 - 4 = 3.
 					Gdk.CairoHelper.SetSourcePixbuf(
 							context,
-							Pixbuf,
+							image,
 							w / 2 - Pixbuf.Width / 2 - 4,
 							h / 2 - Pixbuf.Height / 2);
 
 					context.Paint();
+					if (image != Pixbuf)
+						image.Dispose();
 
 					// No arrow is drawn on a main menu bar.
 					if (this.Toolbar != null && ! this.Toolbar.IsMainMenuBar)
@@ -471,8 +482,8 @@ namespace Allabex.Core.MonoControls.ToolBar
 		/// </param>
 		private void PopUp(Gdk.Drawable drawable, int x, int y, Gdk.Pixbuf image, DropDownArrowStyle dropDownArrowStyle)
 		{
-			// Each call builds a new popup; the old reference is overwritten without being
-			// destroyed.
+			// Each call builds a new popup; a popup left from an earlier call is destroyed first.
+			if (m_popupMenu != null) m_popupMenu.Destroy();
 			m_popupMenu = new PopupMenu(drawable, Allocation.Width);
 			m_popupMenu.Icon = image;
 			m_popupMenu.DropDownArrowStyle = dropDownArrowStyle;
