@@ -584,31 +584,36 @@ namespace Allabex.Core.MonoControls.ToolBar
 				{
 					m_appearanceHolder.Collection = this.ToolbarsManager.Appearances;
 					// Holders created before a manager existed are given its appearance collection
-					// here and subscribed again.
+					// here and stay subscribed exactly once.
+					m_appearanceHolder.SubObjectPropChanged -= this.SubObjectPropChangeHandler;
 					m_appearanceHolder.SubObjectPropChanged += this.SubObjectPropChangeHandler;
 				}
 
 				if (null != m_editAppearanceHolder)
 				{
 					m_editAppearanceHolder.Collection = this.ToolbarsManager.Appearances;
+					m_editAppearanceHolder.SubObjectPropChanged -= this.SubObjectPropChangeHandler;
 					m_editAppearanceHolder.SubObjectPropChanged += this.SubObjectPropChangeHandler;
 				}
 
 				if (null != m_hotTrackAppearanceHolder)
 				{
 					m_hotTrackAppearanceHolder.Collection = this.ToolbarsManager.Appearances;
+					m_hotTrackAppearanceHolder.SubObjectPropChanged -= this.SubObjectPropChangeHandler;
 					m_hotTrackAppearanceHolder.SubObjectPropChanged += this.SubObjectPropChangeHandler;
 				}
 
 				if (null != m_pressedAppearanceHolder)
 				{
 					m_pressedAppearanceHolder.Collection = this.ToolbarsManager.Appearances;
+					m_pressedAppearanceHolder.SubObjectPropChanged -= this.SubObjectPropChangeHandler;
 					m_pressedAppearanceHolder.SubObjectPropChanged += this.SubObjectPropChangeHandler;
 				}
 
 				if (null != m_toolAppearanceHolder)
 				{
 					m_toolAppearanceHolder.Collection = this.ToolbarsManager.Appearances;
+					m_toolAppearanceHolder.SubObjectPropChanged -= this.SubObjectPropChangeHandler;
 					m_toolAppearanceHolder.SubObjectPropChanged += this.SubObjectPropChangeHandler;
 				}
 			}
