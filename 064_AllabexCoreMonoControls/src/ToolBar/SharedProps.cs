@@ -861,9 +861,8 @@ namespace Allabex.Core.MonoControls.ToolBar
         [EditorBrowsable(EditorBrowsableState.Never)]
         public bool ShouldSerializePriority()
         {
-            // Only positive values are serialized, so a negative priority is not persisted even
-            // though it differs from the reset value 0.
-            return this.m_priority > 0;
+            // Any value other than the reset value 0 is serialized.
+            return this.m_priority != 0;
         }
 
 
