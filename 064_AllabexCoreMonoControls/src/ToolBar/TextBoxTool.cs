@@ -62,7 +62,7 @@ namespace Allabex.Core.MonoControls.ToolBar
         #region ExposeEvent
         protected override bool OnExposeEvent(Gdk.EventExpose evnt)
         {
-            var evt_area = evnt.Area;
+            var evt_area = this.Allocation;
 
             // Grab our shared graphics context
             using (var cr = Gdk.CairoHelper.Create(evnt.Window))
@@ -73,7 +73,7 @@ namespace Allabex.Core.MonoControls.ToolBar
 
                 cr.SetSourceRGB(0.6705882352941176, 0.7568627450980392, 0.8705882352941177);
                 // The width and height are reduced by 1 so the one-pixel stroke stays inside the
-                // exposed area; antialiasing is off to keep the line crisp.
+                // widget area; antialiasing is off to keep the line crisp.
                 cr.Rectangle(Core.MonoControls.Utils.CairoUtil.ZeroPoint.X, Core.MonoControls.Utils.CairoUtil.ZeroPoint.Y, evt_area.Width - 1, evt_area.Height - 1);
                 cr.Stroke();
             }
