@@ -53,22 +53,21 @@ namespace Allabex.Core.MonoControls.ToolBar
 				{
 					if (this.ToolbarsManager != null)
 					{
-						// Despite the name, this is true once any other toolbar shares the dock
-						// position, whether that toolbar is visible or not.
+						// True once any other visible toolbar shares the dock position.
 						bool hasVisibleToolbarsInDockArea = false;
 
 						foreach (Toolbar toolbar in this.ToolbarsManager.Toolbars)
 						{
-							if (toolbar != this && toolbar.DockedPosition == this.DockedPosition)
+							if (toolbar != this && toolbar.DockedPosition == this.DockedPosition && toolbar.Visible)
 								hasVisibleToolbarsInDockArea = true;
 						}
 
-						// The dock area is shown or hidden only when this is the sole toolbar at
-						// its position, so hiding one of two toolbars leaves the area showing.
+						// The dock area is shown or hidden only when no other visible toolbar is at
+						// its position, so hiding one of two visible toolbars leaves the area showing.
 						if (hasVisibleToolbarsInDockArea == false)
 						{
 							foreach (ToolbarsDockArea area in this.ToolbarsManager.DockAreas)
-								if (area.DockedPosition == this.DockedPosition)
+								if (area != null && area.DockedPosition == this.DockedPosition)
 									area.Visible = value;
 						}
 					}
