@@ -582,15 +582,16 @@ namespace Allabex.Core.MonoControls.ToolBar
 				if (null != m_dockedAppearanceHolder)
 				{
 					m_dockedAppearanceHolder.Collection = this.ToolbarsManager.Appearances;
-					// This subscribes again even though lazy creation already subscribed the
-					// handler, so a holder created before Initialize has the handler attached
-					// twice.
+					// The handler is removed before it is added, so a holder created before
+					// Initialize keeps a single subscription.
+					m_dockedAppearanceHolder.SubObjectPropChanged -= this.SubObjectPropChangeHandler;
 					m_dockedAppearanceHolder.SubObjectPropChanged += this.SubObjectPropChangeHandler;
 				}
 
 				if (null != m_floatingAppearanceHolder)
 				{
 					m_floatingAppearanceHolder.Collection = this.ToolbarsManager.Appearances;
+					m_floatingAppearanceHolder.SubObjectPropChanged -= this.SubObjectPropChangeHandler;
 					m_floatingAppearanceHolder.SubObjectPropChanged += this.SubObjectPropChangeHandler;
 				}
 			}
