@@ -126,12 +126,12 @@ namespace Allabex.Core.MonoControls.ToolBar
             // moved.
             if (fromContainer.Children.Length > 1) // si hay más que el grip...
             {
-                // The loop ends only when the grip is left, but it removes only ButtonToolWidget
-                // children, so any other kind of widget at index 1 keeps the loop running.
+                // The loop ends only when the grip is left; every child after it is moved,
+                // whatever kind of tool it is.
                 while (fromContainer.Children.Length != 1)
                 {
                     Widget child = fromContainer.Children[1];
-                    if (child is ButtonToolWidget)
+                    if (child != null)
                     {
                         fromContainer.Remove(child);
                         // PackStart with default arguments lets the moved tools expand and fill,
