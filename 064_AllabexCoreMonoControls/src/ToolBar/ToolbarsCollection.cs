@@ -300,7 +300,8 @@ namespace Allabex.Core.MonoControls.ToolBar
             foreach (Toolbar toolbar in this)
             {
                 toolbar.Tools.Clear();
-                this.ToolbarsManager.RemoveToolbarFromDockArea(toolbar);
+                if (this.ToolbarsManager != null)
+                    this.ToolbarsManager.RemoveToolbarFromDockArea(toolbar);
 
                 toolbar.SubObjectPropChanged -= this.SubObjectPropChangeHandler;
             }
@@ -368,6 +369,7 @@ namespace Allabex.Core.MonoControls.ToolBar
             foreach (Toolbar toolbar in this)
             {
                 toolbar.Initialize(this);
+                toolbar.SubObjectPropChanged -= this.SubObjectPropChangeHandler;
                 toolbar.SubObjectPropChanged += this.SubObjectPropChangeHandler;
             }
         }
@@ -378,7 +380,16 @@ namespace Allabex.Core.MonoControls.ToolBar
             // forwarded from the start.
             toolbar.SubObjectPropChanged += this.SubObjectPropChangeHandler;
 
-            int retVal = this.InternalAdd(toolbar);
+            int retVal;
+            try
+            {
+                retVal = this.InternalAdd(toolbar);
+            }
+            catch
+            {
+                toolbar.SubObjectPropChanged -= this.SubObjectPropChangeHandler;
+                throw;
+            }
 
             // Docking is skipped while there is no manager; AddToolbarsToDockAreas does it later.
             if (this.ToolbarsManager != null)
@@ -398,9 +409,9 @@ namespace Allabex.Core.MonoControls.ToolBar
 
             ToolbarsManager manager = this.ToolbarsManager;
 
-            // Calls the manager without a null check, so the collection must have a manager before
-            // it can remove anything.
-            this.ToolbarsManager.RemoveToolbarFromDockArea(toolbar);
+            // Undocking is skipped while there is no manager.
+            if (manager != null)
+                manager.RemoveToolbarFromDockArea(toolbar);
 
             base.InternalRemove(toolbar);
 
