@@ -13,7 +13,8 @@ namespace Allabex.Core.MonoControls {
 			};
 
             ClipBoard.SetWithData(targets, (clipboard, selection, info) => {
-                selection.Set(selection.Target, 8, selection.Data);
+                byte[] bytes = data as byte[] ?? System.Text.Encoding.UTF8.GetBytes(System.Convert.ToString(data));
+                selection.Set(selection.Target, 8, bytes);
             }, (clipboard) => {
             });
         }
