@@ -175,6 +175,7 @@ namespace Allabex.Core.MonoViews.Abstract.ButtonCollection
                         Location = ShadowLocation,
                         Size = new System.Drawing.Size(ShadowWidth, 23),
                         Text = m_text,
+                        Visible = m_visible || DesignMode,
                         ButtonStyle = Allabex.Core.MonoControls.MonoUIElementButtonStyle.Material
                     };
                 }
