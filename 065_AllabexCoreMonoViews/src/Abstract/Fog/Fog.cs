@@ -81,15 +81,15 @@ namespace Allabex.Core.MonoViews.Abstract.Fog
                 case MonoAlpha.Transparent:
                     return 0;
                 default:
-                    // With an explicit alpha, both the Opaque and the Transparent blend modes
-                    // resolve to 255, which means no fade.
+                    // With an explicit alpha, the Opaque blend mode resolves to 255, which means
+                    // no fade.
                     if (mode == MonoAlphaBlendMode.Opaque)
                     {
                         return 255;
                     }
                     else if (mode == MonoAlphaBlendMode.Transparent)
                     {
-                        return 255;
+                        return alphaLevel > 0 ? alphaLevel : (short)255;
                     }
                     else
                     {
