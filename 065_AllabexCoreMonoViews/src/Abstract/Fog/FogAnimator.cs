@@ -82,8 +82,11 @@ namespace Allabex.Core.MonoViews.Abstract.Fog
                         {
                             // Only records the level and raises the event; the appearance is
                             // updated later by UpdateAlphaLevel, on the caller's thread.
-                            this.m_alphaLevel = value;
-                            this.m_alphaLevelDirty = true;
+                            lock (this.m_fog)
+                            {
+                                this.m_alphaLevel = value;
+                                this.m_alphaLevelDirty = true;
+                            }
                             this.FireAlphaLevelChanged(EventArgs.Empty);
                         }
                     }
@@ -389,14 +392,14 @@ namespace Allabex.Core.MonoViews.Abstract.Fog
                 {
                     foreach (FogInfo fogInfo in m_fogInfoList)
                     {
-                        // The level only moves while it stays above the floor. With a level of
-                        // 255, step 40 and floor 100, it goes 215, 175, 135 and then stops at 135,
-                        // not at 100.
-                        if (fogInfo.AlphaLevel - fogInfo.AlphaLevelStep > fogInfo.AlphaLevelLast)
+                        // The level only moves while it stays above the floor and is clamped to
+                        // it. With a level of 255, step 40 and floor 100, it goes 215, 175, 135
+                        // and then 100.
+                        if (fogInfo.AlphaLevel > fogInfo.AlphaLevelLast)
                         {
                             // A step of zero or below never reaches the floor, and the AlphaLevel
                             // setter throws once the level goes above 255.
-                            fogInfo.AlphaLevel -= fogInfo.AlphaLevelStep;
+                            fogInfo.AlphaLevel = (short)Math.Max(fogInfo.AlphaLevel - fogInfo.AlphaLevelStep, fogInfo.AlphaLevelLast);
                         }
                         if (fogInfo.AlphaLevelDirty)
                         {
@@ -408,8 +411,8 @@ namespace Allabex.Core.MonoViews.Abstract.Fog
                 {
                     m_rwFogListLock.ReleaseReaderLock();
                 }
-                // The period is 50 ms, so a fade from 255 to 135 with step 40 takes about three
-                // ticks, or 150 ms.
+                // The period is 50 ms, so a fade from 255 to 100 with step 40 takes about four
+                // ticks, or 200 ms.
                 Thread.Sleep(ALPHA_LEVEL_PERIOD);
             }
         }
