@@ -167,6 +167,13 @@ namespace Allabex.Core.MonoViews.Abstract.Frames
 		}
 		public override void Close(MonoCloseReason closeReason)
 		{
+			// The pane's MonoDockAreaPane is always null here (Parent is never set), so the area
+			// that holds it is looked up the way Show found it.
+			var area = m_hostPane == null ? null : CommonUI.DockManager.DockAreas.All.OfType<MonoDockAreaPane>().FirstOrDefault(dap => dap.Panes.Contains(m_hostPane));
+			if (area != null)
+			{
+				area.Panes.Remove(m_hostPane);
+			}
 			Dispose();
 		}
 
