@@ -89,8 +89,9 @@ namespace Allabex.Core.MonoViews.Abstract.Frames
                         image.Tag = g;
                         if (g)
                         {
-                            // m_animatedImage is not set here, so StartAnimation may add a loader
-                            // again and StopAnimation does not restore the icon.
+                            // m_animatedImage is set here so StartAnimation does not add a loader
+                            // again and StopAnimation restores the icon.
+                            m_animatedImage = image;
                             tab.Header.Animation = image;
                         }
                     }
