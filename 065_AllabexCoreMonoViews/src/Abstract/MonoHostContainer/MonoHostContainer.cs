@@ -949,7 +949,7 @@ namespace Allabex.Core.MonoViews.Abstract.MonoHostContainer
             if (!m_animated) return;
             waitPictureBox.Hide();
             // Stopping must use the same image and handler as Animate. Changing Image while
-            // animated leaves the old one registered.
+            // animated moves the registration to the new image.
             ImageAnimator.StopAnimate(waitPictureBox.Image, OnAnimateImage);
             waitPictureBox.Paint -= UpdateAnimatedImage;
             m_animated = false;
@@ -1066,7 +1066,9 @@ namespace Allabex.Core.MonoViews.Abstract.MonoHostContainer
             {
                 m_isDefaultImage = false;
             }
+            if (m_animated) ImageAnimator.StopAnimate(waitPictureBox.Image, OnAnimateImage);
             waitPictureBox.Image = image;
+            if (m_animated) ImageAnimator.Animate(waitPictureBox.Image, OnAnimateImage);
             CalculateControlBoxLayout();
         }
 
@@ -1310,13 +1312,22 @@ namespace Allabex.Core.MonoViews.Abstract.MonoHostContainer
             // With an unbounded layout rectangle nothing wraps, so this gives the single-line
             // extent. Trailing spaces are counted so the width includes them.
             var layoutRectangle = new RectangleF(0, 0, float.MaxValue, float.MaxValue);
-            var stringFormat = new StringFormat(StringFormat.GenericDefault);
-            var characterRanges = new[] { new CharacterRange(0, text.Length) };
-            stringFormat.SetMeasurableCharacterRanges(characterRanges);
-            stringFormat.FormatFlags = StringFormatFlags.MeasureTrailingSpaces;
-            var regions = graphics.MeasureCharacterRanges(text, font, layoutRectangle, stringFormat);
-            layoutRectangle = regions[0].GetBounds(graphics);
-            return new Size((int)Math.Ceiling(layoutRectangle.Width), (int)Math.Ceiling(layoutRectangle.Height));
+            using (var stringFormat = new StringFormat(StringFormat.GenericDefault))
+            {
+                var characterRanges = new[] { new CharacterRange(0, text.Length) };
+                stringFormat.SetMeasurableCharacterRanges(characterRanges);
+                stringFormat.FormatFlags = StringFormatFlags.MeasureTrailingSpaces;
+                var regions = graphics.MeasureCharacterRanges(text, font, layoutRectangle, stringFormat);
+                try
+                {
+                    layoutRectangle = regions[0].GetBounds(graphics);
+                }
+                finally
+                {
+                    foreach (var region in regions) region.Dispose();
+                }
+                return new Size((int)Math.Ceiling(layoutRectangle.Width), (int)Math.Ceiling(layoutRectangle.Height));
+            }
         }
 
 
@@ -1561,8 +1572,8 @@ namespace Allabex.Core.MonoViews.Abstract.MonoHostContainer
 
         private void ShowWaitPanel()
         {
-            waitPanel.BringToFront();
             if (waitPanel.Parent == null) Controls.Add(waitPanel);
+            waitPanel.BringToFront();
             waitPanel.Visible = true;
             RefreshControlBox();
         }
@@ -1614,7 +1625,9 @@ namespace Allabex.Core.MonoViews.Abstract.MonoHostContainer
 
         private static void SafeSetAppearanceImageBackground(MonoPanel panel, Image newImageBackground)
         {
+            var oldImageBackground = panel.BackgroundImage;
             panel.BackgroundImage = newImageBackground;
+            if (oldImageBackground != null && oldImageBackground != newImageBackground) oldImageBackground.Dispose();
         }
 
         private static Bitmap CaptureBitmap(MonoForm nestedForm)
