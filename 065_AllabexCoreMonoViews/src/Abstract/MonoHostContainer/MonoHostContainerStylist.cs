@@ -117,7 +117,7 @@ namespace Allabex.Core.MonoViews.Abstract.MonoHostContainer
                         hostContainer.FogAlpha = MonoAlpha.Opaque;
                         break;
                     case AlphaChannelTransparency.Medium:
-                        hostContainer.FogAlphaLevel = 0;
+                        hostContainer.FogAlphaLevel = 50;
                         hostContainer.FogAlpha = MonoAlpha.UseAlphaLevel;
                         break;
                 }
