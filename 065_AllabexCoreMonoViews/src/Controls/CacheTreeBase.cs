@@ -236,8 +236,8 @@ namespace Allabex.Core.MonoViews.Controls
                     TreeUtils.SetCheckStateAllChild(e.TreeNode, e.TreeNode.CheckedState);
                 }
 
-                // The parent is only recomputed when it is not already fully checked.
-                if (e.TreeNode.Parent != null && e.TreeNode.Parent.CheckedState != CheckState.Checked)
+                // The parent is recomputed whenever the node has one.
+                if (e.TreeNode.Parent != null)
                 {
                     TreeUtils.SetCheckStateParent(e.TreeNode);
                 }
