@@ -111,8 +111,12 @@ namespace Allabex.Core.MonoViews.Controls
                 case "BTNSELECTALL":
                     {
                         // The toggle reads only the first root node's state: if it is Checked
-                        // everything is cleared, otherwise everything is checked. This throws when
+                        // everything is cleared, otherwise everything is checked. Nothing happens when
                         // the tree has no root nodes.
+                        if (this.cacheTreeBase.Tree.Nodes.Count == 0)
+                        {
+                            return;
+                        }
                         CheckState b = this.cacheTreeBase.Tree.Nodes[0].CheckedState;
                         if (b == CheckState.Checked)
                         {
