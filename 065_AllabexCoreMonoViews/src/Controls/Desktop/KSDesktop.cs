@@ -572,6 +572,13 @@ namespace Allabex.Core.MonoViews.Controls.Desktop
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                StyleManager.ToolbarsImagesSizeChanged -= WinViewsToolbarsImagesSizeChanged;
+                if (CommonUI.MainForm != null)
+                    CommonUI.MainForm.MdiChildActivate -= MainFormMdiChildActivate;
+            }
+
             if (disposing && (components != null))
             {
                 components.Dispose();
