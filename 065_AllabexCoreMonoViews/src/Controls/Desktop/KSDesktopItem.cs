@@ -107,7 +107,8 @@ namespace Allabex.Core.MonoViews.Controls.Desktop {
       upbImage.Appearance.BorderColor = Color.Transparent;
       upbImage.ScaleImage = MonoScaleImage.Always;
 
-      m_toolTip = new MonoToolTip(new Container());
+      components = new Container();
+      m_toolTip = new MonoToolTip(components);
 
       // Each handler is removed before it is added, so it is never attached twice.
       ultraLabel1.Paint -= ultraLabel1_Paint; ultraLabel1.Paint += ultraLabel1_Paint;
@@ -144,11 +145,11 @@ namespace Allabex.Core.MonoViews.Controls.Desktop {
     public void ItemIsUse(bool use, bool useColor) {
       if (use) {
         if (ImageKey.EndsWith("_dis")) {          
-          ImageKey = ImageKey.Replace("_dis", "");
+          ImageKey = ImageKey.Substring(0, ImageKey.Length - "_dis".Length);
         }
       } else {
         if (useColor) ultraLabel1.ForeColor = Color.Gray;
-        if (ImageKey.IndexOf("_dis") != -1)
+        if (ImageKey.EndsWith("_dis"))
           return;        
         ImageKey += "_dis";
       }

@@ -187,15 +187,15 @@ namespace Allabex.Core.MonoViews.Controls.Desktop
             {
                 if (ImageKey.EndsWith("_dis"))
                 {
-                    // Replace takes out every "_dis" in the key, not only the one at the end.
-                    ImageKey = ImageKey.Replace("_dis", "");
+                    // Only the suffix at the end is taken out.
+                    ImageKey = ImageKey.Substring(0, ImageKey.Length - "_dis".Length);
                 }
             }
             else
             {
                 // The suffix is added only once, so calling this again with use = false keeps the
                 // key the same.
-                if (ImageKey.IndexOf("_dis") == -1)
+                if (!ImageKey.EndsWith("_dis"))
                     ImageKey += "_dis";
             }
         }
