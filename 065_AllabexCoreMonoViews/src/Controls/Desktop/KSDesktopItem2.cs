@@ -128,7 +128,10 @@ namespace Allabex.Core.MonoViews.Controls.Desktop
             // Fonts above 16 points are capped at 16 so the two-line caption still fits the fixed
             // 100-pixel item width.
             if (Font.Size>16) Font = new Font(Font.FontFamily, 16);
-            m_toolTip = new MonoToolTip(new System.ComponentModel.Container());
+            if (components != null)
+                components.Dispose();
+            components = new System.ComponentModel.Container();
+            m_toolTip = new MonoToolTip(components);
             LabelText = node.Name;
             // Each handler is removed before it is added, so calling Initialize again never
             // subscribes it twice.
@@ -212,10 +215,17 @@ namespace Allabex.Core.MonoViews.Controls.Desktop
             SetLocationPanel(this, 1);
             IsEditTitle = false;
             IsShowAllTitle = false;
-            // Only the last child is checked. The editor is removed only when nothing was added
-            // after it, and this assumes the item has at least one child.
-            if (Controls[Controls.Count - 1] is MonoTextEditor)
-                this.Controls.RemoveAt(Controls.Count - 1);
+            // Any open caption editor is removed and released without copying its text.
+            for (int i = Controls.Count - 1; i >= 0; i--)
+            {
+                MonoTextEditor editor = Controls[i] as MonoTextEditor;
+                if (editor != null)
+                {
+                    editor.Leave -= textEditor_Leave;
+                    this.Controls.RemoveAt(i);
+                    DisposeEditor(editor);
+                }
+            }
         }
         public override DesktopMouseEventArgs GetEventArgs(object sender, MonoMouseEventArgs e)
         {
@@ -355,8 +365,17 @@ namespace Allabex.Core.MonoViews.Controls.Desktop
                 this.LabelText = te.Text;
                 if (te.Parent != null)
                     te.Parent.Controls.Remove(te);
+                DisposeEditor(te);
             }
             Default();
+        }
+
+        private void DisposeEditor(MonoTextEditor te)
+        {
+            Font font = te.Font;
+            te.Dispose();
+            if (font != null)
+                font.Dispose();
         }
         /// <summary>
         /// Обработчик изменения размеров заголовка
@@ -366,7 +385,9 @@ namespace Allabex.Core.MonoViews.Controls.Desktop
         private void ultraLabel_SizeChanged(object sender, EventArgs e)
         {
             MonoLabel ultraLabel = (MonoLabel)sender;
+            ultraLabel.SizeChanged -= ultraLabel_SizeChanged;
             ultraLabel.Parent.Controls.Remove(ultraLabel);
+            ultraLabel.Dispose();
             SetLocationPanel(this, 1);
         }
         #region Component Designer generated code
