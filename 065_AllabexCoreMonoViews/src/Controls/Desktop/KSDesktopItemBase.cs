@@ -125,8 +125,9 @@ namespace Allabex.Core.MonoViews.Controls.Desktop
             if (node.Width != 0 || node.Height != 0)
                 SizeBody = new Size(node.Width, node.Height);
             Tag = node;
-            // This handler is not removed first, so each further Initialize call adds one more
+            // This handler is removed first, so a further Initialize call keeps a single
             // DragDrop subscription.
+            DesktopItemBase.DragDrop -= ItemDragDrop;
             DesktopItemBase.DragDrop += ItemDragDrop;
             DesktopItemBase.AllowDrop = true;
 
@@ -136,6 +137,7 @@ namespace Allabex.Core.MonoViews.Controls.Desktop
             DesktopItemBase.MouseMove += ItemMouseMove;
             DesktopItemBase.MouseClick -= mouseClick;
             DesktopItemBase.MouseClick += mouseClick;
+            DesktopItemBase.MouseDoubleClick -= DesktopItemBase_MouseDoubleClick;
             DesktopItemBase.MouseDoubleClick += DesktopItemBase_MouseDoubleClick;
             MouseClick -= ItemMouseClick;
             MouseClick += ItemMouseClick;
