@@ -102,7 +102,7 @@ namespace Allabex.Core.MonoViews.Controls.Desktop
 
             // The tile starts unselected, so the refresh, settings and close buttons begin hidden.
             Default();
-            m_timer = new Timer();
+            if (m_timer == null) m_timer = new Timer();
             m_timer.Elapsed -= m_timer_Tick;
             m_timer.Elapsed += m_timer_Tick;
             // The timer must exist before this assignment, because the Period setter calls Stop or
