@@ -226,19 +226,16 @@ namespace Allabex.Core.MonoViews.Controls.Desktop
         void KSDesktop_MouseMove(object sender, MonoMouseEventArgs e)
         {
             // The frame is anchored at m_pointBeginMove. When the cursor is right of or below the
-            // anchor the frame grows from the stored Left/Top; otherwise its origin follows the
-            // cursor and the size is measured back to the stored Right/Bottom. Example: anchor at
+            // anchor the frame grows from the anchor; otherwise its origin follows the
+            // cursor and the size is measured back to the anchor. Example: anchor at
             // X=100, cursor at X=60 gives x=60, width=100-60=40.
             if (e.Button == MouseButtons.Left)
             {
-                var diffX = e.X - m_drawRectangle.Left;
-                var diffY = e.Y - m_drawRectangle.Top;
+                var x = Math.Min(m_pointBeginMove.X, e.X);
+                var y = Math.Min(m_pointBeginMove.Y, e.Y);
 
-                var x = (diffX > 0 && m_pointBeginMove.X < e.X) ? m_drawRectangle.Left : e.X;
-                var y = (diffY > 0 && m_pointBeginMove.Y < e.Y) ? m_drawRectangle.Top : e.Y;
-
-                var width = (diffX > 0 && m_pointBeginMove.X < e.X) ? diffX : m_drawRectangle.Right - e.X;
-                var height = (diffY > 0 && m_pointBeginMove.Y < e.Y) ? diffY : m_drawRectangle.Bottom - e.Y;
+                var width = Math.Abs(e.X - m_pointBeginMove.X);
+                var height = Math.Abs(e.Y - m_pointBeginMove.Y);
 
                 m_drawRectangle = new Rectangle(x, y, width, height);
 
@@ -343,6 +340,7 @@ namespace Allabex.Core.MonoViews.Controls.Desktop
             }
             else
             {
+                if (Controls.Count > 0) RemoveLabelBox(Controls[0]);
                 if (desktopEventArgs.TextBox) ShowLabelBox(item, false);
             }
 
@@ -492,6 +490,7 @@ namespace Allabex.Core.MonoViews.Controls.Desktop
             if (label != null && label.AutoSize)
             {
                 Controls.Remove(label);
+                label.Dispose();
             }
         }
 
@@ -549,6 +548,9 @@ namespace Allabex.Core.MonoViews.Controls.Desktop
                 }
 
                 Controls.Remove(textEditor);
+                var editorFont = textEditor.Font;
+                textEditor.Dispose();
+                editorFont.Dispose();
             }
         }
 
@@ -568,6 +570,8 @@ namespace Allabex.Core.MonoViews.Controls.Desktop
             }
             else if (e.KeyChar == (char)27)
             {
+                ((MonoTextEditor)sender).Leave -= textEditor_Leave;
+                ((MonoTextEditor)sender).Tag = null;
                 Default();
             }
         }
