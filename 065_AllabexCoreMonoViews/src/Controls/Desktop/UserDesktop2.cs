@@ -325,8 +325,8 @@ namespace Allabex.Core.MonoViews.Controls.Desktop
             {
                 // The fill is semi-transparent (alpha 70 out of 255), so tiles stay visible under
                 // the selection box.
-                Brush br = new SolidBrush(Color.FromArgb(70, 155, 194, 239));
-                e.Graphics.FillRectangle(br, m_drawRectangle);
+                using (Brush br = new SolidBrush(Color.FromArgb(70, 155, 194, 239)))
+                    e.Graphics.FillRectangle(br, m_drawRectangle);
                 e.Graphics.DrawRectangle(screenPen, m_drawRectangle);
             }
         }
