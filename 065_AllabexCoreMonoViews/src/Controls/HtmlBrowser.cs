@@ -207,7 +207,14 @@ namespace Allabex.Core.MonoViews.Controls
 					ksPanelTextEditor.BackColor;
 
 				ksPanelTextEditor.Dock = MonoDockStyle.Fill;
-				uteHtmlText.Text = File.ReadAllText(fileName, Encoding.GetEncoding(1251));
+				try
+				{
+					uteHtmlText.Text = File.ReadAllText(fileName, Encoding.GetEncoding(1251));
+				}
+				catch (Exception)
+				{
+					uteHtmlText.Text = string.Empty;
+				}
 				uteException.Text = string.Format("При отображении HTML-текста возникло исключение класса {0}: {1}", e.GetType(), e.Message);
 				ErrorHelper.LogError("Ошибка при отображении HTML-текста", e);
 			}
@@ -549,7 +556,9 @@ namespace Allabex.Core.MonoViews.Controls
 			}
 			else
 			{
-				string ret = Path.ChangeExtension(Path.GetTempFileName(), "html");
+				string tmp = Path.GetTempFileName();
+				string ret = Path.ChangeExtension(tmp, "html");
+				File.Delete(tmp);
 				File.WriteAllText(
 					ret,
 					(!webBrowserLight.Visible ? uteHtmlText.Text : webBrowserLight.Text),
@@ -576,7 +585,9 @@ namespace Allabex.Core.MonoViews.Controls
 			}
 			else
 			{
-				fn = Path.GetTempFileName() + ".html";
+				string tmp = Path.GetTempFileName();
+				fn = tmp + ".html";
+				File.Delete(tmp);
 				File.WriteAllText(fn, uteHtmlText.Text, Encoding.GetEncoding(1251));
 				Win32.ShowDocument(UriHelper.ConvertFileNameToUri(fn));
 			}
