@@ -85,7 +85,7 @@ namespace Allabex.Core.MonoViews.Controls
             CalendarUtils2.PaintYear(m_calendarOutcome, m_currentYear, ultraCalendarLook, dateTime.Month, m_defaultColor);
         }
 
-        protected void OnBeforeMonthScroll(BeforeMonthScrollEventArgs e)
+        protected override void OnBeforeMonthScroll(BeforeMonthScrollEventArgs e)
         {
             base.OnBeforeMonthScroll(e);
             if (m_currentYear == null) return;
