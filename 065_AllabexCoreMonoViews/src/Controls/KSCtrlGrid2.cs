@@ -382,12 +382,11 @@ namespace Allabex.Core.MonoViews.Controls
             bool allColumnsMultiline = false;
             if (gridAttributes != null)
             {
-                // The grid-wide attribute name is matched ignoring case, but the value is then
-                // read with the lowercase key "cellmultiline". A key stored in any other casing
-                // throws KeyNotFoundException.
+                // The grid-wide attribute name is matched ignoring case, and the value is then
+                // read through the key that matched.
                 if (gridAttributes.Keys.Any(attributeName => "cellmultiline".Equals(attributeName, StringComparison.OrdinalIgnoreCase)))
                 {
-                    allColumnsMultiline = StringHelper.IsTrueString(gridAttributes["cellmultiline"].Trim());
+                    allColumnsMultiline = StringHelper.IsTrueString(gridAttributes[gridAttributes.Keys.First(attributeName => "cellmultiline".Equals(attributeName, StringComparison.OrdinalIgnoreCase))].Trim());
                 }
             }
 
@@ -411,7 +410,7 @@ namespace Allabex.Core.MonoViews.Controls
                             if (columnAttributes.Keys.Any(attributeName => "cellmultiline".Equals(attributeName, StringComparison.OrdinalIgnoreCase)))
                             {
                                 isColumnMultilineEnabled = true;
-                                isColumnCellMultiline = StringHelper.IsTrueString(columnAttributes["cellmultiline"].Trim());
+                                isColumnCellMultiline = StringHelper.IsTrueString(columnAttributes[columnAttributes.Keys.First(attributeName => "cellmultiline".Equals(attributeName, StringComparison.OrdinalIgnoreCase))].Trim());
                             }
                         }
                     }
@@ -429,7 +428,7 @@ namespace Allabex.Core.MonoViews.Controls
                                 if (columnAttributes.Keys.Any(attributeName => "cellmultiline".Equals(attributeName, StringComparison.OrdinalIgnoreCase)))
                                 {
                                     isColumnMultilineEnabled = true;
-                                    isColumnCellMultiline = StringHelper.IsTrueString(columnAttributes["cellmultiline"].Trim());
+                                    isColumnCellMultiline = StringHelper.IsTrueString(columnAttributes[columnAttributes.Keys.First(attributeName => "cellmultiline".Equals(attributeName, StringComparison.OrdinalIgnoreCase))].Trim());
                                 }
                             }
                         }
