@@ -68,7 +68,10 @@ namespace Allabex.Core.MonoViews.Controls
             // Subscribers to PaneClosing are asked first. If any of them cancels, the embedded
             // form is never consulted.
             if (FirePaneClosing(pane))
+            {
+                e.Cancel = true;
                 return;
+            }
 
             // Only the first NestedForm found under the pane's control takes part in the close
             // decision.
