@@ -42,11 +42,11 @@ namespace Allabex.Core.MonoViews.Controls
             }
             set
             {
-                // Changing the orientation does not trigger a repaint here. The new line shows on
-                // the next paint.
+                // Changing the orientation triggers a repaint so the new line shows at once.
                 if (this.m_orientationValue != value)
                 {
                     this.m_orientationValue = value;
+                    this.Invalidate();
                 }
             }
         }
