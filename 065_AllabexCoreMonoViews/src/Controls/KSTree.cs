@@ -102,13 +102,13 @@ namespace Allabex.Core.MonoViews.Controls
         /// </summary>
         public void RestoreActiveNode()
         {
-            // Nothing is restored unless both links have been recorded.
-            if (String.IsNullOrEmpty(this.m_activeLink) || String.IsNullOrEmpty(this.m_previousActiveLink))
+            // Nothing is restored unless the active link has been recorded.
+            if (String.IsNullOrEmpty(this.m_activeLink))
                 return;
 
             // If the active link is no longer in the tree, for example after a reload, the
             // previously recorded neighbour is activated instead.
-            MonoTreeNode node = TreeUtils.GetNodeByLink(this.Tree, this.m_activeLink) ?? TreeUtils.GetNodeByLink(this.Tree, this.m_previousActiveLink);
+            MonoTreeNode node = TreeUtils.GetNodeByLink(this.Tree, this.m_activeLink) ?? (String.IsNullOrEmpty(this.m_previousActiveLink) ? null : TreeUtils.GetNodeByLink(this.Tree, this.m_previousActiveLink));
             if (node != null)
             {
                 TreeUtils.ActivateNode(this.Tree, node);
@@ -172,6 +172,7 @@ namespace Allabex.Core.MonoViews.Controls
             this.utMainTree.Name = "utMainTree";
             this.utMainTree.Size = new System.Drawing.Size(421, 246);
             this.utMainTree.TabIndex = 0;
+            this.utMainTree.NodeActivated += new NodeActivatedEventHandler(this.utMainTree_AfterActivate);
             // 
             // WithSearchToolbar_Toolbars_Dock_Area_Left
             // 
