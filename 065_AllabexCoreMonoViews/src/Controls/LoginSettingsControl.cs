@@ -579,7 +579,7 @@ namespace Allabex.Core.MonoViews.Controls
             if (m_updateSettingsControl != null)
             {
                 ApplicationUpdateSource updateSource = m_updateSettingsControl.updateSource.Source;
-                updateSource.DBConnectionStringBuilder["Initial Catalog"] = cmbDataBase.Text;
+                updateSource.DBConnectionStringBuilder["Initial Catalog"] = CustomSettings<SystemSettings, PlatformConfigSection>.Config.DataBase;
                 m_updateSettingsControl.updateSource.Source = updateSource;
             }
         }
@@ -646,13 +646,20 @@ namespace Allabex.Core.MonoViews.Controls
 											{ProxyPassword = m_connectionSettingsControl.uteProxyPassword.Text,
 											Certificate = m_connectionSettingsControl.Certificate,
                                             AppServer = m_connectionSettingsControl.uteAppServer.Text,
-											AppServerPort = 80,
+											AppServerPort = PortOrDefault(m_connectionSettingsControl.uteAppServerPort.Value),
                                             ProxyServer = m_connectionSettingsControl.uteProxyServer.Text,
-											ProxyServerPort = 80};
+											ProxyServerPort = PortOrDefault(m_connectionSettingsControl.uteProxyServerPort.Value)};
                 return true;
             }
             loginConnectionSettings = null;
             return false;
+        }
+
+        // A port left at 0 is not set: port 80 is taken.
+        private static int PortOrDefault(object value)
+        {
+            int port = (int)Convert.ToUInt32(value);
+            return port == 0 ? 80 : port;
         }
 
         internal bool TryGetCacheSettings(out LoginView.LoginCacheSettings loginCacheSettings)
