@@ -239,12 +239,18 @@ namespace Allabex.Core.MonoViews.Controls
 					ButtonClose.ToolClick += ButtonClose_ToolClick;
 				}
 			}
-			// Buttons disabled here are enabled again only by a text change.
+			// Buttons disabled here are enabled again by a text change, or here when quick search is off.
 			if (m_tree.Nodes.Count == 0)
 			{
 				ButtonFind.SharedProps.Enabled = false;
 				ButtonFindPrev.SharedProps.Enabled = false;
 				ButtonShowAll.SharedProps.Enabled = false;
+			}
+			else if (!UseQuickSearch)
+			{
+				ButtonFind.SharedProps.Enabled = true;
+				ButtonFindPrev.SharedProps.Enabled = true;
+				ButtonShowAll.SharedProps.Enabled = true;
 			}
 			// With findNext, the last submitted text is searched again from the active node
 			// without reading the text box.
