@@ -75,7 +75,7 @@ namespace Allabex.Core.MonoViews.Controls
                 }
                 if (textDatabaseServer != null)
                 {
-                    textDatabaseServer.Enabled = !value;
+                    textDatabaseServer.Enabled = value;
                     textDatabaseServer.ForeColor = fontColor;
                 }
             }
@@ -159,8 +159,8 @@ namespace Allabex.Core.MonoViews.Controls
         {
             m_applicationUpdateSource = null;
             InitializeComponent();
-            textDatabaseCatalog.Enabled = !CanChangeDatabaseProperties;
-            textDatabaseServer.Enabled = !CanChangeDatabaseProperties;
+            textDatabaseCatalog.Enabled = CanChangeDatabaseProperties;
+            textDatabaseServer.Enabled = CanChangeDatabaseProperties;
         }
 
         /// <summary>
@@ -255,9 +255,9 @@ namespace Allabex.Core.MonoViews.Controls
 
         private void OnUpdSourceSelectionChanged(object sender, EventArgs e)
         {
-            // When nothing is selected, the type of the source passed to the constructor decides
-            // which group is shown.
-            UpdateSourceType type = cmbUpdSourceType.SelectedIndex == -1
+            // When nothing is selected, the type of the source passed to the constructor, if any,
+            // decides which group is shown.
+            UpdateSourceType type = cmbUpdSourceType.SelectedIndex == -1 && m_applicationUpdateSource != null
                                         ? m_applicationUpdateSource.Type
                                         : SelectedUpdSourceType;
             switch (type)
