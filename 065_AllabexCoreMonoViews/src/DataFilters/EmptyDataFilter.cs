@@ -36,9 +36,9 @@ namespace Allabex.Core.MonoViews.DataFilters
             if (args.Direction == MonoConversionDirection.Egress)
             {
                 var cell = args.Context as MonoGridCell;
-                // Despite the summary, a null value is returned as is; only non-null values of the
-                // named column become an empty string.
-                if (cell != null && args.Value != null && cell.Column.Key.Equals(m_columnName, StringComparison.InvariantCultureIgnoreCase))
+                // As the summary says, a null value of the named column becomes an empty string;
+                // other values are returned as is.
+                if (cell != null && args.Value == null && cell.Column.Key.Equals(m_columnName, StringComparison.InvariantCultureIgnoreCase))
                 {
                     // Marks the conversion as done so the returned empty string is used in place
                     // of the value.
