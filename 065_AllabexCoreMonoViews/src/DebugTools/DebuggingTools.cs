@@ -304,11 +304,11 @@ namespace Allabex.Core.MonoViews.DebugTools
                         // If the dialog is cancelled, nothing changes and the tool stays idle.
                         if (result == MonoDialogResult.OK)
                         {
-                            SetRecordStatus("RECORD", "stop", videoTool);
-                            videoTool.SharedProps.ToolTipText = "Остановить запись";
                             // Start and Stop are invoked as static methods of AviWriter, taking
                             // the chosen file path.
                             aviWriterType.GetMethod("Start").Invoke(aviWriterType, new object[] {saveFileDialog.FileName});
+                            SetRecordStatus("RECORD", "stop", videoTool);
+                            videoTool.SharedProps.ToolTipText = "Остановить запись";
                         }
                     }
                 }
@@ -425,6 +425,7 @@ namespace Allabex.Core.MonoViews.DebugTools
                 //Все хорошо (панель запустилась)
                 break;
             }
+            proc.Dispose();
         }
 
         static string QuoteArgument(string value)
