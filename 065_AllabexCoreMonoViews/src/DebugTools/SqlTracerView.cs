@@ -181,12 +181,12 @@ namespace Allabex.Core.MonoViews.DebugTools
                     try
                     {
                         // Header line per query, e.g. "----- [2020-01-02 13:45:07.123]  Title".
-                        // The command text follows with no trailing newline.
+                        // The command text follows, ending with a line break.
                         string rtf = string.Format("----- [{0}]  {1}\r\n", e.BeginTime.ToString("yyyy-MM-dd HH:mm:ss.fff"), e.Title);
                         this.eteExpr.Text += rtf;
                         string options = string.Format("----- {0}.{1} - {2} ({3})\r\n", e.Server, e.DataBase, e.UserName, e.AppName);
                         this.eteExpr.Text += options;
-                        this.eteExpr.Text += e.CommandText;
+                        this.eteExpr.Text += e.CommandText + "\r\n";
                     }
                     finally
                     {
