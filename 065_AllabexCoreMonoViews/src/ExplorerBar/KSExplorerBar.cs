@@ -146,7 +146,7 @@ namespace Allabex.Core.MonoViews.ExplorerBar
         {
             if (IsHandleCreated)
             {
-                Invoke(new EventHandler(OnAnimateImage), new object[] { (Image) sender });
+                Invoke(new Action(Invalidate));
             }
         }
 
@@ -177,17 +177,19 @@ namespace Allabex.Core.MonoViews.ExplorerBar
                 // The strip is read as a row of 11x11 cells; column 7 starts at x = 7 * 11 = 77,
                 // so the source is (77, 0, 11, 11).
                 var source = new Rectangle(new Point(7 * size.Width, 0), size);
-                // The destination starts as the source cell rectangle, moved by the offset when
-                // one is given.
-                Rectangle destRect = source;
+                // The destination is a cell-sized rectangle centred in the button rectangle, moved
+                // by the offset when one is given.
+                var destRect = new Rectangle(rect.X + (rect.Width - size.Width) / 2, rect.Y + (rect.Height - size.Height) / 2, size.Width, size.Height);
                 if (!offset.IsEmpty)
                 {
                     destRect.Offset(offset);
                 }
                 Type type = typeof(MonoTabManager);
-                Stream manifestResourceStream = type.Assembly.GetManifestResourceStream("Infragistics.Win.Tabs.ButtonsImages.bmp");
-                var bitmap = Image.FromStream(manifestResourceStream);
-                drawParams.DrawImage(bitmap, destRect, source, attr);
+                using (Stream manifestResourceStream = type.Assembly.GetManifestResourceStream("Infragistics.Win.Tabs.ButtonsImages.bmp"))
+                using (var bitmap = Image.FromStream(manifestResourceStream))
+                {
+                    drawParams.DrawImage(bitmap, destRect, source, attr);
+                }
             }
         }
 
@@ -213,6 +215,14 @@ namespace Allabex.Core.MonoViews.ExplorerBar
             }
             if (resolutionOrderInfo.UseControlInfo)
             {
+                if ((buttonState & (MonoUIElementButtonState.MouseDown | MonoUIElementButtonState.MouseOver)) == (MonoUIElementButtonState.MouseDown | MonoUIElementButtonState.MouseOver))
+                {
+                    PressedCloseButtonAppearance.MergeData(ref appearance, ref requestedProps);
+                }
+                else if ((buttonState & MonoUIElementButtonState.MouseOver) != 0)
+                {
+                    HotTrackCloseButtonAppearance.MergeData(ref appearance, ref requestedProps);
+                }
                 CloseButtonAppearance.MergeData(ref appearance, ref requestedProps);
             }
             if (cachedCloseButtonRole != null && resolutionOrderInfo.UseStyleAfter)
