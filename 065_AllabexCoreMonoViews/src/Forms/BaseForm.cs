@@ -105,13 +105,13 @@ namespace Allabex.Core.MonoViews.Forms
         }
 
         /// <summary>
-        /// Both load and save are keyed by Name, not by ProfileKey.
+        /// Both load and save are keyed by ProfileKey.
         /// </summary>
         public virtual void LoadProfile()
         {
             if (ProfileEnabled)
             {
-                FormUtils.LoadProfile(this, Name);
+                FormUtils.LoadProfile(this, ProfileKey);
             }
         }
 
@@ -119,7 +119,7 @@ namespace Allabex.Core.MonoViews.Forms
         {
             if (ProfileEnabled)
             {
-                FormUtils.SaveProfile(this, Name);
+                FormUtils.SaveProfile(this, ProfileKey);
             }
         }
         public void ClearProfile()
