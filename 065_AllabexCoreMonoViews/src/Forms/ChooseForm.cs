@@ -161,6 +161,13 @@ namespace Allabex.Core.MonoViews.Forms
             this.Margin = new MonoPadding(4);
             this.MinimumSize = new System.Drawing.Size(300, 115);
             this.Name = "ChooseForm";
+            this.Panelbutton.ResumeLayout(false);
+            this.Panelmess.ResumeLayout(false);
+            this.panel3.ResumeLayout(false);
+            this.panel3.PerformLayout();
+            ((ISupportInitialize)this.Img).EndInit();
+            this.ResumeLayout(false);
+            this.PerformLayout();
         }
     }
 }
