@@ -63,9 +63,9 @@ namespace Allabex.Core.MonoViews.Forms
             monoGridColumn1.Style = MonoGridColumnStyle.CheckBox;
             monoGridColumn1.Header.Caption = "";
             monoGridColumn1.Width = 20;
-            // The check column is NoEdit, so its changes come only through CellChange, which reads
+            // The check column is editable, and its changes come through CellChange, which reads
             // the cell text.
-            monoGridColumn1.CellActivation = MonoActivation.NoEdit;
+            monoGridColumn1.CellActivation = MonoActivation.AllowEdit;
             this.ultraGrid1.CellChange += new MonoCellEventHandler(this.ultraGrid1_CellChange);
             MonoGridColumn monoGridColumn2 = this.ultraGrid1.Columns["name"];
             monoGridColumn2.Header.Caption = "Колонка";
