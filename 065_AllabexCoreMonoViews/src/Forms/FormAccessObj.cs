@@ -231,6 +231,7 @@ namespace Allabex.Core.MonoViews.Forms
                 // ultraCheckEditor1..3 and tab indexes 0..2.
                 currEditor.Name = "ultraCheckEditor" + (indx + 1);
                 currEditor.Size = new Size(158, 20);
+                currEditor.Location = new Point(8, 20 + indx * currEditor.Height);
                 currEditor.TabIndex = indx;
                 currEditor.Text = item.Name;
                 currEditor.BackColor = Color.Transparent;

@@ -125,6 +125,7 @@ namespace Allabex.Core.MonoViews.UI
                     ButtonStyle = MonoUIElementButtonStyle.Radio,
                     Name = "ultraCheckEditor" + (i + 1),
                     Size = new System.Drawing.Size(158, 20),
+                    Location = new System.Drawing.Point(8, 20 + i * 20),
                     TabIndex = i,
                     Text = option.Name,
                     BackColor = System.Drawing.Color.Transparent,
