@@ -39,6 +39,7 @@ namespace Allabex.Core.MonoViews.Forms
                 // ultraCheckEditor3 and TabIndex 2.
                 uce.Name = "ultraCheckEditor" + (i + 1);
                 uce.Size = new System.Drawing.Size(258, 20);
+                uce.Location = new System.Drawing.Point(6, 20 + m_ucEditors.Count * uce.Size.Height);
                 uce.TabIndex = i;
                 uce.Text = item.Name;
                 uce.BackColor = System.Drawing.Color.Transparent;
