@@ -81,6 +81,7 @@ namespace Allabex.Core.MonoViews.Forms
             {
                 pbImage.Image = FormChangeIcon.GetImage(m_item, true);
             }
+            form.Dispose();
         }
 
         /// <summary>
