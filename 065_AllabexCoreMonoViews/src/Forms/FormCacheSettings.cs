@@ -94,6 +94,7 @@ namespace Allabex.Core.MonoViews.Forms
             if (!ApplyChanges())
                 return;
 
+            DialogResult = MonoDialogResult.OK;
             Close();
         }
 
@@ -272,7 +273,7 @@ namespace Allabex.Core.MonoViews.Forms
             // 
             this.btnOK.AllowDrop = true;
             this.btnOK.Anchor = (MonoAnchorStyles)((MonoAnchorStyles.Bottom | MonoAnchorStyles.Right));
-            this.btnOK.DialogResult = MonoDialogResult.OK;
+            this.btnOK.DialogResult = MonoDialogResult.None;
             this.btnOK.Location = new Point(101, 388);
             this.btnOK.Margin = new MonoPadding(4);
             this.btnOK.Name = "btnOK";
