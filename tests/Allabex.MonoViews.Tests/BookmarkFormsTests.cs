@@ -20,11 +20,11 @@ namespace Allabex.MonoViews.Tests
             var file = typeof(MonoImageList).Assembly.Location;
 
             var dialog = new FormChangeIcon(file);
-            bool fromAssembly;
-            var image = FormChangeIcon.GetImage(file, "calendar", out fromAssembly);
+            bool warningImage;
+            var image = FormChangeIcon.GetImage(file, "calendar", out warningImage);
 
             Assert.NotNull(Field<MonoImageList>(dialog, "ilIcon").Images["calendar"]);
-            Assert.True(fromAssembly);
+            Assert.False(warningImage);
             Assert.NotNull(image);
         }
 

@@ -97,7 +97,7 @@ namespace Allabex.Core.MonoViews.Forms
             }
             else
             {
-                GetImageList(m_desktopItem.ResourceImagePath);
+                GetImageList(m_pathReview);
             }
         }
 
@@ -122,7 +122,7 @@ namespace Allabex.Core.MonoViews.Forms
         private void btnAddress_Click(object sender, EventArgs e)
         {
             OpenFileDialog ofd = new OpenFileDialog();
-            ofd.InitialDirectory = m_pathReview;
+            ofd.InitialDirectory = Path.GetDirectoryName(m_pathReview);
             ofd.ShowDialog();
             // An empty FileName means the file dialog was dismissed, so the current path and list
             // stay as they are.
@@ -136,10 +136,22 @@ namespace Allabex.Core.MonoViews.Forms
                     // possibly slow load under the wait cursor.
                     Allabex.Core.MonoControls.Application.DoEvents();
                     MonoCursor.Current = MonoCursors.WaitMonoCursor;
-                    GetImageList(ofd.FileName);
-                    // GetImageList catches only BadImageFormatException, so any other exception
-                    // skips restoring the default cursor.
-                    MonoCursor.Current = MonoCursors.Default;
+                    try
+                    {
+                        GetImageList(ofd.FileName);
+                    }
+                    catch (IOException)
+                    {
+                    }
+                    catch (UnauthorizedAccessException)
+                    {
+                    }
+                    finally
+                    {
+                        // GetImageList catches only BadImageFormatException, so the default cursor
+                        // is restored here whatever happens.
+                        MonoCursor.Current = MonoCursors.Default;
+                    }
                 }
             }
         }
@@ -201,7 +213,7 @@ namespace Allabex.Core.MonoViews.Forms
 
         /// <summary>
         /// Returns DEFAULT_IMAGE when nothing loads. warningImage is true only when the file loaded
-        /// as an assembly, not when a usable image came from it.
+        /// as an assembly but no usable image came from it.
         /// </summary>
         public static Image GetImage(String file, String nameImage, out Boolean warningImage)
         {
@@ -213,7 +225,7 @@ namespace Allabex.Core.MonoViews.Forms
                 if (asm != null)
                 {
                     img = ReflectionHelper.LoadImage(asm, nameImage);
-                    warningImage = true;
+                    warningImage = img == null;
                 }
             }
             catch (BadImageFormatException)
@@ -244,7 +256,7 @@ namespace Allabex.Core.MonoViews.Forms
             }
             Boolean warningImage;
             Image img = GetImage(item.ResourceImagePath, item.Image, out warningImage);
-            // When the image came from an assembly (warningImage true), the bookmark's DefaultIcon
+            // When the assembly yielded no image (warningImage true), the bookmark's DefaultIcon
             // is returned instead of the loaded image.
             return !warningImage ? img : ResourceProvider.ResourceProvider.LoadImage(item.DefaultIcon);
         }
