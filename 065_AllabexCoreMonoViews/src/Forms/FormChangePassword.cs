@@ -183,6 +183,7 @@ namespace Allabex.Core.MonoViews.Forms
             // utePasswordNew2
             // 
             this.utePasswordNew2.Location = new System.Drawing.Point(128, 43);
+            this.utePasswordNew2.PasswordChar = '*';
             this.utePasswordNew2.Name = "utePasswordNew2";
             this.utePasswordNew2.Size = new System.Drawing.Size(226, 21);
             this.utePasswordNew2.TabIndex = 3;
@@ -191,6 +192,7 @@ namespace Allabex.Core.MonoViews.Forms
             // utePasswordNew
             // 
             this.utePasswordNew.Location = new System.Drawing.Point(128, 16);
+            this.utePasswordNew.PasswordChar = '*';
             this.utePasswordNew.Name = "utePasswordNew";
             this.utePasswordNew.Size = new System.Drawing.Size(226, 21);
             this.utePasswordNew.TabIndex = 2;
