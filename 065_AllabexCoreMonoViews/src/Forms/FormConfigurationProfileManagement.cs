@@ -136,8 +136,15 @@ namespace Allabex.Core.MonoViews.Forms
             }
             else
             {
-                // Only the flag changes here. The grid row stays in place, and the property grid
-                // keeps showing the removed profile.
+                // The property grid is cleared and the grid row of the removed profile is dropped.
+                this.propertyGrid.SelectedObject = null;
+                for (var i = m_data.Rows.Count - 1; i >= 0; i--)
+                {
+                    if (string.Equals(m_data.Rows[i][PROFILE_COLUMN] as string, profileName))
+                    {
+                        m_data.Rows.RemoveAt(i);
+                    }
+                }
                 HasChanges = true;
             }
         }
@@ -173,10 +180,26 @@ namespace Allabex.Core.MonoViews.Forms
                 return;
             }
 
-            // The row uses the name the manager returns, not the file name. On an overwrite the
-            // grid may end up with two rows of that name.
-            AddProfileToDataTable(importedProfileName);
+            // The row uses the name the manager returns, not the file name. A row is added only
+            // when the grid has none of that name.
+            if (!HasProfileRow(importedProfileName))
+            {
+                AddProfileToDataTable(importedProfileName);
+            }
             HasChanges = true;
+        }
+
+        private bool HasProfileRow(string profileName)
+        {
+            foreach (DataRow row in m_data.Rows)
+            {
+                if (row.RowState != DataRowState.Deleted && string.Equals(row[PROFILE_COLUMN] as string, profileName))
+                {
+                    return true;
+                }
+            }
+
+            return false;
         }
 
         private static bool ValidateNewProfileName(string name)
