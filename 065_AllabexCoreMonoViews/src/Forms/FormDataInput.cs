@@ -120,7 +120,7 @@ namespace Allabex.Core.MonoViews.Forms
             // ubOK
             // 
             ubOK.Anchor = MonoAnchorStyles.Right;
-            ubOK.DialogResult = MonoDialogResult.OK;
+            ubOK.DialogResult = MonoDialogResult.None;
             ubOK.Location = new Point(148, 76);
             ubOK.Name = "ubOK";
             ubOK.Size = new Size(75, 23);
