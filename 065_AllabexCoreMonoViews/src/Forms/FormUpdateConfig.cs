@@ -280,9 +280,8 @@ namespace Allabex.Core.MonoViews.Forms
 
                 var converterTypeName = row[CONVERTERTYPENAME].ToString();
 
-                // With no converter, only int properties get converted. Other types are assigned
-                // as the raw cell value, so SetValue works only when the property accepts that
-                // value as it is.
+                // With no converter, int properties are parsed and other text values go through
+                // the default converter of the property type.
                 if (string.IsNullOrEmpty(converterTypeName))
                 {
                     // тогда тип берем из метаданных
@@ -295,6 +294,10 @@ namespace Allabex.Core.MonoViews.Forms
                             // int.Parse throws on empty or non-numeric text, and the exception
                             // propagates out of Save.
                             value = int.Parse(value.ToString());
+                        }
+                        else if (value is string)
+                        {
+                            value = System.ComponentModel.TypeDescriptor.GetConverter(section.GetType().GetProperty(name).PropertyType).ConvertFrom(value);
                         }
                     }
                 }
