@@ -190,6 +190,7 @@ namespace Allabex.Core.MonoViews.Forms
 
             // Commits the removals so the table has no pending deleted rows.
             m_data.AcceptChanges();
+            activateButton.Enabled = m_checkedRows.Count < 2;
         }
 
         /// <summary>
