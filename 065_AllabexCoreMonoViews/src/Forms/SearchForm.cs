@@ -103,9 +103,10 @@ namespace Allabex.Core.MonoViews.Forms
         private void SearchForm_Shown(object sender, EventArgs e)
         {
             ultraGrid.Focus();
-            // Activates the first cell of the first row when the form is shown. This fails if the
-            // grid has no rows or no columns.
-            ultraGrid.ActiveCell = ultraGrid.Rows[0].Cells[0];
+            // Activates the first cell of the first row when the form is shown. Nothing is activated
+            // when the grid has no rows; this fails if the grid has rows but no columns.
+            if (ultraGrid.Rows.Count > 0)
+                ultraGrid.ActiveCell = ultraGrid.Rows[0].Cells[0];
         }
         #endregion
 
