@@ -77,12 +77,12 @@ namespace Allabex.Core.MonoViews.Forms
             // progress keeps going to the running command's handler.
             IBackgroundHandler backgroundHandler = new BackgroundHandlerBuilder(CancelTest)
                 .OnCompleted(OnCanceled)
-                .OnFailed((s, ex) => ErrorHelper.ShowAndLogError("Ошибка при отмене команды", ex))
+                .OnFailed((s, ex) => { button2.Enabled = true; ErrorHelper.ShowAndLogError("Ошибка при отмене команды", ex); })
                 .Build(new BackgroundHandlerContext(), new BackgroundHandlerKey(button2.GetHashCode().ToString(System.Globalization.CultureInfo.InvariantCulture)));
             backgroundHandler.ExecuteOperation("Прерывается выполнение команды");
             label1.Text = "Отмена...";
             button1.Enabled = false;
-            button2.Enabled = true;
+            button2.Enabled = false;
             button3.Visible = false;
         }
 
