@@ -56,6 +56,7 @@ namespace Allabex.Core.MonoViews
         private string m_applicationName;
         private UpdateMode2 m_updateMode;
         private bool m_updateAutoClose;
+        private bool m_backgroundUpdateActive;
 
         #endregion
 
@@ -425,10 +426,11 @@ namespace Allabex.Core.MonoViews
                     AppUpdate.UpdateEnd += appUpdate_BackgroundUpdateEnd;
                     // The current mode and auto-close flag are saved here and put back in
                     // appUpdate_BackgroundUpdateEnd. These fields are shared with
-                    // ApplicationUpdate, so overlapping runs can overwrite each other's saved
-                    // values.
+                    // ApplicationUpdate, which puts the saved values back first when it interrupts
+                    // this run.
                     m_updateMode = AppUpdate.Mode;
                     m_updateAutoClose = AppUpdate.AutoCloseProgressForm;
+                    m_backgroundUpdateActive = true;
                     AppUpdate.Mode = UpdateMode2.FullUpdate;
                     AppUpdate.AutoCloseProgressForm = false;
                     AppUpdate.StartUpdateAsync();
@@ -446,6 +448,7 @@ namespace Allabex.Core.MonoViews
             // The handler detaches itself first, so only this one background run restores the
             // saved mode.
             AppUpdate.UpdateEnd -= appUpdate_BackgroundUpdateEnd;
+            m_backgroundUpdateActive = false;
             AppUpdate.Mode = m_updateMode;
             AppUpdate.AutoCloseProgressForm = m_updateAutoClose;
             if (e.Result.Error != null)
@@ -489,6 +492,13 @@ namespace Allabex.Core.MonoViews
             if (AppUpdate == null)
                 return;
             AppUpdate.StopUpdate();
+            if (m_backgroundUpdateActive)
+            {
+                AppUpdate.UpdateEnd -= appUpdate_BackgroundUpdateEnd;
+                m_backgroundUpdateActive = false;
+                AppUpdate.Mode = m_updateMode;
+                AppUpdate.AutoCloseProgressForm = m_updateAutoClose;
+            }
             // The configured mode is saved and forced to Manual for the duration of this
             // synchronous update. The finally block restores it even if StartUpdate throws.
             m_updateMode = AppUpdate.Mode;
