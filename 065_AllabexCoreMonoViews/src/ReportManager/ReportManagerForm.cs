@@ -185,7 +185,7 @@ namespace Allabex.Core.MonoViews.ReportManager
 
     protected void FireFormMoved()
     {
-      if (ReportManagerFormMoved != null && !IsClosing)
+      if (ReportManagerFormMoved != null && (!IsClosing || IsClosed))
       {
         ReportManagerFormMoved(this, EventArgs.Empty);
       }
@@ -256,9 +256,9 @@ namespace Allabex.Core.MonoViews.ReportManager
         hasAnimation = true;
       }
 
-      // Reaching 0.05 or less ends the animation by closing the window. IsClosed is set first so a
-      // tick that is already queued returns at once.
-      if (Opacity >= 0 && Opacity <= 0.05)
+      // Reaching 0.05 or less while fading out ends the animation by closing the window. IsClosed
+      // is set first so a tick that is already queued returns at once.
+      if (OpacityAnimated <= 0.05 && Opacity >= 0 && Opacity <= 0.05)
       {
         IsClosed = true;
         m_timerMain.Enabled = false;
@@ -384,6 +384,11 @@ namespace Allabex.Core.MonoViews.ReportManager
     {
       IsMoving = false;
 
+      // The current bounds become the target so the tick timer does not pull the window back to
+      // its place before the drag.
+      m_x = Left;
+      m_y = Top;
+
       // if the position was set to negative numbers we align it to a 2px padding
       if (Left < 0)
       {
@@ -407,10 +412,6 @@ namespace Allabex.Core.MonoViews.ReportManager
           X = Location.X;
       }
 
-      // The current bounds become the target so the tick timer does not pull the window back to
-      // its place before the drag.
-      m_x = Left;
-      m_y = Top;
       FireFormMoved();
     }
   }
