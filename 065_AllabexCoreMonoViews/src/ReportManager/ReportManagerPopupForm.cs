@@ -240,6 +240,7 @@ namespace Allabex.Core.MonoViews.ReportManager
 							break;
 						default:
 							pictIcon.Image = null;
+							pictIcon.Tag = null;
 							break;
 					}
 					text = Task.GetProgressText();
@@ -383,12 +384,17 @@ namespace Allabex.Core.MonoViews.ReportManager
 			{
 				monoImageList = imageListProgress;
 			}
-			// The frame index is shared with UpdateStatus; the tick only advances and wraps it
-			// against the current list.
+			// The frame index is shared with UpdateStatus; the tick advances and wraps it
+			// against the current list, then shows that frame.
 			m_animatedProgressFrame += 1;
 			if (m_animatedProgressFrame >= monoImageList.Images.Count)
 			{
 				m_animatedProgressFrame = 0;
+			}
+			if (m_animatedProgressFrame < monoImageList.Images.Count)
+			{
+				pictIcon.Image = monoImageList.Images[m_animatedProgressFrame];
+				pictIcon.Tag = null;
 			}
 		}
 
