@@ -233,8 +233,6 @@ namespace Allabex.Core.MonoViews.ReportManager
                     if (OnSelectFileNeed != null) OnSelectFileNeed(guid, EventArgs.Empty);
 					break;
 			}
-
-			if (OnOpenReportNeed != null) OnOpenReportNeed(this.contextMenuStrip.Tag, EventArgs.Empty);
 		}
 
 		/// <summary>
@@ -242,13 +240,14 @@ namespace Allabex.Core.MonoViews.ReportManager
 		/// </summary>
 		private void UltraToolbarsManagerToolClick(object sender, ToolClickEventArgs e)
 		{
-			// With no active row every tool click is dropped, including picks from the format
+			// With no active row every tool click is dropped, except picks from the format
 			// menu.
-			if (m_toolbarButtonDisable || ultraGrid.ActiveRow == null) return;
+			if (m_toolbarButtonDisable) return;
 
 			ToolbarsManager ultra = (ToolbarsManager)sender;
             string key = ultra.ActiveTool.Key;
-			Guid guid = (Guid)ultraGrid.ActiveRow.Cells["ID"].Value;
+			if (ultraGrid.ActiveRow == null && !key.StartsWith(MnuFormat)) return;
+			Guid guid = ultraGrid.ActiveRow == null ? Guid.Empty : (Guid)ultraGrid.ActiveRow.Cells["ID"].Value;
 
             switch (key)
 			{
