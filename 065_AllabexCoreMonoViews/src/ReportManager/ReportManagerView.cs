@@ -81,6 +81,8 @@ namespace Allabex.Core.MonoViews.ReportManager {
 
     private string m_repGenVersion;
 
+    private System.Threading.SynchronizationContext m_uiContext;
+
     private void FireCallHandler(ViewEventArgs2 e) {
       var handler = CallHandler;
       if (handler != null) handler(this, e);
@@ -112,7 +114,7 @@ namespace Allabex.Core.MonoViews.ReportManager {
     }
 
     public void ShowView(IViewState viewState) {
-      m_repGenVersion = ((ReportManagerViewState) viewState).GeneratorVersion;
+      if (viewState != null) m_repGenVersion = ((ReportManagerViewState) viewState).GeneratorVersion;
     }
 
     public void SetGeneratorVersion(string version) {
@@ -157,6 +159,7 @@ namespace Allabex.Core.MonoViews.ReportManager {
         m_sysTrayIcon.Visible = true;
         // ContextMenu
         m_contextMenuSysTrayIcon = new MonoContextMenuStrip();
+        m_contextMenuSysTrayIcon.Opening += OnContextMenuOpening;
         // Tag false means "hide all" and true means "show hidden". OnContextMenuPopupShow reads it
         // as a bool.
         m_mnuHideAll = m_contextMenuSysTrayIcon.Items.Add("Свернуть все задачи", null, OnContextMenuPopupShow);
@@ -193,7 +196,9 @@ namespace Allabex.Core.MonoViews.ReportManager {
         m_icons["error"] = ResourceProvider.LoadImage("errorX32");
         m_icons["compress"] = ResourceProvider.LoadImage("compress32");
 
+        m_uiContext = System.Threading.SynchronizationContext.Current;
         timerTaskHistoryDeactivate.Interval = 3000;
+        timerTaskHistoryDeactivate.AutoReset = false;
         timerTaskHistoryDeactivate.Enabled = false;
         timerTaskHistoryDeactivate.Elapsed -= TaskHistoryDeactivateOnTick;
         timerTaskHistoryDeactivate.Elapsed += TaskHistoryDeactivateOnTick;
@@ -444,12 +449,16 @@ namespace Allabex.Core.MonoViews.ReportManager {
     }
 
     /// <summary>
-    /// This runs on a System.Timers thread, not the UI thread. The timer is not AutoReset false, so
-    /// it keeps firing every 3s until Activated disables it.
+    /// This runs on a System.Timers thread, so the hiding is posted to the UI context. The timer is
+    /// AutoReset false, so it fires once per deactivation.
     /// </summary>
     private void TaskHistoryDeactivateOnTick(object sender, EventArgs eventArgs) {
-      m_formTaskHistory.Hide();
-      ResortPopups();
+      System.Threading.SendOrPostCallback hide = state => {
+        m_formTaskHistory.Hide();
+        ResortPopups();
+      };
+      if (m_uiContext != null) m_uiContext.Post(hide, null);
+      else hide(null);
     }
 
     private void FormTaskHistoryOnResize(object sender, EventArgs eventArgs) {
