@@ -437,6 +437,11 @@ namespace Allabex.Core.MonoViews.UI
             this.ShowInTaskbar = false;
             this.StartPosition = Allabex.Core.MonoControls.MonoFormStartPosition.CenterParent;
             this.Text = "О программе";
+            this.ksPanel1.ResumeLayout(false);
+            this.ksPanel1.PerformLayout();
+            this.ksPanel2.ResumeLayout(false);
+            this.ksPanel4.ResumeLayout(false);
+            this.ksPanel4.PerformLayout();
 
         }
 
