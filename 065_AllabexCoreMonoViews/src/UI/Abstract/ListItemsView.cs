@@ -159,7 +159,7 @@ namespace Allabex.Core.MonoViews.UI.Abstract
         
         private void SelectedRow()
         {
-            GenerateEvent(GridUtils.GetCheckedDataRows(ultraGrid1, "CHECKED", true));
+            GenerateEvent(GridUtils.GetCheckedDataRows(ultraGrid1, m_checkedColumn ?? "CHECKED", true));
         }
 
         private void btnOK_Click(object sender, EventArgs e)
