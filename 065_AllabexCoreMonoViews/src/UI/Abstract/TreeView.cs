@@ -267,6 +267,7 @@ namespace Allabex.Core.MonoViews.UI.Abstract
                     {
                         ImageAnimator.StopAnimate(animatedImage, OnAnimate);
                         m_images.Remove(animatedImage);
+                        animatedImage.Dispose();
                         MainTree.Invalidate();
                     }
                 }
@@ -517,12 +518,17 @@ namespace Allabex.Core.MonoViews.UI.Abstract
             foreach (Image image in m_images.Keys)
             {
                 ImageAnimator.StopAnimate(image, OnAnimate);
+                image.Dispose();
             }
             m_images.Clear();
         }
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                StopAnimate();
+            }
             if (disposing && components != null)
             {
                 components.Dispose();
