@@ -48,13 +48,15 @@ namespace Allabex.Core.MonoViews.UI
 					// reloads with them, Cancel leaves the view as is.
 					case 2:
 						// false hides the password confirmation field.
-						AdministrationCertificateLoginView dialog = new AdministrationCertificateLoginView(false);
-						dialog.Login = ide.IISUserName;
-						dialog.Password = ide.IISUserPassword;
-						dialog.Text = "Подключение к IIS";
-						dialog.Note = "Укажите имя и пароль учетной записи сервера, которой предоставлены права для настройки IIS";
-						if (dialog.ShowDialog(this) == MonoDialogResult.OK)
-							RefreshOutcome(ide.Host, ide.AppServer, ide.AppServerName, ide.Port, null, dialog.Login, dialog.Password);
+						using (AdministrationCertificateLoginView dialog = new AdministrationCertificateLoginView(false))
+						{
+							dialog.Login = ide.IISUserName;
+							dialog.Password = ide.IISUserPassword;
+							dialog.Text = "Подключение к IIS";
+							dialog.Note = "Укажите имя и пароль учетной записи сервера, которой предоставлены права для настройки IIS";
+							if (dialog.ShowDialog(this) == MonoDialogResult.OK)
+								RefreshOutcome(ide.Host, ide.AppServer, ide.AppServerName, ide.Port, null, dialog.Login, dialog.Password);
+						}
 						break;
 					// Any other result code shows the full report through ShowProtocol, without
 					// the ignore option.
