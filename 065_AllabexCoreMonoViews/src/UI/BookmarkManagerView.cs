@@ -318,6 +318,8 @@ namespace Allabex.Core.MonoViews.UI
         /// <param name="e">Параметры события.</param>
         private void m_ultraTree_DoubleClick(object sender, EventArgs e)
         {
+            if (m_ultraTree.ActiveNode == null)
+                return;
             INode<INavigationItem> node = (INode<INavigationItem>) m_ultraTree.ActiveNode.Tag;
 
             if (node == null)

@@ -193,6 +193,7 @@ namespace Allabex.Core.MonoViews.UI.Bookmark
         {
             // The cast throws rather than returning null when Tag is not an INode. Only non-user
             // items are navigable; user items are folders.
+            if (m_ultraTree.ActiveNode == null) return;
             INode<INavigationItem> itemNode = (INode<INavigationItem>)m_ultraTree.ActiveNode.Tag;
             if (itemNode == null) return;
             BookmarkItem item = (BookmarkItem)itemNode.Data;
