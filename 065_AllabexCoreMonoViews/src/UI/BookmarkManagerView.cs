@@ -1036,6 +1036,8 @@ namespace Allabex.Core.MonoViews.UI
                         m_toolbar.Tools["btnUp"].SharedProps.Enabled = false;
                     }
 
+                    m_toolbar.Tools["btnDown"].SharedProps.Enabled = !IsLast(m_ultraTree.ActiveNode);
+
                     //в системной папке кнопка удалить неактивна
                     if (m_ultraTree.ActiveNode.Key.StartsWith(MY_BOOKMARKS_KEY))
                     {
