@@ -64,7 +64,7 @@ namespace Allabex.Core.MonoViews.UI
 
         private void BrokerEditView_FormClosing(object sender, MonoFormClosingEventArgs e)
         {
-            if (ProjectClass != null)
+            if (ProjectClass != null && this.DialogResult == MonoDialogResult.OK)
             {
                 ProjectClass.BrokerName = uteName.Text;
                 ProjectClass.BrokerPhone = utePhone.Text;
