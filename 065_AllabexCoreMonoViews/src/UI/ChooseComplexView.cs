@@ -156,6 +156,7 @@ namespace Allabex.Core.MonoViews.UI
             MonoDialogResult res = ShowDialog((MonoForm)this.LoginView);
 
             Dispose();
+            font.Dispose();
             return res != MonoDialogResult.Cancel;
         }
 
