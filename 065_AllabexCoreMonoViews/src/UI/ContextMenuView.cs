@@ -87,7 +87,7 @@ namespace Allabex.Core.MonoViews.UI
         /// <returns></returns>
         public MonoToolStripItem CreateItem(T node, EventHandler handler, bool isEnabled)
         {
-          return ContextMenuBuilder<T>.CreateItem(node, ItemClick, isEnabled,Postprocessing);
+          return ContextMenuBuilder<T>.CreateItem(node, handler, isEnabled,Postprocessing);
         }
 
         /// <summary>
