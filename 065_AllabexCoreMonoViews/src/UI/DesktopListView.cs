@@ -607,8 +607,10 @@ namespace Allabex.Core.MonoViews.UI
 
         private void OpenSettings()
         {
-            FormDesktopSettings desktopSettingsLink = new FormDesktopSettings();
-            desktopSettingsLink.ShowDialog();
+            using (FormDesktopSettings desktopSettingsLink = new FormDesktopSettings())
+            {
+                desktopSettingsLink.ShowDialog();
+            }
 
             if (OperationDesktop != null) OperationDesktop(this, new DesktopEventArgs(DesktopEnum.Refresh));
         }
@@ -744,11 +746,13 @@ namespace Allabex.Core.MonoViews.UI
         /// </summary>
         private static void BackgroundWorkerDoWork(object sender, DoWorkEventArgs e)
         {
-            FileSystemWatcher watcher = new FileSystemWatcher();
-            watcher.Path = DesktopSettings.DesktopPath;
-            watcher.Filter = string.Format("*{0}", ".desktop");
-            watcher.EnableRaisingEvents = true;
-            watcher.WaitForChanged(WatcherChangeTypes.Created | WatcherChangeTypes.Deleted | WatcherChangeTypes.Renamed);
+            using (FileSystemWatcher watcher = new FileSystemWatcher())
+            {
+                watcher.Path = DesktopSettings.DesktopPath;
+                watcher.Filter = string.Format("*{0}", ".desktop");
+                watcher.EnableRaisingEvents = true;
+                watcher.WaitForChanged(WatcherChangeTypes.Created | WatcherChangeTypes.Deleted | WatcherChangeTypes.Renamed);
+            }
         }
         #endregion
 
