@@ -161,8 +161,8 @@ namespace Allabex.Core.MonoViews.UI
             //назначаем кнопки на панель
             CreateTool("btnMark", "Выделить", "galka", null);
             CreateTool("btnUnmark", "Снять выделение", "unmark", null);
-            CreateTool("btnLocal", "Снять выделение", "desktop", null);
-            CreateTool("btnBase", "Снять выделение", "server", null);
+            CreateTool("btnLocal", "Локальный", "desktop", null);
+            CreateTool("btnBase", "Базовый", "server", null);
         }
 
         private void CreateTool(string code, string caption, string image, PopupMenuTool menuTool)
@@ -325,6 +325,9 @@ namespace Allabex.Core.MonoViews.UI
 
                     // Shortcut row: Link identifies the node through its LinkBase in dict.
                     int.TryParse(r["Link"].ToString(), out linkId);
+
+                    if (!dict.ContainsKey(linkId))
+                        continue;
 
                     var navN = (DesktopNode)dict[linkId].Data;
                     if (res == 0)
