@@ -69,7 +69,8 @@ namespace Allabex.Core.MonoViews.UI
             // Param is refreshed before Apply is raised so that handlers read the values now shown
             // in the grid.
             GetParams();
-            Apply(this, e);
+            if (Apply != null)
+                Apply(this, e);
         }
 
         private void ubCancel_Click(object sender, EventArgs e)
