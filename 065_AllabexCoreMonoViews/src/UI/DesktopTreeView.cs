@@ -180,8 +180,8 @@ namespace Allabex.Core.MonoViews.UI
 		private void NewDesktop(bool enable)
 		{
 			// true applies the starter background to a desktop opened for the first time. false
-			// ends that state once the first item is added and clears the background from a
-			// background thread.
+			// ends that state once the first item is added; a background thread waits, then clears
+			// the background on the main thread.
 			if (enable)
 			{
 				if (m_mainDesktop.New)
@@ -224,10 +224,11 @@ namespace Allabex.Core.MonoViews.UI
 			for (int i = 0; i < 10; i++)
 			{
 				Thread.Sleep(30);
-				Application.DoEvents();
 			}
-			((MonoControl)m_desktopControl.UserDesktop2).BackgroundImage = null;
-			t.Abort();
+			MainThreadSynchronizationContext.Send(c =>
+			{
+				((MonoControl)m_desktopControl.UserDesktop2).BackgroundImage = null;
+			}, null);
 		}
 		/// <summary>
 		/// Draws the image with alpha scaled by opacityvalue, from 0 (clear) to 1 (unchanged).
@@ -1236,7 +1237,16 @@ namespace Allabex.Core.MonoViews.UI
 			openFileDialog.ShowDialog();
 			if (!String.IsNullOrEmpty(openFileDialog.FileName))
 			{
-				Image image = Image.FromFile(openFileDialog.FileName);
+				Image image;
+				try
+				{
+					image = Image.FromFile(openFileDialog.FileName);
+				}
+				catch (Exception ex)
+				{
+					ErrorHelper.ShowAndLogError(DESKTOP_NAME, "Не удалось загрузить рисунок", ex);
+					return;
+				}
 				NewDesktopDisable();
 				m_mainDesktop.Background = image;
 				SetBackground(true);
@@ -1407,15 +1417,13 @@ namespace Allabex.Core.MonoViews.UI
 				{
 					if (node.Data == ((DesktopNode) item.Tag) && !node.IsRoot)
 					{
-						Unsubscribe(item);
 						DesktopNode desktopNode = (DesktopNode) node.Data;
-						// The blocked check uses the first selected item, so for non-admins one
-						// blocked first item skips every removal. Its handlers have already been
-						// detached at that point.
-						if (dItem.Blocked && !ApplicationContext.Current.ConnectionSettings.UserIsAdmin)
+						// For non-admins a blocked item is skipped and keeps its handlers.
+						if (desktopNode.Blocked && !ApplicationContext.Current.ConnectionSettings.UserIsAdmin)
 						{
 							continue;
 						}
+						Unsubscribe(item);
 						// Nodes already stored on the server are only flagged IsDeleted so the
 						// deletion can be sent. Nodes not yet stored are cut from the tree.
 						if (desktopNode.LinkBase > 0)
@@ -1703,12 +1711,12 @@ namespace Allabex.Core.MonoViews.UI
 		{
 			// Keyboard cut and copy store (0, 0) as the copy point. ItemPaste then measures from
 			// the first item's own position.
-			if (e.KeyData == (Keys.Control | Keys.X))
+			if (e.KeyData == (Keys.Control | Keys.X) && !m_readonly && m_isUserFolder)
 			{
 				m_beginPointCopy = new Point(0, 0);
 				ItemCut();
 			}
-			if (e.KeyData == (Keys.Control | Keys.V))
+			if (e.KeyData == (Keys.Control | Keys.V) && !m_readonly && m_isUserFolder)
 			{
 				ItemPaste(true);
 			}
@@ -2504,6 +2512,11 @@ namespace Allabex.Core.MonoViews.UI
 			if (disposing && (components != null))
 			{
 				components.Dispose();
+			}
+			if (disposing)
+			{
+				SmartApplication.Instance.AfterClosing -= OnMainFormAfterClosing;
+				ExplorerBarManager.DesktopExplorerBar.NavigationPaneExpanded -= DesktopExplorerBar_PanelExpanded;
 			}
 			base.Dispose(disposing);
 		}
