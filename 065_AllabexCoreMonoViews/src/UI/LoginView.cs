@@ -505,12 +505,12 @@ namespace Allabex.Core.MonoViews.UI
 		/// </summary>
 		private void btnClear_Click(object sender, EventArgs e)
 		{
-			// Once the history has been cleared, the combo allows only list items, and the list is
-			// empty.
+			// Once the history has been cleared, the list is empty and the user name can still be
+			// typed in.
 			if (m_localUsers.Clear())
 			{
 				briefRegistrationControl.UserName.DataSource = new List<string>();
-				briefRegistrationControl.UserName.DropDownStyle = MonoDropDownStyle.DropDownList;
+				briefRegistrationControl.UserName.DropDownStyle = MonoDropDownStyle.DropDown;
 				briefRegistrationControl.UserName.AutoCompleteMode = MonoAutoCompleteMode.Append;
 				briefRegistrationControl.UserName.AutoCompleteSource = MonoAutoCompleteSource.ListItems;
 			}
