@@ -115,6 +115,7 @@ namespace Allabex.Core.MonoViews.UI
         {
             try
             {
+                UtmMainMenu.ToolClick -= new ToolClickEventHandler(OnMainMenuToolClick);
                 UtmMainMenu.ToolClick += new ToolClickEventHandler(OnMainMenuToolClick);
                 // OutcomeInfo.Outcome must be a NavigationTreeOutcome, or the cast throws. The
                 // menu and the toolbar are both built from the same tree.
@@ -231,7 +232,7 @@ namespace Allabex.Core.MonoViews.UI
             // node null.
             var node = UtmMainMenu.Tools[e.Tool.Key].Tag as Tree.INode<Allabex.Core.DomainObjects.Nodes.INavigationItem>;
 
-            if(ToolClick != null)
+            if(ToolClick != null && node != null)
             {
                 ToolClick(this,
                     new MainMenuEventArgs(null, node.Data, 0, importDataAction));
