@@ -288,9 +288,9 @@ namespace Allabex.Core.MonoViews.UI
 	            if (String.Compare(originalNodeText, node.Text, true) != 0)
 	            {
 	                // With name "Inbox" and text "<b>Inbox</b><font color="Blue"> (3)</font>",
-	                // removing the name leaves "<b></b><font color="Blue"> (3)</font>". The last
+	                // removing the bold name leaves "<font color="Blue"> (3)</font>". The last
 	                // "(digits)" match is then "(3)", which gives 3.
-	                string suffix = node.Text.Replace(originalNodeText, String.Empty);
+	                string suffix = node.Text.Replace("<b>" + originalNodeText + "</b>", String.Empty);
 	                Regex re = new Regex("\\(\\d+\\)", RegexOptions.IgnoreCase);
 
 	                string s = suffix;
