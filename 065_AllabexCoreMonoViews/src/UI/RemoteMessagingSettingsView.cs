@@ -251,6 +251,7 @@ namespace Allabex.Core.MonoViews.UI
             utePassword.Anchor = MonoAnchorStyles.Top | MonoAnchorStyles.Left | MonoAnchorStyles.Right;
             utePassword.Location = new Point(207, 108);
             utePassword.Name = "utePassword";
+            utePassword.PasswordChar = '*';
             utePassword.Size = new Size(265, 21);
             utePassword.TabIndex = 38;
             // 

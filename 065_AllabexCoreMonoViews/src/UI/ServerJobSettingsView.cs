@@ -356,6 +356,7 @@ namespace Allabex.Core.MonoViews.UI
             | Allabex.Core.MonoControls.MonoAnchorStyles.Right)));
 			this.utePassword.Location = new System.Drawing.Point(438, 83);
 			this.utePassword.Name = "utePassword";
+			this.utePassword.PasswordChar = '*';
 			this.utePassword.Size = new System.Drawing.Size(134, 21);
 			this.utePassword.TabIndex = 18;
 			// 
