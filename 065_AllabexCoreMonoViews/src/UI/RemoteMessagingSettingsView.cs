@@ -77,10 +77,11 @@ namespace Allabex.Core.MonoViews.UI
             // this view state throws InvalidCastException here.
             var settings = (RemoteMessagingSettings)((TaskSettingsViewState)viewState).Settings;
 
-            // Bindings are added on every call, so calling Draw twice on the same view adds a
-            // second binding per property, which the binding collection may reject.
-            // OnPropertyChanged pushes each edit into the settings object at once rather than on
-            // validation.
+            // Earlier bindings are cleared before they are added again, so Draw may be called
+            // twice. OnPropertyChanged pushes each edit into the settings object at once rather
+            // than on validation.
+            foreach (MonoControl editor in new MonoControl[] { uceDSType, uteServer, uteDB, uteLogin, utePassword, uneDBTimeoutConnect, uneDBTimeoutExec, uteAppServer, uteSertificate, uneAppTimeout })
+                editor.DataBindings.Clear();
             uceDSType.DataBindings.Add("Value", settings.ConnectionSettings, "DataSourceType").DataSourceUpdateMode = MonoDataSourceUpdateMode.OnPropertyChanged;
             uteServer.DataBindings.Add("Text", settings.ConnectionSettings, "Server").DataSourceUpdateMode = MonoDataSourceUpdateMode.OnPropertyChanged;
             uteDB.DataBindings.Add("Text", settings.ConnectionSettings, "DataBase").DataSourceUpdateMode = MonoDataSourceUpdateMode.OnPropertyChanged;

@@ -107,25 +107,35 @@ namespace Allabex.Core.MonoViews.UI
 			// is not called for it.
 			if (!(viewState is TaskSettingsViewState)) return;
 
-			if (((TaskSettingsViewState)viewState).ReadOnlySettings) { } 
+			ksPanel1.Enabled = !((TaskSettingsViewState)viewState).ReadOnlySettings;
 			// The cast assumes Settings on a TaskSettingsViewState is a ServerJobSettings; any
 			// other settings type throws InvalidCastException here.
 			m_triggerSettings = (ServerJobSettings)((TaskSettingsViewState)viewState).Settings;
 
-			// Bindings are added on every call with no removal; each push writes to the settings
+			// Earlier bindings are cleared before each is added; each push writes to the settings
 			// object as soon as the control property changes, not on leaving the field.
+			uceDSType.DataBindings.Clear();
 			uceDSType.DataBindings.Add("Value", m_triggerSettings.ConnectionSettings, "DataSourceType").DataSourceUpdateMode = MonoDataSourceUpdateMode.OnPropertyChanged;
+			uteServer.DataBindings.Clear();
 			uteServer.DataBindings.Add("Text", m_triggerSettings.ConnectionSettings, "Server").DataSourceUpdateMode = MonoDataSourceUpdateMode.OnPropertyChanged;
+			uteDB.DataBindings.Clear();
 			uteDB.DataBindings.Add("Text", m_triggerSettings.ConnectionSettings, "DataBase").DataSourceUpdateMode = MonoDataSourceUpdateMode.OnPropertyChanged;
+			uteLogin.DataBindings.Clear();
 			uteLogin.DataBindings.Add("Text", m_triggerSettings.ConnectionSettings, "UserName").DataSourceUpdateMode = MonoDataSourceUpdateMode.OnPropertyChanged;
 			// The password binds to the settings object itself rather than to ConnectionSettings,
 			// through its DecryptedPassword property.
+			utePassword.DataBindings.Clear();
 			utePassword.DataBindings.Add("Text", m_triggerSettings, "DecryptedPassword").DataSourceUpdateMode = MonoDataSourceUpdateMode.OnPropertyChanged;
+			uneDBTimeoutConnect.DataBindings.Clear();
 			uneDBTimeoutConnect.DataBindings.Add("Value", m_triggerSettings.ConnectionSettings, "ConnectionTimeout").DataSourceUpdateMode = MonoDataSourceUpdateMode.OnPropertyChanged;
+			uneDBTimeoutExec.DataBindings.Clear();
 			uneDBTimeoutExec.DataBindings.Add("Value", m_triggerSettings.ConnectionSettings, "CommandTimeout").DataSourceUpdateMode = MonoDataSourceUpdateMode.OnPropertyChanged;
 
+			uteAppServer.DataBindings.Clear();
 			uteAppServer.DataBindings.Add("Text", m_triggerSettings.ConnectionSettings, "ServiceUrl").DataSourceUpdateMode = MonoDataSourceUpdateMode.OnPropertyChanged;
+			uteCertificate.DataBindings.Clear();
 			uteCertificate.DataBindings.Add("Text", m_triggerSettings.ConnectionSettings, "ServiceCertificate").DataSourceUpdateMode = MonoDataSourceUpdateMode.OnPropertyChanged;
+			uneAppTimeout.DataBindings.Clear();
 			uneAppTimeout.DataBindings.Add("Value", m_triggerSettings.ConnectionSettings, "ServiceTimeout").DataSourceUpdateMode = MonoDataSourceUpdateMode.OnPropertyChanged;
 
 			// The base Draw runs only after all bindings are in place.
