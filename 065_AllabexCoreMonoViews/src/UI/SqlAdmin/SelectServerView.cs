@@ -183,12 +183,12 @@ namespace Allabex.Core.MonoViews.UI.SqlAdmin
                 // добавляем адрес выбранного пользователем сервера в список
                 m_localServers.AddItem(new LocalDbServer
                 {
-                    Name = cmbServer.Text,
+                    Name = m_server,
                     DataSourceType = (int)connection.DataSourceType
                 });
                 m_localServers.Save();
                
-                connection.Server = cmbServer.Text;
+                connection.Server = m_server;
                 connection.UserName = uteUserName.Text;
                 connection.Password = utePassword.Text;
                 connection.IsNtlm = uceNtlm.Checked;
