@@ -166,6 +166,7 @@ namespace Allabex.Core.MonoViews.UI.TaskScheduler
 
 		public override void RefreshView(IViewState viewState)
 		{
+			FillTriggerFilter();
 			UpdateTriggerList();
 		}
 
@@ -235,6 +236,7 @@ namespace Allabex.Core.MonoViews.UI.TaskScheduler
 
 			if (ChooseBox.Show("Удалить выбранный триггер?", "Внимание", ChooseBoxButtons.YesNo, ChooseIcons.Warning) == ChooseBoxDialogResult.Yes)
 			{
+				FillTriggerFilter();
 				var trigger = (BaseTrigger) ugTriggerList.ActiveRow.GetCellValue("TRIGGER");
 				// With no node the category does not exist yet, so the trigger is only taken out
 				// of the in-memory list; an existing node is changed through the scheduler,
