@@ -50,6 +50,7 @@ namespace Allabex.Core.MonoViews.UI.TaskScheduler
 			
 			// An empty or null host name from the view state is shown as "localhost".
 			uceHostName.Text = !string.IsNullOrEmpty(m_viewState.HostName) ? m_viewState.HostName : "localhost";			
+			ultraOptionSet.CheckedIndex = string.IsNullOrEmpty(m_viewState.HostName) ? 0 : 1;
 
 			base.Draw(viewState);
 		}
