@@ -273,7 +273,7 @@ namespace Allabex.Core.MonoViews.UI.TaskScheduler
             m_node = ((Allabex.Core.Views.ViewStates.TaskScheduler.TaskSchedulerWizardViewState)viewState).Node;
             if (m_node == null)
             {
-                ultraTabControl.Tabs["LOG"].Visible = false;
+                ultraTabControl.Tabs["Log"].Visible = false;
             }
 
             m_nodeData = (TaskNodeData)((Allabex.Core.Views.ViewStates.TaskScheduler.TaskSchedulerWizardViewState)viewState).NodeData;
