@@ -273,11 +273,9 @@ namespace Allabex.Core.MonoViews.UI {
 				// Operate the parent.
 				if (e.TreeNode.Parent != null) {
 					for (MonoTreeNode parent = e.TreeNode.Parent; parent != null; parent = parent.Parent) {
-						// A parent that is already fully checked is left as it is; any other
-						// ancestor becomes Indeterminate if any descendant is not unchecked,
-						// otherwise Unchecked.
-						if (parent.CheckedState == CheckState.Checked) continue;
-						parent.CheckedState = TreeUtils.ScanCheckState(parent) != CheckState.Unchecked ? CheckState.Indeterminate : CheckState.Unchecked;
+						// Each ancestor takes the state scanned from its descendants: Checked when
+						// all are checked, Unchecked when none are, otherwise Indeterminate.
+						parent.CheckedState = TreeUtils.ScanCheckState(parent);
 					}
 				}
 
@@ -350,9 +348,12 @@ namespace Allabex.Core.MonoViews.UI {
 			// The profile is saved before the rebuild, so the tree layout stored under
 			// MainTreeProfileKey is kept.
 			this.SaveProfile();
-			// A refresh always builds with checkboxes, whatever the multi-select setting, and does
-			// not re-apply the preset ticks.
-			this.BuildUltraTree(true);
+			// A refresh builds with checkboxes only in multi-select mode and re-applies the preset
+			// ticks without cascading them.
+			this.BuildUltraTree(m_multiSelect);
+			MainTree.AfterCheck -= new AfterNodeCheckEventHandler(OnMainTreeAfterCheck);
+			this.SetCheck();
+			MainTree.AfterCheck += new AfterNodeCheckEventHandler(OnMainTreeAfterCheck);
 			base.RefreshView(viewState);
 		}
 

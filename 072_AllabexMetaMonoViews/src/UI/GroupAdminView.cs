@@ -353,18 +353,12 @@ namespace Allabex.Meta.MonoViews.UI
 
                 if (e.TreeNode.Parent != null)
                 {
-                    // Walks every ancestor up to the root. A parent that is already fully checked
-                    // is left alone; any other gets Unchecked when its children scan as unchecked
-                    // and Indeterminate in every other case.
+                    // Walks every ancestor up to the root; each takes the state scanned from its
+                    // children: Checked when all are checked, Unchecked when none are, otherwise
+                    // Indeterminate.
                     for (var editentnode = e.TreeNode.Parent; editentnode != null; editentnode = editentnode.Parent)
                     {
-                        if (editentnode.CheckedState != Core.MonoControls.CheckState.Checked)
-                        {
-                            editentnode.CheckedState = TreeUtils.ScanCheckState(editentnode) ==
-                                                       Core.MonoControls.CheckState.Unchecked
-                                                           ? Core.MonoControls.CheckState.Unchecked
-                                                           : Core.MonoControls.CheckState.Indeterminate;
-                        }
+                        editentnode.CheckedState = TreeUtils.ScanCheckState(editentnode);
                     }
                 }
             }
