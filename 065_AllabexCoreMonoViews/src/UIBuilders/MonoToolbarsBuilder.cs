@@ -480,15 +480,16 @@ namespace Allabex.Core.MonoViews.UIBuilders {
                 case UINodeStyle.ToggleButtonTreeDropDown:
               case UINodeStyle.ToggleButton:
                   result = new StateButtonTool(key);
-                  if (!CheckedTools.ContainsKey(item.Data.Code)) {
-                      CheckedTools.Add(item.Data.Code, new object[3]);
+                  string checkedKey = string.IsNullOrEmpty(item.Data.Code) ? gateCode : item.Data.Code;
+                  if (!CheckedTools.ContainsKey(checkedKey)) {
+                      CheckedTools.Add(checkedKey, new object[3]);
                   }
                   if ((toolbar.Key == "MAINTOOLBAR")) {
-                      CheckedTools[item.Data.Code].SetValue(result, 0);
+                      CheckedTools[checkedKey].SetValue(result, 0);
                   }
                   else {
-                      CheckedTools[item.Data.Code].SetValue(result, 1);
-                      CheckedTools[item.Data.Code].SetValue(item, 2);
+                      CheckedTools[checkedKey].SetValue(result, 1);
+                      CheckedTools[checkedKey].SetValue(item, 2);
                   }
                   break;
                 case UINodeStyle.ButtonGroup:
@@ -592,7 +593,7 @@ namespace Allabex.Core.MonoViews.UIBuilders {
                     // cast to PopupMenuTool, which throws when the parent was made as a button.
                     // The exception is logged per child and the loop goes on.
                     if (toolbar.Key == "NAVIGATOR") {
-                      toolbar.Tools.AddTool(tek.Key);
+                      subTool = toolbar.Tools.AddTool(tek.Key);
                     }//иначе создаем выпадающее меню и заполняем его
                     else {
                         subTool = ((PopupMenuTool)toolek).Tools.AddTool(tek.Key);
