@@ -19,9 +19,9 @@ namespace Allabex.Core.MonoViews.Utils
 			get
 			{
 				AppSettings appProfile = LoadProfile();
-				// Falls back to the MyComputer special folder when there is no profile or no
+				// Falls back to the MyDocuments special folder when there is no profile or no
 				// folder is stored.
-				var path = appProfile != null && appProfile.InitialDirectory != null ? appProfile.InitialDirectory : Environment.GetFolderPath(Environment.SpecialFolder.MyComputer);
+				var path = appProfile != null && appProfile.InitialDirectory != null ? appProfile.InitialDirectory : Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
 				return path;
 			}
 		}

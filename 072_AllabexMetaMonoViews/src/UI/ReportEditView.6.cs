@@ -628,7 +628,7 @@ namespace Allabex.Meta.MonoViews.UI
 
 		private void GetExportFile(DocumentReportEnum.PrintMode printMode)
 		{
-			SaveFileDialog sfd = new SaveFileDialog { InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyComputer) };
+			SaveFileDialog sfd = new SaveFileDialog { InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) };
 			switch (printMode)
 			{
 				case DocumentReportEnum.PrintMode.CreateOrderTemplate:

@@ -786,7 +786,7 @@ namespace Allabex.Meta.MonoViews.UI
 			OpenFileDialog ofd = new OpenFileDialog
 			{
 				Filter = maskFiles,
-				InitialDirectory = string.IsNullOrEmpty(dir) ? Environment.GetFolderPath(Environment.SpecialFolder.MyComputer) : dir,
+				InitialDirectory = string.IsNullOrEmpty(dir) ? Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) : dir,
 			};
 
 			ofd.ShowDialog();
