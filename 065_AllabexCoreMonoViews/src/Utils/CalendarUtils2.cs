@@ -59,7 +59,7 @@ namespace Allabex.Core.MonoViews.Utils
 				Int32 codeLength = text.Length == 6 ? 2 : 4;
 				String textWithSeparator = String.Format("{1}{0}{2}{0}{3}", CultureInfo.CurrentCulture.DateTimeFormat.DateSeparator,
 					text.Substring(0, 2), text.Substring(2, 2), text.Substring(4, codeLength));
-				return DateTime.TryParse(textWithSeparator, out value);
+				return DateTime.TryParseExact(textWithSeparator, codeLength == 2 ? "dd/MM/yy" : "dd/MM/yyyy", CultureInfo.CurrentCulture, DateTimeStyles.None, out value);
 			}
 			return false;
 		}
