@@ -31,15 +31,6 @@ namespace Allabex.Core.MonoViews.Utils
 
         public int Show(string text, string caption, ChooseIcons icon, String defaultButton, params string[] arrayButtons)
         {
-            var activeForm = CommonUI.ActiveForm;
-
-            if (activeForm != null)
-            {
-                // When there is an active form, the call is re-run through its Invoke so that the
-                // dialog is built and shown on that form's UI thread.
-                return (int)activeForm.Invoke(new FuncIIIII<string, string, ChooseIcons, string, string[], int>(Show), new object[] { text, caption, icon, defaultButton, arrayButtons });
-            }
-
             var buttons = new StringBuilder();
 
             // A single argument that already contains ';' is taken as a preformed button list and
@@ -55,12 +46,9 @@ namespace Allabex.Core.MonoViews.Utils
                     buttons.Append(ResourceProvider.ResourceProvider.LoadString(TempButton) + ";");
             }
 
-            using (var form = CreateForm(ResourceProvider.ResourceProvider.LoadString(text), ResourceProvider.ResourceProvider.LoadString(caption), icon, buttons.ToString().TrimEnd(new[] { ';' })))
-            {
-                form.ShowDialog();
-            }
-
-            return m_result;
+            // The box is shown by the overload below, which re-runs it through the active form's
+            // Invoke; no default button is selected.
+            return Show(ResourceProvider.ResourceProvider.LoadString(text), ResourceProvider.ResourceProvider.LoadString(caption), icon, buttons.ToString().TrimEnd(new[] { ';' }), 0);
         }
 
         public int Show(string text, string caption, ChooseIcons icon, String buttons, int defaultButton)
@@ -70,7 +58,7 @@ namespace Allabex.Core.MonoViews.Utils
             if (activeForm != null)
             {
                 // This overload's invoked path goes through ShowInvoke, which shows the dialog
-                // without selecting the default button.
+                // and selects the default button.
                 return (int)activeForm.Invoke(new FuncIIIII<string, string, ChooseIcons, string, int, int>(ShowInvoke), new object[] { text, caption, icon, buttons, defaultButton });
             }
 
@@ -104,9 +92,27 @@ namespace Allabex.Core.MonoViews.Utils
         {
             using (var frm = CreateForm(text, caption, icon, buttons))
             {
+                SelectDefaultButton(frm, defaultButton);
                 frm.ShowDialog();
             }
             return m_result;
+        }
+
+        private static void SelectDefaultButton(ChooseForm frm, int defaultButton)
+        {
+            if (defaultButton == 0) return;
+            try
+            {
+                foreach (MonoControl tempButton in frm.Controls[1].Controls[0].Controls)
+                {
+                    if (SelectedButton(tempButton) == defaultButton)
+                    {
+                        tempButton.Select();
+                        break;
+                    }
+                }
+            }
+            catch { }
         }
 
         private static ChooseForm CreateForm(string text, string caption, ChooseIcons icon, string buttons)
