@@ -41,16 +41,15 @@ namespace Allabex.Core.MonoViews.Utils
                                                   string closeCode)
         {
             if (grid == null || dictionarySettings == null) return;
-            // The column check uses the untrimmed close code, while saving trims it, so a close
-            // code with spaces saves but never restores.
+            // The column check and the row lookup trim the close code, as saving does.
             if ((grid.Rows.Count == 0 || String.IsNullOrEmpty(closeCode) ||
-                 grid.Rows[0].GetDataRow().Table.Columns.IndexOf(closeCode) < 0)) return;
+                 grid.Rows[0].GetDataRow().Table.Columns.IndexOf(closeCode.Trim()) < 0)) return;
             foreach (MonoGridRow r in grid.Rows)
             {
                 var row = r.GetDataRow();
                 // The first row whose key text equals the stored text becomes active. If none
                 // matches, the active row stays unchanged.
-                if (row[closeCode].ToString().Equals(dictionarySettings.CloseCodeValue))
+                if (row[closeCode.Trim()].ToString().Equals(dictionarySettings.CloseCodeValue))
                 {
                     grid.ActiveRow = r;
                     return;
