@@ -73,8 +73,9 @@ namespace Allabex.Core.MonoViews.Utils
                 ExplorerBarManager.MainExplorerBar.CollapsedState = dockAreasSettings.ExplorerBarCollapsed;
             }
 
-            // A saved profile with no dock areas leaves DockAreas null, so this loop throws and
-            // LoadProfile then deletes the entry.
+            // A saved profile with no dock areas leaves DockAreas null; only the explorer bar state
+            // is restored then.
+            if (dockAreasSettings.DockAreas == null) return;
             foreach (DockAreaSettings das in dockAreasSettings.DockAreas)
             {
                 if ((das == null) || !dockAreas.Exists(das.Key))
