@@ -54,9 +54,10 @@ namespace Allabex.Core.MonoViews.Utils
             }
             catch (Exception ex)
             {
-                // The text is built but not shown or rethrown, so a failing delegate never reaches
-                // the caller.
+                // The failure is shown, not rethrown, so a failing delegate never reaches the
+                // caller.
                 string errMsg = ("Произошла ошибка при отправке по почте." + Environment.NewLine + ex.GetExceptionMessage());                    
+                Show(ex, errMsg);
             }
         }
 
@@ -85,6 +86,7 @@ namespace Allabex.Core.MonoViews.Utils
 			catch (Exception ex)
 			{
                 string errMsg = ("Произошла ошибка при копировании в буфер." + Environment.NewLine + ex.GetExceptionMessage());                    
+                Show(ex, errMsg);
 			}
         }
 
@@ -110,8 +112,9 @@ namespace Allabex.Core.MonoViews.Utils
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
 			{
+                Show(ex, "Произошла ошибка при сохранении в файл.");
 			}
 		}
 
@@ -147,6 +150,7 @@ namespace Allabex.Core.MonoViews.Utils
 			catch (Exception ex)
 			{	
                 string errMsg = "Произошла ошибка при открытии текста в редакторе." + Environment.NewLine + ex.GetExceptionMessage();                
+                Show(ex, errMsg);
 			}
 		}
 
@@ -175,6 +179,7 @@ namespace Allabex.Core.MonoViews.Utils
 			catch (Exception ex)
 			{
                 string errMsg = "Произошла ошибка при отправке ICQ сообщения." + Environment.NewLine + ex.GetExceptionMessage();                
+                Show(ex, errMsg);
 			}
 		}
 
@@ -239,11 +244,19 @@ namespace Allabex.Core.MonoViews.Utils
 		/// <param name="caption">Заголовок формы.</param>
 		public static void Show(Exception error, string message, string caption)
 		{
-            // GlobalParams is not cloned, so this assignment changes the shared caption for every
-            // later Show call too.
+            // GlobalParams is not cloned, so the shared caption is set only for this call and
+            // restored afterwards.
             var parameters = GlobalParams ?? new ExceptionMsgBoxParams();
+            var previousCaption = parameters.FormCaption;
             parameters.FormCaption = caption;
-            Show(error, message, parameters);
+            try
+            {
+                Show(error, message, parameters);
+            }
+            finally
+            {
+                parameters.FormCaption = previousCaption;
+            }
 		}
 
         /// <summary>
