@@ -94,10 +94,10 @@ namespace Allabex.Core.MonoViews.Utils
 				if (form.Parent == null)
 				{
 					var bounds = new Rectangle(new Point(CommonUI.MainForm.Left, CommonUI.MainForm.Top), CommonUI.MainForm.Size);
-					// Without a parent the offset is from the main form size only, not its
-					// position, e.g. 800 wide main form and 300 wide form gives left 250.
-					left = (bounds.Width - form.Width) / 2;
-					top = (bounds.Height - form.Height) / 2;
+					// Without a parent the form is centred over the main form, e.g. main form at
+					// left 100, 800 wide, and 300 wide form gives left 350.
+					left = bounds.Left + (bounds.Width - form.Width) / 2;
+					top = bounds.Top + (bounds.Height - form.Height) / 2;
 				}
 				else
 				{
