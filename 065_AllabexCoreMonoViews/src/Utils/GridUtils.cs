@@ -212,7 +212,8 @@ namespace Allabex.Core.MonoViews.Utils
 			foreach (MonoGridRow row in grid.Rows)
 			{
 				// Detached source rows are not painted.
-				if (GetDataRow(row).RowState != DataRowState.Detached) PaintRow(row, column, analyticColumn);
+				var dataRow = GetDataRow(row);
+				if (dataRow != null && dataRow.RowState != DataRowState.Detached) PaintRow(row, column, analyticColumn);
 			}
 		}
 
@@ -1138,6 +1139,8 @@ namespace Allabex.Core.MonoViews.Utils
 				}
 				column.AllowRowSummaries = IsAllowSummaryColumn(column);
 			}
+			// The check column is recorded for GetCheckedColumn; none found clears an earlier one.
+			if (setCheckedColumn) columns.Tag = checkedColumn;
 
 			if (checkedColumn != null)
 			{
