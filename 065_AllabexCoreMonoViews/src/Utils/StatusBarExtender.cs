@@ -51,9 +51,8 @@ namespace Allabex.Core.MonoViews.Utils
             }
             else
             {
-                // Reads the number back from the panel text; with the " (ograniceno)" suffix it
-                // never equals the count, so the filter message is shown.
-                string filteredRowsStr = TotalRecordsStatusPanel(statusBar).Text.Substring(TotalRecordsTextBegin.Length);
+                // Reads the number back from the panel text, without the restricted suffix.
+                string filteredRowsStr = TotalRecordsStatusPanel(statusBar).Text.Substring(TotalRecordsTextBegin.Length).Replace(RestrictedText, string.Empty);
                 needSetFilterMessage = filteredRowsStr != filteredRows.ToString();
             }
             if (needSetFilterMessage)
