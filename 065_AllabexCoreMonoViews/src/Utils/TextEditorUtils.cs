@@ -43,7 +43,7 @@ namespace Allabex.Core.MonoViews.Utils
             }
             catch (Exception)
             {
-                m_profile.Remove(k);
+                m_profile1.Remove(k);
             }
         }
 
