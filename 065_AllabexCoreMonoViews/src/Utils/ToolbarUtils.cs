@@ -626,9 +626,9 @@ namespace Allabex.Core.MonoViews.Utils
                     if (string.IsNullOrEmpty(tool))
                         continue;
 
-                    // A key is added to the popup only when its collection already reports it as
-                    // existing; empty keys are skipped.
-                    if (popupMenuTool.Tools.Exists(tool))
+                    // A key is added to the popup only when its collection does not already
+                    // contain it; empty keys are skipped.
+                    if (!popupMenuTool.Tools.Exists(tool))
                         popupMenuTool.Tools.AddTool(tool);
                 }
             }
