@@ -112,8 +112,16 @@ namespace Allabex.DWH2.Evaluation.Calculation
                     return true;
                 }
             }
-            // Any other pair fails, including conversions that CompareTypes allows, such as double
-            // to decimal.
+
+            if (type == typeof (decimal))
+            {
+                if (value is double)
+                {
+                    value = Convert.ToDecimal(value);
+                    return true;
+                }
+            }
+            // Any other pair fails.
             return false;
         }
 
@@ -273,10 +281,10 @@ namespace Allabex.DWH2.Evaluation.Calculation
                     // Dates are stored as yyyymmdd integers; this is the default for that form.
                     return 17540101;
                 case DbTypes.SmallDateTime:
-                    var dbDateZero = DateTime.MinValue;
+                    var dbDateZero = new DateTime(1900, 1, 1);
                     // The literal quotes in the format wrap the date in SQL quotes, e.g.
-                    // '01.01.0001'.
-                    return dbDateZero.ToString("'dd.MM.yyyy'");
+                    // '01.01.1900'.
+                    return dbDateZero.ToString("\\'dd.MM.yyyy\\'", CultureInfo.InvariantCulture);
             }
             return "''";
         }
