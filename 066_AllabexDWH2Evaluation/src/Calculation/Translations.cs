@@ -33,9 +33,10 @@ namespace Allabex.DWH2.Evaluation.Calculation
             var tr = new ParsingTree(str);
             tr.CreateTree();
             tr.IsServerExpression = true;
-            // The compile error is discarded, and the server-expression flag is set only after
-            // CreateTree.
+            // The server-expression flag is set only after CreateTree.
             tr.CompileTree(out error);
+            if (error != null)
+                throw error;
             string result = tr.TranslateTree(_parsingTree.Syntax);
             // Strips the first and last characters of the translation and rewraps it in
             // parentheses; this assumes the result has at least two characters.
@@ -49,6 +50,8 @@ namespace Allabex.DWH2.Evaluation.Calculation
             var tr = new ParsingTree(str);
             tr.CreateTree();
             tr.CompileTree(out error);
+            if (error != null)
+                throw error;
             string result = tr.TranslateTree(_parsingTree.Syntax);
             return "(" + result.Substring(1, result.Length - 2) + ")";
         }
