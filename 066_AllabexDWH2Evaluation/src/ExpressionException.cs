@@ -20,10 +20,10 @@ namespace Allabex.DWH2.Evaluation
                 return string.Format(" Позиция: {0}.", position);
             }
 
-            // The position is clamped to the last character so Remove does not throw.
+            // The position is clamped to the end of the expression so Remove does not throw.
             if (position >= exp.Length)
             {
-                position = exp.Length - 1;
+                position = exp.Length;
             }
             // The line number counts from 1. Offset is the number of characters before the
             // position on that line. Example: "a\nbc" at position 3 gives line 2, offset 1.
