@@ -63,7 +63,7 @@ namespace Allabex.DWH2.Evaluation.ParserTree
                 // In calculation mode Value holds a column expression, and ISNULL replaces NULL
                 // with the default for the argument's database type.
                 var val = string.Format(" ISNULL({0}, {1}) ", Value, EvalConverter.GetDefaultSqlValue(Argument.Type.DbType));
-                return UsedAsString ? "\'"+val+"\'" : val;
+                return UsedAsString ? " CAST(" + val + " AS NVARCHAR(MAX)) " : val;
             }
             else
             {
