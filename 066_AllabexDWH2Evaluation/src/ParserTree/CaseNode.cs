@@ -52,7 +52,7 @@ namespace Allabex.DWH2.Evaluation.ParserTree
                 if (!branch.Key.CalculateNode())
                 {
                     HasError = true;
-                    ErrorMsg = string.Format("Не удалось вычислить \"{0}\"",branch.Value);
+                    ErrorMsg = string.Format("Не удалось вычислить \"{0}\"",branch.Key);
                     return false;
                 }
                 var BranchValue = branch.Key.Value;
@@ -139,7 +139,7 @@ namespace Allabex.DWH2.Evaluation.ParserTree
 
                 if (!EvalConverter.CompareTypes(branch.Value.ValueType, ValueType, false))
                     throw new Exception(string.Format("Не все ветви оператора CASE возвращают значение одного типа: {0}({1}). (Ожидалось значение типа \"{2}\")",
-                        branch.Key, EvalConverter.UserTypeString(branch.Key.ValueType), EvalConverter.UserTypeString(ValueType)));
+                        branch.Value, EvalConverter.UserTypeString(branch.Value.ValueType), EvalConverter.UserTypeString(ValueType)));
             }
 
             if (ElseNode != null)
