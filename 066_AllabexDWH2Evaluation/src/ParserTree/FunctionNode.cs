@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
@@ -162,7 +163,7 @@ namespace Allabex.DWH2.Evaluation.ParserTree
 						object val = varMethod.Invoke(sc, Parameters.ToArray());
 						// DateTime results are written in a fixed sortable format so that the
 						// query text does not depend on culture.
-						return val is DateTime ? ((DateTime)val).ToString("yyyy-MM-dd HH:mm:ss") : val.ToString();
+						return val is DateTime ? ((DateTime)val).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) : val.ToString();
 					}
 				}
 			}
