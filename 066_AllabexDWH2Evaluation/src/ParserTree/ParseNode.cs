@@ -385,8 +385,8 @@ namespace Allabex.DWH2.Evaluation.ParserTree
                     return Convert.ToBoolean(val1) == Convert.ToBoolean(val2);
             }
 
-            // Types not listed here never compare equal.
-            return false;
+            // Types not listed here compare with Equals.
+            return Equals(val1, val2);
         }
 
         public override string ToString()
