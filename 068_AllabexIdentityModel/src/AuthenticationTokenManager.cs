@@ -61,9 +61,9 @@ namespace Allabex.IdentityModel
 			try
 			{
 				// Another request already replaced this exact token, so reuse the stored result
-				// rather than refreshing again; the check only applies once the old token has
-				// actually expired.
-				if (rec.OldToken != null && accessToken.RawData == rec.OldToken.RawData && accessToken.ValidTo < DateTime.UtcNow && rec.NewToken != null)
+				// rather than refreshing again; the check only applies once the old token is
+				// within CLOCK_SKEW_SEC of expiry.
+				if (rec.OldToken != null && accessToken.RawData == rec.OldToken.RawData && accessToken.ValidTo < DateTime.UtcNow.Add(TimeSpan.FromSeconds(CLOCK_SKEW_SEC)) && rec.NewToken != null)
 				{
 					accessToken = rec.NewToken;
 					refreshToken = rec.NewRefreshToken;
