@@ -106,7 +106,7 @@ public class IdentityClient : IIdentityClient, IDelegationTokenGenerator
                     ce.SetOptions(new MemoryCacheEntryOptions().SetSlidingExpiration(TimeSpan.FromSeconds(FAIL_LIFETIME_SEC)));
                     return res;
                 }
-                ce.SetOptions(new MemoryCacheEntryOptions().SetSlidingExpiration(TimeSpan.FromSeconds(SUCCESS_LIFETIME_SEC)));
+                ce.SetOptions(new MemoryCacheEntryOptions().SetAbsoluteExpiration(TimeSpan.FromSeconds(SUCCESS_LIFETIME_SEC)));
                 return res;
             }).ConfigureAwait(false);
     }
@@ -368,7 +368,15 @@ public class IdentityClient : IIdentityClient, IDelegationTokenGenerator
                 new IdentityException("Не удалось получить открытые ключи IDP: " + jwksResponse.Error + ".", jwksResponse.Exception));
 
         var handler = new JwtSecurityTokenHandler();
-        var jwt = handler.ReadJwtToken(accessToken);
+        JwtSecurityToken jwt;
+        try
+        {
+            jwt = handler.ReadJwtToken(accessToken);
+        }
+        catch (Exception ex)
+        {
+            return new TokenValidationResponse(System.Net.HttpStatusCode.Unauthorized, new IdentityException("Токен доступа не действителен: " + ex.Message + ".", ex));
+        }
         var kid = jwt.Header.Where(h => h.Key == "kid").Select(h => h.Value).FirstOrDefault()?.ToString();
         if (string.IsNullOrEmpty(kid))
             return new TokenValidationResponse(System.Net.HttpStatusCode.Unauthorized, new IdentityException("Не определен token.kid."));
