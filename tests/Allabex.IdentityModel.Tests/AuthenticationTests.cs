@@ -98,7 +98,7 @@ public class AuthenticationTests
 
     [Theory]
     [InlineData("[\"a\",\"b\"]", "a")]
-    [InlineData("[\"a\"]", "[\"a\"]")]
+    [InlineData("[\"a\"]", "a")]
     [InlineData("[a]", "[a]")]
     public void UserClaimsReduceJsonArraysToTheirFirstValue(string server, string expected)
         => Assert.Equal(expected, new UserClaims(new[] { new Claim("preferred_username", "u"), new Claim("server", server) }).Server);

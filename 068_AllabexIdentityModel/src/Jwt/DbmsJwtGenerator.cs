@@ -172,9 +172,9 @@ namespace Allabex.IdentityModel.Jwt {
             try
             {
                 List<string> values = JsonConvert.DeserializeObject<List<string>>(value);
-                // Only arrays with more than one entry are reduced, to the first distinct entry;
-                // e.g. ["a","b"] gives "a", but ["a"] stays as the raw text "[\"a\"]".
-                if (values != null && values.Count > 1)
+                // Arrays with at least one entry are reduced, to the first distinct entry;
+                // e.g. ["a","b"] gives "a", and ["a"] gives "a".
+                if (values != null && values.Count > 0)
                 {
                     value = values.Distinct().FirstOrDefault();
                 }
