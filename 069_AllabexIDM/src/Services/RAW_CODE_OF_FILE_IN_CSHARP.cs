@@ -178,7 +178,7 @@ namespace Allabex.IDM.Model
                 {
                     if (!string.IsNullOrEmpty(m_mailSettings?.Login)) 
                     {
-                        await client.AuthenticateAsync(m_mailSettings.Login, m_mailSettings.Password, cancellationToken);
+                        await client.AuthenticateAsync(m_mailSettings.Login, m_mailSettings.Password, cts.Token);
                     }
                 }
                 await client.DisconnectAsync(true, cts.Token);
@@ -412,7 +412,7 @@ namespace Allabex.IDM.Model
             //распределение количества символов в пароле по весам
             foreach (CharacterSet characterSet in characterSetList)
             {
-                int charactersToUse = characterSet.Weight / totalWeight * lengthOfWord;
+                int charactersToUse = characterSet.Weight * lengthOfWord / totalWeight;
                 if (charactersToUse == 0) { charactersToUse = 1; }
                 characterSet.CharactersToUse = charactersToUse;
             }
@@ -448,7 +448,7 @@ namespace Allabex.IDM.Model
                 var characterSet = characterSetList[nextSet].Characters;
                 password[i] = characterSet[RandomNumberGenerator.GetInt32(characterSet.Length)];
 
-                if (i > 2 && password[i] == password[i-1] && password[i-1] == password[i-2])
+                if (i >= 2 && password[i] == password[i-1] && password[i-1] == password[i-2])
                 {
                     --i;
                 }
