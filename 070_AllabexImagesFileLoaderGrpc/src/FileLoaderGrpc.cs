@@ -264,9 +264,15 @@ namespace Allabex.Images.FileLoader.Grpc
             if (!downloaded)
                 return Tuple.Create(localFile, fileNameCut, false);
 
-           // The path returned by the client is what the caller gets, not the localFile worked out
-           // above, so the chosen or numbered name only decides whether a download is needed.
-           string fileNameFromServer = await m_fileStorageClient.DownloadAsync(serverFile, saveDirectory, cancellationToken);
+           // The file is written to the localFile worked out above, so a chosen or numbered name is
+           // the path the caller gets.
+           Directory.CreateDirectory(saveDirectory);
+           using (var serverStream = await m_fileStorageClient.DownloadStreamAsync(serverFile, cancellationToken))
+           using (var localStream = File.Create(localFile))
+           {
+               await serverStream.CopyToAsync(localStream, 81920, cancellationToken);
+           }
+           string fileNameFromServer = localFile;
 
             // Cached copies are made read-only; the delete paths in this class clear that flag
             // before removing them.
