@@ -99,7 +99,7 @@ namespace Allabex.Meta.MonoViews
                 // The positions are sorted, so the loop below walks them from the highest down.
                 noVisibleColumn.Sort();
                 List<int> indexies = noVisibleColumn.ToList();
-                indexies = indexies.Except(noVisibleColumn).ToList();
+                indexies = indexies.Distinct().ToList();
                 for (int i = indexies.Count; i > 0; i--)
                 {
                     // The checked column's position moves left by one for each hidden column that
