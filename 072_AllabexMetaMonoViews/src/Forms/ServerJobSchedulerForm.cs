@@ -99,11 +99,11 @@ namespace Allabex.Meta.MonoViews.Forms
             this.uteName.Text = this.Scheduling.Name;
             var dataSourceType = ApplicationContext.Current.ConnectionSettings.DataSourceType;
             var asProxyUi = dataSourceType == DataSourceTypes.Proxy;
-            // When connected through a proxy, an existing name cannot be edited; a new, empty name
+            // When connected through a proxy, an existing name cannot be edited; a new or empty name
             // stays editable.
             if (asProxyUi)
             {
-                if (!String.IsNullOrEmpty(this.uteName.Text))
+                if (!String.IsNullOrEmpty(this.uteName.Text) && this.uteName.Text != EmptyName)
                 {
                     this.uteName.ReadOnly = true;
                 }
