@@ -8,6 +8,7 @@ using Allabex.Core.DomainObjects;
 using Allabex.Core.MonoControls.MonoGtkEditors;
 using Allabex.Core.Utils;
 using System.Data;
+using System.Text.RegularExpressions;
 
 namespace Allabex.Meta.MonoViews.KSControls
 {
@@ -74,6 +75,7 @@ namespace Allabex.Meta.MonoViews.KSControls
             {
                 if (column.Hidden)
                     continue;
+                width += Math.Min(column.Width, MAX_COLUMN_WIDTH);
             }
 
             // Each row is counted as 20 pixels plus a 3-pixel border. For example, 10 rows give
@@ -103,11 +105,11 @@ namespace Allabex.Meta.MonoViews.KSControls
             try
             {
                 DataView view = (DataView)DataSource;
-                string filterText = OwnerControl.Text.Substring(CursorPosition, -CursorPosition);
+                string filterText = OwnerControl.Text.Substring(0, CursorPosition);
 
                 // Single quotes are doubled so the typed text cannot close the quoted literal in
                 // the RowFilter expression.
-                filterText = filterText.Replace("'", "''").Replace("[", @"\[").Replace("]", @"\]");
+                filterText = Regex.Replace(filterText.Replace("'", "''"), @"[\[\]]", "[$0]");
 
                 // With resetFilter the filter is cleared and every row is shown. Otherwise rows
                 // match when the CloseCode column contains the text anywhere.
