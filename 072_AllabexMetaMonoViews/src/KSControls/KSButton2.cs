@@ -240,7 +240,7 @@ namespace Allabex.Meta.MonoViews.KSControls
         /// <summary> Перемещение на следующий элемент (с возможной сменой формы) </summary>
         public void MoveNextControl(ControlStateInfo controlStateInfo)
         {
-            if (controlStateInfo.State == ControlState.LoseFocus && GetControlStatus(false) == ControlStatus.None)
+            if (controlStateInfo.State == ControlState.LoseFocus && GetControlStatus(false) == ControlStatus.Ok)
             {
                 // When this button sits inside a control of its own type, the grandparent is used,
                 // so that the enclosing form is the one that gets activated.
