@@ -71,6 +71,9 @@ namespace Allabex.Core.MonoViews.Controls
         {
             Value = date;
             Initialize();
+            m_calendarOutcome = Allabex.Core.DomainModels.CalendarModel.CalendarOutcome;
+            if (m_calendarOutcome != null)
+                m_currentYear = m_calendarOutcome.GetYear(date.Year);
         }
 
         /// <summary>

@@ -38,7 +38,13 @@ namespace Allabex.Meta.MonoViews.KSControls
 
         public void Initialize(DateTime date)
         {
+            Value = date;
             Initialize();
+            if (m_calendarOutcome == null)
+                return;
+
+            m_currentYear = m_calendarOutcome.GetYear(date.Year);
+            CalendarUtils2.PaintYear(m_calendarOutcome, m_currentYear, ultraCalendarLook, date.Month, m_defaultColor);
         }
 
         public void Initialize()
@@ -98,16 +104,16 @@ namespace Allabex.Meta.MonoViews.KSControls
         protected override void OnKeyPress(MonoKeyPressEventArgs e)
         {
             base.OnKeyPress(e);
-            // Digits and the current culture's date separator are marked handled here and go no
+            // Digits and the current culture's date separator are let through here and go no
             // further in this method.
             if (char.IsDigit(e.KeyChar) 
               || string.Compare(e.KeyChar.ToString(), CultureInfo.CurrentCulture.DateTimeFormat.DateSeparator, true) == 0)
             {
-                e.Handled = true;
+                e.Handled = false;
                 return;
             }
 
-            // Letters and whitespace are also marked handled.
+            // Letters and whitespace are marked handled, so they are not typed.
             if (char.IsLetter(e.KeyChar) || char.IsWhiteSpace(e.KeyChar))
                 e.Handled = true;
         }
