@@ -401,8 +401,8 @@ namespace Allabex.Meta.MonoViews.KSControls
 				if (control is KSSplitPanel)
 				{
 					// Order 1 marks the first panel; any other order is treated as the second. A
-					// splitter is built only once both slots are filled, and the slots are not
-					// cleared afterwards, so a further panel pairs again with the earlier partner.
+					// splitter is built only once both slots are filled, and the slots are
+					// cleared afterwards, so a further panel starts a new pair.
 					if (((KSSplitPanel)control).Order == 1)
 						panelFirst = control as KSSplitPanel;
 					else
@@ -477,6 +477,8 @@ namespace Allabex.Meta.MonoViews.KSControls
 					result.Add(splitter);
 					splitter.KSControls.Add(panelFirst);
 					splitter.KSControls.Add(panelSecond);
+					panelFirst = null;
+					panelSecond = null;
 				}
 				else
 				{
