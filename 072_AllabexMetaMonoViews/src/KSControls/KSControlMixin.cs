@@ -156,10 +156,8 @@ namespace Allabex.Meta.MonoViews.KSControls
 						else if (ControlAttributes.EqualsEditableAttr(ControlAttributes.Editable.ReadWrite, editable) ||
 						         ControlAttributes.EqualsEditableAttr(ControlAttributes.Editable.ReadOnly, editable)) {
 						    control.Enabled = true;
-						    // TabStop is true only for ReadOnly. For ReadWrite it is false even
-						    // though readonly is set to true below.
-						    control.TabStop = ControlAttributes.EqualsEditableAttr(ControlAttributes.Editable.ReadOnly,
-						        editable);
+						    // Both stay tab stops. The readonly property below is set only for ReadOnly.
+						    control.TabStop = true;
 						    if (readOnlyInfo != null)
 						    {
 						        try
@@ -169,7 +167,7 @@ namespace Allabex.Meta.MonoViews.KSControls
 						            if (ksControl is KSComboEditor2 && ControlAttributes.EqualsEditableAttr(ControlAttributes.Editable.ReadOnly, editable))
 						                readOnlyInfo.SetValue(control, false, null);
 						            else
-						                readOnlyInfo.SetValue(control, true, null);
+						                readOnlyInfo.SetValue(control, ControlAttributes.EqualsEditableAttr(ControlAttributes.Editable.ReadOnly, editable), null);
 						        }
 						        catch (Exception)
 						        {
@@ -243,7 +241,7 @@ namespace Allabex.Meta.MonoViews.KSControls
 		        {
 		            control.LabelControl = new KSLinkLabel()
 		                                       {
-		                                           Text = control.Schema.Title.TrimEnd(": ".ToCharArray()) + ":",
+		                                           Text = (control.Schema.Title ?? String.Empty).TrimEnd(": ".ToCharArray()) + ":",
 		                                           Schema = new ControlSchema2 { ControlLabelDictionaryMethod = control.Schema.ControlLabelDictionaryMethod }
 		                                       };
 
@@ -259,7 +257,7 @@ namespace Allabex.Meta.MonoViews.KSControls
 		        {
 		            control.LabelControl = new KSLabel2()
 		                                       {
-		                                           Text = control.Schema.Title.TrimEnd(": ".ToCharArray()) + ":",
+		                                           Text = (control.Schema.Title ?? String.Empty).TrimEnd(": ".ToCharArray()) + ":",
 		                                           Appearance = { BackColor = Color.Transparent}
 		                                       };
 		        }
@@ -413,17 +411,14 @@ namespace Allabex.Meta.MonoViews.KSControls
             dicButton.Size = new Size(20, !multiLine && control.Height > 20 ? control.Height : 20);
             dicButton.UseOsThemes = MonoDefaultableBoolean.False;
             dicButton.Visible = control.Visible;
-            dicButton.ButtonStyle = MonoUIElementButtonStyle.ButtonSoft;
             if ((control.Anchor & MonoAnchorStyles.Bottom) == MonoAnchorStyles.Bottom)
                 dicButton.Anchor |= MonoAnchorStyles.Bottom;
 
-            // A right-anchored field pins its button to the right only. This also drops the Bottom
-            // anchor that was added just above.
+            // A right-anchored field pins its button to the right instead of the left.
             if ((control.Anchor & MonoAnchorStyles.Right) == MonoAnchorStyles.Right)
             {
                 dicButton.Anchor |= MonoAnchorStyles.Right;
                 dicButton.Anchor &= ~MonoAnchorStyles.Left;
-                dicButton.Anchor &= ~MonoAnchorStyles.Bottom;
             }
             // Without a parent the button is neither shown nor recorded in the collection. Its
             // index is the count at the moment it is added.
@@ -486,12 +481,11 @@ namespace Allabex.Meta.MonoViews.KSControls
 			var tableName = control.GetTableName();
 			var columnName = control.GetColumnName();
 
-            // This dereferences OutcomeInfo before the name checks, so a null OutcomeInfo throws
-            // even when the control has no column.
-            var contentData = ((RelationalOutcome)control.OutcomeInfo.Outcome).Data;
+            // OutcomeInfo is read only after the name checks.
 			if (String.IsNullOrEmpty(tableName) || String.IsNullOrEmpty(columnName)) {
 				return;
 			}
+            var contentData = ((RelationalOutcome)control.OutcomeInfo.Outcome).Data;
 
 			// получить текстовое значение для элемента управления
 			try {
@@ -564,16 +558,16 @@ namespace Allabex.Meta.MonoViews.KSControls
 					control.Anchor |= MonoAnchorStyles.Left | MonoAnchorStyles.Right;
 					// The percentage is taken from the container width with integer division.
 					// Example: 50% of 400 gives 200. If Left plus width plus the margin overflows,
-					// the control is shrunk by its own Left.
+					// the control is clipped to the container.
 					int width = int.Parse(value.Trim(new[] { '%' })) * containerSize.Width / 100;
-					// Example: 50% of 400 with Left 250 overflows, so the width becomes 200-250-4
-					// = -54. Negative results are not guarded here.
-					control.Width = control.Left + width + 4 > containerSize.Width ? width - control.Left - 4 : width;
+					// Example: 50% of 400 with Left 250 overflows, so the width becomes 400-250-4
+					// = 146. Negative results are not guarded here.
+					control.Width = control.Left + width + 4 > containerSize.Width ? containerSize.Width - control.Left - 4 : width;
 				} else if (String.Compare(name, "height", true) == 0) {
 					if (!value.EndsWith("%")) continue;
 					control.Anchor |= MonoAnchorStyles.Top | MonoAnchorStyles.Bottom;
 					int height = int.Parse(value.Trim(new[] { '%' })) * containerSize.Height / 100;
-					control.Height = control.Top + height + 5 > containerSize.Height ? height - control.Top - 5 : height;
+					control.Height = control.Top + height + 5 > containerSize.Height ? containerSize.Height - control.Top - 5 : height;
 				} else if (String.Compare(name, "left", true) == 0) {
 					if (!value.EndsWith("%")) continue;
 					control.Anchor &= ~MonoAnchorStyles.Left;
@@ -581,17 +575,16 @@ namespace Allabex.Meta.MonoViews.KSControls
 					control.Left = int.Parse(value.Trim(new[] { '%' })) * containerSize.Width / 100;
 					control.Left += 4;
 					if (control.Left + control.Width + 4 > containerSize.Width) {
-						control.Width -= control.Left + 4;
+						control.Width = containerSize.Width - control.Left - 4;
 					}
 				} else if (String.Compare(name, "top", true) == 0) {
 					if (!value.EndsWith("%")) continue;
-					// This ORs the current anchor back in, so Top is never cleared; only Bottom is
-					// added.
-					control.Anchor |= control.Anchor & ~MonoAnchorStyles.Top | MonoAnchorStyles.Bottom;
+					// Top is replaced by Bottom in the anchor.
+					control.Anchor = control.Anchor & ~MonoAnchorStyles.Top | MonoAnchorStyles.Bottom;
 					control.Top = int.Parse(value.Trim(new[] { '%' })) * containerSize.Height / 100;
 					control.Top += 5;
 					if (control.Top + control.Height + 5 > containerSize.Height) {
-						control.Height -= control.Top + 5;
+						control.Height = containerSize.Height - control.Top - 5;
 					}
 				} else {
 					continue;
