@@ -561,11 +561,6 @@ namespace Allabex.Meta.MonoViews.KSControls
 				return ControlStatus.FirstRequiredFieldEmpty;
 			}
 
-			if (setFocus)
-			{
-				ControlUtils.SetFocus(this);
-			}
-
 			return ControlStatus.Ok;
 		}
 

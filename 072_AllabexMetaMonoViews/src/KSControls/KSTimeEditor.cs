@@ -310,9 +310,7 @@ namespace Allabex.Meta.MonoViews.KSControls
 
         public ControlStatus GetControlStatus(bool setFocus)
         {
-            // Focus is only moved on request. The status is always Valid.
-            if (setFocus) ControlUtils.SetFocus(this);
-
+            // The status is always Valid, so focus is never moved here.
             return ControlStatus.Valid;
         }
 
