@@ -142,6 +142,10 @@ namespace Allabex.Meta.MonoViews.KSControls
 					ShowInvalidCharsTooltip();
 					e.Handled = true;
 				}
+				else
+				{
+					base.OnKeyPress(e);
+				}
 			}
 		}
 
