@@ -338,12 +338,14 @@ namespace Allabex.Meta.MonoViews.KSControls {
                     // In multiband mode the key is assumed to look like "band.column" (see
                     // MULTIBAND_COLUMN_KEY), and only the part after the first dot is kept; e.g.
                     // "Items.Qty" gives "Qty". A key with no dot throws IndexOutOfRange.
-                    copyFields.Add(MultiBand ? key.Split(new[] {'.'})[1] : key);     
+                    string copyField = MultiBand ? key.Split(new[] {'.'})[1] : key;
+                    if(!copyFields.Contains(copyField))
+                        copyFields.Add(copyField);     
                 }
             }
             if(copyFields.Count > 0){
                 // CopyFields is written back with new entries appended to the old list; a name
-                // already present is added again.
+                // already present is not added again.
                 GridSchema.CopyFields = string.Join(",", copyFields.ToArray());
             }
         }
@@ -904,10 +906,10 @@ namespace Allabex.Meta.MonoViews.KSControls {
             if((gCell != null) && (!CellsNotValid.Keys.Contains(gCell))) {
                 GetControlSchema(gCell);
                 //BugID:39607
-                if(Schema.Attributes.Keys.Contains("tooltip")) {
+                if(Schema.Attributes != null && Schema.Attributes.Keys.Contains("tooltip")) {
                     toolTipText = Schema.Attributes["tooltip"];
                 }
-                if(Schema.Attributes.Keys.Contains("calctooltip")) {
+                if(Schema.Attributes != null && Schema.Attributes.Keys.Contains("calctooltip")) {
                     string calcTooltip = Schema.Attributes["calctooltip"];
                     // Splitting on "{name}" leaves the names in the token list, since the pattern
                     // captures them. The tooltip is shown only if every placeholder found in the
