@@ -83,7 +83,10 @@ namespace Allabex.Meta.MonoViews.KSControls
                     // SelectActiveFrame changes the shared bitmap's current frame; the clone below
                     // gives the view its own copy of that frame.
                     m_originalBitmap.SelectActiveFrame(FrameDimension.Page, value);
+                    Image shown = m_pictureBox.Image;
                     m_pictureBox.Image = m_originalBitmap.Clone2();
+                    if (shown != null && shown != m_originalBitmap)
+                        shown.Dispose();
                 }
             }
         }
@@ -161,6 +164,8 @@ namespace Allabex.Meta.MonoViews.KSControls
             // This clears only the file name, so SaveAs stays inactive until the new load
             // succeeds.
             Clean();
+            ReleaseImages();
+            m_pictureBox.Image = null;
             try
             {
                 m_originalBitmap = new Bitmap(fileName);
@@ -196,6 +201,16 @@ namespace Allabex.Meta.MonoViews.KSControls
         public void Clean()
         {
             m_fileName = null;
+        }
+
+        private void ReleaseImages()
+        {
+            Image shown = m_pictureBox.Image;
+            if (shown != null && shown != m_originalBitmap)
+                shown.Dispose();
+            if (m_originalBitmap != null)
+                m_originalBitmap.Dispose();
+            m_originalBitmap = null;
         }
 
         private void UpdateParamsUI()
@@ -293,7 +308,16 @@ namespace Allabex.Meta.MonoViews.KSControls
             // Resizing always redraws from m_originalBitmap, not from the displayed image, so
             // repeated zooms do not compound resampling loss; as a result any rotation applied to
             // the displayed image is dropped on the next zoom.
+            if ((width > height) != (m_originalBitmap.Width > m_originalBitmap.Height))
+            {
+                int swap = width;
+                width = height;
+                height = swap;
+            }
+            Image shown = m_pictureBox.Image;
             m_pictureBox.Image = (Image)ResizeBitmap(m_originalBitmap, width, height, InterpolationMode.Default);
+            if (shown != null && shown != m_originalBitmap)
+                shown.Dispose();
         }
 
         // Resize
@@ -397,8 +421,8 @@ namespace Allabex.Meta.MonoViews.KSControls
                 using (var dlg = new MonoSaveFileDialog())
                 {
                     // Path.GetExtension returns an empty string, not null, for a name without an
-                    // extension, so the fallback applies only to a null name.
-                    string ext = Path.GetExtension(m_fileName) ?? ".bmp";
+                    // extension, so the fallback applies to both null and empty.
+                    string ext = String.IsNullOrEmpty(Path.GetExtension(m_fileName)) ? ".bmp" : Path.GetExtension(m_fileName);
                     // This strips the leading dot so the filter reads like "PNG|*.png".
                     ext = ext.Substring(1, ext.Length - 1);
 
@@ -415,6 +439,7 @@ namespace Allabex.Meta.MonoViews.KSControls
 
         private void PDFViewerCtrl_Disposed(object sender, EventArgs e)
         {
+            ReleaseImages();
             GC.Collect();
         }
 
