@@ -206,11 +206,12 @@ namespace Allabex.Meta.MonoViews.KSControls
                     Appearance.FontData.Bold = MonoDefaultableBoolean.True;
 
                 float fontSizeInPoints = 0;
-                // The key scan ignores case, but the value is read with the exact key "font-size".
-                // A key spelled "Font-Size" passes the scan and then fails the lookup.
-                if (labelAttributes.Keys.Any(attributeName => "font-size".Equals(attributeName, StringComparison.OrdinalIgnoreCase)))
+                // The key scan ignores case, and the value is read with the key the scan found.
+                // A key spelled "Font-Size" passes the scan and is read as spelled.
+                var fontSizeKey = labelAttributes.Keys.FirstOrDefault(attributeName => "font-size".Equals(attributeName, StringComparison.OrdinalIgnoreCase));
+                if (fontSizeKey != null)
                 {
-                    if (Single.TryParse(labelAttributes["font-size"], out fontSizeInPoints))
+                    if (Single.TryParse(labelAttributes[fontSizeKey], out fontSizeInPoints))
                         Appearance.FontData.SizeInPoints = fontSizeInPoints;
                 }
 
