@@ -194,9 +194,8 @@ namespace Allabex.Meta.MonoViews.KSControls
                 float fontSizeInPoints = 0;
                 if (labelAttributes.Keys.Any(attributeName => "font-size".Equals(attributeName, StringComparison.OrdinalIgnoreCase)))
                 {
-                    // The key scan ignores case, but the value is read with the exact key
-                    // "font-size".
-                    if (Single.TryParse(labelAttributes["font-size"], out fontSizeInPoints))
+                    // The key scan ignores case, and the value is read with the key as found.
+                    if (Single.TryParse(labelAttributes[labelAttributes.Keys.First(attributeName => "font-size".Equals(attributeName, StringComparison.OrdinalIgnoreCase))], out fontSizeInPoints))
                         Appearance.FontData.SizeInPoints = fontSizeInPoints;
                 }
 
@@ -209,28 +208,26 @@ namespace Allabex.Meta.MonoViews.KSControls
 
                     // Unlike the caption label, no margin is added, so the derived width equals
                     // the measured text width.
-                    var textSize = FontUtils.GetTextSize(Text, Font);
+                    var textSize = FontUtils.GetTextSize(Text, CustomSettings<SystemSettings, PlatformConfigSection>.Config.Font);
 
                     if (!isWidthSet)
                         Width = textSize.Width;
                     if (!isHeightSet)
                     {
-                        // Integer division happens here. Text 120 wide at Width 50 gives 120/50 -
-                        // 1 = 1 extra line, where rounding up would give 2. The result is the
-                        // wrapped text can be cut off.
+                        // The line count is rounded up. Text 120 wide at Width 50 gives 3 lines,
+                        // so 2 extra lines are added.
                         if (Width < textSize.Width)
                         {
                             // Режим переноса слов.
 
-                            Height += textSize.Height * (textSize.Width / Width - 1);
+                            Height += textSize.Height * ((textSize.Width + Width - 1) / Width - 1);
                         }
                     }
                 }
             }
 
 			Appearance.BackColor = Color.Transparent;
-			// The configured font is set after sizing, so the measurement above used the font in
-			// place before this line.
+			// The configured font is set after sizing; the measurement above already used this font.
 			Font = CustomSettings<SystemSettings, PlatformConfigSection>.Config.Font;
         }
 
