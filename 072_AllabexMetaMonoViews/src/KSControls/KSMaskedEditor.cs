@@ -752,6 +752,9 @@ namespace Allabex.Meta.MonoViews.KSControls
                     this.BackColor = this.ReadOnly ? StyleManager.BackColor
                         : (!this.AllowEmpty ? Allabex.Core.Views.SystemColors.KSColors.IsRequiredFieldColor
                         : Color.Empty);
+                // Убираем кнопку ошибки
+                if (this.ButtonsLeft.Exists("error"))
+                    this.ButtonsLeft.Remove("error");
                 m_controlStatusDescription = string.Empty;
                 m_textChanged = false;
             }
