@@ -462,6 +462,7 @@ namespace Allabex.Meta.MonoViews.KSControls
 				{
 					/* нет кнопки ошибки - устанавливаем цвет */
 					BackColor = ReadOnly ? StyleManager.BackColor : !AllowEmpty ? SystemColors.KSColors.IsRequiredFieldColor : System.Drawing.Color.Empty;
+					if (ButtonsLeft.Exists("error")) { ButtonsLeft.Remove("error"); }
 					m_controlStatusDescription = string.Empty;
 				}
 			if (ultraToolTipManager != null)
