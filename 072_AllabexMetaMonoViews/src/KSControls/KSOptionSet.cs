@@ -476,8 +476,8 @@ namespace Allabex.Meta.MonoViews.KSControls
             // The first ValueChanged is skipped for writing, because it comes from the bindings
             // loading the row's value, not from the user; writing back then would only echo the
             // stored value and raise a needless lookup event. From the second change on, every
-            // change is written to the row.
-            if (m_isBindingContextChanged)
+            // change to an option that is not greyed is written to the row.
+            if (m_isBindingContextChanged && (CheckedItem == null || CheckedItem.Appearance.ForeColor != Color.Gray))
             {
                 if (CheckedItem == null)
                     return;
