@@ -2248,6 +2248,15 @@ namespace Allabex.Core.MonoControls {
         }
 
         /// <summary>
+        ///  The screen position of a point given relative to the control's top-left corner; before
+        ///  the control is shown the point is taken as is.
+        /// </summary>
+        public Point PointToScreen(Point p) {
+            Gdk.Rectangle rect = GtkUtils.GetRectInScreen(Bin.EventBox);
+            return new Point(rect.X + p.X, rect.Y + p.Y);
+        }
+
+        /// <summary>
         ///  The left edge of our client area relative to our parent control.
         /// </summary>
         public int Left {

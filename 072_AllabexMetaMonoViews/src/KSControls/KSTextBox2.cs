@@ -701,10 +701,9 @@ namespace Allabex.Meta.MonoViews.KSControls
         SearchView frm = new SearchView
         {
           StartPosition = MonoFormStartPosition.Manual,
-          Location = new Point(0, 0),
+          // The form is placed on the screen just below the control, with a 2-pixel gap.
+          Location = PointToScreen(new Point(0, Height + 2)),
         };
-        // The form is placed just below the control's height plus a 2-pixel gap.
-        frm.Top = frm.Top + Height + 2;
 
         frm.Show();
         frm.FormClosed += ((s, e) =>
@@ -892,6 +891,7 @@ namespace Allabex.Meta.MonoViews.KSControls
         {
           DictionarySelect(null, false, ControlState.Empty);
           m_needDictionaryCall = false;
+          base.OnLeave(e);
           return;
         }
 
@@ -944,6 +944,11 @@ namespace Allabex.Meta.MonoViews.KSControls
             AllowEmpty ?
               Color.Empty :
               Allabex.Core.Views.SystemColors.KSColors.IsRequiredFieldColor;
+        }
+
+        if (ButtonsLeft.Exists("error"))
+        {
+          ButtonsLeft.Remove("error");
         }
 
         m_controlStatusDescription = string.Empty;
@@ -1115,10 +1120,11 @@ namespace Allabex.Meta.MonoViews.KSControls
       // out of the list.
       string keyedText = this.Text.Trim();
 
-      // Eviction happens only when the stack is full, before the insert. With ACSTACK_DEPTH 10 and
-      // counts {a:3, b:1, c:1, …}, one of the entries with count 1 is dropped. The new key is then
-      // added with count 1, so the stack never grows past ten entries.
-      if (m_autoCompleteStack.Count == ACSTACK_DEPTH)
+      // Eviction happens only when the stack is full and the key is new, before the insert. With
+      // ACSTACK_DEPTH 10 and counts {a:3, b:1, c:1, …}, one of the entries with count 1 is dropped.
+      // The new key is then added with count 1, so the stack never grows past ten entries; a key
+      // already there only has its count raised.
+      if (m_autoCompleteStack.Count == ACSTACK_DEPTH && !m_autoCompleteStack.ContainsKey(keyedText))
       {
         List<int> frequencyList = m_autoCompleteStack.Values.ToList();
         frequencyList.Sort();
