@@ -17,15 +17,15 @@ namespace Allabex.Meta.MonoViews.Tasks
 			var clearBeforeImport = false;
 			if (outcomeInfo.Outcome.Data.Tables[0].Rows.Count > 0)
 			{
-				// Choice numbers follow the button order: 1 Replace... wait
+				// Choice numbers follow the button order: 1 Add, 2 Replace, 3 Cancel.
 				var chooseResult = ChooseBox.Show("В дереве уже существуют записи", "Внимание", ChooseIcons.Question, "Добавить; Заменить; Отмена");
 				if (chooseResult == 3)
 				{
 					return;
 				}
 
-				// clearBeforeImport is true only for choice 1, as the code is written.
-				clearBeforeImport = chooseResult == 1;
+				// Only Replace (choice 2) clears the existing records before the import.
+				clearBeforeImport = chooseResult == 2;
 			}
 		}
 
