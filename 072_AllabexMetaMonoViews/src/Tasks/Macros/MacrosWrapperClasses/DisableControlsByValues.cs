@@ -227,9 +227,9 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses {
 		public bool CheckValue(string value) {
             if (m_smartSearchEnabled) {
 				foreach (string item in this) {
-					if (item.Contains("like")) {
+					if (item.Contains("like") && item.Split(' ').Length > 1) {
 						// The word after the first space is the substring; "like abc" matches
-						// "xabcx". An entry with no space throws here.
+						// "xabcx". An entry with no space is matched only exactly.
 						if (value.ToLower().Contains(item.Split(' ')[1])) {
 							return true;
 						}
