@@ -57,10 +57,7 @@ namespace Allabex.Meta.MonoViews.Tasks.Macros.MacrosWrapperClasses
                     ')'
                 })[0].Replace("RowCount(", string.Empty).Trim(), out number);
                 int rowCount = ((RelationalOutcome)((DocumentEditOutcomeInfo)macro.DocumentOutcomeInfo).Outcome).Data.Tables[number - 1].Rows.Count;
-                condition = rowCount + condition.Split(new[]
-                {
-                    ')'
-                })[1];
+                condition = rowCount + condition.Substring(condition.IndexOf(')') + 1);
             }
             // Entries are not trimmed, so a space after a comma becomes part of the code.
             string[] asColumns = columns.Split(new[]
