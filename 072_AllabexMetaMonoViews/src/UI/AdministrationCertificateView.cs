@@ -197,7 +197,7 @@ namespace Allabex.Meta.MonoViews.UI
             // Handlers are detached on closing so the form stops reacting to toolbar, grid and
             // combo events once it is closing.
             Toolbar.ToolClick -= Toolbar_ToolClick;
-            UltraGrid.Click -= UltraGrid_ClickCell;
+            UltraGrid.MouseClick -= UltraGrid_ClickCell;
             ksComboEditor21.ValueChanged -= ksComboEditor21_ValueChanged;
             UltraGrid.AfterRowActivate -= UltraGrid_AfterRowActivate;
         }
@@ -527,7 +527,7 @@ namespace Allabex.Meta.MonoViews.UI
                                                 OutcomeInfo,
                                                 CertificateMode.UnBlock)
                                                 {
-                                                    List = null,
+                                                    List = rows,
                                                     Site = (string)ksComboEditor21.Value
                                                 }
                                 );
@@ -626,7 +626,7 @@ namespace Allabex.Meta.MonoViews.UI
             // the error.
             if (outcome.ActiveServer)
             {
-                m_toolbar.Tools["AdminCert_btnAddFromFile"].SharedProps.Enabled = true;
+                m_toolbar.Tools["AdminCert_btnAddFromFile"].SharedProps.Enabled = false;
                 // Remember the active row by position, because rebinding DataSource drops the
                 // active row. -1 means no row was active.
                 int prevActiveRowIndex = UltraGrid.ActiveRow == null ? -1 : UltraGrid.ActiveRow.Index;
@@ -757,7 +757,8 @@ namespace Allabex.Meta.MonoViews.UI
                                     Port = ((AdministrationCertificateIdentifier)OutcomeInfo.OutcomeIdentifier).Port,
                                     GetSites = true,
                                     CurrentSite = ((AdministrationCertificateOutcome)OutcomeInfo.Outcome).CurrentSite,
-                                    Host = ((AdministrationCertificateIdentifier) OutcomeInfo.OutcomeIdentifier).Host
+                                    Host = ((AdministrationCertificateIdentifier) OutcomeInfo.OutcomeIdentifier).Host,
+                                    Dir = ((AdministrationCertificateIdentifier) OutcomeInfo.OutcomeIdentifier).Dir
                                 },
                                 null
                             )
