@@ -615,6 +615,11 @@ namespace Allabex.Meta.MonoViews.UI
             buttonTool2.SharedProps.Caption = "Удалить АРМ";
             buttonTool3.SharedProps.Caption = "Выгрузить скрипт";
             closeTool.SharedProps.Caption = "Закрыть";
+            this.ultraToolbarsManager.Tools.AddRange(new ToolBase[] {
+            buttonTool1,
+            buttonTool2,
+            buttonTool3,
+            closeTool});
             this._FormArmSettings_Toolbars_Dock_Area_Top.DockedPosition = DockedPosition.Top;
             this._FormArmSettings_Toolbars_Dock_Area_Top.Name = "_FormArmSettings_Toolbars_Dock_Area_Top";
             this._FormArmSettings_Toolbars_Dock_Area_Top.ToolbarsManager = this.ultraToolbarsManager;
