@@ -474,8 +474,8 @@ namespace Allabex.Meta.MonoViews.UI
         {
             if ((e.KeyCode == MonoKeys.End) || (e.KeyCode == MonoKeys.Home))
             {
-                // Ctrl+End is marked handled but only keeps the current row. Only Ctrl+Home moves
-                // to row 0. The active column is kept so the cell cursor stays in the same column.
+                // Ctrl+End moves to the last row and Ctrl+Home moves to row 0. The active column
+                // is kept so the cell cursor stays in the same column.
                 if (e.Control && UltraGrid.Rows.Count != 0)
                 {
                     string colKey = string.Empty;
@@ -487,6 +487,10 @@ namespace Allabex.Meta.MonoViews.UI
                     if (e.KeyCode == MonoKeys.Home && e.Control)
                     {
                         UltraGrid.ActiveRow = UltraGrid.Rows[0];
+                    }
+                    else if (e.KeyCode == MonoKeys.End && e.Control)
+                    {
+                        UltraGrid.ActiveRow = UltraGrid.Rows[UltraGrid.Rows.Count - 1];
                     }
 
                     if (!string.IsNullOrEmpty(colKey))
