@@ -102,6 +102,14 @@ namespace Allabex.Meta.MonoViews.UI
 			OutcomeInfo.Outcome.BeginDate = (DateTime)ksCalendarBegin.Value;
 			OutcomeInfo.Outcome.EndDate = (DateTime)ksCalendarEnd.Value;
 			OutcomeInfo.Outcome.IsChangeDate = cbChange.Checked;
+			foreach(KeyValuePair <int, string> pair in OutcomeInfo.Outcome.SelectList)
+			{
+				if(pair.Value == uceSelect.Text)
+				{
+					OutcomeInfo.Outcome.SelectedPeriod = pair.Key;
+					break;
+				}
+			}
 
 			// The outcome is updated before listeners run, so handlers read the new values.
 			if(BusinessPeriodSave != null)
