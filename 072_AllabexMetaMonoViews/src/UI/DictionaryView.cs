@@ -143,12 +143,16 @@ namespace Allabex.Meta.MonoViews.UI
 		{
 			var filterOutcome = (DictionaryIdentifier)OutcomeInfo.OutcomeIdentifier;
 			// The filter note is shown only for a non-empty search text and a non-read-only
-			// control; it is never hidden again here, so it stays visible once shown.
+			// control; otherwise it is hidden.
 			if (!string.IsNullOrEmpty(filterOutcome.FilterData.SearchText) 
 				&& m_dictionaryArguments.ControlStateInfo.State != ControlState.Readonly)
 			{
 				filterText.Text = string.Format("Применен фильтр по значению: *{0}*", filterOutcome.FilterData.SearchText);
 				filterText.Visible = true;
+			}
+			else
+			{
+				filterText.Visible = false;
 			}
 		}
 		public override void RefreshView(IViewState viewState)
