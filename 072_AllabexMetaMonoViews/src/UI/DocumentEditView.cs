@@ -240,9 +240,8 @@ namespace Allabex.Meta.MonoViews.UI {
 		        // runs before Draw, the loop dereferences null.
 		        foreach (IKSControl control in m_linearControlsCollection) {
 		            BindData(control);
-		            // AfterRowActivate is subscribed again on every refresh without unsubscribing
-		            // first. Each refresh therefore adds one more handler per grid, and the
-		            // subscribed tasks run once for every handler.
+		            // AfterRowActivate is detached before it is attached again, so each grid keeps
+		            // a single handler however often the view is refreshed.
 		            PrepareGridEvents(control);
 		        }
 		        AddReadOnlyStatusPanel();
@@ -267,11 +266,10 @@ namespace Allabex.Meta.MonoViews.UI {
 		            string formattedCaption = null;
 		            SerializableDictionary<string, string> documentAttributes = ((DocumentOutcomeInfo)OutcomeInfo).DocumentSettings.DocumentAttributes;
 		            if (documentAttributes != null) {
-		                // The key is matched case-insensitively, but the indexer below looks up
-		                // the exact key "caption". If the stored key differs in case, the lookup
-		                // can throw KeyNotFoundException.
+		                // The key is matched case-insensitively, and the value is read with the
+		                // key exactly as it is stored.
 		                if (documentAttributes.Keys.Any(attributeName => "caption".Equals(attributeName, StringComparison.OrdinalIgnoreCase))) {
-		                    formattedCaption = documentAttributes["caption"].Trim();
+		                    formattedCaption = documentAttributes[documentAttributes.Keys.First(attributeName => "caption".Equals(attributeName, StringComparison.OrdinalIgnoreCase))].Trim();
 		                    formattedCaption = ((Allabex.Core.Views.Objects.BaseDocumentOutcomeInfo)OutcomeInfo).FormatValue(formattedCaption, 0, null);
 		                    if (!string.IsNullOrEmpty(formattedCaption)) {
 		                        // The first "@sname" is replaced with the SNAME property, or with
@@ -347,9 +345,9 @@ namespace Allabex.Meta.MonoViews.UI {
 		                int docWidth = 0;
 		                // A missing or non-numeric value leaves the size at 0, and 0 keeps the
 		                // current form size on that axis.
-		                if (documentAttributes.Keys.Any(attributeName => attributeName.Equals("width", StringComparison.OrdinalIgnoreCase))) { Int32.TryParse(documentAttributes["width"].Trim(), out docWidth); }
+		                if (documentAttributes.Keys.Any(attributeName => attributeName.Equals("width", StringComparison.OrdinalIgnoreCase))) { Int32.TryParse(documentAttributes[documentAttributes.Keys.First(attributeName => attributeName.Equals("width", StringComparison.OrdinalIgnoreCase))].Trim(), out docWidth); }
 		                int docHeight = 0;
-		                if (documentAttributes.Keys.Any(attributeName => attributeName.Equals("height", StringComparison.OrdinalIgnoreCase))) { Int32.TryParse(documentAttributes["height"].Trim(), out docHeight); }
+		                if (documentAttributes.Keys.Any(attributeName => attributeName.Equals("height", StringComparison.OrdinalIgnoreCase))) { Int32.TryParse(documentAttributes[documentAttributes.Keys.First(attributeName => attributeName.Equals("height", StringComparison.OrdinalIgnoreCase))].Trim(), out docHeight); }
 		
 		                SizeF scalingFactor = ControlUtils.GetScalingFactor(this);
 		                int width = ControlUtils.ScaleX(docWidth, scalingFactor);
@@ -421,7 +419,7 @@ namespace Allabex.Meta.MonoViews.UI {
 		
 		    private void PrepareGridEvents(IKSControl control) {
 		        if (control is KSCtrlGrid2)
-		        { ((KSCtrlGrid2)control).AfterRowActivate += new EventHandler(UltraGridAfterRowActivate); }
+		        { ((KSCtrlGrid2)control).AfterRowActivate -= new EventHandler(UltraGridAfterRowActivate); ((KSCtrlGrid2)control).AfterRowActivate += new EventHandler(UltraGridAfterRowActivate); }
 		    }
 		
 		    private void TabControlSelectedTabChanged(object sender, SelectedTabChangedEventArgs e) {
@@ -622,8 +620,8 @@ namespace Allabex.Meta.MonoViews.UI {
 		    /// <param name="row">Строка в таблице</param>
 		    public virtual void AddNewRow(DataRow row) {
 		        // A named table is found through GetControl, which returns the first control bound
-		        // to that table. If that control is not a KSGrid2, nothing is copied.
-		        KSGrid2 currentGrid = (!String.IsNullOrEmpty(row.Table.TableName)) ? this.GetControl(row.Table.TableName) as KSGrid2 : this.GetGridControl();
+		        // to that table. If that control is not a KSGrid2, the grid for the table is used.
+		        KSGrid2 currentGrid = (!String.IsNullOrEmpty(row.Table.TableName)) ? (this.GetControl(row.Table.TableName) as KSGrid2 ?? this.GetGridControl(row.Table.TableName) as KSGrid2) : this.GetGridControl();
 		
 		        if (currentGrid == null) { return; }
 		        // Data is copied from the active row only. With no active row, the new row is left
