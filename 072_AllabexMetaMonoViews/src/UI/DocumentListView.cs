@@ -499,12 +499,19 @@ namespace Allabex.Meta.MonoViews.UI
                     ((DocumentListOutcomeInfo)OutcomeInfo).DocumentSettings.CloseCode, link));
             if (rows.Length > 0)
             {
-                int index = rows[0].Table.Rows.IndexOf(rows[0]);
+                string closeCode = ((DocumentListOutcomeInfo)OutcomeInfo).DocumentSettings.CloseCode;
 
-                // The data table index is used as the grid row index, which only matches while the
-                // grid shows rows in table order with no sorting or grouping.
-                if (index >= 0 && ksdgDocList.MonoGrid.Rows.Count > index)
-                    ksdgDocList.MonoGrid.ActiveRow = ksdgDocList.MonoGrid.Rows[index];
+                // The grid row is found by its close code value, so the match holds whatever the
+                // grid sorting or grouping.
+                foreach (MonoGridRow row in ksdgDocList.MonoGrid.Rows)
+                {
+                    DataRow dataRow = row.IsDataRow ? Core.MonoViews.Utils.GridUtils.GetDataRow(row) : null;
+                    if (dataRow != null && object.Equals(dataRow[closeCode], rows[0][closeCode]))
+                    {
+                        ksdgDocList.MonoGrid.ActiveRow = row;
+                        break;
+                    }
+                }
             }
 
 
