@@ -411,11 +411,7 @@ namespace  Allabex.Meta.MonoViews.UI
                     column.Hidden = false;
                     column.Header.Caption = "Операция";
                     column.Style = MonoGridColumnStyle.DropDownList;
-                    MonoValueList monoDropDown = new MonoValueList();
-                    monoDropDown.ValueListItems.Add(" ", " ");
-                    monoDropDown.ValueListItems.Add("=", "=");
-                    monoDropDown.ValueListItems.Add("<>", "<>");
-                    monoDropDown.ValueListItems.Add("Пусто", "Пусто");
+                    column.ValueList = new List<string> { " ", "=", "<>", "Пусто" };
                     continue;
                 }
                 if (string.Compare(column.Header.Caption, "text", true) == 0)
