@@ -856,6 +856,10 @@ namespace Allabex.Meta.MonoViews.UI
                 node.Override.NodeAppearance.Image = icon == null
                                                          ? (Image)ResourceProvider.LoadImage("scan_pp")
                                                          : icon.ToBitmap();
+                if (icon != null)
+                {
+                    icon.Dispose();
+                }
             }
 
             SetNodeAttr(node, item);
