@@ -86,7 +86,7 @@ namespace Allabex.Meta.MonoViews.UI
                 {
                     // A node with no stored mark is numbered and saved even when it lies outside
                     // the range, so the first pass over an unnumbered tree numbers all of it.
-                    nodeItem.Mark = (++counter).ToString();
+                    nodeItem.Mark = (counter + 1).ToString();
                 }
                 else if (node.Index < indexFirst || (indexLast.HasValue && node.Index > indexLast))
                 {
@@ -543,14 +543,14 @@ namespace Allabex.Meta.MonoViews.UI
         {
             if (!String.IsNullOrEmpty(textCreateParent))
             {
+                // In level mode, all names go under one new root level that carries the given
+                // text.
+                MonoTreeNode parentNode = CreateParentNode(null, textCreateParent);
                 foreach (string name in nameItems)
                 {
-                    // In level mode, each name gets its own new root level, and every level
-                    // carries the same text.
-                    MonoTreeNode parentNode = CreateParentNode(null, textCreateParent);
                     CreateSubNode(parentNode, name);
-                    parentNode.Expanded = true;
                 }
+                parentNode.Expanded = true;
             }
             else if (m_currentTreeNode != null)
             {
