@@ -112,6 +112,7 @@ namespace Allabex.Meta.MonoViews.UI
 				{
 					txtVariant.Visible = true;
 					Tree.Top = txtVariant.Height + 4;
+					Tree.Height = m_shotFormTreeHeight;
 				}
 			}
 
@@ -263,7 +264,7 @@ namespace Allabex.Meta.MonoViews.UI
 			ReportEventArgs args = new ReportEventArgs(OutcomeInfo)
 			{
 				LinkBaseVariant = m_reportControls.Link(),
-				LinkVariant = Convert.ToInt32(m_reportControls.GetActiveVariant()),
+				LinkVariant = string.IsNullOrEmpty(m_reportControls.GetActiveVariant()) ? 0 : Convert.ToInt32(m_reportControls.GetActiveVariant()),
 				OperationMode = DocumentReportEnum.OperationMode.Read,
 				VariantMode = DocumentReportEnum.VariantMode.Variant
 			};
@@ -502,6 +503,10 @@ namespace Allabex.Meta.MonoViews.UI
 				Draw((ReportOutcome)OutcomeInfo.Outcome);
 			}
 
+			// Draw may already have attached the handler again, so it is detached first to keep a
+			// single subscription.
+			txtVariant.Leave -= txtVariant_Leave;
+			txtVariant.Leave += txtVariant_Leave;
 		}
 
 		public override void ShowView(IViewState viewState)
@@ -793,7 +798,10 @@ namespace Allabex.Meta.MonoViews.UI
 
 			// An empty FileNames array (dialog cancelled) is turned into null, so callers must
 			// check for null rather than an empty array.
-			if (ofd.FileNames.Length > 0) return ofd.FileNames;
+			string[] fileNames = ofd.FileNames;
+			ofd.Dispose();
+
+			if (fileNames.Length > 0) return fileNames;
 
 			return null;
 		}
