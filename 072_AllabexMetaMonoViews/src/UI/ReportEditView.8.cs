@@ -553,7 +553,7 @@ namespace Allabex.Meta.MonoViews.UI
 					    KmGroupUpLevel(null, null);
 					break;
 				case "btnDown":
-					if (m_gridGroupAndSort.ActiveRow != null)  
+					if (m_gridGroupAndSort.ActiveRow != null && m_gridGroupAndSort.ActiveRow.Index < m_gridGroupAndSort.Rows.Count() - 1)  
                         KmGroupDownLevel(null, null);
 					break;
 			}
