@@ -67,7 +67,7 @@ namespace Allabex.Meta.MonoViews.UI
                 foreach (DataRow dataRow in table.Rows)
                 {
                     counter++;
-                    if (dataRow["ORDERS"] == null)
+                    if (Core.Utils.Utils.IsNullOrDBNull(dataRow["ORDERS"]))
                     {
                         dataRow["ORDERS"] = counter;
                     }
