@@ -162,10 +162,13 @@ namespace Allabex.Meta.MonoViews.UI
             if (string.IsNullOrEmpty (((ReportOutcome)this.OutcomeInfo.Outcome).Error)) {
                 string activeVariant = ((Allabex.Meta.DomainObjects.Report.ReportControls)((ReportOutcome)this.OutcomeInfo.Outcome).ReportControls).GetActiveVariant ();
 
-                // A full redraw runs only on the first draw or when the active variant has
-                // changed. Otherwise the existing controls, and any edits made in them, are kept.
+                // A full redraw runs on the first draw, when the active variant or the short-form
+                // flag has changed, or for the standard variant. Otherwise the existing controls,
+                // and any edits made in them, are kept.
                 // Nothing is drawn when the outcome carries an error.
-                if (this.m_reportControls == null || this.m_reportControls.GetActiveVariant () != activeVariant) {
+                if (this.m_reportControls == null || this.m_reportControls.GetActiveVariant () != activeVariant ||
+                    this.m_shotForm != ((Allabex.Meta.DomainObjects.Report.ReportControls)((ReportOutcome)this.OutcomeInfo.Outcome).ReportControls).ShortForm ||
+                    ((ReportOutcome)this.OutcomeInfo.Outcome).VariantName == "Стандартный вариант") {
                     this.Draw ((Allabex.Meta.DomainObjects.ReportOutcome)this.OutcomeInfo.Outcome);
                 }
             }
