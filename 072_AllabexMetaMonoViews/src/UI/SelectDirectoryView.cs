@@ -121,17 +121,18 @@ namespace Allabex.Meta.MonoViews.UI {
         // Обработчики событий
 
         private void editorButton2_Click(object sender, Allabex.Core.MonoControls.MonoGtkEditors.MonoEditorButtonEventArgs e) {
-            FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog {
+            using (FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog {
                 Description = "Выберите каталог с шаблонами",
                 ShowNewFolderButton = true,
                 RootFolder = Environment.SpecialFolder.MyComputer,
-            };
-            // The dialog result is not checked; only a non-empty selected path changes the text
-            // box.
-            folderBrowserDialog.ShowDialog();
-            if (!string.IsNullOrEmpty(folderBrowserDialog.SelectedPath)) {
-                this.PathFormate(folderBrowserDialog.SelectedPath.Trim());
-                this.txtDir.Text = m_selectedDirectory;
+            }) {
+                // The dialog result is not checked; only a non-empty selected path changes the text
+                // box.
+                folderBrowserDialog.ShowDialog();
+                if (!string.IsNullOrEmpty(folderBrowserDialog.SelectedPath)) {
+                    this.PathFormate(folderBrowserDialog.SelectedPath.Trim());
+                    this.txtDir.Text = m_selectedDirectory;
+                }
             }
         }
 
