@@ -274,7 +274,8 @@ namespace Allabex.Meta.MonoViews.UI
 		private void OpenScheduler(int id)
 		{
 			if (id < 0 && ApplicationContext.Current.ConnectionSettings.DataSourceType == DataSourceTypes.Postgre
-				&& DataSource.Tables["table2"].Rows.Count > 0)
+				&& DataSource.Tables["table2"].Rows.Count > 0
+				&& DataSource.Tables["table2"].Select("sched_id=" + id).Length == 0)
 				return;
 			// Select matches on the id directly; a row is reused only when exactly one matches,
 			// otherwise the form opens as for a new trigger.
