@@ -67,7 +67,8 @@ namespace Allabex.Meta.MonoViews.UI
             {
                 var proc = new Proc {Params = new ProcParam[m_rowsCount], Name = uteProcName.Text};
                 // Rows with an empty name leave a null slot in Params, so the array length always
-                // equals the row count even when some rows are skipped.
+                // equals the row count even when some rows are skipped; the serializer writes no
+                // element for a null slot.
                 for (int i = 0; i < m_rowsCount; i++) {
                     MonoControls.MonoGtkEditors.MonoTextEditor uteName = GetCurrentTextEditor("uteName", i);
                     if (uteName == null || String.IsNullOrEmpty(uteName.Text))
@@ -143,7 +144,9 @@ namespace Allabex.Meta.MonoViews.UI
             bool first = true;
             // Row 0 already exists from the designer, so only the second and later parameters add
             // a row; each parameter is then written into the last row, index m_rowsCount - 1.
-            foreach (var param in proc.Params) {
+            // A call with no named parameter is written with no param element and reads back
+            // with Params null.
+            foreach (var param in proc.Params ?? new ProcParam[0]) {
                 if (!first)
                     AddControlsRow();
                 MonoControls.MonoGtkEditors.MonoTextEditor textEditor = GetCurrentTextEditor("uteName", m_rowsCount - 1);
