@@ -115,16 +115,27 @@ public class RabbitMqSender : IMessageSender
         // GetOrAdd may run the factory more than once under contention, but only one Lazy is
         // stored. The Lazy ensures CreateConnectionAsync runs once per URI, and every concurrent
         // caller awaits the same task.
-        IConnection connection = await s_connections.GetOrAdd(ConnectionFactory.Uri.ToString(),
+        string key = ConnectionFactory.Uri.ToString();
+        Lazy<Task<IConnection>> lazy = s_connections.GetOrAdd(key,
             static (_, arg) =>
             {
-                // This changes the shared factory. The cache never evicts, so automatic recovery
-                // is what keeps a cached connection usable after network failures.
+                // This changes the shared factory. Only failed creations are evicted, so automatic
+                // recovery is what keeps a cached connection usable after network failures.
                 arg.Item1.AutomaticRecoveryEnabled = true;
 
                 return new Lazy<Task<IConnection>>(() => arg.Item1.CreateConnectionAsync(arg.Item2));
             },
-            (ConnectionFactory, cancellationToken)).Value;
+            (ConnectionFactory, cancellationToken));
+        IConnection connection;
+        try
+        {
+            connection = await lazy.Value;
+        }
+        catch
+        {
+            s_connections.TryRemove(new KeyValuePair<string, Lazy<Task<IConnection>>>(key, lazy));
+            throw;
+        }
         return connection;
     }
     /// <summary>
@@ -246,9 +257,9 @@ public class RabbitMqSender : IMessageSender
             {
                 await channel.BasicConsumeAsync(replyQueueName, true, replyConsumer, cancellationToken);
             }
-            catch (AlreadyClosedException)
+            catch (AlreadyClosedException closedEx)
             {
-
+                completed.TrySetException(closedEx);
             }
             catch (Exception ex)
             {
@@ -256,6 +267,10 @@ public class RabbitMqSender : IMessageSender
                 completed.TrySetException(ex);
             }
 
+        }
+        else if (!cancellationToken.IsCancellationRequested)
+        {
+            completed.TrySetException(new OperationInterruptedException(channel.CloseReason));
         }
 
         return await completed.Task;
