@@ -152,11 +152,11 @@ internal sealed class RmqChannel : IMessageBrokerChannel
                 {
                     await onError(this, context, ex, cancellationToken);
                 }
-                else
+                else if (!autoAck)
                 {
                     // Requeues so the message is not lost; a message that always fails will be
-                    // redelivered again and again. With autoAck true this nack targets an already
-                    // acked tag.
+                    // redelivered again and again. With autoAck true the message is already
+                    // acked, so no nack is sent.
                     await m_channel!.BasicNackAsync(args.DeliveryTag, false, true);
                 }
             }
