@@ -26,6 +26,13 @@ public sealed class RmqConnectionBuilder : IAsyncDisposable
             if (m_connection is { IsOpen: true })
                 return m_connection;
 
+            // A dropped connection is released before it is replaced, so it cannot recover into a second one.
+            if (m_connection != null)
+            {
+                await m_connection.DisposeAsync();
+                m_connection = null;
+            }
+
             var factory = new ConnectionFactory
             {
                 Uri = new Uri(m_settings.Value.Address),

@@ -65,8 +65,18 @@ internal sealed class RmqConnection : IMessageBrokerConnection
                 return;
             }
 
-            // Handlers are attached only to the new connection; a replaced one is not
-            // unsubscribed.
+            // Handlers are attached only to the new connection; a replaced one is
+            // unsubscribed and disposed first.
+            if (m_connection is not null)
+            {
+                var previous = m_connection;
+                m_connection = null;
+                previous.ConnectionShutdownAsync -= OnConnectionShutdownAsync;
+                previous.ConnectionBlockedAsync -= OnConnectionBlockedAsync;
+                previous.ConnectionUnblockedAsync -= OnConnectionUnblockedAsync;
+                await previous.DisposeAsync();
+            }
+
             m_connection = await m_factory.CreateConnectionAsync(cancellationToken);
 
             m_connection.ConnectionShutdownAsync += OnConnectionShutdownAsync;
