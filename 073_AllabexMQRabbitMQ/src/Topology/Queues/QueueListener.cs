@@ -129,11 +129,11 @@ internal sealed class QueueListener
         object? content;
         try
         {
-            // Only JsonException is caught here. Deserialize may also return null for a body of
+            // Any exception is caught here. Deserialize may also return null for a body of
             // "null", and that null still reaches the consumer.
             content = isStringMessage ? messageBody : JsonSerializer.Deserialize(messageBody, messageContentType);
         }
-        catch (JsonException)
+        catch (Exception)
         {
             m_logger.LogWarning("Не удалось преобразовать сообщение в тип {TypeName}", messageContentType.FullName);
             await m_channel.BasicNackAsync(args.DeliveryTag, false, false, CancellationToken.None);
