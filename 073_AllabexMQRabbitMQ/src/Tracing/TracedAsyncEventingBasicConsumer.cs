@@ -20,12 +20,12 @@ public class TracedAsyncEventingBasicConsumer : AsyncEventingBasicConsumer
         m_propagator = propagator;
     }
 
-    public override Task HandleBasicDeliverAsync(string consumerTag, ulong deliveryTag, bool redelivered, string exchange, string routingKey, IReadOnlyBasicProperties properties, ReadOnlyMemory<byte> body, CancellationToken cancellationToken = new CancellationToken())
+    public override async Task HandleBasicDeliverAsync(string consumerTag, ulong deliveryTag, bool redelivered, string exchange, string routingKey, IReadOnlyBasicProperties properties, ReadOnlyMemory<byte> body, CancellationToken cancellationToken = new CancellationToken())
     {
         using TelemetrySpan? span = StartActiveSpanWithExtract(exchange, routingKey, properties);
         try
         {
-            return base.HandleBasicDeliverAsync(consumerTag, deliveryTag, redelivered, exchange, routingKey, properties, body, cancellationToken);
+            await base.HandleBasicDeliverAsync(consumerTag, deliveryTag, redelivered, exchange, routingKey, properties, body, cancellationToken);
         }
         catch (Exception ex)
         {
