@@ -25,7 +25,7 @@ public class PoibController(AuthenticationWorker worker, ILogger<PoibController>
     public async Task<IActionResult> Post([FromBody] Dto.EventDto eventDto, CancellationToken cancellationToken)
     {
         // Incomplete events are acknowledged with 204 so the sender does not retry them.
-        if (eventDto.ProfileId is null || eventDto.Type is null)
+        if (eventDto?.ProfileId is null || eventDto.Type is null)
         {
             return new StatusCodeResult(204); // нет содержимого
         }
