@@ -115,9 +115,9 @@ public class UsersController : ControllerBase
         }
         catch (Exception ex) when (ex is not OperationCanceledException)
         {
-            // If the body fails to bind, user may be null and this logging line would itself
-            // throw.
-            m_logger.LogError(ex, "CreateUser ({Login})", user.UserName);
+            // If the body fails to bind, user may be null, so the login is read conditionally
+            // here.
+            m_logger.LogError(ex, "CreateUser ({Login})", user?.UserName);
             return Problem(ex.Message, null, 400, "CreateUser", ex.GetType().ToString());
         }
     }
@@ -140,7 +140,7 @@ public class UsersController : ControllerBase
         }
         catch (Exception ex) when (ex is not OperationCanceledException)
         {
-            m_logger.LogError(ex, "UpdateUser ({Login})", user.UserName);
+            m_logger.LogError(ex, "UpdateUser ({Login})", user?.UserName);
             return Problem(ex.Message, null, 400, "UpdateUser", ex.GetType().ToString());
         }
     }
