@@ -193,10 +193,10 @@ namespace Allabex.Svod.Testing.TestingObjects
                     {
                         if (methodInfo.Name == "GetCommands")
                         {
-                            // Unlike the embedded-form branch, interfaces are not matched here, so
-                            // an interface-typed overload is reached only when the type name
-                            // equals the interface name.
-                            if (cForm.GetType().Name == methodInfo.GetParameters()[0].ParameterType.Name ||
+                            // As in the embedded-form branch, interfaces, type names and
+                            // subclasses are matched here.
+                            if (cForm.GetType().GetInterface(methodInfo.GetParameters()[0].ParameterType.Name) != null ||
+                                cForm.GetType().Name == methodInfo.GetParameters()[0].ParameterType.Name ||
                                 cForm.GetType().IsSubclassOf(methodInfo.GetParameters()[0].ParameterType))
                             {
                                 if (methodInfo.GetParameters().Length == 2)
@@ -672,10 +672,10 @@ namespace Allabex.Svod.Testing.TestingObjects
                     .Select(control => new Command(control, new object[] { "Click" })));
             }
 
-            // The index advances by one per call and stops at m_formsReportsCount. Repeated calls
-            // therefore select successive grid rows until the count, which IReportTaskListView
-            // sets from the row count, is reached.
-            if (m_formsReportsIndex < m_formsReportsCount)
+            // The index advances by one per call and stops at the last row, m_formsReportsCount - 1.
+            // Repeated calls therefore select successive grid rows up to the last one; the count is
+            // set by IReportTaskListView from the row count.
+            if (m_formsReportsIndex < m_formsReportsCount - 1)
             {
                 m_formsReportsIndex++;
             }
@@ -717,17 +717,19 @@ namespace Allabex.Svod.Testing.TestingObjects
                                                   {
                                                       // CreateCollection is expected to flatten each node
                                                       // into the accumulating list. An empty tree leaves
-                                                      // lst empty, and then lst[rand] throws, because
-                                                      // Random.Next(0) returns 0.
+                                                      // lst empty, and then no tree command is added.
                                                       lst = ((mUltraTree).Nodes).Cast<UltraTreeNode>().Aggregate(
                                                           lst,
                                                           (current, node) => node.CreateCollection(current));
                                                   },
                                                   null);
 
-                            var random = new Random();
-                            var rand = random.Next(lst.Count);
-                            result.Add(new Command(mUltraTree, new object[] { lst[rand] }));
+                            if (lst.Count > 0)
+                            {
+                                var random = new Random();
+                                var rand = random.Next(lst.Count);
+                                result.Add(new Command(mUltraTree, new object[] { lst[rand] }));
+                            }
                         }
                     }
                 },
