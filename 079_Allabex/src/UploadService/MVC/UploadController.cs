@@ -90,7 +90,7 @@ namespace Allabex.UploadService.MVC
                     };
 
                     var principle = new ClaimsPrincipal(ci);
-                    HttpContext.SignInAsync(CookieAuthenticationDefaults.AuthenticationScheme, principle, authProperties);
+                    HttpContext.SignInAsync(CookieAuthenticationDefaults.AuthenticationScheme, principle, authProperties).GetAwaiter().GetResult();
                 }
                 else
                 {
@@ -111,7 +111,7 @@ namespace Allabex.UploadService.MVC
         [Route("api/Logout"), Route("uploadservice.ashx/Logout")]
         public IActionResult Logout()
         {
-            HttpContext.SignOutAsync(CookieAuthenticationDefaults.AuthenticationScheme);
+            HttpContext.SignOutAsync(CookieAuthenticationDefaults.AuthenticationScheme).GetAwaiter().GetResult();
 
             // если запрос в браузер, то перенаправляем в корневой каталог с информацией о сервисе 
             if (Request.IsBrowserRequest())
