@@ -122,6 +122,11 @@ namespace Allabex.UploadService
         {
             try
             {
+                if (cryptoChecker == null)
+                {
+                    ConfigCrypto(Settings);
+                }
+                disposed = false;
                 // Only one adapter is created, matching the storage type. Methods that branch on
                 // the same type depend on that adapter being non-null, so they fail if called
                 // before Start.
@@ -915,7 +920,7 @@ namespace Allabex.UploadService
                     }
                     // Deleting a missing file succeeds silently. Non-draft files can be deleted
                     // only when FileDeleteEnabled is set.
-                    if (!Settings.FileDeleteEnabled && !IsDrafts(fileLink))
+                    if (!Settings.FileDeleteEnabled && (!IsDrafts(fileLink) || fileLink.Split('\\').Contains("..")))
                     {
                         throw new InvalidOperationException(
                            "Удаление файлов кроме черновиков запрещено.");
@@ -1233,6 +1238,10 @@ namespace Allabex.UploadService
         {
             // The crypto checker gets verbose output only when the log level is "Info".
             string proxyAddress = settings.CreateCryptoWebProxy();
+            if (cryptoChecker != null)
+            {
+                cryptoChecker.Dispose();
+            }
             cryptoChecker = new CryptoModuleChecker(
                     settings.CryptoModuleMod, proxyAddress,
                     settings.CryptoLogLevel == "Info", 
@@ -1300,13 +1309,13 @@ namespace Allabex.UploadService
         }
 
         /// <summary>
-        /// The stored name is the checksum, an underscore, then the client file name. For example,
-        /// "ab12..._report.pdf". The same checksum and the same name give the same stored name for
-        /// a given user and date.
+        /// The stored name is the checksum, an underscore, then the client file name without any
+        /// folder part. For example, "ab12..._report.pdf". The same checksum and the same name give
+        /// the same stored name for a given user and date.
         /// </summary>
         private string GetFileName(string checksum, string fileName)
         {
-            return checksum + "_" + fileName;
+            return checksum + "_" + Path.GetFileName(fileName.Replace('\\', '/'));
         }
 
         /// <summary>
@@ -1398,7 +1407,7 @@ namespace Allabex.UploadService
         private string TempFilePath(string filePrefix, string fileName)
         {
             string result = Path.Combine(Config.TempDir, filePrefix, 
-                fileName + UploadServiceConstants.TempTransferFileExtention);
+                Path.GetFileName(fileName.Replace('\\', '/')) + UploadServiceConstants.TempTransferFileExtention);
             NormalizeFilePathLength(ref result);
             return EnsureUnderDirectory(Config.TempDir, result.Replace('\\', '/'));
         }
@@ -1409,7 +1418,7 @@ namespace Allabex.UploadService
         /// </summary>
         private string TempFilePath(string filePrefix, string checksum, string fileName)
         {
-            string result = Path.Combine(Config.TempDir, filePrefix, checksum + "_" + fileName 
+            string result = Path.Combine(Config.TempDir, filePrefix, checksum + "_" + Path.GetFileName(fileName.Replace('\\', '/'))
                 + UploadServiceConstants.TempTransferFileExtention);
             NormalizeFilePathLength(ref result);
             return EnsureUnderDirectory(Config.TempDir, result.Replace('\\', '/'));
@@ -1525,6 +1534,7 @@ namespace Allabex.UploadService
                 if (CryptoChecker != null)
                 {
                     CryptoChecker.Dispose();
+                    cryptoChecker = null;
                 }
             }
             disposed = true;
