@@ -65,9 +65,8 @@ namespace Allabex.UploadWebService
 
         public static bool ValidateFilePrefix(string filePrefix, out System.Exception error)
         {
-            // Dots become underscores, so the ".." and dot-only checks never fire for a prefix;
-            // "a..b" passes as "a__b".
-            filePrefix = (filePrefix ?? "").Replace('.', '_');
+            // Dots are kept, so the ".." and dot-only checks apply to a prefix as given.
+            filePrefix = filePrefix ?? "";
             return ValidateCommon(filePrefix, out error);
         }
 
