@@ -73,7 +73,7 @@ namespace Allabex.WCF.Common
                 // Quotes keep paths with spaces as a single argument.
                 var fileName = $"\"{fileInfo.FullName}\"";
                 var info = new ProcessStartInfo("notepad.exe", fileName);
-                var process = Process.Start(info);
+                using (var process = Process.Start(info)) { }
             }
             catch (Exception ex)
             {
