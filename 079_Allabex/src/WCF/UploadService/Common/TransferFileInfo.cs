@@ -85,6 +85,8 @@ namespace Allabex.WCF.UploadService.Common
         /// </summary>
         public void SaveToHiddenFile(string filePath)
         {
+            if (File.Exists(filePath))
+                File.SetAttributes(filePath, File.GetAttributes(filePath) & ~FileAttributes.Hidden);
             using (FileStream fs = File.Create(filePath))
             {
                 JsonSerializer.Serialize(fs, this);
