@@ -58,6 +58,11 @@ public class ViteManifest : IViteManifest, IDisposable
         new JsonSerializerOptions { PropertyNameCaseInsensitive = true };
 
     /// <summary>
+    /// Serializes manifest reloads.
+    /// </summary>
+    private readonly object m_reloadLock = new object();
+
+    /// <summary>
     /// Initializes a new instance of the <see cref="ViteManifest"/> class.
     /// </summary>
     /// <param name="options">The configuration options for Vite manifest.</param>
@@ -170,7 +175,7 @@ public class ViteManifest : IViteManifest, IDisposable
                 // "dist/src/main.ts" is looked up as "src/main.ts".
                 var basePath = m_basePath.Trim('/');
 
-                if (key.StartsWith(basePath, StringComparison.InvariantCultureIgnoreCase))
+                if (key.StartsWith(basePath + "/", StringComparison.InvariantCultureIgnoreCase))
                 {
                     key = key[basePath.Length..].TrimStart('/');
                 }
@@ -209,8 +214,23 @@ public class ViteManifest : IViteManifest, IDisposable
     /// </summary>
     private void OnManifestChanged()
     {
-        m_logger.LogInformation("Detected manifest change. Refreshing...");
-        InitializeViteManifest();
+        // A reload already under way is not waited for: it releases the earlier change callback, which
+        // waits for that callback to end, so a callback waiting here would deadlock. A change skipped
+        // here leaves its token flagged, and the indexer's check reloads then.
+        if (!Monitor.TryEnter(m_reloadLock))
+        {
+            return;
+        }
+
+        try
+        {
+            m_logger.LogInformation("Detected manifest change. Refreshing...");
+            InitializeViteManifest();
+        }
+        finally
+        {
+            Monitor.Exit(m_reloadLock);
+        }
     }
 
     /// <summary>
