@@ -117,7 +117,7 @@ public class ViteScriptTagHelper : TagHelper
         {
             var urlHelper = m_urlHelperFactory.GetUrlHelper(ViewContext);
 
-            if (!manifest.ContainsKey(EntryPath) && manifest[EntryPath] is null)
+            if (manifest[EntryPath] is null)
             {
                 throw new InvalidOperationException(
                     $"Vite entry '{EntryPath}' not found in manifest.");
@@ -134,7 +134,9 @@ public class ViteScriptTagHelper : TagHelper
                         : manifest.ViteManifestOptions.BaseDirname + "/")
                     + fileName);
 
-            output.Attributes.SetAttribute("asp-append-version", "true");
+            var fileVersionProvider = (IFileVersionProvider)ViewContext.HttpContext.RequestServices
+                .GetService(typeof(IFileVersionProvider));
+            path = fileVersionProvider?.AddFileVersionToPath(ViewContext.HttpContext.Request.PathBase, path) ?? path;
             output.Content.Clear();
         }
 
