@@ -62,7 +62,7 @@ namespace Allabex.WebNext.DbAdmin.Controllers
 			// The cast throws if the edit outcome is not a RelationalOutcome; the null-conditional
 			// only covers a null outcome or null Data.
 			if (((RelationalOutcome)requestDto.documentSaveIdentifier.DocumentEditOutcome)?.Data == null)
-				return new System.ArgumentException("Отсутствуют параметры сохранения");
+				throw new System.ArgumentException("Отсутствуют параметры сохранения");
 
 
 			var args = CreateCommandArguments();
