@@ -133,8 +133,9 @@ namespace Allabex.WebNext.DbAdmin.Controllers
             }
 
             var tempRoot = Path.GetFullPath(tempFolder);
-            // The file is named after the requested database name, which comes from the client.
-            string fullPath = Path.GetFullPath(Path.Combine(tempFolder, requestDto.dbName));
+            // The file is named after the requested database name, which comes from the client, with a
+            // unique suffix, so exports of one database at the same time do not share a file.
+            string fullPath = Path.GetFullPath(Path.Combine(tempFolder, requestDto.dbName) + "." + Guid.NewGuid().ToString("N"));
             // Rejects names that resolve outside the temp folder, such as ones with "..".
             if (!fullPath.StartsWith(tempRoot, StringComparison.Ordinal))
             {
@@ -144,7 +145,7 @@ namespace Allabex.WebNext.DbAdmin.Controllers
             await System.IO.File.WriteAllTextAsync(fullPath, sw.ToString(), Encoding.GetEncoding("windows-1251"), cancellationToken);
 
             // The file is deleted after it is sent, so the temp folder does not fill up.
-            return new FileActionResult(fullPath, Logger){ DeleteFileAfterTransfer = true };
+            return new FileActionResult(fullPath, Path.GetFileName(requestDto.dbName), "application/octet-stream", Logger){ DeleteFileAfterTransfer = true };
 
         }
 
