@@ -464,9 +464,9 @@ namespace Allabex.Reports
                         } break;
                     case "SQUERY_USER_OTBOR":
                         {
-                            // As written, this holds whenever the row belongs to the current user
-                            // and m_userFilter is not empty, whatever link_self is.
-                            if (vObj["users"].ToString().Trim() == m_user && ((!string.IsNullOrEmpty(m_userFilter) && m_userFilter == vObj["link_self"].ToString().Trim()) || !string.IsNullOrEmpty(m_userFilter)))
+                            // As written, this holds only when the row belongs to the current user
+                            // and its link_self equals the non-empty m_userFilter.
+                            if (vObj["users"].ToString().Trim() == m_user && (!string.IsNullOrEmpty(m_userFilter) && m_userFilter == vObj["link_self"].ToString().Trim()))
                             {
                                 int catalogIndex = m_otbors.BinarySearch(new ReportOtbor(Convert.ToInt32(vObj["link_state"])), new ReportControlsLinkSorter());
                                 DataRow[] properies = reportSettings.Tables[1].Select(String.Format("link_up={0}", vObj["link"]));
