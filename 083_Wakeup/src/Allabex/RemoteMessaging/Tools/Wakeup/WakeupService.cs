@@ -18,6 +18,7 @@ namespace Allabex.RemoteMessaging.Tools.Wakeup
 
         private Logger logger;
         private List<PingTimer> timers;
+        private bool stopped;
 
 
 
@@ -43,6 +44,10 @@ namespace Allabex.RemoteMessaging.Tools.Wakeup
 
             try
             {
+                lock (timers)
+                {
+                    stopped = false;
+                }
                 ReadConfigFile();
 
                 if (timers.Count == 0)
@@ -72,7 +77,11 @@ namespace Allabex.RemoteMessaging.Tools.Wakeup
         protected override void OnStop()
         {
             logger.Info("Остановка службы.");
-            timers.ForEach(timer => timer.Stop());
+            lock (timers)
+            {
+                stopped = true;
+                timers.ForEach(timer => timer.Stop());
+            }
         }
         
         protected override void OnCustomCommand(int command)
@@ -119,8 +128,10 @@ namespace Allabex.RemoteMessaging.Tools.Wakeup
         {
             try
             {
-                var webClient = new WebClient();
-                webClient.DownloadString(timer.Url);
+                using (var webClient = new WebClient())
+                {
+                    webClient.DownloadString(timer.Url);
+                }
             }
             catch (Exception e)
             {
@@ -130,7 +141,13 @@ namespace Allabex.RemoteMessaging.Tools.Wakeup
                 logger.Error(message);
             }
 
-            timer.Start();
+            lock (timers)
+            {
+                if (!stopped)
+                {
+                    timer.Start();
+                }
+            }
         }
 
 
