@@ -95,7 +95,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 
             #region Создание бизнес-процесса
 
-            // The task is looked up by operation code through BPMSTasks (ReportTaskListPresenterTemplate.5.cs).
+            // The task is looked up by operation code through BPMSTasks (ReportTaskListPresenterTemplate.BpmsPrintingAndEArchive.cs).
             TaskProvider.Tasks[BPMSTasks[args.OperationCode]].Execute(data);
 
             #endregion
