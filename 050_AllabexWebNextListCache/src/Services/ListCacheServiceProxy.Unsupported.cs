@@ -12,7 +12,7 @@ namespace Allabex.WebNext.ListCache.Services
     /// <summary>
     /// The members of the cache contract the remote list service runs for itself (its own cache
     /// tables, versions and sessions); the proxy does not offer them, as its older copy
-    /// (ListCacheServiceProxy.2.cs) did not.
+    /// (ListCacheServiceProxy.NonGeneric.cs) did not.
     /// </summary>
     public partial class ListCacheServiceProxy<TAdapter, TIdentifier, TOutcome>
     {
