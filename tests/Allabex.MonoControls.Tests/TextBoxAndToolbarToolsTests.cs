@@ -7,9 +7,9 @@ using MonoApplication = Allabex.Core.MonoControls.Application;
 
 namespace Allabex.MonoControls.Tests
 {
-	public class Mends53BTests
+	public class TextBoxAndToolbarToolsTests
 	{
-		static Mends53BTests()
+		static TextBoxAndToolbarToolsTests()
 		{
 			MonoApplication.Init();
 		}

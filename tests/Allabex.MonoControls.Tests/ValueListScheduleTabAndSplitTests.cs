@@ -9,9 +9,9 @@ using MonoApplication = Allabex.Core.MonoControls.Application;
 
 namespace Allabex.MonoControls.Tests
 {
-	public class Mends53ATests
+	public class ValueListScheduleTabAndSplitTests
 	{
-		static Mends53ATests()
+		static ValueListScheduleTabAndSplitTests()
 		{
 			MonoApplication.Init();
 		}
