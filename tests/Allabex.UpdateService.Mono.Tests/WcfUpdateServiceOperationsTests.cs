@@ -17,9 +17,9 @@ namespace Allabex.UpdateService.Mono.Tests
     /// The operations of the WCF update service (039) that WcfUpdateServiceTests leave out: the update
     /// descriptions, the streamed upload and download, and the administrator's methods.
     /// </summary>
-    public class Jobs039Tests : IClassFixture<WcfFixture>, IDisposable
+    public class WcfUpdateServiceOperationsTests : IClassFixture<WcfFixture>, IDisposable
     {
-        public Jobs039Tests()
+        public WcfUpdateServiceOperationsTests()
         {
             WcfUpdateService.Start();
         }

@@ -11,12 +11,12 @@ namespace Allabex.UpdateService.Mono.Tests
     /// The jobs of the System.Web update service (034) that the site tests leave out: the JSON API's
     /// application, version and file descriptions, the session, locking, administration and the SOAP operations.
     /// </summary>
-    public class Jobs034Tests : IClassFixture<SiteFixture>
+    public class UpdateServiceSiteApiTests : IClassFixture<SiteFixture>
     {
         private static readonly string[] User = { "Authorization", "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("user:pw")) };
         private readonly SiteFixture site;
 
-        public Jobs034Tests(SiteFixture site)
+        public UpdateServiceSiteApiTests(SiteFixture site)
         {
             this.site = site;
             File.WriteAllBytes(Path.Combine(site.Dir, "App_Data", "UPDATES", "App", "App.png"), new byte[] { 1, 2, 3, 4 });

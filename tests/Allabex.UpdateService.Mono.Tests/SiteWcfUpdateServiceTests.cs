@@ -18,7 +18,7 @@ namespace Allabex.UpdateService.Mono.Tests
     /// the site would, it is opened in the application domain of the System.Web site, whose start builds the update
     /// service every call binds to, and is called through its own contract over basicHttpBinding.
     /// </summary>
-    public class Audit2Jobs034Tests
+    public class SiteWcfUpdateServiceTests
     {
         [Fact]
         public void WcfService_ServesTheApplicationsVersionsAndFilesOfTheSite()
