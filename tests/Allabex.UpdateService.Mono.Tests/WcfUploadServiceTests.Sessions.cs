@@ -62,7 +62,7 @@ namespace Allabex.UpdateService.Mono.Tests
     /// updateservice.config stops the service and ends the application (the web server starts it anew on the next request);
     /// and its WSDL written by hand, served as it is.
     /// </summary>
-    public class ProbeSvcUpdateTests
+    public class UpdateServiceSettingsWatchTests
     {
         [Fact]
         public void SettingsFileChange_StopsTheServiceAndEndsTheApplication()
