@@ -7,7 +7,7 @@ using Xunit;
 namespace Allabex.SMU.Tests
 {
     // 017's jobs on PostgreSQL whose procedures ship in 017/sql/desktop_notification.sql and email.sql.
-    public class SqlJobs017Tests
+    public class DesktopNotificationAndEmailSqlTests
     {
         private static CommandArguments Arguments(SmuDb db, params object[] values) =>
             new CommandArguments(db.Settings) { Arguments = values };

@@ -18,7 +18,7 @@ using Smev2Body = Allabex.SMU.DomainObjects.Data.Smev.Platform.Body;
 namespace Allabex.SMU.Tests
 {
     // Parsing, writing and checking in 017 and 019 on ordinary input.
-    public class Mends017Tests
+    public class SmuParsingAndWritingTests
     {
         private const string V = "1.1";
         private const string Smev2 = "rev120315";

@@ -12,7 +12,7 @@ using Xunit;
 namespace Allabex.SMU.Tests
 {
     // 018's address search: the settlement type is asked of the site by the district, and only the chosen object types stay.
-    public class Probe017Tests
+    public class RealEstateAddressSearchTests
     {
         [Fact]
         public void Load_ByAddressAsksTheSettlementTypesAndKeepsTheChosenObjectTypes()

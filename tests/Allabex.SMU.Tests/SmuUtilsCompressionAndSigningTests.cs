@@ -12,7 +12,7 @@ namespace Allabex.SMU.Tests
     /// <summary>
     /// The SMU utilities' (020) compression, file digest and detached file signature, which no other test ran.
     /// </summary>
-    public class AuditJobs020Tests
+    public class SmuUtilsCompressionAndSigningTests
     {
         [Fact]
         public async Task PackedText_IsGzipAndUnpacksToTheSameText()

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Allabex.SMU.Tests
 {
-    public class ProbeSmu4Tests
+    public class OksFilterAndSmevMessageSettingsTests
     {
         // 018: lands and buildings chosen together keep a land and a building that shows no OKS type
         // (the filter's '' stands for "no OKS type"; an empty cell did not match it, and both were dropped).
