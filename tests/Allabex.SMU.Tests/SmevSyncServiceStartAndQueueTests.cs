@@ -11,7 +11,7 @@ using Xunit;
 namespace Allabex.SMU.Tests
 {
     // 012's jobs no other test runs.
-    public class Probe012Tests
+    public class SmevSyncServiceStartAndQueueTests
     {
         // The service's start and stop as mono-service calls them: the start reads MsuConnectionString, loads
         // 133/134 by name and starts the SMEV 2 job (appSettings Smev2), whose pass reaches SQL Server's client

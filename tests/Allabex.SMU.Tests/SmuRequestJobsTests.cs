@@ -21,7 +21,7 @@ using Xunit;
 namespace Allabex.SMU.Tests
 {
     // 017's jobs no other test runs, on PostgreSQL (017/sql/smu.sql).
-    public class SmuProbeTests
+    public class SmuRequestJobsTests
     {
         private static CommandArguments Arguments(SmuDb db, params object[] values) =>
             new CommandArguments(db.Settings) { Arguments = values };

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Allabex.SMU.Tests
 {
-    public class Probe133Tests
+    public class Smev3AttachmentFetchTests
     {
         // 012's SMEV 3 answer job (GetResponseFromQueue) fetches the answer's file attachments by the path
         // FSAttachment's FileName gives ("/<uuid>/<name>", as 011's and 012's SMEV 3 workers fetch it): 017's

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Allabex.SMU.Tests
 {
-    public class ProbeSyncStopTests
+    public class TimerActionStopTests
     {
         // The service's stop (TimerActionManager.DisposeAll disposes each job's timer) while the first pass, started at
         // once by BeginInvoke, still runs: the pass ends without re-arming the disposed timer (a re-arming would throw on the pool thread and end the

@@ -7,7 +7,7 @@ namespace Allabex.SMU.Tests
 {
     // 019's SMEV 3 signature of an SMU XML object (136's Xml base and Serializer): the object is written
     // with its namespace prefixes and signed detached, and the signature checks beside the written object.
-    public class Probe017bTests
+    public class Smev3XmlObjectSignatureTests
     {
         [XmlRoot("Request", Namespace = "urn:smu-test")]
         public class TestRequest : Allabex.SMU.XML.XML.Xml
