@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Allabex.SMU.WinViews.Tests
 {
-    public class ViewsTests
+    public class CaptchaAndDesktopAlertTests
     {
         [Fact]
         public void CaptchaViewShowsPictureAndReadsText()
