@@ -45,7 +45,7 @@ namespace Allabex.MonoViews.Tests
     // Desktop jobs no other test runs: the main menu's "Файл - Настройки", 062's grid document tasks and its
     // previous-year import's gate, and a navigator node that makes a top folder.
     [Collection("start")]
-    public class DesktopProbeTests
+    public class DesktopTasksTests
     {
         private class TestContext : ApplicationContext
         {

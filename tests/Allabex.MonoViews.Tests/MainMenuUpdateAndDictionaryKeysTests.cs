@@ -28,7 +28,7 @@ using Xunit;
 namespace Allabex.MonoViews.Tests
 {
     [Collection("start")]
-    public class DesktopProbe20Tests
+    public class MainMenuUpdateAndDictionaryKeysTests
     {
         private class UpdatingApplication : TestViewApplication
         {

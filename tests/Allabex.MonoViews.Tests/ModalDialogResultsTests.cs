@@ -12,7 +12,7 @@ using Application = Allabex.Core.MonoControls.Application;
 namespace Allabex.MonoViews.Tests
 {
     // 064's modal form driven through a view that uses it.
-    public class DesktopProbe21Tests
+    public class ModalDialogResultsTests
     {
         private static IEnumerable<MonoButton> Buttons(Gtk.Widget widget)
         {

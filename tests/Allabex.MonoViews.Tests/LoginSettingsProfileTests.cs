@@ -20,7 +20,7 @@ namespace Allabex.MonoViews.Tests
 {
     // 065's login window with its settings shown, driven as a user does it.
     [Collection("start")]
-    public class DesktopProbe18Tests
+    public class LoginSettingsProfileTests
     {
         private class LoginProbe : ProbeApplication
         {

@@ -18,7 +18,7 @@ namespace Allabex.MonoViews.Tests
 {
     // Desktop jobs of 065 no other test runs: the update settings file («Формирование файла настроек»).
     [Collection("start")]
-    public class DesktopProbe6Tests
+    public class UpdateSettingsFileTests
     {
         private class RecordingChooseBox : IChooseBox
         {

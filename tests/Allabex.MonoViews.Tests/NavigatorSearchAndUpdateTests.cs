@@ -25,7 +25,7 @@ namespace Allabex.MonoViews.Tests
 {
     // Desktop jobs no other test runs: the navigator's search panel (F3 or Ctrl+F on the tree) and its
     // «Обновить», which reads the user's nodes again (087 sql/navigator.sql).
-    public class DesktopProbe3Tests
+    public class NavigatorSearchAndUpdateTests
     {
         private static readonly string Host = Environment.GetEnvironmentVariable("PGHOST") ?? "127.0.0.1";
         private static readonly string User = Environment.GetEnvironmentVariable("PGUSER") ?? "postgres";

@@ -32,7 +32,7 @@ namespace Allabex.MonoViews.Tests
     // 064's property grid as the options window ("Файл - Настройки") shows it, edited in its value cells, and a
     // navigator context menu item clicked.
     [Collection("start")]
-    public class DesktopProbe16Tests
+    public class OptionsGridAndNavigatorMenuTests
     {
         private class WindowApplication : Allabex.Budget.Mono2.Addin.TestViewApplication
         {

@@ -16,7 +16,7 @@ namespace Allabex.MonoViews.Tests
 {
     // The main window worked with the mouse as a user does.
     [Collection("start")]
-    public class DesktopProbe23Tests
+    public class MainWindowMouseTests
     {
         // Not started: closing its main window asks no open windows.
         private class UnstartedApplication : Allabex.Budget.Mono2.Addin.TestViewApplication

@@ -29,7 +29,7 @@ namespace Allabex.MonoViews.Tests
     // Desktop jobs no other test runs: the error log's «Сохранить как...» (the logs zipped and saved where the save
     // dialog says).
     [Collection("start")]
-    public class DesktopProbe25Tests
+    public class ErrorLogSaveTests
     {
         private class AppWithUpdate : TestViewApplication
         {

@@ -12,7 +12,7 @@ using Xunit;
 namespace Allabex.MonoViews.Tests
 {
     // 065's tree handlers that nothing hooked (the node activation they follow now reaches them).
-    public class DesktopProbe7Tests
+    public class NavigatorActivatedNodeTests
     {
         // The navigator the presenter opens tells its subscribers which node the user moved to.
         [Fact]

@@ -11,7 +11,7 @@ using Application = Allabex.Core.MonoControls.Application;
 namespace Allabex.MonoViews.Tests
 {
     // 064's modal form that closes itself from its own code.
-    public class DesktopProbe28Tests
+    public class AccountPasswordEnterTests
     {
         private static IEnumerable<T> All<T>(Gtk.Widget widget) where T : Gtk.Widget
         {

@@ -19,7 +19,7 @@ namespace Allabex.MonoViews.Tests
 {
     // Desktop jobs no other test runs: the updater's archive manager and folder source as the update settings
     // open them, and the PDF viewer's «Сохранить как...» (064's grid drawing and its save and folder dialogs).
-    public class DesktopProbe11Tests
+    public class ArchiveManagerPdfSaveAndUpdateSourceTests
     {
         private static object Field(object owner, string name)
         {

@@ -13,7 +13,7 @@ using Xunit;
 namespace Allabex.MonoViews.Tests
 {
     // 065's navigator over 064's tree, shown in a window, with a node hidden by the tree's filter.
-    public class DesktopProbe15Tests
+    public class NavigatorHiddenNodeTests
     {
         // Expanding, collapsing and choosing a node by code reach that node's row although a hidden node stands
         // before it (064 passed the store's path to the filtered view: the next row was opened or chosen).

@@ -10,7 +10,7 @@ using Xunit;
 namespace Allabex.MonoViews.Tests
 {
     // 064's dialogs and controls as the views use them, in jobs no other test runs.
-    public class DesktopProbe14Tests
+    public class FileChooserFieldTests
     {
         private class ChooserProbe : ProbeApplication
         {
