@@ -24,7 +24,7 @@ using Application = Allabex.Core.MonoControls.Application;
 namespace Allabex.MonoViews.Tests
 {
     // 064's tree, option sets, time editors and modal forms as 062's and 072's views use them.
-    public class DesktopProbe17Tests
+    public class OperationTreeAndScheduleDialogTests
     {
         private class TestContext : ApplicationContext
         {

@@ -27,7 +27,7 @@ using ControlSchemasDictionary = Allabex.Meta.DomainObjects.ControlSchemasDictio
 namespace Allabex.MonoViews.Tests
 {
     // 062's and 072's views no other test works as a user does.
-    public class DesktopProbe24Tests
+    public class TemplateRenameImportAndPeriodTests
     {
         private class TestContext : Allabex.Core.ApplicationContext
         {

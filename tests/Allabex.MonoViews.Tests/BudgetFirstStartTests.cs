@@ -11,7 +11,7 @@ namespace Allabex.MonoViews.Tests
     // servers and databases an older program left in the user's registry (Mono keeps it under
     // ~/.mono/registry) into the lists the login window offers, and renames the old desktop
     // shortcut. The start is not awaited past the login window.
-    public class DesktopProbe27Tests
+    public class BudgetFirstStartTests
     {
         [Fact]
         public void FirstStartImportsTheOlderProgramsServersAndRenamesTheShortcut()

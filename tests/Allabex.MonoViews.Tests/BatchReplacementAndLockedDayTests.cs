@@ -29,7 +29,7 @@ using ControlSchemasDictionary = Allabex.Meta.DomainObjects.ControlSchemasDictio
 namespace Allabex.MonoViews.Tests
 {
     // 062's views probed through their own joining.
-    public class DesktopProbe10Tests
+    public class BatchReplacementAndLockedDayTests
     {
         private class TestContext : ApplicationContext
         {
@@ -209,11 +209,11 @@ namespace Allabex.MonoViews.Tests
     // The client's start: the update mode «в фоне» looks in the update source once the user has signed in (065's handler for
     // it was joined to nothing: 087 SmartApplication now tells of the sign-in).
     [Collection("start")]
-    public class DesktopProbe10StartTests
+    public class BackgroundUpdateStartTests
     {
         private readonly AddinRegistryFixture m_registry;
 
-        public DesktopProbe10StartTests(AddinRegistryFixture registry)
+        public BackgroundUpdateStartTests(AddinRegistryFixture registry)
         {
             m_registry = registry;
         }

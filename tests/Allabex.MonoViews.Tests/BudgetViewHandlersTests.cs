@@ -28,7 +28,7 @@ using Xunit;
 namespace Allabex.MonoViews.Tests
 {
     // 062's view handlers that nothing hooked (the node, level, tab and check changes they follow now reach them).
-    public class DesktopProbe5Tests
+    public class BudgetViewHandlersTests
     {
         private static T Field<T>(object owner, string name)
         {

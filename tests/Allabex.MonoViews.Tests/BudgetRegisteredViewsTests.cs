@@ -40,7 +40,7 @@ using ControlSchemasDictionary = Allabex.Meta.DomainObjects.ControlSchemasDictio
 namespace Allabex.MonoViews.Tests
 {
     // Desktop jobs of 062 and 072 no other test runs, each view found by its contract as the add-ins' start registers them.
-    public class DesktopProbe4Tests
+    public class BudgetRegisteredViewsTests
     {
         private class TestContext : ApplicationContext
         {
