@@ -17,7 +17,7 @@ using ControlSchemasDictionary = Allabex.Meta.DomainObjects.ControlSchemasDictio
 namespace Allabex.MonoViews.Tests
 {
     // 072's document form worked as a user does.
-    public class DesktopProbe22Tests
+    public class MetaDictionaryFieldTests
     {
         private class TestContext : ApplicationContext
         {

@@ -22,7 +22,7 @@ using ControlSchemasDictionary = Allabex.Meta.DomainObjects.ControlSchemasDictio
 namespace Allabex.MonoViews.Tests
 {
     // 072's document form with a date field and a check box, and its dictionary prompt's "don't ask again" box.
-    public class DesktopProbe9Tests
+    public class MetaDateCheckFieldsAndPromptTests
     {
         private class TestContext : ApplicationContext
         {

@@ -18,7 +18,7 @@ using ControlSchemasDictionary = Allabex.Meta.DomainObjects.ControlSchemasDictio
 namespace Allabex.MonoViews.Tests
 {
     // 072's document form grid (KSGrid2 over 064's grid) driven as a user does it.
-    public class DesktopProbe13Tests
+    public class MetaDocumentGridInputTests
     {
         private class TestContext : ApplicationContext
         {

@@ -16,7 +16,7 @@ using Xunit;
 namespace Allabex.MonoViews.Tests
 {
     // 072's document list driven from the keyboard.
-    public class DesktopProbe19Tests
+    public class MetaDocumentListKeysTests
     {
         // Enter on a list row opens the document of that row (064's grid never raised KeyPress for Enter: its tree
         // view takes the key to activate the row, so the list's Enter handler never ran).

@@ -22,7 +22,7 @@ namespace Allabex.MonoViews.Tests
 {
     // 072's dictionaries as a user works them in a real window.
     [Collection("start")]
-    public class DesktopProbe26Tests
+    public class MetaMultiDictionaryTests
     {
         private class TestContext : ApplicationContext
         {

@@ -16,7 +16,7 @@ using ControlSchemasDictionary = Allabex.Meta.DomainObjects.ControlSchemasDictio
 namespace Allabex.MonoViews.Tests
 {
     // 072's document form driven from the keyboard.
-    public class DesktopProbe29Tests
+    public class MetaNumberFieldKeysTests
     {
         private class TestContext : ApplicationContext
         {

@@ -19,7 +19,7 @@ using ControlSchemasDictionary = Allabex.Meta.DomainObjects.ControlSchemasDictio
 namespace Allabex.MonoViews.Tests
 {
     // 072's document form driven as a user does: typing into the GTK entries, picking, clicking, leaving a field.
-    public class DesktopProbe12Tests
+    public class MetaDocumentFormInputTests
     {
         private class TestContext : ApplicationContext
         {

@@ -16,7 +16,7 @@ using ControlSchemasDictionary = Allabex.Meta.DomainObjects.ControlSchemasDictio
 namespace Allabex.MonoViews.Tests
 {
     // 072's document edit form on 064's tab control, which now reports a tab switch.
-    public class DesktopProbe8Tests
+    public class MetaDocumentTabSwitchTests
     {
         private class TestContext : ApplicationContext
         {
@@ -36,7 +36,7 @@ namespace Allabex.MonoViews.Tests
         {
             Application.Init();
             ApplicationContext.Current = ApplicationContext.Current ?? new TestContext();
-            TaskProvider.RegisterTasks(typeof(DesktopProbe8Tests));
+            TaskProvider.RegisterTasks(typeof(MetaDocumentTabSwitchTests));
             var data = new DataSet();
             data.Tables.Add("HEAD").Rows.Add();
             var outcomeInfo = new DocumentEditOutcomeInfo
