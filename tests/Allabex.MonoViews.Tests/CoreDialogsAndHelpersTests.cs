@@ -23,7 +23,7 @@ namespace Allabex.MonoViews.Tests
 {
     // 065's message boxes, name dialog and profile and date helpers.
     [Collection("start")]
-    public class Mends53ETests
+    public class CoreDialogsAndHelpersTests
     {
         private class OwnerForm : MonoForm, IMainForm
         {

@@ -15,7 +15,7 @@ namespace Allabex.MonoViews.Tests
 {
     // 065 controls: the tree's active node after a reload, the grid's multiline attribute, the HTML
     // viewer's missing file, a toggle tool keyed by its gate code, and the popup's fade-in.
-    public class Mends53DTests
+    public class CoreViewControlsTests
     {
         private static MonoTreeNode Node(ITree<INavigationItem> tree, string link)
         {

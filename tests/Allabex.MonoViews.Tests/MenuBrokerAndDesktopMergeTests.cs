@@ -15,7 +15,7 @@ using Xunit;
 namespace Allabex.MonoViews.Tests
 {
     // 065 views: a menu item's own handler, a cancelled broker edit and a desktop merge whose shortcut has no node.
-    public class Mends53FTests
+    public class MenuBrokerAndDesktopMergeTests
     {
         private const BindingFlags Flags = BindingFlags.NonPublic | BindingFlags.Instance;
 

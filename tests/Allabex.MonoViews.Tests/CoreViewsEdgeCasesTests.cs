@@ -29,8 +29,9 @@ using Application = Allabex.Core.MonoControls.Application;
 
 namespace Allabex.MonoViews.Tests
 {
-    // Cases of the mends of issue 53 (group G): each fails without its mend.
-    public class Mends53GTests
+    // 065's views in edge cases: the navigator's count of new items, task settings pages drawn twice, a users
+    // group left half-checked, a restricted total and the in-process scheduler confirmed unchanged.
+    public class CoreViewsEdgeCasesTests
     {
         private static T Field<T>(object owner, string name)
         {

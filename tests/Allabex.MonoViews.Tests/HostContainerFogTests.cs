@@ -10,7 +10,7 @@ using Xunit;
 namespace Allabex.MonoViews.Tests
 {
     // 065 fog: the level a fog resolves to and fades to, and the medium snapshot preset.
-    public class Mends53CTests
+    public class HostContainerFogTests
     {
         // An explicit alpha with the Transparent blend mode keeps the given level.
         [Fact]
