@@ -16,8 +16,9 @@ using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 namespace Allabex.MonoViews.Tests
 {
-    // Cases of the mends of issue 55 (group A): each fails without its mend.
-    public class Mends55ATests
+    // 072's form fields: a label's font size key, a link label's wrapped lines, the error marker of masked, numeric
+    // and text fields, Leave of a cleared text field, remembered values and a greyed option.
+    public class MetaFieldStateTests
     {
         // A label whose font size key is spelled "Font-Size" takes that size (the exact-key read threw).
         [Fact]

@@ -21,7 +21,7 @@ namespace Allabex.MonoViews.Tests
 {
     // 072's form macros (a "like" word without a space, RowCount before more brackets) and its dictionary
     // (Ctrl+End, the filter note after the filter is cleared).
-    public class Mends55BTests
+    public class MetaFormMacrosAndDictionaryTests
     {
         private class TestContext : ApplicationContext
         {

@@ -16,8 +16,9 @@ using ControlSchema2 = Allabex.Meta.DomainObjects.ControlSchema2;
 
 namespace Allabex.MonoViews.Tests
 {
-    // Cases of the mends of issue 53 (group H): each fails without its mend.
-    public class Mends53HTests
+    // 072's controls in edge cases: autocomplete, a field placed by percent width, the calendar's days off and
+    // a new schedule's name over a proxy.
+    public class MetaControlsEdgeCasesTests
     {
         private class TestContext : ApplicationContext
         {

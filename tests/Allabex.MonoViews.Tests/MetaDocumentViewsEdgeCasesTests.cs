@@ -23,7 +23,7 @@ using ControlSchemasDictionary = Allabex.Meta.DomainObjects.ControlSchemasDictio
 namespace Allabex.MonoViews.Tests
 {
     // 072's document edit form, document list, document filter and procedure call editor.
-    public class Mends55CTests
+    public class MetaDocumentViewsEdgeCasesTests
     {
         private class TestContext : ApplicationContext
         {
@@ -83,7 +83,7 @@ namespace Allabex.MonoViews.Tests
         {
             Application.Init();
             ApplicationContext.Current = ApplicationContext.Current ?? new TestContext();
-            TaskProvider.RegisterTasks(typeof(Mends55CTests));
+            TaskProvider.RegisterTasks(typeof(MetaDocumentViewsEdgeCasesTests));
             var schemas = new ControlSchemasDictionary
             {
                 { "grid", new ControlSchema2 { ObjectCode = "grid", Type = ControlType.Grid, TableName = "ROWS" } },
