@@ -20,7 +20,7 @@ using Xunit;
 
 namespace Allabex.MonoViews.Tests
 {
-    public class ViewTests : IDisposable
+    public class MainFrameAndProfilesTests : IDisposable
     {
         // Closing forms saves their layout among the user's profiles; the files the tests add are removed.
         private readonly string[] m_profiles = ListProfiles();

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Allabex.MonoViews.Tests
 {
-    public class TaskTests
+    public class GridAndTreeCommandsTests
     {
         private class GridView : IGridForm, ITreeForm
         {
