@@ -3,7 +3,7 @@ using Allabex.DWH2.Dynamic.Core.Schema.Model.Client;
 using Allabex.DWH2.Evaluation.EvalExpressions;
 using Xunit;
 
-public class Mends53HTests
+public class CompileErrorPositionTests
 {
     // an expression cut short is reported at its end, after the last character (it was one character early)
     [Fact]

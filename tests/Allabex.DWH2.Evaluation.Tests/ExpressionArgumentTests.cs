@@ -9,7 +9,7 @@ using Allabex.DWH2.Evaluation.EvalExpressions;
 using Allabex.DWH2.Evaluation.Models;
 using Xunit;
 
-public class ProbeMiscDwh2Tests
+public class ExpressionArgumentTests
 {
     // IN is false for a value outside the list (it failed with an error, so NOT IN failed too); one item is a list too
     [Theory]
