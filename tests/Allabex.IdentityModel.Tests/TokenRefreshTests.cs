@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Allabex.IdentityModel.Tests;
 
-public class Mends53HTests
+public class TokenRefreshTests
 {
     // A token close to expiry, refreshed twice in turn, asks the provider once: the second request takes the
     // first one's result (it refreshed again with the refresh token already spent).
