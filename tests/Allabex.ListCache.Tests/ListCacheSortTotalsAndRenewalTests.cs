@@ -6,11 +6,11 @@ using Xunit;
 namespace Allabex.ListCache.Tests;
 
 /// <summary>
-/// The list cache's jobs no other test ran: a new sort of the cached list, the totals of a column, and the
+/// The list cache's jobs of sorting, totals and renewal: a new sort of the cached list, the totals of a column, and the
 /// cleaning of all open sessions (what the cache cleaner runs on its schedule), the clearing of the cached
 /// records' stamps, and a new version of the database (what the sign-in reports).
 /// </summary>
-public class AuditJobs050Tests
+public class ListCacheSortTotalsAndRenewalTests
 {
     private static string[] Names(DataTable table) => table.Rows.Cast<DataRow>().Select(r => (string)r["name"]).ToArray();
 
