@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Allabex.Logging.Tests;
 
-public sealed class ProbeMiscLoggingTests {
+public sealed class SerilogExtractorTests {
     // A host's category logger (Serilog.Extensions.Logging) writes through loggers made by ForContext;
     // its file sinks were not found behind them.
     [Fact]
