@@ -11,11 +11,11 @@ using Xunit;
 namespace Allabex.MQ.Tests;
 
 /// <summary>
-/// The traced publisher and consumer of the message bus (073), which no other test ran: a message is sent inside a
+/// The traced publisher and consumer of the message bus (073): a message is sent inside a
 /// "send" span whose trace context travels in the message's headers, and a message is received inside a
 /// "receive" span that continues the trace its headers carry.
 /// </summary>
-public class AuditJobs073Tests
+public class TracedPublisherAndConsumerTests
 {
     private const string Address = "amqp://guest:guest@127.0.0.1:5672/";
 

@@ -28,7 +28,7 @@ public class AbstractNoteConsumer : IConsumer<AbstractNote>
     public Task ConsumeAsync(ConsumerContext<AbstractNote> context, CancellationToken cancellationToken) => Task.CompletedTask;
 }
 
-public class Mends55ETests
+public class MessageBusFailureTests
 {
     private const string Address = "amqp://guest:guest@127.0.0.1:5672/";
 

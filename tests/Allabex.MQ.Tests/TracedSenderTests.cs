@@ -14,7 +14,7 @@ namespace Allabex.MQ.Tests;
 /// The traced sender of the message bus (073), which nothing in the build registers: a post goes out inside a
 /// "post" span, and the traced publisher's "send" span of the message is its child.
 /// </summary>
-public class Audit2Jobs073Tests
+public class TracedSenderTests
 {
     private const string Address = "amqp://guest:guest@127.0.0.1:5672/";
 
