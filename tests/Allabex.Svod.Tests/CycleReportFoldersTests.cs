@@ -32,11 +32,11 @@ using Xunit;
 namespace Allabex.Svod.Tests
 {
     /// <summary>
-    /// Jobs of 031's report folders (Report/, SvodArm/) that no other test runs: the report list's commands on the versions
+    /// Jobs of 031's report folders (Report/, SvodArm/): the report list's commands on the versions
     /// of reports, the copy and the consolidation of a report, and the head's workplace setting, over 031/sql.
     /// </summary>
     [Collection("CycleChooseBox")]
-    public class CycleProbeReportTests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
+    public class CycleReportFoldersTests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
     {
         /// <summary>
         /// The report list of 2026 quarter 1 over task 901 (9011 not active, 9012 active, both writable) and task 902 of

@@ -16,9 +16,9 @@ using Xunit;
 
 namespace Allabex.Svod.Tests
 {
-    /// <summary>Jobs of 031's screens no other test ran: the rights of a user on the columns of one table of a form, the attributes of a new task.</summary>
+    /// <summary>Jobs of 031's screens: the rights of a user on the columns of one table of a form, the attributes of a new task.</summary>
     [Collection("CycleChooseBox")]
-    public class CycleProbe6Tests(SvodDatabase db) : CycleScreens(db)
+    public class CycleTableRightsAndNewTaskTests(SvodDatabase db) : CycleScreens(db)
     {
         [Fact]
         public async Task UserFormTableRights_AGroupOperationSetsTheColumnsOfTheTableAndTheChangesAreWritten()

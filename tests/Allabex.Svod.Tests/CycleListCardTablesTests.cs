@@ -16,7 +16,7 @@ namespace Allabex.Svod.Tests
 {
     /// <summary>The lists whose cards write tables of their own: a record deleted takes the card's row with it; a sync profile added on its list opens and is saved.</summary>
     [Collection("CycleChooseBox")]
-    public class CycleProbe14Tests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
+    public class CycleListCardTablesTests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
     {
         [Fact]
         public async Task ListsWithCardsOfTheirOwn_ARecordDeletedDeletesTheCardsRow()

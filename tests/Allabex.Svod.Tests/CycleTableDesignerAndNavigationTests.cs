@@ -25,9 +25,9 @@ using Xunit;
 
 namespace Allabex.Svod.Tests
 {
-    /// <summary>Jobs of 031's screens no other test ran: the pick of a column of a universal dictionary in the table designer (a picker of the older kind), the statistics of the reports' collection and the electronic archive the menu opens, the compare screen's navigation.</summary>
+    /// <summary>Jobs of 031's screens: the pick of a column of a universal dictionary in the table designer (a picker of the older kind), the statistics of the reports' collection and the electronic archive the menu opens, the compare screen's navigation.</summary>
     [Collection("CycleChooseBox")]
-    public class CycleProbe7Tests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
+    public class CycleTableDesignerAndNavigationTests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
     {
         [Fact]
         public async Task TableDesigner_ThePickOfAGroupColumnListsTheColumnsOfTheDictionary()
@@ -75,7 +75,7 @@ namespace Allabex.Svod.Tests
             var model = new ReportNavigationModel { DataSource = m_db.DataSource };
             model.ModifyOutcomeIdentifier(navigation.Identifier);
             navigation.Open(CycleView.Create<IReportNavigationView>(out var calls), model, null);
-            // the first build on opening ends at the end of the profile's period, which no part shows (as in CycleProbeReportTests)
+            // the first build on opening ends at the end of the profile's period, which no part shows (as in CycleReportFoldersTests)
             m_box.Shown.Clear();
             m_opened.Clear();
             return calls;

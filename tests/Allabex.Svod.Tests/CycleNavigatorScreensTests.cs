@@ -54,9 +54,9 @@ namespace Allabex.Svod.Tests
     /// its extender.
     /// </summary>
     [Collection("CycleChooseBox")]
-    public class CycleOpenScreens2Tests : CycleScreens
+    public class CycleNavigatorScreensTests : CycleScreens
     {
-        public CycleOpenScreens2Tests(SvodDatabase db) : base(db, keepsOpened: true)
+        public CycleNavigatorScreensTests(SvodDatabase db) : base(db, keepsOpened: true)
         {
         }
 

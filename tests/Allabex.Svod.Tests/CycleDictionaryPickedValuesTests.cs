@@ -21,14 +21,14 @@ using SvodTasks = Allabex.Svod.DomainPresenters.Tasks.Tasks;
 namespace Allabex.Svod.Tests
 {
     /// <summary>
-    /// More dictionaries whose screens read and write columns of their own beside the generic records (031/sql/dictionary_columns.sql),
+    /// Dictionaries whose screens read and write columns of their own beside the generic records (031/sql/dictionary_columns.sql),
     /// opened as the program opens them, a value picked as the screen's code does, saved and the database checked; and the menu
     /// command that shows a node of the tree of organisations and budgets (org_egrul.sql's dbo.get_dict_organizations).
     /// </summary>
     [Collection("CycleChooseBox")]
-    public class CycleDictionaryColumns2Tests : CycleScreens
+    public class CycleDictionaryPickedValuesTests : CycleScreens
     {
-        public CycleDictionaryColumns2Tests(SvodDatabase db) : base(db, keepsOpened: true)
+        public CycleDictionaryPickedValuesTests(SvodDatabase db) : base(db, keepsOpened: true)
         {
         }
 

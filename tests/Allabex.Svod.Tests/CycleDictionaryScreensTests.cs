@@ -28,11 +28,11 @@ using Xunit;
 namespace Allabex.Svod.Tests
 {
     /// <summary>
-    /// The screens of Presenters/Dictionary that no other test opens, opened as the navigator, the menu and the pickers open them,
+    /// The screens of Presenters/Dictionary, opened as the navigator, the menu and the pickers open them,
     /// over the schema their models read (031/sql): the records read, a command run, what it saved checked in the database.
     /// </summary>
     [Collection("CycleChooseBox")]
-    public class CycleProbeDictionaryTests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
+    public class CycleDictionaryScreensTests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
     {
         /// <summary>Opens the screen the program opened with the model it names, made for its relation and identifier as the host makes it.</summary>
         async Task<BaseDictionaryModel> OpenWithItsModelAsync(SimplePresenter presenter)

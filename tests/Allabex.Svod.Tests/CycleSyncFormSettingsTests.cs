@@ -11,11 +11,11 @@ using Xunit;
 namespace Allabex.Svod.Tests
 {
     /// <summary>
-    /// The dictionary screens that open now that their models read what their code reads (031/sql/dictionary_columns.sql):
+    /// The dictionary screens whose models read what their code reads (031/sql/dictionary_columns.sql):
     /// opened as the program opens them, with a view, over the database.
     /// </summary>
     [Collection("CycleChooseBox")]
-    public class CycleProbe2Tests(SvodDatabase db) : CycleScreens(db)
+    public class CycleSyncFormSettingsTests(SvodDatabase db) : CycleScreens(db)
     {
         [Fact]
         public async Task SyncFormSettings_OpeningListsTheSettingsAndTellsOfTheNewFormsOnly()

@@ -40,11 +40,11 @@ using Xunit;
 namespace Allabex.Svod.Tests
 {
     /// <summary>
-    /// Jobs of 031's screens no other test ran: the MDKS list of a form, the signature scheme's tabs and the column settings of a
+    /// Jobs of 031's screens: the MDKS list of a form, the signature scheme's tabs and the column settings of a
     /// source of the document exchange (a command of a list raised by its view).
     /// </summary>
     [Collection("CycleChooseBox")]
-    public class CycleProbe5Tests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
+    public class CycleMdksEdsSchemaEodSourcesTests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
     {
         [Fact]
         public async Task OpenMDKS_ListsTheRulesBetweenDocumentsOfTheForm()
@@ -114,7 +114,7 @@ namespace Allabex.Svod.Tests
 
     /// <summary>The report navigation driving its open list (no host's extender: the list reloads itself).</summary>
     [Collection("CycleChooseBox")]
-    public class CycleProbe5NavigationTests(SvodDatabase db) : CycleScreens(db)
+    public class CycleNavigationFilterTests(SvodDatabase db) : CycleScreens(db)
     {
         [Fact]
         public async Task Navigation_TheFormsAndOrganisationsPickedInTheFilterLimitTheOpenList()

@@ -18,7 +18,7 @@ namespace Allabex.Svod.Tests
 {
     /// <summary>Rows deleted on 031's editable screens that the save left in the database.</summary>
     [Collection("CycleChooseBox")]
-    public class CycleProbe13Tests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
+    public class CycleDeletedRowSaveTests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
     {
         [Fact]
         public async Task DictionaryCache_ARowDeletedIsRemovedFromTheCache()

@@ -11,9 +11,9 @@ using Xunit;
 
 namespace Allabex.Svod.Tests
 {
-    /// <summary>The screens of 031 that open only since their view contract has what the presenter asks of its view.</summary>
+    /// <summary>The screens of 031 whose view contract has what the presenter asks of its view.</summary>
     [Collection("CycleChooseBox")]
-    public class CycleProbe3Tests(SvodDatabase db) : CycleScreens(db)
+    public class CycleUserReloadTests(SvodDatabase db) : CycleScreens(db)
     {
         [Fact]
         public async Task User_ReloadShowsTheUserAgainAndWatchesItsTablesForTheSaveButton()

@@ -15,9 +15,9 @@ using Xunit;
 
 namespace Allabex.Svod.Tests
 {
-    /// <summary>The save paths of 031's editable screens no other test ran: records and rows deleted on the screen, a new group, a group's members.</summary>
+    /// <summary>The save paths of 031's editable screens: records and rows deleted on the screen, a new group, a group's members.</summary>
     [Collection("CycleChooseBox")]
-    public class CycleProbe12Tests(SvodDatabase db) : CycleScreens(db, answers: false)
+    public class CycleEditableScreenSaveTests(SvodDatabase db) : CycleScreens(db, answers: false)
     {
         [Fact]
         public async Task Posts_ADeletedPostIsRemovedFromTheDictionary()

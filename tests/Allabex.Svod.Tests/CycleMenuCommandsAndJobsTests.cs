@@ -10,9 +10,9 @@ using Xunit;
 
 namespace Allabex.Svod.Tests
 {
-    /// <summary>031's menu commands and scheduled jobs no other test ran: the light opening of a universal dictionary for editing, the export of the waiting reports to a folder, the import of Excel files, the batch import of reports from a folder, the Octopus calendar's organisation list; the map of the databases the commands and screens make with nothing given.</summary>
+    /// <summary>031's menu commands and scheduled jobs: the light opening of a universal dictionary for editing, the export of the waiting reports to a folder, the import of Excel files, the batch import of reports from a folder, the Octopus calendar's organisation list; the map of the databases the commands and screens make with nothing given.</summary>
     [Collection("CycleChooseBox")]
-    public class CycleProbe11Tests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
+    public class CycleMenuCommandsAndJobsTests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
     {
         [Fact]
         public async Task OpenUniDictLight_OpensTheDictionaryForEditingInATabUnderTheNameReadFromTheDatabase()

@@ -17,7 +17,7 @@ namespace Allabex.Svod.Tests
 {
     /// <summary>The screens of 031's Presenters/CheckSums, Selection, Schedule and EOD opened as the program's commands open them.</summary>
     [Collection("CycleChooseBox")]
-    public class CycleProbeEodTests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
+    public class CycleInsideCheckSumsTests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
     {
         T ResolveModel<T>(object identifier) where T : class =>
             new ModelProvider<T>(() => (T)ModelProvider.ResolveModel(typeof(T))).ResolveModel(m_db.DataSource, null, identifier);

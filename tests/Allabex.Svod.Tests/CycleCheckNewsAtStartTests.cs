@@ -6,9 +6,9 @@ using Xunit;
 
 namespace Allabex.Svod.Tests
 {
-    /// <summary>Jobs of 031 no other test ran: the check of the news when the application starts.</summary>
+    /// <summary>Jobs of 031: the check of the news when the application starts.</summary>
     [Collection("CycleChooseBox")]
-    public class CycleProbe10Tests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
+    public class CycleCheckNewsAtStartTests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
     {
         [Fact]
         public async Task CheckNewsAtStart_OpensTheNewsOfTheUserWhenHeHasCurrentOnes()

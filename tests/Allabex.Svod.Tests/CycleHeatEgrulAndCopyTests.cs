@@ -19,9 +19,9 @@ using Xunit;
 
 namespace Allabex.Svod.Tests
 {
-    /// <summary>Jobs of 031's screens no other test ran: the jump from a municipality of the heat tariffs to its links with the calculations, the synchronisation of the register of legal entities' dictionary, a form opened from the protocol of an exchange.</summary>
+    /// <summary>Jobs of 031's screens: the jump from a municipality of the heat tariffs to its links with the calculations, the synchronisation of the register of legal entities' dictionary, a form opened from the protocol of an exchange.</summary>
     [Collection("CycleChooseBox")]
-    public class CycleProbe9Tests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
+    public class CycleHeatEgrulAndCopyTests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
     {
         [Fact]
         public async Task HeatMO_FindMoOpensTheLinksOfTheCalculationsFilteredByTheCode()

@@ -31,9 +31,9 @@ namespace Allabex.Svod.Tests
 {
     /// <summary>The tool screens of 031 (its lists of updates and rules, options, news, print options, protocols, control-sum edits) opened as the navigator and the menu commands open them (Tasks/NavigatorTasks.cs, Tasks/Tasks.cs).</summary>
     [Collection("CycleChooseBox")]
-    public class CycleProbeToolsTests : CycleScreens
+    public class CycleToolScreensTests : CycleScreens
     {
-        public CycleProbeToolsTests(SvodDatabase db) : base(db, keepsOpened: true)
+        public CycleToolScreensTests(SvodDatabase db) : base(db, keepsOpened: true)
         {
         }
 

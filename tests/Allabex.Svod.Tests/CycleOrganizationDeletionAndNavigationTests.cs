@@ -24,10 +24,10 @@ using Xunit;
 
 namespace Allabex.Svod.Tests
 {
-    /// <summary>Jobs of 031's screens no other test ran: the deletion of organisations reports use (asked, then forced), the opening of a dictionary of the register of expense obligations from the context menu, the navigations the menu opens
+    /// <summary>Jobs of 031's screens: the deletion of organisations reports use (asked, then forced), the opening of a dictionary of the register of expense obligations from the context menu, the navigations the menu opens
     /// (the report tree, the statistics, the head's view) found by the screens they open.</summary>
     [Collection("CycleChooseBox")]
-    public class CycleProbe8Tests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
+    public class CycleOrganizationDeletionAndNavigationTests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
     {
         [Fact]
         public async Task Organizations_DeletingOneReportsUseIsAskedAndThenForced()
@@ -102,7 +102,7 @@ namespace Allabex.Svod.Tests
             var model = new ReportNavigationModel { DataSource = m_db.DataSource };
             model.ModifyOutcomeIdentifier(navigation.Identifier);
             navigation.Open(CycleView.Create<IReportNavigationView>(out var calls), model, null);
-            // the first build on opening ends at the end of the profile's period, which no part shows (as in CycleProbe7Tests)
+            // the first build on opening ends at the end of the profile's period, which no part shows (as in CycleTableDesignerAndNavigationTests)
             m_box.Shown.Clear();
             m_opened.Clear();
             return calls;

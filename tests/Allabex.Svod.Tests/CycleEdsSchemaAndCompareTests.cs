@@ -20,11 +20,11 @@ using Frame = Allabex.Core.Views.Abstract.Frame;
 namespace Allabex.Svod.Tests
 {
     /// <summary>
-    /// Screens of 031's report, check-sum and signature folders that no other test opens, opened as their menu
+    /// Screens of 031's report, check-sum and signature folders, opened as their menu
     /// commands open them, over the schema their models read (031/sql).
     /// </summary>
     [Collection("CycleChooseBox")]
-    public class CycleProbe1Tests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
+    public class CycleEdsSchemaAndCompareTests(SvodDatabase db) : CycleScreens(db, keepsOpened: true)
     {
         [Fact]
         public async Task EdsSchema_ShowsTheSchemeWithItsFormsAndSavesItsEdits()
