@@ -26,7 +26,7 @@ using Xunit;
 namespace Allabex.Svod.Tests
 {
     /// <summary>
-    /// The system dictionaries of 031 no other test opens (Presenters/Dictionary/SystemDictions, Heat, the group and column
+    /// The system dictionaries of 031 (Presenters/Dictionary/SystemDictions, Heat, the group and column
     /// choice screens), opened as the program opens them over the schema their models read (031/sql).
     /// </summary>
     [Collection("CycleChooseBox")]
