@@ -21,7 +21,7 @@ namespace Allabex.SMEV.DomainObjects.Tests;
 /// The task module's model of 008 (TasksModuleModel) over the procedures of 009_Allabex/sql/smev_tasks.sql:
 /// the XML protocol (009's XmlProtocolAdapter), the EGRN object info and the EGRN objects loaded from Excel.
 /// </summary>
-public sealed class SqlJobs008Tests : IDisposable
+public sealed class TasksModuleProcedureTests : IDisposable
 {
     private readonly SmevDb _db = new();
     private readonly IContainer _container;
@@ -29,7 +29,7 @@ public sealed class SqlJobs008Tests : IDisposable
     private readonly TasksModuleModel _model;
     private readonly string _excelFile = Path.Combine(Path.GetTempPath(), "egrn_objects_" + Guid.NewGuid().ToString("N") + ".xlsx");
 
-    public SqlJobs008Tests()
+    public TasksModuleProcedureTests()
     {
         _db.Run(_db.Settings.DataBase, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "smev_tasks.sql")));
         _dataSource = new DataSource(_db.Settings);

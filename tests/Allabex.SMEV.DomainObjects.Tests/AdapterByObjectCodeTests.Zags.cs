@@ -12,7 +12,7 @@ namespace Allabex.SMEV.DomainObjects.Tests;
 /// The other ZAGS requests: the adapter the module names by the object code builds the request
 /// from the object's edit data, checks it against its own XSD and stores it for sending.
 /// </summary>
-public sealed partial class AdapterProbeTests
+public sealed partial class AdapterByObjectCodeTests
 {
     [Theory]
     [InlineData("ZAGS_BRAKZAKINF_REQ", "", "")]

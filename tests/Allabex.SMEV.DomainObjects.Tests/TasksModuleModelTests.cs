@@ -21,17 +21,17 @@ namespace Allabex.SMEV.DomainObjects.Tests;
 /// <summary>
 /// The task module's model of 008 (TasksModuleModel) resolved from a container as the SMEV models are, over
 /// PostgreSQL: its HTML code report, and the search of the SMEV data source among the complexes (DataSourceFinder).
-/// The EGRN object info, the EGRN objects from Excel and the XML protocol are in SqlJobs008Tests; the data-group and
+/// The EGRN object info, the EGRN objects from Excel and the XML protocol are in TasksModuleProcedureTests; the data-group and
 /// user sync call procedures no SQL file ships (dbo.SMEV_DATA_GROUPS_*, dbo.SMEV_USERS_GET/IMPORT).
 /// </summary>
-public sealed class Audit2Jobs008Tests : IDisposable
+public sealed class TasksModuleModelTests : IDisposable
 {
     private readonly SmevDb _db = new();
     private readonly IContainer _container;
     private readonly DataSource _dataSource;
     private readonly TasksModuleModel _model;
 
-    public Audit2Jobs008Tests()
+    public TasksModuleModelTests()
     {
         _dataSource = new DataSource(_db.Settings);
         var builder = new ContainerBuilder();

@@ -27,13 +27,13 @@ namespace Allabex.SMEV.DomainObjects.Tests;
 /// The jobs every SMEV 3 adapter has beside sending, on an adapter the module names by its object
 /// code: showing a request with its responses, and checking the user's personal certificate.
 /// </summary>
-public sealed partial class AdapterProbeTests : IDisposable
+public sealed partial class AdapterByObjectCodeTests : IDisposable
 {
     private readonly SmevDb _db = new();
     private readonly DataSource _dataSource;
     private readonly IContainer _container;
 
-    public AdapterProbeTests()
+    public AdapterByObjectCodeTests()
     {
         _dataSource = new DataSource(_db.Settings);
         var builder = new ContainerBuilder();
