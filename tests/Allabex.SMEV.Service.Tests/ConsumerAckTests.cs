@@ -9,7 +9,7 @@ namespace Allabex.SMEV.Service.Tests;
 /// The consumer with the shipped settings the other tests override (AckAllResponses off, LogSaveMode 0,
 /// NodeId empty): only a response of a known format to a request of its own is acknowledged.
 /// </summary>
-public sealed class ProbeAckTests
+public sealed class ConsumerAckTests
 {
     private static readonly XNamespace T = "urn://x-artefacts-smev-gov-ru/services/message-exchange/types/1.2";
     private static readonly XNamespace B = "urn://x-artefacts-smev-gov-ru/services/message-exchange/types/basic/1.2";

@@ -5,16 +5,16 @@ using Xunit;
 namespace Allabex.SMEV.Service.Tests;
 
 /// <summary>
-/// The content formats the other format tests leave out, each through the service's one-shot
+/// Further content formats, each through the service's one-shot
 /// input message processing: the response gets the info type of its format and the formats that
 /// keep content save it.
 /// </summary>
-public sealed class FormatProbeTests : IDisposable
+public sealed class ContentFormatTests : IDisposable
 {
     private readonly SmevDb m_db = new();
     private readonly ServiceRun m_run = new();
 
-    public FormatProbeTests() =>
+    public ContentFormatTests() =>
         m_run.WriteSettings(new[] { ServiceRun.Connection("SmevConnectionString", m_db) }, Array.Empty<object>());
 
     public void Dispose()
@@ -170,7 +170,7 @@ public sealed class FormatProbeTests : IDisposable
 /// request is sent through the client of the version the exchange's WSDL names, and the provider
 /// gets and acknowledges it.
 /// </summary>
-public sealed class ExchangeVersionProbeTests
+public sealed class ExchangeVersionTests
 {
     [Theory]
     [InlineData("1.1")]

@@ -6,10 +6,10 @@ using Xunit;
 namespace Allabex.SMEV.Service.Tests;
 
 /// <summary>
-/// What no other test runs: the periodic self-restart, the proxy of the SMEV 3 calls, an incoming
+/// The periodic self-restart, the proxy of the SMEV 3 calls, an incoming
 /// request loaded from a file.
 /// </summary>
-public sealed class ProbeServiceTests : IDisposable
+public sealed class RestartProxyAndFileLoadTests : IDisposable
 {
     private readonly SmevDb m_db = new();
     private readonly ServiceRun m_run = new();

@@ -10,7 +10,7 @@ namespace Allabex.SMEV.Service.Tests;
 /// IDERN request unsigned with the node "isPHU" in the NodeID header, and after an empty poll of the
 /// response queue it polls that node's queue the same way.
 /// </summary>
-public sealed class ProbeSmevNodeTests
+public sealed class ConsumerNodeIdTests
 {
     [Fact]
     public async Task LipetskDatabase_SendsIdernAndPollsResponsesUnsignedAsNodeIsPhu()
