@@ -6,7 +6,7 @@ using Allabex.SMEV.WS.SOAP.Client;
 namespace Allabex.SMEV.Tests;
 
 /// <summary>The WebClient SOAP client (<see cref="SoapWebClient"/>) against a small service on 127.0.0.1.</summary>
-public class ProbeSmevWsTests
+public class SoapWebClientTests
 {
     [Fact]
     public async Task SoapWebClient_SendsTheOperationAndReadsTheReply()
