@@ -10,7 +10,7 @@ using static Allabex.ServiceFias.Tests.FiasFixture;
 namespace Allabex.ServiceFias.Tests;
 
 [Collection("fias")]
-public class ProbeSvcFiasTests(FiasFixture fx)
+public class FiasArchiveLoadTests(FiasFixture fx)
 {
     // a ФИАС full archive from the offline folder fills addrobj, a delta then updates it, and api/Version names the version loaded
     [Fact]

@@ -10,12 +10,12 @@ namespace Allabex.ServiceFias.Tests;
 /// service makes at its start, it gives the last loaded version, the time of that load and the time of the last
 /// failed update.
 /// </summary>
-public sealed class Audit2Jobs001Tests : IDisposable
+public sealed class InfoDbTests : IDisposable
 {
     private readonly string _db = "fias_info_" + Guid.NewGuid().ToString("N")[..8];
     private string Cs => $"Host=127.0.0.1;Database={_db};Username=postgres;Password=postgres";
 
-    public Audit2Jobs001Tests()
+    public InfoDbTests()
     {
         Admin($"create database {_db}");
         CreateStructure.Create(Cs);
