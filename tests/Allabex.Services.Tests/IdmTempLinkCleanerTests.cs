@@ -11,10 +11,10 @@ using Xunit;
 namespace Allabex.Services.Tests;
 
 /// <summary>
-/// The IDM's (069) cleaner of temporary password links, which no other test ran: a run deletes the expired
+/// The IDM's (069) cleaner of temporary password links: a run deletes the expired
 /// links and keeps the others.
 /// </summary>
-public class AuditJobs069Tests(IdmFixture f) : IClassFixture<IdmFixture>
+public class IdmTempLinkCleanerTests(IdmFixture f) : IClassFixture<IdmFixture>
 {
     [Fact]
     public async Task TempLinkCleanerDeletesTheExpiredLinks()

@@ -11,10 +11,10 @@ using Xunit;
 namespace Allabex.Services.Tests;
 
 /// <summary>
-/// The IDM's (069) id sync run, which no other test looked at: with the identity service reachable, the events that
+/// The IDM's (069) id sync run: with the identity service reachable, the events that
 /// failed on its authorization (502) go back to wait in the pool, keeping that status as their last one.
 /// </summary>
-public class Audit2Jobs069Tests(IdmFixture f) : IClassFixture<IdmFixture>
+public class IdmIdSyncTests(IdmFixture f) : IClassFixture<IdmFixture>
 {
     [Fact]
     public async Task IdSyncPutsTheEventsThatFailedOnAuthorizationBackToWait()

@@ -6,10 +6,10 @@ using Xunit;
 namespace Allabex.Services.Tests;
 
 /// <summary>
-/// The IDM's (069) account calls no other test made: a block for a time and an account's expiration set and
+/// The IDM's (069) account calls of a block for a time and an account's expiration set and
 /// removed, through the provider the host registers, at the fake identity service.
 /// </summary>
-public class ProbeMisc2Tests(IdmFixture f) : IClassFixture<IdmFixture>
+public class IdmBlockAndExpirationTests(IdmFixture f) : IClassFixture<IdmFixture>
 {
     [Fact]
     public async Task TemporaryBlockAndExpirationReachTheIdentityService()
