@@ -37,11 +37,11 @@ public partial class SmetaOtborTests
     }
 }
 
-public class ProbeKladrTests : IClassFixture<SmetaDatabase>
+public class KladrUploadTests : IClassFixture<SmetaDatabase>
 {
     private readonly SmetaDatabase m_db;
 
-    public ProbeKladrTests(SmetaDatabase db)
+    public KladrUploadTests(SmetaDatabase db)
     {
         m_db = db;
     }

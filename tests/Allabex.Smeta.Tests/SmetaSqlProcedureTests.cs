@@ -8,11 +8,11 @@ using Allabex.Smeta.DomainObjects.OutcomeIdentifiers;
 
 namespace Allabex.Smeta.Tests;
 
-public class SqlJobs005Tests : IClassFixture<SmetaDatabase>
+public class SmetaSqlProcedureTests : IClassFixture<SmetaDatabase>
 {
     private readonly SmetaDatabase m_db;
 
-    public SqlJobs005Tests(SmetaDatabase db)
+    public SmetaSqlProcedureTests(SmetaDatabase db)
     {
         m_db = db;
     }
