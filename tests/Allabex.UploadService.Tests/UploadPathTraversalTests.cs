@@ -7,7 +7,7 @@ using Microsoft.Extensions.DependencyInjection;
 
 namespace Allabex.UploadService.Tests;
 
-public class Mends55FTests
+public class UploadPathTraversalTests
 {
     private static Stream Text(string text) => new MemoryStream(Encoding.UTF8.GetBytes(text));
 

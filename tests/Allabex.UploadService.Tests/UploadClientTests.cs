@@ -6,7 +6,7 @@ namespace Allabex.UploadService.Tests;
 /// The upload client (102) the file check task of 031 calls, against the upload service (079) on a port: it tells
 /// a stored file from a missing one, signing in with the login and password of the address.
 /// </summary>
-public class ProbeSvcClientTests
+public class UploadClientTests
 {
     [Fact]
     public async Task Client_TellsStoredFileFromMissing()

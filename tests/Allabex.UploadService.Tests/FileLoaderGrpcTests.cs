@@ -10,7 +10,7 @@ using StorageServiceStub;
 
 namespace Allabex.UploadService.Tests;
 
-public sealed class Mends53HTests : IAsyncLifetime
+public sealed class FileLoaderGrpcTests : IAsyncLifetime
 {
     private readonly string dir = Directory.CreateTempSubdirectory("mends53h").FullName;
     private readonly ServiceProvider services = new ServiceCollection().AddLogging().ConfigureStorageServiceClient().BuildServiceProvider();
