@@ -13,11 +13,11 @@ using Xunit;
 
 namespace Allabex.Vite.Tests;
 
-public sealed class Mends55GTests : IDisposable
+public sealed class ViteTagHelperManifestTests : IDisposable
 {
     private readonly string m_root = Directory.CreateTempSubdirectory().FullName;
 
-    public Mends55GTests()
+    public ViteTagHelperManifestTests()
     {
         Directory.CreateDirectory(Path.Combine(m_root, "dist", ".vite"));
         File.WriteAllText(Path.Combine(m_root, "dist", ".vite", "manifest.json"), """
