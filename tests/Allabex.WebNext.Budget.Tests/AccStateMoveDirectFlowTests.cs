@@ -3,10 +3,10 @@ using Newtonsoft.Json.Linq;
 namespace Allabex.WebNext.Budget.Tests;
 
 /// <summary>
-/// The budget module's (042) direct list of account movements (AccStateMove/FlowDirect), which no other test
-/// ran: the adapter's outcome itself, not a cached list.
+/// The budget module's (042) direct list of account movements (AccStateMove/FlowDirect):
+/// the adapter's outcome itself, not a cached list.
 /// </summary>
-public class AuditJobs042Tests
+public class AccStateMoveDirectFlowTests
 {
     [Fact]
     public async Task Direct_flow_gives_the_movements_of_the_accounts_at_once()

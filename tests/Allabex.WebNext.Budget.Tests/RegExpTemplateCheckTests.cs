@@ -4,7 +4,7 @@ namespace Allabex.WebNext.Budget.Tests;
 /// The regular-expression template check (RegExpTest/CheckTemplate) over the primitives dictionary
 /// DICTIONARY_REGEXP_PRIMITIVES of 042/sql/regexp_dictionaries.sql.
 /// </summary>
-public class SqlJobs042Tests
+public class RegExpTemplateCheckTests
 {
     private static async Task<BudgetHost> StartAsync()
     {

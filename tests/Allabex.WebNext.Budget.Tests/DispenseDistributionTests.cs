@@ -3,7 +3,7 @@ namespace Allabex.WebNext.Budget.Tests;
 /// <summary>
 /// Dispense: lines deleted from a distribution opened into the text cache, and a new distribution.
 /// </summary>
-public class ProbeBudget5Tests
+public class DispenseDistributionTests
 {
     private const string Document = """
         insert into budget.dispense values (1, 'D-1', '2024-03-01', 1, 150, null);
