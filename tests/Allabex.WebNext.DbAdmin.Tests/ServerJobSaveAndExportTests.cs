@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Allabex.WebNext.DbAdmin.Tests;
 
-public class Mends55GTests
+public class ServerJobSaveAndExportTests
 {
     private static string Env(string name, string fallback) => Environment.GetEnvironmentVariable(name) ?? fallback;
 
