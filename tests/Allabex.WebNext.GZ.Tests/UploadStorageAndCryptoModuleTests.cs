@@ -9,7 +9,7 @@ namespace Allabex.WebNext.GZ.Tests;
 /// <summary>
 /// The program's host: the upload service's storage and the crypto plug-in with no web root.
 /// </summary>
-public class Probe049fTests
+public class UploadStorageAndCryptoModuleTests
 {
     /// <summary>
     /// A file of the upload service (079, as its Program starts it) that the database's IMAGES settings name

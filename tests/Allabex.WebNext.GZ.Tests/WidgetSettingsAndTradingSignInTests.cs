@@ -4,10 +4,10 @@ using TradingPlatformStub;
 namespace Allabex.WebNext.GZ.Tests;
 
 /// <summary>
-/// Jobs of the program's host mended in the audit: the desktop widgets' settings and the trading platform's
+/// Jobs of the program's host: the desktop widgets' settings and the trading platform's
 /// sign-in on the schema 049 ships.
 /// </summary>
-public class AuditTests
+public class WidgetSettingsAndTradingSignInTests
 {
     [Fact]
     public async Task WidgetSettings_AreReadThroughTheDesktopAdapter()

@@ -5,9 +5,9 @@ using PoibStub;
 namespace Allabex.WebNext.GZ.Tests;
 
 /// <summary>
-/// Jobs of the program's host tried again: the session a POIB sign-in opens, and actions no other test calls with data.
+/// The program's host: the session a POIB sign-in opens, and the actions called on it.
 /// </summary>
-public class Probe049cTests
+public class PoibSessionTests
 {
     /// <summary>
     /// A POIB sign-in takes the user's kind and flags and the database's version as the password sign-in does:

@@ -11,10 +11,10 @@ using Npgsql;
 namespace Allabex.WebNext.GZ.Tests;
 
 /// <summary>
-/// Jobs of 049's controllers on the program's host that no other test ran: a grid column of dictionary links
+/// Jobs of 049's controllers on the program's host: a grid column of dictionary links
 /// exported by the names, and the approval of certificates passed on to the authorization service.
 /// </summary>
-public class Probe049dTests
+public class GridExportAndCertApprovalTests
 {
     /// <summary>
     /// A grid column keeping a dictionary's link (a number in the request's JSON, an integer in the list) is

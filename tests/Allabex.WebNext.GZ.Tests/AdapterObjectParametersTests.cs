@@ -9,7 +9,7 @@ namespace Allabex.WebNext.GZ.Tests;
 /// 087's document and dictionary adapters on 049's host: the object parameters the callers give go to the
 /// object's procedures by name.
 /// </summary>
-public class Probe087Tests
+public class AdapterObjectParametersTests
 {
     /// <summary>
     /// A dispense document opened in a variant (cMode "dispense_2": 049's "@dispense_variant") is read by the

@@ -4,9 +4,9 @@ using Allabex.WebNext.GZ.Models.Utils;
 namespace Allabex.WebNext.GZ.Tests;
 
 /// <summary>
-/// Jobs of the program's host tried again: print forms declared by the document's procedure.
+/// The program's host: print forms declared by the document's procedure.
 /// </summary>
-public class Probe049bTests
+public class DocumentationToWordTests
 {
     /// <summary>
     /// In the mode MULTI_DOC_GEN_DECLARED_IN_SCRIPT the procedure declares the documents to make (each form of the document), and each is made.

@@ -3,7 +3,7 @@ namespace Allabex.WebNext.GZ.Tests;
 /// <summary>
 /// 045's controllers brought in on this host's sessions: the settings of the user's business period (Settings).
 /// </summary>
-public class Core045SettingsTests
+public class BusinessPeriodSettingsTests
 {
     [Fact]
     public async Task BusinessPeriod_IsSavedAndReadBack_OnThePlantedSession()

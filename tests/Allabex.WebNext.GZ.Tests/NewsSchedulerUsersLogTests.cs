@@ -6,9 +6,9 @@ using Newtonsoft.Json.Linq;
 namespace Allabex.WebNext.GZ.Tests;
 
 /// <summary>
-/// Jobs of the program's host that failed before: the control panel's news and a category's task list.
+/// Jobs of the program's host: the control panel's news, a category's task list, the users' tree and the modules' protocol.
 /// </summary>
-public class Probe049Tests
+public class NewsSchedulerUsersLogTests
 {
     /// <summary>
     /// A news item the control panel writes as the news account's mail is read back by the panel and, before sign-in, by the news page; the panel deletes it.
