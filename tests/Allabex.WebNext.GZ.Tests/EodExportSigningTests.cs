@@ -6,7 +6,7 @@ namespace Allabex.WebNext.GZ.Tests;
 /// <summary>
 /// The exchange's (047) export on the program's host with the page connected over SignalR.
 /// </summary>
-public class EodSign049Tests
+public class EodExportSigningTests
 {
     /// <summary>
     /// An export needing signatures sends the page its data to sign (a table) over SignalR: the host's hubs

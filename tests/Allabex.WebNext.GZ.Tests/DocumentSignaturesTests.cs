@@ -3,10 +3,10 @@ using Newtonsoft.Json.Linq;
 namespace Allabex.WebNext.GZ.Tests;
 
 /// <summary>
-/// Jobs of the modules 049 joins (046) that no other test ran on the program's host (042's run on it in
+/// The signing module 049 joins (046) on the program's host (042's run on it in
 /// Allabex.WebNext.Budget.Tests, whose host is 049's TorgiWebAppBuilder).
 /// </summary>
-public class ProbeH042bTests
+public class DocumentSignaturesTests
 {
     private static string Sql(string file) => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../", file));
 

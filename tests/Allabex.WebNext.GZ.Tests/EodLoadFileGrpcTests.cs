@@ -4,9 +4,9 @@ using StorageServiceStub;
 namespace Allabex.WebNext.GZ.Tests;
 
 /// <summary>
-/// The exchange's (047) jobs on the program's host that no other test ran.
+/// The exchange's (047) file load on the program's host from the database's gRPC storage.
 /// </summary>
-public class Probe049eTests
+public class EodLoadFileGrpcTests
 {
     /// <summary>
     /// A file of the attachments storage the database names (IMAGES: the gRPC storage, the stand-in) is sent by

@@ -6,9 +6,9 @@ using StorageServiceStub;
 namespace Allabex.WebNext.GZ.Tests;
 
 /// <summary>
-/// Jobs of the modules the 049 host registers (043, 044, 067, 076) that gave a wrong result when tried.
+/// The bug tracker (043) the 049 host registers: a bug's links to its file and screenshot, and the bugs of an executer.
 /// </summary>
-public class ProbeModules6Tests
+public class BugTrackerTests
 {
     /// <summary>
     /// A bug sent with a file and a screenshot gets their links in its text: the file's in the attachments storage and

@@ -3,7 +3,7 @@ using PoibStub;
 
 namespace Allabex.WebNext.GZ.Tests;
 
-public class Mends55FTests
+public class PoibEmptyEventTests
 {
     /// <summary>075: an event sent with an empty body is acknowledged with 204 like other incomplete ones (it gave 500).</summary>
     [Fact]

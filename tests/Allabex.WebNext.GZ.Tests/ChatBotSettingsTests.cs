@@ -5,9 +5,9 @@ namespace Allabex.WebNext.GZ.Tests;
 
 /// <summary>
 /// The chatbot's (044) settings the page asks for, and its switch-on that first tells the chatbot the
-/// user's documents (IdentifyActionEnabled), which no other test ran.
+/// user's documents (IdentifyActionEnabled).
 /// </summary>
-public class ChatBotProbeTests
+public class ChatBotSettingsTests
 {
     [Fact]
     public async Task Page_gets_the_chatbot_settings_and_the_switch_on_sends_the_users_documents()

@@ -5,7 +5,7 @@ namespace Allabex.WebNext.GZ.Tests;
 /// <summary>
 /// 046's signing controllers on the program's host (041 registers the signing adapter its data provider takes).
 /// </summary>
-public class Sign049Tests
+public class SigningControllersTests
 {
     /// <summary>
     /// A document's data is taken for signing (Sign/Start) and the signature put on it is saved (Sign/Sign, 046/sql/sign.sql).
