@@ -11,7 +11,7 @@ using Newtonsoft.Json.Linq;
 namespace Allabex.WebNext.Modules.Tests;
 
 /// <summary>
-/// The signer's (046) DSS jobs that no other test ran, against the DSS stand-in: the sign-out (Sign/DssClearAuth),
+/// The signer's (046) DSS jobs, against the DSS stand-in: the sign-out (Sign/DssClearAuth),
 /// after which the user's signing asks for a sign-in again, the hash of a text computed by the service
 /// (Sign/DssHash), the signing of a package of texts (Sign/DssSignPackage), and the enhancement of a signature
 /// with a time stamp (Sign/DssEnhance).

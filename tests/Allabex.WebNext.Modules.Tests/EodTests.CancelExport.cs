@@ -4,7 +4,7 @@ using Newtonsoft.Json.Linq;
 namespace Allabex.WebNext.Modules.Tests;
 
 /// <summary>
-/// The EOD export's (047) cancel, which no other test ran: an export waiting for signatures is broken off, its
+/// The EOD export's (047) cancel: an export waiting for signatures is broken off, its
 /// temporary files are removed and the signatures sent later export nothing.
 /// </summary>
 public partial class EodTests

@@ -3,7 +3,7 @@ using Newtonsoft.Json.Linq;
 namespace Allabex.WebNext.Modules.Tests;
 
 /// <summary>
-/// The bug tracker's (043) look-ups that no other test ran, against the tracker stand-in: products, one product's
+/// The bug tracker's (043) look-ups, against the tracker stand-in: products, one product's
 /// components and versions, users, and the default assignee of a component.
 /// </summary>
 public partial class BugzillaControllerTests
