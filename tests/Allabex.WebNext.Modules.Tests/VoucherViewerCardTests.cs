@@ -3,10 +3,10 @@ using Newtonsoft.Json.Linq;
 namespace Allabex.WebNext.Modules.Tests;
 
 /// <summary>
-/// The archive voucher's (048) card from the document viewer, which no other test ran: one card of the viewed
+/// The archive voucher's (048) card from the document viewer: one card of the viewed
 /// document's files, named after the document and its variant, with the dates as an attribute.
 /// </summary>
-public class AuditJobs048Tests
+public class VoucherViewerCardTests
 {
     [Fact]
     public async Task Viewer_files_make_one_card_of_the_document_and_variant()

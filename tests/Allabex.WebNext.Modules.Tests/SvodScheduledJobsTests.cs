@@ -15,7 +15,7 @@ namespace Allabex.WebNext.Modules.Tests;
 /// no settings of its own: the same), a refusing job's message,
 /// a one-time trigger run once (the stand-in looks at its triggers every 0.2 s).
 /// </summary>
-public class ScheduledJobs053Tests : IClassFixture<ScheduledJobs053Tests.Site>
+public class SvodScheduledJobsTests : IClassFixture<SvodScheduledJobsTests.Site>
 {
     public sealed class Site : IAsyncLifetime
     {
@@ -37,7 +37,7 @@ public class ScheduledJobs053Tests : IClassFixture<ScheduledJobs053Tests.Site>
 
     private readonly TaskSchedulerSite m_site;
 
-    public ScheduledJobs053Tests(Site site) => m_site = site.Value;
+    public SvodScheduledJobsTests(Site site) => m_site = site.Value;
 
     /// <summary>Makes the task on the page (as a new task of the category 10, with the session's database) and gives its row.</summary>
     private async Task<Func<Task<JToken>>> CreateAsync(int link, string taskId, string settings, string trigger = "")

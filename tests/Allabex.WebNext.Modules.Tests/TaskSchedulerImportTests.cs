@@ -9,7 +9,7 @@ namespace Allabex.WebNext.Modules.Tests;
 /// 053's import of a file the export made, into the category 20: a zip of a category of several tasks, and a
 /// task with a trigger.
 /// </summary>
-public class ImportJobs053Tests : IAsyncLifetime
+public class TaskSchedulerImportTests : IAsyncLifetime
 {
     private TaskSchedulerSite m_site;
 

@@ -5,9 +5,9 @@ using Newtonsoft.Json.Linq;
 namespace Allabex.WebNext.Modules.Tests;
 
 /// <summary>
-/// Jobs of the modules the 049 host registers (043, 044, 053, 067, 076) that failed when tried.
+/// The bug tracker's (043) settings check of access, on the modules the 049 host registers (043, 044, 053, 067, 076).
 /// </summary>
-public class ProbeModules5Tests
+public class BugSettingsCheckAccessTests
 {
     /// <summary>
     /// A tracker whose certificate is not trusted (self-signed) is told to the user with the tracker's address

@@ -6,7 +6,7 @@ namespace Allabex.WebNext.Modules.Tests;
 /// The tracker's products tied to the application's dictionary of software complexes (Bugzilla/GetProducts over
 /// DICTIONARY_PROG_KOMPLEX of 043/sql/prog_komplex.sql), against the tracker stand-in.
 /// </summary>
-public class SqlJobs043Tests
+public class BugzillaProductComplexTests
 {
     [Fact]
     public async Task Products_get_the_link_of_the_complex_named_after_them()

@@ -3,10 +3,10 @@ using Newtonsoft.Json.Linq;
 namespace Allabex.WebNext.Modules.Tests;
 
 /// <summary>
-/// The archive voucher's (048) cards straight from the report files (not in a pack), which no other test ran:
+/// The archive voucher's (048) cards straight from the report files (not in a pack):
 /// a card per report file of the cache; a missing file is told as the controller's error outcome.
 /// </summary>
-public class VoucherProbeTests
+public class VoucherReportFilesTests
 {
     [Fact]
     public async Task Report_files_make_a_card_each_and_a_missing_one_gives_the_error_outcome()

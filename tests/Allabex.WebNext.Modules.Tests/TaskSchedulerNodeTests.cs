@@ -5,11 +5,11 @@ using Newtonsoft.Json.Linq;
 namespace Allabex.WebNext.Modules.Tests;
 
 /// <summary>
-/// The task scheduler's (053) node jobs that no other test ran, against the scheduler stand-in: moving a task
+/// The task scheduler's (053) node jobs, against the scheduler stand-in: moving a task
 /// to another category, removing it, cleaning its event log, loading one task of a category, and exporting the
 /// tasks of a category to a file.
 /// </summary>
-public class AuditJobs053Tests : IAsyncLifetime
+public class TaskSchedulerNodeTests : IAsyncLifetime
 {
     private TaskSchedulerSite m_site;
     private WebApplication m_service;
