@@ -6,7 +6,7 @@ using Xunit;
 namespace Allabex.WebNext.Revizor.Tests;
 
 /// <summary>
-/// Wrong or empty input the code checks gets the code's own answer (issue 5).
+/// Wrong or empty input the code checks gets the code's own answer.
 /// </summary>
 public sealed partial class ProgramTests
 {

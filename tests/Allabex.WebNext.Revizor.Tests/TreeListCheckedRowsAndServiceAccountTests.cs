@@ -5,7 +5,7 @@ using Xunit;
 namespace Allabex.WebNext.Revizor.Tests;
 
 /// <summary>
-/// Jobs of the audit host run with data made for them that no other test runs.
+/// The audit host's tree list and object list on the list cache, and the service account of a session, with data made for them.
 /// </summary>
 public sealed partial class ProgramTests
 {

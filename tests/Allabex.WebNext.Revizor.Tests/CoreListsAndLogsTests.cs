@@ -6,7 +6,7 @@ using Xunit;
 namespace Allabex.WebNext.Revizor.Tests;
 
 /// <summary>
-/// Endpoints of 045's controllers on the audit host that no other test calls, each signed in as the tests above do.
+/// Endpoints of 045's controllers on the audit host, each signed in as the other tests do.
 /// </summary>
 public sealed partial class ProgramTests
 {

@@ -7,7 +7,7 @@ using Xunit;
 namespace Allabex.WebNext.Revizor.Tests;
 
 /// <summary>
-/// Jobs of the exchange (047) on the audit host that no other test runs, with data made for them.
+/// Jobs of the exchange (047) on the audit host, with data made for them.
 /// </summary>
 public sealed partial class ProgramTests
 {

@@ -6,7 +6,7 @@ using Xunit;
 namespace Allabex.WebNext.Revizor.Tests;
 
 /// <summary>
-/// Jobs of the audit host that no other test runs, signed in as the tests above do.
+/// Jobs of the audit host: a setting reset, a news item deleted, the signer's settings and the exchange, signed in as the other tests do.
 /// </summary>
 public sealed partial class ProgramTests
 {

@@ -5,7 +5,7 @@ using Xunit;
 namespace Allabex.WebNext.Revizor.Tests;
 
 /// <summary>
-/// Jobs of the audit host's core controllers that no other test runs through the host, on a list cached in SQLite.
+/// Jobs of the audit host's core controllers through the host, on a list cached in SQLite.
 /// </summary>
 public sealed partial class ProgramTests
 {

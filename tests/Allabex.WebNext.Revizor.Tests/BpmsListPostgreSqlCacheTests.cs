@@ -5,7 +5,7 @@ using Xunit;
 namespace Allabex.WebNext.Revizor.Tests;
 
 /// <summary>
-/// Jobs of the audit host run with data made for them that no other test runs.
+/// The audit host's business-process list cached on PostgreSQL, with data made for the test.
 /// </summary>
 public sealed partial class ProgramTests
 {
