@@ -3,7 +3,7 @@ using Newtonsoft.Json.Linq;
 namespace Allabex.WebNext.Tests;
 
 /// <summary>
-/// The chatbot's (044) rating of an answer, which no other test ran: the rate reaches the bot and stays with
+/// The chatbot's (044) rating of an answer: the rate reaches the bot and stays with
 /// the message of the chat.
 /// </summary>
 public partial class ChatBotTests

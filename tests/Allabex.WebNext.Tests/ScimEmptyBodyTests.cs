@@ -3,7 +3,7 @@ using System.Text;
 
 namespace Allabex.WebNext.Tests;
 
-public class Mends55FTests
+public class ScimEmptyBodyTests
 {
     private static readonly string[] Settings = ["--Scim:Allow=true", "--Scim:AuthType=Basic", "--Scim:AuthBasic=idm:secret"];
 

@@ -4,10 +4,10 @@ using Newtonsoft.Json.Linq;
 namespace Allabex.WebNext.Tests;
 
 /// <summary>
-/// The SCIM connector's (076) jobs that no other test ran: the extension schemas, the application complex and
+/// The SCIM connector's (076) jobs: the extension schemas, the application complex and
 /// the password hash of a user, through the host.
 /// </summary>
-public class AuditJobs076Tests
+public class ScimSchemaLicPwdHashTests
 {
     private static readonly string[] Settings = ["--Scim:Allow=true", "--Scim:AuthType=Basic", "--Scim:AuthBasic=idm:secret"];
 
