@@ -22,7 +22,7 @@ public class TracedPublisherAndConsumerTests
     [Fact]
     public async Task TracedPublisherSendsTheSpansContextInTheHeaders()
     {
-        var source = "audit-" + Guid.NewGuid().ToString("N");
+        var source = "traced-" + Guid.NewGuid().ToString("N");
         var spans = new List<Activity>();
         using var listener = new ActivityListener
         {
@@ -57,7 +57,7 @@ public class TracedPublisherAndConsumerTests
     [Fact]
     public async Task TracedConsumerContinuesTheTraceOfTheHeaders()
     {
-        var source = "audit-" + Guid.NewGuid().ToString("N");
+        var source = "traced-" + Guid.NewGuid().ToString("N");
         var spans = new List<Activity>();
         using var listener = new ActivityListener
         {

@@ -21,7 +21,7 @@ public class TracedSenderTests
     [Fact]
     public async Task TracedSenderPostsInsideAPostSpan()
     {
-        var source = "audit2-" + Guid.NewGuid().ToString("N");
+        var source = "traced-sender-" + Guid.NewGuid().ToString("N");
         var spans = new List<Activity>();
         using var listener = new ActivityListener
         {

@@ -127,14 +127,14 @@ namespace Allabex.MonoViews.Tests
             var restored = new MonoGridControl { DataSource = table.Copy() };
             try
             {
-                DictionaryUtils.SaveProfile(saved, "mends53e", " CODE ");
-                DictionaryUtils.LoadProfile(restored, "mends53e", " CODE ");
+                DictionaryUtils.SaveProfile(saved, "saved_profiles", " CODE ");
+                DictionaryUtils.LoadProfile(restored, "saved_profiles", " CODE ");
 
                 Assert.Equal("02", restored.ActiveRow.Cells["CODE"].Value);
             }
             finally
             {
-                new Profile<DictionarySettings>().Remove("DICTIONARY_mends53e");
+                new Profile<DictionarySettings>().Remove("DICTIONARY_saved_profiles");
             }
         }
 
@@ -147,14 +147,14 @@ namespace Allabex.MonoViews.Tests
             var areas = new MonoDockManager().DockAreas;
             try
             {
-                areas.SaveProfile("mends53e");
-                areas.LoadProfile("mends53e");
+                areas.SaveProfile("saved_profiles");
+                areas.LoadProfile("saved_profiles");
 
-                Assert.NotNull(new Profile<DockAreasSettings>().Get("DOCK_mends53e"));
+                Assert.NotNull(new Profile<DockAreasSettings>().Get("DOCK_saved_profiles"));
             }
             finally
             {
-                new Profile<DockAreasSettings>().Remove("DOCK_mends53e");
+                new Profile<DockAreasSettings>().Remove("DOCK_saved_profiles");
                 CustomSettings<SystemSettings, PlatformConfigSection>.Config = config;
             }
         }

@@ -24,7 +24,7 @@ namespace Allabex.MonoViews.Tests
 
         public static List<string> TabTaskRuns = new List<string>();
 
-        [Task("Test.DesktopProbe8.TabShown")]
+        [Task("Test.MetaDocumentTabSwitch.TabShown")]
         public static void TabShown(string page)
         {
             TabTaskRuns.Add(page);
@@ -56,7 +56,7 @@ namespace Allabex.MonoViews.Tests
             outcomeInfo.View = view;
             view.Draw(new Allabex.Core.Views.ViewStates.DataSetViewState());
             TabTaskRuns.Clear();
-            Assert.True(view.SubscribeToViewEvents(new ViewEventDescription("page2", ViewEvents.SelectedTabChanged, "Test.DesktopProbe8.TabShown", new Dictionary<string, object> { { "page", "page2" } })));
+            Assert.True(view.SubscribeToViewEvents(new ViewEventDescription("page2", ViewEvents.SelectedTabChanged, "Test.MetaDocumentTabSwitch.TabShown", new Dictionary<string, object> { { "page", "page2" } })));
             var tabs = (KSTabControl2)view.GetControlByCode(KSTabControl2.TAB_CONTROL_CODE);
 
             tabs.ActiveTab = tabs.Tabs[1];

@@ -31,7 +31,7 @@ namespace Allabex.MonoViews.Tests
 
         public static int RowTaskRuns;
 
-        [Task("Test.Mends55C.RowActivated")]
+        [Task("Test.MetaDocumentViews.RowActivated")]
         public static void RowActivated()
         {
             RowTaskRuns++;
@@ -95,7 +95,7 @@ namespace Allabex.MonoViews.Tests
             view.Draw(new Allabex.Core.Views.ViewStates.DataSetViewState());
             view.RefreshView(new Allabex.Core.Views.ViewStates.DataSetViewState());
             view.RefreshView(new Allabex.Core.Views.ViewStates.DataSetViewState());
-            Assert.True(view.SubscribeToViewEvents(new ViewEventDescription("grid", ViewEvents.AfterRowActivate, "Test.Mends55C.RowActivated", new Dictionary<string, object>())));
+            Assert.True(view.SubscribeToViewEvents(new ViewEventDescription("grid", ViewEvents.AfterRowActivate, "Test.MetaDocumentViews.RowActivated", new Dictionary<string, object>())));
             var grid = (KSGrid2)view.GetControlByCode("grid");
             RowTaskRuns = 0;
 

@@ -12,7 +12,7 @@ namespace Allabex.UploadService.Tests;
 
 public sealed class FileLoaderGrpcTests : IAsyncLifetime
 {
-    private readonly string dir = Directory.CreateTempSubdirectory("mends53h").FullName;
+    private readonly string dir = Directory.CreateTempSubdirectory("fileloader").FullName;
     private readonly ServiceProvider services = new ServiceCollection().AddLogging().ConfigureStorageServiceClient().BuildServiceProvider();
     private Microsoft.AspNetCore.Builder.WebApplication server;
 
