@@ -177,7 +177,7 @@ namespace Allabex.SMEV.WS.Smev3.Proxy
                 ReferenceMessageId = ToGuid(data.ReferenceMessageID),
                 TransactionCode = data.TransactionCode,
                 NodeId = data.NodeID,
-                EOL = data.EOLSpecified ? data.EOL : (DateTime?)null,
+                EOL = data.EOLSpecified ? data.EOL : null,
                 MessagePrimaryContent = data.MessagePrimaryContent?.Any,
                 IsTestMessage = data.TestMessage != null,
                 ReplyTo = request.ReplyTo,
