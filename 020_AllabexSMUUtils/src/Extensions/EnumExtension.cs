@@ -55,7 +55,7 @@ namespace Allabex.SMU.Utils.Extensions
         public static T? TryParse<T>(this string value) where T : struct, Enum
         {
             T result;
-            return Enum.TryParse(value, out result) ? result : (T?)null;
+            return Enum.TryParse(value, out result) ? result : null;
         }
     }
 }
