@@ -45,7 +45,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract
         protected virtual void ShowLoadResultErrors(LoadingDataFromExcelResult loadResult)
         {
             var errors = loadResult.Statuses.Where(s => !string.IsNullOrEmpty(s.Value)).Select(s => string.Format("{0}: {1}", s.Key, s.Value));
-            ((IBaseSvodView)View).ShowPlainText("Ошибки при загрузке данных", string.Join(System.Environment.NewLine, errors));
+            View.ShowPlainText("Ошибки при загрузке данных", string.Join(System.Environment.NewLine, errors));
         }
 
         /// <summary>
@@ -116,7 +116,7 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Abstract
         /// </summary>
         public static void TryReloadOpenedPresenter(DataSource dataSource, string entityId)
         {
-            TryReloadOpenedPresenter<BaseDictionaryPresenterTemplate<TViewInterface, TModel>, TModel, TViewInterface>(dataSource, entityId, (ViewContext)null);
+            TryReloadOpenedPresenter<BaseDictionaryPresenterTemplate<TViewInterface, TModel>, TModel, TViewInterface>(dataSource, entityId, null);
         }
 
         /// <summary>
