@@ -42,7 +42,7 @@ namespace Allabex.WebNext.Core.Cache
             get
             {
                 var timeout = m_expirationSettings.ExpirationSettings.ExpirationTimeout;
-                return timeout > TimeSpan.Zero ? timeout : (TimeSpan?)null;
+                return timeout > TimeSpan.Zero ? timeout : null;
             }
         }
 
