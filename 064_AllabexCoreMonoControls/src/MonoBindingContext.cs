@@ -36,7 +36,7 @@ namespace Allabex.Core.MonoControls
 				{
 					object target = Resolve(dataSource, dataMember);
 					IList list = target as IList;
-					manager = list != null ? (MonoBindingManagerBase)new MonoCurrencyManager(list) : new MonoPropertyManager(target);
+					manager = list != null ? new MonoCurrencyManager(list) : new MonoPropertyManager(target);
 					this.managers[key] = manager;
 				}
 

@@ -8,7 +8,7 @@ namespace Allabex.Core.MonoControls
 	public static class MonoCursors
 	{
 		private static readonly Dictionary<Gdk.CursorType, MonoCursor> cursors = new Dictionary<Gdk.CursorType, MonoCursor>();
-		private static readonly MonoCursor defaultCursor = new MonoCursor((Gdk.Cursor)null);
+		private static readonly MonoCursor defaultCursor = new MonoCursor(null);
 
 		private static MonoCursor Get(Gdk.CursorType type)
 		{

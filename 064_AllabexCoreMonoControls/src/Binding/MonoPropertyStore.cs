@@ -104,7 +104,7 @@ namespace Allabex.Core.MonoControls.Binding
 
 		public void SetColor(int key, System.Drawing.Color value)
 		{
-			this.SetObject(key, value.IsEmpty ? null : (object)value);
+			this.SetObject(key, value.IsEmpty ? null : value);
 		}
 
 		public void RemoveObject(int key)

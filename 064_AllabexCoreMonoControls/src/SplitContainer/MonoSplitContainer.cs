@@ -156,7 +156,7 @@ namespace Allabex.Core.MonoControls.SplitContainer
 			m_bar.SetSizeRequest(IsSideBySide ? m_splitterWidth : -1, IsSideBySide ? -1 : m_splitterWidth);
 
 			if (m_mainBox == null || !IsSideBySide)
-				m_mainBox = IsSideBySide ? (Gtk.Box)new Gtk.HBox(false, 0) : new Gtk.VBox(false, 0);
+				m_mainBox = IsSideBySide ? new Gtk.HBox(false, 0) : new Gtk.VBox(false, 0);
 
 			m_mainBox.PackStart(m_box1, false, true, 0);
 			m_mainBox.PackStart(m_bar, false, false, 0);

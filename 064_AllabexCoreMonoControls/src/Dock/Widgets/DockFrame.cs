@@ -198,7 +198,7 @@ namespace Allabex.Core.MonoControls.Dock.Widgets
 		/// </summary>
 		private static Gtk.Widget Join(Gtk.Widget laidOut, DockItem item, DockPosition side)
 		{
-			Gtk.Paned paned = side == DockPosition.Top || side == DockPosition.Bottom ? (Gtk.Paned)new Gtk.VPaned() : new Gtk.HPaned();
+			Gtk.Paned paned = side == DockPosition.Top || side == DockPosition.Bottom ? new Gtk.VPaned() : new Gtk.HPaned();
 
 			if (side == DockPosition.Left || side == DockPosition.Top)
 			{
