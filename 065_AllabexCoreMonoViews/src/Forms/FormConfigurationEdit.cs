@@ -69,7 +69,7 @@ namespace Allabex.Core.MonoViews.Forms
             // 
             // propertyGrid
             // 
-            this.propertyGrid.Anchor = ((MonoAnchorStyles)((((MonoAnchorStyles.Top | MonoAnchorStyles.Bottom) | MonoAnchorStyles.Left) | MonoAnchorStyles.Right)));
+            this.propertyGrid.Anchor = (((MonoAnchorStyles.Top | MonoAnchorStyles.Bottom) | MonoAnchorStyles.Left) | MonoAnchorStyles.Right);
             this.propertyGrid.Location = new System.Drawing.Point(8, 8);
             this.propertyGrid.Name = "propertyGrid";
             this.propertyGrid.Size = new System.Drawing.Size(484, 398);
@@ -77,7 +77,7 @@ namespace Allabex.Core.MonoViews.Forms
             // 
             // btnOK
             // 
-            this.btnOK.Anchor = ((MonoAnchorStyles)((MonoAnchorStyles.Bottom | MonoAnchorStyles.Right)));
+            this.btnOK.Anchor = (MonoAnchorStyles.Bottom | MonoAnchorStyles.Right);
             this.btnOK.DialogResult = MonoDialogResult.OK;
             this.btnOK.Location = new System.Drawing.Point(336, 415);
             this.btnOK.Size = new System.Drawing.Size(75, 23);
@@ -87,7 +87,7 @@ namespace Allabex.Core.MonoViews.Forms
             // 
             // btnCancel
             // 
-            this.btnCancel.Anchor = ((MonoAnchorStyles)((MonoAnchorStyles.Bottom | MonoAnchorStyles.Right)));
+            this.btnCancel.Anchor = (MonoAnchorStyles.Bottom | MonoAnchorStyles.Right);
             this.btnCancel.DialogResult = MonoDialogResult.Cancel;
             this.btnCancel.Location = new System.Drawing.Point(417, 415);
             this.btnCancel.Size = new System.Drawing.Size(75, 23);

@@ -115,7 +115,7 @@ namespace Allabex.Core.MonoViews.Forms
             // 
             // btnOK
             // 
-            this.btnOK.Anchor = ((MonoAnchorStyles)((MonoAnchorStyles.Bottom | MonoAnchorStyles.Right)));
+            this.btnOK.Anchor = (MonoAnchorStyles.Bottom | MonoAnchorStyles.Right);
             this.btnOK.DialogResult = MonoDialogResult.OK;
             this.btnOK.Location = new System.Drawing.Point(232, 115);
             this.btnOK.Size = new System.Drawing.Size(75, 23);
@@ -124,7 +124,7 @@ namespace Allabex.Core.MonoViews.Forms
             // 
             // btnCancel
             // 
-            this.btnCancel.Anchor = ((MonoAnchorStyles)((MonoAnchorStyles.Bottom | MonoAnchorStyles.Right)));
+            this.btnCancel.Anchor = (MonoAnchorStyles.Bottom | MonoAnchorStyles.Right);
             this.btnCancel.DialogResult = MonoDialogResult.Cancel;
             this.btnCancel.Location = new System.Drawing.Point(313, 115);
             this.btnCancel.Size = new System.Drawing.Size(75, 23);
