@@ -90,7 +90,7 @@ exec msdb.dbo.sp_update_jobstep @job_id = @job_id, @step_id = 1, @database_name 
         public async Task<SaveResult> SaveAsync(CommandArguments arguments, DocumentSaveIdentifier identifier, CancellationToken cancellationToken)
         {
             var dbAccess = GetDbAccess(arguments);
-            var data = ((RelationalOutcome)identifier.DocumentEditOutcome).Data;
+            var data = identifier.DocumentEditOutcome.Data;
             var jobId = Guid.Parse(identifier.Link);
             var job = data.Tables["table1"].Rows[0];
             await dbAccess.ExecuteNonQueryAsync(arguments.ConnectionSettings, null, CommandType.Text, SaveJobQuery, cancellationToken,
