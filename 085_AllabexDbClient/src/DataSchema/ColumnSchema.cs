@@ -168,7 +168,7 @@ namespace Allabex.DbClient.DataSchema
             row[nameof(ColumnOrdinal)] = ColumnOrdinal;
             row[nameof(AllowDBNull)] = AllowDBNull;
             row[nameof(MaxLength)] = MaxLength;
-            row[nameof(DefaultValue)] = DefaultValue == null ? (object)DBNull.Value : Convert.ToString(DefaultValue, CultureInfo.InvariantCulture);
+            row[nameof(DefaultValue)] = DefaultValue == null ? DBNull.Value : Convert.ToString(DefaultValue, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
