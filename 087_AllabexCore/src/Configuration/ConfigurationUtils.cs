@@ -11,7 +11,7 @@ namespace Allabex.Core.Configuration
     {
         public static T Get<T>(SettingsSection settings, string key, T defaultValue)
         {
-            var value = settings.Get(key, (string)null);
+            var value = settings.Get(key, null);
             if (value == null)
                 return defaultValue;
             if (typeof(T) == typeof(string))

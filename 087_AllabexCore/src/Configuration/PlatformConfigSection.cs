@@ -101,7 +101,7 @@ namespace Allabex.Core.Configuration
             foreach (var key in SettingsSection.Keys)
             {
                 result.Add(key);
-                result.Add(SettingsSection.Get(key, (string)null));
+                result.Add(SettingsSection.Get(key, null));
             }
             return result.ToArray();
         }
@@ -404,7 +404,7 @@ namespace Allabex.Core.Configuration
         /// </summary>
         public virtual Update.UpdateMode? UpdateMode
         {
-            get { var value = SettingsSection.Get("UpdateMode", (string)null); return string.IsNullOrEmpty(value) ? (Update.UpdateMode?)null : (Update.UpdateMode)System.Enum.Parse(typeof(Update.UpdateMode), value); }
+            get { var value = SettingsSection.Get("UpdateMode", null); return string.IsNullOrEmpty(value) ? null : (Update.UpdateMode)System.Enum.Parse(typeof(Update.UpdateMode), value); }
             set { SettingsSection.Set("UpdateMode", value.HasValue ? value.Value.ToString() : null); }
         }
 
@@ -446,7 +446,7 @@ namespace Allabex.Core.Configuration
         /// </summary>
         public virtual bool? UpdateRunAsEnabled
         {
-            get { var value = SettingsSection.Get("UpdateRunAsEnabled", (string)null); return string.IsNullOrEmpty(value) ? (bool?)null : bool.Parse(value); }
+            get { var value = SettingsSection.Get("UpdateRunAsEnabled", null); return string.IsNullOrEmpty(value) ? null : bool.Parse(value); }
             set { SettingsSection.Set("UpdateRunAsEnabled", value.HasValue ? value.Value.ToString() : null); }
         }
 
@@ -483,7 +483,7 @@ namespace Allabex.Core.Configuration
         /// </summary>
         public virtual System.TimeSpan? UpdateScheduleTime
         {
-            get { var value = SettingsSection.Get("UpdateScheduleTime", (string)null); return string.IsNullOrEmpty(value) ? (System.TimeSpan?)null : System.TimeSpan.Parse(value, System.Globalization.CultureInfo.InvariantCulture); }
+            get { var value = SettingsSection.Get("UpdateScheduleTime", null); return string.IsNullOrEmpty(value) ? null : System.TimeSpan.Parse(value, System.Globalization.CultureInfo.InvariantCulture); }
             set { SettingsSection.Set("UpdateScheduleTime", value.HasValue ? value.Value.ToString("c", System.Globalization.CultureInfo.InvariantCulture) : null); }
         }
 
@@ -492,14 +492,14 @@ namespace Allabex.Core.Configuration
         /// </summary>
         public virtual bool? UpdateSelectVersionEnabled
         {
-            get { var value = SettingsSection.Get("UpdateSelectVersionEnabled", (string)null); return string.IsNullOrEmpty(value) ? (bool?)null : bool.Parse(value); }
+            get { var value = SettingsSection.Get("UpdateSelectVersionEnabled", null); return string.IsNullOrEmpty(value) ? null : bool.Parse(value); }
             set { SettingsSection.Set("UpdateSelectVersionEnabled", value.HasValue ? value.Value.ToString() : null); }
         }
 
         private int? GetNullableInt(string key)
         {
-            var value = SettingsSection.Get(key, (string)null);
-            return string.IsNullOrEmpty(value) ? (int?)null : int.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+            var value = SettingsSection.Get(key, null);
+            return string.IsNullOrEmpty(value) ? null : int.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private void SetNullable(string key, int? value)

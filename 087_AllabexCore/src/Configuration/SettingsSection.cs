@@ -26,7 +26,7 @@ namespace Allabex.Core.Configuration
         /// </summary>
         public string this[string key]
         {
-            get { return Get(key, (string)null); }
+            get { return Get(key, null); }
             set { Set(key, value); }
         }
 
@@ -61,7 +61,7 @@ namespace Allabex.Core.Configuration
         {
             string value;
             T result;
-            return m_values.TryGetValue(key, out value) && !string.IsNullOrEmpty(value) && Enum.TryParse(value, true, out result) ? result : (T?)null;
+            return m_values.TryGetValue(key, out value) && !string.IsNullOrEmpty(value) && Enum.TryParse(value, true, out result) ? result : null;
         }
 
         public void Set(string key, string value)

@@ -52,7 +52,7 @@ namespace Allabex.Core.DomainModels
                 {
                     Id = Convert.ToInt32(row["id"]),
                     Name = Convert.ToString(row["name"]),
-                    ComplexId = row["complex_id"] is DBNull ? (int?)null : Convert.ToInt32(row["complex_id"]),
+                    ComplexId = row["complex_id"] is DBNull ? null : Convert.ToInt32(row["complex_id"]),
                     State = DataSourceState.Ready
                 });
             }

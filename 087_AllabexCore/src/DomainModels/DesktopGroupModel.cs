@@ -80,7 +80,7 @@ namespace Allabex.Core.DomainModels
         {
             var dbAccess = DbAccess;
             var result = await dbAccess.ExecuteScalarAsync(DataSource.ConnectionSettings, null, null, CommandType.StoredProcedure, "dbo.desktop_save", cancellationToken,
-                dbAccess.CreateParameter("nLink", desktop.Link > 0 ? desktop.Link : (object)DBNull.Value),
+                dbAccess.CreateParameter("nLink", desktop.Link > 0 ? desktop.Link : DBNull.Value),
                 dbAccess.CreateParameter("cName", desktop.Name ?? string.Empty),
                 dbAccess.CreateParameter("aDesktop", desktop.Desktop ?? Array.Empty<string>()),
                 dbAccess.CreateParameter("aItems", JsonConvert.SerializeObject(desktop.Items)),

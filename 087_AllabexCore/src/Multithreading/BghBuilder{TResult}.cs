@@ -19,12 +19,12 @@ namespace Allabex.Core.Multithreading
         /// </summary>
         public BghBuilder<TResult> OnCompleted(Action<CompleteState, TResult> completed)
         {
-            base.OnCompleted((OnCompletedCommand)((sender, state) =>
+            base.OnCompleted((sender, state) =>
             {
                 var handler = BackgroundHandler.Completing;
                 var result = handler == null ? null : handler.Result;
                 completed(state, result is TResult ? (TResult)result : default(TResult));
-            }));
+            });
 
             return this;
         }

@@ -333,7 +333,7 @@ namespace Allabex.Core.Utils
             {
                 position++;
                 bool? right = ParseAnd(tokens, ref position);
-                result = right == null ? null : (bool?)(result.Value | right.Value);
+                result = right == null ? null : result.Value | right.Value;
             }
             return result;
         }
@@ -345,7 +345,7 @@ namespace Allabex.Core.Utils
             {
                 position++;
                 bool? right = ParseComparison(tokens, ref position);
-                result = right == null ? null : (bool?)(result.Value & right.Value);
+                result = right == null ? null : result.Value & right.Value;
             }
             return result;
         }

@@ -30,7 +30,7 @@ namespace Allabex.Core.DomainModels.Abstract
         /// </summary>
         public TModel ResolveModel()
         {
-            return ResolveModel((DataSource)null);
+            return ResolveModel(null);
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace Allabex.Core.DomainModels.Desktop
                 {
                     Link = Convert.ToInt32(r["link"]),
                     Name = Convert.ToString(r["name"]),
-                    OwnerLink = r["owner_link"] is DBNull ? (int?)null : Convert.ToInt32(r["owner_link"]),
+                    OwnerLink = r["owner_link"] is DBNull ? null : Convert.ToInt32(r["owner_link"]),
                     OwnerName = r["owner_name"] is DBNull ? null : Convert.ToString(r["owner_name"]),
                     System = Convert.ToBoolean(r["is_system"])
                 }).ToList();
@@ -136,7 +136,7 @@ namespace Allabex.Core.DomainModels.Desktop
 
         internal static int? ToInt(string value)
         {
-            return int.TryParse(value, out var result) ? result : (int?)null;
+            return int.TryParse(value, out var result) ? result : null;
         }
     }
 }

@@ -45,7 +45,7 @@ namespace Allabex.Core.DomainObjects.Adapters
                     ColumnName = Text(row, "column_name"),
                     Caption = Text(row, "caption"),
                     AspType = Text(row, "asptype"),
-                    FieldAlias = Value(row, "field_alias") == null ? (int?)null : Convert.ToInt32(Value(row, "field_alias")),
+                    FieldAlias = Value(row, "field_alias") == null ? null : Convert.ToInt32(Value(row, "field_alias")),
                     Orders = Value(row, "orders") == null ? 0 : Convert.ToInt32(Value(row, "orders")),
                     KeyColumnName = Text(row, "key_column"),
                     DictionaryCode = Text(row, "dict_code")

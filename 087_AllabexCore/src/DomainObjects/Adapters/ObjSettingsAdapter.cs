@@ -307,7 +307,7 @@ namespace Allabex.Core.DomainObjects.Adapters
             public SettingKey(DbAccess dbAccess)
             {
                 m_dbAccess = dbAccess;
-                Names = new[] { "obj", "prop", "dict", "usr" }.Select(n => ((DbParameter)dbAccess.CreateParameter(n, null)).ParameterName).ToArray();
+                Names = new[] { "obj", "prop", "dict", "usr" }.Select(n => dbAccess.CreateParameter(n, null).ParameterName).ToArray();
             }
 
             public string[] Names { get; }

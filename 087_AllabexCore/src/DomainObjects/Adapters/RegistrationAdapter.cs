@@ -27,7 +27,7 @@ namespace Allabex.Core.DomainObjects.Adapters
             var cLogin = dbAccess.CreateParameter("cLogin", login);
             var table = await dbAccess.ExecuteDataTableAsync(connectionSettings, null, CommandType.Text,
                 "select dbo.user_id(" + dbAccess.GetParameterPlaceholder(cLogin.ParameterName) + ")", cancellationToken, cLogin).ConfigureAwait(false);
-            return table.Rows.Count == 0 || table.Rows[0][0] == DBNull.Value ? (int?)null : Convert.ToInt32(table.Rows[0][0]);
+            return table.Rows.Count == 0 || table.Rows[0][0] == DBNull.Value ? null : Convert.ToInt32(table.Rows[0][0]);
         }
     }
 }

@@ -25,7 +25,7 @@ namespace Allabex.Core.Serialization.Json
         {
             var result = new MemoryStream();
             var gzip = compression == TrafficCompression.GZip;
-            using (var writer = new StreamWriter(gzip ? new GZipStream(result, CompressionLevel.Optimal, true) : (Stream)result, new UTF8Encoding(false), 1024, !gzip))
+            using (var writer = new StreamWriter(gzip ? new GZipStream(result, CompressionLevel.Optimal, true) : result, new UTF8Encoding(false), 1024, !gzip))
                 serializer.Serialize(writer, value);
             result.Position = 0;
             return result;

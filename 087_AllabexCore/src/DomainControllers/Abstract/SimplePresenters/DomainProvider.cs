@@ -106,7 +106,7 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
         public static T ResolvePresenter<T>()
             where T : SimplePresenter, new()
         {
-            return ResolvePresenter<T>((object)null, (IOutcomeIdentifier)null, null);
+            return ResolvePresenter<T>(null, (IOutcomeIdentifier)null, null);
         }
 
         /// <summary>

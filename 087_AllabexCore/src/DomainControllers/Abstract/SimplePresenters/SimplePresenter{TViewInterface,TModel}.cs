@@ -161,11 +161,11 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
                 ViewContext.IsInitialized = true;
             if (model != null)
                 Allabex.Core.DomainModels.Storage.ModelSeeker.Store(new Allabex.Core.DomainModels.Storage.ModelKey(model.GetType(), ((ISimpleModel)model).DataSource,
-                    ((ISimpleModel)model).EntityID, ((ISimpleModel)model).OutcomeIdentifier), model, this);
+                    ((ISimpleModel)model).EntityID, model.OutcomeIdentifier), model, this);
             OnBuilt(this, new BuildCompleteEventArgs { CompleteState = CompleteState.Success, OutcomeInfo = model, ViewState = viewState });
             var opened = OutcomeOpened;
             if (opened != null)
-                opened(this, new Allabex.Core.DomainModels.Events.OutcomeEventArgs((object)model));
+                opened(this, new Allabex.Core.DomainModels.Events.OutcomeEventArgs(model));
         }
 
         /// <summary>
@@ -420,7 +420,7 @@ namespace Allabex.Core.DomainControllers.Abstract.SimplePresenters
         public EventWaitHandle BeginUpdate(IViewState viewState, Allabex.Core.Identifiers.IOutcomeIdentifier outcomeIdentifier,
             Allabex.Core.Identifiers.IdentifierMerger merger)
         {
-            var modelIdentifier = SimpleModel == null ? null : ((ISimpleModel)SimpleModel).OutcomeIdentifier;
+            var modelIdentifier = SimpleModel == null ? null : SimpleModel.OutcomeIdentifier;
             if (Identifier == null || merger == null)
             {
                 Identifier = outcomeIdentifier;

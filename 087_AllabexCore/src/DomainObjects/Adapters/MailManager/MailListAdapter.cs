@@ -149,7 +149,7 @@ namespace Allabex.Core.DomainObjects.Adapters.MailManager
                     dbAccess.CreateParameter("signer", (object)sign.Signer ?? System.DBNull.Value),
                     dbAccess.CreateParameter("sign_serial", (object)sign.SignSerial ?? System.DBNull.Value),
                     dbAccess.CreateParameter("sign_period", (object)sign.SignPeriod ?? System.DBNull.Value),
-                    dbAccess.CreateParameter("sign_date", sign.SignDate == default ? (object)System.DBNull.Value : sign.SignDate)
+                    dbAccess.CreateParameter("sign_date", sign.SignDate == default ? System.DBNull.Value : sign.SignDate)
                 };
                 var id = System.Convert.ToInt32(await dbAccess.ExecuteScalarAsync(settings, connection, transaction, CommandType.Text,
                     "insert into dbo.mail_messages (theme, body, state, mail_type, is_draft, sign_hash, signature, signer, sign_serial, sign_period, sign_date) values (" +
