@@ -115,7 +115,7 @@ namespace Allabex.Core.WinViews.UIBuilders
                 tool.SharedProps.Shortcut = (System.Windows.Forms.Shortcut)menuLeaf.Shortcut;
 
             var instance = new ButtonTool(key);
-            ToolBase placed = tool is PopupMenuTool ? (ToolBase)new PopupMenuTool(key) : instance;
+            ToolBase placed = tool is PopupMenuTool ? new PopupMenuTool(key) : instance;
             placed.InstanceProps.IsFirstInGroup = menuLeaf != null && menuLeaf.BeginGroup;
             return placed;
         }
