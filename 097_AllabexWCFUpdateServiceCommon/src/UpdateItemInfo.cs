@@ -37,7 +37,7 @@ namespace Allabex.WCF.UpdateService.Common
             IsFile = file.Exists;
             IsDirectory = dir.Exists;
             Exists = IsFile || IsDirectory;
-            FileSystemInfo info = IsFile ? (FileSystemInfo)file : dir;
+            FileSystemInfo info = IsFile ? file : dir;
             if (Exists)
             {
                 CreationTime = info.CreationTime;
