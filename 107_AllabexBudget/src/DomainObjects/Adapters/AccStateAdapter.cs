@@ -48,8 +48,8 @@ namespace Allabex.Budget.DomainObjects.Adapters
                 var posting = i < data.Tables[2].Rows.Count ? data.Tables[2].Rows[i] : null;
                 var amount = posting != null && posting.Table.Columns.Contains("amount") && posting["amount"] != DBNull.Value ? posting["amount"] : null;
                 links.Add(Convert.ToString(await this.ScalarAsync("budget.acc_state_form_document", cancellationToken, ("obj_code", objCodeForm),
-                    ("account", Convert.ToInt32(row["account"])), ("corr", row["corr"] == DBNull.Value ? (object)null : Convert.ToInt32(row["corr"])),
-                    ("baccount", Convert.ToString(row["baccount"])), ("amount", amount == null ? (object)null : Convert.ToDecimal(amount))).ConfigureAwait(false)));
+                    ("account", Convert.ToInt32(row["account"])), ("corr", row["corr"] == DBNull.Value ? null : Convert.ToInt32(row["corr"])),
+                    ("baccount", Convert.ToString(row["baccount"])), ("amount", amount == null ? null : Convert.ToDecimal(amount))).ConfigureAwait(false)));
             }
 
             var documents = await this.SelectAsync("budget.documents_select", 0, cancellationToken, ("links", BudgetCommands.Links(links))).ConfigureAwait(false);

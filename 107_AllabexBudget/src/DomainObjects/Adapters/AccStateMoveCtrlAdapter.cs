@@ -31,7 +31,7 @@ namespace Allabex.Budget.DomainObjects.Adapters
             {
                 string value = null;
                 identifier.SpParameters?.TryGetValue(name, out value);
-                return dbAccess.CreateParameter(name, name[0] == 'n' ? (object)int.Parse(value ?? "0") : value);
+                return dbAccess.CreateParameter(name, name[0] == 'n' ? int.Parse(value ?? "0") : value);
             }).ToArray();
 
             var data = await dbAccess.ExecuteDataSetAsync(settings, null, CommandType.StoredProcedure, "budget.acc_state_move_ctrl", 0, cancellationToken, parameters)

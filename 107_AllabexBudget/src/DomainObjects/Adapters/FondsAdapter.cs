@@ -29,7 +29,7 @@ namespace Allabex.Budget.DomainObjects.Adapters
             return new FondsOutcome
             {
                 IsEmpty = Convert.ToInt32(row["fonds_count"]) == 0,
-                Link = row["link"] == DBNull.Value ? (int?)null : Convert.ToInt32(row["link"])
+                Link = row["link"] == DBNull.Value ? null : Convert.ToInt32(row["link"])
             };
         }
 
@@ -40,7 +40,7 @@ namespace Allabex.Budget.DomainObjects.Adapters
         {
             var link = links?.FirstOrDefault();
             await this.ScalarAsync("budget.user_fond_save", cancellationToken, ("user_id", this.UserId()),
-                ("link", string.IsNullOrEmpty(link) ? (object)null : Convert.ToInt32(link))).ConfigureAwait(false);
+                ("link", string.IsNullOrEmpty(link) ? null : Convert.ToInt32(link))).ConfigureAwait(false);
             return new QueryResult(0);
         }
     }

@@ -25,8 +25,8 @@ namespace Allabex.Budget.DomainObjects.Adapters.MacroAdapters
         public async Task<DocumentEditOutcome> LoadOutcomeAsync(CalculateAccStateIdentifier identifier, CancellationToken cancellationToken = default)
         {
             var data = await this.SelectAsync("budget.acc_state_calculate", 0, cancellationToken, ("budget_link", identifier.BudgetLink),
-                ("date_begin", identifier.BeginDate == DateTime.MinValue ? (object)null : identifier.BeginDate.Date),
-                ("date_end", identifier.EndDate == DateTime.MinValue ? (object)null : identifier.EndDate.Date)).ConfigureAwait(false);
+                ("date_begin", identifier.BeginDate == DateTime.MinValue ? null : identifier.BeginDate.Date),
+                ("date_end", identifier.EndDate == DateTime.MinValue ? null : identifier.EndDate.Date)).ConfigureAwait(false);
             data.Tables[0].TableName = "acc_state";
             return new DocumentEditOutcome { Data = data };
         }
