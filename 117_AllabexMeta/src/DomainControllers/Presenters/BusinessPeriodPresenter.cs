@@ -55,7 +55,7 @@ namespace Allabex.Meta.DomainControllers.Presenters
             var source = SourceOf();
             DateTime date;
             return DateTime.TryParse(SettingsAdapter.GetValue(new CommandArguments(source), null, OBJ_CODE, propCode, source.ConnectionSettings.UserId),
-                CultureInfo.InvariantCulture, DateTimeStyles.None, out date) ? date : (DateTime?)null;
+                CultureInfo.InvariantCulture, DateTimeStyles.None, out date) ? date : null;
         }
 
         public override void Opened(object result)

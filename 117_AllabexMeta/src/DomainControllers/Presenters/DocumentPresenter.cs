@@ -65,7 +65,7 @@ namespace Allabex.Meta.DomainControllers.Presenters
 
         private bool Load(IBackgroundHandler bghandler, out object result, params object[] arguments)
         {
-            result = Identifier is DocumentListIdentifier ? (object)LoadList((DocumentListIdentifier)Identifier) : LoadDocument((DocumentEditIdentifier)Identifier);
+            result = Identifier is DocumentListIdentifier ? LoadList((DocumentListIdentifier)Identifier) : LoadDocument((DocumentEditIdentifier)Identifier);
             return true;
         }
 

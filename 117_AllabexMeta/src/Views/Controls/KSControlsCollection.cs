@@ -15,7 +15,7 @@ namespace Allabex.Meta.Views.Controls
         /// </summary>
         public IKSControl this[string objectCode]
         {
-            get { return objectCode != null && Contains(objectCode) ? (IKSControl)base[(object)objectCode] : null; }
+            get { return objectCode != null && Contains(objectCode) ? (IKSControl)base[objectCode] : null; }
         }
 
         public void Add(IKSControl control)
