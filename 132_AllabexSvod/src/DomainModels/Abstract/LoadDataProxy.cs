@@ -38,7 +38,7 @@ namespace Allabex.Svod.DomainModels.Abstract
             if (identifier.StoredProcedureIntParams != null)
             {
                 foreach (var param in identifier.StoredProcedureIntParams)
-                    parameters.Add(dbAccess.CreateParameter(param.Key, param.Value.HasValue ? (object)param.Value.Value : DBNull.Value));
+                    parameters.Add(dbAccess.CreateParameter(param.Key, param.Value.HasValue ? param.Value.Value : DBNull.Value));
             }
             if (identifier.StoredProcedureStringParams != null)
             {
@@ -103,7 +103,7 @@ namespace Allabex.Svod.DomainModels.Abstract
             var arguments = new CommandArguments(dataSource);
             var dbAccess = m_dbAccessProvider.ResolveDbAccess(arguments.DataSourceType);
             var data = await dbAccess.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.sync_with_egrul_data", 0,
-                cancellationToken, dbAccess.CreateParameter("onDate", onDate.HasValue ? (object)onDate.Value : DBNull.Value)).ConfigureAwait(false);
+                cancellationToken, dbAccess.CreateParameter("onDate", onDate.HasValue ? onDate.Value : DBNull.Value)).ConfigureAwait(false);
             var table = data.Tables.Count > 0 ? data.Tables[0] : new DataTable();
             // the check writes its results into the rows
             foreach (DataColumn column in table.Columns)
@@ -121,8 +121,8 @@ namespace Allabex.Svod.DomainModels.Abstract
             var arguments = new CommandArguments(dataSource);
             var dbAccess = m_dbAccessProvider.ResolveDbAccess(arguments.DataSourceType);
             var data = await dbAccess.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.get_dict_organizations", 0,
-                cancellationToken, dbAccess.CreateParameter("link_organization", linkOrganization.HasValue ? (object)linkOrganization.Value : DBNull.Value),
-                dbAccess.CreateParameter("date", date.HasValue ? (object)date.Value : DBNull.Value)).ConfigureAwait(false);
+                cancellationToken, dbAccess.CreateParameter("link_organization", linkOrganization.HasValue ? linkOrganization.Value : DBNull.Value),
+                dbAccess.CreateParameter("date", date.HasValue ? date.Value : DBNull.Value)).ConfigureAwait(false);
             return data.Tables.Count > 0 ? data.Tables[0] : new DataTable();
         }
 
@@ -138,7 +138,7 @@ namespace Allabex.Svod.DomainModels.Abstract
             var dbAccess = m_dbAccessProvider.ResolveDbAccess(arguments.DataSourceType);
             return await dbAccess.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.get_protocol_of_sending_gku", 4,
                 cancellationToken, dbAccess.CreateParameter("mode", mode),
-                dbAccess.CreateParameter("onDate", onDate.HasValue ? (object)onDate.Value : DBNull.Value)).ConfigureAwait(false);
+                dbAccess.CreateParameter("onDate", onDate.HasValue ? onDate.Value : DBNull.Value)).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -251,7 +251,7 @@ namespace Allabex.Svod.DomainModels.Abstract
         {
             var table = await GetProcedureTableAsync(dataSource, "dbo.get_saved_form_special_exchange_format_for_eds", cancellationToken,
                 ("link_saved_form", savedFormLink)).ConfigureAwait(false);
-            return table.Rows.Count > 0 && !(table.Rows[0][0] is DBNull) ? Convert.ToInt32(table.Rows[0][0]) : (int?)null;
+            return table.Rows.Count > 0 && !(table.Rows[0][0] is DBNull) ? Convert.ToInt32(table.Rows[0][0]) : null;
         }
 
         /// <summary>

@@ -42,9 +42,9 @@ namespace Allabex.Svod.DomainModels.Abstract
             var arguments = new CommandArguments(dataSource);
             var dbAccess = s_dbAccessProvider.ResolveDbAccess(arguments.DataSourceType);
             var data = dbAccess.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.get_reports_in_period", 0, default,
-                dbAccess.CreateParameter("year", year), dbAccess.CreateParameter("period_type", periodType.HasValue ? (object)periodType.Value : DBNull.Value),
-                dbAccess.CreateParameter("period_number", periodNumber.HasValue ? (object)periodNumber.Value : DBNull.Value),
-                dbAccess.CreateParameter("budget_links", budgetLinks == null ? (object)DBNull.Value : string.Join(",", budgetLinks))).GetAwaiter().GetResult();
+                dbAccess.CreateParameter("year", year), dbAccess.CreateParameter("period_type", periodType.HasValue ? periodType.Value : DBNull.Value),
+                dbAccess.CreateParameter("period_number", periodNumber.HasValue ? periodNumber.Value : DBNull.Value),
+                dbAccess.CreateParameter("budget_links", budgetLinks == null ? DBNull.Value : string.Join(",", budgetLinks))).GetAwaiter().GetResult();
             if (data.Tables.Count == 0)
                 data.Tables.Add(new DataTable());
             return data;

@@ -89,7 +89,7 @@ namespace Allabex.Svod.DomainModels.Abstract
             if (identifier.StoredProcedureIntParams != null)
             {
                 foreach (var param in identifier.StoredProcedureIntParams)
-                    parameters.Add(dbAccess.CreateParameter(param.Key, param.Value.HasValue ? (object)param.Value.Value : DBNull.Value));
+                    parameters.Add(dbAccess.CreateParameter(param.Key, param.Value.HasValue ? param.Value.Value : DBNull.Value));
             }
             if (identifier.StoredProcedureStringParams != null)
             {
@@ -99,7 +99,7 @@ namespace Allabex.Svod.DomainModels.Abstract
             if (identifier.StoredProcedureGuidParams != null)
             {
                 foreach (var param in identifier.StoredProcedureGuidParams)
-                    parameters.Add(dbAccess.CreateParameter(param.Key, param.Value.HasValue ? (object)param.Value.Value : DBNull.Value));
+                    parameters.Add(dbAccess.CreateParameter(param.Key, param.Value.HasValue ? param.Value.Value : DBNull.Value));
             }
             if (identifier.SaveData != null)
                 parameters.Add(dbAccess.CreateParameter("xData", identifier.SaveData.GetXml()));

@@ -68,7 +68,7 @@ namespace Allabex.Svod.DomainModels.Admin
 
         /// <summary>The user's record in the system journal; null when the user has no history.</summary>
         public int? LogLink => LoginDescription != null && TabUser.Columns.Contains("LINK_LOG") && LoginDescription["LINK_LOG"] != DBNull.Value
-            ? Convert.ToInt32(LoginDescription["LINK_LOG"]) : (int?)null;
+            ? Convert.ToInt32(LoginDescription["LINK_LOG"]) : null;
 
         public bool IsDeletedUser => LoginDescription != null && TabUser.Columns.Contains("IS_DELETED") && LoginDescription["IS_DELETED"] != DBNull.Value
             && Convert.ToBoolean(LoginDescription["IS_DELETED"]);
@@ -78,7 +78,7 @@ namespace Allabex.Svod.DomainModels.Admin
             ? (UserTypes)Convert.ToInt32(LoginDescription["USER_TYPE"]) : OutcomeIdentifier?.NewUserType ?? UserTypes.User;
 
         /// <summary>The user whose data is loaded: the copied one for a copy.</summary>
-        public int? LoadLink => OutcomeIdentifier == null ? (int?)null : OutcomeIdentifier.UserLink < 0 ? OutcomeIdentifier.CopyLink : OutcomeIdentifier.UserLink;
+        public int? LoadLink => OutcomeIdentifier == null ? null : OutcomeIdentifier.UserLink < 0 ? OutcomeIdentifier.CopyLink : OutcomeIdentifier.UserLink;
 
         /// <summary>The mode of the application the group rights are read for (0: the default one).</summary>
         public int AppMode { get; set; }

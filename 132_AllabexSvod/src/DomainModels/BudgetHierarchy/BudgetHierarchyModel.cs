@@ -101,7 +101,7 @@ namespace Allabex.Svod.DomainModels.BudgetHierarchy
                 {
                     BudgetHierarchyLink = Convert.ToInt32(row["link_budget_hierarchy"]),
                     Type = (BudgetHierarchyItemType)Convert.ToInt32(row["type"]),
-                    BudgetLink = row["link_budget"] is DBNull ? (int?)null : Convert.ToInt32(row["link_budget"]),
+                    BudgetLink = row["link_budget"] is DBNull ? null : Convert.ToInt32(row["link_budget"]),
                     BudgetCode = budget == null ? null : budget["code"].ToString(),
                     OrganizationLink = row["link_organization"] is DBNull ? 0 : Convert.ToInt32(row["link_organization"]),
                     OrganizationName = organization == null ? null : organization["name"].ToString()
@@ -158,7 +158,7 @@ namespace Allabex.Svod.DomainModels.BudgetHierarchy
                 .Where(r => Convert.ToDateTime(r["date"]) <= date && (r["end_date"] is DBNull || Convert.ToDateTime(r["end_date"]) >= date.Date))
                 .OrderByDescending(r => Convert.ToDateTime(r["date"]))
                 .FirstOrDefault();
-            return version == null ? (int?)null : Convert.ToInt32(version["link_history"]);
+            return version == null ? null : Convert.ToInt32(version["link_history"]);
         }
 
         private static Dictionary<int, DataRow> ByLink(DataTable table, string linkColumn)

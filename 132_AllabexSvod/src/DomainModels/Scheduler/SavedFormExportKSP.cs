@@ -55,8 +55,8 @@ namespace Allabex.Svod.DomainModels.Scheduler
             var dbAccess = m_dbAccessProvider.ResolveDbAccess(arguments.DataSourceType);
             var journal = await dbAccess.ExecuteDataSetAsync(arguments.ConnectionSettings, null, CommandType.StoredProcedure, "dbo.get_export_journal", 3,
                 cancellationToken, dbAccess.CreateParameter("mode", mode),
-                dbAccess.CreateParameter("beginDate", beginDate.HasValue ? (object)beginDate.Value : DBNull.Value),
-                dbAccess.CreateParameter("endDate", endDate.HasValue ? (object)endDate.Value : DBNull.Value)).ConfigureAwait(false);
+                dbAccess.CreateParameter("beginDate", beginDate.HasValue ? beginDate.Value : DBNull.Value),
+                dbAccess.CreateParameter("endDate", endDate.HasValue ? endDate.Value : DBNull.Value)).ConfigureAwait(false);
             if (!journal.HasRows(0) || !journal.HasRows(1))
                 return;
 

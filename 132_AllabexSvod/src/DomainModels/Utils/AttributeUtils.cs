@@ -46,7 +46,7 @@ namespace Allabex.Svod.DomainModels.Utils
                 attributeEditTable.Columns.Add(column, typeof(string));
             while (attributeEditTable.Rows.Count <= index)
                 attributeEditTable.Rows.Add(attributeEditTable.NewRow());
-            attributeEditTable.Rows[index][column] = value == null ? (object)DBNull.Value : value.ToString();
+            attributeEditTable.Rows[index][column] = value == null ? DBNull.Value : value.ToString();
         }
 
         /// <summary>As the overload with the descriptions of the attributes, from the attributes' dictionary <paramref name="attributesDictionary"/>.</summary>

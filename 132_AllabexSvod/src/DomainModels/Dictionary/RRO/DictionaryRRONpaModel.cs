@@ -58,7 +58,7 @@ namespace Allabex.Svod.DomainModels.Dictionary.RRO
                 StoredProcedureIntParams = new Allabex.Utilities.Serialization.SerializableDictionary<string, int?>
                 {
                     { "link_diction_row_history", System.Convert.ToInt32(row["LINK_DICTION_ROW_HISTORY"]) },
-                    { "link_organization", row["LINK_ORGANIZATION"] is System.DBNull ? (int?)null : System.Convert.ToInt32(row["LINK_ORGANIZATION"]) }
+                    { "link_organization", row["LINK_ORGANIZATION"] is System.DBNull ? null : System.Convert.ToInt32(row["LINK_ORGANIZATION"]) }
                 }
             }).GetAwaiter().GetResult();
             row.AcceptChanges();

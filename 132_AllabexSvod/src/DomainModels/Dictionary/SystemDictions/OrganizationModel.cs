@@ -175,7 +175,7 @@ namespace Allabex.Svod.DomainModels.Dictionary.SystemDictions
                 StoredProcedure = "dbo.unidict_link_get",
                 StoredProcedureStringParams = new Allabex.Utilities.Serialization.SerializableDictionary<string, string> { { "v_code", code } }
             }).GetAwaiter().GetResult();
-            return table.Rows.Count == 0 ? (int?)null : Convert.ToInt32(table.Rows[0]["link_diction"]);
+            return table.Rows.Count == 0 ? null : Convert.ToInt32(table.Rows[0]["link_diction"]);
         }
 
         /// <summary>Writes the record of the organisation (the caller waits).</summary>

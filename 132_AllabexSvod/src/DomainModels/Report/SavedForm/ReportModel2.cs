@@ -185,7 +185,7 @@ namespace Allabex.Svod.DomainModels.Report.SavedForm
         public System.Text.StringBuilder GetReportSystemInfo(Allabex.Svod.Views.UI.Report.SavedForm.LoadReportInfoEventArgs args)
         {
             var sb = new System.Text.StringBuilder();
-            sb.AppendLine(string.Format("LINK_SAVED_FORM: {0}", SavedForm == null ? (object)null : SavedForm.LinkSavedForm));
+            sb.AppendLine(string.Format("LINK_SAVED_FORM: {0}", SavedForm == null ? null : SavedForm.LinkSavedForm));
             sb.AppendLine(string.Format("LINK_TASK: {0}", ReportTask.TaskLink));
             sb.AppendLine(string.Format("LINK_FORM: {0}", ReportTask.FormLink));
             sb.AppendLine(string.Format("LINK_BUDGET: {0}", ReportTask.BudgetLink));

@@ -124,7 +124,7 @@ namespace Allabex.Svod.DomainModels.Report.SavedForm
                 {
                     var column = Allabex.Svod.DomainModels.Utils.AttributeUtils.GetAttributeColumnName(value.Key);
                     if (editTable.Columns.Contains(column))
-                        row[column] = value.Value == null ? (object)DBNull.Value : value.Value.ToString();
+                        row[column] = value.Value == null ? DBNull.Value : value.Value.ToString();
                 }
             }
             editTable.Rows.Add(row);

@@ -87,7 +87,7 @@ namespace Allabex.Svod.DomainModels.Report.TaskList
                 groups.Add(new ReportGroup
                 {
                     Link = Convert.ToInt32(row["link_group"], CultureInfo.InvariantCulture),
-                    ParentLink = row["link_parent"] is DBNull ? (int?)null : Convert.ToInt32(row["link_parent"], CultureInfo.InvariantCulture),
+                    ParentLink = row["link_parent"] is DBNull ? null : Convert.ToInt32(row["link_parent"], CultureInfo.InvariantCulture),
                     Code = Convert.ToString(row["code"], CultureInfo.InvariantCulture),
                     Name = Convert.ToString(row["name"], CultureInfo.InvariantCulture)
                 });

@@ -14,7 +14,7 @@ namespace Allabex.Core.DomainModels.Abstract
         /// </summary>
         public static T ResolveSimpleModel<T>(this ISimpleModel model, IOutcomeIdentifier identifier = null) where T : class
         {
-            return SvodStaticModelProvider.ResolveModelAsync<T>(model.DataSource, (string)null, identifier).GetAwaiter().GetResult();
+            return SvodStaticModelProvider.ResolveModelAsync<T>(model.DataSource, null, identifier).GetAwaiter().GetResult();
         }
     }
 }

@@ -24,9 +24,9 @@ namespace Allabex.Svod.Utils.Structures.Dictionary.SystemDictions
             var type = Value(row, "TYPE_ATTRIBUTE");
             AttributeType = type == null ? SvodAttributeType.Simple : (SvodAttributeType)Convert.ToByte(type);
             var diction = Value(row, "LINK_DICTION");
-            DictionLink = diction == null ? (int?)null : Convert.ToInt32(diction);
+            DictionLink = diction == null ? null : Convert.ToInt32(diction);
             var order = Value(row, "DICTION_COL_ORDER");
-            DictionColOrder = order == null ? (int?)null : Convert.ToInt32(order);
+            DictionColOrder = order == null ? null : Convert.ToInt32(order);
         }
 
         public int AttributeLink { get; set; }
