@@ -33,7 +33,7 @@ namespace Aspose.Words
 
         public Paragraph CurrentParagraph => new Paragraph(m_document, m_cursor.Ancestors<W.Paragraph>().First());
 
-        public Node CurrentNode => Node.Create(m_document, m_currentNode ?? (OpenXmlElement)m_cursor.NextSibling() ?? m_cursor);
+        public Node CurrentNode => Node.Create(m_document, m_currentNode ?? m_cursor.NextSibling() ?? m_cursor);
 
         public Section CurrentSection => m_document.Sections[0];
 

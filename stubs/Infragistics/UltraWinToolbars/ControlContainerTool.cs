@@ -17,7 +17,7 @@ namespace Infragistics.Win.UltraWinToolbars
         internal override ToolStripItem CreateItem(bool inMenu)
         {
             var control = ((ControlContainerTool)Resolved).Control;
-            ToolStripItem item = control == null ? (ToolStripItem)new ToolStripLabel() : new ToolStripControlHost(control);
+            ToolStripItem item = control == null ? new ToolStripLabel() : new ToolStripControlHost(control);
             Decorate(item);
             return item;
         }

@@ -111,7 +111,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
         internal override ToolStripItem CreateItem(bool inMenu)
         {
-            ToolStripItem item = inMenu ? (ToolStripItem)new ToolStripMenuItem() : new ToolStripButton();
+            ToolStripItem item = inMenu ? new ToolStripMenuItem() : new ToolStripButton();
             Decorate(item);
             HookClick(item);
             return item;
