@@ -74,7 +74,7 @@ namespace Allabex.MonoViews.Tests
             var settings = new PortalNotifySettings();
 
             view.Draw(new TaskSettingsViewState { Settings = settings });
-            var address = ((MonoControl)view).Controls.Cast<MonoControl>().SelectMany(Flatten).OfType<MonoTextEditor>().Single();
+            var address = view.Controls.Cast<MonoControl>().SelectMany(Flatten).OfType<MonoTextEditor>().Single();
             address.Text = "http://127.0.0.1/portal";
 
             Assert.Equal("http://127.0.0.1/portal", settings.PortalAddress);

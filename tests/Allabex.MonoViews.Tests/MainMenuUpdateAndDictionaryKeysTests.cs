@@ -70,7 +70,7 @@ namespace Allabex.MonoViews.Tests
             Directory.CreateDirectory(Path.Combine(dir, "app"));
             File.WriteAllText(Path.Combine(dir, "source", "App", sourceVersion, "App.exe"), "same");
             File.WriteAllText(Path.Combine(dir, "app", "App.exe"), "same");
-            var app = (UpdatingApplication)SmartApplication.Create<UpdatingApplication>();
+            var app = SmartApplication.Create<UpdatingApplication>();
             var update = app.AppUpdate;
             var chooser = new CancellingChooseBox();
             ChooseBox.InitChooseBox(chooser);
