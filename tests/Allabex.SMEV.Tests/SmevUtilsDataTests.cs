@@ -15,7 +15,7 @@ public class SmevUtilsDataTests
     public void DateDefaultAndNullSqlValue_AreGivenWithoutThrowing()
     {
         Assert.Equal(default(DateTime), TypeUtils.GetDefaultValue<DateTime>());
-        Assert.Equal("null", TypeUtils.ToSqlValue((object)null!));
+        Assert.Equal("null", TypeUtils.ToSqlValue(null!));
     }
 
     [Fact]

@@ -111,7 +111,7 @@ public class SmevUtilsTests
     [Fact]
     public void CertificateException_NamesSerialNumber()
     {
-        var exception = new Allabex.SMEV.Utils.Exceptions.CertificateException(Allabex.SMEV.Utils.Exceptions.CertificateError.NotFound, "01AB", (X509Certificate2)null);
+        var exception = new Allabex.SMEV.Utils.Exceptions.CertificateException(Allabex.SMEV.Utils.Exceptions.CertificateError.NotFound, "01AB", null);
         Assert.Equal("Не найден или не указан сертификат. Серийный номер: 01AB.", exception.Message);
     }
 }
