@@ -133,7 +133,7 @@ namespace Allabex.SqlAdministrator.Tests
         {
             // The analysis server is the navigator's root; the other nodes are put below it as the server would list them
             // (a database as the view's Database kind, whose selection reads no properties from the server).
-            var node = (UltraTreeNode)_form.Navigator.Nodes[0];
+            var node = _form.Navigator.Nodes[0];
             if (nodeType != "Ssas")
             {
                 node = node.Nodes.Add("base1", "base1");
@@ -154,7 +154,7 @@ namespace Allabex.SqlAdministrator.Tests
         {
             // The list of "Задания" as the properties window shows it, under a node of the list's item kind (the
             // node's commands without asking the server for the list).
-            var node = ((UltraTreeNode)_form.Navigator.Nodes[0]).Nodes.Add("jobs", "jobs");
+            var node = _form.Navigator.Nodes[0].Nodes.Add("jobs", "jobs");
             node.Tag = new NavigatorLeaf("jobs", "jobs", SqlAdminNodeType.GIT_JOBS, false);
             _form.Navigator.ActiveNode = node;
             var jobs = new System.Data.DataTable();
@@ -180,7 +180,7 @@ namespace Allabex.SqlAdministrator.Tests
         {
             // The tree as the navigator lists a server's databases: each with its folders, objects, users and groups.
             var view = new SqlAdminNavigatorView(_form.Navigator);
-            var root = (UltraTreeNode)_form.Navigator.Nodes[0];
+            var root = _form.Navigator.Nodes[0];
             var database = Add(root, "base1", SqlAdminNodeType.DataBase);
             var table = Add(Add(Add(database, "Объекты", SqlAdminNodeType.SqlBaseContainer), "Таблицы", SqlAdminNodeType.DbCategory), "dbo.t", SqlAdminNodeType.DbTable);
             var users = Add(database, "Пользователи", SqlAdminNodeType.Users);

@@ -73,7 +73,7 @@ namespace Allabex.SqlAdministrator.Tests
 
             new SqlAdministratorStartUpModule().StartUpMethod();
 
-            var root = (UltraTreeNode)form.Navigator.Nodes[0];
+            var root = form.Navigator.Nodes[0];
             Assert.Equal("olap", root.Text);
             Assert.Equal("Базы данных", root.Nodes.Single().Text);
             Assert.True(root.Expanded);
