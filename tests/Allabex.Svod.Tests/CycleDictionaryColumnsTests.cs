@@ -272,7 +272,7 @@ namespace Allabex.Svod.Tests
             SynchronizationContext.SetSynchronizationContext(null);
             var identifier = new BaseDictionaryIdentifier();
             var model = new ModelProvider<DictionaryCSRFilterModel>(() => new DictionaryCSRFilterModel(new BaseModelDeps(), new LoadDataProxy())).ResolveModel(m_db.DataSource, "DICT_CSR_FILTER", identifier);
-            var view = (IDictionaryCSRFilterView)DispatchProxy.Create<IDictionaryCSRFilterView, CheckedRowsView>();
+            var view = DispatchProxy.Create<IDictionaryCSRFilterView, CheckedRowsView>();
             var calls = (CheckedRowsView)(object)view;
             var presenter = await new UiDataRunner<DictionaryCSRFilterPresenter>(() => new DictionaryCSRFilterPresenter(Deps(view, model)))
                 .OpenAndBuildAsync(m_db.DataSource, outcomeIdentifier: identifier);

@@ -107,7 +107,7 @@ namespace Allabex.Svod.Tests
 
             Assert.Empty(m_box.Shown);
             var shown = (ObjectGroupOperationEventArgs)Assert.Single(calls.Calls, c => c.Name == "AfterBackgroundOperationAsync").Args[0];
-            var tables = ((DataSet)((Dictionary<string, object>)shown.Additional)["DATASET"]).Tables[0];
+            var tables = ((DataSet)shown.Additional["DATASET"]).Tables[0];
             Assert.Equal(new[] { "37011|T1|Доходы", "37012|T2|Расходы" }, tables.Rows.Cast<DataRow>().Select(r => r["link_table"] + "|" + r["code"] + "|" + r["name"]));
         }
     }

@@ -276,7 +276,7 @@ namespace Allabex.Svod.Tests
             var model = new ModelProvider<Dictionary243nEODModel>(() => new Dictionary243nEODModel(new BaseModelDeps(), new LoadDataProxy()))
                 .ResolveModel(m_db.DataSource, presenter.RelationID, presenter.Identifier);
             await model.ReloadAsync(presenter.Identifier);
-            var view = (IDictionary243nEODView)DispatchProxy.Create<IDictionary243nEODView, CycleDictionaryColumnsTests.CheckedRowsView>();
+            var view = DispatchProxy.Create<IDictionary243nEODView, CycleDictionaryColumnsTests.CheckedRowsView>();
             presenter.Open(view, model, null);
             ((CycleDictionaryColumnsTests.CheckedRowsView)(object)view).Checked.AddRange(model.Data.Rows.Cast<DataRow>());
 
@@ -310,7 +310,7 @@ namespace Allabex.Svod.Tests
             var model = new ModelProvider<DictionaryEODMskEarcModel>(() => new DictionaryEODMskEarcModel(new BaseModelDeps(), new LoadDataProxy()))
                 .ResolveModel(m_db.DataSource, presenter.RelationID, presenter.Identifier);
             await model.ReloadAsync(presenter.Identifier);
-            var view = (IDictionaryEODMskEarcView)DispatchProxy.Create<IDictionaryEODMskEarcView, ActiveRowView>();
+            var view = DispatchProxy.Create<IDictionaryEODMskEarcView, ActiveRowView>();
             presenter.Open(view, model, null);
             ((ActiveRowView)(object)view).Active = 3801;
 
