@@ -86,11 +86,11 @@ public class BasicAuthFilterTests
         Assert.Equal(disabled ? "" : "Осталось попыток: 1", (await manager.FailureAsync(null, "user")).Message);
         await manager.SuccessAsync(null, "user");
         await manager.FailureAsync(null, "user");
-        Assert.Equal(TimeSpan.Zero, await manager.CheckLoginAttemptsAsync("user", (HttpContext)null));
+        Assert.Equal(TimeSpan.Zero, await manager.CheckLoginAttemptsAsync("user", null));
         await manager.FailureAsync(null, "USER");
-        Assert.Equal(disabled, await manager.CheckLoginAttemptsAsync("user", (HttpContext)null) == TimeSpan.Zero);
+        Assert.Equal(disabled, await manager.CheckLoginAttemptsAsync("user", null) == TimeSpan.Zero);
 
         await Task.Delay(3100);
-        Assert.Equal(TimeSpan.Zero, await manager.CheckLoginAttemptsAsync("user", (HttpContext)null));
+        Assert.Equal(TimeSpan.Zero, await manager.CheckLoginAttemptsAsync("user", null));
     }
 }
