@@ -140,7 +140,7 @@ public class ModuleRegistrationsTests
         TreeRequestDto Branch(string cache) => new() { cache = cache, rkey = "link", rup = "num", shownColumnName = "name", linkSelf = "0" };
         var tree = (await controller.GetData(Branch(list.idCache), default)).Value;
 
-        Assert.Equal(new[] { "doc 1", "doc 2", "doc 3", "doc 4", "doc 5" }, tree.rows.Select(n => (string)((TreeNavigation.WebAccessNode)n).text).OrderBy(t => t));
+        Assert.Equal(new[] { "doc 1", "doc 2", "doc 3", "doc 4", "doc 5" }, tree.rows.Select(n => ((TreeNavigation.WebAccessNode)n).text).OrderBy(t => t));
         Assert.False((await controller.GetData(Branch("gone"), default)).Value.success);
 
         // The same list as the users' tree (UsersTreeList: link, link_up, name of its rows).
