@@ -50,7 +50,7 @@ public class MessageBusFailureTests
     [Fact]
     public async Task SenderConnectsAgainAfterACancelledFirstAttempt()
     {
-        var queue = "test-m55e-" + Guid.NewGuid().ToString("N");
+        var queue = "test-bus-failure-" + Guid.NewGuid().ToString("N");
         // Its own address spelling, so no other test has cached a connection for it.
         var factory = new ConnectionFactory { Uri = new Uri("amqp://guest:guest@localhost:5672/") };
         await using var connection = await new ConnectionFactory { Uri = new Uri(Address) }.CreateConnectionAsync();
@@ -77,7 +77,7 @@ public class MessageBusFailureTests
     [Fact]
     public async Task AutoAckConsumerGoesOnAfterAHandlerThrows()
     {
-        var queue = "test-m55e-" + Guid.NewGuid().ToString("N");
+        var queue = "test-bus-failure-" + Guid.NewGuid().ToString("N");
         await using var provider = await StartBusAsync();
         var brokerProvider = provider.GetRequiredService<IMessageBrokerProvider>();
         await using var consumer = await brokerProvider.GetChannelAsync();
@@ -110,13 +110,13 @@ public class MessageBusFailureTests
     [Fact]
     public async Task UndeserializableMessageIsNackedNotLeftUnacknowledged()
     {
-        var queue = "test-m55e-" + Guid.NewGuid().ToString("N");
+        var queue = "test-bus-failure-" + Guid.NewGuid().ToString("N");
         await using var connection = await new ConnectionFactory { Uri = new Uri(Address) }.CreateConnectionAsync();
         await using var channel = await connection.CreateChannelAsync();
         try
         {
             var provider = await StartBusAsync((_, bus) =>
-                bus.AddExchange("test-m55e-" + queue, Core.AMQP.ExchangeType.Direct, ExchangeOptions.AutoDelete,
+                bus.AddExchange("test-bus-failure-" + queue, Core.AMQP.ExchangeType.Direct, ExchangeOptions.AutoDelete,
                     q => q.BindQueueFor<AbstractNote>(queue).AddConsumer<AbstractNoteConsumer>()));
             await using (provider)
             {
@@ -140,7 +140,7 @@ public class MessageBusFailureTests
     [Fact]
     public async Task TracedConsumerSpanCoversTheAsyncHandlerAndItsError()
     {
-        var source = "m55e-" + Guid.NewGuid().ToString("N");
+        var source = "bus-failure-" + Guid.NewGuid().ToString("N");
         var spans = new List<Activity>();
         using var listener = new ActivityListener
         {
@@ -161,7 +161,7 @@ public class MessageBusFailureTests
         };
 
         await Assert.ThrowsAsync<InvalidOperationException>(() =>
-            consumer.HandleBasicDeliverAsync("tag", 1, false, "", "m55e", new BasicProperties(), Encoding.UTF8.GetBytes("x")));
+            consumer.HandleBasicDeliverAsync("tag", 1, false, "", "bus-failure", new BasicProperties(), Encoding.UTF8.GetBytes("x")));
 
         Assert.True(spanOpenAtTheEnd);
         var span = Assert.Single(spans);

@@ -18,7 +18,7 @@ namespace Allabex.MonoViews.Tests
         {
             var bin = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
             var exe = Path.Combine(bin.Parent.Parent.Parent.Parent.Parent.FullName, "100_AllabexBudgetMonoLauncher", "bin", bin.Parent.Name, "net48", "Allabex.Budget.Mono.Launcher.exe");
-            var home = Path.Combine(Path.GetTempPath(), "probe27-" + Guid.NewGuid().ToString("N"));
+            var home = Path.Combine(Path.GetTempPath(), "first-start-" + Guid.NewGuid().ToString("N"));
             var key = Path.Combine(home, ".mono", "registry", "CurrentUser", "software", "allabex", "ad");
             Directory.CreateDirectory(key);
             Directory.CreateDirectory(Path.Combine(home, "Desktop"));

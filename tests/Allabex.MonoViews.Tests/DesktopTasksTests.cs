@@ -216,7 +216,7 @@ namespace Allabex.MonoViews.Tests
         [Fact]
         public void NavigatorNodeCreateFolderMakesATopFolder()
         {
-            var db = "nav_probe_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var db = "nav_tasks_" + Guid.NewGuid().ToString("N").Substring(0, 8);
             Run("postgres", "create database " + db);
             var view = new NavigatorView();
             try
@@ -257,7 +257,7 @@ namespace Allabex.MonoViews.Tests
         [Fact]
         public void SqlTraceShowsTheQueryAnAdapterRuns()
         {
-            var db = "trace_probe_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var db = "trace_tasks_" + Guid.NewGuid().ToString("N").Substring(0, 8);
             Run("postgres", "create database " + db);
             Application.Init();
             Application.InitSynchronizationContext();

@@ -92,14 +92,14 @@ namespace Allabex.MonoViews.Tests
             {
                 ApplicationContext.Current = SmartApplication.Create<LoginProbe>().ApplicationContext;
                 CustomSettings<SystemSettings, PlatformConfigSection>.Config = new PlatformConfigSection { UserName = "ivanov", IsOffline = true };
-                profiles.SaveConfigurationProfiles("probe18", new PlatformConfigSection { UserName = "ivanov", Server = "srv-a", DataBase = "db-a" });
+                profiles.SaveConfigurationProfiles("saved-profile", new PlatformConfigSection { UserName = "ivanov", Server = "srv-a", DataBase = "db-a" });
                 var view = new LoginView { AppUpdate = new AppUpdate() };
                 view.Show();
                 Pump();
                 var settings = Field<MonoControl>(view, "loginSettingsControl");
                 var profile = Field<MonoComboEditor>(settings, "Profile");
                 var pick = typeof(MonoComboEditor).GetMethod("ListWindowItemClicked", BindingFlags.NonPublic | BindingFlags.Instance);
-                pick.Invoke(profile, new object[] { null, new ListItemClickEventArgs(profile.Items.Cast<MonoValueListItem>().Single(i => i.DisplayText == "probe18")) });
+                pick.Invoke(profile, new object[] { null, new ListItemClickEventArgs(profile.Items.Cast<MonoValueListItem>().Single(i => i.DisplayText == "saved-profile")) });
                 var server = Field<MonoComboEditor>(settings, "cmbServer").Text;
                 var tabs = Field<MonoSystemTabControl>(settings, "tcLoginSettings");
                 var names = Enumerable.Range(0, tabs.TabCount).Select(i => tabs.Tabs[i].Name).ToList();
@@ -130,7 +130,7 @@ namespace Allabex.MonoViews.Tests
 
                 Assert.Empty(errors);
                 Assert.Equal("srv-a", server);
-                var saved = profiles.Profiles["probe18"];
+                var saved = profiles.Profiles["saved-profile"];
                 Assert.Equal(new object[] { "http://apps.local:80/service.asmx", CacheStorageType.WebService, "net.tcp://cache.local:12400/" },
                     new object[] { saved.AppServer, saved.CacheStorageType, saved.CacheServer });
                 Assert.Equal(TimeSpan.FromMinutes(510), Assert.IsType<DailySchedule>(schedule).Tasks[0].Time);
@@ -138,7 +138,7 @@ namespace Allabex.MonoViews.Tests
             finally
             {
                 GLib.Source.Remove(watch);
-                profiles.RemoveProfile("probe18");
+                profiles.RemoveProfile("saved-profile");
                 File.Delete(SystemSettings.ConfigurationFile);
                 SystemSettings.ConfigurationFile = settingsFile;
                 foreach (var file in Layouts().Except(layouts))

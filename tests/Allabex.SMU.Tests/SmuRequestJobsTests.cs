@@ -85,7 +85,7 @@ insert into dbo.r_come_dict (come, come_dict) values (1, 1), (2, 1), (3, 2);");
         {
             var posts = new List<string>();
             var previous = Loggers.LogDirectory;
-            Loggers.LogDirectory = Path.Combine(Path.GetTempPath(), "smu-probe-" + Guid.NewGuid().ToString("N"));
+            Loggers.LogDirectory = Path.Combine(Path.GetTempPath(), "smu-request-" + Guid.NewGuid().ToString("N"));
             using (var db = new SmuDb())
             using (Serve(posts, out var url))
             {
