@@ -124,7 +124,7 @@ public class MessageBusFailureTests
                 await channel.BasicPublishAsync("", queue, false, new BasicProperties { Type = type }, Encoding.UTF8.GetBytes("{}"));
                 for (var i = 0; i < 300 && (await channel.QueueDeclarePassiveAsync(queue)).MessageCount > 0; i++)
                     await Task.Delay(50);
-                await Task.Delay(300);
+                await Task.Delay(1000);
             }
 
             // The listener's channel is closed now: a delivery it never settled is back in the queue.
