@@ -38,6 +38,7 @@ namespace Allabex.Svod.Tests
         public async Task RouteAgreement_ANewRouteSavedIsStoredAndTheOpenRouteListIsShownAgain()
         {
             await LoadAsync("base_dictionary.sql", "report_svod_settings.sql", "route_agreement.sql");
+            await m_db.ExecuteAsync("delete from dbo.route_agreement; delete from dbo.base_dictionary_row where entity_id = 'ROUTE_AGREEMENT'");
             SynchronizationContext.SetSynchronizationContext(null);
             // the routes' list open (its model kept with its presenter while it is open)
             var listIdentifier = new BaseDictionaryIdentifier();

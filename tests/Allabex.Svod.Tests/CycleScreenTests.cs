@@ -80,7 +80,7 @@ namespace Allabex.Svod.Tests
         [Fact]
         public async Task UserAdmin_BlocksTheUsersPickedAndShowsTheProtocol()
         {
-            await LoadAsync("user_admin.sql", "user_admin_list.sql");
+            await LoadAsync("base_dictionary.sql", "user_admin.sql", "user_admin_list.sql");
             await m_db.ExecuteAsync("insert into dbo.svod_user (link, login) values (501, 'ivanov'), (502, 'petrov'), (503, 'sidorov')");
             SynchronizationContext.SetSynchronizationContext(null);
             var identifier = new BaseDictionaryIdentifier();
