@@ -217,7 +217,10 @@ namespace Allabex.Smev.Utils
                     throw new DigitalSignatureException();
                 }
 
-                if (!signedXml.CheckSignature(certificateCryptoPro.PublicKey.Key))
+                //подпись должна покрывать элемент Body сообщения
+                string bodyId = XmlUtils.GetElementByTagName(xmlDocument, "Body", SOAP_NAMESPACE)?.GetAttribute("Id", WSSecurityWsuNamespaceUrl);
+                if (!signedXml.CheckSignature(certificateCryptoPro.PublicKey.Key) || string.IsNullOrEmpty(bodyId)
+                    || !signedXml.SignedInfo.References.Cast<Reference>().Any(reference => reference.Uri == "#" + bodyId))
                 {
                     throw new DigitalSignatureException();
                 }
