@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
@@ -249,7 +250,7 @@ namespace Allabex.WCF.UploadService
                 {
                     using (MemoryStream ms = new MemoryStream(methodParams))
                     {
-                        BinaryFormatter bf = new BinaryFormatter();
+                        BinaryFormatter bf = new BinaryFormatter { Binder = new ParamsBinder() };
                         @params = (object[])bf.Deserialize(ms);
                     }
                 }
@@ -295,6 +296,21 @@ namespace Allabex.WCF.UploadService
                     bf.Serialize(ms, new Exception(error.ToString()));
                     return ms.ToArray();
                 }
+            }
+        }
+
+        /// <summary>
+        /// Строит из параметров метода только типы, которые принимают методы сервиса; любой другой тип отклоняется.
+        /// </summary>
+        private class ParamsBinder : SerializationBinder
+        {
+            private static readonly Type[] AllowedTypes = { typeof(CredentialInfo), typeof(TransferFileInfo), typeof(FilePartContent),
+                typeof(UploadFileParams), typeof(Thumbnail), typeof(FileLink), typeof(Version), typeof(FileAttributes) };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                return AllowedTypes.FirstOrDefault(t => t.FullName == typeName)
+                    ?? throw new SerializationException(String.Format("Тип {0} не принимается сервисом.", typeName));
             }
         }
 

@@ -1,6 +1,8 @@
 extern alias upload;
 using System;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.ServiceModel;
 using System.Text;
 using Allabex.WCF.Common;
 using upload::Allabex.WCF.UploadService;
@@ -67,6 +69,40 @@ namespace Allabex.UpdateService.Mono.Tests
             {
                 server.Stop();
             }
+        }
+
+        /// <summary>
+        /// A method parameter of a type that no method of the service takes is refused, not built.
+        /// </summary>
+        [Fact]
+        public void Server_RefusesAParameterOfATypeItsMethodsDoNotTake()
+        {
+            var server = new UploadServiceServer();
+            server.Start();
+            var factory = new ChannelFactory<IUploadService>(new BasicHttpBinding(), "http://127.0.0.1:8340/UploadService");
+            try
+            {
+                byte[] methodParams;
+                using (var ms = new MemoryStream())
+                {
+                    new BinaryFormatter().Serialize(ms, new object[] { new CredentialInfo { UserName = "user" }, new Note { Text = "a.txt" } });
+                    methodParams = ms.ToArray();
+                }
+                var reply = factory.CreateChannel().ExecuteMethod("FileExist", methodParams);
+                using (var ms = new MemoryStream(reply))
+                    Assert.Contains("не принимается сервисом", ((Exception)new BinaryFormatter().Deserialize(ms)).Message);
+            }
+            finally
+            {
+                factory.Abort();
+                server.Stop();
+            }
+        }
+
+        [Serializable]
+        public class Note
+        {
+            public string Text;
         }
     }
 }
