@@ -201,7 +201,7 @@ namespace Allabex.StorageService.Client
 
             var (fileName, hashFunction, fileSize, fileHash) = await CheckMetadataResponse(fileLink, call).ConfigureAwait(false);
 
-            var tempFilePath = Path.Combine(tempFileLocation, fileName);
+            var tempFilePath = Path.Combine(tempFileLocation, Path.GetFileName(fileName));
 
             if (string.IsNullOrEmpty(tempFilePath))
                 throw new FileStorageClientException("");

@@ -72,6 +72,19 @@ public sealed class StorageClientTests : IAsyncLifetime
         Assert.Equal("in a folder", await new StreamReader(await client.DownloadStreamAsync(id)).ReadToEndAsync());
     }
 
+    /// <summary>
+    /// A file stored under a full path as its name is downloaded into the temp folder by its name alone, not to that path.
+    /// </summary>
+    [Fact]
+    public async Task Client_downloads_a_file_named_by_a_full_path_into_its_temp_folder()
+    {
+        var client = Client(await Start(), "t");
+        var source = LocalFile("e.txt", "named by path");
+        await using var stream = File.OpenRead(source);
+        var id = await client.UploadAsync(stream, source);
+        Assert.Equal(Path.Combine(dir, "local", "e.txt"), await client.DownloadAsync(id));
+    }
+
     [Fact]
     public async Task Client_sends_the_token_and_checks_the_downloaded_hash()
     {
