@@ -1963,6 +1963,7 @@ public class DbUpdateManager : IDbUpdateManager
                     s1.Size = s1.Size + t1.Size;
                     driveListSort.Add(s1);
                     driveList.RemoveAt(i); //удаляем дубли из tail
+                    if (i >= driveList.Count) i = 0;
                 }
                 else
                 {
