@@ -98,7 +98,7 @@ public abstract partial class EgrnAdapter<TEgrnStatementXml, TEgrnRequestXml>
 	private async Task<List<TAddress>?> GetObjectAddressAsync(Protocol parentProtocol, Smev3OutData outData, DataSet data, CancellationToken cancellationToken)
 	{
 		var addressLink = data.GetCellValue(0, 0, "address_link").To<int>();
-		var getEditOutcome = Deps.GetEditOutcomeFactory.Invoke(outData.DataSource, "EGRN_DECLARANT_ADDRESS_ATTR");
+		var getEditOutcome = CreateGetEditOutcomeAddress(outData);
 
 		return await getEditOutcome.GetObjectAsync(parentProtocol, addressLink, ObjectAddressCreateObjectAsync, cancellationToken)
 			.ConfigureAwait(false);
