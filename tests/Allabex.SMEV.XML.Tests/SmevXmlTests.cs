@@ -22,6 +22,17 @@ public class Person : IXml
     public XmlElement ToXmlElement() => this.SerializeToXmlElement();
 }
 
+[XmlRoot(Namespace = Person.Ns)]
+public class Shelf : IXml
+{
+    public object Item { get; set; }
+    [XmlIgnore] public XmlSerializerNamespaces Namespaces => new();
+    [XmlIgnore] public List<Type> ExtraTypes => new() { typeof(Person) };
+    public string ToXmlString() => ToXmlString(EncodingExtension.UTF8);
+    public string ToXmlString(Encoding encoding) => this.SerializeToXmlString(encoding);
+    public XmlElement ToXmlElement() => this.SerializeToXmlElement();
+}
+
 public enum Color { [XmlEnum("red")] Red, [XmlEnum("dark-green")] Green = 2, Blue }
 public enum Colour { Rot, Gruen, Gelb }
 
@@ -35,6 +46,15 @@ public class SmevXmlTests
         Assert.StartsWith("<p:Person xmlns:p=\"urn://test/person\">", xml);
         var back = xml.DeserializeFromXmlString<Person>();
         Assert.Equal(("Ivan", 40), (back.Name, back.Age));
+    }
+
+    [Fact]
+    public void Serializes_member_of_a_declared_extra_type()
+    {
+        var shelf = new Shelf { Item = new Person { Name = "Ivan", Age = 40 } };
+
+        Assert.Contains("Ivan", shelf.ToXmlString());
+        Assert.Equal("Ivan40", shelf.ToXmlElement().InnerText);
     }
 
     [Fact]

@@ -15,11 +15,11 @@ public static class Serializer
 {
     private static readonly ConcurrentDictionary<string, XmlSerializer> SerializerCache = new();
     /// <summary>
-    /// Uses the object's own namespace prefixes, so the root element carries the prefixes it
-    /// declares.
+    /// Uses the object's own namespace prefixes and extra types, so the root element carries the
+    /// prefixes it declares.
     /// </summary>
     public static XmlElement SerializeToXmlElement<T>(this T obj) where T : IXml =>
-        obj.SerializeToXmlElement(obj.Namespaces);
+        obj.SerializeToXmlElement(obj.Namespaces, obj.ExtraTypes);
 
     public static XmlElement SerializeToXmlElement<T>(this T obj, XmlSerializerNamespaces namespaces, 
         IEnumerable<Type>? extraTypes = null)
@@ -48,7 +48,7 @@ public static class Serializer
     }
 
     public static string SerializeToXmlString<T>(this T obj, System.Text.Encoding encoding) where T : IXml =>
-        obj.SerializeToXmlString(encoding, obj.Namespaces);
+        obj.SerializeToXmlString(encoding, obj.Namespaces, obj.ExtraTypes);
     
     public static string SerializeToXmlString<T>(this T obj, System.Text.Encoding encoding,
         XmlSerializerNamespaces namespaces, IEnumerable<Type>? extraTypes = null)
