@@ -32,6 +32,17 @@ namespace Allabex.SMU.Tests
         }
 
         [Fact]
+        public void GetInteractionStatusRequest_WritesOneMessageReferenceThatReadsBack()
+        {
+            var reference = Guid.NewGuid();
+
+            var xml = new GetInteractionStatusRequest { Version = V, MessageReference = reference, Id = "REF" }.GetXml();
+
+            Assert.Single(xml.GetElementsByTagName("MessageReference", "*"));
+            Assert.Equal(reference, new GetInteractionStatusRequest(xml, V).MessageReference);
+        }
+
+        [Fact]
         public void GetInteractionStatusResponse_RejectsUnknownStatus()
         {
             var doc = new XmlDocument();

@@ -42,7 +42,7 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3
         }
 
         /// <summary>
-        /// The signature is appended after both references.
+        /// The signature is appended after the reference.
         /// </summary>
         public override XmlDocument GetXml()
         {
@@ -50,7 +50,6 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3
 
             if(!MessageReference.IsNullOrDBNullOrEmpty())
                 XmlUtils.AddChildElement(result.DocumentElement, string.Empty, "MessageReference", Namespaces.Smev3BasicNameSpace(Version), MessageReference.ToString()).SetAttribute("Id", Id);
-            XmlUtils.AddChildElement(result.DocumentElement, string.Empty, "MessageReference", Namespaces.Smev3NameSpace(Version), MessageReference.ToString()).SetAttribute("Id", Id);
 
             if (CallerInformationSystemSignature != null)
                 CallerInformationSystemSignature.GetXml(result, result.DocumentElement);
