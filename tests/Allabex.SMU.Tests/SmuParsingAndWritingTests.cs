@@ -105,6 +105,20 @@ namespace Allabex.SMU.Tests
         }
 
         [Fact]
+        public void SendRequestRequest_XmlRoundTripKeepsAttachments()
+        {
+            var request = new SendRequestRequest
+            {
+                Version = V,
+                AttachmentContentList = new AttachmentContentList { Version = V, AttachmentContents = new List<AttachmentContent> { new AttachmentContent { Version = V, Id = "a1", Content = "AQID" } } }
+            };
+
+            var read = new SendRequestRequest(request.GetXml(), V);
+
+            Assert.Equal("a1", Assert.Single(Assert.IsType<AttachmentContentList>(read.AttachmentContentList).AttachmentContents).Id);
+        }
+
+        [Fact]
         public void Response_XmlRoundTripKeepsItsId()
         {
             var response = new Response { Version = V, OriginalMessageId = Guid.NewGuid(), Id = "SIGNED_BY_SMEV" };

@@ -38,7 +38,7 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3
 
             // The list constructor collects every AttachmentContent element in the whole document,
             // not just those under this list element.
-            if (XmlUtils.GetElementByTagName(xmlDocument, "AttachmentContentList", Namespaces.Smev3NameSpace(version)) != null)
+            if (XmlUtils.GetElementByTagName(xmlDocument, "AttachmentContentList", Namespaces.Smev3BasicNameSpace(version)) != null)
                 AttachmentContentList = new AttachmentContentList(xmlDocument, version);
 
             // The signature is built from the element itself, whereas the other parts are handed
