@@ -174,6 +174,7 @@ namespace Allabex.SMU.DomainObjects.Utils
 
                 XmlUtils.AddChildElement(smevAppDocument.DocumentElement, "", "RequestCode", Namespaces.SmevNameSpace(smevVersion), binaryFileName);
                 XmlUtils.AddChildElement(smevAppDocument.DocumentElement, "", "BinaryData", Namespaces.SmevNameSpace(smevVersion), Convert.ToBase64String(binaryData));
+                smevMessageData.AppDocument = new SmevAppDocument(smevAppDocument, smevVersion);
             }
 
             message.Body = new Body { MethodName = requestName, Namespace = requestNameSpace, Message = PrepareSmevMessage(sid, smevVersion, parameters), MessageData = smevMessageData, SmevVersion = smevVersion, };
@@ -279,9 +280,8 @@ namespace Allabex.SMU.DomainObjects.Utils
                 case "GSRV":
                     smevMessage.TypeCode = TypeCode.GSRV;
                     break;
-                // GFNC maps to the same TypeCode as GSRV.
                 case "GFNC":
-                    smevMessage.TypeCode = TypeCode.GSRV;
+                    smevMessage.TypeCode = TypeCode.GFNC;
                     break;
                 case "OTHR":
                     smevMessage.TypeCode = TypeCode.OTHR;
