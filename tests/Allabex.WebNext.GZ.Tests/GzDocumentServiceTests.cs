@@ -1,9 +1,11 @@
+using System.Text;
+using Allabex.WebNext.GZ.Models.Utils;
 using Newtonsoft.Json.Linq;
 
 namespace Allabex.WebNext.GZ.Tests;
 
 /// <summary>
-/// The order-date helpers and the string cipher of GzDocumentController, a document's discussion and the
+/// The order-date helpers and the string cipher of GzDocumentController (also in bytes), a document's discussion and the
 /// FTP save queue of GzController, over 049's schema.
 /// </summary>
 public class GzDocumentServiceTests
@@ -27,6 +29,14 @@ public class GzDocumentServiceTests
         var (_, encrypted) = await host.PostAsync("/GzDocument/Encrypt", new { data = "Контракт 1", password = "pw" });
 
         Assert.Equal((200, "Контракт 1"), await host.PostAsync("/GzDocument/Decrypt", new { data = encrypted, password = "pw" }));
+    }
+
+    [Fact]
+    public void ByteCipher_DecryptsWhatItEncrypted()
+    {
+        var encrypted = Convert.FromBase64String(CryptoManager.Encrypt("Контракт 1", "pw"));
+
+        Assert.Equal(Encoding.UTF8.GetBytes("Контракт 1"), CryptoManager.Decrypt(encrypted, "pw"));
     }
 
     [Fact]

@@ -39,7 +39,7 @@ namespace Allabex.WebNext.GZ.Models.Utils
             {
                 using (var reader = new System.IO.BinaryReader(crypto))
                 {
-                    long length = reader.BaseStream.Length;
+                    long length = data.Length;
                     return reader.ReadBytes((int) length);
                 }
             }
