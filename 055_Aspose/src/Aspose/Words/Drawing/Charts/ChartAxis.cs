@@ -531,7 +531,7 @@ namespace Aspose.Words.Drawing.Charts
 		/// </summary>
 		internal bool IsBetweenTicks()
 		{
-			return this.GetCrossingAxis().GetCrossBetween() == CrossBetweenType.MIDDLE_CATEGORY && (this.axisType == AxisPosition.VALUE || this.axisType == AxisPosition.DATE_TIME);
+			return this.GetCrossingAxis().GetCrossBetween() == CrossBetweenType.MIDDLE_CATEGORY && (this.axisType == AxisPosition.CATEGORY || this.axisType == AxisPosition.DATE_TIME);
 		}
 		internal bool IsTickLabelPositionNone()
 		{
