@@ -27,7 +27,7 @@ internal sealed class EnumNameTables
 		EnumNameTables.numberStylesSecondary = new EnumNameMap();
 		EnumNameTables.justifications = new EnumNameMap();
 		EnumNameTables.editorTypes = new EnumNameMap();
-		EnumNameTables.footnoteLocations.Add("DocBegin", 0);
+		EnumNameTables.footnoteLocations.Add("DocEnd", 0);
 		EnumNameTables.footnoteLocations.Add("SectionEnd", 3);
 		EnumNameTables.footnoteLocations.Add("PageEnd", 2);
 		EnumNameTables.footnoteLocations.Add("BeneathText", 1);
