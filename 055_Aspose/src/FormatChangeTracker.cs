@@ -59,18 +59,17 @@ internal sealed class FormatChangeTracker
 	{
 		RowProperties originalProperties = new RowProperties();
 		// Effective row properties are the table style's row properties overlaid with the row's
-		// own; when the table has no table style, the set stays empty and the row's direct
-		// properties are not compared.
+		// own; when the table has no table style, only the row's direct properties are compared.
 		TableStyle originalStyle = original.ParentTable.Style as TableStyle;
 		if (originalStyle != null)
 		{
 			RowProperties styleProperties = originalStyle.GetRowProperties();
 			styleProperties.CopyTo(originalProperties, true);
-			original.GetRowProperties().ApplyTo(originalProperties);
-			// Key 5100 is taken out of the merged set so it never takes part in the comparison or
-			// in the recorded change.
-			originalProperties.Remove(5100);
 		}
+		original.GetRowProperties().ApplyTo(originalProperties);
+		// Key 5100 is taken out of the merged set so it never takes part in the comparison or
+		// in the recorded change.
+		originalProperties.Remove(5100);
 
 		RowProperties revisedProperties = new RowProperties();
 		TableStyle revisedStyle = revised.ParentTable.Style as TableStyle;
@@ -78,9 +77,9 @@ internal sealed class FormatChangeTracker
 		{
 			RowProperties styleProperties = revisedStyle.GetRowProperties();
 			styleProperties.CopyTo(revisedProperties, true);
-			revised.GetRowProperties().ApplyTo(revisedProperties);
-			revisedProperties.Remove(5100);
 		}
+		revised.GetRowProperties().ApplyTo(revisedProperties);
+		revisedProperties.Remove(5100);
 
 		if (!originalProperties.EqualsExcept(revisedProperties, IgnoredRowKeys))
 		{
