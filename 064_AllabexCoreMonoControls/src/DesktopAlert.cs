@@ -34,15 +34,15 @@ namespace Allabex.Core.MonoControls
 		private Gtk.Label m_contentLabel;
 		
 		/// <summary>
-		/// The getter multiplies by 1000 and the setter divides by 1000, so a value set here does
-		/// not read back as the same number: setting 5000 stores 5, which makes a 5 ms timeout.
+		/// Time the alert stays up, in seconds; stored in milliseconds, so setting 5 makes a
+		/// 5000 ms timeout and reads back as 5.
 		/// </summary>
 		public double ShowTime {
 			get {
-				return m_showTime * 1000;
+				return m_showTime / 1000;
 			}
 			set {
-				m_showTime = value / 1000;
+				m_showTime = value * 1000;
 			}
 		}
 		
