@@ -50,11 +50,9 @@ namespace Allabex.WinCrypto
             public IntPtr rgSignerCerts;
             public int cHashAlgorithms;
             /// <summary>
-            /// Marshalled as a single wide string, so at most one hash algorithm name is passed
-            /// here even though cHashAlgorithms is a count.
+            /// Pointer to an array of cHashAlgorithms pointers to ANSI hash algorithm OID strings.
             /// </summary>
-            [MarshalAs(UnmanagedType.LPWStr)]
-            public string rgHashAlgorithms;
+            public IntPtr rgHashAlgorithms;
         }
 
         /// <summary>
