@@ -120,8 +120,8 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report
                 var resultMessage = string.Empty;
                
                 // Exclusive opening asks the server first, through the command the event args
-                // carry. The report is not opened in this branch. The handler only shows the
-                // server's message when the result pack sets the "message" flag.
+                // carry. When the result pack sets the "message" flag, the server's message is
+                // shown and the report opens only on "Yes"; otherwise it opens at once.
                 BeginBackgroundCommand("Подготовка к открытию...", new BackgroundHandlerInViewContextBuilder((s2, e2) =>
                     {
                         var command0 = this.BuildCommand(args.AfterPackParametersMethod, args.AfterPackParametersPack);
@@ -137,10 +137,12 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report
                         resultMessage = (string)result0["result1"];
                     }).OnCompleted((s1, e1) =>
                         {
-                            if (showInOtherThreadResult)
+                            if (showInOtherThreadResult && ChooseBox.Show(resultMessage, Resource.SvodName, ChooseBoxButtons.YesNo, ChooseIcons.Warning) != ChooseBoxDialogResult.Yes)
                             {
-                                ChooseBox.Show(resultMessage, Resource.SvodName, ChooseBoxButtons.YesNo, ChooseIcons.Warning);
+                                return;
                             }
+
+                            OnOpenReport2(args);
                         }).OnFailed((s3, e3) =>
                             {
                                 ErrorHelper.ShowAndLogError(e3.Message, e3);
