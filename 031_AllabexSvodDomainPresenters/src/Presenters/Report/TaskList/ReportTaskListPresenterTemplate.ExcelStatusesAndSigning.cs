@@ -105,10 +105,10 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
 
                     try
                     {
-                        // Only forms with SavedFormLink zero or negative are packed into a zip
-                        // here; for a created form the connection-based context built above is
-                        // passed to the open command unchanged.
-                        if (savedForm.SavedFormLink <= 0)
+                        // Only created forms (SavedFormLink above zero) have a stored data file
+                        // to pack into a zip here; without one the connection-based context built
+                        // above is passed to the open command unchanged.
+                        if (savedForm.SavedFormLink > 0)
                         {
                             var dataFileBinary = SimpleModel.GetSavedFormDataFileBinary(bgh, savedForm.TaskLink, savedForm.SavedFormLink);
                             // архивирование данных в ZIP
