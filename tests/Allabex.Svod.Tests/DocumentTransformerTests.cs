@@ -110,6 +110,28 @@ namespace Allabex.Svod.Tests
         }
 
         [Fact]
+        public void UpdateDictionary_ARowWithoutAFilterValueOverwritesNoDictionaryRow()
+        {
+            var ds = new DataSet();
+            var data = ds.Tables.Add("DATA");
+            data.Columns.Add("N", typeof(string));
+            data.Columns.Add("R", typeof(string));
+            data.Rows.Add("Новое", DBNull.Value);
+            var dict = new DataTable("ORG");
+            dict.Columns.Add("NAME", typeof(string));
+            dict.Columns.Add("REGION", typeof(string));
+            dict.Rows.Add("Первая", "A");
+            dict.Rows.Add("Вторая", "B");
+            new SvodEODDocument { Data = ds, Dictionaries = new List<DataTable> { dict } };
+
+            var x = (X_UpdateDictionary)Load(new XElement(T + "update-dictionary", new XAttribute("name", "ORG"), new XAttribute("dict-field", "NAME"),
+                new XAttribute("field", "N"), new XElement(T + "dictionary.filter", new XAttribute("name", "REGION"), new XAttribute("field", "R"))));
+            x.Process(data.Rows[0], TransformDirection.NativeToSrc, new TransformStatus());
+
+            Assert.Equal(new object[] { "Первая", "Вторая" }, dict.Rows.Cast<DataRow>().Select(r => r["NAME"]).ToArray());
+        }
+
+        [Fact]
         public void CodeGroup_ACodeImportedIntoAKeyedDictionaryExportsBackWithItsSidewallText()
         {
             var ds = new DataSet();

@@ -31,8 +31,8 @@ namespace Allabex.Svod.DomainPresenters.DocumentTransformer.TransformElements
         }
 
         /// <summary>
-        /// A missing value is returned as null under the column name; callers drop such pairs so
-        /// that filter is not applied.
+        /// A missing value is returned as null under the column name; the lookup element drops such
+        /// pairs so that filter is not applied, the update element then updates no row.
         /// </summary>
         public KeyValuePair<string, object> GetFilterExpression(DataRow row, TransformStatus status)
         {

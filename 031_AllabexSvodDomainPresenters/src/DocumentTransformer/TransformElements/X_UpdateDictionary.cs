@@ -68,9 +68,11 @@ namespace Allabex.Svod.DomainPresenters.DocumentTransformer.TransformElements
         /// </summary>
         public void Process(DataRow row, TransformDirection direction, TransformStatus status)
         {
-            // Filters with a null or DBNull value are dropped, so with no usable filter the empty
-            // expression selects every lookup row and all of them are updated.
+            // A filter with a null or DBNull value matches no lookup row, so such a row updates
+            // nothing and is left as it is.
             var filters = GetFilterExpr(row, status);
+            if (filters.Count < Filters.Count())
+                return;
 
             var dictTable = GetDict(row, m_dictName);
 
