@@ -4,10 +4,12 @@ using Allabex.Core.DomainControllers.Abstract.SimplePresenters;
 using Allabex.Core.DomainModels.Abstract;
 using Allabex.Core.Views.Abstract.Frame;
 using Allabex.Core.Views.Abstract.ViewContext;
+using Allabex.Core.Views.Events;
 using Allabex.Svod.DomainModels.Abstract;
 using Allabex.Svod.DomainModels.Dictionary.Abstract;
 using Allabex.Svod.DomainModels.Dictionary.Heat;
 using Allabex.Svod.DomainModels.Dictionary.SystemDictions;
+using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.Heat;
 using Allabex.Svod.DomainObjects.ModelIdentifiers.Dictionary.SystemDictions;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.Heat;
 using Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions;
@@ -122,6 +124,17 @@ namespace Allabex.Svod.Tests
 
             var card = Assert.IsType<DictionaryHeatPrikazEditPresenter>(Assert.Single(m_opened));
             Assert.Equal("Приказ №22-т", ((FrameContext)card.ViewContext).FrameInfo.Text);
+        }
+
+        [Fact]
+        public void HeatPrikazEdit_TheGroupOfAnOrderIsPickedFromTheOrderGroups()
+        {
+            m_opened.Clear();
+            var presenter = DomainProvider.ResolvePresenter<DictionaryHeatPrikazEditPresenter>(m_db.DataSource, new HeatPrikazIdentifier { LinkPrikaz = 4401 });
+
+            presenter.OnValuesSelecting(new SelectingViewEventArgs("PRIKAZ_GROUP", null));
+
+            Assert.IsType<DictionaryHeatPrikazGroupPresenter>(Assert.Single(m_opened));
         }
 
         [Fact]

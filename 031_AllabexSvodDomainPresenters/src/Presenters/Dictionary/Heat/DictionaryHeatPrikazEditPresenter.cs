@@ -66,6 +66,10 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.Heat
                     {
                         return new SelectablePresenterKey(typeof(DictionaryHeatProtocolPresenter));
                     }
+                case "PRIKAZ_GROUP":
+                    {
+                        return new SelectablePresenterKey(typeof(DictionaryHeatPrikazGroupPresenter));
+                    }
                 default:                
                     {
                         return null;
