@@ -86,22 +86,31 @@ namespace Allabex.WebNext.Core.Controllers
 
         /// <summary>
         /// Has the event-handler signature so it can be passed to Init as the progress callback.
-        /// Being async void, the caller can neither await it nor observe its exceptions.
+        /// Being async void, the caller can neither await it nor observe its exceptions, so a
+        /// progress message that cannot be sent is dropped here and the list goes on loading.
         /// </summary>
         protected async void ProgressMessage(object sender, LoadingProgressEventArgs e)
         {
-            var client = SignalRHub.GetTypedClientProxy(ClientId);
-            // A connected SignalR client gets only the row count. Without one, the full event args
-            // go to TaskClient under the same client and request ids.
-            if (client != null)
+            try
             {
-                await client.ProgressMessage(RequestId, null, null, "",e.RowsCount);
-                
+                var client = SignalRHub.GetTypedClientProxy(ClientId);
+                // A connected SignalR client gets only the row count. Without one, the full event args
+                // go to TaskClient under the same client and request ids.
+                if (client != null)
+                {
+                    await client.ProgressMessage(RequestId, null, null, "",e.RowsCount);
+                    
+                }
+                else
+                {
+                    await TaskClient.OnProgress(ClientId, RequestId, e);
+                }
             }
-            else
+#pragma warning disable CA1031
+            catch (Exception)
             {
-                await TaskClient.OnProgress(ClientId, RequestId, e);
             }
+#pragma warning restore CA1031
 			
         }
 
