@@ -47,10 +47,9 @@ namespace Allabex.WebNext.Core
             foreach (var item in NodeTypeSettings.Settings)
             {
                 var listTypes = item.NodeTypes?.Split(",")?.ToList();
-                // An exact match is case-sensitive and compares entries as written, spaces
-                // included: "Invoice,Act" matches "Act". The whole string is also tried as one
-                // wildcard pattern, ignoring case: "Inv*" matches "invoice".
-                if (listTypes != null && listTypes.Contains(nodeType) || FileSystemName.MatchesSimpleExpression(item.NodeTypes, nodeType))
+                // Each entry is tried as a wildcard pattern, ignoring case and taken as written,
+                // spaces included: "Invoice,Act*" matches "Act" and "actual".
+                if (listTypes != null && listTypes.Any(type => FileSystemName.MatchesSimpleExpression(type, nodeType)))
                 {
                     return item.ServiceProvider;
                 }

@@ -1,14 +1,17 @@
 using System.Data;
+using Allabex.Core.Configuration;
 using Allabex.Core.DomainObjects;
 using Allabex.UploadService.Client;
 using Allabex.WebNext.Core.Models;
+using Microsoft.Extensions.Configuration;
 using Xunit;
 
 namespace Allabex.WebNext.Core.Tests;
 
 /// <summary>
 /// Helpers of the web core: the auto-calculation of a document's fields, the compressed JSON of
-/// stored objects and the reading of the upload service's HTTP errors.
+/// stored objects, the reading of the upload service's HTTP errors and the choice of the document
+/// service by the kind of a document.
 /// </summary>
 public class CoreUtilitiesTests
 {
@@ -105,5 +108,25 @@ public class CoreUtilitiesTests
 
         Assert.Equal(("Request: \"http://up/file\". ", "404 - Не найден ресурс. Возможно удален или запрос некорректен", "<html>\r</html>\r"),
             (error.Request, error.HttpError, error.Text));
+    }
+
+    /// <summary>
+    /// A wildcard entry in a rule of several kinds sends the kinds it matches to the rule's service.
+    /// </summary>
+    [Fact]
+    public void WildcardEntryAmongSeveralKindsChoosesTheRulesService()
+    {
+        var config = CustomSettings<SystemSettings, PlatformConfigSection>.Config;
+        CustomSettings<SystemSettings, PlatformConfigSection>.Config = new PlatformConfigSection { ConfigurationRoot = new ConfigurationBuilder().Build() };
+        try
+        {
+            CustomDoc.RegisterNodeTypes("archive", "Invoice,ArchAct*");
+
+            Assert.Equal(("archive", "archive"), (CustomDoc.CheckIsServiceDoc("Invoice"), CustomDoc.CheckIsServiceDoc("ArchActOfWork")));
+        }
+        finally
+        {
+            CustomSettings<SystemSettings, PlatformConfigSection>.Config = config;
+        }
     }
 }
