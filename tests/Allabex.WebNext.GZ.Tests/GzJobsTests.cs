@@ -151,6 +151,18 @@ public class GzJobsTests
     }
 
     [Fact]
+    public async Task Templates_NotStored_AreDownloadedEmpty()
+    {
+        await using var host = await TorgiHost.StartAsync();
+
+        var download = await host.Client.PostAsync("/GzTemplate/DownloadTemplate",
+            new StringContent("{\"link\":999}", System.Text.Encoding.UTF8, "application/json"));
+
+        Assert.True(download.StatusCode == HttpStatusCode.OK, await download.Content.ReadAsStringAsync());
+        Assert.Empty(await download.Content.ReadAsByteArrayAsync());
+    }
+
+    [Fact]
     public async Task Templates_OfAFormatNotAccepted_AreRefused()
     {
         await using var host = await TorgiHost.StartAsync();

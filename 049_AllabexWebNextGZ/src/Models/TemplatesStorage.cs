@@ -37,12 +37,12 @@ namespace Allabex.WebNext.GZ.Models
             DataSet templatesDataSet =
                 await m_gzXmlDocumentDataAdapter.TemplateDownloadAsync(link, objCode, cancellationToken);
 
-            if (templatesDataSet.Tables[0].Columns.Contains("templateBin"))
+            if (templatesDataSet.Tables[0].Columns.Contains("templateBin") && templatesDataSet.Tables[0].Rows.Count > 0)
             {
                 templateBin = (byte[])templatesDataSet.Tables[0].Rows[0]["templateBin"];
             }
 
-            if (templatesDataSet.Tables[0].Columns.Contains("templateName"))
+            if (templatesDataSet.Tables[0].Columns.Contains("templateName") && templatesDataSet.Tables[0].Rows.Count > 0)
             {
                 fileName = templatesDataSet.Tables[0].Rows[0]["templateName"].ToString();
             }
