@@ -39,6 +39,17 @@ public class GridTests
     }
 
     [Fact]
+    public async Task Export_DropsTheListedSymbols_FromTextCells()
+    {
+        await using var host = await TorgiHost.StartAsync(Settings);
+        var (status, text) = await host.PostAsync("/Grid/GridExport", new { identifier = Identifier(new[] { new { name = "Бумага\u00a9★", qty = 5 } }) });
+        Assert.True(status == 200, text);
+
+        using var document = SpreadsheetDocument.Open(Path.Combine(GzPathProvider.UserCommon(host.Session), (string)JObject.Parse(text)["filename"]), false);
+        Assert.Equal("Бумага", document.WorkbookPart!.WorksheetParts.First().Worksheet.Descendants<Row>().ElementAt(1).Elements<Cell>().First().InnerText);
+    }
+
+    [Fact]
     public async Task Export_OfADictionaryColumnWhoseNamesColumnIsNotInTheGrid_KeepsItsValues()
     {
         await using var host = await TorgiHost.StartAsync("""
