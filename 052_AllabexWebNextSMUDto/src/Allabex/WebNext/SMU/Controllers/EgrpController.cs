@@ -163,7 +163,7 @@ namespace Allabex.WebNext.SMU.Controllers
 
 					var inLand = (int)table.Rows[0]["land_in"];
 					var inBuild = (int)table.Rows[0]["build_in"];
-					var inFlat = (int)table.Rows[0]["flatIn"];
+					var inFlat = (int)table.Rows[0]["flat_in"];
 					var inFl = (int)table.Rows[0]["fl_in"];
 					var inUl = (int)table.Rows[0]["ul_in"];
 
