@@ -57,5 +57,28 @@ namespace Allabex.SMU.Tests
                 Assert.Equal("Учтенный", row["status"]);
             }
         }
+
+        [Fact]
+        public void FillOutcomeTable_KeepsEveryValueOfObjectsFilledAtOnce()
+        {
+            var pages = new List<KeyValuePair<string, System.Data.DataSet>>();
+            for (int i = 0; i < 10000; i++)
+            {
+                var page = new System.Data.DataSet();
+                var main = page.Tables.Add("main");
+                main.Columns.Add("name", typeof(string));
+                main.Columns.Add("value", typeof(string));
+                main.Rows.Add("Источник", "ЕГРН");
+                main.Rows.Add("Тип объекта", "Земельный участок");
+                main.Rows.Add("Кадастровый номер:", "77:01:1:" + i);
+                pages.Add(new KeyValuePair<string, System.Data.DataSet>("/obj/" + i, page));
+            }
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+            var table = ((System.Data.DataSet)typeof(REDataLoader).GetMethod("CreateOutcomeDataSet", flags).Invoke(null, null)).Tables[0];
+            typeof(REDataLoader).GetMethod("FillOutcomeTable", flags).Invoke(null, new object[] { pages, table, null });
+
+            Assert.Equal(10000, table.Rows.Cast<System.Data.DataRow>()
+                .Count(r => r["type_info"] is int && r["type_obj"] is int && r["cad_num_type"] is int));
+        }
     }
 }

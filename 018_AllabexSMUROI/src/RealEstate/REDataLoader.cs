@@ -829,15 +829,15 @@ namespace Allabex.SMU.ROI.RealEstate {
 			var result = new SynchronizedDictionary<string, SynchronizedDictionary<string, string>>();
 			var asyncAction = new AsyncItemAction<KeyValuePair<string, DataSet>>(pair => {
 				DataRow row;
-				// NewRow and Rows.Add run under the table's SyncRoot lock because several workers
-				// write into the same DataTable. The detached row is filled outside the lock. Rows
-				// end up in the order the workers finish, not in search order.
+				// NewRow, the filling of the row and Rows.Add run under the table's SyncRoot lock
+				// because several workers write into the same DataTable, and a detached row keeps
+				// its values in the table's shared column storage, which the other workers' NewRow
+				// and row writes change at the same time.
+				// Rows end up in the order the workers finish, not in search order.
 				lock(table.Rows.SyncRoot) {
 					row = table.NewRow();
-				}
-				FillOutcomeRow(row, pair.Value, pair.Key, result);
-				PostSetValue(row);
-				lock(table.Rows.SyncRoot) {
+					FillOutcomeRow(row, pair.Value, pair.Key, result);
+					PostSetValue(row);
 					table.Rows.Add(row);
 				}
 			});
