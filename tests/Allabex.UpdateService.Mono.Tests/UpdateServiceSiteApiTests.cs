@@ -65,6 +65,14 @@ namespace Allabex.UpdateService.Mono.Tests
         }
 
         [Fact]
+        public void Api_ListsVersionNamesOverGet()
+        {
+            var response = site.Host.Send("GET", "/updateservice.ashx/GetVersionNames?appName=App", null, null, new Dictionary<string, string> { { User[0], User[1] } });
+            Assert.Equal(200, response.Status);
+            Assert.Equal("[\"1.0.0.0\"]", response.Text);
+        }
+
+        [Fact]
         public void Api_ServiceInfoAndFormsSession()
         {
             Assert.Contains("Сервис обновлений, версия:", site.Host.Send("GET", "/updateservice.ashx", null, null, null).Text);

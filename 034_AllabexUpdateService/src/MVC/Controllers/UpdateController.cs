@@ -25,7 +25,7 @@ namespace Allabex.UpdateService.MVC.Controllers
         public ActionResult GetVersionNames(string appName)
         {
             var list = this.service.GetVersionNames(appName, false);
-            return Json(list, JsonRequestBehavior.DenyGet);
+            return Json(list, JsonRequestBehavior.AllowGet);
         }
 
         [ApiAccess]
@@ -34,7 +34,7 @@ namespace Allabex.UpdateService.MVC.Controllers
         {
             var list = this.service.GetVersions(appName, false)
                 .Select(o => ObjectConverter.ToJSO(o)).ToList();
-            return Json(list, JsonRequestBehavior.DenyGet);
+            return Json(list, JsonRequestBehavior.AllowGet);
         }
 
         [ApiAccess]
@@ -57,7 +57,7 @@ namespace Allabex.UpdateService.MVC.Controllers
         public ActionResult GetAppNames()
         {
             var list = this.service.GetAppNames();
-            return Json(list, JsonRequestBehavior.DenyGet);
+            return Json(list, JsonRequestBehavior.AllowGet);
         }
 
         [AcceptVerbs(HttpVerbs.Post | HttpVerbs.Get)]
@@ -66,7 +66,7 @@ namespace Allabex.UpdateService.MVC.Controllers
         {
             var list = this.service.GetApplications()
                 .Select(o => ObjectConverter.ToJSO(o)).ToList();
-            return Json(list, JsonRequestBehavior.DenyGet);
+            return Json(list, JsonRequestBehavior.AllowGet);
         }
 
         [AcceptVerbs(HttpVerbs.Post | HttpVerbs.Get)]
@@ -93,7 +93,7 @@ namespace Allabex.UpdateService.MVC.Controllers
         public ActionResult GetFileNames(string appName, string version)
         {
             var list = this.service.GetFileNames(appName, version);
-            return Json(list, JsonRequestBehavior.DenyGet);
+            return Json(list, JsonRequestBehavior.AllowGet);
         }
 
         [AcceptVerbs(HttpVerbs.Post | HttpVerbs.Get)]
