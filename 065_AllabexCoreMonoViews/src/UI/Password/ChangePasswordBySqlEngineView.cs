@@ -120,15 +120,16 @@ namespace Allabex.Core.MonoViews.UI.Password
 
             // With a subscriber, the form stays open with the fields and OK locked and progress
             // shown, until OnSuccess or Abort is called. Without one, it closes with OK at once.
+            // The lock comes before the event, so an Abort from inside the handler is not undone.
             if (PasswordChanging != null)
             {
-                PasswordChanging(this, new PasswordChangingEventArgs(true, utePasswordNew.Text));
-
                 utePasswordNew.Enabled = false;
                 utePasswordNew2.Enabled = false;
                 btnOK.Enabled = false;
                 picProgress.Visible = true;
                 txtProgress.Visible = true;
+
+                PasswordChanging(this, new PasswordChangingEventArgs(true, utePasswordNew.Text));
             }
             else
             {

@@ -197,15 +197,16 @@ namespace Allabex.Core.MonoViews.UI.Password
 
                 // With a subscriber, the dialog stays open and locked with progress shown until
                 // the handler calls OnSuccess or Abort. Without a subscriber it closes with OK at
-                // once.
+                // once. The lock comes before the event, so an Abort from inside the handler is
+                // not undone.
                 if (PasswordChanging != null)
                 {
-                    PasswordChanging(this, new PasswordChangingEventArgs(m_onLogin, utePasswordNew.Text));
                     utePasswordNew.Enabled = false;
                     utePasswordNew2.Enabled = false;
                     btnOK.Enabled = false;
                     picProgress.Visible = true;
                     txtProgress.Visible = true;
+                    PasswordChanging(this, new PasswordChangingEventArgs(m_onLogin, utePasswordNew.Text));
                 }
                 else
                 {
