@@ -411,10 +411,12 @@ namespace Allabex.Core.MonoViews.Utils
             control.GetAllTabControls(nextControls);
             var comparer = new TabOrderComparer();
             nextControls.Sort(comparer);
-            // BinarySearch depends on the position sort above. A control that is not in the list,
-            // or is first or last, gives an index that makes the indexing below throw.
+            // BinarySearch depends on the position sort above. A control that is not in the list
+            // stands between its neighbours by position, and the order wraps at either end.
             int index = (nextControls.BinarySearch(activeControl, comparer));
-            return (direction ? nextControls[index + 1] : nextControls[index - 1]);
+            if (index < 0) index = (direction ? ~index - 1 : ~index);
+            index = (direction ? index + 1 : index - 1 + nextControls.Count) % nextControls.Count;
+            return nextControls[index];
         }
 
         /// <summary>
