@@ -94,17 +94,25 @@ namespace Allabex.Core.MonoViews.Utils
         #region Члены интерфейса ICloneable
 
         /// <summary>
-        /// The copy holds only the caption, email fields and editor path; product name, version,
-        /// additional info and all action delegates are left null.
+        /// The copy holds every value: the caption, product name and version, email fields,
+        /// additional info, editor path and all action delegates.
         /// </summary>
         public object Clone()
         {
             var result = new ExceptionMsgBoxParams
             {
                 FormCaption = FormCaption,
+                ProductName = ProductName,
+                ProductVersion = ProductVersion,
                 EmailAddress = EmailAddress,
                 EmailSubject = EmailSubject,
-                EditorPath = EditorPath
+                AdditionalInfo = AdditionalInfo,
+                EditorPath = EditorPath,
+                SendByEmailAction = SendByEmailAction,
+                CopyToClipboardAction = CopyToClipboardAction,
+                SaveToFileAction = SaveToFileAction,
+                OpenToNotepadAction = OpenToNotepadAction,
+                SendICQAction = SendICQAction
             };
 
             return result;
