@@ -72,6 +72,7 @@ namespace Allabex.Meta.MonoViews.UI
             this.ksPanel2.Controls.Add(this.label2);
             this.ksPanel2.Controls.Add(this.label1);
             this.ksPanel2.Controls.Add(this.btnSave);
+            this.ksPanel2.Controls.Add(this.btnCancel);
             this.ksPanel2.Dock = Allabex.Core.MonoControls.MonoDockStyle.Fill;
             this.ksPanel2.Location = new System.Drawing.Point(0, 0);
             this.ksPanel2.Name = "ksPanel2";
@@ -365,7 +366,7 @@ namespace Allabex.Meta.MonoViews.UI
             // btnCancel
             // 
             this.btnCancel.Anchor = ((Allabex.Core.MonoControls.MonoAnchorStyles)((Allabex.Core.MonoControls.MonoAnchorStyles.Bottom | Allabex.Core.MonoControls.MonoAnchorStyles.Right)));
-            this.btnCancel.Location = new System.Drawing.Point(371, 175);
+            this.btnCancel.Location = new System.Drawing.Point(348, 242);
             this.btnCancel.Name = "btnCancel";
             this.btnCancel.Size = new System.Drawing.Size(75, 23);
             this.btnCancel.TabIndex = 7;
