@@ -38,6 +38,12 @@ namespace Allabex.Core.MonoControls.ToolBar
 		private Gtk.Tooltips tooltips;
 
 		/// <summary>
+		/// Set by a press and cleared by the first paint of the Active state, so that a press fires
+		/// its events and opens the popup once, however often the pressed widget is repainted.
+		/// </summary>
+		private bool m_pressPending;
+
+		/// <summary>
 		/// Click event handler.
 		/// </summary>		
 		public new event System.EventHandler Click;
@@ -66,6 +72,12 @@ namespace Allabex.Core.MonoControls.ToolBar
 		{
 			get { return arrowStyle; }
 			set { arrowStyle = value; }
+		}
+
+		protected override bool OnButtonPressEvent(Gdk.EventButton evnt)
+		{
+			m_pressPending = true;
+			return base.OnButtonPressEvent(evnt);
 		}
 
 		/// <summary>
@@ -242,9 +254,11 @@ namespace Allabex.Core.MonoControls.ToolBar
 						}
 						break;
 
-					// Active is treated as a press: painting this state also fires the tool events
-					// and opens the drop-down, so each expose in this state can repeat them.
+					// Active is treated as a press: the first paint after a press also fires the tool
+					// events and opens the drop-down; later repaints of the pressed widget only draw.
 					case StateType.Active:
+						bool pressed = m_pressPending;
+						m_pressPending = false;
 						if (textOnly)
 						{
 							using (var gradient = new LinearGradient(0, 0, 0, h))
@@ -295,11 +309,14 @@ namespace Allabex.Core.MonoControls.ToolBar
 
 								// As in the other Active branches, the Before and After dropdown
 								// events bracket PopUp.
-								Owner.ToolbarsManager.FireEvent(ToolbarEventIds.BeforeToolDropdown, new BeforeToolDropdownEventArgs(Owner, null));
+								if (pressed)
+								{
+									Owner.ToolbarsManager.FireEvent(ToolbarEventIds.BeforeToolDropdown, new BeforeToolDropdownEventArgs(Owner, null));
 
-								PopUp(evnt.Window, screenRect.X, screenRect.Y, Pixbuf, this.DropDownArrowStyle);
+									PopUp(evnt.Window, screenRect.X, screenRect.Y, Pixbuf, this.DropDownArrowStyle);
 
-								Owner.ToolbarsManager.FireEvent(ToolbarEventIds.AfterToolDropdown, new ToolClickEventArgs(Owner));
+									Owner.ToolbarsManager.FireEvent(ToolbarEventIds.AfterToolDropdown, new ToolClickEventArgs(Owner));
+								}
 							}
 						}
 						else
@@ -344,7 +361,8 @@ namespace Allabex.Core.MonoControls.ToolBar
 
 											// A body press only reports a click; no menu is
 											// opened.
-											Owner.ToolbarsManager.FireEvent(ToolbarEventIds.ToolClick, new ToolClickEventArgs(this.Owner));
+											if (pressed)
+												Owner.ToolbarsManager.FireEvent(ToolbarEventIds.ToolClick, new ToolClickEventArgs(this.Owner));
 										}
 	
 										using (var gradient = new LinearGradient(0, 0, 0, h))
@@ -371,11 +389,14 @@ namespace Allabex.Core.MonoControls.ToolBar
 											// The Before and After dropdown events bracket PopUp,
 											// so handlers run before the list is built and after
 											// the grab has been tried.
-											Owner.ToolbarsManager.FireEvent(ToolbarEventIds.BeforeToolDropdown, new BeforeToolDropdownEventArgs(Owner, null));
+											if (pressed)
+											{
+												Owner.ToolbarsManager.FireEvent(ToolbarEventIds.BeforeToolDropdown, new BeforeToolDropdownEventArgs(Owner, null));
 
-											PopUp(evnt.Window, screenRect.X, screenRect.Y, Pixbuf, this.DropDownArrowStyle);
+												PopUp(evnt.Window, screenRect.X, screenRect.Y, Pixbuf, this.DropDownArrowStyle);
 
-											Owner.ToolbarsManager.FireEvent(ToolbarEventIds.AfterToolDropdown, new ToolClickEventArgs(Owner));
+												Owner.ToolbarsManager.FireEvent(ToolbarEventIds.AfterToolDropdown, new ToolClickEventArgs(Owner));
+											}
 										}
 									}
 								}
@@ -385,11 +406,14 @@ namespace Allabex.Core.MonoControls.ToolBar
 								// Pop up			
 								Gdk.Rectangle screenRect = GtkUtils.GetRectInScreen(this);
 
-								Owner.ToolbarsManager.FireEvent(ToolbarEventIds.BeforeToolDropdown, new BeforeToolDropdownEventArgs(Owner, null));
+								if (pressed)
+								{
+									Owner.ToolbarsManager.FireEvent(ToolbarEventIds.BeforeToolDropdown, new BeforeToolDropdownEventArgs(Owner, null));
 
-								PopUp(evnt.Window, screenRect.X, screenRect.Y, Pixbuf, this.DropDownArrowStyle);
+									PopUp(evnt.Window, screenRect.X, screenRect.Y, Pixbuf, this.DropDownArrowStyle);
 
-								Owner.ToolbarsManager.FireEvent(ToolbarEventIds.AfterToolDropdown, new ToolClickEventArgs(Owner));
+									Owner.ToolbarsManager.FireEvent(ToolbarEventIds.AfterToolDropdown, new ToolClickEventArgs(Owner));
+								}
 							}
 						}
 
