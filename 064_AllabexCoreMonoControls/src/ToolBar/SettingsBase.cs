@@ -301,12 +301,11 @@ namespace Allabex.Core.MonoControls.ToolBar
         {
             get
             {
-                // ToolBase is tested before IToolsCollectionOwner, so an owner that is both
-                // resolves to no manager.
+                // A tool owner gives the manager of the collection the tool is in.
                 if (m_owner is ToolbarsManager)
                     return (ToolbarsManager)m_owner;
                 else if (m_owner is ToolBase)
-                    return null;
+                    return ((ToolBase)m_owner).ToolbarsManager;
                 else if (m_owner is IToolsCollectionOwner)
                     return ((IToolsCollectionOwner)m_owner).ToolbarsManager;
 
