@@ -104,7 +104,9 @@ namespace Allabex.Core.MonoControls.Utils
 
         public void New()
         {
-            // Keeps m_openedTextFile, and the Changed event marks the cleared buffer as edited.
+            // The new text belongs to no file, so neither Open nor closing writes it over the last
+            // one; the Changed event marks the cleared buffer as edited.
+            this.m_openedTextFile = null;
             this.m_textBuffer.Text = string.Empty;
         }
 
