@@ -1319,6 +1319,9 @@ namespace Allabex.Core.MonoControls.Grid
 
 		internal IEnumerable GetResolvedDataSource(object source, string member)
 		{
+			// The list bound before is let go first, so a rebind or a new source leaves no stale handler.
+			if (BindingList != null) BindingList.ListChanged -= BindingListChanged;
+
 			// For an IListSource that is not a collection of lists, such as a DataTable, its list
 			// is used directly and is cast to IBindingList, which throws if the list is not one.
 			if (source != null && source is IListSource)
