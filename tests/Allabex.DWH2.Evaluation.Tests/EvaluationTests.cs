@@ -38,6 +38,9 @@ public class EvaluationTests
         Assert.Equal("a", Calculate(Server("Trim('  a  ')"), 7));
         // Left of more characters than the text has gives the whole text (it failed)
         Assert.Equal("abc", Calculate(Server("Left('abc', 10)"), 7));
+        // so do Left and Right of a date, and Right of an empty date is empty (they failed)
+        Assert.Equal("01.02.2024", Calculate(Server("Left(Date('01.02.2024'), 12)"), 7));
+        Assert.Equal("", Calculate(Server("Right(Date(''), 2)"), 7));
     }
 
     // Last and Count over an expression take the list element by element (they failed), and a
@@ -115,6 +118,19 @@ public class EvaluationTests
         // the user id constant is a number
         manager.ResolveExpression(Server("#Пользователь.ID + 1"), Model).Calculate(new Dictionary<IEvalArgument, IEvalArgumentValue>(), out error, out value);
         Assert.Equal(8.0, value);
+    }
+
+    // a number group is taken only when it has no attribute besides those passed (a NULL in the
+    // NOT IN list made that filter never true, so a group with more attributes was reused)
+    [Fact]
+    public void NumberLeavesOutGroupsWithOtherAttributes()
+    {
+        var manager = new EvaluationManager();
+        string query = null;
+        manager.QueryExecuting += (_, args) => query = args.Query;
+        manager.ResolveExpression(Server("Number({@1})"), Model).Calculate(new Dictionary<IEvalArgument, IEvalArgumentValue> { { Price, new EvalArgumentValue(7) } }, out var error, out _);
+        Assert.Null(error);
+        Assert.Contains("AND id_attr not in (1))", query);
     }
 
     private sealed class Columns : ISimpleValueProvider

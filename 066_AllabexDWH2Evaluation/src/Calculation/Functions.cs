@@ -181,12 +181,11 @@ namespace Allabex.DWH2.Evaluation.Calculation
 
             //список для условия NOT EXISTS, типа "NOT EXISTS(select * from dynamic_structure_number_attributes where id_num = tn.id AND id_attr not in ({0}))"
             StringBuilder NotExistsNoId_Attr = new StringBuilder();
-            NotExistsNoId_Attr.Append("NULL");
 
             foreach (var attribute in attributes)
             {
                 var argument = (EvalArgument)attribute.Argument;
-                NotExistsNoId_Attr.Append(", ").Append(argument.AttributeItem.Id);
+                NotExistsNoId_Attr.Append(NotExistsNoId_Attr.Length > 0 ? ", " : "").Append(argument.AttributeItem.Id);
                 var parameterValue = attribute.ToSqlValueString(attribute.Value);
 
                 left_joins.Append(
@@ -636,7 +635,7 @@ namespace Allabex.DWH2.Evaluation.Calculation
         /// <returns></returns>
         public static string Left(DateTime date, int i)
         {
-            return date != DateTime.MinValue ? date.ToString("dd.MM.yyyy").Substring(0, i) : string.Empty;
+            return date != DateTime.MinValue ? Left(date.ToString("dd.MM.yyyy"), i) : string.Empty;
         }
 
         /// <summary>
@@ -671,7 +670,7 @@ namespace Allabex.DWH2.Evaluation.Calculation
         public static string Right(DateTime date, int i)
         {
             var str = date == DateTime.MinValue ? string.Empty : date.ToString("dd.MM.yyyy");
-            return str.Substring(str.Length - i, i);
+            return str.Length >= i ? str.Substring(str.Length - i, i) : str;
         }
 
         /// <summary>
