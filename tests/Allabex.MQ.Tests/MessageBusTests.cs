@@ -243,4 +243,22 @@ public class MessageBusTests
             Assert.Throws<InvalidOperationException>(() => queue.AddConsumer<OrderConsumer>());
         });
     }
+
+    // an exchange added or bound through the interfaces without options is durable, as the classes' default is
+    [Fact]
+    public void ExchangesWithoutOptionsArePersistent()
+    {
+        var configuration = new ConfigurationManager();
+        configuration["MessageBroker:Enabled"] = "true";
+        var checkedAll = false;
+        new ServiceCollection().AddRabbitMq(configuration, (_, bus) =>
+        {
+            var exchange = bus.AddExchange("p");
+            Assert.True(exchange.IsPersistent);
+            Assert.True(bus.AddExchangeFor<PriceRequest>().IsPersistent);
+            Assert.True(exchange.BindExchange("p-child", "k").IsPersistent);
+            checkedAll = true;
+        });
+        Assert.True(checkedAll);
+    }
 }

@@ -25,7 +25,7 @@ namespace Allabex.MQ.RabbitMQ.Topology.Interfaces
         /// </summary>
         IExchangeDefinition BindExchange(string exchangeName, string routingKey,
             ExchangeType exchangeType = ExchangeType.Direct,
-            ExchangeOptions options = ExchangeOptions.None,
+            ExchangeOptions options = ExchangeOptions.Persistent,
             Action<IMessageQueueConfigurator> queueConfigure = null);
 
         IEnumerable<IQueueDefinition> GetQueueDefinitions();

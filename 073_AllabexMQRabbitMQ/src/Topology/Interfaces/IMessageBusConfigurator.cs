@@ -10,7 +10,7 @@ namespace Allabex.MQ.RabbitMQ.Topology.Interfaces
         /// </summary>
         IExchangeDefinition AddExchange(string name,
             ExchangeType type = ExchangeType.Direct,
-            ExchangeOptions options = ExchangeOptions.None, Action<IMessageQueueConfigurator> queueConfigure = null);
+            ExchangeOptions options = ExchangeOptions.Persistent, Action<IMessageQueueConfigurator> queueConfigure = null);
 
         /// <summary>
         /// Adds an exchange for message type T. nameOverride, when given, replaces the name taken
@@ -18,7 +18,7 @@ namespace Allabex.MQ.RabbitMQ.Topology.Interfaces
         /// </summary>
         IExchangeDefinition AddExchangeFor<T>(
             ExchangeType type = ExchangeType.Direct,
-            ExchangeOptions options = ExchangeOptions.None, string nameOverride = null, Action<IMessageQueueConfigurator> queueConfigure = null)
+            ExchangeOptions options = ExchangeOptions.Persistent, string nameOverride = null, Action<IMessageQueueConfigurator> queueConfigure = null)
             where T : class;
     }
 }
