@@ -454,7 +454,7 @@ namespace Allabex.Core.MonoControls.Mdi
 
             System.Diagnostics.Debug.Assert(tab != null, "Tab could not be found");
 
-            return tab.TextResolved;
+            return (tab != null) ? tab.TextResolved : null;
         }
 
         string IMonoTabbedMdiManager.GetFormToolTipText(MonoForm mdiChildForm)
@@ -463,7 +463,7 @@ namespace Allabex.Core.MonoControls.Mdi
 
             System.Diagnostics.Debug.Assert(tab != null, "Tab could not be found");
 
-            return tab.ToolTipResolved;
+            return (tab != null) ? tab.ToolTipResolved : null;
         }
 
         #endregion //IMonoTabbedMdiManager Members
