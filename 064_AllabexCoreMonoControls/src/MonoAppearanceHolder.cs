@@ -47,6 +47,13 @@ namespace Allabex.Core.MonoControls
 					appearance.Holder = this;
 				}
 
+				// An ID reference resolves to the shared appearance of the collection.
+				if (appearance == null && internalId != 0 && collection != null)
+				{
+					appearance = collection.GetAppearanceFromInternalID(internalId);
+					if (appearance != null) appearance.SubObjectPropChanged += SubObjectPropChangeHandler;
+				}
+
 				if (appearance == null)
 				{
 					appearance = new MonoAppearance();
