@@ -2954,8 +2954,8 @@ namespace Allabex.Core.MonoControls {
         }
 
         /// <summary>
-        /// Non-IDataObject data is wrapped in a fresh DataObject. The stored entry is keyed by this
-        /// control's hash code in the shared MonoBufferData.
+        /// Non-IDataObject data is wrapped in a fresh DataObject. The stored entry is keyed by the
+        /// hash code of the bin, the drag source, in the shared MonoBufferData.
         /// </summary>
         public virtual MonoDragDropEffects DoDragDrop(object data, MonoDragDropEffects allowedEffects) {
             if (data is IDataObject) {
@@ -2964,7 +2964,7 @@ namespace Allabex.Core.MonoControls {
                 dragdropdata = new DataObject();
                 dragdropdata.SetData(data);
             }
-            MonoBufferData.Put(GetHashCode(), dragdropdata);
+            MonoBufferData.Put(Bin.GetHashCode(), dragdropdata);
             DoDragDrop((Gtk.Widget)Bin, allowedEffects);
             return allowedEffects;
         }

@@ -934,9 +934,9 @@ namespace Allabex.Core.MonoControls.MonoWinTree
                 dragdropdata = new DataObject();
                 dragdropdata.SetData(data);
             }
-            // The payload is also published in MonoBufferData, keyed by the TreeView hash code, so
-            // other controls can read it.
-            MonoBufferData.Put(TreeView.GetHashCode(), dragdropdata);
+            // The payload is also published in MonoBufferData, keyed by the hash code of the bin,
+            // the drag source, so other controls can read it.
+            MonoBufferData.Put(Bin.GetHashCode(), dragdropdata);
             DoDragDrop(this.Bin, allowedEffects);
 
             return allowedEffects;
