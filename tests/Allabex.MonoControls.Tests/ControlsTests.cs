@@ -157,6 +157,20 @@ namespace Allabex.MonoControls.Tests
 			Assert.Equal("secret", text.Text);
 		}
 
+		// Text and read-only set before Multiline stay with the multi-line editor, and Clear empties it.
+		[Fact]
+		public void TextEditor_MadeMultiline_KeepsTextAndReadOnlyAndClears()
+		{
+			var text = new MonoTextEditor { Text = "note", ReadOnly = true, Multiline = true };
+			var view = (Gtk.TextView)typeof(MonoTextEditor).GetField("m_controleditor", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(text);
+
+			Assert.Equal("note", text.Text);
+			Assert.False(view.Editable);
+
+			text.Clear();
+			Assert.Equal("", text.Text);
+		}
+
 		[Fact]
 		public void Toolbars_RejectADuplicateKey()
 		{

@@ -414,8 +414,8 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
         /// <summary>Method that clears the editor.</summary>
         public void Clear()
         {
-            // In multi-line mode only m_buffer is cleared, not the view's own buffer.
-            if (m_controleditor is BorderlessTextView && m_buffer != null) m_buffer.Text = string.Empty; 
+            // In multi-line mode the text goes through Text, which clears the view's own buffer.
+            if (m_controleditor is BorderlessTextView && m_buffer != null) Text = string.Empty; 
             else if (m_controleditor is BorderlessEntry)
             {
                 ((BorderlessEntry)m_controleditor).Text = string.Empty;
@@ -442,7 +442,8 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
         {
             // The single-line entry is destroyed and a text view takes its place; the side button
             // boxes are removed and packed again so they keep their left and right order around
-            // the new scrolled window.
+            // the new scrolled window. The text is kept and moved into the view.
+            string text = Text;
             m_controleditor.Destroy();
             m_container.Remove(m_leftButtons);
             m_container.Remove(m_rightButtons);
@@ -459,6 +460,8 @@ namespace Allabex.Core.MonoControls.MonoGtkEditors
             m_container.PackStart(this.m_rightButtons, false, false, ((uint)(0)));
             ((BorderlessTextView)m_controleditor).AcceptsTab = false;
             ((BorderlessTextView)m_controleditor).WrapMode = Gtk.WrapMode.Word;
+            Text = text;
+            ReadOnly = readOnly;
             m_controleditor.ModifyFont(FontUtils.WinFontToMonoFont(this.Font));
             // Only key, enter and leave handlers are wired to the new view; the focus and Changed
             // handlers stay on the destroyed entry, so TextChanged and ValueChanged in multi-line
