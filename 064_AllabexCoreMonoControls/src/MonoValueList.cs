@@ -47,7 +47,7 @@ namespace Allabex.Core.MonoControls
 
         private bool isDroppedDown = false;
 
-        private int selectedItemIndex;
+        private int selectedItemIndex = -1; // -1 until a combo box tool selects an item
 
         private int itemCount;
 
@@ -370,17 +370,13 @@ namespace Allabex.Core.MonoControls
             get
             {
                 // The collection is created on first access and its add event is forwarded through
-                // list_Added.
+                // list_Added; SubObjectPropChangeHandler is subscribed once, with the collection.
                 if (this.list == null)
                 {
                     this.list = new MonoValueListItemsCollection(this);
                     this.list.MonoValueListItemAdded += new EventHandler(this.list_Added);
-                }
-
-                // This runs on every read, so SubObjectPropChangeHandler is subscribed again each
-                // time; repeated reads stack duplicate subscriptions.
-                if (this.list != null)
                     this.list.SubObjectPropChanged += new SubObjectPropChangeEventHandler(this.SubObjectPropChangeHandler);
+                }
 
                 return this.list;
             }

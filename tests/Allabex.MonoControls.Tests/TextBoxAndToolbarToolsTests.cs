@@ -47,6 +47,22 @@ namespace Allabex.MonoControls.Tests
 		}
 
 		[Fact]
+		public void ComboBoxTool_SelectedIndex_SelectsAndShowsTheItem()
+		{
+			var box = new ComboBoxTool("box") { ValueList = new MonoValueList() };
+			box.ValueList.ValueListItems.Add(1, "one");
+			box.ValueList.ValueListItems.Add(2, "two");
+			var widget = (ComboBoxToolWidget)Internal(box, "Widget");
+
+			box.SelectedIndex = 0;
+			Assert.Equal("one", widget.Text);
+
+			box.SelectedIndex = 1;
+			Assert.Equal(1, box.SelectedIndex);
+			Assert.Equal("two", widget.Text);
+		}
+
+		[Fact]
 		public void PopupMenuTool_RemovedTool_LeavesTheMenu()
 		{
 			var popup = new PopupMenuTool("popup");

@@ -37,6 +37,18 @@ namespace Allabex.MonoControls.Tests
 		}
 
 		[Fact]
+		public void ValueList_ItemsReadOften_AreListenedToOnce()
+		{
+			var list = new MonoValueList();
+			list.ValueListItems.Add(1, "one");
+			list.FindString("o");
+			list.FindString("x");
+
+			FieldInfo field = typeof(Allabex.Core.MonoControls.Shared.SubObjectBase).GetField("subObjectPropChanged", BindingFlags.Instance | BindingFlags.NonPublic);
+			Assert.Single(((Delegate)field.GetValue(list.ValueListItems)).GetInvocationList());
+		}
+
+		[Fact]
 		public void WorkingHours_RangeBridgingTwoRangesMergesThem()
 		{
 			TimeRangesCollection hours = new DayOfWeekSettings(DayOfWeek.Monday).WorkingHours;

@@ -345,11 +345,13 @@ namespace Allabex.Core.MonoControls.ToolBar
             get { return this.ValueList.SelectedItemIndex; }
             set
             {
-                // A different index only raises the SelectedIndex notification; nothing here
-                // stores the new index.
+                // A different index shows that item's value (-1 clears it), is stored in the list
+                // and raises the SelectedIndex notification.
                 if (value == this.SelectedIndex)
                     return;
 
+                this.Value = value < 0 ? null : this.ValueList.ValueListItems[value].DataValue;
+                this.ValueList.SelectedItemIndex = value;
                 this.NotifyPropChange(PropertyIds.SelectedIndex);
             }
         }
