@@ -188,6 +188,41 @@ public class SqlQueryManagerTests
             await new Npgsql.NpgsqlCommand($"drop database if exists {name} with (force)", admin).ExecuteNonQueryAsync();
         }
     }
+
+    /// <summary>
+    /// A session signed in on one server as a login without administrator rights switches the query tool to
+    /// another server with an administrator's login: the tool connects to and checks the requested server.
+    /// </summary>
+    [Fact]
+    public async Task SwitchingServerConnectsWithTheRequestedLogin()
+    {
+        string host = Env("PGHOST", "127.0.0.1"), user = Env("PGUSER", "postgres"), password = Env("PGPASSWORD", "postgres");
+        var server = $"Host={host};Username={user};Password={password};Database=postgres";
+        var reader = "dbadmin_reader_" + Guid.NewGuid().ToString("N")[..8];
+        await using (var admin = new Npgsql.NpgsqlConnection(server))
+        {
+            await admin.OpenAsync();
+            await new Npgsql.NpgsqlCommand($"create role {reader} login password '{reader}'", admin).ExecuteNonQueryAsync();
+        }
+        try
+        {
+            await using var app = await DbAdminHost.StartAsync(new ConnectionSettings { DataSourceType = DataSourceTypes.PostgreSql, Server = host == "localhost" ? "127.0.0.1" : "localhost", DataBase = "postgres", UserName = reader, Password = reader });
+            var login = new { dbServer = host, dbLogin = user, dbPassword = password, dbType = (int)DataSourceTypes.PostgreSql };
+            var list = await app.Client.PostAsync("SqlQueryManager/GetDbList", new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(login), System.Text.Encoding.UTF8, "application/json"));
+            Assert.Contains("postgres", Newtonsoft.Json.Linq.JObject.Parse(await list.Content.ReadAsStringAsync())["data"].Select(d => (string)d["name"]));
+
+            var result = await app.Client.PostAsync("SqlQueryManager/ExecuteQuery", new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(
+                new { login.dbServer, login.dbLogin, login.dbPassword, login.dbType, sqlQuery = "select current_user as name" }), System.Text.Encoding.UTF8, "application/json"));
+            Assert.Equal(user, (string)Newtonsoft.Json.Linq.JObject.Parse(await result.Content.ReadAsStringAsync())["tables"][0]["table"][0]["name"]);
+        }
+        finally
+        {
+            Npgsql.NpgsqlConnection.ClearAllPools();
+            await using var admin = new Npgsql.NpgsqlConnection(server);
+            await admin.OpenAsync();
+            await new Npgsql.NpgsqlCommand($"drop role if exists {reader}", admin).ExecuteNonQueryAsync();
+        }
+    }
 }
 
 public class SysAdminTests

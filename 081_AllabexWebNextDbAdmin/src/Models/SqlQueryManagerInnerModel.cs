@@ -106,15 +106,9 @@ namespace Allabex.WebNext.DbAdmin.Models
             // чтобы подключился без пользователя
             dataSource.Connection.UserId = 0;
             SetDataSource(dataSource);
-            
-            // Connects with the session settings and a user id of 0, and access is checked against
-            // that connection before the requested server is applied.
-            await m_sqlQueryManagerModel.ChangeConnectionAsync(connection, true, cancellationToken);
-            
-            await CheckAccess();
         
-            // The requested server and credentials are written into the connection object after
-            // the model has connected; the session data source holds that same object.
+            // The requested server and credentials are written into the connection object before
+            // the model connects; the session data source holds that same object.
             if (!Utils.IsStringEmpty(dbServer))
             {
                 connection.DataSourceType = dbType;
@@ -126,6 +120,12 @@ namespace Allabex.WebNext.DbAdmin.Models
             // The database is always reset to the master database of the resulting data source
             // type.
             connection.DataBase = m_dbAccessProvider.ResolveDbAccess(connection.DataSourceType).GetMasterDatabase();
+            
+            // Connects to the requested server with a user id of 0, and access is checked against
+            // that connection.
+            await m_sqlQueryManagerModel.ChangeConnectionAsync(connection, true, cancellationToken);
+            
+            await CheckAccess();
         }
 
         private async Task CheckAccess()
