@@ -184,7 +184,7 @@ public class ServiceFiasTests(FiasFixture fx)
 
     // With LoadingDataExtract the archive is unpacked first; with CodeRegions only the listed regions' folders are loaded.
     [Fact]
-    public async Task ExtractedLoad_TakesTheConfiguredRegions_HouseMissedByOkatoIsFoundByKladr()
+    public async Task ExtractedLoad_TakesTheConfiguredRegions_HouseAndFlatMissedByOkatoAreFoundByKladr()
     {
         var name = "gar_regions_" + Guid.NewGuid().ToString("N")[..8];
         var cs = $"Host=127.0.0.1;Database={name};Username=postgres;Password=postgres";
@@ -196,7 +196,10 @@ public class ServiceFiasTests(FiasFixture fx)
             ("78/AS_ADDR_OBJ_20231215_7.XML", "<ADDRESSOBJECTS>" + Obj(8, "Пушкина", "ул", 8) + "</ADDRESSOBJECTS>"),
             ("78/AS_HOUSES_20231215_8.XML", $"<HOUSES><HOUSE ID=\"9\" OBJECTID=\"900\" OBJECTGUID=\"{G(900)}\" HOUSENUM=\"5\" ISACTUAL=\"1\" ISACTIVE=\"1\" /></HOUSES>"),
             ("78/AS_HOUSES_PARAMS_20231215_9.XML", "<PARAMS><PARAM ID=\"1\" OBJECTID=\"900\" TYPEID=\"10\" VALUE=\"7800000000001\" /></PARAMS>"),
-            ("78/AS_ADM_HIERARCHY_20231215_10.XML", "<ITEMS><ITEM ID=\"9\" OBJECTID=\"900\" PARENTOBJID=\"800\" REGIONCODE=\"78\" ISACTIVE=\"1\" /></ITEMS>"));
+            ("78/AS_APARTMENTS_20231215_11.XML", $"<APARTMENTS><APARTMENT ID=\"10\" OBJECTID=\"1000\" OBJECTGUID=\"{G(1000)}\" NUMBER=\"7\" ISACTUAL=\"1\" ISACTIVE=\"1\" /></APARTMENTS>"),
+            ("78/AS_APARTMENTS_PARAMS_20231215_12.XML", "<PARAMS><PARAM ID=\"2\" OBJECTID=\"1000\" TYPEID=\"10\" VALUE=\"7800000000002\" /></PARAMS>"),
+            ("78/AS_ADM_HIERARCHY_20231215_10.XML", "<ITEMS><ITEM ID=\"9\" OBJECTID=\"900\" PARENTOBJID=\"800\" REGIONCODE=\"78\" ISACTIVE=\"1\" />" +
+                "<ITEM ID=\"10\" OBJECTID=\"1000\" PARENTOBJID=\"900\" REGIONCODE=\"78\" ISACTIVE=\"1\" /></ITEMS>"));
         var options = fx.Factory.Services.GetRequiredService<ServiceFiasOptions>();
         (options.LoadingDataExtract, options.CodeRegions) = (true, "78");
         try
@@ -206,10 +209,12 @@ public class ServiceFiasTests(FiasFixture fx)
             Assert.Equal("Пушкина", Scalar(cs, "select string_agg(name, ',') from addr_obj"));
             Assert.Equal(20231215, Convert.ToInt32(Scalar(cs, "select max(versionid) from history")));
             Assert.Empty(Directory.GetFileSystemEntries(dir));
-            // a house not found by its OKATO is looked up by its KLADR code
+            // a house or a flat not found by its OKATO is looked up by its KLADR code
             options.Gar.ConnectionString = cs;
             var house = await Get("api/GetAdrObjectElement?useGar=1&level=10&okato=40000000000&kladr=7800000000001");
             Assert.Equal(G(900), (string)house["objects"]![0]!["aoGuid"]);
+            var flat = await Get("api/GetAdrObjectElement?useGar=1&level=11&okato=40000000000&kladr=7800000000002");
+            Assert.Equal(G(1000), (string)flat["objects"]![0]!["aoGuid"]);
         }
         finally
         {
