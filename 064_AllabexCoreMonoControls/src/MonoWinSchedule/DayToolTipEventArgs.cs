@@ -50,9 +50,8 @@ namespace Allabex.Core.MonoControls.MonoWinSchedule
 		{
 			get
 			{
-				// A new Day is built on every read, and it throws: its constructor reads
-				// owningMonth.Year while owningMonth is null.
-				return new Day( null, null, 0 );
+				// The day of the stored date, from the owning control's calendar info.
+				return this.monthViewMulti.CalendarInfo.GetDay( this.date, true );
 			}
 		}
 
