@@ -582,11 +582,9 @@ namespace Allabex.Core.MonoControls.MonoWinTabs
 			get
 			{
 				MonoTabStyle style = this.tabProvider.Style;
-				// Default resolves to PropertyPage, and both ribbon styles are treated as Flat.
+				// Default resolves to PropertyPage.
 				if (style == MonoTabStyle.Default)
 					style = MonoTabStyle.PropertyPage;
-				if (style == MonoTabStyle.Office2007Ribbon || style == MonoTabStyle.Office2010Ribbon)
-					style = MonoTabStyle.Flat;
 				return style;
 			}
 		}
