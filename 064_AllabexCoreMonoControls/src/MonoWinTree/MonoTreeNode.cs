@@ -1524,7 +1524,8 @@ namespace Allabex.Core.MonoControls.MonoWinTree
                 }
             }
 
-			foreach(MonoTreeNode node in this)
+			// A copy is walked, because each Remove takes the node out of this list.
+			foreach(MonoTreeNode node in this.All)
 			{
 
                     node.Remove();
