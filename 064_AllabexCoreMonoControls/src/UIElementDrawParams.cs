@@ -259,8 +259,6 @@ namespace Allabex.Core.MonoControls
             //
             Rectangle elementRect = element.Rect;
             this.invalidRect = Rectangle.Intersect(elementRect, invalidRect);
-
-            this.invalidRect = new Rectangle();
         }
 
         public void InitUIElement( MonoUIElement element, Rectangle invalidRect )
