@@ -76,9 +76,22 @@ public sealed class UpdateServiceHost : IDisposable
     public void Dispose()
     {
         Factory.Dispose();
-        Directory.Delete(Root, true);
-        string appData = Path.Combine(AppContext.BaseDirectory, "App_Data");
-        if (Directory.Exists(appData))
-            Directory.Delete(appData, true);
+        // a file the stopping service still writes (its log) may make a folder not empty for a moment: try again
+        for (int attempt = 0; ; attempt++)
+        {
+            try
+            {
+                if (Directory.Exists(Root))
+                    Directory.Delete(Root, true);
+                string appData = Path.Combine(AppContext.BaseDirectory, "App_Data");
+                if (Directory.Exists(appData))
+                    Directory.Delete(appData, true);
+                return;
+            }
+            catch (IOException) when (attempt < 5)
+            {
+                Thread.Sleep(200);
+            }
+        }
     }
 }
