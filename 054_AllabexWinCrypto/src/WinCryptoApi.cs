@@ -373,7 +373,7 @@ namespace Allabex.WinCrypto
         public static extern IntPtr CertFindExtension([In] string pszObjId, [In] uint cExtensions, [In] IntPtr rgExtensions);
 
         [DllImport("crypt32.dll", SetLastError=true)]
-        public static extern bool CryptDecodeObjectEx([In] uint dwCertEncodingType, [In] string lpszStructType, [In] IntPtr pbEncoded, [In] uint cbEncoded, [In] uint dwFlags, [In] IntPtr pDecodePara, [Out] IntPtr pvStructInfo, [In, Out] ref uint pcbStructInfo);
+        public static extern bool CryptDecodeObjectEx([In] uint dwCertEncodingType, [In] IntPtr lpszStructType, [In] IntPtr pbEncoded, [In] uint cbEncoded, [In] uint dwFlags, [In] IntPtr pDecodePara, [Out] IntPtr pvStructInfo, [In, Out] ref uint pcbStructInfo);
 
         [DllImport("crypt32.dll", SetLastError=true)]
         public static extern uint CertGetNameString([In] IntPtr pCertContext, [In] uint dwType, [In] uint dwFlags, [In] IntPtr pvTypePara, [In, Out] ref string pszNameString, [In] uint cchNameString);
@@ -1187,7 +1187,7 @@ namespace Allabex.WinCrypto
         }
 
 
-        public static string X509_ENHANCED_KEY_USAGE = new string('$', 1);
-        public static string X509_CERT = new string('\x0001', 1);
+        public static IntPtr X509_ENHANCED_KEY_USAGE = new IntPtr(36);
+        public static IntPtr X509_CERT = new IntPtr(1);
     }
 }
