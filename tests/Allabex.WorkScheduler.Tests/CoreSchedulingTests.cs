@@ -22,6 +22,7 @@ public class CoreSchedulingTests
     public void OlderMonthly_ByNumberAndByKind()
     {
         Assert.Equal(D(2, 15), new Core.Scheduling.MonthlySchedule(1, new Core.Scheduling.DayOfMonth(15), D(1, 1)).NextAppointTime(D(1, 15)));
+        Assert.Equal(D(3, 15), new Core.Scheduling.MonthlySchedule(1, new Core.Scheduling.DayOfMonth(15), D(3, 1)).NextAppointTime(D(1, 20)));
         var lastFriday = new Core.Scheduling.DayOfMonth(Core.Scheduling.DayOfMonth.DayOrderEnum.Last, Core.Scheduling.DayOfMonth.DayKindEnum.Friday);
         Assert.Equal(D(2, 23), new Core.Scheduling.MonthlySchedule(1, lastFriday, D(1, 1)).NextAppointTime(D(1, 27)));
     }

@@ -158,8 +158,9 @@ namespace Allabex.Core.Scheduling
             {
                 startDay = now.AddDays(-(now.Day - 1)); // первый день текущего месяца
                 // Moves ahead to the first day of the next active month. Example: Period 3 and
-                // modulo 1 moves 2 months.
-                startDay = startDay.AddMonths(this.Period - periodModulo).Date; // старт с первого дня
+                // modulo 1 moves 2 months. Before StartDate the negative modulo moves to the start
+                // month.
+                startDay = startDay.AddMonths(periodModulo < 0 ? -periodModulo : this.Period - periodModulo).Date; // старт с первого дня
             }
 
             DateTime dt = startDay;
