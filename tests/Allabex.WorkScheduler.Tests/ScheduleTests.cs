@@ -80,6 +80,8 @@ public class ScheduleTests
         Assert.Equal(D(2, 15), schedule.NextAppointTime(D(1, 20, 12)));
         // Right at a midnight run the next one is a month on, not a day more.
         Assert.Equal(D(2, 15), schedule.NextAppointTime(D(1, 15)));
+        // Months before the start the first run is in the start month.
+        Assert.Equal(D(3, 15), new MonthlySchedule(1, new DayOfMonth(15), D(3, 1)).NextAppointTime(D(1, 20)));
     }
 
     [Theory]

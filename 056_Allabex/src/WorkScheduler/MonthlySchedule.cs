@@ -222,7 +222,8 @@ namespace Allabex.WorkScheduler
         {
             DateTime currentFirstDayOfMonth;
             // If this month is a run month and its day is still ahead, the month is kept;
-            // otherwise the calculation jumps forward to the next run month.
+            // otherwise the calculation jumps forward to the next run month, or before StartDate
+            // (negative modulo) to the start month.
             if (periodModulo ==0 && now.Day < GetAppointDayOfMonth(DayOfMonth, now.Month, now.Year))
             {
                 currentFirstDayOfMonth = now.AddDays(-(now.Day - 1)).Date;
@@ -230,7 +231,7 @@ namespace Allabex.WorkScheduler
             else
             {
                 currentFirstDayOfMonth =
-                    now.AddDays(-(now.Day - 1)).Date.AddMonths(Period - periodModulo);
+                    now.AddDays(-(now.Day - 1)).Date.AddMonths(periodModulo < 0 ? -periodModulo : Period - periodModulo);
             }
             // Whole days from the date of now to the run day; the day number is 1-based, so the 1st
             // plus (day - 1). Example: now is the 5th at 10:00 and the target is the 20th, which
