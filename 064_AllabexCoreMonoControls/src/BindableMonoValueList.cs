@@ -1172,10 +1172,9 @@ namespace Allabex.Core.MonoControls
 				case System.ComponentModel.ListChangedType.ItemAdded:
 				{
 					this.BoundItemsAreDirty = true;
-					// e.NewIndex indexes ValueListItems before the pending rebind, so the item
-					// passed may not be the added row. When NewIndex is past the current items,
-					// the indexer is reached with an out-of-range position.
-					this.FireListChanged( new ValueListChangedEventArgs( MonoValueListChangeType.ItemAdded, this.ValueListItems[e.NewIndex] ) );
+					// e.NewIndex is a position in the source, so the item is taken after a rebind
+					// from the unsorted items, where the added row has its item.
+					this.FireListChanged( new ValueListChangedEventArgs( MonoValueListChangeType.ItemAdded, this.GetItemWithListIndex( e.NewIndex ) ) );
 					break;
 				}
 

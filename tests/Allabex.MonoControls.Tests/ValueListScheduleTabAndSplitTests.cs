@@ -49,6 +49,20 @@ namespace Allabex.MonoControls.Tests
 		}
 
 		[Fact]
+		public void BoundValueList_RowAppendedToTheSource_IsReportedAsTheAddedItem()
+		{
+			var rows = new System.ComponentModel.BindingList<string> { "one" };
+			var list = new BindableMonoValueList();
+			list.SetDataBinding(rows, null, new MonoBindingContext());
+			MonoValueListItem added = null;
+			list.ListChanged += (s, e) => { if (e.ChangeType == MonoValueListChangeType.ItemAdded) added = e.Item; };
+
+			rows.Add("two");
+
+			Assert.Equal("two", added.ListObject);
+		}
+
+		[Fact]
 		public void WorkingHours_RangeBridgingTwoRangesMergesThem()
 		{
 			TimeRangesCollection hours = new DayOfWeekSettings(DayOfWeek.Monday).WorkingHours;
