@@ -248,7 +248,8 @@ namespace Allabex.Core.MonoControls.AppStyling
 					continue;
 				}
 
-				MonoAppearancePropFlags property = MonoAppearancePropFlags.AllRender;
+				// The attribute is named after its flag, for example backColor. An unknown name leaves 0.
+				Enum.TryParse(reader.LocalName, true, out MonoAppearancePropFlags property);
 
 				if (property == 0)
 					continue;
