@@ -120,6 +120,39 @@ namespace Allabex.Svod.Tests
                     join dbo.regulations_date_form_attribute a on a.form_row_link = f.form_row_link where f.link_up = 1401 order by a.link_attribute"));
         }
 
+        /// <summary>The user-interface thread's context: what is posted to it waits until the test runs it.</summary>
+        sealed class QueuedContext : SynchronizationContext
+        {
+            public readonly System.Collections.Concurrent.BlockingCollection<(SendOrPostCallback Callback, object State)> Posted = new();
+
+            public override void Post(SendOrPostCallback d, object state) => Posted.Add((d, state));
+        }
+
+        [Fact]
+        public async Task RegulationsDates_AFormPickedIsShownOnlyOnceItsAttributesAreLoaded()
+        {
+            var (presenter, model, calls) = await OpenRegulationsDatesAsync();
+            var picked = new DictionaryList { new SerializableDictionary<string> { ["LINK_FORM"] = 33, ["CODE"] = "0503151", ["NAME"] = "Отчет по поступлениям" } };
+            var ui = new QueuedContext();
+            SynchronizationContext.SetSynchronizationContext(ui);
+            try
+            {
+                presenter.OnValuesSelected(calls, picked, new BaseSelectModifyingContext { RelationID = "LINK_FORM", Current = model.GetRowByLink(1401) });
+
+                // the attributes load in the background: the view does not read the tables while they are filled
+                Assert.DoesNotContain(calls.Calls, c => c.Name == "Select");
+                Assert.True(ui.Posted.TryTake(out var completed, 10000));
+                completed.Callback(completed.State);
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(null);
+            }
+
+            Assert.Single(calls.Calls, c => c.Name == "Select");
+            Assert.Equal(2, model.FormAttributes.Select("FORM_CODE = '0503151'").Length);
+        }
+
         [Fact]
         public async Task CheckSums_ChangedRulesWrittenUnderTheScreensColumnNamesAreReadBack()
         {

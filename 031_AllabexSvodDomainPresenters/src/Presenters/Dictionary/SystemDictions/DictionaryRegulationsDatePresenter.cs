@@ -161,16 +161,20 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Dictionary.SystemDictions
                                         }
                                         return true;
                                     }
-                                ), new object[0]).OnFailed(delegate(object s3, Exception e3)
+                                ), new object[0]).OnCompleted((s2, e2) => View.Select(sender, selectedValues, modifyingContext, SimpleModel))
+                                .OnFailed(delegate(object s3, Exception e3)
                                     {
                                         // A failure at any form stops the loop, and rows added
-                                        // before it stay in the tables.
+                                        // before it stay in the tables and are shown.
                                         Tasks.SaveAndShowSvodError("Ошибка при настройке формы", e3);
+                                        View.Select(sender, selectedValues, modifyingContext, SimpleModel);
                                     }
                                 ),
                             null
                         );
-                        break;
+                        // The view is refreshed once the background command has filled the
+                        // tables, not while it is still writing to them.
+                        return;
                     case "LINK_ORGANIZATION":
                         // CloseCode holds the key of the edited record; PPP rows point to it
                         // through LINK_UP.
