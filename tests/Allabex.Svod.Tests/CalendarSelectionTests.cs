@@ -104,6 +104,21 @@ namespace Allabex.Svod.Tests
         }
 
         [Fact]
+        public void Schedule_RefreshKeepsTheOrganizationOfItsCalendar()
+        {
+            PresenterProvider.RegisterPresenter<SchedulePresenter>();
+            var calls = Register<IScheduleView, IScheduleTestView>();
+            var presenter = m_db.DataSource.ResolvePresenter<SchedulePresenter>();
+            presenter.BeginOpen(new ScheduleIdentifier { Year = 2025, PeriodType = 1, OrganizationLink = 301, OrganizationName = "Финансовое управление" });
+            var info = presenter.SingleOutcomeInfo();
+
+            calls.Raise("CallHandler", Command("REFRESH", info, 2026, 2));
+
+            var identifier = Assert.IsType<ScheduleIdentifier>(info.OutcomeIdentifier);
+            Assert.Equal((2026, 2, 301, "Финансовое управление"), (identifier.Year, identifier.PeriodType, identifier.OrganizationLink, identifier.OrganizationName));
+        }
+
+        [Fact]
         public void PlannerResult_LoadPlanOpensTheEditorOfTheRowAndDisablesTheRowInTheList()
         {
             PresenterProvider.RegisterPresenter<PlannerResultPresenter>();

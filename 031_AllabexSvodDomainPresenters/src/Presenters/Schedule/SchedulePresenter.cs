@@ -64,13 +64,16 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Schedule
                     // year and period type follow as boxed ints in the second and third items.
                     var viewInfo = (BaseViewableOutcomeInfo)e.Data[0];
                     // The outcome is reloaded in place with a new identifier. Its organization
-                    // fields are left unset, so OrganizationLink stays null after the reload.
+                    // is kept from the calendar's identifier, so an organization's calendar stays
+                    // that organization's.
                     this.BeginReloadOutcome(
                         viewInfo,
                         new ScheduleIdentifier
                         {
                             Year = (int)e.Data[1],
-                            PeriodType = (int)e.Data[2]
+                            PeriodType = (int)e.Data[2],
+                            OrganizationLink = ((ScheduleIdentifier)viewInfo.OutcomeIdentifier).OrganizationLink,
+                            OrganizationName = ((ScheduleIdentifier)viewInfo.OutcomeIdentifier).OrganizationName
                         });
                     break;
 
