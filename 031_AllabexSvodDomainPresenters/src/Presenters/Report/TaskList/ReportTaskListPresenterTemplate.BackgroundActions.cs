@@ -544,8 +544,19 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                             _ => View.UnBindData(),
                             null);
                         // The note is not passed here; this step only works out which forms may
-                        // move to statusTo.
+                        // move to statusTo. The view is bound again on the main thread, and the
+                        // forms that may move are changed there with the note.
                         changeResult = SimpleModel.GetChangeStatusLinks(bghandler, forms, statusTo);
+                        MainThreadSynchronizationContext.Post(
+                            _ =>
+                            {
+                                View.BindData();
+                                if (changeResult.SavedFormsWithChangedStatus.Count > 0)
+                                    BeginChangeStatusesInternal(note, changeResult.SavedFormsWithChangedStatus);
+                                else
+                                    ChooseBox.Show("Нет прав на смену статусов отчетов", "Внимание", ChooseBoxButtons.Ok, ChooseIcons.Warning);
+                            },
+                            null);
                         result = null;
                         return true;
                     },
@@ -571,8 +582,12 @@ namespace Allabex.Svod.DomainPresenters.Presenters.Report.TaskList
                             null);
                         result = null;
                         // The change runs on the background thread after the view has been
-                        // unbound; only errors are handled in the completion callback.
+                        // unbound; the view is bound again once it is done, and only errors are
+                        // handled in the completion callback.
                         saveResult = SimpleModel.ChangeStatuses(bgHandler, note);
+                        MainThreadSynchronizationContext.Post(
+                            _ => View.BindData(),
+                            null);
                         return true;
                     },
                 (object s3, Exception e3) =>
