@@ -53,6 +53,23 @@ namespace Allabex.SMU.Tests
         }
 
         [Fact]
+        public void PgSQLScriptGen_TempTableMadeWithoutATransactionCanBeMadeAgainAndRead()
+        {
+            using (var db = new SmuDb())
+            using (var client = new KsDbClient(db.Settings))
+            {
+                var table = new DataTable("t");
+                table.Columns.Add("n", typeof(int));
+                table.Rows.Add(5);
+
+                client.CreateTempTable(table);
+                client.CreateTempTable(table);
+
+                Assert.Equal(5, Convert.ToInt32(client.ExecuteScalarText("select sum(n) from tmp_t")));
+            }
+        }
+
+        [Fact]
         public void CommentsBeforeElementsAreSkipped()
         {
             var envelope = Xml($"<S:Envelope xmlns:S='{Namespaces.SoapNameSpace}'><S:Header/><S:Body><!-- c --><m:Ask xmlns:m='urn:x'>" +

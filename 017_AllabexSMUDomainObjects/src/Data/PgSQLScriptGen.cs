@@ -8,18 +8,17 @@ using Allabex.SMU.Utils.Utils;
 namespace Allabex.SMU.DomainObjects.Data
 {
 	/// <summary>
-	/// Generates PostgreSQL scripts; temp tables get a "tmp_" prefix and vanish at transaction
-	/// commit.
+	/// Generates PostgreSQL scripts; temp tables get a "tmp_" prefix and last for the session.
 	/// </summary>
 	public class PgSQLScriptGen : SQLScriptGen
 	{
 		protected override string CreateTempTableScript(string tempTableName, IList<string> columns)
 		{
 			tempTableName = GetTempTableName(tempTableName);
-			// "on commit drop" means the table lives only inside the current transaction, so
-			// create, fill and read must share one.
+			// The table lives for the session, as a "#" table does on MSSQL, so it can be read after
+			// the script that created it commits on its own.
 			return $@"
-create temporary table {tempTableName} ({LinqUtils.Join(columns, ", ")}) on commit drop;
+create temporary table {tempTableName} ({LinqUtils.Join(columns, ", ")});
 ";
 		}
 
@@ -27,9 +26,7 @@ create temporary table {tempTableName} ({LinqUtils.Join(columns, ", ")}) on comm
 		{
 			tempTableName = GetTempTableName(tempTableName);
 			return $@"
-if dbo.table_id('{tempTableName}') is not null then
-	drop table {tempTableName};
-end if;
+drop table if exists pg_temp.{tempTableName};
 ";
 		}
 
