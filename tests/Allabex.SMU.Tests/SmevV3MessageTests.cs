@@ -43,6 +43,18 @@ namespace Allabex.SMU.Tests
         }
 
         [Fact]
+        public void AckRequest_WritesBackTheTargetMessageItReads()
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml("<AckRequest xmlns=\"" + Namespaces.Smev3NameSpace(V) + "\"><AckTargetMessage Id=\"SIGNED_BY_CALLER\" accepted=\"false\">m1</AckTargetMessage></AckRequest>");
+
+            var target = new AckRequest(doc, V).GetXml().GetElementsByTagName("AckTargetMessage", Namespaces.Smev3NameSpace(V))[0];
+
+            Assert.Equal("m1", target.InnerText);
+            Assert.Equal("false", target.Attributes["accepted"].Value);
+        }
+
+        [Fact]
         public void GetInteractionStatusResponse_RejectsUnknownStatus()
         {
             var doc = new XmlDocument();

@@ -27,12 +27,22 @@ namespace Allabex.SMU.DomainObjects.Data.Smev.Platform.V3
         }
 
         /// <summary>
-        /// Only the signature is read back; AckTargetMessage stays null, so GetXml on an instance
-        /// built this way throws until the field is assigned.
+        /// The target message and the signature are read back; without an AckTargetMessage element
+        /// the field stays null, so GetXml on such an instance throws until the field is assigned.
         /// </summary>
         public AckRequest(XmlDocument xmlDocument, string version)
         {
             Version = version;
+
+            XmlElement ackTargetMessageElement = XmlUtils.GetElementByTagName(xmlDocument, "AckTargetMessage",
+                Namespaces.Smev3NameSpace(version));
+            if (ackTargetMessageElement != null)
+                AckTargetMessage = new AckTargetMessage(ackTargetMessageElement.InnerText)
+                {
+                    Version = version,
+                    Id = ackTargetMessageElement.GetAttribute("Id"),
+                    Accepted = XmlConvert.ToBoolean(ackTargetMessageElement.GetAttribute("accepted"))
+                };
 
             XmlElement signatureElement = XmlUtils.GetElementByTagName(xmlDocument, "CallerInformationSystemSignature",
                 Namespaces.Smev3NameSpace(version));
