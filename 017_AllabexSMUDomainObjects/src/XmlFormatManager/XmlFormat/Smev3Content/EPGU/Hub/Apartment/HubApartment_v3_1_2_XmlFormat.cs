@@ -794,7 +794,7 @@ namespace Allabex.SMU.DomainObjects.XmlFormatManager.XmlFormat.Smev3Content.EPGU
 					{ "PersonWork", typeof(string) },
 					{ "PersonPositionWork", typeof(string) },
 					{ "HasDelegate", typeof(int) },
-					{ "DelegateCategoryCode", typeof(int) },
+					{ "DelegateCategoryCode", typeof(string) },
 					{ "DelegateSurname", typeof(string) },
 					{ "DelegateName", typeof(string) },
 					{ "DelegateMiddleName", typeof(string) },
