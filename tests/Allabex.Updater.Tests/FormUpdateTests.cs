@@ -1,6 +1,10 @@
 using System;
+using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Allabex.ApplicationUpdate.Mono;
+using Allabex.ApplicationUpdate.Mono.Controls;
 using Allabex.ApplicationUpdate.Mono.Forms;
 using Allabex.Core.MonoControls.Threading;
 using Allabex.WCF.Common;
@@ -55,6 +59,22 @@ namespace Allabex.Updater.Tests
 				Assert.True("1.2.0.0" == form.NewVersion, form.Protocol);
 				Assert.Contains("Нажмите кнопку <Обновить>", form.Protocol);
 			}
+		}
+
+		[Fact]
+		public void Protocol_ShowsEachMessageInItsOwnColor()
+		{
+			MonoApplication.Init();
+			var protocol = new RichTextBoxExt();
+			protocol.Write("ok ", Color.Black);
+			protocol.Write("error", Color.Red);
+
+			var view = (Gtk.TextView)typeof(Allabex.Core.MonoControls.RichTextBox.RichTextBox).GetField("m_textView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(protocol);
+			Func<int, int> red = offset => view.Buffer.GetIterAtOffset(offset).Tags.Where(t => t.ForegroundSet).Select(t => (int)t.ForegroundGdk.Red).LastOrDefault();
+
+			Assert.Equal("ok error", protocol.Text);
+			Assert.Equal(0, red(1));
+			Assert.Equal(0xFFFF, red(5));
 		}
 	}
 }

@@ -486,15 +486,19 @@ namespace Allabex.ApplicationUpdate.Mono.Controls
 
       this.Text = text;
 
-      // The selection is not moved per message, so each pass sets color and font on the same
-      // current selection; the last non-break item's settings are what remain.
+      // Each message's range is selected in turn, so its color and font apply to it alone; the
+      // caret is then left at the end with nothing selected.
+      var start = 0;
       foreach (RichTextBoxItem mess in Messages) {
           if (mess.Text != Environment.NewLine) {
+            Select(start, mess.Text.Length);
             this.SelectionColor = mess.Color;
             if (mess.Font != null)
                 SelectionFont = mess.Font;
           } 
+          start += mess.Text.Length;
       }
+      Select(text.Length, 0);
 
       ScrolToEnd();
       ResumeLayout();

@@ -80,6 +80,15 @@ namespace Allabex.Core.MonoControls.RichTextBox
 			}
 		}
 
+		/// <summary>
+		/// Selects length characters of the text from start.
+		/// </summary>
+		public void Select(int start, int length)
+		{
+			Gtk.TextBuffer buffer = m_textView.Buffer;
+			buffer.SelectRange(buffer.GetIterAtOffset(start), buffer.GetIterAtOffset(start + length));
+		}
+
 		private void ApplyToSelection(Gtk.TextTag tag)
 		{
 			Gtk.TextBuffer buffer = m_textView.Buffer;
