@@ -255,6 +255,37 @@ namespace Allabex.MonoViews.Tests
         }
 
         [Fact]
+        public void ExtraAttributesViewShowsTheActiveRowsCodeAfterARowIsDeleted()
+        {
+            // The status bar and the data index follow the table row bound to the active grid row, not the row's place in the grid.
+            Application.Init();
+            Allabex.Core.ApplicationContext.Current = Allabex.Core.ApplicationContext.Current ?? new TestContext();
+            var data = new DataSet();
+            var attrs = data.Tables.Add("ATTR");
+            attrs.Columns.Add("add_bk_n");
+            attrs.Rows.Add("БК 1");
+            attrs.Rows.Add("БК 2");
+            var view = new DocExttraAttrView
+            {
+                OutcomeInfo = new Allabex.Budget.Views.Objects.DocExttraAttrOutcomeInfo
+                {
+                    Outcome = new Allabex.Core.DomainObjects.DocumentEditOutcome { Data = data },
+                    DocumentSchema = new Allabex.Meta.DomainObjects.DocumentSchemaOutcome2 { ControlSchemas = new Allabex.Meta.DomainObjects.ControlSchemasDictionary() },
+                    DocumentSettings = new Allabex.Core.DomainObjects.DocumentSettingsOutcome { Title = "Доп. атрибуты" },
+                    ShowAddBK = true,
+                },
+            };
+
+            view.Draw(new Allabex.Budget.Views.ViewStates.DocExttraAttrViewState { BitMask = (int)DocExttraAttrControllerStateBits.CanAdd });
+            attrs.Rows[0].Delete();
+            var grid = ((KSGrid2)Field(view, "ksGrid")).MonoGrid;
+            grid.ActiveRow = grid.Rows[0];
+
+            Assert.Equal("БК 2", ((MonoControl)Field(view, "ultraStatusBar")).Text);
+            Assert.Equal(1, view.GetDataRowIndex("ATTR"));
+        }
+
+        [Fact]
         public void PrimaryImageViewRefusesTheGatesTheUserHasNoRightToAndAllInLimitedMode()
         {
             Application.Init();

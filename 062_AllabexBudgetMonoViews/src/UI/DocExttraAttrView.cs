@@ -147,11 +147,9 @@ namespace Allabex.Budget.MonoViews.UI
             // Group-by or other non-data rows have no matching table row, so the status bar is
             // left as it is.
             if (ksGrid.MonoGrid.ActiveRow == null || !ksGrid.MonoGrid.ActiveRow.IsDataRow) return;
-            var index = ksGrid.MonoGrid.ActiveRow.Index;
-
-            // The grid row's Index is used directly as the table row index. This holds only while
-            // the grid shows the rows in table order.
-            ultraStatusBar.Text = (OutcomeInfo as DocExttraAttrOutcomeInfo).Outcome.ToDataTable().Rows[index]["add_bk_n"].ToString();
+            // The table row is the one bound to the grid row, so sorting the grid or deleting rows
+            // does not shift it.
+            ultraStatusBar.Text = ksGrid.MonoGrid.ActiveRow.GetDataRow()["add_bk_n"].ToString();
         }
 
         /// <summary>
@@ -472,8 +470,9 @@ namespace Allabex.Budget.MonoViews.UI
         {
             var act = ksGrid.MonoGrid.ActiveRow;
 
+            // The index is the bound row's place in its table, not the grid row's place.
             if (act != null && act.IsDataRow)
-                return act.Index;
+                return act.GetDataRow().Table.Rows.IndexOf(act.GetDataRow());
             else return -1;
         }
 
