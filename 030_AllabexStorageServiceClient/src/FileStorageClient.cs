@@ -224,6 +224,7 @@ namespace Allabex.StorageService.Client
                     await fileStream.WriteAsync(data, 0, data.Length, cancellationToken).ConfigureAwait(false);
                 }
                 await fileStream.FlushAsync(cancellationToken).ConfigureAwait(false);
+                await fileStream.DisposeAsync().ConfigureAwait(false);
 
                 if (!await IsSumValidAsync(tempFilePath, fileHash, fileSize, hashFunction, cancellationToken)
                     .ConfigureAwait(false))

@@ -7,6 +7,7 @@ using Allabex.StorageService.Client.ClientFactory;
 using Allabex.StorageService.Client.Configuration;
 using Allabex.StorageService.Client.Exceptions;
 using Allabex.StorageService.Client.Utils;
+using Allabex.StorageService.Common.Interfaces;
 using Allabex.WCF.UploadService.Common;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
@@ -30,8 +31,8 @@ public sealed class StorageClientTests : IAsyncLifetime
         return address;
     }
 
-    private FileStorageClient Client(string address, string token) => new(
-        services.GetRequiredService<ILogger<FileStorageClient>>(), new LightHashCalculator(),
+    private FileStorageClient Client(string address, string token, IHashCalculator hashCalculator = null) => new(
+        services.GetRequiredService<ILogger<FileStorageClient>>(), hashCalculator ?? new LightHashCalculator(),
         services.GetRequiredService<StorageGrpcClientFactory>(), new FileStorageClientSettingsProvider())
     {
         FileStorageClientSettings = new() { Address = address, Schema = "Bearer", Token = token, TempFileLocation = Path.Combine(dir, "local") }
@@ -83,6 +84,29 @@ public sealed class StorageClientTests : IAsyncLifetime
         await using var stream = File.OpenRead(source);
         var id = await client.UploadAsync(stream, source);
         Assert.Equal(Path.Combine(dir, "local", "e.txt"), await client.DownloadAsync(id));
+    }
+
+    /// <summary>
+    /// A downloaded file is closed before its checksum is read: Windows opens no file for reading while a handle
+    /// still writes it, which the calculator here stands in for by opening the file unshared.
+    /// </summary>
+    [Fact]
+    public async Task Client_closes_the_downloaded_file_before_checking_it()
+    {
+        var address = await Start();
+        var id = await Client(address, "t").UploadAsync(LocalFile("f.txt", "closed first"));
+        Assert.Equal(Path.Combine(dir, "local", "f.txt"), await Client(address, "t", new SoleReaderHashCalculator()).DownloadAsync(id));
+    }
+
+    private sealed class SoleReaderHashCalculator : IHashCalculator
+    {
+        public async Task<string> HashAsync(Stream dataStream, string algorithm, CancellationToken cancellationToken = default)
+        {
+            var path = ((FileStream)dataStream).Name;
+            await dataStream.DisposeAsync();
+            await using var alone = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.None);
+            return await new LightHashCalculator().HashAsync(alone, algorithm, cancellationToken);
+        }
     }
 
     [Fact]
