@@ -253,4 +253,37 @@ public class ServiceFiasTests(FiasFixture fx)
             Scalar(cs.Replace(name, "postgres") + ";Pooling=false", $"drop database {name} with (force)");
         }
     }
+
+    // A delta the service lists but fails to hand out stops the run: the later delta is not applied on top of the missing one.
+    [Fact]
+    public async Task ServiceLoad_DeltaFailingToDownload_LeavesTheLaterDeltas()
+    {
+        var name = "gar_gap_" + Guid.NewGuid().ToString("N")[..8];
+        var cs = $"Host=127.0.0.1;Database={name};Username=postgres;Password=postgres";
+        Scalar(cs.Replace(name, "postgres") + ";Pooling=false", $"create database {name}");
+        CreateStructure.Create(cs);
+        var (tossed, served) = (Path.Combine(fx.Root, "gap", "tossed"), Path.Combine(fx.Root, "gap", "served"));
+        Directory.CreateDirectory(tossed);
+        Zip(Path.Combine(tossed, "20240105_gar_xml.zip"), ("77/AS_ADDR_OBJ_20240105_1.XML", "<ADDRESSOBJECTS>" + Obj(7, "Чехова", "ул", 8) + "</ADDRESSOBJECTS>"));
+        Directory.CreateDirectory(served);
+        File.Copy(Path.Combine(tossed, "20240105_gar_xml.zip"), Path.Combine(served, "20240105_gar_xml.zip"));
+        File.CreateSymbolicLink(Path.Combine(served, "20240106_gar_delta_xml.zip"), Path.Combine(served, "gone.zip"));
+        Zip(Path.Combine(served, "20240107_gar_delta_xml.zip"), ("77/AS_ADDR_OBJ_20240107_2.XML", "<ADDRESSOBJECTS>" + Obj(7, "Толстого", "ул", 8) + "</ADDRESSOBJECTS>"));
+        await using var stub = NalogFiasServiceStub.StubServer.Create(["--Root", served, "--Port", "0"]);
+        await stub.StartAsync();
+        var options = new ServiceFiasOptions { NalogFiasServiceUrl = stub.Urls.First() + "/" };
+        (options.Gar.ConnectionString, options.Gar.UpdateLoadMode) = (cs, UpdateLoadMode.Mix);
+        (options.Gar.UpdatePaths.TossedFiles, options.Gar.UpdatePaths.FileArchive) = (tossed, Path.Combine(fx.Root, "gap", "gar_xml.zip"));
+        try
+        {
+            await ActivatorUtilities.CreateInstance<LoadData>(fx.Factory.Services, options, new NalogFiasService(options)).StartAsync(FiasType.Gar, default);
+            Assert.Equal(20240105, Convert.ToInt32(Scalar(cs, "select max(versionid) from history")));
+            Assert.Equal("Чехова", Scalar(cs, "select string_agg(name, ',') from addr_obj"));
+        }
+        finally
+        {
+            Npgsql.NpgsqlConnection.ClearAllPools();
+            Scalar(cs.Replace(name, "postgres") + ";Pooling=false", $"drop database {name} with (force)");
+        }
+    }
 }

@@ -147,20 +147,24 @@ namespace Allabex.ServiceFias.UpdateData
             foreach (var fileInfo in downloadList)
             {
                 _logger.LogInformation($"Загрузка дельты БД версии {fileInfo.VersionId}");
-                await LoadFromServiceAsync(dataFormat, formatOptions, currentHistoryInfo, dbClient, fileInfo, false, ct).ConfigureAwait(false);
+                // A delta that fails to download ends the run, so no later delta is applied
+                // on top of the missing one.
+                if (!await LoadFromServiceAsync(dataFormat, formatOptions, currentHistoryInfo, dbClient, fileInfo, false, ct).ConfigureAwait(false))
+                    break;
                 // The history is re-read after each delta so the next one logs the real starting
-                // version. A failed download leaves it unchanged.
+                // version.
                 currentHistoryInfo = await History.GetHistoryInfoAsync(dbClient, ct).ConfigureAwait(false);
             }
         }
 
-        private async Task LoadFromServiceAsync(IDataFormat dataFormat, FormatOptions formatOptions, HistoryInfo currentHistory, DbClient dbClient, NalogFiasService.DownloadFileInfo fileInfo, bool full, CancellationToken ct)
+        private async Task<bool> LoadFromServiceAsync(IDataFormat dataFormat, FormatOptions formatOptions, HistoryInfo currentHistory, DbClient dbClient, NalogFiasService.DownloadFileInfo fileInfo, bool full, CancellationToken ct)
         {
             var (tesResult, archiveFileInfo) = await DownloadFileAsync(dataFormat, formatOptions, dbClient, fileInfo, full, ct).ConfigureAwait(false);
             if (!tesResult)
-                return;
+                return false;
 
             await LoadingDataAsync(dataFormat, currentHistory, dbClient, archiveFileInfo, ct).ConfigureAwait(false);
+            return true;
         }
 
         private async Task<(bool isDownload, ArchiveFileInfo? archiveFileInfo)> DownloadFileAsync(IDataFormat dataFormat, FormatOptions formatOptions, DbClient dbClient, NalogFiasService.DownloadFileInfo fileInfo, bool full, CancellationToken ct)
@@ -212,9 +216,9 @@ namespace Allabex.ServiceFias.UpdateData
 
             try
             {
-                // Any download failure, including cancellation, is logged and turned into false,
-                // so the version is skipped. The caller then loads nothing and writes no history
-                // for it.
+                // Any download failure, including cancellation, is logged and turned into false.
+                // The caller then loads nothing, writes no history for it and applies no later
+                // delta.
                 await _nalogFiasService.DownloadFileAsync(sourceUrl, destinationFileName, ct).ConfigureAwait(false);
                 return true;
             }
